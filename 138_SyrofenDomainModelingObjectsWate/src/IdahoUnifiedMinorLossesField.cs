@@ -83,36 +83,41 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			{
 				int alternativeID = ((IScenario) ScenarioManager.Element(scenarioID)).AlternativeID(PhysicalAlternativeTypeID);
 
-				// All three field lookups use the type of the first element. The local and
-				// calculated dictionaries are loaded only the first time some element needs them,
-				// so a set with no local overrides never reads the local field.
-				IHmIDToObjectDictionary specifyLocalMinorLossFld = (IHmIDToObjectDictionary) 
-					SpecifyLocalMinorLossField(elementIDs[0], alternativeID).GetValues();
-				IHmIDToDoubleDictionary localMinorLossFld = null;
-				IHmIDToDoubleDictionary calculatedMinorLossFld = null;
+				// Field lookups use each element's own side (ElementTypeID or valve), with one
+				// dictionary per side. The dictionaries are loaded only the first time some element
+				// needs them, so a set with no local overrides never reads the local field.
+				IHmIDToObjectDictionary[] specifyLocalMinorLossFlds = new IHmIDToObjectDictionary[2];
+				IHmIDToDoubleDictionary[] localMinorLossFlds = new IHmIDToDoubleDictionary[2];
+				IHmIDToDoubleDictionary[] calculatedMinorLossFlds = new IHmIDToDoubleDictionary[2];
 
 				for (int i = 0; i < elementIDs.Count; i++)
 				{
 					double dblValue;
+					int side = (DomainDataSet.DomainElementTypeID(elementIDs[i]) == ElementTypeID) ? 0 : 1;
 
-					bool blnSpecifyLocalMinorLoss = (bool) specifyLocalMinorLossFld[elementIDs[i]];
+					if (specifyLocalMinorLossFlds[side] == null)
+					{
+						specifyLocalMinorLossFlds[side] = (IHmIDToObjectDictionary) 
+							SpecifyLocalMinorLossField(elementIDs[i], alternativeID).GetValues();
+					}
+					bool blnSpecifyLocalMinorLoss = (bool) specifyLocalMinorLossFlds[side][elementIDs[i]];
 					if (blnSpecifyLocalMinorLoss)
 					{
-						if (localMinorLossFld == null)
+						if (localMinorLossFlds[side] == null)
 						{
-							localMinorLossFld = (IHmIDToDoubleDictionary) 
-								LocalMinorLossField(elementIDs[0], alternativeID).GetValues();
+							localMinorLossFlds[side] = (IHmIDToDoubleDictionary) 
+								LocalMinorLossField(elementIDs[i], alternativeID).GetValues();
 						}
-						dblValue = localMinorLossFld[elementIDs[i]];
+						dblValue = localMinorLossFlds[side][elementIDs[i]];
 					}
 					else
 					{
-						if (calculatedMinorLossFld == null)
+						if (calculatedMinorLossFlds[side] == null)
 						{
-							calculatedMinorLossFld = (IHmIDToDoubleDictionary) 
-								CalculatedMinorLossField(elementIDs[0], alternativeID).GetValues();
+							calculatedMinorLossFlds[side] = (IHmIDToDoubleDictionary) 
+								CalculatedMinorLossField(elementIDs[i], alternativeID).GetValues();
 						}
-						dblValue = calculatedMinorLossFld[elementIDs[i]];
+						dblValue = calculatedMinorLossFlds[side][elementIDs[i]];
 					}
 
 					ret[elementIDs[i]] = dblValue;
