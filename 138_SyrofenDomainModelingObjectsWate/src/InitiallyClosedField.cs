@@ -13,9 +13,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     public class InitiallyClosedField : ResultNonTimeVariantFieldBase
     {
         /// <summary>
-        /// Cache from element type to its status field, filled by GetStatusField. Entries are never
-        /// keyed by scenario, so the first scenario queried for a type sets the field for every
-        /// later scenario.
+        /// Cache from element type and alternative to its status field, filled by GetStatusField.
         /// </summary>
         private Hashtable m_FieldTable = new Hashtable();
 
@@ -103,14 +101,15 @@ namespace Syrofen.Domain.ModelingObjects.Water
         /// </summary>
         private IField GetStatusField(DomainElementType domType, int scenarioID)
         {
-            if (m_FieldTable.Contains((object)domType))
-            {
-                return (IField)m_FieldTable[(object)domType];
-            }
-            // The alternative is taken from the given scenario only when the cache has no entry
-            // for this type yet.
+            // The alternative is taken from the given scenario, and the cache is keyed by type and
+            // alternative.
             IScenario scenario = (IScenario)((IModelingElementManager)base.ScenarioManager).Element(scenarioID);
             int num = scenario.AlternativeID(21);
+            string key = ((int)domType).ToString() + "_" + num.ToString();
+            if (m_FieldTable.Contains(key))
+            {
+                return (IField)m_FieldTable[key];
+            }
             IField field = null;
             switch (domType)
             {
@@ -145,7 +144,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             }
             // Hashtable.Add throws on a duplicate key, so this depends on the Contains check
             // above.
-            m_FieldTable.Add(domType, field);
+            m_FieldTable.Add(key, field);
             return field;
         }
 
