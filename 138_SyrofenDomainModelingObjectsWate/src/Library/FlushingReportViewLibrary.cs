@@ -307,7 +307,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Library
             // Defaults just to _something_ that will get overwritten by real values in the below loop..
             double minVal = Double.MaxValue;
             // Double.MinValue is the most negative double, so the first point always replaces it.
-            // With no points, the sentinels themselves get padded and written.
+            // With no points, no bounds are written.
             double maxVal = Double.MinValue;
             
             // Seeding each minimum high and each maximum low lets a single pass over the points
@@ -338,6 +338,11 @@ namespace Syrofen.Domain.ModelingObjects.Water.Library
                 {
                     maxYVal = point.Y;
                 }
+            }
+
+            if (ElementPoints.Count == 0)
+            {
+                return;
             }
 
             // Pad the bounds so the elements on the bounds are not right up against the edge of the map
