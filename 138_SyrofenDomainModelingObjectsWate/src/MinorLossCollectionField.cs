@@ -85,6 +85,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
 					"MinorLossCoefficientCollectionCount", "Physical", DomainElementType.Name, alternativeIDs[i]);
 				IField isLocalField = DomainDataSet.FieldManager.AlternativeField(
 					"IsLocal", "Physical", DomainElementType.Name, alternativeIDs[i]);
+				IField collectionField = DomainDataSet.FieldManager.AlternativeField(
+					"MinorLossCoefficientCollection", "Physical", DomainElementType.Name, alternativeIDs[i]);
 		
 				FilterContextCollection _filterContextCollection = new FilterContextCollection();
 				_filterContextCollection.AdditionalFilterSQL = "IsLocal = True AND MinorLossCoefficientCollectionCount > 0";
@@ -99,7 +101,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 					{
 						int elementID = localIds[h];
 						AlternativeRecordDataBroker.SetValue(elementID, alternativeIDs[i], CalculatedMinorLossFieldTypeID, true,
-							GetCompositeMinorLoss((ICollectionFieldListManager) GetValue(elementID), MinorLossCoefficientField));
+							GetCompositeMinorLoss((ICollectionFieldListManager) collectionField.GetValue(elementID), MinorLossCoefficientField));
 					}
 				}
 			}

@@ -83,6 +83,40 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
         }
 
         [Fact]
+        public void CachedMinorLossOfAChildAlternativeFollowsItsOwnList()
+        {
+            using (WaterModel model = new WaterModel())
+            {
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
+                int coefficient = dataSet.MinorLossCoefficientElementManager.Add();
+                ((IEditField)dataSet.MinorLossCoefficientElementManager.SupportElementField("HmiMinorLossCoefficient")).SetValue(coefficient, 0.5);
+                int pipe = dataSet.IdahoPipeElementManager.Add();
+                IEditField minorLosses = (IEditField)dataSet.IdahoPipeElementManager.DomainElementField("MinorLossCoefficientCollection", "Physical");
+                minorLosses.SetValue(pipe, MinorLossList((ICollectionFieldListManager)minorLosses.GetValue(pipe), 3, coefficient));
+
+                // A child of the active physical alternative gets its own list of one fitting.
+                int parent = ((IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID)).AlternativeID("Physical");
+                int child = dataSet.AlternativeManager("Physical").Add(parent);
+                IEditField childMinorLosses = (IEditField)dataSet.FieldManager.AlternativeField("MinorLossCoefficientCollection", "Physical", "IdahoPipe", child);
+                childMinorLosses.SetValue(pipe, MinorLossList(((ICollectionField)childMinorLosses).GetEmptyCollectionFieldListManager(), 1, coefficient));
+
+                model.Source.UpdateAllCachedMinorlosses();
+                IField childCached = dataSet.FieldManager.AlternativeField("Physical_CalculatedMinorLossCoefficient", "Physical", "IdahoPipe", child);
+                Assert.Equal(0.5, (double)childCached.GetValue(pipe), 6);
+                IField cached = dataSet.IdahoPipeElementManager.DomainElementField("Physical_CalculatedMinorLossCoefficient", "Physical");
+                Assert.Equal(1.5, (double)cached.GetValue(pipe), 6);
+            }
+        }
+
+        private static ICollectionFieldListManager MinorLossList(ICollectionFieldListManager list, int quantity, int coefficient)
+        {
+            int row = list.Add();
+            ((IEditField)list.Field("MinorLossCoefficientCollection_Quantity")).SetValue(row, quantity);
+            ((IEditField)list.Field("MinorLossCoefficientCollection_MinorLossCoefficientID")).SetValue(row, coefficient);
+            return list;
+        }
+
+        [Fact]
         public void DemandRowLeftOnTheFixedPatternIsSavedAndReadBackWithNoPattern()
         {
             using (WaterModel model = new WaterModel())
