@@ -148,10 +148,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
             if (targetField != null)
             {
                 Unit presentationUnit = PresentationUnitsManager.GetDisplayUnitFor(((IDomainField)targetField).FieldType.NumericFormatterName);
-                // The fallback unit here is the target's working unit, whereas reads fall back to
-                // its storage unit. Both are overridden when the element records its own storage
+                // The fallback unit here is the target's storage unit, as on reads. It is
+                // overridden when the element records its own storage
                 // unit.
-                Unit storedUnit = GetStorageUnit(elementID, UnitConversionManager.Current.UnitAt(((IUnitizedField)targetField).WorkingUnitIndex));
+                Unit storedUnit = GetStorageUnit(elementID, UnitConversionManager.Current.UnitAt(((IUnitizedField)targetField).StorageUnitIndex));
 
                 if (presentationUnit.Dimension == storedUnit.Dimension)
                 {
