@@ -144,9 +144,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
             IDictionary<int, string> formatterNames;
             unitIndices = GetSCADASignalStorageUnits(elementIDs, scenarioID, out formatterNames);
 
-            // The values are always read at time step 0, whatever timeStep is passed.
+            // The values are read at the requested time step.
             IHmIDToDoubleDictionary result = (IHmIDToDoubleDictionary)ResultRecordDataBroker.GetValuesForElementIDs(elementIDs, scenarioID,
-                ResultDataFieldNames.ScadaNumericalResults.ScadaElementData_SignalValueHistorical, 0);
+                ResultDataFieldNames.ScadaNumericalResults.ScadaElementData_SignalValueHistorical, timeStep);
 
             foreach (int elementID in elementIDs)
             {
@@ -424,9 +424,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
         }
 
         /// <summary>
-        /// Bulk form covering only the dynamic-unit case. Elements whose attribute uses a fixed
-        /// storage unit are skipped here, so the bulk path shows "not applicable" for them where
-        /// the single-element path would convert.
+        /// Bulk form of GetSCADASignalStorageUnit. Elements whose attribute uses a fixed storage
+        /// unit take the target field's own storage unit, as in the single-element path.
         /// </summary>
         private IDictionary<int, UnitConversionManager.UnitIndex> GetSCADASignalStorageUnits(HmIDCollection elementIDs, int scenarioID, out IDictionary<int, string> formatterNames)
         {
@@ -497,6 +496,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
                 if (string.IsNullOrEmpty(dynamicUnitFieldName))
                 {
+                    unitIndices.Add(elementID, (targetField as IUnitizedField).StorageUnitIndex);
+                    formatterNames.Add(elementID, (targetField as IDomainField).FieldType.NumericFormatterName);
                     continue;
                 }
 
