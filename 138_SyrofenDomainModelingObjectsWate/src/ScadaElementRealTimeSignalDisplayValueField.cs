@@ -170,9 +170,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
                     }
                     else if (targetField != null)
                     {
-                        // formatterIndexes only holds elements whose storage unit came from a data
-                        // source, so attributes without a storage-unit field name fall to the
-                        // default text here.
+                        // formatterIndexes only holds elements whose storage unit could be
+                        // resolved; the rest fall to the default text here.
                         if (formatterIndexes.ContainsKey(elementID))
                         {
                             UnitConversionManager.UnitIndex storageIndex = formatterIndexes[elementID];
@@ -420,8 +419,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
         }
 
         /// <summary>
-        /// Batch form of GetSCADASignalStorageUnit. It only covers the data-source branch; elements
-        /// whose attribute has no storage-unit field name get no entry.
+        /// Batch form of GetSCADASignalStorageUnit. Elements whose storage unit cannot be resolved
+        /// get no entry.
         /// </summary>
         private IDictionary<int, UnitConversionManager.UnitIndex> GetSCADASignalStorageUnits(
             HmIDCollection elementIDs, int scenarioID, out IDictionary<int, string> formatterNames)
@@ -473,9 +472,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
                                 string formatterUnitsFieldName = attributeData.StorageUnitFieldName;
                                 if (!string.IsNullOrEmpty(formatterUnitsFieldName))
                                 {
-                                    // The cast assumes the batch read holds an entry for every id
-                                    // it was given.
-                                    int realTimeSCADASignalID = (int)values[elementID];
+                                    // An unset reference comes back as null in the batch read and
+                                    // is treated as no signal.
+                                    object signalHolder = values[elementID];
+                                    int realTimeSCADASignalID = signalHolder is null ? 0 : (int)signalHolder;
                                     if (realTimeSCADASignalID > 0 && DomainDataSet.Exists(realTimeSCADASignalID))
                                     {
                                         int scadaDataSourceID = (int)scadaSourceField.GetValue(realTimeSCADASignalID);
@@ -484,6 +484,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
                                         returnVal.Add(elementID, (UnitConversionManager.UnitIndex)scadaDataSourceStorageUnitField.GetValue(scadaDataSourceID));
                                         formatterNames.Add(elementID, (fieldValue as IDomainField).FieldType.NumericFormatterName);
                                     }
+                                }
+                                else
+                                {
+                                    returnVal.Add(elementID, (fieldValue as IUnitizedField).StorageUnitIndex);
+                                    formatterNames.Add(elementID, (fieldValue as IDomainField).FieldType.NumericFormatterName);
                                 }
                             }
                         }
