@@ -58,6 +58,10 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.Controls
 
       for (int i = 0; i < ids.Count; i++)
       {
+        if (!Cache.Contains(ids[i]))
+        {
+          UpdateCache(ids[i], GetDoubleValue(ids[i]));
+        }
         IDsToDoubleLookup[ids[i]] = Cache[ids[i]];
       }
 
