@@ -617,6 +617,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support
 			IDictionary pipeIdToNodeIdListMap = new Hashtable();
 
 			IDomainElementManager pipeManager = dataSet.DomainElementManager(PipeElementType);
+			m_UDXAlternativeId = ((IScenario)((IModelingElementManager)dataSet.ScenarioManager).Element(scenarioId)).AlternativeID(UDXAlternativeTypeName);
 			IField includeStartNodeField = GetUDXField(pipeManager, ReportPointIncludeStartNode);
 			if (null != includeStartNodeField)
 			{
