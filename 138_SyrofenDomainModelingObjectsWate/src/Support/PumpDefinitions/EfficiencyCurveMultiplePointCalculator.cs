@@ -110,9 +110,10 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				efficiencyCollection.Insert(0,0);
 			}
 
-			// Compared after the zero insert but before sorting, so this checks the last entered
-			// point, not necessarily the largest flow.
-			if(maxFlow > flowCollection[flowCollection.Count-1])
+			// Compared after the zero insert against the largest flow entered so far.
+			double[] sortedFlows = flowCollection.ToArray();
+			Array.Sort(sortedFlows);
+			if(maxFlow > sortedFlows[sortedFlows.Length-1])
 			{
 				flowCollection.Add(maxFlow);
 				//	At no flow conditions (max flow has not been added), no efficiency is present,
