@@ -70,6 +70,67 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
             }
         }
 
+        [Fact]
+        public void MaximumFlowOfASecondDefinitionComesFromItsOwnCurve()
+        {
+            using (WaterModel model = new WaterModel())
+            {
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
+                ISupportElementManager definitions = dataSet.IdahoPumpDefinitionElementManager;
+                int first = NewDesignPointDefinition(definitions, 100.0, 2.0);
+                int second = NewDesignPointDefinition(definitions, 100.0, 5.0);
+
+                IPumpDefinitionCalculator calculator = new PumpDefinitionDesignPointCalculator(definitions);
+                Assert.True(calculator.Compute(first, null));
+                Assert.Equal(4.0, calculator.ComputeMaximumBEPFlow(first), 6);
+                // The curve already computed belongs to the first definition; the second one's
+                // maximum flow is twice its own design flow.
+                Assert.Equal(10.0, calculator.ComputeMaximumBEPFlow(second), 6);
+            }
+        }
+
+        [Fact]
+        public void EfficiencyPointsEnteredOutOfFlowOrderGetNoZeroPointInside()
+        {
+            using (WaterModel model = new WaterModel())
+            {
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
+                ISupportElementManager definitions = dataSet.IdahoPumpDefinitionElementManager;
+                int id = definitions.Add();
+                IEditField curveField = (IEditField)definitions.SupportElementField("DischargeEfficiencyCurve");
+                ICollectionFieldListManager curve = (ICollectionFieldListManager)curveField.GetValue(id);
+                IUnitizedField flow = (IUnitizedField)curve.Field("DischargeEfficiencyCurve_Discharge");
+                IUnitizedField efficiency = (IUnitizedField)curve.Field("DischargeEfficiencyCurve_Efficiency");
+                flow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+                double[] flows = { 3.0, 1.0 };
+                double[] efficiencies = { 60.0, 50.0 };
+                for (int i = 0; i < flows.Length; i++)
+                {
+                    int row = curve.Add();
+                    ((IEditField)flow).SetValue(row, flows[i]);
+                    ((IEditField)efficiency).SetValue(row, efficiencies[i]);
+                }
+                curveField.SetValue(id, curve);
+
+                // The maximum flow 2 lies inside the entered points, so no point is added for it.
+                IEfficiencyCurveCalculator calculator = new EfficiencyCurveMultiplePointCalculator(definitions);
+                Assert.True(calculator.Compute(id, 0.0, 2.0));
+                Assert.Equal(new[] { 0.0, 1.0, 3.0 }, calculator.GetEfficiencyFlowField().GetFlow());
+                double[] curveEfficiencies = calculator.GetEfficiencyField().GetEfficiency();
+                Assert.Equal(0.0, curveEfficiencies[0]);
+                Assert.True(curveEfficiencies[1] > 0 && curveEfficiencies[2] > curveEfficiencies[1]);
+            }
+        }
+
+        private static int NewDesignPointDefinition(ISupportElementManager definitions, double head, double flow)
+        {
+            int id = definitions.Add();
+            ((IEditField)definitions.SupportElementField("PumpDefinitionType")).SetValue(id, (int)PumpDefinitionTypeEnum.DesignPointType);
+            SetUS(definitions, id, "DesignHead", head);
+            SetUS(definitions, id, "DesignDischarge", flow);
+            return id;
+        }
+
         private static int NewMultiplePointDefinition(IdahoDomainDataSet dataSet, double[] flows, double[] heads)
         {
             int calculationOptionsID = ((IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID)).CalculationOptionsID("EpaNetEngine");

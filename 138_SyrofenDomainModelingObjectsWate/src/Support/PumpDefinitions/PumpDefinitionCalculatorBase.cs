@@ -49,6 +49,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		private IField				m_fieldPumpDefinitionType		= null;
 		
 		private int					m_intCurrentElementId = 0;
+		private int					m_intPumpCurveElementId = 0;
 		private double				m_doubleACoefficient = 0;
 		private double				m_doubleBCoefficient = 0;
 		private double				m_doubleCCoefficient = 0;
@@ -79,6 +80,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 			// this computation.
 			Reset();
 			m_intCurrentElementId = id;
+			m_intPumpCurveElementId = id;
 			
 			InitializeData(id, cflm);
 	
@@ -100,6 +102,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			Reset();
 			m_intCurrentElementId = id;
+			m_intPumpCurveElementId = id;
 
 			InitializeData(id, cflm);
 	
@@ -123,12 +126,12 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			m_intCurrentElementId = id;
 			// InitializeData runs before the computed check so IsDataValid reflects this id;
-			// PumpCurveComputed may still be left over from another element.
+			// a curve left over from another element is computed again.
 			InitializeData(id, null);
 
 			if(IsDataValid)
 			{
-				if(!PumpCurveComputed)
+				if(!PumpCurveComputed || m_intPumpCurveElementId != id)
 				{
 					Compute(id, null);
 				}
