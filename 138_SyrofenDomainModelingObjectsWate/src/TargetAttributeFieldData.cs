@@ -98,7 +98,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			}
 
 			ICalibratorAttributeFieldData calibratorAttributeFieldData = null;
-			CalibratorCollectionFields.TryGetValue(elementTypeId, out calibratorAttributeFieldData);
+			if (CalibratorCollectionFields != null) {
+				CalibratorCollectionFields.TryGetValue(elementTypeId, out calibratorAttributeFieldData);
+			}
 
 			return calibratorAttributeFieldData;
 		}
