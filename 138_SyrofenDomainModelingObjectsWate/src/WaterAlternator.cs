@@ -94,8 +94,12 @@ namespace Syrofen.Domain.ModelingObjects.Water
 					string fromName = ((Pair)m_FieldMaps[j]).First.ToString();
 					AlternatorIdAlternativeMap data = (AlternatorIdAlternativeMap)m_FromFieldData[fromName];
 
-					// toFields[j] matches map j only when every target field name exists; a
-					// missing name shifts the later indices.
+					// toFields[j] matches map j; it is null when the target field name does not
+					// exist, and that map is skipped.
+					if(toFields[j] == null)
+					{
+						continue;
+					}
 					data.SetValues(fromId, toId, toType, (IAlternativeField)toFields[j], m_domainDataSet.AlternativeManager(m_intToAlternativeType));
 				}
 			}
@@ -120,10 +124,14 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
 				if( alt.FieldTypeExists(name) )
 				{
-					// Names missing from the alternative type are skipped, so the returned list
-					// can be shorter than the maps.
+					// Source names missing from the alternative type are skipped; a missing target
+					// name keeps its place as null so the list lines up with the maps.
 					IAlternativeField field = (IAlternativeField)m_domainDataSet.FieldManager.AlternativeField(name, altType, elementType, 0);
 					fields.Add(field);
+				}
+				else if(!isFrom)
+				{
+					fields.Add(null);
 				}
 			}
 			return fields;
