@@ -153,7 +153,7 @@ namespace Syrofen.Domain.StormSewer
                                                                                        "CatalogPipeType_CatalogPipeID"))
                 {
                     IDictionary conduitTypes = dataReader.GetValues("ConduitType");
-                    IDictionary conduitShapes = dataReader.GetValues("ConduitType");
+                    IDictionary conduitShapes = dataReader.GetValues("ConduitShape");
                     IDictionary catalogPipeIds = dataReader.GetValues("CatalogPipeType_CatalogPipeID");
                     IDictionary catalogPipeSizes = dataReader.GetValues("CatalogPipeType_CatalogPipeSize");
 
@@ -198,7 +198,9 @@ namespace Syrofen.Domain.StormSewer
                         {
                             ConduitTypeEnum conduitType = (ConduitTypeEnum)conduitTypes[ids[idx]];
 
-                            if (conduitType == ConduitTypeEnum.CatalogConduit)
+                            if (conduitType == ConduitTypeEnum.CatalogConduit &&
+                                (ConduitShapeEnum)conduitShapes[ids[idx]] != ConduitShapeEnum.Undefined &&
+                                (ConduitShapeEnum)conduitShapes[ids[idx]] != ConduitShapeEnum.IrregularClosedSectionType)
                             {
                                 // A null catalog pipe id means no pipe is assigned, so the cast to
                                 // int below is skipped.
@@ -209,7 +211,7 @@ namespace Syrofen.Domain.StormSewer
 
                                     // The label is used only when both the catalog element and its
                                     // size guid are present in the lookup.
-                                    if (catalogPipeClassSizes.ContainsKey(suppportElementId) && catalogPipeClassSizes[suppportElementId].ContainsKey(sizeGuid))
+                                    if (!String.IsNullOrEmpty(sizeGuid) && catalogPipeClassSizes.ContainsKey(suppportElementId) && catalogPipeClassSizes[suppportElementId].ContainsKey(sizeGuid))
                                     {
                                         retval.Add(ids[idx], catalogPipeClassSizes[suppportElementId][sizeGuid]);
                                     }
