@@ -86,9 +86,9 @@ namespace Syrofen.Domain.StormSewer
 					// The item ID returned by Add, not the loop index, addresses the new target
 					// row.
 					var targetItemID = targetListMgr.Add();
-					var shape = (InflowTypeEnum)sourceShapeField.GetValue(item);
+					var shape = (GutterShapeTypeEnum)sourceShapeField.GetValue(item);
 					targetShapeField.SetValue(targetItemID, (int)shape);
-					if (shape == InflowTypeEnum.HydrographLoadType)
+					if (shape == GutterShapeTypeEnum.IrregularGutter)
 					{
 						var sourceCrossSectionData = field.GetGutterCrossSectionDataFor(sourceID, (int)sourceCrossSectionIndexField.GetValue(item));
 						var targetCrossSectionData = GetGutterCrossSectionDataFor(targetID, (int)targetCrossSectionIndexField.GetValue(item));
