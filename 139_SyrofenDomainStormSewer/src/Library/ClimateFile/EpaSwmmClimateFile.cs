@@ -249,10 +249,10 @@ namespace Syrofen.Domain.StormSewer.Library.ClimateFile
                     Year = TryIntParse(tokens, 1);
                     Month = TryIntParse(tokens, 2);
                     Day = TryIntParse(tokens, 3);
-                    // Token 4 is the minimum temperature and token 5 the maximum, the reverse of
-                    // the property declaration order; ToString writes them back in the same order.
-                    MinTemp = TryDoubleParse(tokens, 4);
-                    MaxTemp = TryDoubleParse(tokens, 5);
+                    // Token 4 is the maximum temperature and token 5 the minimum, matching the
+                    // property declaration order; ToString writes them back in the same order.
+                    MaxTemp = TryDoubleParse(tokens, 4);
+                    MinTemp = TryDoubleParse(tokens, 5);
                     EvapRate = TryDoubleParse(tokens, 6);
                     WindSpeed = TryDoubleParse(tokens, 7);
                 }
@@ -298,8 +298,8 @@ namespace Syrofen.Domain.StormSewer.Library.ClimateFile
                     Year,
                     Month,
                     Day,
-                    StarIfNA(MinTemp),
                     StarIfNA(MaxTemp),
+                    StarIfNA(MinTemp),
                     StarIfNA(EvapRate),
                     StarIfNA(WindSpeed));
             }
