@@ -98,16 +98,16 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
                 case 1:
                     return new GutterData.ConventionalGutter
                     {
-                        RoadCrossSlope = compositeResult.RightLine.Slope,
-                        GutterCrossSlope = compositeResult.LeftLine.Slope,
+                        RoadCrossSlope = openToRight ? compositeResult.RightLine.Slope : compositeResult.LeftLine.Slope,
+                        GutterCrossSlope = openToRight ? compositeResult.LeftLine.Slope : compositeResult.RightLine.Slope,
                         IsDepressed = true,
-                        GutterWidth = compositeResult.BreakSlopePoint.x - roadPoints[0].x
+                        GutterWidth = openToRight ? compositeResult.BreakSlopePoint.x - roadPoints[0].x : roadPoints[roadPoints.Length - 1].x - compositeResult.BreakSlopePoint.x
                     };
                 case 2:
                     return new GutterData.ParabolicGutter
                     {
-                        Height = System.Math.Abs(GutterMathLibrary.CalcYOfParabolaVertex(parabolicResult.A, parabolicResult.B, parabolicResult.C) - roadPoints[0].y),
-                        Width = GutterMathLibrary.CalcXOfParabolaVertex(parabolicResult.A, parabolicResult.B) - roadPoints[0].x
+                        Height = System.Math.Abs(GutterMathLibrary.CalcYOfParabolaVertex(parabolicResult.A, parabolicResult.B, parabolicResult.C) - (openToRight ? roadPoints[0].y : roadPoints[roadPoints.Length - 1].y)),
+                        Width = openToRight ? GutterMathLibrary.CalcXOfParabolaVertex(parabolicResult.A, parabolicResult.B) - roadPoints[0].x : roadPoints[roadPoints.Length - 1].x - GutterMathLibrary.CalcXOfParabolaVertex(parabolicResult.A, parabolicResult.B)
                     };
                 case 3:
                     return new GutterData.VShapedGutter
