@@ -112,7 +112,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
       /// relative elevation. An empty collection gives an empty list.
       /// </summary>
       private IList<GeometryPoint> ReadPoints() {
-         var collection = Val<ICollectionFieldListManager>("IrregularGutterCrossSection");
+         var collection = Val<ICollectionFieldListManager>(_FieldNames.IrregularCrossSectionLabel);
          int count = collection.Count;
          return Enumerable.Range(0, count)
                           .Select(index => new GeometryPoint() {
