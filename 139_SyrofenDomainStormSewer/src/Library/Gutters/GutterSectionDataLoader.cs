@@ -40,7 +40,8 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
             default:
                throw new ArgumentOutOfRangeException();
          }
-         gutterSectionData.LongitudinalSlope = GetSlope();
+         if (gutterSectionData != null)
+            gutterSectionData.LongitudinalSlope = GetSlope();
          return gutterSectionData;
       }
 
