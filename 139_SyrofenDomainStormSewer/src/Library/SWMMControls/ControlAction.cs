@@ -13,7 +13,7 @@ namespace Syrofen.Domain.StormSewer.Library.SWMMControls
         protected override string GetFormatPattern {
             // Captures LinkID and ExecutionType (TIMESTEP or IMMEDIATE). Leading whitespace is
             // allowed.
-            get { return @"\s*LINK\s+(?<LinkID>.+)\s+(?<ExecutionType>TIMESTEP|IMMEDIATE)\s+settin\s.*$"; }
+            get { return @"\s*LINK\s+(?<LinkID>.+)\s+(?<ExecutionType>TIMESTEP|IMMEDIATE)\s+(?i:SETTING)\b.*$"; }
         }
     }
 }
