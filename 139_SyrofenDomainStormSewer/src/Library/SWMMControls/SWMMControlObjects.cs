@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Syrofen.Support.Units;
 using System;
 using System.Linq;
+using System.Globalization;
 
 namespace Syrofen.Domain.StormSewer.Library.SWMMControls
 {
@@ -175,14 +176,14 @@ namespace Syrofen.Domain.StormSewer.Library.SWMMControls
             double val = double.NaN;
             // This indexes token 5, so a condition with fewer than six tokens throws here.
             // ControlsParser.ParseLine catches that and keeps the original line.
-            if (double.TryParse(Tokens[VALUE_INDEX], out val))
+            if (double.TryParse(Tokens[VALUE_INDEX], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val))
             {
                 val = _TargetValUnit.ConvertFrom(val, _SourceValUnit);
                 // The rebuilt line joins tokens with single spaces. Original spacing and anything
                 // after the value token are lost.
                 return string.Format(GetFormatPattern, 
                     Operator, ElementCategory, Element, Attribute, 
-                    ComparisonOperator, val.ToString("F6"));
+                    ComparisonOperator, val.ToString("F6", CultureInfo.InvariantCulture));
             }
             return ControlLine;
         }
