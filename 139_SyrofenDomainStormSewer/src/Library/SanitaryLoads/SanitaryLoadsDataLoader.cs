@@ -108,6 +108,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
                 // second, so both read values must be in those units.
                 timeField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours; 
                 IUnitizedField flowField = (IUnitizedField)collection.Field("PropertyConnectionSanitaryHydrographType_Hydrograph_Flow");
+                flowField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 ICurve curve = new Curve(Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours, Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond);
                 for (var i = 0; i < count; i++)
                 {
