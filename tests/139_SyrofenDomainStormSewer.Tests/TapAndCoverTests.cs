@@ -67,5 +67,26 @@ namespace Syrofen.Domain.StormSewer.Tests
 
             Assert.Null(calculator.GetConduitCoverData(8, 100.0, 99.0, 0.6, 0.05, MeasureCoverType.PipeSoffit));
         }
+
+        /// <summary>A terrain model that covers conduit 7 but samples no ground along it.</summary>
+        private sealed class NoGroundSampled : IDTMSurfaceReader
+        {
+            public IList<Point> ReadLinkSurfaceElevations(int linkId)
+            {
+                return new List<Point>();
+            }
+
+            public bool HasValidDTMData { get; set; }
+            public IList<int> LinkIDs { get { return new List<int> { 7 }; } }
+            public string TerrainModelLabel { get { return "No ground"; } }
+        }
+
+        [Fact]
+        public void ConduitWithNoGroundPointsHasNoCover()
+        {
+            ConduitCoverCalculator calculator = new ConduitCoverCalculator(new NoGroundSampled());
+
+            Assert.Null(calculator.GetConduitCoverData(7, 100.0, 99.0, 0.6, 0.05, MeasureCoverType.PipeSoffit));
+        }
     }
 }

@@ -26,7 +26,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
             var coverData = new ConduitCoverData();
             var points = _DTMSurfaceReader.ReadLinkSurfaceElevations(conduitID);
 
-            if (points == null)
+            if (points == null || points.Count == 0)
             {
                 return null;
             }
