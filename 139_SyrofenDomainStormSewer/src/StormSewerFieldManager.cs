@@ -572,7 +572,11 @@ namespace Syrofen.Domain.StormSewer
 						return new DesignConstraintField( DomainDataSet, attributeType, deType,
 							alternativeRecordDataBroker , "Design_SystemTractiveStressDesignMinimum" );
 					case "Physical_TopElevation":
-						return new TopElevationDomainElementField( DomainDataSet, attributeType, deType, alternativeRecordDataBroker );
+						if (IsValidTopElevationElementType(deType.Id) && !UseStandardField)
+						{
+							return new TopElevationDomainElementField( DomainDataSet, attributeType, deType, alternativeRecordDataBroker );
+						}
+						return base.NewDomainElementField(attributeType, deType, alternativeRecordDataBroker);
 					case "OnGradeType_LongitudinalSlope" :
 						return new LongitudinalSlopeDomainField(DomainDataSet, attributeType, deType,
 							alternativeRecordDataBroker, base.DomainElementField("InletLocation",
@@ -650,7 +654,7 @@ namespace Syrofen.Domain.StormSewer
 
         /// <summary>
         /// Same exclusions as IsValidElementType except DropManhole and LowFlowDiversion, which are
-        /// accepted here. Only NewAlternativeField consults it.
+        /// accepted here. NewAlternativeField and NewDomainElementField consult it.
         /// </summary>
         protected virtual bool IsValidTopElevationElementType(int elementTypeID)
         {
