@@ -42,7 +42,7 @@ namespace Syrofen.Domain.StormSewer.Support.Components.Rainfall
 
 			if (intensityUnit != Unit.None && intensityUnit.Dimension == Dimension.RainfallIntensity)
 			{
-				return intensityUnit.ConvertFrom(iReturn, Unit.InchesPerHour);
+				return Unit.InchesPerHour.ConvertFrom(iReturn, intensityUnit);
 			}
 			else
 			{
