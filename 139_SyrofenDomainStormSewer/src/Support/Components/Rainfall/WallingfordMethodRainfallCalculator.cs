@@ -184,7 +184,7 @@ namespace Syrofen.Domain.StormSewer.Support.Components.Rainfall
 						else if (M5D < 50) Cr = Interpolator.Linear(M5D, 40, 50, 0.84, 0.85);
 						else if (M5D < 75) Cr = Interpolator.Linear(M5D, 50, 75, 0.85, 0.87);
 						else if (M5D < 100) Cr = Interpolator.Linear(M5D, 75, 100, 0.87, 0.88);
-						else Cr = 0.78;
+						else Cr = 0.88;
 						break;
 					case 3:
 						if (M5D < 5) Cr = 0.89;
