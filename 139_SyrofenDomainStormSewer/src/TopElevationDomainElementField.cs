@@ -71,7 +71,7 @@ namespace Syrofen.Domain.StormSewer
 
         public override System.Collections.IDictionary GetValues(HmIDCollection ids)
         {
-            IHmIDToObjectDictionary topToGroundDic =		(IHmIDToObjectDictionary)SetTopToGroundElevation.GetValues();
+            IHmIDToObjectDictionary topToGroundDic =		(IHmIDToObjectDictionary)SetTopToGroundElevation.GetValues(ids);
             IHmIDToObjectDictionaryEnumerator en =			topToGroundDic.GetEnumerator();
 
             IHmIDToDoubleDictionary values =				new HmIDToDoubleHashtable(topToGroundDic.Count);
