@@ -396,7 +396,7 @@ namespace Syrofen.Drawing
             // height above the center. Example: a box centered at (5,5) sent to MoveTo(20,10)
             // moves every corner by (15,5).
             oldBoundingBox.X = x - (oldBoundingBox.Width * .5);
-            oldBoundingBox.Y = y + (oldBoundingBox.Height * .5);
+            oldBoundingBox.Y = y - (oldBoundingBox.Height * .5);
 
             GeometryPoint newCenterPoint = oldBoundingBox.Center;
 
