@@ -212,6 +212,8 @@ namespace Syrofen.Drawing
          ColorCodingLegendDrawingObject clone = new ColorCodingLegendDrawingObject(
             ID,
             m_layerDefinition);
+         clone.m_width = m_width;
+         clone.m_height = m_height;
          return clone;
       }
 
