@@ -160,7 +160,16 @@ namespace Syrofen.Drawing
 
       public override object Clone()
       {
-         var pdo = new ConnectionDecorationDrawingObject(ID, m_layerDefinition);
+         // The ID constructor would reset the shared table row to two empty points, so the clone
+         // takes the ID from CopyDataFromDrawingObject instead.
+         var pdo = new ConnectionDecorationDrawingObject(m_layerDefinition);
+         pdo.CopyDataFromDrawingObject(this);
+         pdo.m_startDrawingObject = m_startDrawingObject;
+         pdo.m_stopDrawingObject = m_stopDrawingObject;
+         pdo.StartDrawingObjectID = StartDrawingObjectID;
+         pdo.StopDrawingObjectID = StopDrawingObjectID;
+         pdo.StartDrawingObjectElementTypeID = StartDrawingObjectElementTypeID;
+         pdo.StopDrawingObjectElementTypeID = StopDrawingObjectElementTypeID;
 
          return pdo;
       }

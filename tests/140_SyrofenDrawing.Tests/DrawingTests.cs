@@ -271,6 +271,135 @@ namespace Syrofen.Drawing.Tests
             Assert.Equal(2, loaded.FindNodeInLayers(2).AttachedLinkCount);
         }
 
+        /// <summary>
+        /// Exposes the bounding box merge that composite objects use for their drawing region.
+        /// </summary>
+        private sealed class BoundsProbe : PointDrawingObject
+        {
+            public BoundsProbe(LayerDefinition layer) : base(1, layer) { }
+            public GeometryRectangle Merge(params GeometryRectangle[] rects) { return GetBoundingRect(rects); }
+        }
+
+        [Fact]
+        public void MergedBoundingBoxCoversEveryPart()
+        {
+            Drawing drawing = new Drawing();
+            BoundsProbe probe = new BoundsProbe(new LayerDefinition(drawing, ShapeType.Point, NodeTypeId, DrawingSymbol.FilledSquare));
+            // Boxes keep Y at the top edge with a negative height: this one spans y 0 to 10.
+            GeometryRectangle box = new GeometryRectangle(0, 10, 10, -10);
+
+            GeometryRectangle higher = probe.Merge(box, new GeometryRectangle(0, 15, 10, -10));
+            Assert.Equal(15, higher.Top);
+            Assert.Equal(0, higher.Bottom);
+
+            GeometryRectangle lower = probe.Merge(box, new GeometryRectangle(0, 5, 10, -10));
+            Assert.Equal(10, lower.Top);
+            Assert.Equal(-5, lower.Bottom);
+        }
+
+        [Fact]
+        public void PolygonMovesToTheCentreAndStaysClosed()
+        {
+            Drawing drawing = new Drawing();
+            LayerDefinition areas = new LayerDefinition(drawing, ShapeType.Polygon, 3, DrawingSymbol.Polygon);
+            drawing.AddLayerDefinition(areas);
+            Assert.True(areas.AddPolygonDrawingObjects(new[] { 7 },
+                new[] { new GeometryPoint(0, 0), new GeometryPoint(10, 0), new GeometryPoint(10, 10), new GeometryPoint(0, 10), new GeometryPoint(0, 0) },
+                null, new[] { 5 }, null));
+            IDrawingObject polygon = areas.GetDrawingObject(7);
+
+            // Centred at (5,5), sent to (20,10): every corner moves by (15,5).
+            polygon.MoveTo(20, 10);
+            Assert.Equal(new GeometryPoint(15, 5), ((IPolygonDrawingObject)polygon).Points[0]);
+            Assert.Equal(new GeometryPoint(25, 15), ((IPolygonDrawingObject)polygon).Points[2]);
+
+            // Moving the first vertex moves the closing point with it.
+            polygon.MoveTo(12, 3, 0);
+            GeometryPoint[] points = ((IPolygonDrawingObject)polygon).Points;
+            Assert.Equal(new GeometryPoint(12, 3), points[0]);
+            Assert.Equal(new GeometryPoint(12, 3), points[4]);
+        }
+
+        [Fact]
+        public void ClonedConnectionKeepsItsEnds()
+        {
+            Drawing drawing = NewNetwork();
+            LayerDefinition nodes = (LayerDefinition)drawing.GetLayerDefinition(NodeTypeId);
+            nodes.UpdateConnection(1, NodeTypeId, 3);
+            ConnectionDecorationDrawingObject connection = ((ICompositeDrawingObject)drawing.FindNodeInLayers(1)).DrawingObjects
+                .OfType<ConnectionDecorationDrawingObject>().First();
+
+            ConnectionDecorationDrawingObject clone = (ConnectionDecorationDrawingObject)connection.Clone();
+
+            Assert.Equal(new GeometryPoint(20, 0), clone.Points[1]);
+            Assert.Equal(new GeometryPoint(20, 0), connection.Points[1]);
+            Assert.Same(connection.StopDrawingObject, clone.StopDrawingObject);
+            Assert.True(clone == connection);
+        }
+
+        [Fact]
+        public void ContourLabelsAndExtentsFollowTheDrawingOffset()
+        {
+            Drawing drawing = new Drawing();
+            drawing.UpdateContourData(1, new[] { new GeometryPoint(0, 0), new GeometryPoint(10, 0) }, new[] { 2 }, new[] { Blue, Blue }, 1.0,
+                new[] { new GeometryPoint(5, 0) }, "10".ToCharArray(), new[] { 2 }, new[] { Blue }, 1.0);
+
+            drawing.SetDrawingOffset(new GeometryPoint(-100, 0));
+
+            ContourDrawingData contour = drawing.GetContourDrawingData(1);
+            Assert.Equal(new GeometryPoint(100, 0), contour.Points[0]);
+            Assert.Equal(new GeometryPoint(105, 0), contour.LabelPoints[0]);
+            Assert.Equal(99.99, contour.BoundingBox.Left, 6);
+            Assert.Equal(110.01, contour.BoundingBox.Right, 6);
+        }
+
+        [Fact]
+        public void DecompressesFilesWhoseNamesHoldCommas()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "drawing140-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string first = Path.Combine(folder, "North, East.prj");
+                string second = Path.Combine(folder, "North, East.prj.db");
+                File.WriteAllText(first, "project");
+                File.WriteAllText(second, "database");
+                string seed = Path.Combine(folder, "seed.gz");
+                Assert.True(GZip.Compress(new[] { first, second }, seed));
+
+                ArrayList files;
+                Assert.True(GZip.Decompress(Path.Combine(folder, "Untitled1"), seed, out files));
+
+                Assert.Equal(new[] { Path.Combine(folder, "Untitled1.prj"), Path.Combine(folder, "Untitled1.prj.db") }, files.Cast<string>());
+                Assert.Equal("project", File.ReadAllText(Path.Combine(folder, "Untitled1.prj")));
+                Assert.Equal("database", File.ReadAllText(Path.Combine(folder, "Untitled1.prj.db")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ExportedPartialEllipseReachesTheEndOfItsSweep()
+        {
+            Syrofen.Drawing.Export.DXFWriter.DXFDrawingRecorder recorder = new Syrofen.Drawing.Export.DXFWriter.DXFDrawingRecorder("ARC");
+            recorder.DrawOutlinePartialEllipse(0, 0, 2, 2, 0, Math.PI, 4);
+
+            MemoryStream memory = new MemoryStream();
+            StreamWriter writer = new StreamWriter(memory);
+            recorder.GeneratedDXFBlock.Write(writer);
+            writer.Flush();
+            string[] lines = System.Text.Encoding.UTF8.GetString(memory.ToArray()).Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+
+            // The vertices fall at 0, 45, 90, 135 and 180 degrees, so the last one is (-2, 0).
+            int lastVertex = Array.LastIndexOf(lines, "VERTEX");
+            Assert.Equal(5, lines.Count(line => line == "VERTEX"));
+            int x = Array.IndexOf(lines, "  10", lastVertex);
+            Assert.Equal(-2, double.Parse(lines[x + 1], System.Globalization.CultureInfo.InvariantCulture), 6);
+            Assert.Equal(0, double.Parse(lines[Array.IndexOf(lines, "  20", lastVertex) + 1], System.Globalization.CultureInfo.InvariantCulture), 6);
+        }
+
         private static int Count(string text, string word)
         {
             int count = 0;
