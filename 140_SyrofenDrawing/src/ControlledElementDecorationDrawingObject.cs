@@ -63,6 +63,7 @@ namespace Syrofen.Drawing
       public override object Clone()
       {
          var pdo = new ControlledElementDecorationDrawingObject(ID, m_layerDefinition);
+         pdo.CopyDataFromDrawingObject(this);
          pdo.m_parentIsActive = m_parentIsActive;
 
          return pdo;
