@@ -55,6 +55,7 @@ namespace Syrofen.Drawing
         {
             DiversionLinkDecorationDrawingObject drawingObject =
                 new DiversionLinkDecorationDrawingObject(this.ID, this.m_layerDefinition);
+            drawingObject.CopyDataFromDrawingObject(this);
             drawingObject.m_parentIsActive = this.m_parentIsActive;
             return drawingObject;
         }
