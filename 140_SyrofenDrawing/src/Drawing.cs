@@ -3264,6 +3264,15 @@ namespace Syrofen.Drawing
 				// (100,0), new (40,0) and x = 10 give 110 physical, then 70 world.
 				contourDrawingData.Points = this.ConvertWorldToPhysicalCoordinates( contourDrawingData.Points, e.OldDrawingOffset );
 				contourDrawingData.Points = this.ConvertPhysicalToWorldCoordinates( contourDrawingData.Points, e.NewDrawingOffset );
+				contourDrawingData.LabelPoints = this.ConvertWorldToPhysicalCoordinates( contourDrawingData.LabelPoints, e.OldDrawingOffset );
+				contourDrawingData.LabelPoints = this.ConvertPhysicalToWorldCoordinates( contourDrawingData.LabelPoints, e.NewDrawingOffset );
+				GeometryRectangle contourBoundingBox = contourDrawingData.BoundingBox;
+				if( ! contourBoundingBox.IsEmpty )
+				{
+					contourBoundingBox.X = contourBoundingBox.X + e.OldDrawingOffset.X - e.NewDrawingOffset.X;
+					contourBoundingBox.Y = contourBoundingBox.Y + e.OldDrawingOffset.Y - e.NewDrawingOffset.Y;
+					contourDrawingData.BoundingBox = contourBoundingBox;
+				}
 			}
 
 			//amend the afterdraw data too
