@@ -197,7 +197,7 @@ namespace Syrofen.Drawing
 
                 if (rects[j].Bottom < retVal.Bottom)
                 {
-                    retVal.Height -= rects[j].Bottom - retVal.Bottom;
+                    retVal.Height += rects[j].Bottom - retVal.Bottom;
                 }
 
                 if (rects[j].Top > retVal.Top)
