@@ -182,8 +182,8 @@ namespace Syrofen.Drawing.Export.DXFWriter
 			double[] y;
 
 			// The points run from the start angle in sweep/numSlices steps. With sweep π and 4
-			// slices they fall at 0, π/4, π/2 and 3π/4 past the start.
-			this.CalculateEllipsePoints(centerX, centerY, horizontalRadius, verticalRadius, startAngleInRadians, sweepAngleInRadians, numSlices, out x, out y);
+			// slices they fall at 0, π/4, π/2, 3π/4 and π past the start.
+			this.CalculateEllipsePoints(centerX, centerY, horizontalRadius, verticalRadius, startAngleInRadians, sweepAngleInRadians * (numSlices + 1) / numSlices, numSlices + 1, out x, out y);
 			// The polyline is left open, so it has no chord or radii back to the center.
 			this.DrawPolyline(x, y);
 		}
