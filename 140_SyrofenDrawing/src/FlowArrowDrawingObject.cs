@@ -60,6 +60,7 @@ namespace Syrofen.Drawing
         public override object Clone()
         {
             FlowArrowDrawingObject flowArrow = new FlowArrowDrawingObject(ID, m_layerDefinition);
+            flowArrow.CopyDataFromDrawingObject(this);
             // Fields are set directly so the setters don't flip the angle again or recompute
             // base.IsActive.
             flowArrow.m_direction = m_direction;
