@@ -20,7 +20,7 @@ namespace Syrofen.Drawing
             if (!string.IsNullOrEmpty(fileInfo))
             {
                 // example string 0,4567,layerFoo.dwg
-                string[] info = fileInfo.Split(',');
+                string[] info = fileInfo.Split(new char[] { ',' }, 3);
                 if (info != null && info.Length == 3)
                 {
                     gzf = new GZippedFile();
