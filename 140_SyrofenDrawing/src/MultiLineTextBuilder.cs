@@ -108,15 +108,21 @@ namespace Syrofen.Drawing
 
       private void EnsureNumLines(int count)
       {
-         // New lines start with no earlier lengths, so line arrays added by a later group have
-         // fewer entries than the number of groups.
+         // New lines start with zero lengths for earlier groups, so every line array has
+         // one entry per group.
          if (count > NumLines)
          {
             int diff = count - NumLines;
+            int groups = NumLines > 0 ? ((Int32Collection)LengthLines[0]).ToArray().Length : 0;
             for (int ii = 0; ii < diff; ++ii)
             {
                CharacterLines.Add(new CharCollection());
-               LengthLines.Add(new Int32Collection());
+               Int32Collection lengths = new Int32Collection();
+               for (int g = 0; g < groups; ++g)
+               {
+                  lengths.Add(0);
+               }
+               LengthLines.Add(lengths);
             }
 
             NumLines = count;
