@@ -142,9 +142,9 @@ namespace Syrofen.Drawing
 							CopyAttributesToNewStringLine(0, i);
 						}
 					}
-
-					m_InitialTextHasBeenSet = true;
 				}
+
+				m_InitialTextHasBeenSet = true;
 
 				int currentLineCountNoExtras = this.NumberOfLines;
 				int extraLinesIndex = currentLineCountNoExtras - 1;
