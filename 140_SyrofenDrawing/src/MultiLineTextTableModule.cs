@@ -147,6 +147,7 @@ namespace Syrofen.Drawing
          }
 
          // Keeps the first Length - 1 lines in order and drops the last one from the array.
+         m_TextTableModules[ m_TextTableModules.Length - 1 ].Dispose();
          TextDrawingObjectTableModule[] newTextTableModules = new TextDrawingObjectTableModule[ m_TextTableModules.Length - 1 ];
          Array.Copy( m_TextTableModules, 0, newTextTableModules, 0, newTextTableModules.Length );
          m_TextTableModules = newTextTableModules;
@@ -262,6 +263,7 @@ namespace Syrofen.Drawing
             textTableModule.Read( astream, aiVersion );
             textTableModules.Add( textTableModule );
          }
+         Dispose();
          m_TextTableModules = textTableModules.ToArray();
       }
 
