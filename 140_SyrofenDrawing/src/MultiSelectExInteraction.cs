@@ -31,7 +31,7 @@ namespace Syrofen.Drawing
 			: base( drawingControl, startPoint, makeCurrentInteractionRestorable, cancelCurrentInteraction )
 		{
 			m_multipleSelectEx = multipleSelectEx;
-			// The subscriptions made here are removed only when the selection ends.
+			// The subscriptions made here are removed when the selection ends or this interaction completes or is cancelled.
 			InitializeEvents();
 		}
 
@@ -475,12 +475,14 @@ namespace Syrofen.Drawing
 		protected override void HandleInteractionCompletedCore(IDrawingControl drawingControl, MouseEventArgs e)
 		{
 			base.HandleInteractionCompletedCore (drawingControl, e);
+			DisposeEvents();
 			CancelSelectionInteractions( drawingControl );
 		}
 
 		protected override void HandleInteractionCancelledCore(IDrawingControl drawingControl)
 		{
 			base.HandleInteractionCancelledCore (drawingControl);
+			DisposeEvents();
 			CancelSelectionInteractions( drawingControl );
 		}
 		#endregion
