@@ -323,10 +323,10 @@ namespace Syrofen.Drawing
                         CoordinateCollection.Add(newVal[i]);
                         // If the item grows, the last old value is repeated. With an old length of
                         // 2 and a new length of 4, the colour indexes used are 0, 1, 1, 1. If the
-                        // old length was 0, colors.Length - 1 is -1 and this indexing throws.
-                        ColorCollection.Add(colors[(i < colors.Length ? i : colors.Length - 1)]);
-                        RotationCollection.Add(rotations[(i < rotations.Length ? i : rotations.Length - 1)]);
-                        StyleCollection.Add(styles[(i < styles.Length ? i : styles.Length - 1)]);
+                        // old length was 0, the defaults of a new item are used.
+                        ColorCollection.Add(colors.Length > 0 ? colors[(i < colors.Length ? i : colors.Length - 1)] : ColorLibrary.ToDrawingColor(Color.Black));
+                        RotationCollection.Add(rotations.Length > 0 ? rotations[(i < rotations.Length ? i : rotations.Length - 1)] : 0);
+                        StyleCollection.Add(styles.Length > 0 ? styles[(i < styles.Length ? i : styles.Length - 1)] : 0);
                     }
                     // The new index equals the item count minus one, which is the last position
                     // after removal and re-add.
@@ -686,9 +686,9 @@ namespace Syrofen.Drawing
                     // append at end
                     for (int i = 0; i < newStyleLength; i++)
                     {
-                        CoordinateCollection.Add(coords[i < coords.Length ? i : coords.Length - 1]);
-                        ColorCollection.Add(colors[i < colors.Length ? i : colors.Length - 1]);
-                        RotationCollection.Add(rotations[i < rotations.Length ? i : rotations.Length - 1]);
+                        CoordinateCollection.Add(coords.Length > 0 ? coords[i < coords.Length ? i : coords.Length - 1] : GeometryPoint.Empty);
+                        ColorCollection.Add(colors.Length > 0 ? colors[i < colors.Length ? i : colors.Length - 1] : ColorLibrary.ToDrawingColor(Color.Black));
+                        RotationCollection.Add(rotations.Length > 0 ? rotations[i < rotations.Length ? i : rotations.Length - 1] : 0);
                         StyleCollection.Add(newVal[i]);
                     }
                     int newIndex = LengthCollection.Add(newStyleLength);
