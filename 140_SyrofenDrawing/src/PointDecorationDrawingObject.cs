@@ -542,7 +542,7 @@ namespace Syrofen.Drawing
 		protected virtual bool GetCenterAndRotateOnPolylineData( GeometryPoint[] points, out GeometryPoint location, out double angle )
 		{
 			// check on data
-			if( points == null || points.Length == 0 )
+			if( points == null || points.Length < 2 )
 			{
 				location = GeometryPoint.Empty;
 				angle = 0.0;
