@@ -128,6 +128,7 @@ namespace Syrofen.Drawing
 			// All state apart from the cached box is read from the layer table by ID, so the clone
 			// reads the same row.
 			PointDrawingObject clonedDrawingObject = new PointDrawingObject(ID, m_layerDefinition);
+			clonedDrawingObject.m_boundingBox = m_boundingBox;
 			return clonedDrawingObject;
 		}
 
