@@ -236,7 +236,7 @@ namespace Syrofen.Drawing
             // m_boundingBox from the moved points.
             GeometryPoint bufferCenter = m_boundingBox.Center;
             m_boundingBox.X = x - m_boundingBox.Width * 0.5;
-            m_boundingBox.Y = y + m_boundingBox.Height * 0.5;
+            m_boundingBox.Y = y - m_boundingBox.Height * 0.5;
             GeometryPoint finalCenter = m_boundingBox.Center;
 
             double moveByX = finalCenter.X - bufferCenter.X;
@@ -253,13 +253,19 @@ namespace Syrofen.Drawing
         public override void MoveTo(double x, double y, int index)
         {
             GeometryPoint[] points = Points;
-            // An out-of-range index is ignored. Only the stored vertex at that index is replaced.
+            // An out-of-range index is ignored. The stored vertex at that index is replaced, and
+            // the first and closing points are kept equal so the ring stays closed.
             if (index < 0 || index >= points.Length)
             {
                 return;
             }
             points[index].X = x;
             points[index].Y = y;
+            if (index == 0 || index == points.Length - 1)
+            {
+                points[0] = points[index];
+                points[points.Length - 1] = points[index];
+            }
             Points = points;            
         }
 
