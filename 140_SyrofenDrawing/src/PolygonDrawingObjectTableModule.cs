@@ -140,7 +140,7 @@ namespace Syrofen.Drawing
 						CoordinateCollection.Add(newVal[i]);
 						// If the new run is longer, the last old colour is reused, so 3 old
 						// colours for 5 points give colours 0, 1, 2, 2, 2.
-						ColorCollection.Add(cachedColors[i < cachedColors.Length ? i : cachedColors.Length - 1]);
+						ColorCollection.Add(cachedColors.Length > 0 ? cachedColors[i < cachedColors.Length ? i : cachedColors.Length - 1] : ColorLibrary.ToDrawingColor(Color.FromArgb(100, Color.Black)));
 					}
 
 					// The reshaped shape moves to the end, so its position becomes the new last
