@@ -279,7 +279,7 @@ namespace Syrofen.Drawing
 			GeometryRectangle rect = BoundingBox;
 			GeometryPoint oldCenter = rect.Center;
 			rect.X = x - rect.Width * .5;
-			rect.Y = y + rect.Height * .5;
+			rect.Y = y - rect.Height * .5;
 			GeometryPoint newCenter = rect.Center;
 
 			// All points are shifted by the difference between the old and new box centres, so the
