@@ -434,7 +434,7 @@ namespace Syrofen.Drawing
                     ColorCollection.Add(ColorLibrary.ToDrawingColor(Color.Black));
                 }
 
-                LengthCollection.Add(4);
+                LengthCollection.Add(2);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(newVal);
                 SelectedCollection.Add((byte)(DrawingSelectionType.None));
