@@ -374,6 +374,7 @@ namespace Syrofen.Drawing
          if(textDrawingObject != null)
          {
             m_fontInfo = textDrawingObject.m_fontInfo;
+            m_justification = textDrawingObject.m_justification;
             m_orientedBoxPoints = textDrawingObject.m_orientedBoxPoints;
             m_centerPoint = textDrawingObject.m_centerPoint;
             Offset = textDrawingObject.Offset;
