@@ -501,9 +501,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
                     continue;
                 }
 
-                // An element present in the target maps but absent from alternativeElementIDs
-                // fails on this indexer cast, as an unboxing of null.
-                var alternativeElementId = (int)alternativeElementIDs[elementID];
+                // An unset reference comes back as null in the batch read and is treated as no
+                // signal.
+                object signalHolder = alternativeElementIDs[elementID];
+                var alternativeElementId = signalHolder is null ? 0 : (int)signalHolder;
                 if (alternativeElementId <= 0 || !DomainDataSet.Exists(alternativeElementId))
                 {
                     continue;
