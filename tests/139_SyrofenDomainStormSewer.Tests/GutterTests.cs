@@ -59,5 +59,16 @@ namespace Syrofen.Domain.StormSewer.Tests
             GeometryPoint[] kept = GutterMathLibrary.VWCurveSimplificationFromNumber(points, 4);
             Assert.Equal(new[] { 0.0, 1.0, 3.0, 4.0 }, System.Array.ConvertAll(kept, p => p.x));
         }
+
+        [Fact]
+        public void TrivialCompositeFitOfThreePointsBreaksAtTheMiddleOne()
+        {
+            GeometryPoint[] points = { new GeometryPoint(0.0, 0.0), new GeometryPoint(1.0, 0.08), new GeometryPoint(2.0, 0.1) };
+
+            CompositeGutterFitResult fit = GutterMathLibrary.CalcCompositeOfBestFitTrivial(points);
+
+            Assert.Equal(0.08, fit.LeftLine.Slope, 6);
+            Assert.Equal(0.02, fit.RightLine.Slope, 6);
+        }
     }
 }

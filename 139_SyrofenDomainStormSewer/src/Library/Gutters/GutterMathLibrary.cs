@@ -474,7 +474,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 
       GeometryPoint breakPoint = points[0];
       LineOfBestFitResult firstSectionLine = CalcLineOfBestFit(GetSubset(points, 0, 1).ToArray());
-      LineOfBestFitResult secondSectionLine =CalcLineOfBestFit(GetSubset(points, 2, points.Length - 1).ToArray());
+      LineOfBestFitResult secondSectionLine =CalcLineOfBestFit(GetSubset(points, 1, points.Length - 1).ToArray());
       double mostMerits = Double.PositiveInfinity;
       // Every interior point is tried as the break, and the pair whose product of merits is
       // smallest is kept.
@@ -818,11 +818,11 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
       int i = 0;
       double epsilon = 1;
       List<GeometryPoint> p = RDPCurveSimplification(points, epsilon);
-      // Epsilon is halved until exactly three points remain, giving one break point, with at most
-      // 100 tries; the increase branch is taken only when the input has fewer than three points.
+      // Epsilon is raised while more than three points remain and halved while fewer remain, until
+      // exactly three are left, giving one break point, with at most 100 tries.
       while ((p.Count != 3) && (i < 100))
       {
-        if (points.Length < 3)
+        if (p.Count > 3)
         { // increase epsilon
           epsilon *= 3;
         }
@@ -850,7 +850,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
       List<GeometryPoint> p = RDPSquaredCurveSimplification(points, epsilon);
       while ((p.Count != 3) && (i < 100))
       {
-        if (points.Length < 3)
+        if (p.Count > 3)
         { // increase epsilon
           epsilon *= 3;
         }
