@@ -248,7 +248,7 @@ namespace Syrofen.Domain.StormSewer.Support.Components.Rainfall
 						else if (M5D < 75) Cr = Interpolator.Linear(M5D, 50, 75, 0.93, 0.94);
 						else if (M5D < 100) Cr = Interpolator.Linear(M5D, 75, 100, 0.94, 0.94);
 						else if (M5D < 150) Cr = Interpolator.Linear(M5D, 100, 150, 0.94, 0.94);
-						else if (M5D < 200) Cr = Interpolator.Linear(M5D, 120, 200, 0.94, 0.95);
+						else if (M5D < 200) Cr = Interpolator.Linear(M5D, 150, 200, 0.94, 0.95);
 						else Cr = 0.95;
 						break;
 					case 4:
