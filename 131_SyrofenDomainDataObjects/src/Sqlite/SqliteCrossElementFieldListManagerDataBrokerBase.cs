@@ -352,7 +352,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			double? returnValue = null;
 			cmd.ExecuteDouble(ref returnValue);
 
-			return returnValue.Value;
+			return returnValue.HasValue ? returnValue.Value : double.NaN;
 		}
 
 		public virtual void SetValue(int index, int fieldTypeId, string fieldTypeName, object value)
