@@ -394,8 +394,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
           // A NULL here may mean the enumerated-member row was never created. The LEFT JOIN in
           // GetValueCommandTextDelegate yields NULL in that case. The row is inserted and the read
-          // is repeated, and the second read then sees the inserted row.
-          InitializeEnumRecord(domainElementID, altID, fieldTypeID, parentID, null);
+          // is repeated, and the second read then sees the inserted row. A false result means the
+          // member row already existed, so the NULL is the stored value and is returned as NaN.
+          if (!InitializeEnumRecord(domainElementID, altID, fieldTypeID, parentID, null))
+            return double.NaN;
           return GetDoubleValue(domainElementID, altID, fieldTypeID);
         }
       }
@@ -764,7 +766,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       // records. So every element that matches the filter is made local first. A root alternative
       // already owns all its records.
       if (DataConnection.AlternativeManagerDataBroker(AlternativeTypeID).GetParentID(alternativeID) != 0)
-        CheckForIsLocal(DataConnection.ActiveDataSetTypeID, alternativeID, domainElementTypeID, filterContextCollection ?? new FilterContextCollection());
+        CheckForIsLocal(domainDataSetId, alternativeID, domainElementTypeID, filterContextCollection ?? new FilterContextCollection());
 
       // Creates missing enumerated-member rows for the field and the filter fields, so that the
       // set-based UPDATE and the filter can see them.
@@ -1423,14 +1425,15 @@ namespace Syrofen.Domain.DataObjects.Sqlite
           }
 
           int enumTypeMemberParentID = fieldDataBroker.GetEnumeratedTypeMemberParentID(fieldTypeID);
+          string fieldTableName = tableName;
           // This compares with the support-element broker's null member ID to decide whether the
           // field sits in an enumerated-member table.
           if (enumTypeMemberParentID != DataConnection.SupportElementEnumeratedTypeMemberDataBroker.NullEnumeratedTypeMemberID)
-            tableName = GetDataTableForFieldTypeID(fieldTypeID);
+            fieldTableName = GetDataTableForFieldTypeID(fieldTypeID);
 
           string fieldName = fieldDataBroker.GetName(fieldTypeID);
 
-          using (SQLiteCommand c = NewCommand(String.Format(CultureInfo.InvariantCulture,"SELECT {0} FROM {1} WHERE AlternativeID = {2} AND DomainElementID = {3};", fieldName, tableName, fromAlternativeID, fromDomainElementID)))
+          using (SQLiteCommand c = NewCommand(String.Format(CultureInfo.InvariantCulture,"SELECT {0} FROM {1} WHERE AlternativeID = {2} AND DomainElementID = {3};", fieldName, fieldTableName, fromAlternativeID, fromDomainElementID)))
           {
             object value = c.ExecuteScalar();
             if (value is int)
@@ -1441,7 +1444,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
               // exist, which MakeRecordLocalBasic ensures beforehand.
               int copyTo = modelingElementManagerDataBroker.Copy(copyFrom, AlternativeTypeID);
 
-              using (SQLiteCommand c2 = NewCommand(String.Format(CultureInfo.InvariantCulture,"UPDATE {0} SET {1} = {2} WHERE AlternativeID = {3} AND DomainElementID = {4};", tableName, fieldName, copyTo, toAlternativeID, toDomainElementID)))
+              using (SQLiteCommand c2 = NewCommand(String.Format(CultureInfo.InvariantCulture,"UPDATE {0} SET {1} = {2} WHERE AlternativeID = {3} AND DomainElementID = {4};", fieldTableName, fieldName, copyTo, toAlternativeID, toDomainElementID)))
               {
                 if (1 != c2.ExecuteNonQuery())
                   throw new ArgumentException();
