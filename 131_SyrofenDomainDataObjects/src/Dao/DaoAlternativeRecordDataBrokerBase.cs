@@ -866,7 +866,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             // update does not change values shared with the parent.
             if( parentID != 0 )
             {
-                CheckForIsLocal( DataConnection.ActiveDataSetTypeID, alternativeID, domainElementTypeID, filterContextCollection ?? new FilterContextCollection() );
+                CheckForIsLocal( DataConnection.DomainDataSetDataBroker.GetDomainDataSetID( alternativeID ), alternativeID, domainElementTypeID, filterContextCollection ?? new FilterContextCollection() );
             }
 
             CheckForLazyInitializedRows( DataConnection.ActiveDataSetTypeID, alternativeID, domainElementTypeID, fieldTypeID, filterContextCollection );
