@@ -30,14 +30,17 @@ namespace Syrofen.Domain.ModelingObjects
 
         public override void SetValue(int elementID, int attributeTypeID, UnitConversionManager.UnitIndex unit, Object newVal)
         {
-            // The polyline field is written first and then the base SetValue still runs for the
-            // same id, so both stores receive the value. newVal must be a GeometryPoint array or
-            // the cast throws InvalidCastException.
+            // Polyline geometry goes to the polyline field; every other id goes to the base
+            // record. newVal must be a GeometryPoint array or the cast throws
+            // InvalidCastException.
             if (attributeTypeID == this.GeometryPolylineField.Id)
             {
                 SetPoints(elementID, (GeometryPoint[])newVal);
             }
-            base.SetValue(elementID, attributeTypeID, unit, newVal);
+            else
+            {
+                base.SetValue(elementID, attributeTypeID, unit, newVal);
+            }
         }
 
         public override IDictionary GetValues(int attributeTypeID, UnitConversionManager.UnitIndex unit)
