@@ -214,6 +214,11 @@ namespace Syrofen.Drawing
                 return;
             }
             points[index].MoveBy(x, y);
+            if (index == 0 || index == points.Length - 1)
+            {
+                points[0] = points[index];
+                points[points.Length - 1] = points[index];
+            }
             this.Points = points;
 
 
