@@ -224,9 +224,10 @@ namespace Syrofen.Drawing
                     for (i = 0; i < newLength; i++)
                     {
                         CoordinateCollection.Add(newVal[i]);
-                        ColorCollection.Add(oldColors[(i < oldColors.Length) ? 
+                        ColorCollection.Add(oldColors.Length > 0 ? oldColors[(i < oldColors.Length) ? 
                                                             i : 
-                                                            (oldColors.Length - 1)]);
+                                                            (oldColors.Length - 1)] :
+                                            ColorLibrary.ToDrawingColor(Color.Black));
                     }
                     int newIndex = LengthCollection.Add(newLength);
                     IsActiveCollection.Add(oldIsActive);
