@@ -3279,14 +3279,17 @@ namespace Syrofen.Drawing
 			for( int i = 0; i < this.AfterDrawDataList.Count; ++i )
 			{
 				AfterDrawData afterDrawData = ( AfterDrawData ) this.AfterDrawDataList[ i ];
-				// Only point, polyline and polygon geometry are converted here. Null arrays stay
-				// null, because the conversions pass null through.
+				// Null arrays stay null, because the conversions pass null through.
 				afterDrawData.PointGeometry = this.ConvertWorldToPhysicalCoordinates( afterDrawData.PointGeometry, e.OldDrawingOffset );
 				afterDrawData.PointGeometry = this.ConvertPhysicalToWorldCoordinates( afterDrawData.PointGeometry, e.NewDrawingOffset );
 				afterDrawData.PolylineGeometry = this.ConvertWorldToPhysicalCoordinates( afterDrawData.PolylineGeometry, e.OldDrawingOffset );
 				afterDrawData.PolylineGeometry = this.ConvertPhysicalToWorldCoordinates( afterDrawData.PolylineGeometry, e.NewDrawingOffset );
 				afterDrawData.PolygonGeometry = this.ConvertWorldToPhysicalCoordinates( afterDrawData.PolygonGeometry, e.OldDrawingOffset );
 				afterDrawData.PolygonGeometry = this.ConvertPhysicalToWorldCoordinates( afterDrawData.PolygonGeometry, e.NewDrawingOffset );
+				afterDrawData.LineStippleGeometry = this.ConvertWorldToPhysicalCoordinates( afterDrawData.LineStippleGeometry, e.OldDrawingOffset );
+				afterDrawData.LineStippleGeometry = this.ConvertPhysicalToWorldCoordinates( afterDrawData.LineStippleGeometry, e.NewDrawingOffset );
+				afterDrawData.CustomShapeGeometry = this.ConvertWorldToPhysicalCoordinates( afterDrawData.CustomShapeGeometry, e.OldDrawingOffset );
+				afterDrawData.CustomShapeGeometry = this.ConvertPhysicalToWorldCoordinates( afterDrawData.CustomShapeGeometry, e.NewDrawingOffset );
 			}
 		}
 		#endregion
