@@ -24,8 +24,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
         {
             foreach (MetaDataCache.ModelingElementFieldTypeRow modFieldTypeRow in schemaVersion.MetaDataCache.ModelingElementFieldType)
             {
-                if (modFieldTypeRow.ModelingElementType != ModelingElementType.SelectionSet.ToString() &&
-                    modFieldTypeRow.ModelingElementType != ModelingElementType.Profile.ToString())
+                string modelingElementType = (string)modFieldTypeRow["ModelingElementType",
+                    modFieldTypeRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default];
+                if (modelingElementType != ModelingElementType.SelectionSet.ToString() &&
+                    modelingElementType != ModelingElementType.Profile.ToString())
                 {
                     continue;
                 }
