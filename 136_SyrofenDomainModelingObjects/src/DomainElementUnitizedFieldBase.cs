@@ -87,7 +87,7 @@ namespace Syrofen.Domain.ModelingObjects
 			// Splits the filters into inner and outer collections; only with no inner filters and
 			// no outer ones can the unfiltered query be used.
 			FilterContextLibrary.InitializeFilterContextCollections(filterContexts, 0, activeScenario, out innerFilterContextCollection, out outerFilterContextCollection, out innerFilterContextCount);
-			double[] statValues;
+			double[] statValues = null;
 			if(innerFilterContextCount == 0 && (outerFilterContextCollection == null || outerFilterContextCollection.Count == 0))
 			{
 				try
@@ -96,11 +96,15 @@ namespace Syrofen.Domain.ModelingObjects
 				}
 				catch
 				{
-					IDictionary fieldValues = base.GetValues();
-					statValues = StatisticsLibrary.GetStatisticValues(new IDictionary[]{fieldValues}, statTypes);
+					// Only without element filters; otherwise the filtered path below is used.
+					if(innerFilterContextCollection.Count == 0)
+					{
+						IDictionary fieldValues = base.GetValues();
+						statValues = StatisticsLibrary.GetStatisticValues(new IDictionary[]{fieldValues}, statTypes);
+					}
 				}
 			}
-			else
+			if(statValues == null)
 			{
 				using(IHmIDDelayedCollection selectedIDs = DomainDataSet.DomainElementManager(((IElementType)DomainElementType).Id).SelectElementIDs(new SortContextCollection(), filterContexts))
 				{
@@ -117,7 +121,10 @@ namespace Syrofen.Domain.ModelingObjects
 						}
 						catch
 						{
-							IDictionary fieldValues = GetValues((HmIDCollection)selectedIDs);
+							IHmIDToDoubleDictionary all = (IHmIDToDoubleDictionary)base.GetValues();
+							IHmIDToDoubleDictionary fieldValues = Syrofen.Support.Library.DictionaryLibrary.NewHmIDToDoubleDictionary(selectedIDs.Count);
+							foreach (int id in (HmIDCollection)selectedIDs)
+								fieldValues[id] = all[id];
 							statValues = StatisticsLibrary.GetStatisticValues(new IDictionary[]{fieldValues}, statTypes);
 						}
 					}

@@ -114,14 +114,18 @@ namespace Syrofen.Domain.ModelingObjects
 					{
 						#region Do Stats Outside of Database On Extracted Records
 
-						// Any broker failure falls back to computing in memory. The base values
-						// are in the storage unit, so they are converted once further down.
-						IDictionary dic=base.GetValues();
-						values = StatisticsLibrary.GetStatisticValues(new IDictionary[]{dic}, statTypes);
+						// Any broker failure falls back to computing in memory, but only without
+						// element filters; otherwise the filtered path below is used. The base
+						// values are in the storage unit, so they are converted once further down.
+						if(fcTime.Count==0)
+						{
+							IDictionary dic=base.GetValues();
+							values = StatisticsLibrary.GetStatisticValues(new IDictionary[]{dic}, statTypes);
+						}
 
 						#endregion
 					}
-					statisticsComputed = true;
+					statisticsComputed = values != null;
 				}
 			}
 			#endregion
@@ -154,7 +158,11 @@ namespace Syrofen.Domain.ModelingObjects
 						{
 							#region Do Stats Outside of Database On Extracted Records
 
-							IDictionary dic = GetValues((HmIDCollection)ids);
+							// Storage-unit values of the matched ids; they are converted once below.
+							IHmIDToDoubleDictionary all = (IHmIDToDoubleDictionary)base.GetValues();
+							IHmIDToDoubleDictionary dic = DictionaryLibrary.NewHmIDToDoubleDictionary(ids.Count);
+							foreach (int id in (HmIDCollection)ids)
+								dic[id] = all[id];
 							values = StatisticsLibrary.GetStatisticValues(new IDictionary[]{dic}, statTypes);
 
 							#endregion
