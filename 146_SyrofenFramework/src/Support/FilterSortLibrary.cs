@@ -178,8 +178,7 @@ namespace Syrofen.Framework.Support
 					object o;
 					try
 					{
-						// Dictionaries keyed by element ID are indexed with the ID itself. Other
-						// dictionaries are indexed with the ID plus one.
+						// Every dictionary is keyed by element ID and is indexed with the ID itself.
 						if (values is IHmIDToObjectDictionary || values is IHmIDToDoubleDictionary || field is IAttributeDefinition)
 						{
 							o = values[ids[i]];
@@ -187,7 +186,7 @@ namespace Syrofen.Framework.Support
 						else
 						{
 							// we use ids for access here instead of (i + 1).  A1 SQL does not guarantee a certain order returned
-							o = values[ids[i] + 1];
+							o = values[ids[i]];
 						}
 					}
 					catch(Exception e)

@@ -182,12 +182,11 @@ namespace Syrofen.ModelBuilder.Support
           object field_entity;
           try
           {
-            // Dictionaries of these kinds are keyed by element ID. Any other dictionary is looked
-            // up with the ID plus one.
+            // Every dictionary is keyed by element ID and is looked up with the ID itself.
             if (entities is IHmIDToObjectDictionary || entities is IHmIDToDoubleDictionary || field is IAttributeDefinition)
               field_entity = entities[ids[i]];
             else
-              field_entity = entities[ids[i] + 1];
+              field_entity = entities[ids[i]];
           }
           catch (Exception ex)
           {
@@ -225,7 +224,7 @@ namespace Syrofen.ModelBuilder.Support
     /// <summary>
     /// Falls back to reading one value per element when the bulk read throws
     /// IndexOutOfRangeException. The fallback is a Hashtable keyed by ID, so LoadDataRowFor indexes
-    /// it with ids[i] + 1.
+    /// it with ids[i].
     /// </summary>
     private IDictionary GetValues(IField field, HmIDCollection ids)
     {
