@@ -79,12 +79,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
             for (int r = 0; r < dt.Rows.Count; r++)
             {
                 DataRow row = dt.Rows[r];
-                // A target row is added before its values are set, so row index r lines up in
-                // source and target.
+                // A target row is added before its values are set, and each map writes only the
+                // row just added.
                 manager.Add();
                 foreach (CollectionFieldFieldMap cffm in _CollectionFields)
                 {
-                    cffm.SetValueForIndex(r, row);
+                    cffm.SetValueForIndex(manager.Count - 1, row);
                 }
             }
         }
