@@ -266,7 +266,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
             {
                 if (toField is IEditField)
                 {
-                    ((IEditField)toField).SetValue(toElementID, sourceVal);
+                    base.SetValue(sourceVal, fromElementID, toElementID, toField, altID);
                 }
             }
         }
@@ -312,7 +312,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
             {
                 if (toField is IEditField)
                 {
-                    ((IEditField)toField).SetValue(toElementID, sourceVal);
+                    base.SetValue(sourceVal, fromElementID, toElementID, toField, altID);
                 }
             }
         }
