@@ -426,9 +426,12 @@ namespace Syrofen.Domain.ModelingObjects
 
                     // The connection returns lengths for every element of the given types, already
                     // chosen and rounded, in storage units; they are converted to the working unit
-                    // on the next line.
+                    // on the next line. The rounding step is read in storage units too.
+                    RoundLengthToNearestField.WorkingUnitIndex = StorageUnitIndex;
+                    double storageRoundToNearest = RoundLengthToNearestField.GetDoubleValue(DomainDataSet.Id);
+                    RoundLengthToNearestField.WorkingUnitIndex = WorkingUnitIndex;
                     values = (IHmIDToDoubleDictionary)lengthsDataConnection.GetLinkLenghts(domainElementTypeIDs,
-                        geometryAlternativeID, defLengthAlternativeID, roundToNearest, StorageUnitIndex);
+                        geometryAlternativeID, defLengthAlternativeID, storageRoundToNearest, StorageUnitIndex);
                     values = UnitLibrary.GetValuesInWorkingUnit(values, this);
                     // A longer result than the requested list means unrequested elements were
                     // returned, so only the requested ids are copied across.
