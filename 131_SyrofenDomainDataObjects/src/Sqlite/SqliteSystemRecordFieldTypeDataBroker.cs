@@ -71,9 +71,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         public int GetAlternativeTypeID(int fieldTypeId)
         {
             var fieldTypeRow = MetaDataCache.FieldType.FindByFieldTypeID(fieldTypeId);
-            // Takes the first system record row linked to the field type; a field type with no
-            // such row, such as one stored only as a collection item, would fail here.
-            return fieldTypeRow.GetSystemRecordFieldTypeRows()[0].AlternativeTypeID;
+            // A field type stored only as a collection item has no system record row, so its
+            // alternative type is taken from its parent collection.
+            var systemRows = fieldTypeRow.GetSystemRecordFieldTypeRows();
+            if (systemRows.Length == 0)
+                return GetAlternativeTypeID(GetCollectionFieldTypeParentID(fieldTypeId));
+            return systemRows[0].AlternativeTypeID;
         }
 
         public bool Exists(int fieldTypeID, int alternativeTypeID)
@@ -91,12 +94,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             var enumMemberID = GetEnumeratedTypeMemberParentID(fieldTypeId);
             var parentCollectionFieldTypeID = GetCollectionFieldTypeParentID(fieldTypeId);
             var type = GetFieldDataType(fieldTypeId);
-            // A field inside a collection has no system record row, so the alternative type is
-            // taken from the top-level collection that holds it.
-            var topLevelFieldTypeID = fieldTypeId;
-            while (GetCollectionFieldTypeParentID(topLevelFieldTypeID) != 0)
-                topLevelFieldTypeID = GetCollectionFieldTypeParentID(topLevelFieldTypeID);
-            string alternativeTypeName = DataConnection.AlternativeTypeDataBroker.GetName(GetAlternativeTypeID(topLevelFieldTypeID));
+            string alternativeTypeName = DataConnection.AlternativeTypeDataBroker.GetName(GetAlternativeTypeID(fieldTypeId));
             // Order matters: a collection that is not stored as binary gets its own table before
             // the parent-collection and enumerated-member checks are reached.
             if(type == FieldDataType.Collection && !GetIsSerializedAsBinary(fieldTypeId))
