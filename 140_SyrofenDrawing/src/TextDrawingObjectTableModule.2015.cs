@@ -678,9 +678,21 @@ namespace Syrofen.Drawing
 
             // The requested text comes straight from the arguments. Its lengths fill the first
             // slots, and its characters begin the new flat array.
-            Array.Copy(lengths, 0, lengthsToKeep, 0, lengths.Length);
             CharCollection charsKept = new CharCollection(characters.Length);
-            charsKept.AddRange(characters);
+            int iRequestedCharPos = 0;
+            iiKeyKept = 0;
+            for (int i = 0; i < numToSet; i++)
+            {
+                if ((IDToIndexMap).ContainsKey(ids[i]))
+                {
+                    lengthsToKeep[iiKeyKept++] = lengths[i];
+                    char[] arRequested = new char[lengths[i]];
+                    Array.Copy(characters, iRequestedCharPos, arRequested, 0, lengths[i]);
+                    charsKept.AddRange(arRequested);
+                }
+
+                iRequestedCharPos += lengths[i];
+            }
 
             // Pass 2 appends the untouched labels after the requested ones, each with its old
             // slice cut from the snapshot.
@@ -1120,13 +1132,14 @@ namespace Syrofen.Drawing
                 return;
             }
 
-            // Ids that are unknown or repeated are handled through the map lookup. The indices are
-            // sorted so that both the character positions and the label positions to remove come
-            // out in ascending order.
+            // Unknown ids are skipped through the map lookup, and repeated ids through the set of
+            // indices seen. The indices are sorted so that both the character positions and the
+            // label positions to remove come out in ascending order.
             List<int> indices = new List<int>(ids.Length);
+            HashSet<int> indicesSeen = new HashSet<int>();
             for (int i = 0; i < ids.Length; i++)
             {
-                if ((IDToIndexMap).ContainsKey(ids[i]) == true)
+                if ((IDToIndexMap).ContainsKey(ids[i]) == true && indicesSeen.Add(IDToIndexMap[ids[i]]))
                 {
                     indices.Add(IDToIndexMap[ids[i]]);
                 }
