@@ -155,6 +155,7 @@ namespace Syrofen.Drawing
       // The clone gets the same ID. Text, Angle, Scale and Offset are looked up by ID in the
       // layer's table module, so the clone shares those values with this object.
       TextPrimitiveDrawingObject cloneDrawingObject = new TextPrimitiveDrawingObject(ID, m_layerDefinition);
+      cloneDrawingObject.m_justification = this.m_justification;
       cloneDrawingObject.FontInfo = this.FontInfo;
 
       return cloneDrawingObject;
