@@ -45,8 +45,8 @@ namespace Syrofen.Drawing.Control.Adapting
       }
 
       /// <summary>
-      /// This constructor leaves m_project null, and NewXtraReport reads m_project through an
-      /// as-cast, so building the report from this constructor fails with a null dereference.
+      /// This constructor leaves m_project null, so NewXtraReport hides the BingMaps logo
+      /// when the report is built from this constructor.
       /// </summary>
       public NetworkScaledPrintPreviewReportModel(GetNetworkImagesCallback agetNetworkImagesCallback, bool fitToPage)
       {
@@ -130,7 +130,8 @@ namespace Syrofen.Drawing.Control.Adapting
         protected override XtraReport NewXtraReport()
         {
             //Hide the BingMaps logo depending on whether or not BingMapsBackground is visible
-            bool showLogo = (m_project as IGraphicalProject).BingMapsBackgroundDefinition != null && (m_project as IGraphicalProject).BingMapsBackgroundDefinition.Visible;
+            IGraphicalProject graphicalProject = m_project as IGraphicalProject;
+            bool showLogo = graphicalProject != null && graphicalProject.BingMapsBackgroundDefinition != null && graphicalProject.BingMapsBackgroundDefinition.Visible;
             XtraScaledPrintPreviewReport scaledPrintPreviewReport = new XtraScaledPrintPreviewReport(showLogo);
 
             //Need to replace some characters for TempFile
@@ -297,37 +298,38 @@ namespace Syrofen.Drawing.Control.Adapting
               // For example, 100 becomes 254 when the report uses tenths of a millimetre.
               float ru = (XtraReport.ReportUnit == ReportUnit.HundredthsOfAnInch) ? 100f : 254f;
               int intMargins = Convert.ToInt32(GraphicsUnitConverter.Convert(e.Value, 100f, ru));
+              int intMarginsInch = Convert.ToInt32(e.Value);
 
-              // Each changed side is written to three places at once: the report, the shared page
-              // setup, and the printer defaults, so all three stay equal.
+              // Each changed side is written to three places at once: the report in its own unit,
+              // and the shared page setup and printer defaults in hundredths of an inch.
               switch (e.Side)
               {
                   case MarginSide.Bottom:
                       XtraReport.Margins.Bottom = intMargins;
-                      ps.Margins.Bottom = intMargins;
+                      ps.Margins.Bottom = intMarginsInch;
 
-                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Bottom = intMargins;
+                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Bottom = intMarginsInch;
                       break;
 
                   case MarginSide.Left:
                       XtraReport.Margins.Left = intMargins;
-                      ps.Margins.Left = intMargins;
+                      ps.Margins.Left = intMarginsInch;
 
-                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Left = intMargins;
+                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Left = intMarginsInch;
                       break;
 
                   case MarginSide.Right:
                       XtraReport.Margins.Right = intMargins;
-                      ps.Margins.Right = intMargins;
+                      ps.Margins.Right = intMarginsInch;
 
-                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Right = intMargins;
+                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Right = intMarginsInch;
                       break;
 
                   case MarginSide.Top:
                       XtraReport.Margins.Top = intMargins;
-                      ps.Margins.Top = intMargins;
+                      ps.Margins.Top = intMarginsInch;
 
-                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Top = intMargins;
+                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Top = intMarginsInch;
                       break;
 
                   // This is the combined-flag case, where all four margins are set to the same
@@ -338,15 +340,15 @@ namespace Syrofen.Drawing.Control.Adapting
                       XtraReport.Margins.Right = intMargins;
                       XtraReport.Margins.Top = intMargins;
                       
-                      ps.Margins.Bottom = intMargins;
-                      ps.Margins.Left = intMargins;
-                      ps.Margins.Right = intMargins;
-                      ps.Margins.Top = intMargins;
+                      ps.Margins.Bottom = intMarginsInch;
+                      ps.Margins.Left = intMarginsInch;
+                      ps.Margins.Right = intMarginsInch;
+                      ps.Margins.Top = intMarginsInch;
 
-                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Bottom = intMargins;
-                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Left = intMargins;
-                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Right = intMargins;
-                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Top = intMargins;
+                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Bottom = intMarginsInch;
+                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Left = intMarginsInch;
+                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Right = intMarginsInch;
+                      PrintingSystem.CurrentPrinterSettings.DefaultPageSettings.Margins.Top = intMarginsInch;
                       break;
 
                   default:
