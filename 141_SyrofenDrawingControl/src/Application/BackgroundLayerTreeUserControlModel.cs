@@ -178,9 +178,10 @@ namespace Syrofen.Drawing.Control.Application
 			if (aparentNodeModel == null || aparentNodeModel.Type == (int)BackgroundLayerTreeNodeType.Root)
 			{
 				backgroundElement.ParentID = -1;
-				// Both the null parent and the Root parent reach this line. Reading the Identifier
-				// here needs a non-null parent.
-				backgroundElement.Active = ((BackgroundLayerFolderData)(aparentNodeModel.Identifier)).Active;
+				// Both the null parent and the Root parent reach this line. Only a non-null parent
+				// has an Identifier to read the active state from.
+				if (aparentNodeModel != null)
+					backgroundElement.Active = ((BackgroundLayerFolderData)(aparentNodeModel.Identifier)).Active;
 			}
 			else if (aparentNodeModel.Type == (int)BackgroundLayerTreeNodeType.Folder)
 			{
@@ -367,6 +368,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 
 			GraphicalDomainProjectBase.ReferenceFileAdded -= HandleBackgroundFileAddEvent;
+			this.ApplicationModel.ApplicationEventChannel.ApplicationChanged -= new ApplicationChangedHandler(this.BackgroundAddHandler);
 			base.Dispose();
 		}
 
@@ -651,7 +653,7 @@ namespace Syrofen.Drawing.Control.Application
 								shapefileDefinition.Image = image;
 							}
 
-							if (bitmapFilenameWasModified)
+							if (bitmapFilenameWasModified && image != null)
 							{
 								int maxImageDimension = Math.Max(image.Height, image.Width);
 								if (maxImageDimension > 8000 && definition.UseOptimalRasterMode)
