@@ -21,10 +21,12 @@ namespace Syrofen.Drawing.Control.Application
 		public GenericCollectionEditorFormModel(string name, IElementEditorModel elementmodel, CollectionDomainFieldDefinition collectionfielddefinition, string helpid, CollectionDomainFieldDefinition acfdReporting)
 			: base(name, elementmodel, collectionfielddefinition, helpid, acfdReporting)
 		{
+			m_stringHelpId = helpid;
 		}
 
 		public GenericCollectionEditorFormModel(string name, IElementEditorModel elementmodel, CollectionDomainFieldDefinition collectionfielddefinition, string helpid, int elementID, int elementTypeID, CollectionDomainFieldDefinition acfdreporting) : 					base(name,elementmodel, collectionfielddefinition, helpid, elementID,elementTypeID, acfdreporting)
 		{
+			m_stringHelpId = helpid;
 
 		}
 
@@ -39,6 +41,7 @@ namespace Syrofen.Drawing.Control.Application
 
 		public GenericCollectionEditorFormModel(string name, IElementEditorModel elementmodel, string helpid) : base(name,elementmodel, helpid)
 		{
+			m_stringHelpId = helpid;
 		}
 
 
