@@ -382,6 +382,8 @@ namespace Syrofen.Drawing.Control.Application
 
             IMultipleSelectEx multipleSelectHelperEx = InitializeActiveTopologyMultipleSelect(domainElementTypeIds,
                 progressIndicator);
+            if (multipleSelectHelperEx == null)
+                return;
 
             // Lets the window repaint after the progress form closes and before the picker form
             // opens.
