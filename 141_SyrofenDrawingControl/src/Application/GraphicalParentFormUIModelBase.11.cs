@@ -90,10 +90,9 @@ namespace Syrofen.Drawing.Control.Application
 
                 fileDialog.HasAProjectAssociated = false;
 
-                // The file dialog is shown only when no argument was given. A non-null argument
-                // that failed the checks above shows no dialog, so result stays OK while fileProxy
-                // stays null.
-                if (objFileName == null)
+                // The file dialog is shown whenever no proxy was built from the argument, so a
+                // non-null argument that failed the checks above also falls back to the dialog.
+                if (fileProxy == null)
                     result = fileDialog.ShowPrompt((IWin32Window)ApplicationModel.UserInterface.OwnerWindow, true);
 
                 // An existing proxy built from the argument takes precedence over the dialog's
