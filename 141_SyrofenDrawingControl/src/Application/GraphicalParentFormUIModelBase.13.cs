@@ -204,11 +204,13 @@ namespace Syrofen.Drawing.Control.Application
                                     lProject.IsUntitled = true;
 
                                     ((ProjectBase)lProject).MakeDirty();
+                                    lisSuccessfulSeedFile = true;
                                 }
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NewFromSeedFile", ex);
                             lisSuccessfulSeedFile = false;
                         }
                         finally
@@ -234,7 +236,7 @@ namespace Syrofen.Drawing.Control.Application
                     System.IO.File.Delete(tempFile);
             }
 
-            return true;
+            return lisSuccessfulSeedFile;
         }
 
         /// <summary>
