@@ -46,8 +46,8 @@ namespace Syrofen.Drawing.Control.Application
             if (((ProjectBase)aproject).InProjectWise)
             {
                 // For a project held in the document management system, the link is cleared on the
-                // current project, not on the one passed in.
-                RemoveGeodatabaseReferencesFromProject(base.ProjectManager.CurrentProject as IGraphicalProject);
+                // project passed in.
+                RemoveGeodatabaseReferencesFromProject(aproject as IGraphicalProject);
                 RemoveProjectWiseProject((ProjectBase)aproject);
             }
             else if (base.ProjectManager.CurrentProject != null && aproject.FullPath == base.ProjectManager.CurrentProject.FullPath)
