@@ -242,8 +242,8 @@ namespace Syrofen.Drawing.Control.Application
           ProjectWiseAwareProjectManager.ProjectWiseDefaultDatasource = ProjectWiseAwareProjectManager.ProjectWiseDatasourceNamed(projectWiseSpecification.DataSourceName);
         }
         
-        // IsOpen is checked first; EnsureIsOpen runs only when the source is not open, and an
-        // interactive login happens only if that also fails.
+        // A closed source goes straight to the interactive login (EnsureIsOpen would only show
+        // the same login); for an open one EnsureIsOpen just confirms it, so loggedIn stays true.
         if (!ProjectWiseAwareProjectManager.ProjectWiseDefaultDatasource.IsOpen || !ProjectWiseAwareProjectManager.ProjectWiseDefaultDatasource.EnsureIsOpen())
           loggedIn = ProjectWiseAwareProjectManager.ProjectWiseDefaultDatasource.LoginInteractive();
         if (loggedIn)
