@@ -293,9 +293,9 @@ namespace Syrofen.Drawing.Control.Application
                 HmIDCollection interimProfile = profileShortestPathHelp.RunShortestPathQuery(waypoints);
                 if (interimProfile.Count == 0) //if we could not connect the profile then return nothing
                 {
-                    // Stops at the first gap but keeps the segments already joined, so the result
-                    // may be a partial path and not an empty one.
-                    break;
+                    // Stops at the first gap and returns an empty result, so the profile is
+                    // reported as not repairable.
+                    return new HmIDCollection();
                 }
                 else
                 {
@@ -320,7 +320,7 @@ namespace Syrofen.Drawing.Control.Application
                         interimProfile = profileShortestPathHelp.RunShortestPathQuery(waypoints);
                         if (interimProfile.Count == 0) //if we could not connect the profile then return nothing
                         {
-                            break;
+                            return new HmIDCollection();
                         }
                         else
                         {
