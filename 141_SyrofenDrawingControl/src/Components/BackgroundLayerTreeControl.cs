@@ -472,7 +472,8 @@ namespace Syrofen.Drawing.Control.Components
                                     new TreeNodeSelectionEditedEventArgs(this.treeViewControl.TreeModel.SelectedNodeModel));
 					break;
 				case "Rename":
-					this.treeViewControl.TreeView.SelectedNode.BeginEdit();
+					if (this.treeViewControl.TreeView.SelectedNode != null)
+						this.treeViewControl.TreeView.SelectedNode.BeginEdit();
 					break;
 				case "Delete":
 					((BackgroundLayerTreeEditorModel)this.treeViewControl.TreeModel).RemoveElement(this.treeViewControl.TreeModel.SelectedNodeModel);
@@ -507,9 +508,11 @@ namespace Syrofen.Drawing.Control.Components
 
 		private void treeViewControl_TreeNodeSelectionEdited(object aobject, TreeNodeSelectionEditedEventArgs e)
 		{
-			// This assumes a selected node exists and is a BackgroundLayerTreeNodeModel. Folders
+			// This assumes any selected node is a BackgroundLayerTreeNodeModel. Folders
 			// and other node types fall through both checks and do nothing.
 			BackgroundLayerTreeNodeModel treeNode = (BackgroundLayerTreeNodeModel)this.treeViewControl.TreeModel.SelectedNodeModel;
+			if (treeNode == null)
+				return;
 			
 			if (treeNode.Type == (int)BackgroundLayerTreeNodeType.File)
 			{
