@@ -825,9 +825,10 @@ namespace Syrofen.Drawing.Control.Components
 		{
 			toolTipToolstrip.Active = false;
 			var treeModel = (((GraphicalParentFormUIModelBase)ParentFormUIModel).ScenarioManagerControlModel.NewScenarioTreeEditorModel());
-			// Assumes the combo box has a selected item. SelectedItem is dereferenced without a
-			// null check.
-			Int32 selectedScenarioId = (ScenariosComboBox.SelectedItem as IAvailableScenario).Id;
+			// With no selected item there is no scenario to highlight in the tree.
+			IAvailableScenario selectedScenario = ScenariosComboBox.SelectedItem as IAvailableScenario;
+			if (selectedScenario == null) return;
+			Int32 selectedScenarioId = selectedScenario.Id;
 			var treeViewLibrary = new TreeViewLibrary((ScenariosComboBox.DropDownControl as TreeViewControl).TreeModel, (ScenariosComboBox.DropDownControl as TreeViewControl).TreeView);
 			var targetNode = treeViewLibrary.FindNode(treeModel.GetNodeModelPathFor(selectedScenarioId));
 			if (targetNode != null)
