@@ -211,7 +211,7 @@ namespace Syrofen.Drawing.Control.Components
         /// <summary>
         /// Replaces the layer stored at layerDefinition.Index and refreshes its list view item and
         /// model fields. A null layer, or an index outside 0..Count-1, does nothing. The model
-        /// fields are written at the model's current Position, not at the layer's index.
+        /// fields are written at the layer's index.
         /// </summary>
         public void EditLayerDefinition(ILayerDefinition layerDefinition) 
         {
@@ -226,7 +226,6 @@ namespace Syrofen.Drawing.Control.Components
             LayerDefinitions[index] = layerDefinition;
 
             ListViewItem listviewitem = listViewLayers.ListView.Items[index];
-            listviewitem.Checked = layerDefinition.IsVisible;
             listviewitem.Text = layerDefinition.Label;
             listviewitem.ImageIndex = (int)(layerDefinition.Symbol);
 
@@ -241,28 +240,32 @@ namespace Syrofen.Drawing.Control.Components
             FieldDefinition fd8 = lemModel.FieldDefinitionNamed("LayerDefinitionData.SymbolPixelHeight") as FieldDefinition;
             
             if (fd1 != null)
-                fd1.SetValueAt(lemModel.Position, layerDefinition.Label);
+                fd1.SetValueAt(index, layerDefinition.Label);
 
             if (fd2 != null)
-                fd2.SetValueAt(lemModel.Position, layerDefinition.IsVisible);
+                fd2.SetValueAt(index, layerDefinition.IsVisible);
             
             if (fd3 != null)
-                fd3.SetValueAt(lemModel.Position, layerDefinition.Symbol.ToString());
+                fd3.SetValueAt(index, layerDefinition.Symbol.ToString());
 
             if (fd4 != null)
-                fd4.SetValueAt(lemModel.Position, layerDefinition.SymbolStyle.ToString());
+                fd4.SetValueAt(index, layerDefinition.SymbolStyle.ToString());
             
             if (fd5 != null)
-                fd5.SetValueAt(lemModel.Position, layerDefinition.SymbolWidth);
+                fd5.SetValueAt(index, layerDefinition.SymbolWidth);
             
             if (fd6 != null)
-                fd6.SetValueAt(lemModel.Position, layerDefinition.SymbolHeight);
+                fd6.SetValueAt(index, layerDefinition.SymbolHeight);
             
             if (fd7 != null)
-                fd7.SetValueAt(lemModel.Position, layerDefinition.SymbolPixelWidth);
+                fd7.SetValueAt(index, layerDefinition.SymbolPixelWidth);
             
             if (fd8 != null)
-                fd8.SetValueAt(lemModel.Position, layerDefinition.SymbolPixelHeight);
+                fd8.SetValueAt(index, layerDefinition.SymbolPixelHeight);
+
+            // The checked state is set last, so the ItemCheck round trip reads a model row that
+            // already holds the new values.
+            listviewitem.Checked = layerDefinition.IsVisible;
 
             OnLayerDefinitionEdited(new LayerEventArgs(layerDefinition));
         }
@@ -285,7 +288,7 @@ namespace Syrofen.Drawing.Control.Components
             Syrofen.Drawing.Control.Adapting.LayerDefinitionEditorModel lemModel = this.FormModel.LayerDefinitionEditorModel;
             FieldDefinition fd1 = lemModel.FieldDefinitionNamed("LayerDefinitionData.Label") as FieldDefinition;
             if (fd1 != null)
-                fd1.SetValueAt(lemModel.Position, layerDefinition.Label);
+                fd1.SetValueAt(layerDefinition.Index, layerDefinition.Label);
 
             OnLayerDefinitionRenamed(new LayerEventArgs(layerDefinition));
 
@@ -385,6 +388,12 @@ namespace Syrofen.Drawing.Control.Components
             if (layerDefinition == null)
                 return;
 
+            if (amount < 0)
+            {
+                ShiftLayerDefinitionDown(layerDefinition, -amount);
+                return;
+            }
+
             int fromIndex = layerDefinition.Index;
             int toIndex = fromIndex - amount;
 
@@ -483,6 +492,12 @@ namespace Syrofen.Drawing.Control.Components
         {
             if (layerDefinition == null)
                 return;
+
+            if (amount < 0)
+            {
+                ShiftLayerDefinitionUp(layerDefinition, -amount);
+                return;
+            }
 
             int fromIndex = layerDefinition.Index;
             int toIndex = fromIndex + amount;
@@ -792,10 +807,10 @@ namespace Syrofen.Drawing.Control.Components
                         OnLayerDefinitionSymbolStyleChanged(new LayerEventArgs(layerDefinition));
                     }
 
-                    // Width and height come back from the model as text and are parsed with the
-                    // current culture. Text in another culture's number format parses differently
-                    // or throws.
-                    double symbolWidth = double.Parse((fd5.GetValueAt(index) as string), System.Globalization.CultureInfo.CurrentCulture);
+                    // Width and height may come back from the model as text or as numbers. Text is
+                    // parsed with the current culture; text in another culture's number format
+                    // parses differently or throws.
+                    double symbolWidth = Convert.ToDouble(fd5.GetValueAt(index), System.Globalization.CultureInfo.CurrentCulture);
                     if (!layerDefinition.SymbolWidth.Equals(symbolWidth)) 
                     {
                         layerDefinition.SymbolWidth = symbolWidth;
@@ -805,7 +820,7 @@ namespace Syrofen.Drawing.Control.Components
                         OnLayerDefinitionSymbolSizeChanged(new LayerEventArgs(layerDefinition));
                     }
                     
-                    double symbolHeight = double.Parse((fd6.GetValueAt(index) as string), System.Globalization.CultureInfo.CurrentCulture);
+                    double symbolHeight = Convert.ToDouble(fd6.GetValueAt(index), System.Globalization.CultureInfo.CurrentCulture);
                     if (!layerDefinition.SymbolHeight.Equals(symbolHeight)) 
                     {
                         layerDefinition.SymbolHeight = symbolHeight;
@@ -966,6 +981,7 @@ namespace Syrofen.Drawing.Control.Components
         #region Private Methods
         private void InitializeFields() 
         {
+            listViewLayers.ListView.Items.Clear();
             m_layerDefinitions = new ArrayList();
             m_formModel = null;
             m_shiftingPosition = false;
@@ -1058,11 +1074,12 @@ namespace Syrofen.Drawing.Control.Components
         }
 
         /// <summary>
-        /// These handlers are added on every call to LoadLayerControl. ReleaseEvents removes only
-        /// one subscription of each.
+        /// These handlers are added on every call to LoadLayerControl. Any earlier subscription is
+        /// removed first, so only one of each stays attached.
         /// </summary>
         private void InitializeEvents() 
         {
+            ReleaseEvents();
             toolBarLayers.ButtonClick += new ToolBarButtonClickEventHandler(toolBarLayers_ButtonClick);
             listViewLayers.ListView.ItemCheck += new ItemCheckEventHandler(listViewLayers_ItemCheck);
             listViewLayers.ListView.SelectedIndexChanged += new EventHandler(ListView_SelectedIndexChanged);
