@@ -54,7 +54,8 @@ namespace Syrofen.Drawing.Control.Components
       {
         // The active editor model is cleared before events are unhooked, so the model stops
         // pointing at this control's editor.
-        QueryManagerUserControlModel.SetActiveSelectionEditorModel(null);
+        if (QueryManagerUserControlModel != null)
+          QueryManagerUserControlModel.SetActiveSelectionEditorModel(null);
         DisposeEvents();
         if(components != null)
         {
@@ -464,9 +465,9 @@ namespace Syrofen.Drawing.Control.Components
       if (this.treeViewControlQuery.TreeModel.SelectedNodeModel != null)
       {
         QueryTreeNodeModelBase aqueryTreeNodeModel = (QueryTreeNodeModelBase) treeViewControlQuery.TreeModel.SelectedNodeModel;
-        // Reads QueryElementManager without a null check, although the checks further down allow
-        // it to be null.
-        if (aqueryTreeNodeModel.QueryElementManager.QueryElementManagerType == QueryElementManagerType.DynamicViewsFile)
+        // QueryElementManager may be null, as the checks further down allow.
+        if (aqueryTreeNodeModel.QueryElementManager != null &&
+          aqueryTreeNodeModel.QueryElementManager.QueryElementManagerType == QueryElementManagerType.DynamicViewsFile)
           return;
         
         if (aqueryTreeNodeModel.Type == (int)QueryNodeType.File || aqueryTreeNodeModel.Type == (int)QueryNodeType.DrawingQuery)
@@ -511,7 +512,8 @@ namespace Syrofen.Drawing.Control.Components
       if (treeViewControlQuery.TreeModel.SelectedNodeModel != null)
       {
         QueryTreeNodeModelBase queryTreeNodeModel = (QueryTreeNodeModelBase) treeViewControlQuery.TreeModel.SelectedNodeModel;
-        if (queryTreeNodeModel.QueryElementManager.QueryElementManagerType == QueryElementManagerType.DynamicViewsFile)
+        if (queryTreeNodeModel.QueryElementManager != null &&
+          queryTreeNodeModel.QueryElementManager.QueryElementManagerType == QueryElementManagerType.DynamicViewsFile)
           return;
         
         if (queryTreeNodeModel.Type == (int)QueryNodeType.File || queryTreeNodeModel.Type == (int)QueryNodeType.DrawingQuery)
