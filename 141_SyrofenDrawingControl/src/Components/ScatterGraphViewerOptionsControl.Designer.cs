@@ -921,12 +921,14 @@ namespace Syrofen.Drawing.Control.Components {
         }
 
         private void PopulateComboBoxSelections(int elementTypeId) {
+            string horizontalField = m_fieldTreeModel.HorizontalField;
+            string verticalField = m_fieldTreeModel.VerticalField;
             this.comboBoxHorizontalField.Items.Clear();
             this.comboBoxVerticalField.Items.Clear();
             this.comboBoxHorizontalField.Items.AddRange(m_fieldTreeModel.GetFieldsList(elementTypeId, false));
             this.comboBoxVerticalField.Items.AddRange(m_fieldTreeModel.GetFieldsList(elementTypeId, false));
-            this.comboBoxHorizontalField.SelectedItem = m_fieldTreeModel.HorizontalField;
-            this.comboBoxVerticalField.SelectedItem = m_fieldTreeModel.VerticalField;
+            this.comboBoxHorizontalField.SelectedItem = horizontalField;
+            this.comboBoxVerticalField.SelectedItem = verticalField;
         }
 
         private void InitializeContextMenu() {
