@@ -371,9 +371,10 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
             
 			for( int i = 0; i < filteredFieldDefinitionsList.Count; i++ )
 			{
-				string name = ( (IFieldDefinition)filteredFieldDefinitionsList[ i ] ).Name;
-				if ( !supprtedResultFieldNames.Contains( name ) )
-					resultsFieldDefinitionsToRemoveList.Add( name );
+				IFieldDefinition fieldDefinition = (IFieldDefinition)filteredFieldDefinitionsList[ i ];
+				string name = fieldDefinition.Name;
+				if ( ResultFieldDefinitions.Contains( fieldDefinition ) && !supprtedResultFieldNames.Contains( name ) )
+					resultsFieldDefinitionsToRemoveList.Add( fieldDefinition );
 			}
 
 			if ( resultsFieldDefinitionsToRemoveList.Count > 0 )
