@@ -105,15 +105,8 @@ namespace Syrofen.Drawing.Control.Forms
 
 		private void buttonOk_Click(object sender, EventArgs e)
 		{
-			if (!radioButtonBentleyBingMapsKey.Checked)
-			{
-				// Only the own-key option copies the edited text back. With the bundled option the
-				// display holds a caption, and copying it would overwrite the stored key.
-				BackgroundLayerBingMapKeyFormModel.BackgroundLayerBingMapEditorModel.BindingFieldDefinitionNamed("BingMapKey").Value = BackgroundLayerBingMapKeyFormModel.BackgroundLayerBingMapEditorModel.BindingFieldDefinitionNamed("BingMapKeyDisplay").Value;
-			}
 			// Must be set before Close so the closing check sees OK.
 			DialogResult = DialogResult.OK;
-			FormModel.Ok();
 			Close();
 		}
 
@@ -152,6 +145,16 @@ namespace Syrofen.Drawing.Control.Forms
 							e.Cancel = true;
 						}
 					}
+				}
+				if (!e.Cancel)
+				{
+					if (!radioButtonBentleyBingMapsKey.Checked)
+					{
+						// Only the own-key option copies the edited text back. With the bundled option the
+						// display holds a caption, and copying it would overwrite the stored key.
+						BackgroundLayerBingMapKeyFormModel.BackgroundLayerBingMapEditorModel.BindingFieldDefinitionNamed("BingMapKey").Value = BackgroundLayerBingMapKeyFormModel.BackgroundLayerBingMapEditorModel.BindingFieldDefinitionNamed("BingMapKeyDisplay").Value;
+					}
+					FormModel.Ok();
 				}
 			}
 			base.SyrofenForm_Closing(sender, e);
