@@ -208,6 +208,13 @@ namespace Syrofen.Drawing.Control.Forms
 
 		private void buttonOK_Click(object sender, EventArgs e)
 		{
+			if (string.IsNullOrEmpty(this.fdcBingMapKey.FieldDefinition.Value as string))
+			{
+				ShowWarning(TextManager.Current["BingMaps_MustEnterValidKey"]);
+				DialogResult = DialogResult.None;
+				return;
+			}
+
 			this.BackgroundLayerInputBingMapFormModel.BackgroundLayerDefinition.ApplyChanges();
 			this.BackgroundLayerInputBingMapFormModel.BackgroundLayerDefinition.UpdateProvider();
             // Changes are applied and the provider updated before notifying and before
@@ -247,10 +254,14 @@ namespace Syrofen.Drawing.Control.Forms
 				}
 			}
 			
-			// Form settings are saved before the base closing logic, and FormModel.End runs last.
+			// Form settings are saved before the base closing logic, and FormModel.End runs last
+			// when the close goes ahead.
 			SaveFormSettings();
 			base.SyrofenForm_Closing(sender, e);
-			FormModel.End();
+			if (!e.Cancel)
+			{
+				FormModel.End();
+			}
 		}
 
 		protected override void SyrofenForm_Load(object sender, EventArgs e)
