@@ -205,7 +205,7 @@ namespace Syrofen.Drawing.Control.Forms
 		{
 			get
 			{
-				return ((CustomerExtDFormModel) FormModel).CustomerExtDEditorModel; 
+				return m_formModel.CustomerExtDEditorModel; 
 			}
 		}
 
