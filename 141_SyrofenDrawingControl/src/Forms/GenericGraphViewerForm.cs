@@ -244,7 +244,7 @@ this.toolBarButtonEdit.ImageIndex = 0;
 				hmChart.Axes.Bottom.Minimum = dblMinX;
 				hmChart.Axes.Bottom.Maximum = dblMaxX;
 
-				if ( !m_chartControl.CustomAxisIncrementAndRangeExists )
+				if ( !m_chartControl.CustomAxisIncrementAndRangeExists && dblMinY <= dblMaxY )
 				{
 					hmChart.Axes.Left.Minimum = dblMinY;
 					hmChart.Axes.Left.Maximum = dblMaxY;
