@@ -61,11 +61,15 @@ namespace Syrofen.Drawing.Control.Forms
 
         protected virtual void BackgroundLayerTreeControl_BackgroundLayerVirtualMapRefresh()
         {
-            // Only posts the refresh when called off the UI thread; a call made on the UI thread
-            // does nothing here.
+            // Marshals the refresh to the UI thread when called off it; a call made on the UI thread
+            // refreshes directly.
             if (InvokeRequired)
             {
                 Invoke(new MethodInvoker(RefreshBackgroundLayers));
+            }
+            else
+            {
+                RefreshBackgroundLayers();
             }
         }
      
