@@ -465,10 +465,10 @@ namespace Syrofen.Drawing.Control.Forms
 		{
 
 			
-                    // Runs before the disposing check, so the aerial view's wrapped control is
-                    // also released when the form is finalized, not only on an explicit Dispose
-                    // call.
-                    if (dockControlAerialView.Controls.Count == 1)
+                    // Runs before the disposing check, but only on an explicit Dispose call and
+                    // only when the designer built the aerial view pane; during finalization the
+                    // managed child controls are left alone.
+                    if (disposing && dockControlAerialView != null && dockControlAerialView.Controls.Count == 1)
                     {
                         // Only a proxy is unwrapped. Its WrappedControl is disposed directly,
                         // because the proxy sitting in the pane is not what owns the overview
