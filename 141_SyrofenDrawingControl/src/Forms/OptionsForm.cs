@@ -143,7 +143,7 @@ namespace Syrofen.Drawing.Control.Forms
 			{
 				if (m_featureManager.PlatformType == PlatformType.Desktop)
 				{
-					switch (index)
+					switch (DesignerIndexOf(tabControlOptions.TabPages[index]))
 					{
 					  case GLOBALTABINDEX:
 						  globalUserOptionsUserControl1.Hide();
@@ -316,6 +316,12 @@ namespace Syrofen.Drawing.Control.Forms
 				// The wait cursor is reset even when a load throws.
 				Cursor.Current = Cursors.Default;
 			}
+		}
+
+		private int DesignerIndexOf(TabPage page)
+		{
+			TabPage[] pages = { tabPageGlobal, tabPageProject, tabPageDrawing, tabPageFlexUnits, tabPageElementLabeling, tabPageProjectWise, tabPageEngine };
+			return Array.IndexOf(pages, page);
 		}
 
 		/// <summary> 
