@@ -113,15 +113,24 @@ namespace Syrofen.Drawing.Control.Forms
 		public int ElementTypeCount( string elementTypeLabel )
 		{
 			if( DomainApplicationModel == null )
+			{
 				MessageBox.Show( "DomainApplicationModel is null." );
+				return 0;
+			}
 
 			IDomainProject domainProject = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
 			if( domainProject == null )
+			{
 				MessageBox.Show( "Project is null." );
+				return 0;
+			}
 
 			IDomainElementManager elementManager = domainProject.DomainDataSet.DomainElementManager( ElementTypeIDFor( elementTypeLabel ) );
 			if( elementManager == null )
+			{
 				MessageBox.Show( "Manager is null." );
+				return 0;
+			}
 
 			return elementManager.Count;
 		}
@@ -177,14 +186,14 @@ namespace Syrofen.Drawing.Control.Forms
 					IDomainFieldDefinition fieldDef = (IDomainFieldDefinition)resultDictionary[ fieldLabel ];
 
 					// The value is written through the field definition and only takes hold once
-					// the editor commits. An unknown field label skips both steps but still
-					// reports success.
+					// the editor commits. An unknown field label skips both steps and
+					// reports failure.
 					fieldDef.SetValue( elementID, val );
 
 					( (ICommitModel)editor ).Commit();
-				}
 
-				result = true;
+					result = true;
+				}
 			}
 			catch
 			{
