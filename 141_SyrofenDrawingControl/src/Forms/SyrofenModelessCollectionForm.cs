@@ -994,9 +994,9 @@ namespace Syrofen.Drawing.Control.Forms
 
 			DisposeCollectionFieldDefinitionControlEvents();
 
-			// When the counter reaches 0 here, the editor-model handlers stay attached. Only the
+			// When the counter drops below 0 here, the editor-model handlers stay attached. Only the
 			// grid control handlers are removed.
-			if (InitializeEventsCount == 0)
+			if (InitializeEventsCount < 0)
 				return;
 
 			HmIDCollection.IHmIDCollectionEnumerator enumerator = SyrofenModelessCollectionFormModel.SupportedDomainElementTypeIds.GetEnumerator();
@@ -1067,7 +1067,7 @@ namespace Syrofen.Drawing.Control.Forms
 				SaveFormSettings();
 				DisposeEvents();
 
-				foreach (System.Windows.Forms.Control c in panelTopLevelClientArea.Controls)
+				foreach (System.Windows.Forms.Control c in new ArrayList(panelTopLevelClientArea.Controls))
 				{
 					if (c != null)
 					{
