@@ -736,7 +736,7 @@ namespace Syrofen.Drawing.Control.Forms
             FormLibrary.DisableOwnerWindow( TimeSeriesFormModel.OwnerWindow );
 
             
-            if( e.Cancelled && e.Id > 0 )
+            if( !e.Cancelled && e.Id > 0 )
             {
                 fdcAssociatedDomainElementId.FieldDefinition.Value = e.Id;
 
