@@ -61,12 +61,17 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
          Excel.Sheets worksheets = null;
          Excel.Worksheet existingWorksheet = null;
          object missingObject = System.Reflection.Missing.Value;
+         Excel.Workbooks workbooks = null;
+         Excel.Range usedRange = null;
+         Excel.Range destinationArray = null;
 
+         try
+         {
          // DisplayAlerts is turned off so saving over an existing file does not show a prompt.
          exportedSpreadsheet = new Excel.ApplicationClass();
          exportedSpreadsheet.DisplayAlerts = false;
 
-         Excel.Workbooks workbooks = exportedSpreadsheet.Workbooks;
+         workbooks = exportedSpreadsheet.Workbooks;
 
          //add a new workbook
          workbook = exportedSpreadsheet.Workbooks.Add(missingObject);
@@ -78,7 +83,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
 
          //Get the Used range.  This is all of the cells in the worksheet that
          //have been touched (regardless of whether they actually contain any data or not).
-         Excel.Range usedRange = existingWorksheet.UsedRange;
+         usedRange = existingWorksheet.UsedRange;
          string usedRangeReference = usedRange.get_Address(Type.Missing, Type.Missing, Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
          //Eventually usedRange = "$A$1"
          string[] usedRangeReferenceArray = usedRangeReference.Split(':');
@@ -102,14 +107,18 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
          endCell = startCell.Split('$')[1] + endCellNumber.ToString();
 
          // destination array will start wherever the next line was intended to start, unless the next line is the topleft-most cell, in which case it'll start there
-         Excel.Range destinationArray = existingWorksheet.get_Range(endCell, Type.Missing);
+         destinationArray = existingWorksheet.get_Range(endCell, Type.Missing);
          destinationArray = destinationArray.get_Resize(results.GetLength(0), results.GetLength(1));
          destinationArray.set_Value(Excel.XlRangeValueDataType.xlRangeValueDefault, results);
 
          workbook.SaveAs(exportLocation, Excel.XlFileFormat.xlOpenXMLWorkbook, missingObject, missingObject, missingObject, missingObject, Excel.XlSaveAsAccessMode.xlExclusive, missingObject, missingObject, missingObject, missingObject, missingObject);
 
          workbook.Close(true, missingObject, missingObject);
-         exportedSpreadsheet.Quit();
+         }
+         finally
+         {
+         if(exportedSpreadsheet != null)
+            exportedSpreadsheet.Quit();
 
          //Cleanup
          ReleaseObject(exportedSpreadsheet);
@@ -123,6 +132,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
          // Collecting after the releases lets Excel exit before the file is deleted.
          GC.Collect();
          GC.WaitForPendingFinalizers();
+         }
          System.IO.File.Delete(exportLocation);
       }
 
@@ -189,6 +199,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
                var tableData2 = models[tableEditorModel2];
                formModel = tableData2.FormModel;
                ids = tableData2.IDs;
+               isFullTableModelExport = tableData2.IsFullTableModelExport;
                topologyActiveValues = tableData2.TopologyActiveValues;
                excludeTopologyInactiveElements = tableData2.ExcludeTopologyInactiveElements;
                worksheets = workbook.Worksheets;
