@@ -179,6 +179,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 				}
 				catch (Exception exception)
 				{
+					wasSuccessful = false;
 					ShowWarning(queryApplicationState, exception.Message);
 				}
 				finally
