@@ -69,7 +69,7 @@ namespace Syrofen.Drawing.Control.Support.Actions
 					try
 					{
 						DataExchangeForm modelBuilderLauncher = new DataExchangeForm();
-						bool hasGeoDatabaseSupport = featureManager.HasGeoDatabaseSupport;
+						bool hasGeoDatabaseSupport = featureManager == null ? false : featureManager.HasGeoDatabaseSupport;
 						result = modelBuilderLauncher.ShowDialog(mappingApplicationModel.UserInterface.OwnerWindow, domainProject, ArcGISHelper, mappingApplicationModel.SupportsPolygonElementTypes, shouldManuallyLoadBentleyDlls);
 						// Read before Dispose, while the form is still usable.
 						ControlsModified = modelBuilderLauncher.ControlsModified;
