@@ -208,9 +208,9 @@ namespace Syrofen.Drawing.Control.Support
             DXFPolyLine dxfPolyLine = new DXFPolyLine(startPoint.X, startPoint.Y, "0", dxfColorIndex);
             dxfPolyLine.LineWeight = (widths[polygonIndex] - 1) * POLYGON_SCALE_INCREMENT;
 
-            // The final point is excluded, and the entity is closed by setting Closed instead. As
-            // a result, nextPointIndex advances by only pointCount - 1 for each emitted polygon,
-            // while skipped polygons advance by the full pointCount.
+            // The final point is excluded, and the entity is closed by setting Closed instead. The
+            // closing point is still consumed, so nextPointIndex advances by the full pointCount
+            // for emitted and skipped polygons alike.
             for (int pointIndex = 0; pointIndex < pointCount - 1; pointIndex++)
             {
                GeometryPoint nextPoint = ScalePoint(points[nextPointIndex++], scaleOrigin, drawingScale);
@@ -218,6 +218,8 @@ namespace Syrofen.Drawing.Control.Support
                dxfPolyLine.AddVertex(nextPoint.X, nextPoint.Y);
                UpdateBottomLeftBasePoint(nextPoint.X, nextPoint.Y, ref bottomLeftBasePoint);
             }
+
+            nextPointIndex++;
 
             dxfPolyLine.Closed = true;
 
