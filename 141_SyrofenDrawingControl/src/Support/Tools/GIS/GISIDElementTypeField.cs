@@ -91,7 +91,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
 
       public ModelingElementType SupportedModelingElementType
       {
-         get { return ModelingElementType.Scenario; }
+         get { return ModelingElementType.DomainElement; }
       }                   
 
       public FieldDataType FieldDataType
