@@ -138,11 +138,12 @@ namespace Syrofen.Drawing.Control.Support
       #region Private Methods
 
       /// <summary>
-      /// Frees only the device texture; the bitmap map entry for this id stays in place.
+      /// Frees the device texture and drops the bitmap map entry for this id.
       /// </summary>
       private void virtualMapLRUOpenGLCache_ItemRemoved(IVirtualTileMetadata virtualTileMetadata, uint imageID)
       {
          GlMDevice.RasterFileDrawingHelper.DeleteBitmapDrawing(imageID);
+         m_imageIDToBitMapMap.Remove(imageID);
       }
 
       private Syrofen.GraphicsLibrary.Support.DeviceBase GlMDevice
