@@ -344,14 +344,17 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             AcquireResourceContext();
 
-            // Every id must resolve to a drawing object in this layer; a missing id is not skipped
-            // here.
+            // An id with no drawing object in this layer is skipped.
+            int firstIndex = 0;
             IDrawingObject drawingObject = layerDefinition.GetDrawingObject(elementIds[0]);
+            while (drawingObject == null && ++firstIndex < elementIds.Length) drawingObject = layerDefinition.GetDrawingObject(elementIds[firstIndex]);
+            if (drawingObject == null) return;
             GeometryRectangle invalidRegion = drawingObject.GetDrawingRegion(this);
 
-            for (int idIndex = 1; idIndex < elementIds.Length; idIndex++)
+            for (int idIndex = firstIndex + 1; idIndex < elementIds.Length; idIndex++)
             {
                 drawingObject = layerDefinition.GetDrawingObject(elementIds[idIndex]);
+                if (drawingObject == null) continue;
                 GeometryRectangle additionalRegion = drawingObject.GetDrawingRegion(this);
 
                 if (additionalRegion.Left < invalidRegion.Left)
