@@ -639,6 +639,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 					if (bitmap != null)
 					{
 						string path = System.IO.Path.GetTempPath();
+						System.IO.Directory.CreateDirectory(System.IO.Path.Combine(path, "Bentley"));
 
 						// The snapshot is written into a subfolder of the temporary folder.
 						bitmap.Save(System.IO.Path.Combine(path, "Bentley\\PrintPreview.bmp"));
@@ -862,7 +863,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			Bitmap bitmap = CreateBitmap();
 
 			g.Clear(Color.White);
-			g.DrawImage(bitmap, 0, 0, bitmap.Width, bitmap.Height);
+			if (bitmap != null)
+				g.DrawImage(bitmap, (float)bounds.Left, (float)bounds.Top, bitmap.Width, bitmap.Height);
 
 			e.HasMorePages = false;
 		}
