@@ -48,12 +48,12 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 int width;
                 int height;
 
-                GLDevice.Viewport.GetViewport(out x, out y, out width, out height);
+                device.Viewport.GetViewport(out x, out y, out width, out height);
                 // OpenGL window coordinates count rows from the bottom, while WinForms counts them
                 // from the top, so the row is flipped: with a height of 600, window row 0 becomes
-                // 599 and row 599 becomes 0. The viewport read here is always the one of GLDevice,
-                // not of the device that was passed in.
-                GLDevice.CoordinateSystem.WindowToWorld(winX, height - winY - 1, out worldX, out worldY);
+                // 599 and row 599 becomes 0. The viewport read here is the one of the device that
+                // was passed in.
+                device.CoordinateSystem.WindowToWorld(winX, height - winY - 1, out worldX, out worldY);
             }
             else
             {
@@ -611,11 +611,11 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                     Int32Collection backgroundLayersMarkedForDeletion = new Int32Collection();
                     for (int j = 0; j < backgroundManager.Count; j++)
                     {
-                        // Every definition is cast straight to the file type here, unlike the root
-                        // loop, which checks with "is" before casting.
+                        // Only definitions of the file type are considered here, as in the root
+                        // loop.
                         BackgroundLayerFileDefinitionData layerDefinition =
-                            (BackgroundLayerFileDefinitionData)backgroundManager.ElementAt(j);
-                        if (layerDefinition.ParentID == parentFolderElement.FolderID && layerDefinition.Index == childIndex)
+                            backgroundManager.ElementAt(j) as BackgroundLayerFileDefinitionData;
+                        if (layerDefinition != null && layerDefinition.ParentID == parentFolderElement.FolderID && layerDefinition.Index == childIndex)
                         {
                             if (!this.DrawBackgroundLayers(layerDefinition,
                                 device,
