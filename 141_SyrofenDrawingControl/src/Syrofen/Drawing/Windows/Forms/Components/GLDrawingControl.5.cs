@@ -242,6 +242,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                             // assignment below.
                             device.AdvancedVectorFileDrawingHelper.DeletePointDrawing(basePointDrawingID, true);
                             displayListIDList.Add(basePointDrawingID);
+                            backgroundLayer.ZoomLevel = GetCurrentZoom();
                         }
                         
                         GeometryPoint drawingOffsetDelta = new GeometryPoint(backgroundLayer.OpenGLOffsetAdjustment.X + drawingOffset.X,
