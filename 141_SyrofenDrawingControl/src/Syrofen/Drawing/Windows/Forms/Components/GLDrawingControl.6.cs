@@ -370,7 +370,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 							DrawDrawingObjectData(subdata, layer, scaleX, scaleY, device, fontInfo);
 					}
 					else
-						DrawDrawingObjectData(subdata, layer, scaleX, scaleY, device, fontInfo);
+						continue;
 				}
 			}
 			IList annotationList;
