@@ -152,7 +152,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			feedback.WriteFeedbackBuffer(saveFileDialog.FileName, hdcDisplay, FeedbackType.Tri);
 			gDisplay.ReleaseHdc(hdcDisplay);
 			feedback.ReleaseFeedbackBuffer();
-			tempImage.Save(@"C:\Test.bmp");
+			gDisplay.Dispose();
+			tempImage.Dispose();
 			saveFileDialog.Dispose();
 		}
 
