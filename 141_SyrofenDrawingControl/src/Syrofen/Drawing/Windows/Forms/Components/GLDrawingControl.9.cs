@@ -679,11 +679,17 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             // Block draw
             this.SuspendDrawing();
 
-            virtualMaps.RequestForTilesSynchronous();
+            IDictionary<IVirtualTileInformation, IVirtualTile> virtualMapTiles;
+            try
+            {
+                virtualMaps.RequestForTilesSynchronous();
 
-            IDictionary<IVirtualTileInformation, IVirtualTile> virtualMapTiles = virtualMaps.GetAvailableTiles();
-
-            this.ResumeDrawing();
+                virtualMapTiles = virtualMaps.GetAvailableTiles();
+            }
+            finally
+            {
+                this.ResumeDrawing();
+            }
 
             IList<IVirtualTileInformation> tileInformation = new List<IVirtualTileInformation>(virtualMapTiles.Count);
             // Add tiles to map
