@@ -1626,7 +1626,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		private void HandleTimeStepChanged (int timeStepIndex){
 			if (Project != m_ScenarioAnimationOptionsControlModel.AppModel.ProjectManager.CurrentProject) return;
 			UpdateAnimationProgressLineValue(timeStepIndex);
-			if (m_TimeStepTimes != null && m_TimeStepTimes.Length != 0){
+			if (TimeStepTimes != null && TimeStepTimes.Length != 0){
 				if (TimeStepTimes.Length > timeStepIndex){
 					double timeStepTime = TimeStepTimes[timeStepIndex];
 					chartControl.HandleTimeStepChanged(timeStepIndex, timeStepTime);
