@@ -1224,14 +1224,14 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                     // as default" command applies to the next graph model.
                     value.GraphElement.GraphElementManager.ReadDefaultSettings( UserControlModel.ApplicationDescription );
 
-                    if ( value.GraphElement.GraphElementManager.DefaultSettings != null )
+                    if ( value.GraphElement.GraphElementManager.DefaultSettings != null && ( value.GraphElement.SettingsStream == null || value.GraphElement.SettingsStream.Length == 0 ) )
 
                     {
 
                         if ( value.GraphElement.SettingsStream == null ) value.GraphElement.SettingsStream = new System.IO.MemoryStream();
 
-                        // Default settings are written at the stream's current position, after
-                        // anything the element already holds, rather than replacing it.
+                        // Default settings are written only into a new or empty stream, so an
+                        // element's own saved settings are kept as they are.
                         value.GraphElement.SettingsStream.Write( value.GraphElement.GraphElementManager.DefaultSettings, 0, value.GraphElement.GraphElementManager.DefaultSettings.Length );
 
                     }
@@ -1774,6 +1774,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 // Dynamic events are removed before the model unsubscribes, so no handler runs
                 // against a half-disposed control.
                 this.DisposeDynamicEvents(); // must unsubscribe dynamic events
+
+                if ( Project != null && Project.NumericPresentationManager != null ) Project.NumericPresentationManager.FormatChanged -= new FormatChangeHandler( NumericPresentationManager_FormatChanged );
 
                 m_usercontrolmodel.Unsubscribe();
 
@@ -3964,7 +3966,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             chartControl.SettingsStream = new System.IO.MemoryStream();
 
             // A missing default writes nothing, so the chart loads from an empty stream.
-            chartControl.SettingsStream.Write( data, 0, data == null ? 0 : data.Length );
+            if ( data != null ) chartControl.SettingsStream.Write( data, 0, data.Length );
 
 
 
