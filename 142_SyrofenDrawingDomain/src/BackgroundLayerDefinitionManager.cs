@@ -411,6 +411,10 @@ namespace Syrofen.Drawing.Domain
             }
 
             string label = astream.ReadString();
+            if (id >= m_nextID)
+            {
+                m_nextID = id + 1;
+            }
             string filename = astream.ReadString();
             string relativePath;
             //the relative path is stored from version 2 on
@@ -607,6 +611,10 @@ namespace Syrofen.Drawing.Domain
             }
 
             string label = astream.ReadString();
+            if (id >= m_nextID)
+            {
+                m_nextID = id + 1;
+            }
             bool visible = astream.ReadBoolean();
 
             int symbolSize = astream.ReadInt();
