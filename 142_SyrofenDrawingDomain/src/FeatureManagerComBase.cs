@@ -907,7 +907,10 @@ namespace Syrofen.Drawing.Domain
 			SinglePick.SelectionEnded += new Syrofen.Mapping.Support.SelectionEndedEventHandler(this.SinglePick_SelectionEnded);
 
 			SelectFromDrawingAssistanceForm = new Syrofen.Mapping.Forms.SelectFromDrawingAssistanceForm(SinglePick, this.FeatureManager);
-			SelectFromDrawingAssistanceForm.UseFind(ValidElementTypeIDs);
+			if (UseFind)
+			{
+				SelectFromDrawingAssistanceForm.UseFind(ValidElementTypeIDs);
+			}
 			Syrofen.Framework.Windows.Forms.Library.FormLibrary.Show(SelectFromDrawingAssistanceForm, OwnerWindow);
 			// Listeners are told the selection changed once the assistance form is showing and
 			// before the pick begins.
