@@ -48,11 +48,11 @@ namespace Syrofen.Drawing.Domain
         #region private static data members
 
         /// <summary>
-        /// Starts at 2 but is static, so every instance shares one value. Each constructor that
-        /// adds a drawing file overwrites it with the index that Add returned, and every project
-        /// then reads the drawing file from that slot.
+        /// Starts at 2 and is held per instance. Each constructor that adds a drawing file
+        /// overwrites it with the index that Add returned, and the project then reads the
+        /// drawing file from that slot.
         /// </summary>
-        private static int DRAWING_PROJECT_FILE_INDEX = 2;
+        private int DRAWING_PROJECT_FILE_INDEX = 2;
 
         #endregion private static data members
 
@@ -286,7 +286,7 @@ namespace Syrofen.Drawing.Domain
                 // Sync is needed when type IDs changed, or when the database was opened more times
                 // than the drawing. For example, database opens 7 and drawing opens 5 means the
                 // drawing missed two sessions.
-                return ElementTypeIDsWereChanged || DatabaseProjectFile.TotalNumberOfOpens > DrawingProjectFile.TotalNumberOfOpens;
+                return ElementTypeIDsWereChanged || (DrawingProjectFile != null && DatabaseProjectFile.TotalNumberOfOpens > DrawingProjectFile.TotalNumberOfOpens);
             }
         }
 
@@ -664,7 +664,7 @@ namespace Syrofen.Drawing.Domain
                 }
 
                 // This depends on the constructor having stored the slot of the drawing file in
-                // the shared index.
+                // this project's index.
                 return (DrawingFile)this.ProjectFiles[DRAWING_PROJECT_FILE_INDEX];
             }
         }
