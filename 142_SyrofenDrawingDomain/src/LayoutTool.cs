@@ -190,7 +190,7 @@ namespace Syrofen.Drawing.Domain {
             NodeTool tool = (NodeTool)this.LinkEndTool;
             id = CreateNodeWithTool(tool, drawingControl, worldPoint, noMorph);
             // Reached also in bend mode when nothing was hit, so a node is still created with the
-            // current end tool.
+            // first end tool.
             return new ElementIdentifier(tool.ElementTypeID, id);
          }
 
@@ -453,6 +453,7 @@ namespace Syrofen.Drawing.Domain {
             try {
                // A cancel resets the end tool to the first one and leaves bend mode.
                m_nodeToolIndex = 0;
+               m_linkStartOrStop = StartOrStop.Start;
                OnCursorChanged();
 
                // The tool is not ended when the cancel came from CancelInteraction
@@ -607,9 +608,9 @@ namespace Syrofen.Drawing.Domain {
          get {
             IDictionary linkEndToolsMap = (m_linkStartOrStop == StartOrStop.Start) ? m_linkToolToStartElementToolsMap : m_linkToolToStopElementToolsMap;
             ArrayList linkTools = (ArrayList)linkEndToolsMap[m_linkTools[m_linkToolIndex]];
-            // Throws if m_nodeToolIndex is -1 or past the list length; callers check IsInBendMode
-            // first where that matters.
-            return (IDrawingTool)linkTools[m_nodeToolIndex];
+            // In bend mode (-1) the first end tool is used; throws if m_nodeToolIndex is past the
+            // list length.
+            return (IDrawingTool)linkTools[Math.Max(m_nodeToolIndex, 0)];
          }
       }
 
