@@ -171,6 +171,7 @@ namespace Syrofen.Drawing.Domain {
          // Drawing is suspended so that creation, tool switching and selection repaint once, at
          // the ResumeDrawing below.
          e.DrawingControl.SuspendDrawing();
+         try {
 
          int polygonID;
 
@@ -187,7 +188,9 @@ namespace Syrofen.Drawing.Domain {
          // stays on the element just made.
          e.DrawingControl.SelectElement(m_elementTypeID, polygonID, true);
 
+         } finally {
          e.DrawingControl.ResumeDrawing(true);
+         }
       }
 
 			/// <summary>
