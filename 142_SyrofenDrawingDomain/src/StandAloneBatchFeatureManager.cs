@@ -146,12 +146,14 @@ namespace Syrofen.Drawing.Domain
 				// the rings are added.
 				GeometryPointCollection points = new GeometryPointCollection(count * 3);
 				int[] lengths1 = new int[count];
+				int ringIndex = 0;
 				for (int i = 0; i < count; i++)
 				{
-					points.AddRange(rings[i]);
+					points.AddRange(rings[ringIndex]);
 					// The bulk call receives one ring per polygon, so each ring's own length is
 					// used here rather than the lengths argument.
-					lengths1[i] = rings[i].Length;
+					lengths1[i] = rings[ringIndex].Length;
+					ringIndex += lengths[i];
 				}
 				sucess = layer.AddPolygonDrawingObjects(ids, points.ToArray(), null, lengths1, isActives);
 			}
@@ -303,8 +305,8 @@ namespace Syrofen.Drawing.Domain
 					IPointDrawingObject nodeFeature = layer.GetDrawingObject(filteredIds[i]) as IPointDrawingObject;
 					if (nodeFeature != null)
 					{
+						// The active state of existing nodes is set by the first loop, not here.
 						nodeFeature.Location = geopoints[i];
-						nodeFeature.IsActive = isActives[i];
 					}
 				}
 				else
