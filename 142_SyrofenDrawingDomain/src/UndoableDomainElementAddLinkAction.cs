@@ -22,6 +22,7 @@ namespace Syrofen.Drawing.Domain
 		private bool m_isStartNodeHeadwall;
 		private bool m_isStopNodeDownstreamLink;
 		private bool m_isStopNodeHeadwall;
+		private object m_previousStopHeadwallValue;
 		private IDomainElementManager m_startNodeManager;
 		private IDomainElementManager m_stopNodeManager;
 
@@ -82,9 +83,10 @@ namespace Syrofen.Drawing.Domain
 			}
 
 			// Unlike the start side, the stop headwall is marked without checking for an existing
-			// reference.
+			// reference; the reference it held is kept so that Undo can restore it.
 			if (stopNodeType.Id == 800 && DomainElementManager.DomainElementType().Id == 3)
 			{
+				m_previousStopHeadwallValue = HeadwallReferencedCulvertID.GetValue(m_stopId);
 				m_isStopNodeHeadwall = true;
 			}
 		} // constructor
@@ -124,7 +126,7 @@ namespace Syrofen.Drawing.Domain
 
 		/// <summary>
 		/// Undo clears only the references this action set, as recorded by the flags from the
-		/// constructor.
+		/// constructor; the stop headwall gets back the reference it held before.
 		/// </summary>
 		protected override void UndoActionBasic()
 		{
@@ -146,7 +148,7 @@ namespace Syrofen.Drawing.Domain
 
 			if (m_isStopNodeHeadwall)
 			{
-				HeadwallReferencedCulvertID.SetValue(m_stopId, null);
+				HeadwallReferencedCulvertID.SetValue(m_stopId, m_previousStopHeadwallValue);
 			}
 		}
 
