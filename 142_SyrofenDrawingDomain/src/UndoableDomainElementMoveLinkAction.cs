@@ -30,11 +30,29 @@ namespace Syrofen.Drawing.Domain
         { }
 
         /// <summary>
-        /// Null starting indices or lengths select action-index mode. Otherwise each link moves a
-        /// contiguous range of its points.
+        /// With no indices at all, every point of each link moves. Otherwise null starting indices
+        /// or lengths select action-index mode, and else each link moves a contiguous range of its points.
         /// </summary>
         protected override void MoveElements(GeometryPoint offset)
         {
+            if (m_startingIndices == null && m_lengths == null && m_actionIndices == null)
+            {
+                IGeometryPolylineField geometryField = GeometryField;
+                geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                for (int i = 0; i < m_elementIds.Count; i++)
+                {
+                    int linkId = m_elementIds[i];
+                    GeometryPoint[] linkPoints = geometryField.GetPoints(linkId);
+                    for (int j = 0; j < linkPoints.Length; j++)
+                    {
+                        linkPoints[j].X += offset.X;
+                        linkPoints[j].Y += offset.Y;
+                    }
+                    geometryField.SetPoints(linkId, linkPoints);
+                }
+                return;
+            }
+
             if (m_startingIndices == null || m_lengths == null)
             {
                 MoveElementsByActionIndices(offset);
