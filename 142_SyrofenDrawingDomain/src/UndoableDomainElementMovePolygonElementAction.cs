@@ -61,9 +61,9 @@ namespace Syrofen.Drawing.Domain
                 GeometryPoint[][] polygonRings = geometryField.GetRings(polygonId);
                 int startIndex = m_startingIndices[i];
                 int endIndex = m_lengths[i];
-                bool hasChangedClosePoint = false;
                 for (int j = 0; j < polygonRings.Length; j++)
                 {
+                    bool hasChangedClosePoint = startIndex == 0 && startIndex + endIndex >= polygonRings[j].Length;
                     for (int k = startIndex; k < startIndex + endIndex; k++)
                     {
                         polygonRings[j][k].X += offset.X;
