@@ -31,7 +31,11 @@ namespace Syrofen.Drawing.Domain
             m_elementID = id;
             m_manager = manager;
             m_newGeometry = newGeometry;
-            m_oldGeometry = GeometryField.GetPoints(m_elementID);
+            IGeometryPolylineField geometryField = GeometryField;
+            var previousUnitIndex = geometryField.WorkingUnitIndex;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            m_oldGeometry = geometryField.GetPoints(m_elementID);
+            geometryField.WorkingUnitIndex = previousUnitIndex;
         }
 
         public override string Label
