@@ -30,7 +30,11 @@ namespace Syrofen.Drawing.Domain
             m_elementID = id;
             m_manager = manager;
             m_newGeometry = newGeometry;
-            m_oldGeometry = GeometryField.GetPoint(m_elementID);
+            IGeometryPointField geometryField = GeometryField;
+            var previousUnitIndex = geometryField.WorkingUnitIndex;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            m_oldGeometry = geometryField.GetPoint(m_elementID);
+            geometryField.WorkingUnitIndex = previousUnitIndex;
         }
 
         public override string Label
