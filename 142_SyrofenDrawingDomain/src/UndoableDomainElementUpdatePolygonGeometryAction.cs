@@ -30,7 +30,9 @@ namespace Syrofen.Drawing.Domain
             m_elementID = id;
             m_manager = manager;
             m_newGeometry = newGeometry;
-            m_oldGeometry = GeometryField.GetRings(m_elementID);
+            IGeometryPolygonField geometryField = GeometryField;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            m_oldGeometry = geometryField.GetRings(m_elementID);
         }
 
         public override string Label
