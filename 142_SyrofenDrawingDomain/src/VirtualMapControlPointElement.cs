@@ -278,7 +278,7 @@ namespace Syrofen.Drawing.Domain
 
         double ParseLatitude(string latitude)
         {
-            // A trailing N or S and any degree sign are removed, but S does not make the value
+            // A trailing N or S and any degree sign are removed, and S makes the value
             // negative.
             if (latitude.ToUpperInvariant().EndsWith(NORTH.ToString()))
             {
@@ -289,6 +289,7 @@ namespace Syrofen.Drawing.Domain
             {
                 latitude = latitude.ToUpperInvariant().Replace(SOUTH, SPACE).Trim();
                 latitude = latitude.Replace(DEGREES, SPACE).Trim();
+                return -Math.Abs(StringLibrary.ParseDoubleAny(latitude, Double.NaN));
             }
             // Unparseable text gives NaN.
             return StringLibrary.ParseDoubleAny(latitude, Double.NaN);
@@ -296,7 +297,7 @@ namespace Syrofen.Drawing.Domain
 
         double ParseLongitude(string longitude)
         {
-            // A trailing E or W and any degree sign are removed, but W does not make the value
+            // A trailing E or W and any degree sign are removed, and W makes the value
             // negative.
             if (longitude.ToUpperInvariant().EndsWith(EAST.ToString()))
             {
@@ -307,6 +308,7 @@ namespace Syrofen.Drawing.Domain
             {
                 longitude = longitude.ToUpperInvariant().Replace(WEST, SPACE).Trim();
                 longitude = longitude.Replace(DEGREES, SPACE).Trim();
+                return -Math.Abs(StringLibrary.ParseDoubleAny(longitude, Double.NaN));
             }
 
             return StringLibrary.ParseDoubleAny(longitude, Double.NaN);
