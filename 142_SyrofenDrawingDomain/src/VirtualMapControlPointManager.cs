@@ -125,6 +125,10 @@ namespace Syrofen.Drawing.Domain
                     ((VirtualMapControlPointElement)Elements()[i]).Read(astream, aiVersion);
                 }
             }
+            if (NumberOfControlPoints > 3)
+            {
+                NumberOfControlPoints = 3;
+            }
         }
 
         /// <summary>
