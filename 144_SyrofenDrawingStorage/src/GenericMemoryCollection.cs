@@ -247,7 +247,7 @@ namespace Syrofen.DrawingStorage
                 // The memory grows only when one more item would not fit, and then it doubles, for
                 // example from 256 to 512 items. It must grow before the shift below, which writes
                 // one slot past the current Count.
-                MemoryManager.Current.Reallocate<TType>(this.m_handle, size * 2);
+                MemoryManager.Current.Reallocate<TType>(this.m_handle, Math.Max(size * 2, this.m_count + 1));
             }
 
             int top = this.m_count;

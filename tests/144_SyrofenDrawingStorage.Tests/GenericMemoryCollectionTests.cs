@@ -93,5 +93,25 @@ namespace Syrofen.DrawingStorage.Tests
             collection.Dispose();
             Assert.Equal(before, manager.AllocatedByteCount());
         }
+
+        /// <summary>
+        /// An item larger than the smallest block the memory manager hands out.
+        /// </summary>
+        struct Matrix4
+        {
+            public double M11, M12, M13, M14, M21, M22, M23, M24, M31, M32, M33, M34, M41, M42, M43, M44;
+        }
+
+        [Fact]
+        public void AddingToACollectionWithoutCapacityGrowsTheMemoryToHoldTheItem()
+        {
+            using (GenericMemoryCollection<Matrix4> matrices = new GenericMemoryCollection<Matrix4>(0))
+            {
+                matrices.Add(new Matrix4 { M11 = 1, M44 = 4 });
+
+                Assert.True(matrices.GetTotalAllocatedByteCount() >= matrices.GetUsedByteCount());
+                Assert.Equal(4.0, matrices[0].M44);
+            }
+        }
     }
 }
