@@ -73,9 +73,9 @@ namespace Syrofen.DWNetworkParserBuilder
                 if (CheckIfLinkIsConnectedToPumpOrPumpBatteryAndSetPumpUpstreamNodeToStorageNode(linkId, startVertexId, endVertextId))
                     continue;
 
-                // Diverted links are left out of the graph; a link with no entry in IsDiversionDic
+                // Diverted links are left out of the graph; a link with no value in IsDiversionDic
                 // counts as not diverted.
-                if (!(IsDiversionDic.Contains(linkId) && ((bool)IsDiversionDic[linkId])))
+                if (!(IsDiversionDic[linkId] != null && ((bool)IsDiversionDic[linkId])))
                 {
                     LinkTypeEnum linkType = GetEdgeType(linkId);
                     // Every edge gets weight 1 and zero for both end offsets.
@@ -155,7 +155,7 @@ namespace Syrofen.DWNetworkParserBuilder
                     {
                         // Any pipe link that reaches this call is not diverted, since BuildEdges
                         // filters diverted links first, so this always yields Edge_Pipe there.
-                        if ((bool)IsDiversionDic[id])
+                        if (IsDiversionDic[id] != null && (bool)IsDiversionDic[id])
                             return LinkTypeEnum.Edge_DiversionLink;
                         else
                             return LinkTypeEnum.Edge_Pipe;
