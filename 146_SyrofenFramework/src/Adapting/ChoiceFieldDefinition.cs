@@ -93,7 +93,10 @@ namespace Syrofen.Framework.Adapting
         public IList GetChoicesAt(int aiPosition)
             {
             if( m_objectChoices == null )
-                return GetChoiceMappingAt(aiPosition).ViewChoices;
+                {
+                ChoiceMapping choicemapping = GetChoiceMappingAt(aiPosition);
+                return choicemapping != null ? choicemapping.ViewChoices : new ArrayList();
+                }
 
             else if ( m_objectChoices is ChoicesDelegate )
                 {
