@@ -73,7 +73,7 @@ namespace Syrofen.Framework.Adapting
 		public static IChoiceFieldDefinition New(string asName, IDomainElementEditorModel aeditormodel,
 			IEnumeratedField aienumeratedfield, string activeSolver)
 		{
-			return New(asName, aeditormodel, aienumeratedfield, true);
+			return New(asName, aeditormodel, aienumeratedfield, true, activeSolver);
 		}
 
 		public static IChoiceFieldDefinition New(string asName, IDomainElementEditorModel aeditormodel,
@@ -130,7 +130,7 @@ namespace Syrofen.Framework.Adapting
 			// the delegate is used to create the choiceFieldDefinition
 			ChoiceDomainFieldDefinition ibcfd =
 				(ChoiceDomainFieldDefinition)
-				New(asName, aeditormodel, aifield, mewrapper.NewChoicesDelegate(), true); //# Object-Specific - User - Field
+				New(asName, aeditormodel, aifield, mewrapper.NewChoicesDelegate(), true, aobjectDefaultValue); //# Object-Specific - User - Field
 			// formats the choice field as String and Guid
 			ibcfd.ChoiceDisplayMember = FactoryChoiceDisplayMember;
 			ibcfd.ChoiceValueMember = FactoryChoiceValueMember;
