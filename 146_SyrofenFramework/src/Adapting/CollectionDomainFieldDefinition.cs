@@ -206,7 +206,14 @@ namespace Syrofen.Framework.Adapting
 					CountFieldDefinition = lifieldCount;
 				}
 
-				return (int)((IBindingFieldDefinition)CountFieldDefinition).Value;
+				object lobjValue = ((IBindingFieldDefinition)CountFieldDefinition).Value;
+
+				if (lobjValue is Double && Double.IsNaN(Convert.ToDouble(lobjValue)))
+				{
+					return -3;
+				}
+
+				return (int)lobjValue;
 			}
 		}
 
