@@ -172,8 +172,8 @@ namespace Syrofen.Framework.Adapting
 		{
 			if (ValidateDelegate != null)
 			{
-				// Validation receives the old snapshot model, not the edited one.
-				return OnValidated(ValidateDelegate(id, OldValue));
+				// Validation receives the edited model, not the old snapshot.
+				return OnValidated(ValidateDelegate(id, NewValue));
 			}
 
 			return null;
