@@ -154,13 +154,13 @@ namespace Syrofen.Framework.Adapting
 
         /// <summary>
         /// The relative path is written even when nothing was edited; with no pending path, this
-        /// writes null.
+        /// writes the stored path back.
         /// </summary>
         protected override void ApplyEdits()
         {
             base.ApplyEdits();
             //Always done even if there are no edits, to match the former behavior on setvalue.
-            SetRelativePathAttributeValue(EditId, m_editvalueRelativePath);
+            SetRelativePathAttributeValue(EditId, m_editvalueRelativePath ?? GetRelativePathAttributeValue(EditId));
         }
 
         protected override void ClearEdits()
