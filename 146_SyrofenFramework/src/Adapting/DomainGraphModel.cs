@@ -1331,10 +1331,15 @@ namespace Syrofen.Framework.Adapting
 						IUnitizedField timeFromStartField = ( IUnitizedField )timeField.Field( "DataTimeSeries_TimeFromStart" );
 						NumericFormatter numericFormatter = NumericFormatterFor( ( IUnitizedField )field );
 
+						if( numericFormatterAxis[ numericFormatter.Name ] == null )
+						{
+							continue;
+						}
+
 						IGraphFieldDefinition _horizontalFieldDef = NewTimeSeriesGraphFieldDefinition( AxisType.BottomAxis,
 																									   timeFromStartField,
 																									   timeFieldNumericFormatter, timeSeriesId );
-						// This reads the axis from the map without checking for it; the field
+						// The axis is read from the map after the check above; the field
 						// definition pass only adds an axis while slots remain free.
 						IGraphFieldDefinition _verticalFieldDef =
 							NewTimeSeriesGraphFieldDefinition( 
