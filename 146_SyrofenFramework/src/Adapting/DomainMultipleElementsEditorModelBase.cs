@@ -32,6 +32,8 @@ namespace Syrofen.Framework.Adapting
         private TableEditorSortContext[] m_tableEditorSortContext;
 
         private IDictionary<int, IDictionary<string, IField>> m_fieldMap;
+        // Position in the merged field collection of the field each definition was built from.
+        private IDictionary<IFieldDefinition, int> m_fieldDefinitionToFieldCounter = new Dictionary<IFieldDefinition, int>();
         #endregion
 
         #region Constructors
@@ -242,6 +244,7 @@ namespace Syrofen.Framework.Adapting
                         AddGetValueDelegate(fieldDefinition);
                     }
                     FieldDefinitions.Add(fieldDefinition);
+                    m_fieldDefinitionToFieldCounter[fieldDefinition] = iFieldCounter;
                 }
                 // > Increment the field counter.
                 iFieldCounter++;
@@ -531,7 +534,12 @@ namespace Syrofen.Framework.Adapting
                     // shown.
                     if (((INamable)FieldDefinitions[i]).Name == "HMIGeometry")
                     {
-                        IDomainElementManager dem = FieldToDomainManagerMapping[i] as IDomainElementManager;
+                        int iFieldCounter;
+                        if (!m_fieldDefinitionToFieldCounter.TryGetValue((IFieldDefinition)FieldDefinitions[i], out iFieldCounter))
+                        {
+                            iFieldCounter = i;
+                        }
+                        IDomainElementManager dem = FieldToDomainManagerMapping[iFieldCounter] as IDomainElementManager;
                         bool action = dem.DomainElementField("HMIGeometry", "HmiDataSetGeometry") is IGeometryPointField;
                         if (action)
                         {
