@@ -143,8 +143,8 @@ namespace Syrofen.Framework.Adapting
 				return null;
 			}
 
-			// Setting null stores null, and GetReadOnlyAt then throws when it casts null to bool.
-			set { m_objectReadOnly = value; }
+			// Setting null stores false, so the field is no longer read-only.
+			set { m_objectReadOnly = (object)value ?? false; }
 		}
 		
 		public ValidateDelegate
@@ -172,7 +172,7 @@ namespace Syrofen.Framework.Adapting
 				return null;
 			}
 
-			set { m_objectNullValueReadOnly = value; }
+			set { m_objectNullValueReadOnly = (object)value ?? false; }
 		}
 		
 		public virtual bool
