@@ -66,16 +66,16 @@ namespace Syrofen.Framework.Adapting
 
         public override object GetValueAt(int aposition)
         {
-            // Unlike the base class, the position indexes TimeValues directly, and only the row
-            // found in the map goes through MappedPositionAt.
-            object time = TimeValues[aposition];
+            // The display position goes through MappedPositionAt before it indexes TimeValues,
+            // and the row found in the map is used as is.
+            int mappedPosition = ((Framework.EditorModel.GraphTableEditorModelBase)EditorModel).MappedPositionAt(aposition);
+            object time = TimeValues[mappedPosition];
             string result;
 
             if (TimeValuesMap.Contains(time) == true)
             {
                 int rowIndex = (int)TimeValuesMap[time];
-                int intMappedRowIndex = ((Framework.EditorModel.GraphTableEditorModelBase)EditorModel).MappedPositionAt(rowIndex);
-                object value = FlowField.GetValue(intMappedRowIndex);
+                object value = FlowField.GetValue(rowIndex);
 
                 // The cast assumes the flow field returns a boxed double; any other type throws
                 // InvalidCastException.
