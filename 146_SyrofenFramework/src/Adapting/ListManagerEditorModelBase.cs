@@ -326,7 +326,7 @@ namespace Syrofen.Framework.Adapting
 
       OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, changedIndices));
 
-      position = newPosition;
+      position = tempPosition;
 
       if (afirePositionEvent)
       {
@@ -334,7 +334,7 @@ namespace Syrofen.Framework.Adapting
         position = tempPosition;
         Position = newPosition;
       }
-      return Position;
+      return newPosition;
     }
     #endregion
 
