@@ -176,8 +176,8 @@ namespace Syrofen.Framework.Adapting
                     TimeSpan span = datevalue.Subtract(DateTime.MinValue);
                     awriter.Write(span.TotalMilliseconds);
                     break;
-                // A collection value that matches none of these types writes only the type marker
-                // and no counts, and ReadCollection will then read past it.
+                // A collection value that matches none of these types writes zero counts, so
+                // ReadCollection reads it back as an empty list.
                 case FieldDataType.Collection:
                     // avalue == CollectionElementTableEditorModelBase?
                     if (avalue is CollectionElementTableEditorModelBase)
@@ -201,6 +201,8 @@ namespace Syrofen.Framework.Adapting
                         SerializeCollection(awriter, (ICollectionFieldListManager)avalue);
                         break;
                     }
+                    awriter.Write(0);
+                    awriter.Write(0);
                     break;
                 default:
                     throw new InvalidOperationException("Unexpected FieldDataType");
