@@ -109,6 +109,7 @@ namespace Syrofen.Framework.Adapting
                 case DomainElementType.ElevationConnector:
                 case DomainElementType.WaterQualityTank:
                     return this.GetDomainElementManager(upstreamNodeId).DomainElementField("Physical_InvertElevation", "Physical").GetValue(upstreamNodeId);
+                case DomainElementType.CrossSectionNodeElementManager:
                 case DomainElementType.BridgeCrossSection:
                     IDomainElementManager ele = this.GetDomainElementManager(upstreamNodeId);
                     return ele.DomainElementField("Physical_InvertElevation", "Physical").GetValue(upstreamNodeId);
