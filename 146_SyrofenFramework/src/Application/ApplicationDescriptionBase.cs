@@ -702,7 +702,9 @@ namespace Syrofen.Framework.Application
             get
             {
                 // Keep only the part before the first decimal place (e.g. 8.2 --> 8).
-                return this.ShippingVersion.Substring(0, this.ShippingVersion.IndexOf('.'));
+                string shippingVersion = this.ShippingVersion;
+                int dotIndex = shippingVersion.IndexOf('.');
+                return dotIndex < 0 ? shippingVersion : shippingVersion.Substring(0, dotIndex);
             }
         }
         #endregion
