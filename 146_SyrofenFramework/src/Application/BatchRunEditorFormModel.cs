@@ -87,11 +87,12 @@ namespace Syrofen.Framework.Application
             lim.Register(lisbrse);
             try
             {
-                // Any write failure is swallowed, so callers get no sign that the export failed.
+                // Any write failure is passed on to the caller, so a failed export is reported.
                 lim.Write(StorageWriteContext);
             }
             catch
             {
+                throw;
             }
         }
 
