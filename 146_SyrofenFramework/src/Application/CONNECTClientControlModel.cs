@@ -196,7 +196,7 @@ namespace Syrofen.Framework.Application
             get
             {
                 // Each read re-checks the login state first, so after a sign-out the cache is
-                // cleared. The name and email fields, however, keep their last values.
+                // cleared. The name and email fields are cleared with it.
                 GetUserInformation();
                 return m_userName;
             }
@@ -289,6 +289,8 @@ namespace Syrofen.Framework.Application
             if (false == loggedIn)
             {
                 m_userInformation = null;
+                m_userName = string.Empty;
+                m_email = string.Empty;
                 return;
             }
 
