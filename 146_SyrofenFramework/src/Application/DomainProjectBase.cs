@@ -664,7 +664,7 @@ public abstract class DomainProjectBase : ProjectBase, IDomainProject, IProject,
         double x1 = aboundingbox[0].X;
         double y1 = aboundingbox[0].Y;
         double x2 = aboundingbox[1].X;
-        double y2 = aboundingbox[1].y;
+        double y2 = aboundingbox[1].Y;
 
         var polygon = new double[5, 2];
         polygon[0, 0] = x1;
