@@ -260,8 +260,9 @@ namespace Syrofen.Framework.Application
                 if (idsSelected.Count > 0)
                 {
                     IHmIDToObjectDictionary labelValues = (IHmIDToObjectDictionary)fieldLabel.GetValues((HmIDCollection)idsSelected);
-                    // Walks the ascending label sort from the end, so the first label whose tail
-                    // is a whole number sets Next to that number plus Increment.
+                    // Checks every label, so the largest whole-number tail sets Next to that
+                    // number plus Increment.
+                    bool found = false;
                     for (int i = idsSelected.Count - 1; i > -1; i--)
                     {
                         string label = ((string) labelValues[idsSelected[i]]);
@@ -271,8 +272,11 @@ namespace Syrofen.Framework.Application
                         if (StringLibrary.IsWholeNumber(num))
                         {
                             int n = int.Parse(num, CultureInfo.InvariantCulture);
-                            Next = n + Increment;
-                            break;
+                            if (!found || n + Increment > Next)
+                            {
+                                Next = n + Increment;
+                                found = true;
+                            }
                         }
                     }
                 }
