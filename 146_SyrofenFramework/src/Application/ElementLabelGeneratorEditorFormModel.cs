@@ -37,9 +37,8 @@ namespace Syrofen.Framework.Application
         #region Form Interface Overrides
         public override void Ok()
         {
-            // Commits table edits; the control model's own Ok, which records undo, is not called
-            // from here.
-            ElementLabelGeneratorManagerUserControlModel.ElementLabelGeneratorManagerTableModel.Commit();
+            // The control model's own Ok commits table edits and records undo.
+            ElementLabelGeneratorManagerUserControlModel.Ok();
         }
         #endregion
 
