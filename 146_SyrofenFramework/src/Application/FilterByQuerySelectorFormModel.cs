@@ -47,9 +47,9 @@ namespace Syrofen.Framework.Application
         {
             get
             {
-                // This reads the field, not the lazy property, so it throws if the editor model
-                // has never been requested.
-                return m_filterByQuerySelectorEditorModel.GetQueryIDToElementMap();
+                // This reads the lazy property, so the editor model is created if it has never
+                // been requested.
+                return FilterByQuerySelectorEditorModel.GetQueryIDToElementMap();
             }
         }
 
