@@ -792,6 +792,8 @@ namespace Syrofen.Framework.Application
 			SatisfiesFlushingTargetColor = xmlStream.ReadDrawingColorAttribute( "SatisfiesFlushingTarget", DefaultSatisfiesFlushingTarget );
 			FailsFlushingTargetColor = xmlStream.ReadDrawingColorAttribute( "FailsFlushingTarget", DefaultFailsFlushingTarget );
 			FlushingReportViewColor = xmlStream.ReadDrawingColorAttribute( "FlushingReportView", DefaultFlushingReportView );
+			FlushingSymbolSizeMultiplier = xmlStream.ReadDoubleAttribute( "FlushingSymbolSizeMultiplier", DefaultFlushingSymbolSizeMultiplier );
+			FlushingLineWidthMultiplier = xmlStream.ReadDoubleAttribute( "FlushingLineWidthMultiplier", DefaultFlushingLineWidthMultiplier );
 			FilterFieldsByActiveSolver = xmlStream.ReadBooleanAttribute( "FilterFieldsByActiveSolver", DefaultFilterFieldsByActiveSolver );
 			SparklineMaxColor = xmlStream.ReadDrawingColorAttribute( "SparklineMax", DefaultSparklineMax );
 			SparklineMinColor = xmlStream.ReadDrawingColorAttribute( "SparklineMin", DefaultSparklineMin );
@@ -873,6 +875,8 @@ namespace Syrofen.Framework.Application
 			astream.WriteAttribute( "SatisfiesFlushingTarget", SatisfiesFlushingTargetColor );
 			astream.WriteAttribute( "FailsFlushingTarget", FailsFlushingTargetColor );
 			astream.WriteAttribute( "FlushingReportView", FlushingReportViewColor );
+			astream.WriteAttribute( "FlushingSymbolSizeMultiplier", FlushingSymbolSizeMultiplier );
+			astream.WriteAttribute( "FlushingLineWidthMultiplier", FlushingLineWidthMultiplier );
 			astream.WriteAttribute( "FilterFieldsByActiveSolver", FilterFieldsByActiveSolver );
 			astream.WriteAttribute( "SparklineMax", SparklineMaxColor );
 			astream.WriteAttribute( "SparklineMin", SparklineMinColor );
