@@ -161,8 +161,8 @@ namespace Syrofen.Framework.Application
             // OpensBetweenCompactPromptEnabled
             adef = new DisconnectedAttributeDefinition("OpensBetweenCompactPromptEnabled", typeof(bool), null, Unit.None, null, 
                                                             "opensBetweenCompactPromptEnabled", null, null, 0);
-            // This property is bound as a field, but it is absent from ElementProperties below, so
-            // it is not part of the captured property maps.
+            // This property is bound as a field and is listed in ElementProperties below, so
+            // it is part of the captured property maps.
             modelField = new ObjectAttributeModel(adef, Element, "OpensBetweenCompactPromptEnabled");
             field = FieldDefinition.NewFieldDefinition(this, modelField);
             this.FieldDefinitions.Add(field);
@@ -183,6 +183,7 @@ namespace Syrofen.Framework.Application
                 // Extends the base list instead of replacing it, so the base properties stay
                 // first.
                 ArrayList props = new ArrayList(base.ElementProperties);
+                props.Add( "OpensBetweenCompactPromptEnabled");
                 props.Add( "OpensBetweenCompactPrompt");
                 return (string[])props.ToArray(typeof(string));
             }
@@ -306,7 +307,7 @@ namespace Syrofen.Framework.Application
             // Allow Partial Redraw
             adef = new DisconnectedAttributeDefinition("AllowPartialRedraw", typeof(bool), null, Unit.None, null,
                                                                 "AllowPartialRedrawLabel", null, null, true);
-            // AllowPartialRedraw and DrawingStyle are bound as fields but are not added to
+            // AllowPartialRedraw and DrawingStyle are bound as fields and are added to
             // ElementProperties.
             modelField = new ObjectAttributeModel(adef, Element, "AllowPartialRedraw");
             field = FieldDefinition.NewFieldDefinition(this, modelField);
@@ -335,6 +336,8 @@ namespace Syrofen.Framework.Application
                 props.Add("StickyToolPalette");
                 props.Add("SelectPolygonsByEdge");
                 props.Add("ZoomExtentsOnOpen");
+                props.Add("DrawingStyle");
+                props.Add("AllowPartialRedraw");
                 return (string[])props.ToArray(typeof(string));
             }
         }
