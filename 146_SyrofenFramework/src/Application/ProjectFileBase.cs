@@ -156,6 +156,7 @@ namespace Syrofen.Framework.Application
 				// path keeps its old value.
 				TransactionPath = CreateAndOpenProjectStore( stringPathNominal, app.MessageQuestionHandler, app.ProgressIndicator );
 				NominalPath = stringPathNominal;
+				UpdateLastModifiedTimeStamp( app );
 			}
 			catch( IOException exception )
 			{
