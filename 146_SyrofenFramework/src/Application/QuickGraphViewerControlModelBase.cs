@@ -112,8 +112,8 @@ namespace Syrofen.Framework.Application
         //add the field names to the settings
         ((QuickGraphSettings)m_quickGraphSettingsManager.Elements()[i]).DefaultFieldsList = _defaultFieldsList;
         ((QuickGraphSettings)m_quickGraphSettingsManager.Elements()[i]).CommonFieldsList = _commonFieldsList;
-        // With no default fields, SelectedField stays unset, and a selection of this type would
-        // fail when it reads DefaultFieldsList[0].
+        // With no default fields, SelectedField stays unset, and a selection of this type is
+        // reported to listeners as nothing to graph.
         if (_defaultFieldsList.Count > 0)
         {
           ((QuickGraphSettings)m_quickGraphSettingsManager.Elements()[i]).SelectedField = (QuickGraphCommonField)((DictionaryEntryEx)_defaultFieldsList[0]).Value;
@@ -241,6 +241,11 @@ namespace Syrofen.Framework.Application
           args.ElInfoDict[_elementId] = _elementTypeID;
           args.ElementId = _elementId;
           args.ElementTypeID = _elementTypeID;
+          if (((QuickGraphSettings)m_quickGraphSettingsManager.Elements()[QuickGraphEditorModel.Position]).DefaultFieldsList.Count == 0)
+          {
+            OnNewItemSelected(this, null);
+            return;
+          }
           DictionaryEntryEx _defaultField =
               (DictionaryEntryEx)((QuickGraphSettings)m_quickGraphSettingsManager.Elements()[QuickGraphEditorModel.Position]).DefaultFieldsList[0];
 
