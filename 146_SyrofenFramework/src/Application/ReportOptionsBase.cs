@@ -40,8 +40,8 @@ namespace Syrofen.Framework.Application
 
         /// <summary>
         /// Defaults come from the global options only when they implement
-        /// IReportableGlobalUserOptions; otherwise the field stays null and Read would fail on its
-        /// first font default.
+        /// IReportableGlobalUserOptions; otherwise the field stays null and Read falls back to the
+        /// current font values.
         /// </summary>
         public ReportOptionsBase(IGlobalUserOptions userOptions)
         {
@@ -70,16 +70,16 @@ namespace Syrofen.Framework.Application
 
             this.HeaderTableElementManager.Read(astream, aiVersion);
 
-            // A missing font attribute falls back to the global user option value.
-            this.HeaderFontFamilyName = xmlStream.ReadStringAttribute("HeaderFontFamilyName", m_reportableGlobalUserOptions.HeaderFontFamilyName);
-            this.HeaderFontSize = (float)xmlStream.ReadDoubleAttribute("HeaderFontSize", m_reportableGlobalUserOptions.HeaderFontSize);
-            this.HeaderFontStyle = xmlStream.ReadIntAttribute("HeaderFontStyle", m_reportableGlobalUserOptions.HeaderFontStyle);
+            // A missing font attribute falls back to the global user option value, or to the current value when there are none.
+            this.HeaderFontFamilyName = xmlStream.ReadStringAttribute("HeaderFontFamilyName", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.HeaderFontFamilyName : this.HeaderFontFamilyName);
+            this.HeaderFontSize = (float)xmlStream.ReadDoubleAttribute("HeaderFontSize", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.HeaderFontSize : this.HeaderFontSize);
+            this.HeaderFontStyle = xmlStream.ReadIntAttribute("HeaderFontStyle", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.HeaderFontStyle : this.HeaderFontStyle);
 
             this.FooterTableElementManager.Read(astream, aiVersion);
 
-            this.FooterFontFamilyName = xmlStream.ReadStringAttribute("FooterFontFamilyName", m_reportableGlobalUserOptions.FooterFontFamilyName);
-            this.FooterFontSize = (float)xmlStream.ReadDoubleAttribute("FooterFontSize", m_reportableGlobalUserOptions.FooterFontSize);
-            this.FooterFontStyle = xmlStream.ReadIntAttribute("FooterFontStyle", m_reportableGlobalUserOptions.FooterFontStyle);
+            this.FooterFontFamilyName = xmlStream.ReadStringAttribute("FooterFontFamilyName", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.FooterFontFamilyName : this.FooterFontFamilyName);
+            this.FooterFontSize = (float)xmlStream.ReadDoubleAttribute("FooterFontSize", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.FooterFontSize : this.FooterFontSize);
+            this.FooterFontStyle = xmlStream.ReadIntAttribute("FooterFontStyle", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.FooterFontStyle : this.FooterFontStyle);
 
             // Margins missing from the file default to 1.0 each.
             this.LeftMargin = xmlStream.ReadDoubleAttribute("LeftMargin", 1.0);
