@@ -507,6 +507,10 @@ namespace Syrofen.Framework.Application
 		{
 			// The target is cleared before the rows are added, so the result holds exactly the
 			// source's rows in source order. An empty source leaves an empty table.
+			if ( ReferenceEquals( sourceTable , targetTable ) )
+			{
+				return;
+			}
 			targetTable.Clear();
 			for (int i = 0; i < sourceTable.Count; i++)
 			{
