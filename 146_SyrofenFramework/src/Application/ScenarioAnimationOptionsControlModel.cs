@@ -39,8 +39,12 @@ namespace Syrofen.Framework.Application
 
         public ScenarioAnimationSettingsElement GetCurrentScenarioAnimationSettings()
         {
-            // Reads the active scenario of the current project without a null check, so this
-            // throws NullReferenceException when no project is loaded.
+            // Reads the active scenario of the current project; returns null when no project
+            // is loaded.
+            if (DomainApplicationModel.ProjectManager.CurrentProject == null)
+            {
+                return null;
+            }
             return GetCurrentScenarioAnimationSettings(((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID);
         }
 
@@ -63,9 +67,9 @@ namespace Syrofen.Framework.Application
                 return;
             }
 
-            // Only the application model is guarded; a current project is assumed to exist and
-            // only its open state is checked.
-            if (DomainApplicationModel.ProjectManager.CurrentProject.IsOpen)
+            // Does nothing when no project is current or the current project is not open.
+            if (DomainApplicationModel.ProjectManager.CurrentProject != null &&
+                DomainApplicationModel.ProjectManager.CurrentProject.IsOpen)
             {
                 int scenarioID = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID;
 
