@@ -150,8 +150,8 @@ namespace Syrofen.Framework.Application
         {
             get
             {
-                // Null for non-mapping application models. ChangeViewAssociationsScenarioMode uses
-                // this without a check, while GetViewAssociationsScenarioMode falls back to
+                // Null for non-mapping application models. ChangeViewAssociationsScenarioMode then
+                // does nothing, while GetViewAssociationsScenarioMode falls back to
                 // Synchronized.
                 if (ApplicationModel is IMappingApplicationModelCore)
                 {
@@ -166,6 +166,10 @@ namespace Syrofen.Framework.Application
 
         public void ChangeViewAssociationsScenarioMode(ViewAssociationsMode mode)
         {
+            if (ViewAssociationsModeManager == null)
+            {
+                return;
+            }
             ViewAssociationsModeManager.ChangeScenarioMode(mode);
         }
 
