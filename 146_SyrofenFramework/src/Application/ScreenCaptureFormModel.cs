@@ -206,6 +206,7 @@ namespace Syrofen.Framework.Application
         public void StopCapture()
         {
             m_captureMode = false;
+            m_readyToCapture = false;
             m_animationPlayer.PausePlayback();
             // Throws if StartCapture never ran, since the writer is still null.
             m_videoFileWriter.Close();
