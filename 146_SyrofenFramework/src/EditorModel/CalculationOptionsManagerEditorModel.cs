@@ -252,8 +252,8 @@ namespace Syrofen.Framework.EditorModel
 
 		public bool SetRowLabelAt( int aposition, string alabel )
 		{
-			// Null passes through, but an empty label is rejected without changing anything.
-			if (alabel != null && alabel.Length < 1)
+			// A null or empty label is rejected without changing anything.
+			if (alabel == null || alabel.Length < 1)
 				return false;
 
 			((IPositioningFieldDefinition)FieldDefinitionNamed("Label")).SetValueAt(aposition, alabel);
