@@ -59,7 +59,7 @@ namespace Syrofen.Framework.EditorModel
                if (!workspaceCategory.On || !workspaceField.On)
                {
                   int indexInFD = FieldDefinitionIndexFor(workspaceField.Name, filteredFieldDefinitions);
-                  if (indexInFD > -1)
+                  if (indexInFD > -1 && !indicesOfFieldsToRemove.Contains(indexInFD))
                   {
                      indicesOfFieldsToRemove.Add(indexInFD);
                   }
@@ -71,9 +71,8 @@ namespace Syrofen.Framework.EditorModel
 
          for (int i = indicesOfFieldsToRemove.Count -1; i > -1; --i)
          {
-            // A field listed in two categories yields the same index twice; the bounds check stops
-            // the second removal from running past the shortened list, though it may remove a
-            // different field.
+            // A field listed in two categories is recorded only once; the bounds check keeps each
+            // removal within the list.
             if ((int)(indicesOfFieldsToRemove[i]) > -1 && (int)(indicesOfFieldsToRemove[i]) < filteredFieldDefinitions.Count)
             {
                filteredFieldDefinitions.RemoveAt((int)(indicesOfFieldsToRemove[i]));
