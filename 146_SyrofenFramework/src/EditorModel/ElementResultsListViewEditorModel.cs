@@ -36,16 +36,20 @@ namespace Syrofen.Framework.EditorModel
         /// </summary>
         public override void RemoveIndices(IList aindices)
         {
-            // Only the first index is removed from the view, but the event reports the whole list
+            // Every index is removed from the view, and the event reports the whole list
             // it was given.
             if (aindices.Count == 0)
             {
                 return;
             }
 
-            //  Remove from the View List
-            int index = (int)aindices[0];
-            ElementIds.RemoveAt(index);
+            //  Remove from the View List, highest index first so the remaining indices stay valid
+            ArrayList sorted = new ArrayList(aindices);
+            sorted.Sort();
+            for (int i = sorted.Count - 1; i >= 0; i--)
+            {
+                ElementIds.RemoveAt((int)sorted[i]);
+            }
 
             // Notify anybody who is interested of this change
             OnItemsChanged(new Syrofen.Framework.Adapting.ItemsChangedEventArgs(Syrofen.Framework.Adapting.ItemChangeType.ItemsRemoved, aindices));
