@@ -143,10 +143,9 @@ namespace Syrofen.Framework.EditorModel
             "and to verify this we must perform an expensive disk operation.")]
         public IFileProxy GetFileProxyAt(int position)
         {
-            // The element is looked up by position in the manager's full element list rather than
-            // through ElementIdAt, so with domain element filtering on the position may point to a
-            // different element than the table row.
-            IModelingElement moe = this.Manager.Elements()[position];
+            // The element is looked up through ElementIdAt, so the position follows the table row
+            // even with domain element filtering on.
+            IModelingElement moe = this.Manager.Element(this.ElementIdAt(position));
             IField field = ((IEmbeddedStickyObjectManager)this.Manager).EmbeddedStickyObjectField("HMIEmbeddedStickyObjectConnectionString");
             string fileLocation = (string)field.GetValue(moe.Id);
             // An empty or missing connection string means the reference is a plain local path: the
