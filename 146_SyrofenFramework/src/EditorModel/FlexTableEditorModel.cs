@@ -272,11 +272,12 @@ namespace Syrofen.Framework.EditorModel
 			}
 			else
 			{	
-				// Without an undo manager labels are written directly, one per row. Reading
-				// ElementIds here also refreshes hmidCollection, which the loop body indexes.
-				for (int i = 0; i < ElementIds.Count; i++)
+				// Without an undo manager labels are written directly, one per element; the
+				// selection is used if present, otherwise every row.
+				HmIDCollection ids = SelectedIds != null ? SelectedIds : ElementIds;
+				for (int i = 0; i < ids.Count; i++)
 				{
-					((IEditField)this.Manager.ModelingElementField("Label")).SetValue(hmidCollection[i], astring[i]);
+					((IEditField)this.Manager.ModelingElementField("Label")).SetValue(ids[i], astring[ids[i]]);
 				}
 			}
 		}
