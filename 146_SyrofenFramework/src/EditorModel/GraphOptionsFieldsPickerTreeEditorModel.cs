@@ -48,16 +48,16 @@ namespace Syrofen.Framework.EditorModel
 
 				for (int j = 0; j < fields.Length; j++)
 				{
-					fieldNames.Add(fields[j].Name);
-					// A field that is neither a result field nor a domain element field adds a
-					// name without a type, which shifts the two lists out of step for later
-					// indexes.
+					// A field that is neither a result field nor a domain element field has no
+					// type to save and is skipped, which keeps the two lists in step.
 					if (fields[j] is IResultField)
 					{
+						fieldNames.Add(fields[j].Name);
 						elementAlternativeTypes.Add(((IResultField)fields[j]).ResultRecordType.Name);
 					}
 					else if (fields[j] is IDomainElementField)
 					{
+						fieldNames.Add(fields[j].Name);
 						elementAlternativeTypes.Add(((IDomainElementField)fields[j]).AlternativeType.Name);
 					}
 				}
@@ -894,9 +894,8 @@ namespace Syrofen.Framework.EditorModel
 								commonCategories.Add(category, new Dictionary<string, IField>());							
 							}			
 
-							// Dictionary.Add throws if the saved defaults list the same name twice
-							// in one category.
-							commonCategories[category].Add(commonField.Name, commonField);
+							// A name listed twice in one category keeps its last entry.
+							commonCategories[category][commonField.Name] = commonField;
 						}
 					}
 				}
