@@ -120,9 +120,10 @@ namespace Syrofen.Framework.EditorModel
                 }
 
                 ArrayList selectedCategories = new ArrayList();
-                // If the table has no entry for this type, the lookup returns null and the
-                // Contains call below throws.
+                // If the table has no entry for this type, no category counts as selected.
                 selectedCategories = (ArrayList)fieldsList[rootNodeType];
+                if (selectedCategories == null)
+                    selectedCategories = new ArrayList();
 
                 ITreeNodeModel[] childNodeModels;
                 childNodeModels = GetChildTreeNodeModels(rootnode);
@@ -218,10 +219,11 @@ namespace Syrofen.Framework.EditorModel
         private ITreeNodeModel[] NewFieldsFoldersFor(ITreeNodeModel parentNodeModel)
         {
             ArrayList fieldsFolderNodeModels = new ArrayList();
-            fieldsFolderNodeModels.Add(new GraphOptionsTreeNodeModel((int)TreeNodeType.FieldsFolder,
-                this.m_AvailableFieldsCollection,
-                TextManager.Current[GetCategoryKeyFromFieldCollection(m_AvailableFieldsCollection)],
-                parentNodeModel));
+            if (this.m_AvailableFieldsCollection.Count > 0)
+                fieldsFolderNodeModels.Add(new GraphOptionsTreeNodeModel((int)TreeNodeType.FieldsFolder,
+                    this.m_AvailableFieldsCollection,
+                    TextManager.Current[GetCategoryKeyFromFieldCollection(m_AvailableFieldsCollection)],
+                    parentNodeModel));
 
             return (ITreeNodeModel[])fieldsFolderNodeModels.ToArray(typeof(ITreeNodeModel));
         }
