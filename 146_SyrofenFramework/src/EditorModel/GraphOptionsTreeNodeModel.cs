@@ -163,11 +163,15 @@ namespace Syrofen.Framework.EditorModel
         }
 
         /// <summary>
-        /// Compares names position by position up to the first collection's count. A longer second
-        /// collection still matches, and a shorter one throws.
+        /// Compares names position by position. Collections of different lengths never match.
         /// </summary>
         private bool CompareFieldCollections(FieldCollection collection1, FieldCollection collection2)
         {
+            if (collection1.Count != collection2.Count)
+            {
+                return false;
+            }
+
             for (int n = 0; n < collection1.Count; n++)
             {
                 if (collection1[n].Name != collection2[n].Name)
@@ -185,6 +189,11 @@ namespace Syrofen.Framework.EditorModel
         /// </summary>
         private bool CompareElementCollections(ArrayList collection1, ArrayList collection2)
         {
+            if (collection1.Count != collection2.Count)
+            {
+                return false;
+            }
+
             for (int n = 0; n < collection1.Count; n++)
             {
                 IModelingElement currentElement = (IModelingElement)collection1[n];
