@@ -114,8 +114,8 @@ namespace Syrofen.Framework.EditorModel
 		/// </summary>
 		public override bool Expanded
 		{
-			get { return QueryElementManager.Expanded; }
-			set { QueryElementManager.Expanded = value; }
+			get { return QueryElementManager != null && QueryElementManager.Expanded; }
+			set { if (QueryElementManager != null) QueryElementManager.Expanded = value; }
 		}
 	}
 }
