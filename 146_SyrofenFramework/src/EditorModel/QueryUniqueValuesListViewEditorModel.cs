@@ -323,7 +323,8 @@ namespace Syrofen.Framework.EditorModel
 		/// </summary>
 		private void QueryUniqueValuesListViewEditorModel_FormatChanged(object aobject, FormatChangeEventArgs afea)
 		{
-			UniqueValuesDictionary[Field.Id] = GetUniqueValues();
+			if (Field != null)
+				UniqueValuesDictionary[Field.Id] = GetUniqueValues();
 			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList(), ListViewItemAttributeChangeType.LabelChanged));
 		}
 		#endregion //Private Methods
