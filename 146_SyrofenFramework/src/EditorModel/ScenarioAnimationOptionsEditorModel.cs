@@ -224,7 +224,7 @@ namespace Syrofen.Framework.EditorModel
         {
             // Passes -1 for minimum and maximum and uses the requested index as the adjusted
             // index.
-            ChangeScenarioTimeStep(CurrentTimeStepIndex, false, -1, -1, CurrentTimeStepIndex);
+            ChangeScenarioTimeStep(CurrentTimeStepIndex, isOpening, -1, -1, CurrentTimeStepIndex);
         }
 
         public void ChangeScenarioTimeStep(int CurrentTimeStepIndex, bool isOpening, int minimum, int maximum, int adjustedIndex)
