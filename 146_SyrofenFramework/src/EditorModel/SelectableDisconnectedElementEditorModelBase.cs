@@ -120,9 +120,9 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-                // Unsorted and unfiltered, the count comes from the manager; otherwise from the
-                // computed ID list, which can be shorter.
-                if ((IsNullOrEmpty(SortContext)) && (IsNullOrEmpty(FilterContext)))
+                // Unsorted, unfiltered and unselected, the count comes from the manager; otherwise
+                // from the computed ID list, which can be shorter.
+                if ((IsNullOrEmpty(SortContext)) && (IsNullOrEmpty(FilterContext)) && SelectedIds == null)
 				{
 					if(ElementManager == null)
 					{
@@ -273,7 +273,7 @@ namespace Syrofen.Framework.EditorModel
 		/// </summary>
 		public virtual int ElementIdAt(int position)
 		{
-			if(ElementIds.Count > position)
+			if(position >= 0 && ElementIds.Count > position)
 			{
 				return ElementIds[position];
 			}
@@ -374,6 +374,15 @@ namespace Syrofen.Framework.EditorModel
 			if(ElementIds == null)
 			{
 				InitializeElementIds();
+				if(ElementIds == null)
+				{
+					HmIDCollection ids = new HmIDCollection(ElementManager.Count);
+					for(int i=0;i<ElementManager.Count;i++)
+					{
+						ids.Add(i);
+					}
+					ElementIds = ids;
+				}
 			}
 		}
 
@@ -477,11 +486,15 @@ namespace Syrofen.Framework.EditorModel
 							else if(field is IAttributeDefinition)
 							{
 								// Attribute doubles are converted only when they have a type
-								// category; the cast assumes the value is already a double.
+								// category; text that does not parse falls back to 0.
 								if( ((IAttributeDefinition)field).Type == typeof(double) &&
 								    ((IAttributeDefinition)field).TypeCategory != null &&
 									((IAttributeDefinition)field).TypeCategory != string.Empty)
 								{
+									if ( ! (val is double) )
+									{
+										val = StringLibrary.ParseDoubleAny(val as string, 0);
+									}
 									Unit u = ((IAttributeDefinition)field).StorageUnit;
 									val = u.ConvertFrom((double)val, ((IUnitizedFieldDefinition)editorFilterContext.ColumnDefinition.FieldDefinition).DisplayUnit);
 								}
