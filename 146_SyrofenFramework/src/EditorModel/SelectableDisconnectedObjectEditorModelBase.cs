@@ -152,8 +152,8 @@ namespace Syrofen.Framework.EditorModel
 			get
 			{
 				object[] tempSortContext = this.SortContext;
-				// The filtered id list gives the row count only while a sort or filter context is
-				// set; otherwise every element in the manager is counted.
+				// The filtered id list gives the row count only while a sort or filter context or
+				// a selection is set; otherwise every element in the manager is counted.
 				bool hasContext = !IsNullOrEmpty(tempSortContext);
 				if (!hasContext)
 				{
@@ -161,7 +161,7 @@ namespace Syrofen.Framework.EditorModel
 					hasContext = !IsNullOrEmpty(tempSortContext);
 				}
 
-				if (hasContext && this.ElementIds != null)
+				if ((hasContext || this.SelectedIds != null) && this.ElementIds != null)
 				{
 					return this.ElementIds.Count;
 				}
@@ -607,6 +607,10 @@ namespace Syrofen.Framework.EditorModel
 							((IAttributeDefinition)field).TypeCategory != null && ((IAttributeDefinition)field).TypeCategory != string.Empty)
 						{
 							//Translate the filter from the display back to storage units.
+							if (filterValue is double == false)
+							{
+								filterValue = StringLibrary.ParseDoubleAny(filterValue as String, 0.0);
+							}
 							Unit storageUnit = ((IAttributeDefinition)field).StorageUnit;
 							filterValue = storageUnit.ConvertFrom((double)filterValue, ((IUnitizedFieldDefinition)editorContext.ColumnDefinition.FieldDefinition).DisplayUnit);
 						}
