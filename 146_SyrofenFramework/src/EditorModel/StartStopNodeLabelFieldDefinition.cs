@@ -114,7 +114,7 @@ namespace Syrofen.Framework.EditorModel
 					if(originalValue != null)
 					{
 						int relatedId = (int)originalValue;
-						object relatedValue = GetManager(aintId).ModelingElementField("Label").GetValue(relatedId);
+						object relatedValue = GetManager(relatedId).ModelingElementField("Label").GetValue(relatedId);
 						// The wrapper combines the id and label so the text matches the
 						// StartNodeID or StopNodeID column.
 						label = Wrapper.DisplayLabel(relatedId, (string)relatedValue);
@@ -130,7 +130,7 @@ namespace Syrofen.Framework.EditorModel
 					if(originalValue != null)
 					{
 						int relatedId = (int)originalValue;
-						object relatedValue = GetManager(aintId).ModelingElementField("Label").GetValue(relatedId);
+						object relatedValue = GetManager(relatedId).ModelingElementField("Label").GetValue(relatedId);
 						label = Wrapper.DisplayLabel(relatedId, (string)relatedValue);
 
 					}
