@@ -251,12 +251,12 @@ namespace Syrofen.Framework.EditorModel
         }
 
         /// <summary>
-        /// The current time is returned when there is no value, so a missing date looks like a real
-        /// one and changes on each read.
+        /// The default null text is returned when there is no value, so a missing date is not
+        /// shown as a real one.
         /// </summary>
         protected override object DefaultNullValue()
         {
-            return DateTime.Now;
+            return base.DefaultNullValue();
         }
     }
 }
