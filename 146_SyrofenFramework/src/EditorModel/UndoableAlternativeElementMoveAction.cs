@@ -69,10 +69,10 @@ namespace Syrofen.Framework.EditorModel
 
         protected override void DoSucceeded()
         {
-            // Only undo and redo send the scenario notification here. The first do relies on the
-            // base class path.
+            // Do, undo and redo send the scenario notification here.
             switch (m_undoActionState)
             {
+                case UndoableActionBase.UndoableActionState.DoingAction:
                 case UndoableActionBase.UndoableActionState.RedoingAction:
                 case UndoableActionBase.UndoableActionState.UndoingAction:
                     this.ScenarioEventChannel.NotifyAlternativeChanged(this, this.ScenarioId, this.OriginalElementId, this.AlternativeTypeId);
