@@ -166,7 +166,7 @@ namespace Syrofen.Framework.EditorModel
 
             // If the manager is now empty but the view still reports rows, sort and filter are
             // cleared so the stale rows go away.
-            if (((UserNotificationManager)ElementManager).Elements().Count == 0 && Count > 0)
+            if (ElementManager != null && ((UserNotificationManager)ElementManager).Elements().Count == 0 && Count > 0)
             {
                 SortContext = null;
                 FilterContext = null;
