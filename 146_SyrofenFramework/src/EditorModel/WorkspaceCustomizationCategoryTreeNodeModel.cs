@@ -70,7 +70,8 @@ namespace Syrofen.Framework.EditorModel
         {
             WorkspaceCustomizationTreeNodeModelBase node =
                 (WorkspaceCustomizationTreeNodeModelBase)source;
-            if (node.Type == (int)WorkspaceCustomizationNodeType.ElementType)
+            if (node.Type == (int)WorkspaceCustomizationNodeType.ElementType ||
+                node.Type == (int)WorkspaceCustomizationNodeType.Category)
             {
                 return false;
             }
@@ -78,12 +79,13 @@ namespace Syrofen.Framework.EditorModel
         }
 
         /// <summary>
-        /// Element type nodes are ignored; any other source is assumed to be a field node and is
+        /// Element type and category nodes are ignored; any other source is assumed to be a field node and is
         /// moved by removing it from its old category before adding it here.
         /// </summary>
         public override void Drop(ITreeNodeModel source)
         {
-            if (source.Type == (int)WorkspaceCustomizationNodeType.ElementType)
+            if (source.Type == (int)WorkspaceCustomizationNodeType.ElementType ||
+                source.Type == (int)WorkspaceCustomizationNodeType.Category)
             {
                 return;
             }
