@@ -237,9 +237,8 @@ namespace Syrofen.Framework.EditorModel
 
 			for (int i = 0; i < elementTypeNodes.Length; i++) 
 			{
-				// Each root node is cast to the category node type, so the roots must be instances
-				// of it.
-				WorkspaceCustomizationCategoryTreeNodeModel categoryNode = (WorkspaceCustomizationCategoryTreeNodeModel)elementTypeNodes[i];
+				// Each root node is an element-type node; its children are the categories.
+				ITreeNodeModel categoryNode = elementTypeNodes[i];
 				ITreeNodeModel[] categories = GetChildTreeNodeModels(categoryNode);
 				for (int j = 0; j < categories.Length; j++) 
 				{
