@@ -195,6 +195,9 @@ namespace Syrofen.Framework.EditorModel
 					)
 					continue;
 
+				if (ExcludeFieldName != null && fld.Name == ExcludeFieldName)
+					continue;
+
 				// The rule's own IField instance replaces the matching entry, so the current value
 				// is matched by reference in the choice list.
 				if (FieldVisibilityDefinition.Field != null && fld.Name == FieldVisibilityDefinition.Field.Name)
