@@ -124,8 +124,8 @@ namespace Syrofen.Framework.Library
         productCount = products.Count;
       }
 
-      // Two products are not enough, so at least three must be registered for filtering to apply.
-      return productCount > 2;
+      // The workspace plus at least one other product must be registered for filtering to apply.
+      return productCount > 1;
     }
   }
 }
