@@ -36,9 +36,8 @@ namespace Syrofen.Framework.Manager
       {
         Add();
 
-        // ElementAt(i) assumes the manager started empty. Existing entries would make this read an
-        // old element instead of the one just added.
-        CustomerExtSetupElement element=(CustomerExtSetupElement)ElementAt(i);
+        // The element just added is the last one, after any existing entries.
+        CustomerExtSetupElement element=(CustomerExtSetupElement)ElementAt(Count-1);
         streamxml.NextContentNode();
 
         if(streamxml.Name!=element.Name)
