@@ -13,7 +13,7 @@ namespace Syrofen.Framework.Manager
 	public class ExternalReferenceOwnerTypeField  : IEditField
     {
     /// <summary>
-    /// Records the chosen element type id per id in a map shared by all instances.
+    /// Records the chosen element type id per id in a map shared by all instances on the same data set.
     /// </summary>
     public ExternalReferenceOwnerTypeField(string name, string label, string category, string notes, IDomainDataSet domainDataSet)
       {
@@ -191,10 +191,22 @@ namespace Syrofen.Framework.Manager
     private IDomainDataSet DomainDataSet { get{return m_domainDataSet;} }
 
     /// <summary>
-    /// This map is static, so choices are shared across all instances and data sets and live for
-    /// the life of the process.
+    /// Choices are kept per data set in a static map, so they are shared across all instances on the
+    /// same data set and live for the life of the process.
     /// </summary>
-    private static IDictionary IDToElementTypeIDMap {get{return m_idToElementTypeIdMap;}}
+    private IDictionary IDToElementTypeIDMap
+      {
+      get
+        {
+        IDictionary map = (IDictionary) m_idToElementTypeIdMap[DomainDataSet];
+        if (map == null)
+          {
+          map = new Hashtable();
+          m_idToElementTypeIdMap[DomainDataSet] = map;
+          }
+        return map;
+        }
+      }
 
     private object GetDefaultValue()
       {
