@@ -147,15 +147,19 @@ namespace Syrofen.Framework.Manager
             IElementListManagerElement parent = null;
             IElementListManagerElement ancestor = null;
             // New copies are attached to the parent of the first own base element. That parent is
-            // null when the user set has no base elements.
-            if (ownElements.Count > 0)
+            // null when the user set has no base elements or the first one is a folder.
+            if ((ownElements.Count > 0) && (ownElements[0] is FlexTableManagerElement))
             {
                 parent = ownElements[0];
                 ancestor = ((FlexTableManagerElement)parent).Parent;
             }
             for (int i = 0; i < elements.Count; i++)
             {
-                FlexTableManagerElement factoryElement = (FlexTableManagerElement)elements[i];
+                FlexTableManagerElement factoryElement = elements[i] as FlexTableManagerElement;
+                if (factoryElement == null)
+                {
+                    continue;
+                }
                 FlexTableManagerElement match = this.Find(ownElements, factoryElement.GetTableType(), factoryElement.FlexTableID, factoryElement.Label);
                 if (match == null)
                 {
@@ -411,9 +415,12 @@ namespace Syrofen.Framework.Manager
         {
             for (int i = 0; i < elements.Count; i++)
             {
-                // The cast throws if the collection holds a folder, so callers must pass only
-                // table elements.
-                FlexTableManagerElement element = (FlexTableManagerElement)elements[i];
+                // Folders in the collection are skipped.
+                FlexTableManagerElement element = elements[i] as FlexTableManagerElement;
+                if (element == null)
+                {
+                    continue;
+                }
                 if ((label == null) || (label == string.Empty))
                 {
                     if (element.FlexTableID == -1)
