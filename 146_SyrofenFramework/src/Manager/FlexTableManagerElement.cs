@@ -70,9 +70,9 @@ namespace Syrofen.Framework.Manager
 		/// </summary>
 		public void Duplicate( FlexTableManagerElement flexTableElement, IElementListManagerElement parent)
 		{
-			// Selected fields are copied before the data set is switched, so they are read through
-			// the source view's data set.
-			SetSelectedFields( flexTableElement.GetSelectedFields() );
+			// Selected fields are read before the data set is switched, so they are read through
+			// the source view's data set; they are written once the table type and tag are set.
+			FlexTableColumnDefinitionCollection selectedFields = flexTableElement.GetSelectedFields();
 
 			SetDomainDataSet( flexTableElement.GetDomainDataSet() );
 
@@ -101,6 +101,7 @@ namespace Syrofen.Framework.Manager
 			FormLeft = flexTableElement.FormLeft;
 			FormTop = flexTableElement.FormTop;
 			SetCustomTag( flexTableElement.SpecialTableTag );
+			SetSelectedFields( selectedFields );
 
 			// The label is set last, from the source label, through the "CopyOf" text entry.
 			Label = TextManager.Current[ "CopyOf", flexTableElement.Label ];
