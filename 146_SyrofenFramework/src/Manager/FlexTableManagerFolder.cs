@@ -84,7 +84,7 @@ namespace Syrofen.Framework.Manager
 
 				if (row.ElementType == (int)FlexTableElementType.Folder)
 				{
-					children.Add(new FlexTableManagerFolder(this.Manager, row, this.DomainDataSet, isEditable));
+					children.Add(new FlexTableManagerFolder(this.Manager, this, row, this.DomainDataSet, isEditable));
 				}
 				else
 				{
