@@ -92,7 +92,16 @@ namespace Syrofen.Framework.Manager
             IStorageXmlWriteStream stream = (IStorageXmlWriteStream)astream;
 
             stream.WriteAttribute(expandedAttribute, this.expanded);
-            stream.WriteAttribute(countAttribute, Count);
+            int writtenCount = 0;
+            for (int i = 0; i < this.Count; i++)
+            {
+                FlexTableMyTablesElement candidate = (FlexTableMyTablesElement)ElementAt(i);
+                if (candidate.LocalFileLocation != null && candidate.SourceFileLocation != null)
+                {
+                    writtenCount++;
+                }
+            }
+            stream.WriteAttribute(countAttribute, writtenCount);
 
             for (int i = 0; i < this.Count; i++)
             {
