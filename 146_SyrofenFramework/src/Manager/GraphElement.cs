@@ -960,14 +960,18 @@ namespace Syrofen.Framework.Manager
 		/// </summary>
 		public void ReadSettings(IStorageXmlReadStream aisxws)
 		{
-			// Each char must be in 0-255, or Convert.ToByte throws OverflowException. Writing
-			// starts at position 0 over whatever the stream already holds, such as the manager's
-			// default settings.
+			// Each char must be in 0-255, or Convert.ToByte throws OverflowException. Non-empty
+			// settings replace whatever the stream already holds, such as the manager's default
+			// settings; an empty value leaves the stream as it is.
 			string settings = aisxws.ReadStringAttribute("Settings", String.Empty);
 			SettingsStream.Position = 0;
 			for (int i = 0; i < settings.Length; i++)
 			{
 				SettingsStream.WriteByte(Convert.ToByte(settings[i]));
+			}
+			if (settings.Length > 0)
+			{
+				SettingsStream.SetLength(settings.Length);
 			}
 		}
 
