@@ -170,6 +170,7 @@ namespace Syrofen.Framework.Manager
       m_TimeFormat = source.TimeFormat;
       m_YDimension = source.YDimension;
       m_YFormatter = source.YFormatter;
+      m_intYFormatterId = source.YFormatterId;
       m_YUnit = source.YUnit;
       m_ShowSeriesLine = source.ShowSeriesLine;
       m_boolShowSeriesAsLine = source.ShowSeriesAsLine;
