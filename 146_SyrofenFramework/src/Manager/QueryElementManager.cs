@@ -175,8 +175,8 @@ namespace Syrofen.Framework.Manager
                 QueryNodeType type =
                     (QueryNodeType) readStream.ReadIntAttribute("QueryNodeType", (int)QueryNodeType.DomainQuery);
 
-                // Passing only the node type makes NewElement skip NextId, so reading does not
-                // advance the counter.
+                // Passing only the node type makes NewElement skip NextId, so adding the element
+                // does not advance the counter.
                 Add(new object[] { type });
                 int i = Count - 1;
                 IQueryElementNodeModel qnm = ElementAt(i);
@@ -189,6 +189,8 @@ namespace Syrofen.Framework.Manager
                 qnm.Version = Version;
                 if (qnm is IStorageAtom)
                     ((IStorageAtom)qnm).Read(astream, aiVersion);
+                if (aiVersion <= 0 && qnm.Id > m_intCurrentId)
+                    m_intCurrentId = qnm.Id;
             }
         }
 
