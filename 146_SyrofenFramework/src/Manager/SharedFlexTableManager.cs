@@ -255,7 +255,7 @@ namespace Syrofen.Framework.Manager
         static void LoadMyFlexTableFile(IApplicationModel applicationModel, string tableFileName)
         {
             string commonFlexTableDirectory = applicationModel.Description.CommonApplicationSettingsDirectory;
-            string commonFlexTableFile = Path.Combine(commonFlexTableDirectory, tableFileName);
+            string commonFlexTableFile = Path.Combine(commonFlexTableDirectory, Path.GetFileName(tableFileName));
 
             string localFlexTableDirectory = applicationModel.Description.LocalUserSettingsDirectory;
             string fileName = Path.Combine(localFlexTableDirectory, tableFileName);
