@@ -603,6 +603,13 @@ namespace Syrofen.Framework.Manager
 			if (this.Exists(id))
 			{
 				CustomizationMap.Remove(id);
+				for (int i = DomainElementTypeIDs.Count - 1; i >= 0; i--)
+				{
+					if (DomainElementTypeIDs[i] == id)
+					{
+						DomainElementTypeIDs.RemoveAt(i);
+					}
+				}
 			}
 		}
 
@@ -660,14 +667,14 @@ namespace Syrofen.Framework.Manager
 
 		#region IModelingElementManager members
 		/// <summary>
-		/// Iterates the live ID list while Delete removes only map entries, so the ID list keeps
-		/// its values after Clear.
+		/// Iterates the live ID list from the end, since Delete removes entries from both the map
+		/// and the ID list.
 		/// </summary>
 		public void Clear()
 		{
 
 			HmIDCollection ids = this.ElementIDs();
-			for (int i = 0; i < ids.Count; i++)
+			for (int i = ids.Count - 1; i >= 0; i--)
 			{
 				this.Delete(ids[i]);
 			}
