@@ -59,11 +59,12 @@ namespace Syrofen.Framework.Manager
                         {
                             rdc.Open(scenario.Id);
                         }
-                        // The cached steps belong to whichever scenario filled them first; later
-                        // calls for another scenario reuse them until Reset is called.
-                        if (m_doubleTimeSteps == null)
+                        // The cached steps belong to the scenario that last filled them; a call
+                        // for another scenario reloads them.
+                        if (m_doubleTimeSteps == null || m_timeStepsScenarioId != scenario.Id)
                         {
                             InitializeTimeSteps(rdc, scenario.Id);
+                            m_timeStepsScenarioId = scenario.Id;
                         }
 
                         // For example, with 25 cached steps, only indices 0 to 24 return a time.
@@ -248,6 +249,8 @@ namespace Syrofen.Framework.Manager
         }
 
         private double[] m_doubleTimeSteps;
+
+        private int m_timeStepsScenarioId;
 
         protected double[] TimeSteps
         {
