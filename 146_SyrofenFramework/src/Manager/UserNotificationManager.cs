@@ -207,7 +207,7 @@ namespace Syrofen.Framework.Manager
 			IList indices = new ArrayList(1);
 			object vIndex = base.Insert(position, aarrayArgs);
 			
-			indices.Add(this.Count - 1);
+			indices.Add(position);
 			OnUserNotificationsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, indices));
 			
 			return vIndex;
