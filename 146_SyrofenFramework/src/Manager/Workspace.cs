@@ -106,6 +106,7 @@ namespace Syrofen.Framework.Manager
             toReturn.Expanded = this.Expanded;
             toReturn.ParentID = this.ParentID;
             toReturn.Label = this.Label;
+            ((Workspace)toReturn).Notes = this.Notes;
 
             //let's copy the PropertyGridCustomization data now
             HmIDCollection customizations = PropertyGridCustomizations.ElementIDs();
