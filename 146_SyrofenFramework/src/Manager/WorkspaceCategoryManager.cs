@@ -218,11 +218,12 @@ namespace Syrofen.Framework.Manager
             // AddCategory does not just return the old id.
             if (CategoryMap.Contains(category) && !CategoryIDMap.Contains(categoryID))
             {
+                int oldCategoryID = (int)CategoryMap[category];
                 CategoryMap.Remove(category);
-                CategoryIDMap.Remove(categoryID);
-                if (ElementIds.IndexOf(categoryID) > -1)
+                CategoryIDMap.Remove(oldCategoryID);
+                if (ElementIds.IndexOf(oldCategoryID) > -1)
                 {
-                    ElementIds.Remove(categoryID);
+                    ElementIds.Remove(oldCategoryID);
                 }
                 int newCategoryID = AddCategory(category);
                 SetID(newCategoryID, categoryID);
@@ -482,13 +483,13 @@ namespace Syrofen.Framework.Manager
         }
 
         /// <summary>
-        /// Delete removes items from ElementIds while this loop moves forward through it, so items
-        /// are skipped. This is the same live list returned by ElementIDs.
+        /// Delete removes items from ElementIds, so this loop moves backward through it. This is
+        /// the same live list returned by ElementIDs.
         /// </summary>
         public void Clear()
         {
             HmIDCollection idCollection = ElementIDs();
-            for (int j = 0; j < idCollection.Count; j++)
+            for (int j = idCollection.Count - 1; j >= 0; j--)
             {
                 Delete(idCollection[j]);
             }
@@ -500,9 +501,9 @@ namespace Syrofen.Framework.Manager
             {
                 IWorkspaceCategory tempCat = (IWorkspaceCategory)Element(id);
                 CategoryIDMap.Remove(id);
-                // Removes by Label, the translated name, while CategoryMap is keyed by Name. When
-                // the two differ, the name entry stays behind and FieldMap is not cleared.
-                CategoryMap.Remove(tempCat.Label);
+                // Removes by Name, the key of CategoryMap, and drops the field table of the id.
+                CategoryMap.Remove(tempCat.Name);
+                FieldMap.Remove(id);
                 ElementIds.Remove(id);
             }
         }
