@@ -9,7 +9,7 @@ namespace Syrofen.Framework.Manager
     /// <summary>
     /// A workspace field visibility rule
     /// </summary>
-    public class WorkspaceFieldVisiblityRule : IWorkspaceFieldVisiblityRule
+    public class WorkspaceFieldVisiblityRule : IWorkspaceFieldVisiblityRule, ICloneable
     {
         #region Properties
 
@@ -345,12 +345,18 @@ namespace Syrofen.Framework.Manager
         /// </summary>
         public object Clone()
         {
-            // Clone copies only the field, the compare values, the unit and the label. Setting
-            // Field on the copy runs DisseminateData there, so its name, type names, data type and
-            // unit are rebuilt from that field, and the unit is then overwritten with this rule's
-            // value. When Field is null, the name and type names are left null on the copy.
-            IWorkspaceFieldVisiblityRule manager = new WorkspaceFieldVisiblityRule(Id);
+            // Clone copies the field, the stored names, the data type, the compare values, the
+            // unit and the label. Setting Field on the copy runs DisseminateData there, and the
+            // name, type names, data type and unit are then overwritten with this rule's values,
+            // so a copy made before Initialize can still rebuild its field.
+            WorkspaceFieldVisiblityRule manager = new WorkspaceFieldVisiblityRule(Id);
             manager.Field = this.Field;
+            manager.Name = this.Name;
+            manager.DomainElementTypeName = this.DomainElementTypeName;
+            manager.AlternativeTypeName = this.AlternativeTypeName;
+            manager.ResultRecordTypeName = this.ResultRecordTypeName;
+            manager.NumericalEngineTypeName = this.NumericalEngineTypeName;
+            manager.FieldDataType = this.FieldDataType;
             manager.BoolValue = this.BoolValue;
             manager.DoubleValue = this.DoubleValue;
             manager.StorageUnitIndex = this.StorageUnitIndex;
@@ -388,14 +394,15 @@ namespace Syrofen.Framework.Manager
 
             if (Field == null)
             {
-                // The manager is chosen by DomainElementTypeName even for result fields.
-                IDomainElementManager domainElementManager = domainDataSet.DomainElementManager(DomainElementTypeName);
+                // Result fields store no domain element type name, so they are found through the
+                // field manager and the manager is chosen by DomainElementTypeName for the others.
+                IDomainElementManager domainElementManager = IsResultField ? null : domainDataSet.DomainElementManager(DomainElementTypeName);
 
                 // Result fields take priority. They need both NumericalEngineTypeName and
                 // ResultRecordTypeName to be non-empty.
                 if (IsResultField)
                 {
-                    Field = domainElementManager.ResultField(Name, NumericalEngineTypeName, ResultRecordTypeName);
+                    Field = domainDataSet.FieldManager.ResultField(Name, NumericalEngineTypeName, ResultRecordTypeName);
                 }
                 else if (AlternativeTypeName != string.Empty)
                 {
