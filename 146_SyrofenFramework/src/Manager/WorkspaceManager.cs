@@ -155,13 +155,12 @@ namespace Syrofen.Framework.Manager
         /// </summary>
         public void Clear()
         {
-            // ElementIDs returns the live list that Delete shrinks. Deleting by increasing index
-            // therefore skips every other ID, and the final Clear only empties the list, not the
-            // map.
+            // ElementIDs returns the live list that Delete shrinks, so it is walked from the end
+            // and indices past the current end are skipped.
             HmIDCollection ids = this.ElementIDs();
-            for (Int32 i = 0; i < ids.Count; i++)
+            for (Int32 i = ids.Count - 1; i >= 0; i--)
             {
-                Delete(ids[i]);
+                if (i < ids.Count) Delete(ids[i]);
             }
 
             ElementIds.Clear();
@@ -621,15 +620,13 @@ namespace Syrofen.Framework.Manager
                                         Int32 liLocalRuleID = lobjField.AddRule();
 
                                         IWorkspaceFieldVisiblityRule lobjRule = lobjField.Rule(liLocalRuleID);
-                                        // Only the rule's name and data values come from the
-                                        // rule's own attributes. The four type names are taken
-                                        // from the enclosing field, so the rule type names that
-                                        // Write stores are read but not applied.
+                                        // The rule's name, type names and data values come from
+                                        // the rule's own attributes.
                                         lobjRule.Name = lstrRuleFieldName;
-                                        lobjRule.AlternativeTypeName = lstrAltTypeName;
-                                        lobjRule.DomainElementTypeName = lstrDomainElementTypeName;
-                                        lobjRule.ResultRecordTypeName = lstrResultRuleTypeName;
-                                        lobjRule.NumericalEngineTypeName = lstrEngineName;
+                                        lobjRule.AlternativeTypeName = lstrRuleAltTypeName;
+                                        lobjRule.DomainElementTypeName = lstrRuleDomainElementTypeName;
+                                        lobjRule.ResultRecordTypeName = lstrRuleResultRuleTypeName;
+                                        lobjRule.NumericalEngineTypeName = lstrRuleEngineName;
                                         lobjRule.FieldDataType = lFieldDataType;
                                         lobjRule.BoolValue = lboolValue;
                                         lobjRule.StringValue = lstrValue;
