@@ -230,6 +230,7 @@ namespace Syrofen.Framework.Manager
             int decimalDigitsDisplay = formatter.DecimalDigits;
             string formatCode = formatter.FormatCode;
             int places = formatter.Places;
+            int dateTimeFormat = formatter.DateTimeFormatForBinding;
             Unit displayUnit = defaultformatter.DisplayUnit;
             // The stored display unit is kept only when its dimension still matches the default;
             // otherwise the default unit replaces it.
@@ -248,7 +249,7 @@ namespace Syrofen.Framework.Manager
             formatter.DecimalDigits = decimalDigitsDisplay;
             formatter.FormatCode = formatCode;
             formatter.Places = places;
-            formatter.DateTimeFormatForBinding = formatter.DateTimeFormatForBinding;
+            formatter.DateTimeFormatForBinding = dateTimeFormat;
             formatter.DisplayUnit = displayUnit;
 
             //Update our hashtable
