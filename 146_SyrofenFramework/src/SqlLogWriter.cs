@@ -117,13 +117,17 @@ namespace Syrofen.Framework
         }
 
         /// <summary>
-        /// Only the ".sqlite" text in the path is replaced, so a path without it reopens the same
-        /// file.
+        /// The ".sqlite" text in the path is replaced; a path without it gets the versioned
+        /// suffix appended instead.
         /// </summary>
         private string CreateVersionedLog(int latestVersion)
         {
             var newPath = Path;
             newPath = newPath.Replace(".sqlite", String.Format(".{0}.sqlite", latestVersion));
+            if (newPath == Path)
+            {
+                newPath = Path + String.Format(".{0}.sqlite", latestVersion);
+            }
 
             if (m_connection != null)
             {
