@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 
 namespace Syrofen.Framework.Support
 {
@@ -324,14 +325,14 @@ namespace Syrofen.Framework.Support
                     pipeCoordinatesLength = pipeCoordinates.Length;
                     labelOfPipe = (string)labelsOfPipes[pipeId];
 
-                    // Labels are written without escaping, so a label containing a quote or
-                    // backslash produces invalid JSON.
-                    jsonString.AppendLine("{\"Pipe\": {\"Label\": \"" + labelOfPipe + "\",");
+                    // Labels are escaped so quotes, backslashes and markup characters stay inside
+                    // the JSON string.
+                    jsonString.AppendLine("{\"Pipe\": {\"Label\": \"" + EscapeJsonString(labelOfPipe) + "\",");
                     // Every pipe id must have an entry in each dictionary, or the cast to double
                     // fails on null.
-                    jsonString.AppendLine("\"SizeField\": \"" + PrintField((double)sizeDictionary[pipeId]) + "\",");
-                    jsonString.AppendLine("\"SpeedField\": \"" + PrintField((double)speedDictionary[pipeId]) + "\",");
-                    jsonString.AppendLine("\"ColorField\": \"" + PrintField((double)colorDictionary[pipeId]) + "\",");
+                    jsonString.AppendLine("\"SizeField\": \"" + PrintField((double)sizeDictionary[pipeId]).ToString(CultureInfo.InvariantCulture) + "\",");
+                    jsonString.AppendLine("\"SpeedField\": \"" + PrintField((double)speedDictionary[pipeId]).ToString(CultureInfo.InvariantCulture) + "\",");
+                    jsonString.AppendLine("\"ColorField\": \"" + PrintField((double)colorDictionary[pipeId]).ToString(CultureInfo.InvariantCulture) + "\",");
                     jsonString.AppendLine("\"IsFlowReversed\": \"" + PrintIsFlowReversed((double)flowRateDictionary[pipeId]) + "\",");
                     jsonString.AppendLine("\"Coordinates\": [");
                     PrintCoordinates(pipeCoordinatesLength, ref jsonString, pipeCoordinates);
@@ -355,9 +356,9 @@ namespace Syrofen.Framework.Support
                 jsonString.AppendLine("}");
 
                 // The whole JSON block replaces a single line; the line number returned is 1-based
-                // but used here as a 0-based index.
+                // and is converted here to a 0-based index.
                 var theFile = File.ReadAllLines(path);
-                theFile[jsonLocation] = jsonString.ToString();
+                theFile[Math.Max(jsonLocation - 1, 0)] = jsonString.ToString();
                 File.WriteAllLines(path, theFile);
 
                 m_wasAttemptSuccessful = true;
@@ -397,15 +398,46 @@ namespace Syrofen.Framework.Support
 
                 if (pointOnLine < numberOfPoints - 1)
                 {
-                    // Numbers are formatted with the current culture, so a comma decimal separator
-                    // can appear inside the quoted value.
-                    sb.AppendLine("{\"xCoordinate\": \"" + n64X + "\", \"yCoordinate\": \"" + n64Y + "\"},");
+                    // Numbers are formatted with the invariant culture, so the decimal separator
+                    // is always a point.
+                    sb.AppendLine("{\"xCoordinate\": \"" + n64X.ToString(CultureInfo.InvariantCulture) + "\", \"yCoordinate\": \"" + n64Y.ToString(CultureInfo.InvariantCulture) + "\"},");
                 }
                 else
                 {
-                    sb.AppendLine("{\"xCoordinate\": \"" + n64X + "\", \"yCoordinate\": \"" + n64Y + "\"}");
+                    sb.AppendLine("{\"xCoordinate\": \"" + n64X.ToString(CultureInfo.InvariantCulture) + "\", \"yCoordinate\": \"" + n64Y.ToString(CultureInfo.InvariantCulture) + "\"}");
                 }
             }
+        }
+
+        private static string EscapeJsonString(string value)
+        {
+            if (value == null)
+            {
+                return "";
+            }
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in value)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    case '<': sb.Append("\\u003c"); break;
+                    case '>': sb.Append("\\u003e"); break;
+                    case '&': sb.Append("\\u0026"); break;
+                    default:
+                        if (c < 0x20 || c == '\u2028' || c == '\u2029')
+                        {
+                            sb.Append("\\u" + ((int)c).ToString("x4"));
+                        }
+                        else
+                        {
+                            sb.Append(c);
+                        }
+                        break;
+                }
+            }
+            return sb.ToString();
         }
 
         /// <summary>
