@@ -142,11 +142,14 @@ namespace Syrofen.Framework.Support {
       }
 
       /// <summary>
-      /// Performs hash XOR of ModelChoices.GetHashCode() and ViewChoices.GetHashCode() to provide a unique id for a mapping.
+      /// Combines the element hashes of ModelChoices and ViewChoices, consistent with Equals, to provide an id for a mapping.
       /// </summary>
       /// <returns>Returns the hash.</returns>
       public override int GetHashCode() {
-         return ModelChoices.GetHashCode() ^ ViewChoices.GetHashCode();
+         int iHash = 17;
+         foreach( object o in ModelChoices ) { iHash = iHash * 31 + ( o == null ? 0 : o.GetHashCode() ); }
+         foreach( object o in ViewChoices ) { iHash = iHash * 31 + ( o == null ? 0 : o.GetHashCode() ); }
+         return iHash;
       }
 
       /// <summary>
