@@ -64,6 +64,7 @@ namespace Syrofen.Framework.Support {
          // Without the choices-only flag every value passes; otherwise a value is valid only when
          // Value reports no error message.
          if( !ChoicesOnly ) { return true; }
+         if( aobject == null ) { return false; }
          return Value( aobject ) == null;
       }
 
