@@ -113,7 +113,10 @@ namespace Syrofen.Framework.Support
 				{
 					RowHeaderColumnDefinitions.Add(identifier, new RowHeaderColumnDefinition(0));
 				}
-				RowHeaderColumnDefinitions[identifier] = ((IFlexGridTableEditorModelEx)tableModel).RowHeaderColumnDefinition;
+				if (((IFlexGridTableEditorModelEx)tableModel).RowHeaderColumnDefinition != null)
+				{
+					RowHeaderColumnDefinitions[identifier] = ((IFlexGridTableEditorModelEx)tableModel).RowHeaderColumnDefinition;
+				}
 			}
 
 			IList<ColumnDefinitionWidth> columns = null;
@@ -265,6 +268,10 @@ namespace Syrofen.Framework.Support
 			for (int i = 0; i < columns.Count; i++)
 			{
 				ColumnDefinition current = (ColumnDefinition)columns[i];
+				if (current.FieldDefinition == null)
+				{
+					continue;
+				}
 				ColumnDefinitionWidth column = new ColumnDefinitionWidth(current.FieldDefinition.Name, current.FieldDataType, current.WidthInCharacters, current.Width);
 				columnWidths.Add(column);
 			}
