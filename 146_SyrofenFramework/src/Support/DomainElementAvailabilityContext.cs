@@ -137,9 +137,8 @@ namespace Syrofen.Framework.Support
                 return true;
             }
 
-            UpdateCurrentAvailability(domainDataSet, elementTypeId);
-            // The cache was just refreshed, so this reflects the live element count.
-            return (GetCachedAvailability(elementTypeId) == ElementAvailabilityChangeType.Available);
+            // Reads the live element count without touching the cache.
+            return (GetCurrentAvailability(domainDataSet, elementTypeId) == ElementAvailabilityChangeType.Available);
         }
 
         /// <summary>
