@@ -87,18 +87,19 @@ namespace Syrofen.Framework.Support.Export.DXFWriter.Tables
 		/// </summary>
 		public virtual void AddType(string aTypeName, int aCADColor)
 		{
+			DXFTableTypeBase newType = new DXFTableTypeBase(m_Name, aTypeName, aCADColor);
 			for(int i = 0; i < m_Types.Count; i++)
 			{
 				// The comparison is against the stored name, which DXFTableTypeBase cuts to 31
 				// characters, so a longer name repeated is still matched.
-				if ( ((DXFTableTypeBase)m_Types[i]).Name == aTypeName )
+				if ( ((DXFTableTypeBase)m_Types[i]).Name == newType.Name )
 				{
 					return;
 				}
 			}
 			// Entries take this table's name as their record type, e.g. a LAYER table yields LAYER
 			// records.
-			m_Types.Add(new DXFTableTypeBase(m_Name, aTypeName, aCADColor));
+			m_Types.Add(newType);
 		}
 
 		//method overrides
