@@ -287,8 +287,8 @@ namespace Syrofen.Framework.Support
 							// Unitized doubles are compared within a relative tolerance of one
 							// millionth. For a value of 100, Equals matches 99.9999 to 100.0001.
 							// Less uses the lower bound and LessEquals the upper bound.
-							double min = (double)objValue * .999999;
-							double max = (double)objValue * 1.000001;
+							double min = Math.Min((double)objValue * .999999, (double)objValue * 1.000001);
+							double max = Math.Max((double)objValue * .999999, (double)objValue * 1.000001);
 							switch (fcontext.ComparisonOperator)
 							{
 								case ComparisonOperator.EqualTo:
