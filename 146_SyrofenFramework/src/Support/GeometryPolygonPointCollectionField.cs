@@ -95,15 +95,12 @@ namespace Syrofen.Framework.Support
 		{
 			get
 			{
-				// The default value is created once, from two origin points. The collection drops
-				// the last point, so the default holds one vertex.
-				if (m_pointsDefault == null && m_collectionDefaultGeometry == null)
-				{
-					m_pointsDefault = new GeometryPoint[2];
-					m_pointsDefault[0] = new GeometryPoint(0, 0);
-					m_pointsDefault[1] = new GeometryPoint(0, 0);
-					m_collectionDefaultGeometry = new GeometryPolygonPointCollection(m_pointsDefault, UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
-				}
+				// The default value is created afresh on each read, from two origin points. The
+				// collection drops the last point, so the default holds one vertex.
+				m_pointsDefault = new GeometryPoint[2];
+				m_pointsDefault[0] = new GeometryPoint(0, 0);
+				m_pointsDefault[1] = new GeometryPoint(0, 0);
+				m_collectionDefaultGeometry = new GeometryPolygonPointCollection(m_pointsDefault, UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
 				return m_collectionDefaultGeometry;
 			}
 		}
