@@ -23,6 +23,12 @@ public class RelativePathLocator
 		string lsBasePathDirectory = Path.GetDirectoryName( asBasePath );
 		lsBasePathDirectory = TrimTrailingDirectorySeparator( lsBasePathDirectory );
 		int liFirstDifference = FirstFolderDifference( asAbsoluteFilePath, lsBasePathDirectory );
+		// With no common root, no relative path exists, so the file path is returned as given.
+		if ( liFirstDifference == 0 && lsBasePathDirectory.Length > 0 &&
+			!( IsDirectorySeparator( asAbsoluteFilePath[ 0 ] ) && IsDirectorySeparator( lsBasePathDirectory[ 0 ] ) ) )
+		{
+			return asAbsoluteFilePath;
+		}
 
 		string lsRemainingPathBase;
 		lsRemainingPathBase = lsBasePathDirectory.Substring( liFirstDifference );
