@@ -413,9 +413,10 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					// control and adds it to the graph tab.
 					LazyInitializeChartControl (value.GraphElement.ChartType);
 					value.GraphElement.GraphElementManager.ReadDefaultSettings (base.UserControlModel.ApplicationDescription);
-					if (value.GraphElement.GraphElementManager.DefaultSettings != null) {
-						// Stored defaults are appended to the element's settings stream before the
-						// model reaches the chart control, so the chart loads them.
+					if (value.GraphElement.GraphElementManager.DefaultSettings != null && value.GraphElement.SettingsStream.Length == 0) {
+						// Stored defaults are written into an empty settings stream before the
+						// model reaches the chart control, so the chart loads them; an element's
+						// own saved settings are kept as they are.
 						value.GraphElement.SettingsStream.Write(value.GraphElement.GraphElementManager.DefaultSettings , 0, value.GraphElement.GraphElementManager.DefaultSettings.Length);
 					}
 					chartControl.GraphModel = value;
