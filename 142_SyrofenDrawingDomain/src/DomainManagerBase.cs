@@ -1012,7 +1012,7 @@ namespace Syrofen.Drawing.Domain
     /// </summary>
     public bool ReverseStartStopNodes(ElementIdentifier linkIdentifier, ElementIdentifier StartIdentifier, ElementIdentifier StopIdentifier, ILabeledElementDomainProject project)
     {
-      if (!AllowLinkCreation(linkIdentifier.ElementTypeID, StartIdentifier, StopIdentifier, false, project))
+      if (!AllowLinkCreation(linkIdentifier.ElementTypeID, StopIdentifier, StartIdentifier, false, project))
       {
         return false;
       }
@@ -1479,7 +1479,7 @@ namespace Syrofen.Drawing.Domain
     protected virtual UndoableDomainElementAddLinkAction GetUndoableDomainElementAddLinkAction(int linkElementTypeID, IDomainElementManager amanager, DomainElementEventChannel domainElementEventChannel
       , ILabeledElementDomainProject project, string label, GeometryPoint[] points, int startNodeID, int stopNodeID, IDomainElementManager startNodeManager, IDomainElementManager stopNodeManager, int stopNodeAttachedLinkCount)
     {
-      return new UndoableDomainElementAddLinkAction(linkElementTypeID, amanager, m_applicationModel.DomainElementEventChannel, project, NextElementLabel(linkElementTypeID, project), points
+      return new UndoableDomainElementAddLinkAction(linkElementTypeID, amanager, domainElementEventChannel, project, label, points
         , startNodeID, stopNodeID, startNodeManager, stopNodeManager, stopNodeAttachedLinkCount);
     }
 
@@ -2073,7 +2073,7 @@ namespace Syrofen.Drawing.Domain
     /// inside one composite undo action. A node ID of 0 means a new node of
     /// nodeIdentifier.ElementTypeID is created at worldPoint; otherwise that existing node becomes
     /// the middle node. If either half would be an invalid connection and no handler is given, or
-    /// the user declines, only a standalone node is created.
+    /// the user declines, only a standalone node is created when the caller allows it.
     /// </summary>
     private int SplitLinkCore(ElementIdentifier nodeIdentifier, GeometryPoint worldPoint, ElementIdentifier linkIdentifier, ElementIdentifier startIdentifier, ElementIdentifier stopIdentifier, IMessageQuestionHandler messageHandler, ILabeledElementDomainProject project, IUndoableActionManager undoableActionManager, bool allowCreationOfNewNodeIfSplitNotAllowed)
     {
@@ -2105,9 +2105,11 @@ namespace Syrofen.Drawing.Domain
 
 
         // Reached when there is no message handler or the user refused the override. The link
-        // stays as it is and only a free node is placed.
+        // stays as it is and only a free node is placed, when the caller allows it.
         if (displayOverridePrompt)
         {
+          if (!allowCreationOfNewNodeIfSplitNotAllowed)
+            return 0;
           return CreateNodeCore(nodeIdentifier.ElementTypeID, worldPoint, project, project.UndoManager, this.ApplicationModel.DomainElementEventChannel);
         }
       }
