@@ -51,9 +51,10 @@ namespace Syrofen.Framework.Manager
                 // Every rule in the list must implement ICloneable, or this cast throws
                 // InvalidCastException.
                 IWorkspaceFieldVisiblityRule fieldRule = (IWorkspaceFieldVisiblityRule)((ICloneable)this.FieldVisibilityRules[i]).Clone();
-                // The rules are added to the clone's ordered list only. Its RuleMap starts empty,
-                // so Rule, RemoveRule and the shift methods on the clone do not find these ids.
+                // The rules are added to the clone's ordered list and to its RuleMap under their
+                // ids, so Rule, RemoveRule and the shift methods on the clone find these ids.
                 newClone.FieldVisibilityRules.Add(fieldRule);
+                ((WorkspaceField)newClone).RuleMap.Add(fieldRule.Id, fieldRule);
             }
 
             return newClone;
