@@ -307,10 +307,10 @@ namespace Syrofen.Domain.ModelingObjects
 							// storage units, so it is converted first.
 							filterValue = storageUnit.ConvertFrom((double)filterValue, workingUnit);
 							// A relative band of plus or minus 1e-6 absorbs conversion rounding.
-							// For example, 100 gives the range 99.9999 to 100.0001. For negative
-							// values the min and max swap, so the Equals range is empty.
-							double filterMin = (double)filterValue * 0.999999;
-							double filterMax = (double)filterValue * 1.000001;
+							// For example, 100 gives the range 99.9999 to 100.0001; for negative
+							// values the bounds are ordered so the range is not empty.
+							double filterMin = Math.Min((double)filterValue * 0.999999, (double)filterValue * 1.000001);
+							double filterMax = Math.Max((double)filterValue * 0.999999, (double)filterValue * 1.000001);
 
 							switch (filter.ComparisonOperator)
 							{

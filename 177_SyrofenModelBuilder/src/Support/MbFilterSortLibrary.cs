@@ -278,8 +278,8 @@ namespace Syrofen.ModelBuilder.Support
               // becomes 99.9999 <= F <= 100.0001. The strict operators use the far edge of the
               // band and the inclusive ones the near edge, so values inside the band count as
               // equal.
-              double lhs25 = ((double)rhs) * 0.999999;
-              double lhs50 = ((double)rhs) * 1.000001;
+              double lhs25 = Math.Min(((double)rhs) * 0.999999, ((double)rhs) * 1.000001);
+              double lhs50 = Math.Max(((double)rhs) * 0.999999, ((double)rhs) * 1.000001);
 
               switch (context.ComparisonOperator)
               {

@@ -282,8 +282,8 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                     if (IsUnitized(filterContext.Field))
                     {
                         //FEET-806: UnitConversionManager.cs(ln:290) rounding issue.
-                        double minValue = ((double)compareValue) * 0.999999;
-                        double maxValue = ((double)compareValue) * 1.000001;
+                        double minValue = Math.Min(((double)compareValue) * 0.999999, ((double)compareValue) * 1.000001);
+                        double maxValue = Math.Max(((double)compareValue) * 0.999999, ((double)compareValue) * 1.000001);
 
                         switch (filterContext.ComparisonOperator)
                         {
