@@ -355,7 +355,7 @@ namespace Syrofen.Framework.Support
 							}
 							else
 							{
-								sb.Append(objValue);
+								sb.Append(Convert.ToString(objValue, CultureInfo.InvariantCulture));
 							}
 						}
 					}

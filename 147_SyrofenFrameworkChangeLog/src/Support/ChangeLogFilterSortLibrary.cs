@@ -233,9 +233,9 @@ namespace Syrofen.Framework.ChangeLog.Support
                             else
                             {
                                 sb.Append(fc1.ComparisonOperator.ComparisonOperatorText());
-                                // Numbers and other types are appended with StringBuilder's
-                                // formatting, which uses the current culture.
-                                sb.Append(val2);
+                                // Numbers and other types are appended with invariant
+                                // formatting.
+                                sb.Append(System.Convert.ToString(val2, System.Globalization.CultureInfo.InvariantCulture));
                             }
                         }
                     }

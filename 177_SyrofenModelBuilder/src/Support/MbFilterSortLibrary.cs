@@ -339,9 +339,8 @@ namespace Syrofen.ModelBuilder.Support
               else
               {
                 sb.Append(DataLibrary.ComparisonOperatorText(context.ComparisonOperator));
-                // Numbers are appended with the current culture's formatting, unlike the unitized
-                // branch.
-                sb.Append(rhs);
+                // Numbers are appended with invariant formatting, as in the unitized branch.
+                sb.Append(Convert.ToString(rhs, CultureInfo.InvariantCulture));
               }
             }
           }
