@@ -278,6 +278,11 @@ namespace Syrofen.Framework.Application
         /// <param name="targetTable">Table that will be updated</param>
         private void CopyTableToElementManager(ReportHeaderFooterTableElementManager sourceTable, ReportHeaderFooterTableElementManager targetTable)
         {
+            if (ReferenceEquals(sourceTable, targetTable))
+            {
+                return;
+            }
+
             // Clear out target table
             targetTable.Clear();
 
