@@ -495,6 +495,15 @@ namespace Syrofen.Framework.EditorModel
 				// A failed selection restores the unsorted, unfiltered list so the grid still has
 				// rows.
 				InitializeElementIds();
+				if (ElementIds == null)
+				{
+					HmIDCollection ids = new HmIDCollection(ElementManager.Count);
+					for (int i = 0; i < ElementManager.Count; i++)
+					{
+						ids.Add(i);
+					}
+					ElementIds = ids;
+				}
 			}
 		}
 
