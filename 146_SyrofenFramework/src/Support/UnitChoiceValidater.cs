@@ -33,6 +33,7 @@ namespace Syrofen.Framework.Support
 		/// </summary>
 		public bool IsValid(object aobject)
 		{
+			if (aobject == null) { return false; }
 			return (Value(aobject) == null);
 		}
 
