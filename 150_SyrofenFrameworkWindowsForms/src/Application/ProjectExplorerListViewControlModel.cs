@@ -695,8 +695,8 @@ namespace Syrofen.Framework.Windows.Forms.Application
 		protected void RemoveProjectWiseProject(ProjectBase aprojectBase)
 		{
 			bool boolMakeCurrent = false;
-			// This assumes a current project exists; a null current project would throw here.
-			boolMakeCurrent = DomainApplicationModel.ProjectManager.CurrentProject.FullPath == aprojectBase.FullPath;
+			// With no current project there is nothing to make current again afterwards.
+			boolMakeCurrent = DomainApplicationModel.ProjectManager.CurrentProject != null && DomainApplicationModel.ProjectManager.CurrentProject.FullPath == aprojectBase.FullPath;
 		
 			IProject projectTemporaryProject = DomainApplicationModel.ProjectManager.CurrentProject;
 			// The target project is made current for a moment, because the management interface
