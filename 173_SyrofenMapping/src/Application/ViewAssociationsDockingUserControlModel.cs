@@ -85,7 +85,7 @@ namespace Syrofen.Mapping.Application
 
     /// <summary>
     /// Null unless the domain model is an IMappingApplicationModelCore. The getters then fall back
-    /// to Single, while the Change methods need a non-null manager.
+    /// to Single, and the Change methods do nothing.
     /// </summary>
     private IViewAssociationsModeManager ViewAssociationsModeManager
     {
@@ -104,6 +104,9 @@ namespace Syrofen.Mapping.Application
 
     public void ChangeViewAssociationsScenarioMode(ViewAssociationsMode mode)
     {
+      if (ViewAssociationsModeManager == null)
+        return;
+
       ViewAssociationsModeManager.ChangeScenarioMode(mode);
     }
 
@@ -117,6 +120,9 @@ namespace Syrofen.Mapping.Application
 
     public void ChangeViewAssociationsSymbologyDefinitionMode(ViewAssociationsMode mode)
     {
+      if (ViewAssociationsModeManager == null)
+        return;
+
       ViewAssociationsModeManager.ChangeSymbologyDefinitionMode(mode);
     }
 
