@@ -70,7 +70,10 @@ namespace Syrofen.SCADA.Forms.Drawing
 
 			SelectFromDrawingAssistanceForm selectFromDrawingAssistanceForm = new
 				SelectFromDrawingAssistanceForm(singlePick, FeatureManager);
-			selectFromDrawingAssistanceForm.UseFind(ValidElementTypeIDs);
+			if (UseFind)
+			{
+				selectFromDrawingAssistanceForm.UseFind(ValidElementTypeIDs);
+			}
 			selectFromDrawingAssistanceForm.Show();
 
 			// Subscribed after the assistance form is shown but before the pick starts, so the

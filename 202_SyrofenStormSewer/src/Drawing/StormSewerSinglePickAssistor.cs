@@ -60,7 +60,10 @@ namespace Syrofen.StormSewer.Drawing
 
 			SelectFromDrawingAssistanceForm = new SelectFromDrawingAssistanceForm(SinglePick, FeatureManager);
 
-			SelectFromDrawingAssistanceForm.UseFind(ValidElementTypeIDs);
+			if (UseFind)
+			{
+				SelectFromDrawingAssistanceForm.UseFind(ValidElementTypeIDs);
+			}
 
 			Syrofen.Framework.Windows.Forms.Library.FormLibrary.Show((System.Windows.Forms.Form)SelectFromDrawingAssistanceForm, OwnerWindow);
 			// Listeners are told a modal selection has begun. SinglePick_SelectionEnded sends the
