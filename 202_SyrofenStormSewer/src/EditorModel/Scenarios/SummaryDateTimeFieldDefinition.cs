@@ -85,12 +85,12 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
         }
 
         /// <summary>
-        /// Missing values show the current clock time rather than an empty value, so a missing date
-        /// looks like a real one. The value also differs on every read.
+        /// Missing values show the default null text, so a missing date is not shown as a real
+        /// one.
         /// </summary>
         protected override object DefaultNullValue()
         {
-            return DateTime.Now;
+            return base.DefaultNullValue();
         }
     }
 }
