@@ -329,14 +329,7 @@ namespace Syrofen.Framework.EditorModel
 				// With a sort or filter active, the existing ID list is left as it stands.
 				if ((IsNullOrEmpty(SortContext)) && (IsNullOrEmpty(FilterContext)))
 				{
-					// Rows are positions 0..Count-1; for a manager with 3 elements the list is 0,
-					// 1, 2.
-					HmIDCollection ids = new HmIDCollection(ElementManager.Count);
-					for(int i=0;i<ElementManager.Count;i++)
-					{
-						ids.Add(i);
-					}
-					ElementIds = ids;
+					ElementIds = AllElementIds();
 					SelectedIds = null;
 				}
 			}
@@ -376,14 +369,22 @@ namespace Syrofen.Framework.EditorModel
 				InitializeElementIds();
 				if(ElementIds == null)
 				{
-					HmIDCollection ids = new HmIDCollection(ElementManager.Count);
-					for(int i=0;i<ElementManager.Count;i++)
-					{
-						ids.Add(i);
-					}
-					ElementIds = ids;
+					ElementIds = AllElementIds();
 				}
 			}
+		}
+
+		/// <summary>
+		/// Rows are positions 0..Count-1; for a manager with 3 elements the list is 0, 1, 2.
+		/// </summary>
+		private HmIDCollection AllElementIds()
+		{
+			HmIDCollection ids = new HmIDCollection(ElementManager.Count);
+			for(int i=0;i<ElementManager.Count;i++)
+			{
+				ids.Add(i);
+			}
+			return ids;
 		}
 
 		protected void OnBeforeSortAndFilter(EventArgs e)

@@ -443,12 +443,7 @@ namespace Syrofen.Framework.EditorModel
 					{
 						// With no sort or filter context, rows are simply 0..Count-1 in manager
 						// order.
-						HmIDCollection localCollection = new HmIDCollection(ElementManager.Count);
-						for(int i=0;i< ElementManager.Count;i++)
-						{
-							localCollection.Add(i);
-						}
-            ElementIds = localCollection;
+            ElementIds = AllElementIds();
 						this.SelectedIds = null;
             return;
 					}
@@ -497,14 +492,22 @@ namespace Syrofen.Framework.EditorModel
 				InitializeElementIds();
 				if (ElementIds == null)
 				{
-					HmIDCollection ids = new HmIDCollection(ElementManager.Count);
-					for (int i = 0; i < ElementManager.Count; i++)
-					{
-						ids.Add(i);
-					}
-					ElementIds = ids;
+					ElementIds = AllElementIds();
 				}
 			}
+		}
+
+		/// <summary>
+		/// Every element in manager order: 0..Count-1.
+		/// </summary>
+		private HmIDCollection AllElementIds()
+		{
+			HmIDCollection localCollection = new HmIDCollection(ElementManager.Count);
+			for(int i=0;i< ElementManager.Count;i++)
+			{
+				localCollection.Add(i);
+			}
+			return localCollection;
 		}
 
 		protected void OnBeforeSortAndFilter(EventArgs e)
