@@ -12,8 +12,6 @@ namespace Syrofen.Framework.Support
 	public class GeometryPolygonPointCollectionField : IField, IEditField
 	{
 		private IGeometryPolygonField m_fieldGeometryPolygon;
-		private GeometryPoint[] m_pointsDefault;
-		private GeometryPolygonPointCollection m_collectionDefaultGeometry;
 
 		public GeometryPolygonPointCollectionField(IGeometryPolygonField afieldGeometryPolygon)
 		{
@@ -97,11 +95,10 @@ namespace Syrofen.Framework.Support
 			{
 				// The default value is created afresh on each read, from two origin points. The
 				// collection drops the last point, so the default holds one vertex.
-				m_pointsDefault = new GeometryPoint[2];
-				m_pointsDefault[0] = new GeometryPoint(0, 0);
-				m_pointsDefault[1] = new GeometryPoint(0, 0);
-				m_collectionDefaultGeometry = new GeometryPolygonPointCollection(m_pointsDefault, UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
-				return m_collectionDefaultGeometry;
+				GeometryPoint[] pointsDefault = new GeometryPoint[2];
+				pointsDefault[0] = new GeometryPoint(0, 0);
+				pointsDefault[1] = new GeometryPoint(0, 0);
+				return new GeometryPolygonPointCollection(pointsDefault, UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
 			}
 		}
 
