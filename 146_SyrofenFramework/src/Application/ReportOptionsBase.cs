@@ -70,16 +70,18 @@ namespace Syrofen.Framework.Application
 
             this.HeaderTableElementManager.Read(astream, aiVersion);
 
-            // A missing font attribute falls back to the global user option value, or to the current value when there are none.
-            this.HeaderFontFamilyName = xmlStream.ReadStringAttribute("HeaderFontFamilyName", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.HeaderFontFamilyName : this.HeaderFontFamilyName);
-            this.HeaderFontSize = (float)xmlStream.ReadDoubleAttribute("HeaderFontSize", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.HeaderFontSize : this.HeaderFontSize);
-            this.HeaderFontStyle = xmlStream.ReadIntAttribute("HeaderFontStyle", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.HeaderFontStyle : this.HeaderFontStyle);
+            // A missing font attribute falls back to the global user option value, or to the
+            // current value when there are none.
+            IReportOptions fontDefaults = m_reportableGlobalUserOptions != null ? (IReportOptions)m_reportableGlobalUserOptions : this;
+            this.HeaderFontFamilyName = xmlStream.ReadStringAttribute("HeaderFontFamilyName", fontDefaults.HeaderFontFamilyName);
+            this.HeaderFontSize = (float)xmlStream.ReadDoubleAttribute("HeaderFontSize", fontDefaults.HeaderFontSize);
+            this.HeaderFontStyle = xmlStream.ReadIntAttribute("HeaderFontStyle", fontDefaults.HeaderFontStyle);
 
             this.FooterTableElementManager.Read(astream, aiVersion);
 
-            this.FooterFontFamilyName = xmlStream.ReadStringAttribute("FooterFontFamilyName", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.FooterFontFamilyName : this.FooterFontFamilyName);
-            this.FooterFontSize = (float)xmlStream.ReadDoubleAttribute("FooterFontSize", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.FooterFontSize : this.FooterFontSize);
-            this.FooterFontStyle = xmlStream.ReadIntAttribute("FooterFontStyle", m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions.FooterFontStyle : this.FooterFontStyle);
+            this.FooterFontFamilyName = xmlStream.ReadStringAttribute("FooterFontFamilyName", fontDefaults.FooterFontFamilyName);
+            this.FooterFontSize = (float)xmlStream.ReadDoubleAttribute("FooterFontSize", fontDefaults.FooterFontSize);
+            this.FooterFontStyle = xmlStream.ReadIntAttribute("FooterFontStyle", fontDefaults.FooterFontStyle);
 
             // Margins missing from the file default to 1.0 each.
             this.LeftMargin = xmlStream.ReadDoubleAttribute("LeftMargin", 1.0);
