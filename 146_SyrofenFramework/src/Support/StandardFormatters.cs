@@ -53,7 +53,7 @@ namespace Syrofen.Framework.Support {
       /// Small areas: square inches or square millimetres, 3 digits.
       /// </summary>
       public static Units.NumericFormatter Area_Small() {
-         return new Units.NumericFormatter(1,NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Area_Small), Units.Unit.SquareInches, StandardFormat, 3, Units.Unit.SquareMillimeters, Units.Unit.SquareInches);
+         return new Units.NumericFormatter(92,NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Area_Small), Units.Unit.SquareInches, StandardFormat, 3, Units.Unit.SquareMillimeters, Units.Unit.SquareInches);
       }
       public static Units.NumericFormatter Area_Small(Units.Unit us, Units.Unit si) {
          return new Units.NumericFormatter(92, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Area_Small), us, StandardFormat, 3, si, us);
@@ -518,7 +518,7 @@ namespace Syrofen.Framework.Support {
       }
 
       public static Units.NumericFormatter Inertia() {
-         return new Units.NumericFormatter(69, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inertia), Units.Unit.PoundSquareFeet, StandardFormat, 3, Units.Unit.PoundSquareFeet, Units.Unit.KilogramSquareMeters);
+         return new Units.NumericFormatter(69, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inertia), Units.Unit.PoundSquareFeet, StandardFormat, 3, Units.Unit.KilogramSquareMeters, Units.Unit.PoundSquareFeet);
       }
       public static Units.NumericFormatter Inertia(Units.Unit us, Units.Unit si) {
          return new Units.NumericFormatter(69, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inertia), us, StandardFormat, 3, si, us);
@@ -1047,7 +1047,7 @@ namespace Syrofen.Framework.Support {
       }
 
       public static Units.NumericFormatter SnowMeltCoefficientFormatter(Units.Unit us, Units.Unit si) {
-         return new Units.NumericFormatter(40, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SnowMeltCoefficientFormatter), us, StandardFormat, 3, si, us);
+         return new Units.NumericFormatter(109, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SnowMeltCoefficientFormatter), us, StandardFormat, 3, si, us);
       }
 
       /// <summary>
