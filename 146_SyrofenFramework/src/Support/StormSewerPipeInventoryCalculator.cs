@@ -257,8 +257,8 @@ namespace Syrofen.Framework.Support
             ICollectionFieldListManager cflmIrregularChannelDynamic = (ICollectionFieldListManager)(pem.DomainElementField("IrregularChannelCollection", "Physical").GetValue(elementId));
 			IField irregularChannelElevationField = cflmIrregularChannelDynamic.Field("IrregularChannelCollection_Elevation");
 			IField irregularChannelWidthField     = cflmIrregularChannelDynamic.Field("IrregularChannelCollection_Station");
-			((IUnitizedField)irregularChannelElevationField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(stationUnit);
-			((IUnitizedField)irregularChannelWidthField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(elevationUnit);
+			((IUnitizedField)irregularChannelElevationField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(elevationUnit);
+			((IUnitizedField)irregularChannelWidthField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(stationUnit);
 			GetIrregularChannelMaxDepthWidth(ref catalogMaxDepth, ref catalogMaxWidth, cflmIrregularChannelDynamic, irregularChannelElevationField as IUnitizedField, irregularChannelWidthField as IUnitizedField);
 
 			ICollectionFieldListManager cflmElevationWidthDynamic = (ICollectionFieldListManager)(pem.DomainElementField("ElevationWidthCurve", "Physical").GetValue(elementId));
@@ -386,12 +386,12 @@ namespace Syrofen.Framework.Support
 
 						((IUnitizedField)leftSideSlopeField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(sideSlopeUnit);
 						((IUnitizedField)rightSideSlopeField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(sideSlopeUnit);
-						((IUnitizedField)conduitBaseWidthField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(widthUnit);
+						((IUnitizedField)conduitBaseWidthField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(lengthUnit);
 						((IUnitizedField)conduitSpanField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(lengthUnit);
 						((IUnitizedField)conduitRiseField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(lengthUnit);
 						((IUnitizedField)conduitDiameterField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(diameterUnit);
 						((IUnitizedField)bottomRadiusField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(lengthUnit);
-						((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(lengthUnit);
+						((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(widthUnit);
 						if(includingConduitThickness)
 						{
 							((IUnitizedField)conduitThicknessField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(lengthUnit);
@@ -841,12 +841,11 @@ namespace Syrofen.Framework.Support
 					{
 						material = NullMaterial;
 					}
-					// A blank material is renamed differently here than in GetAllMaterials, so it
-					// may not be found in the list. It is then counted in column 0, because the
-					// lookup falls back to 0.
-					if (material.Length == 0)
+					// A blank or "None" material is renamed the same way as in GetAllMaterials, so
+					// it is found in the list.
+					if (material.Length == 0 || material == TextManager.Current["hfe.None"])
 					{
-						material = TextManager.Current["noneString"];
+						material = TextManager.Current["UnassignedConduitMaterial"];
 					}
 
 					string shapeLabel = (string) ShapeLabelsMap[key];
