@@ -52,6 +52,13 @@ namespace Syrofen.Framework.Support
       /// </summary>
       public void Reopen()
       {
+         if (m_tracelistener != null)
+         {
+            Trace.Listeners.Remove(m_tracelistener);
+            m_tracelistener.Close();
+            m_tracelistener = null;
+         }
+
          OpenWriter();
          // Must follow OpenWriter so that InError and Writer reflect the reopened file. OpenWriter
          // keeps an existing writer and opens nothing new.
