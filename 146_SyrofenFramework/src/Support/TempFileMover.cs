@@ -255,7 +255,7 @@ namespace Syrofen.Framework.Support {
 		/// A blank actual path means the temporary copy derived from the nominal path is used.
 		/// </summary>
 		string ActualPath( string astringPathNominal, string astringPathActual ) {
-			return StringLibrary.IsBlank( astringPathActual ) ? TemporaryPath( astringPathNominal ) : astringPathActual;
+			return StringLibrary.IsBlank( astringPathActual ) ? DefaultPath( astringPathNominal, TemporaryDirectory, TemporarySuffix, null, TemporaryExtension ) : astringPathActual;
 		}
 
 		void Copy( string asSource, string asDestination ) {
