@@ -623,7 +623,7 @@ namespace Syrofen.Framework.ChangeLog.Application
 
         /// <summary>
         /// Only this window's own project counts. A dirty project means the log has new entries, so
-        /// the next Requery reloads; a clean one keeps the loaded data.
+        /// the next Requery reloads; a clean one does not cancel a pending reload.
         /// </summary>
         private void ProjectManager_ProjectDirtyChanged( object aobject, ProjectEventArgs apea )
         {
@@ -632,7 +632,7 @@ namespace Syrofen.Framework.ChangeLog.Application
                 return;
             }
 
-            ChangeLogDataTableNeedsUpdating = apea.Project.IsDirty;
+            ChangeLogDataTableNeedsUpdating |= apea.Project.IsDirty;
         }
 
         private void ProjectManager_ProjectChanged( object aobject, ProjectEventArgs apea )
