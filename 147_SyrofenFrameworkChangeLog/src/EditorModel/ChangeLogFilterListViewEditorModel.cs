@@ -100,6 +100,11 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
          for (int i = 0; i < Count; i++)
          {
             checkedFD.SetValueAt(i, isChecked);
+            IChangeLogUniqueValuesElement logFilter = ((IChangeLogFilterManager)ElementManager).FilterAt(i) as IChangeLogUniqueValuesElement;
+            if (logFilter != null && logFilter.HasDependentFilter)
+            {
+               logFilter.ResetDependentRequiresRefresh(true);
+            }
             changedPositions.Add(i);
          }
          OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, changedPositions, ListViewItemAttributeChangeType.CheckChanged));
