@@ -6,6 +6,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.ChangeLog.Library;
 using Syrofen.Framework.ChangeLog.Manager;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
@@ -269,14 +270,14 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       FilterContextCollection contexts = base.NewFilterContextCollection();
       
       // Search only applies with exactly one filter context. That context is swapped for SQL
-      // matching the text or IsChecked, with single quotes doubled so the text stays inside the
-      // LIKE literal.
+      // matching the text or IsChecked, with the text escaped so it stays inside the LIKE literal
+      // and its wildcard and bracket characters match themselves.
       if (!String.IsNullOrEmpty(SearchText) && contexts.Count == 1)
       {
         IFilterContext lfc = contexts[0];
         contexts.AdditionalFilterStringToFieldsMap.Add(lfc.Field.Name, lfc.Field);
         contexts.AdditionalFilterStringToFieldsMap.Add("IsChecked", ((UniqueValuesDataTableManager)ElementManager).Field("IsChecked"));
-        contexts.AdditionalFilterSQL = lfc.Field.Name + " LIKE '%" + SearchText.Replace("'", "''") + "%'";
+        contexts.AdditionalFilterSQL = lfc.Field.Name + " LIKE '%" + SearchText.MakeStringSQLValid() + "%'";
         contexts.AdditionalFilterSQL += " OR IsChecked = true";
         contexts.Clear();
       }
