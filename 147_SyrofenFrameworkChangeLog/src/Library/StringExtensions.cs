@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace Syrofen.Framework.ChangeLog.Library
 {
@@ -17,12 +18,9 @@ namespace Syrofen.Framework.ChangeLog.Library
         return value;
       }
 
-      // Brackets are escaped first so the brackets added by later replacements are not escaped
-      // again.
-      return value.Replace("[", "[[]")
-        .Replace("]", "[]]")
-        .Replace("*", "[*]")
-        .Replace("%", "[%]")
+      // Brackets, asterisks and percent signs are escaped in a single pass so the brackets added
+      // by one replacement are not escaped again.
+      return Regex.Replace(value, @"[\[\]*%]", m => "[" + m.Value + "]")
         .Replace("'", "''");
     }
   }
