@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Syrofen.Framework.ChangeLog.EditorModel;
 using Syrofen.Support.Support;
@@ -143,14 +144,14 @@ namespace Syrofen.Framework.ChangeLog.Manager
       StringBuilder sb = new StringBuilder();
       sb.Append(ColumnName);
       sb.Append(" > ");
-      sb.Append("'" + startTime.ToString(format) + "'");
+      sb.Append("'" + startTime.ToString(format, CultureInfo.InvariantCulture) + "'");
 
       if (stopTime != DateTime.MinValue)
       {
         sb.Append(" AND ");
         sb.Append(ColumnName);
         sb.Append(" < ");
-        sb.Append("'" + stopTime.ToString(format) + "'");
+        sb.Append("'" + stopTime.ToString(format, CultureInfo.InvariantCulture) + "'");
       }
       return sb.ToString();
     }
