@@ -35,9 +35,10 @@ namespace Syrofen.Framework.ChangeLog.Support
                 DataTable newUniqueValuesTable = UniqueValuesTable.GetUniqueValuesTable(out cancelled);
                 IDataTableManager dataTableManager = new Syrofen.Framework.ChangeLog.Manager.UniqueValuesDataTableManager(newUniqueValuesTable);
 
-                // Ticks are copied only when the old table has an IsChecked column and at least
-                // one row.
-                if (Filter.UniqueValues.Columns[IsCheckedColumnName] != null &&
+                // Ticks are copied only when there is an old table with an IsChecked column and at
+                // least one row.
+                if (Filter.UniqueValues != null &&
+                    Filter.UniqueValues.Columns[IsCheckedColumnName] != null &&
                     Filter.UniqueValues.Rows.Count > 0)
                 {
                     CopyCheckedState(Filter.ColumnName, Filter.IDFieldName, Filter.UniqueValues,
