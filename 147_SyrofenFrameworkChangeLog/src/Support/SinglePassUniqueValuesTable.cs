@@ -62,8 +62,8 @@ namespace Syrofen.Framework.ChangeLog.Support
             finally
             {
                 stopwatch.Stop();
-                // This reads Rows.Count from the table even when an exception left it null.
-                ReportProgress(100, new object[] { this.GetType(), "GetUniqueValuesTable", stopwatch, dataTable.Rows.Count });
+                // This reports a row count of 0 when an exception left the table null.
+                ReportProgress(100, new object[] { this.GetType(), "GetUniqueValuesTable", stopwatch, dataTable != null ? dataTable.Rows.Count : 0 });
             }
 
             return dataTable;
