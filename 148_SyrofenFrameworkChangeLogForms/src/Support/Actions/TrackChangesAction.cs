@@ -84,8 +84,8 @@ namespace Syrofen.Framework.ChangeLog.Forms.Support.Actions
                 if (!TestUnitPermission.IsTestUnitRunning())
                 {
                     IWin32Window owner = applicationModel.UserInterface.OwnerWindow as IWin32Window;
-                    // A handler result of Cancel leaves result as None, which is not No, so the
-                    // switch-off goes ahead.
+                    // A handler result other than Yes is treated as No, so the switch-off is
+                    // stopped.
                     DialogResult result = DialogResult.None;
                     if (MessageQuestionHandler == null)
                     {
@@ -104,6 +104,9 @@ namespace Syrofen.Framework.ChangeLog.Forms.Support.Actions
                             result = DialogResult.Yes;
                             break;
                         case MessageHandlerResult.No:
+                            result = DialogResult.No;
+                            break;
+                        default:
                             result = DialogResult.No;
                             break;
                         }
