@@ -551,6 +551,8 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
 
                 listViewControlUniqueValues.ListView.FullRowSelect = true;
                 listViewControlUniqueValues.ListView.HeaderStyle = ColumnHeaderStyle.None;
+
+                ApplyFilter();
             }
             else if (e.Cancelled || e.Error != null)
             {
