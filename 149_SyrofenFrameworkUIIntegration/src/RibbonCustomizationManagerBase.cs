@@ -172,8 +172,8 @@ namespace Syrofen.Framework.UI.Integration
 
       try {
         IStorageXmlReadStream readStream = GetStorageXmlReadStream(stream);
-        // A count of 0 means the stream holds no element list this manager recognizes, so the loop
-        // is skipped and the manager stays empty rather than being reset to defaults.
+        // A stream without the manager node throws here, so the catch below resets to defaults; a
+        // stored count of 0 skips the loop and leaves the manager empty.
         int numberOfElementsToRead = GetNumberOfElementsToRead(readStream);
 
         for (int i = 0; i < numberOfElementsToRead; i++) {
@@ -293,12 +293,12 @@ namespace Syrofen.Framework.UI.Integration
 
       // The manager node may come one content node later, because some content can precede it. If
       // it is not found after two steps, the stream is treated as the old format, which has no
-      // count, and nothing is read.
+      // count, and an exception is thrown so the caller restores the defaults.
       if (readStream.Name != ManagerName) {
         readStream.NextContentNode();
 
         if (readStream.Name != ManagerName) {
-          numberOfElementsToRead = 0;
+          throw new StorageException("Expected node " + ManagerName + " in RibbonCustomizationManagerBase::GetNumberOfElementsToRead()");
         } else {
           // This keeps -1 as the marker that the manager node was found and its count attribute
           // must be read.
