@@ -77,14 +77,18 @@ namespace Syrofen.Framework.UI.Integration
                         keyTip = GenerateNextQuickAccessToolbarKeyTip(keyTip);
                     }
 
-                    // An empty result means the sequence has run out, and the item is left without
-                    // a hint.
+                    // An empty result means the sequence has run out, and this item and the rest
+                    // are left without a hint.
                     if (keyTip != string.Empty)
                     {
                         // Quick access hints share the top-level register with tab headers and the
                         // File tab. Digits here therefore never clash with the letter hints those
                         // get.
                         RegisterAndSetTopLevelKeyTip(keyTip, element);
+                    }
+                    else
+                    {
+                        break;
                     }
                 }
             }
@@ -169,10 +173,9 @@ namespace Syrofen.Framework.UI.Integration
                 {
                     foreach (ControlAndLabelPair controlAndLabelPair in ribbonGroupToControlAndLabelPairs.ControlAndLabelPairs)
                     {
-                        // In grouped mode each child is given a hint built from its group's
-                        // Header, not its own label. Children of one group therefore draw from the
-                        // same letters. A Header that is not a string becomes null here.
-                        RegisterTabLevelControl(controlAndLabelPair.Control, ((HeaderedItemsControl)ribbonGroupToControlAndLabelPairs.RibbonGroup).Header as string, false);
+                        // In grouped mode each child is given a hint built from its own label,
+                        // registered in the order of its group.
+                        RegisterTabLevelControl(controlAndLabelPair.Control, controlAndLabelPair.CleanLabel, false);
                     }
                 }
             }
@@ -282,6 +285,22 @@ namespace Syrofen.Framework.UI.Integration
                 {
                     UnregisterAndClearTopLevelKeyTip(keyTipCharacter, element);
                 }
+            }
+
+            // Items no longer on the toolbar may still hold digit hints in the register, and only
+            // quick access items use digit hints, so every digit hint is dropped.
+            List<string> staleKeyTips = new List<string>();
+            foreach (string registeredKeyTip in TopLevelKeyTipRegister.Keys)
+            {
+                if (registeredKeyTip.Length > 0 && char.IsDigit(registeredKeyTip, 0))
+                {
+                    staleKeyTips.Add(registeredKeyTip);
+                }
+            }
+
+            foreach (string staleKeyTip in staleKeyTips)
+            {
+                TopLevelKeyTipRegister.Remove(staleKeyTip);
             }
         }
 
