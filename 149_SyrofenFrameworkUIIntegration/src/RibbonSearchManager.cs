@@ -50,7 +50,7 @@ namespace Syrofen.Framework.UI.Integration
     {
       RadComboBox searchCombo = sender as RadComboBox;
 
-      if( null == searchCombo )
+      if( null == searchCombo || this.SearchComboTextBox == searchCombo.GetChildOfType<TextBox>() )
       {
         return;
       }
@@ -191,7 +191,8 @@ namespace Syrofen.Framework.UI.Integration
       this.RemoveCommandReference( ribbonUICommand, element );
 
       // check to see if we can remove it from the search as well
-      if( !this.CommandReferences.ContainsKey( ribbonUICommand ) )
+      if( !this.CommandReferences.ContainsKey( ribbonUICommand ) &&
+          this.RibbonUICommandToLocalizedLabelList.ContainsKey( ribbonUICommand ) )
       {
         // remove the localized label/command link (search result)
         IList<string> localizedLabels = this.RibbonUICommandToLocalizedLabelList[ribbonUICommand];
