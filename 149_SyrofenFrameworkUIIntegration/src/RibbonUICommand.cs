@@ -663,7 +663,7 @@ namespace Syrofen.Framework.UI.Integration
             return String.Empty;
          }
 
-         string groupText = group.Header.ToString();
+         string groupText = group.Header?.ToString() ?? String.Empty;
 
          // A blank group header is replaced by the localized unnamed-group text, so the path keeps
          // all three segments.
