@@ -76,7 +76,7 @@ namespace Syrofen.Framework.UI.Integration
 		{
 			// Sub-menu items climb to their top-level item first, because only that item sits
 			// directly in the owner's context menu.
-			if (menuItem is SubMenuItem)
+			if ((menuItem is SubMenuItem) && (((SubMenuItem)menuItem).ParentMenuItem != null))
 			{
 				SubMenuItem subMenu = ((SubMenuItem)menuItem);
 				return GetMenuLocation(subMenu.ParentMenuItem);
