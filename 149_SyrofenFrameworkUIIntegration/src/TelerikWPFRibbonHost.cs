@@ -271,6 +271,14 @@ namespace Syrofen.Framework.UI.Integration
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ShouldProcessKeyboardHookKeyEventQueue = false;
+                if (KeyboardHookSet)
+                {
+                    RemoveKeyboardHook();
+                }
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -584,6 +592,7 @@ namespace Syrofen.Framework.UI.Integration
             Thread keyboardHookQueueProcessor = new Thread(new ThreadStart(ProcessKeyBoardHookQueue));
             keyboardHookQueueProcessor.SetApartmentState(ApartmentState.STA);
             keyboardHookQueueProcessor.Name = "_keyboard_queue_processor_";
+            keyboardHookQueueProcessor.IsBackground = true;
             keyboardHookQueueProcessor.Start();
         }
 
