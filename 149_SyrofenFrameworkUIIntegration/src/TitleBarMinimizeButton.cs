@@ -47,7 +47,7 @@ namespace Syrofen.Framework.UI.Integration
                 xOffsetFactor = 0.1;
                 innerWidthFactor = 0.4;
                 yPosOffsetFactor = 0.4;
-                innerHeightFactor = 0.4;
+                innerHeightFactor = 0.25;
             }
 
             // Nothing is overpainted in the back color here, so BackColor plays no part in the
