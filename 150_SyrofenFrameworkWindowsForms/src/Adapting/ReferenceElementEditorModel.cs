@@ -37,7 +37,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 
         public override bool AllowNew
         {
-            get { return IsReadOnly && IsReadOnly; }
+            get { return !IsReadOnly; }
         }
 
         public override bool AllowRemove
@@ -203,7 +203,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 
         public override bool AllowNew
         {
-            get { return IsReadOnly && IsReadOnly; }
+            get { return !IsReadOnly; }
         }
 
         public override bool AllowRemove
