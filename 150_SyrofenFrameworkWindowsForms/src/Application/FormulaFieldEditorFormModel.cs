@@ -65,11 +65,11 @@ namespace Syrofen.Framework.Windows.Forms.Application
 		}
 
 		/// <summary>
-		/// Cancel also writes Formula back to the element, the same as Ok.
+		/// Cancel discards the edited text and resets Formula to the element's stored expression.
 		/// </summary>
 		public override void Cancel()
 		{
-			FormulaElement.Expression = Formula;
+			Formula = FormulaElement.Expression;
 			base.Cancel();
 		}
 
