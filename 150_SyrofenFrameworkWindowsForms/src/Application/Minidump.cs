@@ -156,14 +156,17 @@ namespace Syrofen.Framework.Windows.Forms.Application
             dumpThread.Start();
             dumpThread.Join();
             // This reads a static field set by the worker thread. Join ensures the write is
-            // visible here. A success leaves zero and a failure leaves the Win32 error code.
+            // visible here. A success leaves zero and a failure leaves a nonzero error code.
             return m_dumpErrorCode == 0;
         }
 
         private static void WriteDump()
         {
             // FileMode.Create truncates an existing file at this path. Any exception from opening
-            // the file is thrown on the worker thread, not on the caller.
+            // the file is thrown on the worker thread, not on the caller, and is recorded as an
+            // error code.
+            try
+            {
             using (FileStream fs = new FileStream(m_dumpArgs.path, FileMode.Create))
             {
                 Process currentProcess = Process.GetCurrentProcess();
@@ -175,15 +178,21 @@ namespace Syrofen.Framework.Windows.Forms.Application
                 // The raw handle stays valid only while the FileStream is open. That is why the
                 // native call sits inside the using block.
                 var fileHandle = fs.SafeFileHandle.DangerousGetHandle();
-                // ClientPointers is always set to false in TryWriteDump, so IntPtr.Zero is what
-                // gets passed here. The dump then carries no exception record.
-                var exInfo = m_exceptionInfo.ClientPointers ? exPointers : IntPtr.Zero;
+                // ClientPointers is false because the pointers belong to this process. The block is
+                // passed only when exception pointers were captured; otherwise IntPtr.Zero is passed
+                // and the dump carries no exception record.
+                var exInfo = m_exceptionInfo.ExceptionPointers != IntPtr.Zero ? exPointers : IntPtr.Zero;
                 var result = MiniDumpWriteDump(currentProcess.Handle, currentProcess.Id, fileHandle, m_dumpArgs.type, exInfo, IntPtr.Zero, IntPtr.Zero);
                 // GetLastWin32Error is meaningful here only because the import declares
                 // SetLastError = true. It must be read straight after the call, before another
                 // native call can overwrite it.
                 m_dumpErrorCode = result ? 0 : Marshal.GetLastWin32Error();
                 Marshal.FreeHGlobal(exPointers);
+            }
+            }
+            catch (Exception ex)
+            {
+                m_dumpErrorCode = Marshal.GetHRForException(ex);
             }
         }
     }
