@@ -576,11 +576,12 @@ namespace Syrofen.Framework.Windows.Forms.Application
         // missing, the file is not writable, creation fails or translation fails.
         for(int i=0;i<engineeringLibraries.Count;i++)
         {
+          Document document = null;
+          bool checkedOut = false;
           try
           {
             IEngineeringLibrary oldLibrary = engineeringLibraries[i];
 
-            Document document = null;
             string fullpathName;
             if (oldLibrary.IsInProjectWise)
             {
@@ -595,6 +596,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
               //The checkout may fail if the library is checked out by another user
               if (document.CheckOut(specification.Folder, specification.DocumentName) == false)
                 continue;
+              checkedOut = true;
               fullpathName = document.LocalPath;
 
             }
@@ -679,8 +681,9 @@ namespace Syrofen.Framework.Windows.Forms.Application
                                                                      newdocument.FolderNamePath,
                                                                      newdocument.Name,
                                                                      newdocument.DocumentGuid).Serialize();
-                    // The checked-out original is unlocked only after the new document has been
-                    // created in the same folder.
+                    // On success, the checked-out original is unlocked only after the new document
+                    // has been created in the same folder.
+                    checkedOut = false;
                     document.Unlock();
                   }
 
@@ -709,6 +712,11 @@ namespace Syrofen.Framework.Windows.Forms.Application
             MessageBoxLibrary.ShowWarning(ApplicationModel.UserInterface.OwnerWindow, ex.Message
               , TextManager.Current["PWEngineeringLibraryUpdateFailed"] );
           }      
+          finally
+          {
+            if (checkedOut)
+              document.Unlock();
+          }
         }
       }
 
@@ -793,6 +801,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
             catch (ProjectException ex)
             {
                 MessageBoxLibrary.ShowWarning(ApplicationModel.UserInterface.OwnerWindow, ex.Message, ApplicationModel.Description.Label);
+                bRetVal = false;
             }
             finally
             {
