@@ -222,7 +222,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			{
 				// Events are unhooked before the model is disposed so no handler runs against a
 				// disposed model.
-				DisposeEvents();
+				if(UserControlModel != null)
+					DisposeEvents();
 
 				if(UserControlModel != null)
 				{
