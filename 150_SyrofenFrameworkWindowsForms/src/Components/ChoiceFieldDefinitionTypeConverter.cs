@@ -106,7 +106,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
                     // Compares by ToString text, so an int 3 matches a string "3". A null current
                     // value never matches, so null is appended to the list.
-                    if (value != null && value.ToString() == valueMemberValue.ToString()) currValueExistsInChoicesList = true;
+                    if (value != null && valueMemberValue != null && value.ToString() == valueMemberValue.ToString()) currValueExistsInChoicesList = true;
 
                     // The list holds value-member values, not the choice objects. ConvertTo turns
                     // them into display text.
