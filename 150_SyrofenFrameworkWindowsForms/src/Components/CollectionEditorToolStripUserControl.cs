@@ -103,7 +103,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // With neither graph nor report visible, both buttons leave the strip. The separator
             // leaves too, but only while the strip holds six items, a count that depends on
             // earlier removals and on items added by AddToolStripButton.
-            if(!IsGraphable && !IsReportable)
+            if(!this.toolStripButtonGraph.Available && !this.toolStripButtonReport.Available)
             {
                 if(this.toolStripCollection.Items.Count == 6)
                 {
@@ -279,15 +279,14 @@ namespace Syrofen.Framework.Windows.Forms.Components
         // update all associated controls
         protected override void RefreshBoundControls()
         {
-            // Delete enablement here is gated by AllowNew, while the initial load gates it by
-            // AllowDelete.
+            // Delete enablement here is gated by AllowDelete, as in the initial load.
             if (DeleteStatusDelegate != null)
             {
-                toolStripButtonDelete.Enabled = DeleteStatusDelegate(TableModel.Position) && AllowNew;
+                toolStripButtonDelete.Enabled = DeleteStatusDelegate(TableModel.Position) && AllowDelete;
             }
             else
             {
-                toolStripButtonDelete.Enabled = TableModel.Count > 0 && AllowNew;
+                toolStripButtonDelete.Enabled = TableModel.Count > 0 && AllowDelete;
             }
             toolStripButtonGraph.Enabled = TableModel.Count > 1;
             toolStripButtonTable.Enabled = TableModel.Count > 1;
