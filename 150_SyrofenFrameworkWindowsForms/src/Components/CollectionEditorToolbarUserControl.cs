@@ -78,6 +78,7 @@ namespace Syrofen.Framework.Windows.Forms.Components {
 		/// </summary>
 		protected override void Dispose(bool disposing) {
 			if (disposing) {
+				DisposeEvents();
 				if (components != null) {
 					components.Dispose();
 				}
@@ -559,6 +560,9 @@ namespace Syrofen.Framework.Windows.Forms.Components {
 		protected override void DisposeEvents() {
 			toolBarCollectionEditor.ButtonClick -= new ToolBarButtonClickEventHandler(toolBarCollectionEditor_ButtonClick);
 			this.EnabledChanged -= new EventHandler(this.CollectionEditorToolbarUserControl_EnabledChanged);
+			if (table != null) {
+				table.PositionChanged -= new PositionChangeHandler(this.table_PositionChanged);
+			}
 		}
 
 		/// <summary>
@@ -708,7 +712,7 @@ namespace Syrofen.Framework.Windows.Forms.Components {
 		/// <param name="e">event arguments</param>
 		private void CollectionEditorToolbarUserControl_EnabledChanged(object sender, EventArgs e) {
 			// Only the Add button follows the control's own Enabled state.
-			toolBarButtonAdd.Enabled = this.Enabled;
+			toolBarButtonAdd.Enabled = this.Enabled && this.AllowAdd;
 		}
 	}
 }
