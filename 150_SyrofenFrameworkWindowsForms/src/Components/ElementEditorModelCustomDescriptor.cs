@@ -113,11 +113,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
         PropertyDescriptorCollection ICustomTypeDescriptor.GetProperties(Attribute[] attributes)
         {
-            // With no model, this returns null whenever a converter is found. Otherwise it falls
-            // back to the default properties of null.
+            // With no model there is no converter to look up, so this falls back to the default
+            // properties of null.
             if (ElementEditorModel == null)
             {
-                TypeConverter tc = TypeDescriptor.GetConverter(ElementEditorModel);
+                TypeConverter tc = (ElementEditorModel != null) ? TypeDescriptor.GetConverter(ElementEditorModel) : null;
                 if (tc != null)
                     return null;
                 else
