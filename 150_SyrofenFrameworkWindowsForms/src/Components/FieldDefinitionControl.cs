@@ -387,6 +387,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		private bool m_boolUseExtraEditButton;
 
 		private bool m_boolExpandInputOverUnit;
+		private int m_intExpandButtonShift;
 		/// <summary>
 		/// Indicate whether the textbox expands over the unit label area.
 		/// </summary>
@@ -611,6 +612,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				{
 					components.Dispose();
 				}
+				if (m_fielddefinition != null)
+				{
+					m_fielddefinition.Validated -= FieldDefinition_Validated;
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -699,6 +704,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			{
 				Controls.Remove(this.m_controlDynamic);
 				RemoveCheckChanged();
+				this.m_controlDynamic.Dispose();
 				m_controlDynamic = null;
 			}
 			if (ctl != null)
@@ -964,11 +970,14 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			if (FieldDefinition != null)
 			{
 				m_boolUseExtraEditButton = false;
+				buttonExtraEdit.Left -= m_intExpandButtonShift;
+				m_intExpandButtonShift = 0;
 
 				if ((FieldDefinition.ExtraEditCommands != null) && (FieldDefinition.ExtraEditCommands.Count > 0))
 				{
 					// extra edit commands require a toolbar button. shrink inputbox to allow room
 					textBoxValue.Size = new Size(this.buttonExtraEdit.Location.X - this.textBoxValue.Location.X, this.textBoxValue.Size.Height);
+					buttonExtraEdit2.Visible = false;
 
 					if (!UseDropdownButton)
 					{
@@ -1030,6 +1039,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					// The text box widens by the unit label width plus a 3 px gap, and the extra
 					// edit button moves to its right edge.
 					textBoxValue.Size = new Size(textBoxValue.Size.Width + UnitLabel.Size.Width + 3, textBoxValue.Size.Height);
+					m_intExpandButtonShift = textBoxValue.Right - buttonExtraEdit.Left;
 					buttonExtraEdit.Left = textBoxValue.Right;;
 				}
 
@@ -1209,7 +1219,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 					}
 				}
-				if(FieldDefinition.ExtraEditCommands.Count > 1)
+				if(FieldDefinition.ExtraEditCommands != null && FieldDefinition.ExtraEditCommands.Count > 1)
 				{
 					// The second button follows the first one, as buttonExtraEdit_EnabledChanged
 					// also ensures.
