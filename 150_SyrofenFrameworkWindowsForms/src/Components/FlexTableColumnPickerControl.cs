@@ -183,7 +183,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
             {
                 listViewAvailableColumns.ListView.DoubleClick -= listViewAvailableColumns_DoubleClick;
                 listViewSelectedColumns.ListView.DoubleClick -= listViewSelectedColumns_DoubleClick;
-                listViewSelectedColumns.ListViewModel.PositionChanged -= ListViewModel_PositionChanged;
+                if (listViewSelectedColumns.ListViewModel != null)
+                {
+                    listViewSelectedColumns.ListViewModel.PositionChanged -= ListViewModel_PositionChanged;
+                }
                 quickAttributeSelectionUserControl.SelectionEnded -= quickAttributeSelectionUserControl_SelectionEnded;
 
                 if (components != null)
