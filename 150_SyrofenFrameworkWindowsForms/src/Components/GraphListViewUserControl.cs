@@ -436,10 +436,13 @@ namespace Syrofen.Framework.Windows.Forms.Components
             }
             
             toolStripButtonSelectInDrawing.Enabled = this.Enabled;
-            toolStripButtonDelete.Enabled = this.Enabled;
-            toolStripButtonRename.Enabled = this.Enabled;
-            toolStripButtonOpen.Enabled = this.Enabled;
-            toolStripButtonAddTo.Enabled = this.Enabled;
+            if (node == null)
+            {
+                toolStripButtonDelete.Enabled = false;
+                toolStripButtonRename.Enabled = false;
+                toolStripButtonOpen.Enabled = false;
+                toolStripButtonAddTo.Enabled = false;
+            }
         }        
         # endregion
 
