@@ -623,14 +623,15 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		{
 			get
 			{
-				// The list is built only on the first read, while it is still empty. Later reads
-				// return the same list, even if values have changed since.
+				// The list is rebuilt on every read, so it reflects the values as they are now.
+				m_DirtyFields.Clear();
 				if( m_DirtyFields.Count == 0 )
 				{
-					// Each cached original value is compared with whatever the shared label format
-					// control holds now. A key appears only if InitializeBindings cached it.
+					// The circular format is compared with its own field's current value; the other
+					// cached values with whatever the shared label format control holds now. A key
+					// appears only if InitializeBindings cached it.
 					if( this.CachedFieldValues.Contains("HmCircularPipeLabelFormat") &&
-						(string)this.CachedFieldValues[ "HmCircularPipeLabelFormat" ] != fieldDefinitionControlConduitShapeLabelFormat.FieldDefinition.Value.ToString() )
+						(string)this.CachedFieldValues[ "HmCircularPipeLabelFormat" ] != ProjectOptionsUserControlModel.ProjectOptionsEditorModel.BindingFieldDefinitionNamed( "HmCircularPipeLabelFormat" ).Value.ToString() )
 					{
 						m_DirtyFields.Add( "HmCircularPipeLabelFormat" );
 					}
@@ -1059,12 +1060,12 @@ namespace Syrofen.Framework.Windows.Forms.Components
             else
             {
                 // These five indices must match the order of the five items added in the matching
-                // else branch below. For example, index 3 is the box pipe field, and the fourth
-                // item added is the rectangular channel text.
+                // else branch below. For example, index 3 is the rectangular channel field, and the
+                // fourth item added is the rectangular channel text.
                 m_ConduitShapeLabelFormatFieldNameByComboBoxIndexMap[0] = "HmCircularPipeLabelFormat";
                 m_ConduitShapeLabelFormatFieldNameByComboBoxIndexMap[1] = "HmIrregularChannelLabelFormat";
                 m_ConduitShapeLabelFormatFieldNameByComboBoxIndexMap[2] = "HmTrapezoidalChannelLabelFormat";
-                m_ConduitShapeLabelFormatFieldNameByComboBoxIndexMap[3] = "HmBoxPipeLabelFormat";
+                m_ConduitShapeLabelFormatFieldNameByComboBoxIndexMap[3] = "HmRectangularChannelLabelFormat";
                 m_ConduitShapeLabelFormatFieldNameByComboBoxIndexMap[4] = "HmParabolicChannelLabelFormat";
             }
 
