@@ -872,9 +872,13 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         // rebuilt for the current items.
                         IElementEditorModel model = ElementEditorModel;
 
-                        // Assigning null disposes the current model, and model is then assigned
-                        // back after that disposal.
-                        ElementEditorModel = null;
+                        // The field is cleared without disposing the current model, and model is
+                        // then assigned back.
+                        if (AllowModelChange)
+                        {
+                            DisposeEvents();
+                            m_elementEditorModel = null;
+                        }
                         ElementEditorModel = model;
                         
                         RefreshControls();
@@ -1122,9 +1126,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				return;
 			}
 
-            // The cast assumes SelectedObject is either null or a custom descriptor; a plain model
-            // assigned at load time without a type converter would make this cast throw.
-            ElementEditorModelCustomDescriptor elementEditorModelCustomDescriptor = (ElementEditorModelCustomDescriptor)PropertyGrid.SelectedObject;
+            // SelectedObject may be null, a custom descriptor, or a plain model assigned at load
+            // time without a type converter; anything but a descriptor yields null here.
+            ElementEditorModelCustomDescriptor elementEditorModelCustomDescriptor = PropertyGrid.SelectedObject as ElementEditorModelCustomDescriptor;
             if (elementEditorModelCustomDescriptor == null)
             {
                 return;
