@@ -59,7 +59,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 return false;
             }
 
-            if (activeItem.Parent.Expanded)
+            if (activeItem.Expanded)
             {
                 pNext = GetFirstChildGridItem(activeItem);
             }
@@ -118,9 +118,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 return false;
             }
 
-            if (activeItem.Parent.Expanded)
+            pNext = GetPreviousSiblingGridItem(activeItem);
+            if (pNext != null && pNext.Expanded && GetLastChildGridItem(pNext) != null)
             {
-                pNext = GetLastChildGridItem(activeItem);
+                pNext = GetLastChildGridItem(pNext);
             }
 
             if (pNext == null)
@@ -242,7 +243,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // parents are handled by GetFirstGridItemForNextCategory.
             if (agridItem.Parent.GridItemType == GridItemType.Property)
             {
-                return this.GetNextSiblingGridItem(agridItem.Parent);
+                return this.GetNextSiblingGridItem(agridItem.Parent)
+                    ?? this.GetNextParentGridItem(agridItem.Parent)
+                    ?? this.GetFirstGridItemForNextCategory(agridItem.Parent);
             }
             else
             {
@@ -338,6 +341,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
             }
             GridItem temp = this.GetFirstChildGridItem(parent);
+            while (temp.GridItemType == GridItemType.Category && !temp.Expanded && this.GetNextSiblingGridItem(temp) != null)
+            {
+                temp = this.GetNextSiblingGridItem(temp);
+            }
             // Descends through first children, from root to category to property, until it reaches
             // a property. For example, the first property of the first category.
             while (temp.GridItemType != GridItemType.Property)
