@@ -419,10 +419,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			try
 			{
                 // Value is assigned only when the track bar has a non-empty range (Maximum >
-                // Minimum) and the model's TimePosition lies inside it. The index actually
+                // Minimum) and actualIndex lies inside it. The index actually
                 // assigned is actualIndex, which can differ from TimePosition when a non-negative
                 // step is passed in.
-                if (trackBarTimeSteps.Maximum > trackBarTimeSteps.Minimum && EditorModel.TimePosition >= trackBarTimeSteps.Minimum && EditorModel.TimePosition <= trackBarTimeSteps.Maximum)
+                if (trackBarTimeSteps.Maximum > trackBarTimeSteps.Minimum && actualIndex >= trackBarTimeSteps.Minimum && actualIndex <= trackBarTimeSteps.Maximum)
                 {
                     trackBarTimeSteps.Value = actualIndex;
                 }
