@@ -1301,8 +1301,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void toolStripSplitButtonCompute_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
 		{
-			ListViewControlModel.Compute(listViewControlSupportElementManager.ListViewModel.Position, GetOwnerWindow());
-			OnComputeCompleted();
+			OnToolbarClicked();
 		}
 
 		private void menuItemComputeBatchCompute_Click(object sender, EventArgs e)
