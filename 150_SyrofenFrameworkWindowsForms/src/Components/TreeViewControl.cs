@@ -697,9 +697,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			try
 			{
 				TreeNode removedtreenode = FindNode(e.NodePath);
-				// Assumes the removed path is still present in the tree. FindNode returns null
-				// when it is not.
-				removedtreenode.Remove();
+				// FindNode returns null when the removed path is not present in the tree, and
+				// there is then nothing to remove.
+				if( removedtreenode != null )
+					removedtreenode.Remove();
 			}
 			finally
 			{
@@ -753,7 +754,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						// the new parent sits under the old node, the moved node's own subtree, it
 						// is no longer in the tree, and the node is then added at the root.
 						TreeNode oldnode			= FindNode(e.OldPath);
-						oldnode.Remove();
+						if( oldnode != null )
+							oldnode.Remove();
 						TreeNode newnode			= NewTreeNode(e.NodeModel);
 						TreeNode parent				= FindNode(e.NewParentPath);
 
