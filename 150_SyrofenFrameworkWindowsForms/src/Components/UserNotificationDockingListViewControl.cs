@@ -618,8 +618,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
             get
             {
                 // Reads the notification at the model Position, not at the list view selection.
-                // The result is empty only when the model or its editor model is null.
-                if (UserNotificationControlModel != null && UserNotificationControlModel.UserNotificationEditorModel != null)
+                // The result is empty when the model or its editor model is null, or when the
+                // Position is not a valid index.
+                if (UserNotificationControlModel != null && UserNotificationControlModel.UserNotificationEditorModel != null
+                    && UserNotificationControlModel.UserNotificationEditorModel.Position > -1
+                    && UserNotificationControlModel.UserNotificationEditorModel.Position < UserNotificationControlModel.UserNotificationEditorModel.Count)
                 {
                     return UserNotificationControlModel.UserNotificationEditorModel.UserNotificationAt(UserNotificationControlModel.UserNotificationEditorModel.Position).MessageId.ToString();
                 }
@@ -964,7 +967,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 && listViewControlUserNotification.ListViewModel.Position < listViewControlUserNotification.ListViewModel.Count)
             {
                 IUserNotification userNotification
-                    = (ICalculationUserNotification)UserNotificationControlModel.UserNotificationEditorModel.UserNotificationAt(listViewControlUserNotification.ListViewModel.Position);
+                    = UserNotificationControlModel.UserNotificationEditorModel.UserNotificationAt(listViewControlUserNotification.ListViewModel.Position);
 
                 if (userNotification != null && userNotification is ICalculationUserNotification)
                 {
@@ -1053,7 +1056,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
             if (UserNotificationControlModel.IsDocking)
             {
-                IUserNotification userNotification = (ICalculationUserNotification)UserNotificationControlModel.UserNotificationEditorModel.UserNotificationAt(listViewControlUserNotification.ListViewModel.Position);
+                IUserNotification userNotification = UserNotificationControlModel.UserNotificationEditorModel.UserNotificationAt(listViewControlUserNotification.ListViewModel.Position);
 
                 if (userNotification != null && listViewControlUserNotification.ListView.SelectedItems.Count == 1)
                 {
