@@ -332,7 +332,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             // stored unless the user ticks it.
             if (m_CheckBoxDoNotNotifyAgain.Checked && result != DialogResult.Cancel)
 				{
-				MessageHandlerResult storedResult = ConvertDialogResultToMessageHandlerResult(defaultResponse);
+				MessageHandlerResult storedResult = ConvertDialogResultToMessageHandlerResult(result);
 				StoredResponseManager.Current.SetStoredResponse(key, storedResult);
 			}
 
