@@ -688,9 +688,18 @@ namespace Syrofen.Framework.Windows.Forms.Forms
       #region Event Handling Methods
       private void RelabelOperation_ValueSet(object sender, EventArgs e)
       {
-         // Switching operation clears any old message before the preview is rebuilt for the new
-         // operation.
-         UpdateStatusBar(string.Empty);
+         // Switching operation clears any old message, and re-checks the renumber fields when
+         // Renumber is chosen, before the preview is rebuilt for the new operation.
+         object newOperation = ((IBindingFieldDefinition)ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation")).Value;
+         if (newOperation != null && (RelabelOperationType)newOperation == RelabelOperationType.Renumber)
+         {
+            ValidateInput();
+         }
+         else
+         {
+            aerrorString = string.Empty;
+            UpdateStatusBar(string.Empty);
+         }
          HandlePreviewSet();
          // Refreshing ends in DisplayHeadPanel, which swaps the visible panel to the newly chosen
          // operation.
