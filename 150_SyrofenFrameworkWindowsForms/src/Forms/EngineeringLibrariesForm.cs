@@ -540,6 +540,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             catch( Exception ex )
             {
                 MessageBox.Show( this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error );
+                this.DialogResult = DialogResult.None;
                 return;
             }
 
