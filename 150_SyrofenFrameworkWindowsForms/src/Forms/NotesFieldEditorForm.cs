@@ -134,6 +134,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		protected override void InitializeEvents()
 		{
+			this.buttonOk.Click -= new System.EventHandler( this.buttonOk_Click );
 			this.buttonOk.Click += new System.EventHandler( this.buttonOk_Click );
 			this.buttonCancel.Click += new System.EventHandler( this.buttonCancel_Click );
 		}
