@@ -206,9 +206,10 @@ namespace Syrofen.Framework.Windows.Forms.Forms {
 		/// </summary>
 		private void CreateAviFileOnDiskIfNeeded() {
 			if( !File.Exists( AviDiskFileName ) ) {
+				FileStream dest = null;
 				try {
 					Stream source = GetGemAviResourceStream();
-					FileStream dest = new FileStream( AviDiskFileName, FileMode.CreateNew );
+					dest = new FileStream( AviDiskFileName, FileMode.CreateNew );
 					int byteRead = source.ReadByte();
 					while( byteRead != -1 ) {
 						dest.WriteByte((byte)byteRead);
@@ -217,6 +218,16 @@ namespace Syrofen.Framework.Windows.Forms.Forms {
 					dest.Close();
 					AviFileExists = true;
 				} catch {
+					if( dest != null ) {
+						try {
+							dest.Close();
+						} catch {
+						}
+						try {
+							File.Delete( AviDiskFileName );
+						} catch {
+						}
+					}
 					AviFileExists = false;
 				}
 			} else {
