@@ -1137,7 +1137,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		protected override void DisposeEvents()
 		{
 			listViewControlFields.ListView.DoubleClick -= new EventHandler(ListView_DoubleClick);
-			listViewControlFields.PositionChanged -= new PositionChangeHandler(this.listViewControlFields_PositionChanged);
+			listViewControlFields.ListViewModel.PositionChanged -= new PositionChangeHandler(this.listViewControlFields_PositionChanged);
 
 			listViewControlUniqueValues.ListView.DoubleClick -= new EventHandler(listViewControlUniqueValues_DoubleClick);
 			quickAttributeSelectionUserControl.SelectionEnded -= this.quickAttributeSelectionUserControl_SelectionEnded;
