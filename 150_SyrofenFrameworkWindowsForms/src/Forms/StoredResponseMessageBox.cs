@@ -222,6 +222,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 				if(buttons == MessageBoxButtons.OK)
 				{
 					this.m_Button1.Text = SupportTextManager.Current["buttonOK"];
+					this.m_Button1.DialogResult = DialogResult.OK;
 					this.m_Button2.Visible = false;
 					this.m_Button3.Visible = false;
 					if(hasHelp)
