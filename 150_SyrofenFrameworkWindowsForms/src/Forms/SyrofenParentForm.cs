@@ -1143,6 +1143,11 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// only traced, and the close in finally swallows its own exceptions.
 		/// </summary>
 		private void WarmProject() {
+			if (InvokeRequired) {
+				BeginInvoke(new CacheProjectDelegate(WarmProject));
+				return;
+			}
+
 			System.Windows.Forms.Application.DoEvents();
 
 			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "WarmProject");
@@ -1221,9 +1226,9 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			if (StartUpFileName.Length == 0) {
 				switch (ProjectOptimization) {
 					case ProjectOptimizationStrategy.WarmInBackground:
-						// WarmProject creates and closes a throwaway untitled project on a
-						// separate thread, so the first real project is quicker. It is not a
-						// background thread, so it can hold the process open until it finishes.
+						// WarmProject creates and closes a throwaway untitled project, so the
+						// first real project is quicker. It is started from a separate thread and
+						// posts its work to the UI thread, where the model is used.
 						Thread thread = new Thread(new ThreadStart(WarmProject));
 						thread.Name = "SyrofenParentForm Project Warmer";
 						thread.Priority = ThreadPriority.Normal;
