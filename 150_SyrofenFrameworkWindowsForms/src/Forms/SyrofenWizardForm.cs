@@ -429,7 +429,10 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			{
 				newactivepageindex++;
 			}
-			while ( !((IWizardPage)Pages[ newactivepageindex ]).ShouldBeVisited );
+			while ( newactivepageindex < Pages.Count && !((IWizardPage)Pages[ newactivepageindex ]).ShouldBeVisited );
+
+			if ( newactivepageindex >= Pages.Count )
+				return;
 
 			// Next reports the target page, and reports it before the move, so handlers see it
 			// even when QueryDeactivate then keeps the current page.
@@ -486,6 +489,9 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		protected virtual void HmWizardForm_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
+			if ( HelpManager == null )
+				return;
+
 			HelpManager.ShowHelp( this, HtmlHelp.HelpWindowType.TopicOnly, m_helpProvider, hlpevent );
 		}
 		
