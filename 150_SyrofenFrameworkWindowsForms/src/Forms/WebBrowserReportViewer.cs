@@ -35,7 +35,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
     protected override void SyrofenForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
     {
       SaveFormSettings();
-      base.SyrofenForm_Closed(sender, e);
+      base.SyrofenForm_Closing(sender, e);
     }
 
     private void ChangeXSLTPath(string astrXSLTPathFileName)
