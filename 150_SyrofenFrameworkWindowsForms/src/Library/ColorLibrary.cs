@@ -141,7 +141,8 @@ namespace Syrofen.Framework.Windows.Forms.Library {
             InitializeKnownColors();
 
             int colorValue = acolor.ToArgb();
-            return (KnownColor)KnownColors[colorValue];
+            object knownColor = KnownColors[colorValue];
+            return knownColor != null ? (KnownColor)knownColor : (KnownColor)0;
         }
 
         /// <summary>
