@@ -54,9 +54,9 @@ namespace Syrofen.Framework.Windows.Forms.Library
 			{
 				string[] strs;
 
-				if (ido.GetDataPresent(DataFormats.Text))
+				if (!ido.GetDataPresent(DataFormats.CommaSeparatedValue))
 				{
-					// Plain text is preferred over CSV when both are present; the text is trimmed
+					// CSV is preferred over plain text when both are present; the text is trimmed
 					// first so a trailing newline gives no empty row.
 					string hi = ((string) ido.GetData(DataFormats.Text)).Trim();
 					strs = hi.Split('\n');
@@ -83,7 +83,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
 
 				// Adds only enough rows for the pasted lines to fit; existing rows are overwritten
 				// from row 0 and are never removed.
-				int cntExtraRows = strs.Length - dataView.Table.Rows.Count;
+				int cntExtraRows = strs.Length - dataView.Count;
 				for (int i = 0; i < cntExtraRows; ++i)
 				{
 					// This will add a new row, and endEdit() it.
