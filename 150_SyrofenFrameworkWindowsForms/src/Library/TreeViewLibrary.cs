@@ -86,7 +86,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
                         {
                             if (i == anodeModels.Length - 1)
                             {
-                                return nodeModelFromTree;
+                                return GetTreeNodeModel(child);
                             }
 
                             EnsureGetChildNodes(child);
