@@ -90,7 +90,7 @@ namespace Syrofen.Framework.Windows.Forms.Support
         {
             // The cast truncates toward zero, so a round trip can lose a step. Example: hue 358.5
             // gives 239.0, while 100.0 gives 66.
-            int hue = (int) ( _hue * ( 160.0 / 240 ) );
+            int hue = (int) ( _hue * ( 160.0 / 240 ) ) % 240;
 
             // Example: saturation 0.5 gives 120; 1.0 gives 240, the top of the HSL240Color range.
             int saturation = (int)(_saturation * 240);
