@@ -193,6 +193,7 @@ namespace Syrofen.Framework.Windows.Forms.Divil.Library
                 // The layout is stored as ASCII text, so the declaration is changed to an encoding
                 // that covers the bytes actually saved.
                 string tmp = lstringSettings.Replace( "utf-16", "utf-8" );
+                RestoreCulture();
                 SaveSettings( astringPath, tmp );
             }
             finally
