@@ -207,11 +207,11 @@ namespace Syrofen.Framework.Windows.Forms.Grid
 
                 ButtonClick(this, args);
 
-                // SelectedText replaces only the highlighted part of the edit text, not
-                // necessarily the whole value.
+                // Text replaces the whole value of the edit text, not only the highlighted
+                // part.
                 if (args.Handled)
                 {
-                    innerComboBox.SelectedText = args.Text;
+                    innerComboBox.Text = args.Text;
                 }
 
                 innerComboBox.Focus();
