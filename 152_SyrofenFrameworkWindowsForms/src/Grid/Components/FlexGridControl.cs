@@ -57,9 +57,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             : this()
         { 
             // The base constructor has already run InitializeGrid while no model was set, which
-            // returns at once; assigning the field directly skips the TableModel setter, so no
-            // layout is done and no model events are subscribed here.
-            m_tablemodel = atablemodel; 
+            // returns at once; assigning through the TableModel setter lays out the grid and
+            // subscribes to the model events here.
+            TableModel = atablemodel; 
         }
 
         #endregion
@@ -1777,8 +1777,13 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 
             if (field is IColorFieldDefinition)
             {
-                // Colour cells read the model value again rather than using avalue, so the new-row
-                // line (avalue "") also runs this cast.
+                // Colour cells read the model value again rather than using avalue; the new-row
+                // line has no model item and shows empty text.
+                if (e.RowIndex == TableModel.Count)
+                {
+                    e.Value = string.Empty;
+                    return;
+                }
                 DrawingColor drawingColor = (DrawingColor)acolumndef.GetValueAt(e.RowIndex);
                 ColorDisplayFormat displayFormat = ((IColorFieldDefinition)field).ColorDisplayFormat;
                 if (displayFormat == ColorDisplayFormat.KnownColor)
@@ -1902,10 +1907,21 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                 int rowIndex = Grid.CurrentCellAddress.Y;
                 editingControl.BackColor = SystemColors.Control;
                 ColumnDefinition acolumndef = (ColumnDefinition)TableModel.ColumnDefinitions[colIndex];
-                // The cast assumes the model gives text colours for this column; DrawingColor
-                // values are only handled in formatting.
-                string colorText = (string)acolumndef.GetValueAt(rowIndex);
-                Color color = ColorLibrary.ParseColor(colorText);
+                // The model gives either DrawingColor values or text colours for this column; the
+                // new-row line has no model item and starts with no colour.
+                Color color = Color.Empty;
+                if (rowIndex < TableModel.Count)
+                {
+                    object colorValue = acolumndef.GetValueAt(rowIndex);
+                    if (colorValue is DrawingColor)
+                    {
+                        color = ColorLibrary.ToColor((DrawingColor)colorValue);
+                    }
+                    else
+                    {
+                        color = ColorLibrary.ParseColor((string)colorValue);
+                    }
+                }
                 ((DataGridViewColorPickerEditingControl)editingControl).SetColor(color);
                 ((DataGridViewColorPickerEditingControl)editingControl).ButtonClick -= new EventHandler<ColorPicker.ColorPickerEventArgs>(HandleColorPickerControl_ButtonClick);
                 ((DataGridViewColorPickerEditingControl)editingControl).ButtonClick += new EventHandler<ColorPicker.ColorPickerEventArgs>(HandleColorPickerControl_ButtonClick);
@@ -3661,7 +3677,6 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             Grid.CellToolTipTextNeeded += new DataGridViewCellToolTipTextNeededEventHandler(HandleGrid_CellToolTipTextNeeded);
 
             Grid.CellValidating += new DataGridViewCellValidatingEventHandler(HandleGrid_CellValidating);
-            Grid.CellValueChanged += new DataGridViewCellEventHandler(HandleGrid_CellValueChanged);
             Grid.CellEndEdit += new DataGridViewCellEventHandler(HandleGrid_CellEndEdit);
             Grid.CellClick += new DataGridViewCellEventHandler(HandleGrid_CellClick);
             Grid.Leave += new EventHandler(HandleGrid_Leave);
@@ -3833,6 +3848,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 
                 if (useThreads)
                 {
+                    m_canceled = false;
                     //Instantiate the ProcessInProgress class (motivational object for the progress bar)
                     m_process = new GenericProcessInProgress("ClearingSelectedRange", TextManager.Current["ClearingSelectedRange"],true);
                     m_process.ProgressDescription = TextManager.Current["ClearingSelectedRange"];
