@@ -9,7 +9,13 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
       {
          // Each range adds its R1 value, so a range spanning several rows yields one entry.
          System.Collections.ArrayList selectedRows = new System.Collections.ArrayList();
-         SelectionRangeList selectedRanges = this.GetSelectionManager().GetSelectedRanges();
+         SelectionManager selManager = this.GetSelectionManager();
+         if (selManager == null)
+         {
+            return selectedRows;
+         }
+
+         SelectionRangeList selectedRanges = selManager.GetSelectedRanges();
          foreach(SelectionRange selectedRange in selectedRanges)
          {
             selectedRows.Add(selectedRange.R1);
@@ -279,9 +285,14 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             return 0;
          }
 
-         // Only the first range is counted, so this assumes at least one range exists when a
-         // manager is present.
-         SelectionRange selRange = selManager.GetSelectedRanges()[0];
+         // Only the first range is counted; with no ranges the count is zero.
+         SelectionRangeList selRanges = selManager.GetSelectedRanges();
+         if(selRanges.Count == 0)
+         {
+            return 0;
+         }
+
+         SelectionRange selRange = selRanges[0];
          
          return selRange.CellCount;
       }
