@@ -415,22 +415,21 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 
                 case FieldDataType.Boolean:
 
-                    // A true bool gives the localized "True". Any value whose text does not parse
-                    // as a bool gives "False". A false bool, or text such as "False", is returned
-                    // unchanged. A null value throws at ToString.
+                    // A bool, or text that parses as a bool, gives the localized "True" or
+                    // "False". Other values, including null, go through the checks below.
                     value = cd.GetValueAt(position);
-                    if (value is bool && (bool)value == true)
+                    if (value is bool)
                     {
-                        return TextManager.Current["True"];
+                        return TextManager.Current[(bool)value ? "True" : "False"];
                     }
 
                     bool dummy;
-                    if (!bool.TryParse(value.ToString(), out dummy))
+                    if (value != null && bool.TryParse(value.ToString(), out dummy))
                     {
-                        return TextManager.Current["False"];
+                        return TextManager.Current[dummy ? "True" : "False"];
                     }
 
-                    return value;
+                    break;
 
                 default:
                     if (cd.FieldDefinition is IChoiceFieldDefinition && cd is MultiElementDomainColumnDefinition)
@@ -553,7 +552,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                     value = fd.GetValue(id);
                     break;
 
-                // Here false also becomes localized text, unlike in the position-based table path.
+                // Here false also becomes localized text, as in the position-based table path.
                 case FieldDataType.Boolean:
                     value = fd.GetValue(id);
                     if (value != null && value is bool)
