@@ -25,6 +25,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
         #region Class Level Variables
         private IDictionary m_axisToValuesMap;
         private IDictionary m_axisToSeriesMap;
+        private IDictionary m_axisToScenarioIdsMap;
         #endregion
 
         #region Constructor
@@ -48,7 +49,6 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
         public override void HandleTimeStepChanged(int timeStepIndex, double timeInSeconds)
         {
             IDictionaryEnumerator enumerator = m_axisToValuesMap.GetEnumerator();
-            int count = 0;
             while (enumerator.MoveNext())
             {
                 AxisType axisType = (AxisType)enumerator.Key;
@@ -56,10 +56,8 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                 IList axisDataList = (ArrayList)enumerator.Value;
                 for (int seriesIndex = 0; seriesIndex < axisDataList.Count; seriesIndex++)
                 {
-                    // The counter runs across all axes in the enumeration order of the value map,
-                    // so it lines up with ScenarioIdsInOrderOfPoints only if that order matches
-                    // the order in which BindSeries added the points.
-                    int scenarioId = ScenarioIdsInOrderOfPoints[count++];
+                    // The scenario ids are kept per axis in the same order as the bar data.
+                    int scenarioId = (int)((IList)m_axisToScenarioIdsMap[axisType])[seriesIndex];
                     // Points from other scenarios keep their old value. A scenario id of 0 marks a
                     // series that is not tied to a scenario, and it always updates.
                     if (scenarioId == ChartControlModel.ScenarioManager.ActiveScenarioID || scenarioId == 0)
@@ -102,11 +100,12 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
         protected override void InitializeChartSeries()
         {
             // Holds one entry per graph series model, filled in the same order as the bars are
-            // added, and is read again by HandleTimeStepChanged.
+            // added.
             ScenarioIdsInOrderOfPoints = new int[this.GraphModel.GraphSeriesModels.Count];
             
             m_axisToValuesMap = new Hashtable();
             m_axisToSeriesMap = new Hashtable();
+            m_axisToScenarioIdsMap = new Hashtable();
             ClearGraph();
             int scenarioIndex = 0;
             foreach (IGraphSeriesModel graphSeriesModel in this.GraphModel.GraphSeriesModels)
@@ -291,6 +290,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             if (!m_axisToValuesMap.Contains(yFieldDefinition.AxisType))
             {
                 m_axisToValuesMap[yFieldDefinition.AxisType] = new ArrayList();
+                m_axisToScenarioIdsMap[yFieldDefinition.AxisType] = new ArrayList();
             }
 
             if (!m_axisToSeriesMap.Contains(yFieldDefinition.AxisType)) 
@@ -345,6 +345,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
 
             axisDataList.Add(barData);
+            ((IList)m_axisToScenarioIdsMap[yFieldDefinition.AxisType]).Add(graphSeriesModel is IScenarioGraphSeriesModel ? ((IScenarioGraphSeriesModel)graphSeriesModel).ScenarioID : 0);
 
             int timeStepIndex = 0;
             double time = 0.0;
@@ -375,8 +376,8 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                             resultManager.Open();
                         }
 
-                        // Step times are read in hours and passed unconverted as the lookup time,
-                        // while HandleTimeStepChanged converts into the data's display unit.
+                        // Step times are read in hours and converted into the data's display unit
+                        // for the lookup, as HandleTimeStepChanged does.
                         double[] timeSteps = resultManager.TimeSteps(TimeUnit.Hours);
                         if (timeSteps != null)
                         {
@@ -386,7 +387,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                             if (timeSteps.Length > activeTimeStep)
                             {
                                 timeStepIndex = activeTimeStep;
-                                time = timeSteps[activeTimeStep];
+                                time = barData.TimeUnit.ConvertFrom(timeSteps[activeTimeStep] * 3600.0, Unit.Seconds);
                             }
                         }
                     }
