@@ -50,6 +50,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
         public LineChartControl(ChartControlModel chartControlModel)
             : base(chartControlModel)
         {
+            this.Chart.GetAxisLabel += new GetAxisLabelEventHandler(Chart_GetAxisLabel);
         }
         #endregion  //Constructors
 
