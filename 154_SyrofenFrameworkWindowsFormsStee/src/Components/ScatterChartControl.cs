@@ -38,7 +38,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
             IList xValuesCollection = (IList)m_fieldToValuesMap[AxisType.BottomAxis];
             IList yValuesCollection = (IList)m_fieldToValuesMap[AxisType.LeftAxis];
-            for (int scenarioIndex = 0; scenarioIndex < xValuesCollection.Count; scenarioIndex++)
+            for (int scenarioIndex = 0; scenarioIndex < xValuesCollection.Count && scenarioIndex < yValuesCollection.Count; scenarioIndex++)
             {
                 Array xValues = (Array)xValuesCollection[scenarioIndex];
                 Array yValues = (Array)yValuesCollection[scenarioIndex];
@@ -137,7 +137,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
                 string formatString = string.Empty;
                 Axis yAxis = AxisFor(AxisType.LeftAxis);
-                if (yAxis != null)
+                if (yAxis != null && GraphModel.GraphSeriesModels.Count > 1)
                 {
                     // The vertical format comes from the second series model, so at least two
                     // models are required here.
@@ -156,7 +156,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                 {
                     IList xValuesCollection = (IList)m_fieldToValuesMap[AxisType.BottomAxis];
                     IList yValuesCollection = (IList)m_fieldToValuesMap[AxisType.LeftAxis];
-                    for (int i = 0; i < xValuesCollection.Count; i++)
+                    for (int i = 0; i < xValuesCollection.Count && i < yValuesCollection.Count; i++)
                     {
                         Array xValues = (Array)xValuesCollection[i];
                         Array yValues = (Array)yValuesCollection[i];
