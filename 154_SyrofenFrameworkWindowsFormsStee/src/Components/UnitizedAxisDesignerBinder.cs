@@ -152,9 +152,12 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 				ShouldApplyDefaultDateTimeGraphSettings = true;
 				try
 				{
-					// ChartControl is null when the binder was built from a TChart alone, so this
-					// refresh needs the ChartControl constructor.
-					ChartControl.Refresh();
+					// ChartControl is null when the binder was built from a TChart alone, so the
+					// chart itself is refreshed in that case.
+					if (ChartControl != null)
+						ChartControl.Refresh();
+					else
+						TChart.Refresh();
 				}
 				finally
 				{
