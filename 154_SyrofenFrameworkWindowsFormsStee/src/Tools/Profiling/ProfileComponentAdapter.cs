@@ -352,12 +352,10 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 			{
 				length = 1;
 			}
-			double localElevationDrop = ProfileComponent.LeftTopElevation - ProfileComponent.RightTopElevation;
 			double localSlope = (ProfileComponent.LeftTopElevation - ProfileComponent.RightTopElevation) / length;
-			// This works out to half the sum of the two top elevations plus the drop, not their
-			// midpoint. For example, a left top of 10 and a right top of 6 over length 4 give a
-			// drop of 4, a slope of 1 and 10 - 2 + 4 = 12.
-			double averageElevation = ProfileComponent.LeftTopElevation - localSlope * length / 2 + localElevationDrop;
+			// This works out to the midpoint of the two top elevations. For example, a left top
+			// of 10 and a right top of 6 over length 4 give a slope of 1 and 10 - 2 = 8.
+			double averageElevation = ProfileComponent.LeftTopElevation - localSlope * length / 2;
 
 			point = new GeometryPoint(horizontalCenter, averageElevation);
 
@@ -449,11 +447,23 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 		/// <returns>Hashtable of mapped domain element ids and values for the Unitized Field</returns>
 		protected IDictionary GetUnitizedFieldValues(IUnitizedField aunitizedField, ProfileUnitType aprofileUnitType)
 		{
-			// Only Elevation gets its own unit here; every other type, including Discharge, Slope
-			// and Rise, is read in station units.
+			// Elevation, Discharge, Slope and Rise each get their own unit; any other type is
+			// read in station units.
 			if (aprofileUnitType == ProfileUnitType.Elevation)
 			{
 				aunitizedField.WorkingUnitIndex = ElevationUnitIndex;
+			}
+			else if (aprofileUnitType == ProfileUnitType.Discharge)
+			{
+				aunitizedField.WorkingUnitIndex = DischargeUnitIndex;
+			}
+			else if (aprofileUnitType == ProfileUnitType.Slope)
+			{
+				aunitizedField.WorkingUnitIndex = SlopeUnitIndex;
+			}
+			else if (aprofileUnitType == ProfileUnitType.Rise)
+			{
+				aunitizedField.WorkingUnitIndex = RiseUnitIndex;
 			}
 			else
 			{
