@@ -602,6 +602,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
             
             for (int i = 0; i < points.Length; i++)
             {
+                geometryPointArray[i] = points[i];
                 if (OriginalHorizontalAxisUnit != (Unit)(null))
                 {
                     geometryPointArray[i].X = StorageUnit.ConvertFrom(points[i].X, OriginalHorizontalAxisUnit);
