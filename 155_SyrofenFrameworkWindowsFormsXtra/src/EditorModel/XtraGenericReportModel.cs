@@ -138,6 +138,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.EditorModel
 			}
 			catch
 			{
+				return false;
 			}
 			finally
 			{
