@@ -472,6 +472,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.EditorModel
                     // list was shown, so the hidden set overrides the visible one.
                     if (!SupportsPDFExport)
                     {
+                        XtraReport.PrintingSystem.SetCommandVisibility(PrintingSystemCommand.ExportPdf, CommandVisibility.None);
                         XtraReport.PrintingSystem.SetCommandVisibility(PrintingSystemCommand.ExportRtf, CommandVisibility.None);
                         XtraReport.PrintingSystem.SetCommandVisibility(PrintingSystemCommand.ExportXls, CommandVisibility.None);
                         XtraReport.PrintingSystem.SetCommandVisibility(PrintingSystemCommand.SendPdf, CommandVisibility.None);
