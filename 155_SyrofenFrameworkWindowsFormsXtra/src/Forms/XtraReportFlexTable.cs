@@ -174,7 +174,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
 
 			// Relabel is offered only on the field named "Label", and only when row 0 of it is not
 			// read-only. Because of the else, that column never gets the statistics entry.
-			if (SupportsRelabel && FlexGridControl.TableModel.SupportsColumnLabelEditing && ((IDomainFieldDefinition)columnDef.FieldDefinition).Name == "Label")
+			if (SupportsRelabel && FlexGridControl.TableModel.SupportsColumnLabelEditing && columnDef.FieldDefinition is IDomainFieldDefinition && ((IDomainFieldDefinition)columnDef.FieldDefinition).Name == "Label")
 			{
 				if (!columnDef.FieldDefinition.GetReadOnlyAt(0))
 				{
