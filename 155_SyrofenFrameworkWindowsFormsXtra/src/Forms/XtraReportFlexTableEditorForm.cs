@@ -1821,9 +1821,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         }
 
         /// <summary>
-        /// The form is disabled while the report runs, and the animation is always stopped. If
-        /// RunReport throws, Enabled is not restored, because Enabled = true sits outside the
-        /// finally block. The report and form models are always disposed.
+        /// The form is disabled while the report runs, and the animation is always stopped. The
+        /// form is re-enabled even if RunReport throws. The report and form models are always disposed.
         /// </summary>
         private void menuItemReportCurrentTimeStep_Click(object sender, EventArgs e)
         {
@@ -1851,11 +1850,10 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                 {
                     reportModel.OpenReport();
                 }
-
-                Enabled = true;
             }
             finally
             {
+                Enabled = true;
                 reportModel.Dispose();
                 flexTableReportFormModel.Dispose();
             }
