@@ -133,10 +133,10 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Library {
             // Failures while building the document or applying margins are swallowed, so measuring
             // goes on with whatever pages exist. With no pages, both heights stay 0.
             try {
-            report.CreateDocument();
                 if ( assignMargins ) {
                     AssignPageSettings( report, true, leftMargin, rightMargin, topMargin, bottomMargin );
                 }
+            report.CreateDocument();
             } catch { }
             float[] arrayHeaderFooterHeight = new float[ 2 ];
             foreach( Page page in report.PrintingSystem.Document.Pages ) {
@@ -279,6 +279,9 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Library {
                 timer.Log( "TotalEllapsedTime:  " + time.ToString() );
                 timer.Flush();
                 timer.Dispose();
+                if( timer == m_timer ) m_timer = null;
+                if( timer == m_timer2 ) m_timer2 = null;
+                if( timer == m_timer3 ) m_timer3 = null;
                 timer = null;
             }
         }
