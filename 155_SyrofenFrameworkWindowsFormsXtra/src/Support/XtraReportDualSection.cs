@@ -121,7 +121,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 			Subreport.xrRightTableCellUnitLabel.Visible = true;
 
 			InitializeParameters();
-			((DetailBand)Subreport.Bands[BandKind.Detail]).RepeatCountOnEmptyDataSource = LeftCount;
+			((DetailBand)Subreport.Bands[BandKind.Detail]).RepeatCountOnEmptyDataSource = Math.Max(LeftCount, RightCount);
 
 			return true;
 		}
