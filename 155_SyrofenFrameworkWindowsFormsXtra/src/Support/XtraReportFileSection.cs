@@ -97,6 +97,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 			LineNumber = 0;
 			Subreport.xrFileLine.Width = XtraReportLibrary.GetPageWidth(MasterReport) - 5;
 			Reader.BaseStream.Position = 0;
+			Reader.DiscardBufferedData();
 			return true;
 		}
 		#endregion
