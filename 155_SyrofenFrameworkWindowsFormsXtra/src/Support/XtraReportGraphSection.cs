@@ -558,10 +558,13 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                 // leading 1.0. For example, 3/4 gives 0.75, so a factor of 0.5 on an 800-wide page
                 // gives 400 x 300. An AspectRatioWidth of zero gives infinity or NaN.
                 double factor = (1.0) * AspectRatioHeight/AspectRatioWidth;
-                ChartControl.Width = (int)(WidthOfPageFactor*pageWidth);
-                ChartControl.Height = (int)(ChartControl.Width * factor);
-                GraphImage.Width = ChartControl.Width;
-                GraphImage.Height = ChartControl.Height;
+                GraphImage.Width = (int)(WidthOfPageFactor*pageWidth);
+                GraphImage.Height = (int)(GraphImage.Width * factor);
+                if (ChartControl != null)
+                {
+                    ChartControl.Width = GraphImage.Width;
+                    ChartControl.Height = GraphImage.Height;
+                }
                 int pageHeight = XtraReportLibrary.GetPageHeight(MasterReport);
 
                 // need to adjust aspect ratio down based upon report footer and header Height
@@ -572,7 +575,10 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                     // example, heights of 60 and 30 remove 30 units from the page height.
                     int totalMargins = (int)((heights[0] + heights[1]) / 3.0f); 
                     GraphImage.Height = pageHeight - totalMargins;
-                    ChartControl.Height = pageHeight - totalMargins;
+                    if (ChartControl != null)
+                    {
+                        ChartControl.Height = pageHeight - totalMargins;
+                    }
                 }
             }
            
