@@ -142,12 +142,12 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                     {
                         string newString = s;
                         bool writeString = true;
-                        // A line that contains a form feed is dropped whole, not just the form
-                        // feed, so any text on it is lost.
+                        // A line that contains a form feed has the form feed removed; a line
+                        // left empty by that is dropped.
                         if (s.IndexOf("\f") > -1)
                         {
                             newString = s.Replace("\f", "");
-                            writeString = false;
+                            writeString = newString.Length > 0;
                         }
 
                         if (writeString) { newStream.WriteLine(newString); }
