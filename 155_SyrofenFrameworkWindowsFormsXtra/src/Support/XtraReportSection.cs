@@ -447,9 +447,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                Bookmark = string.Empty;
             }
 
-            // The binding reads this object's Bookmark property by name, so renaming that property
-            // breaks the bookmark.
-            Subreport.xrLabelCategory.DataBindings.Add(new XRBinding("Bookmark", this, "Bookmark"));
+            // The category label takes this object's Bookmark value directly.
+            Subreport.xrLabelCategory.Bookmark = Bookmark;
          }
       }
 
