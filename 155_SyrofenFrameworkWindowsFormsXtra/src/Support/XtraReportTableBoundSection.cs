@@ -279,10 +279,9 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                         cell.Text = string.Empty;
                     }
 
-                    // This loop indexes ComputedColumnWidths without the length check used in the
-                    // width loop above. The array must have at least one entry per selected column
-                    // here.
-                    if (ComputedColumnWidths != null)
+                    // This loop indexes ComputedColumnWidths with the same length check used in the
+                    // width loop above. Positions the array does not cover keep their default width.
+                    if (ComputedColumnWidths != null && i < ComputedColumnWidths.Length)
                     {
                         cell.Width = ComputedColumnWidths[i];
                     }
@@ -446,7 +445,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 
                 cell.TextAlignment = GetAlignment(columnDefinition);
 
-                if (ComputedColumnWidths != null) 
+                if (ComputedColumnWidths != null && i < ComputedColumnWidths.Length) 
                 {
                     cell.Width = ComputedColumnWidths[i];
                 }
@@ -756,7 +755,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                             cell = HeaderTable.Rows.LastRow.Cells[ColumnIndices[i]] as XRTableCell;
                         }
 
-                        if (ComputedColumnWidths != null)
+                        if (ComputedColumnWidths != null && i < ComputedColumnWidths.Length)
                         {
                             cell.Width = ComputedColumnWidths[i];
                         }
