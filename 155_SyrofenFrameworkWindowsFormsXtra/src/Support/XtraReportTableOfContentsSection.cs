@@ -26,6 +26,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
       private IDictionary<int, IList<ITableOfContentsInfo>> m_tableOfcontents;
       private XtraReport m_masterReport;
       private IList<int> m_keys;
+      private IList<int> m_allKeys;
       private bool m_boolHasData;
       private const int ELEMENTLABEL = 0;
       private const int SUBSECTIONLABEL = 1;
@@ -38,6 +39,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
       public XtraReportTableOfContentsSection( IList<int> keys )
       {
          m_keys = keys;
+         m_allKeys = keys;
       }
 
       /// <summary>
@@ -68,23 +70,20 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
          TOCTable.StylePriority.UseBorders = true;
          TOCTable.Borders = BorderSide.Top | BorderSide.Left | BorderSide.Right | BorderSide.Bottom;
          int tocEntryCount = 0;
-         IList<int> keys = new List<int>( Keys.Count );
+         IList<int> keys = new List<int>( m_allKeys.Count );
          // Keys missing from TableOfContents are dropped so the BeforePrint lookups cannot fail.
-         // If every group is empty, the old keys and HasData stay as they were.
-         for( int i = 0; i < Keys.Count; i++ )
+         // HasData is set only when some group has entries.
+         for( int i = 0; i < m_allKeys.Count; i++ )
          {
-            if( TableOfContents.ContainsKey( Keys[i] ) )
+            if( TableOfContents.ContainsKey( m_allKeys[i] ) )
             {
-               tocEntryCount += TableOfContents[Keys[i]].Count;
-               keys.Add( Keys[i] );
+               tocEntryCount += TableOfContents[m_allKeys[i]].Count;
+               keys.Add( m_allKeys[i] );
             }
          }
 
-         if( tocEntryCount > 0 )
-         {
-            m_keys = keys;
-            HasData = true;
-         }
+         m_keys = keys;
+         HasData = tocEntryCount > 0;
 
          // Clearing the band stops a table from an earlier call from printing next to the new one.
          Subreport.Bands[BandKind.Detail].Controls.Clear();
