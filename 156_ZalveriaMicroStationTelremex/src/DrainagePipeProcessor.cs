@@ -174,10 +174,11 @@ namespace Zalveria.MicroStation.Telremex
         {
             int geoId = GetAlternativeId(AlternativeType.Geometry);
 
-            // The scaled geometric length takes no unit here, unlike the user defined length
-            // below.
+            // The scaled geometric length takes the project length unit, like the user defined
+            // length below.
             GeometricLengthField = ProjectData.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledLength", (int)AlternativeType.Geometry
                     , 21, geoId);
+            SetUnits(GeometricLengthField, ProjectData.Units.LengthUnit);
 
             // Conduit
             int physId = GetAlternativeId(AlternativeType.Physical);
