@@ -231,8 +231,8 @@ namespace Zalveria.MicroStation.Telremex.Export
 
         // Area equals length times width. For example, 2 by 0.5 gives 1.
         double area = ((double)pItem->GRATE.length * (double)pItem->GRATE.width);
-        // Perimeter is computed as three times the width, and length is not used.
-        double perimeter = ((double)pItem->GRATE.width * 2) + (double)pItem->GRATE.width;
+        // Perimeter is computed as twice the width plus the length.
+        double perimeter = ((double)pItem->GRATE.width * 2) + (double)pItem->GRATE.length;
 
         // Grate types outside 0 through 6 keep 1.0, which gives a stored clog_factor of 0.
         double clogFactor = 1.0; 
