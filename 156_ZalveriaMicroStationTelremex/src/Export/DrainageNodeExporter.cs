@@ -584,11 +584,13 @@ namespace Zalveria.MicroStation.Telremex.Export
         //
         private void GetCatchBasinConverntionalGutterShapeData(Zalveria.MicroStation.Telremex.Data.DrainageNetworkNode node, int CurrentId)
         {
+            var gutterSlopeUnit = ((IUnitizedField)GutterCrossSlopeField).WorkingUnitIndex;
+            var roadSlopeUnit = ((IUnitizedField)RoadCrossSlopeField).WorkingUnitIndex;
             ((IUnitizedField)GutterCrossSlopeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.PercentUnit;
             ((IUnitizedField)RoadCrossSlopeField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.PercentUnit;
 
             // The working unit of both cross-slope fields has been switched to percent, so these
-            // reads, and any later reads of those fields, return percent.
+            // reads return percent; the previous units are restored afterwards.
             bool isDepressed = (bool)GetValue(DepressedGutterField, CurrentId);
             if (isDepressed == true)
             {
@@ -606,6 +608,9 @@ namespace Zalveria.MicroStation.Telremex.Export
 
             node.SpreadCrossSectionWidth.Add(roadWidth);
             node.SpreadCrossSectionSlope.Add(roadCrossSlope);
+
+            ((IUnitizedField)GutterCrossSlopeField).WorkingUnitIndex = gutterSlopeUnit;
+            ((IUnitizedField)RoadCrossSlopeField).WorkingUnitIndex = roadSlopeUnit;
         }
 
         //
@@ -739,7 +744,7 @@ namespace Zalveria.MicroStation.Telremex.Export
                             // / 4 * 3 = 75 and pQLeft = 25. Equal flows give a 50/50 split.
                             ratio = qRight / qLeft;
 
-                            pQRight = (100 / (ratio + 1)) * ratio;
+                            pQRight = (qRight + qLeft) != 0 ? 100 * qRight / (qRight + qLeft) : 50;
                             pQLeft = (100 - pQRight);
                         }
                     }
