@@ -155,11 +155,15 @@ namespace Zalveria.MicroStation.Telremex.Export
          {
 
 
+            List<DrainageNetworkPipe> pipes = new List<DrainageNetworkPipe>();
             while (pipeEnumerator.MoveNext() == true)
             {
                DrainageNetworkPipe pipe = pipeEnumerator.Value as DrainageNetworkPipe;
-               GetData(pipe, useUDX);
+               pipes.Add(pipe);
             }
+
+            foreach (DrainageNetworkPipe pipe in pipes)
+               GetData(pipe, useUDX);
          }
       }
 
