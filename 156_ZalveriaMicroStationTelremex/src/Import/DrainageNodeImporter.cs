@@ -405,8 +405,8 @@ namespace Zalveria.MicroStation.Telremex.Import
 				SetValue(BoundaryConditionField, CurrentIdf, (OutfallBoundaryConditionTypeEnum) 10);
 			}
 
-			// Unlike manholes, the outfall rim is set to follow the ground.
-			SetValue(SetOutfallRimToGroundField, CurrentIdf, true);
+			// As with manholes, the outfall rim is set by value rather than following the ground.
+			SetValue(SetOutfallRimToGroundField, CurrentIdf, false);
 			if (pNode.ElevationEntryCode == 2)
 			{
 				SetValue(OutFallRimField, CurrentIdf, (pNode.Elevation + pNode.ElevationOffset));
