@@ -306,10 +306,12 @@ namespace Syrofen.GraphicsLibrary.GDI.Support
             Pen[] pens = null;
 
             // With one colour or one point there is no segment to blend. The result then holds
-            // cached solid pens shared with other callers, one per colour, rather than fresh ones.
+            // copies of the cached solid pens, one per colour, owned by the caller.
             if (colors.Length == 1 || points.Length == 1)
             {
                 pens = GetPens(graphicsWrapper, colors, width, dashStyle, dashOffset, dashPattern);
+                for (int i = 0; i < pens.Length; ++i)
+                    pens[i] = (Pen)pens[i].Clone();
             }
             else
             {
