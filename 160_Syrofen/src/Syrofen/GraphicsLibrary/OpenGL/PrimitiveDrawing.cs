@@ -112,7 +112,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 
 		public override unsafe void DrawPolylines(IntPtr coords, IntPtr colors, IntPtr lengths, int numPolylines, IntPtr isVisibles, IntPtr scales, IntPtr indexGroups)
 		{
-			Module1.bep(m_primitiveDrawing, coords.ToPointer(), 8, (byte*)colors.ToPointer(), (int*)lengths.ToPointer(), numPolylines, false, (bool*)isVisibles.ToPointer(), 0L, (byte*)scales.ToPointer(), (byte*)indexGroups.ToPointer());
+			Module1.bep(m_primitiveDrawing, coords.ToPointer(), 8, (byte*)colors.ToPointer(), (int*)lengths.ToPointer(), numPolylines, false, (bool*)isVisibles.ToPointer(), (double*)scales.ToPointer(), (byte*)null, (byte*)indexGroups.ToPointer());
 		}
 
 		public virtual unsafe void DrawPolylines(IntPtr coords, IntPtr colors, IntPtr lengths, int numPolylines, IntPtr isVisibles)
