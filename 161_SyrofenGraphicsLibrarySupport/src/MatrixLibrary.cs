@@ -41,11 +41,12 @@ namespace Syrofen.GraphicsLibrary.Support
 
 			matrix = new System.Drawing.Drawing2D.Matrix();
 			
-			// Both steps use MatrixOrder.Append, so a point is translated first and the translated
-			// result is then scaled. The offset is therefore multiplied by the scale, and swapping
-			// these two calls changes the result.
-			matrix.Translate((float)xOffset, (float)yOffset, MatrixOrder.Append);
+			// All steps use MatrixOrder.Append, so a point is first moved relative to the source
+			// corner, then scaled, and then moved to the destination corner. Changing the order
+			// of these calls changes the result.
+			matrix.Translate((float)-fromRectangle.X, (float)-fromRectangle.Y, MatrixOrder.Append);
 			matrix.Scale((float)xScale, (float)yScale, MatrixOrder.Append);
+			matrix.Translate((float)toRectangle.X, (float)toRectangle.Y, MatrixOrder.Append);
 
 			return matrix;
 		}
