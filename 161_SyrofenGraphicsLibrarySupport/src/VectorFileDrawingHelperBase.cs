@@ -1377,6 +1377,8 @@ namespace Syrofen.GraphicsLibrary.Support
 			if ( pointsData.Count <= 0 )
 				return;
 			coordinates = pointsData.Points;
+			if ( coordinates.Length < 2 )
+				return;
 
 			// retrieve the useful coordinates
 			int secondToLastPoint = coordinates.Length - 2;
