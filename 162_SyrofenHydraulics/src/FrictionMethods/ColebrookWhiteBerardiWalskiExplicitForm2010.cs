@@ -40,9 +40,9 @@ namespace Syrofen.Hydraulics.FrictionMethods
 				return tempFrictionFactor;
 			}
 
-			// The roughness argument is used directly as relative roughness, without dividing by a
-			// length.
-			double relativeRoughness = roughnessCoefficient;
+			// The roughness argument is divided by the equivalent diameter (four times the hydraulic
+			// radius) to give relative roughness.
+			double relativeRoughness = roughnessCoefficient / (4.0 * hydraulicRadius);
 			double reynolds = reynoldsNumber;
 
 			// With z at 0.0, every part1 term is a power of zero.
