@@ -86,9 +86,9 @@ namespace Syrofen.Hydraulics.FrictionMethods
 				}
 				return tempVelocity;
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
-				return 0.0;
+				throw new Exception(TextManager.Current["fmModelNotConverging"], ex);
 			}
 		}
 		
