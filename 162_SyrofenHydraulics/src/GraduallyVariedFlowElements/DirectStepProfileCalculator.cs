@@ -135,6 +135,8 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
             double tempDepth1 = aReach.Station1.Depth;
             double increment = this.CalculateDepthIncrement(aReach, numberOfSteps);
             aReach.Station2.Copy(aReach.Station1);
+            int pointsStart = ProfilePoints.Count;
+            int stationsStart = this.GVFProfileStationCollection.Count;
             ProfilePoints.Add(new Point(aReach.Station1.Distance, aReach.Station1.Depth));
             this.AddStationToCollection(aReach.Station2, aReach.Station1.Distance, aReach.Station1.Depth);
             IGraduallyVariedFlowStation tempStation1 = null;
@@ -234,7 +236,7 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
                     {
                         // For A2 and H2 only: if the very first step covers less than 0.0001, or
                         // its distance is NaN, the reach ends at critical depth.
-                        if (ProfilePoints.Count == 1)
+                        if (ProfilePoints.Count == pointsStart + 1)
                         {
                             if (aReach.Station2.Distance < 0.1 / 1000.0 || Double.IsNaN(aReach.Station2.Distance))
                             {
@@ -301,8 +303,11 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
                     depthGoalTemp = aReach.Station2.Depth;
                     subReachIsFinishedHasBeenOnce = true;
                     increment = (depthGoalTemp - initialDepth) / numberOfSteps;
-                    this.GVFProfileStationCollection.Clear();
-                    this.ProfilePoints.Clear();
+                    while (this.GVFProfileStationCollection.Count > stationsStart)
+                    {
+                        this.GVFProfileStationCollection.RemoveAt(this.GVFProfileStationCollection.Count - 1);
+                    }
+                    this.ProfilePoints.RemoveRange(pointsStart, this.ProfilePoints.Count - pointsStart);
                     aReach.Station1.Copy(tempStation1);
                     aReach.Station2.Copy(tempStation1);
                     tempDepth1 = initialDepth;
