@@ -80,18 +80,21 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
             double savedDepth = aReach.Station2.Depth;
             double savedDistance = aReach.Station2.Distance;
             // This is the same object as aReach, not a copy. The probe writes the depth and
-            // distance straight into aReach.Station2.
+            // distance straight into aReach.Station2 and puts the saved values back afterwards.
             IGraduallyVariedFlowSubreach pseudoReach = aReach;
             if (aReach.IsOpenChannel)
             {
                 //modify depth
                 pseudoReach.Station2.Depth = savedDepth * 1.10;
                 pseudoReach.Station2.Distance = pseudoReach.Station1.Distance + pseudoReach.DeltaX;
+                bool isIncreasing = true;
                 if (pseudoReach.Station2.Distance < savedDistance)
                     {
-                        return false;
+                        isIncreasing = false;
                     }
-                return true;
+                pseudoReach.Station2.Depth = savedDepth;
+                pseudoReach.Station2.Distance = savedDistance;
+                return isIncreasing;
             }
             return false;
         }
