@@ -283,8 +283,8 @@ namespace Syrofen.Hydraulics.HeadLossMethods
 					return hec22BenchingCalcOptions.FlatSubmergedFactor;
 
 				case Hec22BenchingType.Improved:
-					if (isFreeSurfaceFlow) return hec22BenchingCalcOptions.ImprovedSubmergedFactor;
-					return hec22BenchingCalcOptions.ImprovedUnsubmergedFactor;
+					if (isFreeSurfaceFlow) return hec22BenchingCalcOptions.ImprovedUnsubmergedFactor;
+					return hec22BenchingCalcOptions.ImprovedSubmergedFactor;
 
 				// No benching leaves the loss unchanged.
 				case Hec22BenchingType.None:
