@@ -44,11 +44,12 @@ namespace Syrofen.Hydraulics.HeadLossMethods
 
 			// Order matters. The entrance energy feeds the structure loss, and the structure level
 			// then feeds the per-pipe exit losses.
-			CalculateEntranceLoss(outflowPipeUpstreamEGL, outflowPipeUpstreamVelocity, outflowPipeUpstreamInvertElevation, outflowPipeFullFlowArea, outflowPipeEquivalenetDiameter, outflowPipeFlow, out double gross_EL);
+			CalculateEntranceLoss(outflowPipeUpstreamEGL - outflowPipeUpstreamInvertElevation, outflowPipeUpstreamVelocity, outflowPipeUpstreamInvertElevation, outflowPipeFullFlowArea, outflowPipeEquivalenetDiameter, outflowPipeFlow, out double gross_EL);
+			gross_EL += outflowPipeUpstreamInvertElevation;
 
 			gross_EL = CalculateStructureLoss(gross_EL, outflowPipeUpstreamEGL, outflowPipeFlow, outflowPipeUpstreamVelocity, outflowPipeUpstreamInvertElevation, outflowPipeEquivalenetDiameter, outflowPipeRise, hec22BenchingType, hec22BenchingCalcOptions, sumpElevationOfStructure, hec22ElevationTolerance, incomingPipeDownstreamInverts, incomingPipeFlows, inflowPipeAngles, inletRimElevation, inletCapturedFlow);
 
-			brutto_EL = CalculateExitLosses(gross_EL, sumpElevationOfStructure,hec22ElevationTolerance, incomingPipeDownstreamInverts, incomingPipeFlows, incomingPipeUniformFlowVelocities, out isPlungingExitLossCondition);
+			brutto_EL = CalculateExitLosses(gross_EL - sumpElevationOfStructure, sumpElevationOfStructure,hec22ElevationTolerance, incomingPipeDownstreamInverts, incomingPipeFlows, incomingPipeUniformFlowVelocities, out isPlungingExitLossCondition);
 
 			for ( int inletcounter = 0; inletcounter < brutto_EL.Length; inletcounter++ )
 			{
@@ -194,7 +195,7 @@ namespace Syrofen.Hydraulics.HeadLossMethods
 				incomingPipeDownstreamInverts);
 
 			//Calculate Structure Control Energy Loss
-			ret = Eai + CBEND+ CExp + TOTCY;
+			ret = Eai + CBEND+ CExp + TOTCY + CAHO * (Eai - E1);
 			// The structure level is never below the outlet EGL.
 			ret = Math.Max(ret,E1);
 			return ret;
