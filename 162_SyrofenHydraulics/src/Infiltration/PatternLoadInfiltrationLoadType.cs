@@ -41,7 +41,7 @@ namespace Syrofen.Hydraulics.Infiltration
 				i -= 1;
 				// Outside continuous mode, the value is held at the most recent pattern point,
 				// which gives a step pattern.
-				time = (i < 0) ? StartTime : m_times[i];
+				time = (i < 0) ? 0.0 : m_times[i];
 			}
 
 			return BaseFlow * this.YValueAtTime(time);
