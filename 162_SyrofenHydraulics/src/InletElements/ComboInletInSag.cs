@@ -124,6 +124,10 @@ namespace Syrofen.Hydraulics.InletElements
          {
             nonDepCurbFlow = Math.Min(undepCurbFlow, depCurbFlow);
          }
+         else
+         {
+            nonDepCurbFlow = undepCurbFlow;
+         }
 
          // Orifice flow is considered only once depth plus local depression reaches twice the
          // depth returned for zero head. From there the smaller of weir and orifice flow governs.
