@@ -52,7 +52,8 @@ namespace Syrofen.Hydraulics.InletElements
 			}
 			else if (localDepression > 0.0)
 			{
-				discharge = Math.Min(dischargeUndepressedCurveForEffectiveHead, dischargeUndepressedCurve);
+				discharge = Math.Min(CalculateWeirDischargeDepressed(depth, length, localDepression, gutterCrossSlope, roadCrossSlope,
+					gutterWidth, gutterDepression, depressionWidth), dischargeUndepressedCurve);
 			}
 			else
 			{
@@ -60,7 +61,7 @@ namespace Syrofen.Hydraulics.InletElements
 			}
 
 			// While the head stays within the opening height, weir flow controls.
-			if (effectiveHeadDepth <= halfHeight)
+			if (depth <= halfHeight)
 			{
 				return discharge;
 			}
