@@ -173,7 +173,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 				throw new Exception(TextManager.Current["DepthMustBeGreaterThanZero"]);
 			}
 
-			return bottomWidth / (depth * rise);
+			return bottomWidth * rise;
 		}
 
 		public double CalculateBottomWidthGivenDischarge(double discharge, double velocity, double depth)
@@ -336,7 +336,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 				wettedPerimeter = (m_Span + 2 * m_FlowDepth);
 			}
 
-			double hydraulicRadius = (m_FlowDepth * m_Span)/(wettedPerimeter);
+			double flowArea = Math.Min(m_FlowDepth, m_Rise) * m_Span;
+
+			double hydraulicRadius = flowArea/(wettedPerimeter);
 
 			double velocity = CalculateVelocityGivenHydraulicRadius(m_ChannelSlope,
 				m_Roughness,
@@ -344,7 +346,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 				m_KinematicViscosity,
 				m_FrictionMethod);
 
-			double discharge = velocity * (m_FlowDepth * m_Span);
+			double discharge = velocity * flowArea;
 
 			return discharge;
 		}
@@ -479,19 +481,20 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
 		public override double ComputeWettedPerimeterGivenDepth()
 		{
+			double wettedPerimeter = 0;
 			//if the flow depth is greater than rise, the channel
 			//is full flowing
 			if(m_FlowDepth >= m_Rise)
 			{
-				m_FlowArea = 2 * m_Rise + 2*m_Span;
+				wettedPerimeter = 2 * m_Rise + 2*m_Span;
 			}
 			//check if partially full
 			if(m_FlowDepth < m_Rise)
 			{
-				m_FlowArea =  2 * m_FlowDepth + m_Span;
+				wettedPerimeter =  2 * m_FlowDepth + m_Span;
 			}
 
-			return m_FlowArea;
+			return wettedPerimeter;
 		}
 
 		public override double ComputeSlopeFull()
