@@ -87,7 +87,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             double halfWidth = 0.5 * CalculateTopWidth(rise, depth);
             double maxFlowParameter1 = rise / 2.5 * depth + (rise / 2.5 - halfWidth) * (rise - depth);
             double maxFlowParameter2 = 6.25 / (3.0 * rise) * Math.Pow(rise / 2.5, 3.0) - 6.25 / (3.0 * rise) * Math.Pow(halfWidth, 3.0);
-            return 2.0 * maxFlowParameter1 - maxFlowParameter2;
+            return 2.0 * (maxFlowParameter1 - maxFlowParameter2);
         }
 
         public double CalculateDepth(double roughness,
