@@ -451,6 +451,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             set
             {
                 m_diameter = value;
+                m_Rise = value;
+                m_Span = value;
             }
         }
 
