@@ -28,7 +28,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
     //----------------------------------------------------------------------------------------------
     public override double ComputeNormalDischargeGivenDepth()
     {
-      // Uses m_CriticalSlope, not m_ChannelSlope, as the friction slope for this discharge.
+      // Uses m_ChannelSlope as the friction slope for this discharge.
       double a = CalculateFlowArea(m_Rise, m_FlowDepth);
       double P = CalculateWettedPerimeter(m_Rise, m_FlowDepth);
 
@@ -36,7 +36,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
       // infinity.
       double R = a / P;
 
-      double aVelocity = CalculateVelocityGivenHydraulicRadius(m_CriticalSlope,
+      double aVelocity = CalculateVelocityGivenHydraulicRadius(m_ChannelSlope,
                                                                m_Roughness,
                                                                R,
                                                                m_KinematicViscosity,
@@ -147,17 +147,17 @@ namespace Syrofen.Hydraulics.UniformFlowSections
     //----------------------------------------------------------------------------------------------
     public override double ComputeWettedPerimeterGivenDepth()
     {
-      // The perimeter is written into m_FlowArea, so after this call m_FlowArea no longer holds an
-      // area.
+      // The perimeter is kept in a local, so m_FlowArea still holds an area after this call.
+      double aWettedPerimeter = double.NaN;
       if (m_FlowDepth >= m_Rise)
       {
-        m_FlowArea = CalculateWettedPerimeter(m_Rise, m_Rise);
+        aWettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Rise);
       }
       if (m_FlowDepth < m_Rise)
       {
-        m_FlowArea = CalculateWettedPerimeter(m_Rise, m_FlowDepth);
+        aWettedPerimeter = CalculateWettedPerimeter(m_Rise, m_FlowDepth);
       }
-      return m_FlowArea;
+      return aWettedPerimeter;
     }
 
     //----------------------------------------------------------------------------------------------
@@ -199,11 +199,10 @@ namespace Syrofen.Hydraulics.UniformFlowSections
     //----------------------------------------------------------------------------------------------
     public override double ComputeHydraulicRadiusGivenDepth(double depth)
     {
-      // Defaults to the rise when depth is within 0.0001 of the rise or above; for example with
-      // rise 3.0, a depth of 2.99995 returns 3.0 rather than A / P.
+      // Defaults to the full-section A / P when depth is within 0.0001 of the rise or above.
       double anArea = 0.0;
       double aWP = 0.0;
-      double aRadius = m_Rise;
+      double aRadius = CalculateFlowArea(m_Rise, m_Rise) / CalculateWettedPerimeter(m_Rise, m_Rise);
       
       if (depth <= m_Rise - 0.0001)
       {
