@@ -38,9 +38,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
     //----------------------------------------------------------------------------------------------
     public override double CalculateDepthAtMaxDischarge(double rise)
     {
-      // Maximum discharge is taken at 96 percent of the rise, matching the peak of 1.06517 near
+      // Maximum discharge is taken at 91.4 percent of the rise, matching the peak of 1.06517 near
       // the end of S_Egg.
-      return 0.96 * rise;
+      return 0.914 * rise;
     }
 
     //----------------------------------------------------------------------------------------------
