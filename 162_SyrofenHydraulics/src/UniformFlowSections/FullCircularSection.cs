@@ -147,8 +147,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         /// <returns></returns>
         public double CalculateVelocityGivenHydraulicRadius(double frictionSlope, double roughness, double hydraulicRadius, double kinematicViscosity, IFrictionMethod frictionMethod)
         {
-            // The hydraulicRadius argument is not passed on; the friction method always gets 1.0.
-            return(frictionMethod.SolveForVelocity(frictionSlope,roughness,1.0,kinematicViscosity));
+            // The hydraulicRadius argument is passed on to the friction method.
+            return(frictionMethod.SolveForVelocity(frictionSlope,roughness,hydraulicRadius,kinematicViscosity));
         }
 
         /// <summary>
@@ -329,10 +329,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         public double SolveForLength(double unitConversionFactor, double headLoss, double roughness, double diameter,
             double discharge)
         {
-            // The divisor raises roughness to the power discharge, which does not match the
-            // (n*Q)^2 term in SolveForHeadLoss.
+            // The divisor is the (n*Q)^2 term in SolveForHeadLoss.
             return headLoss*Math.Pow(diameter,5.33)/unitConversionFactor/
-                Math.Pow(roughness,discharge);
+                Math.Pow(roughness*discharge,2);
         }
 
         /// <summary>
@@ -347,8 +346,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         public double SolveForDischarge(double unitConversionFactor, double frictionSlope, double diameter,
             double roughness)
         {
-            // unitConversionFactor is not read here; the constant 4.66 takes its place.
-            return Math.Sqrt(frictionSlope*Math.Pow(diameter,5.33)/4.66/
+            // Inverse of SolveForFrictionSlope for Q, scaled by unitConversionFactor.
+            return Math.Sqrt(frictionSlope*Math.Pow(diameter,5.33)/unitConversionFactor/
                 Math.Pow(roughness,2));
         }
 
