@@ -269,17 +269,15 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 			
 			double[] coefficients;
 
-			// The lower and upper bands are rescaled to 0..1 within their band width because their
-			// polynomials were fitted on local depth fractions.
+			// The lower and upper bands are evaluated at the absolute depth fraction because their
+			// polynomials were fitted on absolute depth fractions.
 			if(normalizedDepth <=  upperLowerThreshold)
 			{ 
 				coefficients = lowerCoefficients;
-				normalizedDepth /= upperLowerThreshold;
 			}
 			else if (normalizedDepth >= 1 - upperLowerThreshold)
 			{
 				coefficients = upperCoefficients;
-				normalizedDepth = (normalizedDepth - (1 - upperLowerThreshold)) / upperLowerThreshold;
 			}
 			else
 			{
@@ -364,7 +362,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 			double d = 0;
 			
 			// Step upward by tenths of a foot; the result is the depth at which the discharge first stops increasing.
-			for (d = rise / 12 / 2; d < rise / 12; d += .1)
+			for (d = rise / 2; d < rise; d += .1)
 			{
 				double hydraulicArea = CalculateFlowAreaGivenDepth(d);
 				double wettedPerimeter = CalculateWettedPerimeterGivenCoefficients(d, rise, upperLowerThreshold, lowerCoefficients, middleCoefficients, upperCoefficients);
@@ -623,9 +621,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 			
 			min = 0;
 			
-			// The upper bound is the rise minus the depth found there, which ties the bracket to
-			// that routine's scaling.
-			max = rise - CalculateDepthAtMaxDischarge(rise, span, frictionSlope, roughness, frictionMethod, kinematicViscosity, upperLowerThreshold, lowerCoefficients, middleCoefficients, upperCoefficients);
+			// The upper bound is the depth at maximum discharge.
+			max = CalculateDepthAtMaxDischarge(rise, span, frictionSlope, roughness, frictionMethod, kinematicViscosity, upperLowerThreshold, lowerCoefficients, middleCoefficients, upperCoefficients);
 				
 			bracket.AssignMinMax(min, max);
 			return bracket;
@@ -836,8 +833,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 			depthArray = new double[wettedPerimetersWithinRange.Length];
 			for (int i = 0; i < wettedPerimetersWithinRange.Length; i += nSampleFactor)
 			{
-				// Depth fractions stay absolute (begin offset); the caller rescales the band depth
-				// before evaluating.
+				// Depth fractions stay absolute (begin offset); the caller evaluates the band
+				// polynomial at the absolute depth fraction.
 				depthArray[i] = (i + begin) / (double)(num * nSampleFactor);
 			}			
 		}
