@@ -133,7 +133,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             // h is computed but never used in the returned area.
             double h = Math.Sqrt(depth * depth + i * i);
 
-            double a = r * r * theta1;
+            double a = r * r * theta1 / 2;
             double b = r * depth / 2;
             double c = a - b;
             double d = i * depth / 2;
