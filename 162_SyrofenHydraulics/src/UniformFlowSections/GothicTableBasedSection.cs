@@ -45,7 +45,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         {
             // The peak of S_Gothic, 1.065, falls near relative depth 0.906 in the table, so the
             // maximum discharge occurs below the crown and below full flow.
-            return 0.96 * rise;
+            return 0.906 * rise;
         }
 
 
