@@ -64,7 +64,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
                 double maxRoughness = roughnessCoefficients[0];
                 for(int i = 1; i < roughnessCoefficients.Count; i++)
                 {
-                    if (maxRoughness > roughnessCoefficients[i])
+                    if (maxRoughness < roughnessCoefficients[i])
                     {
                         maxRoughness = roughnessCoefficients[i];
                     }
