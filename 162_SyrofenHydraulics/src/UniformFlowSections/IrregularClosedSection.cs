@@ -59,8 +59,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
 		public override double ComputeMaxDischargeDepth()
 		{
-			// The result is cached in m_DepthOfMaxQ_ft and reused on later calls, even after
-			// slope, roughness or geometry change through CalculateMaxDischargeDepth.
+			// The result is stored in m_DepthOfMaxQ_ft but recomputed on every call, so changes
+			// to slope, roughness or geometry are picked up.
+			m_DepthOfMaxQ_ft = System.Double.NaN;
 			if(!double.IsNaN(m_DepthOfMaxQ_ft))
 			{
 				return m_DepthOfMaxQ_ft;
@@ -98,8 +99,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
 		/// <summary>
 		/// This overwrites the section's roughness, viscosity, slope, friction method and geometry,
-		/// so later instance calls use these inputs. It returns the cached depth if one was already
-		/// found.
+		/// so later instance calls use these inputs. It computes the depth again from these
+		/// inputs.
 		/// </summary>
 		public double CalculateMaxDischargeDepth(double roughness, double kinematicViscosity, double channelSlope, IFrictionMethod frictionMethod, double[] widths, double[] elevations)
 		{
