@@ -136,9 +136,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
     /// (usually the invert).</param>
     public override double FGivenX(double depth)
     {
-      // This override replaces the clamping in the base FGivenX, so the depth passed in is used
-      // exactly as given.
-      Depth = depth;
+      // This override replaces the base FGivenX, and clamps the depth to the range 0 to FullDepth
+      // in the same way.
+      Depth = Math.Max(Math.Min(depth, FullDepth), 0);
 
       // Theta has to be computed from the new depth before FlowArea or Velocity is read, because
       // both use m_theta.
