@@ -73,8 +73,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         }
 
         /// <summary>
-        /// The velocity here is solved with m_CriticalSlope, not m_ChannelSlope, so the result
-        /// follows whatever critical slope was last stored.
+        /// The velocity here is solved with m_ChannelSlope.
         /// </summary>
         public override double ComputeNormalDischargeGivenDepth()
         {
@@ -82,7 +81,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             double wettedPerimeter = CalculateWettedPerimeter(m_FlowDepth, m_Rise, m_Span);
             double hydraulicRadius = flowArea / wettedPerimeter;
             
-            double velocity = CalculateVelocityGivenHydraulicRadius(m_CriticalSlope, m_Roughness,
+            double velocity = CalculateVelocityGivenHydraulicRadius(m_ChannelSlope, m_Roughness,
                                                                     hydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
             double normalDischarge = velocity * flowArea;
             return normalDischarge;
@@ -90,8 +89,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
 
         /// <summary>
-        /// Uses ComputeFullArea, whose depth is 1.5 * rise, while the perimeter uses rise + span/2.
-        /// The two agree only when span equals rise.
+        /// Uses ComputeFullArea, whose depth is rise + span/2, the same depth the perimeter uses.
         /// </summary>
         public override double ComputeFullDischarge()
         {
@@ -168,27 +166,25 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         }
 
         /// <summary>
-        /// Area at depth 1.5 * rise. CalculateFlowArea clamps that to rise + span/2, so it is the
-        /// full area whenever span &lt;= rise.
+        /// Area at full depth, rise + span/2.
         /// </summary>
         public override double ComputeFullArea()
         {
-            double area = CalculateFlowArea(1.5 * m_Rise, m_Rise, m_Span);
+            double area = CalculateFlowArea(m_Rise + 0.5 * m_Span, m_Rise, m_Span);
             return area;
         }
 
         /// <summary>
-        /// Above rise - 0.0001 this returns m_Rise itself rather than a computed area-to-perimeter
-        /// ratio.
+        /// Area-to-perimeter ratio at the given depth; zero depth gives 0.
         /// </summary>
         public override double ComputeHydraulicRadiusGivenDepth(double depth)
         {
             double flowArea = 0;
             double wettedPerimeter = 0;
             
-            double hydraulicRadius = m_Rise;
+            double hydraulicRadius = 0;
             
-            if (depth <= m_Rise - .0001)
+            if (depth > 0)
             {
                 flowArea = CalculateFlowArea(depth, m_Rise, m_Span);
                 wettedPerimeter = CalculateWettedPerimeter(depth, m_Rise, m_Span);
