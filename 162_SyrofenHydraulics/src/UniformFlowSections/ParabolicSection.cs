@@ -37,7 +37,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             double P = CalculateWettedPerimeter(m_FlowDepth, m_Rise, m_Span);
 
             double HydraulicRadius = A / P;
-            double NormalVelocity = CalculateVelocityGivenHydraulicRadius(m_CriticalSlope, m_Roughness, HydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
+            double NormalVelocity = CalculateVelocityGivenHydraulicRadius(m_ChannelSlope, m_Roughness, HydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
             double NormalDischarge = NormalVelocity * A;
 
             return NormalDischarge;
@@ -97,19 +97,20 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
         public override double ComputeWettedPerimeterGivenDepth()
         {
+            double WettedPerimeter = 0;
             if (m_FlowDepth >= m_Rise)
             {
-                // At or above the rise, this stores the brim-full perimeter without the wall
-                // segments in m_FlowArea, and returns it.
-                m_FlowArea = CalculateWettedPerimeter(m_Rise, m_Rise, m_Span);
+                // At or above the rise, this returns the brim-full perimeter without the wall
+                // segments.
+                WettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Rise, m_Span);
             }
 
             if (m_FlowDepth < m_Rise)
             {
-                m_FlowArea = CalculateWettedPerimeter(m_FlowDepth, m_Rise, m_Span);
+                WettedPerimeter = CalculateWettedPerimeter(m_FlowDepth, m_Rise, m_Span);
             }
 
-            return m_FlowArea;
+            return WettedPerimeter;
         }
 
         public override double ComputeCriticalDepth()
@@ -132,7 +133,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
         public override double ComputeFullArea()
         {
-            return CalculateFlowArea(m_FlowDepth, m_Rise, m_Span);
+            return CalculateFlowArea(m_Rise, m_Rise, m_Span);
         }
 
         public override double ComputeHydraulicRadiusGivenDepth(double depth)
