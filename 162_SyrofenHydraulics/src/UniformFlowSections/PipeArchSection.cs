@@ -97,8 +97,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
                                                                             0.001);
 
                 double X1, X2, X3;
+                double depthEstimate = CalculateDepth(roughness, slopeEstimate, discharge, kinematicViscosity, frictionMethod);
                 //compute A and X
-                CalculateAREAAndWPGivenDepth(slopeEstimate, out X1, out X2, out X3);
+                CalculateAREAAndWPGivenDepth(depthEstimate, out X1, out X2, out X3);
 
                 //compute radius
                 double HydraulicRadius = X2 / X1;
@@ -1121,14 +1122,14 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
             ZeroBracket zeroBracket = new ZeroBracket(func);
 
-            // Example: a 36 in rise gives a gap of 1.8 and a centre of 18.
-            double Gap = m_Rise / 20.0;
-            MinSafeDepth = MinimumSafeDepthBracket(m_Rise / 2.0, Gap);
-            MaxSafeDepth = MaximumSafeDepthBracket(m_Rise / 2.0, Gap);
+            // Example: a 36 in rise gives a gap of 0.15 ft and a centre of 1.5 ft.
+            double Gap = m_Rise / 12.0 / 20.0;
+            MinSafeDepth = MinimumSafeDepthBracket(m_Rise / 12.0 / 2.0, Gap);
+            MaxSafeDepth = MaximumSafeDepthBracket(m_Rise / 12.0 / 2.0, Gap);
             double wettedPerimeter, flowArea, topWidth;
 
-            CalculateAREAAndWPGivenDepth(m_Rise / 2.0, out wettedPerimeter, out flowArea, out topWidth); 
-            double FrNum = CalculateFroudeNumberGivenDepth(    m_Rise / 2.0,
+            CalculateAREAAndWPGivenDepth(m_Rise / 12.0 / 2.0, out wettedPerimeter, out flowArea, out topWidth); 
+            double FrNum = CalculateFroudeNumberGivenDepth(    m_Rise / 12.0 / 2.0,
                                                                 discharge,
                                                                 topWidth,
                                                                 flowArea);
@@ -1142,7 +1143,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             }
             else
             {
-                zeroBracket.AssignMinMax(0.0, m_Rise);
+                zeroBracket.AssignMinMax(0.0, m_Rise / 12.0);
             }
             return zeroBracket;
 
