@@ -59,10 +59,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             // Compute hydraulic radius.
             double hydraulicRadius = area / wettedPerimeter;
 
-            // Velocity here is driven by the critical slope, not the channel slope, so the result
-            // follows whatever critical slope was last stored.
+            // Velocity here is driven by the channel slope.
             double velocity = CalculateVelocityGivenHydraulicRadius(
-                m_CriticalSlope, m_Roughness, hydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
+                m_ChannelSlope, m_Roughness, hydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
             double maximumDischarge = velocity * area;
             return maximumDischarge;
         }
@@ -118,16 +117,17 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         {
             // At or above the rise the perimeter is held at its full-curve value, so the vertical
             // walls above the curve are left out here even though CalculateWettedPerimeter would
-            // add them. The result is written to the area field.
+            // add them.
+            double wettedPerimeter = double.NaN;
             if (m_FlowDepth >= m_Rise)
             {
-                m_FlowArea = CalculateWettedPerimeter(m_Rise, m_Rise, m_Span, m_PowerExponentN);
+                wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Rise, m_Span, m_PowerExponentN);
             }
             if (m_FlowDepth < m_Rise)
             {
-                m_FlowArea = CalculateWettedPerimeter(m_FlowDepth, m_Rise, m_Span, m_PowerExponentN);
+                wettedPerimeter = CalculateWettedPerimeter(m_FlowDepth, m_Rise, m_Span, m_PowerExponentN);
             }
-            return m_FlowArea;
+            return wettedPerimeter;
         }
 
         public override double ComputeCriticalDepth()
@@ -161,9 +161,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         {
             double flowArea = 0.0;
             double wettedPerimeter = 0.0;
-            // Within 0.0001 of the rise, or above it, the method returns the rise itself instead
-            // of area over perimeter.
-            double hydraulicRadius = m_Rise;
+            // The hydraulic radius is area over perimeter at every depth.
+            double hydraulicRadius = CalculateFlowArea(depth, m_Rise, m_Span, m_PowerExponentN) /
+                CalculateWettedPerimeter(depth, m_Rise, m_Span, m_PowerExponentN);
             if (depth <= m_Rise - 0.0001)
             {
                 flowArea = CalculateFlowArea(depth, m_Rise, m_Span, m_PowerExponentN);
@@ -346,15 +346,15 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             maximumDepth = rise;
             double flowArea = CalculateFlowArea(currentDepth, rise, span, n);
             // When the starting depth is supercritical the critical depth lies above it, so the
-            // bracket spans from a small fraction of the rise up to the rise; otherwise it stays
-            // within the first 0.0001 of the rise.
+            // bracket spans from a small fraction of the rise up to the rise; otherwise it spans
+            // from that fraction up to the starting depth.
             if (CalculateFroudeNumberGivenDepth(currentDepth, discharge, topWidth, flowArea) > 1.0)
             {
                 zeroBracker.AssignMinMax(minimumBullet, maximumDepth);
             }
             else
             {
-                zeroBracker.AssignMinMax(0.0, minimumBullet);
+                zeroBracker.AssignMinMax(minimumBullet, currentDepth);
             }
             return zeroBracker;
         }
