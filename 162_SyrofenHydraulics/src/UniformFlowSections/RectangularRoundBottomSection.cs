@@ -144,17 +144,17 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
         public override double ComputeWettedPerimeterGivenDepth()
         {
+            double wettedPerimeter = 0.0;
             if (m_FlowDepth >= m_Rise)
             {
-                // Above the rise the perimeter is capped at the value for depth equal to the rise.
-                // The result is written to the area field.
-                m_FlowArea = CalculateWettedPerimeter(m_Rise, m_Span, m_BottomRadius, m_Rise);
+                // Above the rise the perimeter is taken at the flow depth.
+                wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Span, m_BottomRadius, m_FlowDepth);
             }
             if (m_FlowDepth < m_Rise)
             {
-                m_FlowArea = CalculateWettedPerimeter(m_Rise, m_Span, m_BottomRadius, m_FlowDepth);
+                wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Span, m_BottomRadius, m_FlowDepth);
             }
-            return m_FlowArea;
+            return wettedPerimeter;
         }
 
         public override double ComputeCriticalDepth()
@@ -182,7 +182,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
         public override double ComputeFullArea()
         {
-            return CalculateFlowArea(m_Rise, m_Span, m_BottomRadius, m_Rise);
+            return CalculateFlowArea(m_Rise, m_Span, m_BottomRadius, m_MaxDepth);
         }
 
         public override double ComputeHydraulicRadiusGivenDepth(double depth)
@@ -190,9 +190,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             double flowArea = 0.0;
             double wettedPerimeter = 0.0;
             double hydraulicRadius = m_Rise;
-            // Within 0.0001 of the rise, or above it, the method returns the rise itself instead
-            // of area over perimeter.
-            if (depth <= m_Rise - 0.0001)
+            // The hydraulic radius is area over perimeter at every depth.
+            if (!double.IsNaN(depth))
             {
                 flowArea = CalculateFlowArea(m_Rise, m_Span, m_BottomRadius, depth);
                 wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Span, m_BottomRadius, depth);
@@ -252,9 +251,11 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             // growing.
             if (depth > maxDepth) { depth = maxDepth; }
             // The arc part uses atan of the half span over (R - circleHeight), which equals the
-            // half angle, so theta*R^2 is the full sector area. With R = 5 and span 8, atan(4/3) =
-            // 0.927 gives about 23.2 before the rectangle strip is added.
-            return Math.Atan(.5 * span / (bottomRadius - circleHeight)) * bottomRadius * bottomRadius +
+            // half angle, so theta*R^2 is the sector area, less the triangle (R - circleHeight)*span/2
+            // to give the segment. With R = 5 and span 8, atan(4/3) = 0.927 gives about 23.2 - 12 =
+            // 11.2 before the rectangle strip is added.
+            return Math.Atan(.5 * span / (bottomRadius - circleHeight)) * bottomRadius * bottomRadius -
+                (bottomRadius - circleHeight) * 0.5 * span +
                 (depth - circleHeight) * span;
         }
 
@@ -375,11 +376,10 @@ namespace Syrofen.Hydraulics.UniformFlowSections
                 if (discharge == 0) { return 0.0; }
                 if (double.IsNaN(depth) || depth == 0.0) { depth = 1.0; }
                 RootFindBrent zeroBroker = RootFindBrent.Instance;               
-                // The result is capped at the arc height, so a critical depth is never reported
-                // inside the rectangular part.
-                return Math.Min(zeroBroker.Solve(
+                // The result may lie in the arc or in the rectangular part.
+                return zeroBroker.Solve(
                     BracketCriticalDepth(depth, discharge, topWidth, rectangleHeight,
-                            span, bottomRadius), 1e-3), circleHeight);        
+                            span, bottomRadius), 1e-3);        
         }
         #endregion
 
@@ -403,8 +403,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             rectangleHeight, width, bottomRadius, frictionMethod, discharge, frictionSlope, roughness, kinematicViscosity);
             ZeroBracket zeroBracker = new ZeroBracket(function);
             minDepth = 0;
-            // Normal depth is searched only between zero and the top of the arc.
-            maxDepth = circleHeight ;
+            // Normal depth is searched between zero and the full height of the section.
+            maxDepth = ComputeCircleHeight(rectangleHeight, width, bottomRadius);
             zeroBracker.AssignMinMax(minDepth, maxDepth);
             return zeroBracker;
         }
@@ -424,14 +424,14 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             double flowArea = CalculateFlowArea(rectangleHeight, span, bottomRadius, currentDepth);
             double d = CalculateFroudeNumberGivenDepth(currentDepth, discharge, topWidth, flowArea);
             // A Froude number above one means the starting depth is supercritical, so the bracket
-            // is built around it; otherwise it covers the whole arc.
+            // is built around it; otherwise it covers the whole height.
             if (d > 1.0)
             {
                 zeroBracker.AssignMinMax(minimumBullet, maximumBullet);
             }
             else
             {
-                zeroBracker.AssignMinMax(0.0, circleHeight);
+                zeroBracker.AssignMinMax(0.0, ComputeCircleHeight(rectangleHeight, span, bottomRadius));
             }
             return zeroBracker;
         }
