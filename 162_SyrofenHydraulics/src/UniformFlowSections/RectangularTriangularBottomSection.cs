@@ -61,9 +61,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
          double flowArea = CalculateFlowArea(Rise, Span, m_TriangleHeight, FlowDepth);
          double wettedPerimeter = CalculateWettedPerimeter(Rise, Span, m_TriangleHeight, FlowDepth);
          double hydraulicRadius = flowArea / wettedPerimeter;
-         // The velocity here uses CriticalSlope, while the full and maximum discharge methods use
-         // ChannelSlope.
-         double velocity = CalculateVelocityGivenHydraulicRadius(CriticalSlope, Roughness, hydraulicRadius, KinematicViscosity, FrictionMethod);
+         // The velocity here uses ChannelSlope, as do the full and maximum discharge methods.
+         double velocity = CalculateVelocityGivenHydraulicRadius(ChannelSlope, Roughness, hydraulicRadius, KinematicViscosity, FrictionMethod);
          double discharge = velocity * flowArea;
          return discharge;
       }
