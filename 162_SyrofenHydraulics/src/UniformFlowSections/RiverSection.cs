@@ -202,8 +202,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         
         /// <summary>
         /// Returns split indexes: 0, then for each zero elevation a pair (start, end) where the end
-        /// index moves forward while zeros keep appearing, then the last index. Because is_inChord
-        /// is never reset, every later zero, even after a gap, extends the first pair. Example:
+        /// index moves forward while zeros keep appearing, then the last index. A nonzero
+        /// elevation ends the current pair, so a later run of zeros starts a new pair. Example:
         /// elevations 5,0,0,3 give 0,1,2,3.
         /// </summary>
         public int[] getInferredChordIndexes()
@@ -234,6 +234,10 @@ namespace Syrofen.Hydraulics.UniformFlowSections
                         i += 2;
                         is_inChord = true;
                     }
+                }
+                else
+                {
+                    is_inChord = false;
                 }
             }
             Result.Add(Stations_Meters.Length - 1);
