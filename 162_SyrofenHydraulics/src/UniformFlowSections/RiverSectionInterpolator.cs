@@ -352,9 +352,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             }
             else
             {
-                // When both bank index arrays are given and the upstream one is empty, the indexes
+                // When the upstream bank index array is given but empty, the indexes
                 // are taken from the text file if it can be read.
-                if (upSectionBankIndexes.Length == 0)
+                if (upSectionBankIndexes != null && upSectionBankIndexes.Length == 0)
                 {
                     //***  READ FILE HERE ***
                     List<int> fileUpChordIndexList = new List<int>();
@@ -367,10 +367,10 @@ namespace Syrofen.Hydraulics.UniformFlowSections
                     
                 }
 
-                // Passing null for only one of the two bank arrays reaches this merge with a null
+                // A null bank array for only one of the two sections is merged as an empty
                 // array.
-                upChordIndexes = MergeChordIndexArrays(upChordIndexes, upSectionBankIndexes);
-                downChordIndexes = MergeChordIndexArrays(downChordIndexes, downSectionBankIndexes);
+                upChordIndexes = MergeChordIndexArrays(upChordIndexes, upSectionBankIndexes ?? new int[0]);
+                downChordIndexes = MergeChordIndexArrays(downChordIndexes, downSectionBankIndexes ?? new int[0]);
 
             }
             
