@@ -196,9 +196,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
 		public override double ComputeHydraulicRadiusGivenDepth(double depth)
 		{
-			double hydraulicRadius = m_Rise;
-			// Depths within 0.0001 of the rise return the rise value itself instead of area over
-			// perimeter.
+			double hydraulicRadius = CalculateFullHydraulicRadius(m_Rise);
+			// Depths within 0.0001 of the rise return the full hydraulic radius instead of area
+			// over perimeter.
 			if (depth <= m_Rise - 0.0001)
 			{
 				double area = CalculateFlowArea(m_Rise, depth);
@@ -390,14 +390,14 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 			if (discharge == 0d)
 				return 0d;
 
-			double term = Math.Sqrt(discharge) / GravitationalAcceleration;
+			double term = discharge * discharge / GravitationalAcceleration;
 			double depth = 1.01 * Math.Pow(term / rise, 0.25);
 			// The initial estimate is kept below the crown so the scan and bracket start inside
 			// the section.
 			if (depth >= rise)
 				depth = 0.97 * rise;
 
-			double areaRatio = CalculateFlowArea(rise, rise) / (Math.PI / 4d * Math.Sqrt(rise));
+			double areaRatio = CalculateFlowArea(rise, rise) / (Math.PI / 4d * rise * rise);
 			// The area ratio picks the method. Ratios from 0.5 to 2 use the stepped scan; all
 			// others use Brent root finding.
 			if (areaRatio >= 0.5 && areaRatio <= 2d)
