@@ -35,8 +35,16 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             /// <param name="aSegment">The a segment.</param>
             public Segment(Segment aSegment)
             {
-                m_stationsCollection = aSegment.Stations;
-                m_elevationCollection = aSegment.Elevations;
+                m_stationsCollection = new DoubleCollection();
+                m_elevationCollection = new DoubleCollection();
+                for (int i = 0; i < aSegment.Stations.Count; i++)
+                {
+                    m_stationsCollection.Add(aSegment.Stations[i]);
+                }
+                for (int i = 0; i < aSegment.Elevations.Count; i++)
+                {
+                    m_elevationCollection.Add(aSegment.Elevations[i]);
+                }
                 m_roughness = aSegment.Roughness;
                 m_count = aSegment.PointCount;
             }
