@@ -262,7 +262,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             double fOfY;
             for (int i = 0; i < numOfFs; i++)
             {
-                fOfY = CalculateFofY(y, depth);
+                fOfY = CalculateFofY(y, rise);
                 area = area + (fOfY * yIncrement);
                 y = y + yIncrement;
             }
@@ -279,8 +279,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             double flowArea = CalculateFlowArea(m_Rise, m_FlowDepth);
             double wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_FlowDepth);
             double hydraulicRadius = flowArea / wettedPerimeter;
-            // The velocity here uses m_CriticalSlope, not m_ChannelSlope.
-            double vNormal = CalculateVelocityGivenHydraulicRadius(m_CriticalSlope, m_Roughness, hydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
+            // The velocity here uses m_ChannelSlope.
+            double vNormal = CalculateVelocityGivenHydraulicRadius(m_ChannelSlope, m_Roughness, hydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
             double normalDischarge = vNormal * flowArea;
 
             return normalDischarge;
@@ -354,19 +354,20 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         //Internal to SWMM
         public override double ComputeWettedPerimeterGivenDepth()
         {
+            double wettedPerimeter = 0;
+
             if (m_FlowDepth >= m_Rise)
             {
-                // This result is stored in m_FlowArea, so calling this method overwrites the
-                // cached flow area with a perimeter.
-                m_FlowArea = CalculateWettedPerimeter(m_Rise, m_Rise);
+                // This result is kept in a local, so the cached flow area is left untouched.
+                wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Rise);
             }
 
             if (m_FlowDepth < m_Rise)
             {
-                m_FlowArea = CalculateWettedPerimeter(m_Rise, m_FlowDepth);
+                wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_FlowDepth);
             }
 
-            return m_FlowArea;
+            return wettedPerimeter;
         }
 
         //Internal to SWMM
@@ -468,7 +469,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         private double CalculateFofY(double y, double rise)
         {
             // Half-width at height y is sqrt(rise² − y²)/2. The second parameter receives the
-            // depth, so the strips are scaled by depth, not by rise.
+            // rise, so the strips are scaled by rise.
             return Math.Sqrt((rise * rise) / 4 - (y * y) / 4);
         }
 
