@@ -38,9 +38,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 		/// </summary>
 		public override double ComputeFullDischarge()
 		{
-			// Side slope = rise / half span, since Span is the full top width; for rise 2 and span
-			// 8 each side slope is 0.5.
-			double sideSlope = Rise / (Span / 2);
+			// Side slope = half span / rise, since Span is the full top width; for rise 2 and span
+			// 8 each side slope is 2.
+			double sideSlope = (Span / 2) / Rise;
 			double flowArea = CalculateFlowArea(Rise, sideSlope, sideSlope);
 			double wettedPerimeter = CalculateWettedPerimeter(Rise, sideSlope, sideSlope);
 			double hydraulicRadius = flowArea / wettedPerimeter;		
@@ -58,7 +58,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 		{
 			// Both sides share one slope taken from rise and span, so this path treats the
 			// triangle as symmetric.
-			double sideSlope = Rise / (Span / 2);			
+			double sideSlope = (Span / 2) / Rise;			
 			
 			return CalculateSlopeGivenVelocity(Roughness, velocity, sideSlope, sideSlope, FlowDischarge, KinematicViscosity, FrictionMethod);
 		}
