@@ -27,8 +27,12 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 		public double CalculateFlowArea(double depth, double spread, double leftGutterWidth, double rightGutterWidth, double leftGutterCrossSlope, double rightGutterCrossSlope, double roadCrossSlope)
 		{			
 			ConventionalGutterSection tempGutter = new ConventionalGutterSection();
-			double leftGutterArea = tempGutter.CalculateFlowArea(depth, spread, leftGutterWidth, roadCrossSlope, leftGutterCrossSlope);
-			double rightGutterArea = tempGutter.CalculateFlowArea(depth, spread, rightGutterWidth, roadCrossSlope, rightGutterCrossSlope);
+			double leftSpread = (spread < leftGutterWidth + rightGutterWidth)
+				? spread * (leftGutterWidth / (leftGutterWidth + rightGutterWidth))
+				: (spread - (leftGutterWidth + rightGutterWidth)) / 2.0 + leftGutterWidth;
+			double rightSpread = spread - leftSpread;
+			double leftGutterArea = tempGutter.CalculateFlowArea(depth, leftSpread, leftGutterWidth, roadCrossSlope, leftGutterCrossSlope);
+			double rightGutterArea = tempGutter.CalculateFlowArea(depth, rightSpread, rightGutterWidth, roadCrossSlope, rightGutterCrossSlope);
 			return leftGutterArea + rightGutterArea;
 		}
 
