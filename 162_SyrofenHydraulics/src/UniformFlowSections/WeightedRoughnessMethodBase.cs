@@ -223,7 +223,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
                                 segment.AddPoint(stations[i], elevations[i]);                           
                             }
 
-                            if (roughnessIndex < endingStations.Count - 1)
+                            if (i == nextendingStation && roughnessIndex < endingStations.Count - 1)
                             {
                                 nextendingStation = (int) endingStations[++roughnessIndex];
                             }
