@@ -132,6 +132,10 @@ namespace Syrofen.Hydraulics.VolumeElements
         {
             double depth = elevationInFeet - InvertElevationInFeet;
             Curve curve = ConstructInnerCurve();
+            if (curve.Count == 0)
+            {
+                return 0;
+            }
 
             // After filtering, the first inner point may sit above zero depth, so storage starts
             // there.
