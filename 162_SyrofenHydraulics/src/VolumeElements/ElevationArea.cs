@@ -55,11 +55,10 @@ namespace Syrofen.Hydraulics.VolumeElements
 
             double totalVolumeUpToPoint = GetCumulativeVolumeUpToPoint(targetpoint);
 
-            // Here only the void ratio of the interpolated point is applied, to the whole volume
-            // below, unlike the per-slice rule for the total.
+            // Void ratios are already applied per slice in the cumulative volume, as for the total.
             if (!double.IsNaN(targetpoint.VoidSpace))
             {
-                return totalVolumeUpToPoint * targetpoint.VoidSpace;
+                return totalVolumeUpToPoint;
             }
             else
             {
@@ -76,6 +75,7 @@ namespace Syrofen.Hydraulics.VolumeElements
         private double GetCumulativeVolumeUpToPoint(Curve.CurvePoint targetpoint)
         {
             double volume = 0;
+            double partialVoid = double.NaN;
 
             Curve.CurvePoint prevPoint = _ElevationAreaCurve[0];
             for (int i = 1; i < _ElevationAreaCurve.Count; i++)
@@ -83,16 +83,27 @@ namespace Syrofen.Hydraulics.VolumeElements
                 Curve.CurvePoint point = _ElevationAreaCurve[i];
                 if (point.X > targetpoint.X)
                 {
+                    partialVoid = point.VoidSpace;
                     break;
                 }
                 else
                 {
-                    volume += ComputeIncrementalVolume(prevPoint, point);
+                    double incrementalVol = ComputeIncrementalVolume(prevPoint, point);
+                    if (!double.IsNaN(point.VoidSpace))
+                    {
+                        incrementalVol *= point.VoidSpace;
+                    }
+                    volume += incrementalVol;
                     prevPoint = point;
                 }
             }
             // Adds the part slice from the last full point up to the target elevation.
-            volume += ComputeIncrementalVolume(prevPoint, targetpoint);
+            double partialVol = ComputeIncrementalVolume(prevPoint, targetpoint);
+            if (!double.IsNaN(partialVoid))
+            {
+                partialVol *= partialVoid;
+            }
+            volume += partialVol;
 
             return volume;
         }
