@@ -81,9 +81,9 @@ namespace Syrofen.Hydraulics.WeirElements
 			{
 				minimumValue = headwaterElevation;
 			}
-			// Upper bound assumes the needed head above tailwater is at most the free-flow head
+			// Upper bound assumes the needed head above the lower bound is at most the free-flow head
 			// plus 1.
-			double maximumValue = tailwaterElevation + headwaterHeightAboveCrest + 1;
+			double maximumValue = minimumValue + headwaterHeightAboveCrest + 1;
 			BracketForZero.AssignMinMax(minimumValue, maximumValue);
 
 			return SolutionMethod.Solve(BracketForZero, .00001);
