@@ -77,6 +77,11 @@ namespace Syrofen.Hydraulics.WeirElements
 			// tailwater and free-flow headwater.
 			double minimumValue = Math.Max(tailwaterElevation, headwaterElevation);
 			double maximumValue = Math.Max(tailwaterElevation, crestElevation) +  headwaterHeightAboveCrest + 1;
+			if (numberOfContractions > 0)
+			{
+				// Discharge with contractions peaks at a head of 6 * L / n, so search up to there.
+				maximumValue = Math.Max(tailwaterElevation, crestElevation) + 6 * crestLength / numberOfContractions;
+			}
 			BracketForZero.AssignMinMax(minimumValue, maximumValue);
 			return SolutionMethod.Solve(BracketForZero, .00001);
 		}
@@ -180,10 +185,10 @@ namespace Syrofen.Hydraulics.WeirElements
 			double headWaterHeightAboveCrest = CalculateHeadwaterHeightAboveCrest(headWaterElevation, crestElevation);
 			// Adds back n * H / 10 so the result is the physical crest length, not the effective
 			// one; example n = 2, H = 1 adds 0.2.
-			double shouldBeLength = numberOfContractions * (headWaterHeightAboveCrest/10) + discharge/(weirCoefficient * FactorHGroup(headWaterHeightAboveCrest, 1.5));
+			double shouldBeLength = discharge/(weirCoefficient * FactorHGroup(headWaterHeightAboveCrest, 1.5));
 			double tailwaterFactor = CalculateTailwaterFactor(tailWaterElevation, headWaterElevation, crestElevation, 1.5);
 
-			return shouldBeLength/tailwaterFactor;
+			return numberOfContractions * (headWaterHeightAboveCrest/10) + shouldBeLength/tailwaterFactor;
 		}
 
 		/// <summary>
