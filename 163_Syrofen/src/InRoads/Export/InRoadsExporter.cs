@@ -103,6 +103,7 @@ namespace Syrofen.InRoads.Export
 
 					Status.AddTask(TextManager.Current["InRoadsExportPumpData"]);
 					Status.IncrementTaskStep();
+					PumpExporter.SynchronizeData(m_InRoadsDb);
 					Status.EndTask();
 
 					Status.AddTask(TextManager.Current["InRoadsExportWetWellData"]);
