@@ -93,8 +93,8 @@ namespace Syrofen.InRoads.Export
         }
 
         /// <summary>
-        /// Flow status is "Partial" unless the GVF engine reports excess full-flow capacity of zero
-        /// or more; other engines always write "Partial".
+        /// Flow status is "Partial" unless the GVF engine reports negative excess full-flow
+        /// capacity; other engines always write "Partial".
         /// </summary>
         protected override void ExportElementSpecificDesignData(DaoRecordset recordset)
         {
@@ -108,7 +108,7 @@ namespace Syrofen.InRoads.Export
             {
                 double excessCapacity = 0;
                 excessCapacity = GetFieldValueOverTime(recordset, ResultsFields["ExcessFull"] as IResultTimeVariantField);
-                if (excessCapacity >= 0) flowStatus = "Full";
+                if (excessCapacity < 0) flowStatus = "Full";
             }
             SetFieldValue(recordset, "FlowStatus", flowStatus);
 
