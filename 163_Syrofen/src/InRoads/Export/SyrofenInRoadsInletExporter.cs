@@ -219,9 +219,12 @@ namespace Syrofen.InRoads.Export
                         Syrofen.Domain.IUnitizedField captureField = hydroObject.Field("HydologicRatingCurveListItem_InletCapture") as Syrofen.Domain.IUnitizedField;
                         double value = flowField.GetDoubleValue(0);
                         // Intercepted flow is the capture as a percentage of total inflow from the
-                        // first rating-curve row, e.g. 3/4 × 100 = 75. A zero inflow gives
-                        // infinity or NaN.
-                        inlet.InterceptedFlow = captureField.GetDoubleValue(0) / value * 100;
+                        // first rating-curve row, e.g. 3/4 × 100 = 75. A zero inflow leaves it
+                        // unset.
+                        if (value != 0)
+                        {
+                            inlet.InterceptedFlow = captureField.GetDoubleValue(0) / value * 100;
+                        }
                     }
                     break;
 
