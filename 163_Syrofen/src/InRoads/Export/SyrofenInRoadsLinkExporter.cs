@@ -119,12 +119,19 @@ namespace Syrofen.InRoads.Export
                     break;
                 case DomainElementType.OutfallElementManager:
                 case DomainElementType.MeshOutfall:
-                    // Unlike the inlet and default branches, this branch does no null check, so an
-                    // end node with no InRoads counterpart throws here.
+                    // Like the inlet and default branches, an end node with no InRoads counterpart
+                    // is reported as inactive.
                     link.DownstreamID = "FREE_EXT";
                     link.UpstreamID = endLabel;
                     InRoadsNode outfallEndNode = ProjectData.GetNodeForLabel(endLabel) as InRoadsNode;
-                    outfallEndNode.OutgoingConduits.Add(link);
+                    if (outfallEndNode != null)
+                    {
+                        outfallEndNode.OutgoingConduits.Add(link);
+                    }
+                    else
+                    {
+                        ProjectData.AddNotification(3, CurrentId, NotificationLevel.Error, "InRoadsInactiveNode", "InRoads");
+                    }
                     link.UpstreamElement = outfallEndNode;
                     ProjectData.BoundaryLinks.Add(link);
                     break;
@@ -147,9 +154,16 @@ namespace Syrofen.InRoads.Export
                             link.DownstreamID = "FREE_EXT";
 
                             link.UpstreamID = endLabel;
-                            // No null check here either; a missing end node throws.
+                            // A missing end node is reported as inactive.
                             InRoadsNode upstreamNode = ProjectData.GetNodeForLabel(endLabel) as InRoadsNode;
-                            upstreamNode.OutgoingConduits.Add(link);
+                            if (upstreamNode != null)
+                            {
+                                upstreamNode.OutgoingConduits.Add(link);
+                            }
+                            else
+                            {
+                                ProjectData.AddNotification(3, CurrentId, NotificationLevel.Error, "InRoadsInactiveNode", "InRoads");
+                            }
                             link.UpstreamElement = upstreamNode;
 
                             ProjectData.BoundaryLinks.Add(link);
@@ -185,7 +199,7 @@ namespace Syrofen.InRoads.Export
             }
             // Sets the downstream side from the end node. A start branch may already have set
             // UpstreamID or UpstreamElement, and the branches here can overwrite them or add the
-            // link a second time to a node or to BoundaryLinks.
+            // link a second time to BoundaryLinks.
             switch (eToType)
             {
                 case DomainElementType.Headwall:
@@ -201,11 +215,11 @@ namespace Syrofen.InRoads.Export
                         case (int)HeadwallNetworkBoundaryType.NaturalDischarge:
                             link.DownstreamID = "FREE_EXT";
                             ProjectData.BoundaryLinks.Add(link);
-                            // For a free exit the start node is made upstream again, even if the
-                            // start switch already attached the link to it.
+                            // For a free exit the start node is made upstream again; a link the
+                            // start switch already attached to it is not added twice.
                             InRoadsNode startNode = ProjectData.GetNodeForLabel(startLabel) as InRoadsNode;
                             link.UpstreamElement = startNode;
-                            if (startNode != null)
+                            if (startNode != null && !startNode.OutgoingConduits.Contains(link))
                             {
                                 startNode.OutgoingConduits.Add(link);
                             }
@@ -231,13 +245,17 @@ namespace Syrofen.InRoads.Export
                     ProjectData.BoundaryLinks.Add(link);
                     InRoadsNode upstreamNode = ProjectData.GetNodeForLabel(startLabel) as InRoadsNode;
                     link.UpstreamElement = upstreamNode;
-                    if (upstreamNode == null)
+                    if (upstreamNode == null || upstreamNode.OutgoingConduits.Contains(link))
                     {
                         break;
                     }
                     upstreamNode.OutgoingConduits.Add(link);
                     break;
                 default:
+                    if (link.DownstreamID == "FREE_EXT")
+                    {
+                        break;
+                    }
                     InRoadsNode node = ProjectData.GetNodeForLabel(endLabel) as InRoadsNode;
                     if (node != null)
                     {
