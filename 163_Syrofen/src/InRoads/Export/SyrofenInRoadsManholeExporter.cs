@@ -142,10 +142,12 @@ namespace Syrofen.InRoads.Export
             }
             else
             {
-                SetFieldValueOverTime(recordset, "Headloss");
-                SetFieldValueOverTime(recordset, "EGL");
-                SetFieldValueOverTime(recordset, "StormFlow");
+                SetFieldValueOverTime(recordset, "RENDATIA");
             }
+
+            SetFieldValueOverTime(recordset, "Headloss");
+            SetFieldValueOverTime(recordset, "EGL");
+            SetFieldValueOverTime(recordset, "StormFlow");
 
             SetFieldValue(recordset, "SizedLength", manhole.Length);
             SetFieldValue(recordset, "SizedWidth", manhole.Width);
