@@ -171,6 +171,11 @@ namespace Syrofen.InRoads.Import
 				Status.AddTask(Support.Support.TextManager.Current["AddingManholes"]);
 				Status.IncrementTaskStep();
 				this.AddManholes();
+				InRoadsNodeImporter headwallImporter = GetHeadwallImporter();
+				if (headwallImporter != null && headwallImporter.CreateAllElements())
+				{
+					headwallImporter.SetData();
+				}
 				Status.EndTask();
 
 				Status.AddTask(Support.Support.TextManager.Current["AddingOutfalls"]);
