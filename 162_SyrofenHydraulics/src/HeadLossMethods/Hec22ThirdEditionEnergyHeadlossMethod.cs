@@ -175,7 +175,7 @@ namespace Syrofen.Hydraulics.HeadLossMethods
 				hec22BenchingCalcOptions);
             CBEND = CB * (Eai - E1);
 
-            double CPDF = CalculatePlungingFlowCoefficientForIncomingPipes(Eai, 
+            double CPDF = CalculatePlungingFlowCoefficientForIncomingPipes(Eai - sumpElevationOfStructure, 
 				outflowPipeRise,
 				hec22ElevationTolerance,
 				incomingPipeDownstreamInverts,
@@ -189,7 +189,7 @@ namespace Syrofen.Hydraulics.HeadLossMethods
 			double CAHO = CalculateAngledInflowCoefficientForIncomingPipes(inflowPipeAngles,
 				incomingPipeFlows,
 				outflowPipeFlow,
-				Eai,
+				Eai - sumpElevationOfStructure,
 				sumpElevationOfStructure,
 				hec22ElevationTolerance,
 				incomingPipeDownstreamInverts);
