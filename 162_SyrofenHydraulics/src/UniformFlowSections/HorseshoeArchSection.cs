@@ -28,8 +28,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
       #region Public Members
 
       /// <summary>
-      /// Computes discharge at the current flow depth; velocity is evaluated with m_CriticalSlope
-      /// rather than the channel slope.
+      /// Computes discharge at the current flow depth; velocity is evaluated with the channel slope.
       /// </summary>
       public override double ComputeNormalDischargeGivenDepth()
          {
@@ -43,7 +42,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
          hydraulicRadiusTrial = flowAreaTrial / wettedPerimeterTrial;
 
          double velocityTrial;
-         velocityTrial = CalculateVelocityGivenHydraulicRadius(m_CriticalSlope, m_Roughness, hydraulicRadiusTrial, m_KinematicViscosity, m_FrictionMethod);
+         velocityTrial = CalculateVelocityGivenHydraulicRadius(m_ChannelSlope, m_Roughness, hydraulicRadiusTrial, m_KinematicViscosity, m_FrictionMethod);
 
          double dischargeTrial;
          dischargeTrial = velocityTrial * flowAreaTrial;

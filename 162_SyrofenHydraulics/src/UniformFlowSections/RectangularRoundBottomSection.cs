@@ -63,9 +63,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             // Compute hydraulic radius.
             double hydraulicRadius = area / wettedPerimeter;
 
-            // Velocity uses the critical slope, not the channel slope, like the other sections.
+            // Velocity uses the channel slope, like the other sections.
             double velocity = CalculateVelocityGivenHydraulicRadius(
-                m_CriticalSlope, m_Roughness, hydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
+                m_ChannelSlope, m_Roughness, hydraulicRadius, m_KinematicViscosity, m_FrictionMethod);
             double maximumDischarge = velocity * area;
             return maximumDischarge;
         }
