@@ -219,9 +219,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         {
             double area = 0.0;
             double wettedPeri = 0.0;
-            // At or within 0.0001 of full, this returns the rise itself rather than area over
-            // perimeter.
-            double HydR = m_Rise;
+            // At or within 0.0001 of full, this returns the full area over the full perimeter.
+            double HydR = CalculateFlowArea(m_Rise, m_Rise) / CalculateWettedPerimeter(m_Rise, m_Rise);
             if (depth <= (m_Rise - 0.0001))
             {
                 area = CalculateFlowArea(m_Rise, depth);

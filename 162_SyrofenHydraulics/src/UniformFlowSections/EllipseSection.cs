@@ -799,9 +799,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         {
             double fa = 0;
             double wp = 0;
-            double hydRad = m_Rise;
-            // Within 0.0001 of full depth, or above it, the method returns m_Rise itself and not
-            // the hydraulic radius of a full section.
+            double hydRad = CalculateFlowAreaGivenDepth(m_Rise, m_Rise, m_Span) / CalculateWettedPerimeterGivenDepth(m_Rise, m_Rise, m_Span);
+            // Within 0.0001 of full depth, or above it, the method returns the hydraulic radius of a
+            // full section.
             if (depth <= m_Rise - 0.0001)
             {
                 fa = CalculateFlowAreaGivenDepth(depth, m_Rise, m_Span);

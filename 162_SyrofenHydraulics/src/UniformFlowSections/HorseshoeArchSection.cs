@@ -192,14 +192,13 @@ namespace Syrofen.Hydraulics.UniformFlowSections
          }
 
       /// <summary>
-      /// Within 0.0001 of the rise this returns the rise itself rather than area over perimeter,
-      /// avoiding evaluation at the crown.
+      /// Within 0.0001 of the rise this returns the full area over the full perimeter.
       /// </summary>
       public override double ComputeHydraulicRadiusGivenDepth(double depth)
          {
          double flowArea = 0;
          double wettedPerimeter = 0;
-         double hydraulicRadius = m_Rise;
+         double hydraulicRadius = CalculateFlowArea(m_Rise, m_Rise) / CalculateWettedPerimeter(m_Rise, m_Rise);
          if (depth <= m_Rise - 0.0001)
             {
             flowArea = CalculateFlowArea(m_Rise, depth);

@@ -140,9 +140,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         {
             double A = 0;
             double P = 0;
-            double HydraulicRadius = m_Rise;
+            double HydraulicRadius = CalculateFlowArea(m_Rise, m_Rise, m_Span) / CalculateWettedPerimeter(m_Rise, m_Rise, m_Span);
             // Within 0.0001 of the rise, and at any depth above it, the hydraulic radius is
-            // reported as the rise itself and not as A / P.
+            // reported as the brim-full A / P.
             if (depth <= (m_Rise - 0.0001))
             {
                 A = CalculateFlowArea(depth, m_Rise, m_Span);

@@ -215,9 +215,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
          double area = 0.0;
          double wp = 0.0;
 
-         double hydraulicRadius = m_Rise;
+         double hydraulicRadius = CalculateFlowArea(Rise, Span, m_TriangleHeight, Rise) / CalculateWettedPerimeter(Rise, Span, m_TriangleHeight, Rise);
          // The 0.0001 margin means depths within 0.0001 of the rise, and all depths above it,
-         // return m_Rise itself as the hydraulic radius instead of area divided by perimeter.
+         // return the full area divided by the full perimeter.
          if (depth <= m_Rise - .0001)
          {
             area = CalculateFlowArea(Rise, Span, m_TriangleHeight, depth);
