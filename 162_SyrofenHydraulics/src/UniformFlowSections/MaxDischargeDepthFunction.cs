@@ -508,9 +508,9 @@ namespace Syrofen.Hydraulics.UniformFlowSections
     {
       get
       {
-        // The full depth is taken as 1.5 times the rise, so the base clamp allows depths up to
-        // that value. For example, a rise of 4 allows depths up to 6.
-        return 1.5 * Rise;
+        // The full depth is the rise plus the crown radius, span/2, so the base clamp allows
+        // depths up to that value. For example, a rise of 4 and a span of 4 allow depths up to 6.
+        return Rise + 0.5 * m_span;
       }
     }
 
