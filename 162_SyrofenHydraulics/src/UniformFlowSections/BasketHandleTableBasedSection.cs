@@ -90,7 +90,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
         public override double CalculateDepthAtMaxDischarge(double rise)
         {
             // This differs from the 0.9095 factor in the geometric section.
-            return 0.96 * rise;
+            return 0.915 * rise;
         }
 
         protected override MaxDischargeDepthFunction

@@ -36,8 +36,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
         public override double CalculateDepthAtMaxDischarge(double rise)
         {
-            // Depth of peak discharge is taken at 98% of the rise.
-            return 0.98 * rise;
+            // Depth of peak discharge is taken at 95% of the rise.
+            return 0.95 * rise;
         }
         
 		/// <summary>

@@ -225,7 +225,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
          {
          // This depth ratio differs from the exact-geometry section's 0.9375, so the two variants
          // report different max-discharge depths.
-         double depth = 0.9600 * rise;
+         double depth = 0.9116 * rise;
          return depth;
          }
 

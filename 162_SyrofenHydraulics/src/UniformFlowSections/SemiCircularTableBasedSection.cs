@@ -63,8 +63,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
       /// <returns>the depth</returns>
       public override double CalculateDepthAtMaxDischarge(double rise)
       {
-         // 0.96 is the fraction of the rise at which this section's maximum discharge is taken.
-         return .96 * rise;
+         // 0.9158 is the fraction of the rise at which this section's maximum discharge is taken.
+         return .9158 * rise;
       }
 
       #region Arrays

@@ -40,7 +40,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 			m_aFull = 0.785 * riseInFeet * riseInFeet;
 			m_rFull = 0.242 * riseInFeet;
 			// The section factor is A·R^(2/3). The maximum, about 4.5% higher, lies at the depth
-			// given by CalculateDepthAtMaxDischarge, 0.98·rise.
+			// given by CalculateDepthAtMaxDischarge, 0.9387·rise.
 			m_sFull = m_aFull * Math.Pow(m_rFull, 0.66666666666666663);
 			m_sMax = 1.045 * m_sFull;
 			m_wMax = 1.0 * riseInFeet;
@@ -57,7 +57,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
 		public override double CalculateDepthAtMaxDischarge(double rise)
 		{
-			return 0.98 * rise;
+			return 0.9387 * rise;
 		}
 
 		#endregion
