@@ -149,8 +149,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                     else if (FieldDefinitions.Count == 5)
                     {
                         string strTicks = ((IBindingFieldDefinition)FieldDefinitions[2]).Value.ToString();
-                        string strDisplayUnit = ((IUnitizedFieldDefinition)FieldDefinitions[2]).DisplayUnit.Label;
-                        string strTicksWithUnits = strTicks + " " + strDisplayUnit;
+                        string strDisplayUnit = FieldDefinitions[2] is IUnitizedFieldDefinition ? " " + ((IUnitizedFieldDefinition)FieldDefinitions[2]).DisplayUnit.Label : String.Empty;
+                        string strTicksWithUnits = strTicks + strDisplayUnit;
                         Subreport.xrLabelDummy.Bookmark = TextManager.Current[
                             "Bookmark_Ext",
                             ((IBindingFieldDefinition)FieldDefinitions[1]).Value.ToString(),
