@@ -312,9 +312,10 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
                     XtraReport.PrintingSystem.SetCommandVisibility(
                         disabledCommands, CommandVisibility.All);
                     // Without PDF export support, some export and send commands are hidden again
-                    // after the licensed set was made visible. ExportPdf itself remains visible.
+                    // after the licensed set was made visible, ExportPdf among them.
                     if (this.SupportsPDFExport == false)
                     {
+                        this.XtraReport.PrintingSystem.SetCommandVisibility(PrintingSystemCommand.ExportPdf, CommandVisibility.None);
                         this.XtraReport.PrintingSystem.SetCommandVisibility(PrintingSystemCommand.ExportRtf, CommandVisibility.None);
                         this.XtraReport.PrintingSystem.SetCommandVisibility(PrintingSystemCommand.ExportXls, CommandVisibility.None);
                         this.XtraReport.PrintingSystem.SetCommandVisibility(PrintingSystemCommand.SendPdf, CommandVisibility.None);
