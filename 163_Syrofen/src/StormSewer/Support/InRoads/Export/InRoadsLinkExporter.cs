@@ -168,9 +168,20 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                     link.UpstreamID = toNode;
 
                     InRoadsNode outlet = ProjectData.GetNodeForLabel(toNode) as InRoadsNode;
-                    // Unlike the other branches there is no null check, so an outfall whose label
-                    // has no node record throws here.
-                    outlet.OutgoingConduits.Add(link); //ties the outlet to the conduit
+                    // Like the other branches, an end node with no node record gives the warning.
+                    if (outlet != null)
+                    {
+                        outlet.OutgoingConduits.Add(link); //ties the outlet to the conduit
+                    }
+                    else
+                    {
+                        ProjectData.AddNotification(
+                            (int)DomainElementType.ConduitElementManager,
+                            CurrentId,
+                            NotificationLevel.Warning,
+                            "InRoadsInactiveNode",
+                            "InRoads");
+                    }
                     link.UpstreamElement = outlet; //ties the conduit to the outlet
 
 
@@ -208,7 +219,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
             // If the downstream node is a free outfall, this overrides UpstreamID and
             // UpstreamElement set in the switch with the from-node and marks the link as a
             // boundary link.
-            if (DataSet.DomainElementTypeID(toNodeId) != (int)DomainElementType.OutfallElementManager)
+            if (typeId == (int)DomainElementType.OutfallElementManager && DataSet.DomainElementTypeID(toNodeId) != (int)DomainElementType.OutfallElementManager)
+            {
+                // A link reversed above already has its end node upstream and FREE_EXT downstream.
+            }
+            else if (DataSet.DomainElementTypeID(toNodeId) != (int)DomainElementType.OutfallElementManager)
             {
                 InRoadsNode toInRoadsNode = ProjectData.GetNodeForLabel(toNode) as InRoadsNode;
 
@@ -239,7 +254,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
                 InRoadsNode outlet = ProjectData.GetNodeForLabel(fromNode) as InRoadsNode;
                 link.UpstreamElement = outlet; 
-                if (outlet != null)
+                if (outlet != null && !outlet.OutgoingConduits.Contains(link))
                 {
                     outlet.OutgoingConduits.Add(link); //ties the outlet to the conduit
                 }
