@@ -25,6 +25,12 @@ namespace Syrofen.GraphicsLibrary.GDI.Tests
                 TextHeight = height;
             }
 
+            public CadText(string text, GeometryPoint at, double height)
+                : this(text, at, at, height)
+            {
+                m_baseline = new[] { at };
+            }
+
             public string Text { get; private set; }
             public double TextHeight { get; private set; }
             public CADEntityType EntityType { get { return CADEntityType.Text; } }
@@ -90,6 +96,23 @@ namespace Syrofen.GraphicsLibrary.GDI.Tests
                             blue++;
                 Assert.True(blue > 50, "text pixels: " + blue);
                 Assert.Equal(0, fixture.CountNear(Color.Blue) - CountBlueIn(fixture, 15, 85, 45, 75));
+            }
+        }
+
+        [Fact]
+        public void ACadTextWithOnlyOnePointIsLeftOutInsteadOfStoppingTheDrawing()
+        {
+            using (DeviceFixture fixture = new DeviceFixture())
+            {
+                IFontInfo fontInfo;
+                fixture.Device.FontManager.CreateFontInfo(new Font(FontFamily.GenericSansSerif, 12), out fontInfo);
+                IVectorFileDrawingHelper helper = fixture.Device.VectorFileDrawingHelper;
+
+                uint id = helper.GenerateTextDrawingFromCADFile(new CadText("AB", new GeometryPoint(20, 50), 15), GeometryPoint.Empty,
+                    new DrawingColor(0, 0, 255, 255), fontInfo);
+                helper.DrawStrings(id, fontInfo, false);
+
+                Assert.Equal(0, fixture.CountNear(Color.Blue));
             }
         }
 

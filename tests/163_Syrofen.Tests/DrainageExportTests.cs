@@ -46,8 +46,8 @@ namespace Syrofen.InRoads.Tests
             return s;
         }
 
-        /// <summary>The storm-sewer model: the manholes MH-1 and MH-2.</summary>
-        private IDomainDataSet MakeModel()
+        /// <summary>The storm-sewer model: the manholes MH-1 and MH-2, and any further rows given.</summary>
+        private IDomainDataSet MakeModel(params string[] inserts)
         {
             using (DaoDatabase db = new DaoDatabase())
             {
@@ -60,6 +60,8 @@ namespace Syrofen.InRoads.Tests
                 db.Execute("INSERT INTO DataBase (Units) VALUES ('Imperial')");
                 db.Execute("INSERT INTO Manholes VALUES ('MH-1', 0, 0, 105, 6, 4, 0, 'Circular', 'Existing')");
                 db.Execute("INSERT INTO Manholes VALUES ('MH-2', 100, 0, 104, 6, 4, 0, 'Circular', 'Existing')");
+                foreach (string insert in inserts)
+                    db.Execute(insert);
                 db.Close();
             }
             a = NewModel(modelA);
@@ -85,6 +87,38 @@ namespace Syrofen.InRoads.Tests
             int mh2 = ((Syrofen.StormSewer.Support.InRoads.Data.InRoadsManhole)importer.ProjectData.ManholeMap["MH-2"]).HMId;
             Assert.Equal(105.0, Convert.ToDouble(manholes.DomainElementField("Physical_RimElevation", "Physical").GetValue(mh1)), 6);
             Assert.Equal(104.0, Convert.ToDouble(manholes.DomainElementField("Physical_RimElevation", "Physical").GetValue(mh2)), 6);
+        }
+
+        [Fact]
+        public void AConduitDrawnFromAnOutfallIsExportedWithTheFreeExitDownstream()
+        {
+            IDomainDataSet model = MakeModel("INSERT INTO Pipes VALUES ('P-1', 'MH-1', 'FREE_EXT', 0, 0, 100, 0, 100, 99, 100, 100, 0.013, 18, 'Circular', 'Concrete', 'Existing')");
+            // The conduit drawn the other way round: from its outfall to MH-1.
+            IDomainElementManager conduits = model.DomainElementManager((int)DomainElementType.ConduitElementManager);
+            int conduit = conduits.ElementIDs()[0];
+            IEditField start = (IEditField)conduits.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
+            IEditField stop = (IEditField)conduits.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+            object manhole = start.GetValue(conduit);
+            start.SetValue(conduit, stop.GetValue(conduit));
+            stop.SetValue(conduit, manhole);
+
+            Assert.True(new InRoadsExporter(model, false).Export(exported));
+
+            using (DaoDatabase db = new DaoDatabase())
+            {
+                db.OpenDatabase(exported, false);
+                // The conduit's table follows its shape; it is the only link either way.
+                int rows = 0;
+                foreach (string table in new[] { "Pipes", "Channels" })
+                    using (DaoRecordset rs = db.OpenTable(table))
+                        for (; !rs.EOF; rs.MoveNext(), rows++)
+                        {
+                            Assert.Equal("MH-1", rs.GetFieldValue("UpstreamID"));
+                            Assert.Equal("FREE_EXT", rs.GetFieldValue("DownstreamID"));
+                        }
+                Assert.Equal(1, rows);
+                db.Close();
+            }
         }
     }
 }
