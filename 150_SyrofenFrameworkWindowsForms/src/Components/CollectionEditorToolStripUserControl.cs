@@ -492,6 +492,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
             {
                 components.Dispose();
             }
+            if (disposing && TableModel != null)
+            {
+                TableModel.PositionChanged -= new PositionChangeHandler(TableModel_PositionChanged);
+            }
             base.Dispose(disposing);
         }
 
