@@ -369,6 +369,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // Descends through last children until it reaches a property, giving the last property
             // of the last category.
             GridItem temp = this.GetLastChildGridItem(parent);
+            while (temp.GridItemType == GridItemType.Category && !temp.Expanded && this.GetPreviousSiblingGridItem(temp) != null)
+            {
+                temp = this.GetPreviousSiblingGridItem(temp);
+            }
             while (temp.GridItemType != GridItemType.Property)
             {
                 temp = this.GetLastChildGridItem(temp);
