@@ -318,9 +318,9 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			// Set the stored response if the user checked the checkbox.
 			if(m_CheckBoxDoNotPromptAgain.Checked && result != DialogResult.Cancel)
 			{
-				// The value stored is the caller's defaultResponse, not the button that was
-				// clicked. Every later Show with this key returns it without prompting.
-				MessageHandlerResult storedResponse = ConvertDialogResultToMessageHandlerResult(defaultResponse);
+				// The value stored is the button that was clicked. Every later Show with this key
+				// returns it without prompting.
+				MessageHandlerResult storedResponse = ConvertDialogResultToMessageHandlerResult(result);
 				StoredResponseManager.Current.SetStoredResponse(key, storedResponse);
 			}
 
