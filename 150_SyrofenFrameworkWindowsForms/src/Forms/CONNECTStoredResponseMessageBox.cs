@@ -213,6 +213,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
                 if (buttons == MessageBoxButtons.OK)
                 {
                     m_Button1.Text = TextManager.Current["buttonOK"];
+                    m_Button1.DialogResult = DialogResult.OK;
                     m_Button2.Visible = false;
                     m_Button3.Visible = false;
                     if (hasHelp)
