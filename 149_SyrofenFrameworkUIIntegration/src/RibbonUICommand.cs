@@ -717,7 +717,7 @@ namespace Syrofen.Framework.UI.Integration
          string pathArrow = TextManager.Current["hfui_PathArrow"];
 
          // A dialog launcher path is tab, then group, then this command's cleaned label.
-         return TextManager.Current["hfui_PathFormat", tab.Header.ToString(), pathArrow, ribbonGroup.Header.ToString(), pathArrow, GetCleanLabel()];
+         return TextManager.Current["hfui_PathFormat", tab.Header.ToString(), pathArrow, ribbonGroup.Header?.ToString() ?? TextManager.Current["hfui_UnnamedGroup"], pathArrow, GetCleanLabel()];
       }
 
       private RadRibbonTab GetRibbonTabForDialogLauncher(RadRibbonGroup ribbonGroup)
