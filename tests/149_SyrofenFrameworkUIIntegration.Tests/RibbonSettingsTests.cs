@@ -92,6 +92,25 @@ namespace Syrofen.Framework.UI.Integration.Tests
             Assert.Equal("ZoomIn", ((DropDownToggleSettingsElement)toggles.ElementAt(0)).DefaultCommandName);
         }
 
+        [Fact]
+        public void AStoredListOfTheOlderFormatGivesTheDefaults()
+        {
+            DropDownToggleSettingsManager saved = new DropDownToggleSettingsManager();
+            saved.AddDropDownToggleButton("ZoomButton", "ZoomWindow");
+            saved.AddDropDownToggleButton("PanButton", "PanLeft");
+            Save(saved);
+            // The older format holds the buttons with no manager node and no count around them.
+            string text = File.ReadAllText(SettingsPath).Replace("<DropDownToggleSettings CountOfDropDownToggleButtons=\"2\">", string.Empty);
+            File.WriteAllText(SettingsPath, text.Remove(text.IndexOf("</DropDownToggleSettings>"), "</DropDownToggleSettings>".Length));
+            DropDownToggleSettingsManager toggles = new DropDownToggleSettingsManager();
+            toggles.AddDropDownToggleButton("ZoomButton", "ZoomIn");
+
+            Load(toggles);
+
+            Assert.Equal(1, toggles.Count);
+            Assert.Equal("ZoomIn", ((DropDownToggleSettingsElement)toggles.ElementAt(0)).DefaultCommandName);
+        }
+
         private sealed class Named : INamable
         {
             public Named(string name) { Name = name; }

@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Divil.Library;
 using Syrofen.Framework.Windows.Forms.Divil.Support;
@@ -86,6 +88,26 @@ namespace Syrofen.Framework.Windows.Forms.Divil.Tests
 				Assert.Same(form.Bottom, form.Properties.Parent);
 				Assert.Equal(245, form.Left.ContentSize);
 				Assert.Equal(194, form.Bottom.Height);
+			}
+		}
+
+		[Fact]
+		public void SavingTheLayoutLeavesTheUsersCulture()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			try
+			{
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+				using (DockingForm form = new DockingForm())
+				{
+					SandDockLibrary.SaveLayoutToFile(form.Manager, m_path);
+				}
+
+				Assert.Equal("de-DE", Thread.CurrentThread.CurrentCulture.Name);
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
 			}
 		}
 

@@ -61,6 +61,35 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Tests
             }
         }
 
+        [Fact]
+        public void AGridMadeWithItsTableShowsItAndReportsAnEditOnce()
+        {
+            PipeTable table = new PipeTable("P-1", 0.1, "P-2", 0.2);
+            using (Form form = new Form())
+            {
+                // As the DXF layer settings form makes its grids: the table given to the constructor.
+                FlexGridControl grid = new FlexGridControl(table);
+                grid.Dock = DockStyle.Fill;
+                form.Controls.Add(grid);
+                int changes = 0;
+                grid.GridCellValueChanged += delegate { changes++; };
+                form.Show();
+                System.Windows.Forms.Application.DoEvents();
+
+                Assert.Equal(2, grid.RowCount);
+                Assert.Equal("P-2", Shown(grid, 0, 1));
+
+                grid.Grid.CurrentCell = grid.Grid[1, 0];
+                grid.Grid.BeginEdit(true);
+                grid.Grid.EditingControl.Text = "0.15";
+                grid.Grid.EndEdit();
+                System.Windows.Forms.Application.DoEvents();
+
+                Assert.Equal(0.15, table.Pipes[0].Diameter);
+                Assert.Equal(1, changes);
+            }
+        }
+
         private static ToolStripMenuItem FindSort(ContextMenuStrip menu)
         {
             foreach (ToolStripItem item in menu.Items)
