@@ -111,8 +111,9 @@ namespace Syrofen.Framework.ChangeLog.Manager
           // one.
           for(int j = 0; j < filteredValues.Rows.Count - 1; j++)
           {
-            // Escaped before quoting; numbers are left unquoted.
-            var filteredValue = filteredValues.Rows[j][ColumnName].ToString().MakeStringSQLValid();
+            // Quotes are doubled before quoting; IN compares whole values, so no LIKE escaping.
+            // Numbers are left unquoted.
+            var filteredValue = filteredValues.Rows[j][ColumnName].ToString().Replace("'", "''");
             if (isStringColumn)
             {
               sb.Append("'");
@@ -125,7 +126,7 @@ namespace Syrofen.Framework.ChangeLog.Manager
             sb.Append(",");
           }
 
-          var tmpFilteredValue = filteredValues.Rows[filteredValues.Rows.Count - 1][ColumnName].ToString().MakeStringSQLValid();
+          var tmpFilteredValue = filteredValues.Rows[filteredValues.Rows.Count - 1][ColumnName].ToString().Replace("'", "''");
           if (isStringColumn)
           {
             sb.Append("'");
