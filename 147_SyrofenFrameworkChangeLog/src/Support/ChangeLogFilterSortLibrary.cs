@@ -152,12 +152,13 @@ namespace Syrofen.Framework.ChangeLog.Support
 
                         // Unitized doubles are compared with a relative tolerance of one
                         // millionth. For 2.5, l1 = 2.4999975 and u1 = 2.5000025, so Equals becomes
-                        // a range test. Each strict or non-strict operator takes the bound that
-                        // widens the match by that tolerance.
+                        // a range test; for a negative value the factors swap so l1 stays below u1.
+                        // Each strict or non-strict operator takes the bound that widens the match
+                        // by that tolerance.
                         if (IsUnitized(fc1.Field))
                         {
-                            double l1 = (double)val2 * 0.999999;
-                            double u1 = (double)val2 * 1.000001;
+                            double l1 = System.Math.Min((double)val2 * 0.999999, (double)val2 * 1.000001);
+                            double u1 = System.Math.Max((double)val2 * 0.999999, (double)val2 * 1.000001);
                             // Other operators append nothing, yet " AND " has already been written
                             // for this filter.
                             switch (fc1.ComparisonOperator)
