@@ -194,11 +194,11 @@ namespace Syrofen.Framework.ChangeLog.Support
                         }
                         else if (fc1.Field.FieldDataType == FieldDataType.DateTime)
                         {
-                            // The value goes in single quotes with its default ToString, so the
-                            // result depends on the current culture's date format.
+                            // The value goes in single quotes in invariant format, as the
+                            // table's invariant locale reads it.
                             sb.Append(key1);
                             sb.Append(fc1.ComparisonOperator.ComparisonOperatorText());
-                            sb.Append("'" + val2 + "'");
+                            sb.Append("'" + System.Convert.ToString(val2, System.Globalization.CultureInfo.InvariantCulture) + "'");
                         }
                         else
                         {
