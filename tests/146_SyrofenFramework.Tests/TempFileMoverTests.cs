@@ -34,5 +34,18 @@ namespace Syrofen.Framework.Tests
 
             Assert.Equal("profiles", File.ReadAllText(path));
         }
+
+        [Fact]
+        public void ASaveWithoutAnActualPathCopiesTheOpenedTemporaryCopy()
+        {
+            string path = Path.Combine(m_folder, "storm.stsw");
+            File.WriteAllText(path, "model");
+            TempFileMover mover = new TempFileMover { BackupLevels = 0, GuaranteeUniqueTemporaryPath = true, TemporaryDirectory = m_folder };
+            File.WriteAllText(mover.Open(path), "edited");
+
+            mover.Save(path, null);
+
+            Assert.Equal("edited", File.ReadAllText(path));
+        }
     }
 }

@@ -130,6 +130,47 @@ namespace Syrofen.Framework.ChangeLog.Forms.Tests
         }
 
         [Fact]
+        public void AnElementLabelWithBracketsIsFoundBySearchAndFiltersTheLog()
+        {
+            Assert.True(new TrackChangesAction(m_state, false).Execute());
+            IDomainElementManager manholes = Model.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            int mh1 = manholes.Add();
+            int mh2 = manholes.Add();
+            ((IEditField)manholes.ModelingElementField("Label")).SetValue(mh1, "MH-1");
+            ((IEditField)manholes.ModelingElementField("Label")).SetValue(mh2, "MH[2]*");
+
+            Assert.True(new OpenChangeLogAction(m_state, 0, null, null, null, null).Execute());
+            ChangeLogForm log = Pump(() => Application.OpenForms.OfType<ChangeLogForm>().FirstOrDefault(f => f.Visible));
+            IChangeLogTableEditorModel rows = (IChangeLogTableEditorModel)Find<FlexGridControl>(log, "flexGridControlChangeLog").TableModel;
+            Find<ToolStrip>(log, "toolStripChangeLog").Items["toolStripButtonFilter"].PerformClick();
+            ChangeLogFilterForm filters = Pump(() => Application.OpenForms.OfType<ChangeLogFilterForm>().FirstOrDefault(f => f.Visible));
+            ListViewControlEx list = Find<ListViewControlEx>(filters, "listViewControlFilters");
+            list.ListViewModel.SetCheckedAt((int)FilterType.Element, true);
+            list.Position = (int)FilterType.Element;
+            Control panel = Find<Control>(filters, "changeLogElementFilterUserControl");
+            ListViewControlEx values = Find<ListViewControlEx>(panel, "listViewControlUniqueValues");
+            Pump(() => values.ListViewModel == null || values.ListViewModel.Count < 2 ? null : values);
+
+            // An opening bracket in the search text matches itself.
+            Find<TextBox>(panel, "textBoxSearch").Text = "[2";
+            Assert.Equal(new[] { "MH[2]*" }, Enumerable.Range(0, values.ListViewModel.Count).Select(i => values.ListViewModel.GetRowLabelAt(i)));
+
+            CheckFilterValue(filters, FilterType.Element, "changeLogElementFilterUserControl", "MH[2]*");
+            Find<Button>(filters, "buttonApplyFilter").PerformClick();
+            Assert.Equal(new[] { mh2 }, ElementsOf(rows).Distinct());
+        }
+
+        [Fact]
+        public void TrackingStaysOnWhenTheSwitchOffQuestionIsCancelled()
+        {
+            Assert.True(new TrackChangesAction(m_state, false).Execute());
+
+            Assert.False(new TrackChangesAction(m_state, false, new YesHandler { Answer = Syrofen.Support.User.MessageHandlerResult.Cancel }).Execute());
+
+            Assert.True(Model.ChangeTrackingEnabled);
+        }
+
+        [Fact]
         public void TrackingLockedWithAPasswordStaysOnWhenAWrongOneIsGiven()
         {
             Assert.True(new TrackChangesAction(m_state, false).Execute());
@@ -196,11 +237,12 @@ namespace Syrofen.Framework.ChangeLog.Forms.Tests
         private sealed class YesHandler : Syrofen.Support.User.IMessageQuestionHandler
         {
             public string Question;
+            public Syrofen.Support.User.MessageHandlerResult Answer = Syrofen.Support.User.MessageHandlerResult.Yes;
 
             public Syrofen.Support.User.MessageHandlerResult ShowQuestion(string question, string caption, bool allowCancel)
             {
                 Question = question;
-                return Syrofen.Support.User.MessageHandlerResult.Yes;
+                return Answer;
             }
 
             public void ShowWarning(string message)
