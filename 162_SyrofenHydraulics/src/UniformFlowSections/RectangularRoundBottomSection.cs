@@ -144,17 +144,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
         public override double ComputeWettedPerimeterGivenDepth()
         {
-            double wettedPerimeter = 0.0;
-            if (m_FlowDepth >= m_Rise)
-            {
-                // Above the rise the perimeter is taken at the flow depth.
-                wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Span, m_BottomRadius, m_FlowDepth);
-            }
-            if (m_FlowDepth < m_Rise)
-            {
-                wettedPerimeter = CalculateWettedPerimeter(m_Rise, m_Span, m_BottomRadius, m_FlowDepth);
-            }
-            return wettedPerimeter;
+            // Below and above the rise alike the perimeter is taken at the flow depth.
+            return CalculateWettedPerimeter(m_Rise, m_Span, m_BottomRadius, m_FlowDepth);
         }
 
         public override double ComputeCriticalDepth()

@@ -53,17 +53,8 @@ namespace Syrofen.Hydraulics.VolumeElements
         {
             Curve.CurvePoint targetpoint = _ElevationAreaCurve.GetInterpolatedPointForX(elevationInFeet);
 
-            double totalVolumeUpToPoint = GetCumulativeVolumeUpToPoint(targetpoint);
-
             // Void ratios are already applied per slice in the cumulative volume, as for the total.
-            if (!double.IsNaN(targetpoint.VoidSpace))
-            {
-                return totalVolumeUpToPoint;
-            }
-            else
-            {
-                return totalVolumeUpToPoint;
-            }
+            return GetCumulativeVolumeUpToPoint(targetpoint);
         }
 
         protected override VolumeComponent CreateClonedComponent()
