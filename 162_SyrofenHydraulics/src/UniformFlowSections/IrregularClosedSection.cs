@@ -59,13 +59,8 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
 		public override double ComputeMaxDischargeDepth()
 		{
-			// The result is stored in m_DepthOfMaxQ_ft but recomputed on every call, so changes
-			// to slope, roughness or geometry are picked up.
-			m_DepthOfMaxQ_ft = System.Double.NaN;
-			if(!double.IsNaN(m_DepthOfMaxQ_ft))
-			{
-				return m_DepthOfMaxQ_ft;
-			}
+			// The depth is computed on every call, so changes to slope, roughness or geometry
+			// are picked up.
 			if(m_ChannelSlope <= 0.0)
 			{
 				// no max depth, use full depth instead...
