@@ -51,6 +51,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
             ChamberDepth = m;
             Material = GetRecordsetValue( "Material", null) as string;
             Shape = GetRecordsetValue( "Shape", null) as string;
+            InsideFeature = GetRecordsetValue( "InsideFeature", m_InsideFeature) as string;
+            OutsideFeature = GetRecordsetValue( "OutsideFeature", m_OutsideFeature) as string;
 
             // MaxDepth is read with the extra flag set, unlike the other fields, and defaults to
             // 0.0.
