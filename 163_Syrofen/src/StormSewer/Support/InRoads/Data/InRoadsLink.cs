@@ -190,9 +190,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
             string upElementName;
             string downElementName;
 
-            // Compared with the bare marker, but Initialize renamed free ends to "name FREE_ENT",
-            // so such links take the node path below.
-            if (m_UpstreamID.Equals(FREEENT)) {
+            // Matches the bare marker as well as the "name FREE_ENT" form set by Initialize.
+            if (m_UpstreamID.EndsWith(FREEENT)) {
                 upElementName = FREEENT;
 
             }
@@ -231,8 +230,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                 }
             }
 
-            if (m_DownstreamID.Equals(FREEEXT)) {
-                downElementName = m_DownstreamID;
+            if (m_DownstreamID.EndsWith(FREEEXT)) {
+                downElementName = FREEEXT;
             }
             else {
                 InRoadsNode inRoadsDownNode = m_DownstreamElement as InRoadsNode;
@@ -263,7 +262,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                 }
             }
 
-            // Overwrites the IDs, so a later export no longer sees the renamed free markers.
+            // Overwrites the IDs with the exported names.
             m_UpstreamID = upElementName;
             m_DownstreamID = downElementName;
 
