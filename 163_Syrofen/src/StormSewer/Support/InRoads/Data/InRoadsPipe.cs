@@ -368,16 +368,9 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                 stepAngle = -stepAngle;
             }
 
-            // Angles are measured from the end point when delta is not positive, but the first
-            // array entry is still StartPoint().
-            if (delta > 0.0)
-            {
-                startPoint = StartPoint();
-            }
-            else
-            {
-                startPoint = EndPoint();
-            }
+            // Angles are measured from the start point, matching the first array entry
+            // StartPoint().
+            startPoint = StartPoint();
 
             double startPointAngle = MathLibrary.CalculateAngleOfLine(centerPoint, startPoint);
             angle = MathLibrary.DegreesToRadians(startPointAngle) + stepAngle;
