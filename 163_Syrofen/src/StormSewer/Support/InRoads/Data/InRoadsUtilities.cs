@@ -43,9 +43,9 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
             this.m_xDimension = (double)this.GetRecordsetValue("XDimension", 0.0, true);
             this.m_yDimension = (double)this.GetRecordsetValue("YDimension", 0.0, true);
             this.m_shape = this.GetRecordsetValue("Shape", "", true) as string;
-            // The result is cast to byte. The boxed default 0 is an int and would throw on
-            // unboxing if this default were ever returned.
-            this.m_elevationPoint = (byte)this.GetRecordsetValue("ElevationPoint", 0, true);
+            // The result is cast to byte. The default 0 is boxed as a byte so that it unboxes
+            // cleanly when returned.
+            this.m_elevationPoint = (byte)this.GetRecordsetValue("ElevationPoint", (byte)0, true);
             byte[] locationBytes = this.GetRecordsetValue("UtilityLocation", null, false) as byte[];
             if (locationBytes != null)
             {
