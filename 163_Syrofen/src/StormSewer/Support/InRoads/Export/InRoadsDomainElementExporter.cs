@@ -629,6 +629,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
           recordset.Update();
         }
+
+        recordset.Close();
       }
     }
 
