@@ -63,9 +63,9 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 // Side slopes are stored as percentages, so 0.25 becomes 25.
                 Processor.SetValue("TrapezoidalChannelType_LeftSideSlope", CurrentId, channel.LeftSlope * 100.0);
                 Processor.SetValue("TrapezoidalChannelType_RightSideSlope", CurrentId, channel.RightSlope * 100.0);
-                // An unequal V shape is modelled as a trapezoid built from its width. A zero width
+                // An unequal V shape is modelled as a trapezoid with a zero base width, which
                 // gives a sharp V.
-                Processor.SetValue("TrapezoidalChannelType_BaseWidth", CurrentId, channel.Width);
+                Processor.SetValue("TrapezoidalChannelType_BaseWidth", CurrentId, 0.0);
                 SetValue("ConduitRise", CurrentId, channel.MaxDepth);
             }
             else if (channel.Shape.Equals("Trapezoidal"))
