@@ -26,11 +26,12 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
         public int ImportFile( string fileName)
         {
-            // Returns 0 when reading fails, so only a failed library write produces -1.
+            // Returns -1 when reading fails or when the library write fails.
             if (ReadFile(fileName) == 0)
             {
                 if (WriteToLibrary("InRoads") == false) { return -1; }
             }
+            else { return -1; }
 
             return 0;
         }
