@@ -274,7 +274,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             if (m_pProjectData == null)
                 m_pProjectData = new InRoadsImportProject(m_pDataSet);
 
-            Module1.zk = m_pProjectData.IsMetric;
+            Module1.zk = isMetric;
 
             // The survey-feet question is asked only for imperial data and never while test units
             // run. Answering yes also switches the project's coordinate display unit.
