@@ -437,9 +437,14 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
                 // These casts require the library fields to hold boxed doubles, otherwise they
                 // throw InvalidCastException.
+                double manningsValue  = (double)((IField)m_materialManningsField).GetValue(materialId);
                 double kuttersnValue  = (double)((IField)m_materialKuttersnField).GetValue(materialId);
                 double darcyValue     = (double)((IField)m_materialDarcyField).GetValue(materialId);
                 double hazenValue     = (double)((IField)m_materialHazenField).GetValue(materialId);
+
+                sortKeyValue = (object)manningsValue;
+                fieldName = "ConstantRoughnessType_ManningsN";
+                ((IEditField)pPipeGroupManager.SupportElementField(fieldName)).SetValue(id, sortKeyValue);
 
                 sortKeyValue = (object)kuttersnValue;
                 fieldName = "ConstantRoughnessType_KuttersN";
