@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             // Don't use hydraulics arc geometry if
             // Create link type
             // or if pipe is not an Arc pipe.
-            hydraullicsArcGeometry = linkType ? false : pPipe.IsArc;
+            hydraullicsArcGeometry = linkType ? false : (pPipe != null && pPipe.IsArc);
 
             if (pLink != null)
             {
