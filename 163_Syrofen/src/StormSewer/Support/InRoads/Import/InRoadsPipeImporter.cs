@@ -158,9 +158,9 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
             Processor.SetSupportValue("ConstantRoughnessType_ManningsN", rowNum, pipe.Roughness);
 
-            // Shape must not be null here, or Equals throws. Only the single spellings listed
-            // below are matched, and other shapes leave the catalog entry without size or shape.
-            if (pipe.Shape.Equals(InRoadsPipe.SHAPE_CIRCLE))
+            // Shape must not be null here, or Equals throws. Only the spellings listed below
+            // are matched, and other shapes leave the catalog entry without size or shape.
+            if (pipe.Shape.Equals(InRoadsPipe.SHAPE_CIRCLE) || pipe.Shape.Equals(InRoadsPipe.SHAPE_CIRCULAR))
             {
                 Processor.SetSupportValue("CatalogConduitDiameter", rowNum, pipe.Width);
                 Processor.SetSupportValue("CatalogConduitShape", rowNum, CatalogConduitShapeEnum.CircularPipe);
@@ -171,7 +171,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 Processor.SetSupportValue("CatalogConduitSpan", rowNum, pipe.Width);
                 Processor.SetSupportValue("CatalogConduitShape", rowNum, CatalogConduitShapeEnum.Ellipse);
             }
-            else if (pipe.Shape.Equals(InRoadsPipe.SHAPE_RECTANGULAR))
+            else if (pipe.Shape.Equals(InRoadsPipe.SHAPE_RECTANGULAR) || pipe.Shape.Equals(InRoadsPipe.SHAPE_RECTANGLE))
             {
                 Processor.SetSupportValue("CatalogConduitRise", rowNum, pipe.Height);
                 Processor.SetSupportValue("CatalogConduitSpan", rowNum, pipe.Width);
