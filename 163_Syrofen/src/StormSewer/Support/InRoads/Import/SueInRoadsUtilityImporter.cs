@@ -195,7 +195,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 					ptIdx++;
 				}
 			}
-			if (0 < points.Length)
+			if (1 < points.Length)
 			{
 				pointList[ptIdx] = points[points.Length - 1];
 				ptIdx++;
