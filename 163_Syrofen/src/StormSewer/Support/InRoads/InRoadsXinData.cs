@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 
@@ -365,25 +366,25 @@ namespace Syrofen.StormSewer.Support.InRoads
             m_InletVaultOutsideStyle = ReadAttributeValue("InletVaultOutsideStyle","Default");
             m_AreaBoundaryStyle = ReadAttributeValue("AreaBoundaryStyle","Default");
 
-            m_InletCurbOpeningHeight = Convert.ToDouble(ReadAttributeValue("InletCurbOpeningHeight","6.000"));
-            m_PipeMinimumSlope = Convert.ToDouble(ReadAttributeValue("PipeMinimumSlope","0.00"));
-            m_PipeMaximumSlope = Convert.ToDouble(ReadAttributeValue("PipeMaximumSlope","0.00"));
-            m_PipeMinimumCover = Convert.ToDouble(ReadAttributeValue("PipeMinimumCover","0.00"));
-            m_PipeMaximumCover = Convert.ToDouble(ReadAttributeValue("PipeMaximumCover","0.00"));
-            m_PipeMinimumHeight = Convert.ToDouble(ReadAttributeValue("PipeMinimumHeight","0.00"));
-            m_PipeMaximumHeight = Convert.ToDouble(ReadAttributeValue("PipeMaximumHeight","0.00"));
-            m_PipeMinimumVelocity = Convert.ToDouble(ReadAttributeValue("PipeMinimumVelocity","0.00"));
-            m_PipeMaximumVelocity = Convert.ToDouble(ReadAttributeValue("PipeMaximumVelocity","0.00"));
-            m_ChannelMinimumSlope = Convert.ToDouble(ReadAttributeValue("ChannelMinimumSlope","0.00"));
-            m_ChannelMaximumSlope = Convert.ToDouble(ReadAttributeValue("ChannelMaximumSlope","0.00"));
-            m_ChannelMinimumVelocity = Convert.ToDouble(ReadAttributeValue("ChannelMinimumVelocity","0.00"));
-            m_ChannelMaximumVelocity = Convert.ToDouble(ReadAttributeValue("ChannelMaximumVelocity","0.00"));
-            m_CulvertMinimumSlope = Convert.ToDouble(ReadAttributeValue("CulvertMinimumSlope","0.00"));
-            m_CulvertMaximumSlope = Convert.ToDouble(ReadAttributeValue("CulvertMaximumSlope","0.00"));
-            m_CulvertMinimumVelocity = Convert.ToDouble(ReadAttributeValue("CulvertMinimumVelocity","0.00"));
-            m_CulvertMaximumVelocity = Convert.ToDouble(ReadAttributeValue("CulvertMaximumVelocity","0.00"));
+            m_InletCurbOpeningHeight = Convert.ToDouble(ReadAttributeValue("InletCurbOpeningHeight","6.000"), CultureInfo.InvariantCulture);
+            m_PipeMinimumSlope = Convert.ToDouble(ReadAttributeValue("PipeMinimumSlope","0.00"), CultureInfo.InvariantCulture);
+            m_PipeMaximumSlope = Convert.ToDouble(ReadAttributeValue("PipeMaximumSlope","0.00"), CultureInfo.InvariantCulture);
+            m_PipeMinimumCover = Convert.ToDouble(ReadAttributeValue("PipeMinimumCover","0.00"), CultureInfo.InvariantCulture);
+            m_PipeMaximumCover = Convert.ToDouble(ReadAttributeValue("PipeMaximumCover","0.00"), CultureInfo.InvariantCulture);
+            m_PipeMinimumHeight = Convert.ToDouble(ReadAttributeValue("PipeMinimumHeight","0.00"), CultureInfo.InvariantCulture);
+            m_PipeMaximumHeight = Convert.ToDouble(ReadAttributeValue("PipeMaximumHeight","0.00"), CultureInfo.InvariantCulture);
+            m_PipeMinimumVelocity = Convert.ToDouble(ReadAttributeValue("PipeMinimumVelocity","0.00"), CultureInfo.InvariantCulture);
+            m_PipeMaximumVelocity = Convert.ToDouble(ReadAttributeValue("PipeMaximumVelocity","0.00"), CultureInfo.InvariantCulture);
+            m_ChannelMinimumSlope = Convert.ToDouble(ReadAttributeValue("ChannelMinimumSlope","0.00"), CultureInfo.InvariantCulture);
+            m_ChannelMaximumSlope = Convert.ToDouble(ReadAttributeValue("ChannelMaximumSlope","0.00"), CultureInfo.InvariantCulture);
+            m_ChannelMinimumVelocity = Convert.ToDouble(ReadAttributeValue("ChannelMinimumVelocity","0.00"), CultureInfo.InvariantCulture);
+            m_ChannelMaximumVelocity = Convert.ToDouble(ReadAttributeValue("ChannelMaximumVelocity","0.00"), CultureInfo.InvariantCulture);
+            m_CulvertMinimumSlope = Convert.ToDouble(ReadAttributeValue("CulvertMinimumSlope","0.00"), CultureInfo.InvariantCulture);
+            m_CulvertMaximumSlope = Convert.ToDouble(ReadAttributeValue("CulvertMaximumSlope","0.00"), CultureInfo.InvariantCulture);
+            m_CulvertMinimumVelocity = Convert.ToDouble(ReadAttributeValue("CulvertMinimumVelocity","0.00"), CultureInfo.InvariantCulture);
+            m_CulvertMaximumVelocity = Convert.ToDouble(ReadAttributeValue("CulvertMaximumVelocity","0.00"), CultureInfo.InvariantCulture);
             // Barrel count is read as a double, and no property exposes it.
-            m_CulvertMaximumBarrels = Convert.ToDouble(ReadAttributeValue("CulvertMaximumBarrels","0.00"));
+            m_CulvertMaximumBarrels = Convert.ToDouble(ReadAttributeValue("CulvertMaximumBarrels","0.00"), CultureInfo.InvariantCulture);
             // The bench type defaults to 1, unlike the unit codes, which default to 0.
             m_BenchType = Convert.ToInt32(ReadAttributeValue("BenchType","1"));
         }
