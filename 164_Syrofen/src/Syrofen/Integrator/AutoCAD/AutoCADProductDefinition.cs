@@ -90,13 +90,17 @@ namespace Syrofen.Integrator.AutoCAD
                 }
 
 
-                //If there is an exe defined at the product level, get it.  Otherwise don't set and take the parents value.
+                //If there is an exe defined at the product level, get it.  Otherwise leave it empty.
 				XmlElement productNode = (XmlElement)xmlDocument.SelectSingleNode("/AutoCADInstallerConfiguration/Product");
 				m_productName = productNode.GetAttribute("Name");
 
 				if (productNode.HasAttribute("Exe"))
 				{
 					m_exeName = productNode.GetAttribute("Exe");
+				}
+				else
+				{
+					m_exeName = string.Empty;
 				}
 
                 // script can be specified per version
@@ -199,7 +203,7 @@ namespace Syrofen.Integrator.AutoCAD
 				if (SupportLibrary.IsAuthorizedForWrite(System.IO.Path.Combine(m_installPath, newShortcutName + ".lnk")))
 				{
 					// The icon is resource index 2 of the application exe. If no Exe attribute is
-					// set, m_exeName is null and Path.Combine yields the install folder itself.
+					// set, m_exeName is empty and Path.Combine yields the install folder itself.
 					SupportLibrary.CreateLink(m_installPath, newShortcutName, exePath, scriptLoadCommand, workingDirectory, System.IO.Path.Combine(m_installPath, m_exeName) + ",2");
 					// create 'Metric' link
 
@@ -283,10 +287,21 @@ namespace Syrofen.Integrator.AutoCAD
 		//**************************************************************************
 		private void RemoveProgramGroup(string productName)
 		{
-			// This uses the per-user Programs folder, while creation used the all-users one, so
-			// the two paths can differ.
-			string groupPath = Environment.GetFolderPath(Environment.SpecialFolder.Programs) + @"\" + m_startMenuGroup;
+			// This uses the all-users Programs folder, the same one creation used.
+			IWshShell WshShell = new WshShell();
+			object specialFolder = "AllUsersPrograms";
+			string groupPath = Path.Combine(WshShell.SpecialFolders.Item(ref specialFolder).ToString(), m_startMenuGroup);
 			string shortcutFolderPath = groupPath + @"\" + productName;
+
+			if (Directory.Exists(groupPath))
+			{
+				string shortcutName = string.Format(CultureInfo.InvariantCulture, m_shortcutFormat, new object[] { m_bIsCivil3D ? m_autoCADProductName + " Imperial" : m_autoCADProductName });
+				SupportLibrary.DeleteLink(groupPath, shortcutName);
+				if (m_bIsCivil3D)
+				{
+					SupportLibrary.DeleteLink(groupPath, shortcutName.Replace("Imperial", "Metric"));
+				}
+			}
 
 			if (Directory.Exists(shortcutFolderPath))
 			{
