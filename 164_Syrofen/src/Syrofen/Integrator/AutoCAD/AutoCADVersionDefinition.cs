@@ -47,12 +47,12 @@ namespace Syrofen.Integrator.AutoCAD
 				System.Xml.XmlElement productNode = (System.Xml.XmlElement)xmlDocument.SelectSingleNode("/AutoCADInstallerConfiguration/Product");
 				string exeName = productNode.GetAttribute("Exe");
 
-				// Builds the Integrator command line. The product name is quoted because
-				// RunIntegrator keeps quoted segments intact; the exe name, culture and shortcut
-				// file are not quoted, so a space in them splits the argument.
+				// Builds the Integrator command line. The product name, exe name and shortcut
+				// file are quoted because RunIntegrator keeps quoted segments intact; the culture
+				// is not quoted, so a space in it splits the argument.
 				m_args = "/acad " + autoCADVersion + 
 					" /n \"" + productName + 
-					"\" /e " + exeName + 
+					"\" /e \"" + exeName + "\"" + 
 					" /c " + culture +
                     (createDesktopShortcuts ? " /d 1" : "");
 
@@ -62,7 +62,7 @@ namespace Syrofen.Integrator.AutoCAD
                 {
                     // If shortcutFile is null, .Length throws; callers pass an empty string when
                     // there is no file.
-                    m_args = m_args + " /s " + shortcutFile;
+                    m_args = m_args + " /s \"" + shortcutFile + "\"";
                 }
 
 				this.InitializeProducts(shortcutFormat, xmlDocument, createDesktopShortcuts);
