@@ -298,9 +298,9 @@ namespace Syrofen.Integrator
 
 					// get system's shortcut path
 				WshShell shell = new WshShell();
-				// Integrate creates links under "AllUsersPrograms" but this looks under
-				// "AllUsersStartMenu"; these special folders are different paths.
-				object sPath = @"AllUsersStartMenu";
+				// Integrate creates links under "AllUsersPrograms", so this looks under the
+				// same special folder.
+				object sPath = @"AllUsersPrograms";
 				string link_path = Path.Combine(shell.SpecialFolders.Item(ref sPath).ToString(), m_sStartMenuGroup);
 
 				// remove links
