@@ -158,7 +158,7 @@ namespace Syrofen.Integrator
             string fileName = string.Format(CultureInfo.InvariantCulture, m_sShortcutFormat, m_sPlatformName);
 
             WshShell shell = new WshShell();
-            object allUserPath = "AllUsersStartMenu";
+            object allUserPath = "AllUsersPrograms";
             string startMenuPath = Path.Combine(shell.SpecialFolders.Item(ref allUserPath).ToString(), m_sStartMenuGroup);
             SupportLibrary.DeleteLink(startMenuPath, fileName);
             allUserPath = "AllUsersDesktop";
@@ -520,10 +520,10 @@ namespace Syrofen.Integrator
                                 {
                                     AutoCADProduct tProduct = new AutoCADProduct();
 
-                                    tProduct.ProductName = (string)tRelRegKey.GetValue("ProductName");
+                                    tProduct.ProductName = (string)tRelRegKey.GetValue("ProductName", "");
 
-                                    // A missing ProductName value yields null here. The resulting
-                                    // exception is caught below and rethrown.
+                                    // A missing ProductName value yields an empty string here, so
+                                    // that release is skipped.
                                     if (tProduct.ProductName.Length > 0)
                                     {
                                         tProduct.Version = version;
