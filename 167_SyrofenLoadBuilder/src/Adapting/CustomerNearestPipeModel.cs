@@ -169,15 +169,14 @@ namespace Syrofen.LoadBuilder.Adapting
 					this.PipesIDField = LoadBuilderLibrary.FirstFieldForLayer(this.PipesLayerField, FieldDataType.Text, "ElementId", Context.ActiveEnumDataset);
 				}
 				
-				// Nodes and customer nodes also take the first polyline layer, so all three layer
-				// fields start on the same layer.
-				this.NodesLayerField = LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Polyline, Context.ActiveEnumDataset);
+				// Nodes and customer nodes take the first point layer.
+				this.NodesLayerField = LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Point, Context.ActiveEnumDataset);
 				if (this.NodesLayerField != String.Empty)
 				{					
 					this.NodesIDField = LoadBuilderLibrary.FirstFieldForLayer(this.NodesLayerField,  FieldDataType.Text, "ElementId", Context.ActiveEnumDataset);
 				}
 				
-				this.CustomerNodeLayerField = LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Polyline, Context.ActiveEnumDataset);
+				this.CustomerNodeLayerField = LoadBuilderLibrary.FirstLayerByType(DomainElementShapeType.Point, Context.ActiveEnumDataset);
 				if (this.CustomerNodeLayerField != String.Empty)
 				{
 					this.CustomerNodeIDField = LoadBuilderLibrary.FirstFieldForLayer(this.CustomerNodeLayerField,  FieldDataType.Text, "ElementId", Context.ActiveEnumDataset);
