@@ -146,6 +146,7 @@ namespace Syrofen.LoadBuilder.Adapting
         // Initialize to the values of the object being adapted.
         SetLabel( Data.Label );
         ManholesLayer = Data.NodesLayer;
+        FlowBoundaryLayer = Data.FlowBoundaryLayer;
         ManholeField = Data.NodeField;
         FlowField = Data.FlowField;
         FlowUnit = UnitConversionManager.Current.UnitAt( Data.FlowUnit );
