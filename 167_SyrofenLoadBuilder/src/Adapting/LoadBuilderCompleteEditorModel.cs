@@ -117,6 +117,8 @@ namespace Syrofen.LoadBuilder.Adapting
 							}
 						}
 
+						if (customer.CustomerField == null)
+							continue;
 						if(customer.CustomerField.Name == "Label")
 							freplacelabel = true;
 						fieldsmapped.Add(customer);
