@@ -31,12 +31,13 @@ namespace Syrofen.LoadBuilder.Adapting
     #region Public Methods
 
     /// <summary>
-    /// Unlike the per-area version, this overload does not clear the table first, so rows are
-    /// appended to any that already exist. Each row takes the density at the same index, or 0 when
-    /// there is none.
+    /// This overload clears the table first, so any existing rows are replaced. Each row takes
+    /// the density at the same index, or 0 when there is none.
     /// </summary>
     public override void RefreshTable(Array demandTypes, double[] adoubleLoadDensities)
     {
+      Clear();
+
       //Add a LoadDensityPerCapita manager element for each demand type, with the corresponding load density or 0
       for(int i = 0; i < demandTypes.Length; i++)
       {
