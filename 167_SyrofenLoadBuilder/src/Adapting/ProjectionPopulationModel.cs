@@ -361,10 +361,10 @@ namespace Syrofen.LoadBuilder.Adapting
       IAttributeDefinition iad = new ObjectAttributeModel(
         new DisconnectedAttributeDefinition(LoadBuilderFieldNames.PopulationDensityUnit, typeof(Unit)
         , "densityunit", Unit.None, null, LoadBuilderFieldNames.PopulationDensityUnit, string.Empty
-        , string.Empty, Unit.PersonsPerAcre)
+        , string.Empty, PopulationDensityUnit)
         , this, LoadBuilderFieldNames.PopulationDensityUnit);
-      // The unit choice field is limited to population-per-area units. Its initial value is fixed
-      // at persons per acre, not the restored PopulationDensityUnit.
+      // The unit choice field is limited to population-per-area units. Its initial value is the
+      // current PopulationDensityUnit.
       FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(((INamable)iad).Name, this, iad, Dimension.PopulationDensityPerArea));
     }
 
