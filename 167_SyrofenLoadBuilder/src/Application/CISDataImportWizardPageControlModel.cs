@@ -100,9 +100,9 @@ namespace Syrofen.LoadBuilder.Application
             // than as the unit itself.
             dataImport.CISDataFlowUnit = UnitConversionManager.Current.UnitIndexFor(CISDataImportModel.CISDataFlowUnit);
             // Both the serialized string and the proxy object are stored, so the step has a
-            // persisted form and a live one. Commit assumes the proxy is not null, although
-            // Validate allows a null proxy.
-            dataImport.CisDataFileNamePersistenceString = CISDataImportModel.CisDataFileNamePWProxy.Serialize();
+            // persisted form and a live one. A null proxy, which Validate allows, leaves the
+            // persisted string null.
+            dataImport.CisDataFileNamePersistenceString = CISDataImportModel.CisDataFileNamePWProxy != null ? CISDataImportModel.CisDataFileNamePWProxy.Serialize() : null;
             dataImport.CisDataFileNamePWProxy = CISDataImportModel.CisDataFileNamePWProxy;
         }
 
