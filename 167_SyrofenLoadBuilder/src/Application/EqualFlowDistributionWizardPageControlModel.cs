@@ -68,8 +68,8 @@ namespace Syrofen.LoadBuilder.Application
             }
 
             // A field equal to the localized "None" entry counts as not chosen. The compare
-            // lowercases only the field, so it matches only while that text is lowercase.
-            if(EqualFlowDistribution.FlowField == null || EqualFlowDistribution.FlowField != null && EqualFlowDistribution.FlowField == String.Empty || EqualFlowDistribution.FlowField.ToLowerInvariant() == TextManager.Current["None"])
+            // lowercases both the field and that text, so case does not matter.
+            if(EqualFlowDistribution.FlowField == null || EqualFlowDistribution.FlowField != null && EqualFlowDistribution.FlowField == String.Empty || EqualFlowDistribution.FlowField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())
             {
                 ValidationMessage = TextManager.Current["FlowField_NotProvided"];
                 return false;
@@ -83,7 +83,7 @@ namespace Syrofen.LoadBuilder.Application
             }
 
             // ManholeField is checked the same way as FlowField, using the localized "None" entry.
-            if(EqualFlowDistribution.ManholeField == null || EqualFlowDistribution != null && EqualFlowDistribution.ManholeField == String.Empty || EqualFlowDistribution.ManholeField.ToLowerInvariant() == TextManager.Current["None"])
+            if(EqualFlowDistribution.ManholeField == null || EqualFlowDistribution != null && EqualFlowDistribution.ManholeField == String.Empty || EqualFlowDistribution.ManholeField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())
             {
                 ValidationMessage = TextManager.Current["ManholeField_NotProvided"
                                                        , TextManager.Current["ManholeField"]];
