@@ -24,11 +24,12 @@ namespace Syrofen.LoadBuilder.Application
 	/// </summary>
 	public abstract class LoadBuilderParentFormModelBase : SyrofenFormModel
 	{
-		#region Fields (3) 
+		#region Fields (4) 
 
 		private InputDataContext m_context;
 		private LoadBuilderListViewControlModel m_modelLoadBuilderListView;
 		private Syrofen.LoadBuilder.Domain.LoadBuilderManagerBase m_managerLoadBuilder;
+		private bool m_loadFailed;
 
 		#endregion Fields 
 
@@ -132,8 +133,8 @@ namespace Syrofen.LoadBuilder.Application
 				try
 				{
 					// An untitled project keeps its project-side file unless deletion is
-					// requested; the temporary file below is removed either way.
-					if (!AssociatedProject.IsUntitled || shouldDeleteTempFile)
+					// requested; files whose saved runs could not be loaded are kept.
+					if ((!AssociatedProject.IsUntitled || shouldDeleteTempFile) && !m_loadFailed)
 					{
 						if (File.Exists(LoadBuilderFileName(this.AssociatedProject)))
 						{
@@ -148,7 +149,7 @@ namespace Syrofen.LoadBuilder.Application
 				{
 					string stringTemporaryFileName = Path.Combine(ApplicationDescription.LocalUserTemporaryDirectory, LoadBuilderFileNameOnly(AssociatedProject));
 
-					if (File.Exists(stringTemporaryFileName))
+					if (!m_loadFailed && File.Exists(stringTemporaryFileName))
 					{
 						File.Delete(stringTemporaryFileName);
 					}
@@ -238,8 +239,10 @@ namespace Syrofen.LoadBuilder.Application
 						ds.ReadXml(loadBuilderFileName, XmlReadMode.Auto);
 						manager = GetNewLoadBuilderManager(ds, m_context, this.ApplicationModel.Description.HmiProduct);
 					}
-					catch
+					catch (Exception ex)
 					{
+						m_loadFailed = true;
+						MessageBoxLibrary.ShowWarning(ex.Message, ((ILabeled) this.ApplicationDescription).Label);
 						// An unreadable file gives an empty manager of capacity 16 instead of
 						// failing.
 						manager = GetNewLoadBuilderManager(16, this.ApplicationModel.Description.HmiProduct);
@@ -250,7 +253,7 @@ namespace Syrofen.LoadBuilder.Application
 																		LoadBuilderFileNameOnly(AssociatedProject));
 					try
 					{
-						if (File.Exists(temporaryLoadBuilderFileName))
+						if (!m_loadFailed && File.Exists(temporaryLoadBuilderFileName))
 						{
 							File.Delete(temporaryLoadBuilderFileName);
 						}
@@ -275,8 +278,10 @@ namespace Syrofen.LoadBuilder.Application
 							ds.ReadXml(temporaryLoadBuilderFileName, XmlReadMode.Auto);
 							manager = GetNewLoadBuilderManager(ds, m_context, this.ApplicationModel.Description.HmiProduct);
 						}
-						catch
+						catch (Exception ex)
 						{
+							m_loadFailed = true;
+							MessageBoxLibrary.ShowWarning(ex.Message, ((ILabeled) this.ApplicationDescription).Label);
 							manager = GetNewLoadBuilderManager(16, this.ApplicationModel.Description.HmiProduct);
 						}
 					}
