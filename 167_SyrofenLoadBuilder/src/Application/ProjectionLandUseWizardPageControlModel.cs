@@ -76,7 +76,7 @@ namespace Syrofen.LoadBuilder.Application
         return false;
       }
       // Null, empty, or the localized "None" entry all mean no land type field.
-      if (ProjectionLandUse.LandTypeField == null || (ProjectionLandUse.LandTypeField != null && ProjectionLandUse.LandTypeField == string.Empty || ProjectionLandUse.LandTypeField.ToLowerInvariant() == TextManager.Current["None"]))
+      if (ProjectionLandUse.LandTypeField == null || (ProjectionLandUse.LandTypeField != null && ProjectionLandUse.LandTypeField == string.Empty || ProjectionLandUse.LandTypeField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
       {
         ValidationMessage = TextManager.Current["LandTypeField_NotProvided"];
         return false;
@@ -89,7 +89,7 @@ namespace Syrofen.LoadBuilder.Application
       }
       // The manhole field is checked last, after the service area layer, with the same null, empty
       // and "None" rule.
-      if (ProjectionLandUse.ManholeField == null || (ProjectionLandUse.ManholeField != null && ProjectionLandUse.ManholeField == string.Empty || ProjectionLandUse.ManholeField.ToLowerInvariant() == TextManager.Current["None"]))
+      if (ProjectionLandUse.ManholeField == null || (ProjectionLandUse.ManholeField != null && ProjectionLandUse.ManholeField == string.Empty || ProjectionLandUse.ManholeField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
       {
         ValidationMessage = TextManager.Current["ManholeField_NotProvided", TextManager.Current["ManholeField"]];
         return false;
