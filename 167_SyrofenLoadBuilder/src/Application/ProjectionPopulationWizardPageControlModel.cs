@@ -77,7 +77,7 @@ namespace Syrofen.LoadBuilder.Application
       }
       // The manhole field is checked before the service area layer, so a user missing both sees
       // the field message first.
-      if (ProjectionPopulation.ManholeField == null || (ProjectionPopulation.ManholeField != null && ProjectionPopulation.ManholeField == string.Empty || ProjectionPopulation.ManholeField.ToLowerInvariant() == TextManager.Current["None"]))
+      if (ProjectionPopulation.ManholeField == null || (ProjectionPopulation.ManholeField != null && ProjectionPopulation.ManholeField == string.Empty || ProjectionPopulation.ManholeField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
       {
         ValidationMessage = TextManager.Current["ManholeField_NotProvided", TextManager.Current["ManholeField"]];
         return false;
@@ -90,12 +90,12 @@ namespace Syrofen.LoadBuilder.Application
       }
       // The density field and the density type field below each reject null, empty, or the
       // localized "None" entry.
-      if (ProjectionPopulation.PopulationDensityField == null || (ProjectionPopulation.PopulationDensityField != null && ProjectionPopulation.PopulationDensityField == string.Empty || ProjectionPopulation.PopulationDensityField.ToLowerInvariant() == TextManager.Current["None"]))
+      if (ProjectionPopulation.PopulationDensityField == null || (ProjectionPopulation.PopulationDensityField != null && ProjectionPopulation.PopulationDensityField == string.Empty || ProjectionPopulation.PopulationDensityField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
       {
         ValidationMessage = TextManager.Current["PopulationDensityField_NotProvided"];
         return false;
       }
-      if (ProjectionPopulation.PopulationDensityTypeField == null || (ProjectionPopulation.PopulationDensityTypeField != null && ProjectionPopulation.PopulationDensityTypeField == string.Empty || ProjectionPopulation.PopulationDensityTypeField.ToLowerInvariant() == TextManager.Current["None"]))
+      if (ProjectionPopulation.PopulationDensityTypeField == null || (ProjectionPopulation.PopulationDensityTypeField != null && ProjectionPopulation.PopulationDensityTypeField == string.Empty || ProjectionPopulation.PopulationDensityTypeField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
       {
         ValidationMessage = TextManager.Current["PopulationDensityTypeField_NotProvided"];
         return false;
