@@ -28,7 +28,7 @@ namespace Syrofen.LoadBuilder.Domain
 			NearestLinkWithNearestElementEngine engine = new NearestLinkWithNearestElementEngine( context.ActiveDomainDataSet);
 
 			IDataLayer linkDataLayer = context.ActiveEnumDataset.DataLayer( LinksLayerField);
-			engine.InitializeLinkLayer( linkDataLayer, LinksIDField, context.LinkDomainElementTypeIDs);
+			engine.InitializeLinkLayer( linkDataLayer, LinksIDField, context.PropertyConnectionLinkDomainElementTypeIDs);
 			engine.SetLinksNodeTypeIDs( context.PropertyConnectionLinksNodeDomainElementTypeIDs);
 
 			IDataLayer pcDataLayer = context.ActiveEnumDataset.DataLayer( PropertyConnectionsLayerField);
