@@ -288,8 +288,12 @@ namespace Syrofen.LoadBuilder.Forms.Components
     private void CalculationSummaryWizardPageControl_ValueSet(object sender, EventArgs e)
     {
       // The field value is parsed as a string with the current culture; a non-numeric or empty
-      // value throws here, inside the ValueSet event.
-      CalculationSummaryPageControlModel.CalculationSummaryEditorModel.GlobalMultiplier = double.Parse((String)fieldDefinitionControlGlobalMultiplier.FieldDefinition.Value);
+      // value is not applied, and the multiplier keeps its previous value.
+      double globalMultiplier;
+      if (double.TryParse((String)fieldDefinitionControlGlobalMultiplier.FieldDefinition.Value, out globalMultiplier))
+      {
+        CalculationSummaryPageControlModel.CalculationSummaryEditorModel.GlobalMultiplier = globalMultiplier;
+      }
       
       // Refreshing both controls makes TotalDemand show the figure recomputed from the new
       // multiplier.
