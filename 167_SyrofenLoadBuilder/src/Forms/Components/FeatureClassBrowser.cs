@@ -233,7 +233,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
                 string gisFileName;
 
                 // The dialog opens at the currently displayed path.
-                gisFileName = LoadBuilderLibrary.GetLayerFromUserDialog(m_frmParent.Handle, Text, m_pFilter, m_domainManagers, m_isMultipleDomainElementsAllowed);
+                gisFileName = LoadBuilderLibrary.GetLayerFromUserDialog(m_frmParent != null ? m_frmParent.Handle : IntPtr.Zero, Text, m_pFilter, m_domainManagers, m_isMultipleDomainElementsAllowed);
 
                 // With no domain managers, the selection is a file path. It is turned into a file
                 // proxy: the box shows the proxy's string form, and ActualText holds its local
@@ -257,7 +257,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
             {
                 // Errors are reported in a message box owned by the parent window and are not
                 // rethrown, so BrowseCompleted still fires below.
-                System.Windows.Forms.MessageBox.Show(new Syrofen.Framework.Windows.Forms.Support.UnmanagedWin32Window(m_frmParent.Handle), exc.Message, Syrofen.Support.Support.TextManager.Current["LoadBuilderWizardTitle"], System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                System.Windows.Forms.MessageBox.Show(m_frmParent != null ? new Syrofen.Framework.Windows.Forms.Support.UnmanagedWin32Window(m_frmParent.Handle) : null, exc.Message, Syrofen.Support.Support.TextManager.Current["LoadBuilderWizardTitle"], System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
 
             if (BrowseCompleted != null)
