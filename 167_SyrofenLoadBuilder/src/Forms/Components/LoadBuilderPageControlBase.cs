@@ -99,7 +99,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
 			else
 			{
 				LabelNotSeen.Text = string.Empty;
-				errorProviderValidation.SetError( this, string.Empty );
+				errorProviderValidation.SetError( LabelNotSeen, string.Empty );
 				// reset Validation Message string
 				LoadBuilderPageControlModel.ValidationMessage = string.Empty;
 			}
