@@ -674,8 +674,8 @@ namespace Syrofen.LoadBuilder.Library
 
         /// <summary>
         /// Connected customer meters get only association and demand split; no taps or laterals are
-        /// made. fieldAssociateElement must be non-null here, and an ID of zero or less clears the
-        /// association.
+        /// made. When fieldAssociateElement is null no association is written; otherwise an ID of
+        /// zero or less clears the association.
         /// </summary>
         private static void ProcessConnectedCustomerMeterProcessedResults(
             IList<NearestLinkWithNearestElementResults.NearestLinkElementProcessedResult> connectedCustomerMeterProcessedResult,
@@ -692,6 +692,10 @@ namespace Syrofen.LoadBuilder.Library
                             connectedCustomerMeter.IsLinkStartNodeClosest, connectedCustomerMeter.LinkOffsetToStartNodeDist,
                             connectedCustomerMeter.PropertyConnectionID, connectedCustomerMeter.IsValidStartNode, connectedCustomerMeter.IsValidStopNode);
                     }
+                    if (fieldAssociateElement == null)
+                    {
+                        continue;
+                    }
                     if (connectedCustomerMeter.NearestLinkID > 0)
                     {
                         fieldAssociateElement.SetValue(connectedCustomerMeter.PropertyConnectionID, connectedCustomerMeter.NearestLinkID);
@@ -701,7 +705,7 @@ namespace Syrofen.LoadBuilder.Library
                         fieldAssociateElement.SetValue(connectedCustomerMeter.PropertyConnectionID, null);
                     }
                 }
-                else
+                else if (fieldAssociateElement != null)
                 {
                     if (connectedCustomerMeter.NearestNodeID > 0)
                     {
