@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 
 using Syrofen.Domain;
 using Syrofen.Support.Support;
@@ -203,7 +204,7 @@ namespace Syrofen.LoadBuilder.Calculations
                   {
                      // Parsing uses the current culture, so a decimal separator that differs from
                      // the machine's setting makes the value fail and throws.
-                     if (false == double.TryParse(rowData[i], out pConsumptionValue))
+                     if (false == double.TryParse(rowData[i], NumberStyles.Float, CultureInfo.CurrentCulture, out pConsumptionValue))
                      {
                         throw new ApplicationException(TextManager.Current["hlc.error.CISImportConsumptionValueNotUnderstood", rowData[i]]);
                      }
