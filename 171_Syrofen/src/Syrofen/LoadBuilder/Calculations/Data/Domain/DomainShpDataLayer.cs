@@ -216,6 +216,8 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 				}
 			}
 
+			m_pos = -1;
+
 			// Point layer against a point or polygon: a point search finds the single element
 			// nearest the referenced layer's centroid.
 			if ((context.RelationType == SpatialFilterRelationType.Nearest)
@@ -302,6 +304,12 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 			// The mode flags m_isDomainManagerDataMode is left as is, so later reads stay with
 			// whichever source this filter chose.
 			m_isNearestMode = false;
+		}
+
+		public override void Reset()
+		{
+			m_pos = -1;
+			base.Reset();
 		}
 
 
