@@ -99,6 +99,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 				IDataLayer returnedLayer = shpLayer;
 					
 				bool layerTypeValid;
+				bool pickAgain = false;
  				try
 				{
 					layerTypeValid = false;
@@ -116,8 +117,9 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 					{
 						// User picked an invalid shapefile geometry type.
 						MessageBox.Show(win32Window, TextManager.Current["hlcdd.error.InvalidSHPTypeSelection"], TextManager.Current["hlcdd.info.LoadBuilderTitle"], MessageBoxButtons.OK, MessageBoxIcon.Error);
-						// continue runs the finally first, which disposes the dialog before it is
+						// continue runs the finally first, which keeps the dialog so it can be
 						// shown again.
+						pickAgain = true;
 						continue;
 					}
 
@@ -137,7 +139,10 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 				finally
 				{
 					returnedLayer.Dispose();
-					selectorShp.Dispose();
+					if (!pickAgain)
+					{
+						selectorShp.Dispose();
+					}
 					// Forces finalizers to run so the shapefile handles are let go before the
 					// caller uses the file.
 					GC.Collect();
