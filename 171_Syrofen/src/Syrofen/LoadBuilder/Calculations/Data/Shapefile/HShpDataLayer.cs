@@ -215,6 +215,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
     public virtual void EndFilter()
     {
       MapObjectsLTDataTools.FreeGeometryStatic(m_filterGeometry);
+      m_filterGeometry = IntPtr.Zero;
 
       // Destroy the cached indices for the filter
       m_filterCachedIndices = null;
