@@ -130,7 +130,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data
 
       public IntPtr GetPolygonNative(GeometryPoint[] pnt)
       {
-         return m_MapObjectsLTDataTools.GetPolylineNative(pnt);
+         return m_MapObjectsLTDataTools.GetPolygonNative(pnt);
       }
 
       public void FreeGeometry(IntPtr geometry)

@@ -191,8 +191,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 
 		public IntPtr GetPolygonNative( GeometryPoint[] pnt)
 		{
-			// Polygons are passed to native code through the same routine as polylines.
-			return GetPolylineNativeImpl(pnt);
+			return GetGeometryNative(new List<GeometryPoint[]> { pnt });
 		}
 
 		public IntPtr SubstractVerticesMatchingPolygon(IntPtr polygon1, IntPtr polygon2)
