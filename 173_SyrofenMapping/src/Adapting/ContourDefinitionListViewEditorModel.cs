@@ -250,12 +250,12 @@ namespace Syrofen.Mapping.Adapting
         }
 
         /// <summary>
-        /// Replaces the element at the raw Position, not through ElementIdAt, so the index can
-        /// differ from the row while sorted.
+        /// Replaces the element at the current Position, resolved through ElementIdAt, so sorted
+        /// or filtered rows still map to the right element.
         /// </summary>
         public void UpdateManager(ContourDefinition contourDefinition)
         {
-            ((IObjectListManager)ElementManager).Elements()[Position] = contourDefinition;
+            ((IObjectListManager)ElementManager).Elements()[this.ElementIdAt(Position)] = contourDefinition;
         }
 
         public override int AddNew()
