@@ -47,6 +47,11 @@ namespace Syrofen.Mapping.Adapting
             supportsTransparency)
         {
             m_isMeshReadOnlyState = isMeshReadOnlyState;
+            FieldDefinitionBase fieldNameDef = FieldDefinitionNamed("FieldName") as FieldDefinitionBase;
+            if (fieldNameDef != null)
+            {
+                fieldNameDef.ReadOnly = m_isMeshReadOnlyState;
+            }
         }
 
 
@@ -605,7 +610,7 @@ namespace Syrofen.Mapping.Adapting
                 if (steps == 1.0)
                 {
                     int index = ColorMappingManager.Add();
-                    (ColorMappingManager.ElementAt(index) as ColorMapping).CompareValue = minFieldDef.NumericConversionHandler.StorageDoubleFromViewDouble(min);
+                    (ColorMappingManager.ElementAt(index) as ColorMapping).CompareValue = minFieldDef.NumericConversionHandler.StorageDoubleFromViewDouble(max);
                     (ColorMappingManager.ElementAt(index) as ColorMapping).Color = ((Color)DefaultInitializedColors[0]).ToArgb();
                 }
                 else if (steps > 0.0)
@@ -749,14 +754,13 @@ namespace Syrofen.Mapping.Adapting
 
             for (int i = 0; i < count; i++)
             {
-                // Only string values get a mapping. A non-string value is skipped, but later
-                // values are still written by position i, so the position and the mapping count
-                // must stay in step.
+                // Only string values get a mapping. A non-string value is skipped, and each
+                // mapping is written at the index returned when it is added.
                 if (values[i] is string)
                 {
-                    ColorMappingManager.Add();
-                    (ColorMappingManager.ElementAt(i) as ColorMapping).CompareValue = values[i];
-                    (ColorMappingManager.ElementAt(i) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(((double)i) * colorLength)]).ToArgb();
+                    int index = ColorMappingManager.Add();
+                    (ColorMappingManager.ElementAt(index) as ColorMapping).CompareValue = values[i];
+                    (ColorMappingManager.ElementAt(index) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(((double)i) * colorLength)]).ToArgb();
                 }
             }
 
@@ -872,7 +876,7 @@ namespace Syrofen.Mapping.Adapting
             if (fieldDef != null)
             {
                 // With the 7-argument constructor, m_isMeshReadOnlyState has not been set yet at
-                // this point, so FieldName stays editable.
+                // this point, so the 8-argument constructor applies it again afterwards.
                 fieldDef.ReadOnly = IsMeshReadOnlyState;
             }
 
