@@ -496,6 +496,8 @@ namespace Syrofen.Mapping.Adapting
 
 				PostCalculationProcessorElement.InputFieldIndex = selectedIndex;
 				InputFieldChoices = PostCalculationProcessorData.GetInputFieldChoices();
+
+				InputFieldIndex_ValueSet(this, EventArgs.Empty);
 			}
 			else
 			{
