@@ -42,15 +42,12 @@ namespace Syrofen.Mapping.Adapting
         }
 
         /// <summary>
-        /// Deletes by list index from the attribute manager; an index at or past its Count is
-        /// ignored, so nothing is deleted when the two lists differ in length.
+        /// Called once the profile at the given list index has been removed; deletes the
+        /// attribute elements whose profile no longer exists.
         /// </summary>
         public override void DeleteProfile(int selectedIndex)
         {
-            if (selectedIndex < ProfileAttributeManager.Count)
-            {
-                ProfileAttributeManager.Delete(selectedIndex);
-            }
+            ProfileAttributeManager.Cleanup();
         }
 
         /// <summary>
