@@ -94,10 +94,14 @@ namespace Syrofen.Mapping.Adapting
     }
 
     /// <summary>
-    /// There is no null check, so a null parent throws here despite the parameter name.
+    /// A null parent is answered with false.
     /// </summary>
     public override bool AllowNew(ITreeNodeModel aparentNodeModelOrNull)
     {
+      if (null == aparentNodeModelOrNull)
+      {
+        return false;
+      }
       return ((TooltipsCustomizationTreeNodeModelBase)aparentNodeModelOrNull).AllowNew();
     }
 
