@@ -98,10 +98,9 @@ namespace Syrofen.Mapping.Application
 			{
 				if (m_QuickAttributeSelectionUserControlModel == null)
 				{
-					// Reads the backing field directly, not the lazy property, so the editor model
-					// must already exist, for example through
-					// ElementSymbologyColorCodingDefinitionEditorModel, before this is first read.
-					m_QuickAttributeSelectionUserControlModel = new QuickAttributeSelectionUserControlModel(DomainApplicationModel, m_ElementSymbologyColorCodingDefinitionEditorModel.AvailableFieldCollection, true);
+					// Reads the lazy property, so the editor model is created here if it does not
+					// exist yet.
+					m_QuickAttributeSelectionUserControlModel = new QuickAttributeSelectionUserControlModel(DomainApplicationModel, ElementSymbologyColorCodingDefinitionEditorModel.AvailableFieldCollection, true);
 				}
 
 				return m_QuickAttributeSelectionUserControlModel;
