@@ -380,7 +380,7 @@ namespace Syrofen.Mapping.Application
 
 			NumericFormatter zNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
 			NumericFormatter nfoNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
-			Unit workingUnit = Unit.FromIndex((contourDefinition.ContourField as IUnitizedField).WorkingUnitIndex);
+			Unit workingUnit = (contourDefinition.ContourField is IUnitizedField) ? Unit.FromIndex(((IUnitizedField)contourDefinition.ContourField).WorkingUnitIndex) : nfoNumericFormatter.DisplayUnit;
 
 			DelayIndicatorForm progressForm = null;
 
@@ -417,7 +417,7 @@ namespace Syrofen.Mapping.Application
 
 			NumericFormatter zNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
 			NumericFormatter nfoNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
-			Unit workingUnit = Unit.FromIndex((contourDefinition.ContourField as IUnitizedField).WorkingUnitIndex);
+			Unit workingUnit = (contourDefinition.ContourField is IUnitizedField) ? Unit.FromIndex(((IUnitizedField)contourDefinition.ContourField).WorkingUnitIndex) : nfoNumericFormatter.DisplayUnit;
 
 			DelayIndicatorForm progressForm = null;
 
@@ -464,7 +464,7 @@ namespace Syrofen.Mapping.Application
 
 			NumericFormatter zNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
 			NumericFormatter nfoNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
-			Unit workingUnit = Unit.FromIndex((contourDefinition.ContourField as IUnitizedField).WorkingUnitIndex);
+			Unit workingUnit = (contourDefinition.ContourField is IUnitizedField) ? Unit.FromIndex(((IUnitizedField)contourDefinition.ContourField).WorkingUnitIndex) : nfoNumericFormatter.DisplayUnit;
 
 			DelayIndicatorForm progressForm = null;
 			bool exportContour = false;
@@ -868,7 +868,7 @@ namespace Syrofen.Mapping.Application
 		private void                         GetContourLabelData(ContourDefinition contourDefinition, int[] contourLevels, GeometryPoint[] contourGeometry, int[] contourLengths, DrawingColor[] contourColors, out GeometryPoint[] labelLocations, out char[] labelCharacters, out int[] labelLengths, out DrawingColor[] labelColors)
 		{
 			NumericFormatter numericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
-			Unit workingUnit = Unit.FromIndex((contourDefinition.ContourField as IUnitizedField).WorkingUnitIndex);
+			Unit workingUnit = (contourDefinition.ContourField is IUnitizedField) ? Unit.FromIndex(((IUnitizedField)contourDefinition.ContourField).WorkingUnitIndex) : numericFormatter.DisplayUnit;
 			double[] zValueArray = GetZValuesOfContourLines(contourDefinition, contourLevels, numericFormatter.DisplayUnit, workingUnit);
 			int[] indexedLineIndexArray = GetContourIndexLineIndices(contourDefinition, contourLevels);
 
@@ -971,9 +971,27 @@ namespace Syrofen.Mapping.Application
 
 			#region Initialize Tin Points
 
-			// Unlike GetContourData, this does not switch to the scenario's alternative field.
-			// Values come from the field as it is currently set.
-			IHmIDToDoubleDictionary idToValueHashtable = (IHmIDToDoubleDictionary)domainField.GetValues();
+			// Like GetContourData, this switches to the scenario's alternative field, so values
+			// come from the given scenario.
+			if (domainField is IDomainElementField)
+			{
+				IDomainElementField originalDomainField = (IDomainElementField)domainField;
+				IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element(scenarioId);
+				int alternativeId = scenario.AlternativeID(originalDomainField.AlternativeType.Id);
+				domainField = (IDomainField)domainDataSet.FieldManager.AlternativeField(originalDomainField.Name, originalDomainField.AlternativeType.Id, originalDomainField.DomainElementType.Id, alternativeId);
+			}
+
+			IAlternativeField domainFieldAsAlternativeField = domainField as IAlternativeField;
+			IHmIDToDoubleDictionary idToValueHashtable;
+			if (domainFieldAsAlternativeField != null)
+			{
+				SetAlternativeFieldToScenario(domainFieldAsAlternativeField, scenarioId);
+				idToValueHashtable = (IHmIDToDoubleDictionary)domainFieldAsAlternativeField.GetValues();
+			}
+			else
+			{
+				idToValueHashtable = (IHmIDToDoubleDictionary)domainField.GetValues();
+			}
 
 			IList tinPointList = new ArrayList();
 			object supportData = GetContourElementTypeSupportData((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
@@ -1138,7 +1156,7 @@ namespace Syrofen.Mapping.Application
 							startedUpdate = true;
 						}
 
-						CreateContourLegend(contourDefinition);
+						CreateContourLegend(contourDefinition, domainProject);
 					}
 				}
 
@@ -1149,7 +1167,7 @@ namespace Syrofen.Mapping.Application
 			}
 		}
 
-		private void                         CreateContourLegend(ContourDefinition contourDefinition)
+		private void                         CreateContourLegend(ContourDefinition contourDefinition, IDomainProject domainProject = null)
 		{
 			if (contourDefinition == null)
 			{
@@ -1157,7 +1175,8 @@ namespace Syrofen.Mapping.Application
 			}
 
 			IDomainField contourField = contourDefinition.ContourField;
-			NumericFormatter nfoNumericFormatter = ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourField.FieldType.NumericFormatterName];
+			IProject legendProject = (domainProject != null) ? (IProject)domainProject : ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject;
+			NumericFormatter nfoNumericFormatter = legendProject.NumericPresentationManager[contourField.FieldType.NumericFormatterName];
 
 			/* Label */
 			string columnHeader = "Legend: " + contourField.Label + " (" + nfoNumericFormatter.DisplayUnitLabel + ")";
@@ -1228,10 +1247,10 @@ namespace Syrofen.Mapping.Application
 
 			if (legendTextArray != null && legendTextArray.Length > 0)
 			{
-				FeatureManager.CreateContourLegend((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, contourDefinition.ContourID, contourDefinition.Label, columnHeader, colorArray, symbolScaleArray, legendTextArray, proximityOperatorString);
+				FeatureManager.CreateContourLegend((IDomainProject)legendProject, contourDefinition.ContourID, contourDefinition.Label, columnHeader, colorArray, symbolScaleArray, legendTextArray, proximityOperatorString);
 
 				/* Show or hide the legend */
-				FeatureManager.ShowContourLegend((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, contourDefinition.ContourID, contourDefinition.Visible);
+				FeatureManager.ShowContourLegend((IDomainProject)legendProject, contourDefinition.ContourID, contourDefinition.Visible);
 			}
 
 			// The flag is set even when nothing was created, so RebuildContourLegends will retry
