@@ -45,6 +45,12 @@ namespace Syrofen.Mapping.Application
 
       m_viewAssociationsEditorModel = null;
 
+      if (m_viewAssociationsControlller != null)
+      {
+        m_viewAssociationsControlller.Dispose();
+        m_viewAssociationsControlller = null;
+      }
+
       base.Dispose();
     }
 
