@@ -519,16 +519,11 @@ namespace Syrofen.Mapping.Forms
 				// The definition is queued here and removed from the drawing only on Apply or OK.
 				m_RemovedAnnotationDefinitions.Add(AnnotationPropertiesFormModel.ElementSymbologyAnnotationDefinitionEditorModel.CurrentAnnotationDefinition);
 
-				// RemoveElement returns the index now selected, or a negative value when nothing
-				// remains. The id at that index, not the deleted one, is dropped from the pending
-				// maps.
-				int nIndex =((ElementSymbologyAnnotationDefinitionListViewEditorModel)(((ListViewControl)listViewControlAnnotations).ListViewModel)).RemoveElement();
-				if (nIndex >= 0)
-				{
-					int nElementId = ElementSymbologyAnnotationDefinitionEditorModel.ElementIdAt(nIndex);
-					m_AddedAnnotations.Remove(nElementId);
-					m_UnappliedAnnotations.Remove(nElementId);
-				}
+				// The id of the deleted definition is dropped from the pending maps.
+				int nElementId = ElementSymbologyAnnotationDefinitionEditorModel.ElementId;
+				((ElementSymbologyAnnotationDefinitionListViewEditorModel)(((ListViewControl)listViewControlAnnotations).ListViewModel)).RemoveElement();
+				m_AddedAnnotations.Remove(nElementId);
+				m_UnappliedAnnotations.Remove(nElementId);
 				RefreshBoundControls(this, new EventArgs());
 				// Raised by hand so the editor model, the Apply button and the user control follow
 				// the new selection after the removal.
