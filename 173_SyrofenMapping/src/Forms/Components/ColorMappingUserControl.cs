@@ -428,6 +428,9 @@ namespace Syrofen.Mapping.Forms.Components
             // the text grid, and Integer and Double share the numeric grid. A data type not listed
             // here hides every grid and the group box, and the current model and grid keep their
             // previous values.
+            ShowMinMax = false;
+            ShowCalculateRange = false;
+            ShowSteps = false;
             switch (FieldDataType)
             {
                 case FieldDataType.Boolean:
