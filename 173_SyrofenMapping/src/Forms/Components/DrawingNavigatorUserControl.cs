@@ -367,7 +367,7 @@ namespace Syrofen.Mapping.Forms.Components
                 case "ZoomTo":
                     {
                         //selecting an item that was removed results in an exception
-                        if (flexGridControl.Position > CollectionTableEditorModel.Count)
+                        if (flexGridControl.Position >= CollectionTableEditorModel.Count)
                         {
                             break;
                         }
