@@ -86,9 +86,11 @@ namespace Syrofen.Mapping.Forms.Components
 		{
 			if (disposing) 
 			{
-				DisposeEvents();
 				if( this.UserControlModel != null )
+				{
+					DisposeEvents();
 					this.UserControlModel.Dispose();
+				}
 				if( components != null )
 					components.Dispose();
 			}
