@@ -110,13 +110,11 @@ namespace Syrofen.Mapping.Forms
 
          IBindingFieldDefinition elementIDsFieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("ElementIDs");
          // The field definition object comes from the editor model and can outlive this form, so
-         // the Select command is added only the first time; reopening the dialog would otherwise
-         // stack duplicate Select commands.
-         if (elementIDsFieldDefinition.ExtraEditCommands.Count == 0)
-         {
-            elementIDsFieldDefinition.ExtraEditCommands.Add(new CommandItem(TextManager.Current["Select"], new SimpleCommand(EditElementIDs)));
-            ((CommandItem)elementIDsFieldDefinition.ExtraEditCommands[0]).EnabledDelegate = () => true;
-         }
+         // any Select command left by an earlier form is cleared and added again for this form;
+         // reopening the dialog would otherwise stack duplicate Select commands.
+         elementIDsFieldDefinition.ExtraEditCommands.Clear();
+         elementIDsFieldDefinition.ExtraEditCommands.Add(new CommandItem(TextManager.Current["Select"], new SimpleCommand(EditElementIDs)));
+         ((CommandItem)elementIDsFieldDefinition.ExtraEditCommands[0]).EnabledDelegate = () => true;
          fdcElementIDs.FieldDefinition = elementIDsFieldDefinition;
 
          // The extra edit button is forced on here and after every refresh, so element selection
@@ -131,6 +129,7 @@ namespace Syrofen.Mapping.Forms
       //FormMarker:PostCalculationProcessorForm RefreshBoundControlsMarker
       protected override void RefreshBoundControls(object aoSender, EventArgs aea)
       {
+         fdcScenarios.RefreshControls();
          fdcStartTime.RefreshControls();
          fdcStopTime.RefreshControls();
          fdcStatisticType.RefreshControls();
