@@ -38,7 +38,7 @@ namespace Syrofen.Mapping.Support
 			// This clone is what CancelSelection restores and what OnSelectionCancelled reports.
 			// Later edits to the internal selection do not reach it, because the internal
 			// selection keeps its own Hashset copies.
-			m_currentSelectionMemento = (SelectionSetItemCollection)fixedUpSelection.Clone();
+			m_currentSelectionMemento = (fixedUpSelection == null) ? new SelectionSetItemCollection() : (SelectionSetItemCollection)fixedUpSelection.Clone();
 
 			// Listeners get the starting selection straight away, before any add or remove has
 			// run.
