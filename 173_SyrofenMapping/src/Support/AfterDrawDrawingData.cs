@@ -238,11 +238,11 @@ namespace Syrofen.Mapping.Support
 
         public void SetStippledLineData(Syrofen.Support.Support.GeometryPoint[] geometry, int[] lengths, Syrofen.Support.Support.DrawingColor[] colors, float width, AfterDrawColorDataStyle colorDataStyle)
         {
-            // The data are kept unless both counts differ from the geometry length. If only one of
-            // them matches, the arrays are still stored. When the data are rejected, the previous
-            // stippled data stay in place and the error is only traced, never thrown. Null arrays
-            // throw here, before anything is checked.
-            if ((geometry.Length != lengths.Length) && (geometry.Length != colors.Length))
+            // The data are kept when the colour count matches either the element count or the
+            // geometry length. When the data are rejected, the previous stippled data stay in
+            // place and the error is only traced, never thrown. Null arrays throw here, before
+            // anything is checked.
+            if ((lengths.Length != colors.Length) && (geometry.Length != colors.Length))
             {
                 Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, "AfterDrawArgs: SetStippledLines() arguments are not valid.");
             }
