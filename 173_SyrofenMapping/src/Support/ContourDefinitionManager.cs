@@ -115,11 +115,11 @@ namespace Syrofen.Mapping.Support
                     }
                 }
 
-                // Scanning stops at the first entry that was refreshed or recorded, so later
-                // entries are not visited in this call.
+                // Scanning moves on after an entry that was refreshed or recorded, so later
+                // entries are also visited in this call.
                 if (didInvalidate || didUpdateValues)
                 {
-                    break;
+                    continue;
                 }                
             }
         }
