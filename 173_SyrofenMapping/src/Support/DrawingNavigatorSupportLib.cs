@@ -32,12 +32,11 @@ namespace Syrofen.Mapping.Support
         #region IField Members
 
         /// <summary>
-        /// Indexes the ID collection by position, not by element ID, unlike GetValues, which keys
-        /// on the IDs.
+        /// Returns the element ID itself, as GetValues does for each of the IDs.
         /// </summary>
         public object GetValue(int id)
         {
-            return m_elementIDs[id];
+            return id;
         }
 
         /// <summary>
