@@ -149,8 +149,8 @@ namespace Syrofen.Mapping.Support
 
             double start     = MathLibrary.DegreesToRadians(45);
             double end       = MathLibrary.DegreesToRadians(-45);
-            // increment is negative (-90° / 20 = -4.5° in radians), so subtracting it raises the
-            // angle and the arc runs from 45° to 130.5°, not down to -45°.
+            // increment is negative (-90° / 20 = -4.5° in radians), so adding it lowers the
+            // angle and the arc runs from 45° down toward -45°.
             double increment = (end - start)/dimension;
             
             // Only dimension points are placed, so the arc stops one step short of its end angle;
@@ -160,7 +160,7 @@ namespace Syrofen.Mapping.Support
                 // Sin gives x and Cos gives y, so the angle is measured from the positive y axis.
                 x1[i] = radius * Math.Sin(start);
                 y1[i] = radius * Math.Cos(start);
-                start = start - increment;
+                start = start + increment;
             }
 
             x1[x1.Length-1] = 0.0;
