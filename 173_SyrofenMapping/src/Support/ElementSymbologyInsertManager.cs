@@ -219,6 +219,11 @@ namespace Syrofen.Mapping.Support
                     // Incoming data is looked up by the ID the child had before insertion, because
                     // the data is keyed by that old ID.
                     SymbologyDefinitionDataBase incomingDefData = elementSymbology.GetSymbologyDefinitionData(incomingDefinition, oldID);
+                    if (incomingDefData == null)
+                    {
+                        elementSymbology.AddSymbologyDefinitionDataToSymbologyDefinition(selfSymbologyDefinition, false, false, false);
+                        continue;
+                    }
                     ElementSymbologyChild child = (ElementSymbologyChild)elementSymbology;
 
                     SymbologyDefinitionDataBase parentData = null;
