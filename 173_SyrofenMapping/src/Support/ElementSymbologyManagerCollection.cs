@@ -263,7 +263,8 @@ namespace Syrofen.Mapping.Support
                     // This widens the changed attribute list with dependent, count and geometry
                     // fields before any matching. A change to geometry therefore also refreshes
                     // labels that show length or area.
-                    AdjustAttributeList(manager, e.AttributeIds);
+                    if (e.AttributeIds != null)
+                        AdjustAttributeList(manager, e.AttributeIds);
 
                     // A null or empty attribute list means the change is unknown, so every
                     // annotation of the type is refreshed.
@@ -292,17 +293,19 @@ namespace Syrofen.Mapping.Support
                             if (field != null)
                             {
                                 int fieldID = field.Id;
-                                // AttributeIds is enumerated without a null check here. A null
-                                // list, which the annotation branch tolerates, would throw at this
-                                // point.
-                                foreach (int iChangedField in e.AttributeIds)
-                                {
-                                    if (fieldID == iChangedField)
+                                // A null list means the change is unknown, as for the
+                                // annotations, so the color coding is refreshed.
+                                if (e.AttributeIds == null)
+                                    bColorCodingAffected = true;
+                                else
+                                    foreach (int iChangedField in e.AttributeIds)
                                     {
-                                        bColorCodingAffected = true;
-                                        break;
+                                        if (fieldID == iChangedField)
+                                        {
+                                            bColorCodingAffected = true;
+                                            break;
+                                        }
                                     }
-                                }
                                 if (bColorCodingAffected)
                                     break;
                             }
