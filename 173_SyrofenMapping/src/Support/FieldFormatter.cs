@@ -145,9 +145,9 @@ public class UnitizedFieldFormatter : FieldFormatter
 		m_formatter = numericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName];
 		m_storageUnit = UnitConversionManager.Current.UnitAt(((IUnitizedField)field).StorageUnitIndex);
         // The special replacement text in the prefix or suffix becomes the display unit label.
-        // Braces already in the text would be read as format items by string.Format.
-        m_prefix = string.Format(prefix.Replace(TextManager.Current["hms.AnnotationPropertiesFormatterDisplayUnitLabelSpecialReplacementCharacter"], "{0}"), m_formatter.DisplayUnit.Label);
-        m_suffix = string.Format(suffix.Replace(TextManager.Current["hms.AnnotationPropertiesFormatterDisplayUnitLabelSpecialReplacementCharacter"], "{0}"), m_formatter.DisplayUnit.Label);
+        // Braces already in the text are kept as they are.
+        m_prefix = prefix.Replace(TextManager.Current["hms.AnnotationPropertiesFormatterDisplayUnitLabelSpecialReplacementCharacter"], m_formatter.DisplayUnit.Label);
+        m_suffix = suffix.Replace(TextManager.Current["hms.AnnotationPropertiesFormatterDisplayUnitLabelSpecialReplacementCharacter"], m_formatter.DisplayUnit.Label);
 		m_cachedNAString = TextManager.Current["NoDataAvailable_ShortText"];
 	}
 
