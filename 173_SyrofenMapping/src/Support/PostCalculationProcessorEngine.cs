@@ -472,6 +472,7 @@ namespace Syrofen.Mapping.Support
             // Collects only non-null, non-NaN values, so the count may be less than the range
             // length.
             var values = new DoubleCollection(stopTimeIndex - startTimeIndex + 1);
+            var valueTimes = new DoubleCollection(stopTimeIndex - startTimeIndex + 1);
 
             INumericalEngine engine = domainDataSet.NumericalEngine(domainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
             IResultDataConnection resultConnectionType = engine.ResultDataConnection;
@@ -523,6 +524,7 @@ namespace Syrofen.Mapping.Support
                         if (!double.IsNaN(val))
                         {
                             values.Add(val);
+                            valueTimes.Add(timeStepsInSeconds[i - startTimeIndex]);
                         }
                     }
                 }
@@ -548,7 +550,7 @@ namespace Syrofen.Mapping.Support
 
                     case PostCalculationProcessorElement.PostCalculationProcessorStatisticType.TimeWeightedMean:
                         //get time weighted mean val.
-                        return this.GetTimeWeightedMeanValue(values, timeStepsInSeconds);
+                        return this.GetTimeWeightedMeanValue(values, valueTimes.ToArray());
 
                     case PostCalculationProcessorElement.PostCalculationProcessorStatisticType.Minimum:
                         //get minimum val.
@@ -595,7 +597,7 @@ namespace Syrofen.Mapping.Support
             }
 
             double timeWeightedSum = 0;
-            // Pairs values with times by position, which assumes none were skipped as null or NaN.
+            // Pairs values with times by position; the caller passes one time per collected value.
             for (int i = 1; i < values.Count; i++)
             {
                 timeWeightedSum += (values[i - 1] * (timeStepsInSeconds[i] - timeStepsInSeconds[i - 1]));
