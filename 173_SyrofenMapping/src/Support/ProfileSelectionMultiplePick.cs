@@ -481,9 +481,11 @@ namespace Syrofen.Mapping.Support
 						break;
 					case DomainElementShapeType.Point:
 					case DomainElementShapeType.Polygon:
-						// Polygon-shaped types are cached as node types as well, apart from the
-						// excluded ids.
-						if(elem.Id != 73 && 
+						// Polygon-shaped types that participate in the network are cached as node
+						// types as well, apart from the excluded ids.
+						if((elem.DomainElementShapeType() == DomainElementShapeType.Point ||
+							(polygonTypeIdsThatParticipateInNetwork != null && polygonTypeIdsThatParticipateInNetwork.Contains(elem.Id))) &&
+							elem.Id != 73 && 
 							elem.Id != 810 &&
 							elem.Id != 23 &&
 							elem.Id != 70)
