@@ -303,9 +303,9 @@ namespace Syrofen.Mapping.Forms
 
         private void QueryParametersPropertyGridEditorModel_SingleSelectionEnded(object sender, SelectionEndedEventArgs e)
         {
-            // A pick that was not cancelled counts as "yes to all": the rest of the queued prompts
-            // are dropped and the current selection is committed.
-            bool yesToAll = !e.Cancelled;
+            // A cancelled pick counts as "yes to all": the rest of the queued prompts are dropped
+            // and the values picked so far are committed.
+            bool yesToAll = e.Cancelled;
 
             if (yesToAll)
             {

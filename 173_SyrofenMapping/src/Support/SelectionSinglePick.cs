@@ -167,7 +167,7 @@ namespace Syrofen.Mapping.Support
         // The id is stored before SelectionEnded is raised, so handlers that read
         // SelectedElementId see the new pick.
         m_selectedElementId = id;
-        OnSelectionEnded(id, true);
+        OnSelectionEnded(id, false);
         SelectionCompleted = true;
 
 
@@ -219,7 +219,7 @@ namespace Syrofen.Mapping.Support
     {
       m_cancelled = true;
       // Reports -1 as the id so handlers can tell a cancel from a real pick.
-      OnSelectionEnded(-1, false);
+      OnSelectionEnded(-1, true);
       SelectionCompleted = true;
     }
 

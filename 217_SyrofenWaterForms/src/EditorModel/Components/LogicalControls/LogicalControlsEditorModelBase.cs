@@ -1759,9 +1759,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             SinglePick.SelectionEnded -= new SelectionEndedEventHandler(SinglePick_SelectionEnded);
             SinglePick = null;
 
-            // Set the field. SelectionSinglePick reports a completed pick with Cancelled true and
-            // a cancel with Cancelled false (id -1).
-            if (e.Cancelled)
+            // Set the field unless the pick was cancelled (id -1).
+            if (!e.Cancelled)
             {
                 // The Simple action type must be intercepted
                 var field = (IBindingFieldDefinition)FieldDefinitionNamed(SingleSelectFieldName);

@@ -316,7 +316,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 			{
 				// Only this branch applies the picked id, replaces the pump grid model and
 				// replots; any other outcome leaves the current station as it was.
-				if (e.Cancelled)
+				if (!e.Cancelled)
 				{
 					fdcPumpStation.FieldDefinition.Value = e.Id;
 					CombinationPumpCurveFormModel.SingleElementEditorModel.Commit();

@@ -791,7 +791,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 						SinglePick_SelectionEnded
 					);
 			
-				if(e.Cancelled)
+				if(!e.Cancelled)
 				{
 					fieldDefinitionControlElementId.FieldDefinition.Value = e.Id;
 					
