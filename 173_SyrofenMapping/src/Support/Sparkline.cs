@@ -39,9 +39,9 @@ namespace Syrofen.Mapping.Support
             SparklineSettings sparklineSettings, bool ifShowOutOfRangeSparkline, IDomainElementEditorModel tableModel, ColumnDefinition colDef, FlexTableFormModel flexTableFormModel,
             DrawingColor sparklineMaxColor, DrawingColor sparklineMinColor)
         {
-            // Reads the project through m_flexTableFormModel before the flexTableFormModel
-            // argument is stored below, so this call uses the model left by an earlier call to
-            // this class.
+            // Stores the flexTableFormModel argument first, so the project is read from the
+            // table that is being painted now.
+            m_flexTableFormModel = flexTableFormModel;
             IDomainProject domainProject = (IDomainProject)m_flexTableFormModel.CurrentProject;
             double[] xValues, yValues;
 
@@ -134,6 +134,7 @@ namespace Syrofen.Mapping.Support
             sparklineForm.InitializeForQuickGraphSettings(field.Label);
             
             sparklineForm.IsMinValueSpecified = sparklineSettings.isMinValueSpecified;
+            sparklineForm.IsMaxValueSpecified = sparklineSettings.isMaxValueSpecified;
             sparklineForm.SparklineMinValue = sparklineSettings.MinValue;
             sparklineForm.SparklineMaxValue = sparklineSettings.MaxValue;
 
@@ -145,6 +146,7 @@ namespace Syrofen.Mapping.Support
                 sparklineSettings.MinValue = sparklineForm.SparklineMinValue;
                 sparklineSettings.MaxValue = sparklineForm.SparklineMaxValue;
                 sparklineSettings.isMinValueSpecified = sparklineForm.IsMinValueSpecified;
+                sparklineSettings.isMaxValueSpecified = sparklineForm.IsMaxValueSpecified;
             }
             else
             {
@@ -205,9 +207,9 @@ namespace Syrofen.Mapping.Support
         
         public virtual void getSparklineYCoordinateValues(int rowIndex, SparklineSettings sparklineSettings, out double[] xValues, out double[] yValues,IDomainElementEditorModel tableModel)
         {
-            // The check allows rowIndex == Count, so the case where rowIndex equals Count reaches
-            // ElementIdAt. Null outputs tell callers that nothing can be drawn.
-            if (rowIndex < 0 || rowIndex > tableModel.Count)
+            // Rows outside 0..Count-1, such as the new-row line, have no element. Null outputs
+            // tell callers that nothing can be drawn.
+            if (rowIndex < 0 || rowIndex >= tableModel.Count)
             {
                 xValues = null;
                 yValues = null;
@@ -578,18 +580,16 @@ namespace Syrofen.Mapping.Support
                     originalSubcoordinates.Add(currentPoint);
 
                 currentPoint = nextPoint;
+            }
 
-                // Flushes the run that is still open. The last in-range sample is not added to it,
-                // so that run stops at the point before the last one.
-                if (i == yValues.Length - 1)
-                {
-                    if (originalSubcoordinates.Count > 0)
-                    {
-                        PointF[] subcoordinates = originalSubcoordinates.ToArray(typeof(PointF)) as PointF[];
-                        PointF[] subcoordinatePoints = SparklineLibrary.getCoordinatePoints(bounds, subcoordinates, maxYCoordinateValue, minYCoordinateValue, (float)xValues[xValues.Length - 1]);
-                        graphicDrawLines(graphics, sparklinePen, subcoordinatePoints);
-                    }
-                }
+            // Flushes the run that is still open, ending it at the last in-range sample.
+            if (!currentPointOverflow && !currentPointUnderflow)
+                originalSubcoordinates.Add(currentPoint);
+            if (originalSubcoordinates.Count > 0)
+            {
+                PointF[] subcoordinates = originalSubcoordinates.ToArray(typeof(PointF)) as PointF[];
+                PointF[] subcoordinatePoints = SparklineLibrary.getCoordinatePoints(bounds, subcoordinates, maxYCoordinateValue, minYCoordinateValue, (float)xValues[xValues.Length - 1]);
+                graphicDrawLines(graphics, sparklinePen, subcoordinatePoints);
             }
 
         }
