@@ -133,7 +133,10 @@ namespace Syrofen.Mapping.Support
 
       // Set after loading because the Add calls above advanced m_lastId through GetNextID.
       // Example: loaded IDs 3 and 7 give m_lastId 7, so the next new definition gets ID 8.
-      m_lastId = lastId;
+      if (count > 0)
+      {
+        m_lastId = lastId;
+      }
     }
 
     public void Write(IStorageWriteStream stream)
