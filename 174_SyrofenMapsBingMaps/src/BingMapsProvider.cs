@@ -31,6 +31,8 @@ namespace Syrofen.Maps.BingMaps
         private double m_latitude;
         private GeometryPoint m_bingMapOffsetInWorldUnits;
         private GeometryPoint m_bingMapScaleFactorFeetPerPixel;
+        private double[,] m_bingMapInverseTransformation;
+        private Unit m_imageUnit;
 
         #endregion
 
@@ -128,6 +130,8 @@ namespace Syrofen.Maps.BingMaps
             GeometryPoint controlPoint1OffsetInWorldUnitsBasedOnLatLong = GetOffset(
                 processedControlPoints[0], LevelOfDetail, imageUnit, drawingOffset, bingMapScaleFactorFeetPerPixel, matPlan);
             BingMapOffsetInWorldUnits = controlPoint1OffsetInWorldUnitsBasedOnLatLong;
+            m_bingMapInverseTransformation = matPlanInv;
+            m_imageUnit = imageUnit;
 
             // Whole-map and tile sizes, first in feet and then in the image unit. Both use one
             // scale for X and Y.
@@ -582,11 +586,19 @@ namespace Syrofen.Maps.BingMaps
             GeometryPoint bingMapScaleFactor, GeometryPoint bingMapOffsetInWorldUnits, out double latitude, out double longitude)
         {
             GeometryPoint vectorDifferenceForInput = new GeometryPoint(0, 0);
-            // Removes the stored placement offset and divides by the feet-per-pixel scale. The
-            // values come from the last QueryForTiles call; before that call the scale is zero,
-            // which makes the division produce infinity or NaN.
+            // Removes the stored placement offset, undoes the stored matrix and image unit, and
+            // divides by the feet-per-pixel scale. The values come from the last QueryForTiles
+            // call; before that call the scale is zero, which makes the division produce infinity
+            // or NaN.
             vectorDifferenceForInput.X = coordinate.X - bingMapOffsetInWorldUnits.X;
             vectorDifferenceForInput.Y = coordinate.Y - bingMapOffsetInWorldUnits.Y;
+
+            if (m_bingMapInverseTransformation != null)
+            {
+                ApplyTransformation(ref vectorDifferenceForInput, m_bingMapInverseTransformation);
+                vectorDifferenceForInput.X = m_imageUnit.ConvertFrom(vectorDifferenceForInput.X, Unit.Feet);
+                vectorDifferenceForInput.Y = m_imageUnit.ConvertFrom(vectorDifferenceForInput.Y, Unit.Feet);
+            }
 
             vectorDifferenceForInput.X /= bingMapScaleFactor.X;
             vectorDifferenceForInput.Y /= bingMapScaleFactor.Y;
