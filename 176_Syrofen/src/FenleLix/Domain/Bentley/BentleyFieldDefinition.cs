@@ -215,8 +215,8 @@ namespace Syrofen.FenleLix.Domain.Bentley
 
         public override FieldDefinition CreateCopy()
         {
-            // The scenario category is not passed on, so a copy has the default category.
-            return new CollectionFieldDefinition(this.Label, _SourceFieldDefs.ToArray())
+            // The scenario category is passed on, so a copy keeps the original category.
+            return new CollectionFieldDefinition(this.Label, this.AltType, _SourceFieldDefs.ToArray())
             {
                 _Values = _Values.Select(fdefs => fdefs.CreateCopy()).ToList()
             };
