@@ -75,6 +75,7 @@ namespace Syrofen.FenleLix.Domain.MDX
             AddDoubleAttribute(PEAKINGFACTORA, 0, false);
             AddDoubleAttribute(PEAKINGFACTORB, 0,false);
             AddDoubleAttribute(MAXTOC, 0, false);
+            AddDoubleAttribute(IMPERMEABILITYFACTOR, 0, false);
             
         }
 
