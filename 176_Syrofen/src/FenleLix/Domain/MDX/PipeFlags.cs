@@ -51,6 +51,7 @@ namespace Syrofen.FenleLix.Domain.MDX
         {
             // Only names registered here are parsed as attributes. A constant declared above but
             // not listed here has no attribute definition.
+            AddBoolAttribute(TIMEOFENTRY, false);
             AddBoolAttribute(USIL, false);
             AddBoolAttribute(DIAMETER, false);
             AddBoolAttribute(CONNECTIONHEIGHT, false);
