@@ -24,6 +24,7 @@ namespace Syrofen.FenleLix.Domain.MDX
             // The base call must stay first so the pond's InvertLevel and DepthAreas definitions
             // are kept.
             base.InitializeAttributeDefinitions();
+            AddDoubleAttribute(SITETESTVALUE, 0, false);
             AddDoubleAttribute(INFILTRATIONCOEFFICIENTBASE, 0, false);
             AddDoubleAttribute(INFILTRATIONCOEFFICIENTSIDE, 0, false);
             AddDoubleAttribute(POROSITY, 0, false);
