@@ -129,8 +129,11 @@ namespace Syrofen.FenleLix.Domain {
         /// </summary>
         public virtual ISchemaElement Map(ISchemaElement source) {
             if (!_ElementMap.ContainsKey(source.Label)) {
+                ISchemaElement previousSource = _Source;
+                ISchemaElement previousTarget = _Target;
                 _Source = source;
                 _Target = GetNewTarget();
+                ISchemaElement target = _Target;
                 // The target goes into the map before the fields are mapped, so a nested Map call
                 // for the same label during mapping gets this target back instead of building a
                 // second one.
@@ -138,7 +141,9 @@ namespace Syrofen.FenleLix.Domain {
                 _FieldMaps.ForEach(item => {
                     MapField(item);
                 });
-                return _Target;
+                _Source = previousSource;
+                _Target = previousTarget;
+                return target;
             }
             else
                 return _ElementMap[source.Label];
