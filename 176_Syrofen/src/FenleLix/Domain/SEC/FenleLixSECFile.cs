@@ -72,11 +72,14 @@ namespace Syrofen.FenleLix.Domain.SEC
         {
             // Returns 0 once the numbers are used up; callers can tell failure from success
             // because numbering starts at 1.
+            while (_ConduitDefinitions.Any(def => def.ID == _CurrentIndex))
+            { _CurrentIndex++; }
+
             if (_CurrentIndex > 999)
             { return 0; }
             
-            // Numbers come only from this counter, so definitions read through
-            // AddNewConduitDefinitionFromSource can share a number with new sections.
+            // Numbers come from this counter, which skips numbers already held by definitions
+            // read through AddNewConduitDefinitionFromSource.
             var circularDef = new FenleLixSECConduitDef(_CurrentIndex++);
 
             _ConduitDefinitions.Add(circularDef);
