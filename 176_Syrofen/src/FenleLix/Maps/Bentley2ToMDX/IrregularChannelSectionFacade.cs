@@ -50,7 +50,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 			_RiseInMM = ConvertFromWorkingLengthUnit(maxHeight-minHeight, Unit.Millimeters);
 			_SpanInMM = ConvertFromWorkingLengthUnit(maxWidth-minWidth, Unit.Millimeters);
 			
-			if(minHeight > 0 ||  maxHeight > 0)
+			if(minHeight != 0 ||  minWidth != 0)
 			{
 				_Points = (from point in _Points
 						   select new GeometryPoint(point.X-minWidth, point.Y-minHeight)).ToArray();
