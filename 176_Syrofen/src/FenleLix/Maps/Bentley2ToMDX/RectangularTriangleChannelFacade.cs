@@ -49,8 +49,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 					{
 						new GeometryPoint(0,0),
 						new GeometryPoint(_triangHeightInFt, _spanInFt-unitFactor),
-						new GeometryPoint(_triangHeightInFt+_riseInFt, _spanInFt),
-						new GeometryPoint()
+						new GeometryPoint(_triangHeightInFt+_riseInFt, _spanInFt)
 					});
         }        
         #endregion
