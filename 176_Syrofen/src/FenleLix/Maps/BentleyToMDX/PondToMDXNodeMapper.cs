@@ -280,7 +280,7 @@ namespace Syrofen.FenleLix.Maps.BentleyToMDX
 
         /// <summary>
         /// Only V-notch and rectangular weirs select a target. For any other weir type, weir stays
-        /// null when the invert level is written.
+        /// null and nothing is written.
         /// </summary>
         private void MapWeirData(FieldDefinitionManager weirRow, OnlineControl onlineControl)
         {
@@ -303,7 +303,8 @@ namespace Syrofen.FenleLix.Maps.BentleyToMDX
                     break;
             }
 
-            weir["InvertLevel"] = weirRow.GetFieldValue("OutletStructureList_Elevation");
+            if (weir != null)
+                weir["InvertLevel"] = weirRow.GetFieldValue("OutletStructureList_Elevation");
         }
 
         private void MapRatingTable(FieldDefinitionManager ratingTableRow, OnlineControl onlineControl)
