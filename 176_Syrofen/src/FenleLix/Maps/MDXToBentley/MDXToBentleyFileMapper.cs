@@ -60,16 +60,22 @@ namespace Syrofen.FenleLix.Maps.MDXToBentley
                 cv = (double)designCriteria["Cv"];
             }
 
+            var earlierCatchments = new HashSet<Catchment>(_Factory.GetElementsOfItemType<Catchment>("Catchment"));
+
             // Nodes, ponds and catchments are created as a side effect of converting each pipe.
             foreach (Pipe pipe in net.GetChild("Pipes").GetChildren())
             {
                 _Factory.ConvertElement("Conduit", pipe);
             }
 
-            // This runs after the pipe loop and writes Cv on every catchment the factory holds so
-            // far, not only this network's.
+            // This runs after the pipe loop and writes Cv only on the catchments created for this
+            // network.
             foreach (Catchment catchment in _Factory.GetElementsOfItemType<Catchment>("Catchment"))
             {
+                if (earlierCatchments.Contains(catchment))
+                {
+                    continue;
+                }
                 catchment["Hydrologic_Cv"] = cv;
             }
         }
