@@ -25,6 +25,8 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Data
 		Dictionary<int, FenleLixBranch> _BranchMap = new Dictionary<int,FenleLixBranch>();
 
 		FenleLixBranch _CrummyBranch = new FenleLixBranch(-2);
+
+		bool _BranchMapBuilt = false;
 		#endregion
 
 		#region Methods
@@ -44,6 +46,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Data
 			//The branch with index zero will always be the start branch, 
 			//unless we wind up setting up a crummy branch for orphan inlets
 			_StartBranch = Math.Min(pipe.BranchID, _StartBranch);
+			_BranchMapBuilt = false;
 			AddToBranch(pipe);
 			ManageNode(pipe.StartNode, pipe.BranchID);
 			ManageNode(pipe.StopNode, pipe.BranchID);
@@ -74,9 +77,12 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Data
 				return _CrummyBranch.GetBranchPipes().Union(_BranchMap.Values.SelectMany(branch => branch.GetBranchPipes())).ToList();
 			}
 			
-			// Each call adds incoming links again, so calling this twice would list tributary
-			// pipes twice.
-			BuildBranchMap();
+			// Incoming links are added once and kept until another branch pipe is added.
+			if (!_BranchMapBuilt)
+			{
+				BuildBranchMap();
+				_BranchMapBuilt = true;
+			}
 			return _BranchMap[_StartBranch].GetSortedPipeList();
 		}
 
