@@ -114,6 +114,8 @@ namespace Syrofen.ModelBuilder
                 }
 
                 m_colCount = 0;
+                m_usedFieldLinks.Clear();
+                m_usedLabelList.Clear();
 
                 IList tablelinks = cLink.GetGroupedExternalTableLinksSelected();
 
@@ -127,6 +129,9 @@ namespace Syrofen.ModelBuilder
                     // GetFieldValue read from it.
                     externalDatabaseType.InitializeTableRecords( atablelink, cLink, SyncDirection.SyncIn );
 
+                    int firstFieldIndex = m_usedFieldLinks.Count;
+                    int remaining = count;
+
                     foreach ( HmExternalFieldLink fieldLink in atablelink.ExternalFieldLinks )
                     {
                         // Field links with attribute ID 0 are skipped and give no column.
@@ -139,18 +144,18 @@ namespace Syrofen.ModelBuilder
 
                     // Stops once every selected element has been matched, so with 3 selected
                     // elements the rest of the records are not read after the third match.
-                    while ( ( count > 0 ) && ( externalDatabaseType.MoveNext() ) )
+                    while ( ( remaining > 0 ) && ( externalDatabaseType.MoveNext() ) )
                     {
                         CustomerExtDElement element;
                         // The key field value is compared as a string with the element label.
                         string keyFieldValue = externalDatabaseType.GetFieldValue( atablelink.KeyField ).ToString();
                         if ( elementDictionary.TryGetValue( keyFieldValue, out element ) )
                         {
-                            foreach ( HmExternalFieldLink fieldLink in m_usedFieldLinks )
+                            foreach ( HmExternalFieldLink fieldLink in m_usedFieldLinks.GetRange( firstFieldIndex, m_usedFieldLinks.Count - firstFieldIndex ) )
                             {
                                 element.SyncFieldLinkIn( fieldLink, externalDatabaseType );
                             }
-                            count--;
+                            remaining--;
                         }
                     }
 
