@@ -1023,8 +1023,14 @@ namespace Syrofen.ModelBuilder
         private bool IsMatchingFeature(ICADFileDataSet datasetIterator, string fieldName, object featureValue)
         {
             // Object.Equals on boxed values also compares types, so featureValue must have the
-            // same runtime type as the field value, for example a long for ECClassId.
-            return datasetIterator.Fields[fieldName].Value.Equals(featureValue);
+            // same runtime type as the field value, for example a long for ECClassId. A string
+            // feature name is compared with the field value's ToString text, as it was stored.
+            object fieldValue = datasetIterator.Fields[fieldName].Value;
+            if (featureValue is string && fieldValue != null && !(fieldValue is string))
+            {
+                return fieldValue.ToString().Equals(featureValue);
+            }
+            return fieldValue.Equals(featureValue);
         }
 
         private string GenerateFeatureLabel(ICADFileDataSet entityDataSet, string prefix)
