@@ -559,9 +559,10 @@ namespace Syrofen.ModelBuilder
                 return true;
             }
 
-            // On a failed open the disposed file object is still held in m_ACADFile, so later
-            // ACADFile null checks do not see the failure.
+            // On a failed open the file object is disposed and cleared, so later ACADFile null
+            // checks see the failure.
             m_ACADFile.Dispose();
+            m_ACADFile = null;
             return false;
         }
 
