@@ -655,7 +655,7 @@ namespace Syrofen.ModelBuilder
 
                     int matchingID;
                     //try find a matching object in existing list
-                    if (this.existingIDToGeometryMap.Count > 0 && xKeys.TryGetValue(this.CreateHashString(xList.ToArray(), md5Hash), out matchingID))
+                    if (this.existingIDToGeometryMap.Count > 0 && xKeys.TryGetValue(this.CreateHashString(xList.ToArray(), md5Hash), out matchingID) && this.existingIDToGeometryMap.Contains(matchingID))
                     {
                         existingIDToGeometryMap.Remove(matchingID);
                         this.matchingIDs.Add(enumerator.Int32Key, matchingID);
