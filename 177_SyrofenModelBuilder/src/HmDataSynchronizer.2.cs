@@ -910,7 +910,7 @@ namespace Syrofen.ModelBuilder
 					// A newly created pipe becomes the element list for the field and geometry
 					// updates below. With a searcher it is wrapped directly, and otherwise it is
 					// read back from the pipe map where it was just added.
-					if (elements == null)
+					if (elements == null || elements.Count == 0)
 					{
 						if (searcher != null)
 						{
