@@ -452,10 +452,9 @@ namespace Syrofen.ModelBuilder
             object key = pointToPipeInGISDict[currentPoint][0];
             HashSet<object> processedLinkKeys = new HashSet<object>();
 
-            // Runs once per distinct end point, one more than the number of segments in an open
-            // chain. In the last round no new key is found and key is still the last segment; its
-            // interior points are added again.
-            for (int i = 0; i < pointToPipeInGISDict.Count; ++i)
+            // Runs once per segment in an open chain, one less than the number of distinct end
+            // points; the final end point is added after the loop.
+            for (int i = 0; i < pointToPipeInGISDict.Count - 1; ++i)
             {
                 retVal.Add(currentPoint);
 
@@ -479,6 +478,8 @@ namespace Syrofen.ModelBuilder
 
                 currentPoint = points.Last<GeometryPoint>();
             }
+
+            retVal.Add(currentPoint);
 
             return retVal.ToArray();
         }
