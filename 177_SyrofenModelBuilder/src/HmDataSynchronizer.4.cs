@@ -612,7 +612,7 @@ namespace Syrofen.ModelBuilder
 						}
 
 
-						string elementName = ExternalDatabaseLink.ExternalDatabaseType.GetFieldValue(atablelink.KeyField).ToString();
+						string elementName = Convert.ToString(databaseAccessor.GetFieldValue(atablelink.KeyField), CultureInfo.InvariantCulture);
 
 						AddSimpleStatusResult(SyncResult.SyncFieldWriteError, elementIDOrCollectionIndex, elementName, fieldLink.Attribute.Label, ex.Message, valueString);
 					}
