@@ -329,7 +329,8 @@ namespace Syrofen.ModelBuilder
 
                     foreach (IExternalTableLink externalTableLink in ExternalDatabaseLink.ExternalTableLinks)
                     {
-                        IExternalTableLink tableLink = externalTableLinks[externalTableLink.Label];
+                        IExternalTableLink tableLink;
+                        externalTableLinks.TryGetValue(externalTableLink.Label, out tableLink);
                         if (tableLink != null)
                         {
                             externalTableLink.ElementTypeDefinition = tableLink.ElementTypeDefinition;
@@ -766,7 +767,7 @@ namespace Syrofen.ModelBuilder
                     // Map it
                     AddNodeToMap(domainElement, tablelink.ElementType);
 
-                    if (domainElements == null)
+                    if (domainElements == null || domainElements.Count == 0)
                     {
                         // A spatially matched row has no label mapping to look up, so the new node
                         // is used directly.
