@@ -714,10 +714,10 @@ namespace Syrofen.ModelBuilder
             operation = SyncElementOperation.SyncOperationCreated;
             AddPolygonToMap(element);
 
-            // Here polygons is usually an empty collection rather than null, and in that case it
-            // stays empty. With a searcher and a null collection, the new element is wrapped
-            // directly. Without a searcher, it is re-fetched by key.
-            if (polygons == null)
+            // Here polygons is null or an empty collection, and it is filled in either case. With a
+            // searcher, the new element is wrapped directly. Without a searcher, it is re-fetched
+            // by key.
+            if ((polygons == null) || (polygons.Count == 0))
             {
               if (searcher != null)
               {
