@@ -222,9 +222,9 @@ namespace Syrofen.ModelBuilder {
         return nodeGeometry;
       }
 
-      // The getter never returns null, so once any geometry is cached, the cached point map is
-      // returned and the query below does not run.
-      if (CachedGeometryDictionary != null) {
+      // Once geometry is cached, the cached point map is returned and the query below does not
+      // run.
+      if (m_cachedGeometry != null) {
         return CachedGeometryDictionary.PointDictionary;
       }
 
@@ -279,8 +279,8 @@ namespace Syrofen.ModelBuilder {
         return new GeometryPolylineDictionary();
       }
 
-      // As with points, the always-present cache short-circuits the database query.
-      if (CachedGeometryDictionary != null) {
+      // As with points, a present cache short-circuits the database query.
+      if (m_cachedGeometry != null) {
         return CachedGeometryDictionary.PolylineDictionary;
       }
 
@@ -324,8 +324,8 @@ namespace Syrofen.ModelBuilder {
         return polygonGeometry;
       }
 
-      // As with points, the always-present cache short-circuits the database query.
-      if (CachedGeometryDictionary != null) {
+      // As with points, a present cache short-circuits the database query.
+      if (m_cachedGeometry != null) {
         return CachedGeometryDictionary.PolygonDictionary;
       }
 
@@ -581,12 +581,13 @@ namespace Syrofen.ModelBuilder {
       }
 
       // A property is removed only if it maps to no DataColumn type, such as geometry or arrays.
-      // Key and geometry field names are compared upper-cased against the link values as stored.
+      // The key field name is compared upper-cased against the link value as stored; the
+      // geometry field name is compared ignoring case.
       List<string> fieldsToRemove = 
         (from IECProperty prop in tableClass
           let upperCaseName = prop.Name.ToUpper()
           where upperCaseName != odbcTableLink.KeyField
-            && upperCaseName != odbcTableLink.SpatialGeometryFieldName
+            && !string.Equals(prop.Name, odbcTableLink.SpatialGeometryFieldName, StringComparison.OrdinalIgnoreCase)
             && !keptFields.ContainsKey(upperCaseName)
             && this.TypeOfField(prop.Type) == null
           select prop.Name).ToList();
@@ -1105,9 +1106,9 @@ namespace Syrofen.ModelBuilder {
       foreach (string fieldName in fieldsToWrite) {
         IECProperty ecProp = this.GetEcPropForField(tableClass, fieldName);
         if (ecProp != null) {
-          // Once one field fails, && short-circuits and WriteOutField is skipped for all later
-          // fields, so they are not written.
-          didWriteFields = didWriteFields && WriteOutField(domainRow[fieldName], targetRow[fieldName]);
+          // A field that is not written makes the result false, but later fields are still
+          // written.
+          didWriteFields = WriteOutField(domainRow[fieldName], targetRow[fieldName]) && didWriteFields;
         }
       }
       return didWriteFields;
