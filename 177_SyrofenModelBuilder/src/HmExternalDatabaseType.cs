@@ -623,8 +623,9 @@ namespace Syrofen.ModelBuilder
 			{
 				string sortDescription = "[" + fieldname + "]" + (sortAscending ? " ASC" : " DESC");
 				// This appends to the existing sort, so InitializeTableRecords must run first to
-				// set the primary key sort. If the sort is empty the result starts with a comma.
-				m_ViewForCachedTable.Sort += "," + sortDescription;
+				// set the primary key sort. If the sort is empty this field becomes the whole sort.
+				string currentSort = m_ViewForCachedTable.Sort;
+				m_ViewForCachedTable.Sort = String.IsNullOrEmpty(currentSort) ? sortDescription : currentSort + "," + sortDescription;
 			}
 		}
 
