@@ -427,9 +427,8 @@ namespace Syrofen.ModelBuilder
 					}
 
 					DataRow drow = dtable.LoadDataRow(oarray, false);
-					// Throws if the feature has no network element, because unboxing a null entry
-					// fails.
-					drow[HmExternalDatabaseLibrary.EIDField]   = (int)htable[ifeature.OID];
+					// A feature with no network element gets a DBNull EID.
+					drow[HmExternalDatabaseLibrary.EIDField]   = htable[ifeature.OID] ?? System.DBNull.Value;
 					drow[HmExternalDatabaseLibrary.LabelField] = label;
 				}
 			}
