@@ -342,7 +342,9 @@ namespace Syrofen.ModelBuilder
       string filename = ((DBFExternalDataSource)dataSource).FileName;
       // The original geometry is captured before the reader is closed, since unchanged rows are
       // written back from it.
-      IDictionary originalGeometry = ((ShapefileDataSourceReader)dataSource).GetGeometryMap(tableLink.KeyField);
+      IDictionary originalGeometry = (dataSource.ShapeType == ShapeType.PointZ || dataSource.ShapeType == ShapeType.PolylineZ)
+          ? ((ShapefileDataSourceReader)dataSource).Get3DGeometryMap(tableLink.KeyField)
+          : ((ShapefileDataSourceReader)dataSource).GetGeometryMap(tableLink.KeyField);
 
       // We can't write to the DBF file with the reader still open...
       ((DBFExternalDataSource)dataSource).Close();
@@ -416,7 +418,7 @@ namespace Syrofen.ModelBuilder
 
     protected override ArrayList GetFieldLinks(IExternalDatabaseLink exdblink, string atablename)
     {
-      ShapefileDataSource source = GetShapefileSource(exdblink.Label);
+      ShapefileDataSource source = GetShapefileSource(atablename);
       if (source != null)
       {
         return GetFieldLinks(source);
