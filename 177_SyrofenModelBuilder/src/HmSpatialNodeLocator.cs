@@ -73,8 +73,12 @@ namespace Syrofen.ModelBuilder
 			// between AddNode and RemoveNode.
 			if (xindex >= 0)
 			{
-				// BinarySearch can land on any of several equal coordinates, so this scans forward
-				// for the matching Id; entries before the hit are not checked.
+				// BinarySearch can land on any of several equal coordinates, so this steps back to
+				// the first equal entry and then scans forward for the matching Id.
+				while ((xindex > 0) && ((double) m_xcoordinates[xindex - 1] == xcoordinate))
+				{
+					xindex--;
+				}
 				while (((double) m_xcoordinates[xindex] == xcoordinate) && 
 					(((IDomainElement) m_xnodes[xindex]).Id != anode.Id))
 				{
@@ -89,6 +93,10 @@ namespace Syrofen.ModelBuilder
 			int yindex = m_ycoordinates.BinarySearch(ycoordinate);
 			if (yindex >= 0)
 			{
+				while ((yindex > 0) && ((double) m_ycoordinates[yindex - 1] == ycoordinate))
+				{
+					yindex--;
+				}
 				while (((double) m_ycoordinates[yindex] == ycoordinate) && 
 					(((IDomainElement) m_ynodes[yindex]).Id != anode.Id))
 				{
