@@ -29,6 +29,25 @@ namespace Syrofen.ModelBuilder
 			m_DeleteElements	= source.DeleteElements;
 			m_PromptBeforeDeletingElements	= source.PromptBeforeDeletingElements;
 			m_CreateReferenceElementsAutomatically  = source.CreateReferenceElementsAutomatically;
+			m_PromptBeforeAddingComponents	= source.m_PromptBeforeAddingComponents;
+			m_UpdateElements	= source.m_UpdateElements;
+			m_PromptBeforeUpdatingElements	= source.m_PromptBeforeUpdatingElements;
+			m_CascadeUpdatesOnOneToManyMappings	= source.m_CascadeUpdatesOnOneToManyMappings;
+			m_PromptBeforeCascadingUpdates	= source.m_PromptBeforeCascadingUpdates;
+			m_RecreateDeletedGISIDs	= source.m_RecreateDeletedGISIDs;
+			m_RemoveMappedGISIDElementsOnly	= source.m_RemoveMappedGISIDElementsOnly;
+			m_internalKeyField	= source.m_internalKeyField;
+			m_TargetScenarioOnSyncIn	= source.m_TargetScenarioOnSyncIn;
+			m_snapshotsEnabled	= source.m_snapshotsEnabled;
+			m_useSnapshotToDetectChanges	= source.m_useSnapshotToDetectChanges;
+			m_useLatestSnapshot	= source.m_useLatestSnapshot;
+			m_userSpecifiedSnapshot	= source.m_userSpecifiedSnapshot;
+			m_useCustomSnapshotBasePath	= source.m_useCustomSnapshotBasePath;
+			m_userDefinedSnapshotBasePath	= source.m_userDefinedSnapshotBasePath;
+			m_useSnapshotSubdirectory	= source.m_useSnapshotSubdirectory;
+			m_snapshotSubdirectory	= source.m_snapshotSubdirectory;
+			m_SpatialJoin	= source.m_SpatialJoin;
+			m_SpatialJoinTolerance	= source.m_SpatialJoinTolerance;
 		}
 		
 		/// <summary>
