@@ -1,6 +1,7 @@
 #region Using
 
 using System.Collections;
+using System.Collections.Generic;
 using System.Text;
 
 using Syrofen.Domain;
@@ -155,12 +156,21 @@ namespace Syrofen.ModelBuilder
       }
       else
       {
+        HashSet<int> selected = new HashSet<int>();
         for (int i = 0; i < this.SelectedIds.Count; ++i)
         {
-          string state = (string)stateFd.GetValueAt(this.SelectedIds[i]);
+          selected.Add(this.SelectedIds[i]);
+        }
+        for (int i = 0; i < Count; ++i)
+        {
+          if (!selected.Contains(ElementIdAt(i)))
+          {
+            continue;
+          }
+          string state = (string)stateFd.GetValueAt(i);
           if (state != "UNMODIFIED")
           {
-            ((DataTableAttributeModel)field).SetValue(this.SelectedIds[i], newValue);
+            ((DataTableAttributeModel)field).SetValue(ElementIdAt(i), newValue);
           }
         }
       }
