@@ -132,7 +132,13 @@ namespace Syrofen.ModelBuilder.Support
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = _X.GetHashCode();
+                hash = (hash * 397) ^ _Y.GetHashCode();
+                hash = (hash * 397) ^ _Z.GetHashCode();
+                return hash;
+            }
         }
 
         public override bool Equals(Object obj)
