@@ -354,6 +354,7 @@ namespace Syrofen.ModelBuilder.Forms
             if (this.m_externalDatabaseLink.ExternalDatabaseType.ID != eTableType.ID)
             {
                 this.m_externalDatabaseLink.ExternalDatabaseType = eTableType;
+                m_comboBoxTableIndex = -1;
                 HandleDatasourceChanged();
             }
         }
@@ -480,6 +481,7 @@ namespace Syrofen.ModelBuilder.Forms
             if (type.BrowseForDataSource(m_externalDatabaseLink, false))
             {
                 m_tempDatabaseType = null;
+                m_comboBoxTableIndex = -1;
                 HandleDatasourceChanged();
                 if (m_externalDatabaseLink.ExternalTableLinks.Count == 0)
                 {
