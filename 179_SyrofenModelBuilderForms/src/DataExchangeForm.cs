@@ -122,7 +122,7 @@ namespace Syrofen.ModelBuilder.Forms {
 			HasPolygonElementTypes = hasPolygonElementTypes;
 			
 			if (currentProject != null) {
-			    this.ModelBuilderFormModel = new ModelBuilderFormModel(arcGisHelper == null, arcGisHelper, (IDomainProject)currentProject);
+			    this.ModelBuilderFormModel = new ModelBuilderFormModel(arcGisHelper == null, arcGisHelper, (IDomainProject)currentProject, nodeFeatureDefinitions, linkFeatureDefnitions, polygonFeatureDefinitions);
                 base.SetFormModel(this.ModelBuilderFormModel);
 				m_ProjectManager = currentProject.ProjectManager;
 				
