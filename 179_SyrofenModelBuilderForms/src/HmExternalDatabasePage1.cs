@@ -456,6 +456,7 @@ namespace Syrofen.ModelBuilder.Forms
 						}
 					}
 				}
+				m_listViewTableLinks_Update(false);
 				m_dataGridPreview_Update();
 				m_textBoxWhere_Update();
 				m_checkBoxWhere_Update();
