@@ -458,7 +458,8 @@ namespace Syrofen.ModelBuilder.Forms
       if ((object)m_externalDatabaseLink.SpatialOptions.CoordinateUnit == null)
       {
         m_comboBoxCoordinateUnit.SelectedIndex = GetIndexOfUnit(GetDisplayUnit(geometryField.Name), m_comboBoxCoordinateUnit.Items);
-        m_externalDatabaseLink.SpatialOptions.CoordinateUnit = (Unit)((HmArrayListRow)m_comboBoxCoordinateUnit.SelectedItem).Value;
+        if (m_comboBoxCoordinateUnit.SelectedIndex >= 0)
+          m_externalDatabaseLink.SpatialOptions.CoordinateUnit = (Unit)((HmArrayListRow)m_comboBoxCoordinateUnit.SelectedItem).Value;
       }
       else
       {
