@@ -191,7 +191,7 @@ namespace Syrofen.ModelBuilder.Forms
 							hasCheckedForSequenceGenerators = true;
 						}
 					}
-					else if ( (string) m_comboBoxOracleSequenceGenerator.SelectedItem == HmExternalDatabaseLibrary.NoneField )
+					else if ( StringLibrary.IsBlank( ( t as HmECExternalTableLink ).SequenceGeneratorName ) || ( t as HmECExternalTableLink ).SequenceGeneratorName == HmExternalDatabaseLibrary.NoneField )
 					{
 						msg = TextManager.Current["MBNoSequenceGeneratorsFound"];
 
