@@ -117,6 +117,10 @@ namespace Syrofen.ModelBuilder.Forms
         /// </summary>
         private void ComboBoxSelectionSet_DataSourceChanged(object sender, EventArgs e)
         {
+            if (comboBoxSelectionSet.SelectedValue == null)
+            {
+                return;
+            }
             ((SelectionSetPickerFormModel)(FormModel)).HandleSelectionChanged((int)comboBoxSelectionSet.SelectedValue);
         }
 
