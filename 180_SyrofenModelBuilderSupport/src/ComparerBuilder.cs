@@ -93,11 +93,14 @@ namespace Syrofen.ModelBuilder.Support
 
         string txtX = x as string;
         string txtY = y as string;
-        // When exactly one side is null the result is -1 whichever side it is, so Compare(null,
-        // "a") and Compare("a", null) both put the first argument first.
-        if (null == x || null == y)
+        // When exactly one side is null, the null side sorts first.
+        if (null == x)
         {
           return -1;
+        }
+        if (null == y)
+        {
+          return 1;
         }
         // A non-string value becomes null through "as", and txtX.CompareTo then throws if x was
         // not a string.
@@ -150,24 +153,24 @@ namespace Syrofen.ModelBuilder.Support
       public int Compare(object x, object y)
       {
         bool isBoolean = false;
-        // Values that are not bool, int or double return -1 instead of throwing.
+        // Values that are not bool, int or double sort before booleans instead of throwing.
         bool xBool = GetBoolValue(x, out isBoolean);
+        bool yIsBoolean = false;
+        bool yBool = GetBoolValue(y, out yIsBoolean);
         if (false == isBoolean)
         {
-          return -1;
+          return (false == yIsBoolean) ? 0 : -1;
         }
 
-        bool yBool = GetBoolValue(y, out isBoolean);
-        if (false == isBoolean)
+        if (false == yIsBoolean)
         {
-          return -1;
+          return 1;
         }
 
-        // Unequal booleans always return -1 in both directions, so this comparer only groups equal
-        // values and does not define an order between true and false.
+        // Unequal booleans are ordered with false before true.
         if (xBool != yBool)
         {
-          return -1;
+          return xBool ? 1 : -1;
         }
         return 0;
       }
@@ -270,18 +273,19 @@ namespace Syrofen.ModelBuilder.Support
         bool isInteger = false;
 
         int xInt = GetInt32Value(x, out isInteger);
+        bool yIsInteger = false;
+        int yInt = GetInt32Value(y, out yIsInteger);
         if (false == isInteger)
         {
-          return -1;
+          return (false == yIsInteger) ? 0 : -1;
         }
 
-        int yInt = GetInt32Value(y, out isInteger);
-        if (false == isInteger)
+        if (false == yIsInteger)
         {
-          return -1;
+          return 1;
         }
 
-        // Non-numeric values on either side make the result -1 before this comparison is reached.
+        // Non-numeric values sort before numbers and are resolved before this comparison is reached.
         return xInt.CompareTo(yInt);
       }
 
