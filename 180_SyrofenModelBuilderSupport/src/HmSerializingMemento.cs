@@ -35,14 +35,17 @@ namespace Syrofen.ModelBuilder.Support
       // derive from it, or SetValue throws.
       Type type = t_clone.GetType();
 
-      // Only fields declared on that type are read. Private fields of its base classes are not
-      // returned and so are not restored.
-      FieldInfo[] infos = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
-      foreach (FieldInfo info in infos)
+      // Fields declared on that type and on each of its base classes are read, so private fields
+      // of base classes are restored as well.
+      for (; type != null; type = type.BaseType)
       {
-        // Field values are assigned directly, so reference-type fields end up shared between the
-        // two objects afterwards.
-        info.SetValue(aobject, info.GetValue(t_clone));
+        FieldInfo[] infos = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+        foreach (FieldInfo info in infos)
+        {
+          // Field values are assigned directly, so reference-type fields end up shared between the
+          // two objects afterwards.
+          info.SetValue(aobject, info.GetValue(t_clone));
+        }
       }
     } 
   }
