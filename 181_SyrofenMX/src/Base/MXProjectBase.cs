@@ -216,8 +216,9 @@ namespace Syrofen.MX.Base
 
                     if (upstreamPit != null)
                     {
-                        // pipe diameter is in unit of feet
-                        double upstreamPipeDiameter = Unit.Feet.ConvertFrom(MXSchemeData.PropPipeSize, Unit.Meters);
+                        // pipe size is in sub-length units, levels in length units
+                        Unit lengthUnit = UnitConversionManager.Current.UnitAt(Units.LengthUnit);
+                        double upstreamPipeDiameter = lengthUnit.ConvertFrom(MXSchemeData.PropPipeSize, UnitConversionManager.Current.UnitAt(Units.SubLengthUnit));
 
                         // The invert written back to the pit is the lateral end level plus half
                         // the proposed pipe size. For example, 10.0 + 0.3 / 2 gives 10.15. This
