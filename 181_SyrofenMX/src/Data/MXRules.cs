@@ -138,10 +138,10 @@ namespace Syrofen.MX.Data
 									//convert string to double
 									m_gratePerimiter = Convert.ToDouble( cRead.Substring(19, cRead.Length-19) );
 								}
-								else if (( cRead.Length > 20 ) && (string.Compare("GRATINGPARAMETER=", cUp.Substring(4,16)) == 0))
+								else if (( cRead.Length > 21 ) && (string.Compare("GRATINGPARAMETER=", cUp.Substring(4,17)) == 0))
 								{
 									//convert string to double
-									m_gratingParameter = Convert.ToDouble( cRead.Substring(20, cRead.Length-20) );
+									m_gratingParameter = Convert.ToDouble( cRead.Substring(21, cRead.Length-21) );
 								}
 								else if (( cRead.Length > 21 ) && (string.Compare("GRATEDESCRIPTION=", cUp.Substring(4,17)) == 0))
 								{
@@ -159,16 +159,16 @@ namespace Syrofen.MX.Data
 									//convert string to double
 									m_mininumSumpEfficiency = Convert.ToDouble( cRead.Substring(26, cRead.Length-26) );
 								}
-								else if (( cRead.Length > 19 ) && (string.Compare("MAXPONDINGDEPTH=", cUp.Substring(4,15)) == 0))
+								else if (( cRead.Length > 20 ) && (string.Compare("MAXPONDINGDEPTH=", cUp.Substring(4,16)) == 0))
 								{
 									//convert string to double
-									m_maxPondingDepth = Convert.ToDouble( cRead.Substring(19, cRead.Length-19) );
+									m_maxPondingDepth = Convert.ToDouble( cRead.Substring(20, cRead.Length-20) );
 								}
-								else if (( cRead.Length > 18 ) && (string.Compare("USEHEC22DESIGN=", cUp.Substring(4,14)) == 0))
+								else if (( cRead.Length > 19 ) && (string.Compare("USEHEC22DESIGN=", cUp.Substring(4,15)) == 0))
 								{
 									// Only the exact text TRUE, in any case, sets the flag. Any
 									// other value, such as "yes" or "1", sets it to false.
-									if (string.Compare("TRUE", cUp.Substring(18, cRead.Length-18)) == 0)
+									if (string.Compare("TRUE", cUp.Substring(19, cRead.Length-19)) == 0)
 									{
 										m_useHec22Design = true;
 									}
@@ -177,11 +177,11 @@ namespace Syrofen.MX.Data
 										m_useHec22Design = false;
 									}
 								}
-								else if (( cRead.Length > 17 ) && (string.Compare("RESULTSASAREA=", cUp.Substring(4,13)) == 0))
+								else if (( cRead.Length > 18 ) && (string.Compare("RESULTSASAREA=", cUp.Substring(4,14)) == 0))
 								{
 									// Same rule as USEHEC22DESIGN: only the exact text TRUE, in
 									// any case, gives true.
-									if (string.Compare("TRUE", cUp.Substring(17, cRead.Length-17)) == 0)
+									if (string.Compare("TRUE", cUp.Substring(18, cRead.Length-18)) == 0)
 									{
 										m_resultsAsArea = true;
 									}
