@@ -107,6 +107,10 @@ namespace Syrofen.MX.Import
 					this.Status.AddTask(this.FileName);
 					InitializeMXDRNReader(existingFileName, publicPath, projectPath, privatePath);
 					MXSchemeData = ReadMXDRNFile(existingFileName); // readMXDRN Data to MX_Project_Data structures
+					if (MXSchemeData == null)
+					{
+						throw new IOException(this.FileName);
+					}
 					this.Status.IncrementTaskStep();
 					this.Status.EndTask();
 
@@ -174,9 +178,13 @@ namespace Syrofen.MX.Import
 							projectManager.NotifyCurrentProjectChanged();
 						}
 					}
+
+					this.Status.Close();
+					if (MXSchemeData != null)
+					{
+						MXSchemeData.Dispose();
+					}
 				}
-				this.Status.Close();
-				MXSchemeData.Dispose();
 				return (int)retVal;
 			}
 
