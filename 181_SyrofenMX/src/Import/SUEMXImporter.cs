@@ -72,8 +72,8 @@ namespace Syrofen.MX.Import
 									string privatePath,
 									object oOwnerWindow)
 			{
-				// retVal is never reassigned, so SUCCESS is returned whenever no exception
-				// escapes.
+				// retVal is set to ERROR when the drainage file cannot be read; otherwise SUCCESS
+				// is returned whenever no exception escapes.
 				BentleyStatus retVal = BentleyStatus.SUCCESS;
 
 				this.FileName = existingFileName; // name of .drn file
@@ -95,7 +95,11 @@ namespace Syrofen.MX.Import
 					// read from drn file
 					this.Status.AddTask(FileName);
 					InitializeMXDRNReader(existingFileName, publicPath, projectPath, privatePath);
-					ReadMXDRNFile(existingFileName); // readMXDRN Data to MX_Project_Data structures
+					if (!ReadMXDRNFile(existingFileName)) // readMXDRN Data to MX_Project_Data structures
+					{
+						retVal = BentleyStatus.ERROR;
+						return (int)retVal;
+					}
 					this.Status.IncrementTaskStep();
 					this.Status.EndTask();
 
@@ -121,8 +125,8 @@ namespace Syrofen.MX.Import
 							projectManager.NotifyCurrentProjectChanged();
 						}
 					}
+					this.Status.Close();
 				}
-				this.Status.Close();
 				return (int)retVal;
 			}
 
