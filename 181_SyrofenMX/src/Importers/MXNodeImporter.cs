@@ -196,6 +196,7 @@ namespace Syrofen.MX.Importers
       // Top Properties
       if (node.MXType == (int)Syrofen.MX.Base.DRN.NodeType.J_CHAMBER || node.MXType == (int)Syrofen.MX.Base.DRN.NodeType.J_DROP)
       {
+        SetValue(this.GroundField, CurrentId, node.GroundElevation);
         SetValue(this.SetTopToGroundField, CurrentId, true);
         SetValue(this.TopField, CurrentId, node.GroundElevation);
         SetValue(this.StructureType, CurrentId, GravityStructureType.NoStructureType);
