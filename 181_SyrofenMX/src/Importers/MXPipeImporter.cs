@@ -698,9 +698,9 @@ namespace Syrofen.MX.Importers
                         // Trapezoid Channel
                         case ConduitShapeType.TrapezoidalChannel:
                            
-                           // For a trapezoid the base width is taken from Span, while the link
-                           // itself stored DitchBottomWidth as its base width.
-                           SetValue(m_cxBaseWidthField, nodeID, sourceChannel.Span);
+                           // For a trapezoid the base width is taken from DitchBottomWidth, as the
+                           // link itself stored it as its base width.
+                           SetValue(m_cxBaseWidthField, nodeID, sourceChannel.DitchBottomWidth);
                            SetValue(m_cxLSSField, nodeID,sourceChannel.ChannelLeftSlopeAtIndex(1));
                            SetValue(m_cxRSSField, nodeID,sourceChannel.ChannelRightSlopeAtIndex(1));
                             break;
