@@ -106,9 +106,13 @@ namespace Syrofen.MX.Importers
 			{
 				MXNetworkPipe pipe = (ProjectData as MXProjectImporter).Pipe(linkName);
 
+				if (pipe == null)
+				{
+					return false;
+				}
+
 				// The downstream node is added only for the first link, so consecutive links share
-				// their nodes. A link name that does not resolve throws a NullReferenceException
-				// here.
+				// their nodes. A link name that does not resolve is skipped.
 				if (collection.Count == 0)
 				{
 					int u = NodeId(pipe.DownstreamName());
