@@ -68,6 +68,9 @@ namespace Syrofen.MX.Importers {
 			// A lateral with an empty carrier pipe key leaves the conduit reference, connection
 			// and offset fields unset.
 			if (lateralPipe.CarrierPipeNameKey != String.Empty) {
+				if (!TapNodeFieldsAreInitialized) {
+					InitializeTapNodeFields(true);
+				}
 				Syrofen.MX.Data.MXNetworkPipe pipe = ProjectData.Pipe(lateralPipe.CarrierPipeNameKey);
 				// A carrier pipe with HMId 0 has no domain element yet, so no reference is written
 				// for it, but the connection and offset are still set.
