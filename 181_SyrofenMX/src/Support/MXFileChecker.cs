@@ -363,9 +363,8 @@ namespace Syrofen.MX.Support
         /// <returns></returns>
         public bool CheckPRMFileOK(out string filename)
         {
-            // This replacement is case-sensitive. A scheme ending in ".DRN" keeps its name, so the
-            // check tests the scheme file itself.
-            filename = ReplacePPPWithPath(this.m_SchemeFile.Replace(".drn", ".prm")).Trim();
+            // The scheme file's extension is changed to ".prm" whatever its case.
+            filename = ReplacePPPWithPath(System.IO.Path.ChangeExtension(this.m_SchemeFile, ".prm")).Trim();
             if (!File.Exists(filename))
             {
                 return false;
@@ -383,7 +382,7 @@ namespace Syrofen.MX.Support
         /// <returns></returns>
         public bool CheckINIFileOK(out string filename)
         {
-            filename = ReplacePPPWithPath(this.m_SchemeFile.Replace(".drn", ".ini")).Trim();
+            filename = ReplacePPPWithPath(System.IO.Path.ChangeExtension(this.m_SchemeFile, ".ini")).Trim();
 
             if (!File.Exists(filename))
             {
@@ -455,12 +454,18 @@ namespace Syrofen.MX.Support
         {
             if (!string.IsNullOrEmpty(path))
             {
-                // Every ".\\" is removed, so "a\\.\\b" becomes "a\\b". It also cuts the tail of
+                // Every ".\\" not part of "..\\" is removed, so "a\\.\\b" becomes "a\\b". It also cuts the tail of
                 // names such as "x.\\".
                 int dotPosition = path.IndexOf(@".\", System.StringComparison.InvariantCultureIgnoreCase);
 
                 while (dotPosition > -1)
                 {
+                    if (dotPosition > 0 && path[dotPosition - 1] == '.')
+                    {
+                        dotPosition = path.IndexOf(@".\", dotPosition + @".\".Length, System.StringComparison.InvariantCultureIgnoreCase);
+                        continue;
+                    }
+
                     path = path.Remove(dotPosition, @".\".Length);
                     dotPosition = path.IndexOf(@".\", System.StringComparison.InvariantCultureIgnoreCase);
                 }
