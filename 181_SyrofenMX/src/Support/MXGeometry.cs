@@ -52,7 +52,7 @@ namespace Syrofen.MX.Support
             double sumYends;
 
             // The branch on the sign of m picks an algebraically equivalent form. When m is 0
-            // (equal end y values), the else branch divides by zero and y becomes infinite or NaN.
+            // (equal end y values), the center lies on the vertical bisector and is found directly.
             if (m < 0)
             {
                 // p, q and r are the coefficients of the quadratic in the center's x, formed by
@@ -68,6 +68,17 @@ namespace Syrofen.MX.Support
 
                 possibleArcCenter2.x = (-1 * q - Math.Sqrt(((q * q) - 4 * p * r))) / (2 * p);
                 possibleArcCenter2.y = ((l * possibleArcCenter2.x) + (n + o)) / (-1 * m);
+            }
+            else if (m == 0)
+            {
+                double halfChord = (endPt.x - startPt.x) / 2;
+                double offset = Math.Sqrt(k - (halfChord * halfChord));
+
+                possibleArcCenter1.x = startPt.x + halfChord;
+                possibleArcCenter1.y = startPt.y + offset;
+
+                possibleArcCenter2.x = possibleArcCenter1.x;
+                possibleArcCenter2.y = startPt.y - offset;
             }
             else
             {
