@@ -21,8 +21,8 @@ namespace Syrofen.Network.Algorithm
 		///
 		unsafe public virtual void Run([MarshalAs(UnmanagedType.U1)]bool runDirectedSearch)
 		{
-			// The native run always gets true, whatever runDirectedSearch is.
-			CDijkstraSearch_Run((GraphAlgorithms.dijkstra *)this.dijkstraSearch, true);
+			// The native run gets runDirectedSearch as given.
+			CDijkstraSearch_Run((GraphAlgorithms.dijkstra *)this.dijkstraSearch, runDirectedSearch);
 
 			// Post-processing must follow the run, because the path queries read its results.
 			CDijkstraSearch_PostProcessing(this.dijkstraSearch);
