@@ -373,9 +373,8 @@ namespace Syrofen.Network
 		{	
 			HmIDCollection collection = new HmIDCollection();
 			int	count;
-			// The count is read before the null test below, so the native call sees whatever
-			// pointer was passed in.
-			count = CIdList_GetCount(ids);
+			// A null list counts as empty, so the native call only sees a valid pointer.
+			count = (ids != null) ? CIdList_GetCount(ids) : 0;
 			for (int i=0; i < count; i++)
 			{
 				collection.Add(CIdList_GetId(ids, i));
