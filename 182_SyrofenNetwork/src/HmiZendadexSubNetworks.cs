@@ -84,6 +84,15 @@ namespace Syrofen.Network
 			m_subNetworkFinder = subnetFinder ;
 			m_subNetworkFinder->FindAllSubNetworks() ;
 
+			m_noElementsInNetwork = false;
+			m_hasGravityConduitConnectedToPressureNode = false;
+			m_hasConnectedNetworkWithoutOutfall = false;
+			m_hasIsolatedGravityElements = false;
+			m_hasPressureSubNetworkWithoutReceivingNodes = false;
+			m_hasGravitySubNetworkWithMoreThanOneWetWellOrOutfall = false;
+			m_hasDiversionLinkFromDownstreamToUpstream = false;
+			m_hasSubNetworkDirectedLoop = false;
+
 			if( m_subNetworkFinder->NetWorkWithNoElements() )
 			{
 				m_noElementsInNetwork = true;				
@@ -152,7 +161,7 @@ namespace Syrofen.Network
 			get 
 			{ 
 				// Counts only the subnetworks from the last fault-free CreateSubNetworks run. The
-				// list is never cleared, so repeated runs add to it.
+				// list is rebuilt by each such run.
 				return m_subNetworkList.Count;				
 			}		
 		}
@@ -424,6 +433,8 @@ namespace Syrofen.Network
 
 			int numOfSubNetwork = m_subNetworkFinder->NumberOfSubNetworks();
 
+			m_subNetworkList.Clear();
+
 			for(int i = 0; i < numOfSubNetwork; i++)
 			{
 				tmpSubNetwork =  m_subNetworkFinder->GetSubNetwork(i);
@@ -459,6 +470,8 @@ namespace Syrofen.Network
 
 			// get number of subnetworkgraph looped link data list
 			int numOfSNGraphLooped = m_subNetworkFinder->NumberOfSubNetworkGraphLoops();
+
+			m_subNetworkLoopedLinkDataList.Clear();
 
 			//Retreive and store each looped subnetwork graph link data
 			for(i = 0; i < numOfSNGraphLooped; i++)
