@@ -277,6 +277,7 @@ namespace Syrofen.Network.Segmentation
 					OnSegmentationOutageSetProcess();
 					if (cancelEvArgs.Cancel)
 					{
+						CSegmentFinder.ConsiderValves( segmentFinder );
 						CSegmentFinder.ClearIndex(segmentFinder);
 						return new HmiSegmentList(0);
 					}
