@@ -540,7 +540,8 @@ namespace  Syrofen.NetworkBuilder.Water
 					IField behaviorField = IdahoApplicationContext.PeriodicHeadFlowManager.DomainElementField("TransientBehavior", "Hammer");
 					// Outside a nearest-element trace, a periodic head/flow element with
 					// predefined transient behaviour is treated as a reservoir.
-					if((int)((TransientBehavior)behaviorField.GetValue(id)) == (int)TransientBehavior.Predefined)
+					object behaviorValue = behaviorField.GetValue(id);
+					if(behaviorValue != null && (int)((TransientBehavior)behaviorValue) == (int)TransientBehavior.Predefined)
 					{
 						return IdahoVertexTypes.Reservoir;
 					}
