@@ -120,9 +120,9 @@ namespace Syrofen.NetworkBuilder.Water
     private void InitializeClosablePipeOverridesForSegmentation()
     {
       IField pipeOverrideCollectionField = CriticalityStudyManager.SupportElementField("PipeOverrideCollection");
-      // The collection comes from the study manager but is indexed by the group id rather than
+      // The collection comes from the study manager and is indexed by
       // CriticalityStudyID.
-      ICollectionFieldListManager pipeOverrideColMan = (ICollectionFieldListManager)pipeOverrideCollectionField.GetValue(CriticalityStudyGroupID);
+      ICollectionFieldListManager pipeOverrideColMan = (ICollectionFieldListManager)pipeOverrideCollectionField.GetValue(CriticalityStudyID);
 
       IField overridePipeIDField = pipeOverrideColMan.Field("PipeOverrideCollection_OverridePipeID");
       IField pipeIsolationTraceTypeField = pipeOverrideColMan.Field("PipeIsolationTraceType");
