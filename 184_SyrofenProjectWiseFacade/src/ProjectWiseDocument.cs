@@ -514,10 +514,13 @@ namespace Syrofen.ProjectWiseFacade
 			IntPtr preadBuffer = IntPtr.Zero;
 			string value = null;
 
+			PushActiveDatasource();
+
 			try
 			{
-				// Unlike the other server calls in this class, this one does not push or switch
-				// the active datasource. It reads from whichever datasource is currently active.
+				// Like the other server calls in this class, this one pushes and switches the
+				// active datasource, so it reads from the owning datasource.
+				Manager.ActiveDatasource = OwningDatasource;
 				preadBuffer = PInvoke.aaApi_SelectDocumentDataBuffer(m_longFolderId, m_longDocumentId);
 
 				if (preadBuffer != IntPtr.Zero)
@@ -557,6 +560,7 @@ namespace Syrofen.ProjectWiseFacade
 			{
 				// Free the buffer.
 				PInvoke.aaApi_DmsDataBufferFree(preadBuffer);
+				PopActiveDatasource();
 			}
 
 			return (value);
