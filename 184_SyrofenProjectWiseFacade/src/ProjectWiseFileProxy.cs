@@ -37,6 +37,10 @@ namespace Syrofen.ProjectWiseFacade
 		{
 			// Disposing may show the check-in or unlock question for a checked-out document. Only
 			// after that is the document reference dropped, and any use of it afterwards fails.
+			if (m_PWDocument == null)
+			{
+				return;
+			}
 			FlushFileChanges();
 			m_PWDocument = null;
 		}
