@@ -157,17 +157,23 @@ namespace Syrofen.ProjectWiseFacade
 			Initialize();
 			if	( Exists(apstringDatasource, apstringFolder, apstringDocument) )
 			{
-				// Swaps the default datasource for the named one and restores it afterwards; the
-				// restore is skipped if a step throws.
+				// Swaps the default datasource for the named one and restores it afterwards, even
+				// if a step throws.
 				ldatasourceDefaultPrevious = DefaultDatasource;
 
 				DefaultDatasource = DatasourceNamed(apstringDatasource);
-				lDocument = NewDocument();
-				// Check out, then unlock, then delete; this order is kept as shown.
-				lDocument.CheckOut(apstringFolder, apstringDocument);
-				lDocument.Unlock();
-				lDocument.Delete();
-				DefaultDatasource = ldatasourceDefaultPrevious;
+				try
+				{
+					lDocument = NewDocument();
+					// Check out, then unlock, then delete; this order is kept as shown.
+					lDocument.CheckOut(apstringFolder, apstringDocument);
+					lDocument.Unlock();
+					lDocument.Delete();
+				}
+				finally
+				{
+					DefaultDatasource = ldatasourceDefaultPrevious;
+				}
 			}
 		}
 
