@@ -198,8 +198,11 @@ namespace Syrofen.ProjectWiseFacade
         {
             int selectedIndex = comboBoxFormats.SelectedIndex;
             // Items were added in list order, so the combo box index is also the index into the
-            // extension list.
-            m_pstringSelectedExtension = m_FileExtensionList[selectedIndex].ToString();
+            // extension list. With nothing selected, the active extension is kept.
+            if (selectedIndex >= 0)
+                m_pstringSelectedExtension = m_FileExtensionList[selectedIndex].ToString();
+            else
+                m_pstringSelectedExtension = m_activeExtension;
         }
     }
 }
