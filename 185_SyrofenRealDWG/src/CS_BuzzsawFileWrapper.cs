@@ -494,8 +494,8 @@ namespace Syrofen.RealDWG
 			object returnValue;
 			if (fieldName == "Entity")
 			{
-				// This returns the boxed enum, not a string.
-				returnValue = (ACADEntityType)CS_tmpMethods.AutoCADFileNative_getEntityType(m_AutoCADFileNative);
+				// This returns the enum name as a string.
+				returnValue = ((ACADEntityType)CS_tmpMethods.AutoCADFileNative_getEntityType(m_AutoCADFileNative)).ToString();
 			}
 			else if ( fieldName == "Elevation" )
 			{
@@ -511,13 +511,13 @@ namespace Syrofen.RealDWG
 			}
 			else if ( fieldName == "Linetype" )
 			{
-				// Linetype and Linewidth both return the boxed int 0 without calling the native
+				// Linewidth returns the boxed double 0 without calling the native
 				// side.
-				returnValue = 0;
+				returnValue = GetLinetypeName();
 			}
 			else if ( fieldName == "Linewidth" )
 			{
-				returnValue = 0;
+				returnValue = 0.0;
 			}
 			else if ( fieldName == "Layer" )
 			{

@@ -74,7 +74,7 @@ namespace Syrofen.RealDWG.Tests
         Assert.False(file.GetIsBlockReference());
         file.MoveNext();
         Assert.True(file.GetIsBlockReference());
-        Assert.Equal(ACADEntityType.Point, file.GetFieldValue("Entity"));
+        Assert.Equal("Point", file.GetFieldValue("Entity"));
 
         // Lines: the line, the closed polyline (read as an area too) and the 3-D polyline.
         Assert.Equal(new[] { "0:PIPES:2A:", "1:AREAS:2B:", "2:PIPES:2C:" }, Walk(file, ACADEntityType.Polyline));
