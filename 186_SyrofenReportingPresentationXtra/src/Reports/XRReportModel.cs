@@ -117,8 +117,8 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
         }
 
         /// <summary>
-        /// Rebuilds the generators and subreports from scratch, then creates the document; any
-        /// exception during the build is swallowed, and the method always returns true.
+        /// Rebuilds the generators and subreports from scratch, then creates the document; an
+        /// exception during the build is logged, and the method then returns false.
         /// </summary>
         public override bool RegenerateReport()
         {
@@ -188,8 +188,10 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
                 }
                 this.XtraReport.PrintingSystem.Document.Name = this.XtraReport.Name;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ErrorLogger.Instance.LogError(ex, DateTime.Now);
+                return false;
             }
             finally
             {
