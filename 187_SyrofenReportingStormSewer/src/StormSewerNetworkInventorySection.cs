@@ -161,7 +161,7 @@ namespace Syrofen.Reporting.StormSewer
             string fieldType = "Physical";
 
             IField inletTypeField = DomainProject.DomainDataSet.FieldManager.DomainElementField( 
-                inletTypeFieldName, fieldType, "Conduit" );
+                inletTypeFieldName, fieldType, "CatchBasin" );
 
             // Products whose filter does not include the inlet type field get no inlet breakdown
             // at all, catalog rows included.
