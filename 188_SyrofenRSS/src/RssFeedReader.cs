@@ -115,7 +115,7 @@ namespace Syrofen.RSS
                     domain = item.link.Substring(0, keywordIndex);
                 }
 
-                item.description = RssFeedReader.ProcessLinkTag(item.description, domain);
+                item.description = null == item.description ? null : RssFeedReader.ProcessLinkTag(item.description, domain);
                 // Items with no categories bypass every filter and are always listed.
                 if (0 >= item.Categories.Count)
                 {
