@@ -359,9 +359,12 @@ namespace Syrofen.RSS
 					categoryArray = strCategoryFromFeed.Split("$".ToCharArray());
 					r_strCategory = categoryArray[0].Trim();
 					// The text after the first '$' becomes the region, e.g. "C%2$3" gives "R3".
-					string strRegion = string.Format("R{0}", categoryArray[1].Trim());
-					if (false == regionList.Contains(strRegion))
-						regionList.Add(strRegion);
+					if (1 < categoryArray.Length)
+					{
+						string strRegion = string.Format("R{0}", categoryArray[1].Trim());
+						if (false == regionList.Contains(strRegion))
+							regionList.Add(strRegion);
+					}
 				}
 			}
 			else
@@ -425,7 +428,8 @@ namespace Syrofen.RSS
 			int code = -1;
             if (categoryStr.StartsWith("C", StringComparison.InvariantCultureIgnoreCase) || categoryStr.StartsWith("$") || categoryStr.StartsWith("%"))
 			{
-				int.TryParse(categoryStr.Substring(1),out code);
+				if (false == int.TryParse(categoryStr.Substring(1),out code))
+					code = (int)CategoryCode.Invalid;
 			}
 			else
 			{
@@ -537,7 +541,7 @@ namespace Syrofen.RSS
                         {
                             if (categoryStr.StartsWith(code, StringComparison.InvariantCultureIgnoreCase))
                             {
-                                return RssFeedTool.CompareNewCategoryVersion(categoryStr.Substring(code.Length));
+                                return RssFeedTool.CompareNewCategoryVersion(categoryStr.Substring(code.Length).TrimStart('.'));
                             }
                         }
                         if (categoryStr.StartsWith("v", StringComparison.InvariantCultureIgnoreCase))
