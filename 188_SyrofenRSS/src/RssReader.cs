@@ -289,7 +289,7 @@ namespace Syrofen.RSS
         /// </summary>
         private void UpdateFeedsOnce()
         {
-            while (!Disposing)
+            while (!Disposing && !m_endAllThreads)
             {   
                 if (!m_backgroundWorker.IsBusy)
                 {
@@ -657,24 +657,24 @@ namespace Syrofen.RSS
 
             htmlBody.Append("<div class=\"article-container\">");
             htmlBody.AppendFormat("<div class=\"article-thumb\"><img src=\"{0}\" /></div>", imgPath);
-            htmlBody.AppendFormat("<div class=\"article-content\"><p class=\"article-title\"><a target=\"_blank\" href=\"{0}\">", item.link);
+            htmlBody.AppendFormat("<div class=\"article-content\"><p class=\"article-title\"><a target=\"_blank\" href=\"{0}\">", EncodeHtml(item.link));
             if (!string.IsNullOrEmpty(itemTitle))
             {
                 htmlBody.AppendFormat("{0}</a></p>", itemTitle);
             }
             else
             {
-                htmlBody.AppendFormat("{0}</a></p>", item.title);
+                htmlBody.AppendFormat("{0}</a></p>", EncodeHtml(item.title));
             }
 
             if (!String.IsNullOrEmpty(item.author))
             {
                 htmlBody.AppendFormat("<p class=\"article-date\">{0} | {1}</p>",
-                    item.pubDateString, item.author);
+                    EncodeHtml(item.pubDateString), EncodeHtml(item.author));
             }
             else
             {
-                htmlBody.AppendFormat("<p class=\"article-date\">{0}</p>", item.pubDateString);
+                htmlBody.AppendFormat("<p class=\"article-date\">{0}</p>", EncodeHtml(item.pubDateString));
             }
 
             if (!string.IsNullOrEmpty(itemDescription))
@@ -694,6 +694,26 @@ namespace Syrofen.RSS
             }
 
             htmlBody.Append("</div></div>");
+        }
+
+        private static string EncodeHtml(string text)
+        {
+            if (String.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+            return text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;")
+                .Replace("\"", "&quot;").Replace("'", "&#39;");
+        }
+
+        private static Dictionary<String, List<RSSItem>> CopyFeedItems(Dictionary<String, List<RSSItem>> source)
+        {
+            Dictionary<String, List<RSSItem>> copy = new Dictionary<String, List<RSSItem>>();
+            foreach (KeyValuePair<String, List<RSSItem>> pair in source)
+            {
+                copy.Add(pair.Key, new List<RSSItem>(pair.Value));
+            }
+            return copy;
         }
 
         // dirty Regex, but works. :)
@@ -821,7 +841,7 @@ namespace Syrofen.RSS
                 if (!String.IsNullOrEmpty(item.title)
                     && RssFeedReader.GetRestrictedString(item.title, int.MaxValue).ToLower().Contains(lowtxt))
                 {
-                    title = SetHighlightFoundText(searchBox.Text, item.title, item.title.Length + 100);
+                    title = SetHighlightFoundText(searchBox.Text, EncodeHtml(item.title), item.title.Length + 100);
                 }
                 if (!String.IsNullOrEmpty(item.description)
                     && RssFeedReader.GetRestrictedString(item.description, int.MaxValue).ToLower().Contains(lowtxt))
@@ -1172,7 +1192,14 @@ namespace Syrofen.RSS
             BackgroundWorker worker = sender as BackgroundWorker;
             if (!worker.CancellationPending && !e.Cancel)
             {
-                Reset();
+                if (IsHandleCreated)
+                {
+                    Invoke(new MethodInvoker(Reset));
+                }
+                else
+                {
+                    Reset();
+                }
                 
                 if (!m_isOnline)
                 {
@@ -1197,6 +1224,10 @@ namespace Syrofen.RSS
                 }
 
                 int feedsReadCount = 0;
+                List<RSSItem> rssItems = new List<RSSItem>();
+                Dictionary<String, List<RSSItem>> categoryRssItems = new Dictionary<String, List<RSSItem>>();
+                Dictionary<String, List<RSSItem>> regionRssItems = new Dictionary<String, List<RSSItem>>();
+                Dictionary<String, String> itemsCategory = new Dictionary<String, String>();
                 foreach (Outline outline in subscribedFeeds.Outlines)
                 {
                     if (!m_isOnline || m_endUpdateThread || m_endAllThreads ||
@@ -1208,7 +1239,22 @@ namespace Syrofen.RSS
                     //Always receive older to recent in order. no sorting then
                     RssFeedReader.Instance.LoadRSSUrlDirectly(oUrl,
                         outline.Category, outline.Region, 
-                        m_regionRssItems, m_categoryRssItems, m_itemsCategory, m_rssItems);
+                        regionRssItems, categoryRssItems, itemsCategory, rssItems);
+                    MethodInvoker publish = delegate
+                    {
+                        m_rssItems = new List<RSSItem>(rssItems);
+                        m_categoryRssItems = CopyFeedItems(categoryRssItems);
+                        m_regionRssItems = CopyFeedItems(regionRssItems);
+                        m_itemsCategory = new Dictionary<String, String>(itemsCategory);
+                    };
+                    if (IsHandleCreated)
+                    {
+                        Invoke(publish);
+                    }
+                    else
+                    {
+                        publish();
+                    }
 
                     worker.ReportProgress(++feedsReadCount * 100 / subscribedFeeds.Outlines.Count);
                 }
