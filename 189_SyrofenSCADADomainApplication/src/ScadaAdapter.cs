@@ -38,8 +38,8 @@ namespace Syrofen.SCADA.Domain.Application
     #region IDisposable Members
 
     /// <summary>
-    /// Call this explicitly. The finalizer throws when any cached data source is still present, so
-    /// closing here and then suppressing finalization is what avoids that exception.
+    /// Call this explicitly. The finalizer reports when any cached data source is still present, so
+    /// closing here and then suppressing finalization is what avoids that report.
     /// </summary>
     public void Dispose()
     {
@@ -61,7 +61,7 @@ namespace Syrofen.SCADA.Domain.Application
       if (null == m_dataSources || 0 == m_dataSources.Count)
         return;
 
-      throw new Exception(@"DataSources were not explicitly closed.");
+      System.Diagnostics.Debug.WriteLine(@"DataSources were not explicitly closed.");
     }
 
     #region Class Properties
@@ -461,9 +461,13 @@ namespace Syrofen.SCADA.Domain.Application
     /// </summary>
     public bool IsQuestionableAvailable(int signalId)
     {
-      // This assumes the signal has a data source. Unavailable signals built with a null source
-      // have none.
-      return GetOrCreateMappedSignal(signalId).WrappedScadaDataSource.DataSource.IsQuestionableAvailable;
+      // Unavailable signals built with a null source have no data source, and report false.
+      var wrappedScadaDataSource = GetOrCreateMappedSignal(signalId).WrappedScadaDataSource;
+      if (wrappedScadaDataSource == null)
+      {
+        return false;
+      }
+      return wrappedScadaDataSource.DataSource.IsQuestionableAvailable;
     }
 
     #region internal and private methods
