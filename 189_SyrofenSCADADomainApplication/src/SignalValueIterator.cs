@@ -49,8 +49,8 @@ namespace Syrofen.SCADA.Domain.Application
                 return false;
 
             // A reference time before the next value leaves Current unchanged.
-            int result = DateTime.Compare(referenceDateTime, m_nextSignalValue.TimeStamp);
-            if (result < 0)
+            int result = DateTime.Compare(m_nextSignalValue.TimeStamp, referenceDateTime);
+            if (result > 0)
                 //seek complete
                 return true;
 
