@@ -293,7 +293,7 @@ namespace Syrofen.SCADA.Domain.Application
       DateTime endTime = (DateTime)endTimeField.GetValue(dataSourceId);
 
       DateTime startDateTime = new DateTime(startDate.Year, startDate.Month, startDate.Day, startTime.Hour, startTime.Minute, startTime.Second);
-      DateTime endsDateTime = new DateTime(startDate.Year, startDate.Month, startDate.Day, startTime.Hour, startTime.Minute, startTime.Second);
+      DateTime endsDateTime = new DateTime(endDate.Year, endDate.Month, endDate.Day, endTime.Hour, endTime.Minute, endTime.Second);
 
       return new HistoricalScadaDataSource(domainDataSet, dataSourceId, dataSource, startDateTime, endsDateTime);
     }
@@ -432,7 +432,7 @@ namespace Syrofen.SCADA.Domain.Application
         DateTime endTime = (DateTime)endTimeField.GetValue(dataSourceId);
 
         DateTime startDateTime = new DateTime(startDate.Year, startDate.Month, startDate.Day, startTime.Hour, startTime.Minute, startTime.Second);
-        DateTime endsDateTime = new DateTime(startDate.Year, startDate.Month, startDate.Day, startTime.Hour, startTime.Minute, startTime.Second);
+        DateTime endsDateTime = new DateTime(endDate.Year, endDate.Month, endDate.Day, endTime.Hour, endTime.Minute, endTime.Second);
 
         ((HistoricalScadaDataSource)dataSource).StartDateTime = startDateTime;
         ((HistoricalScadaDataSource)dataSource).EndDateTime = endsDateTime;
