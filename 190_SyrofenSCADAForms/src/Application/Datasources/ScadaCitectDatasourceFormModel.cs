@@ -99,11 +99,11 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
         protected override void UpdateDatasource(bool resetConnection)
         {
-            // Without a pending reset the resetConnection argument is ignored, and the flag is
-            // never cleared here, so every later update resets again.
-            if (DataSourceNeedsReset)
+            // A reset runs when requested or pending, and the pending flag is cleared afterwards.
+            if (resetConnection || DataSourceNeedsReset)
             {
                 ScadaSource.ResetConnection();
+                DataSourceNeedsReset = false;
             }
         }
         #endregion
