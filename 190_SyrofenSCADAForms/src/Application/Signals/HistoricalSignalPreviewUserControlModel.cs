@@ -188,8 +188,16 @@ namespace Syrofen.SCADA.Forms.Application.Signals
                SetSourceDefaults(parentNode.ScadaSource, out originalSignalName, out originalValueName, out originalIsQuestionableAvailable, out originalQuestionableName);
 
                // GetMultivalueDataTable runs outside the try, so if it throws, the swapped field
-               // names are not restored.
-               dataTable = GetMultivalueDataTable(parentNode.ScadaSource, dvTempResults);
+               // names are restored here before the exception is passed on.
+               try
+               {
+                  dataTable = GetMultivalueDataTable(parentNode.ScadaSource, dvTempResults);
+               }
+               catch
+               {
+                  ResetScadaSource(parentNode.ScadaSource, originalSignalName, originalValueName, originalIsQuestionableAvailable, originalQuestionableName);
+                  throw;
+               }
                resetScadaSource = true;
             }
             else
@@ -282,9 +290,9 @@ namespace Syrofen.SCADA.Forms.Application.Signals
                }
                else
                {
-                  // With no questionable column, a NaN value counts as questionable. The cast
-                  // throws if the value is not a boxed double, such as DBNull.
-                  tempValues[4] = Double.IsNaN((double) row[1]); //Questionable
+                  // With no questionable column, a NaN or missing value counts as questionable.
+                  // Other numeric values are converted to double before the check.
+                  tempValues[4] = row[1] == null || row[1] is DBNull || Double.IsNaN(Convert.ToDouble(row[1], System.Globalization.CultureInfo.InvariantCulture)); //Questionable
                }
 
                dataTable.Rows.Add(tempValues);
