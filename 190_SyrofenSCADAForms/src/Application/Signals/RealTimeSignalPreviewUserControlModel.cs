@@ -83,9 +83,14 @@ namespace Syrofen.SCADA.Forms.Application.Signals
 
          IScadaDatasourceTreeNodeModel dataSourceModel = ScadaTreeModel.SelectedNodeModel as IScadaDatasourceTreeNodeModel;
 
-         // When a signal is selected, its parent datasource node is used. This throws if neither
-         // the node nor its parent is a datasource.
-         dataSourceModel = dataSourceModel ?? ((IScadaTreeNodeModel)ScadaTreeModel.SelectedNodeModel).Parent as IScadaDatasourceTreeNodeModel;
+         // When a signal is selected, its parent datasource node is used. If neither the node nor
+         // its parent is a datasource, quality is not available.
+         IScadaTreeNodeModel treeNodeModel = ScadaTreeModel.SelectedNodeModel as IScadaTreeNodeModel;
+         if ( dataSourceModel == null && treeNodeModel != null )
+            dataSourceModel = treeNodeModel.Parent as IScadaDatasourceTreeNodeModel;
+
+         if ( dataSourceModel == null )
+            return false;
 
          return dataSourceModel.ScadaSource.IsQuestionableAvailable;
       }
@@ -100,9 +105,10 @@ namespace Syrofen.SCADA.Forms.Application.Signals
 
       private void SignalEditorModel_PositionChanged(object aobject, PositionEventArgs apea)
       {
-         // Only the element ID is pushed to the value model; nothing is refreshed here when the
-         // position changes.
+         // The element ID is pushed to the value model, and the position change is passed on to
+         // this model's subscribers.
          SignalRealTimeValueEditorModel.UpdateElementID(SignalEditorModel.ElementId);
+         OnPositionChanged(apea.Position);
       }
    }
 }
