@@ -96,11 +96,11 @@ namespace Syrofen.SCADA.Forms.Domain.Signals
 		}
 
 		/// <summary>
-		/// This gives a DateTime default although the field holds ints.
+		/// This gives an int default, matching the values the field holds.
 		/// </summary>
 		public object DefaultValue
 		{
-			get { return DateTime.Now; }
+			get { return 0; }
 		}
 
 		#endregion
