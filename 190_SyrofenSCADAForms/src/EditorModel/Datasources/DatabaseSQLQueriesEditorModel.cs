@@ -321,11 +321,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                         }
                         if (string.IsNullOrEmpty(hmSQL))
                         {
-                            // This branch follows the adapter's SupportsHistoricalData, not the
-                            // editable ScadaDataSource_SupportsHistoricalData field used
-                            // elsewhere, so the two can disagree while the editor holds unsaved
-                            // changes.
-                            if ((DatabaseSource as IScadaSourceAdapter).SupportsHistoricalData)
+                            // This branch follows the editable
+                            // ScadaDataSource_SupportsHistoricalData field, as the field name
+                            // lookup above does, so unsaved changes in the editor are honoured.
+                            if ((bool)EditableSupportElementField("ScadaDataSource_SupportsHistoricalData").GetValue(ElementId))
                             {
                                 fdHMSQL.SetValue(ElementId, DatabaseSource.DefaultHistoricalSelectStatement);
                             }
