@@ -85,7 +85,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
             , typeof(DateTime), string.Empty, Unit.None
             , ChoiceValidaterFactory.Current.None(), string.Empty
             , TextManager.Current["domainStandardFieldsCategory"]
-            , null, 0);
+            , null, DateTime.MinValue);
       }
 
       private IAttributeDefinition NewIgnoreActiveElementsAttributeDefinition()
