@@ -150,6 +150,8 @@ namespace Syrofen.SCADA.Forms.EditorModel
 
 			ITreeNodeModel newNode = ( ( IScadaDatasourceTreeNodeModel )treeNodeModel ).Copy( newSourceID );
 
+			RootNodes.Add( newNode );
+
 			// Tell the view about the new node before selecting it, so the selection refers to a
 			// node the view already knows.
 			OnTreeNodeAdded( GetParentNodeModelPath( newNode ), newNode );
