@@ -118,11 +118,8 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 			{
 				for ( int i = 0; i < indices.Length; i++ )
 				{
-					// The position is turned into an element id and then passed to Add, which
-					// reads it as a position in the source again.
-					int id = ( ( SelectableDisconnectedObjectEditorModelBase )source ).ElementIdAt( indices[ i ] );
-
-					Add( source, id );
+					// Add is given the position itself, which it reads as a position in the source.
+					Add( source, indices[ i ] );
 
 					// Records the appended position; e.g. adding 3 items to a list of 5 records 5,
 					// 6, 7.
