@@ -126,7 +126,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 
 					// A value that does not parse leaves NaN, which the excluding branch below can
 					// use to drop the row.
-					double.TryParse( value.ToString(), out doubleValue );
+					if ( !double.TryParse( value.ToString(), out doubleValue ) )
+					{
+						doubleValue = double.NaN;
+					}
 				}
 
 				if ( questionableFieldAvailable && ExcludeQuestionable )
@@ -135,7 +138,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 					{
 						// A true flag marks a row as questionable, so it is kept only when the
 						// flag is false.
-						valid = ! ( bool )DataView[ i ][ predefinedQuestionableField ];
+						valid = ! ( DataView[ i ][ predefinedQuestionableField ] as bool? ?? false );
 					}
 					else
 					{
@@ -300,8 +303,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 
 			if ( value != null )
 			{
-				result = DateTime.Now;
-				DateTime.TryParse( value.ToString(), out result );
+				if ( !DateTime.TryParse( value.ToString(), out result ) )
+				{
+					result = DateTime.Now;
+				}
 			}
 
 			return result;
