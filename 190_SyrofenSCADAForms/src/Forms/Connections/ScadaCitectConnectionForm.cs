@@ -281,6 +281,8 @@ namespace Syrofen.SCADA.Forms.Forms.Connections
 			// would keep a reference to the closed form.
 			ScadaCitectConnectionFormModel.ScadaConnectionEditorModel.FormatChanged -= new FormatChangeHandler(ScadaConnectionEditorModel_FormatChanged);
 			ScadaCitectConnectionFormModel.ScadaConnectionEditorModel.ItemsChanged -= new ItemsChangedEventHandler(ScadaConnectionEditorModel_ItemsChanged);
+			((FieldDefinitionBase)fieldDefinitionControlRemoteServer.FieldDefinition).ValueSet -= new EventHandler(ScadaCitectConnectionForm_ValueSet);
+			((FieldDefinitionBase)fieldDefinitionControlAuthenticationRequired.FieldDefinition).ValueSet -= new EventHandler(ScadaCitectConnectionForm_ValueSet);
 		}
 
 		protected override void InitializeText()
@@ -341,10 +343,10 @@ namespace Syrofen.SCADA.Forms.Forms.Connections
 
 		private void buttonOK_Click(object sender, EventArgs e)
 		{
-			// DialogResult is set before the model commits, so the caller sees OK even if
-			// FormModel.Ok() throws before Close runs.
-			DialogResult = DialogResult.OK;
+			// DialogResult is set after the model commits, so the caller sees OK only if
+			// FormModel.Ok() returns normally.
 			FormModel.Ok();
+			DialogResult = DialogResult.OK;
 			Close();
 		}
 	     
