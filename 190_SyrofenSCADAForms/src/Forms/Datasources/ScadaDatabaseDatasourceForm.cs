@@ -206,8 +206,9 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
       // result.
       bool bForceValidate = !ScadaDatabaseDatasourceFormModel.HasCustomSQLStatements;
       bool bValidateResult = ScadaDatabaseDatasourceFormModel.Validate(this, false, false, bForceValidate);
-      // A forced validation that passes returns here without opening the query editor, so the
-      // editor opens only when forcing was off or when the forced validation failed.
+      // Validate returns true when it finds a problem, so a forced validation that fails returns
+      // here without opening the query editor; the editor opens when forcing was off or when the
+      // forced validation passed.
       if (bValidateResult && bForceValidate)
       {
         return;
