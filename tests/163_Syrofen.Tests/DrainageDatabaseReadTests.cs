@@ -189,5 +189,49 @@ namespace Syrofen.InRoads.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AUtilityWithoutAnElevationPointIsRead()
+        {
+            using (DaoDatabase db = new DaoDatabase())
+            {
+                db.CreateDatabase(mdb, CultureInfo.InvariantCulture);
+                db.Execute("CREATE TABLE Utilities (ID TEXT(32))");
+                using (DaoRecordset rs = db.OpenTable("Utilities"))
+                {
+                    rs.AddNew();
+                    rs.SetFieldValue("ID", "U-1");
+                    rs.Update();
+                }
+                Hashset utilityFields = FieldSet(db, "Utilities");
+                using (DaoRecordset rs = db.OpenTable("Utilities"))
+                {
+                    InRoadsUtilities utility = new InRoadsUtilities();
+                    utility.SetCurrentRecordset(rs, utilityFields);
+                    Assert.True(utility.Initialize());
+                    Assert.Equal("U-1", utility.Name);
+                }
+            }
+        }
+
+        [Fact]
+        public void AClockwiseArcPipeRunsFromItsStartToItsEnd()
+        {
+            InRoadsPipe pipe = new InRoadsPipe();
+            pipe.XBegin = 0.0;
+            pipe.YBegin = 10.0;
+            pipe.XEnd = 10.0;
+            pipe.YEnd = 0.0;
+            pipe.Radius = 10.0;
+            pipe.Delta = -90.0;
+
+            GeometryPoint[] points = pipe.GetArcGeometry();
+
+            Assert.Equal(4, points.Length);
+            Assert.Equal(5.0, points[1].X, 6);
+            Assert.Equal(Math.Sqrt(75.0), points[1].Y, 6);
+            Assert.Equal(Math.Sqrt(75.0), points[2].X, 6);
+            Assert.Equal(5.0, points[2].Y, 6);
+        }
     }
 }
