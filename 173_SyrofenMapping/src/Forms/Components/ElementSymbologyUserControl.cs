@@ -200,10 +200,9 @@ namespace Syrofen.Mapping.Forms.Components
       {
          if(disposing )
          {
-            DisposeEvents();
-
             if (UserControlModel != null)
             {
+               DisposeEvents();
                UserControlModel.Dispose();
             }
                   
