@@ -4,6 +4,8 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
+using Syrofen.Mapping.Adapting;
+using Syrofen.Mapping.Application;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Xunit;
@@ -133,6 +135,34 @@ namespace Syrofen.Mapping.Tests
                     offset += lengths[i];
                 }
                 Assert.Equal(new[] { first, second }, definition.ExistingAnnotatedElementIDs.ToArray());
+            }
+        }
+
+        [Fact]
+        public void AOneStepColourCodingOfNodesRunsUpToTheMaximum()
+        {
+            using (MappingModel model = new MappingModel())
+            {
+                MappingApplication application = new MappingApplication(model, null);
+                ElementSymbologyManagerCollection symbology = new ElementSymbologyManagerCollection(
+                    (IMappingApplicationModel)application.Model, (IMappingProject)application.Project.Object);
+                application.Project.Returns("get_ElementSymbologyManagerCollection", symbology);
+                int junctionType = model.Junctions.DomainElementType().Id;
+                ElementSymbologyColorCodingDefinitionManager colorCodings = symbology.ElementSymbologyColorCodingDefinitionManager;
+                int position = colorCodings.AddElement(junctionType, true);
+                ElementSymbologyColorCodingDefinition definition = (ElementSymbologyColorCodingDefinition)colorCodings.ElementAt(position);
+                definition.FieldName = new DomainElementFieldNameProperties((IDomainElementField)model.Junctions.DomainElementField("Elevation", "Physical"));
+                definition.Min = 0;
+                definition.Max = 10;
+                definition.Steps = 1;
+                definition.ColorMappingManager.FieldDataType = FieldDataType.Real;
+                ElementSymbologyColorCodingDefinitionEditorModel editor = new ElementSymbologyColorCodingDefinitionEditorModel(
+                    colorCodings, "Junction", application.Model, position, new Fake<IFeatureAnnotationManager>().Object, symbology, false);
+
+                editor.InitializeColorMaps();
+
+                Assert.Equal(1, editor.ColorMappingManager.Count);
+                Assert.Equal(10.0, (double)((ColorMapping)editor.ColorMappingManager.ElementAt(0)).CompareValue);
             }
         }
 
