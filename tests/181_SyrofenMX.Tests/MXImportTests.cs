@@ -46,7 +46,7 @@ namespace Syrofen.MX.Tests
 
         public void Dispose()
         {
-            // The import's progress window stays open after a failed read, as the program leaves it.
+            // Closes any window that an import left open.
             foreach (System.Windows.Forms.Form open in new System.Collections.ArrayList(System.Windows.Forms.Application.OpenForms))
             {
                 if (open != m_window)
@@ -144,6 +144,42 @@ namespace Syrofen.MX.Tests
             {
                 Registry.LocalMachine.DeleteSubKeyTree(keyPath, false);
             }
+        }
+    }
+
+    /// <summary>
+    /// The design rules file and the arc geometry of the MX import.
+    /// </summary>
+    public class MXRulesAndGeometryTests
+    {
+        [Fact]
+        public void RulesFileGivesTheValueOfEachKey()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
+            File.WriteAllLines(path, new[] { "P001GRATINGPARAMETER=0.5", "P002MAXPONDINGDEPTH=0.2", "P003USEHEC22DESIGN=TRUE", "P004RESULTSASAREA=true" });
+            try
+            {
+                Syrofen.MX.Data.MXRules rules = new Syrofen.MX.Data.MXRules();
+                rules.ReadRules(path);
+
+                Assert.Equal(0.5, rules.GratingParameter);
+                Assert.Equal(0.2, rules.MaxPondingDepth);
+                Assert.True(rules.UseHec22Design);
+                Assert.True(rules.ResultsAsArea);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ArcCenterIsFoundForEndsAtTheSameHeight()
+        {
+            GeometryPoint center = MXGeometry.CalculateArcCenter(new GeometryPoint(0, 0), new GeometryPoint(2, 0), Math.Sqrt(2), true);
+
+            Assert.Equal(1, center.X, 9);
+            Assert.Equal(1, center.Y, 9);
         }
     }
 }

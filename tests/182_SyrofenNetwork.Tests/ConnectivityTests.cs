@@ -170,6 +170,23 @@ namespace Syrofen.Network.Tests
 			Assert.Equal(new[] { 206 }, Sorted(middle.OutageSetPipes));
 		}
 
+		[Fact]
+		public void CancelledClosablePipeSegmentationLeavesTheValvesConsidered()
+		{
+			HmiIdahoNetwork network = Water();
+			network.DeleteVertex(16);
+			AddValve(network, 201, 901, 0.5);
+			AddValve(network, 205, 902, 0.5);
+			HmiSegmentation segmentation = new HmiSegmentation(network);
+			bool cancel = true;
+			segmentation.SegmentationOutageSetProcess += delegate(object sender, System.EventArgs e) { ((PercentProgressCancelEventArgs)e).Cancel = cancel; };
+
+			Assert.Equal(0, segmentation.CreateAllClosablePipeSegments(true, false).Count);
+			cancel = false;
+
+			Assert.Equal(3, segmentation.CreateAllSegments(false, false).Count);
+		}
+
 		private static void AddValve(HmiIdahoNetwork network, int pipeId, int valveId, double distance)
 		{
 			HmiIdahoEdgeData pipe = new HmiIdahoEdgeData();

@@ -138,6 +138,18 @@ namespace Syrofen.Network.Tests
 		}
 
 		[Fact]
+		public void DirectedPathSearchRunUndirectedGoesAgainstTheLinks()
+		{
+			HmiShortestDirectedPathSearch directed = new HmiShortestDirectedPathSearch(Water());
+			directed.SourceVertex = 12;
+			directed.TargetVertex = 10;
+			directed.Run(false);
+
+			Assert.True(directed.PathFound());
+			Assert.Equal(new[] { 202, 201 }, directed.GetEdgesInPath().ToArray());
+		}
+
+		[Fact]
 		public void PathToNearestElementOfTypeFindsTheCloserTank()
 		{
 			HmiPathToNearestElementOfTypeSearch search = new HmiPathToNearestElementOfTypeSearch(Water());

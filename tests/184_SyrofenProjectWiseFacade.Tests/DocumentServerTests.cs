@@ -139,6 +139,18 @@ namespace Syrofen.ProjectWiseFacade.Tests
 			}
 		}
 
+		[Fact]
+		public void SaveAsFormKeepsAnExtensionItDoesNotOffer()
+		{
+			using (SaveAsForm form = new SaveAsForm(new ArrayList { "stsw", "txt" }, new ArrayList { "Model", "Text" }, "bak"))
+			{
+				form.Show();
+				Assert.Equal(-1, ((ComboBox)form.Controls["comboBoxFormats"]).SelectedIndex);
+				((Button)form.Controls["buttonOk"]).PerformClick();
+				Assert.Equal("bak", form.SelectedExtension);
+			}
+		}
+
 		private string LocalFile(string name, string contents)
 		{
 			string path = Path.Combine(m_root, name);
