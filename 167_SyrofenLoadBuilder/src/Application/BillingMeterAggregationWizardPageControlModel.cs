@@ -87,12 +87,11 @@ namespace Syrofen.LoadBuilder.Application
                 return false;
             }
 
-            // Compares the lowercased field name with the localized "None" text, so the check only
-            // matches when that text is itself lowercase.
+            // Compares the lowercased field name with the lowercased localized "None" text.
             if (this.BillingMeterAggregationModel.ManholeField == null ||
                 (this.BillingMeterAggregationModel.ManholeField != null &&
                 (this.BillingMeterAggregationModel.ManholeField == string.Empty ||
-                this.BillingMeterAggregationModel.ManholeField.ToLowerInvariant() == TextManager.Current["None"])))
+                this.BillingMeterAggregationModel.ManholeField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
             {
                 this.ValidationMessage = TextManager.Current["ManholeField_NotProvided", TextManager.Current["ManholeField"]];
                 return false;
@@ -110,7 +109,7 @@ namespace Syrofen.LoadBuilder.Application
             {
                 if (this.BillingMeterAggregationModel.UsageField == null || 
                     (this.BillingMeterAggregationModel != null && (this.BillingMeterAggregationModel.UsageField == string.Empty ||
-                    this.BillingMeterAggregationModel.UsageField.ToLowerInvariant() == TextManager.Current["None"])))
+                    this.BillingMeterAggregationModel.UsageField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
                 {
                     this.ValidationMessage = TextManager.Current["UsageField_NotProvided"];
                     return false;
@@ -132,8 +131,8 @@ namespace Syrofen.LoadBuilder.Application
             adata.Label = this.BillingMeterAggregationModel.Label;
             adata.ServiceAreaLayer = BillingMeterAggregationModel.ServiceAreaLayer;
             adata.BillingMeterLayer = BillingMeterAggregationModel.BillingMeterLayer;
-            adata.ServiceAreaLayerPWPersistenceString = BillingMeterAggregationModel.ServiceAreaLayerProxy.Serialize();
-            adata.BillingMeterLayerPWPersistenceString = BillingMeterAggregationModel.BillingMeterLayerProxy.Serialize();
+            adata.ServiceAreaLayerPWPersistenceString = BillingMeterAggregationModel.ServiceAreaLayerProxy == null ? null : BillingMeterAggregationModel.ServiceAreaLayerProxy.Serialize();
+            adata.BillingMeterLayerPWPersistenceString = BillingMeterAggregationModel.BillingMeterLayerProxy == null ? null : BillingMeterAggregationModel.BillingMeterLayerProxy.Serialize();
             adata.BillingMeterLayerProxy = BillingMeterAggregationModel.BillingMeterLayerProxy;
             adata.ServiceAreaLayerProxy = BillingMeterAggregationModel.ServiceAreaLayerProxy;
             // The localized "None" choice is stored as an empty string.

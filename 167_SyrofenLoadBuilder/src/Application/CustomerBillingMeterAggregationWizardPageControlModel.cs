@@ -104,10 +104,9 @@ namespace Syrofen.LoadBuilder.Application
             NearestNodeAggregation.CustomerNodeLayerField = (string)BillingMeterAggregationModel.CustomerNodeLayerField;
             NearestNodeAggregation.CustomerNodeIDField = (string)BillingMeterAggregationModel.CustomerNodeIDField;
             NearestNodeAggregation.ProcessUnassignedCustomerOnly = BillingMeterAggregationModel.ProcessUnassignedCustomerOnly;
-            // The serialized string is taken from the proxy, so Commit needs a non-null
-            // ServiceAreaFileProxy even though Validate skips the up-to-date check when the proxy
-            // is null.
-            NearestNodeAggregation.ServiceAreaPWPersistenceString = BillingMeterAggregationModel.ServiceAreaFileProxy.Serialize();
+            // The serialized string is taken from the proxy; a null proxy, which Validate allows,
+            // leaves it null.
+            NearestNodeAggregation.ServiceAreaPWPersistenceString = BillingMeterAggregationModel.ServiceAreaFileProxy == null ? null : BillingMeterAggregationModel.ServiceAreaFileProxy.Serialize();
             NearestNodeAggregation.ServiceAreaFileProxy = BillingMeterAggregationModel.ServiceAreaFileProxy;
         }
 
@@ -151,7 +150,7 @@ namespace Syrofen.LoadBuilder.Application
                 BillingMeterAggregationModel.ServiceAreaNodeIDField == null ||
                 (BillingMeterAggregationModel.ServiceAreaNodeIDField != null && 
                  (BillingMeterAggregationModel.ServiceAreaNodeIDField == string.Empty ||
-                 BillingMeterAggregationModel.ServiceAreaNodeIDField.ToLowerInvariant() == TextManager.Current["None"])))
+                 BillingMeterAggregationModel.ServiceAreaNodeIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
             {
                 ValidationMessage = TextManager.Current["ServiceAreaNodeIDField_NotProvided", TextManager.Current["ServiceAreaNodeIDField"]];
                 return false;
@@ -166,7 +165,7 @@ namespace Syrofen.LoadBuilder.Application
                 BillingMeterAggregationModel.CustomerNodeIDField == null ||
                 (BillingMeterAggregationModel.CustomerNodeIDField != null && 
                  (BillingMeterAggregationModel.CustomerNodeIDField == string.Empty ||
-                 BillingMeterAggregationModel.CustomerNodeIDField.ToLowerInvariant() == TextManager.Current["None"])))
+                 BillingMeterAggregationModel.CustomerNodeIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
             {
                 ValidationMessage = TextManager.Current["CustomerNodeIDField_NotProvided", TextManager.Current["CustomerNodeField"]];
                 return false;

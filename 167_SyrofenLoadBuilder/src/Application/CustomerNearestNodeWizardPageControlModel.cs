@@ -137,7 +137,7 @@ namespace Syrofen.LoadBuilder.Application
                 CustomerNearestNodeModel.NodesIDField == null ||
                 (CustomerNearestNodeModel.NodesIDField != null && 
                  (CustomerNearestNodeModel.NodesIDField == string.Empty ||
-                 CustomerNearestNodeModel.NodesIDField.ToLowerInvariant() == TextManager.Current["None"])))
+                 CustomerNearestNodeModel.NodesIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
             {
                 ValidationMessage = TextManager.Current["NodesIDField_NotProvided", TextManager.Current["NodeField"]];
                 return false;
@@ -152,7 +152,7 @@ namespace Syrofen.LoadBuilder.Application
                 CustomerNearestNodeModel.CustomerNodeIDField == null ||
                 (CustomerNearestNodeModel.CustomerNodeIDField != null && 
                  (CustomerNearestNodeModel.CustomerNodeIDField == string.Empty ||
-                 CustomerNearestNodeModel.CustomerNodeIDField.ToLowerInvariant() == TextManager.Current["None"])))
+                 CustomerNearestNodeModel.CustomerNodeIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
             {
                 ValidationMessage = TextManager.Current["CustomerNodeIDField_NotProvided", TextManager.Current["CustomerNodeField"]];
                 return false;

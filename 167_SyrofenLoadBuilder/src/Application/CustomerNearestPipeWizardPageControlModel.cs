@@ -146,7 +146,7 @@ namespace Syrofen.LoadBuilder.Application
                 CustomerNearestPipeModel.PipesIDField == null ||
                 (CustomerNearestPipeModel.PipesIDField != null && 
                  (CustomerNearestPipeModel.PipesIDField == String.Empty || 
-                 CustomerNearestPipeModel.PipesIDField.ToLowerInvariant() == TextManager.Current["None"])))
+                 CustomerNearestPipeModel.PipesIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
             {
                 ValidationMessage = TextManager.Current["PipesIDField_NotProvided"];
                 return false;
@@ -161,7 +161,7 @@ namespace Syrofen.LoadBuilder.Application
                 CustomerNearestPipeModel.NodesIDField == null ||
                 (CustomerNearestPipeModel.NodesIDField != null &&
                  (CustomerNearestPipeModel.NodesIDField == String.Empty ||
-                 CustomerNearestPipeModel.NodesIDField.ToLowerInvariant() == TextManager.Current["None"])))
+                 CustomerNearestPipeModel.NodesIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
             {
                 ValidationMessage = TextManager.Current["NodesIDField_NotProvided"];
                 return false;
@@ -176,7 +176,7 @@ namespace Syrofen.LoadBuilder.Application
                 CustomerNearestPipeModel.CustomerNodeIDField == null ||
                 (CustomerNearestPipeModel.CustomerNodeIDField != null &&
                  (CustomerNearestPipeModel.CustomerNodeIDField == String.Empty ||
-                 CustomerNearestPipeModel.CustomerNodeIDField.ToLowerInvariant() == TextManager.Current["None"])))
+                 CustomerNearestPipeModel.CustomerNodeIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant())))
             {
                 ValidationMessage = TextManager.Current["CustomerNodeIDField_NotProvided"];
                 return false;

@@ -82,10 +82,9 @@ namespace Syrofen.LoadBuilder.Application
         ValidationMessage = TextManager.Current["ManholeLayer_NotProvided", TextManager.Current["ManholeLayer"]];
         return false;
       }
-      // The field is rejected when null, empty, or equal to the localized "None" entry. The
-      // comparison lowercases only the field, so it matches only when that entry is itself
-      // lowercase.
-      if (NearestNodeModel.NodeIDField == null || (NearestNodeModel.NodeIDField != null && NearestNodeModel.NodeIDField == string.Empty || NearestNodeModel.NodeIDField.ToLowerInvariant() == TextManager.Current["None"]))
+      // The field is rejected when null, empty, or equal to the localized "None" entry, in any
+      // case.
+      if (NearestNodeModel.NodeIDField == null || (NearestNodeModel.NodeIDField != null && NearestNodeModel.NodeIDField == string.Empty || NearestNodeModel.NodeIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
       {
         ValidationMessage = TextManager.Current["ManholeField_NotProvided", TextManager.Current["ManholeField"]];
         return false;
@@ -118,9 +117,8 @@ namespace Syrofen.LoadBuilder.Application
       nn.Label = NearestNodeModel.Label;
       nn.NodesLayer = NearestNodeModel.NodesLayer;
       nn.BillingMeterLayer = NearestNodeModel.BillingMeterLayer;
-      // Serialize is called unguarded, so Commit assumes a proxy exists even though Validate
-      // allows a null one.
-      nn.BillingMeterLayerPWPersistenceString = NearestNodeModel.BillingMeterLayerProxy.Serialize();
+      // A null proxy, which Validate allows, leaves the string null.
+      nn.BillingMeterLayerPWPersistenceString = NearestNodeModel.BillingMeterLayerProxy == null ? null : NearestNodeModel.BillingMeterLayerProxy.Serialize();
       nn.BillingMeterLayerProxy = NearestNodeModel.BillingMeterLayerProxy;
       // The localized "None" choice is stored as an empty string, so the saved element never
       // carries display text.

@@ -94,7 +94,7 @@ namespace Syrofen.LoadBuilder.Application
         return false;
       }
       // Null, empty, or the localized "None" entry all count as no node ID field.
-      if (NearestPipeModel.NodeIDField == null || (NearestPipeModel.NodeIDField != null && NearestPipeModel.NodeIDField == string.Empty || NearestPipeModel.NodeIDField.ToLowerInvariant() == TextManager.Current["None"]))
+      if (NearestPipeModel.NodeIDField == null || (NearestPipeModel.NodeIDField != null && NearestPipeModel.NodeIDField == string.Empty || NearestPipeModel.NodeIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
       {
         ValidationMessage = TextManager.Current["ManholeField_NotProvided", TextManager.Current["ManholeField"]];
         return false;
@@ -106,7 +106,7 @@ namespace Syrofen.LoadBuilder.Application
         return false;
       }
       // The pipe ID field follows the same null, empty and "None" rule as the node ID field.
-      if (NearestPipeModel.PipeIDField == null || (NearestPipeModel.PipeIDField != null && NearestPipeModel.PipeIDField == string.Empty || NearestPipeModel.PipeIDField.ToLowerInvariant() == TextManager.Current["None"]))
+      if (NearestPipeModel.PipeIDField == null || (NearestPipeModel.PipeIDField != null && NearestPipeModel.PipeIDField == string.Empty || NearestPipeModel.PipeIDField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
       {
         ValidationMessage = TextManager.Current["PipeIDField_NotPRovided"];
         return false;
@@ -115,7 +115,7 @@ namespace Syrofen.LoadBuilder.Application
       // the field, but the leading null test already covers a null field.
       if (Context.CustomerType == null)
       {
-        if (NearestPipeModel.UsageField == null || (NearestPipeModel != null && NearestPipeModel.UsageField == string.Empty || NearestPipeModel.UsageField.ToLowerInvariant() == TextManager.Current["None"]))
+        if (NearestPipeModel.UsageField == null || (NearestPipeModel != null && NearestPipeModel.UsageField == string.Empty || NearestPipeModel.UsageField.ToLowerInvariant() == TextManager.Current["None"].ToLowerInvariant()))
         {
           ValidationMessage = TextManager.Current["UsageField_NotProvided"];
           return false;
@@ -143,8 +143,8 @@ namespace Syrofen.LoadBuilder.Application
       np.NodeIDField = NearestPipeModel.NodeIDField;
       np.NodesLayer = NearestPipeModel.NodesLayer;
       np.BillingMeterLayer = NearestPipeModel.BillingMeterLayer;
-      // Serialize needs a non-null proxy here, although Validate lets a null proxy through.
-      np.BillingMeterLayerPWPersistenceString = NearestPipeModel.BillingMeterLayerProxy.Serialize();
+      // A null proxy, which Validate lets through, leaves the string null.
+      np.BillingMeterLayerPWPersistenceString = NearestPipeModel.BillingMeterLayerProxy == null ? null : NearestPipeModel.BillingMeterLayerProxy.Serialize();
       np.BillingMeterIDField = NearestPipeModel.BillingMeterIDField;
       np.BillingMeterLayerProxy = NearestPipeModel.BillingMeterLayerProxy;
       np.PolylineDistributionMethod = (PolylineDistributionMethod)NearestPipeModel.PolylineDistributionMethod;

@@ -110,9 +110,9 @@ namespace Syrofen.LoadBuilder.Application
       pbluElement.DemandDensitiesPerArea = ProjectionLandUse.Densities();
       pbluElement.DemandDensitiesPerAreaUnit
         = UnitConversionManager.Current.UnitIndexFor(ProjectionLandUse.DensitiesPerAreaUnit());
-      // Both proxies must be non-null here, since Serialize is called on each of them.
-      pbluElement.LandUseLayerPWPersistenceString = ProjectionLandUse.LandUseLayerProxy.Serialize();
-      pbluElement.ServiceAreaLayerPWPersistenceString = ProjectionLandUse.ServiceAreaLayerProxy.Serialize();
+      // Both proxies are serialized; a null proxy leaves its string null.
+      pbluElement.LandUseLayerPWPersistenceString = ProjectionLandUse.LandUseLayerProxy == null ? null : ProjectionLandUse.LandUseLayerProxy.Serialize();
+      pbluElement.ServiceAreaLayerPWPersistenceString = ProjectionLandUse.ServiceAreaLayerProxy == null ? null : ProjectionLandUse.ServiceAreaLayerProxy.Serialize();
       pbluElement.ServiceAreaLayerProxy = ProjectionLandUse.ServiceAreaLayerProxy;
       pbluElement.LandUseLayerProxy = ProjectionLandUse.LandUseLayerProxy;
     }

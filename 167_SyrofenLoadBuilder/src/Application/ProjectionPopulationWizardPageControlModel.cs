@@ -117,9 +117,9 @@ namespace Syrofen.LoadBuilder.Application
       pbpElement.DemandDensitiesPerCapitaUnit = UnitConversionManager.Current.UnitIndexFor(ProjectionPopulation.DensitiesPerCapitaUnit());
       pbpElement.PopulationLayer = ProjectionPopulation.PopulationLayer;
       pbpElement.ServiceAreaLayer = ProjectionPopulation.ServiceAreaLayer;
-      // Serialize is called on both proxies, so both must exist at commit time.
-      pbpElement.ServiceAreaLayerPWPersistenceString = ProjectionPopulation.ServiceAreaLayerProxy.Serialize();
-      pbpElement.PopulationLayerPWPersistenceString = ProjectionPopulation.PopulationLayerProxy.Serialize();
+      // Both proxies are serialized; a null proxy leaves its string null.
+      pbpElement.ServiceAreaLayerPWPersistenceString = ProjectionPopulation.ServiceAreaLayerProxy == null ? null : ProjectionPopulation.ServiceAreaLayerProxy.Serialize();
+      pbpElement.PopulationLayerPWPersistenceString = ProjectionPopulation.PopulationLayerProxy == null ? null : ProjectionPopulation.PopulationLayerProxy.Serialize();
       pbpElement.ServiceAreaLayerProxy = ProjectionPopulation.ServiceAreaLayerProxy;
       pbpElement.PopulationLayerProxy = ProjectionPopulation.PopulationLayerProxy;
     }

@@ -141,10 +141,10 @@ namespace Syrofen.LoadBuilder.Application
       editor_model.ManholeField = PropDistributionByArea.ManholeField;
       editor_model.Label = PropDistributionByArea.Label;
       editor_model.ServiceAreaLayer = PropDistributionByArea.ServiceAreaLayer;
-      // Both proxies are serialized and also assigned directly. A null proxy throws here, even
-      // though Validate skips null proxies.
-      editor_model.FlowBoundaryLayerPWPersistenceString = PropDistributionByArea.FlowBoundaryLayerProxy.Serialize();
-      editor_model.ServiceAreaLayerPWPersistenceString = PropDistributionByArea.ServiceAreaLayerProxy.Serialize();
+      // Both proxies are serialized and also assigned directly. A null proxy, which Validate
+      // allows, leaves its string null.
+      editor_model.FlowBoundaryLayerPWPersistenceString = PropDistributionByArea.FlowBoundaryLayerProxy == null ? null : PropDistributionByArea.FlowBoundaryLayerProxy.Serialize();
+      editor_model.ServiceAreaLayerPWPersistenceString = PropDistributionByArea.ServiceAreaLayerProxy == null ? null : PropDistributionByArea.ServiceAreaLayerProxy.Serialize();
       editor_model.FlowBoundaryLayerProxy = PropDistributionByArea.FlowBoundaryLayerProxy;
       editor_model.ServiceAreaLayerProxy = PropDistributionByArea.ServiceAreaLayerProxy;
     }

@@ -165,10 +165,10 @@ namespace Syrofen.LoadBuilder.Application
       editor_model.PopulationIDField = PropDistributionByPopulation.PopulationIDField;
       editor_model.PopulationLayer = PropDistributionByPopulation.PopulationLayer;
       editor_model.ServiceAreaLayer = PropDistributionByPopulation.ServiceAreaLayer;
-      // Each of the three proxies must be non-null here, or Serialize throws.
-      editor_model.ServiceAreaLayerPWPersistenceString = PropDistributionByPopulation.ServiceAreaLayerProxy.Serialize();
-      editor_model.FlowBoundaryLayerPWPersistenceString = PropDistributionByPopulation.FlowBoundaryLayerProxy.Serialize();
-      editor_model.PopulationLayerPWPersistenceString = PropDistributionByPopulation.PopulationLayerProxy.Serialize();
+      // Each of the three proxies is serialized; a null proxy leaves its string null.
+      editor_model.ServiceAreaLayerPWPersistenceString = PropDistributionByPopulation.ServiceAreaLayerProxy == null ? null : PropDistributionByPopulation.ServiceAreaLayerProxy.Serialize();
+      editor_model.FlowBoundaryLayerPWPersistenceString = PropDistributionByPopulation.FlowBoundaryLayerProxy == null ? null : PropDistributionByPopulation.FlowBoundaryLayerProxy.Serialize();
+      editor_model.PopulationLayerPWPersistenceString = PropDistributionByPopulation.PopulationLayerProxy == null ? null : PropDistributionByPopulation.PopulationLayerProxy.Serialize();
       editor_model.FlowBoundaryLayerProxy = PropDistributionByPopulation.FlowBoundaryLayerProxy;
       editor_model.ServiceAreaLayerProxy = PropDistributionByPopulation.ServiceAreaLayerProxy;
       editor_model.PopulationLayerProxy = PropDistributionByPopulation.PopulationLayerProxy;

@@ -95,9 +95,9 @@ namespace Syrofen.LoadBuilder.StormSewer.Application
       aflowdist.UsageField = FlowMonitoringModel.UsageField;
       // The unit is stored as an index from the unit conversion manager, not as the unit object.
       aflowdist.UsageFieldFlowUnit = UnitConversionManager.Current.UnitIndexFor(FlowMonitoringModel.UsageFieldFlowUnit);
-      // The proxy is stored both serialized and as the live object. Commit assumes Validate
-      // passed, so a null proxy would throw here.
-      aflowdist.FlowMonitoringLayerPWPersistenceString = FlowMonitoringModel.FlowMonitoringLayerProxy.Serialize();
+      // The proxy is stored both serialized and as the live object; a null proxy, which Validate
+      // allows, leaves the string null.
+      aflowdist.FlowMonitoringLayerPWPersistenceString = FlowMonitoringModel.FlowMonitoringLayerProxy == null ? null : FlowMonitoringModel.FlowMonitoringLayerProxy.Serialize();
       aflowdist.FlowMonitoringLayerProxy = FlowMonitoringModel.FlowMonitoringLayerProxy;
     }
 
