@@ -150,5 +150,61 @@ namespace Syrofen.LoadBuilder.Tests
                 wizard.Close();
             }
         }
+
+        [Fact]
+        public void AnEqualFlowPageWithTheNoneFlowFieldChosenDoesNotValidate()
+        {
+            using (LoadBuilderModel lb = new LoadBuilderModel())
+            {
+                LoadBuilderLibrary.SetDataToolsType(typeof(Syrofen.LoadBuilder.Calculations.Data.StandardDataTools));
+                string boundary = lb.Square("boundary", "FLOW", Syrofen.Shapefile.DBFFieldType.Float, 10.0, -50, -50, 350, 50);
+                Mock<IProjectApplicationModel> app = new Mock<IProjectApplicationModel> { DefaultValue = DefaultValue.Mock };
+                InputDataContext context = new InputDataContext(lb.DataSet, lb.Layers, true, app.Object, null);
+                NumericPresentationManager npm = new NumericPresentationManager();
+                LoadBuilderManager manager = new LoadBuilderManager(32, 0);
+                EqualFlowDistributionWizardPageControlModel page = new EqualFlowDistributionWizardPageControlModel(this, new LoadBuilderManagerListViewModel(manager, npm), context, manager, npm);
+                page.EqualFlowDistribution.FlowBoundaryLayer = boundary;
+                page.EqualFlowDistribution.ManholesLayer = lb.AllElements(DomainElementType.IdahoJunctionElementManager);
+                page.EqualFlowDistribution.ManholeField = "ElementID";
+                // The field list offers "None" when the user has no flow field to choose.
+                page.EqualFlowDistribution.FlowField = TextManager.Current["None"];
+                Assert.False(page.Validate());
+                Assert.Equal(TextManager.Current["FlowField_NotProvided"], page.ValidationMessage);
+            }
+        }
+
+        [Fact]
+        public void AnUnreadableRunsFileIsKeptWhenTheProjectIsSavedWithNoRuns()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lb167_" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                Mock<IDomainProject> project = new Mock<IDomainProject> { DefaultValue = DefaultValue.Mock };
+                project.SetupGet(p => p.FullPath).Returns(System.IO.Path.Combine(folder, "net.prj"));
+                project.SetupGet(p => p.DomainDataSet.Id).Returns(7);
+                project.SetupGet(p => p.NumericPresentationManager).Returns(new NumericPresentationManager());
+                Mock<IDomainApplicationModel> app = new Mock<IDomainApplicationModel> { DefaultValue = DefaultValue.Mock };
+                app.SetupGet(a => a.ProjectManager.CurrentProject).Returns(project.Object);
+                app.SetupGet(a => a.Description.LocalUserTemporaryDirectory).Returns(folder);
+                // The project's runs file, damaged so that it cannot be read.
+                string runs = System.IO.Path.Combine(folder, "net.prj_7.lbf");
+                System.IO.File.WriteAllText(runs, "<LoadBuilder");
+                LoadBuilderParentFormModel model = new LoadBuilderParentFormModel(app.Object);
+                // The warning that the file could not be read is closed as a user would close it.
+                using (Timer close = new Timer { Interval = 200 })
+                {
+                    close.Tick += (sender, e) => { foreach (Form f in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray()) f.Close(); };
+                    close.Start();
+                    Assert.Equal(0, model.LoadBuilderManager.Count);
+                }
+                model.Save();
+                Assert.Equal("<LoadBuilder", System.IO.File.ReadAllText(runs));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
     }
 }

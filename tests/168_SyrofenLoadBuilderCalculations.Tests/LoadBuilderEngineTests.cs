@@ -162,6 +162,37 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
         }
 
         [Fact]
+        public void ACustomerFileWithTheOtherDecimalSeparatorIsRefusedRatherThanReadAsThousands()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            using (LoadBuilderModel lb = new LoadBuilderModel())
+            {
+                int customer = lb.DataSet.CustomerNodeElementManager.Add();
+                IEditField associated = (IEditField)lb.DataSet.CustomerNodeElementManager.DomainElementField("Demand_AssociatedElement", "Demand");
+                associated.SetValue(customer, lb.Junctions[1]);
+                string file = System.IO.Path.Combine(lb.Folder, "customers.csv");
+                System.IO.File.WriteAllText(file, "CUSTOMER_KEY;CONSUMPTION\n" + customer + ";1.5\n");
+                CISDataImportEngine engine = new CISDataImportEngine();
+                engine.InitializeMethod(file, UnitConversionManager.UnitIndex.LitersPerSecond);
+                engine.InitializeProject(lb.DataSet, lb.DataSet.DomainDataSetType().DomainElementType((int)DomainElementType.CustomerNodeElementManager), associated);
+                try
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+                    LoadBuildDemandResult result = new LoadBuildDemandResult(UnitConversionManager.UnitIndex.LitersPerSecond);
+                    engine.Run(result);
+                    Assert.Equal(new[] { 0.0, 1.5, 0, 0 }, NodeDemands(lb, result));
+                    // A machine whose decimal separator is the comma and whose group separator is the dot.
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    Assert.Throws<ApplicationException>(() => engine.Run(new LoadBuildDemandResult(UnitConversionManager.UnitIndex.LitersPerSecond)));
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
+
+        [Fact]
         public void TheLayerDialogsChoiceOpensThoseElements()
         {
             using (LoadBuilderModel lb = new LoadBuilderModel())
