@@ -654,7 +654,7 @@ namespace Syrofen.Mapping.Forms.Components
                             IField labelField = elementManager.DomainElementField("Label");
                             // Only a change to Label matters, because the set combo displays each
                             // set by its Label.
-                            if (e.AttributeIds.Contains(labelField.Id))
+                            if (e.AttributeIds == null || e.AttributeIds.Contains(labelField.Id))
                             {
                                 RefreshDrawingNavigatorSetsControl();
                                 RefreshControls(true);
