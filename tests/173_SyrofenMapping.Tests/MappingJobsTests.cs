@@ -166,6 +166,27 @@ namespace Syrofen.Mapping.Tests
             }
         }
 
+        [Fact]
+        public void ATimeWeightedMeanHoldsEachValueUntilTheNextValueThatWasRead()
+        {
+            // A value at 0 s, none at 10 s and one at 30 s: the first holds for the whole 30 s.
+            object[] values = { 2.0, double.NaN, 6.0 };
+            double[] times = { 0, 10, 30 };
+            Fake<IResultDataConnection> results = new Fake<IResultDataConnection>().Returns("TimeStepsInSeconds", times);
+            Fake<INumericalEngine> engine = new Fake<INumericalEngine>().Returns("get_ResultDataConnection", results.Object);
+            engine.Returns("GetActiveNumericalEngine", engine.Object);
+            Fake<IDomainDataSet> dataSet = new Fake<IDomainDataSet>()
+                .Returns("DomainDataSetType", new Fake<IDomainDataSetType>().Object)
+                .Returns("NumericalEngine", engine.Object);
+            Fake<IResultTimeVariantField> field = new Fake<IResultTimeVariantField>().On("GetValue", args => values[(int)args[2]]);
+
+            object mean = typeof(PostCalculationProcessorEngine).GetMethod("GetCalculatedStatistic", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(new PostCalculationProcessorEngine(), new object[] { dataSet.Object, 1, field.Object,
+                    PostCalculationProcessorElement.PostCalculationProcessorStatisticType.TimeWeightedMean, 0, 2, 1, times });
+
+            Assert.Equal(2.0, (double)mean, 6);
+        }
+
         private static void AddMapping(ElementSymbologyColorCodingDefinition definition, int upTo, Color color)
         {
             ColorMappingManager mappings = definition.ColorMappingManager;

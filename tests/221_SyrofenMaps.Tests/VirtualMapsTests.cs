@@ -138,6 +138,18 @@ namespace Syrofen.Maps.Tests
 			Assert.False(cache.Exists(b));
 		}
 
+		[Fact]
+		public void ThePlaceOfTheControlPointInAMetreDrawingGivesBackItsLatitudeAndLongitude()
+		{
+			m_provider = new BingMapsProvider("test-key", EnumBingMapsImagerySet.Road);
+			m_provider.QueryForTiles(Extent, new Size(512, 512), new GeometryPoint(0, 0), Unit.Meters, ControlPoints(), 1);
+
+			double latitude, longitude;
+			m_provider.GetLatLongFromWorldCoordinate(new GeometryPoint(500, 500), out latitude, out longitude);
+			Assert.Equal(40.0, latitude, 2);
+			Assert.Equal(-75.0, longitude, 2);
+		}
+
 		private static readonly GeometryRectangle Extent = new GeometryRectangle(0, 1000, 1000, -1000);
 
 		private void StartMaps()
