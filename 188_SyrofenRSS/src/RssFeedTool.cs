@@ -408,12 +408,14 @@ namespace Syrofen.RSS
             int code = -1;
             if (1 == regionStr.Length)
             {
-                int.TryParse(regionStr, out code);
+                if (false == int.TryParse(regionStr, out code))
+                    code = (int)RegionCode.Invalid;
             }
             else if (regionStr.StartsWith("R", StringComparison.InvariantCultureIgnoreCase) ||
                       regionStr.StartsWith("$") || regionStr.StartsWith("%"))
             {
-                int.TryParse(regionStr.Substring(1), out code);
+                if (false == int.TryParse(regionStr.Substring(1), out code))
+                    code = (int)RegionCode.Invalid;
             }
             return (RegionCode)code;
         }
@@ -435,7 +437,8 @@ namespace Syrofen.RSS
 			{
 				if(1 == categoryStr.Length)
 				{
-					int.TryParse(categoryStr, out code);
+					if (false == int.TryParse(categoryStr, out code))
+						code = (int)CategoryCode.Invalid;
 				}
 			}
 			return (CategoryCode)code;
