@@ -97,7 +97,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
             , typeof(DateTime), string.Empty, Unit.None
             , ChoiceValidaterFactory.Current.None(), string.Empty
             , TextManager.Current["domainStandardFieldsCategory"]
-            , null, 0);
+            , null, DateTime.MinValue);
       }
 
       private IAttributeDefinition NewHistoricalStartTimeAttributeDefinition()
@@ -106,7 +106,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
             , typeof(DateTime), string.Empty, Unit.None
             , ChoiceValidaterFactory.Current.None(), string.Empty
             , TextManager.Current["domainStandardFieldsCategory"]
-            , null, 0);
+            , null, DateTime.MinValue);
       }
 
       private IAttributeDefinition NewHistoricalStartDateAttributeDefinition()
@@ -115,7 +115,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
             , typeof(DateTime), string.Empty, Unit.None
             , ChoiceValidaterFactory.Current.None(), string.Empty
             , TextManager.Current["domainStandardFieldsCategory"]
-            , null, 0);
+            , null, DateTime.MinValue);
       }
 
       private IAttributeDefinition NewHistoricalEndTimeAttributeDefinition()
@@ -124,7 +124,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
             , typeof(DateTime), string.Empty, Unit.None
             , ChoiceValidaterFactory.Current.None(), string.Empty
             , TextManager.Current["domainStandardFieldsCategory"]
-            , null, 0);
+            , null, DateTime.MinValue);
       }
 
       private IAttributeDefinition NewRelativeChangeToleranceAttributeDefinition()
