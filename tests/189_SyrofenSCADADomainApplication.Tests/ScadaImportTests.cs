@@ -68,6 +68,19 @@ namespace Syrofen.SCADA.Domain.Application.Tests
             }
         }
 
+        [Fact]
+        public void SignalValuesPastTheLastReadingHaveNoValue()
+        {
+            using (ScadaAdapter adapter = new ScadaAdapter(m_model.DataSet))
+            {
+                // PMP reads 9 at 13:00 and 12 at 14:00, its last reading; 14:30 has none, as a
+                // single read there gives.
+                DateTime late = ScadaWaterModel.Start.AddHours(4.5);
+                Assert.Equal(double.NaN, adapter.GetSignalValue(m_model.PumpSignalID, late));
+                Assert.Equal(new[] { 9.0, double.NaN }, adapter.GetSignalValues(m_model.PumpSignalID, new[] { ScadaWaterModel.Start.AddHours(3), late }));
+            }
+        }
+
         private void AddPumpRule(RelationalOperator relationalOperator, double threshold, TransformPumpStatus status)
         {
             IEditField transforms = (IEditField)m_model.DataSet.SupportElementManager((int)SupportElementType.ScadaDataSource).SupportElementField("SignalTransforms");
