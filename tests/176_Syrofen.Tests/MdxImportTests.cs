@@ -115,5 +115,32 @@ namespace Syrofen.FenleLix.Tests
             Assert.Equal(0.4, rainfall["UKStandardType_R"]);
             Assert.Equal(1, rainfall["UKStandardLocation"]);
         }
+
+        [Fact]
+        public void EachNetworksCatchmentsKeepThatNetworksCv()
+        {
+            new XElement("FenleLix",
+                new XElement("Site",
+                    new XElement("Networks", Network("N1", "0.75", "1.000", "MH-1", "OUT-1"), Network("N2", "0.84", "2.000", "MH-2", "OUT-2")))).Save(mdxFile);
+
+            BentleyData data = new MDXToBentleyFileMapper().ConvertFile(mdxFile);
+
+            Assert.Equal(0.75, data.Catchments.Single(c => c.Label == "CM-1.000-1")["Hydrologic_Cv"]);
+            Assert.Equal(0.84, data.Catchments.Single(c => c.Label == "CM-2.000-1")["Hydrologic_Cv"]);
+        }
+
+        private static XElement Network(string name, string cv, string pipeNumber, string manhole, string outfall)
+        {
+            return new XElement("Network", new XAttribute("Name", name),
+                new XElement("DesignCriteria", new XAttribute("Cv", cv),
+                    new XElement("FSRRainfall", new XAttribute("M5-60", "20"), new XAttribute("RatioR", "0.4"),
+                        new XAttribute("ReturnPeriod", "30"), new XAttribute("Region", "Scotland and Ireland"))),
+                new XElement("Pipes",
+                    new XElement("Pipe", new XAttribute("PipeNumber", pipeNumber), new XAttribute("Diameter", "225"),
+                        new XAttribute("USIL", "10"), new XAttribute("Fall", "0.2"), new XAttribute("DSPipeIndex", "0"),
+                        new XAttribute("Area", "0.04"), new XAttribute("TimeOfEntry", "4"), new XAttribute("IF", "0.9"),
+                        new XElement("UserSpecified", new XAttribute("Area", "true")),
+                        Manhole("USManhole", manhole, 100, 12), Manhole("DSManhole", outfall, 130, 11))));
+        }
     }
 }

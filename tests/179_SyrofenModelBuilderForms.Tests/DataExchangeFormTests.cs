@@ -312,6 +312,20 @@ namespace Syrofen.ModelBuilder.Forms.Tests
         }
 
         /// <summary>
+        /// The selection set picker (as the window's sync by selection opens it) on a project
+        /// without selection sets.
+        /// </summary>
+        [Fact]
+        public void TheSelectionSetPickerOpensOnAProjectWithoutSelectionSets()
+        {
+            SelectionSetPickerFormModel picker = new SelectionSetPickerFormModel("SelectionSetPickerFormModel", m_model);
+            using (SelectionSetPickerForm form = new SelectionSetPickerForm(picker))
+            {
+                Assert.Null(picker.GetCurrentSelectionSet());
+            }
+        }
+
+        /// <summary>
         /// Runs act on the first visible form of type T once it appears (a modal dialog keeps the
         /// message loop running); the form is closed afterwards if act left it open.
         /// </summary>
