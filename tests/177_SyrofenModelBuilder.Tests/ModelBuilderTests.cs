@@ -223,6 +223,36 @@ namespace Syrofen.ModelBuilder.Tests
         }
 
         /// <summary>
+        /// A table read with no sort yet (as for sync out) is ordered by the field a table link
+        /// orders its records by.
+        /// </summary>
+        [Fact]
+        public void RecordsAreOrderedByASortFieldAddedToATableWithNoSort()
+        {
+            WriteShapefiles();
+            HmExternalDatabaseLink link = ShapefileLink();
+            IExternalDatabaseType type = link.ExternalDatabaseType;
+            type.InitializeTableRecords(link.ExternalTableLinks.Cast<IExternalTableLink>().Single(t => t.Label == "manholes"), link, SyncDirection.SyncOut);
+            type.AddSortOrder("INVERT", true);
+            Assert.True(type.MoveNext());
+            Assert.Equal("MH-2", type.GetFieldValue("LABEL").ToString().Trim());
+        }
+
+        /// <summary>
+        /// Two records of the same geometry as one existing pipe: only one of them is matched to it.
+        /// </summary>
+        [Fact]
+        public void TwoRecordsOfOneGeometryMatchTheExistingPipeOnce()
+        {
+            GeometryPoint[] line = { new GeometryPoint(0, 0), new GeometryPoint(100, 0) };
+            HmClosestMatchingGeometrySearcher searcher = new HmClosestMatchingGeometrySearcher(
+                new Dictionary<int, GeometryPoint[]> { { 1, line }, { 2, new[] { new GeometryPoint(100, 0), new GeometryPoint(200, 0) } } },
+                new Dictionary<int, GeometryPoint[]> { { 10, line }, { 11, line } }, ShapeTypeBasic.Polyline);
+            searcher.SearchForExactMatches();
+            Assert.Single(searcher.GetMatchingIDMap());
+        }
+
+        /// <summary>
         /// A DXF drawing (read by 185's AutoCADFile) offers its block references by block name as point
         /// tables and its layers of lines as polyline tables; a DWG drawing offers none, as the stand-in
         /// for the outside DWG library opens no DWG file.
