@@ -982,16 +982,11 @@ namespace Syrofen.Mapping.Application
 			}
 
 			IAlternativeField domainFieldAsAlternativeField = domainField as IAlternativeField;
-			IHmIDToDoubleDictionary idToValueHashtable;
 			if (domainFieldAsAlternativeField != null)
 			{
 				SetAlternativeFieldToScenario(domainFieldAsAlternativeField, scenarioId);
-				idToValueHashtable = (IHmIDToDoubleDictionary)domainFieldAsAlternativeField.GetValues();
 			}
-			else
-			{
-				idToValueHashtable = (IHmIDToDoubleDictionary)domainField.GetValues();
-			}
+			IHmIDToDoubleDictionary idToValueHashtable = (IHmIDToDoubleDictionary)domainField.GetValues();
 
 			IList tinPointList = new ArrayList();
 			object supportData = GetContourElementTypeSupportData((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
