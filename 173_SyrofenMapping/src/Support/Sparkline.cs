@@ -53,10 +53,6 @@ namespace Syrofen.Mapping.Support
                 InitializeSparklineFeature(domainProject, elementTypeID, colDef);
             }
 
-            // Stored here so that Project and the time step indicator further down work against
-            // the table that is being painted now.
-            m_flexTableFormModel = flexTableFormModel;
-
             getSparklineYCoordinateValues(rowIndex, sparklineSettings, out xValues, out yValues, tableModel);
             if (xValues == null || yValues == null)
                 return false;
