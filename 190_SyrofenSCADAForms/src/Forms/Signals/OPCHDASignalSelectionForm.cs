@@ -47,7 +47,7 @@ namespace Syrofen.SCADA.Forms.Forms.Signals
           Close();
         }
         // The returned server state is overwritten by Show and never checked; any failure here or
-        // later is swallowed by the empty catch.
+        // later is reported and closes the dialog as cancelled.
         serverState = OpcHDAFormModel.OpcServer.CreateBrowse(null, out HDABrowser, out maxAge);
         HDATree = new OPCHDA.NET.ShowHDABrowseTree(HDABrowser, treeViewHDASignals);
         // Builds the whole tree in one go rather than one level at a time, so LoadSignalNodes can
@@ -64,6 +64,9 @@ namespace Syrofen.SCADA.Forms.Forms.Signals
       }
       catch
       {
+        ShowWarning(TextManager.Current["ErrorOnRequestingSignalList"]);
+        DialogResult = DialogResult.Cancel;
+        Close();
       }
     }
 
