@@ -90,7 +90,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Signals
          fieldDefinitionControlRealTimeRawValue.RefreshControls();
          fieldDefinitionControlDateTime.RefreshControls();
 
-         if(fieldDefinitionControlQuality.Visible)
+         if(RealTimeSignalPreviewUserControlModel.IsQualityFieldAvailable())
          {
             fieldDefinitionControlQuality.RefreshControls();
          }
