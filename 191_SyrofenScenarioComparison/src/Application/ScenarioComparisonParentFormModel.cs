@@ -122,6 +122,11 @@ namespace Syrofen.ScenarioComparison.Application
 			{
 				m_alternativeSummaryUserControlModelMap = new Dictionary<int, AlternativeSummaryUserControlModel>();
 
+				if(alternativeRecordUserControlModelMapComparisonID != comparison.ComparisonID)
+				{
+					m_alternativeRecordUserControlModelMap = null;
+				}
+
 				alternativeRecordUserControlModelMapComparisonID = comparison.ComparisonID;
 			}
 
