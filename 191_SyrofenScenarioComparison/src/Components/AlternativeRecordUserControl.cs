@@ -198,11 +198,13 @@ namespace Syrofen.ScenarioComparison.Components
 			
 			//Adding Tab Pages
 			tabDomainElementTypes.SuspendLayout();
+			tabDomainElementTypes.SelectedIndexChanged -= HandleTabIndexChanged;
 			tabDomainElementTypes.TabPages.Clear();
 			if (DomainElementTypeIds == null || DomainElementTypeIds.Length == 0)
 			{
 				tabDomainElementTypes.Visible = false;
 				labelNoDifferences.BringToFront();
+				tabDomainElementTypes.ResumeLayout(true);
 				return;
 			}
 			TabPage[] pages = new TabPage[DomainElementTypeIds.Length];
