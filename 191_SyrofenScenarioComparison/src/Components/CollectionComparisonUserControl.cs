@@ -71,16 +71,15 @@ namespace Syrofen.ScenarioComparison.Components
 		/// <param name="e"></param>
 		private void HandleQueryCellInfo(object sender, DataGridViewCellFormattingEventArgs e)
 		{
-			// Row 0 and column 0 hold headers, so they are never tinted; negative indices also
-			// fall out here.
-			if (e.RowIndex <= 0 || e.ColumnIndex < 1)
+			// Header cells have negative indices, so they are never tinted.
+			if (e.RowIndex < 0 || e.ColumnIndex < 0)
 			{
 				return;
 			}
 
-			// The table model is indexed without the header row and column, so grid cell (3, 2)
-			// maps to model value (2, 1).
-			if (((CollectionComparisonTableEditorModel)this.gridControl.TableModel).IsValueDifference(e.RowIndex - 1, e.ColumnIndex - 1))
+			// The table model is indexed like the grid's data cells, so grid cell (3, 2)
+			// maps to model value (3, 2).
+			if (((CollectionComparisonTableEditorModel)this.gridControl.TableModel).IsValueDifference(e.RowIndex, e.ColumnIndex))
 			{
 				DrawingColor color = ((CollectionComparisonUserControlModel)UserControlModel).DifferenceColor;
 				// The model colour carries its channels separately; the alpha channel is passed
