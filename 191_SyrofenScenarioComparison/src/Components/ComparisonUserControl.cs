@@ -117,15 +117,17 @@ namespace Syrofen.ScenarioComparison.Components
 			// Don't do anything if we don't have a ScenarioComparison
 			if (null == localmodelUserControl.ScenarioComparison) return;
 
+			bool alternativesWasShown = tabControl.TabPages.Contains(tabPageAlternatives);
+			bool calculationOptionsWasShown = tabControl.TabPages.Contains(tabPageCalculationOptions);
 			tabControl.SuspendLayout();
 			tabControl.TabPages.Clear();
 
 			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.BothAlternativesAndCalculationOptions ||
 				localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.AlternativesOnly)
 			{
-				// Grids are rebound only when the comparison ID has changed, so switching the view
-				// on the same comparison keeps the existing table models.
-				if (m_lastComparisonID != localmodelUserControl.ScenarioComparison.ComparisonID)
+				// Grids are rebound when the comparison ID has changed or the grid was not shown
+				// before, so switching the view on the same comparison keeps shown table models.
+				if (m_lastComparisonID != localmodelUserControl.ScenarioComparison.ComparisonID || !alternativesWasShown)
 				{
 					ITableEditorModel alternativesTableModel =
 						localmodelUserControl.GetAlternativesTableEditorModel();
@@ -146,7 +148,7 @@ namespace Syrofen.ScenarioComparison.Components
 			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.BothAlternativesAndCalculationOptions ||
 				localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.CalculationOptionsOnly)
 			{
-				if (m_lastComparisonID != localmodelUserControl.ScenarioComparison.ComparisonID)
+				if (m_lastComparisonID != localmodelUserControl.ScenarioComparison.ComparisonID || !calculationOptionsWasShown)
 				{
 					ITableEditorModel calculationsOptionsModel =
 						localmodelUserControl.GetCalculationOptionsTableEditorModel();
