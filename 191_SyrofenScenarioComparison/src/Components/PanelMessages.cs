@@ -15,6 +15,7 @@ namespace Syrofen.ScenarioComparison.Components
 		private IContainer components;
 		private Label labelMessage;
 		private Label labelParagraph;
+		private bool messageShown;
 
 		#region Constructors
 
@@ -22,6 +23,7 @@ namespace Syrofen.ScenarioComparison.Components
 		{
 			// This call is required by the Windows Form Designer.
 			InitializeComponent();
+			messageShown = labelMessage.Visible;
 		}
         #endregion Constructors
 		#region Methods
@@ -38,7 +40,8 @@ namespace Syrofen.ScenarioComparison.Components
 		public void SetParagraph(string paragraph)
 		{
 			labelParagraph.Text = paragraph;
-			// Hiding the message label also stops size changes from re-centring it.
+			// Leaving message mode also stops size changes from re-centring the message label.
+			messageShown = false;
 			labelMessage.Visible = false;
 			labelParagraph.Visible = true;
 		}
@@ -49,7 +52,7 @@ namespace Syrofen.ScenarioComparison.Components
 		private void PanelMessages_SizeChanged(object sender, EventArgs e)
 		{
 			// Re-centring is only needed while the message, not the paragraph, is showing.
-			if (!labelMessage.Visible)
+			if (!messageShown)
 			{
 				return;
 			}
@@ -63,6 +66,7 @@ namespace Syrofen.ScenarioComparison.Components
 			int left = (Width - labelMessage.Width) / 2;
 			int top = (Height - labelMessage.Height) / 2;
 			labelMessage.Location = new Point(left, top);
+			messageShown = true;
 			labelMessage.Visible = true;
 			labelParagraph.Visible = false;
 		}
