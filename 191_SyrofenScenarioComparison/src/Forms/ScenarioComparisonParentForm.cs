@@ -420,8 +420,9 @@ namespace Syrofen.ScenarioComparison.Forms
 
         private void treeViewUserControl_InvalidComparisonSelected(object aobject, TreeNodeSelectionChangedEventArgs e)
         {
-            // The message is brought to the front without hiding CurrentUserControl. A later
-            // report request still sees that control as current.
+            // The message is brought to the front and CurrentUserControl is cleared, so a later
+            // report request does not see the hidden control as current.
+            CurrentUserControl = null;
             panelMessages.SetMessage(TextManager.Current["hsc.error.ComparisonNotLongerValid"]);
             panelMessages.BringToFront();
         }
