@@ -215,10 +215,9 @@ namespace Syrofen.ScenarioComparison.Domain.DataObjects
 				{
 					case FieldTypeDescriptorType.EnumTypeMember:
 						enumMember = null;
-						// The enumerated member is looked up on fieldType, so an EnumTypeMember
-						// step must come after a field step; if it follows a collection step,
-						// fieldType is null and the lookup fails.
-						foreach ( IEnumeratedTypeMember member in fieldType.GetEnumeratedTypeMembers() )
+						// The enumerated member is looked up on fieldType, or on sourcetype when
+						// the step follows a collection step.
+						foreach ( IEnumeratedTypeMember member in ( fieldType ?? sourcetype ).GetEnumeratedTypeMembers() )
 						{
 							if ( member.Name == descriptor.Name )
 							{
