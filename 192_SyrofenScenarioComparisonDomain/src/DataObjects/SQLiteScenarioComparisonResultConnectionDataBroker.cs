@@ -2181,7 +2181,7 @@ namespace Syrofen.ScenarioComparison.Domain.DataObjects
 
                   IFieldType parentCollectionType = fieldDiff.FieldType.ParentCollectionFieldType;
 
-                  InsertCalculationOptionsFieldCommand.Parameters["@ParentCollectionFieldDbId"].Value = parentCollectionFieldDbId;
+                  InsertCalculationOptionsFieldCommand.Parameters["@ParentCollectionFieldDbId"].Value = parentCollectionFieldDbId == 0 ? DBNull.Value : (object) parentCollectionFieldDbId;
                   InsertCalculationOptionsFieldCommand.Parameters["@FieldName"].Value = fieldDiff.FieldType.Name;
                   InsertCalculationOptionsFieldCommand.Parameters["@FieldDescriptor"].Value = collectionFieldDescriptor;
 
@@ -2269,12 +2269,13 @@ namespace Syrofen.ScenarioComparison.Domain.DataObjects
          }
 
          // The shared insert command's parameters are set before the recursive call. The recursion
-         // overwrites @FieldName, and the rest are set again afterwards, so only the values
+         // overwrites them, so @FieldName and the rest are set again afterwards, and only the values
          // assigned after line 2030 reach this row's insert.
          InsertCalculationOptionsFieldCommand.Parameters["@RecordID"].Value = recordID;
          InsertCalculationOptionsFieldCommand.Parameters["@FieldName"].Value = parentCollectionType.Name;
 
          int ownParentDbId = AddCalculationOptionsParentCollectionField(recordID, parentCollectionType, parentCollectionNameToDbIdMap);
+         InsertCalculationOptionsFieldCommand.Parameters["@FieldName"].Value = parentCollectionType.Name;
          // A 0 from the recursion means this parent is itself top-level, stored as NULL.
          InsertCalculationOptionsFieldCommand.Parameters["@ParentCollectionFieldDbId"].Value = ownParentDbId == 0 ? DBNull.Value : (object) ownParentDbId;
 
