@@ -179,10 +179,16 @@ namespace Syrofen.ScenarioComparison.Domain
 					{
 						CompareAlternativeTypeCollectionFieldBasic(domElemFieldType, alternativeFieldComparer, altID1, altID2, progress);
 					}	
+
+					if (progress.IsAborted)
+					{
+						CancelCompareAlternativeTypeDiffs(alternativeTypeID, null);
+						return;
+					}
 				}
 
-                // Reached only when every field completes; after an abort inside the write helpers
-                // the loop still continues and End is called after Cancel.
+                // Reached only when every field completes; after an abort the results are cancelled
+                // and the method returns early.
                 EndCompareAlternativeTypeDiffs(alternativeTypeID); 
 			}
 			catch (Exception ex)
@@ -414,6 +420,9 @@ namespace Syrofen.ScenarioComparison.Domain
 				WriteAlternativeTypeResultsBasic(elementIDCollectionIdxPairs, collectionFieldType.AlternativeType.Id, childFieldType, collectionFieldDiffWrittenMap, progress);
 
 				progress.EndTask();
+
+				if (progress.IsAborted)
+					return;
 			}
 		}
 
@@ -423,8 +432,8 @@ namespace Syrofen.ScenarioComparison.Domain
 		}
 
 		/// <summary>
-		/// On abort this cancels the writer, invalidates the alternative type and ends the task
-		/// itself, so the caller's own EndTask runs a second time afterwards.
+		/// On abort this ends the task itself and stops, so the caller's own EndTask runs a second
+		/// time afterwards; ComputeAlternativeTypeDiffs then cancels the results.
 		/// </summary>
 		protected void WriteAlternativeTypeResultsBasic(ElementIdentifierCollection elementIdentifiers, int alternativeTypeID, IFieldType fieldType, IProgressIndicator progress)
 		{
@@ -445,8 +454,6 @@ namespace Syrofen.ScenarioComparison.Domain
 
 				if (progress.IsAborted)
 				{
-					ScenarioComparisonResultWriterDataBroker.CancelAlternativeTypeResults();
-					InvalidateAlternativeTypeResultDiffs(alternativeTypeID);
 					progress.EndTask();
 
 					return;
@@ -492,8 +499,6 @@ namespace Syrofen.ScenarioComparison.Domain
 
 				if (progress.IsAborted)
 				{
-					ScenarioComparisonResultWriterDataBroker.CancelAlternativeTypeResults();
-					InvalidateAlternativeTypeResultDiffs(alternativeTypeID);
 					progress.EndTask();
 
 					return;
