@@ -965,13 +965,14 @@ namespace Syrofen.Shapefile
 			// Start copying
 			for (int srcRec = source.top(); srcRec == 0; srcRec = source.skip())
 			{
-				// Every source record is copied, including ones marked deleted, but the copies are
-				// not marked deleted.
+				// Records marked deleted are copied marked deleted, so positions stay the same.
 				dest.appendStart();
  
 				for (int i = 0; i < srcFields.Length; i++)
 					dstFields[i].assign(srcFields[i].str());
  				dest.append();
+				if (source.deleted() != 0)
+					dest.deleteRec();
 			}
 		}
 
@@ -1031,7 +1032,10 @@ namespace Syrofen.Shapefile
 					System.DateTime date = (System.DateTime)newValue;
 					// Dates are stored as yyyyMMdd text, the same format GetCode4FieldValue
 					// parses.
-					field.assign(date.ToString("yyyyMMdd", CultureInfo.CurrentCulture));
+					field.assign(date.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
+					break;
+				case 'Y':
+					field.assign(newValue is IFormattable ? ((IFormattable)newValue).ToString(null, CultureInfo.InvariantCulture) : newValue.ToString());
 					break;
 				default:
 					// A null value throws here; DBNull writes its empty string.
