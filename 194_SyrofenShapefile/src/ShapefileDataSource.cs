@@ -448,9 +448,9 @@ namespace Syrofen.Shapefile
 
 			if (LoadAndValidateHeaders())
 			{
-				// The record count comes from the DBF's non-deleted records and limits both the
-				// index read and the geometry lists.
-				this.GeometryRecordCount = this.GetCountOfNonDeletedRecords();
+				// The record count comes from the number of 8-byte index entries after the 100-byte
+				// header and limits both the index read and the geometry lists.
+				this.GeometryRecordCount = (int) ((this.SHXReader.BaseStream.Length - 100) / 8);
 				return true;
 			}
 
