@@ -198,11 +198,11 @@ namespace Syrofen.Shapefile
             }
             if (isWriteSuccessful)
             {
-                // When an outside list is passed, the cache becomes a copy of it. The cast assumes
-                // that list is an ArrayList.
+                // When an outside list is passed, the cache becomes a shallow copy of it. Any IList
+                // is accepted.
                 if (geometryList != m_GeometryCache)
                 {
-                    m_GeometryCache = (ArrayList) ((ArrayList) geometryList).Clone();
+                    m_GeometryCache = new ArrayList(geometryList);
                 }
                 m_IsDirty = false;
                 GeometryRecordCount = geometryList.Count;
