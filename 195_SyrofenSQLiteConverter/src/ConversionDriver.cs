@@ -64,7 +64,11 @@ namespace Syrofen.SQLiteConverter
                   // other exception ends the whole run.
                   userNotifications = converter.ConvertFile(settings, out resourceDlls);
                   if (File.Exists(settings.TargetFileName))
+                  {
+                     if (File.Exists(settings.UltimateFileName))
+                        File.Delete(settings.UltimateFileName);
                      File.Move(settings.TargetFileName, settings.UltimateFileName);
+                  }
                }
                catch (FileConvertionException exc)
                {
