@@ -48,6 +48,7 @@ namespace Syrofen.SQLiteConverter.Core
             catch (Exception)
             {
               trans.Rollback();
+              throw;
             }
           }
         }
