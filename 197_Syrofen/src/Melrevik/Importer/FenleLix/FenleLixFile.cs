@@ -124,9 +124,9 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 				for( int i= 0; i< conduits.Count; i++ )
 				{
 					Conduit conduit = (Conduit)conduits[i];
-					// This is a reference comparison, not a string comparison, so an equal string
-					// held in another instance does not match.
-					if( object.ReferenceEquals( conduit.NodeID, m_arraylistPipeOrder[index] ) )
+					// This is a value comparison, so an equal string held in another instance
+					// matches.
+					if( object.Equals( conduit.NodeID, m_arraylistPipeOrder[index] ) )
 					{
 						sortedConduits.Add( conduit );
 						break;
@@ -233,7 +233,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 
 		/// <summary>
 		/// Reads 102-line pipe records until Peek reports end of stream. An empty pipe section
-		/// leaves pipe null, and the outfall call then fails.
+		/// leaves pipe null, and no outfall is created.
 		/// </summary>
 		private void ImportFilePipes()
 		{
@@ -266,9 +266,12 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 			}
 
             //the last pipe is the outfall
-            pipe.CreateOutfall();
+            if ( pipe != null )
+            {
+                pipe.CreateOutfall();
+            }
 
-			for( int i = 0 ; i < m_arrayListPipes.Count; i++ )
+			for( int i = 0 ; i < PipesList.Count; i++ )
 			{
 				if ( m_arrayListPipes == null )
 				{
