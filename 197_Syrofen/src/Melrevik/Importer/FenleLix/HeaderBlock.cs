@@ -63,7 +63,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 					m_strProgramName = strProgramName;
 				}
 
-				// A missing version leaves m_strVersion null, so the Version getter would throw.
+				// A missing version leaves m_strVersion null, and the Version getter returns an empty string.
 				if (strFields.Length > 1)
 				{
 					String strVersion = strFields[1].ToString().Trim();
@@ -167,7 +167,7 @@ namespace Syrofen.Melrevik.Importer.FenleLix
 
 		public string Version
 		{
-			get { return (m_strVersion.Length > 0) ? m_strVersion : String.Empty ; }
+			get { return (m_strVersion != null && m_strVersion.Length > 0) ? m_strVersion : String.Empty ; }
 			set { m_strVersion = value; }
 		}
 
