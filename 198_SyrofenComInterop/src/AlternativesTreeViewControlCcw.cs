@@ -33,7 +33,7 @@ namespace Syrofen.ComInterop
 
 		~AlternativesTreeViewControlCcw()
 		{
-			Dispose(true);
+			Dispose(false);
 		}
 
 		#region Component Designer generated code
@@ -52,6 +52,7 @@ namespace Syrofen.ComInterop
 		void System.IDisposable.Dispose()
 		{
 			Dispose(true);
+			System.GC.SuppressFinalize(this);
 		}
 
 		#region COM Registration Functions
