@@ -36,12 +36,12 @@ namespace Syrofen.ComInterop
 			Syrofen.Melrevik.AutoCAD.ApplicationManager app = Syrofen.ComInterfaces.CSyrofenComComponentData.Value;
 		}
 		/// <summary>
-		/// The finalizer calls Dispose(true), so the components container may be disposed from the
-		/// finalizer thread.
+		/// The finalizer calls Dispose(false), so the components container is only disposed by an
+		/// explicit dispose.
 		/// </summary>
 		~AutoCADTestingControl()
 		{ 
-			this.Dispose(true);
+			this.Dispose(false);
 		}
 
 		protected override void Dispose( bool disposing )
@@ -172,6 +172,7 @@ namespace Syrofen.ComInterop
 		void IDisposable.Dispose()
 		{
 			Dispose(true);
+			GC.SuppressFinalize(this);
 		}
 
 		/// <summary>
