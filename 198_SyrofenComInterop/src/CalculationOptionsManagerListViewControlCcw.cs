@@ -36,7 +36,7 @@ namespace Syrofen.ComInterop
 		#region UserContol Methods
 		~CalculationOptionsManagerListViewControlCcw()
 		{
-			Dispose(true);
+			Dispose(false);
 		}
 
 		#region Component Designer generated code
