@@ -39,12 +39,12 @@ namespace Syrofen.ComInterop
         #region UserContol Methods
 
 		/// <summary>
-		/// Calls Dispose(true) from the finalizer, which disposes child controls on the finalizer
+		/// Calls Dispose(false) from the finalizer, which leaves child controls to their owning
 		/// thread.
 		/// </summary>
 		~ComputeCenterControlCcw()
 		{ 
-			Dispose(true);
+			Dispose(false);
 		}
 
         // DEBUGGING HELPER
