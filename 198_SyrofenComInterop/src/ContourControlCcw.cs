@@ -34,7 +34,7 @@ namespace Syrofen.ComInterop
 		#region UserControl Methds
 		~ContourControlCcw()
 		{
-			Dispose(true);
+			Dispose(false);
 		}
 
 		#region Component Designer generated code
