@@ -41,7 +41,7 @@ namespace Syrofen.ComInterop
 		#region UserContol Methods
 		~CustomizationGridControlCcw()
 		{ 
-			Dispose(true);
+			Dispose(false);
 		}
 
 		#region Component Designer generated code
