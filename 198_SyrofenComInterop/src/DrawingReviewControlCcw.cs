@@ -37,7 +37,7 @@ namespace Syrofen.ComInterop
 		#region UserContol Methods
 		~DrawingReviewControlCcw()
 		{ 
-			Dispose(true);
+			Dispose(false);
 		}
 
 		#region Component Designer generated code
