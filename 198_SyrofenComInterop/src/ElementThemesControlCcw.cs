@@ -40,7 +40,7 @@ namespace Syrofen.ComInterop
 		#region UserContol Methds
 		~ElementThemesControlCcw()
 		{ 
-			Dispose(true);
+			Dispose(false);
 		}
 
 		#region Component Designer generated code
@@ -53,6 +53,9 @@ namespace Syrofen.ComInterop
 
 		protected override void Dispose(bool disposing)
 		{
+            // The themes panel belongs to the shared manager; detach it so it survives this wrapper.
+            if ( disposing && null != elementThemeUserControlProxy )
+                Controls.Remove(elementThemeUserControlProxy);
             base.Dispose(disposing);
 		}
 		
