@@ -56,6 +56,10 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+           if (disposing && flexTableUserControlProxy != null && flexTableUserControlProxy.Parent == this)
+           {
+               this.Controls.Remove(flexTableUserControlProxy);
+           }
            base.Dispose(disposing);
         }
 
