@@ -54,6 +54,10 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && graphListViewUserControlProxy != null)
+            {
+                this.Controls.Remove(graphListViewUserControlProxy);
+            }
             base.Dispose(disposing);
         }
 
