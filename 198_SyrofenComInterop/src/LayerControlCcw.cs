@@ -39,7 +39,7 @@ namespace Syrofen.ComInterop
 
         ~LayerControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -53,6 +53,11 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            // The layer panel is shared, so it is detached rather than disposed with this wrapper.
+            if (disposing && layerControl != null)
+            {
+                this.Controls.Remove(layerControl);
+            }
             base.Dispose(disposing);
         }
 
@@ -128,6 +133,7 @@ namespace Syrofen.ComInterop
         void System.IDisposable.Dispose()
         {
             this.Dispose(true);
+            GC.SuppressFinalize(this);
         }
     }
 }
