@@ -39,7 +39,7 @@ namespace Syrofen.ComInterop
 
         ~NamedViewControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -54,6 +54,10 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                this.Controls.Remove(NamedViewControlProxy);
+            }
             base.Dispose(disposing);
         }
 
@@ -127,6 +131,7 @@ namespace Syrofen.ComInterop
         void System.IDisposable.Dispose()
         {
             this.Dispose(true);
+            GC.SuppressFinalize(this);
         }
     }
 }
