@@ -39,7 +39,7 @@ namespace Syrofen.ComInterop
 
         ~ProfileControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -53,6 +53,10 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && profileManagerProxy != null)
+            {
+                this.Controls.Remove(profileManagerProxy);
+            }
             base.Dispose(disposing);
         }
 
