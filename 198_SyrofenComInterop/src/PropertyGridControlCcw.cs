@@ -39,7 +39,7 @@ namespace Syrofen.ComInterop
 
         ~PropertyGridControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -53,6 +53,11 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            // The shared panel outlives this wrapper, so it is detached before child disposal.
+            if (disposing && propertyGridUserControlProxy != null)
+            {
+                this.Controls.Remove(propertyGridUserControlProxy);
+            }
             base.Dispose(disposing);
         }
 
