@@ -39,7 +39,7 @@ namespace Syrofen.ComInterop
 
         ~PrototypesManagerControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -54,6 +54,11 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            // The shared panel outlives this wrapper, so it is detached before the children are disposed.
+            if (disposing)
+            {
+                this.Controls.Remove(prototypesManagerViewUserControlProxy);
+            }
             base.Dispose(disposing);
         }
 
