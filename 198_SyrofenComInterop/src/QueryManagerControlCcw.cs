@@ -38,7 +38,7 @@ namespace Syrofen.ComInterop
 
         ~QueryManagerControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -52,6 +52,10 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && queryManagerViewUserControlProxy != null)
+            {
+                this.Controls.Remove(queryManagerViewUserControlProxy);
+            }
             base.Dispose(disposing);
         }
 
