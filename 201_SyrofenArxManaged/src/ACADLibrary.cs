@@ -112,16 +112,16 @@ namespace Syrofen.Arx.Managed
         /// </summary>
         private static void AppendTrustedPaths(RegistryKey registryKeyDest)
         {
-            RegistryKey registryKeyVariables = registryKeyDest.OpenSubKey(ACAD_PROFILE_VARIABLES_KEY_NAME, true);
+            RegistryKey registryKeyVariables = registryKeyDest.CreateSubKey(ACAD_PROFILE_VARIABLES_KEY_NAME);
             string folder = Library.AssemblyDirectory;
-            // Throws when the Variables key or the TRUSTEDPATHS value is missing; ToString on a
-            // null value fails.
-            string trustedPaths = registryKeyVariables.GetValue(ACAD_PROFILE_TRUSTEDPATHS_NAME).ToString();
+            // A missing Variables key is created and a missing TRUSTEDPATHS value is treated as
+            // empty.
+            string trustedPaths = registryKeyVariables.GetValue(ACAD_PROFILE_TRUSTEDPATHS_NAME, string.Empty).ToString();
             if (trustedPaths.IndexOf(folder, StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 return;
             }
-            if (!trustedPaths.EndsWith(";"))
+            if (trustedPaths.Length > 0 && !trustedPaths.EndsWith(";"))
             {
                 trustedPaths += ";";
             }
