@@ -611,13 +611,17 @@ namespace Syrofen.Arx.Managed.Loader.Application
 
                 // Access the current open document
                 Document openDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+                if (openDoc == null)
+                {
+                    return;
+                }
 
                 // Send the command for the pressed button
                 if (buttonId == CONNECTCLIENT_BUTTON_SIGNIN)
                 {
                     // Every button ends in SendStringToExecute on the active document. The command
                     // runs in the document context after this handler returns, not inside it. If
-                    // no document is active, openDoc is null and this call throws.
+                    // no document is active, nothing is sent.
                     openDoc.SendStringToExecute(GetProductCommand("CONNECTSignIn "), false, false, true);
                 }
                 else if (buttonId == CONNECTCLIENT_BUTTON_PERSONALPORTAL)
