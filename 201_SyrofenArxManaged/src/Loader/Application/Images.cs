@@ -14,9 +14,10 @@ namespace Syrofen.Arx.Managed.Loader.Application
             // PNG encoding keeps the bitmap's transparency when it is handed to WPF as a stream.
             MemoryStream myMemoryStream = new MemoryStream();
             image.Save(myMemoryStream, System.Drawing.Imaging.ImageFormat.Png);
+            myMemoryStream.Position = 0;
             BitmapImage myBitmapImage = new BitmapImage();
             myBitmapImage.BeginInit();
-            // The stream is not rewound after Save, yet BitmapImage reads it from the start.
+            // The stream is rewound after Save, so BitmapImage reads it from the start.
             myBitmapImage.StreamSource = myMemoryStream;
             myBitmapImage.EndInit();
             return myBitmapImage;
