@@ -57,6 +57,7 @@ namespace Syrofen.StormSewer.Adapting
 
         #region Private timting collections
         TimeStepManager _TimeStepManager;
+        int? _CachedScenarioID;
         Dictionary<int, ICollectionFieldListManager> _InputManagerMap;
         Dictionary<int, ICollectionFieldListManager> _StatsManagerMap;
         IDomainDataSet _DataSet;
@@ -310,8 +311,9 @@ namespace Syrofen.StormSewer.Adapting
         /// <returns></returns>
         ICollectionFieldListManager GetStatsCollection(int elementID)
         {
-            // Statistics do not depend on the time step, so one entry per element is kept for the
-            // life of this object; changed statistics are not picked up once cached.
+            // Statistics do not depend on the time step, so one entry per element is kept until the
+            // scenario changes; changed statistics are not picked up once cached.
+            ClearCachesOnScenarioChange();
             if (StatsMap.ContainsKey(elementID))
             {
                 return StatsMap[elementID];
@@ -349,12 +351,23 @@ namespace Syrofen.StormSewer.Adapting
         ICollectionFieldListManager GetActiveResults(int elementID)
         {
             // The scenario id is read again on every call through the delegate, so a scenario
-            // change takes effect with no rebuild. The cache is never cleared, though, so old
-            // entries remain.
-            return TimeManager.GetTimeStepResults(elementID, ((IScenario)_DataSet.ScenarioManager.Element(GetScenarioID())).ActiveTimeStep);
+            // change takes effect with no rebuild. The caches are cleared whenever the scenario
+            // differs from the one their entries were read for.
+            int scenarioID = ClearCachesOnScenarioChange();
+            return TimeManager.GetTimeStepResults(elementID, ((IScenario)_DataSet.ScenarioManager.Element(scenarioID)).ActiveTimeStep);
         } 
 
-
+        int ClearCachesOnScenarioChange()
+        {
+            int scenarioID = GetScenarioID();
+            if (_CachedScenarioID != scenarioID)
+            {
+                _TimeStepManager = null;
+                _StatsManagerMap = null;
+                _CachedScenarioID = scenarioID;
+            }
+            return scenarioID;
+        }
 
         Dictionary<int, ICollectionFieldListManager> StatsMap
         {
