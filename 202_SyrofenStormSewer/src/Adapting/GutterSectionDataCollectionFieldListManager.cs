@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.Adapting
         {
             IGutterSectionCollectionField gutterSectionField = domainDataSet.FieldManager.DomainElementField("GutterSectionCollection", "HmiDataSetGeometry", "GutterLink") as IGutterSectionCollectionField;
             IField crossSectionIndexField = Field("GutterSectionCollection_CrossSectionIndex");
-            int crossSectionIndex = (int)crossSectionIndexField.GetValue(position);
+            int crossSectionIndex = position < 0 ? -1 : (int)crossSectionIndexField.GetValue(position);
             IGutterCrossSectionDataCollectionField crossSectionDataField = gutterSectionField.GetGutterCrossSectionDataFor(_ElementID, crossSectionIndex);
 
             if (position < 0)
@@ -144,12 +144,15 @@ namespace Syrofen.StormSewer.Adapting
         }
 
         /// <summary>
-        /// Needs _ResultData to be non-null; when it is null, this throws before a run.
+        /// Result fields are included only when _ResultData is non-null.
         /// </summary>
         public FieldCollection SupportedFields()
         {
             FieldCollection fields = new FieldCollection(_InputData.SupportedFields());
-            fields.AddRange(_ResultData.SupportedFields());
+            if (_ResultData != null)
+            {
+                fields.AddRange(_ResultData.SupportedFields());
+            }
             fields.AddRange(_ResultsStatsData.SupportedFields());
             return fields;
         }
