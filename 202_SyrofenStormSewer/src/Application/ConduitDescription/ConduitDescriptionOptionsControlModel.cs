@@ -80,9 +80,8 @@ namespace Syrofen.StormSewer.Application.ConduitDescription
             {
                 TableLocalUndoManager.Undo();
             }
-            // Only the most recent options change is undone, unlike the table, where every change
-            // is undone.
-            if(LocalUndoManager.CanUndo())
+            // Every recorded options change is undone, as for the table.
+            while(LocalUndoManager.CanUndo())
             {
                 LocalUndoManager.Undo();
             }
