@@ -253,11 +253,11 @@ namespace Syrofen.StormSewer.Application.CrossSections.GutterSections
                     // any other count draws no spread line.
                     if (spreadPoints.Count == 2)
                     {
-                        // Y of -Invert becomes an elevation of 0 once the invert is added back
-                        // below, so the two outer points drop the outline to zero elevation at
+                        // Y of 0 becomes the invert elevation once the invert is added back
+                        // below, so the two outer points drop the outline to the invert at
                         // each spread edge.
-                        GeometryPoint pnt1 = new GeometryPoint(spreadPoints[0].X, -_SourceData.Invert);
-                        GeometryPoint pnt2 = new GeometryPoint(spreadPoints[1].X, -_SourceData.Invert);;
+                        GeometryPoint pnt1 = new GeometryPoint(spreadPoints[0].X, 0.0);
+                        GeometryPoint pnt2 = new GeometryPoint(spreadPoints[1].X, 0.0);;
 
                         spreadPoints.Insert(0, pnt1);
                         spreadPoints.Add(pnt2);
