@@ -31,16 +31,17 @@ namespace Syrofen.StormSewer.Application.CrossSections
         {
             _TChart = chart;
             _Npm = npm;
-            // The handler is never removed in Dispose, so the format manager keeps this generator
-            // alive and keeps redrawing the chart until the manager itself goes away.
+            // The handler is removed in Dispose, so the format manager stops redrawing the chart
+            // once this generator is disposed.
             _Npm.FormatChanged += new FormatChangeHandler(HandleFormatChanged);
         }
 
         #region IDisposable Members
         public void Dispose()
         {
-            // Only the axis binders are released here; the series created on the chart remain
-            // owned by the chart.
+            // The format handler and the axis binders are released here; the series created on
+            // the chart remain owned by the chart.
+            _Npm.FormatChanged -= new FormatChangeHandler(HandleFormatChanged);
             if (BottomBinder != null)
                 BottomBinder.Dispose();
             BottomBinder = null;
