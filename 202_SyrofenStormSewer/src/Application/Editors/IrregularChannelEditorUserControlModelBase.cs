@@ -102,6 +102,7 @@ namespace Syrofen.StormSewer.Application.Editors
                 // The chart is exported to PNG in memory, and the image is built from that stream
                 // before the report runs.
                 chart.Export.Image.PNG.Save(msPng);
+                msPng.Position = 0;
                 // The image is read from msPng while the stream is still open, inside the using
                 // block, which the image loaded from it needs.
                 System.Drawing.Image pngImage = System.Drawing.Image.FromStream(msPng);
