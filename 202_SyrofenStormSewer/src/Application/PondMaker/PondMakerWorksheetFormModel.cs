@@ -531,17 +531,15 @@ namespace Syrofen.StormSewer.Application.PondMaker
             //mod.doubleValue is what i want. SortContextCollection will not work
             //specifically because it sorts on the numbers that mod represents, not doubleValue.
             //This is not generic enough for good framework code.
-            double[] unsortedMaxWaterSurfaceElevations = (double[])maxWaterSurfaceElevations.Clone();
+            double[] unsortedTargetPeakOutflows = (double[])targetPeakOutflows.Clone();
             // Sorting by target peak outflow reorders the elevations in step, so each outflow
             // stays paired with its own elevation and the target rating curve is drawn as a
             // monotonic outflow series. The clone taken above keeps the original row order for the
             // scenario labels.
             Array.Sort(targetPeakOutflows, maxWaterSurfaceElevations);
-            // The labels are sorted by their own unsorted elevations, so each label stays next to
-            // its elevation. The label and elevation arrays end up ordered by elevation, while
-            // targetPeakOutflows is ordered by outflow, so the arrays passed to AddMaxWSElevations
-            // are not ordered alike.
-            Array.Sort(unsortedMaxWaterSurfaceElevations, maxWaterSurfaceScenarios);
+            // The labels are sorted by the same outflows, so the label, elevation and outflow
+            // arrays passed to AddMaxWSElevations are ordered alike.
+            Array.Sort(unsortedTargetPeakOutflows, maxWaterSurfaceScenarios);
 
             var additionalGraphData = new PondMakerOutletStructureAdditionalSeriesData();
             additionalGraphData.SetTargetRatingCurve(
@@ -549,7 +547,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
                 maxWaterSurfaceElevations,
                 targetPeakOutflows);
             additionalGraphData.AddMaxWSElevations(maxWaterSurfaceScenarios,
-                                                   unsortedMaxWaterSurfaceElevations,
+                                                   maxWaterSurfaceElevations,
                                                    targetPeakOutflows);
 
             return additionalGraphData;
@@ -928,10 +926,9 @@ namespace Syrofen.StormSewer.Application.PondMaker
             {
                 genericLocalLossPondOutletManager = DomainDataSet.DomainElementManager(GenericLocalLossPondOutletElementTypeId);
 
-                // These fields are read from the type 8 pond outlet manager, not the type 800
-                // manager.
-                genericLocalLossPondOutletUpstreamPondField = pondOutletManager.DomainElementField("Physical_UpstreamPondID", "Physical");
-                genericLocalLossPondOutletIsTopologyActiveField = pondOutletManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+                // These fields are read from the type 800 manager.
+                genericLocalLossPondOutletUpstreamPondField = genericLocalLossPondOutletManager.DomainElementField("Physical_UpstreamPondID", "Physical");
+                genericLocalLossPondOutletIsTopologyActiveField = genericLocalLossPondOutletManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             }
 
             FilterContext scenarioIdFilterContextPond = new FilterContext(pondOutletUpstreamPondField, ComparisonOperator.EqualTo, pondId, physicalAltId);
