@@ -43,7 +43,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         }
 
         /// <summary>
-        /// Recomputing reloads the stored storm list without creating a new collection manager. The
+        /// Recomputing reloads the stored storm list, creating a collection manager only when none exists. The
         /// existing column identifiers are kept, so computed columns stay matched to their storms.
         /// </summary>
         public void Compute()
@@ -207,7 +207,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 {
                     String[] builtInGUIDs = new String[0];
 
-                    if (reLoad == false)
+                    if (reLoad == false || m_idfCollection == null)
                     {
                         m_idfCollection = new IDFCollectionFieldListManager(
                             IDFStormEventTreeNodeType.Hydro35,
