@@ -250,7 +250,7 @@ namespace Syrofen.StormSewer.Application
                 // Otherwise a conduit only reports invert and bend angle dependents.
                 IField hasFullDesignField = project.DomainDataSet.FieldManager.DomainElementField("Design_DesignConduit", "Design", "Conduit");
                 IField startInvertField = project.DomainDataSet.FieldManager.DomainElementField("Design_DesignStartInvert", "Design", "Conduit");
-                IField endInvertField = project.DomainDataSet.FieldManager.DomainElementField("Design_DesignStartInvert", "Design", "Conduit");
+                IField endInvertField = project.DomainDataSet.FieldManager.DomainElementField("Design_DesignStopInvert", "Design", "Conduit");
 
 			    IField specifyLocalConstraintField = project.DomainDataSet.FieldManager.DomainElementField("Design_SpecifyLocalConduitConstraint", "Design", "Conduit");
 
