@@ -208,7 +208,7 @@ namespace Syrofen.StormSewer.Application
 				FilterContextCollection headwallFilters = new FilterContextCollection();
 				headwallFilters.Add(headwallIsBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElementType);
 
-				headwallIDs = (HmIDCollection)headwallManager.SelectElementIDs(new SortContextCollection(), outfallFilters);
+				headwallIDs = (HmIDCollection)headwallManager.SelectElementIDs(new SortContextCollection(), headwallFilters);
 
 				HmIDCollection terminalIDs = new HmIDCollection(outfallIDs);
 				if (headwallIDs.Count > 0)
@@ -428,7 +428,7 @@ namespace Syrofen.StormSewer.Application
 
 			IField isActiveFieldHeadwall = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive",
 																						 "HMIActiveTopology", "Headwall");
-			IHmIDToObjectDictionary headwallActiveIsActiveDictionary = (IHmIDToObjectDictionary)isActiveField.GetValues(headwallElementIDs);
+			IHmIDToObjectDictionary headwallActiveIsActiveDictionary = (IHmIDToObjectDictionary)isActiveFieldHeadwall.GetValues(headwallElementIDs);
 
 			HmIDCollection wetWellElementIDs = domainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).ElementIDs();
 
