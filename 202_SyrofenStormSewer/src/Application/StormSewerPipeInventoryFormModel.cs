@@ -86,6 +86,7 @@ namespace Syrofen.StormSewer.Application
 
     public bool HasData()
     {
+      ArrayList builtForCheck = new ArrayList();
       try
       {
         // Walks every ConduitShapeType value. The cast to int[] needs the enum to have an int
@@ -95,6 +96,8 @@ namespace Syrofen.StormSewer.Application
         {
           // A count above 1 is the test for real rows, so a table with one entry counts as having
           // no data.
+          if (!TableModelMap.Contains(tableTypes[i]))
+            builtForCheck.Add(tableTypes[i]);
           if (NewStormSewerPipeInventoryTableEditorModelFor(tableTypes[i]).Count > 1)
             return true;
         }
@@ -102,22 +105,22 @@ namespace Syrofen.StormSewer.Application
       }
       finally
       {
-        // Runs on every exit, including the early return. Every table model built only for this
-        // check is disposed, so a later call to NewStormSewerPipeInventoryTableEditorModelFor
-        // builds fresh ones.
-        foreach (DictionaryEntry dictionaryEntry in TableModelMap)
+        // Runs on every exit, including the early return. Only the table models built for this
+        // check are disposed and removed, so a later call to NewStormSewerPipeInventoryTableEditorModelFor
+        // builds fresh ones for those shapes.
+        foreach (int conduitShape in builtForCheck)
         {
-          if (dictionaryEntry.Value != null)
-            ((StormSewerPipeInventoryTableEditorModel)dictionaryEntry.Value).Dispose();
+          if (TableModelMap[conduitShape] != null)
+            ((StormSewerPipeInventoryTableEditorModel)TableModelMap[conduitShape]).Dispose();
+          TableModelMap.Remove(conduitShape);
         }
-        m_tableModelMap = null;
       }
     }
       /// <param name="conduitShape">Syrofen.Framework.Support.ConduitShapeType</param>
     public StormSewerPipeInventoryTableEditorModel NewStormSewerPipeInventoryTableEditorModelFor(int conduitShape)
     {
-      // The model for each shape is created once and then reused until Dispose or HasData clears
-      // the map.
+      // The model for each shape is created once and then reused until Dispose clears the map or
+      // HasData removes a model it built only for its check.
       if (!TableModelMap.Contains(conduitShape))
       {
         TableModelMap.Add(conduitShape, ((StormSewerEditorModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorModelFactory).NewStormSewerPipeInventoryTableEditorModel(conduitShape));
@@ -133,8 +136,8 @@ namespace Syrofen.StormSewer.Application
 
 
     /// <summary>
-    /// Lazily creates the Hashtable. This means the map is recreated after Dispose or HasData has
-    /// set the field to null.
+    /// Lazily creates the Hashtable. This means the map is recreated after Dispose has set the
+    /// field to null.
     /// </summary>
     private IDictionary TableModelMap
     {
