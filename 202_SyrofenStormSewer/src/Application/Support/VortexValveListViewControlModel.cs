@@ -248,9 +248,8 @@ namespace Syrofen.StormSewer.Application.Support
 
         protected override SyrofenFormModel NewReportFormModel()
         {
-            // Reports on the list view's current position, which is then passed on as the element
-            // id.
-            return NewReportFormModel(ListViewEditorModel.Position);
+            // Reports on the element currently shown by the list view editor model.
+            return NewReportFormModel(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
         protected override SyrofenFormModel NewReportFormModel(int aintElementId)
