@@ -227,7 +227,7 @@ namespace Syrofen.StormSewer.Calculations
                         {
                             IField tcField = collectionFieldListManager.Field(ResourcePropertyName.UserDefinedTcType_TcValue);
                             ((IUnitizedField)tcField).WorkingUnitIndex = (int)UnitConversionManager.UnitIndex.Minutes;
-                            normalizedTc = normalizedTc + UserDefined((double)tcField.GetValue(i));
+                            normalizedTc = normalizedTc + (UserDefined((double)tcField.GetValue(i)) / 60);
                             break;
                         }
                     case TcMethodTypeEnum.BransbyWilliams:
@@ -586,9 +586,9 @@ namespace Syrofen.StormSewer.Calculations
             // Velocity is 3.28 × k × √slope. Percent is used as given, so 4% gives a root of 2.
             double velocityTerm = interceptCoeffMean * k * Math.Sqrt(slopeInPercent);
 
-            // The ×60 makes this length/(velocity×60). Example: velocityTerm = 24 ft/s and L =
-            // 1440 ft give 1440/1440 = 1.
-            return flowLengthInFt / (velocityTerm * 60);
+            // The ×3600 makes this length/(velocity×3600), in hours. Example: velocityTerm = 24 ft/s
+            // and L = 86400 ft give 86400/86400 = 1.
+            return flowLengthInFt / (velocityTerm * 3600);
 
         }
 
