@@ -38,6 +38,7 @@ namespace Syrofen.StormSewer.Components.Editors
       /// </summary>
       private Button buttonDummy;
       private Container components;
+      private bool mvEventsInitialized;
 
       public event EventHandler ValueChanged;
 
@@ -123,6 +124,7 @@ namespace Syrofen.StormSewer.Components.Editors
                   fdcChannelN.FieldDefinition      = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.ChannelManningNFieldName );
                   fdcLeftBankStationN.FieldDefinition  = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.LeftManningNFieldName );
                   fdcRightBankStationN.FieldDefinition = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.RightManningNFieldName );
+                  AttachValueSet( fdcChannelN, fdcLeftBankStationN, fdcRightBankStationN );
                }
                break;
 
@@ -133,6 +135,7 @@ namespace Syrofen.StormSewer.Components.Editors
                   fdcChannelHazen.FieldDefinition      = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.ChannelHazenWilliamsCFieldName );
                   fdcLeftBankStationHazen.FieldDefinition  = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.LeftHazenWilliamsCFieldName );
                   fdcRightBankStationHazen.FieldDefinition = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.RightHazenWilliamsCFieldName );
+                  AttachValueSet( fdcChannelHazen, fdcLeftBankStationHazen, fdcRightBankStationHazen );
                }
                break;
 
@@ -143,6 +146,7 @@ namespace Syrofen.StormSewer.Components.Editors
                   fdcChannelDarcy.FieldDefinition      = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.ChannelDarcyWeisbachEFieldName );
                   fdcLeftBankStationDarcy.FieldDefinition  = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.LeftDarcyWeisbachEFieldName );
                   fdcRightBankStationDarcy.FieldDefinition = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.RightDarcyWeisbachEFieldName );
+                  AttachValueSet( fdcChannelDarcy, fdcLeftBankStationDarcy, fdcRightBankStationDarcy );
                }
                break;
 
@@ -153,6 +157,7 @@ namespace Syrofen.StormSewer.Components.Editors
                   fdcChannelKutters.FieldDefinition      = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.ChannelKuttersNFieldName );
                   fdcLeftBankStationKutters.FieldDefinition  = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.LeftKuttersNFieldName );
                   fdcRightBankStationKutters.FieldDefinition = (IBindingFieldDefinition)DomainEditorModel.FieldDefinitionNamed( IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.RightKuttersNFieldName );
+                  AttachValueSet( fdcChannelKutters, fdcLeftBankStationKutters, fdcRightBankStationKutters );
                }
                break;
          }
@@ -285,6 +290,15 @@ namespace Syrofen.StormSewer.Components.Editors
          RefreshControl(fdcRightBankStation );
       }
 
+      private void AttachValueSet( FieldDefinitionControl afdc1, FieldDefinitionControl afdc2, FieldDefinitionControl afdc3 )
+      {
+         // Before InitializeEvents has run, it attaches the handlers itself.
+         if( !mvEventsInitialized ) return;
+         ((FieldDefinitionBase)afdc1.FieldDefinition).ValueSet += IrregularSectionOverbankControl_ValueSet;
+         ((FieldDefinitionBase)afdc2.FieldDefinition).ValueSet += IrregularSectionOverbankControl_ValueSet;
+         ((FieldDefinitionBase)afdc3.FieldDefinition).ValueSet += IrregularSectionOverbankControl_ValueSet;
+      }
+
       private void RefreshControl(FieldDefinitionControl fieldDefinitionControl)
       {
           // Hidden controls are skipped, so this relies on InitializeVisually having set
@@ -301,8 +315,8 @@ namespace Syrofen.StormSewer.Components.Editors
          DomainEditorModel.ItemsChanged  += DomainEditorModel_ItemsChanged;
 
          // Only the three fields of the friction method in effect at this moment get ValueSet
-         // handlers. If the method changes afterwards, edits to the newly shown fields raise no
-         // ValueSet handling here unless this method runs again.
+         // handlers here. If the method changes afterwards, the newly shown fields get their
+         // handlers when they are first bound in InitializeBankChannelBindings.
          switch ( (FrictionMethodTypeEnum)IrregularSectionOverbankControlModel.IrregularChannelEditorUserControlModel.GetFrictionMethodValueForSelectedSolver() )
          {
 
@@ -337,6 +351,8 @@ namespace Syrofen.StormSewer.Components.Editors
                
                break;
          }
+
+         mvEventsInitialized = true;
 
          fdcLeftBankStation.ComboSelectionCommitted  += fdcLeftBankStation_ComboSelectionCommitted;
          // The right bank station reuses the left bank handler; both only raise ValueChanged, so
