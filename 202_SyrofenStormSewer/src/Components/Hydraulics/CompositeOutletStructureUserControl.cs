@@ -34,6 +34,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
     private const string WORKSHEET_STEP_OUTLET_STRUCTURE_LEFT_NAME = "WorksheetStepOutletStructureLeft";
     private Syrofen.Framework.Windows.Forms.Forms.ProcessAnimationForm m_processanimationform;
     private bool m_boolIsAnimating = false;
+    private int m_intTailwaterInputBaseWidth = 0;
     
     // Target Rating Curve Data
     private string m_stringTargetRatingCurveLabel;
@@ -409,9 +410,11 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         editorModel.GetTailwaterFieldDefinition(id);
       this.fieldDefinitionControlTailwater.Tag = id;
       // The input is widened by half, for example 100 px to 150 px, and the unit label is placed 6
-      // px to its right. It is called on every reset, so the widening is applied again each time
-      // this runs.
-      this.fieldDefinitionControlTailwater.ActiveInputControl.Width = (int)(this.fieldDefinitionControlTailwater.ActiveInputControl.Width * 1.5);
+      // px to its right. It is called on every reset, so the widening is taken from the original
+      // width and does not build up.
+      if (m_intTailwaterInputBaseWidth == 0)
+        m_intTailwaterInputBaseWidth = this.fieldDefinitionControlTailwater.ActiveInputControl.Width;
+      this.fieldDefinitionControlTailwater.ActiveInputControl.Width = (int)(m_intTailwaterInputBaseWidth * 1.5);
       this.fieldDefinitionControlTailwater.UnitLabel.Left = this.fieldDefinitionControlTailwater.ActiveInputControl.Left +
         this.fieldDefinitionControlTailwater.ActiveInputControl.Width + 6;
       this.fieldDefinitionControlTailwater.UnitLabel.Text = this.CompositeOutletStructureUserControlModel.ElevationDisplayUnit.Label;
