@@ -262,13 +262,21 @@ namespace Syrofen.StormSewer.Components.PondMaker
                         }
                     }
                 }
-                // This throws when the red series has fewer than two points, because the list is
-                // then empty.
+                // The list is empty when the red series has fewer than two points, and there is
+                // then nothing to shade.
+                if (0 == shadedPointList.Count)
+                {
+                    return null;
+                }
                 shadedPointList.Add(shadedPointList[0]);
                 return shadedPointList;
             }
             double[] bluePointsXAxis = blueSeries.XValues.Value;
             double[] bluePointsYAxis = blueSeries.YValues.Value;
+            if (bluePointsXAxis.Length < 3)
+            {
+                return null;
+            }
             double minimumX_Axis = 0;
             double maximumX_Axis = 0;
             int referencePoint = 0;
