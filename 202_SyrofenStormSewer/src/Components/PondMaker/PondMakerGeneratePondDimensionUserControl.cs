@@ -108,9 +108,8 @@ namespace Syrofen.StormSewer.Components.PondMaker
     }
 
     /// <summary>
-    /// UpdatePondDimensionUI must run first. The result refreshes below are gated on Visible, so
-    /// they depend on the flags it sets. Moving it later would refresh the previous method's result
-    /// set.
+    /// UpdatePondDimensionUI must run first. The result refreshes below are gated on the selected
+    /// sizing method, matching the result set it shows for that method.
     /// </summary>
     protected override void RefreshBoundControls()
     {
@@ -133,19 +132,25 @@ namespace Syrofen.StormSewer.Components.PondMaker
       fieldDefinitionControlTopPondElevation.RefreshControls();
 
       // Results
-      if (fieldDefinitionControlMaximumComputedStorage.Visible) fieldDefinitionControlMaximumComputedStorage.RefreshControls();
-      if (fieldDefinitionControlEstimatedLength.Visible) fieldDefinitionControlEstimatedLength.RefreshControls();
-      if (fieldDefinitionControlEstimatedDiameter.Visible) fieldDefinitionControlEstimatedDiameter.RefreshControls();
-      if (fieldDefinitionControlVolumeBelowFreeboard.Visible) fieldDefinitionControlVolumeBelowFreeboard.RefreshControls();
-      if (fieldDefinitionControlVolumeAboveFreeboard.Visible) fieldDefinitionControlVolumeAboveFreeboard.RefreshControls();
-      if (fieldDefinitionControlTotalPondVolume.Visible) fieldDefinitionControlTotalPondVolume.RefreshControls();
-      if (fieldDefinitionControlTotalPondDepth.Visible) fieldDefinitionControlTotalPondDepth.RefreshControls();
-      if (fieldDefinitionControlComputedTopPondElevation.Visible) fieldDefinitionControlComputedTopPondElevation.RefreshControls();
-      if (fieldDefinitionControlComputedTopSurfaceArea.Visible) fieldDefinitionControlComputedTopSurfaceArea.RefreshControls();
-      if (fieldDefinitionControlFreeboardElevation.Visible) fieldDefinitionControlFreeboardElevation.RefreshControls();
-      if (fieldDefinitionControlFreeboardSurfaceArea.Visible) fieldDefinitionControlFreeboardSurfaceArea.RefreshControls();
-      if (fieldDefinitionControlBottomElevation.Visible) fieldDefinitionControlBottomElevation.RefreshControls();
-      if (fieldDefinitionControlBottomSurfaceArea.Visible) fieldDefinitionControlBottomSurfaceArea.RefreshControls();
+      // Gated on the selected method, since Visible reads false while any ancestor is hidden.
+      PondMakerPondDimensionType dimensionType = (PondMakerPondDimensionType)fieldDefinitionControlPondDimension.FieldDefinition.Value;
+      bool showPondResults = dimensionType == Domain.StormSewer.PondMakerPondDimensionType.SlopeAndTopSurfaceArea
+        || dimensionType == Domain.StormSewer.PondMakerPondDimensionType.SlopeTopSurfaceAreaAndDepth;
+      bool showEstimatedLength = dimensionType == Domain.StormSewer.PondMakerPondDimensionType.DiameterSlopeNumberOfBarrels;
+      bool showEstimatedDiameter = dimensionType == Domain.StormSewer.PondMakerPondDimensionType.IncrementSlopeNumberOfBarrels;
+      if (showPondResults || showEstimatedLength || showEstimatedDiameter) fieldDefinitionControlMaximumComputedStorage.RefreshControls();
+      if (showEstimatedLength) fieldDefinitionControlEstimatedLength.RefreshControls();
+      if (showEstimatedDiameter) fieldDefinitionControlEstimatedDiameter.RefreshControls();
+      if (showPondResults) fieldDefinitionControlVolumeBelowFreeboard.RefreshControls();
+      if (showPondResults) fieldDefinitionControlVolumeAboveFreeboard.RefreshControls();
+      if (showPondResults) fieldDefinitionControlTotalPondVolume.RefreshControls();
+      if (showPondResults) fieldDefinitionControlTotalPondDepth.RefreshControls();
+      if (showPondResults) fieldDefinitionControlComputedTopPondElevation.RefreshControls();
+      if (showPondResults) fieldDefinitionControlComputedTopSurfaceArea.RefreshControls();
+      if (showPondResults) fieldDefinitionControlFreeboardElevation.RefreshControls();
+      if (showPondResults) fieldDefinitionControlFreeboardSurfaceArea.RefreshControls();
+      if (showPondResults) fieldDefinitionControlBottomElevation.RefreshControls();
+      if (showPondResults) fieldDefinitionControlBottomSurfaceArea.RefreshControls();
       
     }
 
