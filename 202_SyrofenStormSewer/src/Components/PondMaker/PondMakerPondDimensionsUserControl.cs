@@ -239,6 +239,7 @@ namespace Syrofen.StormSewer.Components.PondMaker
 		{
 			UpdatePondPropertyGrid();
 			graphUserControl.GraphableComponent = (IGraphableComponent)propertyGridControl.ElementEditorModel;
+			graphUserControl.RefreshGraph();
 		}
 	}
 }
