@@ -290,6 +290,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 			ForceCommit();
 			OnGraphRefreshed(null);
 			DepthStormEventUserControlModel.DepthStormEventsEditorModel.CancelEdit();
+			DisposeEvents();
 			listViewControlStormEvents.UnbindToListViewModel();
 			listViewControlStormEvents.ListViewModel = null;
 			flexGridControlDepthCurve.CollectionDomainFieldDefinition = null;
