@@ -157,9 +157,8 @@ namespace Syrofen.StormSewer.Components.StormEvents
     {
       get
       {
-        // This screen has no separate input model, so the results table's editor model serves as
-        // the input model too.
-        return ActiveTableEditorModel;
+        // The input model is the Hydro35 grid's editor model, not the read-only results table.
+        return this.flexGridControlHydro35.TableModel;
       }
     }
 
@@ -215,12 +214,8 @@ namespace Syrofen.StormSewer.Components.StormEvents
           // The grid is unbound before the model reloads, so it never shows a table that is being
           // replaced.
           this.flexGridControlHydro35.TableModel = null;
-          // The model reloads only when the group actually changes; asking again for the active
-          // group reuses its data.
-          if (id != IDFHydro35UserControlModel.ActiveStormEventGroupID)
-          {
-            IDFHydro35UserControlModel.FullRefresh(id, CommitData);
-          }
+          // The model always reloads, so stored changes to the active group are picked up.
+          IDFHydro35UserControlModel.FullRefresh(id, CommitData);
           this.flexGridControlHydro35.TableModel = IDFHydro35UserControlModel.Hydro35TableEditorModel;
           this.idfTableUserControlHydro35Results.LoadUserControl(IDFHydro35UserControlModel.IDFTableReadOnlyUserControlModel);
         }
