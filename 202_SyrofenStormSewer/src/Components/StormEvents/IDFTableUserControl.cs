@@ -312,7 +312,9 @@ namespace Syrofen.StormSewer.Components.StormEvents {
                 }
             }
             finally {
-                this.UpdateToolbarStatus();
+                if (this.flexGridControlIDFTable.TableModel != null) {
+                    this.UpdateToolbarStatus();
+                }
                 // Refresh of bound controls must see the node refresh enabled, then the caller's
                 // setting is put back.
                 this.RefreshNode = true;
