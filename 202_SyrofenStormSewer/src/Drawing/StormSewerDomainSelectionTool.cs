@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.Drawing
 				{
 					foreach (IDrawingObject drawingObject in selectedObjectsList)
 					{
-						selectedElementIdCollection.Add(drawingObject.ID);
+						selectedElementIdCollection.Add(drawingObject.ElementID);
 					}
 				}
 
