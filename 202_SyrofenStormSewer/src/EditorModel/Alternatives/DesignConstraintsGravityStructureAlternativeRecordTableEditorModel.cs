@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
             FieldDefinitions.Remove(cd.FieldDefinition);
             localPipeMatchingField = Alternative.AlternativeField("Design_LocalMinimumDropDepth", DomainElementType.Id);
             localPipeMatchingDesignConstraintField = new LocalDesignConstraintsConduitWrapperField(systemPipeMatchingField, systemPipeMatchingField,
-                Alternative.SystemRecordField("Design_SystemMatchlineOffset"), localPipeMatchingField, this.AlternativeTypeId, Alternative.Id);
+                Alternative.SystemRecordField("Design_SystemMinimumDropDepth"), localPipeMatchingField, this.AlternativeTypeId, Alternative.Id);
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition((IElementEditorModel)TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue,
                 NumericPresentationManager[localPipeMatchingDesignConstraintField.FieldType.NumericFormatterName]));
             ((FieldDefinitionBase)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleLocalPipeMatchingReadOnly);
