@@ -302,12 +302,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 						catch
 						{}
 
-						// An empty or unparsable curve GUID reaches the unavailable message
-						// instead of a lookup.
-						if( curveGuid != System.Guid.Empty )
+						// An empty or unparsable curve GUID, or one the library does not hold,
+						// reaches the unavailable message instead of a lookup.
+						if( curveGuid != System.Guid.Empty && engineeringLibrary.Exists( curveGuid ) )
 						{
-							// The result is used without a null check, so a GUID the library does
-							// not hold will throw here.
 							Syrofen.Domain.IEngineeringReference engineeringObject = engineeringLibrary.GetEngineeringObject( curveGuid );
 
 							return engineeringObject.Label;
