@@ -167,7 +167,7 @@ namespace Syrofen.Domain.StormSewer
         RoughnessDepth = 76006,
         RoughnessFlow = 76007,
         // The Darcy-Weisbach roughness of a catalog irregular channel, for which 202's library table shows the
-        // Darcy-Weisbach, Hazen-Williams and Kutter columns; numbered away from the end.
+        // Darcy-Weisbach column; numbered away from the end.
         DarcyWeisbach = 20201,
         // The catalog roughness kinds 204's element editor base maps to a conduit's (another version); none plainly the same as a member above, numbered away from the others.
         HazenWilliams = 20600, KuttersN = 20601

@@ -116,7 +116,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 			this.ColumnDefinitions.Add( new ColumnDefinition(
 				this.FieldDefinitionNamed( "IrregularChannelCollection_Elevation" ), 15 ) );
 
-			// Show roughness columns
+			// Show the roughness column matching the roughness type
 			if ( 
 				( this.IrregularChannelCollectionCollectionArgs.RoughnessType == 
 				Syrofen.Domain.StormSewer.CatalogConduitRoughnessTypeEnum.DarcyWeisbach) 
@@ -124,10 +124,19 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 			{
 				this.ColumnDefinitions.Add( new ColumnDefinition(
 					this.FieldDefinitionNamed( "IrregularChannelCollection_DarcyWeisbachE" ), 15 ) );
+			}
+			else if ( this.IrregularChannelCollectionCollectionArgs.RoughnessType == Syrofen.Domain.StormSewer.CatalogConduitRoughnessTypeEnum.HazenWilliams )
+			{
 				this.ColumnDefinitions.Add( new ColumnDefinition(
 					this.FieldDefinitionNamed( "IrregularChannelCollection_HazenWilliamsC" ), 15 ) );
+			}
+			else if ( this.IrregularChannelCollectionCollectionArgs.RoughnessType == Syrofen.Domain.StormSewer.CatalogConduitRoughnessTypeEnum.KuttersN )
+			{
 				this.ColumnDefinitions.Add( new ColumnDefinition(
 					this.FieldDefinitionNamed( "IrregularChannelCollection_KuttersN" ), 15 ) );
+			}
+			else if ( this.IrregularChannelCollectionCollectionArgs.RoughnessType == Syrofen.Domain.StormSewer.CatalogConduitRoughnessTypeEnum.ManningsN )
+			{
 				this.ColumnDefinitions.Add( new ColumnDefinition(
 					this.FieldDefinitionNamed( "IrregularChannelCollection_ManningsN" ), 15 ) );
 			}
