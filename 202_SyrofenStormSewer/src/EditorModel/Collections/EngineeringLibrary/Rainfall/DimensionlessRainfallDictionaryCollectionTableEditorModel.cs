@@ -180,15 +180,14 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
             if (RainfallDictionaryEditorModel != null && RainfallDictionaryEditorModel.Position > ElementEditorModelBase.NO_POSITION)
             {
                 //Need to convert back to the real values since in the library they are stored
-                //differently than in clients.  Use Math.Round to prevent little errors
+                //differently than in clients.
                 IField iField = (IField)TimeFields["StartTime"];
                 ((IUnitizedField)iField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IField iField2 = (IField)TimeFields["IncrementTime"];
                 ((IUnitizedField)iField2).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-                // Hours are rounded to whole numbers to absorb conversion error, so 0.9999 becomes
-                // 1. Any fractional start or step in hours is lost as well.
-                TimeField.Start = Math.Round((double)iField.GetValue(RainfallDictionaryEditorModel.ElementId), 0);
-                TimeField.Step = Math.Round((double)iField2.GetValue(RainfallDictionaryEditorModel.ElementId), 0);
+                // Hours are kept as read, so a fractional start or step in hours is preserved.
+                TimeField.Start = (double)iField.GetValue(RainfallDictionaryEditorModel.ElementId);
+                TimeField.Step = (double)iField2.GetValue(RainfallDictionaryEditorModel.ElementId);
 
                 //Need to convert back to the real values since in the library they are stored
                 //differently than in clients.
