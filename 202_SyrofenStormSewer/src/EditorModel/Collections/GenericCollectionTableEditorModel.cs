@@ -17,7 +17,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
     /// <summary>
     /// Table editor built from whatever fields the collection manager reports as supported, instead
     /// of a fixed field list. Graphing and the custom sort apply only when there are exactly two
-    /// supported fields and both have the Integer data type.
+    /// supported fields and both are unitized fields.
     /// </summary>
     public class GenericCollectionTableEditorModel : SelectableCollectionElementTableEditorModelBase
     {
@@ -140,9 +140,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 					FieldDefinitions.Add(fdef);
 				}
 				
-				// Counts Integer fields. Graphing is enabled only if every supported field is
-				// Integer and there are exactly two; with three Integer fields it stays off.
-				if (ifield.FieldDataType == FieldDataType.Integer)
+				// Counts unitized fields. Graphing is enabled only if every supported field is
+				// unitized and there are exactly two; with three unitized fields it stays off.
+				if (ifield is IUnitizedField)
 				{
 					unitizedfieldcount++;
 				}
