@@ -16,7 +16,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 	public class PondMakerPassFailFieldDefinition : CalculatedFieldDefinition
 	{
 		#region constructor
-		public PondMakerPassFailFieldDefinition(IUnitizedField domainField, IUnitizedField targetField, PondMakerToleranceDisplayTypeEnum displayType, int maxAllowedPercent, int minAllowedPercent, string name, IEditorModel editorModel, NumericPresentationManager numericPresentationManager) : base(editorModel, numericPresentationManager)
+		public PondMakerPassFailFieldDefinition(IUnitizedField domainField, IUnitizedField targetField, PondMakerToleranceDisplayTypeEnum displayType, double maxAllowedPercent, double minAllowedPercent, string name, IEditorModel editorModel, NumericPresentationManager numericPresentationManager) : base(editorModel, numericPresentationManager)
 		{
 			m_Name = name;
 			m_DomainField = domainField;
@@ -178,10 +178,6 @@ namespace Syrofen.StormSewer.Support.PondMaker
 		private string m_Name;
 		NumericConversionHandler m_NumericConversionHandler;
 		private PondMakerToleranceDisplayTypeEnum m_DisplayType;
-		/// <summary>
-		/// The constructor takes the limits as ints, but they are stored as doubles so the
-		/// comparison with the computed percent needs no cast.
-		/// </summary>
 		double m_MaxAllowedPercent;
 		double m_MinAllowedPercent;
 		private NumericPresentationManager m_NumericPresentationManager;

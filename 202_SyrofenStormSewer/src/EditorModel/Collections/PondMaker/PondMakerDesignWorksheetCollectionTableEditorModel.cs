@@ -237,9 +237,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
           designFlowBelowTargetTolerance = designFlowBelowTargetToleranceField.GetDoubleValue(m_PondMakerId);
         }
         sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_EstimatedPeakOutflowVsTarget");
-          // The tolerances are cut to whole numbers and the below-target one is negated. For
-          // example, 2.7 above and 1.4 below become +2 and -1.
-          FieldDefinitions.Add(new PondMakerPassFailFieldDefinition((IUnitizedField)sescenarioReturnPeriod, m_PeakOutflowAttribute, toleranceDisplay, (int)designFlowAboveTargetTolerance, -(int)designFlowBelowTargetTolerance, "PondMakerWorksheetCollection_EstimatedPeakOutflowVsTarget", this, this.NumericPresentationManager));
+          // The below-target tolerance is negated. For example, 2.7 above and 1.4 below become
+          // +2.7 and -1.4.
+          FieldDefinitions.Add(new PondMakerPassFailFieldDefinition((IUnitizedField)sescenarioReturnPeriod, m_PeakOutflowAttribute, toleranceDisplay, designFlowAboveTargetTolerance, -designFlowBelowTargetTolerance, "PondMakerWorksheetCollection_EstimatedPeakOutflowVsTarget", this, this.NumericPresentationManager));
       }
     }
 
