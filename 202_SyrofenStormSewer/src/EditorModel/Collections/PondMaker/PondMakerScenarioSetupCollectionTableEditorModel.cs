@@ -186,7 +186,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
                     {
                         // The int cast requires every row to have a design scenario value. A null
                         // entry would throw here.
-                        HandleTargetSourceChanged(index, newTargetSource, (int)scenarioValues[index]);
+                        int elementId = ElementIdAt(index);
+                        HandleTargetSourceChanged(elementId, newTargetSource, (int)scenarioValues[elementId]);
                     }
                 }
             }
