@@ -351,12 +351,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
          field = (IEditField)CollectionFieldListManager.Field("SanitaryUnitLoadType_LoadingUnitNumber");
          FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name,
-            field.DefaultValue, this.NumericPresentationManager[StandardNumericFormatters.Flow.ToString().ToLowerInvariant()]));
+            field.DefaultValue, this.NumericPresentationManager[StandardNumericFormatters.Unclassified.ToString().ToLowerInvariant()]));
 
          field = (IEditField)CollectionFieldListManager.Field("SanitaryPatternLoadType_SanitaryBaseFlow");
          FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name,
             field.DefaultValue,
-            this.NumericPresentationManager[StandardNumericFormatters.Unclassified.ToString().ToLowerInvariant()]
+            this.NumericPresentationManager[StandardNumericFormatters.Flow.ToString().ToLowerInvariant()]
             ));
 
          field = (IEditField)CollectionFieldListManager.Field("SanitaryPatternLoadType_PatternID");
