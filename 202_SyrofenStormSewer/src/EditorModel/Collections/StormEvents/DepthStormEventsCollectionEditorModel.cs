@@ -482,10 +482,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 if (stormEventSnowCatchFactor != null)
                 {
-                    stormEventSnowCatchFactor.SetValue(position, snowCatchFactor);
+                    stormEventSnowCatchFactor.SetValue(targetPos, snowCatchFactor);
                 }
                 StormEventCollectionTableEditorModelBase stormEventsD =
-                    (StormEventCollectionTableEditorModelBase)((IPositioningFieldDefinition)FieldDefinitionNamed("StormEventDepths")).GetValueAt(position);
+                    (StormEventCollectionTableEditorModelBase)((IPositioningFieldDefinition)FieldDefinitionNamed("StormEventDepths")).GetValueAt(targetPos);
 
                 stormEventsD.TimeField.Clear();
                 stormEventsD.TimeField.Start = startTime;
@@ -521,7 +521,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 try
                 {
-                    ((IPositioningFieldDefinition)FieldDefinitionNamed("StormEventDepths")).SetValueAt(position, stormEventsD);
+                    ((IPositioningFieldDefinition)FieldDefinitionNamed("StormEventDepths")).SetValueAt(targetPos, stormEventsD);
                 }
                 finally
                 {
