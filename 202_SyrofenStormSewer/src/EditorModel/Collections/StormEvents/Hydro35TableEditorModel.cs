@@ -227,13 +227,18 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
         private void Hydro35TableEditorModel_ValueSet(object sender, EventArgs e)
         {
             // Commit can raise ValueSet again; the Refreshing flag stops that from re-entering
-            // Commit. If Commit throws, the flag stays true and later edits are no longer
-            // committed.
+            // Commit. The flag is cleared even if Commit throws.
             if (this.Refreshing == false)
             {
                 Refreshing = true;
-                this.Commit();
-                Refreshing = false;
+                try
+                {
+                    this.Commit();
+                }
+                finally
+                {
+                    Refreshing = false;
+                }
             }
         }
         #endregion
