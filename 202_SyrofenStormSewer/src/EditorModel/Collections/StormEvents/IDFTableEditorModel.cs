@@ -160,7 +160,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             // the Commit run for it as well.
             IList indicesToRemove = new ArrayList(1);
             indicesToRemove.Add(rowIndex);
-            base.RemoveIndices(indicesToRemove);
+            this.RemoveIndices(indicesToRemove);
         }
 
         /// <summary>
