@@ -891,7 +891,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     // ApplyChangesToStormEvent then fills the rows with 0.
                     if(yValues.Length != 0)
                     {
-                        cumulativeValues = TimeSeriesLibrary.TranslateIntensityToCumulative(oldSettings.Increment, yValues);
+                        cumulativeValues = TimeSeriesLibrary.TranslateIntensityToCumulative(Unit.Hours.ConvertFrom(oldSettings.Increment, Unit.Seconds), yValues);
                     }
 
                     // Sorting keeps the cumulative values ascending, as ChangeTimeStep expects.
