@@ -114,6 +114,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 // that range.
                 doubleArrayNewTimes     = new double[MathLibrary.GetRowCount( adoubleStart, adoubleIncrement, adoubleEnd, 3 )];
                 doubleArrayNewDepths    = new double[MathLibrary.GetRowCount( adoubleStart, adoubleIncrement, adoubleEnd, 3 )];
+                for ( int i = 0; i < doubleArrayNewTimes.Length; i++ )
+                {
+                    doubleArrayNewTimes[i] = adoubleStart + i * adoubleIncrement;
+                }
             }
 
             // Every existing row index is collected so the whole table can be cleared in one call
@@ -179,9 +183,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     IField fieldEnd                 = this.TimeFields["StormEvent_EndTime"] as IField;
                     ((IUnitizedField)fieldEnd).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
-                    // round start and step times
-                    double unitStart                = Math.Round((double)fieldStart.GetValue( this.StormEventElementEditorModel.ElementId ), 0);
-                    double unitIncrement            = Math.Round((double)fieldIncrement.GetValue( this.StormEventElementEditorModel.ElementId ), 0);
+                    // read start and step times in hours
+                    double unitStart                = (double)fieldStart.GetValue( this.StormEventElementEditorModel.ElementId );
+                    double unitIncrement            = (double)fieldIncrement.GetValue( this.StormEventElementEditorModel.ElementId );
 
                     TimeField.Start                 = unitStart;
                     TimeField.Step                  = unitIncrement;
