@@ -144,9 +144,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     IField fieldIncrement           = (IField)this.TimeFields["StormEvent_Increment"];
                     ((IUnitizedField)fieldIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
-                    // round start and step times
-                    double unitStart                = Math.Round((double)fieldStart.GetValue( this.StormEventElementEditorModel.ElementId ), 0);
-                    double unitIncrement            = Math.Round((double)fieldIncrement.GetValue( this.StormEventElementEditorModel.ElementId ), 0);
+                    // start and step times in hours
+                    double unitStart                = (double)fieldStart.GetValue( this.StormEventElementEditorModel.ElementId );
+                    double unitIncrement            = (double)fieldIncrement.GetValue( this.StormEventElementEditorModel.ElementId );
 
                     TimeField.Start                 = unitStart;
                     TimeField.Step                  = unitIncrement;
