@@ -36,7 +36,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 			HmIDCollection			hmIDOld = new HmIDCollection();
 			HmIDCollection.IHmIDCollectionEnumerator	ihmIDEnumOld = ElementIds.GetEnumerator();
 			IDomainDataSet			iDomainDataSet = Project.DomainDataSet;
-			System.Collections.IDictionary	dictOldIDs = new System.Collections.Generic.SortedDictionary<string, int>() ;
+			System.Collections.IDictionary	dictOldIDs = new System.Collections.Generic.SortedDictionary<string, System.Collections.ArrayList>() ;
 			string				strLabel = String.Empty;
 						
 			// First pass collects every current ID that the incoming collection does not contain.
@@ -58,8 +58,12 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 				if(strLabel!=null)
 				{
 					// The dictionary is sorted by label, so the appended IDs come out in label
-					// order. Two dropped elements with the same label make Add throw.
-					dictOldIDs.Add(strLabel,iHmID);
+					// order. Dropped elements with the same label share one entry.
+					if(!dictOldIDs.Contains(strLabel))
+					{
+						dictOldIDs.Add(strLabel, new System.Collections.ArrayList());
+					}
+					((System.Collections.ArrayList)dictOldIDs[strLabel]).Add(iHmID);
 				}
 			}
 			
@@ -69,7 +73,10 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 			System.Collections.IDictionaryEnumerator	ide = dictOldIDs.GetEnumerator();
 			while(ide.MoveNext())
 			{
-				ElementIds.Add(Convert.ToInt32(ide.Value));
+				foreach(object objID in (System.Collections.ArrayList)ide.Value)
+				{
+					ElementIds.Add(Convert.ToInt32(objID));
+				}
 			}
 			
 						
