@@ -90,7 +90,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
         public override bool AllowNew
         {
-            get { return (IsReadOnly == true) && IsReadOnly; }
+            get { return (IsReadOnly == false); }
         }
 
         public override bool AllowRemove
