@@ -119,7 +119,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
         public override bool AllowNew
         {
-            // Unlike the base class, new and remove follow the inverse of the read-only flag.
+            // New and remove follow the inverse of the read-only flag; the base class refuses remove.
             get { return !IsReadOnly; }
         }
 

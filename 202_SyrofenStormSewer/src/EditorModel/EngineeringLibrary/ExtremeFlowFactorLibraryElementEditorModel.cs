@@ -88,9 +88,8 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
         public override bool AllowNew
         {
-            // This returns the read-only flag itself, so new items are allowed only when the
-            // editor is read-only; the grid model overrides it with the inverse.
-            get { return IsReadOnly; }
+            // New items are allowed only when the editor is not read-only.
+            get { return !IsReadOnly; }
         }
 
         public override bool AllowRemove
