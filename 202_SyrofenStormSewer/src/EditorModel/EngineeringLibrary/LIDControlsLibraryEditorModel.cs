@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
 		{
 			get
 			{
-				return IsReadOnly && IsReadOnly;
+				return !IsReadOnly;
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
 			InitializeFieldDefinition("LIDControl_SoilPorosity", "LIDControlsCategory", StandardNumericFormatters.FractionLabel);
 			InitializeFieldDefinition("LIDControl_FieldCapacity", "LIDControlsCategory", StandardNumericFormatters.FractionLabel);
 			InitializeFieldDefinition("LIDControl_WiltingPoint", "LIDControlsCategory", StandardNumericFormatters.FractionLabel);
-			InitializeFieldDefinition("LIDControl_StorageConductivity", "LIDControlsCategory", StandardNumericFormatters.VelocityPreferenceFormatter);
+			InitializeFieldDefinition("LIDControl_SoilConductivity", "LIDControlsCategory", StandardNumericFormatters.VelocityPreferenceFormatter);
 			InitializeFieldDefinition("LIDControl_SoilConductivitySlope", "LIDControlsCategory", StandardNumericFormatters.FractionLabel);
 			InitializeFieldDefinition("LIDControl_SuctionHead", "LIDControlsCategory", StandardNumericFormatters.Depth);
 
