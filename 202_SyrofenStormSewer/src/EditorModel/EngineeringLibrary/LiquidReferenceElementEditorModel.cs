@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
       }
       public override bool AllowNew
       {
-         get { return this.IsReadOnly && this.IsReadOnly; }
+         get { return !this.IsReadOnly; }
       }
       public override bool AllowRemove
       {
