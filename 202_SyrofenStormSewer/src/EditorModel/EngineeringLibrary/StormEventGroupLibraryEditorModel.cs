@@ -100,7 +100,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		{
 			get
 			{
-				return IsReadOnly && IsReadOnly;
+				return !IsReadOnly;
 			}
 		}
 
