@@ -96,12 +96,12 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		/// </returns>
 		public override bool AllowNew
 		{
-			// Note the result: this returns true only when the model is read-only, and false
+			// Note the result: this returns false when the model is read-only, and true
 			// otherwise.
 			get
 			{
-                if (this.IsReadOnly) return IsReadOnly;
-                return false;
+                if (this.IsReadOnly) return false;
+                return true;
 			}
 		}
 		/// <summary>
