@@ -39,7 +39,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 		{
 			double[] times = (double[])this.Element;
 			// The last time is used as the duration, and the evenness test below measures it from
-			// zero rather than from times[0].
+			// times[0].
 			double duration = times[times.Length - 1];
 
 			Syrofen.Support.Units.NumericFormatter formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration)];
@@ -54,8 +54,8 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// The remainder must be exactly zero. With a duration of 3600 s, an interval of 300
 			// passes, while 7 leaves 2 and fails.
-			if (RainDataFileType_TimeInterval > duration
-				|| !MathLibrary.EqualsWithinAbsoluteTolerance((duration % intervalRounded), 0, 0))
+			if (RainDataFileType_TimeInterval > (duration - times[0])
+				|| !MathLibrary.EqualsWithinAbsoluteTolerance(((duration - times[0]) % intervalRounded), 0, 0))
 			{
 				return Syrofen.Support.Support.TextManager.Current["NonEvenIncrementEndMinusStart", sintervalInView, sdurationInView, szeroInView, stimeinview];
 			}
