@@ -63,24 +63,29 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          definition = new DisconnectedAttributeDefinition("ReturnEvent", typeof(double), StandardNumericFormatters.ShortMediumYearFrequency.ToString().ToLowerInvariant(), Unit.Years, ChoiceValidaterFactory.Current.None(), "TimeSettings_ReturnEventLabel", string.Empty, string.Empty, 0.0);
          field = new ObjectAttributeModel(definition, Element, "ReturnEvent");
          FieldDefinitions.Add(new UnitizedFieldDefinition(this, field, field.Name, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumYearFrequency)]));
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnly;
 
          definition = new DisconnectedAttributeDefinition("StartTime", typeof(double), StandardNumericFormatters.ShortMediumElapsedTime.ToString().ToLowerInvariant(), Unit.Seconds, ChoiceValidaterFactory.Current.None(), "TimeSettings_StartTimeLabel", string.Empty, string.Empty, 0.0);
          field = new ObjectAttributeModel(definition, Element, "StartTime");
          FieldDefinitions.Add(new UnitizedFieldDefinition(this, field, field.Name, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumElapsedTime)]));
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnly;
 
          definition = new DisconnectedAttributeDefinition("Increment", typeof(double), StandardNumericFormatters.ShortMediumElapsedTime.ToString().ToLowerInvariant(), Unit.Seconds, ChoiceValidaterFactory.Current.None(), "TimeSettings_IncrementLabel", string.Empty, string.Empty, 0.0);
          field = new ObjectAttributeModel(definition, Element, "Increment");
          FieldDefinitions.Add(new UnitizedFieldDefinition(this, field, field.Name, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumElapsedTime)]));
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnly;
 
          definition = new DisconnectedAttributeDefinition("EndTime", typeof(double), StandardNumericFormatters.ShortMediumElapsedTime.ToString().ToLowerInvariant(), Unit.Seconds, ChoiceValidaterFactory.Current.None(), "TimeSettings_EndTimeLabel", string.Empty, string.Empty, 0.0);
          field = new ObjectAttributeModel(definition, Element, "EndTime");
          FieldDefinitions.Add(new UnitizedFieldDefinition(this, field, field.Name, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumElapsedTime)]));
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnly;
 
          // Defaults to 1.0, so an unset factor leaves values unscaled, where the time fields
          // default to 0.0.
          definition = new DisconnectedAttributeDefinition("SnowCatchFactor", typeof(double), StandardNumericFormatters.ShortMediumCoefficient.ToString().ToLowerInvariant(), Unit.UnitlessUnit, ChoiceValidaterFactory.Current.None(), "TimeSettings_SnowCatchFactorLabel", string.Empty, string.Empty, 1.0);
          field = new ObjectAttributeModel(definition, Element, "SnowCatchFactor");
          FieldDefinitions.Add(new UnitizedFieldDefinition(this, field, field.Name, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumCoefficient)]));
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnly;
       }
 
       #endregion
