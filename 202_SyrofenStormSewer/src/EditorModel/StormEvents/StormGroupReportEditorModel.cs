@@ -101,20 +101,21 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 				new XtraReportSection( this.Name, this.ElementLabel, reportGenerator ); 
 			
 			( ( ArrayList ) reportSection.FieldDefinitions ).AddRange( ReportFieldDefinitions( ) );
-			// Drops the last field added, because the results collection is printed as its own
-			// table section below. When there are no results and the type adds no fields, this
-			// removes Notes instead.
-			reportSection.FieldDefinitions.RemoveAt( reportSection.FieldDefinitions.Count-1 );
+			// Drops the last field added when it is the results collection, because that is printed
+			// as its own table section below.
+			if ( m_cfmResults != null && FieldDefinitionNamed( ( ( INamable ) m_cfmResults ).Name ) != null )
+			{
+				reportSection.FieldDefinitions.RemoveAt( reportSection.FieldDefinitions.Count-1 );
+			}
 
 			reportGenerator.ReportSections.Add( reportSection );
 
 			if ( m_cfmResults != null )
 			{
-				// Assumes the results collection field was the last one added in
-				// InitializeFieldDefinitions; it is when a results manager exists and the rain
-				// file fields are absent.
+				// Looks up the results collection field added in InitializeFieldDefinitions by its
+				// name.
 				ICollectionFieldDefinition collectionFieldDefinition = ( ICollectionFieldDefinition )
-					FieldDefinitions[FieldDefinitions.Count-1 ]; 
+					FieldDefinitionNamed( ( ( INamable ) m_cfmResults ).Name ); 
 
 				ICollectionReportSection collectionReportSection; 
 			    
@@ -137,10 +138,10 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 				reportGenerator.ReportSections.Add( collectionReportSection ); 
 			}
-			else
+			else if ( FieldDefinitionNamed( "StormEventsCollection" ) != null )
 			{
-				// Without results, the group's own StormEventsCollection field is printed; this
-				// needs the rain file fields to have been added, or the cast gets null.
+				// Without results, the group's own StormEventsCollection field is printed; it
+				// exists only when the rain file fields have been added.
 				ICollectionReportSection collectionReportSection = 
 					new XtraReportCollectionSection( "StormEventsCollection", 
 					TextManager.Current[ "StormEventsCollection" ], reportGenerator,
@@ -323,8 +324,8 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 				new ChoicesDelegate( HandleDurationUnitList ); 
 			( ( ChoiceDomainFieldDefinition ) FieldDefinitions[FieldDefinitions.Count-1] ).PickOnly = true; 
 
-			// Added only when a results manager exists; NewReportGenerator relies on this being
-			// the last field in that case.
+			// Added only when a results manager exists; NewReportGenerator looks it up by its
+			// name.
 			if ( m_cfmResults != null ) 
 			{
 				idField = new Syrofen.StormSewer.Support.StormEvents.GenericIDFCollectionField( m_cfmResults ); 
