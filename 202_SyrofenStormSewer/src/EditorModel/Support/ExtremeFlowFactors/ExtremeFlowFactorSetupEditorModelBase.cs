@@ -13,8 +13,8 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 	using Syrofen.Support.Units;
 
 	/// <summary>
-	/// Abstract editor model for extreme flow factor setups. Field definitions need a parent form
-	/// UI model; without one, none of the setup-specific fields are built.
+	/// Abstract editor model for extreme flow factor setups. Field definitions are built once the
+	/// constructor has stored the parent form UI model, which may be null for report-only use.
 	/// </summary>
 	public abstract class ExtremeFlowFactorSetupEditorModelBase : GraphicalSupportElementEditorModelBase, IReportEditorModelEx
 	{
@@ -35,8 +35,9 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 			aapplicationmodel)
 		{
 			m_parentFormUIModel = parentFormUIModel;
+			m_fieldDefinitionsReady = true;
 			// Called explicitly once the parent form model is stored, because
-			// InitializeFieldDefinitions returns early while it is null.
+			// InitializeFieldDefinitions returns early until then.
 			InitializeFieldDefinitions();
 		}
 
@@ -101,9 +102,8 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 
 		protected override void InitializeFieldDefinitions()
 		{
-			// Report-only instances pass null and so get no field definitions from here, not even
-			// the base ones.
-			if (ParentFormUIModel == null)
+			// Calls made before the constructor has stored the parent form model build nothing.
+			if (!m_fieldDefinitionsReady)
 			{
 				return;
 			}
@@ -118,7 +118,8 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 			EffSetupCollectionTableEditorModel.ExtremeFlowFactorManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowFactorElementManager);
 			EffSetupCollectionTableEditorModel.UnitSanitaryLoadManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
 
-			EffSetupCollectionTableEditorModel.ParentFormUIModel = ParentFormUIModel;
+			if (ParentFormUIModel != null)
+				EffSetupCollectionTableEditorModel.ParentFormUIModel = ParentFormUIModel;
 			
 			// Wraps the stored collection field so that it can use the unit sanitary load manager.
 			field = new EffSetupCollectionField((IEditField)SupportElementField("ExtremeFlowSetupCollection"), EffSetupCollectionTableEditorModel.UnitSanitaryLoadManager);
@@ -143,6 +144,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 		}
 
 		Syrofen.Framework.Application.IParentFormUIModel m_parentFormUIModel;
+		private bool m_fieldDefinitionsReady;
 		protected IParentFormUIModel ParentFormUIModel
 			 {
 			 get {return m_parentFormUIModel; }

@@ -11,8 +11,8 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 	using Syrofen.Support.Support;
 
 	/// <summary>
-	/// Report model limited to one element. It passes a null parent form model, so the
-	/// setup-specific field definitions are never built.
+	/// Report model limited to one element. It passes a null parent form model, which the
+	/// field definitions and the report do not need.
 	/// </summary>
 	public class ExtremeFlowFactorSetupReportEditorModel : ExtremeFlowFactorSetupEditorModelBase
 	{
