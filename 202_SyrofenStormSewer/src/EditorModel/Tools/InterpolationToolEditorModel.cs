@@ -158,7 +158,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
 
 			// 3
             ad = new DisconnectedAttributeDefinition("DownstreamPipeID",
-                                     typeof(string),
+                                     typeof(int),
                                      string.Empty,
                                      Unit.None,
                                      ChoiceValidaterFactory.Current.None(),
