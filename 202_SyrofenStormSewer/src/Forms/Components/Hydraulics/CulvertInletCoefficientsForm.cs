@@ -224,6 +224,7 @@ namespace Syrofen.StormSewer.Forms.Components.Hydraulics
             this.fieldDefinitionControlCulvertKr.RefreshControls();
             this.fieldDefinitionControlCulvertSlopeCorrection.RefreshControls();
             fieldDefinitionControlCulvertCode.RefreshControls();
+            this.notesFieldDefinitionControlNotes.RefreshControls();
         }
         #endregion
 
