@@ -357,10 +357,10 @@ namespace Syrofen.StormSewer.Forms.Components.Rainfall
 			}
 
 			dimensionlessCurveTableEditorModel.TimeField.Clear();
-			// The whole-number time column gets its start and step rounded to 0 digits. The
-			// synthetic column below keeps the exact fractional values.
-			dimensionlessCurveTableEditorModel.TimeField.Start = System.Math.Round(adoubleStartTime, 0);
-			dimensionlessCurveTableEditorModel.TimeField.Step = System.Math.Round(adoubleIncrement, 0);
+			// The time column and the synthetic column below both keep the exact fractional
+			// start and step values.
+			dimensionlessCurveTableEditorModel.TimeField.Start = adoubleStartTime;
+			dimensionlessCurveTableEditorModel.TimeField.Step = adoubleIncrement;
 			dimensionlessCurveTableEditorModel.TimeField.SetValues(Syrofen.Support.Support.SetValuesOperation.Add, rowCount);
 
 			dimensionlessCurveTableEditorModel.SyntheticTimeField.Clear();
