@@ -478,6 +478,7 @@ namespace Syrofen.StormSewer.Forms
         {
             base.DisposeEvents();
             CrossSectionFormModel.ScenarioEventChannel.ScenarioChanged -= ScenarioEventChannel_ScenarioChanged;
+            ApplicationModel.DomainElementEventChannel.ElementsChanged -= DomainElementEventChannel_ElementsChanged;
         }
 
         /// <summary>
