@@ -536,7 +536,10 @@
 				finally
 				{
 					if( graphics != null )
+					{
+						this.GenericCollectionEditorFormModel.MeasureStringDelegate = null;
 						graphics.Dispose();
+					}
 
 					graphics = null;
 				}
