@@ -665,7 +665,7 @@ namespace Syrofen.StormSewer.Forms
     }
 
     /// <summary>
-    /// AllowRefreshGraph is set true here and not reset, so after a sort
+    /// AllowRefreshGraph is set true here and reset in AfterSortAndFilter, so during a sort
     /// collectionFieldDefinitionControl_PositionChanged does no refresh until that flag is false
     /// again.
     /// </summary>
@@ -689,6 +689,8 @@ namespace Syrofen.StormSewer.Forms
       RefreshBoundControls(this, EventArgs.Empty);
 
       collectionFieldDefinitionControl.FlexGridControl.FullRefresh();
+
+      AllowRefreshGraph = false;
     }
 
     /// <summary>
