@@ -1456,8 +1456,8 @@ namespace Syrofen.StormSewer.Forms.PondMaker
             {
                 DisablePondMaker();
 
-                // Routing depends on the outlet structure in the same way as Step 4. Step 5 has no
-                // catch, so an exception here reaches the caller after the form is re-enabled.
+                // Routing depends on the outlet structure in the same way as Step 4. As in Step 4,
+                // an exception here is shown as a warning and the form is re-enabled.
                 if (ComputeOutletStructureIfNeeded() == false)
                 {
                     return;
@@ -1474,6 +1474,10 @@ namespace Syrofen.StormSewer.Forms.PondMaker
 
                 RefreshGrids();
                 RefreshBoundControls(this, EventArgs.Empty);
+            }
+            catch (Exception ex)
+            {
+                MessageBoxLibrary.ShowWarning(this, ex.Message, TextManager.Current["PondMakerCaption"]);
             }
             finally
             {
