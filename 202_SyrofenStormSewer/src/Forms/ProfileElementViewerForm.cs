@@ -2045,12 +2045,12 @@ namespace Syrofen.StormSewer.Forms
 			if(storageUnit != null)
 			{
 				drawingData = BuildScaledProfileDrawingData(menuItemDisplayLabels.Checked, menuItemRENDATIA.Checked, menuItemEGL.Checked,
-					profileSettingsElement.GroundLine.Visible, profileSettingsElement.StructureTopLine.Visible, includeRENDATIA, storageUnit);
+					profileSettingsElement.GroundLine.Visible, profileSettingsElement.StructureTopLine.Visible, profileSettingsElement.StructureBottomLine.Visible, storageUnit);
 			}
 			else
 			{
 				drawingData = BuildScaledProfileDrawingData(menuItemDisplayLabels.Checked, menuItemRENDATIA.Checked, menuItemEGL.Checked,
-					profileSettingsElement.GroundLine.Visible, profileSettingsElement.StructureTopLine.Visible, includeRENDATIA);
+					profileSettingsElement.GroundLine.Visible, profileSettingsElement.StructureTopLine.Visible, profileSettingsElement.StructureBottomLine.Visible);
 			}
             // Both scales are given in feet, matching the default feet storage unit used by print
             // and drawing export.
