@@ -1381,8 +1381,9 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
             // MultipleSelect_PatternLoadSelectionEnded shows it again.
             Hide();
 			MultiPickAssistWithQueriesFormModel formModel = ControlCenterFormModel.NewMultiPickAssitWithQueriesFormModel(elementTypeID);
-            // This handler is added on every click and never removed in the code here, so each use
-            // of the menu item adds another subscription.
+            // Any earlier subscription of this handler is removed before it is added, so it runs
+            // once per selection however often the menu item is used.
+            ControlCenterFormModel.MultipleSelect.SelectionEnded -= MultipleSelect_PatternLoadSelectionEnded;
             ControlCenterFormModel.MultipleSelect.SelectionEnded += MultipleSelect_PatternLoadSelectionEnded;
 
 			MultiPickAssistWithQueriesForm form = new MultiPickAssistWithQueriesForm(formModel);
