@@ -1530,8 +1530,11 @@ namespace Syrofen.StormSewer.Forms.StormEvents
 
                 // The editor's cached data is dropped and rebuilt from the synchronized model
                 // before RefreshUI shows it.
-                this.ActiveEditorControl.ForceFullRefresh = true;
-                this.ActiveEditorControl.ForceReload();
+                if (this.ActiveEditorControl != null)
+                {
+                    this.ActiveEditorControl.ForceFullRefresh = true;
+                    this.ActiveEditorControl.ForceReload();
+                }
 
                 RefreshUI(ea);
                 RefreshSelectedNode();
@@ -1541,7 +1544,10 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                 this.ForceReload = false;
                 // ForceFullRefresh is cleared in every case, so later selections use the normal
                 // incremental refresh.
-                this.ActiveEditorControl.ForceFullRefresh = false;
+                if (this.ActiveEditorControl != null)
+                {
+                    this.ActiveEditorControl.ForceFullRefresh = false;
+                }
             }
         }
 
