@@ -117,7 +117,8 @@ namespace Syrofen.StormSewer.Forms.StormEvents
         {
             fieldDefinitionControlLabel.RefreshControls();
             fieldDefinitionControlReturnEvent.RefreshControls();
-                        fieldDefinitionControlStartTime.RefreshControls();
+            fieldDefinitionControlStormEventDepthType.RefreshControls();
+            fieldDefinitionControlStartTime.RefreshControls();
             fieldDefinitionControlIncrement.RefreshControls();
             fieldDefinitionControlEndTime.RefreshControls();
             // A hidden snow catch control is left unrefreshed because its field does not apply to
