@@ -53,6 +53,8 @@ namespace Syrofen.StormSewer.Forms
 		/// </summary>
 		public StormSewerFlexTableEditorForm(SyrofenFormModel formModel) : base(formModel)
 		{
+			this.flexGridControl.BeforeGlobalEdit += new GlobalEditEventHandler(flexGridControl_BeforeGlobalEdit);
+			this.flexGridControl.AfterGlobalEdit += new GlobalEditEventHandler(flexGridControl_AfterGlobalEdit);
 		}
 
 		/// <summary>
@@ -61,6 +63,8 @@ namespace Syrofen.StormSewer.Forms
 		public StormSewerFlexTableEditorForm(SyrofenFormModel formModel,
 			ZoomToElementHandler zoomToElement) : base(formModel, zoomToElement)
 		{
+			this.flexGridControl.BeforeGlobalEdit += new GlobalEditEventHandler(flexGridControl_BeforeGlobalEdit);
+			this.flexGridControl.AfterGlobalEdit += new GlobalEditEventHandler(flexGridControl_AfterGlobalEdit);
 		}
 
 		/// <summary>
@@ -70,7 +74,10 @@ namespace Syrofen.StormSewer.Forms
 												ITableEditorModel tableModel,
 												ZoomToElementHandler zoomToElement)
 			: base(formModel, tableModel, zoomToElement)
-		{ }
+		{
+			this.flexGridControl.BeforeGlobalEdit += new GlobalEditEventHandler(flexGridControl_BeforeGlobalEdit);
+			this.flexGridControl.AfterGlobalEdit += new GlobalEditEventHandler(flexGridControl_AfterGlobalEdit);
+		}
 		#endregion
 
 		#region Protected Methods
@@ -95,8 +102,8 @@ namespace Syrofen.StormSewer.Forms
 		#region Private Methods
 
 		/// <summary>
-		/// Global-edit handlers are attached here, and only the parameterless constructor calls
-		/// this method.
+		/// Global-edit handlers are attached here for the parameterless constructor, the only
+		/// one that calls this method; the other constructors attach them directly.
 		/// </summary>
 		private void InitializeComponent()
 		{
@@ -174,11 +181,11 @@ namespace Syrofen.StormSewer.Forms
 
 			orderedList = FilterIDsTo(orderedList, domainDataSet, ((IDomainElementEditorModel)FlexGridControl.TableModel).ElementTypeID);
 
-			// With no filter, or an empty filter while a selection exists, the flow order is
-			// narrowed to the selected rows. With a non-empty filter, it is narrowed to the rows
-			// now in view. With an empty filter and no selection, neither branch runs and the
-			// whole ordered list is applied.
-			if (tableModel.FilterContext == null ||
+			// With no filter or an empty filter, while a selection exists (for catchments, always
+			// with no filter), the flow order is narrowed to the selected rows. With a non-empty
+			// filter, it is narrowed to the rows now in view. With no or an empty filter and no
+			// selection, neither branch runs and the whole ordered list is applied.
+			if ((tableModel.FilterContext == null && (tableModel.SelectedIds != null || ((IDomainElementEditorModel)tableModel).ElementTypeID == (int)DomainElementType.HmCatchment)) ||
 				(tableModel.FilterContext != null && tableModel.FilterContext.Length == 0 && tableModel.SelectedIds != null))
 			{
 				IHmIDToObjectDictionary ids = new HmIDToObjectHashtable(FlexGridControl.TableModel.Count);
@@ -297,7 +304,7 @@ namespace Syrofen.StormSewer.Forms
 
 			orderedList = FilterIDsTo(orderedList, domainDataSet, ((IDomainElementEditorModel)FlexGridControl.TableModel).ElementTypeID);
 
-			if (tableModel.FilterContext == null ||
+			if ((tableModel.FilterContext == null && (tableModel.SelectedIds != null || ((IDomainElementEditorModel)tableModel).ElementTypeID == (int)DomainElementType.HmCatchment)) ||
 				(tableModel.FilterContext != null && tableModel.FilterContext.Length == 0 && tableModel.SelectedIds != null))
 			{
 				IHmIDToObjectDictionary ids = new HmIDToObjectHashtable(FlexGridControl.TableModel.Count);
