@@ -234,6 +234,8 @@ namespace Syrofen.StormSewer.Forms.Support
             // Synchronization can replace the ratio table of the current curve, so the grid is
             // rebound even though the list position may be unchanged.
             collectionFieldDefinitionControl.ForceRefreshBindings();
+            SetupToolbar();
+            RefreshGraph();
         }
 
         private void supportElementListViewControlDUH_FormatChanged(object aobject, FormatChangeEventArgs afea)
