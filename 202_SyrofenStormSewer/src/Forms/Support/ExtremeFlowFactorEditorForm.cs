@@ -603,11 +603,13 @@ namespace Syrofen.StormSewer.Forms.Support
                         
 			notesFieldDefinitionControl.RefreshControls();
         
-			// Both table grids are refreshed only when the population table group is visible. When
-			// only the base load table group is visible, its grid gets no forced refresh here.
+			// Each table grid is refreshed only when its own table group is visible.
 			if (groupBoxTablePopulation.Visible)
 			{
 				collectionFieldDefinitionControlContributingPopulation.ForceRefreshBindings();
+			}
+			if (groupBoxTableBaseLoad.Visible)
+			{
 				collectionFieldDefinitionControlTableBaseLoad.ForceRefreshBindings();
 			}
 				
