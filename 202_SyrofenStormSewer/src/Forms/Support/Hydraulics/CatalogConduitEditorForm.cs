@@ -1523,7 +1523,8 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
 
       /// <summary>
       /// Pending edits in the channel editor are flushed before the commit so they are counted.
-      /// DialogResult OK tells the caller the catalog changed, and Cancel tells it nothing did.
+      /// Unless Select set Yes, DialogResult OK tells the caller the catalog changed, and Cancel
+      /// tells it nothing did.
       /// </summary>
       protected override void SyrofenForm_Closing(object sender, CancelEventArgs e)
       {
@@ -1531,11 +1532,11 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
          irregularChannelEditorUserControl.HandleLeave();
 
          CatalogConduitEditorModel.Commit();
-         if (CatalogConduitEditorModel.IsDirty)
+         if (CatalogConduitEditorModel.IsDirty && DialogResult != DialogResult.Yes)
          {
             DialogResult = DialogResult.OK;          
          }
-         else
+         else if (DialogResult != DialogResult.Yes)
          {
             DialogResult = DialogResult.Cancel;
          }
