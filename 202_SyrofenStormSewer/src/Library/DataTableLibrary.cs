@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.Library
 
 			table.Locale = CultureInfo.InvariantCulture;
 			table.ExtendedProperties["HmiIsCollectionTable"] = true;
-			table.ExtendedProperties["HmiCollectionFieldName"]	= "IDFCurve";
+			table.ExtendedProperties["HmiCollectionFieldName"]	= dataTableName;
 			table.ExtendedProperties["HmiFieldTypeID"]			= 0;
 
 			DataColumn keyColumn = table.Columns.Add("RowID", typeof(int));
