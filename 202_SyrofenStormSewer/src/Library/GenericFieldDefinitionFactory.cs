@@ -698,7 +698,7 @@ namespace Syrofen.StormSewer.Library
             {
                 // This path only runs when an action assembly name is set. There is no fallback to
                 // already loaded types here.
-                string actionAssemblyName = dictionary["ActionAssemblyName"];
+                string actionAssemblyName = dictionary.ContainsKey("ActionAssemblyName") ? dictionary["ActionAssemblyName"] : null;
 
                 if (!string.IsNullOrEmpty(actionAssemblyName))
                 {
