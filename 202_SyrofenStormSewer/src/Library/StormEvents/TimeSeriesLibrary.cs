@@ -8,9 +8,8 @@ namespace Syrofen.StormSewer.Library.StormEvents
     {
         public static double[] TranslateIncrementalToCumulative(double[] adoubleIncremental)
         {
-            // Inputs shorter than three values yield an empty array rather than a running total,
-            // so a one- or two-step storm has no cumulative form.
-            if (adoubleIncremental.Length < 3)
+            // An empty input yields an empty array.
+            if (adoubleIncremental.Length < 1)
             {
                 return new double[0];
             }
@@ -133,8 +132,8 @@ namespace Syrofen.StormSewer.Library.StormEvents
             }
 
 
-            // The even path copies only exact matches, while the uneven path interpolates, so the
-            // choice changes how new times absent from the old series are filled.
+            // Both paths copy exact matches and interpolate new times absent from the old series;
+            // the choice changes how the row count is rounded.
             if (adoubleOldIsMultipleOfNew)
             {
                 ChangeTimeStepWithEvenMultiple(adoubleOldTimeStep, adoubleNewTimeStep, adoubleStartTime,
@@ -161,14 +160,23 @@ namespace Syrofen.StormSewer.Library.StormEvents
 
             for (int counter = 0; counter < adoubleNewTimes.Length; counter++)
             {
-                // New times absent from the old series are skipped, leaving zero in both outputs
-                // at that row.
+                // New times absent from the old series are interpolated from the old values.
                 int indexForMatch = FindTimeIndex(adoubleCurrentTime, adoubleOldTimes);
 
                 if (indexForMatch > -1)
                 {
                     adoubleNewTimes[counter] = adoubleCurrentTime;
                     adoubleNewCumulative[counter] = adoubleCumulative[indexForMatch];
+                }
+                else
+                {
+                    adoubleNewTimes[counter] = adoubleCurrentTime;
+                    if (adoubleCumulative.Length != 0)
+                    {
+                        double adoubleError = 0.000001;
+                        Interpolator.Linear(adoubleOldTimes, adoubleCumulative, adoubleCurrentTime, ref adoubleNewCumulative[counter],
+                                        ref adoubleError);
+                    }
                 }
 
                 adoubleCurrentTime = adoubleCurrentTime + adoubleNewTimeStep;
