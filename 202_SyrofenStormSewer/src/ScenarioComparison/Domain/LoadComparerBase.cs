@@ -165,9 +165,9 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
 				int currentInflowID = (int)baseElementIDField.GetValue(i);
 
 				// Skip compare-to rows whose element ID is below the current one. Because both
-				// lists are sorted, the offset only ever moves forward. It is not advanced for the
-				// first row or for repeated rows of the same element.
-				if (currentInflowID != previousInflowID && previousInflowID > 0)
+				// lists are sorted, the offset only ever moves forward. It is not advanced for
+				// repeated rows of the same element.
+				if (currentInflowID != previousInflowID)
 				{
 					for (;
 						compareToElementOffset < compareToHydrographCrossElementManager.Count && (int)compareToElementIDField.GetValue(compareToElementOffset) < currentInflowID;
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
 				if (compareToHydrographCrossElementManager.Count > compareToElementOffset)
 				{
 					int alternative1LoadType = (int)baseLoadTypeField.GetValue(i);
-					int alternative2LoadType = (int)compareToLoadTypeField.GetValue(compareToElementOffset);
+					int alternative2LoadType = alternative1LoadType;
 
 					int alternative1HydrographCollectionIndex = (int)baseHydrographIndexField.GetValue(i);
 
@@ -199,6 +199,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
 					if ((int)compareToElementIDField.GetValue(compareToElementOffset) == currentInflowID)
 					{
 						int alternative2HydrographCollectionIndex = (int)compareToHydrographIndexField.GetValue(compareToElementOffset);
+						alternative2LoadType = (int)compareToLoadTypeField.GetValue(compareToElementOffset);
 
 						ICollectionFieldListManager hydrographCollection2 = compareToCollectionField.GetValue(currentInflowID) as ICollectionFieldListManager;
 						alternativeHydrograph2 = GetHydrographData(hydrographCollection2, alternative2HydrographCollectionIndex);
@@ -233,8 +234,8 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
 			// value.
 			for(int i = startIndex; i < hydrographData.Count; i++)
 			{
-				ReportTimeDifference(elementTypeId, elementId, i, double.NaN, hydrographData[i].Time);
-				ReportFlowDifference(elementTypeId, elementId, i, double.NaN, hydrographData[i].Flow);
+				ReportTimeDifference(elementTypeId, elementId, hydrographData[i].CollectionIndex, double.NaN, hydrographData[i].Time);
+				ReportFlowDifference(elementTypeId, elementId, hydrographData[i].CollectionIndex, double.NaN, hydrographData[i].Flow);
 			}
 		}
 
@@ -242,8 +243,8 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
 		{
 			for (int i = startIndex; i < hydrographData.Count; i++)
 			{
-				ReportTimeDifference(elementTypeId, elementId, i, hydrographData[i].Time, double.NaN);
-				ReportFlowDifference(elementTypeId, elementId, i, hydrographData[i].Flow, double.NaN);
+				ReportTimeDifference(elementTypeId, elementId, hydrographData[i].CollectionIndex, hydrographData[i].Time, double.NaN);
+				ReportFlowDifference(elementTypeId, elementId, hydrographData[i].CollectionIndex, hydrographData[i].Flow, double.NaN);
 			}
 		}
 
@@ -261,12 +262,12 @@ namespace Syrofen.StormSewer.ScenarioComparison.Domain
 			{
 				if (hydrographData1[i].Time != hydrographData2[i].Time)
 				{
-					ReportTimeDifference(elementTypeId, elementId, i, hydrographData1[i].Time, hydrographData2[i].Time);
+					ReportTimeDifference(elementTypeId, elementId, hydrographData1[i].CollectionIndex, hydrographData1[i].Time, hydrographData2[i].Time);
 				}
 
 				if (hydrographData1[i].Flow != hydrographData2[i].Flow)
 				{
-					ReportFlowDifference(elementTypeId, elementId, i, hydrographData1[i].Flow, hydrographData2[i].Flow);
+					ReportFlowDifference(elementTypeId, elementId, hydrographData1[i].CollectionIndex, hydrographData1[i].Flow, hydrographData2[i].Flow);
 				}
 			}
 
