@@ -44,6 +44,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.EditorModel
 				if (currentVal != null && currentVal.FieldName == "SanitaryInflowHydrographCurve")
 				{
 					ColumnDefinitions.RemoveAt(i);
+					FieldDefinitions.RemoveAt(i);
 				}
 			}
 		}
