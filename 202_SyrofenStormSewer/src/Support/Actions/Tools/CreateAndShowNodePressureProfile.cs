@@ -119,7 +119,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
 
       if (traceResults.Count == 0 && IsPressureElement(project, ElementID))
       {
-         ProfileShortestPath(queryApplicationState, new HmIDCollection(ElementID));
+         ProfileShortestPath(queryApplicationState, new HmIDCollection(new int[] { ElementID }));
          return true;
       }
 
