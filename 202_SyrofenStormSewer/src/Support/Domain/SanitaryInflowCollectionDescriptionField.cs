@@ -21,15 +21,15 @@ namespace Syrofen.StormSewer.Support.Domain
     #region Constants and Fields
 
     /// <summary>
-    /// Static, so every instance shares the manager passed to the most recently constructed one.
+    /// Each instance keeps the manager passed to its own constructor.
     /// </summary>
-    private static ICollectionFieldListManager m_CollectionFieldListManager;
+    private ICollectionFieldListManager m_CollectionFieldListManager;
     private IInflowListCollectionField         m_inflowListCollectionField;
 
     /// <summary>
-    /// Static like the list manager; a later constructor call replaces it for all instances.
+    /// Per instance like the list manager; set once by the constructor.
     /// </summary>
-    private static IModelingElementManager m_PatternLoadManager;
+    private IModelingElementManager m_PatternLoadManager;
 
     /// <summary>
     /// Supplies the id of the owning node, which the curve count lookup is keyed on instead of the
