@@ -16,13 +16,13 @@ namespace Syrofen.StormSewer.Support.Domain
     #region Constants and Fields
 
     /// <summary>
-    /// Static fields are shared by all instances and overwritten by each constructor call.
+    /// Each instance keeps the managers passed to its own constructor.
     /// </summary>
-    private static ICollectionFieldListManager m_CollectionFieldListManager;
+    private ICollectionFieldListManager m_CollectionFieldListManager;
     private ISanitaryLoadsCollectionField      m_sanitaryLoadsCollectionField;
 
-    private static IModelingElementManager m_UnitSanitaryLoadManager;
-    private static IModelingElementManager m_PatternLoadManager;
+    private IModelingElementManager m_UnitSanitaryLoadManager;
+    private IModelingElementManager m_PatternLoadManager;
 
     /// <summary>
     /// Supplies the owning node's id; hydrograph curve counts are stored per node, not per row.
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.Support.Domain
 
     #region Accessors
 
-    private static ICollectionFieldListManager CollectionFieldListManager
+    private ICollectionFieldListManager CollectionFieldListManager
     {
       get { return m_CollectionFieldListManager; }
     }
@@ -212,12 +212,12 @@ namespace Syrofen.StormSewer.Support.Domain
       get { return m_sanitaryLoadsCollectionField; }
     }
 
-    private static IModelingElementManager UnitSanitaryLoadManager
+    private IModelingElementManager UnitSanitaryLoadManager
     {
       get { return m_UnitSanitaryLoadManager; }
     }
 
-    private static IModelingElementManager PatternLoadManager
+    private IModelingElementManager PatternLoadManager
     {
       get { return m_PatternLoadManager; }
     }
