@@ -115,7 +115,7 @@ namespace Syrofen.StormSewer.Support.HydrographImporter
             {
                 DataRow row = data.NewRow();
                 row[HydrographIndexFieldName] = hydIndex;
-                row["DomainElementID"] = hydIndex;
+                row["DomainElementID"] = elementID;
                 // Stored in seconds and cubic feet per second whatever units the file used; e.g. a
                 // time of 5 in minutes is stored as 300.
                 row[HydrographTimeFieldName] = Unit.Seconds.ConvertFrom(point.Time, timeUnit);
