@@ -1061,7 +1061,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
             // A modified-rational target is always read from the design scenario itself, and the
             // corrected id is written back to the row.
-            if( targetSource == PondMakerTargetSourceEnum.ModifiedRational && targetScenarioIdReference != null && ( int )targetScenarioIdReference != designScenarioId )
+            if( targetSource == PondMakerTargetSourceEnum.ModifiedRational && ( targetScenarioIdReference == null || ( int )targetScenarioIdReference != designScenarioId ) )
             {
                targetScenarioIdReference = designScenarioId;
                ( ( IEditField )targetScenarioIdField ).SetValue( index2, targetScenarioIdReference );
