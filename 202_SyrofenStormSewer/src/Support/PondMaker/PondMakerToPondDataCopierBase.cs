@@ -58,12 +58,14 @@ namespace Syrofen.StormSewer.Support.PondMaker
             CopyPondConfigurationToPondElementImpl(pondId, pondMakerId);
             CopyPondOutletConfigurationToPondOutletElement(pondOutletId, pondMakerId);
             m_UndoManager.AddAction(CompositeAction);
+            m_CompositeUndoableAction = null;
         }
 
         public void CopyPondConfigurationToPondElement(int pondId, int pondMakerId)
         {
             CopyPondConfigurationToPondElementImpl(pondId, pondMakerId);
             m_UndoManager.AddAction(CompositeAction);
+            m_CompositeUndoableAction = null;
         }
 
         public void RevertChanges()
@@ -258,8 +260,8 @@ namespace Syrofen.StormSewer.Support.PondMaker
         #region Protected properties
 
         /// <summary>
-        /// Created lazily, then kept for the life of this copier, so later copies keep adding to
-        /// the same composite action.
+        /// Created lazily, then kept until it is added to the undo manager, so each copy gets
+        /// its own composite action.
         /// </summary>
         protected CompositeUndoableAction CompositeAction
         {
