@@ -136,7 +136,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     IField nameFld = catCxShapeMgr.Field("ClassSizeCollection_Guid");
                     fcc.Add(nameFld, ComparisonOperator.EqualTo, physicalClassSize);
                     HmIDCollection idc = (HmIDCollection)((ISelectableManager)catCxShapeMgr).SelectElementIDs(new SortContextCollection(), fcc);
-                    // If no class size matches, classSizeId stays -1 when the rise is read.
+                    // If no class size matches, classSizeId stays -1 and no rise is read.
                     if (idc.Count > 0)
                     {
                         classSizeId = idc[0];
@@ -154,7 +154,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                         Fld.WorkingUnitIndex = elevationUnitIndex;
                         value1 = Fld.GetDoubleValue(crossSectionDomainElementID);
                     }
-                    else if (hasCatCx)
+                    else if (hasCatCx && classSizeId != -1)
                     {
                         IUnitizedField Fld = catCxShapeMgr.Field("ClassSizeCollection_Rise") as IUnitizedField;
                         Fld.WorkingUnitIndex = elevationUnitIndex;
