@@ -683,6 +683,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			List<ProfileComponentAdapter> adapters = new List<ProfileComponentAdapter>();
 
 			HmIDCollection tapsWithRefLink = new HmIDCollection();
+			HmIDCollection allTapsWithRefLink = new HmIDCollection();
 			for (int index = 0; index < ElementIDs.Count; index++)
 			{
 				// The last element has no next element and gets 0.
@@ -729,6 +730,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 								elementIDToUserDefinedStationDataMap, relatedTapId, nextElementID,
 								ref previousElementID, ref currentStation);
 							adapters.Add(adapter);
+							allTapsWithRefLink.Add(relatedTapId);
 						}
 
 						// Add tap to set.
@@ -741,10 +743,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 				}
 			}
 
-			// This only uses the taps found for the last link processed, because tapsWithRefLink
-			// is overwritten for each link. ElementIDs is appended here so the list is not changed
-			// during the loop above.
-			foreach (int relatedTapId in tapsWithRefLink)
+			// This uses the taps gathered for every link processed. ElementIDs is appended here
+			// so the list is not changed during the loop above.
+			foreach (int relatedTapId in allTapsWithRefLink)
 			{
 				if (false == ElementIDs.Contains(relatedTapId))
 				{
@@ -780,9 +781,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 			if (DomainProject.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Profile)
 				.ModelingElementFieldTypeExists("StationingData", (int)ModelingElementType.Profile))
 			{
-				// A positive id that no longer exists gives no user-defined stations. An id of 0
-				// or below still continues to the lookup.
-				if (ProfileID > 0 && false == DomainDataSet.Exists(ProfileID))
+				// An id of 0 or below, or one that no longer exists, gives no user-defined stations.
+				if (ProfileID <= 0 || false == DomainDataSet.Exists(ProfileID))
 				{
 					return elementId2StationDataMap;
 				}
