@@ -44,8 +44,10 @@ namespace Syrofen.StormSewer.Support.Profiling
                     pumpHeadIn.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     return pumpHeadIn;
                 default:
-                    // Unlike the other branches, this field's working unit is left unchanged.
-                    return GetResultField(manager, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", "BoundingHydraulicGradeResults");
+                    // As in the other branches, this field's working unit is set to meters.
+                    IUnitizedField hydraulicGradeInField = GetResultField(manager, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", "BoundingHydraulicGradeResults");
+                    hydraulicGradeInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    return hydraulicGradeInField;
             }
         }
 
