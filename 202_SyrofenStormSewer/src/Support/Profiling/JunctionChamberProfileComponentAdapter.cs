@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                 if (m_TransitionLengthField != null)
                 {
-                    length = GetUnitizedFieldValue(m_TransitionLengthField, DomainElement.Id, ProfileUnitType.Other);
+                    length = GetUnitizedFieldValue(m_TransitionLengthField, DomainElement.Id, ProfileUnitType.Station);
                 }
                 else
                 {
