@@ -87,8 +87,8 @@ namespace Syrofen.StormSewer.Support.Profiling
                 {
                     IUnitizedField ifield = (IUnitizedField)this.DomainElementManager.DomainElementField(
                         "PipeVolumeType_Length", "Physical");
-                    // The length is read in the elevation unit index, not in the station unit.
-                    ifield.WorkingUnitIndex = this.ElevationUnitIndex;
+                    // The length is read in the station unit index, since it is drawn along the station axis.
+                    ifield.WorkingUnitIndex = this.StationUnitIndex;
                     return GetUnitizedFieldValue(ifield, this.DomainElement.Id, ProfileUnitType.Physical);
                 }
                 else
