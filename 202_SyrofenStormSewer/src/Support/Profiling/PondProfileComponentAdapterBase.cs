@@ -131,7 +131,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             // Add webpoints for sloped bottom to correct stage-storage curve for positive slope pond
             // Negative slope pond handled by default
-            if (VolumeType == VolumeTypeEnum.PipeVolumeType && nodeRENDATIAValue < this.UpstreamInvertElevation)
+            if (VolumeType == VolumeTypeEnum.PipeVolumeType && nodeRENDATIAValue < this.UpstreamInvertElevation
+                && this.UpstreamInvertElevation > this.DownstreamInvertElevation)
             {
                 // The bottom slopes from the upstream invert down to the downstream invert over
                 // the physical length. For example, inverts of 100 and 98 over a length of 40 give
@@ -160,7 +161,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             }
             else
             {
-                // When the bottom is not a pipe below its upstream invert, the surface is flat
+                // When the bottom is not a downward-sloping pipe below its upstream invert, the surface is flat
                 // across the pond. It is drawn to 0.002 short of the right station.
                 stationLocation = stationLocation + this.Length_Physical - 0.002;
 
