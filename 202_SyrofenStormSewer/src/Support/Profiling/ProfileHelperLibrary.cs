@@ -33,8 +33,11 @@ namespace Syrofen.StormSewer.Support.Profiling
             double slope1 = FindSlope(lineCollection1[0].X, lineCollection1[1].X, lineCollection1[0].Y, lineCollection1[1].Y);
             double slope2 = FindSlope(lineCollection2[0].X, lineCollection2[1].X, lineCollection2[0].Y, lineCollection2[1].Y);
 
+            bool vertical1 = lineCollection1[0].X == lineCollection1[1].X;
+            bool vertical2 = lineCollection2[0].X == lineCollection2[1].X;
+
             //if parallel lines, return false
-            if (slope1 == slope2)
+            if (slope1 == slope2 || (vertical1 && vertical2))
             {
                 return false;
             }
@@ -45,8 +48,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             // Solves m1·x + b1 = m2·x + b2. Example: y = 2x + 1 and y = −x + 4 give x = 3 / 3 = 1
             // and y = 3.
-            double xPos = (intercept2 - intercept1) / (slope1 - slope2);
-            double yPos = (slope1 * xPos) + intercept1;
+            double xPos = vertical1 ? lineCollection1[0].X : vertical2 ? lineCollection2[0].X : (intercept2 - intercept1) / (slope1 - slope2);
+            double yPos = vertical1 ? (slope2 * xPos) + intercept2 : (slope1 * xPos) + intercept1;
 
             // The ref point's coordinates are only written when the method returns true.
             intersectPoints.X = xPos;
