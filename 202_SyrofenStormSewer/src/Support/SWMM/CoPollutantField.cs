@@ -20,7 +20,7 @@ namespace Syrofen.StormSewer.Support.SWMM
 
         public void SetValues(SetValuesOperation operation, object value)
         {
-            CoPollutant.SetValues(operation, value);
+            CoPollutant.SetValues(operation, (value is int && (int)value == 0) ? null : value);
         }
 
         public void SetValue(int id, object value)
