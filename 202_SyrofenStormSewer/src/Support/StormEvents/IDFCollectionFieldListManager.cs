@@ -787,10 +787,14 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                     if (tokens.Length > 0)
                                     {
                                         double duration = StringLibrary.ParseDoubleAny(tokens[0].Trim(),double.NaN);
-                                        // A row whose duration will not parse adds no row, but
-                                        // rowCtr still advances.
-                                        if (!double.IsNaN(duration))
-                                            AddDuration(duration);
+                                        // A row whose duration will not parse adds no row and
+                                        // is skipped without advancing rowCtr.
+                                        if (double.IsNaN(duration))
+                                        {
+                                            line = sr.ReadLine();
+                                            continue;
+                                        }
+                                        AddDuration(duration);
                                         for (int outer = 1; outer < tokens.Length; outer++)
                                         {
                                             double intensity = StringLibrary.ParseDoubleAny(tokens[outer].Trim(),double.NaN);
