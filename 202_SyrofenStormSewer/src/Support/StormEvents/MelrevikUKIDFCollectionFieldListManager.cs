@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     }
                     Load(stormEventGroupID);
                 }
-                else
+                if (storm.Count > 0)
                 {
                     // Use existing return periods if the storm events are defined, otherwise use default list
                     arrayReturnEvents = new double[storm.Count];
