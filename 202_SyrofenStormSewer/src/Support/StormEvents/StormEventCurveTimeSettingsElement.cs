@@ -126,7 +126,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         #region ICloneable Members
 
         /// <summary>
-        /// IsChicagoData is not copied, so a clone always has it false. ChicagoStormEvent is copied
+        /// IsChicagoData is copied with the other values. ChicagoStormEvent is copied
         /// by reference, so the clone and the source share one curve object.
         /// </summary>
         public virtual object Clone()
@@ -139,6 +139,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             clone.Increment = Increment;
             clone.EndTime       = EndTime;
             clone.SnowCatchFactor = SnowCatchFactor;
+            clone.IsChicagoData = IsChicagoData;
             clone.CoefficientA = CoefficientA;
             clone.ConstantB = ConstantB;
             clone.ExponentC = ExponentC;
