@@ -45,12 +45,12 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public IDictionary GetValues(HmIDCollection ids)
         {
-            return StormEventDataTypeField.GetValues(ids);
+            return ToStormTypes(StormEventDataTypeField.GetValues(ids));
         }
 
         public IDictionary GetValues()
         {
-            return StormEventDataTypeField.GetValues();
+            return ToStormTypes(StormEventDataTypeField.GetValues());
         }
 
         public int Id
@@ -90,6 +90,16 @@ namespace Syrofen.StormSewer.Support.StormEvents
         #endregion
 
         #region Private Method(s)
+
+        private IDictionary ToStormTypes(IDictionary rawValues)
+        {
+            IDictionary values = new Hashtable(rawValues.Count);
+            foreach (object key in rawValues.Keys)
+            {
+                values[key] = GetStormType((int)key);
+            }
+            return values;
+        }
 
         void Initialize()
         {
