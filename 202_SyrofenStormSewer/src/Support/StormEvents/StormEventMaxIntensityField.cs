@@ -20,8 +20,8 @@ namespace Syrofen.StormSewer.Support.StormEvents
         private IDomainDataSet m_domainDataSet;
         private UnitConversionManager.UnitIndex m_workingUnit;
         /// <summary>
-        /// Keyed by alternative id. Entries are never removed, so later edits to the storm or
-        /// curves are not reflected.
+        /// Keyed by alternative id. Entries are removed only when WorkingUnitIndex changes, so
+        /// later edits to the storm or curves are not reflected.
         /// </summary>
         IDictionary<int, double> m_intensities;
         #endregion
@@ -40,8 +40,8 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public object GetValue(int id)
         {
-            // The cached value is in the working unit in effect at its first read, so changing
-            // WorkingUnitIndex afterwards does not convert values already cached.
+            // The cached value is in the working unit in effect at its first read; changing
+            // WorkingUnitIndex clears the cached values.
             if (!Intensities.ContainsKey(id))
                 Intensities.Add(id, GetMaxIntensity(id));
             
@@ -102,7 +102,12 @@ namespace Syrofen.StormSewer.Support.StormEvents
         public UnitConversionManager.UnitIndex WorkingUnitIndex
         {
             get { return m_workingUnit; }
-            set { m_workingUnit = value; }
+            set
+            {
+                if (m_workingUnit != value)
+                    Intensities.Clear();
+                m_workingUnit = value;
+            }
         }
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
@@ -192,7 +197,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                             // Ascending sort puts the maximum last. For samples {3.1, 5.4, 2.0}
                             // the result is 5.4 converted from the table's intensity unit.
                             Array.Sort(vals);
-                            return Unit.InchesPerHour.ConvertFrom(vals[vals.Length -1], intensityUnit); 
+                            return UnitConversionManager.Current.UnitAt(WorkingUnitIndex).ConvertFrom(vals[vals.Length -1], intensityUnit); 
                         }
                     }
                     else if (chosenStorm == StormEventGroupTypeEnum.IdfCurveEquationType)
@@ -215,7 +220,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                         if (vals.Length > 0)
                         {
                             Array.Sort(vals);
-                            return Unit.InchesPerHour.ConvertFrom(vals[vals.Length - 1], intensityUnit); 
+                            return UnitConversionManager.Current.UnitAt(WorkingUnitIndex).ConvertFrom(vals[vals.Length - 1], intensityUnit); 
                         }
                     }
                 }
