@@ -109,6 +109,8 @@ namespace Syrofen.StormSewer.Support.StormEvents
             get { return m_workingUnitIndex; }
             set 
             {
+                if (m_workingUnitIndex != value && m_returnPeriods != null)
+                    m_returnPeriods.Clear();
                 m_workingUnitIndex = value;
             }
         }
