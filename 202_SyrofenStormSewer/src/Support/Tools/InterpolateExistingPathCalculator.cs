@@ -357,7 +357,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 
 			// if the downstream ID is null then assign it the value of the first link ID.
-			if(Element.DownstreamPipeID <= 0)
+			if(Element.DownstreamPipeID <= 0 && m_linkIds != null && m_linkIds.Count > 0)
 			{
 				// With no downstream pipe chosen, the first path link is the source for the pipe
 				// properties and the length field.
@@ -365,6 +365,10 @@ namespace Syrofen.StormSewer.Support.Tools
 			}
 
 			DisposeLibrary.SafeDispose<NetworkBuilderBase>(ref networkBuilder);
+
+			// A path without links has no length to sum, and no pipe to read the length field from.
+			if(LinkIds.Count == 0)
+				return;
 
 			// get the total length of the selected segment 
 			FilterContextCollection filterContexts = new FilterContextCollection(); 
