@@ -482,6 +482,12 @@ namespace Syrofen.StormSewer.Support.Tools
       }
       #endregion
 
+      if (progressIndicator.IsAborted)
+      {
+        progressIndicator.EndTask();
+        return;
+      }
+
       //remove the existing link
       SelectionSetItemCollection sets = new SelectionSetItemCollection();
       // The original link is removed only after its field values have been copied to every new
