@@ -24,8 +24,8 @@ namespace Syrofen.StormSewer.Support.Tools {
         #region Fields (4)
 
         /// <summary>
-        /// Added to the breakline elevation to give the mesh node ground elevation, the weir top
-        /// elevation and the orifice height, all in feet.
+        /// Added to the breakline elevation to give the mesh node ground elevation and the weir top
+        /// elevation, and used as the orifice height, all in feet.
         /// </summary>
         private const double MESH_HT_FT = 30;
 
@@ -795,7 +795,7 @@ namespace Syrofen.StormSewer.Support.Tools {
         }
 
         /// <summary>
-        /// Adds an orifice labelled "O-" plus the link label. Its height is set to invert plus 30.
+        /// Adds an orifice labelled "O-" plus the link label. Its height is set to 30.
         /// </summary>
         protected int CreateOrificeControl(double meshNodeInvertFt, string meskLinkLabel) {
             ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager(9);
@@ -817,7 +817,7 @@ namespace Syrofen.StormSewer.Support.Tools {
             editField.SetValue(newAddedOrificeControlID, MeshLinkElement.MeshLinkGenerationOptions.OrificeWidth);
 
             editField = supportElementManager.SupportElementField("CsRectangleOrificeType_CsOrificeHeight") as IEditField;
-            editField.SetValue(newAddedOrificeControlID, meshNodeInvertFt + MESH_HT_FT);
+            editField.SetValue(newAddedOrificeControlID, MESH_HT_FT);
 
             return newAddedOrificeControlID;
         }
@@ -968,10 +968,10 @@ namespace Syrofen.StormSewer.Support.Tools {
                 double slope = ((deltaY) / (deltaX));
                 double lineLength = MathLibrary.CalculateLineLength(pt1, pt2);
                 double extendLine = 10;
-                // Because deltaY / slope equals deltaX, the end points are pt1 plus and minus 10
+                // The end points are pt1 plus and minus 10
                 // times the pipe vector.
-                tangentialPtStart = new GeometryPoint(pt1.X + (extendLine * deltaY) / slope, pt1.Y + (extendLine * slope * deltaX));
-                tangentialPtStop = new GeometryPoint(pt1.X - (extendLine * deltaY) / slope, pt1.Y - (extendLine * slope * deltaX));
+                tangentialPtStart = new GeometryPoint(pt1.X + (extendLine * deltaX), pt1.Y + (extendLine * deltaY));
+                tangentialPtStop = new GeometryPoint(pt1.X - (extendLine * deltaX), pt1.Y - (extendLine * deltaY));
                 m_1DNodeIDToTangentialPointsMap.Add(Element.UpstreamNodeID, new GeometryPoint[] { tangentialPtStart, tangentialPtStop });
             }
 
