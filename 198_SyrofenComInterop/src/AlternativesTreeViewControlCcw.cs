@@ -46,6 +46,8 @@ namespace Syrofen.ComInterop
 
 		protected override void Dispose(bool disposing)
 		{
+            if ( disposing && null != alternativeManagerTreeViewProxy )
+                Controls.Remove(alternativeManagerTreeViewProxy);
             base.Dispose(disposing);
 		}
 

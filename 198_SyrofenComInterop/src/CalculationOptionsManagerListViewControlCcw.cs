@@ -49,6 +49,8 @@ namespace Syrofen.ComInterop
 
 		protected override void Dispose(bool disposing)
 		{
+            if ( disposing && null != calculationoptionsmanagerProxy )
+                Controls.Remove(calculationoptionsmanagerProxy);
             base.Dispose(disposing);
 		}
 		

@@ -47,6 +47,13 @@ namespace Syrofen.ComInterop
 			Dispose(false);
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+            if (disposing && null != m_computeCenterUserControlProxy)
+                Controls.Remove(m_computeCenterUserControlProxy);
+            base.Dispose(disposing);
+		}
+
         // DEBUGGING HELPER
         public System.Windows.Forms.UserControl GetUserControl()
         {

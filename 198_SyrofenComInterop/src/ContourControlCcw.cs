@@ -47,6 +47,8 @@ namespace Syrofen.ComInterop
 
 		protected override void Dispose(bool disposing)
 		{
+            if ( disposing && null != m_ContourControlProxy )
+                Controls.Remove(m_ContourControlProxy);
             base.Dispose(disposing);
 		}
 		

@@ -54,6 +54,8 @@ namespace Syrofen.ComInterop
 
 		protected override void Dispose(bool disposing)
 		{
+            if ( disposing && null != customizationGridUserControlProxy )
+                Controls.Remove(customizationGridUserControlProxy);
             base.Dispose(disposing);
 		}
 		

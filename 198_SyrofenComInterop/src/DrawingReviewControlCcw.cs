@@ -50,6 +50,8 @@ namespace Syrofen.ComInterop
 
 		protected override void Dispose(bool disposing)
 		{
+            if ( disposing && null != drawingNavigatorUserControlProxy )
+                Controls.Remove(drawingNavigatorUserControlProxy);
             base.Dispose(disposing);
 		}
 		

@@ -41,7 +41,7 @@ namespace Syrofen.ComInterop
 
         ~FlexTableControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>

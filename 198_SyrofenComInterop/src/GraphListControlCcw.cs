@@ -39,7 +39,7 @@ namespace Syrofen.ComInterop
 
         ~GraphListControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace Syrofen.ComInterop
 
         ~ScenarioAnimationControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -53,6 +53,10 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && scenarioanimationsmanagerProxy != null)
+            {
+                this.Controls.Remove(scenarioanimationsmanagerProxy);
+            }
             base.Dispose(disposing);
         }
 

@@ -40,7 +40,7 @@ namespace Syrofen.ComInterop
 
         ~ScenarioManagerTreeViewControlCcw()
         {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -54,6 +54,10 @@ namespace Syrofen.ComInterop
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && m_scenarioManagerTreeViewProxy != null)
+            {
+                this.Controls.Remove(m_scenarioManagerTreeViewProxy);
+            }
             base.Dispose(disposing);
         }
 

@@ -38,7 +38,7 @@ namespace Syrofen.ComInterop
 		
 		~SelectionSetControlCcw()
 		{
-			Dispose(true);
+			Dispose(false);
 			
 		}
 		
@@ -55,6 +55,8 @@ namespace Syrofen.ComInterop
 		
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && selectionsetmanagerProxy != null)
+				Controls.Remove(selectionsetmanagerProxy);
 			base.Dispose(disposing);
 		}
 		

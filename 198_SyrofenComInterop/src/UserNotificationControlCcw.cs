@@ -41,7 +41,7 @@ namespace Syrofen.ComInterop
 		
 		~UserNotificationControlCcw()
 		{
-			Dispose(true);
+			Dispose(false);
 			
 		}
 		
@@ -58,6 +58,8 @@ namespace Syrofen.ComInterop
 		
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && userNotificationListViewControlProxy != null)
+				Controls.Remove(userNotificationListViewControlProxy);
 			base.Dispose(disposing);
 		}
 		
