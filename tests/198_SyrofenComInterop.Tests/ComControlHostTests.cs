@@ -198,6 +198,42 @@ namespace Syrofen.ComInterop.Tests
             }
         }
 
+        /// <summary>
+        /// The host closes its panel window and opens another: the layer panel belongs to the
+        /// application manager, so the second wrapper shows the same, undisposed panel.
+        /// </summary>
+        [Fact]
+        public unsafe void TheHostReopensTheLayerPanelAfterClosingItsFirstWrapper()
+        {
+            using (Form owner = new Form())
+            {
+                CSyrofenComponent* component = (CSyrofenComponent*)Marshal.AllocHGlobal(sizeof(CSyrofenComponent));
+                *component = default(CSyrofenComponent);
+                ApplicationManager manager = new ApplicationManager(owner.Handle);
+                try
+                {
+                    component->ApplicationManager = manager;
+                    CSyrofenComComponentData.SetValueByComponent(component);
+                    for (int i = 0; i < 2; i++)
+                        using (Form hostWindow = new Form())
+                        {
+                            hostWindow.Controls.Add(new LayerControlCcw());
+                            hostWindow.Show();
+                            System.Windows.Forms.Application.DoEvents();
+                            Assert.False(manager.LayerControl.IsDisposed);
+                            Assert.Same(hostWindow, manager.LayerControl.FindForm());
+                        }
+                }
+                finally
+                {
+                    CSyrofenComComponentData.SetValueByComponent(null);
+                    component->ApplicationManager = null;
+                    Marshal.FreeHGlobal((IntPtr)component);
+                    manager.Dispose();
+                }
+            }
+        }
+
         private static void Capture(string name)
         {
             string folder = Environment.GetEnvironmentVariable("SYROFEN_SCREENSHOTS");
