@@ -93,6 +93,11 @@ namespace Syrofen.ScenarioComparison.Application
 			{
 				m_alternativeRecordUserControlModelMap = new Dictionary<int, AlternativeRecordUserControlModel>();
 
+				if(alternativeRecordUserControlModelMapComparisonID != comparison.ComparisonID)
+				{
+					m_alternativeSummaryUserControlModelMap = null;
+				}
+
 				alternativeRecordUserControlModelMapComparisonID = comparison.ComparisonID;
 			}
 
