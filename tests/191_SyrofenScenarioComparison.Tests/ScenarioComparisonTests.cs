@@ -129,6 +129,26 @@ namespace Syrofen.ScenarioComparison.Tests
             }
         }
 
+        /// <summary>
+        /// A compare the user cancels stores nothing, and the comparison can be run again.
+        /// </summary>
+        [Fact]
+        public void ACancelledCompareStoresNothingAndCanBeRunAgain()
+        {
+            using (IScenarioComparisonManager manager = new GenericScenarioComparisonManager())
+            using (ProgressIndicatorForm cancelled = new ProgressIndicatorForm(false) { IsAborted = true })
+            {
+                manager.Open(Model, StorePath);
+                IScenarioComparison comparison = manager.Comparison(manager.Add(m_scenario1, m_scenario2));
+                comparison.ComputeAlternativeTypeDiffs((int)AlternativeType.PhysicalAlternative, cancelled);
+                Assert.False(comparison.ComparisonResultConnection.HasResultsForAlternativeType((int)AlternativeType.PhysicalAlternative));
+
+                comparison.ComputeAlternativeTypeDiffs((int)AlternativeType.PhysicalAlternative, null);
+                Assert.Equal(new[] { m_conduit }, comparison.ComparisonResultConnection.GetAlternativeTypeReader((int)AlternativeType.PhysicalAlternative).GetElementIDs().Cast<int>());
+                manager.Close();
+            }
+        }
+
         [Fact]
         public void ComparisonWindowListsTheStoredComparisonAndShowsTheDifferingConduit()
         {
