@@ -141,6 +141,11 @@ namespace Syrofen.Arx.Managed.Loader.Application
 
             public void Execute(object parameter)
             {
+                // With no drawing open there is no document to send the command to.
+                if (Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument == null)
+                {
+                    return;
+                }
                 // The trailing space submits the command. With short name "ABC" the string is
                 // "_abcTrackChanges ".
                 Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute(GetProductCommand(TRACKCHANGES_COMMAND_MACRO + " "), false, false, true); 
