@@ -44,6 +44,8 @@ namespace Syrofen.Shapefile.Tests
 				writer.WritePointGeometry(new GeometryPoint(10 * i, 20 * i));
 				Assert.True(writer.AddRecordEnd());
 			}
+			// Any list of geometry may be written, an array too.
+			Assert.True(writer.WriteGeometry(new[] { new GeometryPoint(10, 20), new GeometryPoint(20, 40), new GeometryPoint(30, 60) }));
 			writer.Close();
 
 			ShapefileDataSourceReader reader = new ShapefileDataSourceReader();
@@ -123,6 +125,10 @@ namespace Syrofen.Shapefile.Tests
 			Assert.Equal(new object[] { 1, "A2", 1.5, false }, read.Rows[0].ItemArray);
 			Assert.Equal(new object[] { 3, "C", 3.5, false }, read.Rows[1].ItemArray);
 			Assert.Equal(2, read.Rows.Count);
+			// A field added now keeps the deleted record deleted.
+			Assert.True(dbf.AddField(new DBFFieldInfo("DONE", DBFFieldType.Boolean)));
+			Assert.Equal(3, dbf.RecordCount);
+			Assert.Equal(2, dbf.GetDataTable("table").Rows.Count);
 			Assert.True(dbf.Pack());
 			dbf.Close();
 			Assert.True(dbf.OpenDataFile(fileName));

@@ -75,6 +75,8 @@ namespace Syrofen.SQLiteConverter.Core.Tests
             string source = WriteJetProject("Worksheets.mdb");
             string target = Path.Combine(folder, "Worksheets.sqlite");
             string log = Path.Combine(folder, "convert.log");
+            // A target left from an earlier run is replaced.
+            File.WriteAllText(target, string.Empty);
 
             // In the program's folder, as the framework starts it (its /p: is the product's
             // HmiProductBeta name, Vegas for FlowMaster): the FlowMaster converter copies its

@@ -158,6 +158,14 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
         }
 
         [Fact]
+        public void AFileWithoutPipesOpensWithNoPipes()
+        {
+            FenleLixFile read = new FenleLixFile();
+            read.Open(WriteFile());
+            Assert.Empty(read.PipesList);
+        }
+
+        [Fact]
         public void ATruncatedRecordIsAnInvalidFile()
         {
             string file = WriteFile(Record("1.000", "MH1", "MH2", 0, 30.48, 0).Take(50));
