@@ -198,7 +198,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             if (!string.IsNullOrEmpty(actionName) && !string.IsNullOrEmpty(assemblyFileName))
             {
 
-                string assemblyName = parameters["ActionAssemblyName"];
+                string assemblyName = parameters.ContainsKey("ActionAssemblyName") ? parameters["ActionAssemblyName"] : null;
 
                 if (!string.IsNullOrEmpty(assemblyName))
                 {
