@@ -38,7 +38,17 @@ namespace Syrofen.Water.Forms.Support.Domain
 
         public virtual IDictionary GetValues(HmIDCollection ids)
         {
-            return Field.GetValues(ElementIdsAt(ids));
+            HmIDCollection elementIds = ElementIdsAt(ids);
+            IDictionary values = Field.GetValues(elementIds);
+            IDictionary result = new Hashtable(ids.Count);
+            for (int i = 0; i < ids.Count; i++)
+            {
+                if (values.Contains(elementIds[i]))
+                {
+                    result[ids[i]] = values[elementIds[i]];
+                }
+            }
+            return result;
         }
 
         public virtual IDictionary GetValues()
