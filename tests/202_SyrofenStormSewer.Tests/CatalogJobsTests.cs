@@ -130,6 +130,23 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal("Concrete", catalog.SupportElementField("CatalogConduit_Material").GetValue(pipeId));
         }
 
+        [Fact]
+        public void SelectInTheConduitCatalogEditorReturnsTheChosenCatalogPipe()
+        {
+            WhenShown<CatalogConduitEditorForm>("j202catalog_4", form =>
+            {
+                CatalogConduitListViewControlModel list = ((CatalogConduitEditorFormModel)form.FormModel).CatalogConduitControlModel;
+                list.ListViewEditorModel.AddNew();
+                list.ListViewEditorModel.Commit();
+                ((Button)typeof(CatalogConduitEditorForm).GetField("buttonSelect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).PerformClick();
+            });
+
+            int id = m_factory.GetOpenCatalogConduitEditor(-1).Execute();
+
+            ISupportElementManager catalog = DataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
+            Assert.Equal(catalog.ElementIDs().Cast<int>().Single(), id);
+        }
+
         /// <summary>
         /// The conduit catalog editor's list (the editor model its form binds, from the storm-sewer
         /// editor model factory): a catalog pipe added with its shape, size and material is kept in

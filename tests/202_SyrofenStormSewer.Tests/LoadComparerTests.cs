@@ -149,5 +149,40 @@ namespace Syrofen.StormSewer.Tests
                 manager.Close();
             }
         }
+
+        [Fact]
+        public void AManholeWithTheSameLoadInBothScenariosIsNotDifferentWhenTheOtherGivesAnEarlierManholeALoad()
+        {
+            m_source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(m_directory, "model.sqlite"));
+            m_source.Create();
+            m_source.Open();
+            m_source.BeginSchemaEdit();
+            AddSanitaryLoadFields(m_source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName));
+            m_source.EndSchemaEdit();
+            IDomainDataSet dataSet = m_source.StormSewerDomainDataSet;
+
+            IDomainElementManager manholes = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            int earlier = manholes.Add();
+            int manhole = manholes.Add();
+            int scenario1 = dataSet.ScenarioManager.ActiveScenarioID;
+            int baseLoading = ((IScenario)dataSet.ScenarioManager.Element(scenario1)).AlternativeID("SanitaryLoading");
+            int otherLoading = dataSet.AlternativeManager("SanitaryLoading").Add();
+            int scenario2 = dataSet.ScenarioManager.Copy(scenario1);
+            ((IScenario)dataSet.ScenarioManager.Element(scenario2)).AlternativeID("SanitaryLoading", otherLoading);
+            SetHydrographLoad(dataSet, otherLoading, earlier, 0.0, 1.0, 0.0);
+            SetHydrographLoad(dataSet, baseLoading, manhole, 0.0, 2.0, 1.0);
+            SetHydrographLoad(dataSet, otherLoading, manhole, 0.0, 2.0, 1.0);
+
+            using (IScenarioComparisonManager manager = new Manager())
+            {
+                manager.Open(dataSet, Path.Combine(m_directory, "comparisons.sqlite"));
+                IScenarioComparison comparison = manager.Comparison(manager.Add(scenario1, scenario2));
+                comparison.ComputeAlternativeTypeDiffs((int)AlternativeType.SanitaryLoadingAlternative, new NullProgressIndicator());
+
+                IScenarioComparisonAlternativeTypeReader reader = comparison.ComparisonResultConnection.GetAlternativeTypeReader((int)AlternativeType.SanitaryLoadingAlternative);
+                Assert.False(reader.IsFieldDifferent("SanitaryInflowHydrographCurve", manhole));
+                manager.Close();
+            }
+        }
     }
 }
