@@ -179,13 +179,13 @@ namespace Syrofen.StormSewer.Support.Profiling
                                 (IUnitizedField)DomainElementManager.DomainElementField(
                                     "CircularStructureType_Diameter", "Physical");
 
-                            return GetUnitizedFieldValue(diameterField, DomainElement.Id, ProfileUnitType.Other);
+                            return GetUnitizedFieldValue(diameterField, DomainElement.Id, ProfileUnitType.Station);
                         }
                     case GravityStructureType.Box:
                         {
                             IUnitizedField diameterField = (IUnitizedField)DomainElementManager.DomainElementField("BoxStructureType_Length", "Physical");
 
-                            return GetUnitizedFieldValue(diameterField, DomainElement.Id, ProfileUnitType.Other);
+                            return GetUnitizedFieldValue(diameterField, DomainElement.Id, ProfileUnitType.Station);
                         }
                     default:
                         return 0;
