@@ -24,11 +24,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 		#region IEditField Members
 
 		/// <summary>
-		/// Bulk writes go straight through, so a 0 passed here is not turned into null.
+		/// As in SetValue, a 0 passed here is turned into null.
 		/// </summary>
 		public void SetValues(Syrofen.Support.Support.SetValuesOperation operation, object value)
 		{
-			CoPollutant.SetValues(operation, value);
+			CoPollutant.SetValues(operation, (value is int && (int)value == 0) ? null : value);
 		}
 
 		public void SetValue(int id, object value)
