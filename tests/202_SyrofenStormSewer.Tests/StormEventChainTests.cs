@@ -1,10 +1,13 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Support.Support;
@@ -132,6 +135,54 @@ namespace Syrofen.StormSewer.Tests
             int runoff = ((IScenario)dataSet.ScenarioManager.Element(scenario)).AlternativeID("RainfallRunoff");
 
             Assert.Equal(5.0, new StormEventMaxIntensityField(dataSet).GetDoubleValue(runoff), 6);
+        }
+
+        [Fact]
+        public void TheMaximumIntensityIsReadAgainInANewWorkingUnit()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ((IEditField)groups.SupportElementField("StormEventGroupType")).SetValue(group, (int)StormEventGroupTypeEnum.IdfTable);
+            string guid = AddStorm(groups, group, StormEventDataTypeEnum.IDFStormEventType, (storms, row) =>
+            {
+                ICollectionFieldListManager idf = (ICollectionFieldListManager)storms.Field("IDFCurve").GetValue(row);
+                IUnitizedField intensity = (IUnitizedField)idf.Field("IDFCurve_IDFIntensity");
+                intensity.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
+                ((IEditField)intensity).SetValue(idf.Add(), 2.0);
+                ((IEditField)storms.Field("IDFCurve")).SetValue(row, idf);
+            });
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            dataSet.SetSystemAlternativeValue(scenario, AlternativeType.RainfallRunoffAlternative, "SystemStormEventID", guid);
+            int runoff = ((IScenario)dataSet.ScenarioManager.Element(scenario)).AlternativeID("RainfallRunoff");
+            StormEventMaxIntensityField maximum = new StormEventMaxIntensityField(dataSet);
+            // Read once in the field's storage unit, in/h.
+            maximum.GetDoubleValue(runoff);
+
+            maximum.WorkingUnitIndex = UnitConversionManager.UnitIndex.MilliMetersPerHour;
+
+            // 2 in/h is 50.8 mm/h.
+            Assert.Equal(50.8, maximum.GetDoubleValue(runoff), 6);
+        }
+
+        [Fact]
+        public void AnIdfTextFileRowWhoseDurationWillNotParseIsSkipped()
+        {
+            IDomainDataSet dataSet = NewModel();
+            int group = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup).Add();
+            ArrayList formats = new ArrayList(StandardFormatters.StormSewerFormatters()) { StandardFormatters.Time_Short(Unit.Minutes, Unit.Minutes) };
+            IDFCollectionFieldListManager idf = new IDFCollectionFieldListManager(IDFStormEventTreeNodeType.IdfTable, "IDFCurve",
+                dataSet, NumericPresentationManager.Initialized(formats), group, null, null);
+            string path = Path.Combine(m_directory, "idf.txt");
+            File.WriteAllText(path, "Duration,2,10\n5,4,6\nabc,1,1\n60,2,3\n");
+
+            Assert.True(idf.ImportTextFile(path));
+
+            // The unparsed row adds no row, so the 60-minute row keeps its own intensities: 3 against 6.
+            Assert.Equal(2, idf.Count);
+            IUnitizedField tenYear = (IUnitizedField)idf.Columns()[1];
+            tenYear.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
+            Assert.Equal(tenYear.GetDoubleValue(0) / 2.0, tenYear.GetDoubleValue(1), 6);
         }
 
         [Fact]
