@@ -127,8 +127,8 @@ namespace Syrofen.StormSewer.Application.Support
 		}
 
 		/// <summary>
-		/// Unlike PatternSetup, the id passed in is used directly as an element id, while
-		/// NewReportFormModel() passes Position to it.
+		/// Unlike PatternSetup, the id passed in is used directly as an element id, and
+		/// NewReportFormModel() passes the current element id to it.
 		/// </summary>
 		protected override SyrofenFormModel NewReportFormModel(int aintElementId)
 		{
