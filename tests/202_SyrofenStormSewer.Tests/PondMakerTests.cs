@@ -137,6 +137,16 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal(new[] { second, 0, baseScenario }, calculator.DetermineDesignScenariosNoValidate());
         }
 
+        [Fact]
+        public void AnEstimatedStorageChartWhoseOneSeriesHasASinglePointShadesNothing()
+        {
+            // As before results are computed: the chart's only series holds one point.
+            Steema.TeeChart.Styles.Line series = new Steema.TeeChart.Styles.Line();
+            series.Add(0.0, 1.0);
+
+            Assert.Null(Syrofen.StormSewer.Components.PondMaker.PondMakerEstimatedStorageUserControl.GetShadedAreaPoints(null, series, null));
+        }
+
         private IDomainDataSet NewModel()
         {
             m_source = new StormSewerDataSource();

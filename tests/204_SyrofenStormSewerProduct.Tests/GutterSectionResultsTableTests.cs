@@ -1,3 +1,4 @@
+using Moq;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
@@ -32,6 +33,34 @@ namespace Syrofen.StormSewerProduct.Tests
             UnitizedDomainFieldDefinition distance = (UnitizedDomainFieldDefinition)table.FieldDefinitions[0];
             Assert.Equal(Unit.Feet, distance.DisplayUnit);
             Assert.Equal("0.00", distance.DefaultValue);
+        }
+
+        [Fact]
+        public void AfterASwitchOfScenarioTheSectionsOfAGutterShowTheResultsOfTheNewScenario()
+        {
+            int scenario = 1;
+            Mock<ICollectionFieldListManager> input = new Mock<ICollectionFieldListManager>();
+            input.Setup(m => m.Count).Returns(1);
+            Mock<IField> inputField = new Mock<IField>();
+            inputField.Setup(f => f.GetValue(7)).Returns(input.Object);
+            IField[] depths = { new Mock<IField>().Object, new Mock<IField>().Object };
+            Mock<IResultTimeVariantField> resultField = new Mock<IResultTimeVariantField>();
+            resultField.Setup(f => f.GetValue(7)).Returns(() =>
+            {
+                Mock<ICollectionFieldListManager> results = new Mock<ICollectionFieldListManager>();
+                results.Setup(m => m.Count).Returns(1);
+                results.Setup(m => m.Field(It.IsAny<string>())).Returns(depths[scenario - 1]);
+                return results.Object;
+            });
+            Mock<IDomainDataSet> dataSet = new Mock<IDomainDataSet>();
+            dataSet.Setup(d => d.ScenarioManager.Element(It.IsAny<int>())).Returns(new Mock<IScenario>().Object);
+            GutterDataResultField gutter = new GutterDataResultField(inputField.Object, new Mock<IField>().Object, resultField.Object, dataSet.Object, () => scenario);
+
+            gutter.GetValue(7);
+            scenario = 2;
+            ICollectionFieldListManager sections = (ICollectionFieldListManager)gutter.GetValue(7);
+
+            Assert.Same(depths[1], sections.Field("GutterSectionsResults_Depth"));
         }
     }
 }
