@@ -273,11 +273,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedPeakOutflowVsTarget);
-            // The tolerances are cast to int before reaching the pass/fail check, so any
-            // fractional part is truncated toward zero. For example, an above tolerance of 0.75
-            // cfs becomes 0 and a below tolerance of 2.4 becomes -2. The below tolerance is
-            // negated, so the check receives it as a signed offset under the target.
-            FieldDefinitions.Add(new PondMakerPassFailFieldDefinition((IUnitizedField) field, m_TargetPeakOutflowAttribute, tolType, (int)aboveFlowTol, (int) -belowFlowTol, 
+            // The below tolerance is negated, so the check receives it as a signed offset under
+            // the target. For example, a below tolerance of 2.4 is passed as -2.4.
+            FieldDefinitions.Add(new PondMakerPassFailFieldDefinition((IUnitizedField) field, m_TargetPeakOutflowAttribute, tolType, aboveFlowTol, -belowFlowTol, 
                StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedPeakOutflowVsTarget, this, NumericPresentationManager));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
@@ -290,10 +288,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedVolumeOutflowVsTarget);
-            // The volume tolerances get the same int truncation and negation as the flow
-            // tolerances. A below-target volume tolerance of 1.9 is passed as -1.
+            // The volume tolerances get the same negation as the flow tolerances. A below-target
+            // volume tolerance of 1.9 is passed as -1.9.
             FieldDefinitions.Add(new PondMakerPassFailFieldDefinition((IUnitizedField)field,
-               m_TargetVolumeOutflowAttribute, tolType, (int)aboveVolTol, (int)-belowVolTol, 
+               m_TargetVolumeOutflowAttribute, tolType, aboveVolTol, -belowVolTol, 
                StormSewerFieldTypes.PondMakerWorksheetCollection_ComputedVolumeOutflowVsTarget, this, NumericPresentationManager));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
