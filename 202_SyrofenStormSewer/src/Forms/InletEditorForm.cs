@@ -1560,6 +1560,7 @@ namespace Syrofen.StormSewer.Forms
 		{
 			this.RefreshBoundControls(this, EventArgs.Empty);
 			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.FullRefresh();
+			this.AllowRefreshGraph = false;
 		}
 
 		private void InletFormEditorModel_PositionChanged(object aobject, PositionEventArgs apea)
@@ -1833,6 +1834,7 @@ namespace Syrofen.StormSewer.Forms
 		{
 			this.RefreshBoundControls(this, EventArgs.Empty);
 			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.FullRefresh();
+			this.AllowRefreshGraph = false;
 		}
 
 		/// <summary>

@@ -65,7 +65,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		/// <summary>
 		/// Flag indicating if an element allows new elements to be added to it.
 		/// </summary>
-		override public bool AllowNew																				{	get {	return (IsReadOnly && IsReadOnly);	}	}
+		override public bool AllowNew																				{	get {	return (!IsReadOnly);	}	}
 
 		/// <summary>
 		/// Flag indicating if an element allows elements to be removed from it.
