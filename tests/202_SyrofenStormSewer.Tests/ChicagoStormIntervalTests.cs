@@ -50,6 +50,16 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal(600.0, interval.RainDataFileType_TimeInterval, 6);
         }
 
+        [Fact]
+        public void AnIntervalDividingEndMinusStartIsAcceptedForTimesStartingAfterZero()
+        {
+            // IDF times from 10 to 25 minutes (in seconds): 7.5 minutes divides the 15-minute span.
+            ChicagoStormTimeIntervalEditorModel interval = new ChicagoStormTimeIntervalEditorModel(
+                NumericPresentationManager.Initialized(StandardFormatters.StormSewerFormatters()), new double[] { 600, 900, 1500 });
+            interval.RainDataFileType_TimeInterval = 450;
+            Assert.Null(interval.Validate());
+        }
+
         private static T Find<T>(Control parent) where T : Control
         {
             foreach (Control child in parent.Controls)

@@ -56,5 +56,20 @@ namespace Syrofen.StormSewer.Tests
                 "LIDControl_StorageHeight", "LIDControl_UnderdrainCoefficient", "LIDControl_UnderdrainExponent",
                 "LIDControl_UnderdrainHeights", "LIDControl_UnderdrainDelay" }, names);
         }
+
+        [Fact]
+        public void ABioRetentionCellsGridShowsItsSoilConductivity()
+        {
+            EngineeringLibraryService.SetEngineeringLibraryTypeInfo(StandardEngineeringLibraryType.HmiLIDControlsLibrary, new[] { Product });
+            IEngineeringLibrary library = EngineeringLibraryService.EngineeringLibrary(EngineeringLibraryService.CreateAndRegisterEngineeringLibrary(
+                Path.Combine(m_folder, "Lids.xml"), StandardEngineeringLibraryType.HmiLIDControlsLibrary, Product), Product);
+            int id = library.Add();
+            ((IEditField)library.EngineeringLibraryField("LIDControlType")).SetValue(id, (int)LIDControlType.BioRetentionCell);
+
+            LIDControlsLibraryPropertyGridEditorModel grid = new LIDControlsLibraryPropertyGridEditorModel(id, library,
+                NumericPresentationManager.Initialized(StandardFormatters.StormSewerFormatters()), new DomainElementEventChannel(), new UndoManager(10), null, null, false);
+
+            Assert.Contains("LIDControl_SoilConductivity", grid.FilteredFieldDefinitions().Cast<IFieldDefinition>().Select(definition => definition.Name));
+        }
     }
 }
