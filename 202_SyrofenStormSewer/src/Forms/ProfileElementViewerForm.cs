@@ -2039,9 +2039,6 @@ namespace Syrofen.StormSewer.Forms
         {
             ProfileSettingsElement profileSettingsElement = ProfileBuilder.GetProfileSettings(ProfileElementId);
 
-            Steema.TeeChart.Styles.Series rendatiaSeries = this.profileChart.Series.WithTitle(TextManager.Current["hfwfstp.TeeChartSeriesRENDATIAArea"]);
-            bool includeRENDATIA = (rendatiaSeries != null) && rendatiaSeries.Visible;
-
 			if(storageUnit != null)
 			{
 				drawingData = BuildScaledProfileDrawingData(menuItemDisplayLabels.Checked, menuItemRENDATIA.Checked, menuItemEGL.Checked,
