@@ -1,5 +1,5 @@
-using VALMEBEX.IceLink;
-using VALMEBEX.IceLink.NAudio;
+using FM.IceLink;
+using FM.IceLink.NAudio;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -19,7 +19,7 @@ namespace Bentley.Collaboration.RealTime
 		/// API of the last successful Play; Stop uses it to choose which output to tear down.
 		/// Before any successful Play it holds the enum's default value.
 		/// </summary>
-		VALMEBEX.IceLink.NAudio.RenderApi m_API;
+		FM.IceLink.NAudio.RenderApi m_API;
 
 		MediaFoundationReader m_MediaFoundationReader;
 		DirectSoundOut m_DirectSoundOut;
@@ -68,11 +68,11 @@ namespace Bentley.Collaboration.RealTime
 		{
 			// APIs are tried in DeviceManager order, and the first whose initializer does not
 			// throw is kept.
-			foreach (VALMEBEX.IceLink.NAudio.RenderApi api in DeviceManager.Instance.AudioSinkAPIs)
+			foreach (FM.IceLink.NAudio.RenderApi api in DeviceManager.Instance.AudioSinkAPIs)
 			{
 				try
 				{
-					VALMEBEX.IceLink.NAudio.RenderApi currentApi = api;
+					FM.IceLink.NAudio.RenderApi currentApi = api;
 
 					//if user has selected a device ...
 					if (DeviceManager.Instance.DesiredAudioSink != null && DeviceManager.Instance.DesiredAudioSink.Native != null)
@@ -82,15 +82,15 @@ namespace Bentley.Collaboration.RealTime
 						currentApi = DeviceManager.Instance.CurrentAudioSinkAPI;
 					}
 
-					if (currentApi == VALMEBEX.IceLink.NAudio.RenderApi.DirectSound)
+					if (currentApi == FM.IceLink.NAudio.RenderApi.DirectSound)
 					{
 						InitializeDirectSound();
 					}
-					else if (currentApi == VALMEBEX.IceLink.NAudio.RenderApi.Wasapi)
+					else if (currentApi == FM.IceLink.NAudio.RenderApi.Wasapi)
 					{
 						InitializeWasapi();
 					}
-					else if (currentApi == VALMEBEX.IceLink.NAudio.RenderApi.Wave)
+					else if (currentApi == FM.IceLink.NAudio.RenderApi.Wave)
 					{
 						InitializeWave();
 					}
@@ -101,7 +101,7 @@ namespace Bentley.Collaboration.RealTime
 						throw new Exception("Unrecognized API.");
 					}
 
-					Logging.Info(string.Format("NAudio music player initialized using {0}.", Enum.GetName(typeof(VALMEBEX.IceLink.NAudio.RenderApi), currentApi)));
+					Logging.Info(string.Format("NAudio music player initialized using {0}.", Enum.GetName(typeof(FM.IceLink.NAudio.RenderApi), currentApi)));
 
 					//success
 					m_API = currentApi;
@@ -110,7 +110,7 @@ namespace Bentley.Collaboration.RealTime
 				catch (Exception e)
 				{
 					Logging.OperationError(string.Format("{0} NAudio music player could not be initialized.",
-                        Enum.GetName(typeof(VALMEBEX.IceLink.NAudio.RenderApi), api)), e);
+                        Enum.GetName(typeof(FM.IceLink.NAudio.RenderApi), api)), e);
 				}
 			}
 
@@ -126,15 +126,15 @@ namespace Bentley.Collaboration.RealTime
 			try
 			{
                 // Only the output matching m_API is torn down.
-                if(m_API == VALMEBEX.IceLink.NAudio.RenderApi.DirectSound)
+                if(m_API == FM.IceLink.NAudio.RenderApi.DirectSound)
                 {
                     DestroyDirectSound();
                 }
-                else if(m_API == VALMEBEX.IceLink.NAudio.RenderApi.Wasapi)
+                else if(m_API == FM.IceLink.NAudio.RenderApi.Wasapi)
                 {
                     DestroyWasapi();
                 }
-                else if (m_API == VALMEBEX.IceLink.NAudio.RenderApi.Wave)
+                else if (m_API == FM.IceLink.NAudio.RenderApi.Wave)
                 {
                     DestroyWave();
                 }

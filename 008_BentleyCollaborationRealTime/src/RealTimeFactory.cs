@@ -2,7 +2,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using VALMEBEX.IceLink;
+using FM.IceLink;
 using System.Runtime.InteropServices;
 using Bentley.Collaboration.RealTime.Providers;
 using Bentley.Collaboration.RealTime.Properties;
@@ -71,10 +71,10 @@ namespace Bentley.Collaboration.RealTime
                             ? @"\lib\win_x86\openh264.dll"
                             : @"\lib\win_x64\openh264.dll";
 
-        VALMEBEX.IceLink.FileStream openh264File = new VALMEBEX.IceLink.FileStream(libraryPath);
+        FM.IceLink.FileStream openh264File = new FM.IceLink.FileStream(libraryPath);
         if (!openh264File.Exists())
         {
-          string downloadUrl = VALMEBEX.IceLink.OpenH264.Utility.GetDownloadUrl();
+          string downloadUrl = FM.IceLink.OpenH264.Utility.GetDownloadUrl();
           Logging.Info("OpenH264 library missing. Downloading now from: " + downloadUrl + ".");
 
           await Task.Run(() =>
@@ -109,7 +109,7 @@ namespace Bentley.Collaboration.RealTime
                             ? @"\lib\win_x86\openh264.dll"
                             : @"\lib\win_x64\openh264.dll";
 
-        VALMEBEX.IceLink.FileStream openh264File = new VALMEBEX.IceLink.FileStream(libraryPath);
+        FM.IceLink.FileStream openh264File = new FM.IceLink.FileStream(libraryPath);
         if (openh264File.Exists())
         {
           Logging.Info("OpenH264 library loading now from: " + libraryPath + ".");

@@ -1,9 +1,9 @@
-using VALMEBEX.IceLink;
-using VALMEBEX.IceLink.AudioProcessing;
+using FM.IceLink;
+using FM.IceLink.AudioProcessing;
 
 namespace Bentley.Collaboration.RealTime.Media
 {
-    public class AecContext : VALMEBEX.IceLink.AecContext
+    public class AecContext : FM.IceLink.AecContext
     {
         /// <summary>
         /// Uses the Windows DMO echo canceller when supported; otherwise falls back to the software
@@ -11,19 +11,19 @@ namespace Bentley.Collaboration.RealTime.Media
         /// </summary>
         protected override AecPipe CreateProcessor()
         {
-            if (VALMEBEX.IceLink.Dmo.AecProcessor.IsSupported())
+            if (FM.IceLink.Dmo.AecProcessor.IsSupported())
             {
-                return new VALMEBEX.IceLink.Dmo.AecProcessor();
+                return new FM.IceLink.Dmo.AecProcessor();
             }
             else
             {
-                return new VALMEBEX.IceLink.AudioProcessing.AecProcessor(new AudioConfig(16000, 1));
+                return new FM.IceLink.AudioProcessing.AecProcessor(new AudioConfig(16000, 1));
             }
         }
 
         protected override AudioSink CreateOutputMixerSink(AudioConfig config)
         {
-            return new VALMEBEX.IceLink.NAudio.Sink(config);
+            return new FM.IceLink.NAudio.Sink(config);
         }
     }
 }

@@ -1,5 +1,5 @@
-using VALMEBEX.IceLink;
-using VALMEBEX.IceLink.Wpf;
+using FM.IceLink;
+using FM.IceLink.Wpf;
 
 namespace Bentley.Collaboration.RealTime.Media
 {
@@ -20,7 +20,7 @@ namespace Bentley.Collaboration.RealTime.Media
 
         protected override VideoSource CreateVideoSource()
         {
-            return new VALMEBEX.IceLink.AForge.CameraSource(m_CameraConfig);
+            return new FM.IceLink.AForge.CameraSource(m_CameraConfig);
         }
         protected override ViewSink<System.Windows.Controls.Image> CreateViewSink()
         {

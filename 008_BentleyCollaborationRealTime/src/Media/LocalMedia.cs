@@ -1,5 +1,5 @@
-using VALMEBEX.IceLink;
-using VALMEBEX.IceLink.AudioProcessing;
+using FM.IceLink;
+using FM.IceLink.AudioProcessing;
 namespace Bentley.Collaboration.RealTime.Media
 {
     /// <summary>
@@ -15,62 +15,62 @@ namespace Bentley.Collaboration.RealTime.Media
         {
             // Recording file name is Id, direction, kind and the lowercased format name. For
             // example, Id "abc" with a format named "Opus" gives "abc-local-audio-opus.mkv".
-            return new VALMEBEX.IceLink.Matroska.AudioSink(Id + "-local-audio-" + inputFormat.Name.ToLower() + ".mkv");
+            return new FM.IceLink.Matroska.AudioSink(Id + "-local-audio-" + inputFormat.Name.ToLower() + ".mkv");
         }
 
         protected override AudioSource CreateAudioSource(AudioConfig config)
         {
             // The DMO capture source is told whether echo cancellation is enabled.
-            if (VALMEBEX.IceLink.Dmo.VoiceCaptureSource.IsSupported())
+            if (FM.IceLink.Dmo.VoiceCaptureSource.IsSupported())
             {
-                return new VALMEBEX.IceLink.Dmo.VoiceCaptureSource(!AecDisabled);
+                return new FM.IceLink.Dmo.VoiceCaptureSource(!AecDisabled);
             }
             else
             {
                 // With AEC off, capture uses whatever config the pipeline asks for.
                 if (AecDisabled)
                 {
-                    return new VALMEBEX.IceLink.NAudio.Source(config);
+                    return new FM.IceLink.NAudio.Source(config);
                 }
                 else
                 {
                     // With AEC on, capture is fixed at 16 kHz mono, matching the software
                     // AecProcessor config in AecContext.
-                    return new VALMEBEX.IceLink.NAudio.Source(new AudioConfig(16000, 1));
+                    return new FM.IceLink.NAudio.Source(new AudioConfig(16000, 1));
                 }
             }
         }
 
         protected override VideoPipe CreateImageConverter(VideoFormat outputFormat)
         {
-            return new VALMEBEX.IceLink.Yuv.ImageConverter(outputFormat);
+            return new FM.IceLink.Yuv.ImageConverter(outputFormat);
         }
 
         protected override VideoPipe CreateImageScaler()
         {
-            return new VALMEBEX.IceLink.Yuv.ImageScaler(1);
+            return new FM.IceLink.Yuv.ImageScaler(1);
         }
 
         protected override AudioEncoder CreateOpusEncoder(AudioConfig config)
         {
-            return new VALMEBEX.IceLink.Opus.Encoder(config);
+            return new FM.IceLink.Opus.Encoder(config);
         }
 
         protected override VideoSink CreateVideoRecorder(VideoFormat inputFormat)
         {
-            return new VALMEBEX.IceLink.Matroska.VideoSink(Id + "-local-video-" + inputFormat.Name.ToLower() + ".mkv");
+            return new FM.IceLink.Matroska.VideoSink(Id + "-local-video-" + inputFormat.Name.ToLower() + ".mkv");
         }
         protected override VideoEncoder CreateVp8Encoder()
         {
-            return new VALMEBEX.IceLink.Vp8.Encoder();
+            return new FM.IceLink.Vp8.Encoder();
         }
         protected override VideoEncoder CreateH264Encoder()
         {
-            return new VALMEBEX.IceLink.OpenH264.Encoder();
+            return new FM.IceLink.OpenH264.Encoder();
         }
         protected override VideoEncoder CreateVp9Encoder()
         {
-            return new VALMEBEX.IceLink.Vp9.Encoder();
+            return new FM.IceLink.Vp9.Encoder();
         }
     }
 }

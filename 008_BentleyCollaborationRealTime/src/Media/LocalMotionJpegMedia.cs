@@ -1,5 +1,5 @@
-using VALMEBEX.IceLink;
-using VALMEBEX.IceLink.Wpf;
+using FM.IceLink;
+using FM.IceLink.Wpf;
 
 namespace Bentley.Collaboration.RealTime.Media
 {
@@ -16,7 +16,7 @@ namespace Bentley.Collaboration.RealTime.Media
         protected override VideoSource CreateVideoSource()
         {
             // The stream address is used exactly as passed to the constructor.
-            return new VALMEBEX.IceLink.AForge.MotionJpegSource(Url);
+            return new FM.IceLink.AForge.MotionJpegSource(Url);
         }
         protected override ViewSink<System.Windows.Controls.Image> CreateViewSink()
         {

@@ -1,5 +1,5 @@
-using VALMEBEX.IceLink;
-using VALMEBEX.IceLink.Wpf;
+using FM.IceLink;
+using FM.IceLink.Wpf;
 
 namespace Bentley.Collaboration.RealTime.Media
 {
@@ -16,7 +16,7 @@ namespace Bentley.Collaboration.RealTime.Media
         }
         protected override VideoSource CreateVideoSource()
         {
-            return new VALMEBEX.IceLink.WinForms.ScreenSource(5);
+            return new FM.IceLink.WinForms.ScreenSource(5);
         }
         protected override ViewSink<System.Windows.Controls.Image> CreateViewSink()
         {

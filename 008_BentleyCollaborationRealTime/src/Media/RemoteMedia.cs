@@ -1,4 +1,4 @@
-using VALMEBEX.IceLink;
+using FM.IceLink;
 
 namespace Bentley.Collaboration.RealTime.Media
 {
@@ -18,57 +18,57 @@ namespace Bentley.Collaboration.RealTime.Media
         {
             // Same naming as local recordings but tagged "remote", so local and remote files for
             // one Id get different names.
-            return new VALMEBEX.IceLink.Matroska.AudioSink(Id + "-remote-audio-" + inputFormat.Name.ToLower() + ".mkv");
+            return new FM.IceLink.Matroska.AudioSink(Id + "-remote-audio-" + inputFormat.Name.ToLower() + ".mkv");
         }
         protected override AudioSink CreateAudioSink(AudioConfig config)
         {
             // Playback uses the same NAudio sink type that AecContext uses for its output mixer.
-            return new VALMEBEX.IceLink.NAudio.Sink(config);
+            return new FM.IceLink.NAudio.Sink(config);
         }
 
         protected override AudioDecoder CreatePcmaDecoder(AudioConfig config)
         {
-            return new VALMEBEX.IceLink.Pcma.Decoder(config);
+            return new FM.IceLink.Pcma.Decoder(config);
         }
 
         protected override AudioDecoder CreatePcmuDecoder(AudioConfig config)
         {
-            return new VALMEBEX.IceLink.Pcmu.Decoder(config);
+            return new FM.IceLink.Pcmu.Decoder(config);
         }
 
         protected override VideoPipe CreateImageConverter(VideoFormat outputFormat)
         {
-            return new VALMEBEX.IceLink.Yuv.ImageConverter(outputFormat);
+            return new FM.IceLink.Yuv.ImageConverter(outputFormat);
         }
 
         protected override AudioDecoder CreateOpusDecoder(AudioConfig config)
         {
-            return new VALMEBEX.IceLink.Opus.Decoder(config);
+            return new FM.IceLink.Opus.Decoder(config);
         }
 
         protected override VideoSink CreateVideoRecorder(VideoFormat inputFormat)
         {
-            return new VALMEBEX.IceLink.Matroska.VideoSink(Id + "-remote-video-" + inputFormat.Name.ToLower() + ".mkv");
+            return new FM.IceLink.Matroska.VideoSink(Id + "-remote-video-" + inputFormat.Name.ToLower() + ".mkv");
         }
 
         protected override ViewSink<System.Windows.Controls.Image> CreateViewSink()
         {
             // Scaled to fit and, unlike the local camera preview, not mirrored.
-            var imageSink = new VALMEBEX.IceLink.Wpf.ImageSink();
+            var imageSink = new FM.IceLink.Wpf.ImageSink();
             imageSink.ViewScale = LayoutScale.Contain;
             return imageSink;
         }
         protected override VideoDecoder CreateVp8Decoder()
         {
-            return new VALMEBEX.IceLink.Vp8.Decoder();
+            return new FM.IceLink.Vp8.Decoder();
         }
         protected override VideoDecoder CreateH264Decoder()
         {
-            return new VALMEBEX.IceLink.OpenH264.Decoder();
+            return new FM.IceLink.OpenH264.Decoder();
         }
         protected override VideoDecoder CreateVp9Decoder()
         {
-            return new VALMEBEX.IceLink.Vp9.Decoder();
+            return new FM.IceLink.Vp9.Decoder();
         }
     }
 }

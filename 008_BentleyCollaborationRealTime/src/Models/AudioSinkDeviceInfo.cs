@@ -2,13 +2,13 @@ namespace Bentley.Collaboration.RealTime.Models
 {
     public class AudioSinkDeviceInfo
     {
-        private VALMEBEX.IceLink.SinkOutput m_sinkOutput;
+        private FM.IceLink.SinkOutput m_sinkOutput;
 
         /// <summary>
         /// With null, m_sinkOutput stays null: Id and Name throw on access and ToIceLink returns
         /// null.
         /// </summary>
-        internal AudioSinkDeviceInfo(VALMEBEX.IceLink.SinkOutput sinkOutput)
+        internal AudioSinkDeviceInfo(FM.IceLink.SinkOutput sinkOutput)
         {
             if (sinkOutput == null)
             {
@@ -39,7 +39,7 @@ namespace Bentley.Collaboration.RealTime.Models
         /// Native is set by callers and never read in this class.
         /// </summary>
         public object Native { get; set; }
-        internal VALMEBEX.IceLink.SinkOutput ToIceLink()
+        internal FM.IceLink.SinkOutput ToIceLink()
         {
             return m_sinkOutput;
         }

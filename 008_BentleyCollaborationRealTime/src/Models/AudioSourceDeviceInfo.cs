@@ -2,13 +2,13 @@ namespace Bentley.Collaboration.RealTime.Models
 {
     public class AudioSourceDeviceInfo
     {
-        private VALMEBEX.IceLink.SourceInput m_sourceInput;
+        private FM.IceLink.SourceInput m_sourceInput;
 
         /// <summary>
         /// With null, m_sourceInput stays null: Id and Name throw on access and ToIceLink returns
         /// null.
         /// </summary>
-        internal AudioSourceDeviceInfo(VALMEBEX.IceLink.SourceInput sourceInput)
+        internal AudioSourceDeviceInfo(FM.IceLink.SourceInput sourceInput)
         {
             if(sourceInput == null)
             {
@@ -38,7 +38,7 @@ namespace Bentley.Collaboration.RealTime.Models
         /// Native is set by callers and never read in this class.
         /// </summary>
         public object Native { get; set; }
-        internal VALMEBEX.IceLink.SourceInput ToIceLink()
+        internal FM.IceLink.SourceInput ToIceLink()
         {
             return m_sourceInput;
         }

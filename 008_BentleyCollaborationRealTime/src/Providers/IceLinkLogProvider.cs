@@ -1,5 +1,5 @@
 using System;
-using VALMEBEX.IceLink;
+using FM.IceLink;
 using System.Diagnostics;
 
 namespace Bentley.Collaboration.RealTime.Providers
@@ -7,7 +7,7 @@ namespace Bentley.Collaboration.RealTime.Providers
     /// <summary>
     /// Forwards IceLink's log lines to the app log, the trace output and OnLogEvent subscribers.
     /// </summary>
-    internal class IceLinkLogProvider : VALMEBEX.IceLink.LogProvider
+    internal class IceLinkLogProvider : FM.IceLink.LogProvider
     {
         public event EventHandler<string> OnLogEvent;
 
@@ -16,7 +16,7 @@ namespace Bentley.Collaboration.RealTime.Providers
         /// </summary>
         public IceLinkLogProvider() : this(LogLevel.Warn) { }
 
-        public IceLinkLogProvider(VALMEBEX.IceLink.LogLevel level)
+        public IceLinkLogProvider(FM.IceLink.LogLevel level)
         {
             Level = level;
         }

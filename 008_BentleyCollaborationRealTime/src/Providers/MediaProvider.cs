@@ -3,8 +3,8 @@ using Bentley.Collaboration.RealTime.EventModels;
 using Bentley.Collaboration.RealTime.Media;
 using Bentley.Collaboration.RealTime.Models;
 using Bentley.Collaboration.RealTime.Properties;
-using VALMEBEX.IceLink;
-using VALMEBEX.IceLink.XirSys.V3;
+using FM.IceLink;
+using FM.IceLink.XirSys.V3;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +29,7 @@ namespace Bentley.Collaboration.RealTime.Providers
     {
         #region private Fields
         private Canvas m_videoCanvas;
-        private VALMEBEX.IceLink.Wpf.LayoutManager m_layoutManager;
+        private FM.IceLink.Wpf.LayoutManager m_layoutManager;
         private AecContext m_aecContext;
         /// <summary>
         /// The pause between chunk sends, in milliseconds.
@@ -258,7 +258,7 @@ namespace Bentley.Collaboration.RealTime.Providers
                     // exists and this view is not added here.
                     if (image != null && m_layoutManager == null)
                     {
-                        m_layoutManager = new VALMEBEX.IceLink.Wpf.LayoutManager(m_videoCanvas);
+                        m_layoutManager = new FM.IceLink.Wpf.LayoutManager(m_videoCanvas);
                         m_layoutManager.AddRemoteView(remoteMedia.Id, remoteMedia.View);
                     }
                     m_remoteMediasAndConnetions.Add(new PeerInfo(remoteUserId, MediaType.Screen), new Tuple<Connection, RemoteMedia>(connection, remoteMedia));
@@ -347,7 +347,7 @@ namespace Bentley.Collaboration.RealTime.Providers
                 var statusStream = new DataStream(statusChannel);
                 dataStream.UseDtls = true;
                 // Both streams share one connection, so both channels open and close together.
-                connection = new Connection(new VALMEBEX.IceLink.Stream[] { dataStream, statusStream });
+                connection = new Connection(new FM.IceLink.Stream[] { dataStream, statusStream });
                 if (IceServers != null)
                 {
                     connection.IceServers = IceServers.Select(item => { return item.ToIceLink(); }).ToArray();
@@ -631,7 +631,7 @@ namespace Bentley.Collaboration.RealTime.Providers
                     {
                         // Local preview replaces any existing LayoutManager and registers under
                         // the fixed key "myScreen", which is separate from remote media ids.
-                        m_layoutManager = new VALMEBEX.IceLink.Wpf.LayoutManager(m_videoCanvas);
+                        m_layoutManager = new FM.IceLink.Wpf.LayoutManager(m_videoCanvas);
                         var image = m_screenLocalMedia.View;
                         if (image != null)
                         {

@@ -1,7 +1,7 @@
 namespace Bentley.Collaboration.RealTime.Providers
 {
     using Bentley.Collaboration.RealTime.Models;
-    using VALMEBEX.IceLink;
+    using FM.IceLink;
     using System;
 
     /// <summary>
