@@ -12,7 +12,7 @@ using Xunit;
 namespace Syrofen.Calculations.GVFSolver.Tests
 {
     /// <summary>
-    /// Issue 31's sewer job through the program's sewer engine: a made sewer model (139's storm-sewer data set with the
+    /// The sewer job through the program's sewer engine: a made sewer model (139's storm-sewer data set with the
     /// GVF pressure engine, 098's ZendadexNumericEngine, as the scenario's engine, as 098's tests make it) with sanitary
     /// loads at its manholes, routed steady behind the licence check (the tests' permission); 084's sewer routing gives
     /// the flows the engine writes.

@@ -14,7 +14,7 @@ using Xunit;
 namespace Syrofen.Calculations.Zendadex.Domain.Tests
 {
     /// <summary>
-    /// Issue 41's first job: a compute of a made sewer network (139's storm-sewer model) of gravity
+    /// The first job: a compute of a made sewer network (139's storm-sewer model) of gravity
     /// manholes and conduits draining to a wet well, whose pump feeds a pressure main into a
     /// gravity manhole that drains to an outfall, through the sewer engine the data set makes
     /// (ZendadexNumericEngine).

@@ -10,7 +10,7 @@ using Syrofen.Calculations.Melrevik.Tests;
 namespace Syrofen.Calculations.Melrevik.Domain.Tests
 {
     /// <summary>
-    /// Issue 31's first job: two catchments with rational runoff draining to two catch basins on a gutter and
+    /// The first job: two catchments with rational runoff draining to two catch basins on a gutter and
     /// conduit network with an outfall, under a stored duration-intensity (IdfTable) storm, computed by the data
     /// set's GVF engine behind the licence check (the tests' permission, as GvfComputeTests runs it).
     /// </summary>
@@ -83,7 +83,7 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
         }
 
         /// <summary>
-        /// The issue's network: two full-capture catch basins (CB-1 upstream, a 200 ft gutter to CB-2) and a manhole
+        /// The network: two full-capture catch basins (CB-1 upstream, a 200 ft gutter to CB-2) and a manhole
         /// MH-1, conduits CB-1 to CB-2 to MH-1 to the outfall (18 in, 1%); 1 and 2 acres at C 0.5 and Tc 15 min
         /// drain to the catch basins. Returns the three conduits, upstream first.
         /// </summary>
@@ -182,7 +182,7 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
         }
 
         /// <summary>
-        /// Issue 31's second job: the same network under the design calculation type, its last conduit a 12 in catalog
+        /// The second job: the same network under the design calculation type, its last conduit a 12 in catalog
         /// pipe (too small for 6 cfs at 1%: 3.6 cfs full) marked for design, the catalog's circular class offering
         /// 12, 15, 18 and 24 in. The engine writes the size it chose into the model: the conduit stays a catalog
         /// pipe of that class at 18 in (15 in would carry 6.5 cfs, but no conduit is made smaller than the 18 in

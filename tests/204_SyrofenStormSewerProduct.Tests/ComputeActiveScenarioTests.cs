@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
 {
-    // Issue 51's job: create a new model, lay out a small storm network, compute the active scenario and open the
+    // The job: create a new model, lay out a small storm network, compute the active scenario and open the
     // calculation summary. The storm product started in Main's order (StormProductStartTests.StartInMainsOrder) with
     // 141's window creates a new storm project; the product's compute command (the factory's
     // GetComputeActiveScenarioAction, as a user runs it: not a batch run) runs the gravity engine (GVF), behind the

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
 {
-    // Issue 51's job: run the critical storm analysis on two made storms. The storm product started in Main's order
+    // The job: run the critical storm analysis on two made storms. The storm product started in Main's order
     // (StormProductStartTests.StartInMainsOrder) with 141's window creates a new storm project with the small network and a
     // second scenario that carries a heavier flow; both are computed by the product's compute command (GVF) and the analysis
     // runs on them through the factory's GetCriticalStormAnalysisAction with the elements its select-elements command picks

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
 {
-    // Issue 51's jobs: import a LandXML pipe network made by the test, and export to SWMM 5 and read the .inp. The storm
+    // The jobs: import a LandXML pipe network made by the test, and export to SWMM 5 and read the .inp. The storm
     // product started in Main's order (StormProductStartTests.StartInMainsOrder) with 141's window creates a new storm
     // project; the product's import and export commands (the factory's GetImportLandXMLAction and GetExportSwmm5Action,
     // as the ribbon runs them) are answered in their file dialogs as a user answers them.

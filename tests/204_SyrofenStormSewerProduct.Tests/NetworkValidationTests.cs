@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
 {
-    // Issue 51's job: validate a network with a conduit that has no stop node. The storm product started in Main's order
+    // The job: validate a network with a conduit that has no stop node. The storm product started in Main's order
     // (StormProductStartTests.StartInMainsOrder) creates a new storm project; a manhole and a conduit leaving it with no
     // stop node are added to its store, the gravity engine (GVF) made the scenario's engine, and the product's validate
     // action (the factory's GetValidateAction) runs; its message boxes are closed as they come. Under the licence stand-in

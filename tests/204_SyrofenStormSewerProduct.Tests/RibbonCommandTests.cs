@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
 {
-    // Issue 52's job: the ribbon's command names reach the product's action. 205's "AnalysisCumulativeRainfallCurves"
+    // The job: the ribbon's command names reach the product's action. 205's "AnalysisCumulativeRainfallCurves"
     // sends CommandType.CumulativeRainfallCurves to the product's parent-form UI model (started in Main's order, with
     // 141's window); the product's ExecuteCommand leaves it to 202's, which opens the storm data editor (the handler it
     // had under MenuImportIdfStormEvents) instead of saying the command is not handled.
@@ -69,9 +69,8 @@ namespace Syrofen.StormSewerProduct.Tests
             }
         }
 
-        // Issue 51: the windows these commands open (202's, 204's and 217's) had no layout (.resx) for their
-        // InitializeComponent's ComponentResourceManager, and the command stopped in MissingManifestResourceException.
-        // Each now opens with its controls laid out inside it.
+        // The windows these commands open (202's, 204's and 217's) read their layout (.resx) through their
+        // InitializeComponent's ComponentResourceManager; each opens with its controls laid out inside it.
         [Fact]
         public void TheRibbonCommandsOpenTheirWindowsWithALayout()
         {

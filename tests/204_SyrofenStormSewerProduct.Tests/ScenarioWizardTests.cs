@@ -23,7 +23,7 @@ using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
 {
-    // Issue 51's job: run the scenario wizard to make a second scenario. The storm product started in Main's order
+    // The job: run the scenario wizard to make a second scenario. The storm product started in Main's order
     // (StormProductStartTests.StartInMainsOrder) with 141's window creates a new storm project holding an IDF-table storm
     // group (two return periods, two durations); the product's scenario wizard command (the factory's
     // GetRunScenarioWizardAction) is walked page by page with Next and ended with Finish, and its status report closed.

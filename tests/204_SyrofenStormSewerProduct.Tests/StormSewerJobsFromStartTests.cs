@@ -37,7 +37,7 @@ using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
 {
-    // Issue 43's storm-sewer jobs (202's StormSewerActionFactory) as the program runs them on a new project of the
+    // The storm-sewer jobs (202's StormSewerActionFactory) as the program runs them on a new project of the
     // product's start (137's storm data set, copied from 204's prototype store): the ribbon's commands through the UI
     // model's ExecuteCommand, and the drawing's node profile through the factory. They stopped there, not on 139's
     // model: fields the editors read that 137's schema lacked (catalog conduit, inlet, Chicago storm, conduit shape

@@ -23,7 +23,7 @@ using Xunit;
 namespace Syrofen.TerrainExtractor.Tests
 {
 	/// <summary>
-	/// The jobs: the extractor (HDemProcessor, as the wizard's first page runs it) on a
+	/// The jobs: the extractor (HDemProcessor, as the wizard's first page runs it) on a
 	/// storm-sewer model (139, on SQLite) with three manholes, from terrain sources the tests make on
 	/// the plane z = 100 + 0.1 x + 0.05 y, and the elevations found written into the manholes'
 	/// ground elevation (as the results page does).
