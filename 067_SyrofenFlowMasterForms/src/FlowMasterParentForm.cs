@@ -264,8 +264,8 @@ namespace Syrofen.FlowMaster.Forms
 
         #endregion
 
-        // FlowMasterParentFormModel and Cursor are built from FlowMasterParentForm.2.cs (written
-        // there too).
+        // FlowMasterParentFormModel and Cursor are built from FlowMasterParentForm.MenuCommands.cs
+        // (written there too).
 
         #region Create, Dispose & Form Load
 
@@ -395,8 +395,8 @@ namespace Syrofen.FlowMaster.Forms
         #region Private methods
 
         // InitState and FlowMasterEngineeringLibraryExplorerPropertiesControl are built from
-        // FlowMasterParentForm.8.cs (written there too; the control has only a parameterless
-        // constructor).
+        // FlowMasterParentForm.WorksheetMenusAndProjectEvents.cs (written there too; the control
+        // has only a parameterless constructor).
         #endregion
 
         #region Form Event Handlers

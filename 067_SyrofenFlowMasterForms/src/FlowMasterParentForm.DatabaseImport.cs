@@ -11,8 +11,8 @@ using Syrofen.FlowMaster.Support.Actions.File.Import;
 
 namespace Syrofen.FlowMaster.Forms
 {
-	// Moved from FlowMasterParentForm.5.cs: the import of .mdb and .sqlite files runs through
-	// ImportDatabaseActionBase of the drawing control (part 141).
+	// Moved from FlowMasterParentForm.SettingsAndFormEvents.cs: the import of .mdb and .sqlite
+	// files runs through ImportDatabaseActionBase of the drawing control (part 141).
 	public partial class FlowMasterParentForm : SyrofenParentForm
 	{
         private bool OpenSQLiteFile(string filename)
