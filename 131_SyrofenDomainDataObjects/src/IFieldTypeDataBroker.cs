@@ -1,135 +1,132 @@
-using Syrofen.Domain.DataObjects.Security;
-using Syrofen.Domain.DataObjects.SchemaUpdate;
+using System;
+using System.Collections.Generic;
 using Syrofen.Support.Support;
+using Syrofen.Support.Units;
 
 namespace Syrofen.Domain.DataObjects
 {
     /// <summary>
-    /// Fields serve as labels for a <see cref="Syrofen.Support.Element.ISupportElement">support element's</see> data.
-    /// This interface is concerned with creating and managing these Field types, which define a support element's schema.
+    /// Common metadata for all field types: data type, storage unit, references, defaults, ranges,
+    /// enumerations, filtering and display settings.
     /// </summary>
-    public interface IFieldTypeDataBroker : IDataBroker
+    public interface IFieldTypeDataBroker : ITypeDataBroker
     {
-        #region Properties
+        FieldDataType GetFieldDataType(int id);
+        void SetFieldDataType(int id, FieldDataType type);
+
+        string GetCategory(int id);
+        void SetCategory(int id, string category);
+
+        string GetType(int id);
+        void SetType(int id, string type);
 
         /// <summary>
-        /// The default value of this Field type.
+        /// The unit values are stored in; conversion to display units happens elsewhere.
         /// </summary>
-        string GetDefaultValue(int id);
+        UnitConversionManager.UnitIndex GetStorageUnit(int id);
+        void SetStorageUnit(int id, UnitConversionManager.UnitIndex unit);
+
         /// <summary>
-        /// Sets the default value of this Field type.
+        /// Text length matters only for text fields.
         /// </summary>
-        void SetDefaultValue(int id, string defaultValue);
+        int GetTextLength(int id);
+        void SetTextLength(int id, int textLength);
 
-        #region Traits
-
-       
+        ReferencedElementType GetReferencedElementType(int id);
+        int GetReferencedTypeId(int id);
+        int GetReferencedDomainDataSetTypeId(int id);
         /// <summary>
-        /// Returns whether the Field may be left out of the data store; it pairs with
-        /// SetIsOptional, which explains the cost of making a Field optional.
+        /// Reference target, kind and owning data set type are written together so they stay
+        /// consistent.
         /// </summary>
-        bool GetIsOptional(int id);
+        void SetReferencedElementType(int id, int referencedTypeId, ReferencedElementType referencedElementType, int domainDataSetTypeId);
+
+        ReferenceCardinality GetReferenceCardinality(int id);
+        void SetReferenceCardinality(int id, ReferenceCardinality cardinality);
 
         /// <summary>
-        /// Denotes a Field is optional, meaning it is either included in or omitted from the data store.  Optional fields
-        /// can save on data store space, but they increase code complexity left and right.
-        /// Do not abuse this option.
+        /// The default value is untyped; it has to match the field's data type.
         /// </summary>
-        void SetIsOptional(int id, bool isOptional);
+        object GetDefaultValue(int id);
+        void SetDefaultValue(int id, object value);
 
         /// <summary>
-        /// Is this property read-only?
+        /// Parent ids link a sub-field to its enumeration member or collection field.
         /// </summary>
-        bool GetIsReadOnly(int id);
+        int GetEnumeratedTypeMemberParentID(int id);
+        int GetCollectionFieldTypeParentID(int id);
 
+        HmIDCollection FieldTypeIDsForCollectionFieldType(int collectionAttributeParentID);
+
+        bool EnumeratedTypeMemberExists(int id, int value);
+        HmIDCollection GetEnumeratedTypeMemberIDs(int id);
         /// <summary>
-        /// Sets whether this property is read-only or not
+        /// names and values are paired by index and replace the field's member list.
         /// </summary>
-        void SetIsReadOnly(int id, bool isReadOnly);
+        void SetEnumeratedTypeMembers(int id, String[] names, int[] values);
 
-
+        int GetCollectionFieldTypeID(string name, int typeId);
 
         /// <summary>
-        /// Is this property stored as an integral type?
+        /// Both bounds come back through out parameters in one call.
         /// </summary>
-        bool GetIsIntegral(int id);
+        void GetNumericalRange(int id, out double minValue, out double maxValue);
+        void SetNumericalRange(int id, double minValue, double maxValue);
 
         /// <summary>
-        /// Sets whether this property is stored as an integral type or not
+        /// A shared enumeration field reuses members owned by another field.
         /// </summary>
-        void SetIsIntegral(int id, bool isIntegral);
+        bool IsSharedEnumeratedMemberField(int id);
+        HmIDCollection GetSharedEnumeratedMemberIDs(int id);
+        HmIDCollection GetSharedEnumeratedMemberFieldTypeIDs(int id);
 
-        #endregion
-        
         /// <summary>
-        /// Is this property stored in the database using a binary serializer?
+        /// Binary serialization changes how values are stored, not their data type.
         /// </summary>
         bool GetIsSerializedAsBinary(int id);
+        void SetIsSerializedAsBinary(int id, bool value);
+
+        int GetOrderIndex(int id);
+        void SetOrderIndex(int id, int value);
+
+        int GetNumericFormatterId(int id);
+        void SetNumericFormatterId(int id, int value);
+
+        bool GetIsReadOnly(int id);
+        void SetIsReadOnly(int id, bool value);
+
+        String[] GetFilteringByProduct(int id);
+        void SetFilteringByProduct(int id, String[] products);
+
+        Guid GetUniqueId(int id);
+        void SetUniqueId(int id, Guid guid);
 
         /// <summary>
-        /// Sets whether binary serialization should be used for the property, or 
-        /// the default field storage mechanism (normal attributes).
+        /// An action is a factory class name, a method name and string parameters, all returned
+        /// through out parameters.
         /// </summary>
-        void SetIsSerializedAsBinary(int id, bool serializeAsBinary);
+        void GetAssociatedAction(int id, out string factoryClassName, out string methodName, out IDictionary<string, string> parameters);
+        void SetAssociatedAction(int id, string factoryClassName, string methodName, IDictionary<string, string> parameters);
 
-        #endregion
+        bool GetBlankIfReadOnly(int id);
+        void SetBlankIfReadOnly(int id, bool val);
 
-        #region Methods
-
-        /// <summary>
-        /// Creates a new Field
-        /// </summary>
-        /// <returns>ID of the new Field</returns>
-        int Add(string name, int supportElementTypeID, Syrofen.Support.Support.FieldDataType type);
-        
-        /// <summary>
-        /// Creates a new Field
-        /// </summary>
-        /// <returns>ID of the new Field</returns>
-        int Add(string name, int supportElementTypeID, Syrofen.Support.Support.FieldDataType type, bool serializedAsBinary);
+        bool GetRefreshDependendsOnChange(int id);
+        void SetRefreshDependendsOnChange(int id, bool val);
 
         /// <summary>
-        /// Creates a new Field
+        /// Associated element types are stored as ordered pairs of ids.
         /// </summary>
-        /// <param name="sharedEnumMembers">An <see cref="HmIDCollection"/> of <see cref="IEnumeratedTypeMember"/> ids that can 
-        /// be used as values of this Field</param>
-        /// <returns>ID of the new Field</returns>
-        int Add(string name, int supportElementTypeID, Syrofen.Support.Support.FieldDataType type, bool serializedAsBinary, HmIDCollection sharedEnumMembers);
-        
-        /// <summary>
-        /// Creates a new Field
-        /// </summary>
-        /// <param name="supportElementTypeID">The <see cref="ISupportElementType">type</see> of Field</param>
-        /// <param name="type">The Field's value type</param>
-        /// <param name="enumeratedTypeMemberID">The <see cref="IEnumeratedTypeMember">ID</see> of the enumerated type member, if any, the Field is for</param>
-        /// <param name="index">If the Field is used for a <see cref="DotNetTypes.HmCollection">collection</see>, the index in the collection, else -1</param>
-        /// <param name="serializedAsBinary">True for data stores to serialize the Field in a binary format</param>
-        /// <returns>ID of the new Field</returns>
-        int AddEnumeratedMemberFieldType(string name, int supportElementTypeID, 
-         Syrofen.Support.Support.FieldDataType type, int enumeratedTypeMemberID, int collectionAttributeParentID, bool serializeAsBinary);
+        IList<KeyValuePair<int, int>> GetAssociatedElementTypes(int id);
+        void SetAssociatedElementTypes(int id, IList<KeyValuePair<int, int>> val);
+
+        String[] GetFilteringByNumericalEngineType(int id);
+        void SetFilteringByNumericalEngineType(int id, String[] numericalEngineTypes);
 
         /// <summary>
-        /// Creates a new Field
+        /// Hides the field when prototypes are edited.
         /// </summary>
-        /// <param name="supportElementTypeID">The <see cref="ISupportElementType">type</see> of Field</param>
-        /// <param name="type">The Field's value type</param>
-        /// <param name="index">If the Field is used for a <see cref="DotNetTypes.HmCollection">collection</see>, the index in the collection, else -1</param>
-        /// <returns>ID of the new Field</returns>
-        int AddFieldTypeForCollection(string name, int supportElementTypeID, Syrofen.Support.Support.FieldDataType type, int collectionAttributeParentID);
-        
-        /// <summary>
-        /// Gets the <see cref="ISupportElementType"/> of a Field
-        /// </summary>
-        /// <param name="fieldTypeID"></param>
-        int GetSupportElementTypeID(int fieldTypeID);
-        
-        /// <summary>
-        /// Determines if a field type exists
-        /// </summary>
-        /// <param name="attributeTypeID">Field ID</param>
-        /// <param name="supportElementTypeID">Support element type ID</param>
-        bool Exists(int attributeTypeID, int supportElementTypeID);
-
-        #endregion
+        bool GetHideInPrototypes(int id);
+        void SetHideInPrototypes(int id, bool val);
     }
 }

@@ -1,48 +1,117 @@
-using Syrofen.Domain.StormSewer;
+using System;
+using System.Collections.Generic;
+using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
-using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Support.NumericalMethods;
+using Syrofen.Support.User;
 
 namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 {
     /// <summary>
-    /// Generic element loaders that always cache, with a typed view of their factory.
+    /// Loader for one domain element type; InitializeFields is called from this constructor, before
+    /// a derived constructor body runs.
     /// </summary>
-    public abstract class GenericElementDataLoaderBase<T> : DomainElementDataLoaderBase<T> {
+    public abstract class DomainElementDataLoaderBase<T> : ElementDataLoaderBase<T>
+    {
+        DomainElementType _DomElType;
 
-        public GenericElementDataLoaderBase(Syrofen.Domain.DomainElementType domType, LoaderReadMethod method, DataLoaderFactory factory) : base(domType, method, factory, true) {
+        public DomainElementDataLoaderBase(DomainElementType domType, LoaderReadMethod method, DataLoaderFactoryBase factory, bool cacheElements = true)
+            : base(method, factory, cacheElements)
+        {
+            _DomElType = domType;
+            InitializeFields();
         }
 
-        public DataLoaderFactory FactoryGeneric {
-            get {
-                return (DataLoaderFactory)this.Factory;
-            }
+        #region Public Methods
+
+        /// <summary>
+        /// Loads every element of this loader's type currently in the data set.
+        /// </summary>
+        public List<T> GetElements()
+        {
+            HmIDCollection IDs = Data.GetElementIds(_DomElType);
+
+            return GetElements(IDs);
         }
 
-    }
-    public class HeadwallDataLoader : NodeWithCxDataLoaderBase {
+        #endregion
 
-        public HeadwallDataLoader(LoaderReadMethod dataLoadMethod, DataLoaderFactory factory) : base(DomainElementType.Headwall,dataLoadMethod, factory) {
-        }
+        #region Protected Methods
 
-        protected override void InitializeFields() {
-            base.InitializeFields();
-            AddFieldsToDataMap(AlternativeType.PhysicalAlternative, this.DomType, "Physical_HeadwallHasCrossSection");
+        protected void AddFieldToDataMap(AlternativeType altType, DomainElementType domainElementType, UnitConversionManager.UnitIndex unit, String fieldLabel)
+        {
+            Data.AddFieldToDataMap(altType, domainElementType, unit, fieldLabel);
         }
 
         /// <summary>
-        /// A headwall without a cross section yields null, so callers must handle null elements.
+        /// Uses the loader's own read method; use the overload below to force Single or Subset.
         /// </summary>
-        protected override ICrossSectionData GetNewElementImpl() {
-            bool hasCx = (bool)GetFieldValue(this.CurrentID, DomainElementType.Headwall, "Physical_HeadwallHasCrossSection");
-            if (hasCx) {
-                return base.GetNewElementImpl();
-            }
-            return null;
+        protected void AddFieldsToDataMap(AlternativeType altType, DomainElementType domType, params string[] fieldLabels)
+        {
+            Data.AddFieldsToDataMap(altType, domType, ReadMethod, fieldLabels);
         }
 
+        protected void AddFieldsToDataMap(AlternativeType altType, DomainElementType domType, LoaderReadMethod method, params string[] fieldLabels)
+        {
+            Data.AddFieldsToDataMap(altType, domType, method, fieldLabels);
+        }
+
+        protected void AddResultFieldToDataMap(string fieldLabel, string resultRecord, string engine, DomainElementType domType, UnitConversionManager.UnitIndex workingUnit = default(UnitConversionManager.UnitIndex))
+        {
+            Data.AddResultFieldToDataMap(fieldLabel, resultRecord, engine, domType, workingUnit);
+        }
+
+        #endregion
+
+        #region Protected Properties
+
+        protected DomainElementType DomType
+        {
+            get
+            {
+                return _DomElType;
+            }
+        }
+
+        protected override int ElementType
+        {
+            get
+            {
+                return (int)_DomElType;
+            }
+        }
+
+        #endregion
+
+        #region Data Retrieval
+
+
+        protected virtual object GetFieldValue(int id, DomainElementType domType, string fieldLabel)
+        {
+            return Data.GetValue(domType, fieldLabel, id);
+        }
+
+        /// <summary>
+        /// Reads the value and passes it to Validate under messageKey; the value is returned either
+        /// way.
+        /// </summary>
+        protected object GetValidatedFieldValue(int id, DomainElementType domType, string fieldLabel, MessageKeys messageKey)
+        {
+            object value = GetFieldValue(id, domType, fieldLabel);
+
+            Validate(messageKey, id, (int)domType, fieldLabel, value);
+
+            return value;
+        }
+
+        /// <summary>
+        /// Routes label-only lookups to this loader's own domain type.
+        /// </summary>
+        protected override object GetFieldValue(string fieldLabel, int id)
+        {
+            return GetFieldValue(id, DomType, fieldLabel);
+        }
+
+        #endregion
     }
-
-
 }
