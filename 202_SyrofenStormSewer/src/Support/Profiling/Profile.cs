@@ -2,7 +2,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 {
 	/// <summary>
 	/// The ids of the profile canvas's layers, as the profile canvas manager creates them
-	/// (GetOrCreateLayer in ProfileCanvasManager.3.cs) and looks them up again.
+	/// (GetOrCreateLayer in ProfileCanvasManager.EventsAndCanvasLayers.cs) and looks them up again.
 	/// </summary>
 	public static class Profile
 	{

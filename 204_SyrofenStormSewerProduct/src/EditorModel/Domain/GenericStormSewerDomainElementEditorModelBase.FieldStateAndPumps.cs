@@ -6,9 +6,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
     /// <summary>
     /// The members of the element editor base that its callers name and that no part of it held,
-    /// written from those callers: ApplyCustomFieldDefinitionState (parts .4 and .8) from the
-    /// per-field delegates that FieldDelegateClosure (part .14) keeps for it, and AddPump and
-    /// DeletePump, which the pump station's pump collection form calls.
+    /// written from those callers: ApplyCustomFieldDefinitionState (the ElementFieldDefinitions and
+    /// GeometryAndResultFieldDefinitions parts) from the per-field delegates that
+    /// FieldDelegateClosure keeps for it, and AddPump and DeletePump, which the pump station's pump
+    /// collection form calls.
     /// </summary>
     public abstract partial class GenericStormSewerDomainElementEditorModelBase
     {

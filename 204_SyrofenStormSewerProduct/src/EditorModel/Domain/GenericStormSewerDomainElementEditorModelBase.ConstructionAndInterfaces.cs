@@ -18,7 +18,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
     /// <summary>
     /// The construction, field set-up, event wiring and interface members of the storm sewer domain
-    /// element editor model; its other parts (.2 to .14) hold the filters, field definitions and
+    /// element editor model; its other parts hold the filters, field definitions and
     /// handlers these call.
     /// </summary>
     public abstract partial class GenericStormSewerDomainElementEditorModelBase
