@@ -10,8 +10,8 @@ using Syrofen.Support.Support;
 namespace Syrofen.Framework.Windows.Forms.Adapting
 {
     /// <summary>
-    /// The property grid model of an alternative type's node in the alternatives tree (declared nowhere
-    /// in the first commit; written from its caller, 202's alternatives panel, beside
+    /// The property grid model of an alternative type's node in the alternatives tree (its caller is
+    /// 202's alternatives panel, beside
     /// AlternativeTreeNodeEditorModel): it shows the type's label, read only, and edits nothing.
     /// </summary>
     [System.ComponentModel.TypeConverter(typeof(ElementEditorModelTypeConverter))]

@@ -1,6 +1,6 @@
 namespace Zalveria.MicroStation.Telremex
 {
-	// The reading half of DrainagePreferences (its file is not in the tree), written from its callers
+	// The reading half of DrainagePreferences
 	// (DrainageProjectBase reads the preferences when a project is made and IsMetric right after).
 	public unsafe partial class DrainagePreferences
 	{

@@ -1,6 +1,6 @@
 namespace Zalveria.MicroStation.Telremex
 {
-	// The other half of DrainageUnits (its file is not in the tree), written from its caller.
+	// The other half of DrainageUnits: the survey-feet check that its constructor runs.
 	public unsafe partial class DrainageUnits
 	{
 		/// <summary>

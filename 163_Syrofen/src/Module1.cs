@@ -1,4 +1,4 @@
-// Written in C# for the leftovers of the mixed native module that this part's decompile still names:
+// The members of the mixed native module that this part uses:
 // Module1.zk (the process-wide "project units are metric" flag that the unit conversions read) and
 // Module1.aba (the count of utility nodes that the SUE import has added), and the native MATERIALS
 // record of a pipe library, whose first member is the material name as a null-terminated UTF-16 string.

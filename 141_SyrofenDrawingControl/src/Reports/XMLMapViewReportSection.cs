@@ -13,7 +13,7 @@ namespace Syrofen.Drawing.Control.Reports
     /// <summary>
     /// A map view section of an XML defined report: the part of the drawing inside the named
     /// view's bounds, drawn through the drawing's metafile callback on one page, sized as a share
-    /// of the page width and aligned on it. Written from its caller (DrawingReportSectionFactory).
+    /// of the page width and aligned on it. Its caller is DrawingReportSectionFactory.
     /// </summary>
     public class XMLMapViewReportSection : ReportSectionBase
     {

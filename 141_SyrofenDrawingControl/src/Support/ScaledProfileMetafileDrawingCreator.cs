@@ -14,7 +14,7 @@ namespace Syrofen.Drawing.Control.Support
 	/// and prints it). The scaled data is in storage units (feet or meters, the vertical one
 	/// exaggerated to the horizontal scale), so dividing by the horizontal drawing scale (storage
 	/// units per inch) gives inches on paper; the drawing's y axis points up, so it is flipped. The
-	/// annotation table is placed under the profile. Written from its caller, beside
+	/// annotation table is placed under the profile. It is the metafile counterpart of
 	/// ScaledProfileDXFDrawingCreator.
 	/// </summary>
 	public class ScaledProfileMetafileDrawingCreator : ScaledProfileDrawingCreatorBase

@@ -1219,7 +1219,7 @@ namespace Syrofen.Framework.Support
         UnitlessNumberDefault = 319,
         // The i-model publisher (128) scales feature zoom widths by the drawing length formatter.
         DrawingLength = 487,
-        // Formatters the water pump curve tables (217) name, declared nowhere else; kept well away from the members above.
+        // Formatters the water pump curve tables (217) name; kept well away from the members above.
         CharacteristicHead = 560, DecimalRatio = 561, EngineeringF4 = 562,
         // The formatters the CAD-side drainage import (156) gives its flow-width and base C value fields.
         DrainageElementFlow_US = 320, DrainageBaseC_US = 321,

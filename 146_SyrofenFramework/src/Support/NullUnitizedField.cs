@@ -4,8 +4,8 @@ using Syrofen.Support.Units;
 namespace Syrofen.Framework.Support
 {
     /// <summary>
-    /// A unitized field with no element values (declared nowhere in the first commit; written from
-    /// its caller, 202's pipe inventory table, which gives a report column's values their display
+    /// A unitized field with no element values (its caller, 202's pipe inventory table, gives a
+    /// report column's values their display
     /// unit through it): it reads no value and NaN as a number, in one unit for storage and work.
     /// </summary>
     public class NullUnitizedField : NullField, IUnitizedField

@@ -1,5 +1,5 @@
-// Written for the build: the sign-in client's control (declared nowhere) that the GIS host's sign-in
-// button drops down, from its caller, which loads it with the main window's CONNECTClientControlModel.
+// The sign-in client's control that the GIS host's sign-in button drops down; its caller loads it
+// with the main window's CONNECTClientControlModel.
 // Its link opens the client's login window, as the main window's sign-in button does (141); the
 // sign-in stand-in signs nobody in.
 using System.Windows.Forms;

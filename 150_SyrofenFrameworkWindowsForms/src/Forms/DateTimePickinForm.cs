@@ -7,8 +7,8 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 {
 	/// <summary>
 	/// A small dialog that picks a date and time, seeded from a given value; DateSelected holds
-	/// the value picked when the dialog closes with OK. Written from its caller (204's SWMM
-	/// events collection table, which edits an event's start and end with it).
+	/// the value picked when the dialog closes with OK. Its caller is 204's SWMM
+	/// events collection table, which edits an event's start and end with it.
 	/// </summary>
 	public class DateTimePickinForm : Form
 	{

@@ -1,7 +1,7 @@
 namespace Zalveria.MicroStation.Telremex.Data
 {
-	// The half of DrainageNetwork that reads the native network's members (its file is not in the
-	// tree), written from Initialize: the names of the network's nodes and links.
+	// The half of DrainageNetwork that reads the native network's members for Initialize: the names
+	// of the network's nodes and links.
 	public partial class DrainageNetwork
 	{
 		private unsafe void AddNodes(NETWORK* pNetwork)

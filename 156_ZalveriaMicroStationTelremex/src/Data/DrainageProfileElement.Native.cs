@@ -1,7 +1,7 @@
 namespace Zalveria.MicroStation.Telremex.Data
 {
-	// The half of DrainageProfileElement that reads the native profile's members (its file is not
-	// in the tree), written from Initialize: the names of the profile's nodes and links; a profile
+	// The half of DrainageProfileElement that reads the native profile's members for Initialize:
+	// the names of the profile's nodes and links; a profile
 	// without any is not usable.
 	public partial class DrainageProfileElement
 	{

@@ -8,8 +8,8 @@ using Syrofen.Support.User;
 
 namespace Zalveria.MicroStation.Telremex.Import
 {
-    // The half of DrainageLibraryImporter that walks the drainage library file (its file is not in
-    // the tree), written from its callers: ImportAll (the importer's library import) and the curb
+    // The half of DrainageLibraryImporter that walks the drainage library file, for its callers:
+    // ImportAll (the importer's library import) and the curb
     // and grate steps of the inlet items. The library's items come from the native half (Module1).
     public partial class DrainageLibraryImporter
     {

@@ -44,7 +44,7 @@ namespace Syrofen.InRoads {
 	/// headwall fields are added afterwards.
 	/// </summary>
 	public class SyrofenHeadwallProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor {
-		// The decompile dropped the constructor; InRoadsImporter.HeadwallProcessor builds this one
+		// InRoadsImporter.HeadwallProcessor builds this one
 		// with the data set and the project's units.
 		public SyrofenHeadwallProcessor(IDomainDataSet dataSet, InRoadsUnits units)
 			: base(dataSet, units)

@@ -9,7 +9,7 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenInletProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor
     {
-        // The decompile dropped the constructor; InRoadsImporter.InletProcessor builds this one
+        // InRoadsImporter.InletProcessor builds this one
         // with the data set and the project's units.
         public SyrofenInletProcessor(IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
             : base(dataSet, units)

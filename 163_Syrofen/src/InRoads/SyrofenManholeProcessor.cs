@@ -11,7 +11,7 @@ namespace Syrofen.InRoads
     /// </summary>
     public class SyrofenManholeProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor
     {
-        // The decompile dropped the constructor; InRoadsImporter.ManholeProcessor builds this one
+        // InRoadsImporter.ManholeProcessor builds this one
         // with the data set and the project's units.
         public SyrofenManholeProcessor(IDomainDataSet dataSet, Syrofen.StormSewer.Support.InRoads.InRoadsUnits units)
             : base(dataSet, units)

@@ -10,8 +10,8 @@ using Syrofen.Support.Support;
 namespace Syrofen.LoadBuilder.Forms
 {
 	/// <summary>
-	/// The water load builder's window (written from its form model, LoadBuilderParentFormModel, and
-	/// its caller, the water products' load builder action): the project's load builds in the water
+	/// The water load builder's window (its form model is LoadBuilderParentFormModel, and
+	/// its caller the water products' load builder action): the project's load builds in the water
 	/// list, from which the wizard runs; they are saved with the project when the window closes.
 	/// </summary>
 	public class LoadBuilderParentForm : SyrofenForm

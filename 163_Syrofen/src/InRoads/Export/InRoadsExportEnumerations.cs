@@ -2,7 +2,7 @@ namespace Syrofen.InRoads.Export
 {
     /// <summary>
     /// The conduit shape codes of the 9.3 data sets that the exporter's culvert and channel tests fall back on
-    /// when a model has no InRoads user-defined field tables (declared nowhere; written from its callers).
+    /// when a model has no InRoads user-defined field tables.
     /// </summary>
     public enum ConduitShape
     {
@@ -16,7 +16,7 @@ namespace Syrofen.InRoads.Export
 
     /// <summary>
     /// How a headwall bounds the network, as the link exporter reads the HeadwallBoundaryType result to set a
-    /// link's free entrance or free exit (declared nowhere; written from its callers).
+    /// link's free entrance or free exit.
     /// </summary>
     public enum HeadwallNetworkBoundaryType
     {

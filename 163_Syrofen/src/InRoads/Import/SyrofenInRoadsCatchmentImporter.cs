@@ -16,7 +16,7 @@ namespace Syrofen.InRoads.Import
 {
     public class SyrofenInRoadsCatchmentImporter : InRoadsAreaImporter
     {
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its catchment processor.
         public SyrofenInRoadsCatchmentImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
             : base(pProj, processorData)

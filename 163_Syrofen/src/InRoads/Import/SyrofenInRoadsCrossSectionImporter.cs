@@ -13,7 +13,7 @@ namespace Syrofen.InRoads.Import
     /// </summary>
     public class SyrofenInRoadsCrossSectionImporter : InRoadsNodeImporter
     {
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its cross-section processor.
         public SyrofenInRoadsCrossSectionImporter(InRoadsImportProject pProj, Syrofen.StormSewer.Support.InRoads.InRoadsElementProcessor processorData)
             : base(pProj, processorData, Syrofen.Domain.DomainElementType.CrossSectionNodeElementManager)

@@ -15,7 +15,7 @@ namespace Syrofen.InRoads.Import
   public class SyrofenInRoadsHeadwallImporter
     : InRoadsHeadwallImporter
   {
-    // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+    // InRoadsImporter builds this one with the import
     // project and its headwall processor.
     public SyrofenInRoadsHeadwallImporter(InRoadsImportProject pProj, Syrofen.StormSewer.Support.InRoads.InRoadsElementProcessor processorData)
       : base(pProj, processorData)

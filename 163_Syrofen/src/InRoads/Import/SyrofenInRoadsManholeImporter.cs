@@ -14,7 +14,7 @@ namespace Syrofen.InRoads.Import
     /// </summary>
     public class SyrofenInRoadsManholeImporter : InRoadsManholeImporter
     {
-        // The decompile dropped the constructor; InRoadsImporter.GetManholeImporter builds this one
+        // InRoadsImporter.GetManholeImporter builds this one
         // with the import project and the manhole processor.
         public SyrofenInRoadsManholeImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
             : base(pProj, processorData)

@@ -14,7 +14,7 @@ namespace Syrofen.InRoads.Import
 {
     public class SyrofenInRoadsOutfallImporter : InRoadsOutletImporter
     {
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its outfall processor.
         public SyrofenInRoadsOutfallImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
             : base(pProj, processorData, Syrofen.Domain.DomainElementType.OutfallElementManager)

@@ -16,7 +16,7 @@ namespace Syrofen.InRoads.Import
     /// </summary>
     public class SyrofenInRoadsPumpImporter : SyrofenInRoadsManholeImporter
     {
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its pump processor.
         public SyrofenInRoadsPumpImporter(InRoadsImportProject pProj, Syrofen.StormSewer.Support.InRoads.InRoadsElementProcessor processorData)
             : base(pProj, processorData)

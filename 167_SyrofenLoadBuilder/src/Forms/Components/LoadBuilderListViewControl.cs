@@ -12,8 +12,8 @@ using Syrofen.Support.Support;
 namespace Syrofen.LoadBuilder.Forms.Components
 {
 	/// <summary>
-	/// The water load builder's list of load builds (written from its base and the parent form that
-	/// shows it, LoadBuilderParentForm): its wizard runs the load builder's own pages, methods,
+	/// The water load builder's list of load builds (the parent form that shows it is
+	/// LoadBuilderParentForm): its wizard runs the load builder's own pages, methods,
 	/// input data, calculation summary, results preview and complete; editing a load build starts
 	/// at its input data.
 	/// </summary>

@@ -1,5 +1,5 @@
-// The rest of InRoadsElementProcessor (see InRoadsElementProcessor.cs), named by the cross-section
-// processor and declared nowhere: the value lists of a processor's enumerated fields. Each field the
+// The rest of InRoadsElementProcessor (see InRoadsElementProcessor.cs), used by the cross-section
+// processor: the value lists of a processor's enumerated fields. Each field the
 // processor took gets a vector whose value list holds the values its field may take, filled from the
 // enumeration that holds them.
 using System;

@@ -1,5 +1,5 @@
 // The storm-sewer field names that the drainage import's processors (163) register their fields
-// under, named by their callers and declared nowhere: each constant is the field's name in the
+// under: each constant is the field's name in the
 // storm-sewer model, the same names the importers write through (SetValue("RunoffMethodType", ...)).
 namespace Syrofen.StormSewer.Support.InRoads
 {

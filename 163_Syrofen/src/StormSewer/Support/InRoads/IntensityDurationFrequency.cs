@@ -1,6 +1,6 @@
-// Written for the IDF (intensity-duration-frequency) tables that the InRoads IDF import writes into a
-// data set's rainfall library: the table type (Syrofen.Calculations.GravityDerived.GravitySewerDeskItems,
-// declared nowhere in the tree), the per-data-set manager reached through IdfMgr() and the synch
+// The IDF (intensity-duration-frequency) tables that the InRoads IDF import writes into a
+// data set's rainfall library: the table type (Syrofen.Calculations.GravityDerived.GravitySewerDeskItems),
+// the per-data-set manager reached through IdfMgr() and the synch
 // state of a depth. Kept here beside its only caller; the namespace's nearest part is 082.
 using System;
 using System.Collections.Generic;

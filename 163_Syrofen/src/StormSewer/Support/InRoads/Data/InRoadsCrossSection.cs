@@ -81,7 +81,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
         #endregion
 
         /// <summary>
-        /// Written for the cross-section importer's call (declared nowhere): as a transition's, the
+        /// Called by the cross-section importer: as a transition's, the
         /// inverts of the conduits and the highest crown as the rim, kept in this class's own rim.
         /// </summary>
         public new void InitializeData()

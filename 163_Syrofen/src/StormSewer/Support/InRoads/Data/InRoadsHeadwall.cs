@@ -18,7 +18,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
       }
 
       /// <summary>
-      /// Written for the importer's call (declared nowhere): a headwall standing for a transition
+      /// Called by the importer: a headwall standing for a transition
       /// that joins a channel to a closed conduit (InRoadsTransition.ShouldTreatAsHeadwall). It takes
       /// the transition's name, place, user-defined data, inverts, depth, rim and conduits.
       /// </summary>

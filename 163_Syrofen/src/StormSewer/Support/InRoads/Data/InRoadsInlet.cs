@@ -302,7 +302,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
         }
 
         /// <summary>
-        /// Written for the inlet importer's call (declared nowhere): whether the inlet names a second
+        /// Read by the inlet importer: whether the inlet names a second
         /// (bypass) structure.
         /// </summary>
         public bool HasSecondID

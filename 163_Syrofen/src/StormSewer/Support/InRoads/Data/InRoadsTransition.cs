@@ -124,7 +124,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
       #endregion
 
       /// <summary>
-      /// Written for the importers' call (declared nowhere): before a transition is written, its
+      /// Called by the importers: before a transition is written, its
       /// inverts become the lowest of its conduits' (InitializeDependentData) and its rim the highest
       /// crown of its conduits.
       /// </summary>

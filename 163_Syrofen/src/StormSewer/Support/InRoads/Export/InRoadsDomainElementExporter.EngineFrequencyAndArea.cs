@@ -8,7 +8,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.StormSewer.Support.InRoads.Export
 {
   /// <summary>
-  /// The members of the element exporter that the decompile dropped, written from their callers: the name of
+  /// These members of the element exporter give the name of
   /// the active numerical engine (which decides how results are read), the design frequency written beside
   /// the sized elements, and the contributing area of an inlet.
   /// </summary>

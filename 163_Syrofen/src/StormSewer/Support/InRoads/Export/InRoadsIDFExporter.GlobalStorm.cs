@@ -4,7 +4,7 @@ using Syrofen.StormSewer.Support.InRoads.Data;
 namespace Syrofen.StormSewer.Support.InRoads.Export
 {
 	/// <summary>
-	/// The half of the IDF exporter that the first commit lacks: the global storm is the data set's IDF
+	/// The IDF exporter's global storm: it is the data set's IDF
 	/// table (the last one the IDF import wrote), turned back into the file's rows as
 	/// InRoadsIDFImporter.WriteToLibrary turns the file into it: a row per duration (in hours) with a
 	/// depth per frequency. With no table, m_IDFTable stays null and ExportFile writes nothing.

@@ -14,7 +14,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
     /// </summary>
     public abstract class InRoadsClosedLinkImporter : InRoadsLinkImporter
 	{
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its conduit processor.
         public InRoadsClosedLinkImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
             : base(pProj, processorData, Syrofen.Domain.DomainElementType.ConduitElementManager)

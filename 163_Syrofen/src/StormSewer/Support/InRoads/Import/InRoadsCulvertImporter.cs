@@ -8,7 +8,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
     public class InRoadsCulvertImporter : InRoadsClosedLinkImporter
 	{
      
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its conduit processor.
         public InRoadsCulvertImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
             : base(pProj, processorData)

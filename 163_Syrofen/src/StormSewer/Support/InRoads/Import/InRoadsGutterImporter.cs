@@ -43,7 +43,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         }
 
         /// <summary>
-        /// Written for the call above (declared nowhere): a bypass gutter runs straight from its
+        /// For the call above: a bypass gutter runs straight from its
         /// upstream inlet's point to its downstream node's point.
         /// </summary>
         protected Syrofen.Support.Support.GeometryPoint[] GetGutterPoints(InRoadsGutter pGutter)

@@ -7,7 +7,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 {
   public class InRoadsHeadwallImporter : InRoadsNodeImporter
   {
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its headwall processor.
         public InRoadsHeadwallImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
             : base(pProj, processorData, Syrofen.Domain.DomainElementType.Headwall)

@@ -472,7 +472,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         }
 
         /// <summary>
-        /// Written for the call the populate steps make (declared nowhere): only links marked with a
+        /// Called by the populate steps: only links marked with a
         /// free entrance get a headwall, the counterpart of CheckAndAddOutfall at the upstream end.
         /// The headwall takes the upstream ID as its name, stands at the link's first point with the
         /// link's upstream crown as its rim and the link's inlet invert, and becomes the link's

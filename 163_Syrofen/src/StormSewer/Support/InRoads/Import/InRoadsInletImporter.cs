@@ -20,7 +20,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 			get { return m_HasUniformCurbsWithDepressions; }
 		}
 
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its inlet processor.
         public InRoadsInletImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
             : base(pProj, processorData, Syrofen.Domain.DomainElementType.CatchBasinElementManager)

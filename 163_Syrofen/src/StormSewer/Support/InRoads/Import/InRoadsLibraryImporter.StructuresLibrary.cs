@@ -1,5 +1,5 @@
-// The rest of InRoadsLibraryImporter (see InRoadsLibraryImporter.cs), which the decompile of the mixed
-// native module dropped: its constructor, the lookup of the installed InRoads program, the reading of
+// The rest of InRoadsLibraryImporter (see InRoadsLibraryImporter.cs): its constructor, the lookup
+// of the installed InRoads program, the reading of
 // an InRoads structures library (.dat) and the import of what was read. The structures library is
 // InRoads' own native format, read by InRoads' native library code, which is outside code that can't
 // be had: this half opens no structures library and says so (PopulateDataLayer answers false, which

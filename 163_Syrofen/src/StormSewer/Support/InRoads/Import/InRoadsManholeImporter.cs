@@ -9,7 +9,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 {
     public class InRoadsManholeImporter : InRoadsNodeImporter
 	{    
-		// The decompile dropped the constructor; the importer (InRoadsImporter.GetManholeImporter)
+		// The importer (InRoadsImporter.GetManholeImporter)
 		// builds this one with the import project and its manhole processor.
 		public InRoadsManholeImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
 			: base(pProj, processorData, DomainElementType.ManholeElementManager)

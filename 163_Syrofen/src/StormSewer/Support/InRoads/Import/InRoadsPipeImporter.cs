@@ -114,7 +114,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         }
 
         /// <summary>
-        /// Written for the call in SetData (declared nowhere): the pipe becomes a catalog conduit of
+        /// Called from SetData: the pipe becomes a catalog conduit of
         /// the catalog entry named by its catalog label (InRoadsPipe.BuildCatalogConduitLabel), taken
         /// from the conduit library map (the structures library's, or one an earlier pipe made) or
         /// made for it. A pipe with no shape gets no entry (it is imported as a user-defined circle).

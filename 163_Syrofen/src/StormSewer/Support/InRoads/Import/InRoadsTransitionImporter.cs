@@ -8,7 +8,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 {
     public class InRoadsTransitionImporter : InRoadsNodeImporter
     {
-        // The decompile dropped the constructor; InRoadsImporter builds this one with the import
+        // InRoadsImporter builds this one with the import
         // project and its transition processor.
         public InRoadsTransitionImporter(InRoadsImportProject pProj, InRoadsElementProcessor processorData)
             : base(pProj, processorData, Syrofen.Domain.DomainElementType.Transition)

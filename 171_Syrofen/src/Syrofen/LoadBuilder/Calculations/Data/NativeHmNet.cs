@@ -1,5 +1,5 @@
 // The native geometry half of the load builder's data layer (NativeHmNet on NativeGeometry
-// structures), which the project's own mixed-mode module held and no file here does. A native
+// structures). A native
 // geometry is a block of unmanaged memory whose one word holds a handle to its shape: the point
 // arrays of a point, of a polyline's parts or of a polygon's rings. The polygon and polyline
 // operations hand the shapes on to NetTopologySuite. The searchers that DomainShpDataLayer keeps

@@ -14,8 +14,8 @@ using ShapefileShapeType = Syrofen.Shapefile.ShapeType;
 namespace Syrofen.LoadBuilder.Calculations.Data.Esri
 {
 	/// <summary>
-	/// A feature class of the host's geodatabase as a load builder layer (written from EsriDataSet
-	/// and EsriDataTools, which open it): its features, with the attribute fields a shapefile can
+	/// A feature class of the host's geodatabase as a load builder layer (EsriDataSet
+	/// and EsriDataTools open it): its features, with the attribute fields a shapefile can
 	/// hold, are copied once to a shapefile in a folder of its own in the temporary folder, and the
 	/// shapefile layer reads, filters and measures them from there, as it does the model's elements
 	/// (DomainShpDataLayer). Dispose deletes the folder.

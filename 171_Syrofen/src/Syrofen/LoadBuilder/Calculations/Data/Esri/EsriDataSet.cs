@@ -7,8 +7,8 @@ using Syrofen.Support.Units;
 namespace Syrofen.LoadBuilder.Calculations.Data.Esri
 {
 	/// <summary>
-	/// The load builder's input layers inside the GIS host (written from its callers, 219's load
-	/// builder command and 167's PlatformSupportLibrary, which open it on the project's feature
+	/// The load builder's input layers inside the GIS host (its callers, 219's load
+	/// builder command and 167's PlatformSupportLibrary, open it on the project's feature
 	/// dataset): each feature class of the dataset is a layer, named as the class. Layers opened
 	/// by path (the data tools) take the data set's Path, the workspace's, before the class name.
 	/// </summary>

@@ -9,7 +9,7 @@ using Syrofen.ProjectWiseFacade;
 namespace Syrofen.LoadBuilder.Calculations.Data.Esri
 {
 	/// <summary>
-	/// The load builder's data tools inside the GIS host (written from their callers: the load
+	/// The load builder's data tools inside the GIS host (their callers: the load
 	/// builder's library, which 219's load builder command sets to them, and the Thiessen polygon
 	/// command, which hands them on). A layer path is a workspace's path name and a feature class
 	/// name (EsriDataSet's Path and a layer's name); the host opens the workspace and its class. A
