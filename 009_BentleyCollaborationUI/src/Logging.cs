@@ -3,8 +3,8 @@ using System;
 namespace Bentley.Collaboration.UI
 {
     /// <summary>
-    /// The panel's log (written here because no part declares it; its callers name it
-    /// Bentley.Collaboration.UI.Logging). It writes through the collaboration log of 007.
+    /// The panel's log (its callers name it Bentley.Collaboration.UI.Logging). It writes through
+    /// the collaboration log of 007.
     /// </summary>
     public static class Logging
     {
@@ -37,8 +37,7 @@ namespace Bentley.Collaboration.UI
     }
 
     /// <summary>
-    /// Logs the start of a timed operation under its name (written here because no part declares
-    /// it; its caller gives the constructor).
+    /// Logs the start of a timed operation under its name.
     /// </summary>
     public class PerformanceLogger
     {

@@ -1,7 +1,6 @@
-// The event handler's sequence lookups, which the native C++/CLI half held (not in the tree): a
-// class's id sequence is the "Generator" of the property marked with the GISObjectId custom
-// attribute (as 177 sets it), and a generated id is the sequence's next value, read through the
-// Oracle session.
+// The event handler's sequence lookups: a class's id sequence is the "Generator" of the property
+// marked with the GISObjectId custom attribute (as 177 sets it), and a generated id is the
+// sequence's next value, read through the Oracle session.
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.EngineeringContent.Storage.ObjectToRelationalStorage;

@@ -1,4 +1,4 @@
-// The session's private helpers that the native C++/CLI half held (that half is not in the tree).
+// The session's private helpers.
 // The dictionary, cache and where-clause helpers do their own work; the ones that read or change
 // the database go through the OCI connection (CreateStatement, Native/OCI.StandIn.cs), which refuses
 // here as there is no Oracle server. Their SQL takes its values as bind variables.

@@ -1,6 +1,6 @@
-// The session's constructor and the members of its session interfaces that the native C++/CLI half
-// held (that half is not in the tree). Every member that needs the server goes through the OCI
-// connection (SQLWrapper, Native/OCI.StandIn.cs), which refuses here as there is no Oracle server.
+// The session's constructor and the members of its session interfaces. Every member that needs the
+// server goes through the OCI connection (SQLWrapper, Native/OCI.StandIn.cs), which refuses here as
+// there is no Oracle server.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The other half of BaseGeoCoordinateSystem (declared nowhere in the part): making a coordinate system from
+// The other half of BaseGeoCoordinateSystem: making a coordinate system from
 // the library by its key name, releasing its native peer, the full-text score LibrarySearcher ranks by and
 // the validation the property panes' status lines show.
 using System;

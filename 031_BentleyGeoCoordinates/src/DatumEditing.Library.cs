@@ -1,4 +1,4 @@
-// The rest of the datum and ellipsoid classes (declared nowhere in the part): whether a name is free in the
+// The rest of the datum and ellipsoid classes: whether a name is free in the
 // libraries, the library node of the datum editor with its members, the other half of DatumEditingPanel
 // (filling its tree, selection, new datum) and the refresh of a member node.
 using System;

@@ -1,4 +1,4 @@
-// Declared nowhere in the part: the EC model the property panes show, one instance per coordinate system,
+// The EC model the property panes show, one instance per coordinate system,
 // datum or ellipsoid with its definition's values (an edited value is written back to the object), and the organisation classes (groups of key names) that the selection
 // panel's favourites files are written in.
 using System;

@@ -1,5 +1,5 @@
-// Declared nowhere in the part: the coordinate-system selection panel that BaseSelectorForm shows, written
-// from its callers. On the left a tree: the library's groups (their members filled in as a group is opened),
+// The coordinate-system selection panel that BaseSelectorForm shows.
+// On the left a tree: the library's groups (their members filled in as a group is opened),
 // the library's systems in no group ("Uncategorized"), and one node per favourites file; on the right the
 // properties of the selected system; OK and Cancel close the host form. The nodes' menu copies a system,
 // pastes it into a group of a favourites file, makes a new group there and shows a system's properties.

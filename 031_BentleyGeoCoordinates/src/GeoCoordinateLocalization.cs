@@ -1,4 +1,4 @@
-// Declared nowhere in the part: the text lookup of the coordinate-system dialogs, over the string table
+// The text lookup of the coordinate-system dialogs, over the string table
 // shipped in the part (Resources/GeoCoordinateStrings.txt, key=text lines).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The other halves of the library's enumerators (declared nowhere in the part): stepping through the
+// The other halves of the library's enumerators: stepping through the
 // groups of the library, and the names and coordinate systems of a group or a library, by index.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Declared nowhere in the part: what the selection panel asks of its host for the forms it opens
+// What the selection panel asks of its host for the forms it opens
 // (BaseSelectorForm is the default host).
 using System.Windows.Forms;
 

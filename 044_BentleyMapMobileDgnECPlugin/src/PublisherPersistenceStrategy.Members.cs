@@ -1,6 +1,6 @@
-// Written for this part: the members of PublisherPersistenceStrategy that its callers name and no
-// file holds (its configuration names, state, feature lookups, and the custom attributes of the
-// published features put on the classes and properties of the XFM schema).
+// The members of PublisherPersistenceStrategy that its callers name (its configuration names,
+// state, feature lookups, and the custom attributes of the published features put on the classes
+// and properties of the XFM schema).
 using System;
 using System.Collections.Generic;
 using Bentley.ECObjects;

@@ -1,6 +1,6 @@
-// Written for this part: the members of XfmPersistenceStrategy and XfmECSchemaMap that their
-// callers name and no file holds (the strategy's schema, made from the XFM working storage when
-// the strategy is made), and the conflict fixes its schema adaptation calls (XfmECConflictManager).
+// The members of XfmPersistenceStrategy and XfmECSchemaMap that their callers name (the
+// strategy's schema, made from the XFM working storage when the strategy is made), and the
+// conflict fixes its schema adaptation calls (XfmECConflictManager).
 using System.Collections.Generic;
 using Bentley.DGNECPlugin;
 using Bentley.ECObjects.Schema;

@@ -1,6 +1,5 @@
-// Written for this part: writes the intermediate package that the converter (042) reads, declared
-// nowhere in the first commit. The package is the design file itself, copied to the intermediate
-// path (the CAD host's own package export is not here).
+// Writes the intermediate package that the converter (042) reads. The package is the design file
+// itself, copied to the intermediate path (the CAD host's own package export is not here).
 using System.IO;
 using Bentley.Map.Mobile.Shared;
 

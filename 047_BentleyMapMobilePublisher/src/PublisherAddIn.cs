@@ -1,6 +1,6 @@
-// Written for this part: the add-in class by which the CAD host loads the publisher (the part has
-// none): the host finds it by its AddIn attribute, creates it and reads its key-in table
-// (commands.xml), whose handlers are KeyInHandler's methods.
+// The add-in class by which the CAD host loads the publisher: the host finds it by its AddIn
+// attribute, creates it and reads its key-in table (commands.xml), whose handlers are
+// KeyInHandler's methods.
 using System;
 using Bentley.MicroStation;
 

@@ -1,6 +1,6 @@
-// The adapter's own contracts and small classes that no file of the first commit declares, written from
-// their callers: instance readers, writers and counters, the instance converter of the layer above, key
-// generators, relationship instances, the provider choice behind a connection string, and its logger.
+// The adapter's own contracts and small classes: instance readers, writers and counters, the instance
+// converter of the layer above, key generators, relationship instances, the provider choice behind a
+// connection string, and its logger.
 using System;
 using System.Collections.Generic;
 using System.Data.Common;

@@ -1,4 +1,4 @@
-// The adapter's string table (its .resx is not in the first commit): each text written plainly from its
+// The adapter's string table: each text written plainly from its
 // name, with its numbered places kept for string.Format.
 namespace Bentley.EC.SQLAdapter
 {

@@ -3,8 +3,7 @@ using System.IO;
 namespace Bentley.Collaboration.UI.Common
 {
     /// <summary>
-    /// The panel's file and folder dialogs (written here because no part declares it; its callers
-    /// give the members). Each returns null when the user cancels.
+    /// The panel's file and folder dialogs. Each returns null when the user cancels.
     /// </summary>
     public static class Dialogs
     {

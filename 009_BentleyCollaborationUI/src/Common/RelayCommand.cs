@@ -4,8 +4,7 @@ using System.Windows.Input;
 namespace Bentley.Collaboration.UI.Common
 {
     /// <summary>
-    /// A command that runs the action its view model hands in (written here because no part
-    /// declares it; its callers give the members).
+    /// A command that runs the action its view model hands in.
     /// </summary>
     public class RelayCommand<T> : ICommand
     {

@@ -3,8 +3,7 @@ using System.ComponentModel;
 namespace Bentley.Collaboration.UI.Common
 {
     /// <summary>
-    /// The base of the panel's view models: raises PropertyChanged for the bound views (written
-    /// here because no part declares it; its callers give the members).
+    /// The base of the panel's view models: raises PropertyChanged for the bound views.
     /// </summary>
     public abstract class ViewModelBase : INotifyPropertyChanged
     {

@@ -7,8 +7,7 @@ namespace Bentley.Collaboration.UI.Controls
 {
     /// <summary>
     /// The pointer a whiteboard participant places on the canvas: a label with the participant's
-    /// name, drawn in the control's Foreground inside its BorderBrush (written here because no part
-    /// declares it; WhiteboardVM gives the members).
+    /// name, drawn in the control's Foreground inside its BorderBrush (WhiteboardVM places it).
     /// </summary>
     public class WhiteboardPointerControl : UserControl
     {

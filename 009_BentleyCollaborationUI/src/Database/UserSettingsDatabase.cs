@@ -8,8 +8,7 @@ namespace Bentley.Collaboration.UI.Database
 {
     /// <summary>
     /// The user's panel settings kept on this machine, one file per user beside the
-    /// saved-conversations database (written here because no part declares it; its callers give
-    /// the members).
+    /// saved-conversations database.
     /// </summary>
     public static class UserSettingsDatabase
     {

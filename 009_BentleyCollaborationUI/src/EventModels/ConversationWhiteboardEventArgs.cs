@@ -4,8 +4,7 @@ using System;
 namespace Bentley.Collaboration.UI.EventModels
 {
     /// <summary>
-    /// Carries a whiteboard item to handlers (written here after ConversationCallEventArgs because no
-    /// part declares it). Handled starts false and a handler sets it to mark the
+    /// Carries a whiteboard item to handlers. Handled starts false and a handler sets it to mark the
     /// event dealt with.
     /// </summary>
     public class ConversationWhiteboardEventArgs : EventArgs

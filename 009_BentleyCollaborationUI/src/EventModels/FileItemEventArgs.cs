@@ -5,8 +5,8 @@ using Bentley.Collaboration.RealTime.EventModels;
 namespace Bentley.Collaboration.UI.EventModels
 {
     /// <summary>
-    /// A file transfer as the panel shows it: name, place, size, progress and state (written here
-    /// because no part declares it; its callers and the converters bound to it give the members).
+    /// A file transfer as the panel shows it: name, place, size, progress and state (the
+    /// converters bound to it read the members).
     /// </summary>
     public class FileItemEventArgs : EventArgs, INotifyPropertyChanged
     {

@@ -9,8 +9,7 @@ using Bentley.Collaboration.UI.Models;
 namespace Bentley.Collaboration.UI.Globals
 {
     /// <summary>
-    /// The signed-in session's shared state (written here because no part declares it; only the
-    /// members that the built files use).
+    /// The signed-in session's shared state (only the members that the built files use).
     /// </summary>
     public static class ExpertAdvisorInformation
     {

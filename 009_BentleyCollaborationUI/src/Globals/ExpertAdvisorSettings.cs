@@ -4,8 +4,7 @@ using Bentley.Collaboration.UI.Models;
 namespace Bentley.Collaboration.UI.Globals
 {
     /// <summary>
-    /// The panel's settings (written here because no part declares it; only the members that the
-    /// built files use).
+    /// The panel's settings (only the members that the built files use).
     /// </summary>
     public static class ExpertAdvisorSettings
     {

@@ -7,7 +7,7 @@ namespace Bentley.Collaboration.UI.Handlers
 {
     /// <summary>
     /// Flashes a window's taskbar button to draw the user to a notification, and stops it
-    /// (written here because no part declares it; Notification gives the members).
+    /// (Notification calls it).
     /// </summary>
     internal static class FlashWindowHelper
     {

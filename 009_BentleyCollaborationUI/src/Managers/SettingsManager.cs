@@ -8,8 +8,7 @@ using Newtonsoft.Json;
 namespace Bentley.Collaboration.UI.Managers
 {
     /// <summary>
-    /// Keeps the user's panel settings: on this machine and in the product-settings service
-    /// (written here because no part declares it; its callers give the members).
+    /// Keeps the user's panel settings: on this machine and in the product-settings service.
     /// </summary>
     internal static class SettingsManager
     {

@@ -12,8 +12,7 @@ namespace Bentley.Collaboration.UI.Managers
 {
     /// <summary>
     /// Static wrapper around a single lazily created WhiteboardProvider that turns whiteboard signals into
-    /// conversation items for the UI (written here after IceLinkFileManager because no part declares
-    /// it; its callers give the members).
+    /// conversation items for the UI.
     /// </summary>
     internal class WhiteboardManager
     {

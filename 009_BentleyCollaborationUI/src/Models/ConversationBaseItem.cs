@@ -5,8 +5,7 @@ using Bentley.Collaboration.Core.Models;
 namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
-    /// One entry of a conversation's list: who it came from, when, and the text and icon it shows
-    /// (written here because no part declares it; its callers give the members).
+    /// One entry of a conversation's list: who it came from, when, and the text and icon it shows.
     /// </summary>
     public class ConversationBaseItem : INotifyPropertyChanged
     {

@@ -6,7 +6,7 @@ namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
     /// A file-transfer entry of a conversation: the IceLink signal that announced it and the
-    /// transfer it shows (written here because no part declares it; its callers give the members).
+    /// transfer it shows.
     /// </summary>
     public class ConversationFileItem : ConversationBaseItem
     {

@@ -1,8 +1,7 @@
 namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
-    /// A status line in a conversation, such as an offline-message notice (written here because
-    /// no part declares it; its callers give the members).
+    /// A status line in a conversation, such as an offline-message notice.
     /// </summary>
     public class ConversationTextStatusItem : ConversationBaseItem
     {

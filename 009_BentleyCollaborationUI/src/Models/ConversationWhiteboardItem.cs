@@ -3,8 +3,7 @@ using Bentley.Collaboration.Core.EventModels;
 namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
-    /// A whiteboard entry of a conversation with the whiteboard signal it carries (written here
-    /// because no part declares it; its callers give the members).
+    /// A whiteboard entry of a conversation with the whiteboard signal it carries.
     /// </summary>
     public class ConversationWhiteboardItem : ConversationBaseItem
     {

@@ -3,8 +3,8 @@ using System;
 namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
-    /// One user's panel settings as the product-settings service stores them (written here because
-    /// no part declares it; UserSettingsService gives the members).
+    /// One user's panel settings as the product-settings service stores them (UserSettingsService
+    /// sends and reads it).
     /// </summary>
     public class EAUserSettingsCloud
     {

@@ -4,8 +4,8 @@ namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
     /// The role service's JSON answer as RBACManager reads it: role instances with their
-    /// properties and the users and permissions linked to them (written here because no part
-    /// declares it; the member names are the JSON's, as RBACManager reads them).
+    /// properties and the users and permissions linked to them (the member names are the JSON's,
+    /// as RBACManager reads them).
     /// </summary>
     public class RBACRootObject
     {

@@ -3,8 +3,7 @@ using System;
 namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
-    /// One saved conversation as SavedConversationsDatabase stores and lists it (written here
-    /// because no part declares it; its callers give the members).
+    /// One saved conversation as SavedConversationsDatabase stores and lists it.
     /// </summary>
     public class SavedConversationItem
     {

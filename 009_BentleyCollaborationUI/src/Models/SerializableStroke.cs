@@ -4,8 +4,8 @@ using System.Windows.Media;
 namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
-    /// A whiteboard stroke as it is sent to the peer in XAML: its id and points (written here
-    /// because no part declares it; WhiteboardVM gives the members).
+    /// A whiteboard stroke as it is sent to the peer in XAML: its id and points (WhiteboardVM
+    /// sends and reads it).
     /// </summary>
     public class SerializableStroke
     {
@@ -15,8 +15,7 @@ namespace Bentley.Collaboration.UI.Models
     }
 
     /// <summary>
-    /// A whiteboard colour as it is sent to the peer in XAML (written here because no part
-    /// declares it; WhiteboardVM gives the members).
+    /// A whiteboard colour as it is sent to the peer in XAML (WhiteboardVM sends and reads it).
     /// </summary>
     public class SerializableColor
     {

@@ -4,8 +4,7 @@ using System.IO;
 namespace Bentley.Collaboration.UI.Models
 {
     /// <summary>
-    /// The user's panel settings (written here because no part declares it; its callers give the
-    /// members). A new item holds the defaults that RestoreDefaults goes back to.
+    /// The user's panel settings. A new item holds the defaults that RestoreDefaults goes back to.
     /// </summary>
     public class SettingsItem
     {

@@ -2,9 +2,8 @@ namespace Bentley.Collaboration.UI.Properties {
     
     
     /// <summary>
-    ///   The panel's string table (written here in the form of Constants.Designer.cs because the part
-    ///   came without it; the properties are the keys its callers read). Resources.resx holds the
-    ///   table: a key it lacks reads as null.
+    ///   The panel's string table, in the form of Constants.Designer.cs (the properties are the keys
+    ///   its callers read). Resources.resx holds the table: a key it lacks reads as null.
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]

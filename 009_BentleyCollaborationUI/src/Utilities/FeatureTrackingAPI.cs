@@ -6,8 +6,7 @@ using System.Text;
 namespace Bentley.Collaboration.UI.Utilities
 {
     /// <summary>
-    /// The panel's features as the feature-tracking API of 012 records them (written here because
-    /// no part declares it; its callers give the features and calls). Each feature's id is made
+    /// The panel's features as the feature-tracking API of 012 records them. Each feature's id is made
     /// from its name, so it stays the same from run to run; whether anything is recorded is
     /// decided by 012's licence start.
     /// </summary>

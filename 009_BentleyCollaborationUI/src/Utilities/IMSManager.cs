@@ -8,10 +8,10 @@ using Bentley.Collaboration.UI.Handlers;
 namespace Bentley.Collaboration.UI.Utilities
 {
     /// <summary>
-    /// Tells which contacts belong to the signed-in user's organisation (written here because no
-    /// part declares it; RosterHandler gives the member). The user's organisation comes from the
-    /// sign-in token; a contact is in it when its roster groups carry that organisation id, as
-    /// they carry the project GUIDs. Without a token nobody is in the same organisation.
+    /// Tells which contacts belong to the signed-in user's organisation (RosterHandler asks it).
+    /// The user's organisation comes from the sign-in token; a contact is in it when its roster
+    /// groups carry that organisation id, as they carry the project GUIDs. Without a token nobody
+    /// is in the same organisation.
     /// </summary>
     internal class IMSManager
     {

@@ -5,9 +5,8 @@ using System.Net.NetworkInformation;
 namespace Bentley.Collaboration.UI.Utilities
 {
     /// <summary>
-    /// Tells whether the machine is online (written here because no part declares it; its callers
-    /// give the member). With ping set, the host of the setting "CONNECTAdvisor.PingHost" must
-    /// also answer a ping when that setting is given.
+    /// Tells whether the machine is online. With ping set, the host of the setting
+    /// "CONNECTAdvisor.PingHost" must also answer a ping when that setting is given.
     /// </summary>
     public static class NetworkManager
     {

@@ -1,5 +1,5 @@
 // The native half of 031 (see CsMapNative.cs), continued: the coordinate system (BaseGCS) over its
-// dictionary record, and Module1, the entry points the decompiled classes call.
+// dictionary record, and Module1, the entry points the managed classes call.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

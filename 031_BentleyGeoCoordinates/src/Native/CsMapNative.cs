@@ -1,5 +1,5 @@
 // The native half of 031, written in C#: the coordinate-system library (CS-MAP with the maker's BaseGCS,
-// Datum and Ellipsoid wrappers) that the decompiled classes reach through Module1 and native pointers. The
+// Datum and Ellipsoid wrappers) that the managed classes reach through Module1 and native pointers. The
 // library can't be had, so this is a plain stand-in: GeoCoordinateManager.Initialize(folder) reads the
 // library's ASCII dictionary sources from that folder (coordsys.asc, datums.asc, elipsoid.asc: records of
 // "KEY: value" lines, each record opened by CS_NAME, DT_NAME or EL_NAME); a coordinate system, datum or

@@ -1,6 +1,6 @@
-// Written for this part: the saved publishing settings (declared nowhere in the first commit): the
-// job (publishing info and geospatial schema, as JobInfo) and the XFM EC schema of the chosen
-// features, kept as its schema XML (empty when the EC plug-in gave none).
+// The saved publishing settings: the job (publishing info and geospatial schema, as JobInfo) and
+// the XFM EC schema of the chosen features, kept as its schema XML (empty when the EC plug-in gave
+// none).
 using System.IO;
 using System.Text;
 using System.Xml.Serialization;

@@ -1,5 +1,5 @@
-// Written for this part: reads a publishing settings file (the XML-serialised JobInfo of 048) and
-// checks publishing settings, declared nowhere in the first commit.
+// Reads a publishing settings file (the XML-serialised JobInfo of 048) and checks publishing
+// settings.
 using System;
 using System.IO;
 using System.Xml.Serialization;

@@ -1,6 +1,5 @@
-// Written for this part: the wizard page's body (declared nowhere in the first commit): the
-// feature list, the selected feature's properties and the output file, raising the events the
-// page listens to.
+// The wizard page's body: the feature list, the selected feature's properties and the output
+// file, raising the events the page listens to.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

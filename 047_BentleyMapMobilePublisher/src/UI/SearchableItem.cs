@@ -1,7 +1,6 @@
-// Written for this part: one property row of the properties grid (declared nowhere in the first
-// commit): the feature's property (null when the feature does not publish it), its display name,
-// whether it is published (checked) and whether it is searchable (its property carries the
-// Searchable attribute).
+// One property row of the properties grid: the feature's property (null when the feature does not
+// publish it), its display name, whether it is published (checked) and whether it is searchable
+// (its property carries the Searchable attribute).
 using System.Linq;
 using Bentley.Map.Mobile.Shared;
 

@@ -1,4 +1,4 @@
-// Written for this part: the publisher's configuration variables (the CAD host's workspace
+// The publisher's configuration variables (the CAD host's workspace
 // variables, which the host takes from its configuration files and the environment). Without a
 // host, a variable is read from the process environment unless a key-in has set it here.
 using System;

@@ -1,6 +1,5 @@
-// Written for this part: adds and removes the publishing custom attributes on a feature and its
-// properties (the instance label, search suggestions, class priority), declared nowhere in the
-// first commit.
+// Adds and removes the publishing custom attributes on a feature and its properties (the instance
+// label, search suggestions, class priority).
 using System.Linq;
 using Bentley.Map.Mobile.Publisher.PublishAPI;
 using Bentley.Map.Mobile.Publisher.UI;

@@ -1,6 +1,5 @@
-// The adapter's own database-structure types (Bentley.EC.DBStructure), declared in no file of the first
-// commit and written from their callers: the databases a schema map spans, their tables, columns, column
-// types and primary keys.
+// The adapter's own database-structure types (Bentley.EC.DBStructure): the databases a schema map
+// spans, their tables, columns, column types and primary keys.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

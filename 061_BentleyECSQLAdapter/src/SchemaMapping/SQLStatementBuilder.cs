@@ -1,6 +1,6 @@
-// The adapter's own SQL builder (Bentley.EC.SchemaMapping.SQLBuilder), declared in no file of the first
-// commit and written from its callers: builds the SELECT, COUNT, INSERT, UPDATE and DELETE statements of a
-// class mapping, with '?' parameters (values, or references to the instance's column values).
+// The adapter's own SQL builder (Bentley.EC.SchemaMapping.SQLBuilder): builds the SELECT, COUNT, INSERT,
+// UPDATE and DELETE statements of a class mapping, with '?' parameters (values, or references to the
+// instance's column values).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

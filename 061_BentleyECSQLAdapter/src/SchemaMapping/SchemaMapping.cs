@@ -1,6 +1,5 @@
-// The adapter's own schema-mapping types (Bentley.EC.SchemaMapping), declared in no file of the first
-// commit and written from their callers: how an EC schema's classes and properties map onto table
-// columns, and the plug-in value processors of multi-column mappings.
+// The adapter's own schema-mapping types (Bentley.EC.SchemaMapping): how an EC schema's classes and
+// properties map onto table columns, and the plug-in value processors of multi-column mappings.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

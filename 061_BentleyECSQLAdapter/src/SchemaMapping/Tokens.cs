@@ -1,7 +1,6 @@
-// The adapter's own SQL token types (Bentley.EC.SchemaMapping.SQLBuilder), declared in no file of the first
-// commit and written from their callers: a where clause kept as tokens (columns, property references,
-// operators, values, brackets) so that property references can be resolved against a class mapping
-// before it becomes SQL text with its values as parameters.
+// The adapter's own SQL token types (Bentley.EC.SchemaMapping.SQLBuilder): a where clause kept as
+// tokens (columns, property references, operators, values, brackets) so that property references can
+// be resolved against a class mapping before it becomes SQL text with its values as parameters.
 using System;
 using System.Collections;
 using System.Collections.Generic;

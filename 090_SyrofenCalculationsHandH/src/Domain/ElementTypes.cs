@@ -2,8 +2,8 @@ namespace Syrofen.Calculations.HandH.Domain
 {
     /// <summary>
     /// The storm-sewer element type ids that the catchment loaders give their solver headers and notifications:
-    /// a catchment and a low impact development (a LID, its element type too). Written from its callers (the
-    /// EPA SWMM and time-area catchment loaders); the ids are the data set's own element types.
+    /// a catchment and a low impact development (a LID, its element type too), given by the EPA SWMM and
+    /// time-area catchment loaders; the ids are the data set's own element types.
     /// </summary>
     public static class ElementTypes
     {

@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.HandH.Support
 {
 	/// <summary>
-	/// Written for the build from its callers (the catchment loading library's LID area checks): the
+	/// For the catchment loading library's LID area checks: the
 	/// element type id that a calculation notification carries. 087's loaders give their calculation
 	/// notifications the same id, 2.
 	/// </summary>

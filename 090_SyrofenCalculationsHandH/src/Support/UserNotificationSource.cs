@@ -1,8 +1,8 @@
 namespace Syrofen.Calculations.HandH
 {
 	/// <summary>
-	/// Written for the build from its callers (the pond route calculator and the hydrograph
-	/// loading): the sources that the part's user notifications name, cast to their ids.
+	/// For the pond route calculator and the hydrograph loading: the sources that the part's user
+	/// notifications name, cast to their ids.
 	/// </summary>
 	public enum UserNotificationSource
 	{
@@ -11,7 +11,7 @@ namespace Syrofen.Calculations.HandH
 	}
 
 	/// <summary>
-	/// Written for the build from its callers: the id of the alternative that holds a storm-sewer
+	/// The id of the alternative that holds a storm-sewer
 	/// element's topology fields (HMITopologyStartNodeID, HMITopologyStopNodeID), the alternative
 	/// that 087's loaders read them from by name (HMIDataSetTopology).
 	/// </summary>
@@ -24,7 +24,7 @@ namespace Syrofen.Calculations.HandH
 namespace Syrofen.Calculations.HandH.Support
 {
 	/// <summary>
-	/// Written for the build from its callers: the step of the run a calculation notification comes
+	/// The step of the run a calculation notification comes
 	/// from, given where a notification takes its element type (the EPA SWMM catchment calculator's
 	/// "run failed" message, which names no element). Numbered after UserNotificationSource's kinds.
 	/// </summary>

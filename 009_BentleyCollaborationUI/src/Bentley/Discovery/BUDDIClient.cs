@@ -7,7 +7,7 @@ namespace Bentley.Discovery
 {
     /// <summary>
     /// Looks up a named service URL of a region in the discovery (BUDDI) service through
-    /// DiscoverySoapClient (written here because no part declares it; Utility gives the members).
+    /// DiscoverySoapClient (Utility calls it).
     /// The service's address is the setting "Bentley.Discovery.Url"; without it no lookup is made
     /// and the caller's default URL is used.
     /// </summary>

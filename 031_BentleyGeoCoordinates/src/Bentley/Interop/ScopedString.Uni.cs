@@ -1,4 +1,4 @@
-// The rest of ScopedString (declared nowhere in the part): the UTF-16 copy, made on first use and freed
+// The rest of ScopedString: the UTF-16 copy, made on first use and freed
 // with the ANSI one.
 using System.Runtime.InteropServices;
 

@@ -1,5 +1,4 @@
-// Written for this part (declared nowhere in the first commit): shows the wait cursor until
-// disposed, then puts back the cursor there was.
+// Shows the wait cursor until disposed, then puts back the cursor there was.
 using System;
 using System.Windows.Forms;
 

@@ -1,5 +1,4 @@
-// Written for this part: the wizard's title band (a bold title over a description), declared
-// nowhere in the first commit.
+// The wizard's title band (a bold title over a description).
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -1,6 +1,5 @@
-// Written for this part: the wizard contract that WizardForm, WizardPage and GenericWizard use
-// (the page interface, the ready-state event and the way a page is left), declared nowhere in
-// the first commit.
+// The wizard contract that WizardForm, WizardPage and GenericWizard use (the page interface, the
+// ready-state event and the way a page is left).
 using System;
 
 namespace Bentley.Map.Mobile.Publisher

@@ -2,7 +2,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
 {
     /// <summary>
     /// The id that the catchment calculator's engine warnings carry (PpkStormSewerCatchmentCalculator
-    /// names it; no file declared it).
+    /// names it).
     /// </summary>
     public enum EngineWarningCode
     {

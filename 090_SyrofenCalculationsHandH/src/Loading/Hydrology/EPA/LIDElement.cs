@@ -4,8 +4,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
     /// <summary>
     /// A low impact development control placed in a catchment, as the EPA SWMM LID loader reads it from the
-    /// storm-sewer model for the solver's LID calculators (the solver's ILowImpactDevelopment). Written from
-    /// that loader: widths in feet, areas in square feet, percentages in percent.
+    /// storm-sewer model for the solver's LID calculators (the solver's ILowImpactDevelopment): widths in
+    /// feet, areas in square feet, percentages in percent.
     /// </summary>
     public class LIDElement : HHElementBase, ILowImpactDevelopment
     {

@@ -3,7 +3,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph
     /// <summary>
     /// The cover of a catchment subarea (its CoverType field), by which the ILSAX and time-area catchment loaders
     /// sort the subareas: pervious, impervious (directly connected), supplemental (impervious draining onto the
-    /// pervious area) and open. Written from those loaders.
+    /// pervious area) and open.
     /// </summary>
     public enum SubareaCoverTypeEnum
     {

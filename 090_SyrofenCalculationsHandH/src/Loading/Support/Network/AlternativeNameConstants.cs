@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.HandH.Loading.Support.Network
 {
 	/// <summary>
-	/// Written for the build from its caller (the storm-sewer network parser): the name of the
+	/// For the storm-sewer network parser: the name of the
 	/// alternative that holds an element's active-topology flag (HMIActiveTopologyIsActive).
 	/// </summary>
 	public static class HMIActiveTopologyConstants
@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 	}
 
 	/// <summary>
-	/// Written for the build from its caller (the storm-sewer network parser): the name of the
+	/// For the storm-sewer network parser: the name of the
 	/// alternative that holds a catchment's runoff and loss methods and an LID's underdrain outflow.
 	/// </summary>
 	public static class HydrologicAlternativeConstants

@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
 {
     // The field, result and option names that the storm-sewer modified rational loader reads the catchment
-    // and the calculation options by, written from that loader: each is the name the storm-sewer data set
+    // and the calculation options by: each is the name the storm-sewer data set
     // (139's schema) gives the field.
 
     /// <summary>Element, alternative and field names of the catchment the loader reads.</summary>

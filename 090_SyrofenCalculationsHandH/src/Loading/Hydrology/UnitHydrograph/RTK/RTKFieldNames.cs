@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 {
     // The alternative, field and message source names that the RTK catchment loader reads a catchment, its
-    // RTK set and the scenario's storm by, written from that loader: each is the name the storm-sewer data
+    // RTK set and the scenario's storm by: each is the name the storm-sewer data
     // set gives the field.
 
     /// <summary>The catchment's alternatives.</summary>

@@ -2,7 +2,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 {
     /// <summary>
     /// The element kind the time-area catchment loader gives its pre-calculation messages: the catchment's, as the
-    /// other catchment loaders give theirs. Written from that loader.
+    /// other catchment loaders give theirs.
     /// </summary>
     internal static class NotificationType
     {

@@ -3,7 +3,7 @@ using Syrofen.Calculations.HHSolver.Domain;
 namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Support.Network
 {
     // The kinds the storm-sewer H&H run's LID network (LIDNetworkBuilder) and its engine adapter's header sort
-    // tell apart, written from those callers.
+    // tell apart.
 
     /// <summary>The vertex kinds of the LID network: a catchment (an LID's parent or underdrain target) and its outflow node.</summary>
     public enum StormSewerVertexType : short
