@@ -4,7 +4,7 @@ namespace Bentley.Geospatial
 {
 	/// <summary>
 	/// The error an Oracle spatial reference conversion raises for a name (datum, unit) that neither the
-	/// dictionary nor its authority code resolves; written for 036's Oracle converter, its only caller.
+	/// dictionary nor its authority code resolves; thrown by 036's Oracle converter, its only caller.
 	/// </summary>
 	public class COracleSridErrorException : Exception
 	{

@@ -2,7 +2,7 @@ namespace Syrofen.Domain.StormSewer
 {
 	/// <summary>
 	/// How a headwall bounds the network, as the result brokers (101, 098) and 204's element editors read the
-	/// headwall's derived HeadwallBoundaryType result (declared nowhere; written from its callers). That result
+	/// headwall's derived HeadwallBoundaryType result. That result
 	/// holds 183's HeadwallNetworkConnectionType (PondInlet 0, Outlet 1, PondOutlet 2, Inlet 3, InvalidConnection 4):
 	/// the callers' names stand on those values by what they read; Unknown, Inflow and StreamRating have no stored
 	/// counterpart and are numbered away.

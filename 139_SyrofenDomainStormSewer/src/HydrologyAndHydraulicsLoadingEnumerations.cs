@@ -62,8 +62,8 @@ namespace Syrofen.Domain.StormSewer
     }
 
     /// <summary>
-    /// Written from its callers (090's conduit culvert loader): where a culvert's upstream inlet
-    /// coefficients come from (the conduit's UpstreamHeadwallDefinitionType). 0 takes them from the
+    /// Where a culvert's upstream inlet coefficients come from (the conduit's
+    /// UpstreamHeadwallDefinitionType), as 090's conduit culvert loader reads it. 0 takes them from the
     /// headwall node at the conduit's start, as 088 and 107 read the stored value; any other value
     /// from the coefficient record the conduit names (CulvertHeadwallID).
     /// </summary>

@@ -1,8 +1,7 @@
 namespace Syrofen.Domain.StormSewer
 {
     // The pond maker's stored choices that 202's pond maker worksheets, calculators and field
-    // definitions read and write (declared nowhere in the first commit; members are the names
-    // 202 uses).
+    // definitions read and write (members are the names 202 uses).
 
     /// <summary>How the pond maker generates a pond's dimensions: an elevation-area table from
     /// slopes, areas or barrels, or a single pipe whose length or diameter is calculated.</summary>

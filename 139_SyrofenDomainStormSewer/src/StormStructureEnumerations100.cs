@@ -1,7 +1,7 @@
 namespace Syrofen.Domain.StormSewer
 {
-    // Enumerations 100's storm manhole reader names in this namespace and no part declares; written from that
-    // reader, their only caller, with only the members it uses.
+    // Enumerations that 100's storm manhole reader, their only caller, names in this namespace; they hold
+    // only the members it uses.
 
     /// <summary>
     /// The AASHTO structure shaping method: none or full shaping (the stored values of 097's AASHTOShapingMethodType).

@@ -1,5 +1,5 @@
-// The native half of CAliasMap, written in C#: the C++ runtime's new and delete that the decompiled
-// class calls, and the multi-directional alias map it builds in native memory. The native map is a
+// The native half of CAliasMap, written in C#: the C++ runtime's new and delete that CAliasMap
+// calls, and the multi-directional alias map it builds in native memory. The native map is a
 // block whose first word holds a handle to the managed AliasPairs that keeps its pairs.
 using System;
 using System.Collections;

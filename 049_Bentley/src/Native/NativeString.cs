@@ -1,6 +1,6 @@
 // The native half of valstr, written in C#: the native string that valstr holds and the C++ runtime
-// calls (operator new and delete, the string's constructor, assignment, data and equality) that the
-// decompiled struct makes. A native string is a block of unmanaged memory whose first word points to
+// calls (operator new and delete, the string's constructor, assignment, data and equality) that
+// valstr makes. A native string is a block of unmanaged memory whose first word points to
 // its characters, a null-terminated UTF-16 copy kept in unmanaged memory of its own.
 using System;
 using System.Runtime.InteropServices;

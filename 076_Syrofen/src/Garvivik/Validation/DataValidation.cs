@@ -20,7 +20,7 @@ namespace Syrofen.Garvivik.Validation
     /// </summary>
     public class DataValidation : DataValidationBase
     {
-        /// <summary>The help ids that the manhole and catch-basin physical checks give their messages (written from those callers).</summary>
+        /// <summary>The help ids that the manhole and catch-basin physical checks give their messages.</summary>
         public enum ValidationMessageKey { Manhole_InvalidDimension = 1, Manhole_InvalidElevations }
 
         public DataValidation(DomainNetworkElementInput networkinput,

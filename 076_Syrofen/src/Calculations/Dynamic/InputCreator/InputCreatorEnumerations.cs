@@ -1,5 +1,5 @@
-// Written from the callers: the input creators and the validation name these kinds and codes,
-// which no file of the project declares. Values follow the callers' order.
+// The kinds and codes that the input creators and the validation name. Values follow the
+// callers' order.
 namespace Syrofen.Calculations.Dynamic.InputCreator
 {
     /// <summary>The kind of a catalog inlet (the catalog inlet's InletType field).</summary>

@@ -1,8 +1,8 @@
-// Written from its callers (NodeInputCreatorBase.WriteMHSOData and CatchbasinValidation): the
-// rating curve of a catch basin's HEC-22 catalog inlet, declared nowhere in the tree. It builds the
-// solver inlet from the referenced catalog inlet (GetGVFInletFromReferencedCatalogInlet) and runs
-// the GVF inlet calculator (ComputeInletEfficiency) over the 151 inflows the map writer keeps per
-// catch basin (MapWriter.AppendCatalogInletInflows).
+// The rating curve of a catch basin's HEC-22 catalog inlet, for its callers
+// (NodeInputCreatorBase.WriteMHSOData and CatchbasinValidation). It builds the solver inlet from
+// the referenced catalog inlet (GetGVFInletFromReferencedCatalogInlet) and runs the GVF inlet
+// calculator (ComputeInletEfficiency) over the 151 inflows the map writer keeps per catch basin
+// (MapWriter.AppendCatalogInletInflows).
 using System.Collections;
 using Syrofen.Calculations.GVFSolver;
 

@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 
 		/// <summary>
 		/// A link's whole-number result (status bits, flags) at one time step at the asked section
-		/// position (0 for a link the file does not hold). Written for 077's result brokers.
+		/// position (0 for a link the file does not hold). Used by 077's result brokers.
 		/// </summary>
 		public int GetInt32LinkResult(int timeIndex, int linkId, SectionResultFields resultField, SectionPositions sectionPosition)
 		{

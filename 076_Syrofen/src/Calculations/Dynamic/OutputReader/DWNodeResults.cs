@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		/// <summary>
 		/// A node's value at one time step read from the section the element map gives the node,
 		/// as GetDoubleNodeResults gives it for that node alone (NaN for a node the file does not
-		/// hold). Written for 077's result brokers.
+		/// hold). Used by 077's result brokers.
 		/// </summary>
 		public double GetDoubleNodeResult(int timeIndex, int nodeId, SectionResultFields resultField)
 		{
@@ -109,7 +109,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		/// A catalog inlet node's rating curve column as the file's inlet tables hold it (files of
 		/// version 107 and above): the inflows, the gutter depths (a ditch's depths where the node
 		/// has no gutter) or the gutter spreads (a ditch's top widths where it has no gutter). Null
-		/// for a node the tables do not hold. Written for 077's catch basin broker.
+		/// for a node the tables do not hold. Used by 077's catch basin broker.
 		/// </summary>
 		public double[] GetCatalogInletRatingCurveDataOfNode(int nodeId, CatalogInletRatingCurveDataType dataType)
 		{
@@ -134,7 +134,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		/// A node's value at one time step at the section just upstream of the node's own section
 		/// on the node's branch (the end of the incoming reach, whose grade is the node's "in"
 		/// grade where the node has no cross section of its own); the node's own section where the
-		/// node starts its branch. NaN for a node the file does not hold. Written for 077's bounding
+		/// node starts its branch. NaN for a node the file does not hold. Used by 077's bounding
 		/// grade and velocity brokers.
 		/// </summary>
 		public double GetDoubleNodeUpstreamSectionResult(int timeIndex, int nodeId, SectionResultFields resultField)

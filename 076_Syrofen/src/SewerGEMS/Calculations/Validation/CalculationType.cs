@@ -1,14 +1,13 @@
 namespace Syrofen.SewerGEMS.Calculations.Validation
 {
     /// <summary>
-    /// Written for the SewerGEMS validation (declared nowhere in the first commit): the calculation
-    /// type its notifications are raised for. SteadyState is 0, the type the other validators
-    /// (Garvivik.Validation) pass as a literal 0.
+    /// The calculation type the SewerGEMS validation raises its notifications for. SteadyState is 0,
+    /// the type the other validators (Garvivik.Validation) pass as a literal 0.
     /// The SewerGEMS Manning input creator also takes from it the roughness kind it writes for a
     /// pressure pipe. Manning (0) and Manning with a loss coefficient (1000) are the codes the
     /// conduit roughness already writes (ManningNumberInputCreatorBase); the codes of the other
-    /// friction methods are not known from the first commit (the solver is outside the tree) and
-    /// are this build's own, one thousand apart and clear of the curve point counts.
+    /// friction methods are this build's own (the solver is outside the tree), one thousand apart
+    /// and clear of the curve point counts.
     /// </summary>
     public enum CalculationType
     {

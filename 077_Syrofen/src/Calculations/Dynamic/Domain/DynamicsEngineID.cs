@@ -1,10 +1,9 @@
 namespace Syrofen.Calculations.Dynamic.Domain
 {
 	/// <summary>
-	/// The outside engines whose link results the standard link depth broker reads in their own
-	/// way (declared nowhere in the first commit; written from that broker, which compares them with
-	/// a link's element type id). No element type of the data sets here has these ids, so the
-	/// dynamic-wave solver's own branch is taken.
+	/// The outside engines whose link results the standard link depth broker reads in their own way
+	/// (that broker compares them with a link's element type id). No element type of the data sets
+	/// here has these ids, so the dynamic-wave solver's own branch is taken.
 	/// </summary>
 	public enum DynamicsEngineID
 	{

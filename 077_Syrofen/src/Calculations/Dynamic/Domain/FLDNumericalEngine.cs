@@ -160,11 +160,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 		/// <summary>
 		/// Runs each scenario in turn: the catchment hydrology first (RunHydrology), then, unless
-		/// only hydrology is asked for, the dynamic engine through RunScenario. The first commit's
-		/// class lacks this member (SWGFLDNumericalEngine calls it as base.RunImpl and
-		/// CSDNumericalEngine runs this engine after setting its flags); it is written from those
-		/// callers and the private steps it joins. A new runner is made per scenario, because
-		/// RunAnalysis disposes the runner and the network input it is given.
+		/// only hydrology is asked for, the dynamic engine through RunScenario. SWGFLDNumericalEngine
+		/// calls it as base.RunImpl, and CSDNumericalEngine runs this engine after setting its flags.
+		/// A new runner is made per scenario, because RunAnalysis disposes the runner and the network
+		/// input it is given.
 		/// </summary>
 		protected override void RunImpl(ModelingElementCollection scenarios)
 		{

@@ -1,10 +1,9 @@
 namespace Syrofen.Calculations.Dynamic.Domain
 {
 	// The names of the dynamic-wave results' records and fields that the result connection and its
-	// brokers switch on (declared nowhere in the first commit; written from those callers). A
-	// record's name is its record type name and a field's name is the record's name, an underscore
-	// and the field, as the brokers' own string names and the other engines' brokers (098) have
-	// them ("BoundingVelocityResults_VelocityIn").
+	// brokers switch on. A record's name is its record type name and a field's name is the record's
+	// name, an underscore and the field, as the brokers' own string names and the other engines'
+	// brokers (098) have them ("BoundingVelocityResults_VelocityIn").
 
 	/// <summary>
 	/// Record and field names of the basic, bounding and energy grade results.

@@ -1,9 +1,9 @@
 namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 {
 	/// <summary>
-	/// Written from its callers (declared nowhere in the first commit): the flow meter data of the
-	/// SewerGEMS input, beside its other *Data classes. Its one caller, 170's flow-monitoring
-	/// distribution engine, hands the network builder none, and no caller reads a member of it.
+	/// The flow meter data of the SewerGEMS input, beside its other *Data classes. Its one caller,
+	/// 170's flow-monitoring distribution engine, hands the network builder none, and no caller reads
+	/// a member of it.
 	/// </summary>
 	public class FlowmeterData
 	{
