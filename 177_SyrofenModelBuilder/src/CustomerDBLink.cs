@@ -7,9 +7,8 @@ namespace Syrofen.ModelBuilder
     /// <summary>
     /// Turns the customer extended-data setup stored in the project (the first element of its
     /// CustomerExtSetupManager) into the model builder connection it describes: the database type,
-    /// data source, login, and the table that is shown with its key field. Written from its callers
-    /// (179's CustomerExtSetupForm, 141's CustomerExtDForm and CustomerTableAction), as no part
-    /// declares it.
+    /// data source, login, and the table that is shown with its key field. Its callers are 179's
+    /// CustomerExtSetupForm and 141's CustomerExtDForm and CustomerTableAction.
     /// </summary>
     public class CustomerDBLink
     {

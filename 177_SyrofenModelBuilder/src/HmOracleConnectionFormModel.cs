@@ -8,8 +8,8 @@ namespace Syrofen.ModelBuilder
     /// <summary>
     /// The values of the Oracle login (HmOracleConnectionForm): the connection given as an Oracle
     /// easy-connect string ("host:port/service", or the service name alone), the user, the password
-    /// and whether only the user's own tables are listed. Written from its callers (the Oracle source
-    /// and the model builder windows), as no part declares it.
+    /// and whether only the user's own tables are listed. Its callers are the Oracle source and the
+    /// model builder windows.
     /// </summary>
     public class HmOracleConnectionFormModel
     {

@@ -6,8 +6,8 @@ namespace Syrofen.ModelBuilder.Forms
 
     /// <summary>
     /// Lets the user pick one of the EC schemas an EC source offers (name, version, description),
-    /// starting on the schema already chosen. Written from its callers (DataExchangeForm's and
-    /// CustomerExtSetupForm's ShowAvailableECSchemas), as no part declares it.
+    /// starting on the schema already chosen. DataExchangeForm's and CustomerExtSetupForm's
+    /// ShowAvailableECSchemas open it.
     /// </summary>
     public class HmECSchemaSelectorForm : Form
     {

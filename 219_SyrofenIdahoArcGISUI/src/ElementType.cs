@@ -1,6 +1,5 @@
-// Written for the build: the element types that the tap, throttle control valve, turbine and linear-area
-// valve placement tools name (declared nowhere), each the water model's element type as 122's
-// DomainElementType numbers it.
+// The element types that the tap, throttle control valve, turbine and linear-area valve placement tools
+// name, each the water model's element type as 122's DomainElementType numbers it.
 using Syrofen.Domain;
 
 namespace Syrofen.Idaho.ArcGIS.UI

@@ -1,8 +1,7 @@
-// Written for the build: the element types that the placement tools and the link sketch's node and link
-// type commands (Change*Command) name (declared nowhere), each the water model's element type as 122's
-// DomainElementType numbers it. The names are another version's: PumpStation is the pump (the "Pump"
-// command's), LinearResistanceValve the valve with linear area change, DemandNode the junction, DrawTap the
-// tap and PressureReservoir the reservoir.
+// The element types that the placement tools and the link sketch's node and link type commands
+// (Change*Command) name, each the water model's element type as 122's DomainElementType numbers it. Of
+// the names, PumpStation is the pump (the "Pump" command's), LinearResistanceValve the valve with
+// linear area change, DemandNode the junction, DrawTap the tap and PressureReservoir the reservoir.
 using Syrofen.Domain;
 
 namespace Syrofen.Idaho.ArcGIS.UI

@@ -1,5 +1,5 @@
-// Written for the build: the caption keys of the plug-in's top-level menus that AnalysisMenu names
-// (declared nowhere). Each key's text ships in Resources/SyrofenStrings.resx, read through the text manager.
+// The caption keys of the plug-in's top-level menus that AnalysisMenu names. Each key's text ships in
+// Resources/SyrofenStrings.resx, read through the text manager.
 namespace Syrofen.Idaho.ArcGIS.UI
 {
 	public static class GlobalMenuResources

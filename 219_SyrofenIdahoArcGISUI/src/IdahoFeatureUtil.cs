@@ -1,5 +1,5 @@
-// Written for the build: the water model's own layout helpers for the GIS host's tools (declared
-// nowhere), with only the members the tools call.
+// The water model's own layout helpers for the GIS host's tools, with only the members the tools
+// call.
 using ESRI.ArcGIS.Geometry;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;

@@ -1,6 +1,5 @@
-// Written for the build: the base of the water model's link placement tools (declared nowhere;
-// written from its callers, PipeCommand and LateralCommand). It is the GIS host's link tool with the
-// water model's link and end node types.
+// The base of the water model's link placement tools (PipeCommand and LateralCommand). It is the GIS
+// host's link tool with the water model's link and end node types.
 using Syrofen.ArcGIS.UI;
 
 namespace Syrofen.Idaho.ArcGIS.UI

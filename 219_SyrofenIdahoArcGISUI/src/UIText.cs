@@ -1,6 +1,6 @@
-// Written for the build: the caption keys of the plug-in's analysis commands (declared nowhere; in the GIS
-// core's UI namespace, which every one of its callers imports, the fire flow constraints command too).
-// Each key's text ships in Resources/SyrofenStrings.resx, read through the text manager.
+// The caption keys of the plug-in's analysis commands (in the GIS core's UI namespace, which every one of
+// its callers imports, the fire flow constraints command too). Each key's text ships in
+// Resources/SyrofenStrings.resx, read through the text manager.
 namespace Syrofen.ArcGIS.UI
 {
 	public static class UIText

@@ -110,8 +110,7 @@ namespace Syrofen.Calculations.Zendadex.Tests
         /// A run's load (not a validation) of MH-1 draining to a wet well and MH-2 draining to the
         /// outfall: the solver reads the gravity sewer nodes index for index with the general nodes,
         /// so they hold the manholes' only (the readers keep them under key 100, which the loader
-        /// read while the manhole and wet well readers wrote under another key: mended), the wet
-        /// well's goes with the pressure sewer nodes, where the sub-network coordinator looks it up,
+        /// reads), the wet well's goes with the pressure sewer nodes, where the sub-network coordinator looks it up,
         /// and the global constraint is given for an analysis too (the engine reads its variant cover
         /// on every run).
         /// </summary>

@@ -143,17 +143,8 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         /// The run goes under the program's test permission, which the sewer engine's own licence
         /// check lets by (no licence is granted here); the pressure engine's licence check stays in
         /// force, so the pressure sub-network's load ends the run with an error: the scenario is
-        /// recorded as run with errors. Gaps on the way, mended: 098 handed the general nodes to the
-        /// outfall check that reads boundaries (an InvalidCastException), and 097's loader read the
-        /// sewer loading nodes under another key than its manhole and wet well readers wrote them,
-        /// mixed the wet wells' in with the gravity ones and gave the global constraint only to a
-        /// design run; 091's sewer pressure adapter read a pump's downstream link from the directed node
-        /// type, which holds no topology record in 139's schema (a NullReferenceException; the pump is a
-        /// point node there: the pressure pipe it starts is its downstream link), and its trials,
-        /// accuracy and pressure pipe fields under names this schema does not hold; 182's sub-network
-        /// finder listed every gravity part before the pressure parts, so the gravity part that the
-        /// pressure main feeds was routed before it. The run ends with the pressure engine's licence
-        /// refusal (PressureEngineNotValidLicenseInPlace).
+        /// recorded as run with errors. The run ends with the pressure engine's licence refusal
+        /// (PressureEngineNotValidLicenseInPlace).
         /// </summary>
         [Fact]
         public void TheGravityPartIsSolvedAndThePressurePartEndsTheRun()
@@ -190,11 +181,7 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         /// The sewer engine's validation of the pumped model whose suction pipe leaves the wet well
         /// a foot below its base: the engine's pressure pipe invert check warns of the pipe, and the
         /// validation ends with the notices it gathered. On the way the pressure sub-network is loaded
-        /// into the pressure engine (no licence is asked in a validation). Gaps on the way, mended:
-        /// 182's finder left the feeding wet well out of the pressure sub-network's nodes (the engine
-        /// refused the suction pipe's reference to an undefined node), 091's sewer adapter read the
-        /// wet well's invert, which 139's wet well does not hold (its base), and 139's schema held no
-        /// controls, which the adapter counts.
+        /// into the pressure engine (no licence is asked in a validation).
         /// </summary>
         [Fact]
         public void AValidationWarnsOfAPressurePipeBelowItsWetWellsBase()

@@ -21,9 +21,8 @@ namespace Syrofen.Drawing.Control.Tests
     // The docked quick graph panel (the drawing's quick graph command, the ribbon's View > Quick
     // Graph) is not made for the product 227 starts: StormSewerProductApplicationModel answers
     // SupportsQuickGraph false for HmiProduct 9 and 15, and the StormCAD description is
-    // HmiProductBeta.Melrevik (9), so the window makes no QuickGraphProxy (the first commit's own
-    // rule). The window's QuickGraph command opens the quick graph viewer window whatever the
-    // product, and that is what runs here.
+    // HmiProductBeta.Melrevik (9), so the window makes no QuickGraphProxy. The window's QuickGraph
+    // command opens the quick graph viewer window whatever the product, and that is what runs here.
     public class QuickGraphTests
     {
         /// <summary>

@@ -24,12 +24,12 @@ namespace Syrofen.Drawing.Control.Tests
         // and so through the drawing device's primitive drawing (SelectElements/SelectPolylines).
         // The OpenGL device picks in its native renderer (160's src/Native stand-in: no OpenGL
         // context here, InitializeDevice answers false), so the control binds the GDI device
-        // (158) instead, and the first commit's GDIPrimitiveDrawing answers every Select* call
-        // with no indices ("No support"). Nothing is started late or read under another name;
-        // picking under GDI would be a new feature of 158. The first commit holds no managed
-        // rectangle pick to join: the selection tool's and MultiSelectExInteraction's rectangles
-        // both take their candidates from SelectOnLayer, the first commit makes the GDI device
-        // only for print metafiles (GLDrawingControl.7's CreateMetafiles), and only the polygon
+        // (158) instead, and GDIPrimitiveDrawing answers every Select* call with no indices
+        // ("No support"). Nothing is started late or read under another name; picking under GDI
+        // would be a new feature of 158. The code holds no managed rectangle pick to join: the
+        // selection tool's and MultiSelectExInteraction's rectangles both take their candidates
+        // from SelectOnLayer, the GDI device is made only for print metafiles (GLDrawingControl's
+        // CreateMetafiles), and only the polygon
         // selections (PolygonSelectionTool, MultiSelectEx's polygon style) walk each layer's
         // DrawingObjects in managed code.
         [Fact(Skip = "open: picking goes through the drawing device; the OpenGL renderer (native, absent here) picks, and the GDI device the control draws with under Mono has no picking in the first commit (158's GDIPrimitiveDrawing.Select* answer 'No support'): the rectangle selects nothing")]

@@ -128,7 +128,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			return failure;
 		}
 
-		// The windows the core's base answered with its "not yet handled" box, which the water UI model now
+		// The windows that the core's base answers with its "not yet handled" box and the water UI model
 		// opens from the water forms: the unit demand command's unit demand editor, and the map's totalizing
 		// flow meters command's panel.
 		[Fact]

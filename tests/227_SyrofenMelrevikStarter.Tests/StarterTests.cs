@@ -91,7 +91,7 @@ namespace Syrofen.Melrevik.Starter.Tests
         // A new storm project is made, saved and closed in Main's order (204's start test runs the same on the
         // product's classes), and the command line gives the window its start-up file. The window's open then loads
         // the product's panels and opens the project: the profiles panel gets its broker from 131's SQLite
-        // connection, and the workspace tree's root reads its manager's label (both mended).
+        // connection, and the workspace tree's root reads its manager's label.
         [Fact]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {

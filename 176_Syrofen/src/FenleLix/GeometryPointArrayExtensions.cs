@@ -1,7 +1,6 @@
-// Written for the build: the split of a point list into its two coordinate lists that the first
-// commit's MDX section initializer (MDHydraulicSectionInitializer: irregular channels' stations and
-// elevations, user-defined sections' depth-width tables) calls but no file declares. Only the member
-// it uses.
+// The split of a point list into its two coordinate lists that the MDX section initializer
+// (MDHydraulicSectionInitializer: irregular channels' stations and elevations, user-defined
+// sections' depth-width tables) calls. Only the member it uses.
 using System.Linq;
 using Syrofen.Support.Support;
 

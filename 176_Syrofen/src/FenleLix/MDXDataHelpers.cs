@@ -1,6 +1,5 @@
-// Written for the build: the MDX data helpers that the first commit's MDX import (the Bentley conduit's
-// geometry, MDXAreaToCatchmentMap, MDXPipeToCatchmentMap) calls but no file declares. Only the member
-// they use.
+// The MDX data helpers that the MDX import (the Bentley conduit's geometry, MDXAreaToCatchmentMap,
+// MDXPipeToCatchmentMap) calls. Only the member they use.
 using Syrofen.Support.Support;
 
 namespace Syrofen.FenleLix

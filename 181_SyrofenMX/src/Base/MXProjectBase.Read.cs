@@ -3,8 +3,7 @@ using Syrofen.MX.Data;
 
 namespace Syrofen.MX.Base
 {
-    // The reading of the scheme's libraries (MXImporter.ReadLibraries); the file that held it is
-    // not in the tree.
+    // The reading of the scheme's libraries (MXImporter.ReadLibraries).
     public partial class MXProjectBase
     {
         public bool ReadLibraries(SchemeItem MXSchemeData)

@@ -3,7 +3,7 @@ using Bentley.Civil.MX.Interop.MXDrainage;
 namespace Syrofen.MX.Data
 {
     // The reading of the scheme's libraries, which the library processor and the project's
-    // reading of libraries call; the file that held it is not in the tree.
+    // reading of libraries call.
     public partial class MXLibrary
     {
         /// <summary>

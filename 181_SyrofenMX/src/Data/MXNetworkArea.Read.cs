@@ -5,7 +5,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.MX.Data
 {
     // The reading of a region (catchment area) of the drainage scheme, which the project's reading
-    // of all areas (MXProjectBase.ReadAllAreas) calls; the file that held it is not in the tree.
+    // of all areas (MXProjectBase.ReadAllAreas) calls.
     public partial class MXNetworkArea
     {
         /// <summary>

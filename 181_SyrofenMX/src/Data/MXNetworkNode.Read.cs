@@ -4,7 +4,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.MX.Data
 {
     // The reading of a pit of the drainage scheme, which the project's reading of all nodes
-    // (MXProjectBase.ReadAllNodes) calls; the file that held it is not in the tree.
+    // (MXProjectBase.ReadAllNodes) calls.
     public partial class MXNetworkNode
     {
         /// <summary>

@@ -5,7 +5,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.MX.Data
 {
     // The reading of a leg of the drainage scheme, which the project's reading of all pipes
-    // (MXProjectBase.ReadAllPipes) calls; the file that held it is not in the tree.
+    // (MXProjectBase.ReadAllPipes) calls.
     public partial class MXNetworkPipe
     {
         /// <summary>

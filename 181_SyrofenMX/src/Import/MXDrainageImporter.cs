@@ -6,7 +6,7 @@ namespace Syrofen.MX.Import
    /// The start of an MX drainage import: from the model file the user picked (.mmd), the file
    /// that stands for the MX project. The import form (204's MXImporterFormModel) lists the
    /// project's drainage schemes in the MXDRAINAGE folder beside that file and reads the style
-   /// folders from it. Written from its caller (204's ImportLandXMLAction).
+   /// folders from it. Its caller is 204's ImportLandXMLAction.
    /// </summary>
    public class MXDrainageImporter
    {

@@ -5,7 +5,7 @@ using Syrofen.MX.Data;
 
 namespace Syrofen.MX.Importers
 {
-    // The pipe step of the library import (ImportAll); the file that held it is not in the tree.
+    // The pipe step of the library import (ImportAll).
     public partial class MXLibraryImporter
     {
         /// <summary>

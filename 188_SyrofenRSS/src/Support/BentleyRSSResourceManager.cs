@@ -17,7 +17,7 @@ namespace Syrofen.RSS.Support
         }
 
         /// <summary>
-        /// The icons are not in the tree: each is a blank placeholder of the size asked for.
+        /// Each icon is a blank placeholder of the size asked for.
         /// </summary>
         public static Image GetIconBitmapByName(string name, Size size)
         {

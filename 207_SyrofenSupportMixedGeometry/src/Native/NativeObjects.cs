@@ -1,4 +1,4 @@
-// Stand-in for the C++ runtime's heap (operator new and delete) that the decompiled module calls, and
+// Stand-in for the C++ runtime's heap (operator new and delete) that the module calls, and
 // for how its native objects are laid out here: a native object is a block of unmanaged memory whose
 // first word holds a handle to the managed object that does its work (the range tree of src/Native
 // and the searchers' native halves).

@@ -1,6 +1,6 @@
-// Written for the build: the names of the plug-in's command images (namespace
-// Syrofen.Idaho.ArcGIS.UI.resources, declared nowhere). The images themselves are not shipped: the
-// commands' buttons are blank placeholders (ParentCommandBase.Bitmap).
+// The names of the plug-in's command images (namespace Syrofen.Idaho.ArcGIS.UI.resources). The
+// images themselves are not shipped: the commands' buttons are blank placeholders
+// (ParentCommandBase.Bitmap).
 namespace Syrofen.Idaho.ArcGIS.UI.resources
 {
 	public static class Bitmaps

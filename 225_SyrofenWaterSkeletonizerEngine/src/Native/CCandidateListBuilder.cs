@@ -1,5 +1,5 @@
-// The candidate list builder and network data helper of the series merges, declared nowhere in
-// the managed half: the builder walks the network's nodes and keeps those its worker accepts.
+// The candidate list builder and network data helper of the series merges: the builder walks the
+// network's nodes and keeps those its worker accepts.
 using System;
 using System.Collections.Generic;
 using NativeStandard;

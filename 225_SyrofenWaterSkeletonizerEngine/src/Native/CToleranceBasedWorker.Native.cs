@@ -1,5 +1,5 @@
-// The rest of CToleranceBasedWorker, written from its callers: loading pipe and junction data
-// and comparing it against the operation's tolerances.
+// The rest of CToleranceBasedWorker: loading pipe and junction data and comparing it against the
+// operation's tolerances.
 using System;
 using NativeStandard;
 

@@ -1,6 +1,6 @@
-// The rest of the workers' shared logic, written from the calls the managed half makes into its
-// native half: node types, emitters, demands, and the removal and addition of pipes and nodes in
-// both the data set and the in-memory network.
+// The rest of the workers' shared logic, the calls the managed half makes into its native half:
+// node types, emitters, demands, and the removal and addition of pipes and nodes in both the data
+// set and the in-memory network.
 using System.Collections.Generic;
 using NativeStandard;
 

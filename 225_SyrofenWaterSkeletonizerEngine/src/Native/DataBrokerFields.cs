@@ -1,8 +1,7 @@
 // The rest of the partial data brokers: the InitializeFields that each constructor calls and the
-// readers the workers use, written from their callers. Fields are resolved by the names the
-// water data set's schema gives them; a field that the data set's schema does not hold
-// (emitters, pipe check valves, reaction rates on a plain water model) resolves to null and
-// reads as its default.
+// readers the workers use. Fields are resolved by the names the water data set's schema gives
+// them; a field that the data set's schema does not hold (emitters, pipe check valves, reaction
+// rates on a plain water model) resolves to null and reads as its default.
 using System;
 using System.Collections;
 using NativeStandard;

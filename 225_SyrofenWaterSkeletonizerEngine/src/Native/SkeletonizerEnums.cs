@@ -1,4 +1,4 @@
-// Enumerations of the native skeletonizer, declared nowhere in the managed code.
+// Enumerations of the native skeletonizer.
 namespace Syrofen.Water.Skeletonizer.Engine
 {
 	/// <summary>

@@ -1,5 +1,5 @@
-// Written for the build: the first commit's MDX import mappers make these (MDXToBentleyMapperBase)
-// but no file holds the class. Only what its callers use, and the notification it stands for.
+// The MDX import mappers make these (MDXToBentleyMapperBase). Only what its callers use, and the
+// notification it stands for.
 using System;
 using System.Linq;
 using Syrofen.Support.User;

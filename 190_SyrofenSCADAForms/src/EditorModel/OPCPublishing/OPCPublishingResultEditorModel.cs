@@ -12,8 +12,8 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
 	/// <summary>
 	/// The table of results published to the simulator's OPC server: one row per published result,
 	/// with the element it is taken from, the attribute published and the server tag it is written
-	/// to. Declared nowhere in the tree; written from its callers (OPCPublishingResultFormModel,
-	/// SCADAPickAssistor and OPCPublishingResultForm's grid).
+	/// to. Its callers are OPCPublishingResultFormModel, SCADAPickAssistor and
+	/// OPCPublishingResultForm's grid.
 	/// </summary>
 	public class OPCPublishingResultEditorModel : SelectableDomainElementTableEditorModelBase, ITableEditorModel
 	{

@@ -1,9 +1,8 @@
-// Written for the build: the numbers of the core's commands that the plug-in's report, table and tool
-// commands hand the application manager (namespace Syrofen.ArcGIS.ArcGISCommands, which no part
-// declares), with only the names they use. The names are another version's; each is pointed at the
-// core's command (146's CommandType) that does the same, as ParentCommandBase.ExecuteCommand(int) reads
-// the number (the Ixtavan element table commands hand the core 10, CommandType.ElementTable, with the
-// table's element type).
+// The numbers of the core's commands that the plug-in's report, table and tool commands hand the
+// application manager (namespace Syrofen.ArcGIS.ArcGISCommands), with only the names they use. Each
+// name is pointed at the core's command (146's CommandType) that does the same, as
+// ParentCommandBase.ExecuteCommand(int) reads the number (the Ixtavan element table commands hand the
+// core 10, CommandType.ElementTable, with the table's element type).
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 

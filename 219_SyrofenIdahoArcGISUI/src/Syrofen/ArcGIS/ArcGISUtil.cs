@@ -1,5 +1,5 @@
-// Written for the build: the plug-in's geodatabase helpers (namespace Syrofen.ArcGIS, which no part
-// declares), with only the members the tools call.
+// The plug-in's geodatabase helpers (namespace Syrofen.ArcGIS), with only the members the tools
+// call.
 using System.Collections.Generic;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;

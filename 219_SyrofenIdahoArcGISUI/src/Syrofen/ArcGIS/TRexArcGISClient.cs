@@ -1,8 +1,8 @@
-// Written for the build: the terrain extractor's client inside the GIS host (namespace Syrofen.ArcGIS,
-// which no part declares), from its caller, the TRex command, which hands a new one to the core that
-// opens the terrain extractor (211's wizard). On 211's ArcGIS client base it offers the host's terrain
-// sources after the core ones; here it answers what the base asks of the host: the model's spatial
-// reference (the host map's) and the feature classes of the project's geodatabase.
+// The terrain extractor's client inside the GIS host (namespace Syrofen.ArcGIS). Its caller is the
+// TRex command, which hands a new one to the core that opens the terrain extractor (211's wizard). On
+// 211's ArcGIS client base it offers the host's terrain sources after the core ones; here it answers
+// what the base asks of the host: the model's spatial reference (the host map's) and the feature
+// classes of the project's geodatabase.
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
 using Syrofen.Framework.Application;

@@ -1,8 +1,8 @@
-// Written for the build: the core's application commands that the plug-in's tools commands hand the
-// application manager by number (Syrofen.Support.ApplicationCommands, declared nowhere), with only the
-// names they use. The names are another version's; each is pointed at the core's command (146's
-// CommandType) that does the same, as ParentCommandBase.ExecuteCommand(int) reads the number. It sits
-// here, not in 059 (which holds Syrofen.Support), because its numbers are 146's.
+// The core's application commands that the plug-in's tools commands hand the application manager by
+// number (Syrofen.Support.ApplicationCommands), with only the names they use. Each name is pointed at
+// the core's command (146's CommandType) that does the same, as ParentCommandBase.ExecuteCommand(int)
+// reads the number. It sits here, not in 059 (which holds Syrofen.Support), because its numbers are
+// 146's.
 using Syrofen.Framework.Application;
 
 namespace Syrofen.Support

@@ -1,6 +1,5 @@
-// Written for the build: the fixed-column field values of the SWS and SEC files, which the first
-// commit's FenleLixPipe, FenleLixSECConduitDef and FenleLixCalcOptions use but no file holds; they
-// implement the first commit's IFenleLixField. Only the members they use.
+// The fixed-column field values of the SWS and SEC files, which FenleLixPipe, FenleLixSECConduitDef
+// and FenleLixCalcOptions use; they implement IFenleLixField. Only the members they use.
 using System;
 using System.Globalization;
 using Syrofen.Support.Units;

@@ -1,6 +1,5 @@
-// Written for the build: the SWS file reader that the first commit's SWS import
-// (FenleLixFileImporter) calls but no file declares. It reads the file as FenleLixFileWriter
-// writes it (see there), and the SEC cross-section file it names through the first commit's
+// The SWS file reader that the SWS import (FenleLixFileImporter) calls. It reads the file as
+// FenleLixFileWriter writes it (see there), and the SEC cross-section file it names through
 // FenleLixSECFileReader.
 using System;
 using System.Collections.Generic;

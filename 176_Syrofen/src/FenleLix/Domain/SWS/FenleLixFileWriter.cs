@@ -1,6 +1,5 @@
-// Written for the build: the SWS file writer that the first commit's SWS export
-// (FenleLixSWSFileExporter) calls but no file declares. It writes the file as FenleLixFileReader
-// reads it:
+// The SWS file writer that the SWS export (FenleLixSWSFileExporter) calls. It writes the file as
+// FenleLixFileReader reads it:
 //   the calculation option lines (FenleLixCalcOptions, space-separated values), one after another;
 //   a line naming the SEC cross-section file (quoted, beside the SWS file; empty when there is none);
 //   one line per pipe: its columns in FenleLixPipeFieldType order, comma-separated (a column that no

@@ -1,6 +1,6 @@
-// Written for the build: the SWS file (the FenleLix pipe network file), which the first commit's SWS
-// import (FenleLixFileImporter) reads and its SWS export (FenleLixDataToFenleLixSWSFileProcessor,
-// FenleLixSWSFileExporter) fills and writes, but which no file declares. Only the members they use.
+// The SWS file (the FenleLix pipe network file), which the SWS import (FenleLixFileImporter) reads
+// and the SWS export (FenleLixDataToFenleLixSWSFileProcessor, FenleLixSWSFileExporter) fills and
+// writes. Only the members they use.
 using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Domain.StormSewer;

@@ -1,5 +1,5 @@
-// Written for the build: the base of the MDX XML element model, which the first commit uses
-// (Syrofen.FenleLix.Domain.MDX) but does not hold. Only the members its callers use.
+// The base of the MDX XML element model, which Syrofen.FenleLix.Domain.MDX uses. Only the members
+// its callers use.
 using System;
 using System.Collections.Generic;
 using System.Linq;

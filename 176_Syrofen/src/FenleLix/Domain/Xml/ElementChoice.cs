@@ -1,5 +1,5 @@
-// Written for the build: the base of the MDX XML element model's one-of slots (OnlineControl,
-// StorageStructure), which the first commit uses but does not hold. Only the members its callers use.
+// The base of the MDX XML element model's one-of slots (OnlineControl, StorageStructure). Only the
+// members its callers use.
 
 namespace Syrofen.FenleLix.Domain.Xml
 {

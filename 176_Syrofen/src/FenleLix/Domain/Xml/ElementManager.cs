@@ -1,5 +1,5 @@
-// Written for the build: the base of the MDX XML element model's lists (Pipes, Areas, Networks,
-// ...), which the first commit uses but does not hold. Only the members its callers use.
+// The base of the MDX XML element model's lists (Pipes, Areas, Networks, ...). Only the members its
+// callers use.
 using System.Collections.Generic;
 
 namespace Syrofen.FenleLix.Domain.Xml

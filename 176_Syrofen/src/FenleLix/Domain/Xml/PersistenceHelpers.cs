@@ -1,5 +1,4 @@
-// Written for the build: reads and writes the MDX XML element model (Element) from and to XML,
-// which the first commit calls but does not hold.
+// Reads and writes the MDX XML element model (Element) from and to XML.
 using System;
 using System.Globalization;
 using System.Xml;

@@ -1,7 +1,7 @@
-// Written for the build: the export's conduit loader, which MDDataLoaderFactory makes and the
-// export processors read (GetElement), but no file of the first commit holds. Only what its
-// callers use: it loads one conduit with its end nodes, section, inverts, catchments and loads, and
-// for the SWS export (which holds other sections) the cross-section file of the non-circular ones.
+// The export's conduit loader, which MDDataLoaderFactory makes and the export processors read
+// (GetElement). Only what its callers use: it loads one conduit with its end nodes, section,
+// inverts, catchments and loads, and for the SWS export (which holds other sections) the
+// cross-section file of the non-circular ones.
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.FenleLix.Domain.Bentley2;

@@ -1,8 +1,8 @@
-// Written for the build: the base of the plug-in's project renderer (namespace Syrofen.ArcGIS.UI, which no
-// part declares), with only the members its callers use. The view menu's project rendering command puts
-// one on each of the project's layers over the renderer the layer had, and takes it off again; whether it
-// is installed, marks inactive elements and shows flow arrows is shared by all (the view menu's check
-// marks). The host draws the layers through it (its drawing calls are not stood in here).
+// The base of the plug-in's project renderer (namespace Syrofen.ArcGIS.UI), with only the members its
+// callers use. The view menu's project rendering command puts one on each of the project's layers over the
+// renderer the layer had, and takes it off again; whether it is installed, marks inactive elements and
+// shows flow arrows is shared by all (the view menu's check marks). The host draws the layers through it
+// (its drawing calls are not stood in here).
 using ESRI.ArcGIS.Carto;
 
 namespace Syrofen.ArcGIS.UI

@@ -1,7 +1,7 @@
-// Written for the build: the sign-in button of the GIS host's toolbar (namespace Syrofen.ArcGIS.UI,
-// which no part declares), from its caller, the sign-in command, which makes it with the core's owner
-// window and the drop-down holding the sign-in client's control: a click drops that down below it (the
-// button sits in the host's toolbar, inside the owner window).
+// The sign-in button of the GIS host's toolbar (namespace Syrofen.ArcGIS.UI). Its caller is the
+// sign-in command, which makes it with the core's owner window and the drop-down holding the sign-in
+// client's control: a click drops that down below it (the button sits in the host's toolbar, inside
+// the owner window).
 using System.Windows.Forms;
 
 namespace Syrofen.ArcGIS.UI

@@ -1,6 +1,6 @@
-// Written for the build: the GIS core's own commands that the plug-in's commands hand to the application
-// manager through ParentCommandBase.ExecuteArcGISCommand (namespace Syrofen.ArcGIS.UI, which no part
-// declares), with only the names the commands use. The core reads the number.
+// The GIS core's own commands that the plug-in's commands hand to the application manager through
+// ParentCommandBase.ExecuteArcGISCommand (namespace Syrofen.ArcGIS.UI), with only the names the commands
+// use. The core reads the number.
 namespace Syrofen.ArcGIS.UI
 {
 	public enum ArcGISCommandType

@@ -1,7 +1,6 @@
-// Written for the build: the base of the plug-in's layer symbology command (namespace Syrofen.ArcGIS.UI,
-// which no part declares), with only the members its callers use. It shows the core's element symbology
-// panel, where the colour coding of the element layers is set, as the core's docking requests show its
-// other panels.
+// The base of the plug-in's layer symbology command (namespace Syrofen.ArcGIS.UI), with only the members
+// its callers use. It shows the core's element symbology panel, where the colour coding of the element
+// layers is set, as the core's docking requests show its other panels.
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
 

@@ -1,8 +1,7 @@
-// Written for the build: the base of the plug-in's create selection set command (namespace
-// Syrofen.ArcGIS.UI, which no part declares), with only the members its callers use. The edit tool's
-// shortcut menu offers it: the elements selected in the host's map become a new selection set of the
-// project, named in the core's dialog, as the drawing's shortcut menu makes one (ISelectionSetInteraction
-// of the core's domain manager).
+// The base of the plug-in's create selection set command (namespace Syrofen.ArcGIS.UI), with only
+// the members its callers use. The edit tool's shortcut menu offers it: the elements selected in the
+// host's map become a new selection set of the project, named in the core's dialog, as the drawing's
+// shortcut menu makes one (ISelectionSetInteraction of the core's domain manager).
 using Syrofen.Framework.Application;
 
 namespace Syrofen.ArcGIS.UI

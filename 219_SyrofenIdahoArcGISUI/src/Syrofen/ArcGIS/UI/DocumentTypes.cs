@@ -1,8 +1,8 @@
-// Written for the build: the element tables that the ElementTables* commands ask the core to open with
-// its command 10 (namespace Syrofen.ArcGIS.UI, declared nowhere). Each table's number is the water
-// model's element type it lists, as 122's DomainElementType numbers it (the fire flow node's table command
-// hands the core 53, the fire flow node's type). The flushing report lists the flushing areas (the
-// core's element tables track its report under that type).
+// The element tables that the ElementTables* commands ask the core to open with its command 10
+// (namespace Syrofen.ArcGIS.UI). Each table's number is the water model's element type it lists, as
+// 122's DomainElementType numbers it (the fire flow node's table command hands the core 53, the fire
+// flow node's type). The flushing report lists the flushing areas (the core's element tables track its
+// report under that type).
 using Syrofen.Domain;
 
 namespace Syrofen.ArcGIS.UI

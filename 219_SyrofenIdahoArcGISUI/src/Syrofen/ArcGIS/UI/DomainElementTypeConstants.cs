@@ -1,7 +1,7 @@
-// Written for the build: the element type ids that the valve, hydrant and hydropneumatic tank placement
-// tools and the edit tool's shortcut menu name (namespace Syrofen.ArcGIS.UI, declared nowhere; another
-// list than 122's enum of the same name, which holds drawing-domain ids). Each id is the water model's
-// element type, as 122's DomainElementType numbers it.
+// The element type ids that the valve, hydrant and hydropneumatic tank placement tools and the edit
+// tool's shortcut menu name (namespace Syrofen.ArcGIS.UI; another list than 122's enum of the same
+// name, which holds drawing-domain ids). Each id is the water model's element type, as 122's
+// DomainElementType numbers it.
 using Syrofen.Domain;
 
 namespace Syrofen.ArcGIS.UI

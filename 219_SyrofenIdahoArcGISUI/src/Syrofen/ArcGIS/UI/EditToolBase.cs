@@ -1,9 +1,9 @@
-// Written for the build: the base of the plug-in's edit tool (namespace Syrofen.ArcGIS.UI, which no part
-// declares), with only the members its callers use (EditToolCommand, ReconnectCommand). While the tool is
-// current, a left click selects the feature under it in the host's map and a left drag the features in
-// the rectangle; the tool's shortcut menu offers the commands that fit the selection, and the reconnect
-// command makes the next click on a node the new end of the selected link (the end nearer where the menu
-// was opened), through the core's domain manager.
+// The base of the plug-in's edit tool (namespace Syrofen.ArcGIS.UI), with only the members its callers
+// use (EditToolCommand, ReconnectCommand). While the tool is current, a left click selects the feature
+// under it in the host's map and a left drag the features in the rectangle; the tool's shortcut menu
+// offers the commands that fit the selection, and the reconnect command makes the next click on a node
+// the new end of the selected link (the end nearer where the menu was opened), through the core's domain
+// manager.
 using System;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;

@@ -1,7 +1,7 @@
-// Written for the build: the menu-item ids that the plug-in's analysis commands hand to the core
-// through ParentCommandBase.ExecuteCommand(int). No part declares it. The core reads the number as
-// its CommandType value (as the commands that pass a bare number show: 114 is
-// PostCalculationProcessor, 101 ClearHighlight), so each id is the value of the core's command.
+// The menu-item ids that the plug-in's analysis commands hand to the core through
+// ParentCommandBase.ExecuteCommand(int). The core reads the number as its CommandType value (as
+// the commands that pass a bare number show: 114 is PostCalculationProcessor, 101 ClearHighlight),
+// so each id is the value of the core's command.
 using Syrofen.Framework.Application;
 
 namespace Syrofen.ArcGIS.UI

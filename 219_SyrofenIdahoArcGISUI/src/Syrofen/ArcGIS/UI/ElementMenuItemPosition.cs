@@ -1,7 +1,7 @@
-// Written for the build: the positions of the select-by-element menu's items and the menu's item count
-// (namespace Syrofen.ArcGIS.UI, declared nowhere), with only the names SelectByElementMenu uses. The
-// menu casts each position the host asks for to ElementMenuItemPosition, so the members stand in the
-// order of its cases, from 0; the count is the number of its cases.
+// The positions of the select-by-element menu's items and the menu's item count (namespace
+// Syrofen.ArcGIS.UI), with only the names SelectByElementMenu uses. The menu casts each position the
+// host asks for to ElementMenuItemPosition, so the members stand in the order of its cases, from 0;
+// the count is the number of its cases.
 namespace Syrofen.ArcGIS.UI
 {
 	public enum ElementMenuItemPosition

@@ -1,7 +1,7 @@
-// Written for the build: the items of the GIS core's select-by-element menu that the SelectByElement*
-// commands hand the core with ArcGISCommandType.WaterGEMS (namespace Syrofen.ArcGIS.UI, declared nowhere).
-// Each item's number is the water model's element type it selects, as 122's DomainElementType numbers it
-// (the air valve and check valve commands hand the core the same ids with SelectByElement).
+// The items of the GIS core's select-by-element menu that the SelectByElement* commands hand the core with
+// ArcGISCommandType.WaterGEMS (namespace Syrofen.ArcGIS.UI). Each item's number is the water model's
+// element type it selects, as 122's DomainElementType numbers it (the air valve and check valve commands
+// hand the core the same ids with SelectByElement).
 using Syrofen.Domain;
 
 namespace Syrofen.ArcGIS.UI

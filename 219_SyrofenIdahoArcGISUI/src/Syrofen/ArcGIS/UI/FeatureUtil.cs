@@ -1,6 +1,6 @@
-// Written for the build: the layout of model elements from the GIS host's tools (namespace
-// Syrofen.ArcGIS.UI, which no part declares), with only the members the tools call. Elements are laid
-// out in the model through the core's domain manager, on the project the core has open.
+// The layout of model elements from the GIS host's tools (namespace Syrofen.ArcGIS.UI), with only the
+// members the tools call. Elements are laid out in the model through the core's domain manager, on
+// the project the core has open.
 using System;
 using System.Collections.Generic;
 using ESRI.ArcGIS.Geometry;

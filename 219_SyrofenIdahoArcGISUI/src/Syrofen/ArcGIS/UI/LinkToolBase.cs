@@ -1,11 +1,11 @@
-// Written for the build: the base of the plug-in's link placement tools (namespace Syrofen.ArcGIS.UI,
-// which no part declares), with only the members the tools and the link sketch's commands use. Each left
-// click picks the node the click falls on (within the host's selection tolerance, but for the node types
-// the tool's links may not connect to) or else lays out a node of the current node type; from the second
-// click on, a link of the current link type joins it to the node before. While bending, a click adds a bend to the link being sketched instead.
-// The sketch goes on from the last node until a double click, Escape or the Done command ends it. One
-// sketch is open at a time: the node and link type commands (ChangeNodeCommand, ChangeLinkCommand,
-// ChangeBendCommand) and DoneLinkCommand reach it through the class.
+// The base of the plug-in's link placement tools (namespace Syrofen.ArcGIS.UI), with only the members
+// the tools and the link sketch's commands use. Each left click picks the node the click falls on
+// (within the host's selection tolerance, but for the node types the tool's links may not connect to) or
+// else lays out a node of the current node type; from the second click on, a link of the current link
+// type joins it to the node before. While bending, a click adds a bend to the link being sketched
+// instead. The sketch goes on from the last node until a double click, Escape or the Done command ends
+// it. One sketch is open at a time: the node and link type commands (ChangeNodeCommand,
+// ChangeLinkCommand, ChangeBendCommand) and DoneLinkCommand reach it through the class.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,7 +1,7 @@
-// Written for the build: the base of the plug-in's merge nodes in close proximity command (namespace
-// Syrofen.ArcGIS.UI, which no part declares), with only the members its callers use. On the one node
-// selected in the host's map it opens the core's merge tool (146's MergeNodesInCloseProximityTool), as the
-// drawing's shortcut menu does; the product says which element types it is enabled for.
+// The base of the plug-in's merge nodes in close proximity command (namespace Syrofen.ArcGIS.UI),
+// with only the members its callers use. On the one node selected in the host's map it opens the
+// core's merge tool (146's MergeNodesInCloseProximityTool), as the drawing's shortcut menu does; the
+// product says which element types it is enabled for.
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;

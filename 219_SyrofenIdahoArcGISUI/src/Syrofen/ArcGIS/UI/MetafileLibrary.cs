@@ -1,7 +1,7 @@
-// Written for the build: the picture of a region of the host's map that the plug-in hands the core's
-// reports and flushing manager as their GetMetafileFromBoundsCallback (namespace Syrofen.ArcGIS.UI, which
-// no part declares). Inside the GIS host the network is drawn by the host, so the region is drawn by the
-// map document's active view into a metafile, as the product's own drawing does with its network.
+// The picture of a region of the host's map that the plug-in hands the core's reports and flushing
+// manager as their GetMetafileFromBoundsCallback (namespace Syrofen.ArcGIS.UI). Inside the GIS host the
+// network is drawn by the host, so the region is drawn by the map document's active view into a metafile,
+// as the product's own drawing does with its network.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

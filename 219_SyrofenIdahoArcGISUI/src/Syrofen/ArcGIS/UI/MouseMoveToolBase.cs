@@ -1,7 +1,6 @@
-// Written for the build: the base of the plug-in's mouse move tool (namespace Syrofen.ArcGIS.UI, which no
-// part declares), from its caller, which adds only a COM identity, and from the product's mouse move: while
-// the product follows the mouse over the model (IFeatureManager.DoMouseMove: the contour tip window shows
-// the contoured value under the pointer), the GIS core keeps the product's mouse move
+// The base of the plug-in's mouse move tool (namespace Syrofen.ArcGIS.UI); its caller adds only a COM
+// identity. While the product follows the mouse over the model (IFeatureManager.DoMouseMove: the contour
+// tip window shows the contoured value under the pointer), the GIS core keeps the product's mouse move
 // (ArcGISFeatureManager.CurrentMouseMove, in 075) and makes this tool current. As the drawing's mouse move
 // interaction does, each move over the map hands the mouse move the point under the pointer in the model's
 // coordinates (feet: an SI project's map is in meters); clicks are ignored.

@@ -1,6 +1,6 @@
-// Written for the build: the base of the plug-in's node placement tools (namespace Syrofen.ArcGIS.UI,
-// which no part declares), with only the members the tools use. The host makes the tool current and
-// hands it the map's mouse events; a left click lays out a node of the tool's element type there.
+// The base of the plug-in's node placement tools (namespace Syrofen.ArcGIS.UI), with only the members
+// the tools use. The host makes the tool current and hands it the map's mouse events; a left click
+// lays out a node of the tool's element type there.
 using System;
 using System.Windows.Forms;
 using ESRI.ArcGIS.ArcMapUI;

@@ -1,6 +1,6 @@
-// Written for the build: the base of the plug-in's ArcMap commands (namespace Syrofen.ArcGIS.UI, which no
-// part declares), with only the members the commands use. A command is an ArcMap ICommand whose caption
-// comes from the string table and whose click forwards to the core through the parent form's UI model.
+// The base of the plug-in's ArcMap commands (namespace Syrofen.ArcGIS.UI), with only the members the
+// commands use. A command is an ArcMap ICommand whose caption comes from the string table and whose click
+// forwards to the core through the parent form's UI model.
 using System;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.SystemUI;

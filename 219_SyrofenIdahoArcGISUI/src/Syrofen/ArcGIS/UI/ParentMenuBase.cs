@@ -1,6 +1,6 @@
-// Written for the build: the base of the plug-in's ArcMap menus (namespace Syrofen.ArcGIS.UI, which no
-// part declares), with only the members the menus use. A menu is an ArcMap IMenuDef: the host asks it for
-// ItemCount items through GetItemInfo, each naming a command or submenu by its ProgId.
+// The base of the plug-in's ArcMap menus (namespace Syrofen.ArcGIS.UI), with only the members the menus
+// use. A menu is an ArcMap IMenuDef: the host asks it for ItemCount items through GetItemInfo, each
+// naming a command or submenu by its ProgId.
 using ESRI.ArcGIS.SystemUI;
 
 namespace Syrofen.ArcGIS.UI

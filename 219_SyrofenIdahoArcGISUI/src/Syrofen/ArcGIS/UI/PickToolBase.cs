@@ -1,10 +1,10 @@
-// Written for the build: the base of the plug-in's select tools (namespace Syrofen.ArcGIS.UI, which no
-// part declares), with only the members its building callers use. While the GIS core runs a pick for the
-// product, its select tool is current; the tool's shortcut menu offers Cancel (a single pick) or Done (a
-// multiple pick); the menu's commands (CancelSelectionCommand, DoneSelectionCommand) set the flag, which
-// the tool reads once the menu closes, and the tool then ends the core's current pick
-// (ArcGISFeatureManager.CurrentPicker, in 075). A tool that selects by rectangle starts a drag where the
-// left button goes down (OnMouseDownMultiSelect); the host draws the rectangle as the mouse moves.
+// The base of the plug-in's select tools (namespace Syrofen.ArcGIS.UI), with only the members its
+// building callers use. While the GIS core runs a pick for the product, its select tool is current; the
+// tool's shortcut menu offers Cancel (a single pick) or Done (a multiple pick); the menu's commands
+// (CancelSelectionCommand, DoneSelectionCommand) set the flag, which the tool reads once the menu
+// closes, and the tool then ends the core's current pick (ArcGISFeatureManager.CurrentPicker, in 075). A
+// tool that selects by rectangle starts a drag where the left button goes down (OnMouseDownMultiSelect);
+// the host draws the rectangle as the mouse moves.
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.SystemUI;

@@ -1,9 +1,8 @@
-// Written for the build: the base of the plug-in's polygon placement tools (namespace Syrofen.ArcGIS.UI,
-// which no part declares), with only the members the tools and the sketch's Done and Delete commands use.
-// Each left click adds a vertex to the sketch; the sketch's shortcut menu finishes it (DonePolygonCommand,
-// from three vertices on), laying out a polygon element of the tool's type through the core's domain
-// manager, or discards it (DeletePolygonCommand). One sketch is open at a time, so the commands reach it
-// through the class.
+// The base of the plug-in's polygon placement tools (namespace Syrofen.ArcGIS.UI), with only the members
+// the tools and the sketch's Done and Delete commands use. Each left click adds a vertex to the sketch;
+// the sketch's shortcut menu finishes it (DonePolygonCommand, from three vertices on), laying out a
+// polygon element of the tool's type through the core's domain manager, or discards it
+// (DeletePolygonCommand). One sketch is open at a time, so the commands reach it through the class.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,7 +1,7 @@
-// Written for the build: the base of the plug-in's reverse link command (namespace Syrofen.ArcGIS.UI, which
-// no part declares), with only the members its callers use. The edit tool's shortcut menu offers it on the
-// one link selected in the host's map; the core's domain manager swaps the link's start and stop nodes (and
-// turns its points round), as the drawing's reverse does.
+// The base of the plug-in's reverse link command (namespace Syrofen.ArcGIS.UI), with only the members its
+// callers use. The edit tool's shortcut menu offers it on the one link selected in the host's map; the
+// core's domain manager swaps the link's start and stop nodes (and turns its points round), as the
+// drawing's reverse does.
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 

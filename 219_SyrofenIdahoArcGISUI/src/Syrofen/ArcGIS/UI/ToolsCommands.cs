@@ -1,6 +1,6 @@
-// Written for the build: the GIS core's tools commands as the plug-in's own code runs them outside a
-// command (namespace Syrofen.ArcGIS.UI, which no part declares), with only the member its caller uses
-// (IdahoProjectCommands, after an import). The core runs them by their ArcGISCommandType number.
+// The GIS core's tools commands as the plug-in's own code runs them outside a command (namespace
+// Syrofen.ArcGIS.UI), with only the member its caller uses (IdahoProjectCommands, after an import).
+// The core runs them by their ArcGISCommandType number.
 using System;
 
 namespace Syrofen.ArcGIS.UI

@@ -1,7 +1,6 @@
-// Written for the build: the base of the plug-in's commands whose toolbar item is a control of their own
-// (namespace Syrofen.ArcGIS.UI, which no part declares), with only the members its command (the sign-in
-// button) uses: an ArcMap ICommand that is a user control, whose Controls the command fills when the
-// host creates it.
+// The base of the plug-in's commands whose toolbar item is a control of their own (namespace
+// Syrofen.ArcGIS.UI), with only the members its command (the sign-in button) uses: an ArcMap ICommand
+// that is a user control, whose Controls the command fills when the host creates it.
 using System.Windows.Forms;
 using ESRI.ArcGIS.SystemUI;
 

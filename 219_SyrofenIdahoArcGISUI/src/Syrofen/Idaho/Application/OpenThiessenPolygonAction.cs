@@ -1,5 +1,5 @@
-// Written for the build: the water product's Thiessen polygon tool inside the GIS host, which the plug-in's
-// Thiessen polygon command asks the core for (CommandType.ThiessenPolygon); the storm product's own action
+// The water product's Thiessen polygon tool inside the GIS host, which the plug-in's Thiessen polygon
+// command asks the core for (CommandType.ThiessenPolygon); the storm product's own action
 // opens its tool the same way. The GIS host's generator is 075's (HThiessenPolygon), which reads the nodes
 // from the model and writes the polygons into the project's geodatabase itself.
 using System.Collections;

@@ -1,10 +1,9 @@
-// Written for the build: the water product's parent form UI model, as the plug-in's dockable windows
-// and commands reach it inside the GIS host (namespace Syrofen.Idaho.Application, which no part
-// declares), with only the members they use: its parent form model, the docking proxies of the
-// water panels that the graphical base does not hold, whether the active scenario has results, and
-// the water windows and panels that the component and map commands open (217's). It
-// is one of the water products' parent form UI models (217's base), which 217's actions ask for. The
-// water product that derives from it is not in the first commit.
+// The water product's parent form UI model, as the plug-in's dockable windows and commands reach it
+// inside the GIS host (namespace Syrofen.Idaho.Application), with only the members they use: its
+// parent form model, the docking proxies of the water panels that the graphical base does not hold,
+// whether the active scenario has results, and the water windows and panels that the component and
+// map commands open (217's). It is one of the water products' parent form UI models (217's base),
+// which 217's actions ask for.
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Application;

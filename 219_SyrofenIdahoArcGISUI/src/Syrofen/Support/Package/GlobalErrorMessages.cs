@@ -1,6 +1,6 @@
-// Written for the build: the text keys of the error messages that the plug-in's analysis commands show
-// (namespace Syrofen.Support.Package, which the commands name and no part declares). Each key's text
-// ships in Resources/SyrofenStrings.resx, read through the text manager.
+// The text keys of the error messages that the plug-in's analysis commands show (namespace
+// Syrofen.Support.Package, which the commands name). Each key's text ships in
+// Resources/SyrofenStrings.resx, read through the text manager.
 namespace Syrofen.Support.Package
 {
 	public static class GlobalErrorMessages

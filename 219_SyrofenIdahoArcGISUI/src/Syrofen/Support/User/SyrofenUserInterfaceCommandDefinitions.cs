@@ -1,8 +1,7 @@
-// Written for the build: the core's user interface commands that the plug-in's publish, Thiessen polygon and
-// tank curve commands hand the application manager by number (Syrofen.Support.User.
-// SyrofenUserInterfaceCommandDefinitions, declared nowhere), with only the names they use. The names are
-// another version's; each is pointed at the core's command (146's CommandType) that does the same, as
-// ParentCommandBase.ExecuteCommand(int) reads the number. It sits here, not in 059 (which holds
+// The core's user interface commands that the plug-in's publish, Thiessen polygon and tank curve commands
+// hand the application manager by number (Syrofen.Support.User.SyrofenUserInterfaceCommandDefinitions), with
+// only the names they use. Each name is pointed at the core's command (146's CommandType) that does the
+// same, as ParentCommandBase.ExecuteCommand(int) reads the number. It sits here, not in 059 (which holds
 // Syrofen.Support.User), because its numbers are 146's.
 using Syrofen.Framework.Application;
 

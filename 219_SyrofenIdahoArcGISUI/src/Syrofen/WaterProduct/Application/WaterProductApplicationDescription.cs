@@ -1,7 +1,6 @@
-// Written for the build: the water product's application description (namespace
-// Syrofen.WaterProduct.Application, which no part declares), as the plug-in's database import command reads
-// it from the core's application model: its lead file extension and application name, which the framework's
-// description gives. The water product that derives from it is not in the first commit.
+// The water product's application description (namespace Syrofen.WaterProduct.Application), as the
+// plug-in's database import command reads it from the core's application model: its lead file extension and
+// application name, which the framework's description gives.
 using System;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;

@@ -1,7 +1,6 @@
-// Written for the build: the water product's parent form model (namespace
-// Syrofen.WaterProduct.Application, which no part declares), with only what the plug-in's callers use:
-// the selection and search event channels it keeps as every parent form model does. The water product
-// that derives from it is not in the first commit.
+// The water product's parent form model (namespace Syrofen.WaterProduct.Application), with only what
+// the plug-in's callers use: the selection and search event channels it keeps as every parent form
+// model does.
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Application;
 

@@ -1,8 +1,7 @@
-// Written for the build: the water model's own core commands that its GIS host commands hand the
-// application manager by number (namespace Syrofen.WaterGEMS.ArcGIS.UI, declared nowhere), with only the
-// names they use. The names are another version's; each is pointed at the core's command (146's
-// CommandType) that does the same (the copy commands by their captions: copying calculation files to and
-// from the project directory).
+// The water model's own core commands that its GIS host commands hand the application manager by number
+// (namespace Syrofen.WaterGEMS.ArcGIS.UI), with only the names they use. Each name is pointed at the
+// core's command (146's CommandType) that does the same (the copy commands by their captions: copying
+// calculation files to and from the project directory).
 using Syrofen.Framework.Application;
 
 namespace Syrofen.WaterGEMS.ArcGIS.UI

@@ -1,6 +1,6 @@
-// Written for the build: declared nowhere, written from its caller (FenleLixFileImporter, which
-// hands it the SWS file and its pipes and imports the manholes, outfalls, conduits and catchments
-// it returns). It reads back what FenleLixDataToFenleLixSWSFileProcessor writes for each pipe.
+// Its caller is FenleLixFileImporter, which hands it the SWS file and its pipes and imports the
+// manholes, outfalls, conduits and catchments it returns. It reads back what
+// FenleLixDataToFenleLixSWSFileProcessor writes for each pipe.
 using System.Collections.Generic;
 using Syrofen.FenleLix.Domain.Bentley2;
 using Syrofen.FenleLix.Domain.SWS;

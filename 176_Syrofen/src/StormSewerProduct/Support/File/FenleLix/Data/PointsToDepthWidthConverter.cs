@@ -1,6 +1,5 @@
-// Written for the build: declared nowhere, written from its caller (the SWS import's conduit
-// importer, which stores a closed user-defined section as an elevation-width curve). It undoes
-// what DepthWidthsToStatElevationsConverter does for the export.
+// Its caller is the SWS import's conduit importer, which stores a closed user-defined section as an
+// elevation-width curve. It undoes what DepthWidthsToStatElevationsConverter does for the export.
 using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Support.Support;
