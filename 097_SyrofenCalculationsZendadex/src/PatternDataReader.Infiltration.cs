@@ -9,8 +9,8 @@ namespace Syrofen.Calculations.Zendadex
     public partial class PatternDataReader
     {
         /// <summary>
-        /// The infiltration hydrograph of a conduit whose infiltration follows a pattern (written for
-        /// the build from its caller, the sewer conduit reader): each point of the pattern curve, in
+        /// The infiltration hydrograph of a conduit whose infiltration follows a pattern (its caller is
+        /// the sewer conduit reader): each point of the pattern curve, in
         /// hours from the start, times the conduit's infiltration base flow in cubic feet per second.
         /// The pattern id is the one the curve was loaded from.
         /// </summary>

@@ -219,8 +219,8 @@ namespace Syrofen.Calculations.Zendadex
         }
 
         /// <summary>
-        /// Loads the whole sewer network for the solver (written for the build: the base declares it
-        /// and its callers, 098's engine, read the result): the calculation options under the
+        /// Loads the whole sewer network for the solver (the base declares it, and its callers,
+        /// 098's engine, read the result): the calculation options under the
         /// engine's name, the gravity nodes, the boundaries (outfalls and wet wells), the conduits,
         /// the sewer loading nodes of manholes and junction chambers, and those of the pressure
         /// junctions and wet wells, each under its GVFNetworkDataTypes key, and the global constraint

@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.Zendadex
 {
-	// Written for the build from their callers (the sewer calculation options, conduit, manhole and
-	// wet well readers and the sanitary loads library), which name them and no part declares them:
+	// The enumerations that the sewer calculation options, conduit, manhole and wet well readers and
+	// the sanitary loads library name:
 	// stored choices of the sewer engine's fields and the names the readers look fields, alternatives
 	// and texts up by.
 

@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.Zendadex.Domain
 {
    /// <summary>
-   /// The slots of a GVF boundary's System flow array (written for the build from the sub-network coordinator, its only
+   /// The slots of a GVF boundary's System flow array (read by the sub-network coordinator, its only
    /// caller): the order is the one the GVF solver's flow routing fills (084, GVFFlowRouting): dry weather 0, wet
    /// weather 1, known (base) flow 2, pumped 3, their total 4, system infiltration 5, additional infiltration 6, total
    /// infiltration 7; MAX is the array's length (GVFBoundary makes it 8). The coordinator reads the boundary's Lost

@@ -1,8 +1,8 @@
 namespace Syrofen.Calculations.Zendadex.Domain
 {
    /// <summary>
-   /// The kind the sub-network coordinator gives its notices about the pressure engine's results (written for the
-   /// build from its only caller, which names no value); numbered away from the element types the other notices carry.
+   /// The kind the sub-network coordinator gives its notices about the pressure engine's results (the coordinator is
+   /// its only caller and names no value); numbered away from the element types the other notices carry.
    /// </summary>
    public enum NotificationType
    {

@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.Zendadex.Domain
 {
    // The result record type names and result field names that the sewer result brokers ask one
-   // another for, written from their callers: a record type name is the broker's own name
+   // another for: a record type name is the broker's own name
    // ("BoundingDepthResults"), a field name is the record type name, an underscore and the field
    // ("BoundingDepthResults_DepthIn"), the same texts the brokers match elsewhere.
 
@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 {
    /// <summary>
    /// The flags the gravity output keeps per node and conduit as 0 or 1 (overflowing, control
-   /// submerged) that the result connection's run checks compare with; written from those checks.
+   /// submerged) that the result connection's run checks compare with.
    /// </summary>
    public enum NetworkElementResult
    {

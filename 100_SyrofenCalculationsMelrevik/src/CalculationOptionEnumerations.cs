@@ -1,8 +1,8 @@
 namespace Syrofen.Calculations.Melrevik
 {
-	// Written for the build from their caller (MelrevikCalculationOptionDataReader): the stored choices of the
-	// calculation options that the storm reader maps to the GVF solver's options, in the order the reader names
-	// them (the stored order is not known otherwise). No part declares them.
+	// The stored choices of the calculation options that the storm reader (MelrevikCalculationOptionDataReader)
+	// maps to the GVF solver's options, in the order the reader names them (the stored order is not known
+	// otherwise).
 
 	public enum AverageVelocityMethodEnum
 	{

@@ -3,10 +3,9 @@ using Syrofen.Calculations.GVFSolver.Design;
 namespace Syrofen.Calculations.Melrevik
 {
     /// <summary>
-    /// The design warning codes the engine data reader turns into notifications (written from that reader, its
-    /// only caller). The velocity and slope codes are the ones 084's designer gives (DesignWarningTypes); the
-    /// other codes are those of another version's storm engine, which 084's designer never gives, and are
-    /// numbered away from its codes.
+    /// The design warning codes the engine data reader, their only caller, turns into notifications. The
+    /// velocity and slope codes are the ones 084's designer gives (DesignWarningTypes); the other codes, which
+    /// 084's designer never gives, are numbered away from its codes.
     /// </summary>
     public static class Design_GVFWarningTypes
     {

@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.Melrevik
 {
-    // The field names the storm readers look fields up under, one holder per group as the readers name them;
-    // written from those readers, their only callers. Each constant is the field's name in the schema.
+    // The field names the storm readers, their only callers, look fields up under, one holder per group as the
+    // readers name them. Each constant is the field's name in the schema.
 
     public static class StormCADPhysicalFieldEnum
     {

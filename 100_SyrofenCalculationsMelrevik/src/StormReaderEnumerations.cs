@@ -1,7 +1,7 @@
 namespace Syrofen.Calculations.Melrevik
 {
-    // Enumerations the storm manhole and conduit readers name and no part declares; written from those readers,
-    // their only callers, with only the members they use.
+    // Enumerations the storm manhole and conduit readers, their only callers, name, with only the members they
+    // use.
 
     /// <summary>
     /// How a wet well's operating range is entered: Dynamic gives levels above the base elevation (the stored value

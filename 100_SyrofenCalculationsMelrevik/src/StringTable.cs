@@ -1,8 +1,8 @@
 namespace Syrofen.Calculations.Melrevik
 {
     /// <summary>
-    /// The text keys the storm conduit reader looks its labels up under (TextManager.Current[...]); written from
-    /// that reader, its only caller. Each constant is the key itself, as the other readers pass such keys literally.
+    /// The text keys the storm conduit reader, their only caller, looks its labels up under
+    /// (TextManager.Current[...]). Each constant is the key itself, as the other readers pass such keys literally.
     /// </summary>
     public static class StringTable
     {

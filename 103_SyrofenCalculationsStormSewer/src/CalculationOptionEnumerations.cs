@@ -1,9 +1,8 @@
 namespace Syrofen.Calculations.StormSewer
 {
-	// Written for the build from their callers (CalculationOptionsDataReaderBase and the notifications
-	// of ConduitDataReader): the stored choices of the calculation options that the reader maps to the
-	// GVF solver's options, in the order the reader names them, and the source of a conduit reader's
-	// notification. No part declares them.
+	// The stored choices of the calculation options that the reader (CalculationOptionsDataReaderBase)
+	// maps to the GVF solver's options, in the order the reader names them, and the source of a
+	// conduit reader's notification (ConduitDataReader).
 
 	/// <summary>
 	/// The calculation options' AverageVelocityMethod choice.
@@ -39,8 +38,8 @@ namespace Syrofen.Calculations.StormSewer
 namespace Syrofen.Calculations.StormSewer
 {
 	/// <summary>
-	/// The keys of the network that an engine data loader's Load gives the solver (written for the
-	/// build from its callers, 097's sewer loader and 098's engine): the gravity nodes, the conduits
+	/// The keys of the network that an engine data loader's Load gives the solver (its callers are
+	/// 097's sewer loader and 098's engine): the gravity nodes, the conduits
 	/// and diversions, the boundaries, the sewer loading nodes, those of the pressure junctions, the
 	/// pressure nodes solved with the gravity nodes, the inflow and output structures, and the
 	/// design catalog lists of a design run.

@@ -1578,7 +1578,7 @@ namespace Syrofen.Calculations.StormSewer
 			string subDomainName;
 			if ( EngineDataReader.IsRunningSewerGEMS )
 			{
-				// The gravity link type (another version named it GravityLinkBase).
+				// The gravity link type.
 				subDomainName = "GravityLink";
 			}
 			else

@@ -12,7 +12,7 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 {
-    // Written from its caller: RunImpl calls RunSWMM, which no file of the first commit holds. It
+    // RunImpl calls RunSWMM. It
     // joins the engine's own private steps in the order their comments give: hydrology first
     // (RunHydrology), then the input file and its map (CreateInpFile, with the solver compatibility
     // option as Validate reads it), then the engine (RunNetworkInp, which reports an engine error or a

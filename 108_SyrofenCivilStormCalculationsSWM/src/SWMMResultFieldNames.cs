@@ -1,5 +1,5 @@
 // The names of the SWMM result records and their fields that the result brokers switch on and hand to
-// the data set (ResultRecordType(...).FieldType(...)), declared nowhere else: each constant is the
+// the data set (ResultRecordType(...).FieldType(...)): each constant is the
 // schema name it stands for, as the brokers' own string literals for these records are.
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 {

@@ -2,8 +2,8 @@ using System.Globalization;
 
 namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 {
-    // Written from its caller (StorageNodeRecordDataBroker's message for an unknown field name):
-    // string.FormatString is declared nowhere; it formats the string with the arguments.
+    // StorageNodeRecordDataBroker's message for an unknown field name calls string.FormatString,
+    // which formats the string with the arguments.
     internal static class StringFormatExtensions
     {
         public static string FormatString(this string format, params object[] args)

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using Syrofen.Domain.DaoInterop;
 
 /// <summary>
-/// The wrapper functions of the native CDao classes that the decompiled file lacks: opening and
+/// The wrapper functions of the native CDao classes: opening and
 /// closing a database through the engine's workspace, and the calls that the managed classes make
 /// on a database, recordset, field, query definition, relation, index, property or error. Each
 /// wrapper object is an 8-byte holder of the engine interface (CDaoDatabase keeps the database,

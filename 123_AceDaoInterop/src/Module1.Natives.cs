@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Security;
 
 /// <summary>
-/// The native statics and functions of the module that the decompiled file calls but doesn't hold.
+/// The native statics and functions of the module that its other files call.
 /// The C++ runtime start-up and exit code, the BSTR and ATL helpers and the COM class creation run
 /// only in a native host and stay native declarations here. The smart-pointer operations (AddRef
 /// on copy, Release, assignment) and the calls into the engine's interfaces are written out: they

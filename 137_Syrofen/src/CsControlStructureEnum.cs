@@ -19,7 +19,7 @@ public enum CsControlStructureEnum
 	/// Enumerated value "CsConduitControlFunctionType".
 	/// </summary>
 	CsConduitControlFunctionType = 3,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name; none plainly the same as a member above.
         CrestWeir = 76000,
         SideFlow = 76001,
         Trapezoidal = 76002,
@@ -35,8 +35,8 @@ public enum CsControlStructureEnum
         OrificeStructure = 76012,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         Pump = 10701, Valve = 10702, Outlet = 10703, OutletFunction = 10704, OutletFunctionMetric = 10705,
-        // Structures 204's conduit control structure editor tells apart that no member above is (another version's); numbered away from the others.
+        // Structures 204's conduit control structure editor tells apart that no member above is; numbered away from the others.
         FreeFallControl = 20401, SimplifiedOrificeStructureUS = 20402, SimplifiedOrificeStructureSI = 20403,
-        // The SI and US equation control functions 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        // The SI and US equation control functions 097's sewer readers name; none plainly the same as a member above, numbered away from the others.
         SIEquationControlFunction = 97001, USEquationControlFunction = 97002
 }

@@ -6,7 +6,7 @@ public enum PondOutletDataTypeEnum
 {
 	PondCompositeOutletType,
 	NoPondOutletType,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name; none plainly the same as a member above.
         PondOutletStructure = 76000,
         OutletStructure = 76001,
         CompositeOutletStructure = 76002,

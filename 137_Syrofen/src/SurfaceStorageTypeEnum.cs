@@ -10,7 +10,7 @@ public enum SurfaceStorageTypeEnum
 	SurfaceConstantAreaType,
 	// Kinds of their own that the SWMM input builder (107) names.
 	Inlet = 4, NotInlet = 5,
-        // Members that 076's input creators and validation name (another version). Infinite is the default
+        // Members that 076's input creators and validation name. Infinite is the default
         // storage equation: the kind with no curve or fields of its own that the solver writes as infinite storage.
         ConstantArea = 76000,
         SurfaceDepthAreaCurve = 76001,

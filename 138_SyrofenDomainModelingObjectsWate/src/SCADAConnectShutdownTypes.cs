@@ -1,9 +1,9 @@
 namespace Syrofen.Domain.ModelingObjects.Water.SCADAConnect
 {
 	/// <summary>
-	/// Written for this build (declared nowhere; 217's SCADA simulator tree names it): the values of the
-	/// EPANET calculation options' shutdown type, which the simulator's shutdowns node checks and
-	/// unchecks (217's SCADA highlighting library reads 1 as shutdowns on).
+	/// The values of the EPANET calculation options' shutdown type, which 217's SCADA simulator tree
+	/// names and its shutdowns node checks and unchecks (217's SCADA highlighting library reads 1 as
+	/// shutdowns on).
 	/// </summary>
 	public enum ShutdownTypes
 	{

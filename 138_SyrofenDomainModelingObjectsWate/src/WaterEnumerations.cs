@@ -21,11 +21,11 @@ public enum PumpDefinitionTypeEnum
     DepthFlowVariableSpeed = 8,
     // The last type the pump curve actions (217) plot: the definition types up to it have curves.
     PumpStation = 9,
-    // Named by the pump definition library's property grid (217) and declared nowhere else; kept
+    // Named by the pump definition library's property grid (217); kept
     // well away from the members above.
     CustomStandard = 48,
     MultipleFlowDepth = 49,
-    // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+    // Members that 076's input creators and validation name; none plainly the same as a member above.
     FlowHead = 76002,
     FlowStatic = 76003,
     Volume = 76004,
@@ -35,7 +35,7 @@ public enum PumpDefinitionTypeEnum
     DesignPointExtendedWellDrawdown = 21721,
     // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
     HEAD_DISCHARGE_PUMP_CURVE = 10701, OPTIMIZED_FLOW_DEPTH_CURVE = 10702, PUMPFLOWDEPTHCURVE = 10703, PUMPFLOWVOLUMECURVE = 10704, PUMPTYPE1 = 10705, PUMPTYPE2 = 10706, PUMPTYPE3 = 10707, PUMPTYPE4 = 10708, PUMPTYPE5 = 10709,
-    // Kinds 202's storm-sewer predefined queries select pumps by that no member above is (another version's); numbered away from the others.
+    // Kinds 202's storm-sewer predefined queries select pumps by that no member above is; numbered away from the others.
     ConstantSpeed = 20290, VariableSpeed, FixedSpeed, OnOffSpeedControlPump, TableData, UserCurveFunction, VFDSpeedControlPump, Undefined,
     // The storm-sewer pump kinds the project inventory report (204) counts; numbered away from the others.
     ScheduledPump = 20401, PumpCurve = 20402, OutgoingGradeStructure = 20403, OutgoingConduit = 20404, Off = 20405, IdealPump = 20406, GeneralPump = 20407

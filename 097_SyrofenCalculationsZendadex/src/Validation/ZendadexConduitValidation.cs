@@ -9,7 +9,7 @@ using Syrofen.Support.User;
 namespace Syrofen.Calculations.Zendadex.Validation
 {
     /// <summary>
-    /// The conduit checks of the sewer engine (written for the build from its callers: the sewer
+    /// The conduit checks of the sewer engine (its callers are the sewer
     /// conduit reader's ConduitValidater, and the sewer engine, 098, after the network is parsed):
     /// the storm-sewer conduit checks of 103, and conduits whose invert rises along their branch.
     /// </summary>

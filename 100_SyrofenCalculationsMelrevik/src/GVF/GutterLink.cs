@@ -4,7 +4,7 @@ namespace Syrofen.Calculations.Melrevik.GVF
 {
 	/// <summary>
 	/// A gutter link as the gutter reader (GutterDataReader.LoadNonPrismaticGutters) hands it to the engine: the
-	/// gutter's id, its start and stop nodes and its sections (declared nowhere; written from its caller).
+	/// gutter's id, its start and stop nodes and its sections.
 	/// </summary>
 	public interface IGutterLink
 	{

@@ -8,8 +8,8 @@ using Syrofen.Support.User;
 namespace Syrofen.Calculations.StormSewer.Validation
 {
 	/// <summary>
-	/// The notifications of a catalog conduit's data that the catalog conduit reader gives (written for
-	/// the build from its callers, 103's CatalogConduitDataReader through ICatalogConduitValidation):
+	/// The notifications of a catalog conduit's data that the catalog conduit reader gives (its
+	/// callers are 103's CatalogConduitDataReader through ICatalogConduitValidation):
 	/// pipe arch sizes that do not match and a pipe arch area out of range.
 	/// </summary>
 	public class CatalogConduitValidation : ElementValidationBase, ICatalogConduitValidation

@@ -9,8 +9,8 @@ using Syrofen.Support.User;
 namespace Syrofen.Calculations.StormSewer.Validation
 {
 	/// <summary>
-	/// The checks of a conduit's input that the conduit readers make (written for the build from its
-	/// callers: 103's conduit and catalog conduit readers, 097's sewer conduit reader and 100's and
+	/// The checks of a conduit's input that the conduit readers make (its callers are
+	/// 103's conduit and catalog conduit readers, 097's sewer conduit reader and 100's and
 	/// 098's validations built on it): section sizes, roughness, slope, inverts against their nodes,
 	/// barrels, lengths, infiltration and the design catalog. Each check records a notification; an
 	/// error outside a validation pass ends the load (ElementValidationBase).
@@ -213,8 +213,8 @@ namespace Syrofen.Calculations.StormSewer.Validation
 		}
 
 		/// <summary>
-		/// The flap gates of the active conduits, which the sewer engine's solvers do not model (written for the build
-		/// from its callers, 098's GVF pressure options broker and 101's engine, among their checks of unsupported
+		/// The flap gates of the active conduits, which the sewer engine's solvers do not model (its callers are
+		/// 098's GVF pressure options broker and 101's engine, among their checks of unsupported
 		/// elements): each active conduit with a flap gate gets the warning that its flap gate is not supported.
 		/// </summary>
 		public static void ValidateFlapgate(IDomainDataSet domainDataSet, int scenarioId, IList userNotifications)

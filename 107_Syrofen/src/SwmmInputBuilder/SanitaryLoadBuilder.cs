@@ -15,7 +15,7 @@ namespace Syrofen.SwmmInputBuilder
     public class SanitaryLoadBuilder : LoadBuilderBase
     {
         // The node fields the sanitary load adapter reads its loads and inflow hydrographs from
-        // (declared nowhere; named as 137's schema and the sanitary loads editors (202, 139) name
+        // (named as 137's schema and the sanitary loads editors (202, 139) name
         // them, with the Count fields the other collections carry).
         public const string LOAD_ARRAY_LABEL = "SanitaryLoads";
         public const string LOAD_COUNT_LABEL = "SanitaryLoadsCount";

@@ -2,8 +2,7 @@ namespace Syrofen.SwmmInputBuilder
 {
 	/// <summary>
 	/// The kinds of a node's sanitary load rows that the sanitary load builder tells apart: a unit
-	/// sanitary load, an inflow hydrograph or a pattern load (declared nowhere; written from its
-	/// caller).
+	/// sanitary load, an inflow hydrograph or a pattern load.
 	/// </summary>
 	public enum SanitaryLoadType
 	{

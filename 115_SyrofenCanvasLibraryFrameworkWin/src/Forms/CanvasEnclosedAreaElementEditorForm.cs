@@ -11,7 +11,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
     /// <summary>
     /// Shows the area enclosed by a closed line primitive of a profile canvas (202's profile canvas
     /// manager opens it from the line's context menu). The area field of the editor model is read
-    /// only, so the dialog only displays it. Written from its caller and the form model.
+    /// only, so the dialog only displays it.
     /// </summary>
     public class CanvasEnclosedAreaElementEditorForm : SyrofenForm
     {

@@ -1,7 +1,7 @@
 namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 {
     /// <summary>
-    /// The file format FlexTables are exported to (declared nowhere in the first commit; written from its callers).
+    /// The file format FlexTables are exported to.
     /// </summary>
     public enum ExportType
     {

@@ -7,8 +7,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 	/// <summary>
 	/// Selects the rows of a collection field (a catalog entry's class sizes or curves) whose
 	/// fields equal the filters' values, as the channel and conduit adapters look a class size up
-	/// by its Guid (declared nowhere for collections; written from those callers, which filter by
-	/// equality only and sort nothing). Rows come back in the order of their ids.
+	/// by its Guid (those callers filter by equality only and sort nothing). Rows come back in the
+	/// order of their ids.
 	/// </summary>
 	internal static class CollectionFieldListManagerSelection
 	{

@@ -1,8 +1,8 @@
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
 	/// <summary>
-	/// The stored kinds of a diversion link that the divider adapter writes (declared nowhere;
-	/// written from its callers). The diversion link builder reads 0 as a rating table, 1 as a
+	/// The stored kinds of a diversion link that the divider adapter writes. The diversion link
+	/// builder reads 0 as a rating table, 1 as a
 	/// cutoff and 3 as a weir; no stored kind is known for a pumped diversion or for flow that
 	/// stays in the pipe, so those two are numbered away from the stored ones.
 	/// </summary>

@@ -2426,7 +2426,7 @@ using Syrofen.SwmmInputBuilder;
         /// The file sits in the user's temp folder under a fixed name, so builds share it.
         /// </summary>
         // The message keys the wet-weather inflow adapter reports a storm event group's missing rain data
-        // and an unselected group under (declared nowhere; written from that caller).
+        // and an unselected group under.
         public const int RAIN_DATA_NOT_FOUND = (int)MessageKeys.RainDataNotFound;
         public const int RAIN_GROUP_NONE_SELECTED = (int)MessageKeys.RainGroupNoneSelected;
 

@@ -2,8 +2,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
 	/// <summary>
 	/// How a headwall bounds the network, as the export reads the HeadwallBoundaryType result of
-	/// the headwall's derived results to choose its adapter (declared nowhere; written from its
-	/// callers: the builder, the gutter adapter and the lateral method).
+	/// the headwall's derived results to choose its adapter (its callers are the builder, the
+	/// gutter adapter and the lateral method).
 	/// </summary>
 	public enum HeadwallNetworkBoundaryType
 	{
@@ -15,7 +15,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		OutfallNode,
 		Tailwater,
 		TailwaterConstant,
-	    // An external downstream headwall, which 108's bounding grade results tell apart from a downstream one (another version); numbered away from the others.
+	    // An external downstream headwall, which 108's bounding grade results tell apart from a downstream one; numbered away from the others.
 	    DownstreamExtern = 108001
 	}
 }

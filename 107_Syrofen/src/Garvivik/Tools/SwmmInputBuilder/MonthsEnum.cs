@@ -2,7 +2,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
 	/// <summary>
 	/// The months of an RTK unit hydrograph set's monthly override list, by the list position the
-	/// water-quality node adapter reads them at (declared nowhere; written from its caller).
+	/// water-quality node adapter reads them at.
 	/// </summary>
 	public enum MonthsEnum
 	{

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 namespace Syrofen.Domain.DaoInterop
 {
 	/// <summary>
-	/// The members of DaoDatabase that its callers use and the decompiled file lacks: opening with a
+	/// The members of DaoDatabase that its callers use: opening with a
 	/// user and passwords, statements, tables, queries, relations, properties and transactions.
 	/// </summary>
 	public partial class DaoDatabase

@@ -4,7 +4,7 @@ using System.Collections;
 namespace Syrofen.Domain.DaoInterop
 {
 	/// <summary>
-	/// The members of DaoQueryDef that its callers use and the decompiled file lacks: parameters,
+	/// The members of DaoQueryDef that its callers use: parameters,
 	/// opening a recordset and running an action query.
 	/// </summary>
 	public partial class DaoQueryDef

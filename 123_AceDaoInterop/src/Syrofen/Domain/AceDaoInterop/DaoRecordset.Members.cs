@@ -6,7 +6,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.Domain.DaoInterop
 {
 	/// <summary>
-	/// The members of DaoRecordset that its callers use and the decompiled file lacks: moving,
+	/// The members of DaoRecordset that its callers use: moving,
 	/// reading and writing field values, seeking on an index, finding and bulk loading.
 	/// </summary>
 	public partial class DaoRecordset

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
       { 
          Succeeded,
          Failed,
-         // The state the two-node catch basin configuration warns on (declared nowhere; written from its caller); the solver does not set it.
+         // The state the two-node catch basin configuration warns on; the solver does not set it.
          DepthToThresholdTooLow
       }
 

@@ -13,7 +13,7 @@ using Syrofen.Support.User;
 namespace Syrofen.Dynamic.DataExchange.Garvivik.SWMM5
 {
 	/// <summary>
-	/// Reads a SWMM 5 input file into the storm-sewer model (written from its caller, 204's
+	/// Reads a SWMM 5 input file into the storm-sewer model (its caller is 204's
 	/// ImportSwmm5Action): junctions become manholes, outfalls outfalls, and conduits conduits
 	/// between them, with the file's coordinates and vertices as their geometry, the junction's
 	/// invert and maximum depth as its invert and ground, and a circular cross-section's first
