@@ -51,7 +51,7 @@ namespace Bentley.Collaboration.UI.Controls
 
         public ObservableCollection<ConversationBaseItem> ConversationMessages;
 
-        // PropertyChanged is built once, in ConversationControl.4.xaml.cs (with RaisePropertyChanged).
+        // PropertyChanged is built once, in ConversationControl.EventHandlers.cs (with RaisePropertyChanged).
         // public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
