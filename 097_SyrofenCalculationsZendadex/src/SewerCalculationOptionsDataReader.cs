@@ -698,9 +698,9 @@ namespace Syrofen.Calculations.Zendadex
 		/// True when any main, node, manhole, property connection or inflow-and-infiltration
 		/// element in the active sanitary loading has a unit-based load.
 		/// </summary>
-		// The sewer main, sewer node and inflow-and-infiltration kinds of another version are read here (and in
-		// LoadPatterns and GetUniqueUnitLoadIDs) as this version's base node (whose sanitary loads a node holds; no link
-		// holds any) and gravity node.
+		// Sewer mains, sewer nodes and inflow-and-infiltration elements are read here (and in LoadPatterns and
+		// GetUniqueUnitLoadIDs) as the base node (whose sanitary loads a node holds; no link holds any) and gravity
+		// node types.
 		private bool ModelHasUnitDryWeatherLoads()
 		{
 

@@ -5,7 +5,7 @@ namespace Syrofen.Calculations.Melrevik
     /// <summary>
     /// The design warning codes the engine data reader, their only caller, turns into notifications. The
     /// velocity and slope codes are the ones 084's designer gives (DesignWarningTypes); the other codes, which
-    /// 084's designer never gives, are numbered away from its codes.
+    /// 084's designer never gives, share no value with its codes.
     /// </summary>
     public static class Design_GVFWarningTypes
     {

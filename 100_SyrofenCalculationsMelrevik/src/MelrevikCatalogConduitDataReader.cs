@@ -1317,8 +1317,8 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				// Resolved once from the domain data set and cached. All catalog field lookups in
-				// this class go through this manager (the catalog conduit type, which holds the older
-				// catalog pipe's elements in this version).
+				// this class go through this manager (the catalog conduit type, which also holds the
+				// elements of the older catalog pipe type).
 				if ( m_catalogConduitManager == null )
 					m_catalogConduitManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 				return m_catalogConduitManager;

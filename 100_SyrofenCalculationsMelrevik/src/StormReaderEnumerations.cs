@@ -14,8 +14,7 @@ namespace Syrofen.Calculations.Melrevik
 
     /// <summary>
     /// Whether a culvert takes its entrance loss from the headwall's catalog reference (the engine's own values)
-    /// or from its own; no stored value of it is known here, so it is numbered away and the culvert's own
-    /// reference is read.
+    /// or from its own; its value matches no known stored value, so the culvert's own reference is read.
     /// </summary>
     public enum CulvertHeadwallDefinitionType
     {
@@ -23,8 +22,8 @@ namespace Syrofen.Calculations.Melrevik
     }
 
     /// <summary>
-    /// The pipe profile method option that the conduit reader refuses for closed sections; no stored value of it
-    /// is known here, so it is numbered away.
+    /// The pipe profile method option that the conduit reader refuses for closed sections; its value matches no
+    /// known stored value.
     /// </summary>
     public enum PipeProfileSolverMethod
     {

@@ -5,6 +5,6 @@ public enum ArchDataTypeEnum
 {
 	 ArchRiseAndSpan = 0,
 	 StandardArchCode = 1,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         RiseSpan = 76000
 }

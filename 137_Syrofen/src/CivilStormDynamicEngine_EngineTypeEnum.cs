@@ -5,7 +5,7 @@ public enum CivilStormDynamicEngine_EngineTypeEnum
 {
 	 FloodwaveOptionsType = 0,
 	 SwmmCalcOptionsType = 1,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         DynamicEngine_EngineType_Explicit = 76000,
         CivilStormDynamicEngine_EngineTypeEnum_Dynamic = 76001,
         CivilStormDynamicEngine_EngineTypeEnum_Pressure = 76002,

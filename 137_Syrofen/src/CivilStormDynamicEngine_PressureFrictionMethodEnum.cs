@@ -9,7 +9,7 @@ public enum CivilStormDynamicEngine_PressureFrictionMethodEnum
 	 KuttersType = 3,
 	 // Kinds of their own that the SWMM input builder (107) names.
 	 CivilStormDynamicEngine_PressureFrictionMethodEnum_BarnesFriction = 4,
-	 // Pressure methods 204's scenario comparison tells apart that no member above is; numbered away.
+	 // Pressure methods 204's scenario comparison tells apart.
 	 KozenyCarman = 20401,
 	 ColebrookWhite = 20402
 }

@@ -8,7 +8,7 @@ public enum CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum
 	 SwmmScsCnType = 2,
 	 SwmmModifiedHortonType = 3,
 	 SwmmModifiedGreenAndAmptType = 4,
-	 // The EPA ten-year noise variants that 090's EPA SWMM external loader names; no member above is plainly them. Numbered away from the others.
+	 // The EPA ten-year noise variants that 090's EPA SWMM external loader names.
 	 GreenAmptEPATenYearNoise = 90001,
 	 HortonEPATenYearNoise = 90002,
 	 // The EPA SWMM and constant rate options that 090's storm-sewer network parser names beside the kinds above.

@@ -6,6 +6,6 @@ public enum CivilStormDynamicEngine_SwmmRoutingMethodEnum
 	 UniformFlowType = 0,
 	 KinematicWaveType = 1,
 	 DynamicWaveType = 2,
-	 // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	 // Kinds the SWMM input builder (107) names.
 	 NewtonRaphons = 10701
 }

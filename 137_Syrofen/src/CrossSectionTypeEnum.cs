@@ -35,6 +35,6 @@ public enum CrossSectionTypeEnum
 	/// Enumerated value "SemiEllipseCxType".
 	/// </summary>
 	SemiEllipseCxType = 7,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Custom = 76000
 }

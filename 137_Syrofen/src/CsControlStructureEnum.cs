@@ -19,7 +19,7 @@ public enum CsControlStructureEnum
 	/// Enumerated value "CsConduitControlFunctionType".
 	/// </summary>
 	CsConduitControlFunctionType = 3,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         CrestWeir = 76000,
         SideFlow = 76001,
         Trapezoidal = 76002,
@@ -33,10 +33,10 @@ public enum CsControlStructureEnum
         VirtualSideflowWeir = 76010,
         WeirStructure = 76011,
         OrificeStructure = 76012,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Pump = 10701, Valve = 10702, Outlet = 10703, OutletFunction = 10704, OutletFunctionMetric = 10705,
-        // Structures 204's conduit control structure editor tells apart that no member above is; numbered away from the others.
+        // Structures 204's conduit control structure editor tells apart.
         FreeFallControl = 20401, SimplifiedOrificeStructureUS = 20402, SimplifiedOrificeStructureSI = 20403,
-        // The SI and US equation control functions 097's sewer readers name; none plainly the same as a member above, numbered away from the others.
+        // The SI and US equation control functions 097's sewer readers name.
         SIEquationControlFunction = 97001, USEquationControlFunction = 97002
 }

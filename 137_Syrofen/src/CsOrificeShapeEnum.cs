@@ -11,7 +11,7 @@ public enum CsOrificeShapeEnum
 	/// Enumerated value "CsRectangleOrificeType".
 	/// </summary>
 	CsRectangleOrificeType = 1,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         TYPE_CIRCULAR = 76000,
         CircularOrifice = 76001
 }

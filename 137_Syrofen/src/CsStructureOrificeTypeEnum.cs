@@ -11,6 +11,6 @@ public enum CsStructureOrificeTypeEnum
 	/// Enumerated value "CsSideOutletType".
 	/// </summary>
 	CsSideOutletType = 1,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         TYPE_CIRCULAR = 76000
 }

@@ -23,10 +23,10 @@ public enum CsStructureWeirTypeEnum
 	/// A road surface weir, which the conduit control structure updater maps to.
 	/// </summary>
 	CsRoadWeirType = 4,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         TYPE_TRAVERSE = 76000,
         DropFlapWeir = 76001,
         TraverseWeir = 76002,
-        // The custom weir 097's sewer readers name; none plainly the same as a member above, numbered away from the others.
+        // The custom weir 097's sewer readers name.
         Custom = 97001
 }

@@ -5,6 +5,6 @@ public enum DurationTypeEnum
 {
 	 UserDefinedDuration = 0,
 	 EndDateEndTime = 1,
-	 // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	 // Kinds the SWMM input builder (107) names.
 	 Simulation = 10701
 }

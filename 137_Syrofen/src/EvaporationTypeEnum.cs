@@ -7,8 +7,8 @@ public enum EvaporationTypeEnum
 	 ConstantEvaporationType = 1,
 	 MonthlyEvaporationType = 2,
 	 TimeSeriesEvaporationType = 3,
-	 // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	 // Kinds the SWMM input builder (107) names.
 	 Pan = 10701, Temperature = 10702,
-	 // The Penman-Monteith evaporation the climatology editor (204) offers; numbered away from the others.
+	 // The Penman-Monteith evaporation the climatology editor (204) offers.
 	 PenmanMonteith = 20401
 }

@@ -17,7 +17,7 @@ public enum GarvivikDomainElementTypes
 	GutterLinkElementManager,
 	StandardPumpElementManager = 68,
 	WetWellElementManager = 12,
-    // The SWMM 5 model's node, link and subcatchment kinds (and their V2 forms) that 108's pollutant results switch on; none plainly the same as a member above, numbered away from the others.
+    // The SWMM 5 model's node, link and subcatchment kinds (and their V2 forms) that 108's pollutant results switch on.
     Reservoir = 108001, Node = 108002, OutfallV2 = 108003, JunctionV2 = 108004, StorageUnitV2 = 108005, InletV2 = 108006,
     Conduit = 108007, ConduitV2 = 108008, Subcatchment = 108009, SubcatchmentV2 = 108010
 }

@@ -8,6 +8,6 @@ public enum GutterPhysical_GutterLinkGutterTypeEnum
 	UserDefined,
 	CatalogGutter,
 	DerivedFromStartInlet,
-        // The gutter link kind 204's element editor base names; none plainly the same as a member above, numbered away from the others.
+        // The gutter link kind 204's element editor base names.
         NotGutterLink = 20600
 }

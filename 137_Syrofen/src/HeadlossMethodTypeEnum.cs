@@ -19,7 +19,7 @@ public enum HeadlossMethodTypeEnum
 	/// Enumerated value "StandardHeadlossType".
 	/// </summary>
 	StandardHeadlossType = 3,
-	// Members that 076's node input creator names; none plainly the same as a member above.
+	// Members that 076's node input creator names.
 	BendAngle = 76000,
 	ExitEntranceHeadlossCoefficients = 76001,
 }

@@ -6,8 +6,8 @@ public enum InletGutterTypeEnum
 {
 	UserDefined,
 	CatalogGutter,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         CatalogInletGutterType = 76000,
-        // The inlet gutter kind 204's element editor base names; none plainly the same as a member above, numbered away from the others.
+        // The inlet gutter kind 204's element editor base names.
         NotANodeInlet = 20600
 }

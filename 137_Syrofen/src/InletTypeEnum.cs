@@ -9,15 +9,15 @@ public enum InletTypeEnum
 	FullCaptureType,
 	HEC22CatalogInletType,
 	PercentCapture,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         NoInlet = 76000,
         RatingCurve = 76001,
         Catalog = 76002,
         InflowCaptureCurve = 76003,
-        // A structure used as a manhole, whose inlet the InRoads drainage export (163) reports as unsupported; no member above is it.
+        // A structure used as a manhole, whose inlet the InRoads drainage export (163) reports as unsupported.
         UsageManhole = 16301,
-    // The catch basin gutter and custom inlet kinds 108's inlet result brokers test for; none plainly the same as a member above, numbered away from the others.
+    // The catch basin gutter and custom inlet kinds 108's inlet result brokers test for.
     CatchBasinGutter = 108001, CustomInlet = 108002,
-    // The pavement inlet 077's catch basin broker reports full efficiency for; none plainly the same as a member above, numbered away.
+    // The pavement inlet 077's catch basin broker reports full efficiency for.
     Pavement = 77001
 }

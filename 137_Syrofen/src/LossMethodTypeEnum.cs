@@ -19,8 +19,8 @@ public enum LossMethodTypeEnum
 	/// Enumerated value "GenericHortonType".
 	/// </summary>
 	GenericHortonType = 3,
-	// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	// Kinds the SWMM input builder (107) names.
 	UnitedStates = 10701, NRCS = 10702, InitialAndConstant = 10703,
-        // The loss methods 204's element editor base names; none plainly the same as a member above, numbered away from the others.
+        // The loss methods 204's element editor base names.
         CONSTANT_LOSS_RATE_FRACTION = 20600, INPUT_FLOW = 20601, KinematicWave = 20602, NRCSCNEffectivePrecip = 20603, RtkInitialAbstraction = 20604
 }

@@ -6,6 +6,6 @@ public enum OutputOptionsTypeEnum
 {
 	NoResultsType,
 	ResultsType,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Outputs = 76000
 }

@@ -6,7 +6,7 @@ public enum PondOutletDataTypeEnum
 {
 	PondCompositeOutletType,
 	NoPondOutletType,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         PondOutletStructure = 76000,
         OutletStructure = 76001,
         CompositeOutletStructure = 76002,
@@ -16,6 +16,6 @@ public enum PondOutletDataTypeEnum
         Simple = 76006,
         ControlStructure = 76007,
         Structure = 76008,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Attenuation = 10701
 }

@@ -6,6 +6,6 @@ public enum PumpInitialSettingEnum
 {
 	PumpInitialOnType,
 	PumpInitialOffType,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         On = 76000
 }

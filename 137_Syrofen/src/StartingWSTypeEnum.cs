@@ -6,7 +6,7 @@ public enum StartingWSTypeEnum
 {
 	PondInvertType,
 	UserDefinedWSElevationType,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         BaseElevation = 76000,
         UserDefined = 76001,
         none = 76002,

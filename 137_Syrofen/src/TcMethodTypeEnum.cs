@@ -55,6 +55,6 @@ public enum TcMethodTypeEnum
 	/// Enumerated value "KirpichPAType".
 	/// </summary>
 	KirpichPAType = 0x0000000C,
-	// Methods 204's subarea Tc editor lays out that no member above is; numbered away from the others.
+	// Methods 204's subarea Tc editor lays out.
 	BibleType_ApwaAl = 20401, BibleType_Rational = 20402, ChowType_KinematicWave = 20403, FoaType = 20404, HecType_1992Erosion = 20405, HecType_Retired1992Overland = 20406, HecType_Retired1992Rational = 20407, HecType_Retired1992ShallowConcentrated = 20408, KirpichType_1940KyFaaAdaptation = 20409, UserDefinedFlowType = 20410, SheroffMitchellType = 20411, Tr55Type = 20412, Type_UserEntered = 20413, Uk_ShallowChannelFlow = 20414, ChowType_KinematicWaveOverland = 20415,
 }

@@ -6,6 +6,6 @@ public enum TransitionTypeEnum
 {
 	GradualType,
 	AbruptType,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         GradualTransition = 76000
 }

@@ -707,7 +707,7 @@ public enum OperatingRangeTypeEnum : int
 {
     OperatingRange_ElevationType = 0,
     OperatingRange_LevelType = 1,
-        // Members that 076's input creators and validation name; none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         DepthBased = 76000,
         ElevationBased = 76001,
         Levels = 76002,

@@ -222,7 +222,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         Valve_FixedSetting = 125,
         // The observed-boundary targets (a boundary tank's level and hydraulic grade, a boundary pump's status and
         // setting, a boundary valve's status and setting, a boundary pipe's status) that 217's SCADA element library
-        // maps to the boundary elements' fields; numbered well away from the end, for merges.
+        // maps to the boundary elements' fields.
         ObservedBoundary_Tank_Level = 21770, ObservedBoundary_Tank_Rendatia = 21771, ObservedBoundary_Pump_Status = 21772,
         ObservedBoundary_Pump_Setting = 21773, ObservedBoundary_PRV_Status = 21774, ObservedBoundary_PRV_Pressure = 21775,
         ObservedBoundary_TCV_Status = 21776, ObservedBoundary_TCV_Headloss = 21777, ObservedBoundary_FCV_Status = 21778,

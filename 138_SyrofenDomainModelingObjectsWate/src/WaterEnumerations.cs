@@ -21,23 +21,22 @@ public enum PumpDefinitionTypeEnum
     DepthFlowVariableSpeed = 8,
     // The last type the pump curve actions (217) plot: the definition types up to it have curves.
     PumpStation = 9,
-    // Named by the pump definition library's property grid (217); kept
-    // well away from the members above.
+    // Named by the pump definition library's property grid (217).
     CustomStandard = 48,
     MultipleFlowDepth = 49,
-    // Members that 076's input creators and validation name; none plainly the same as a member above.
+    // Members that 076's input creators and validation name.
     FlowHead = 76002,
     FlowStatic = 76003,
     Volume = 76004,
     Flow = 76005,
     Depth = 76006,
-    // The extended design point pump with well drawdown that the combination pump curves (217) compute; numbered away from the others.
+    // The extended design point pump with well drawdown that the combination pump curves (217) compute.
     DesignPointExtendedWellDrawdown = 21721,
-    // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+    // Kinds the SWMM input builder (107) names.
     HEAD_DISCHARGE_PUMP_CURVE = 10701, OPTIMIZED_FLOW_DEPTH_CURVE = 10702, PUMPFLOWDEPTHCURVE = 10703, PUMPFLOWVOLUMECURVE = 10704, PUMPTYPE1 = 10705, PUMPTYPE2 = 10706, PUMPTYPE3 = 10707, PUMPTYPE4 = 10708, PUMPTYPE5 = 10709,
-    // Kinds 202's storm-sewer predefined queries select pumps by that no member above is; numbered away from the others.
+    // Kinds 202's storm-sewer predefined queries select pumps by.
     ConstantSpeed = 20290, VariableSpeed, FixedSpeed, OnOffSpeedControlPump, TableData, UserCurveFunction, VFDSpeedControlPump, Undefined,
-    // The storm-sewer pump kinds the project inventory report (204) counts; numbered away from the others.
+    // The storm-sewer pump kinds the project inventory report (204) counts.
     ScheduledPump = 20401, PumpCurve = 20402, OutgoingGradeStructure = 20403, OutgoingConduit = 20404, Off = 20405, IdealPump = 20406, GeneralPump = 20407
 }
 
@@ -46,7 +45,7 @@ public enum PumpEfficiencyTypeEnum
     ConstantEfficiencyType = 0,
     BestEfficiencyPointType = 1,
     MultipleEfficiencyPointsType = 2,
-    // The type the pump performance study's graph (217) lists for completeness; numbered away from the end.
+    // The type the pump performance study's graph (217) lists for completeness.
     Unknown = 21741
 }
 
@@ -238,7 +237,7 @@ public enum TankSectionEnum
     CircularTankSectionType = 0,
     NonCircularTankSectionType = 1,
     VariableAreaTankSectionType = 2,
-    // The storm-sewer wet well tank kinds the project inventory report (204) counts; numbered away from the end.
+    // The storm-sewer wet well tank kinds the project inventory report (204) counts.
     NoTank = 20401, EITank = 20402, CSTank = 20403
 }
 

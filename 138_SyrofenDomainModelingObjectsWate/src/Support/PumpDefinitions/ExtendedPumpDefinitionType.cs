@@ -4,7 +4,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
     {
         Standard = 0,
         Custom = 1,
-        // The well drawdown form the combination pump curves (217) ask for; numbered away from the others.
+        // The well drawdown form the combination pump curves (217) ask for.
         ExtendedWellDrawdown = 21721
     }
 }

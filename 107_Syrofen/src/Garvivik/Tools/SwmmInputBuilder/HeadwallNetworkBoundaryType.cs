@@ -15,7 +15,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		OutfallNode,
 		Tailwater,
 		TailwaterConstant,
-	    // An external downstream headwall, which 108's bounding grade results tell apart from a downstream one; numbered away from the others.
+	    // An external downstream headwall, which 108's bounding grade results tell apart from a downstream one.
 	    DownstreamExtern = 108001
 	}
 }

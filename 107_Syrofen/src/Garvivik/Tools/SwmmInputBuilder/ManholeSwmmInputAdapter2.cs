@@ -49,8 +49,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementType.ManholeElementManager, AlternativeType.PhysicalAlternative, dataChunk);
 
             manager.Reset();
-            // The initial depth and the invert are held by the gravity node type (the conditional node types of
-            // another version, which no data set has).
+            // The initial depth and the invert are held by the gravity node type.
             manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.GravityNodeElementManager,
                              AlternativeType.InitialSettingsAlternative, true, DataChunkletType.Bulk, MessageKeys.SwmmInputBuilder_ManholeReallyHighValue);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);

@@ -8,7 +8,7 @@ namespace Syrofen.ArcGIS.UI
 {
 	public static class DomainElementTypeConstants
 	{
-		/// <summary>The water model here has no combination pump element type: numbered away, so no element is taken for one.</summary>
+		/// <summary>The water model here has no combination pump element type: this id is no element type, so no element is taken for one.</summary>
 		public const int CombinationPump = -219001;
 		public const int Fcv = (int)DomainElementType.FCVElementManager;
 		public const int Gpv = (int)DomainElementType.GPVElementManager;

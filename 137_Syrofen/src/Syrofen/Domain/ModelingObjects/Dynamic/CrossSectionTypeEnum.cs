@@ -14,7 +14,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		HorseshoeCxType,
 		EggCxType,
 		SemiEllipseCxType,
-		// A member that 076's cross-section node validation names; none plainly the same as a member above.
+		// A member that 076's cross-section node validation names.
 		Custom = 76000
 	}
 }
