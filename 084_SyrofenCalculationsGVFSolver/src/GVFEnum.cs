@@ -36,17 +36,17 @@ namespace Syrofen.Calculations.GVFSolver
 		FullCapture,
 		// An inlet whose design adjusts the slope; the design writer (103) keeps its lengths.
 		AdjustSlope,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         InflowCapturedRating = 76000,
         DepthCapturedRating = 76001,
         Valid_Inlet = 76002,
         SolveForCapacity = 76003,
-        // Methods 100's manhole validation names (another version): a generic inlet calculation and the two FDOT
-        // inlet tables, which it warns about in sag; none plainly the same as a member above, numbered away.
+        // Methods 100's manhole validation names: a generic inlet calculation and the two FDOT
+        // inlet tables, which it warns about in sag.
         Generic = 100001, FDOT_V260_V280 = 100002, FDOT_Intermediate = 100003,
-        // An inlet that only passes on the bypass of the node on its left, whose length 100's design writer does not set; numbered away.
+        // An inlet that only passes on the bypass of the node on its left, whose length 100's design writer does not set.
         BypassFromLeftNode = 100004,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         Baffle = 100201, Curb = 100202, Grate = 100203, HydrologicRatingCurve = 100204, ManualInput = 100205, Nozzle = 100206, Rational = 100207, SagCurb = 100208, Specified = 100209, Unspecified = 100210, WWAndPumpStationLoads = 100211
     }
 
@@ -71,14 +71,14 @@ namespace Syrofen.Calculations.GVFSolver
         // UK inlet
         KerbUK = 100,
         GratingUK = 101,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         RoadCombo2 = 10701, UserDefinedInletCurve = 10702, LookupInlet = 10703, CurbNumeric = 10704, Pipe90 = 10705, OneNodeDynamicSagInlet = 10706, TwoNodeDynamicSagInlet = 10707, TwoNodeFlowSplitter = 10708, DynamicOneNodeDepthRatingCurve = 10709, DynamicOneNodeFlowCapture = 10710,
-        // Kinds 100's manhole validation names (another version): a ditch grate inlet and an on-grade inlet, which it
-        // checks against the gutter and grate widths; none plainly the same as a member above, numbered away.
+        // Kinds 100's manhole validation names: a ditch grate inlet and an on-grade inlet, which it
+        // checks against the gutter and grate widths.
         Ditch_GrateInlet = 100001, OnGrade = 100002,
-		// The closed-top catch basin 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		// The closed-top catch basin 097's sewer readers name.
 		ClosedTop = 97001,
-		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		// Members the storm manhole and conduit readers (100) name.
 		Median = 100201, Sloping = 100202
 	}
 	
@@ -89,11 +89,11 @@ namespace Syrofen.Calculations.GVFSolver
 	{
 		OnGrade,
 		InSag,
-		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+		// Kinds the SWMM input builder (107) names.
 		OnGradeAtSag = 10701, Bype = 10702,
-		// An inlet off the pavement, whose kerb throat angle out of range 100's inlet validation makes fatal; numbered away.
+		// An inlet off the pavement, whose kerb throat angle out of range 100's inlet validation makes fatal.
 		OffPavement = 100001,
-		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		// Members the storm manhole and conduit readers (100) name.
 		Sump = 100201
 	}
 
@@ -106,9 +106,9 @@ namespace Syrofen.Calculations.GVFSolver
 		EGLBased,
 		MIN_ALL_LOSSES,
 		// The structure loss mode for which 101's bounding energy broker takes the entry grade plus the entry velocity
-		// head (another version's StormSewerModelConstants.StructureLossModeType.PreUrbonis); numbered away.
+		// head.
 		PreUrbonis = 101001,
-		// The structure loss modes 103's calculation options reader maps the stored choice to (another version's); numbered away.
+		// The structure loss modes 103's calculation options reader maps the stored choice to.
 		Internal = 103001, External = 103002
 	}
 
@@ -132,11 +132,11 @@ namespace Syrofen.Calculations.GVFSolver
 		SimpleAverage,
 		WeightedAverage,
 		FullFlowCapacity,
-		// The average velocity methods 103's calculation options reader maps the stored choices to (another version's);
-		// this solver computes none of them (they leave the conduit's average velocity as it is), numbered away.
+		// The average velocity methods 103's calculation options reader maps the stored choices to;
+		// this solver computes none of them (they leave the conduit's average velocity as it is).
 		Coriolis = 103001, KinematicEnergyRatio = 103002, PeakVelocity = 103003, Piezometric = 103004, QMODMethod = 103005,
-		// The velocity at a pipe's start and at its end, which 100's calculation option reader maps stored choices to
-		// (another version's); this solver computes neither, numbered away.
+		// The velocity at a pipe's start and at its end, which 100's calculation option reader maps stored choices to;
+		// this solver computes neither.
 		Start = 100101, End = 100102
 	}
 
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.GVFSolver
 		UseCriticalDepth,
 		UseNormalSepth,
 		ConstrianedInletSpecified,
-		// The consecutive supercritical methods 103's calculation options reader maps the stored choice to (another version's); numbered away.
+		// The consecutive supercritical methods 103's calculation options reader maps the stored choice to.
 		Method_1 = 103001, Method_2 = 103002
 	}
 
@@ -188,10 +188,10 @@ namespace Syrofen.Calculations.GVFSolver
 		CountBased,
 		DischargeBased,
 		PopulationBased,
-		// The user-defined unit load 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		// The user-defined unit load 097's sewer readers name.
 		UserDefined = 97001,
-		// The land-use kinds of unit load the sewer sub-network coordinator (098) sums into a pressure node's population
-		// (another version's); they sort loads by use, not by basis as the members above, so none is plainly the same; numbered away.
+		// The land-use kinds of unit load the sewer sub-network coordinator (098) sums into a pressure node's population;
+		// they sort loads by use, not by basis as the members above.
 		INSTITUTIONAL = 98101, RESIDENTIAL = 98102, COMMERCIAL = 98103
 	}
 
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.GVFSolver
 		EquationBaseloadFactor,
 		None,
 		Constant,
-		// The extreme flow methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		// The extreme flow methods 097's sewer readers name.
 		UseExpression = 97001, UseExpressionAndTableCurve = 97002, UseTableCurve = 97003
 	}
 
@@ -247,9 +247,9 @@ namespace Syrofen.Calculations.GVFSolver
 	public enum DesignConduitDischargeCalculationMethod{
 		IncludeFlowTravelTime,
 		IngnoreFlowTravelTime,
-		// The discharge method 103's calculation options reader always sets (another version's); numbered away.
+		// The discharge method 103's calculation options reader always sets.
 		HydraulicGradeLine = 103001,
-		// The discharge method 100's calculation option reader always sets (another version's); numbered away.
+		// The discharge method 100's calculation option reader always sets.
 		IntegrateOverRunoffHydrograph = 100101
 	}
 

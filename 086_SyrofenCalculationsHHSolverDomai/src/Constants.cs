@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         Route,
         Other,
         NetworkElements,
-        // Kinds the H&H solver (085) tells apart that no member above is.
+        // Kinds the H&H solver (085) tells apart.
         Pump = 13, RatModAllCatchments = 14,
         RatModCatchment = 15, RENDATIAComputation = 16
     };
@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         PeakToPeak = 2,
         CentroidToCentroid = 3,
         IncrementalPlugFlow = 4,
-        // The half-drain time the storm-sewer pond node loader (090) sets; none of the methods above. Numbered away.
+        // The half-drain time the storm-sewer pond node loader (090) sets.
         HalfDrain = 90001
     }
 
@@ -401,7 +401,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // The pond route's second elevation-volume table and the RENDATIA file (090).
         ElevationVol2Table = 628, RENDATIAFile = 629,
         // The pond route adapter's (090) pond water balance run (its runoff computation is the network run,
-        // FRMCOMPUTE); numbered away from the others.
+        // FRMCOMPUTE).
         POND_WATER_BAL = 90002,
         // The culvert calculator and inlet kinds that the storm-sewer domain reader (090) takes as outside calculators.
         CulvertCalculator = 90003, Inlet = 90004,
@@ -411,17 +411,16 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // cylinder, frustum (fully or stacked) and generic storage geometry ponds.
         type_pond_annular_cylinder = 90006, type_pond_frustum_curve = 90007, type_storage_geometry = 90008,
         // A composite outlet structure's rating curve and its structures' capacity tables, which 204's outlet structure editors read
-        // from the structure results (another version's); numbered away from the others.
+        // from the structure results.
         OutletSturctureRatingCurve = 20401, CircularOrificeCapacity = 20402, RectangularOrificeCapacity = 20403, OrificeFlowRisersCapacity = 20404,
         WeirFlowRisersCapacity = 20405, BroadCrestedWeirCapacity = 20406, ContractedRectangularWeirCapacity = 20407, VNotchWeirCapacity = 20408,
         CustomFlowRatingTableCapacity = 20409, PowStructureCustomCapacity = 20410, TraditionalCulvertCapacity = 20411, StandpipeCulvertCapacity = 20412,
         GenericStructureCapacity = 20413,
-        // The data type 204's pond maker engine wrapper gives the pond maker worksheet's own element (another version's); numbered away.
+        // The data type 204's pond maker engine wrapper gives the pond maker worksheet's own element.
         PRE_5_0_CALC_ACCESSORS_DONTUSE = 20420,
-        // The element kind the ILSAX catchment loader (090) gives its critical-input messages (another version's); numbered away.
+        // The element kind the ILSAX catchment loader (090) gives its critical-input messages.
         CriticalInput = 90009,
-        // The conic and storage grid pond volumes the pond route's pond node loader (090) asks for (another version's);
-        // no solver form above is plainly either, numbered away.
+        // The conic and storage grid pond volumes the pond route's pond node loader (090) asks for.
         ConicVolume = 90010, StorageGridVolume = 90011
     }
 

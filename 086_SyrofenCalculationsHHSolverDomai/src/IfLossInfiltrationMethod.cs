@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         POS,
         NEG,
         TOT,
-        // Kinds the H&H solver (085) uses that no member above is.
+        // Kinds the H&H solver (085) uses.
         DiversionNode = 8, Combined = 9, PeakInSeries = 10,
         Storage = 11, S_SUMMARY = 12, OptionalMajor = 13, PlusNetSumOut = 14,
         MulOut = 15, GridExpression = 16, DiversionIn = 17,

@@ -11,7 +11,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         NegativeFlow,
         DIVERT,
         NONE,
-        // Kinds the H&H solver (085) uses that no member above is.
+        // Kinds the H&H solver (085) uses.
         Orifices = 6, Conduit = 7,
         Weir = 8, Culvert = 9, LateralInflow = 10
     }

@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         INF,
         NONE,
         Reverse,
-        // Directions the H&H solver (085) uses that no member above is.
+        // Directions the H&H solver (085) uses.
         OriginalCalcIn = 5, Both = 6
     }
 }

@@ -9,7 +9,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		WithStructures = 0,
 		SingleStructure = 1,
 		Composite = 2,
-		// Kinds the H&H solver (085) uses that no member above is.
+		// Kinds the H&H solver (085) uses.
 		Loss = 3, Normal = 4
 	}
 }

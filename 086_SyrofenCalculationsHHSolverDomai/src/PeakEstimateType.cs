@@ -11,10 +11,10 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		MaximumEstimate = 4,
 		TotalOutflow = 5,
 		InflowHydrograph = 6,
-		// Kinds the H&H solver (085) uses that no member above is.
+		// Kinds the H&H solver (085) uses.
 		NotDefined = 7,
 		BasinElevDischarge = 8,
-		// The SCS estimate 204's peak flow estimated storage lists; numbered away from the others.
+		// The SCS estimate 204's peak flow estimated storage lists.
 		Scs = 20401
 	}
 }

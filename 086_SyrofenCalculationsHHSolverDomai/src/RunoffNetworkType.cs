@@ -11,7 +11,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         Other,
         // The tag of a catchment's own storm event request (087).
         Catchment,
-        // The tags of the storm-sewer modified rational, EPA SWMM and RTK catchment loaders' (090) storm event requests; numbered away.
+        // The tags of the storm-sewer modified rational, EPA SWMM and RTK catchment loaders' (090) storm event requests.
         StormSewer = 90001, EpaSwmm5 = 90002, RTKCatchment = 90003
     }
 }

@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
 
         // INVALID marks a series of no kind.
         INVALID = -1,
-        // Kinds the H&H solver (085) uses that no member above is.
+        // Kinds the H&H solver (085) uses.
         LID_CISTERN = 21, LID_GREEN_ROOF = 22, LID_PERMEABLE_PAVEMENT = 23,
         LID_RAIN_BARREL = 24, LID_DRY_SWALE = 25, LID_WET_SWALE = 26, LID_BIO_RETENTION = 27,
         LID_INFILTRATION_BASIN = 28, LID_INFILTRATION_TRENCH = 29, LID_RETENTION_POND = 30,

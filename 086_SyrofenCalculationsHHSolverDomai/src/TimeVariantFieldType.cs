@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         LID_PAVE_LEVEL,
         LID_SOIL_MOIST,
         LID_STOR_LEVEL,
-        // Kinds the H&H solver (085) uses that no member above is.
+        // Kinds the H&H solver (085) uses.
         LID_CISTERN = 20, LID_GREEN_ROOF = 21, LID_PERMEABLE_PAVEMENT = 22, LID_RAIN_BARREL = 23,
         LID_DRY_SWALE = 24, LID_WET_SWALE = 25, LID_BIO_RETENTION = 26, LID_INFILTRATION_BASIN = 27,
         LID_INFILTRATION_TRENCH = 28, LID_RETENTION_POND = 29, LID_DETENTION_POND = 30, LID_RAIN_GARDEN = 31

@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.HHSolver.Domain {
         CalcTableLookup_LowRow = 126, HydBadData = 127, HydExceedsTableLimits = 128,
         // The network cycle warning that the storm-sewer message manager (090) words.
         NetworkCycleExists = 129,
-        // A catchment whose outflow is another catchment, whose inflow the EPA SWMM catchment loader (090) reports unused; numbered away.
+        // A catchment whose outflow is another catchment, whose inflow the EPA SWMM catchment loader (090) reports unused.
         UnusedInflowToJunction = 90001
     }
 }

@@ -52,8 +52,8 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
 		None										= 0x00000000,
 
 		/// <summary>
-		/// The time step status the sewer engine's GVF pressure options broker (098) reads as an error (another
-		/// version's); no flag above is plainly it. Numbered away; it is compared with ==, not as a bit.
+		/// The time step status the sewer engine's GVF pressure options broker (098) reads as an error. It is
+		/// compared with ==, not as a bit.
 		/// </summary>
 		ConvergenceError							= 98101
 	}

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
 		HydrographCollection,
 		// A kind the sewer reader (099) names; nothing in this file holds its results.
 		PumpStation,
-		// Street connection links, whose results 101's basic flow broker reads; numbered away.
+		// Street connection links, whose results 101's basic flow broker reads.
 		StreetConnectionLinkResult = 101001,
 	}
 

@@ -146,8 +146,8 @@ namespace Syrofen.Calculations.SWMMResultReader.SW2Results
         IsTSExceeded = 12,
         IsTSEverExceeded = 13,
         RoadwayOvertoppingFlow = 14,
-        // A gutter link's total flow that 108's spread results read (another version's layout), which this
-        // layout does not hold; numbered away from the slots.
+        // A gutter link's total flow that 108's spread results read, which this layout does not hold; its
+        // value lies past the slots.
         ConduitTotalFlow = 108001
     }
 
@@ -164,10 +164,10 @@ namespace Syrofen.Calculations.SWMMResultReader.SW2Results
         EvaporationLoss = 8,
         HeadLoss = 9,
         EntryLoss = 10,
-        // Node results 108's record brokers read (another version's layout: local injected inflow, a catch
-        // basin's potential surface inflow, the depth above the invert offset and the HGL above the invert)
-        // that this layout does not hold; numbered away from the slots, so a read of one lies outside the
-        // node block and reads no value of the node.
+        // Node results 108's record brokers read (local injected inflow, a catch basin's potential surface
+        // inflow, the depth above the invert offset and the HGL above the invert) that this layout does not
+        // hold; their values lie past the slots, so a read of one lies outside the node block and reads no
+        // value of the node.
         TypeOfInflow = 108001, InflowFromSurface = 108002, DepthAboveInvertOffset = 108003, HydraulicGradeLineAboveInvert = 108004
     }
 

@@ -53,13 +53,13 @@ namespace Syrofen.Domain
         DefaultExisting = 1004,
         // The stress test alternative whose safety factor the water results (092) apply to scenario flows.
         StressTestAlternative = 1005,
-        // The analysis alternative that the SWMM input builder (107) names; placed away from the others.
+        // The analysis alternative that the SWMM input builder (107) names.
         Analysis = 1228,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Unknown = 76000,
         // The GVF and spread alternatives whose topology the InRoads drainage export (163) searches; none above is either.
         GVF = 16301, Spread = 16302,
-        // Alternative and record kinds 202's storm-sewer alternative and result models name (another version's, no plain match above); numbered away from the end.
+        // Alternative and record kinds 202's storm-sewer alternative and result models name.
         BridgePartialResultsID = 20220,
         CulvertPartialResultsID,
         LoadBuilder,
@@ -76,10 +76,9 @@ namespace Syrofen.Domain
         SummaryHydrographPartialResultsID,
         UnitHydrograph,
         // The symbology alternative 098's gravity structure downstream broker adds its conduit rise field under;
-        // no data set here has it; numbered away from the others.
+        // no data set here has it.
         Symbology = -98001,
-        // The flow-based linear and hydrology library alternatives that 077's inflow node result brokers read (another
-        // version's); no member above is either, numbered away.
+        // The flow-based linear and hydrology library alternatives that 077's inflow node result brokers read.
         FlowBasedLinear = 77001, HydrologyLibrary = 77002
     }
 }

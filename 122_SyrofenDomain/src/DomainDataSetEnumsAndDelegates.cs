@@ -79,7 +79,7 @@ namespace Syrofen.Domain
 		RequireMetaDataPreCheck = 20,
 		AccessType = 23, // set by the UDX extender (213) to open a model for schema editing
 		LongFileNames = 193, ParseOutShortFileNames = 194, // set by the i-model plug-in (130) before it opens the model
-        // The project file 077's CSD result connection names its result files after (another version's name).
+        // The project file 077's CSD result connection names its result files after.
         ConnectionString = FileName,
 	}
 
@@ -101,14 +101,14 @@ namespace Syrofen.Domain
         Schema = 101,
 
         // An ODBC data source, whose open-file filter the storm-sewer products (204) offer with the current
-        // database extension only; numbered away from the end.
+        // database extension only.
         Odbc = 20401,
-        // A connection straight to the model file, which 202's parent form model opens to compact it (another version's).
+        // A connection straight to the model file, which 202's parent form model opens to compact it.
         DirectConnection,
-        // An Access database (another version's name that 077's CSD result connection strips the extension of): the Jet 4.0 store.
+        // An Access database (the kind whose extension 077's CSD result connection strips): the Jet 4.0 store.
         Access = Jet4pt0,
         // A model kept in the GIS host's geodatabase (219's database import falls back to the Access file of a .wtg
-        // project whose geodatabase file is missing); numbered away from the end.
+        // project whose geodatabase file is missing).
         Geodatabase = 21901
 	}
 }

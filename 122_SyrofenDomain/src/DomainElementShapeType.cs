@@ -178,18 +178,18 @@ namespace Syrofen.Domain
 		// actions on actions, non-circular and variable-area tanks, float valves and element groups.
 		ControlCondition = -1437, ControlAction = -1438, NonCircularTank = -1439, VariableAreaTank = -1440, FloatValve = -1441, HydroSystemElementGroup = -1442,
 		// Kinds the energy costs form (217) tells apart that no data set here has: the scenario summary grid's
-		// analysis options and the unit carbon emission factors; numbered away from the others.
+		// analysis options and the unit carbon emission factors.
 		ANALYSIS_OPTIONS = -21701, UnitCarbonEmissionFactors = -21702,
 		// Kinds the totalizing flow meter processors (217) tell apart that no data set here has: tees, sources, demand centers,
 		// pressure reducing zones, loadable nodes, variable speed pumps, pressure sustaining/opening valves, conduit pumps and
 		// the transient product's nodes (Joukowsky constant, PMA junction, mass injection, head and pressure control valves,
-		// threshold surge, one-way flow control valve, source tank and junction, unknown valid); numbered away from the others.
+		// threshold surge, one-way flow control valve, source tank and junction, unknown valid).
 		IdahoElementTee = -21731, IdahoElementSource = -21732, DemandCenter = -21733, PressureReducingZone = -21734, PressureReducingZoneIE = -21735,
 		LoadableNode = -21736, VSP = -21737, IdahoValvePSOV = -21738, IdahoConduitPump = -21739, IdahoConnectionJoukowskyConstant = -21740,
 		IdahoJunctionPMA = -21741, IdahoConnectionMassInjection = -21742, IdahoHeadControlValveElement = -21743, IdahoPressureControlValveElement = -21744,
 		ThresholdSurge = -21745, OneWayFlowControlValve = -21746, SourceTank = -21747, SourceJunction = -21748, UnknownValid = -21749,
 		// The observed-boundary element kinds (boundary tank, pump, valves, pipe, meter and treatment plant) that 217's SCADA
-		// element library maps SCADA targets onto, which no water data set here holds; numbered away from the others.
+		// element library maps SCADA targets onto, which no water data set here holds.
 		ModelingElement_BoundaryTank = -21770, ModelingElement_BoundaryPump = -21771, ModelingElement_BoundaryPressureControlValve = -21772,
 		ModelingElement_BoundaryBackflowPreventer = -21773, ModelingElement_BoundaryPressureReducingValve = -21774,
 		ModelingElement_BoundaryThrottleControlValve = -21775, ModelingElement_BoundaryFlowControlValve = -21776,
@@ -252,7 +252,7 @@ namespace Syrofen.Domain
         CheckValvePipe = -30,
         FlushingStudyCollectionPrototype = (int)SupportElementType.FlushingStudy, FlushingAreaCollectionPrototype = (int)SupportElementType.FlushingArea, RiskSummaryCollection = (int)SupportElementType.MainScore,
 
-        // Sewer element types with no member above; Regulator lies below Transition, as the
+        // Sewer element types; Regulator lies below Transition, as the
         // search-start checks of the sewer network builders expect.
         Regulator = 16,
         Transition = 17,
@@ -331,38 +331,37 @@ namespace Syrofen.Domain
         InternalUpstreamNodeDirectionElement = -1651,
         // The outline boundary node that the storm-sewer culvert calculator (090) refuses as a weir's start node.
         OutlineNodeBoundaryElement = -1652,
-        // The free outlet node of the dynamic-wave solver's links (076's slope results), which no data set here has; placed away from the others.
+        // The free outlet node of the dynamic-wave solver's links (076's slope results), which no data set here has.
         FreeOutlet = 3238,
         // Kinds the logical-control action editor (217) tells apart that no water data set here has: junctions and
-        // reservoirs taken as action elements, and hydraulic check valves; numbered away from the end (other parts add
-        // members here at the same time).
+        // reservoirs taken as action elements, and hydraulic check valves.
         JunctionInModel = -1909, ReservoirInModel = -1910, HydraulicCheckValve = -1911,
         // Node and link kinds the logical-control condition editor (217) tells apart that no water data set here has.
         Open_Channel = -1912, Pattern_Junction = -1913, Demand_Junction = -1914, Base_Flow_Junction = -1915, CustomerMeter = -1916,
         // A junction kind the demand control center (217) gives the junction demand table too, which no water data set here has.
         AnalysisZ = -21710,
         // The hydrant-flow and plant-flow nodes that the pipe break isolation (217) counts with hydrants as places
-        // where leakage can be modeled, which no water data set here has; numbered away from the others.
+        // where leakage can be modeled, which no water data set here has.
         HydrantFlow = -21761, PlantFlow = -21762,
         // The SCADAConnect kinds whose removal or renaming the SCADA simulator's tree (217) redraws its nodes for (pipe break
         // data, hydrant tests and flow test boundaries, SCADAConnect signals, samplers and control overrides, pump data),
-        // which no water data set here has; numbered away from the others.
+        // which no water data set here has.
         PipeBreakData = -21790, HydrantTest = -21791, FlowTestBoundary = -21792, SCADAConnectSignal = -21793,
         SCADAConnectDemandSampler = -21794, SCADAConnectPumpOrValveSampler = -21795, SCADAConnectTankLevelSampler = -21796,
         SCADAConnectFakeSampler = -21797, SCADAConnectControlOverride = -21798, PumpData = -21799,
-        // The carrier-data element type that the drainage import (163) gives an importer built for a non-basic node type; placed away from the others.
+        // The carrier-data element type that the drainage import (163) gives an importer built for a non-basic node type.
         CarrierData = 3461,
-        // Element types that the drainage import's gravity node and surface structure processors (163) register fields under; placed away from the others.
+        // Element types that the drainage import's gravity node and surface structure processors (163) register fields under.
         TypeBool = 3462,
         MinorHeadlossAbsolute = 3463,
         StormDesignPublicInfrastructure = 3464,
         // The name under which 163's link processor takes a link's material field: an element type
         // without elements under the base link (139's schema).
         Material = 3468,
-        // Element types that the drainage import's pipe processor (163) registers conduit fields under; placed away from the others.
+        // Element types that the drainage import's pipe processor (163) registers conduit fields under.
         StormSewerCatalogElement = 3465,
         NominallyUnitizedFieldCollection = 3466,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         BadaSplit = 76000,
         DomainConduit = 76001,
         DomainTerminate = 76002,
@@ -433,24 +432,24 @@ namespace Syrofen.Domain
         CrossSectionNodeWithLinksInSamePackage = 76077,
         Control = 76078,
         DynamicPond = 76079,
-        // The SewerGEMS network builder (076) adds adapters to its graph and reads pond facilities' upstream pond ids; no member above is either.
+        // The SewerGEMS network builder (076) adds adapters to its graph and reads pond facilities' upstream pond ids.
         AdapterElement = 76080,
         FacilityElement = 76081,
         // Element kinds the SWMM input builder (107) tests for that no data set here has (pond outfall nodes, conditional
         // nodes, hydrologic connections, cross structures, taps and trench drains, laterals' culverts, junctions and
         // structures, segmented links, variable speed pump battery pumps, the alternative record, 2D closed conduits and
-        // overland flow); numbered away from the others.
+        // overland flow).
         PondOutfallNode = -10701, NodeConditional = -10702, NodeConditionalBoundary = -10703, HydrologicConnection = -10704,
         GarvivikCrossStructureElement = -10705, FDOTTap = -10706, TrenchDrain = -10707, deLatCulvert = -10708,
         deJunction = -10709, deStructure = -10710, SegmentedChannel = -10711, SegmentedConduit = -10712,
         VspbAssetStormSewerPump = -10713, Alternative = -10714, ClosedConduit_2D = -10715, OverlandFlow = -10716,
         // Element and result kinds the InRoads drainage export (163) names that no data set here has (mesh and free
         // boundary nodes, troughs, outlets, vertical and cross-sectional structures, pump lifts, channel transitions and the
-        // GVF structure and system flow result holders); numbered away from the others.
+        // GVF structure and system flow result holders).
         MeshOutfall = -16301, MeshManhole = -16302, FreeEnt = -16303, FreeOut = -16304, Trough = -16305, Outlet = -16306,
         VerticalStructure = -16307, ElementCrossSectionalStructure = -16308, OutletStructure = -16309, PumpLift = -16310,
         GVFStructureResult = -16312, GVFSystemFlowResult = -16313,
-        // Element kinds 202's storm-sewer shell tells apart (another version's, no plain match above); numbered away from the end.
+        // Element kinds 202's storm-sewer shell tells apart.
         WeirStructure = 20220,
         AbstractStructure,
         StructureNode,
@@ -458,7 +457,7 @@ namespace Syrofen.Domain
         CatchBasinDWG,
         HydrologyAlternativeRecordElements,
         // Element kinds the storm-sewer profiles (202: profile builders, profile component adapters, profile canvas, node
-        // profile actions) tell apart that no data set here has; numbered away from the others.
+        // profile actions) tell apart that no data set here has.
         Pipecomponent = -20201, Component = -20202, Inlet = -20203, Pipe = -20204, Tank = -20205, Well = -20206,
         InternalOutlet = -20207, GROUPUTILITYPIPE = -20208, STORAGETANK = -20209, HeadwallNode = -20210,
         CatalogCrossSection = -20211, PrimePump = -20212, XSectionShape = -20213, PondedPump = -20214,
@@ -470,72 +469,72 @@ namespace Syrofen.Domain
         Divert = -20236, DirectInflow = -20237, HeadwallOutflow = -20238, AirValveNode = -20239,
         // Element types of other products that 202's control centers and load collection actions tell
         // apart (culvert laterals, curve and Manning series, channel sections, riprap, tees, sanitary
-        // flows and hydrographs), which no data set here has; numbered away from the others.
+        // flows and hydrographs), which no data set here has.
         InletLateral = -20240, OutletLateral = -20241, CurveSeries = -20242, ManningSeries = -20243,
         ChannelSection = -20244, RiprapStone = -20245, Tee = -20246, SanitaryFlow = -20247, Hydrograph = -20248,
         // The connection fitting (junction) node that 090's conduit culvert loader tells apart, which no
-        // data set here has; numbered away from the others.
+        // data set here has.
         StormSewerConnectionFitting = -90001,
-        // The slotted inlet, an inlet kind no data set here has, numbered away from the others.
+        // The slotted inlet, an inlet kind no data set here has.
         SlottedInlet = -20290,
         // Kinds 202's storm-sewer FlexTable forms tell apart that no data set here has: outlets, hydraulic nodes, curves
         // and patterns (no flow-order sort), and catchments and scenarios of the hydrology product (rows taken from the
-        // alternative selection); numbered away.
+        // alternative selection).
         HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297,
         // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
         Network = -90002,
         // Element kinds 204's drawing (layout controller, domain manager, link connectivity rules, selection tool, storm network
-        // builder, 2D result animation) tells apart that no storm-sewer data set here has (another version's: BMP catchments,
+        // builder, 2D result animation) tells apart that no storm-sewer data set here has (BMP catchments,
         // tailwaters, pollutant and buildup defaults, water quality treatments, groundwater influences, 2D faces, basins, swales,
         // rivers, control structures, weirs, stress pipes, pond inflow warehouses, pump and water supply pipes, operational nodes,
-        // pressure pipe diversions, stage-storage nodes, system head curves, and the hydrograph key of a selection); numbered away.
+        // pressure pipe diversions, stage-storage nodes, system head curves, and the hydrograph key of a selection).
         BmpCatchment = -20401, Tailwater = -20402, PollutantLoadDefault = -20403, AccumDefault = -20404, StormWQTreatment = -20405,
         GroundwaterInfluence = -20406, GenericFace = -20407, Basin = -20408, Swale = -20409, River = -20410, ControlStructure = -20411,
         Energy_Elhp_Weir = -20412, StressPipe = -20413, IFWDPondInflow = -20414, PMP = -20415, WSPipe = -20416, OperationalNode = -20417,
         PressurePipeDiversion = -20418, StageStorageCurve = -20419, SystemHeadCurveID = -20420, HydrographElementID = -20421,
         // Kinds 204's element symbology list, node flex tables and property grid navigation name that no data set here
-        // has (hydrograph, inlet, basin, hydrologic and boundary nodes of other products); numbered away from the others.
+        // has (hydrograph, inlet, basin, hydrologic and boundary nodes of other products).
         NRCSHydrographNode = -20460, HMRUnitHydrographNode = -20461, MOUSEUnitHydrographNode = -20462, GenericHydraulicElementNode = -20463, RetentionBasinNode = -20464, AgriculturalInletNode = -20465, DrainageInletNode = -20466, SpecialManhole = -20467, StormSewerGroupHydraulicStructure = -20468, EvaporationNode = -20469, RainfallNode = -20470, ModeledHydrologicElementNode = -20471, RouteNode = -20472, Wetland = -20473, BaseflowNode = -20474, SourceBoundaryCondition = -20475, CriticalDepthSection = -20476,
         // Kinds 204's roughness, irregular section and darcy-weisbach actions tell apart that no data set here has: confluences,
-        // conduit sections, inlet types, the storm element and gutter laterals (told apart from gutters); numbered away.
+        // conduit sections, inlet types, the storm element and gutter laterals (told apart from gutters).
         Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483, GutterLateral = -20484,
-        // Node kinds 204's element editor base tells apart (another version's dynamic tank, containment structure and
-        // hydraulic grade control element); none plainly the same as a member above, numbered away.
+        // Node kinds 204's element editor base tells apart (the dynamic tank, containment structure and
+        // hydraulic grade control element).
         DynamicTank = -20600, ContainmentStructure = -20601, RENDATIAGradeControlElement = -20602,
-        // Micro structures, which 204's DTM ground elevation update leaves out beside manholes; numbered away.
+        // Micro structures, which 204's DTM ground elevation update leaves out beside manholes.
         MicroStructure = -20490,
         // Pond maker worksheets, their simplified kind, composite outlets and scenarios, whose results 204's pond maker engine
-        // wrapper does not read; numbered away.
+        // wrapper does not read.
         PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
-        // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
+        // Inflow element kinds 204's scenario comparison lists that no data set here has.
         Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
-        // A junction boundary node, whose boundary element 100's gutter validation checks beside the outfall's; numbered away.
+        // A junction boundary node, whose boundary element 100's gutter validation checks beside the outfall's.
         JunctionBoundary = -100001,
-        // A generic submodel connector, which 100's gutter reader does not let a gutter start at; numbered away.
+        // A generic submodel connector, which 100's gutter reader does not let a gutter start at.
         GenericSubModelConnector = -100002,
-        // Kinds 101's result brokers tell apart (another version's street connection links, flap-gate conduits and
-        // system head valves); none plainly the same as a member above, numbered away.
+        // Kinds 101's result brokers tell apart (street connection links, flap-gate conduits and
+        // system head valves).
         StreetConnectionLink = -101001, ConduitFlapgate = -101002, SystemHeadValve = -101003,
-        // Link kinds 104's licence size check counts (another version's generic conduits and orifice links) that no data set
-        // here has; numbered away (below 1, so the count leaves them out).
+        // Link kinds 104's licence size check counts (generic conduits and orifice links) that no data set
+        // here has; their values are below 1, so the count leaves them out.
         ConduitGeneric = -98001, Orifice = -98002,
         // Open channel boundaries, which 098's node statistics broker leaves out of the outfall statistics; no data set here has them.
         OpenChannel = -98003,
-        // Element kinds the sewer result connection and brokers (098) tell apart that no data set here has (another
-        // version's pressure sources, global calculation options, gravity outlets, custom nodes, potential
+        // Element kinds the sewer result connection and brokers (098) tell apart that no data set here has
+        // (pressure sources, global calculation options, gravity outlets, custom nodes, potential
         // gravity junction nodes, leaf nodes, headwall outfalls, the schematic, fixed head nodes and storages of the
-        // pressure engine); numbered away from the others.
+        // pressure engine).
         PressureSource = -98004, GlobalCalculationOption = -98005, GravityOutlet = -98006, CustomNode = -98008,
         PotentialBasicGravityHmiJunctionNode = -98009, LeafNodeManager = -98010, OutfallHMWall = -98011, Schematic = -98012,
         FixedHeadNode = -98013, SCS_ZENDADEX_IDAHO_STORAGE = -98014,
-        // The sewer loading node list and the sewer element kinds 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        // The sewer loading node list and the sewer element kinds 097's sewer readers name.
         SewerLoadingNode = -97001, SewerMain = -97002, SewerNode = -97003, SewerInflowAndInfiltration = -97004, WastewaterTreatmentNode = -97005, SewerOrifice = -97006, SewerOutlet = -97007, SewerWeir = -97008, SewerLinkPumpedFlow = -97009,
         // Junction kinds 076's SewerGEMS cross-section and hydrograph input creators tell apart (circular, rectangular and
-        // open-channel junctions, transitions, and a junction taking a pattern inflow) that no data set here has; numbered away.
+        // open-channel junctions, transitions, and a junction taking a pattern inflow) that no data set here has.
         CircularJunction = 76101, RectangularJunction = 76102, OpenChannelFlowJunction = 76103, TransitionNode = 76104,
         PatternInflowJunction = 76105,
-        // Element kinds 077's dynamic result brokers tell apart (another version's culverts, pipes, orifices, weirs, inflow
-        // and boundary nodes, pump stations and the hydrology library's elements) that no data set here has; numbered away.
+        // Element kinds 077's dynamic result brokers tell apart (culverts, pipes, orifices, weirs, inflow
+        // and boundary nodes, pump stations and the hydrology library's elements) that no data set here has.
         SmallCulvert = 77001, GenericPipe = 77002, CircularCulvert = 77003, OutfallWithInflow = 77004,
         ReservoirPipe = 77005, PumpStation = 77006, NetworkPipe = 77008, UnitInlet = 77009,
         InternalNode = 77010, InflowNodeWithInflow = 77011, InFlowOutfallOrifice = 77012, FreeOutfallWeir = 77013,
@@ -549,35 +548,34 @@ namespace Syrofen.Domain
         FLOCalibrationNonCoincidentInflow = 77041, DMWSubModel = 77042, DMWReservoir = 77043, DMWJunction = 77044,
         DMWInlet = 77045, DMWDualInlet = 77046, DMWDischargePoint = 77047, DMWDetentionBasin = 77048,
         COMDERIVEDNODE = 77049,
-        // Element types 108's SWMM result brokers test for (another version) that no data set here has: external
-        // infiltration, hybrid structures, outlet boundary conditions and reservoirs; numbered away from the others.
+        // Element types 108's SWMM result brokers test for that no data set here has: external
+        // infiltration, hybrid structures, outlet boundary conditions and reservoirs.
         ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004,
         // Inlet kinds and the catchment junction that 090's storm-sewer add-link loader takes as storm nodes or follows to
-        // one (another version's), which no storm-sewer data set here has; numbered away from the others.
+        // one, which no storm-sewer data set here has.
         DropInlet = -90003, GravityStormlessInlet = -90004, Inlet_Basket = -90005, CatchmentJunction = -90006,
         // The structured air valve that 217's batch morph tool keeps out of its targets and scope beside the air valve
-        // element manager; no water data set here has it; numbered away.
+        // element manager; no water data set here has it.
         AirValveStructured = -21781,
-        // The element type the sewer engine (098) gives its notices about the network input as a whole (another
-        // version's); no member above is plainly it, numbered away.
+        // The element type the sewer engine (098) gives its notices about the network input as a whole.
         NetworkInputData = -98101,
-        // The design conduit options element whose presence makes 100's engine data reader read design constraints
-        // (another version's); no data set here has it, numbered away.
+        // The design conduit options element whose presence makes 100's engine data reader read design constraints;
+        // no data set here has it.
         StormCAD_DesignConduitOptions = -100101,
         // The SWMM network node kinds that 090's pond route outlet link loader lists beside the junctions as
-        // downstream nodes (another version's); no storm-sewer data set here has them, numbered away.
+        // downstream nodes; no storm-sewer data set here has them.
         SWMMNetworkJunction = -90007, SWMMNetworkGenericNode = -90008, SWMMNetworkInletNode = -90009, SWMMNetworkStorageNode = -90010,
-        // The node segmentation flex table that 204's node connected pipe table adds an element type label column for
-        // (another version's); no data set here has it, numbered away.
+        // The node segmentation flex table that 204's node connected pipe table adds an element type label column for;
+        // no data set here has it.
         SegmentationFlexTable = -204001,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         FalseNode = -100201, HMIInternalHydrologyNode = -100202, YNode = -100203,
-        // 204's subnetwork viewer (another version's names): its data boundaries are the polygon elements whose HMIGeometry
+        // 204's subnetwork viewer: its data boundaries are the polygon elements whose HMIGeometry
         // rings it reads in the data set geometry alternative, the base polygon manager; the Publish kind it offers to the
-        // trace pick no data set here has, numbered away.
+        // trace pick no data set here has.
         HmiDataBoundary = BasePolygonElementManager, Publish = -204201,
         // The key under which the CAD host facade (200) reads the one ID collection of its selection and move-to-back
-        // commands (199's component files it under its CommandElementTypeId); numbered away.
+        // commands (199's component files it under its CommandElementTypeId).
         DomainObjects = -200001
     }
 

@@ -68,14 +68,14 @@ namespace Syrofen.Domain
 	{
 		SteadyStateDemandJunction = -1440,
 		ModifiedDemandJunction = -1441,
-		// Link kinds 101's result connection gives a flow direction for beside conduits (another version's storm
-		// conduits, culverts and weirs); none plainly a member of DomainElementType, numbered away.
+		// Link kinds 101's result connection gives a flow direction for beside conduits (storm
+		// conduits, culverts and weirs).
 		StormConduit = -101001, Culvert = -101002, Weir = -101003,
 		// The isolation valve, as 217's isolation valve reference action names it.
 		ISOLATIONVALVE = (int)DomainElementType.PressureIsolationValveElementManager,
 		// The inlet and outlet kinds 077's result broker base keeps out of the result file check: the domain element types of those names.
 		Inlet = (int)DomainElementType.Inlet, Outlet = (int)DomainElementType.Outlet,
-		// The network element kind whose attribute changes 204's element editor base watches for the active solver (another version's); none plainly a member of DomainElementType, numbered away.
+		// The network element kind whose attribute changes 204's element editor base watches for the active solver.
 		NetworkElement = -204001
 	}
 

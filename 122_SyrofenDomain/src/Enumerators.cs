@@ -183,11 +183,11 @@ namespace Syrofen.Domain
         ObservedData = 381, // the graphs' observed data sets
         // Control-related support types the model builder (177) names that no data set here has.
         FlowControlValve = 382, LiftStation = 383, PressureValve = 384,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         PressureControl = 76000,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         GlobalInletLibrary = 10701,
-        // The calculation options' base type whose ids 108's SWMM result connection adds to its result connection ids (another version); no data set here has it as a support element type.
+        // The calculation options' base type whose ids 108's SWMM result connection adds to its result connection ids; no data set here has it as a support element type.
         CalcOpsBase = 108001
     }
 

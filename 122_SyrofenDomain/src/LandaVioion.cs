@@ -11,7 +11,7 @@ namespace Syrofen.Domain
 		Negative = -1,
 		NoFlow = 0,
 		Positive = 1,
-		// A link whose flow the solver keeps to one direction (another version's kind that 077's flow-out broker tests); no member above is it, numbered away.
+		// A link whose flow the solver keeps to one direction (a kind that 077's flow-out broker tests).
 		Unidirectional = 77001,
 	}
 }

@@ -46,7 +46,7 @@ namespace Syrofen.Domain
         // The flushing operations of a water model (092 reads their results files).
         FlushingOperation = 322,
         // Kinds the storm-sewer H&H calculators and result connection (090) test elements for: links, conduits,
-        // outlet structures, activities and no kind. An activity is the other version's name of a scenario, whose
+        // outlet structures, activities and no kind. An activity is 090's name for a scenario, whose
         // hydrograph file the result connection names by the scenario alone.
         Link = 323, Conduit = 324, OutletStructure = 325, Activity = Scenario, None = 327, Pipe = 328,
         // A drainage network of the CAD-side drainage library (156), which its notifications name.
@@ -61,7 +61,7 @@ namespace Syrofen.Domain
         TotalizingFlowMeter = 21722, Pump = 21723,
         // The kind the OPC publishing result form (190) gives the grid of the results published to the simulator's OPC server.
         OpcPublishResult = 19001,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         GenericInletOutlet = 10701
     }
 }

@@ -19,7 +19,7 @@ namespace Syrofen.Domain.LibraryObjects
         HorizontalSegment = 3,
         BankChannelRoughness = 4,
         RoughnessDepth = 5,
-        // The dynamic roughness kinds that 202's catalog conduit editor form shows the friction method for (another version's names).
+        // The dynamic roughness kinds that 202's catalog conduit editor form shows the friction method for.
         Dynamic,
         DynamicWithReset
     }
@@ -59,11 +59,10 @@ namespace Syrofen.Domain.LibraryObjects
         Filled5Eights = 36,
         Filled7Eights = 37,
         SemiCircularChannel = 38,
-        // The second box and basket handle variants that 202's catalog conduit list report names
-        // (another version); none plainly the same as a member above. Numbered away from the end.
+        // The second box and basket handle variants that 202's catalog conduit list report names.
         Box2 = 20200,
         BasketHandle2 = 20201,
-        // The circular arch of 202's conduit class report field list; no plain match above.
+        // The circular arch of 202's conduit class report field list.
         CircularArch = 20202
     }
 
@@ -126,7 +125,7 @@ namespace Syrofen.Domain.LibraryObjects
         HorseshoeCxType = 5,
         EggCxType = 6,
         SemiEllipseCxType = 7,
-        // The catalog pipe and no-section kinds that the InRoads drainage export (163) counts as culverts; no member above is either.
+        // The catalog pipe and no-section kinds that the InRoads drainage export (163) counts as culverts.
         Pipe = 16301, None = 16302
     }
 
@@ -184,7 +183,7 @@ namespace Syrofen.Domain.LibraryObjects
         Horizontal = 0,
         Inclined = 1,
         Vertical = 2,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         Miter = 100201, Square = 100202
     }
 
@@ -203,7 +202,7 @@ namespace Syrofen.Domain.LibraryObjects
         DimensionlessTime = 1,
         // A curve symmetrical about its peak, which 202's generated depth storm event takes a duration for.
         Symmetrical = 42,
-        // Curve kinds the scenario wizard (204) tells apart (time in minutes or hours, design storms, by storm profile, SCS type II); numbered away from the others.
+        // Curve kinds the scenario wizard (204) tells apart (time in minutes or hours, design storms, by storm profile, SCS type II).
         Minutes = 20401, Hours = 20402, DesignStorm = 20403, ByStormProfile = 20404, SCSType2 = 20405,
         Timeseries = 20406, SCSType1 = 20407, Voluem_percentage = 20408, Intensity_percentage = 20409
     }
@@ -229,9 +228,9 @@ namespace Syrofen.Domain.LibraryObjects
         Degree30TiltbarType = 4,
         P50mmBy100mmType = 5,
         ReticulineType = 6,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Grated_Area = 10701,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         CVPermeable = 100201, Generic = 100202, Longitudinal = 100203, PavedImperforateType1 = 100204, PavedImperforateType2 = 100205, Transverse = 100206
     }
 
@@ -275,15 +274,14 @@ namespace Syrofen.Domain.LibraryObjects
         IrregularGutter = 10,
         KerbUK = 100,
         GratingUK = 101,
-        // The median drop inlet that the InRoads drainage export (163) writes; no member above is it.
+        // The median drop inlet that the InRoads drainage export (163) writes.
         MedianDrop = 16301,
-        // The catalog inlet kinds 204's storm-sewer editor filters its inlet fields by that no member
-        // above is; numbered away from the others.
+        // The catalog inlet kinds 204's storm-sewer editor filters its inlet fields by.
         BarGrate = 20401, CurveGrate = 20402, Custom = 20403, GenericRating = 20404, MultipleSlottedCurb = 20405,
         SingleSlottedCurb = 20406, SquareBarGrate = 20407,
-        // The catalog inlet kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The catalog inlet kinds 204's element editor base names.
         InletStandard = 20600, InletLowHead = 20601, InletContinuousDepressedGrate = 20602, InletCombinationShortWidth = 20603,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         Sag = 100201, Special = 100202, DropCurb = 100203, Round = 100204
     }
 
@@ -305,10 +303,10 @@ namespace Syrofen.Domain.LibraryObjects
         GreenRoof = 6,
         RooftopDisconnection = 7,
         // The drain trench the storm-sewer LID editor (202) shows and the green roof with a drainage mat its
-        // library editor shows; numbered away from the end.
+        // library editor shows.
         lidcDrainTrench = 20201,
         GreenRoofWithDrainMat = 20202,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Undefined = 10701
     }
 
@@ -349,19 +347,17 @@ namespace Syrofen.Domain.LibraryObjects
         ValveRelativeClosure = 8,
         EnergyUse = 9,
         PressureSetting = 10,
-        // Named by the pattern library's property grid (217) and declared nowhere else; kept well
-        // away from the members above.
+        // Named by the pattern library's property grid (217).
         ExtendedPeriodSimulation = 62,
         Operator = 64,
-        // Named by the pattern tree's node models (217), which refuse drops of these categories,
-        // and declared nowhere else; kept well away from the members above.
+        // Named by the pattern tree's node models (217), which refuse drops of these categories.
         System = 21701,
         FireFlowType = 21702,
         EnergyCostType = 21703,
         ReliabilityType = 21704,
         CriticalityType = 21705,
-        // Named by the water editor form model factory's pattern editor (217) and declared nowhere
-        // else (its demand patterns are the Hydraulic ones); kept well away from the members above.
+        // Named by the water editor form model factory's pattern editor (217) (its demand patterns
+        // are the Hydraulic ones).
         FlowGeneralPattern = 21706,
         PressureGeneralPattern = 21707,
         SpecificSourceEnergyUsagePattern = 21708,
@@ -377,7 +373,7 @@ namespace Syrofen.Domain.LibraryObjects
         CodeDefault = 21716,
         // The storm-sewer pattern categories that 202's sanitary load control center, sanitary load and
         // sanitary inflow editors offer in the pattern editor: fixed (hourly) patterns, sanitary (unit
-        // load) patterns and inflow and base flow patterns; numbered away from the others. The
+        // load) patterns and inflow and base flow patterns. The
         // editors name the first two under several names.
         FIXED = 20210,
         SANITARY = 20211,

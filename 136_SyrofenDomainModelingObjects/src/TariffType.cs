@@ -8,6 +8,6 @@ public enum TariffType
     TimeOfDayType = 1,
     BlockRateType = 2,
     BlockRateBasedOnDemandType = 3,
-    // The two-part tariff that the energy pricing editor (217) takes when no tariff type is set; numbered away from the end.
+    // The two-part tariff that the energy pricing editor (217) takes when no tariff type is set.
     TwoPart = 21701
 }

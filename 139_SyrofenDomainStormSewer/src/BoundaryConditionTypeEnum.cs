@@ -43,9 +43,9 @@ public enum BoundaryConditionTypeEnum
 	/// The profile starts at critical depth at the outfall (the outfall readers of 103 and 100).
 	/// </summary>
 	CriticalDepth = 9,
-	// The head-watershed boundary that the SWMM export (107) writes as a free outfall; placed away from the others.
+	// The head-watershed boundary that the SWMM export (107) writes as a free outfall.
 	HeadWatershed = 70,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         CrossSection = 76000,
         Weir = 76001,
         WetWeatherFlow = 76002,
@@ -63,22 +63,22 @@ public enum BoundaryConditionTypeEnum
         None = 76014,
         OtherNode = 76015,
         ElevationFlow = 76016,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Hydrograph = 10701, MultipleWaterElementOutlets = 10702, StormControl = 10703, Outfall = 10704,
-        // An outfall with no boundary set, which 090's headwater range library gives no range for; numbered away from the others.
+        // An outfall with no boundary set, which 090's headwater range library gives no range for.
         NotSet = 90001,
         // An outfall or headwall that drains into a junction of another network, which 100's outfall reader reads
-        // no outfall for; numbered away.
+        // no outfall for.
         InJunction = 100001,
-        // The boundary a diversion's downstream outfall is expected to have (103's conduit reader warns otherwise); no member above is plainly it, numbered away.
+        // The boundary a diversion's downstream outfall is expected to have (103's conduit reader warns otherwise).
         RendatiaEls = 103001,
-        // The storage-based outfall 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        // The storage-based outfall 097's sewer readers name.
         StorageBasedOutfall = 97001,
-        // The fixed boundary whose outfalls the sewer engine (098) checks for more than one conduit (another version's); none plainly the same as a member above, numbered away.
+        // The fixed boundary whose outfalls the sewer engine (098) checks for more than one conduit.
         Fixed = 98101,
         // The water surface elevation time series that 077's hydraulic grade broker tests for is the time-elevation curve;
-        // the water surface elevation boundary 077's node broker tests for is no member above plainly, numbered away.
+        // the water surface elevation boundary 077's node broker tests for has a value of its own.
         WSEtimeSeries = TimeElevationType, WaterSurfaceElev = 77001,
-        // A headwall's boundary through pond outlets, which 204's element editor base names (another version's); no member above is plainly it, numbered away.
+        // A headwall's boundary through pond outlets, which 204's element editor base names.
         PondOutlets = 204001
 }

@@ -8,11 +8,11 @@ namespace Syrofen.Domain.StormSewer
     {
         None = 0,
         CalculationDefined = 1,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Constant = 10701, Monthly = 10702,
-        // The FAA adjustment that 100's rainfall validation warns about; numbered away from the others.
+        // The FAA adjustment that 100's rainfall validation warns about.
         FAA = 101000,
-        // The annual adjustment 090's climate multiplier loader leaves rainfall unchanged for; numbered away from the others.
+        // The annual adjustment 090's climate multiplier loader leaves rainfall unchanged for.
         Annual = 90001
     }
 }

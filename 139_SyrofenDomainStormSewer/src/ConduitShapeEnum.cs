@@ -105,9 +105,9 @@ public enum ConduitShapeEnum
 	Ellipse, ArchFrenchedCasing, LowProfileArch, HighProfileArch, Pipe_Arch_18, Pipe_Arch_25, Pipe_Arch_31, Pipe_Arch_38,
 	// Shapes of their own that the SWMM input builder (107) writes: a masonry arch and a custom shape.
 	MasonryArchConduitType, CustomConduitType,
-	// Ellipses of their own that the SWMM input calculator (103) takes rise and span of: placed away from the others.
+	// Ellipses of their own that the SWMM input calculator (103) takes rise and span of.
 	HorizontalEllipse = 152, VerticalEllipse = 153,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Storage = 76000,
         Virtual = 76001,
         DoubleD = 76002,
@@ -162,7 +162,7 @@ public enum ConduitShapeEnum
         U_shape = 76051,
         V_shape = 76052,
         NoConverge = 76053,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Semielliptical = 76189,
         Lump = 76190,
         Hydraulic = 76191,
@@ -172,25 +172,25 @@ public enum ConduitShapeEnum
         CurbInlet = 76195,
         CurbAndGrateInlet = 76196,
         ComplexChannelInlet = 76197,
-        // The modified horseshoe conduit that 202's profile adapters give a fixed height; no member above is it.
+        // The modified horseshoe conduit that 202's profile adapters give a fixed height.
         ModHorseshoe = 20201,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         EllipticalArch = 10701, PrefabEllipticalArch = 10702, InvertedSemiCircle = 10703, Pipe = 10704, RectangularOpen = 10705,
-        // The catalog box and user-defined culvert shapes that 090's conduit culvert loader tells apart; numbered away from the others.
+        // The catalog box and user-defined culvert shapes that 090's conduit culvert loader tells apart.
         CatalogBox = 90001, UserDefined = 90002,
-        // Link kinds 090's headwater range library gives no range for; numbered away from the others.
+        // Link kinds 090's headwater range library gives no range for.
         Sag = 90003, Weir = 90004, Orifice = 90005, Natural = 90006,
-        // The generic table shape that 176's MDX export sizes from the arch table; no member above is named so.
+        // The generic table shape that 176's MDX export sizes from the arch table.
         GenericMdxTable = 17600,
-        // Shapes 202's storm-sewer project inventory counts conduits of that no member above is (two classes of
-        // rectangular top and a rough section, another version's); numbered away from the others.
+        // Shapes 202's storm-sewer project inventory counts conduits of (two classes of
+        // rectangular top and a rough section).
         RectangularTopClass1 = 20290, RectangularTopClass2, Rough,
-        // The iris (an orifice plate in a conduit) whose start structure 204's layout controller draws as an orifice; numbered away from the others.
+        // The iris (an orifice plate in a conduit) whose start structure 204's layout controller draws as an orifice.
         Iris = 20490,
-        // The conduit shapes (lateral, culvert and catalog shape choices) 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The conduit shapes (lateral, culvert and catalog shape choices) 204's element editor base names.
         SingleWall = 20600, DropShape = 20601, BridgeType = 20602, ArchCulvert = 20603, Custom = 20604, ArchCatalogedLateral = 20605, BoxCatalogedLateral = 20606, CircularCatalogedLateral = 20607, CircularEggCatalogedLateral = 20608, ConduitInConduitCatalogedLateral = 20609, CurbTCatalogedLateral = 20610, EggCatalogedLateral = 20611, EiCatalogedLateral = 20612, EllipticalCatalogedLateral = 20613, HorizontalEllipticalCatalogedLateral = 20614, InvisibleCatalogedLateral = 20615, PipeArchCatalogedLateral = 20616, PpCatalogedLateral = 20617, QuarterCircleHorizontalCatalogedLateral = 20618, SemiellipticalCatalogedLateral = 20619, SemiellipticalHorizontalCatalogedLateral = 20620, TeardropCatalogedLateral = 20621, ArchCatalog = 20622, CartridgeCatalog = 20623, CircularCatalog = 20624, CustomCxShapeCatalog = 20625, EllipticalCatalog = 20626, GothicArchCatalog = 20627, HorizontalEllipticalCatalog = 20628, IrregularCulvert = 20629, LowProfileArchCatalog = 20630, MetalBoxCatalog = 20631, ModCircular1Catalog = 20632, ModCircular2Catalog = 20633, ModCircular3Catalog = 20634, ModCircular4Catalog = 20635, ModCircular5Catalog = 20636, ModCircular6Catalog = 20637, PipeArchCatalog = 20638, Power = 20639, QuadrilateralCatalog = 20640, RectangularBoxCatalog = 20641, ReinforcedConcreteBCatalog = 20642, SemicircularCatalog = 20643, SmallBoxCatalog = 20644, TS1Catalog = 20645, TS2Catalog = 20646, TS3Catalog = 20647, TS4Catalog = 20648, TS5Catalog = 20649, TS6Catalog = 20650, TS7Catalog = 20651, TrapezoidalCatalog = 20652, TrapezoidalCatalog2 = 20653, VerticalEllipticalCatalog = 20654,
-        // Shapes 103's conduit readers build sections for that no member above plainly is (another version's); numbered away from the others.
+        // Shapes 103's conduit readers build sections for.
         BasketHandleArch = 103001, DeepGothicArch = 103002, GenericArch = 103003, IrregularToCircular = 103004, ShallowGothicArch = 103005, VOpenChannel = 103006,
-        // The uniform oblong conduit 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        // The uniform oblong conduit 097's sewer readers name.
         UniformOblong = 97001
 }

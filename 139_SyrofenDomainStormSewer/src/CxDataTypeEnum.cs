@@ -11,11 +11,11 @@ public enum CxDataTypeEnum
 	/// Enumerated value "GenericCxType".
 	/// </summary>
 	GenericCxType = 1,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         SimpleTrapezoidal = 76000,
         Generic = 76001,
         Trapezoidal = 76002,
         TRAPEZOIDAL = 76003,
-        // The cross-section kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The cross-section kinds 204's element editor base names.
         Circular = 20600, MetaCulvert = 20601, ArchPipe = 20602
 }

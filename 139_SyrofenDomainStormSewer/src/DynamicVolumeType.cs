@@ -35,9 +35,9 @@ namespace Syrofen.Domain.StormSewer
 		IrrFromExpression,
 		IrrFromModifiedRational,
 		IrrFromRational,
-		// Irregular pond volumes taken from a surface (204's pond maker); numbered away from the others.
+		// Irregular pond volumes taken from a surface (204's pond maker).
 		IrrFromSurface = 20401, IrrFromArea = 20402,
-		// the storm manhole reader (100) names these of another version: a headwater range from the library, a rated weir tailwater; nothing matches them (100201..)
+		// Members the storm manhole reader (100) names: a headwater range from the library, a rated weir tailwater.
 		HDHWRange = 100201, TailwaterHD_Rated_Weir = 100202
 	}
 }

@@ -11,7 +11,7 @@ namespace Syrofen.Domain.StormSewer
 		HazenWilliams,
 		DarcyWeisbach,
 		Kutter,
-		// Methods 204's scenario comparison tells apart that no member above is; numbered away.
+		// Methods 204's scenario comparison tells apart.
 		KozenyCarman = 20401,
 		ColebrookWhite = 20402
 	}

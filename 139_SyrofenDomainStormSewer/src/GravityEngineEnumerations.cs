@@ -8,12 +8,11 @@ namespace Syrofen.Domain.StormSewer
 	{
 		SteadyState,
 		Design,
-		// The Hydraflow-style calculation for which 100's design constraint reader clamps and checks design limits
-		// (another version's); numbered away.
+		// The Hydraflow-style calculation for which 100's design constraint reader clamps and checks design limits.
 		Hydraflow = 100001,
-		// The detailed calculation 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		// The detailed calculation 097's sewer readers name.
 		Detailed = 97001,
-		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		// Members the storm manhole and conduit readers (100) name.
 		Conveyance = 100201, Dynamic = 100202, FDOTSpreadCalculation = 100203, Local = 100204,
 		// 100's conduit reader checks design constraints and registers a design conduit's material and shape for the
 		// design catalog under this name: it is this version's design run
@@ -31,7 +30,7 @@ namespace Syrofen.Domain.StormSewer
 		GVF,
 		GVFAndHH,
 		// The kinds of run that 202's GVF pressure progress adapter tells apart (a calculation, a validation
-		// before the simulation, a plain validation); none plainly the same as a member above.
+		// before the simulation, a plain validation).
 		Calculation = 202001,
 		Validation_Simulation = 202002,
 		Validation = 202003,
@@ -48,7 +47,7 @@ namespace Syrofen.Domain.StormSewer
 		DarcyWeisbach,
 		Kutters,
 		NoFriction,
-		// The system friction method 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		// The system friction method 097's sewer readers name.
 		System = 97001
 	}
 
@@ -80,21 +79,20 @@ namespace Syrofen.Domain.StormSewer
 		HEC22MinorLossNode = 8,
 		// Kinds of their own that the SWMM input builder (107) names.
 		AllUserDefined = 9, MinorLossesOnly = 10, LocalHeadlossMethod = 11,
-		// The structure-library headloss that the drainage import (163) sets on manholes; placed away from the others.
+		// The structure-library headloss that the drainage import (163) sets on manholes.
 		Structure = 72,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         HECEnergyThirdEdition = 76005,
         HEC22MomentumBased = 76006,
-        // The headloss method for which 101's bounding energy broker takes the entry grade plus the exit velocity head; numbered away.
+        // The headloss method for which 101's bounding energy broker takes the entry grade plus the exit velocity head.
         OhioErronstine = 101001,
-        // The exit-loss-only structure headloss that 098's energy grade broker tells apart (another version's); none
-        // plainly the same as a member above, numbered away from the others.
+        // The exit-loss-only structure headloss that 098's energy grade broker tells apart.
         ExitLossOnly = 98001,
-		// The headloss methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		// The headloss methods 097's sewer readers name.
 		CulvertEntranceLoss = 97001, ExclusiveFlowHeadlossCurve = 97002, TwoCoefficientControl = 97003,
-        // A structure with no headloss method, which 108's energy grade results test for (another version); numbered away from the others.
+        // A structure with no headloss method, which 108's energy grade results test for.
         None = 108001,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         Form = 100201, Manning_Gary = 100202, Bend = 100203
     }
 }

@@ -5,7 +5,7 @@ namespace Syrofen.Domain.StormSewer
 	/// headwall's derived HeadwallBoundaryType result. That result
 	/// holds 183's HeadwallNetworkConnectionType (PondInlet 0, Outlet 1, PondOutlet 2, Inlet 3, InvalidConnection 4):
 	/// the callers' names stand on those values by what they read; Unknown, Inflow and StreamRating have no stored
-	/// counterpart and are numbered away.
+	/// counterpart and take values of their own.
 	/// </summary>
 	public enum HeadwallNetworkBoundaryType
 	{
@@ -22,7 +22,7 @@ namespace Syrofen.Domain.StormSewer
 		// as an outfall, which 101's local-flow broker reads as SystemFlow.
 		None = 4, SystemFlow = 4,
 		Inflow = 100101, StreamRating = 100102,
-		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		// Members the storm manhole and conduit readers (100) name.
 		HeadwallOnly = 100201, CulvertHeadwall = 100202, HeadwallCrossSection = 100203, CrossSectionOnly = 100204
 	}
 }

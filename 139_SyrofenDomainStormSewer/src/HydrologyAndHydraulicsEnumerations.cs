@@ -15,7 +15,7 @@ namespace Syrofen.Domain.StormSewer
 		Pump,
 		Circular,
 		Rectangular,
-		// A structure whose flows are given over time (204's outlet structure grid); numbered away from the others.
+		// A structure whose flows are given over time (204's outlet structure grid).
 		CustomFlowTimeTable = 20401
 	}
 
@@ -25,7 +25,7 @@ namespace Syrofen.Domain.StormSewer
 		Area,
 		PipeInMaterial,
 		PipeInWall,
-		// The orifice that 176's MDX export maps to a gate (its area over its height); none above is named so.
+		// The orifice that 176's MDX export maps to a gate (its area over its height).
 		Rectangular = 17600
 	}
 
@@ -84,7 +84,7 @@ namespace Syrofen.Domain.StormSewer
 		DepthTailwater,
 		LevelTailwater,
 		UserDefined,
-		// A tailwater taken from the downstream boundary condition (204's outlet structures); numbered away from the others.
+		// A tailwater taken from the downstream boundary condition (204's outlet structures).
 		UseDownstreamBoundaryCondition = 20401,
 	}
 
@@ -93,7 +93,7 @@ namespace Syrofen.Domain.StormSewer
 		Composite,
 		Tailwater,
 		Type5,
-		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		// Members the storm manhole and conduit readers (100) name.
 		Hydraulic = 100201
 	}
 
@@ -120,7 +120,7 @@ namespace Syrofen.Domain.StormSewer
 		SurfaceAreaGeometry, MassEquations,
 		// A pond given by its storage alone, with no surface area (202's pond maker offers only its volume graph).
 		PondStorageOnly,
-		// A full drawdown volume table, which shows only elevations and cumulative volumes (204's volume results table); numbered away from the others.
+		// A full drawdown volume table, which shows only elevations and cumulative volumes (204's volume results table).
 		FullDrawdown = 20470,
 	}
 
@@ -157,7 +157,7 @@ namespace Syrofen.Domain.StormSewer
 		// catalog conduits (137).
 		Flow,
 		BankChannel,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         ConstantRoughness = 76000,
         NDepthCurve = 76001,
         FlowCurve = 76002,
@@ -167,9 +167,9 @@ namespace Syrofen.Domain.StormSewer
         RoughnessDepth = 76006,
         RoughnessFlow = 76007,
         // The Darcy-Weisbach roughness of a catalog irregular channel, for which 202's library table shows the
-        // Darcy-Weisbach column; numbered away from the end.
+        // Darcy-Weisbach column.
         DarcyWeisbach = 20201,
-        // The catalog roughness kinds 204's element editor base maps to a conduit's (another version); none plainly the same as a member above, numbered away from the others.
+        // The catalog roughness kinds 204's element editor base maps to a conduit's.
         HazenWilliams = 20600, KuttersN = 20601
 }
 
@@ -279,14 +279,14 @@ namespace Syrofen.Domain.StormSewer
 		// The product's (UK) modified rational method that 176's MDX export reads of a catchment: 1005, the value
 		// that 176's imports write and 204's GVF compute action looks for.
 		Ixsalio = 1005,
-        // The runoff methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The runoff methods 204's element editor base names.
         ModifiedRationalCriticalStorm = 20600, FEMA = 20601, DesignInput = 20602,
-        // The deprecated modified rational method and an unknown method that 204's element editor base names (another version); numbered away from the others.
+        // The deprecated modified rational method and an unknown method that 204's element editor base names.
         ModifiedRational_DEPRECATED = 20603, Unknown = 20604,
         // The SCS unit hydrograph (time of concentration and lag) and two hydrograph methods 077's result brokers give a
-        // time-step factor for (another version's); none plainly the same as a member above, numbered away.
+        // time-step factor for.
         ScsUnitHydrographTc = 77001, ScsUnitHydrographLag = 77002, Hmia = 77003, Rldb = 77004,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         RationalMaximumFlow = 100201
     }
 
@@ -333,7 +333,7 @@ namespace Syrofen.Domain.StormSewer
 		Basic,
 		Advanced,
 		Polygon,
-		// The effective-area definition that 204's element editor base names (another version's); no member above is plainly it, numbered away.
+		// The effective-area definition that 204's element editor base names.
 		Effective = 204001
 	}
 
@@ -391,20 +391,20 @@ namespace Syrofen.Domain.StormSewer
 		// Groups whose storms come from a storm database or from a frequency analysis, whose duration
 		// the scenario's storm event duration field (202) takes from a delegate.
 		StormFromDatabase = 84, StormFromFrequency = 85,
-		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+		// Kinds the SWMM input builder (107) names.
 		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707,
 		// A uniform-rainfall group, whose storms 202's storm event list (GetStormEventsAction) gives an average intensity;
-		// no storm event group here has it; numbered away from the others.
+		// no storm event group here has it.
 		Uniform = 20250,
-		// Storm event group kinds the scenario wizard (204) tells apart and no member above is; numbered away from the others.
+		// Storm event group kinds the scenario wizard (204) tells apart.
 		AEP = 20401, Synthetic = 20402, Historical = 20403, Frequency = 20404, DimensionlessSCS = 20405, DimensionlessNOAA14 = 20406, DesignStormFixedTimeSpacing = 20407,
 		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414, GeneralStorm = 20415,
-        // The storm event group kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The storm event group kinds 204's element editor base names.
         Design = 20600, FEMA = 20601, DesignInput = 20602,
         // The UK storm table and UK design storm value groups that 100's rainfall reader reads beside the Wallingford
-        // equation; none plainly the same as a member above, numbered away.
+        // equation.
         UKTable = 100001, UKDesignStormValue = 100002,
-	    // A storm event group taken from the catalog, which 108's catchment results do not treat as intensity (another version); numbered away from the others.
+	    // A storm event group taken from the catalog, which 108's catchment results do not treat as intensity.
 	    FromCatalog = 108001
 	}
 
@@ -462,8 +462,7 @@ namespace Syrofen.Domain.StormSewer
 		// Methods of older models that the dynamic products' data source (137) renumbers stored codes into.
 		FAARunwayCoeffA, FAArrunwayCoeffB, SlopedAreaFAArunwayCoeffA, SlopedAreaFAArunwayCoeffB,
 		RedundantBransbyWilliams, FixedTimes, ShockleySOS, AcceptableHMSV3_1,
-		// Methods that 202's Tc list editor and its report sections name (another version), none plainly a
-		// method above; numbered away from the others.
+		// Methods that 202's Tc list editor and its report sections name.
 		BrooksType = 20201, KirpichPe94Type = 20202, SoilConservationService1993type = 20203, SoilConservationService1993type_Metric = 20204,
 		WilsonType = 20205, WilsonType_Metric = 20206, WpCivilDType = 20207, FulfordTcSpreadSheetVersion = 20208, FriendsTcNrcs = 20209,
 		Giandotti = 20210, KarafaSheetFlow = 20211, ManningsUserDefinedK = 20212, ManningsKenPipeFull = 20213, KirpichSpreadSheetVersion = 20214,
@@ -491,7 +490,7 @@ namespace Syrofen.Domain.StormSewer
 		Linear,
 		HEC,
 		UserDefined,
-        // The time-area methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The time-area methods 204's element editor base names.
         ICPR = 20600, Fixed = 20601
 }
 

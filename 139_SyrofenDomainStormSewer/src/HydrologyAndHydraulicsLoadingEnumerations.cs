@@ -50,7 +50,7 @@ namespace Syrofen.Domain.StormSewer
         Circular = 102,
         Pyramidal = 103,
         EmbankmentCompute = 104,
-        // A stage preload estimate, which 204's pond maker factory leaves without a storage collection; numbered away.
+        // A stage preload estimate, which 204's pond maker factory leaves without a storage collection.
         StagePreload = 20401
     }
 

@@ -7,7 +7,7 @@ public enum InflowTypeEnum
 	FixedLoadType,
 	HydrographLoadType,
 	InflowPatternType,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         FIXED = 76000,
         HYDROGRAPH = 76001,
         Hydrograph = 76002

@@ -10,7 +10,7 @@ namespace Syrofen.Domain.StormSewer
         Bype = 2,
         SideLeft = 3,
         Through = 4,
-        // An inlet at a node, which 108's inlet result brokers let report its efficiency whatever its type (another version); numbered away from the others.
+        // An inlet at a node, which 108's inlet result brokers let report its efficiency whatever its type.
         Node = 108001
     }
 }

@@ -16,7 +16,7 @@ namespace Syrofen.Domain.StormSewer
         kCalculatePipeDiameter = 6,
         InlineStructure = 7,
         ProxyPipe = 8,
-        // The elevation dimension type 204's pond maker engine wrapper sets for its curve run; numbered away.
+        // The elevation dimension type 204's pond maker engine wrapper sets for its curve run.
         ElevationType = 20401
     }
 

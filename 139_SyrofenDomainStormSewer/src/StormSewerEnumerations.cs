@@ -14,11 +14,11 @@ public enum GutterShapeTypeEnum
 	IrregularGutter,
 	ParabolicGutter,
 	VShapedGutter,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         TrapezoidalDitch = 76000,
         VShapedConventional = 76001,
         IrregularIntercept = 76002,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         Custom = 100201
     }
 
@@ -61,13 +61,13 @@ public enum CatalogConduitShapeEnum
 	// Catalog shapes of their own that the SWMM input builder (107) writes.
 	ModBasketHandlePipe, GothicPipe, CatenaryPipe, SemiCircularPipe, CustomPipe,
 	// Catalog shapes of their own that the SWMM input calculator (103) reads rise and span for (the
-	// dynamic-wave result brokers of 077 need it): placed away from the other members.
+	// dynamic-wave result brokers of 077 need it).
 	ClassI = 169, ClassII, ClassIII, ClassIV, ClassV, HDPEPipe_Corrugated, MasterFormatAluminumPipe, MasterFormatHDPipe,
 	MasterFormatReinforcedConcrete, MasterFormatSteelPipe, AbsNonReinforced_TriWall, ConcreteHorseshoe, DuPontFEP_TFE_TeflonTubing,
 	FBERPLPolyester_FiberGlassTanksAndDuctwork, FBERPManningsFullCircular, FBERPPL_Polyester_FiberReinforced_Liner,
 	FBERPPolyester_FiberReinforcedPipe, MetalPipeArchAisi121925x12Spirallycorrugated, MetalPipeCsp2x625shapedPlate,
 	MetalPipeSuperCorrVeryDeep5x1Spirallycorrugated, PipeArchCorrugatedstyle1324x2648plateinches, PVC_SDR_Pipes, StorageTank_Rectangular,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         DownstreamUserDefined = 76000,
         Irregular = 76001,
         Arch = 76002,
@@ -115,7 +115,7 @@ public enum CatalogConduitShapeEnum
         PowerFunctionChannel = 76044,
         ctTRAPEZOIDAL = 76045,
         ctIRREGULAR = 76046,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         BottomlessArchSpringline = 76182,
         BottomlessArchCrown = 76183,
         RoundStructurallyReinforcedConcrete = 76184,
@@ -132,8 +132,7 @@ public enum CatalogConduitShapeEnum
         StructuralPipe = 76195,
         Embankment = 76196,
         Pipe_Arch = 76197,
-        // Shapes 202's catalog conduit class size tables (class sizes and the engineering library's) name
-        // (another version); none plainly the same as a member above.
+        // Shapes 202's catalog conduit class size tables (class sizes and the engineering library's) name.
         QuadrantRCP = 202000,
         QuadrantCMP = 202001,
         Toroidal = 202002,
@@ -154,8 +153,8 @@ public enum CatalogConduitShapeEnum
         SideConBottom = 202017,
         SideConTriangBottom = 202018,
         TwoSidedConPowerArgborn = 202019,
-        // Shapes 202's catalog conduit list report names (another version: the second and third
-        // variants of a shape, the equivalent hydraulic radius channel); none plainly the same as a member above.
+        // Shapes 202's catalog conduit list report names (the second and third
+        // variants of a shape, the equivalent hydraulic radius channel).
         Box2 = 202100,
         BasketHandle2 = 202101,
         BasketHandle3 = 202102,
@@ -166,7 +165,7 @@ public enum CatalogConduitShapeEnum
         HalfCircular2 = 202107,
         HalfCircular3 = 202108,
         EquivalentHydraulicRadius = 202109,
-        // The inlet-control culvert shapes of 202's catalog conduit editor form (another version's names, no plain match above).
+        // The inlet-control culvert shapes of 202's catalog conduit editor form.
         Inlet19_3 = 202110,
         Inlet23_6 = 202111,
         Inlet32_6 = 202112,
@@ -174,18 +173,17 @@ public enum CatalogConduitShapeEnum
         ExtendedInletAdsStandard = 202114,
         ExtendedInletMassStandard = 202115,
         ExtendedInletMdotstandard = 202116,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         AlConduit = 10701, AlConduit2 = 10702, AlPipe = 10703, ClosedIrregular = 10704, ConcrBox = 10705, ConcrClosedSlot = 10706, ConcrPipe = 10707, ConcrPipeNonCircular = 10708, ConcrShape = 10709, CorrPE = 10710, Ellip = 10711, IrregularShape = 10712, ModRectTriChannel = 10713, ModTrapezoidal = 10714, PVC = 10715, Plastic18 = 10716, Plastic36 = 10717, PowerCanalCirc = 10718, RectangularClosed = 10719, Steel18 = 10720, Steel30 = 10721, Steel60 = 10722,
-        // The shallow channel (an elevation-width curve) of 202's conduit class report; no plain match above.
+        // The shallow channel (an elevation-width curve) of 202's conduit class report.
         Shallow = 202117,
-        // The catalog shapes 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The catalog shapes 204's element editor base names.
         BattleGround = 20600, BourbonStreet = 20601, City = 20602, Custom = 20603, FilledCircular = 20604, GothicArch = 20605, Kleinstadt = 20606, MetalBox = 20607, ModifiedCircular1 = 20608, ModifiedCircular2 = 20609, ModifiedCircular3 = 20610, ModifiedCircular4 = 20611, Modified_Circular3 = 20612, Modified_Circular4 = 20613, Modified_Circular5 = 20614, Modified_Circular6 = 20615, PointGrey = 20616, Power = 20617, Quadrilateral = 20618, RectangularBox = 20619, ReinforcedConcreteBox = 20620, SmallBox = 20621, Snow = 20622, TorontoWaterfront = 20623, Trapezoidal2 = 20624,
-        // Catalog shapes 103's conduit readers name that no member above plainly is (another version's); numbered away from the others.
+        // Catalog shapes 103's conduit readers name.
         BasketHandleArch = 103001, IrregularToCircular = 103002, ShallowGothicArch = 103003, V = 103004,
-        // The table-based catenary arch 100's catalog conduit reader builds a section for (another version's); none plainly
-        // the same as a member above, numbered away from the others.
+        // The table-based catenary arch 100's catalog conduit reader builds a section for.
         CatenaryArchTableBased = 100101,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         Rectangular_open_channel = 100201
     }
 
@@ -198,7 +196,7 @@ public enum CulvertInletCoefficientBarrelShapeEnum
 	Circle,
 	Ellipse,
 	PipeArch,
-	// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	// Kinds the SWMM input builder (107) names.
 	EllipseArch = 10701
 }
 
@@ -213,7 +211,7 @@ public enum ConduitTypeEnum
 	// Kinds the H&H loader (087) reads: natural channels, modified Puls tables, pressure,
 	// lined, unlined and virtual conduits.
 	Natural, ModifiedPuls, Pressure, Lined, UnLined, Virtual,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Custom = 76000,
         ConduitCircular = 76001,
         None = 76002,
@@ -221,11 +219,11 @@ public enum ConduitTypeEnum
         LocalPipeType = 76004,
         CatalogPipeType = 76005,
         ConduitPipe = 76006,
-        // A pump conduit, whose section fields 202's conduit read-only handler locks; no member above is it.
+        // A pump conduit, whose section fields 202's conduit read-only handler locks.
         Pump = 20201,
-        // The conduit kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The conduit kinds 204's element editor base names.
         Lateral = 20600, Cell = 20601,
-        // The connector link 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        // The connector link 097's sewer readers name.
         Connector = 97001
 }
 
@@ -238,19 +236,19 @@ public enum GutterLinkGutterType
 	CatalogGutter,
 	DerivedFromStartInlet,
 	DerivedFromStopInlet,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         InletSection = 76000,
         NodePoint = 76001,
         UpInlet = 76002,
         UpstreamCatchBasinGutter = 76003,
         DownStreamCatchbasinGutter = 76004,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         RightBoundary = 10701, LeftBoundary = 10702, ImportXSection = 10703,
-        // The gutter kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The gutter kinds 204's element editor base names.
         Type2 = 20600, OneTimeSetting = 20601,
-        // The gutter type 204's Manning's n picker names; numbered away from the others.
+        // The gutter type 204's Manning's n picker names.
         VeryShallowPavement = 20401,
-        // The sectional and sectional-depression gutters that 108's bounding depth and spread results read from the gutter output (another version); none plainly the same as a member above, numbered away from the others.
+        // The sectional and sectional-depression gutters that 108's bounding depth and spread results read from the gutter output.
         Sectional = 108001, SectionalDepression = 108002,
         // The sectional gutter and sectional-geometry gutter that 077's bounding depth and top width brokers read are 108's sectional gutter.
         SectionalGutter = Sectional, SectionalGeometry = Sectional

@@ -13,7 +13,7 @@ namespace Syrofen.Domain.StormSewer
 		BankChannel_RoughnessType,
 		// Kinds of their own that the SWMM input builder (107) names.
 		Manning = 5, DarcyWeisbach = 6, HazenWilliams = 7,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         GenericConduitHasConstantRoughness = 76000,
         GenericConduitHasDepthManningCurve = 76001,
         ConduitHasFlowManningCurve = 76002,
@@ -30,9 +30,9 @@ namespace Syrofen.Domain.StormSewer
         NFLOW_TYPE = 76013,
         HORIZSEGMENT_TYPE = 76014,
         OVERBANK_CHANNEL_TYPE = 76015,
-        // The kind under which 202's irregular channel editor also checks the roughness warnings; none plainly the same as a member above.
+        // The kind under which 202's irregular channel editor also checks the roughness warnings.
         All = 202001,
-        // The roughness kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        // The roughness kinds 204's element editor base names.
         AKP81 = 20600, KuttersN = 20601
 }
 
@@ -51,11 +51,11 @@ namespace Syrofen.Domain.StormSewer
 		VariableAreaTankSectionType,
 		DepthAreaTankSectionType,
 		VolumeFunctionTankSectionType,
-		// The constant-area equation kind that the dynamic-wave wet-well storage (076) reads; placed away from the others.
+		// The constant-area equation kind that the dynamic-wave wet-well storage (076) reads.
 		Constant = 121,
-		// The volume function in SI units that the wet-well export (107) writes; placed away from the others.
+		// The volume function in SI units that the wet-well export (107) writes.
 		VolumeFunctionSI = 182,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Custom = 76000,
         Parabolic = 76001,
         Sloped = 76002,

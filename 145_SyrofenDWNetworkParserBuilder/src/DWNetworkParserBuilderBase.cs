@@ -15,7 +15,7 @@ namespace Syrofen.DWNetworkParserBuilder
         NoOutfallOrStorage,
         NoOutfallForSubnetwork,
         PumpConnectionNotSupported,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         InvalidNode = 76000,
         InvalidNetworkLines = 76001,
         UnConnectedNetwork = 76002,
@@ -26,7 +26,7 @@ namespace Syrofen.DWNetworkParserBuilder
         ParsingResultType_Parsing_Not_Even_Attempted = 76010,
         ParsingResultType_Parsing_Done_Successfully_With_Discovered_Isolated_Nodes = 76011,
         ParsingResultType_Topology_Generated_With_Errors = 76012,
-        // The failure value 170's flow-monitoring distribution engine starts from before it parses; no member above is it.
+        // The failure value 170's flow-monitoring distribution engine starts from before it parses.
         CriticalError = 76013
     }
 

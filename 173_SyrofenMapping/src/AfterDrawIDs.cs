@@ -32,7 +32,7 @@ namespace Syrofen.Mapping
         MergedDMA = 1021,
         PipeBlockages = 1022,
         // The SCADA simulator's highlights (217) of the hydrants a fire demand draws from, the
-        // elements a shutdown or pipe break closes and those a power outage cuts; numbered away from the end.
+        // elements a shutdown or pipe break closes and those a power outage cuts.
         CUSTOM_HYDRANT_1 = 21701, CUSTOM_HYDRANT_2 = 21702, CUSTOM_HYDRANT_3 = 21703, CUSTOM_HYDRANT_4 = 21704, CUSTOM_HYDRANT_5 = 21705,
         CUSTOM_SHUTDOWN_CLOSED_ELEMENT = 21706, CUSTOM_PIPEBREAK_CLOSED_ELEMENT = 21707, CUSTOM_POWEROUTAGE_OUTAGED_ELEMENT = 21708
     }

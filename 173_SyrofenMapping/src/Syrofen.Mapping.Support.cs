@@ -184,9 +184,9 @@ namespace Syrofen.Mapping
 	    GetDarcyWeisbachPipes = 408, GetHazenWilliamsPipes = 409, GetMannings = 410, GetModifiedColebrookWhitePipes = 411, GetModifiedHazenWilliamsPipes = 412, GetScsInfiltrationCatchments = 413, GetScsUHInfiltrationCatchments = 414, GetGreenAmptInfiltrationCatchments = 415,
 	    GetManningsEquationTcType = 416, GetNrcsEquationsTcType = 417, GetYenEquationTcType = 418, GetSaintVenantTcType = 419, GetBransbyWilliamsEquationTcType = 420, GetIowaStormDrainEquationTcType = 421, GetTemplesEquationTcType = 422, GetUsbrEquationTcType = 423, GetWilliamsEquationTcType = 424,
 	    FindPathToNearestTank = 425, FindPathToNearestReservoir = 426,
-	    // 202's parent form model asks the drawing for the shortest path between two picked elements (another version's query; the network builder answers it).
+	    // 202's parent form model asks the drawing for the shortest path between two picked elements (the network builder answers it).
 	    GetShortestPath,
-	    // 202's storm-sewer predefined queries select pumps by their definition's kind (another version's kinds; the standard pump is StandardPump above); numbered away from the others.
+	    // 202's storm-sewer predefined queries select pumps by their definition's kind (the standard pump is StandardPump above).
 	    Pumps_ConstantSpeed = 20290, Pumps_VariableSpeed, Pumps_StandardPump, Pumps_FixedSpeed, Pumps_OnOffSpeed, Pumps_TableData, Pumps_UserCurveFunction, Pumps_VFD, Pumps_Undefined
     }
 

@@ -17,8 +17,8 @@ namespace Syrofen.NetworkBuilder
     Catchbasin = 8,
     PondOutletStructure = 9,
     Pond = 10,
-    // Vertex kinds 204's storm network builder gives that no member above is: a free node, a junction, a junction whose
-    // outgoing link is kept apart (no downstream topology link) and a diversion splitter; numbered away from the others.
+    // Vertex kinds 204's storm network builder gives: a free node, a junction, a junction whose
+    // outgoing link is kept apart (no downstream topology link) and a diversion splitter.
     Free = 20401, Junction = 20402, JunctionWithNoDownstreamTopologyLink = 20403, DiversionSplitter = 20404
   }
 
@@ -30,7 +30,7 @@ namespace Syrofen.NetworkBuilder
     /// All is 9 rather than the next number in the sequence.
     /// </summary>
     All = 9,
-    // The edge kind 204's storm network builder gives links no calculation supports; numbered away from the others.
+    // The edge kind 204's storm network builder gives links no calculation supports.
     CalculationNotSupported = 20401
   }
 }

@@ -156,7 +156,7 @@ namespace Syrofen.NetworkBuilder
         Outlet = 1,
         
         InvalidConnection = 4,
-        // The headwall boundary kinds 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        // The headwall boundary kinds 097's sewer readers name.
         Free = 97001, JunctionOrOutlet = 97002, FreeOutfallElement = 97003, StageBasedOutletElement = 97004
     }
 }

@@ -2,8 +2,8 @@ namespace Syrofen.Support.Garvivik.SwmmEnums
 {
 	/// <summary>
 	/// Where the SWMM climatology's temperatures come from, as the temperature export (107) reads
-	/// the stored kind (declared nowhere; written from its caller, in the order of the storm-sewer
-	/// product's temperature kinds: none, a time series, a climate file).
+	/// the stored kind (in the order of the storm-sewer product's temperature kinds: none, a time
+	/// series, a climate file).
 	/// </summary>
 	public enum TemperatureDataType
 	{
@@ -14,7 +14,7 @@ namespace Syrofen.Support.Garvivik.SwmmEnums
 
 	/// <summary>
 	/// Where the SWMM climatology's wind speeds come from: the climate file or monthly averages
-	/// (declared nowhere; written from its caller, in the storm-sewer product's order).
+	/// (in the storm-sewer product's order).
 	/// </summary>
 	public enum WindSpeedType
 	{

@@ -20,12 +20,12 @@ namespace Syrofen.Support.Library
       General = 10,
       Informational = 11,
       Error = 12,
-      // The levels the logical-control editors (217) trace at; numbered away from the end.
+      // The levels the logical-control editors (217) trace at.
       Detail = 269,
       Low = 270,
-      // A level 076's input creators and validation name (another version); numbered away from the end.
+      // A level 076's input creators and validation name.
       Verbose = 76001,
-      // The level the pump performance study (217) traces its data table's load time at; numbered away from the end.
+      // The level the pump performance study (217) traces its data table's load time at.
       Tutorial = 21741,
       }
    }

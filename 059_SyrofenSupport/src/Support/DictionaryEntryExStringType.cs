@@ -15,11 +15,11 @@ namespace Syrofen.Support.Support
       HasBeenTranslated = 4,
       None = 5,
       keyAsText = 6,
-      // The string type the energy costs editor (217) gives its choice entries; numbered away from the end.
+      // The string type the energy costs editor (217) gives its choice entries.
       Word = 21701,
-      // The string type the general curve editors (217) give an element's label entry; numbered away from the end.
+      // The string type the general curve editors (217) give an element's label entry.
       StringValue = 21702,
-      // The string type the SCADA simulator (217) gives its baseline scenario choices (scenario labels); numbered away from the end.
+      // The string type the SCADA simulator (217) gives its baseline scenario choices (scenario labels).
       ReferenceItem = 21710,
       }
    }

@@ -73,17 +73,17 @@ namespace Syrofen.Support.Support
       // The FlexTable column the i-model publisher (128) lists its tables in.
       FlexTableType = 98,
       // Field kinds the logical-control editors (217) build definitions for, which no schema here gives a field:
-      // quantities with units and references to choices; numbered away from the end.
+      // quantities with units and references to choices.
       Quantity = 355, ChoiceReference = 356,
-      // The result kind of a user-data-extension field that the InRoads drainage export (163) leaves out of its plain values; numbered away from the others.
+      // The result kind of a user-data-extension field that the InRoads drainage export (163) leaves out of its plain values.
       Result = 16301,
       // A label field (an element's label text), which the critical storm summary's sort (204) shows by its smart label as it does text.
       Label = 99,
-      // The type the storm-sewer extreme flow setup collection field (202's EffSetupCollectionField), which wraps a stored collection field, reports; numbered away from the end.
+      // The type the storm-sewer extreme flow setup collection field (202's EffSetupCollectionField), which wraps a stored collection field, reports.
       AnyType = 20201,
-      // Support element references, which 202's field definition factory tells apart from plain references (another version's).
+      // Support element references, which 202's field definition factory tells apart from plain references.
       SupportReference,
-      // A composite field (a field made of other fields) and a localized text field, which 204's element editors (another version's) tell apart; numbered away in 204's range.
+      // A composite field (a field made of other fields) and a localized text field, which 204's element editors tell apart.
       Composite = 204001, LocalizedString = 204002
       };
 

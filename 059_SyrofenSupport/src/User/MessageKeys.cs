@@ -3523,7 +3523,7 @@ namespace Syrofen.Support.User
         Hydraulics_NoDownstreamNodeFoundForPondOutletStructure = 20090001,
         Model_Stormsewer_CulvertModel_ErrorOvertoppingWeirNotSupported = 20090002,
         PondOutletsNotFullyConnected = 20090003,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         CSDEnginePH1NetworkContainsInvalidNode = 20076001,
         CSDEnginePH1NetworkContainsIsolatedNode = 20076002,
         CSDEnginePH1NetworkContainsUnConnectedNetworkLine = 20076003,
@@ -3855,23 +3855,23 @@ namespace Syrofen.Support.User
         HydraulicsValidationWwMaximumDepth = 20076329,
         HelpTankDepthTopOfTank = 20076330,
         HydraulicsValidationWwTotalVolume = 20076331,
-        // Named by 076's SewerGEMS junction chamber validation (a negative transition length); no member above is it.
+        // Named by 076's SewerGEMS junction chamber validation (a negative transition length).
         HC_ValidationCurrentValueInvalid = 76500,
         // Named by 108's gutter spread solver (GutterResultSolverFromDepth) for a gutter link whose maximum depth or
-        // cross section cannot be used; no member above is either.
+        // cross section cannot be used.
         GutterCalc_MaximumGutterDepth_InvalidData = 20108001,
         GutterCalc_GutterCrossSection_InvalidData = 20108002,
         // Named by 202's storm sewer parent form model: the notice that the calculation notification list was cut at 1000.
         Report_User,
-        // Named by 100's rainfall validation: the FAA climate adjustment is chosen (a warning); numbered away from the others.
+        // Named by 100's rainfall validation: the FAA climate adjustment is chosen (a warning).
         IDFSClimateAdjustmentMethodSetToFAA = 101001,
-        // Named by 090's storm-sewer headwater loader: a link invert outside the composite outlet structure's headwater range; numbered away from the others.
+        // Named by 090's storm-sewer headwater loader: a link invert outside the composite outlet structure's headwater range.
         AdjustedRangeToInvert = 90001,
         // A pond whose volume type 176's MDX export does not convert.
         PondTypeNotSupported = 176001,
         // A user-defined depth-width section with more points than 176's MDX export's tables hold (11).
         MDTooManyDepthWidthsGivenChannel = 176002,
-        // Named by 202's pollutograph editor: times out of order or negative, and a negative mass flow or concentration; numbered away from the others.
+        // Named by 202's pollutograph editor: times out of order or negative, and a negative mass flow or concentration.
         ValuesPopupTimeMustAscend = 20229001, ValuesPopupTimesMustBePositive, ValuesPopupMassFlowInvalid, ValuesPopupConcentrationInvalid,
         // A field that 176's MDX export does not carry, holding other than its default.
         MDXUnSupportedFieldOutsideDefaultMessage = 176003,
@@ -3886,10 +3886,10 @@ namespace Syrofen.Support.User
         SS3LibrarySelectionWarning = 204004,
         MaximumNumberofUserNotificationsExceeded = 204005,
         SewerBuildingController = 204006,
-        // Named by 100's gutter, inlet and manhole validations (another version) with no plain counterpart above:
+        // Named by 100's gutter, inlet and manhole validations:
         // several gutters leave one catch basin, a gutter ends at a boundary that is no hydraulic element or at a
         // catch basin, an inlet design length not positive, a gutter narrower than the grate, a value over its
-        // maximum, the FDOT sag note, an invert above the rim, and an inlet id that no catalog inlet has; numbered away.
+        // maximum, the FDOT sag note, an invert above the rim, and an inlet id that no catalog inlet has.
         STMMultipleGutterComingOutOfCatchbasin = 100001,
         STMGutterMustBe1DHydraulicElement = 100002,
         STMGutterStartAndStopAtGreenAmptCatchBasin = 100003,
@@ -3900,15 +3900,15 @@ namespace Syrofen.Support.User
         InvertElevationGreaterThanRimElevation = 100008,
         CalculationEngine_InvalidInletID = 100009,
         // Named by 100's inlet and gutter readers: a capture curve table out of order, and a gutter starting at a
-        // submodel connector; numbered away.
+        // submodel connector.
         DATAVALIDATION_WARNING_001 = 100010,
         GutterCannotStartedWithASubModelConnector = 100011,
         // Named by 100's outfall reader: an outfall routed to a catchment (processed without adverse effect), and an
-        // outfall with inflows listed; numbered away.
+        // outfall with inflows listed.
         ElementProcessedIncorrectlyRouteToCatchmentNoAdverseAffects = 100012,
         InflowListCountNotEmpty = 100013,
         // Named by the sewer engine with pressure sub-networks, its validators and its result connection (098):
-        // its validation, design and run messages; numbered away from the others.
+        // its validation, design and run messages.
         DesignIgnoresCatchBasins = 98001,
         ElementGravityInflowGreaterThanOutflow = 98002,
         ErrorElementNotSupported = 98003,
@@ -3932,7 +3932,7 @@ namespace Syrofen.Support.User
         VariantCoverTerrainModelUsed = 98021,
         WEIR_CONTROL_SUBMERGED_BE_CAREFUL_MESSAGE = 98022,
         WetWellIncrementLessThanZero = 98023,
-        // The messages of 097's sewer readers (another version's keys); none plainly the same as a member above, numbered away from the others.
+        // The messages of 097's sewer readers.
         ConduitConnectedWithDropMaholeWithXsbndoeSupportedWarningMsg = 97001,
         ConduitHasNodeSetToNotActive = 97002,
         ConduitLinkInvalidStartControlMsgHasStartControlButNoRecord = 97003,
@@ -3995,13 +3995,12 @@ namespace Syrofen.Support.User
         ZeroLoadingUnitCount = 97060,
         ZeroOrNegativeMaxDepth = 97061,
         ZeroPatternBaseFlow = 97062,
-        // Named by 076's SewerGEMS unit sanitary load validation: a unit load below zero; no member above is it.
+        // Named by 076's SewerGEMS unit sanitary load validation: a unit load below zero.
         UnitLoadHasNegativeValue = 76501,
         // Named by 108's SWMM result broker: a time step at which a conduit is surcharged or a node floods, per element and as a summary.
         SWMMTimeStepLinkSurchargeSummaryWarning = 108001, SWMMTimeStepNodeFloodSummaryWarning = 108002,
         SWMMTimeStepLinkSurchargeWarning = 108003, SWMMTimeStepNodeFloodWarning = 108004,
-        // The storm-sewer catchment loaders' (090: modified rational, time-area, RTK, EPA SWMM and LID) validation messages
-        // (another version's); numbered away from the others.
+        // The storm-sewer catchment loaders' (090: modified rational, time-area, RTK, EPA SWMM and LID) validation messages.
         AreaLessThanOrEqualToZero = 90101,
         CatchmentRCInvalid = 90102,
         FreqFactorColumnDoesNotContainGivenValue = 90103,
@@ -4040,7 +4039,7 @@ namespace Syrofen.Support.User
         WidthForInfiltrationBasedLID = 90136,
         ZeroValueUnexpected = 90137,
         // Keys 100's engine data reader gives for the design, gutter, pump station and pond warnings of the
-        // storm engine (another version's) that no key above plainly is; numbered away from the others.
+        // storm engine.
         STMCAD_Assembly_Over_Steep = 100101,
         STMCAD_CNC_Gutter_DischargeOverGutterGT = 100102,
         STMCAD_CNC_Gutter_SpreadOverGutterGT = 100103,
@@ -4067,13 +4066,13 @@ namespace Syrofen.Support.User
         STMCAD_Result_PS_MAX = 100124,
         STMCAD_Result_PS_MIN = 100125,
         STMCAD_Result_Pond_Ini = 100126,
-        // 204's catchment update for inlets reports inlets it cannot place or match; numbered away from the others.
+        // 204's catchment update for inlets reports inlets it cannot place or match.
         CannotFindInletLocation = 204500,
         CatchmentCannotBeFoundForSomeInlet = 204501,
         MultiH_and_HWithTheSameInlet = 204502,
-        // 204's gravity compute warns that the designer does not design sewers for tractive stress; numbered away from the others.
+        // 204's gravity compute warns that the designer does not design sewers for tractive stress.
         DesignerEngineTractiveInSewerUserNotificationWarning = 204503,
-        // the storm manhole and conduit readers (100) name these keys of another version; none plainly the same check as a key above (100201..)
+        // Keys the storm manhole and conduit readers (100) name.
         BottomWidth_NotValid = 100201,
         BypassGutter_StopNodeIsHydraulicallyInactive = 100202,
         CatalogReferenceWarning_NotSet = 100203,
@@ -4145,7 +4144,7 @@ namespace Syrofen.Support.User
         kWetwellDWFLoadAddedWarning_Msg = 100269,
         kWetwellInitialMinMaxInvalid_Msg = 100270,
         kWetwellMinimumElevationLessThanBase_Msg = 100271,
-        // 101's storm numeric engine names these keys of another version; none plainly the same message as a key above (100272..)
+        // Keys 101's storm numeric engine names.
         ElementTypeNotSupported = 100272,
         ScenarioComputeFailed = 100273,
         MelrevikAsDesignedCoverNoTerrainModelUserNotificationForNetworkValidationMessage = 100274,

@@ -16,16 +16,16 @@ namespace Syrofen.Support.User
 		Caution = 4,
 		// The storm engine's input validation (100): an error that ends a run (outside a validation pass).
 		FatalError = 5,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         ENotificationTypeConsoleError = 76000,
         Exception = 76001,
         Mid = 76002,
         HighWarning = 76003,
-        // The level 076's SewerGEMS pressure pipe validation gives values outside the recommended range; no member above is it.
+        // The level 076's SewerGEMS pressure pipe validation gives values outside the recommended range.
         Normal = 76004,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Major = 10701,
-        // The level at which 176's MDX import reports an MDX value it could not map; none above is named so.
+        // The level at which 176's MDX import reports an MDX value it could not map.
         Alert = 17600,
         // No notification: 204's notification panel shows no icon for it.
         None = 20450
@@ -107,17 +107,17 @@ namespace Syrofen.Support.User
 		PreserveDeletedGISIDsQuestion = 44,
 		UpdateDatabaseCaches_AreYouSurePrompt = 45,
 		PackageComplete = 46, // the drawing window's "package saved, open its folder?" (141)
-		// The logical controls editor's "import controls?" question (217); numbered away from the end.
+		// The logical controls editor's "import controls?" question (217).
 		Prompt_ImportControls = 303,
 		// The storm-sewer control centers' "open for the selection?" questions (202's inflow, sanitary
-		// inflow and sanitary load control center actions); numbered away from the end.
+		// inflow and sanitary load control center actions).
 		InflowControlCenterPrompt = 20220,
 		InflowControlCenterPromptSanitary = 20221,
 		RelaunchSanitaryInflowControlCenter = 20222,
 		RelaunchSanitaryLoadsControlCenter = 20223,
-		// Another version's name for the batch morph tool's (217) "clear the undo history?" question; points at it.
+		// The name the batch morph tool (217) uses for the "clear the undo history?" question; points at it.
 		Question_BatchMorphResetUndoLimit = ClearUndoForBatchMorph,
-		// The water domain manager's (217) "attach the link to the pipe?" question when taps are laid out; numbered away.
+		// The water domain manager's (217) "attach the link to the pipe?" question when taps are laid out.
 		AttachLink = 217001,
 	}
 	

@@ -20,10 +20,10 @@ namespace Syrofen.Framework.Adapting
 		TopHorizontalAxis, HorizontalCenterAxis,
 		IndependentHorizontal = 14,
 		Time = 15,
-		// The vertical and second horizontal axes the pump curve plot chart (217) tells apart; numbered away from the end.
+		// The vertical and second horizontal axes the pump curve plot chart (217) tells apart.
 		Vertical = 21741, VerticalPrimary = 21742, VerticalSecondary = 21743, VerticalTertiary = 21744, Vertical1 = 21745, Vertical2 = 21746, Horizontal2 = 21747,
 		// The axes the storm-sewer graphs (202) name: upper left, an axis linked to another series (horizontal
-		// and vertical) and the first series' horizontal axis; numbered away from the end. The Chicago storm's
+		// and vertical) and the first series' horizontal axis. The Chicago storm's
 		// cartesian intensity axis is the left axis its IDF graph (IDFGraphModel) plots intensities on.
 		UpperLeft = 20201, Cartesian = LeftAxis, Linked = 20203, LinkedY = 20204, Series1XAxis = 20205,
 	}

@@ -49,14 +49,14 @@ namespace Syrofen.Framework.Adapting
 		XYLine = 13,
 		Animation = 14,
 		GridProfile = 15,
-		// The time chart the energy costs report (217) asks for; numbered away from the end.
+		// The time chart the energy costs report (217) asks for.
 		Time = 21701,
 		// No chart type of its own: the series the water curve plots (217) and the storm-sewer catalog
-		// report (202) draw themselves; numbered away from the end.
+		// report (202) draw themselves.
 		None = 21702,
-		// The second line series the critical storm analyzer (204) adds beside the mean line (its median), which its bar chart draws with a cursor of its own; numbered away from the end.
+		// The second line series the critical storm analyzer (204) adds beside the mean line (its median), which its bar chart draws with a cursor of its own.
 		SecondaryLine = 21703,
-		// The generic graph of a component's collection that 202's component list models print (another version's).
+		// The generic graph of a component's collection that 202's component list models print.
 		GenericGraph
 	}
 	

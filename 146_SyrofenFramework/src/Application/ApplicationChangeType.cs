@@ -103,24 +103,21 @@ namespace Syrofen.Framework.Application
         ExternalUpdate = 166,
         // The model's content changed from outside the drawing (141's ModelBuilderAction after a sync).
         Content = 167,
-        // A single-element pick in an observing CAD host starts and ends (217's control wizard); numbered away
-        // from the end so that members other parts add do not take the same values.
+        // A single-element pick in an observing CAD host starts and ends (217's control wizard).
         EnterSnapPick = 424,
         ExitSnapPick = 425,
         // An element or an editor's selection was picked (217's logical controls editor listens for them).
         ElementSelected = 426,
         EditorSelectionChanged = 427,
-        // 217's SCADA auto compute windows lock the user interface while they run and unlock it after
-        // (numbered well away from the end, for merges).
+        // 217's SCADA auto compute windows lock the user interface while they run and unlock it after.
         ExecuteAutoComputeEnabledStateChanged = 21700,
         ExecuteAutoComputeDisabledStateChanged = 21701,
         StartProcessingChanges = 21702,
         EndProcessingChanges = 21703,
-        // A pump curve plot viewer stops its animation by telling the application that the project changed (217's curve plot viewers);
-        // numbered away from the end.
+        // A pump curve plot viewer stops its animation by telling the application that the project changed (217's curve plot viewers).
         ProjectChanged = 21741,
         // The general curve editors (217) tell the application to refresh the project's commands before a compute
-        // and that a compute's progress has ended; numbered away from the end.
+        // and that a compute's progress has ended.
         UpdateProjectUI = 21721, Progress = 21722,
         // The totalizing flow meter editor (217) holds and resumes the element list's notifications around a selection and
         // announces a change of its water model's meters; the combination pump curve editor tells that its feature may not be used.
@@ -133,12 +130,12 @@ namespace Syrofen.Framework.Application
         SelectedScenarioChanged = 20203,
         // 202's inflow and sanitary load control centers hide and show their window around a map pick
         // and tell the application that the pick starts and ends, and their open actions and the pond
-        // maker's tell that the window opens and closes; numbered away from the others.
+        // maker's tell that the window opens and closes.
         ShowForm = 20220, HideForm = 20221, ShowNonModalMapSelectOrPick = 20222, HideNonModalMapSelectOrPick = 20223,
         ToolsOpenSanitaryLoadsControlCenter = 20224, ToolsCloseSanitaryLoadsControlCenter = 20225,
         ToolsDisplayInflowControlCenter = 20226, ToolsCloseInflowControlCenter = 20227,
         ModelessDialogStarted = 20228, ModelessDialogStopped = 20229,
-        // 202's storm-sewer shell and scenario/report models raise these changes (another version's).
+        // 202's storm-sewer shell and scenario/report models raise these changes.
         BeginRuleOfThirds,
         EndRuleOfThirds,
         ReportCompleted,
@@ -147,13 +144,13 @@ namespace Syrofen.Framework.Application
         ReportRunning,
         StructuredDataChanged,
         UserInterfaceStateChanged,
-        // 204's compute actions clear and query the output (user notification) pane and ask the docking panes to refresh; numbered away from the others.
+        // 204's compute actions clear and query the output (user notification) pane and ask the docking panes to refresh.
         OutputManagerClear = 20480, OutputManagerQueryVisibileState = 20481, DockingManagerRefreshRequested = 20482,
-        // The storm-sewer ribbon window (205) tells that an import ran and opened no project; numbered away from the others.
+        // The storm-sewer ribbon window (205) tells that an import ran and opened no project.
         Imported = 20590,
-        // 204's mesh subarea roughness editor tells that it locks and unlocks the drawing while open; numbered away from the others.
+        // 204's mesh subarea roughness editor tells that it locks and unlocks the drawing while open.
         MeshRoughnessSubAreaFormLocked = 20460, MeshRoughnessSubAreaFormUnlocked = 20461,
-        // 204's gutter section viewer rebuilds its sections on this change; numbered away from the others.
+        // 204's gutter section viewer rebuilds its sections on this change.
         RebuildGutterSection = 204500
     }
 }

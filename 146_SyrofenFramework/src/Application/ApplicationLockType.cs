@@ -19,7 +19,7 @@ namespace Syrofen.Framework.Application
 		Minor = 9,
 		Partial = 10,
         // Locks that 217's SCADA simulator handles: a drawing transaction hides it, a data change or a modal
-        // dialog disables it (numbered well away from the end, for merges).
+        // dialog disables it.
         DrawingTransaction = 21710,
         DataModification = 21711,
         ModalDialog = 21712,

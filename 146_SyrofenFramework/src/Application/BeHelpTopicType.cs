@@ -13,7 +13,7 @@ namespace Syrofen.Framework.Application
         ArcGISIntegration,
         Licensing,
         AutomatedDesign,
-        // The pump index topic the combination pump curve editor (217) opens; numbered away from the others.
+        // The pump index topic the combination pump curve editor (217) opens.
         PumpIndex = 21721
     }
 }

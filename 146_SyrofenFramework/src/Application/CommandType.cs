@@ -566,7 +566,7 @@ namespace Syrofen.Framework.Application
         DomainElementTypeFlexTable = 290, QueryTool = 291,
         DisplayHelpItem = 292,
         Import = 293,
-        // The general export that the storm-sewer backstage's LandXML button runs (205); numbered away from the end.
+        // The general export that the storm-sewer backstage's LandXML button runs (205).
         Export = 20590,
         NoArgsReportElementTable = 294,
         AddFiles = 295,
@@ -596,7 +596,7 @@ namespace Syrofen.Framework.Application
         StickyObjects = 318,
         BatchLinkMorph = 319,
 
-        // Part 219's analysis menu: the pipe asset planner (value well away from the end, for merges).
+        // Part 219's analysis menu: the pipe asset planner.
         PipeAssetPlanner = 21900,
         // Part 219's analysis menu: the fire flow results table.
         FireFlowResultsTable = 21901,
@@ -606,7 +606,7 @@ namespace Syrofen.Framework.Application
         EditPattern = 21710,
         DemandPatternManager = 21711,
         UnitDemandLoadManager = 21712,
-        // 202's storm-sewer shell (parent form model, action factory, editor actions) names these commands (another version's); numbered away from the end.
+        // 202's storm-sewer shell (parent form model, action factory, editor actions) names these commands.
         ComponentEditorGutter = 20220,
         CompositeOutletStructureEditor,
         EditEfferctiveFlowFactor,
@@ -642,13 +642,13 @@ namespace Syrofen.Framework.Application
         WeirDepthCoefficient,
         WeirSubmergence,
 
-        // The export to a HAMMER V7 model that 219's file menu command asks of the core; numbered away from the end.
+        // The export to a HAMMER V7 model that 219's file menu command asks of the core.
         ExportHammer7 = 219001,
         // A new project, which 219's import commands tell apart from the imports (their new project's file is asked
-        // for before an import); no core command starts it. Numbered away from the end.
+        // for before an import); no core command starts it.
         ProjectNew = 219101,
-        // The CAD host facade's commands (200's ApplicationManager) of another version that no command of the product
-        // handles (numbered away, 200001..).
+        // The CAD host facade's commands (200's ApplicationManager) that no command of the product
+        // handles.
         CreateDrawingEditXYManipulator = -200001, ShowCurrentCustomPropertyQueryPage = -200002, UpdateElementScreenSequence = -200003,
         CreateDrawingEditProfileGadgetManipulator = -200004, CreateCalculationProfile = -200005, UpdateElementFromPrototype = -200006,
         EditElementXY = -200007, CreateProfileDrawingReport = -200008, CreateProfileReport = -200009, CreateDrawingReport = -200010,

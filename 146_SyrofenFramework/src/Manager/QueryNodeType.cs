@@ -14,7 +14,7 @@ namespace Syrofen.Framework.Manager
         PreDefined = 4,
         File = 5,
         Name = 6,
-        // A query that asks for its parameters when run (217's demand control center lists them in its query menu); numbered away from the end.
+        // A query that asks for its parameters when run (217's demand control center lists them in its query menu).
         ParameterizedQuery = 21701,
     };
 

@@ -28,7 +28,7 @@ namespace Syrofen.Framework.Support
         ThermalConductionCoefficient = 18,
         UtilityFeature = 19,
         // The SCADA simulator's marks (217): filled shapes drawn on a pointer north of the element, the
-        // shutdown marks and the power outage triangle; numbered away from the end.
+        // shutdown marks and the power outage triangle.
         NORTHPOINTER_FILLED_CIRCLE = 21701, NORTHPOINTER_FILLED_X = 21702, NORTHPOINTER_FILLED_TRIANGLE = 21703, NORTHPOINTER_FILLED_LIGHTNINGBOLT = 21704,
         SHUTDOWN = 21705, SHUTDOWN_X = 21706, POWEROUTAGE_FILLED_TRIANGLE = 21707,
     }

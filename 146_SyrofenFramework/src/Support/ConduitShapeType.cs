@@ -30,12 +30,11 @@ namespace Syrofen.Framework.Support
         RectangularChannel = 21,
         IrregularClosedSectionType = 22,
         Arch = 30,
-        // The riser conduit of the SUE MX import (181), a shape no member above is.
+        // The riser conduit of the SUE MX import (181).
         Riser = 31,
-        // A diversion link that the InRoads drainage export (163) writes as a zero-sized conduit; no member above is it.
+        // A diversion link that the InRoads drainage export (163) writes as a zero-sized conduit.
         Diversion = 16301,
-        // Shapes that 202's conduit read-only handler tells apart (another version's shape list), none plainly a
-        // member above; numbered away from the others.
+        // Shapes that 202's conduit read-only handler tells apart.
         NoShape = 20201, ConcreteCurvedTop = 20202, BoxArch = 20203, ConcreteWinged = 20204, EggBased = 20205,
         HorizEggSemiEllip = 20206, VertEggSemiEllip = 20207, EggFactor = 20208, OvalFlat = 20209, OvalQuarterCircle = 20210,
         OvalFourCenter = 20211, OvalSuperellipse = 20212, ConcreteHorizontalElliptical = 20213, HorizEllipseFactor = 20214,

@@ -18,12 +18,11 @@ namespace Syrofen.Framework.Support
         ExtAppPropertiesChanged = 10,
         PropertiesChanged = 11,
         // The notification after a change has been applied, which the logical-control editors (217) wait for on
-        // element types other than their own; no channel here raises it. Numbered away from the end.
+        // element types other than their own; no channel here raises it.
         Post = 268,
         // Elements brought up to date from outside an editor (217's logical controls editor listens for it).
         ElementsUpdated = 269,
-        // Scenarios were added or deleted (217's SCADA simulator reloads its baseline scenario choices on it;
-        // numbered well away from the end, for merges).
+        // Scenarios were added or deleted (217's SCADA simulator reloads its baseline scenario choices on it).
         StructureReplace = 21710,
     }
 }

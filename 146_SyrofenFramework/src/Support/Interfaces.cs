@@ -944,7 +944,7 @@ namespace Syrofen.Framework.Support
         SpatialView = 14, // the spatial viewer the drawing window (141) tells apart
         // The platform the SCADA forms' OPC publishing picks (190) test for to have the drawing observed.
         Graphical = 16,
-        // The map product's platform, which 204's LandXML and MX drainage import tells apart; numbered away in 204's range.
+        // The map product's platform, which 204's LandXML and MX drainage import tells apart.
         BentleyMap = 204001,
     }
 
@@ -1014,20 +1014,19 @@ namespace Syrofen.Framework.Support
         ScenarioNameChangedInDomainDataSet = 43,
         // The drawing must be brought in line with the model (141's ModelBuilderAction after a sync).
         DrawingNeedsSync = 44,
-        // A scenario's results were updated, and a scenario was made (the pump curve plot viewer (217) redraws on both); numbered away from the end.
+        // A scenario's results were updated, and a scenario was made (the pump curve plot viewer (217) redraws on both).
         Update = 21741, ScenarioCreate = 21742,
-        // A staged scenario was created, a scenario change was undone (217's SCADA simulator refreshes on them;
-        // numbered well away from the end, for merges).
+        // A staged scenario was created, a scenario change was undone (217's SCADA simulator refreshes on them).
         CreateStaged = 21710,
         Undo = 21711,
         // The active scenario is about to change (217's demand node editor commits its edits and keeps its rows' positions on it).
         ActiveScenarioChanging = 45,
         // Changes 202's profile and cross-section viewers tell apart: an engine set or unset as the scenario's
         // active one, the run summary's reference or custom calculation, the profiled element, and the scenario
-        // of a graph pane; numbered away from the end.
+        // of a graph pane.
         StarEngine = 20201, UnsetStarEngine = 20202, RunSummaryReference = 20203, ProfilingElement = 20204,
         RunSummaryCustomCalc = 20205, CurrentScenarioForLeftGraphPane = 20206, CurrentScenarioForRightGraphPane = 20207,
-        // The sewer system was rebuilt from tap results (204's SWMM validation); numbered away from the end.
+        // The sewer system was rebuilt from tap results (204's SWMM validation).
         BuildSewerSystem = 20401,
     }
 
@@ -1044,7 +1043,7 @@ namespace Syrofen.Framework.Support
         /// </summary>
         ShowProfileForm = 0,
         CreateTempProfileElementRequested = 1,
-        // 202's parent form model shows one given profile (another version's request).
+        // 202's parent form model shows one given profile.
         ViewSpecificProfile
     }
 
@@ -1219,7 +1218,7 @@ namespace Syrofen.Framework.Support
         UnitlessNumberDefault = 319,
         // The i-model publisher (128) scales feature zoom widths by the drawing length formatter.
         DrawingLength = 487,
-        // Formatters the water pump curve tables (217) name; kept well away from the members above.
+        // Formatters the water pump curve tables (217) name.
         CharacteristicHead = 560, DecimalRatio = 561, EngineeringF4 = 562,
         // The formatters the CAD-side drainage import (156) gives its flow-width and base C value fields.
         DrainageElementFlow_US = 320, DrainageBaseC_US = 321,
@@ -1249,35 +1248,35 @@ namespace Syrofen.Framework.Support
         ContinuityErrorNumericFormatter = 480, DensityNumericFormatter = 481, HighPrecisionTotalDepthNumericFormatter = 482, HighPrecisionVolumeNumericFormatter = 483, NetworkTimeStepNumericFormatter = 484, PreciseDepthNumericFormatter = 485, RateOfFlowNumericFormatter = 486,
         DecimalNumber2 = 600, DecimalNumber4 = 601, Resolution = 602, FlowthroughDepth = 603, Length103 = 604, SlopeArcTangent = 605, ThreeDecimal = 606, TwoDecimalPlaceNumber = 607, TimeHRMin = 608, HydrographTime = 609, FlowFineNoSep = 610,
         // Formatters the energy cost and energy pricing editors (217) name: elapsed and run times, a
-        // time stamp without dimension, large carbon emissions and the demand axis; numbered away from the end.
+        // time stamp without dimension, large carbon emissions and the demand axis.
         ElapsedSimulationTime = 21701, Elapsed = 21702, NotDimensionalizedTimeStamp = 21703, FormatDuration = 21704, FormatLargeEmission = 21705, Demand = 21706,
-        // The signed one-decimal dimensionless formatter the unit demand adjustment values (217) show their additive operations with; numbered away from the end.
+        // The signed one-decimal dimensionless formatter the unit demand adjustment values (217) show their additive operations with.
         SignDimensionlessF1 = 21797,
-        // Formatters the water pump definition editor and pump curve graph (217) name and no member above stands for; numbered away from the end.
+        // Formatters the water pump definition editor and pump curve graph (217) name.
         DecimalNumber00 = 21711, ClosestIntegerFormatter = 21712, GeneralNumberFormatter = 21713, GraphThreeDecimalPlaces = 21714,
-        // Formatters the pump curve plot viewers and the pump performance study (217) name and no member above stands for: the relative
-        // speed factor in a plot's subtitle, the times of the study's system head curves and its head limits, the pump curve chooser's result times; numbered away from the end.
+        // Formatters the pump curve plot viewers and the pump performance study (217) name: the relative
+        // speed factor in a plot's subtitle, the times of the study's system head curves and its head limits, the pump curve chooser's result times.
         ProportionatedFoot = 21741, CustomOneSignificantDigit = 21742, FixedRealWithThousands = 21743, GeneralNumberDateTimeOnly = 21744,
-        // Formatters the system head curve editor and graph (217) name and no member above stands for: the system head, yes/no
-        // settings and a pump's relative speed in a series label; numbered away from the end.
+        // Formatters the system head curve editor and graph (217) name: the system head, yes/no
+        // settings and a pump's relative speed in a series label.
         SystemHeadNumericDisplayFormatter = 21721, Boolean = 21722, ScenarioPumpParameterStatusShort = 21723,
         // Formatters the totalizing flow meter editor and its details (217) name: unit labels and volumes.
         UnitLabelFormatter = 21724, VolumeFormatter12_2 = 21725, CubicFootVolumnDisplay = 21726,
         // Formatters the water demand collections and demand control center (217) name: the number of loading units, a base flow
-        // and a unit demand; numbered away from the end.
+        // and a unit demand.
         Count = 21730, UnitizedDouble = 21731, UnitDemand = 21732,
-        // Formatters the storm-sewer product's collection tables (204) name and no member above stands for: irregular channel and
-        // gutter section stations and elevations at three decimals, and a channel's Manning's n kept at full precision; numbered away from the end.
+        // Formatters the storm-sewer product's collection tables (204) name: irregular channel and
+        // gutter section stations and elevations at three decimals, and a channel's Manning's n kept at full precision.
         Decimal_3_FullPrecision = 20471, IntermediateCalculation = 20472,
-        // A pond outlet rating curve's water surface elevations (204), shown beside FlowFineNoSep's flows; numbered away from the end.
+        // A pond outlet rating curve's water surface elevations (204), shown beside FlowFineNoSep's flows.
         DistanceFineNoSep = 20473,
-        // The scenario wizard's (204) climate change percentages and storm durations, shown as plain numbers (general format); numbered away from the end.
+        // The scenario wizard's (204) climate change percentages and storm durations, shown as plain numbers (general format).
         Raw = 20474, RawThreeDecimals = 20475,
         // Formatters the storm-sewer product's project (204) registers itself: nominal sanitary loads by area and per capita,
-        // and the extended period's date and time; numbered away from the end.
+        // and the extended period's date and time.
         VolumeNominal = 20540, PopulationDensityNominal = 20541, FlowNominal = 20542, UnitLoadPerCapitaNominal = 20543, ExtendedPeriod = 20544,
-        // Formatters the storm-sewer product's editors (204) name and no member above stands for: climatology and evaporation
-        // rates, SWMM snow pack, aquifer, RTK and quality values, outlet rating tables, statistics, DTM and scenario wizard settings; numbered away from the end.
+        // Formatters the storm-sewer product's editors (204) name: climatology and evaporation
+        // rates, SWMM snow pack, aquifer, RTK and quality values, outlet rating tables, statistics, DTM and scenario wizard settings.
         MMTimesHour = 20480, EvaporationInches = 20481, DimensionFormatter = 20482, RainfallHyetographIntensityNodeEditor = 20483, StructureRatingTable = 20484, DurationHours = 20485, DurationFull = 20486, Decimals1Fmt = 20487, Decimals5Fmt = 20488, Decimals6Fmt = 20489, SecondaryResult = 20490, RainfallFormatter = 20491, MultipleDigitsAfterDecimal = 20492, General_P2_0 = 20493, ExtendedDecimal = 20494, ExtraExtendedDecimal = 20495, CommaSeparatedDecimalFmt = 20496, Twothousand = 20497, PositiveShortValueFormatter = 20498, OnePointMinimum2Max4 = 20499, FixedTimeCurveDurationNumber = 20500, DistanceRelativeDisplay = 20501, DesignStormMagnitude = 20502, DecimalDynamicPrecision3 = 20503, DecimalDynamicPrecision1thousends = 20504, ClimaticAdjustmentConstant = 20505,
     }
 

@@ -44,15 +44,15 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			Inline = 10,
 			Reference = 11,
 			// Windows the logical-control editors (217) ask for: a help topic, an outside viewer and a pop-up;
-			// ShowHelp has no case of its own for them. Numbered away from the end.
+			// ShowHelp has no case of its own for them.
 			Help = 268,
 			External = 269,
 			PopupWindow = 270,
-			// The help manager's window the totalizing flow meter panel (217) asks for; numbered away from the end.
+			// The help manager's window the totalizing flow meter panel (217) asks for.
 			HelpManager = 271,
-			// The window the irregular channel editor control (202) asks for; numbered away from the end.
+			// The window the irregular channel editor control (202) asks for.
 			ElementEditorUserControl = 272,
-			// The single help window of the flex tables that the demand alternative editor (217) asks for; numbered away.
+			// The single help window of the flex tables that the demand alternative editor (217) asks for.
 			FlexGridSingleWindow = 217001,
 		}
 

@@ -45,11 +45,11 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
         Excess_Capacity,
         Full_Capacity,
         EMPTY,
-        // Profiles 098's conduit result broker reports as hydraulic jumps (another version's H1 and hydraulic jump
-        // profiles); none plainly the same as a member above, numbered away from the others.
+        // Profiles 098's conduit result broker reports as hydraulic jumps (the H1 and hydraulic jump
+        // profiles).
         H1 = 98001,
         Hydraulic_Jump = 98002,
-        // the overtopped natural channel profiles 101's storm numeric engine checks for (another version's); the profiles above hold none of them (100201..)
+        // The overtopped natural channel profiles 101's storm numeric engine checks for.
         OvertoppedADTypeOne = 100201, OvertoppedADTypeTwo = 100202, OvertoppedAType = 100203, OvertoppedBType = 100204, OvertoppedCType = 100205, OvertoppedFType = 100206, OvertoppedMType = 100207, OvertoppedSType = 100208, OvertoppedADTypeThree = 100209, OvertoppedADTypeFour = 100210, OvertoppedSinglePointType = 100211
     }
 

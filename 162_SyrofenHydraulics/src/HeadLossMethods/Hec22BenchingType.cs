@@ -11,9 +11,9 @@ namespace Syrofen.Hydraulics.HeadLossMethods
         FullBench = 3,
         Improved = 4,
         None = 5,
-        // The curved and flat benchings by share of the flow that 097's manhole reader names (another version's); none plainly the same as a member above, numbered away from the others.
+        // The curved and flat benchings by share of the flow that 097's manhole reader names.
         Curved30PercentOfFlow = 97001, Curved67PercentOfFlow = 97002, Curved90PercentOfFlow = 97003, Flat30PercentOfFlow = 97004, Flat67PercentOfFlow = 97005,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         DepthOfFlowInPipe = 100201, DepthOfFlowInStructure = 100202, DistanceToInvertChange = 100203, EliminateEnergyGrade = 100204, Fixed = 100205, HalfPipeDiameter = 100206
     }
 }

@@ -17,10 +17,9 @@ namespace Syrofen.Hydraulics.HeadLossMethods
 		///When selected, the Velocity Head is the user inputted Velocity Head.
 		///</summary>
 		MaximumVelocityHead = 2,
-		// The smallest and average upstream pipe choices of 103's calculation options reader (another version's); numbered away.
+		// The smallest and average upstream pipe choices of 103's calculation options reader.
 		MinimumVelocityHead = 103001, AverageVelocityHead = 103002,
-		// The upstream pipe choices of 100's calculation option reader (another version's); none plainly the same as a
-		// member above, numbered away.
+		// The upstream pipe choices of 100's calculation option reader.
 		MostSignificantVelocity = 100101, RoutingMethod = 100102, RoutingMethodIgnoreOppositePipeFlow = 100103
     }
 }

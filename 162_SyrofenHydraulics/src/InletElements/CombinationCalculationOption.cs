@@ -16,16 +16,15 @@ namespace Syrofen.Hydraulics.InletElements
 		///but a clogging factor of 1.0 is put in the curb section.
 		///</summary>
         UseCurbOnly = 2,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Default = 76000,
         CurbInlet = 76001,
         GrateInlet = 76002,
         GrateIntercept = 76003,
         CurbIntercept = 76004,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Larger = 10701, Smaller = 10702, Weighted = 10703,
-        // The bypass choice for a combination inlet that 100's calculation option reader names (another version's);
-        // none plainly the same as a member above, numbered away.
+        // The bypass choice for a combination inlet that 100's calculation option reader names.
         Bypass = 100101
     }
 }

@@ -17,12 +17,12 @@ namespace Syrofen.Hydraulics.InletElements
 		///No side flow included in grate section calculations.
 		///</summary>
         ExcludeSide = 2,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name.
         Off = 76000,
         Default = 76001,
         NeglectSideFlow = 76002,
         WeirOrificeMethod = 76003,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         ConstantFlow = 10701
     }
 }

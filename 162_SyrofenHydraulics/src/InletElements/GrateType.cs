@@ -33,9 +33,9 @@ namespace Syrofen.Hydraulics.InletElements
 		///Rectangle
 		///</summary>
         RETICULINE,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         Grated_area = 10701,
-        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        // Members the storm manhole and conduit readers (100) name.
         CVPermeable = 100201, Generic = 100202, Longitudinal = 100203, PavedImperforateType1 = 100204, PavedImperforateType2 = 100205, Transverse = 100206
     }
 }

@@ -3,11 +3,11 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.CivilStorm.Calculations
 {
-	// Names of another version that the CSD result connection calls when it gathers the ids its result
+	// Names that the CSD result connection calls when it gathers the ids its result
 	// files are named by. A drainage structure flagged isCulvert (Physical) is this product's culvert,
 	// a conduit flagged so (the field 076's dynamic engine reads on conduits). This product's data sets
 	// have no flood plain, piping system, network element or simulation options kinds, so each of those
-	// is numbered away (77071..) from every stored type.
+	// has a value (77071..) that no stored type has.
 
 	/// <summary>
 	/// Support element kinds whose ids name result files.

@@ -117,8 +117,8 @@ namespace Syrofen.CivilStorm.Calculations
                 DisposeLibrary.SafeDispose(ref structureIDs);
             }
 
-            // The storm product's data sets hold no network element volumes (another version's kind, numbered away
-            // in CSDOtherVersionKinds): absent from the data set type, none is listed.
+            // The storm product's data sets hold no network element volumes (a kind whose value in
+            // CSDOtherVersionKinds no stored type has): absent from the data set type, none is listed.
             if (DomainDataSet.DomainDataSetType().DomainElementTypeExists(DomainElementTypes.NetworkElement))
             {
                 IDomainElementManager networkElementManager =

@@ -11,8 +11,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Worksheets
 		public PondDimensions() { }
 
 		/// <summary>
-		/// How a pond's volume column counts (written from its caller, 204's pond maker factory, which gives
-		/// inline structures and proxy pipes Incremental and every other dimension type Cumulative).
+		/// How a pond's volume column counts (204's pond maker factory gives inline structures and proxy
+		/// pipes Incremental and every other dimension type Cumulative).
 		/// </summary>
 		public enum VolumeTypeEnum
 		{

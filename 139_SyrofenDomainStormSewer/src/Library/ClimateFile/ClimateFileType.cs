@@ -7,7 +7,7 @@ namespace Syrofen.Domain.StormSewer.Library.ClimateFile
     {
         Unknown,
         EpaSwmm5,
-        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        // Kinds the SWMM input builder (107) names.
         UserCreated = 10701
     }
 }

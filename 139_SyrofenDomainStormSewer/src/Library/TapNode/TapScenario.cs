@@ -16,7 +16,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
             ComputeOneElevation,
             ComputeSubsetOfElevations,
             ManuallyUpdateElevations,
-            // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+            // Kinds the SWMM input builder (107) names.
             ConduitInvert = 10701
         }
 

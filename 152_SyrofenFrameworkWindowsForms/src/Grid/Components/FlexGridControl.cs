@@ -4866,7 +4866,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             SmartIncludeHeaders,
             Delimited = 3,
             IncludeAll = 4,
-            // The copy the energy costs grid (217) asks for, which copies the selection without headers; numbered away from the end.
+            // The copy the energy costs grid (217) asks for, which copies the selection without headers.
             CopyToClipboard = 21701,
         }
 

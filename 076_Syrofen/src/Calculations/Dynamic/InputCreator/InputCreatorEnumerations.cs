@@ -7,8 +7,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
     {
         Grate, Curb, Combination, Slot, Ditch, GenericInletType, DepthCapturedFlow, InflowCapturedFlow,
         GrateInlet, CurbInlet, Combo, DitchInlet, DepthCapturedFlowInletType, grating_UK, kerb_UK,
-        // Catalog inlet kinds 108's inlet result brokers test for (another version): depressed and composite
-        // depressions, and the DOT and IDOT sag inlets; none plainly the same as a member above, numbered away from the others.
+        // Catalog inlet kinds 108's inlet result brokers test for: depressed and composite
+        // depressions, and the DOT and IDOT sag inlets.
         Depressed = 108001, Composite = 108002, Sag_DOT = 108003, Sag_IDOT = 108004
     }
 

@@ -9,8 +9,8 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         StartSection,
         MiddleSection,
         EndSection,
-        // Positions 077's brokers name (another version's) that are none of the three above, numbered away: the
-        // reader takes the start section for a position it does not know.
+        // Positions 077's brokers name that are none of the three above: the reader takes the
+        // start section for a position it does not know.
         Total = 77001, BaseHeadLoss = 77002
     }
 }

@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         HydraulicRadius,
         IsTractiveStressExceeded,
         IsTractiveStressEverExceeded,
-        // Section results 077's brokers read under another version's names: a link's basic flow (to which a weir's
+        // Section results 077's brokers read: a link's basic flow (to which a weir's
         // flow is added) and the flow read at the time of a section's peak flow are its flow; a node's head (less the
         // node's elevation, its pressure head) and the total head the storage results take as the water level are
         // its water elevation. The others this layout does not hold: numbered far past every version's last field,

@@ -3,10 +3,10 @@ using Syrofen.Domain.StormSewer;
 namespace Syrofen.Calculations.Dynamic.Domain
 {
 	// The headwall boundary kinds the result brokers compare a headwall's derived HeadwallBoundaryType
-	// result with, under four names of other versions. That result holds 183's
+	// result with, under the four enum names below. That result holds 183's
 	// HeadwallNetworkConnectionType, whose values 139's HeadwallNetworkBoundaryType names (Outlet 1,
-	// PondOutlet 2): a kind that means one of them stands on it; a kind no stored value holds is
-	// numbered away (77001..), so its branch is never taken.
+	// PondOutlet 2): a kind that means one of them stands on it; a kind no stored value holds has a
+	// value of its own (77001..), so its branch is never taken.
 
 	/// <summary>
 	/// Headwall boundary kinds read by the bounding-depth and flow-out brokers.

@@ -4,8 +4,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
 {
 	/// <summary>
 	/// The floodwave element kinds the floodwave element broker compares an element's domain element
-	/// type with (another version's name). A kind that is a domain element type of this product stands
-	/// on it; a kind none is, is numbered away (77041..), so no element takes its branch.
+	/// type with. A kind that is a domain element type of this product stands on it; a kind none is
+	/// has a value of its own (77041..), so no element takes its branch.
 	/// </summary>
 	public enum HmFldElementType
 	{

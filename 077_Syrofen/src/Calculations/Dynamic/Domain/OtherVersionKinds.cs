@@ -2,7 +2,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 {
 	/// <summary>
 	/// The calculation kind the result connection gives its hydraulic result notifications as their element
-	/// type (another version's name). No element type of this product is it, so it is numbered away.
+	/// type. No element type of this product is it, so it has a value no element type has.
 	/// </summary>
 	public enum CalculationTypesEnum
 	{
@@ -10,9 +10,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 	}
 
 	/// <summary>
-	/// The alternative kinds the flow-in broker asks a scenario for (another version's name); the
-	/// broker passes the kind to IScenario.AlternativeID(int) and uses the answer nowhere. No
-	/// alternative type of this product is the offline one, so it is numbered away.
+	/// The alternative kinds the flow-in broker asks a scenario for; the broker passes the kind to
+	/// IScenario.AlternativeID(int) and uses the answer nowhere. No alternative type of this product
+	/// is the offline one, so it has a value no alternative type has.
 	/// </summary>
 	public static class ModelingAlternativeType
 	{

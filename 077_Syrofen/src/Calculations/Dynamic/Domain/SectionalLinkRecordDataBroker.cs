@@ -9,7 +9,7 @@ using Syrofen.Calculations.Dynamic.OutputReader;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.NumericalMethods.Interpolation;
 using HmIDCollection = Syrofen.Support.Support.HmIDCollection;
-// The conduit shape kinds under another version's name: 139's ConduitShapeEnum (whose Virtual the ConduitShape field holds).
+// The conduit shape kinds under the name this broker uses: 139's ConduitShapeEnum (whose Virtual the ConduitShape field holds).
 using ConduitShapeAlternativeType = ConduitShapeEnum;
 
 namespace Syrofen.Calculations.Dynamic.Domain

@@ -12,7 +12,7 @@ namespace Syrofen.Drawing.Control.Application.Support.Tools
 		/// </summary>
 		CurrentSelection,
 		SelectionSet,			// Select a named selection set
-		// Another version's names for all selectable objects, which 217's batch morph tool uses; point at All.
+		// Names for all selectable objects, which 217's batch morph tool uses; point at All.
 		AllFeatures = All,
 		WholeModel = All,
 	}
