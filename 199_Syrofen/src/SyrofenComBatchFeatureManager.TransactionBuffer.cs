@@ -1,5 +1,5 @@
-// The rest of SyrofenComBatchFeatureManager: the abstract members of the batch base that the first
-// commit's file does not hold. Within a transaction the features of each element type are buffered
+// The rest of SyrofenComBatchFeatureManager: the abstract members of the batch base that
+// SyrofenComBatchFeatureManager.cs does not hold. Within a transaction the features of each element type are buffered
 // in m_CreateFeatures (the FeaturesData classes of this part; AddAnnotation, UpdateFeaturesColor and
 // UpdateFeaturesMultipliers add to them); EndTransaction hands the buffer to the CAD host's native
 // batch manager (ptBatchFeatureManager, set by the host; stubs/AcadInterop here) and empties it.

@@ -1,5 +1,5 @@
-// The rest of SyrofenComFeatureManager: the abstract members of FeatureManagerComBase that the
-// first commit's file does not hold (they were on the component's native side). Polygons and
+// The rest of SyrofenComFeatureManager: the abstract members of FeatureManagerComBase that
+// SyrofenComFeatureManager.cs does not hold. Polygons and
 // annotation placement go to the CAD host through its native annotation manager
 // (ptFeatureAnnotationManager, set by the host; stubs/AcadInterop here); the selection is the one
 // the host's pick and select objects last handed over.

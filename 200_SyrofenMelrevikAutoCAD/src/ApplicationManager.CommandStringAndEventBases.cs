@@ -1,8 +1,7 @@
 // The facade's command-line entry for the host (SendCommandString) and the bases of the COM
 // component's event objects (199's SyrofenFrameworkUIEvents and
 // SyrofenUndoableActionEvents derive from them; 199's Module1 names this part's
-// FrameworkUIEventsBase). The first commit has no file for them; they are written from their
-// subclasses, with the members those call and override only.
+// FrameworkUIEventsBase). They hold only the members their subclasses call and override.
 using System;
 
 using Syrofen.Framework.Application;

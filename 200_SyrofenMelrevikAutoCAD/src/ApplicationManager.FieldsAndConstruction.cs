@@ -1,8 +1,7 @@
 // The other half of ApplicationManager (ApplicationManager.cs holds the commands and the project
 // lifecycle): its fields, the docked-panel proxies that 198's COM controls take, the product's models
-// it runs on, and the IWin32Window, IUserInterface, IDisposable and message handler members. The first
-// commit has no file for it; it is written from its callers (ApplicationManager.cs, 198's *Ccw controls,
-// 199's component), with the members they call only.
+// it runs on, and the IWin32Window, IUserInterface, IDisposable and message handler members. It holds
+// only the members its callers (ApplicationManager.cs, 198's *Ccw controls, 199's component) call.
 using System;
 using System.Collections;
 using System.Windows.Forms;

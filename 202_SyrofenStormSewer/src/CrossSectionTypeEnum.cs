@@ -13,8 +13,8 @@ namespace Syrofen.StormSewer
         HorseshoeCxType = 5,
         EggCxType = 6,
         SemiEllipseCxType = 7,
-        // Kinds of a cross section's CrossSectionType that 204's element editor base names (another version's:
-        // an irregular channel section, a conduit's (pipe) section, a catalog section); no member above is plainly one, numbered away.
+        // Kinds of a cross section's CrossSectionType that 204's element editor base names (an irregular
+        // channel section, a conduit's (pipe) section, a catalog section); no member above is plainly one, numbered away.
         Irregular = 204001, PipeType = 204002, Catalog = 204003,
     }
 }

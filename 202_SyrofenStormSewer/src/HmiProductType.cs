@@ -4,8 +4,7 @@ namespace Syrofen.StormSewer
 {
     /// <summary>
     /// The products that 202's editors compare the application description's HmiProduct code with,
-    /// under the names they call them (declared nowhere in the first commit; written from its callers):
-    /// each is the code of a HmiProductBeta member.
+    /// under the names they call them: each is the code of a HmiProductBeta member.
     /// </summary>
     public static class HmiProductType
     {

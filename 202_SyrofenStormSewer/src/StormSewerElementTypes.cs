@@ -2,9 +2,9 @@ using Syrofen.Domain;
 
 namespace Syrofen.StormSewer
 {
-	// Declared nowhere in the first commit; written from their callers (the interpolation tool, the
-	// project inventory report, the inflow control center and the gutter topology) as the element,
-	// support element and alternative type ids of 139's storm-sewer schema.
+	// The element, support element and alternative type ids of 139's storm-sewer schema that the
+	// interpolation tool, the project inventory report, the inflow control center and the gutter
+	// topology use.
 
 	/// <summary>
 	/// The storm-sewer element kinds the project inventory report lists. An inlet is a catch basin,

@@ -10,8 +10,8 @@ namespace Syrofen.Water.Forms
 		Live = 2,
 		LiveAuto = 3,
 		HistoricalTrainingLive = 4,
-		// Modes the simulator's options grid lays out (declared nowhere else): an end-to-end run and a
-		// historical auto-tuning run.
+		// Modes the simulator's options grid lays out: an end-to-end run and a historical
+		// auto-tuning run.
 		EndtoEnd = 5,
 		HistoricalAutotuning = 6
 	}

@@ -131,7 +131,7 @@ namespace Syrofen.ComInterfaces
         /// <summary>
         /// Sends one entry to the host's command line (a command name or a point, each ending in a
         /// space); it goes through the shared application manager, which passes it to the host.
-        /// Written from its caller (198's AutoCADTestingControl).
+        /// 198's AutoCADTestingControl calls it.
         /// </summary>
         public static void SendCommandString(string command)
         {

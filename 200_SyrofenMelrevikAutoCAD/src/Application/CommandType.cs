@@ -1,8 +1,8 @@
 // The commands the CAD host sends to the facade (ApplicationManager.ExecuteCommandByElements and
-// ExecuteCommandByElement take them as the host's long command ID). The first commit has no file for it;
-// it is written from those two methods. The host's own numbers are not in the first commit: of them only
-// the four that 199's component sends as one ID collection (4003, 5016, 5021 and 6159) are known, and
-// nothing tells which command each is, so every member is numbered in this part's range.
+// ExecuteCommandByElement take them as the host's long command ID). The members are not the host's own
+// numbers: of those only the four that 199's component sends as one ID collection (4003, 5016, 5021
+// and 6159) are known, and nothing tells which command each is, so every member is numbered in this
+// part's range.
 namespace Syrofen.Melrevik.AutoCAD.Application
 {
     public enum CommandType : long

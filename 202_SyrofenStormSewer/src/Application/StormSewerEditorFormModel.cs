@@ -1,8 +1,8 @@
 namespace Syrofen.StormSewer.Application
 {
     /// <summary>
-    /// Written from its caller (the conduit catalog class editor action): the tab page id an
-    /// editor form hands back when no particular tab page is to be selected afterwards.
+    /// The tab page id an editor form hands back when no particular tab page is to be selected
+    /// afterwards (used by the conduit catalog class editor action).
     /// </summary>
     public static class StormSewerEditorFormModel
     {

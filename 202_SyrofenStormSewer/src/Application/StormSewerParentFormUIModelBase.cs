@@ -1035,8 +1035,7 @@ namespace Syrofen.StormSewer.Application
 		/// <summary>
 		/// The storm products' profiles panel is their profile manager list (the base makes its attribute
 		/// profile panel only where attribute profiling is supported, which the storm products are not):
-		/// its proxy is made here, beside the others, for DoProfilesLazyInitialization to load. The first
-		/// commit makes it nowhere; written from that method and the proxy.
+		/// its proxy is made here, beside the others, for DoProfilesLazyInitialization to load.
 		/// </summary>
 		protected override void InitializeUserControls()
 		{

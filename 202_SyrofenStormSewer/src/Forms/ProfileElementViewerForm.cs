@@ -723,8 +723,7 @@ namespace Syrofen.StormSewer.Forms
 						    IModelingElement p = elements[i];
                             HmIDCollection hmIdElements = (HmIDCollection)DomainDataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(p.Id);
                         
-							// (Another version also refreshed on removing any element of a "Binder"
-							// type, which no data set here has.)
+							// (No data set here has a "Binder" element type.)
 							if (hmIdElements.Contains(newElementID))
                             {
                                 bFound2 = true;

@@ -10,8 +10,8 @@ using Syrofen.Support.Support;
 namespace Syrofen.StormSewer.Forms
 {
 	/// <summary>
-	/// The conduit inventory dialog (declared nowhere in the first commit; written from its caller,
-	/// OpenPipeInventory): a page for each conduit shape whose inventory table has rows (more than
+	/// The conduit inventory dialog (its caller is OpenPipeInventory): a page for each conduit shape
+	/// whose inventory table has rows (more than
 	/// one, the form model's own test for data), each showing that table, and OK to close.
 	/// </summary>
 	public class StormSewerPipeInventoryForm : SyrofenForm

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.Application
 			// return a usable manager at that point.
 			m_datasource = new IxsalioDataSource(new PresentationUnitsManager(NPMDelegate.Invoke()));
 			ConnectionType conntype = DomainApplicationModel.GetDataSourceConnectionType();
-			// The default connection type (another version's SqlServerCompact, here Jet4pt0, the type
+			// The default connection type (Jet4pt0, the type
 			// 136's GenericDataSource also gives the unsuffixed file) uses the unsuffixed schema file,
 			// while other connection types embed their name, e.g. "Syrofen.Domain.SchemaVersion.<conntype>.bin".
 			GenericDataSource.ExpectedSchemaVersionFileName = Path.Combine(ProjectProperties.DefaultAppFilesDir, conntype == ConnectionType.Jet4pt0 ? "Syrofen.Domain.SchemaVersion.bin" : "Syrofen.Domain.SchemaVersion." + conntype + ".bin");

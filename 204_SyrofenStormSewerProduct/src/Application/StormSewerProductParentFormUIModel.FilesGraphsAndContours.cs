@@ -338,7 +338,7 @@ namespace Syrofen.StormSewerProduct.Application
         /// <summary>
         /// The notifications panel the proxy above wraps is the product's user and design standard
         /// notifications control, not the base's list: it is loaded and wired the base's way, on its
-        /// own type. The first commit has no override; it is written from the base's and the control's members.
+        /// own type.
         /// </summary>
         protected override void DoUserNotificationsLazyInitialization()
         {

@@ -1,8 +1,8 @@
 namespace Syrofen.StormSewerProduct.Drawing
 {
-    // Declared nowhere in the first commit; written from the layout controller, their only caller:
-    // the field names and alternative (record) names of 139's storm-sewer schema it reads, and the
-    // keys of the drawing tools (141's tool names, which the parent form switches on).
+    // The field names and alternative (record) names of 139's storm-sewer schema that the layout
+    // controller, their only caller, reads, and the keys of the drawing tools (141's tool names,
+    // which the parent form switches on).
 
     /// <summary>
     /// Field names of the storm-sewer schema.

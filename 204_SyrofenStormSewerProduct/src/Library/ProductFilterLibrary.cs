@@ -43,8 +43,8 @@ namespace Syrofen.StormSewerProduct.Library
 			string validProductFilter = null;
 			string originalEngineName = null;
 			int customEngineValue = (int)customEngineField.GetValue(customNumericalEngineCalcAlternativeId);
-			// The store numbers an engine type by its name (131's engine type broker), not by the fixed ids of
-			// another version (137's StandardProductFilters: -719657520, 984385593, 98226972, 903456527, 796754351):
+			// The store numbers an engine type by its name (131's engine type broker), not by fixed ids
+			// (137's StandardProductFilters: -719657520, 984385593, 98226972, 903456527, 796754351):
 			// the active engine is matched by the name of its type.
 			switch (domainDataSet.DomainDataSetType().NumericalEngineType(customEngineValue).Name)
 			{

@@ -1,10 +1,10 @@
 namespace Syrofen.StormSewerProduct.Support
 {
     /// <summary>
-    /// Compatibility names for models of the sewer product's other editions. Declared nowhere in
-    /// the project; written from its caller (StormSewerProductProject, which switches calculation
-    /// options off the FenleLix edition's urban solver sub-engine when a model saved by that
-    /// edition is opened in another one). Only the members it reads.
+    /// Compatibility names for models of the sewer product's other editions. Its caller is
+    /// StormSewerProductProject, which switches calculation options off the FenleLix edition's
+    /// urban solver sub-engine when a model saved by that edition is opened in another one; only
+    /// the members it reads are here.
     /// </summary>
     public static class SewerCADCompatibilityServices
     {

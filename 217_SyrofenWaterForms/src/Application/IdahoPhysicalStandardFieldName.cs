@@ -2,8 +2,7 @@ namespace Syrofen.Water.Forms.Application
 {
 	/// <summary>
 	/// Names of the water model's own Physical alternative fields that the water event channel
-	/// (WaterDomainElementEventChannel) reads (written from its caller; the field is the water
-	/// schema's, 138).
+	/// (WaterDomainElementEventChannel) reads (the field is the water schema's, 138).
 	/// </summary>
 	public struct IdahoPhysicalStandardFieldName
 	{

@@ -4,7 +4,7 @@ using Syrofen.Framework.Application;
 namespace Syrofen.Water.Forms.Application
 {
 	/// <summary>
-	/// Base UI model of the water products' parent form (written from its callers: the sewer
+	/// Base UI model of the water products' parent form (the sewer
 	/// parent form UI model of 202 derives from it, and the water actions and editor models of
 	/// this part query the UI adapter as this type). The members that build on classes still left
 	/// out of this part are in WaterParentFormUIModelBase.DemandAndControlsEditors.cs.

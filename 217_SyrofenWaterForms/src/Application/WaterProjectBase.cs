@@ -65,8 +65,8 @@ namespace Syrofen.Water.Forms.Application
 
         /// <summary>
         /// Return the TotalizingFlowMeterElementManager for totalizing flow meters (the field is
-        /// declared above; this accessor, which the totalizing flow meter editor models read, is
-        /// missing from the first commit and written like the other curve managers'). The meters
+        /// declared above; the totalizing flow meter editor models read this accessor, which works
+        /// like the other curve managers'). The meters
         /// look their elements up in the project's current domain data set.
         /// </summary>
         public TotalizingFlowMeterElementManager TotalizingFlowMeterElementManager

@@ -10,7 +10,7 @@ namespace Syrofen.Water.Forms.Components
 	/// The unit carbon emissions editor that the energy costs form and the energy cost tables open:
 	/// the list of unit carbon emission elements (UnitCarbonEmissionsListViewControlModel) with a
 	/// Close button; edits are committed when the list's toolbar is used and when the form closes.
-	/// Declared nowhere in the project; written from its callers after the zone editor form.
+	/// It follows the zone editor form.
 	/// </summary>
 	public class UnitCarbonEmissionsEditorForm : SyrofenForm
 	{

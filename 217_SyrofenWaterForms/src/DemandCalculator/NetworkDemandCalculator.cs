@@ -8,8 +8,8 @@ using Syrofen.Support.Units;
 namespace Syrofen.Water.DemandCalculator
 {
 	/// <summary>
-	/// Written for this build (DemandCalculatorElement runs it, the first commit declares it nowhere):
-	/// the day's demand of a water network in a scenario. The demands (DemandCollection) and unit
+	/// The day's demand of a water network in a scenario (DemandCalculatorElement runs it). The
+	/// demands (DemandCollection) and unit
 	/// demand loads (UnitDemandLoadCollection) of every demand node in the scenario's demand
 	/// alternative are read, as the EPANET engine's adapter reads them, with the SCADA simulator's
 	/// daily demand and unit demand adjustments applied in their order (Add, Subtract, Multiply,

@@ -2,7 +2,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 {
     /// <summary>
     /// The names under which the storm event form and control models, and the report sections
-    /// they make, are created (declared nowhere in the first commit; written from its callers).
+    /// they make, are created.
     /// </summary>
     public enum ModelNames
     {

@@ -1,8 +1,8 @@
 namespace Syrofen.StormSewer.Components.CatalogConduitClasses
 {
     /// <summary>
-    /// Written from its caller (the catalog conduit class editor control): the roughness type of a
-    /// class, cast from the value of its CatalogConduitRoughnessType field, so the members stand in
+    /// The roughness type of a class (used by the catalog conduit class editor control), cast from
+    /// the value of its CatalogConduitRoughnessType field, so the members stand in
     /// that field's order (139's CatalogConduitRoughnessTypeEnum: constant, the two roughness
     /// curves, then the two bank types that take a friction method).
     /// </summary>

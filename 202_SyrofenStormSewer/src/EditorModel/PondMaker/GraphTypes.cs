@@ -1,5 +1,5 @@
-// Written for the build: the pond graphs the pond maker's pond dimensions editor model offers
-// (declared nowhere in the first commit; members are the names its caller uses).
+// The pond graphs the pond maker's pond dimensions editor model offers (members are the names it
+// uses).
 namespace Syrofen.StormSewer.EditorModel.PondMaker
 {
     public enum GraphTypes

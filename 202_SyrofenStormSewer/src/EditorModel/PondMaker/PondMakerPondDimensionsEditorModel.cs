@@ -26,7 +26,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
     [TypeConverter(typeof(Syrofen.Framework.Windows.Forms.Components.ElementEditorModelTypeConverter))]
     public abstract class PondMakerPondDimensionsEditorModel : PondMakerEditorModelBase, IPropertyGridEditorModel
     {
-        // Written for the build (declared nowhere; the form 204's product model calls, like the other pond maker editor models).
+        // The constructor 204's product model calls, in the form of the other pond maker editor models'.
         protected PondMakerPondDimensionsEditorModel(IPondMakerFactory pondMakerFactory, int elementId, IModelingElementManager amanager, NumericPresentationManager anpm, SupportElementEventChannel achannel, UndoManager aundomanager, IDomainProject aprojectDomain, IApplicationModel aapplicationModel)
             : base("PondMakerPondDimensionsEditorModel", pondMakerFactory, amanager, anpm, achannel, aundomanager, aprojectDomain, aapplicationModel)
         {

@@ -2,8 +2,8 @@ namespace Syrofen.StormSewer.EditorModel.Profiling
 {
     /// <summary>
     /// The direction a profile is drawn in, as the profile settings' ProfileDirection stores it: 0 draws the
-    /// upstream end on the left (ProfileSettingsElement.LeftIsUpstream), 1 the other way (declared nowhere;
-    /// written from its caller, ProfileAxisOptionsEditorModel).
+    /// upstream end on the left (ProfileSettingsElement.LeftIsUpstream), 1 the other way (used by
+    /// ProfileAxisOptionsEditorModel).
     /// </summary>
     public enum ProfileDirection
     {

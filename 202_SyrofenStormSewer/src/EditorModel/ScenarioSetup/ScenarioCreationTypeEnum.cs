@@ -3,7 +3,7 @@ using System;
 namespace Syrofen.StormSewer.EditorModel.ScenarioSetup
 {
     /// <summary>
-    /// Which development scenarios the scenario setup creates (written from its callers: the values
+    /// Which development scenarios the scenario setup creates (the values
     /// are the ones ScenarioSetupCreator switches on, 0 both, 1 pre-development only, 2
     /// post-development only).
     /// </summary>

@@ -1,6 +1,5 @@
-// Written for the build: the dialog PondMakerLibrary.DetermineInitialPondMakerId shows when a pond
-// already has pond maker worksheets (declared nowhere in the first commit). Written from its caller
-// and its form model: it lists the worksheets associated with the design pond by label, below an
+// The dialog PondMakerLibrary.DetermineInitialPondMakerId shows when a pond already has pond maker
+// worksheets: it lists the worksheets associated with the design pond by label, below an
 // entry for a new worksheet, and on OK records the picked worksheet's id in the form model (0 for
 // a new worksheet).
 using System;

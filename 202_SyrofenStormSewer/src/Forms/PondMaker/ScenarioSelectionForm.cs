@@ -1,6 +1,5 @@
-// Written for the build: the dialog the pond maker's scenario setup control shows to pick a design
-// scenario for a new worksheet row (declared nowhere in the first commit). Written from its caller:
-// it lists the data set's scenarios by label and, on OK, gives the picked scenario's id.
+// The dialog the pond maker's scenario setup control shows to pick a design scenario for a new
+// worksheet row: it lists the data set's scenarios by label and, on OK, gives the picked scenario's id.
 using System;
 using System.Windows.Forms;
 using Syrofen.Domain;

@@ -14,8 +14,7 @@ namespace Syrofen.StormSewer.Forms.Scenarios
 	/// <summary>
 	/// The continuity summary of a dynamic-wave run: the active scenario's summary and the global
 	/// storm event summary, each in a grid, with the report of both and the detailed calculation
-	/// summary a button away. Written from its caller (204's OpenDWCalculationSummaryAction) and
-	/// its form model.
+	/// summary a button away. Its caller is 204's OpenDWCalculationSummaryAction.
 	/// </summary>
 	public class ContinuitySummaryViewerForm : SyrofenForm
 	{

@@ -1,6 +1,5 @@
-// Written for the build: what the IDF table control's two range dialogs (AddDurationsEditorForm and
-// AddReturnPeriodsEditorForm, declared nowhere in the first commit) share, written from their caller
-// (IDFTableUserControl) and their form models: a grid over the form model's table of values to add, where
+// What the IDF table control's (IDFTableUserControl's) two range dialogs (AddDurationsEditorForm
+// and AddReturnPeriodsEditorForm) share: a grid over the form model's table of values to add, where
 // rows are entered, and OK/Cancel. OK ends the grid's edit and commits the table, whose rows the IDF
 // table control model then adds (AddDurations, AddRangeReturnPeriods).
 using System;

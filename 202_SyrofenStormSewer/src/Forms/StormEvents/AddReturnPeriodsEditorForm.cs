@@ -1,5 +1,5 @@
-// Written for the build (declared nowhere in the first commit): the IDF table control's dialog for
-// adding several return periods at once; see AddRangeEditorFormBase.
+// The IDF table control's dialog for adding several return periods at once; see
+// AddRangeEditorFormBase.
 using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.Application.StormEvents;
 

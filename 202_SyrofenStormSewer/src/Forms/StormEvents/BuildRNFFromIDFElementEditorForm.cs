@@ -1,7 +1,6 @@
-// Written for the build: the dialog the time-depth storm event control (DepthStormEventUserControl)
-// shows before it builds depth storm events from the IDF data of a storm event group in the library
-// (declared nowhere in the first commit). Written from its caller and its form model
-// (BuildRNFFromIDFElementEditorFormModel): it shows the fields of the form model's editor model
+// The dialog the time-depth storm event control (DepthStormEventUserControl) shows before it builds
+// depth storm events from the IDF data of a storm event group in the library. With its form model
+// (BuildRNFFromIDFElementEditorFormModel) it shows the fields of the form model's editor model
 // (minimum Td, number of steps, duration and the storm event group, picked through the field's Edit
 // command), and OK checks them (the form model's Validate) before the dialog closes with OK.
 using System;

@@ -1,8 +1,8 @@
-// Written for the build: the dialog the Chicago storm generator (GenerateChicagoStormEventFormModel)
+// The dialog the Chicago storm generator (GenerateChicagoStormEventFormModel)
 // shows to pick the IDF storm of an imported rainfall file or of the model, and to ask for a new time
-// interval when the IDF times are not equally spaced (declared nowhere in the first commit). Written
-// from its callers and its form model (IDFStormSelectorFormModel and ChicagoStormTimeIntervalFormModel):
-// it shows the fields of the form model's editor model (the IDF storm choice, or the time interval),
+// interval when the IDF times are not equally spaced. With its form model (IDFStormSelectorFormModel
+// or ChicagoStormTimeIntervalFormModel) it shows the fields of the form model's editor model (the IDF
+// storm choice, or the time interval),
 // and OK checks them (the editor model's Validate) before the form model commits them; Cancel takes
 // the edit back.
 using System;

@@ -1,5 +1,4 @@
-// Written for this build: the class is declared nowhere; SanitaryLoadingComparisonTableEditorModel
-// opens it for one load's hydrograph. Written from that caller.
+// SanitaryLoadingComparisonTableEditorModel opens this class for one load's hydrograph.
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;

@@ -1,6 +1,5 @@
-// Written for this build: the class is declared nowhere; StormSewerAlternativeRecordUserControlModel
-// makes it for the infiltration and inflow alternative, as SanitaryLoadingAlternativeTableEditorModel
-// for the sanitary loading one. Written from that caller.
+// StormSewerAlternativeRecordUserControlModel makes this class for the infiltration and inflow
+// alternative, as SanitaryLoadingAlternativeTableEditorModel for the sanitary loading one.
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;

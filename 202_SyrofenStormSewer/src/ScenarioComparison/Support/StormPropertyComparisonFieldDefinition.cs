@@ -1,5 +1,5 @@
-// Written for this build: the class is declared nowhere; RainfallRunoffSystemRecordEditorModel
-// makes it for a scenario's column of the rainfall-runoff system fields. Written from that caller.
+// RainfallRunoffSystemRecordEditorModel makes this class for a scenario's column of the
+// rainfall-runoff system fields.
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;

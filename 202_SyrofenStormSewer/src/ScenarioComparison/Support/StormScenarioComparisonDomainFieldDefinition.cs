@@ -1,5 +1,5 @@
-// Written for this build: the class is declared nowhere; RainfallRunoffAlternativeRecordTableEditorModel
-// makes it for an element's storm event column. Written from that caller.
+// RainfallRunoffAlternativeRecordTableEditorModel makes this class for an element's storm event
+// column.
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.ScenarioComparison.EditorModel;

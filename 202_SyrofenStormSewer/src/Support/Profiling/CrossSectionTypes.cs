@@ -2,8 +2,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 {
     /// <summary>
     /// The kind a cross section node's CrossSectionType field holds: 0 for a section of its own (custom),
-    /// which reads its own fields instead of a catalog cross section's (declared nowhere; written from its
-    /// caller, CrossSectionProfileComponentAdapter).
+    /// which reads its own fields instead of a catalog cross section's (used by
+    /// CrossSectionProfileComponentAdapter).
     /// </summary>
     public enum CrossSectionTypes
     {

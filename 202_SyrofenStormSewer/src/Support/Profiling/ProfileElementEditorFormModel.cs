@@ -10,8 +10,8 @@ namespace Syrofen.StormSewer.Support.Profiling
     /// The form model of the profile element editor, which the profiles window
     /// (ProfileManagerListViewControl) opens on the selected profile: it hands the editor the
     /// profile's editor model, the profiles window's model and the owner window, and keeps the
-    /// shortest-path helper the editor's picks use. Written from its callers (the editor form model
-    /// and editor model factories, ProfileElementEditorModel, ProfileManagerListViewControl).
+    /// shortest-path helper the editor's picks use. Its callers are the editor form model and
+    /// editor model factories, ProfileElementEditorModel and ProfileManagerListViewControl.
     /// </summary>
     public class ProfileElementEditorFormModel : SyrofenFormModel
     {

@@ -3,7 +3,7 @@ namespace Syrofen.StormSewer.Support.Profiling
     /// <summary>
     /// The categories of storage chamber that the pond profile's chamber dimensions tell apart: pipe-like
     /// chambers (circular, box, pipe arch) with a wall, and level-width and volume-per-length chambers
-    /// without one, one for each StorageChamberTypeEnum kind (declared nowhere; written from its caller,
+    /// without one, one for each StorageChamberTypeEnum kind (used by
     /// PondProfileStorageChamberDimensionCalculator).
     /// </summary>
     public enum StorageChamberElementCategoryIds

@@ -3,9 +3,8 @@ using Syrofen.Domain;
 namespace Syrofen.StormSewer.Support.StormEvents
 {
 	/// <summary>
-	/// The type ids the storm event fields name (declared nowhere in the first commit; written from
-	/// their callers): the storm event group support type, and the alternative whose system record
-	/// holds a scenario's storm (SystemStormEventID, SystemIDFDuration).
+	/// The type ids the storm event fields name: the storm event group support type, and the
+	/// alternative whose system record holds a scenario's storm (SystemStormEventID, SystemIDFDuration).
 	/// </summary>
 	public static class ElementID
 	{
@@ -14,8 +13,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 	}
 
 	/// <summary>
-	/// The field names of a storm event group that the storm event fields name (declared nowhere in
-	/// the first commit; written from their callers).
+	/// The field names of a storm event group that the storm event fields name.
 	/// </summary>
 	public static class PropertyName
 	{

@@ -4,7 +4,7 @@ using Syrofen.Framework.Application;
 namespace Syrofen.StormSewerProduct.Application.Tools
 {
 	/// <summary>
-	/// The hydraulic reviewer's form model (written from its caller, OpenHydraulicReviewerAction): the
+	/// The hydraulic reviewer's form model (its caller is OpenHydraulicReviewerAction): the
 	/// reviewer lists the current project's elements, and an element picked in it is handed to the
 	/// zoom handler the action gives, which selects the element in the drawing and zooms to it.
 	/// </summary>

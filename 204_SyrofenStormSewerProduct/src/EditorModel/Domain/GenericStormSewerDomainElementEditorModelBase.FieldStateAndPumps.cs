@@ -5,11 +5,10 @@ using Syrofen.Support.Support;
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
     /// <summary>
-    /// The members of the element editor base that its callers name and that no part of it held,
-    /// written from those callers: ApplyCustomFieldDefinitionState (the ElementFieldDefinitions and
-    /// GeometryAndResultFieldDefinitions parts) from the per-field delegates that
-    /// FieldDelegateClosure keeps for it, and AddPump and DeletePump, which the pump station's pump
-    /// collection form calls.
+    /// The members of the element editor base that its callers name: ApplyCustomFieldDefinitionState
+    /// (for the ElementFieldDefinitions and GeometryAndResultFieldDefinitions parts), with the
+    /// per-field delegates that FieldDelegateClosure keeps for it, and AddPump and DeletePump,
+    /// which the pump station's pump collection form calls.
     /// </summary>
     public abstract partial class GenericStormSewerDomainElementEditorModelBase
     {

@@ -1,8 +1,8 @@
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
     // The stored field names the storm sewer element editor reads (DomainElementField and
-    // EditableDomainElementField take them), grouped by the editing category of another version
-    // that named them; each value is the field's own name.
+    // EditableDomainElementField take them), grouped by editing category; each value is the
+    // field's own name.
     public static class StormSewerDomainElementField
     {
         public static class BoundaryElementType_BoundaryConditionType

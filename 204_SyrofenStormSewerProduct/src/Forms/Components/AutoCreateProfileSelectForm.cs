@@ -16,7 +16,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
 	/// Asks for the element the automatic profiles start from (picked in the grid or in the
 	/// drawing) and the direction they run in, in a property grid over the form model's query
 	/// parameters. AutoCreateProfileAction reads NetworkElementID and ProfileDirection when the
-	/// form closes with OK. Written from its caller and its form model.
+	/// form closes with OK.
 	/// </summary>
 	public class AutoCreateProfileSelectForm : SyrofenForm
 	{

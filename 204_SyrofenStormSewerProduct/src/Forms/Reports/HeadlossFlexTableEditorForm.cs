@@ -5,8 +5,8 @@ namespace Syrofen.StormSewerProduct.Forms.Reports
 	using Syrofen.StormSewer.Forms;
 
 	/// <summary>
-	/// The headloss reports' table window (HEC-22 second and third edition, AASHTO; written from the
-	/// report actions that open it): the storm-sewer flex table on the report's table, whose row
+	/// The headloss reports' table window (HEC-22 second and third edition, AASHTO; the report
+	/// actions open it): the storm-sewer flex table on the report's table, whose row
 	/// picks select and centre the element. Its own type keys the report's window in the modeless form registry.
 	/// </summary>
 	public class HeadlossFlexTableEditorForm : StormSewerFlexTableEditorForm

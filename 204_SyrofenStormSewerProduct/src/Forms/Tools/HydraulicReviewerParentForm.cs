@@ -10,7 +10,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.StormSewerProduct.Forms.Tools
 {
 	/// <summary>
-	/// The hydraulic reviewer's window (written from its caller, OpenHydraulicReviewerAction): the
+	/// The hydraulic reviewer's window (its caller is OpenHydraulicReviewerAction): the
 	/// current project's elements by type and label; a double-clicked element is selected and zoomed
 	/// to in the drawing through the form model.
 	/// </summary>

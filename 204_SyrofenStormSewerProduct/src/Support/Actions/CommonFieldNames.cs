@@ -1,8 +1,8 @@
 namespace Syrofen.StormSewerProduct.Support.Actions
 {
-	// Declared nowhere in the first commit; written from its callers (the storage component, rating
-	// curve and detention storage estimate table editor models, whose files import this namespace):
-	// the names of the collection fields their columns show. Each name is the field's name in the
+	// The names of the collection fields the columns of its callers (the storage component, rating
+	// curve and detention storage estimate table editor models, whose files import this namespace)
+	// show. Each name is the field's name in the
 	// schema, as the engines' loaders read them (e.g. "LevelWidthCurve_Level", "EstimatedStorageCollection_Use").
 	public static class CommonFieldNames
 	{

@@ -3,10 +3,10 @@ using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 
 namespace Syrofen.StormSewerProduct.Support.DTM
 {
-    // Stand-in for the scalable mesh host (an outside terrain engine that this build does not have):
-    // declared nowhere in the first commit, written from the scalable mesh data source, its only
-    // caller. The host hands out one query per scalable mesh file; with no engine a query holds no
-    // terrain, so the setting element made from it reads no surface.
+    // Stand-in for the scalable mesh host (an outside terrain engine that this build does not have);
+    // the scalable mesh data source is its only caller. The host hands out one query per scalable
+    // mesh file; with no engine a query holds no terrain, so the setting element made from it reads
+    // no surface.
 
     /// <summary>
     /// The scalable mesh host: makes the query of a scalable mesh file.

@@ -1,7 +1,7 @@
 namespace Syrofen.StormSewerProduct.Support.DTM
 {
-    // Declared nowhere in the first commit; written from their caller, the 2D mesh network
-    // generator, which lays out the mesh as these nodes and links before it adds them to the model.
+    // Their caller is the 2D mesh network generator, which lays out the mesh as these nodes and
+    // links before it adds them to the model.
 
     /// <summary>
     /// One node of a generated 2D mesh: its generator id, position (x, y) and ground elevation,

@@ -718,9 +718,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         #region Create Prototype/Merge Nodes/Morph Link Helpers
 
         /// <summary>
-        /// Declared nowhere in the first commit; written from its caller: the shortest-path profile
-        /// item is offered when two or more elements are selected and all of them are links or
-        /// nodes, between which the profile runs.
+        /// The shortest-path profile item is offered when two or more elements are selected and all
+        /// of them are links or nodes, between which the profile runs.
         /// </summary>
         private bool ShouldAddProfileShortestPathMenuitem(IList selectedElements)
         {

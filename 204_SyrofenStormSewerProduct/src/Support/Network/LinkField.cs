@@ -3,9 +3,9 @@ using Syrofen.Domain;
 namespace Syrofen.StormSewerProduct.Support.Network
 {
 	/// <summary>
-	/// Written from its caller (SubnetworksViewerFormModel.RunTrace), a name of another version: the
-	/// element types whose "HMIActiveTopologyIsActive" flags the trace reads (in the active topology
-	/// alternative) and hands to DFSWithoutGraph as its node, directed-node and link activity maps.
+	/// The element types whose "HMIActiveTopologyIsActive" flags the trace
+	/// (SubnetworksViewerFormModel.RunTrace) reads (in the active topology alternative) and hands
+	/// to DFSWithoutGraph as its node, directed-node and link activity maps.
 	/// </summary>
 	public enum LinkField
 	{

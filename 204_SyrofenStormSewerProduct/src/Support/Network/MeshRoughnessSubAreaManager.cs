@@ -8,9 +8,9 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.StormSewerProduct.Support.Network
 {
-    // Declared nowhere in the first commit; written from their callers: the project and its settings
-    // file (which keep and store the sub-areas), the 2D mesh generator (which takes each sub-area's
-    // Manning's n) and the sub-area and vertex tables (which edit them through these lists).
+    // Their callers are the project and its settings file (which keep and store the sub-areas),
+    // the 2D mesh generator (which takes each sub-area's Manning's n) and the sub-area and vertex
+    // tables (which edit them through these lists).
 
     /// <summary>
     /// The project's roughness sub-areas of the 2D mesh, stored in the settings file under id 100014:

@@ -693,8 +693,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             // Unlike the curve run, this element uses the pond maker id itself, so its results are
             // read back under pondMakerId. Its kind is the pond auto-size worksheet, which the H&H loader factory (087) gives
             // the pond maker loader and the solver (085) the estimated storage calculator, whose summary runs the pond dimension
-            // calculator (another version's name for it was
-            // PRE_5_0_CALC_ACCESSORS_DONTUSE, which neither handles).
+            // calculator (not PRE_5_0_CALC_ACCESSORS_DONTUSE, which neither handles).
             IHHModelingElement pondMakerElement = new HHModelingElement(pondMakerId, (int)SupportElementType.PondMaker, pondMakerManager, (string)labelField.GetValue(pondMakerId), string.Empty, DataType.POND_AUTO_SIZE_SUBMENU);
 
             ModelingElementCollection collection = new ModelingElementCollection();

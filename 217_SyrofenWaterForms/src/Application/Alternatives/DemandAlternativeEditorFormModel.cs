@@ -8,8 +8,7 @@ using Syrofen.Support.Support;
 namespace Syrofen.Water.Forms.Application.Alternatives
 {
     /// <summary>
-    /// Form model of the demand alternative editor (DemandAlternativeEditorForm), which no file of
-    /// the first commit holds; written from the form and WaterAlternativeRecordTableFormModelBase.
+    /// Form model of the demand alternative editor (DemandAlternativeEditorForm).
     /// The form's tabs run junction, hydrant, tank, surge tank and customer; each tab's table is the
     /// water editor model factory's alternative table of its element type, wrapped as the record
     /// table of the demand alternative.

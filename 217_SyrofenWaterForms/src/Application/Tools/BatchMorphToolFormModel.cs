@@ -16,7 +16,7 @@ using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Water.Forms.EditorModel.Tools;
 using Syrofen.Drawing.Domain;
-// The selection state the feature manager reports (another version's name), and the domain type library
+// The selection state the feature manager reports, and the domain type library
 // that orders element type ids (136 has another of that name).
 using SelectedShapeType = Syrofen.Mapping.Support.SelectionState;
 using DomainElementTypeLibrary = Syrofen.Domain.DomainElementTypeLibrary;
@@ -179,7 +179,7 @@ namespace Syrofen.Water.Forms.Application.Tools
                     int elementType = DomainDataSet.DomainElementTypeID(id);
                     if (elementType != m_element.TargetElementType)
                     {
-                        // Read in the geometry alternative type (another version's DomainFieldType.Basic).
+                        // Read in the geometry alternative type.
                         IGeometryPointField geometryField =
                             (IGeometryPointField)DomainDataSet.FieldManager.DomainElementField(
                                                 WellKnownModelingFieldName.HMIGeometry.ToString(),

@@ -2,8 +2,8 @@ namespace Syrofen.Water.Forms.EditorModel.Collections
 {
 	/// <summary>
 	/// The column widths (in characters, as ColumnDefinition takes them) that the water collection
-	/// tables give their columns (written from its callers; declared nowhere in the tree). The
-	/// values are those the water tables use for such columns elsewhere.
+	/// tables give their columns. The values are those the water tables use for such columns
+	/// elsewhere.
 	/// </summary>
 	public static class FixedColumnWidths
 	{

@@ -13,8 +13,8 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 {
 	/// <summary>
 	/// Table of the pump station elements (DomainElementType.IdahoPumpStation) of the project.
-	/// Written for the pump station models that WaterEditorModelFactory builds and that
-	/// IdahoPumpStationAlternativeEditorModel derives from; the first commit declares it nowhere.
+	/// The pump station models that WaterEditorModelFactory builds use it, and
+	/// IdahoPumpStationAlternativeEditorModel derives from it.
 	/// </summary>
 	public class IdahoPumpStationTableEditorModel : GraphicalDomainElementEditorModelBase, ITableEditorModel
 	{

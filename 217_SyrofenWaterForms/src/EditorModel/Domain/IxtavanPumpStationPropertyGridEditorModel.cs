@@ -11,8 +11,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 {
 	/// <summary>
 	/// Property grid over one pump station element (DomainElementType.IdahoPumpStation), as
-	/// WaterEditorModelFactory.NewIxtavanPumpStationPropertyGridEditorModel builds it; the first
-	/// commit declares it nowhere.
+	/// WaterEditorModelFactory.NewIxtavanPumpStationPropertyGridEditorModel builds it.
 	/// </summary>
 	public class IxtavanPumpStationPropertyGridEditorModel : IdahoPumpStationTableEditorModel, IPropertyGridEditorModel, IReportEditorModel
 	{

@@ -11,7 +11,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 	/// <summary>
 	/// Property grid over one pump station prototype, on the prototype manager handed in rather
 	/// than the project's own, as WaterEditorModelFactory.PrototypePropertyGridEditorModelFor
-	/// builds it; the first commit declares it nowhere.
+	/// builds it.
 	/// </summary>
 	public class IxtavanPumpStationPrototypePropertyGridEditorModel : IxtavanPumpStationPropertyGridEditorModel, IPrototypePropertyGridEditorModel
 	{

@@ -38,7 +38,7 @@ namespace Syrofen.Water.Forms.EditorModel.ElementSymbology
 
       public override int ElementTypeID
       {
-         get { return (int)Syrofen.Domain.ElementTypes.Scada /* another version's Syrofen.Support.Support.ElementTypes */; }
+         get { return (int)Syrofen.Domain.ElementTypes.Scada; }
       }
       #endregion
 

@@ -39,7 +39,7 @@ namespace Syrofen.Water.Forms.EditorModel.ElementSymbology
       }
       public override int ElementTypeID
       {
-         get { return (int)Syrofen.Domain.ElementTypes.Tap /* another version's Syrofen.Support.Support.ElementTypes */; }
+         get { return (int)Syrofen.Domain.ElementTypes.Tap; }
       }
       #endregion
 

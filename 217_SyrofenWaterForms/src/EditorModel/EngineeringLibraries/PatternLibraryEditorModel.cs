@@ -11,9 +11,9 @@ using Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns;
 namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 {
 	/// <summary>
-	/// Base editor model for one pattern library entry (written from its caller, the pattern
-	/// library property grid of the engineering library explorer, on the pattern editor model's
-	/// fields): Guid, source, ID, label and notes, then the entry's pattern fields that the
+	/// Base editor model for one pattern library entry (its caller is the pattern library
+	/// property grid of the engineering library explorer; its fields follow the pattern editor
+	/// model's): Guid, source, ID, label and notes, then the entry's pattern fields that the
 	/// library holds. Entries are edited only; the library explorer adds and removes them.
 	/// </summary>
 	public abstract class PatternLibraryEditorModel : DomainElementEditorModelBase

@@ -12,9 +12,9 @@ using Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions;
 namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 {
 	/// <summary>
-	/// Base editor model for one pump definition library entry (written from its caller, the pump
-	/// definition library property grid of the engineering library explorer, on the pump
-	/// definition editor model's fields): Guid, source, ID, label and notes, then the entry's pump
+	/// Base editor model for one pump definition library entry (its caller is the pump definition
+	/// library property grid of the engineering library explorer; its fields follow the pump
+	/// definition editor model's): Guid, source, ID, label and notes, then the entry's pump
 	/// definition fields that the library holds. Entries are edited only; the library explorer
 	/// adds and removes them.
 	/// </summary>

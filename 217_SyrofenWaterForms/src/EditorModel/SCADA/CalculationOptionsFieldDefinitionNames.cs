@@ -1,8 +1,8 @@
 namespace Syrofen.Water.Forms.EditorModel.SCADA
 {
 	/// <summary>
-	/// Written for this build (the SCADA simulator's options property grid names it, the first commit
-	/// declares it nowhere): the names of the EPANET calculation options fields the grid shows. Each
+	/// The names of the EPANET calculation options fields the SCADA simulator's options property
+	/// grid shows (the grid names this class). Each
 	/// is the field's name, as the same file and the simulator's form model write them out in full
 	/// ("SCADASimulationMode", "EpaNetEngine_BaseDate", "SCADANormalDemandAdjustmentsCollection").
 	/// </summary>

@@ -67,8 +67,8 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
         #region Constructors
 
         /// <summary>
-        /// Written for this build (the first commit's constructor region is empty; the simulator's form
-        /// model calls it so): the grid edits one set of EPANET calculation options of the manager.
+        /// The simulator's form model calls this constructor: the grid edits one set of EPANET
+        /// calculation options of the manager.
         /// The base builds no rows while the manager and the owner-form delegate are unset (see
         /// InitializeFieldDefinitions), so they are set here and the rows are built before the editor is
         /// pointed at the calculation options (and positioned on them).

@@ -460,7 +460,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             switch ((DomainElementType)aidomainElementTypeId)
             {
                 case DomainElementType.IdahoJunctionElementManager:
-                // (another version's survey point, which no water data set here has, shared this branch)
+                // (no water data set here has survey points)
                     count = flexGridControlJunction.TableModel.Count;
                     ceduc = collectionEditorToolbarUserControlJunctionDemands;
                     unitDemandCeduc = collectionEditorToolbarUserControlJunctionUnitDemands;                    
@@ -684,7 +684,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
                     switch ((DomainElementType)domainElementTypeId)
                 {
                     case DomainElementType.IdahoJunctionElementManager:
-                    // (another version's survey point, which no water data set here has, shared this branch)
+                    // (no water data set here has survey points)
                         BindJunction(demandsTableEditorModel);
                         break;
                     case DomainElementType.IdahoHydrantElementManager:

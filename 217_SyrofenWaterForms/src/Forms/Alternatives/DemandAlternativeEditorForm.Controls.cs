@@ -4,8 +4,8 @@ using Syrofen.Water.Forms.Application.Alternatives;
 namespace Syrofen.Water.Forms.Forms.Alternatives
 {
 	/// <summary>
-	/// The demand alternative editor's constructor and control fields, which no file of the first
-	/// commit holds (its InitializeComponent is in DemandAlternativeEditorForm.Designer.cs): the
+	/// The demand alternative editor's constructor and control fields (its InitializeComponent is
+	/// in DemandAlternativeEditorForm.Designer.cs): the
 	/// fields are the controls InitializeComponent makes, and the constructor gives each element
 	/// type tab the { loaded, element type id, table } Tag that the tab handlers read and makes its
 	/// table ahead of time (PreInitializeTab).

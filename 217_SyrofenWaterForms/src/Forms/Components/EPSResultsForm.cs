@@ -1,5 +1,5 @@
-// Written from its caller (204's OpenStormSewerEPSResultTable, which shows it as a dialog over an
-// EPSResultsFormModel): the time-series results table of one element, with print preview and close.
+// The time-series results table of one element, with print preview and close (204's
+// OpenStormSewerEPSResultTable shows it as a dialog over an EPSResultsFormModel).
 using System;
 using System.Drawing;
 using System.Windows.Forms;

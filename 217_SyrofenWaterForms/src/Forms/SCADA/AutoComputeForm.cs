@@ -8,8 +8,7 @@ using Syrofen.Water.Forms.Application.SCADA;
 namespace Syrofen.Water.Forms.Forms.SCADA
 {
 	/// <summary>
-	/// Written for this build from its callers (OpenAutoComputeAction opens it; the first commit
-	/// declares it nowhere): the SCADA auto compute window. On opening it resets its model (the
+	/// The SCADA auto compute window (OpenAutoComputeAction opens it). On opening it resets its model (the
 	/// interval of the active scenario's EPANET options, first compute due at once); every second
 	/// it shows the time until the next compute and, when one is due, computes with the user
 	/// interface locked and schedules the next. Cancel asks the model to stop; the window closes at

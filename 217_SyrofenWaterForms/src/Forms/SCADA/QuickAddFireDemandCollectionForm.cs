@@ -16,9 +16,9 @@ using Syrofen.Domain;
 namespace Syrofen.Water.Forms.Forms.SCADA
 {
 	/// <summary>
-	/// The SCADA simulator's quick-add fire demand list (the first commit has no file for it;
-	/// written from its caller, SCADAConnectSimulatorOptionsPropertyGridEditorModel, and from
-	/// QuickAddFireDemandCollectionFormModel, laid out as its power outage sibling): the options'
+	/// The SCADA simulator's quick-add fire demand list (its caller is
+	/// SCADAConnectSimulatorOptionsPropertyGridEditorModel, its form model
+	/// QuickAddFireDemandCollectionFormModel; laid out as its power outage sibling): the options'
 	/// fire demand rows in a grid, New (a row whose node is picked on the drawing), Delete, Zoom To,
 	/// OK and Cancel.
 	/// </summary>

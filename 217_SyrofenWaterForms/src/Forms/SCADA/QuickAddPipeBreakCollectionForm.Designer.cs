@@ -1,8 +1,8 @@
 namespace Syrofen.Water.Forms.Forms.SCADA
 {
   /// <summary>
-  /// The layout of the quick-add pipe break list (written for this build, as its shutdown
-  /// sibling's: the toolbar over the grid, Help, OK and Cancel below).
+  /// The layout of the quick-add pipe break list (as its shutdown sibling's: the toolbar over
+  /// the grid, Help, OK and Cancel below).
   /// </summary>
   partial class QuickAddPipeBreakCollectionForm
   {

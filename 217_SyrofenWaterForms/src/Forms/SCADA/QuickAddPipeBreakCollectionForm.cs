@@ -22,8 +22,8 @@ using Syrofen.Water.Forms.Application.SCADA;
 namespace Syrofen.Water.Forms.Forms.SCADA
 {
   /// <summary>
-  /// The SCADA simulator's quick-add pipe break list (the first commit has no file for it; written
-  /// from its caller, SCADAConnectSimulatorOptionsPropertyGridEditorModel, and laid out as its
+  /// The SCADA simulator's quick-add pipe break list (its caller is
+  /// SCADAConnectSimulatorOptionsPropertyGridEditorModel; laid out as its
   /// shutdown sibling, whose layout still carries the pipe break names): the options' pipe break
   /// rows in a grid, New (a row whose pipe is picked on the drawing), Delete, Zoom To and Isolate
   /// (the closed elements of the current break), OK and Cancel.

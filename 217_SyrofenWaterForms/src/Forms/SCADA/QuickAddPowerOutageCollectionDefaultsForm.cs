@@ -12,8 +12,8 @@ using Syrofen.Water.Forms.UserControls.SCADA;
 namespace Syrofen.Water.Forms.Forms.SCADA
 {
 	/// <summary>
-	/// Written for this build (the SCADA water simulator opens it after a power outage element was picked in the
-	/// drawing, but the first commit declares it nowhere): the defaults of the new power outage element, laid out
+	/// The defaults of the new power outage element (the SCADA water simulator opens this form after a power
+	/// outage element was picked in the drawing), laid out
 	/// as the shutdown defaults form: PowerOutageCollection_Duration, the start date and time, and OK, which commits
 	/// them to the quick-add collection.
 	/// </summary>

@@ -11,12 +11,11 @@ using Telerik.WinControls.UI;
 namespace Syrofen.Water.Forms.Forms.SCADA
 {
 	/// <summary>
-	/// Written for this build (the first commit opens it from OpenSCADASimulatorAction but declares it
-	/// nowhere): the project-scoped SCADA simulator of the non-water products and the plain water
-	/// product. Its ribbon holds the commands of SCADASimulatorFormModel (time browser, user
-	/// notifications, SCADA elements, signals, alerts, the log, the initial settings and historical
-	/// overrides imports, results publishing and, where the project has classic SCADA data, SCADA
-	/// Connect), laid out as the water simulator lays out the same commands.
+	/// The project-scoped SCADA simulator of the non-water products and the plain water product
+	/// (OpenSCADASimulatorAction opens it). Its ribbon holds the commands of SCADASimulatorFormModel
+	/// (time browser, user notifications, SCADA elements, signals, alerts, the log, the initial
+	/// settings and historical overrides imports, results publishing and, where the project has
+	/// classic SCADA data, SCADA Connect), laid out as the water simulator lays out the same commands.
 	/// </summary>
 	public class SCADASimulatorForm : SyrofenModelessForm
 	{

@@ -1088,8 +1088,8 @@ namespace Syrofen.Water.Forms.Forms.SCADA
             set;
         }
 
-        // The sender of the lock that disabled the form (declared nowhere in the first commit; the
-        // lock handlers above read and set it): only its unlock enables the form again.
+        // The sender of the lock that disabled the form (the lock handlers above read and set it):
+        // only its unlock enables the form again.
         private object ApplicationLockContext
         {
             get;

@@ -18,9 +18,9 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 {
     /// <summary>
     /// The list of the elements picked into one row's element collection (the outage elements of a
-    /// power outage, the elements a shutdown closes). Declared nowhere in the first commit: written
-    /// for this build from its callers (the power outage and shutdown tables) and from 141's
-    /// SelectMultipleElementsCollectionFormModel, laid out as ElementsToExcludeForm: the picked
+    /// power outage, the elements a shutdown closes). Its callers are the power outage and shutdown
+    /// tables, its form model 141's SelectMultipleElementsCollectionFormModel; laid out as
+    /// ElementsToExcludeForm: the picked
     /// elements in a grid, a toolbar to pick more on the drawing, remove one or remove all, and OK
     /// and Cancel (Cancel puts the collection back as it was when the form opened).
     /// SelectElements starts a pick on the drawing at once; the form shows when the pick ends.

@@ -8,8 +8,8 @@ using Syrofen.Water.Forms.Application.SCADA;
 namespace Syrofen.Water.Forms.Forms.SCADA
 {
 	/// <summary>
-	/// Written for this build from its callers (OpenTrainingAutoComputeAction opens it; the first
-	/// commit declares it nowhere): the training auto compute window. Its model runs a simulated
+	/// The training auto compute window (OpenTrainingAutoComputeAction opens it). Its model runs a
+	/// simulated
 	/// clock that starts at the active scenario's analysis start; the window shows that clock and
 	/// the time until the next compute. When one is due it moves the scenario's analysis start on
 	/// by one interval, computes with the user interface locked and schedules the next. Cancel asks

@@ -7,9 +7,9 @@ using Syrofen.Framework.Windows.Forms.Library;
 namespace Syrofen.Water.Forms.Library.SCADA
 {
 	/// <summary>
-	/// Written for this build (the first commit calls it but declares it nowhere): the water SCADA
-	/// tools' "fake modal" windows. The window is shown modeless, owned by the project's main
-	/// window, which is disabled meanwhile; the caller's closing handler calls ReEnableParentForm.
+	/// The water SCADA tools' "fake modal" windows. The window is shown modeless, owned by the
+	/// project's main window, which is disabled meanwhile; the caller's closing handler calls
+	/// ReEnableParentForm.
 	/// </summary>
 	public static class SCADAFormsLibrary
 	{

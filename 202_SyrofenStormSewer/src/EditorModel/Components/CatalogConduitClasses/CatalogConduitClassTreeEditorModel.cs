@@ -10,9 +10,9 @@ using Syrofen.Support.User;
 namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
 {
     /// <summary>
-    /// Written from its callers (the catalog conduit class tree control and its model, and the
-    /// class and size tree nodes): the tree of conduit catalog classes, each class a root node with
-    /// its sizes below it. Classes are the rows of the class list view editor model; library
+    /// The tree of conduit catalog classes, each class a root node with its sizes below it (used by
+    /// the catalog conduit class tree control and its model, and the class and size tree nodes).
+    /// Classes are the rows of the class list view editor model; library
     /// synchronization of a class goes through that editor model by the class's element id.
     /// </summary>
     public class CatalogConduitClassTreeEditorModel : TreeEditorModelBaseEx, ISynchronizableTreeEditorModel

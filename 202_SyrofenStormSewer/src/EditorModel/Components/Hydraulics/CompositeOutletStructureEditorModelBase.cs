@@ -52,9 +52,8 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
         #region Constructors
 
-        // Written from the derived editor models' calls (the storm-sewer product's composite
-        // outlet structure editor model): the pond maker flag and handler are kept for
-        // IsPondMaker and PondMakerHandler.
+        // The derived editor models (the storm-sewer product's composite outlet structure editor
+        // model) pass the pond maker flag and handler, kept for IsPondMaker and PondMakerHandler.
         protected CompositeOutletStructureEditorModelBase(IModelingElementManager manager, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, IApplicationModel aapplicationmodel, IDomainProject project, bool isPondMaker, IPondMakerHandler pondMakerHandler)
             : base("CompositeOutletStructureEditorModel", (int)SupportElementType.CompositeOutletStructureElementManager, manager, npm, channel, undomanager, aapplicationmodel, project)
         {

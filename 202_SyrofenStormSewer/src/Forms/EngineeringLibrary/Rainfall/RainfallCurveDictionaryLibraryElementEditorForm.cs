@@ -6,8 +6,7 @@ namespace Syrofen.StormSewer.Forms.EngineeringLibrary.Rainfall
 	/// <summary>
 	/// The dialog in which a dimensionless rainfall curve of the engineering library is edited: it shows
 	/// the rainfall curve element control over its form model, with OK and Cancel.
-	/// (Declared nowhere in the first commit; written from its caller, RainfallDictionaryEngineeringLibraryElementEditorModel, and the user
-	/// control it hosts.)
+	/// (Its caller is RainfallDictionaryEngineeringLibraryElementEditorModel.)
 	/// </summary>
 	public class RainfallCurveDictionaryLibraryElementEditorForm : RainfallLibraryElementEditorFormBase
 	{

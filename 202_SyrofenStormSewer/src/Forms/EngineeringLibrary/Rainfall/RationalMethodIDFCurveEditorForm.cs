@@ -9,8 +9,7 @@ namespace Syrofen.StormSewer.Forms.EngineeringLibrary.Rainfall
 	/// The dialog in which the IDF curve of an engineering library storm event is edited: it shows the
 	/// rational method intensity curve control over the curve's collection field and the storm event's
 	/// notes and return period.
-	/// (Declared nowhere in the first commit; written from its caller, StormEventEngineeringLibraryElementEditorModel.HandleEditIDFCurve, and the user
-	/// control it hosts.)
+	/// (Its caller is StormEventEngineeringLibraryElementEditorModel.HandleEditIDFCurve.)
 	/// </summary>
 	public class RationalMethodIDFCurveEditorForm : RainfallLibraryElementEditorFormBase
 	{

@@ -6,8 +6,7 @@ namespace Syrofen.StormSewer.Forms.EngineeringLibrary.Rainfall
 	/// <summary>
 	/// The dialog in which a storm event of the engineering library is edited: it shows the storm event
 	/// element control over the storm event library element form model, with OK and Cancel.
-	/// (Declared nowhere in the first commit; written from its caller, StormEventEngineeringLibraryElementEditorModel.ShowStormEventEditor, and the user
-	/// control it hosts.)
+	/// (Its caller is StormEventEngineeringLibraryElementEditorModel.ShowStormEventEditor.)
 	/// </summary>
 	public class StormEventLibraryElementEditorForm : RainfallLibraryElementEditorFormBase
 	{

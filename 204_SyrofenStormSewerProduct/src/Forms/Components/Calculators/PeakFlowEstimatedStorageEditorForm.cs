@@ -9,7 +9,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Calculators
 	using Syrofen.StormSewerProduct.Application.Components.Calculators;
 
 	/// <summary>
-	/// The peak flow estimated storage calculator's window (written from its caller,
+	/// The peak flow estimated storage calculator's window (its caller is
 	/// OpenPeakFlowEstimatedStorageAction): the calculator list on the form model's list view control
 	/// model, whose rows are reported and computed from the list's toolbar; edits are committed when
 	/// the window closes.

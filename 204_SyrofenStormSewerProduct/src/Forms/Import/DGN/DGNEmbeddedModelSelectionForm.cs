@@ -10,8 +10,8 @@ namespace Syrofen.StormSewerProduct.Forms.Import.DGN
 {
 	/// <summary>
 	/// Lists the models embedded in a DGN file by label and lets the user pick one; the form
-	/// model hands back the model of the row selected when OK closes the dialog. Written from its
-	/// caller (SelectDGNEmbeddedModelAction).
+	/// model hands back the model of the row selected when OK closes the dialog. Its caller is
+	/// SelectDGNEmbeddedModelAction.
 	/// </summary>
 	public class DGNEmbeddedModelSelectionForm : SyrofenForm
 	{

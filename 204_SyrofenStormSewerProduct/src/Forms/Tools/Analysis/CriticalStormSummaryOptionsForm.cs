@@ -11,8 +11,8 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 	/// <summary>
 	/// The critical storm summary options dialog: the five status colours and the conduit
 	/// freeboard, with buttons that save the colours as the user's defaults, apply the saved
-	/// defaults, or restore the factory colours. Written from its caller
-	/// (EditCriticalStormSummaryOptionsAction) and its form model.
+	/// defaults, or restore the factory colours. Its caller is
+	/// EditCriticalStormSummaryOptionsAction.
 	/// </summary>
 	public class CriticalStormSummaryOptionsForm : SyrofenForm
 	{

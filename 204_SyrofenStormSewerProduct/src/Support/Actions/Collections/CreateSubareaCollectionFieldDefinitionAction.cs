@@ -23,7 +23,7 @@ using IField = Syrofen.Support.Support.IField;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Collections
 {
-    // The subarea tables follow 139's storm-sewer runoff and loss methods (137's global enums of the same names are another version's).
+    // The subarea tables follow 139's storm-sewer runoff and loss methods, not 137's global enums of the same names.
     using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
     using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
 

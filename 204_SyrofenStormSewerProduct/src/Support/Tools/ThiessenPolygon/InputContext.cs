@@ -8,7 +8,7 @@ using Syrofen.Support.Units;
 namespace Syrofen.StormSewerProduct.Support.Tools
 {
 	/// <summary>
-	/// What the Thiessen polygon wizard works on (written from its caller, OpenThiessenPolygonAction):
+	/// What the Thiessen polygon wizard works on (its caller is OpenThiessenPolygonAction):
 	/// the owner window, the load builder's data tools, the node managers whose elements get a
 	/// polygon, the drawing's selection and the coordinate display unit.
 	/// </summary>

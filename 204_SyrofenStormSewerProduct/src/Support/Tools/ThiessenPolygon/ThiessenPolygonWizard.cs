@@ -10,7 +10,7 @@ using Syrofen.Shapefile;
 namespace Syrofen.StormSewerProduct.Support.Tools
 {
 	/// <summary>
-	/// The Thiessen polygon tool (written from its caller, OpenThiessenPolygonAction): each node of
+	/// The Thiessen polygon tool (its caller is OpenThiessenPolygonAction): each node of
 	/// the input (the selected ones of the input's node managers, or all of them when none is
 	/// selected) gets the polygon of the points nearer to it than to any other node, within the
 	/// nodes' extent widened by a buffer percentage; the polygons are written to a polygon shapefile

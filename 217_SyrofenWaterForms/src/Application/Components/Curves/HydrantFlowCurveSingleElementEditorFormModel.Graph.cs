@@ -5,10 +5,9 @@ using Syrofen.Water.Forms.EditorModel.Components.Curves;
 namespace Syrofen.Water.Forms.Application.Components.Curves
 {
 	/// <summary>
-	/// The hydrant flow curve form model's graph model (this member of the partial class is missing
-	/// from the first commit; written from the general curve base that calls it, like the system head
-	/// curve form model's): a hydrant flow curve computed by the scenario's numerical engine under the
-	/// active licence.
+	/// The hydrant flow curve form model's graph model (the general curve base calls it, as it does
+	/// the system head curve form model's): a hydrant flow curve computed by the scenario's
+	/// numerical engine under the active licence.
 	/// </summary>
 	public partial class HydrantFlowCurveSingleElementEditorFormModel
 	{

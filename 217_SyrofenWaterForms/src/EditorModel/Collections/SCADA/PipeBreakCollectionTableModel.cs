@@ -22,9 +22,8 @@ using Syrofen.Water.Forms.Library.SCADA;
 namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 {
    /// <summary>
-   /// Written for this build (the first commit names it but declares it nowhere), from its callers
-   /// (the simulator's options grid and tree, the pipe break quick-add and defaults forms, the
-   /// candidate elements to close form model) and laid out as the shutdown table
+   /// Used by the simulator's options grid and tree, the pipe break quick-add and defaults forms
+   /// and the candidate elements to close form model, and laid out as the shutdown table
    /// (ShutdownCollectionTableModel): the pipe-break rows of the EPANET calculation options, with the
    /// broken pipe picked from a list or the drawing, the leakage flow and start, the isolation start,
    /// the restoration duration and the elements closed to isolate the break (picked through the

@@ -4,7 +4,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Scenarios
 {
 	/// <summary>
 	/// The unit demand adjustment operations that the unit demand adjustment value definition tells
-	/// apart (declared nowhere in the first commit): the values of the calculation's adjustment
+	/// apart: the values of the calculation's adjustment
 	/// operations (106's AdjustmentOperation) that the operation column stores; absolute replaces
 	/// the unit demand.
 	/// </summary>

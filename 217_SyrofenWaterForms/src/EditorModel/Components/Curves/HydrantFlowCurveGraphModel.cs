@@ -13,11 +13,10 @@ using HC = Syrofen.Calculations.Pressure.Domain;
 namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 {
 	/// <summary>
-	/// Graph model of a hydrant flow curve (declared nowhere in the first commit; written from its
-	/// callers, the hydrant flow curve form model and the general curve bases, like the system head
-	/// curve's): the water engine (its hydrant curve generator) computes, for each selected time
-	/// step, the pressure at the hydrant for flows up to the nominal hydrant flow; each time step
-	/// becomes one flow-versus-pressure series.
+	/// Graph model of a hydrant flow curve (its callers are the hydrant flow curve form model and
+	/// the general curve bases, as for the system head curve's): the water engine (its hydrant
+	/// curve generator) computes, for each selected time step, the pressure at the hydrant for flows
+	/// up to the nominal hydrant flow; each time step becomes one flow-versus-pressure series.
 	/// </summary>
 	public class HydrantFlowCurveGraphModel : GeneralCurveGraphModelBase
 	{

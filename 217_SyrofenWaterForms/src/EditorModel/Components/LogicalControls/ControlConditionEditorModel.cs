@@ -28,8 +28,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
    /// Presentation definition for the conditions of the logical controls (support element type
    /// IdahoControlCondition): a simple condition compares an element's attribute, the system
    /// demand, the clock time or the time from start with a value; a composite condition joins
-   /// other conditions. Written from its callers (the condition editor, list and tab page user
-   /// controls and the water editor model factory), on the lines of ControlActionEditorModel.
+   /// other conditions. Its callers are the condition editor, list and tab page user controls and
+   /// the water editor model factory; it follows the lines of ControlActionEditorModel.
    /// </summary>
    public class ControlConditionEditorModel : LogicalControlsEditorModelBase
    {

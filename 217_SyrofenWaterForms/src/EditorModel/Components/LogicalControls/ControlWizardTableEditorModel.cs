@@ -14,8 +14,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 	/// <summary>
 	/// The control wizard's table: one row per pump to switch, with the storage element whose
 	/// hydraulic grade switches it, the on and off grades and their comparison operators
-	/// (ControlWizardElementManager's six fields). Written from its callers (ControlWizardFormModel
-	/// and ControlWizardForm).
+	/// (ControlWizardElementManager's six fields). Its callers are ControlWizardFormModel and
+	/// ControlWizardForm.
 	/// </summary>
 	public class ControlWizardTableEditorModel : DisconnectedObjectEditorModelBase, IFlexGridTableEditorModel
 	{

@@ -1,8 +1,8 @@
 namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 {
     /// <summary>
-    /// Node types that the pump pattern node model refuses as drop targets, named by it and
-    /// declared nowhere else; numbered apart from every PatternCategoryEnum value so that no
+    /// Node types that the pump pattern node model refuses as drop targets, named by it; numbered
+    /// apart from every PatternCategoryEnum value so that no
     /// pattern node is taken for one of them.
     /// </summary>
     public sealed class TreeNodeModelType

@@ -1,8 +1,8 @@
 namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 {
 	/// <summary>
-	/// Written for this build (the SCADA simulator's tree node models name it, the first commit declares
-	/// it nowhere): the keys of the texts the nodes show, which the part's string table holds under the
+	/// The keys of the texts the SCADA simulator's tree nodes show (the tree node models name this
+	/// class), which the part's string table holds under the
 	/// same names (SyrofenStrings.cs lists them).
 	/// </summary>
 	public static class TextTokens
@@ -16,8 +16,8 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 	}
 
 	/// <summary>
-	/// Written for this build (declared nowhere; the tree node models name it): the names of the EPANET
-	/// calculation options fields for the fire demands and pipe breaks the simulator's tree shows, as the
+	/// The names of the EPANET calculation options fields for the fire demands and pipe breaks the
+	/// simulator's tree shows (the tree node models name this class), as the
 	/// simulator's other files write them out ("QuickAddFireDemandCollection_DemandNode",
 	/// "PipeBreakCollection_Identifier").
 	/// </summary>
@@ -35,7 +35,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 	}
 
 	/// <summary>
-	/// Written for this build (declared nowhere): the values of the quick fire demand type option that
+	/// The values of the quick fire demand type option that
 	/// the fire responses node's check box reads and writes (checked: quick fire demands are on).
 	/// </summary>
 	public enum FireFlowCalculationType
@@ -45,7 +45,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 	}
 
 	/// <summary>
-	/// Written for this build (declared nowhere): the values of the pipe break type option that the pipe
+	/// The values of the pipe break type option that the pipe
 	/// breaks node's check box reads and writes (checked: pipe breaks are on).
 	/// </summary>
 	public enum SCADAPipeBreakType

@@ -7,8 +7,8 @@ using Syrofen.Support.Support;
 namespace Syrofen.Water.Forms.Forms.Components.Curves
 {
 	/// <summary>
-	/// A hydropneumatic tank's pressure against its liquid volume (written from its caller, the water
-	/// action that the core's PressureHeadVolumeCurve command runs): one line of the points the water
+	/// A hydropneumatic tank's pressure against its liquid volume (its caller is the water action
+	/// that the core's PressureHeadVolumeCurve command runs): one line of the points the water
 	/// engine's gas-law curve gives, in its units, pounds per square inch and cubic feet.
 	/// </summary>
 	public class HydropneumaticTankCurveForm : Form

@@ -11,7 +11,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Alternatives
     /// <summary>
     /// Opens the fire flow constraints editor on a fire flow alternative, or (given none) on the
     /// active scenario's, as a dialog when modal (the GIS host's command), else beside the program's
-    /// window. Written from that command's call, as OpenDemandAlternativeAction opens its editor.
+    /// window, as OpenDemandAlternativeAction opens its editor.
     /// </summary>
     public class EditFireFlowConstraintsAction : ActionBase<bool, IQueryGraphicalApplicationState>
     {

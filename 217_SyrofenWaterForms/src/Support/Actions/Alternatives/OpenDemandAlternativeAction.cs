@@ -15,8 +15,8 @@ namespace Syrofen.Water.Forms.Support.Actions.Alternatives
 {
     /// <summary>
     /// Opens the demand alternative editor on the alternative that was edited in the alternatives
-    /// tree (written from the form and its model, as the storm-sewer factory's
-    /// OpenHydrologyAlternativeAction opens its alternative's editor).
+    /// tree (as the storm-sewer factory's OpenHydrologyAlternativeAction opens its alternative's
+    /// editor).
     /// </summary>
     public class OpenDemandAlternativeAction : ActionBase<bool, IQueryGraphicalApplicationState>
     {

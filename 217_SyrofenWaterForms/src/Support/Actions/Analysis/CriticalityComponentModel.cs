@@ -6,8 +6,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 
-// Written for the build: the model that ties the criticality form to the drawing, which
-// OpenCriticalityAction builds and no file of the first commit declares. Written from its callers:
+// The model that ties the criticality form to the drawing, which OpenCriticalityAction builds:
 // the action hands it the feature manager and layout controller, then the form
 // (SetCriticalityUserInterface); a segment chosen in the form is selected in the drawing.
 namespace Syrofen.Water.Forms.Support.Actions.Analysis

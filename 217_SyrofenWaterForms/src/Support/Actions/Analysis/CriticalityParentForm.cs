@@ -3,9 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
 
-// Written for the build: the criticality form that OpenCriticalityAction opens (modeless, through
-// the form registry), which no file of the first commit declares. Written from its callers and its
-// models: the segmentation's scenario, its segments in a grid (choosing one highlights it in the
+// The criticality form that OpenCriticalityAction opens (modeless, through the form registry):
+// the segmentation's scenario, its segments in a grid (choosing one highlights it in the
 // drawing through CriticalityComponentModel), a Compute button that runs the criticality analysis
 // (CriticalityParentFormModel.RunCriticality) and its results in a second grid.
 namespace Syrofen.Water.Forms.Support.Actions.Analysis

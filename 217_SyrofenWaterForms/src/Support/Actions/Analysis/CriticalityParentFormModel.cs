@@ -5,9 +5,8 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 
-// Written for the build: the criticality form's model, which OpenCriticalityAction builds and no file
-// of the first commit declares. Written from its callers and the criticality engine (092's
-// CriticalityNumericalEngine, CriticalityResultDataConnection and CriticalityRecordDataBroker): it
+// The criticality form's model, which OpenCriticalityAction builds, on the criticality engine
+// (092's CriticalityNumericalEngine, CriticalityResultDataConnection and CriticalityRecordDataBroker): it
 // lists the segmentation model's segments, runs the criticality engine on the segmentation's
 // scenario and reads the results back through the engine's result record broker.
 namespace Syrofen.Water.Forms.Support.Actions.Analysis

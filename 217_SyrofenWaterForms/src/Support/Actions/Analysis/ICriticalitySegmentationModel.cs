@@ -1,8 +1,8 @@
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 
-// Written for the build: the segmentation model that WaterActionFactory.GetOpenCriticalityAction and
-// OpenCriticalityAction hand on to the criticality forms, which no file of the first commit declares.
+// The segmentation model that WaterActionFactory.GetOpenCriticalityAction and
+// OpenCriticalityAction hand on to the criticality forms.
 // Its members are those the criticality screens (CriticalityParentFormModel, CriticalityComponentModel)
 // read: the scenario the segmentation was made for and its segments with their elements.
 namespace Syrofen.Water.Forms.Support.Actions.Analysis

@@ -6,7 +6,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 namespace Syrofen.Water.Forms.Support.Actions.Components
 {
 	/// <summary>
-	/// The water action factory's alert message editor action (written from its caller). The tree
+	/// The water action factory's alert message editor action. The tree
 	/// holds the alert message form model (AlertMessageFormModel) but no alert message form, so
 	/// this action tells the user that the editor is not available here and returns false.
 	/// </summary>

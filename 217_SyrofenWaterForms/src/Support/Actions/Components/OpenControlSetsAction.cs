@@ -10,8 +10,8 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
 {
 	/// <summary>
 	/// Opens the logical control set manager (LogicalControlSetManagerEditorForm over
-	/// LogicalControlSetManagerFormModel) on the current project (written from its callers, the
-	/// water action factory and the operational alternative's "edit control sets" command).
+	/// LogicalControlSetManagerFormModel) on the current project (its callers are the water action
+	/// factory and the operational alternative's "edit control sets" command).
 	/// Returns whether the manager was closed with OK.
 	/// </summary>
 	public class OpenControlSetsAction : ActionBase<bool, IQueryGraphicalApplicationState>

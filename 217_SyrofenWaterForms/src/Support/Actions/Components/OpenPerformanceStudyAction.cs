@@ -7,8 +7,8 @@ using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 namespace Syrofen.Water.Forms.Support.Actions
 {
 	/// <summary>
-	/// The water action factory's performance study action (written from its callers, which take
-	/// the edited study back, or null when nothing was edited). The tree holds the study's wizard
+	/// The water action factory's performance study action (its callers take the edited study
+	/// back, or null when nothing was edited). The tree holds the study's wizard
 	/// form model (PerformanceStudyWizardFormModel) and page controls but no wizard form, so this
 	/// action tells the user that the study editor is not available here and returns null.
 	/// </summary>

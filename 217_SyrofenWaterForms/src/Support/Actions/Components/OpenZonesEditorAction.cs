@@ -10,7 +10,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
 {
 	/// <summary>
 	/// Opens the zone editor (ZoneEditorForm over ZoneEditorFormModel) on the current project
-	/// (written from its caller, the water action factory). Returns whether the editor was closed
+	/// (its caller is the water action factory). Returns whether the editor was closed
 	/// with OK.
 	/// </summary>
 	public class OpenZonesEditorAction : ActionBase<bool, IQueryGraphicalApplicationState>

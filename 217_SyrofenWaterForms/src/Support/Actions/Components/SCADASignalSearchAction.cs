@@ -12,7 +12,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
 {
 	/// <summary>
 	/// Lets the user pick one SCADA signal of the current project for a SCADA element's historical
-	/// or realtime signal (written from its callers, the SCADA element editor models, which pass
+	/// or realtime signal (its callers, the SCADA element editor models, pass
 	/// the data source flag that the signal's source must have set, e.g.
 	/// "ScadaDataSource_SupportsHistoricalData"). Returns the picked signal's id, or -1 when
 	/// nothing is picked. The tree has no signal search form (190's SCADA signals dialog edits

@@ -1,5 +1,5 @@
-// Written for the build: WaterActionFactory hands out this action (the logical controls editor's
-// export button), which no file of the first commit declares. It writes the project's controls and
+// WaterActionFactory hands out this action (the logical controls editor's export button). It
+// writes the project's controls and
 // control sets to a controls text file through 216's ControlsExporterDataSource/DataTarget.
 using System.Windows.Forms;
 using Syrofen.Domain;

@@ -1,5 +1,5 @@
-// Written for the build: WaterActionFactory hands out this action (the logical controls editor's
-// import button), which no file of the first commit declares. It reads a controls text file
+// WaterActionFactory hands out this action (the logical controls editor's import button). It
+// reads a controls text file
 // ([UNITS], [LOGICALCONTROLS], [CONTROLSETS]) into the project's model through 216's ControlsImporter.
 using System.Windows.Forms;
 using Syrofen.Domain;

@@ -1,6 +1,6 @@
-// Written for the build: the stored field names of the water schema's logical control support types
+// The stored field names of the water schema's logical control support types
 // (138's IdahoSchema.txt: IdahoControl, IdahoControlCondition, IdahoControlAction, and the
-// IdahoLogicalControlSet collection) that ControlSetElementManager and ControlSetManagerUndoableAction read by name (member.ToString()), declared nowhere in the first commit.
+// IdahoLogicalControlSet collection) that ControlSetElementManager and ControlSetManagerUndoableAction read by name (member.ToString()).
 namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 {
     public enum IdahoLogicalControlDatastoreField

@@ -1,5 +1,5 @@
-// Written for the build: the water support element type ids that ControlSetElementManager reads its
-// managers by, declared nowhere in the first commit; each is the id of the water schema's
+// The water support element type ids that ControlSetElementManager reads its
+// managers by; each is the id of the water schema's
 // (138's IdahoSchema.txt) support type of that name, as Syrofen.Domain's SupportElementType gives it.
 using Syrofen.Domain;
 

@@ -3,7 +3,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 	/// <summary>
 	/// The column of the controls list view (ControlListViewEditorModel: label, type, summary)
 	/// that a change redraws, passed to ListViewControl.RefreshListView as its column index.
-	/// Written from its callers (declared nowhere): a change of the control's type redraws the
+	/// A change of the control's type redraws the
 	/// type column and the summary, a change of its description or priority the summary.
 	/// </summary>
 	public static class ListViewRedrawMode

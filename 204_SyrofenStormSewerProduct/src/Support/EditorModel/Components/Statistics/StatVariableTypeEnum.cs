@@ -3,7 +3,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 	/// <summary>
 	/// The variable kinds StatisticsAnalysis tells apart, as the values StatsSelection.VariableType
 	/// holds (the index of the variable in the node list the statistics form offers): integer
-	/// constants, since VariableType is an integer. Written from its callers.
+	/// constants, since VariableType is an integer.
 	/// </summary>
 	public static class StatVariableTypeEnum
 	{

@@ -108,7 +108,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     GetPipeVolumeTopAndBottom(out top, out bottom);
                     break;
                 case VolumeTypeEnum.VolumeFunctionType:
-                // (The storage pond volume type of another version has no member here.)
+                // (VolumeTypeEnum has no storage pond volume type.)
                     GetVolumeFunctionTapAndBottom(out top, out bottom);
                     break;
                 case VolumeTypeEnum.StorageChamberVolume:

@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         private void AddConduitFields()
         {
             int tableKey = GetAlternativeID(AlternativeType.PhysicalAlternative);
-            // All the conduit design fields below come from the physical alternative (another version's design variables) of the
+            // All the conduit design fields below come from the physical alternative of the
             // conduit element type.
             const int conduitAltType = (int) AlternativeType.PhysicalAlternative;
             const int conduitType = (int) DomainElementType.ConduitElementManager;
