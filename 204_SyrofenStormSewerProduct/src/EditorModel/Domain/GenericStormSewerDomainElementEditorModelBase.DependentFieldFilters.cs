@@ -12,10 +12,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
     public abstract partial class GenericStormSewerDomainElementEditorModelBase
     {
-        private sealed partial class bn
+        private sealed partial class DependentFieldClosure
         {
             // The editor model the delegates below read, and the dependent field each one reads last.
-            public GenericStormSewerDomainElementEditorModelBase jc;
+            public GenericStormSewerDomainElementEditorModelBase owner;
             public IField dependentField;
             public IField field;
 
@@ -30,17 +30,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 // The factory list is rebuilt on every call, so narrowing it here never changes
                 // the shared field definition.
-                IList choices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(jc.DomainElementField("RoughnessType", "Physical") as IEnumeratedField, true);
-                if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
+                IList choices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(owner.DomainElementField("RoughnessType", "Physical") as IEnumeratedField, true);
+                if (owner.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
-                    IField cxDataTypeField = jc.DomainElementField("CxDataType", "Physical");
+                    IField cxDataTypeField = owner.DomainElementField("CxDataType", "Physical");
                     // Only arch-pipe channels get more than the first roughness method. Every
                     // other channel section keeps index 0 alone.
                     if ((CxDataTypeEnum)cxDataTypeField.GetValue(domainElementID) == CxDataTypeEnum.ArchPipe)
                     {
                         // The solver is matched by exact, case-sensitive name. Any other solver
                         // name takes the shorter list.
-                        if (jc.ActiveSolver == "CivilStormDynamicEngine")
+                        if (owner.ActiveSolver == "CivilStormDynamicEngine")
                         {
                             // The list kept here is the same as the one for circular conduits
                             // below, so arch-pipe channels and circular conduits offer matching
@@ -57,15 +57,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         choices = GenericFieldDefinitionFactory.FilterRoughnessList(choices, new int[] { 0 });
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
-                    IField shapeField = jc.DomainElementField("ConduitShape", "Physical");
+                    IField shapeField = owner.DomainElementField("ConduitShape", "Physical");
                     // Circular conduits keep indexes 0, 3 and 4 under every solver, plus 1 and 2
                     // under the dynamic engine. Other shapes keep 0, 1 and 2 under the dynamic
                     // engine and only 0 otherwise.
                     if ((ConduitShapeEnum)shapeField.GetValue(domainElementID) == ConduitShapeEnum.CircularConduitType)
                     {
-                        if (jc.ActiveSolver == "CivilStormDynamicEngine")
+                        if (owner.ActiveSolver == "CivilStormDynamicEngine")
                         {
                             choices = GenericFieldDefinitionFactory.FilterRoughnessList(choices, new int[] { 0, 1, 2, 3, 4 });
                         }
@@ -76,7 +76,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     }
                     else
                     {
-                        if (jc.ActiveSolver == "CivilStormDynamicEngine")
+                        if (owner.ActiveSolver == "CivilStormDynamicEngine")
                         {
                             choices = GenericFieldDefinitionFactory.FilterRoughnessList(choices, new int[] { 0, 1, 2 });
                         }
@@ -103,16 +103,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The shared dependentField member is overwritten as each condition is read, so
                 // callers must not rely on its value after this method returns.
                 dependentField = null;
-                if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
+                if (owner.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
-                    dependentField = jc.DomainElementField("ConduitType", "Physical");
+                    dependentField = owner.DomainElementField("ConduitType", "Physical");
                     // Checked before the shape, so a Cell conduit returns true whatever its shape.
                     if ((ConduitTypeEnum)dependentField.GetValue(domainElementID) == ConduitTypeEnum.Cell)
                     {
                         return true;
                     }
 
-                    dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                    dependentField = owner.DomainElementField("ConduitShape", "Physical");
                     if ((ConduitShapeEnum)dependentField.GetValue(domainElementID) == ConduitShapeEnum.SingleWall)
                     {
                         return true;
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     dependentFieldName = "ConduitType";
                     dependentFieldValue = 3;
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     dependentFieldName = "CrossSectionType";
                     dependentFieldValue = (Int32)(Syrofen.StormSewer.CrossSectionTypeEnum.Irregular);
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // lookup and falls through to false.
                 if (dependentFieldName != null && dependentFieldValue != -1)
                 {
-                    IField typeField = jc.DomainElementField(dependentFieldName, "Physical");
+                    IField typeField = owner.DomainElementField(dependentFieldName, "Physical");
 
                     // The stored enum value is compared as a plain int, so the conduit test
                     // depends on ConduitType keeping 3 as its numeric value.
@@ -158,15 +158,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 int dependentFieldValue = -1;
 
                 dependentField = null;
-                if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
+                if (owner.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
-                    dependentField = jc.DomainElementField("ConduitType", "Physical");
+                    dependentField = owner.DomainElementField("ConduitType", "Physical");
                     if ((ConduitTypeEnum)dependentField.GetValue(domainElementID) == ConduitTypeEnum.Cell)
                     {
                         return true;
                     }
 
-                    dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                    dependentField = owner.DomainElementField("ConduitShape", "Physical");
                     if ((ConduitShapeEnum)dependentField.GetValue(domainElementID) == ConduitShapeEnum.SingleWall)
                     {
                         return true;
@@ -176,7 +176,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     dependentFieldName = "ConduitType";
                     dependentFieldValue = 3;
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     dependentFieldName = "CrossSectionType";
                     dependentFieldValue = (Int32)(Syrofen.StormSewer.CrossSectionTypeEnum.Irregular);
@@ -184,7 +184,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 if (dependentFieldName != null && dependentFieldValue != -1)
                 {
-                    IField typeField = jc.DomainElementField(dependentFieldName, "Physical");
+                    IField typeField = owner.DomainElementField(dependentFieldName, "Physical");
 
                     if ((int)typeField.GetValue(domainElementID) == dependentFieldValue)
                     {
@@ -206,7 +206,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyStructureElevationsDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                IDomainFieldDefinition dependentFieldDefinition = jc.FieldDefinitionNamed("Design_DesignStructureElevation") as IDomainFieldDefinition;
+                IDomainFieldDefinition dependentFieldDefinition = owner.FieldDefinitionNamed("Design_DesignStructureElevation") as IDomainFieldDefinition;
                 bool inversesOutverts = (bool)dependentFieldDefinition.GetValue(domainElementID);
 
                 return !inversesOutverts; 
@@ -223,9 +223,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyTailwaterElevationDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
+                if (owner.ElementTypeID == (int)DomainElementType.Headwall)
                 {
-                    IField field = jc.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+                    IField field = owner.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     HeadwallNetworkBoundaryType headwallNetworkBoundaryType = (HeadwallNetworkBoundaryType)field.GetValue(domainElementID);
                     return headwallNetworkBoundaryType == HeadwallNetworkBoundaryType.NormalDepth;
                 }
@@ -247,20 +247,20 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyStartNodePropertiesDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
+                if (owner.ElementTypeID == (int)DomainElementType.Headwall)
                 {
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
                     // Read through a ReferenceField over the editable topology field, so the value
                     // is the start node's element ID.
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
                     int startNodeID = (int)dependentField.GetValue(domainElementID);
 
                     // An ID of zero or less, or one no longer in the data set, skips the type
                     // lookup. This avoids asking for the type of a node that does not exist.
-                    if (startNodeID > 0 && jc.Manager.DomainDataSet.Exists(startNodeID))
+                    if (startNodeID > 0 && owner.Manager.DomainDataSet.Exists(startNodeID))
                     {
-                        DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
+                        DomainElementType startNodeType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                         switch (startNodeType)
                         {
                             case DomainElementType.JunctionNode:
@@ -273,14 +273,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     // The prototype check comes before the shape test, so even a SingleWall
                     // prototype conduit returns false.
-                    if (jc.Manager is IPrototypeDomainElementManager)
+                    if (owner.Manager is IPrototypeDomainElementManager)
                         return false;
 
-                    dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                    dependentField = owner.DomainElementField("ConduitShape", "Physical");
                     // A SingleWall conduit returns true before its topology is read.
                     if ((ConduitShapeEnum)dependentField.GetValue(domainElementID) == ConduitShapeEnum.SingleWall)
                     {
@@ -288,14 +288,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     }
 
                     dependentField = null;
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
                     int startNodeID = (int)dependentField.GetValue(domainElementID);
 
-                    if (startNodeID > 0 && jc.Manager.DomainDataSet.Exists(startNodeID))
+                    if (startNodeID > 0 && owner.Manager.DomainDataSet.Exists(startNodeID))
                     {
-                        DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
+                        DomainElementType startNodeType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                         // For links the sense is the reverse of an endwall's. Known structure node
                         // kinds return false and every other start node returns true.
                         switch (startNodeType)
@@ -311,20 +311,20 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
                 {
-                    dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                    dependentField = owner.DomainElementField("ConduitShape", "Physical");
                     dependentField = null;
 
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
 
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
                     int startNodeID = (int)dependentField.GetValue(domainElementID);
 
-                    if (startNodeID > 0 && jc.Manager.DomainDataSet.Exists(startNodeID))
+                    if (startNodeID > 0 && owner.Manager.DomainDataSet.Exists(startNodeID))
                     {
-                        DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
+                        DomainElementType startNodeType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                         switch (startNodeType)
                         {
                             case DomainElementType.CatchBasinElementManager:
@@ -342,17 +342,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
 
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
                     int startNodeID = (int)dependentField.GetValue(domainElementID);
 
-                    if (startNodeID > 0 && jc.Manager.DomainDataSet.Exists(startNodeID))
+                    if (startNodeID > 0 && owner.Manager.DomainDataSet.Exists(startNodeID))
                     {
-                        DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
+                        DomainElementType startNodeType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                         switch (startNodeType)
                         {
                             case DomainElementType.CatchBasinElementManager:
@@ -381,16 +381,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyStopNodePropertiesDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
+                if (owner.ElementTypeID == (int)DomainElementType.Headwall)
                 {
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
                     int stopNodeID = (int)dependentField.GetValue(domainElementID);
 
-                    if (stopNodeID > 0 && jc.Manager.DomainDataSet.Exists(stopNodeID))
+                    if (stopNodeID > 0 && owner.Manager.DomainDataSet.Exists(stopNodeID))
                     {
-                        DomainElementType prevType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(stopNodeID);
+                        DomainElementType prevType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(stopNodeID);
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
@@ -403,25 +403,25 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
-                    if (jc.Manager is IPrototypeDomainElementManager)
+                    if (owner.Manager is IPrototypeDomainElementManager)
                         return false;
 
-                    dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                    dependentField = owner.DomainElementField("ConduitShape", "Physical");
                     if ((ConduitShapeEnum)dependentField.GetValue(domainElementID) == ConduitShapeEnum.SingleWall)
                     {
                         return true;
                     }
                     dependentField = null;
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
                     int stopNodeID = (int)dependentField.GetValue(domainElementID);
 
-                    if (stopNodeID > 0 && jc.Manager.DomainDataSet.Exists(stopNodeID))
+                    if (stopNodeID > 0 && owner.Manager.DomainDataSet.Exists(stopNodeID))
                     {
-                        DomainElementType prevType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(stopNodeID);
+                        DomainElementType prevType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(stopNodeID);
                         // The conduit stop-node list contains the same nine kinds as its
                         // start-node list, in a different order.
                         switch (prevType)
@@ -437,20 +437,20 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
                 {
-                    dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                    dependentField = owner.DomainElementField("ConduitShape", "Physical");
                     dependentField = null;
 
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
 
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
                     int stopNodeID = (int)dependentField.GetValue(domainElementID);
 
-                    if (stopNodeID > 0 && jc.Manager.DomainDataSet.Exists(stopNodeID))
+                    if (stopNodeID > 0 && owner.Manager.DomainDataSet.Exists(stopNodeID))
                     {
-                        DomainElementType prevType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(stopNodeID);
+                        DomainElementType prevType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(stopNodeID);
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
@@ -466,17 +466,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
 
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
                     int stopNodeID = (int)dependentField.GetValue(domainElementID);
 
-                    if (stopNodeID > 0 && jc.Manager.DomainDataSet.Exists(stopNodeID))
+                    if (stopNodeID > 0 && owner.Manager.DomainDataSet.Exists(stopNodeID))
                     {
-                        DomainElementType prevType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(stopNodeID);
+                        DomainElementType prevType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(stopNodeID);
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
@@ -505,16 +505,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplySetInvertToUpstreamDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
+                if (owner.ElementTypeID == (int)DomainElementType.Headwall)
                 {
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology"));
                     int startNodeID = (int)dependentField.GetValue(domainElementID);
 
                     // The type is looked up with no ID or existence check, unlike the start-node
                     // method above.
-                    DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
+                    DomainElementType startNodeType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                     switch (startNodeType)
                     {
                         case DomainElementType.JunctionNode:
@@ -526,14 +526,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             break;
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
                     // Prototype conduits return false before the flag is read. SingleWall conduits
                     // return true. All other conduits fall through to the flag.
-                    if (jc.Manager is IPrototypeDomainElementManager)
+                    if (owner.Manager is IPrototypeDomainElementManager)
                         return false;
 
-                    dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                    dependentField = owner.DomainElementField("ConduitShape", "Physical");
                     if ((ConduitShapeEnum)dependentField.GetValue(domainElementID) == ConduitShapeEnum.SingleWall)
                     {
                         return true;
@@ -542,7 +542,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // Cleared so the shared member holds no stale field when the flag decides the
                 // result.
                 dependentField = null;
-                IDomainFieldDefinition enableAutoPipeBend = jc.FieldDefinitionNamed("Physical_SetInvertToUpstream") as IDomainFieldDefinition;
+                IDomainFieldDefinition enableAutoPipeBend = owner.FieldDefinitionNamed("Physical_SetInvertToUpstream") as IDomainFieldDefinition;
 
                 bool enableAutoBendsForConduit = (Boolean)enableAutoPipeBend.GetValue(domainElementID);
                 return enableAutoBendsForConduit;
@@ -558,16 +558,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplySetInvertToDownstreamDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
+                if (owner.ElementTypeID == (int)DomainElementType.Headwall)
                 {
-                    if (jc is IAlternativeTableEditorModel)
+                    if (owner is IAlternativeTableEditorModel)
                         return false;
 
-                    dependentField = new ReferenceField(jc.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
+                    dependentField = new ReferenceField(owner.EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology"));
                     // Despite its name, this variable holds the stop node's ID.
                     int startNodeID = (int)dependentField.GetValue(domainElementID);
 
-                    DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
+                    DomainElementType startNodeType = (DomainElementType)owner.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                     switch (startNodeType)
                     {
                         case DomainElementType.JunctionNode:
@@ -579,12 +579,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             break;
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ConduitElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                 {
-                    if (jc.Manager is IPrototypeDomainElementManager)
+                    if (owner.Manager is IPrototypeDomainElementManager)
                         return false;
 
-                    dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                    dependentField = owner.DomainElementField("ConduitShape", "Physical");
                     if ((ConduitShapeEnum)dependentField.GetValue(domainElementID) == ConduitShapeEnum.SingleWall)
                     {
                         return true;
@@ -592,7 +592,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 }
 
                 dependentField = null;
-                IDomainFieldDefinition enableAutoPipeBend = jc.FieldDefinitionNamed("Physical_SetInvertToDownstream") as IDomainFieldDefinition;
+                IDomainFieldDefinition enableAutoPipeBend = owner.FieldDefinitionNamed("Physical_SetInvertToDownstream") as IDomainFieldDefinition;
                 bool enableAutoBendsForConduit = (Boolean)enableAutoPipeBend.GetValue(domainElementID);
                 return enableAutoBendsForConduit;
             }
@@ -607,14 +607,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyConduitAppearanceDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                dependentField = jc.DomainElementField("ConduitShape", "Physical");
+                dependentField = owner.DomainElementField("ConduitShape", "Physical");
                 if ((ConduitShapeEnum)dependentField.GetValue(domainElementID) == ConduitShapeEnum.SingleWall)
                 {
                     return true;
                 }
 
                 dependentField = null;
-                IDomainFieldDefinition applyToConduitLabel = jc.FieldDefinitionNamed("Physical_UseLocalConduitShapeLabel") as IDomainFieldDefinition;
+                IDomainFieldDefinition applyToConduitLabel = owner.FieldDefinitionNamed("Physical_UseLocalConduitShapeLabel") as IDomainFieldDefinition;
                 return !(Boolean)applyToConduitLabel.GetValue(domainElementID);
             }
 
@@ -628,7 +628,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplySetTopInvertToGroundElevationDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                IDomainFieldDefinition setTopInvertElevation = jc.FieldDefinitionNamed("Physical_SetTopToGroundElevation") as IDomainFieldDefinition;
+                IDomainFieldDefinition setTopInvertElevation = owner.FieldDefinitionNamed("Physical_SetTopToGroundElevation") as IDomainFieldDefinition;
 
                 bool enableTopInvertElevation = (Boolean)setTopInvertElevation.GetValue(domainElementID);
                 return enableTopInvertElevation;
@@ -639,7 +639,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplySetRimInvertToGroundElevationDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                IDomainFieldDefinition setRimElevation = jc.FieldDefinitionNamed("Physical_SetRimToGroundElevation") as IDomainFieldDefinition;
+                IDomainFieldDefinition setRimElevation = owner.FieldDefinitionNamed("Physical_SetRimToGroundElevation") as IDomainFieldDefinition;
 
                 bool enableRimElevation = (Boolean)setRimElevation.GetValue(domainElementID);
                 return enableRimElevation;
@@ -651,7 +651,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyBottomConduitHeightDependentField(IFieldDefinition field, int domainElementID)
             {
-                IDomainFieldDefinition typeField = jc.FieldDefinitionNamed("ConduitType") as IDomainFieldDefinition;
+                IDomainFieldDefinition typeField = owner.FieldDefinitionNamed("ConduitType") as IDomainFieldDefinition;
                 ConduitTypeEnum type = (ConduitTypeEnum)typeField.GetValue(domainElementID);
 
                 return (type == ConduitTypeEnum.Cell);
@@ -659,7 +659,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool ApplyBottomConduitWidthDependentField(IFieldDefinition field, int domainElementID)
             {
-                DomainElementType type = (DomainElementType)jc.ElementTypeID;
+                DomainElementType type = (DomainElementType)owner.ElementTypeID;
                 switch (type)
                 {
                     case DomainElementType.ConduitElementManager:
@@ -671,7 +671,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool ApplyTopConduitHeightDependentField(IFieldDefinition field, int domainElementID)
             {
-                DomainElementType type = (DomainElementType)jc.ElementTypeID;
+                DomainElementType type = (DomainElementType)owner.ElementTypeID;
                 switch (type)
                 {
                     case DomainElementType.ConduitElementManager:
@@ -693,8 +693,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 // Both maps are cleared first so that entries from an earlier field do not affect
                 // this evaluation.
-                jc.FieldNameToEnumValueMap.Clear();
-                jc.SubEnumFieldNameIsVisibleMap.Clear();
+                owner.FieldNameToEnumValueMap.Clear();
+                owner.SubEnumFieldNameIsVisibleMap.Clear();
 
                 IField field = (fieldDefinition as DomainFieldDefinition).GetAttribute();
 
@@ -703,7 +703,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // A field listed in ExcludedFields starts as not visible, which makes the filter
                 // return true unless a later step changes the result.
-                bool result = !jc.ExcludedFields.ContainsKey(fieldDefinition.Name);
+                bool result = !owner.ExcludedFields.ContainsKey(fieldDefinition.Name);
 
                 IDomainField domainField = field as IDomainField;
                 if (domainField != null)
@@ -715,20 +715,20 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     {
                         // The three checks are joined with &&, so a later check is skipped once an
                         // earlier one fails.
-                        result = jc.FilterEnumeratedField(result, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) &&
-                                 jc.ApplyCustomFilter(domainField, domainElementID, false, new Dictionary<string, bool>()) &&
-                                 jc.ApplyActiveSolver(domainField);
+                        result = owner.FilterEnumeratedField(result, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) &&
+                                 owner.ApplyCustomFilter(domainField, domainElementID, false, new Dictionary<string, bool>()) &&
+                                 owner.ApplyActiveSolver(domainField);
                     }
                     else if (result)
                     {
-                        result = jc.ApplyCustomFilter(this.field, domainElementID, false, new Dictionary<string, bool>()) &&
-                                 jc.ApplyActiveSolver(domainField);
+                        result = owner.ApplyCustomFilter(this.field, domainElementID, false, new Dictionary<string, bool>()) &&
+                                 owner.ApplyActiveSolver(domainField);
                     }
                 }
                 else if (result)
                 {
-                    result = jc.ApplyCustomFilter(field, domainElementID, false, new Dictionary<string, bool>()) &&
-                             jc.ApplyActiveSolver(domainField);
+                    result = owner.ApplyCustomFilter(field, domainElementID, false, new Dictionary<string, bool>()) &&
+                             owner.ApplyActiveSolver(domainField);
                 }
 
                 return !result;
@@ -741,8 +741,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyActiveSolverCustomFilter(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                jc.FieldNameToEnumValueMap.Clear();
-                jc.SubEnumFieldNameIsVisibleMap.Clear();
+                owner.FieldNameToEnumValueMap.Clear();
+                owner.SubEnumFieldNameIsVisibleMap.Clear();
 
                 IField field = (fieldDefinition as DomainFieldDefinition).GetAttribute();
 
@@ -755,27 +755,27 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     return true;
                 }
 
-                bool result = !jc.ExcludedFields.ContainsKey(fieldDefinition.Name);
+                bool result = !owner.ExcludedFields.ContainsKey(fieldDefinition.Name);
 
                 IDomainField domainField = field as IDomainField;
                 if (domainField != null)
                 {
                     if (domainField.FieldType.IsEnumeratedMemberField || domainField.FieldType.IsSharedEnumeratedMemberField)
                     {
-                        result = jc.FilterEnumeratedField(result, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) &&
-                                 jc.ApplyCustomFilter(domainField, domainElementID, false, new Dictionary<string, bool>()) &&
-                                 jc.ApplyActiveSolver(domainField);
+                        result = owner.FilterEnumeratedField(result, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) &&
+                                 owner.ApplyCustomFilter(domainField, domainElementID, false, new Dictionary<string, bool>()) &&
+                                 owner.ApplyActiveSolver(domainField);
                     }
                     else if (result)
                     {
-                        result = jc.ApplyCustomFilter(this.field, domainElementID, false, new Dictionary<string, bool>()) &&
-                                 jc.ApplyActiveSolver(domainField);
+                        result = owner.ApplyCustomFilter(this.field, domainElementID, false, new Dictionary<string, bool>()) &&
+                                 owner.ApplyActiveSolver(domainField);
                     }
                 }
                 else if (result)
                 {
-                    result = jc.ApplyCustomFilter(field, domainElementID, false, new Dictionary<string, bool>()) &&
-                             jc.ApplyActiveSolver(domainField);
+                    result = owner.ApplyCustomFilter(field, domainElementID, false, new Dictionary<string, bool>()) &&
+                             owner.ApplyActiveSolver(domainField);
                 }
 
                 return !result;
@@ -792,12 +792,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 DomainFieldDefinition fd = (fieldDefinition as DomainFieldDefinition);
                 IField fieldDef = fd.GetAttribute();
 
-                bool include = !jc.ExcludedFields.ContainsKey(fieldDefinition.Name);
+                bool include = !owner.ExcludedFields.ContainsKey(fieldDefinition.Name);
 
                 if (fieldDef is IDomainField)
                 {
                     IDomainField domainField = fieldDef as IDomainField;
-                    result = !jc.FilterEnumeratedField(include, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) || !jc.ApplyActiveSolver(domainField);
+                    result = !owner.FilterEnumeratedField(include, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) || !owner.ApplyActiveSolver(domainField);
                 }
 
                 // IrregularGutterCrossSection is always kept, whatever the earlier result.
@@ -814,15 +814,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyGutterCustomFilter(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                jc.FieldNameToEnumValueMap.Clear();
-                jc.SubEnumFieldNameIsVisibleMap.Clear();
+                owner.FieldNameToEnumValueMap.Clear();
+                owner.SubEnumFieldNameIsVisibleMap.Clear();
 
                 IField field = (fieldDefinition as DomainFieldDefinition).GetAttribute();
 
                 if (!(field is IEditField))
                     return true;
 
-                bool result = !jc.ExcludedFields.ContainsKey(fieldDefinition.Name);
+                bool result = !owner.ExcludedFields.ContainsKey(fieldDefinition.Name);
 
                 if (field is IDomainField)
                 {
@@ -830,30 +830,30 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                     if (domainField.FieldType.IsEnumeratedMemberField || domainField.FieldType.IsSharedEnumeratedMemberField)
                     {
-                        result = jc.FilterEnumeratedField(result, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) &&
-                                 jc.ApplyCustomFilter(domainField, domainElementID, false, new Dictionary<string, bool>()) &&
-                                 jc.ApplyActiveSolver(domainField);
+                        result = owner.FilterEnumeratedField(result, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) &&
+                                 owner.ApplyCustomFilter(domainField, domainElementID, false, new Dictionary<string, bool>()) &&
+                                 owner.ApplyActiveSolver(domainField);
                     }
                     else if (result)
                     {
-                        result = jc.ApplyCustomFilter(this.field, domainElementID, false, new Dictionary<string, bool>()) &&
-                                 jc.ApplyActiveSolver(domainField);
+                        result = owner.ApplyCustomFilter(this.field, domainElementID, false, new Dictionary<string, bool>()) &&
+                                 owner.ApplyActiveSolver(domainField);
                     }
                 }
 
                 // Element kind 10, when linked as a gutter, and nodes that act as inlets return
                 // true. This filters the field out regardless of the checks above.
-                if (jc.ElementTypeID == 10)
+                if (owner.ElementTypeID == 10)
                 {
-                    IField isGutterConduitDependentEnumField = jc.DomainElementField("GutterLinkGutterType", "Physical");
+                    IField isGutterConduitDependentEnumField = owner.DomainElementField("GutterLinkGutterType", "Physical");
                     if ((GutterPhysical_GutterLinkGutterTypeEnum)isGutterConduitDependentEnumField.GetValue(domainElementID) != GutterPhysical_GutterLinkGutterTypeEnum.NotGutterLink)
                     {
                         return true;
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.BaseNodeElementManager)
+                else if (owner.ElementTypeID == (int)DomainElementType.BaseNodeElementManager)
                 {
-                    IField nodeInletGutterTypeField = jc.DomainElementField("InletGutterType", "Physical");
+                    IField nodeInletGutterTypeField = owner.DomainElementField("InletGutterType", "Physical");
                     if ((InletGutterTypeEnum)nodeInletGutterTypeField.GetValue(domainElementID) != InletGutterTypeEnum.NotANodeInlet)
                     {
                         return true;
@@ -869,15 +869,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyCrossSectionCustomFilter(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                jc.FieldNameToEnumValueMap.Clear();
-                jc.SubEnumFieldNameIsVisibleMap.Clear();
+                owner.FieldNameToEnumValueMap.Clear();
+                owner.SubEnumFieldNameIsVisibleMap.Clear();
 
                 IField field = (fieldDefinition as DomainFieldDefinition).GetAttribute();
 
                 if (!(field is IEditField))
                     return true;
 
-                bool result = !jc.ExcludedFields.ContainsKey(fieldDefinition.Name);
+                bool result = !owner.ExcludedFields.ContainsKey(fieldDefinition.Name);
 
                 if (field is IDomainField)
                 {
@@ -885,17 +885,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                     if (domainField.FieldType.IsEnumeratedMemberField || domainField.FieldType.IsSharedEnumeratedMemberField)
                     {
-                        result = jc.FilterEnumeratedField(result, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) &&
-                                 jc.ApplyCustomFilter(domainField, domainElementID, false, new Dictionary<string, bool>());
+                        result = owner.FilterEnumeratedField(result, domainField, domainElementID, false, new Dictionary<string, bool>(), -1) &&
+                                 owner.ApplyCustomFilter(domainField, domainElementID, false, new Dictionary<string, bool>());
                     }
                     else if (result)
                     {
-                        result = jc.ApplyCustomFilter(this.field, domainElementID, false, new Dictionary<string, bool>());
+                        result = owner.ApplyCustomFilter(this.field, domainElementID, false, new Dictionary<string, bool>());
                     }
                 }
                 else if (result)
                 {
-                    result = jc.ApplyCustomFilter(field, domainElementID, false, new Dictionary<string, bool>());
+                    result = owner.ApplyCustomFilter(field, domainElementID, false, new Dictionary<string, bool>());
                 }
 
                 // Inverted like the other filters, so true means the field is hidden.
