@@ -7,8 +7,8 @@ using Matrix.Xmpp.Client;
 namespace Bentley.Collaboration.Core
 {
     /// <summary>
-    /// Holds the XMPP client of one signed-in user that every provider is built on (written here
-    /// because no part declares it; its callers give the constructor and Client).
+    /// Holds the XMPP client of one signed-in user that every provider is built on (its callers
+    /// use the constructor and Client).
     /// </summary>
     public class ClientManager
     {

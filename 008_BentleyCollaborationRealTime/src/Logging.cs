@@ -4,9 +4,8 @@ using System.Diagnostics;
 namespace Bentley.Collaboration.RealTime
 {
     /// <summary>
-    /// The real-time part's log, written here because no part declares it (its callers name it
-    /// Logging, some through the namespace Bentley.Collaboration.Logging that nothing declares).
-    /// Lines go to System.Diagnostics.Trace.
+    /// The real-time part's log (its callers name it Logging). Lines go to
+    /// System.Diagnostics.Trace.
     /// </summary>
     internal static class Logging
     {

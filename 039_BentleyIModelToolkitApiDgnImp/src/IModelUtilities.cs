@@ -183,8 +183,8 @@ namespace Bentley.IModelToolkit.ApiDgnImp
         }
 
         /// <summary>
-        /// Written for the build (040 calls it around publishing): keeps the design file that the
-        /// extended data names, so that it can be put back after the publish.
+        /// Keeps the design file that the extended data names, so that it can be put back after the
+        /// publish (040 calls it around publishing).
         /// </summary>
         public static string ReplaceExtendedData(API.IExtendedData extendedData)
         {

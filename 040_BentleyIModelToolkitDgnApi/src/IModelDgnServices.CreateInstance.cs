@@ -10,7 +10,7 @@ using Bentley.IModelToolkit.DgnUtilities;
 namespace Bentley.IModelToolkit.DgnApi
 {
     // IModelDgnServices.CreateInstance, which the i-model plug-ins (130) call for each element they
-    // write and which is declared nowhere in the tree: written after CreateRelationshipInstance.
+    // write.
     public partial class IModelDgnServices
     {
         /// <summary>

@@ -1,6 +1,5 @@
-// Written for the build: the key under which IModelServices keeps the relationship data of an
-// instance (its schema, class and instance id), declared nowhere in the tree. Two keys are equal when
-// all three parts are.
+// The key under which IModelServices keeps the relationship data of an instance (its schema, class
+// and instance id). Two keys are equal when all three parts are.
 using System;
 
 namespace Bentley.IModelToolkit.DgnUtilities

@@ -1,7 +1,7 @@
-// Written for the build: the members of IModelServices that its constructors and Publish/StoreECInstance
-// call and no file holds. Making and publishing a design file is the host's work, which is not here
-// (see Native/Module1.StandIn.cs): no file is made or published, and the log says so. Pointing the EC
-// framework at the schema folders is the part's own and is written in full.
+// The members of IModelServices that its constructors and Publish/StoreECInstance call. Making and
+// publishing a design file is the host's work, which is not here (see Native/Module1.StandIn.cs): no
+// file is made or published, and the log says so. Pointing the EC framework at the schema folders is
+// the part's own and is written in full.
 using System;
 using System.Collections.Generic;
 

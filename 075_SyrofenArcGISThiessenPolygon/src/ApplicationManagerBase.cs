@@ -1,8 +1,8 @@
-// Written for the build: the GIS host integration's application manager (namespace Syrofen.ArcGIS, which
-// no part declares), with only the members its callers use: the Thiessen polygon tool here and the water
-// model's ArcMap commands and tools (219; the load builder and Thiessen polygon commands also reach the
-// project's feature dataset and undo history). The GIS core's manager derives from it; the one made last is
-// the one they reach through GetInstance(). One copy for both parts (219 builds on this one).
+// The GIS host integration's application manager (namespace Syrofen.ArcGIS), with only the members its
+// callers use: the Thiessen polygon tool here and the water model's ArcMap commands and tools (219; the
+// load builder and Thiessen polygon commands also reach the project's feature dataset and undo history).
+// The GIS core's manager derives from it; the one made last is the one they reach through GetInstance().
+// One copy for both parts (219 builds on this one).
 using System;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;

@@ -1,10 +1,10 @@
-// Written for the build: the GIS core's feature manager as the plug-in's select tools reach it
-// (namespace Syrofen.ArcGIS, which no part declares), with only the members its callers use (219's
-// SelectToolCommand, AddNodeCommand, RemoveNodeCommand, the rectangle select and mouse move tools). While
-// the product runs a pick in the GIS host (IFeatureManager.DoSinglePick, DoMultiplePick, DoMultipleSelect),
-// the core keeps it as its current picker and makes the select tool current; the tool's shortcut menu
-// cancels a single pick or ends a multiple one. While the product follows the mouse (DoMouseMove), the core
-// keeps the product's mouse move and makes the mouse move tool current.
+// The GIS core's feature manager as the plug-in's select tools reach it (namespace Syrofen.ArcGIS), with
+// only the members its callers use (219's SelectToolCommand, AddNodeCommand, RemoveNodeCommand, the
+// rectangle select and mouse move tools). While the product runs a pick in the GIS host
+// (IFeatureManager.DoSinglePick, DoMultiplePick, DoMultipleSelect), the core keeps it as its current
+// picker and makes the select tool current; the tool's shortcut menu cancels a single pick or ends a
+// multiple one. While the product follows the mouse (DoMouseMove), the core keeps the product's mouse
+// move and makes the mouse move tool current.
 using Syrofen.Drawing.Domain;
 using Syrofen.Mapping.Support;
 

@@ -1,8 +1,7 @@
-// Written for the build: the GIS core's project manager as the plug-in's commands reach it (namespace
-// Syrofen.ArcGIS, which no part declares), with only the members its callers use (219's
-// CompactDatabaseCommand and IdahoProjectCommands). The GIS core's manager derives from it. An import in
-// the host makes a new project: the commands ask where it goes before the import, and have the manager
-// save it there after.
+// The GIS core's project manager as the plug-in's commands reach it (namespace Syrofen.ArcGIS), with
+// only the members its callers use (219's CompactDatabaseCommand and IdahoProjectCommands). The GIS
+// core's manager derives from it. An import in the host makes a new project: the commands ask where it
+// goes before the import, and have the manager save it there after.
 using Syrofen.Framework.Application;
 
 namespace Syrofen.ArcGIS

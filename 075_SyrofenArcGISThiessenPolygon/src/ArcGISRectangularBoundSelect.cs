@@ -1,10 +1,10 @@
-// Written for the build: the GIS core's rectangle picker (namespace Syrofen.ArcGIS, which no part
-// declares), from its caller, 219's rectangle select tool, with only the members it uses. While the
-// product runs a multiple select in the host (IFeatureManager.DoMultipleSelect: report by selection, a
-// graph's elements, ...), the core keeps this picker current; the tool hands the rectangle dragged on the
-// map, in the model's coordinates, to its report view selection, which adds the model's elements inside
-// it to the product's selection (as the drawing's group select takes the elements a rectangle holds) and
-// ends the selection once the rectangle is done.
+// The GIS core's rectangle picker (namespace Syrofen.ArcGIS), with only the members its caller, 219's
+// rectangle select tool, uses. While the product runs a multiple select in the host
+// (IFeatureManager.DoMultipleSelect: report by selection, a graph's elements, ...), the core keeps this
+// picker current; the tool hands the rectangle dragged on the map, in the model's coordinates, to its
+// report view selection, which adds the model's elements inside it to the product's selection (as the
+// drawing's group select takes the elements a rectangle holds) and ends the selection once the rectangle
+// is done.
 using System;
 using Syrofen.Domain;
 using Syrofen.Drawing.Domain;

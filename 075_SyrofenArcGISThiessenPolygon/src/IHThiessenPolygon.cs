@@ -5,7 +5,7 @@ namespace Syrofen.ArcGIS
 	/// <summary>
 	/// The Thiessen-polygon generator as the GIS host plug-in calls it: Initialize with the output
 	/// target, scenario and selection, ShowApplication for the dialog, Finalize for the feature class.
-	/// (Declared nowhere in the tree; written from HThiessenPolygon, its implementation.)
+	/// (HThiessenPolygon implements it.)
 	/// </summary>
 	public interface IHThiessenPolygon
 	{

@@ -1,8 +1,7 @@
-// Written for the build: the GIS host's edit state as the core's actions reach it (ISyrofenArcGisHelper,
-// which 141's customer table and 177's model builder take) and as the plug-in's commands that need or
-// refuse an edit session read it (namespace Syrofen.ArcGIS, which no part declares). The host's editor
-// edits the open project's workspace: while it does, the core's changes go into one of its edit
-// operations, which the host undoes as one step.
+// The GIS host's edit state as the core's actions reach it (ISyrofenArcGisHelper, which 141's customer
+// table and 177's model builder take) and as the plug-in's commands that need or refuse an edit session
+// read it (namespace Syrofen.ArcGIS). The host's editor edits the open project's workspace: while it
+// does, the core's changes go into one of its edit operations, which the host undoes as one step.
 using ESRI.ArcGIS.Geodatabase;
 using Syrofen.Framework.Support;
 

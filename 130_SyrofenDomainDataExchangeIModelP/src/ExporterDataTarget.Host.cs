@@ -3,9 +3,9 @@ using Syrofen.Domain.DataExchange.IModel.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-	// The half of ExporterDataTarget declared nowhere in the tree: the custom actions the map
-	// driver names (AttachCellLibrary before the first element, AttachReferences after the last)
-	// and the symbology given to an element's graphics.
+	// The half of ExporterDataTarget that holds the custom actions the map driver names
+	// (AttachCellLibrary before the first element, AttachReferences after the last) and the
+	// symbology given to an element's graphics.
 	public abstract partial class ExporterDataTarget
 	{
 		/// <summary>

@@ -4,9 +4,9 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-	// The half of GeometryDataTransformationBase that builds the design-file elements (declared
-	// nowhere in the tree): units and level of the active model, and the line strings, shapes,
-	// links and nodes that the transformations hand to the exporter target.
+	// The half of GeometryDataTransformationBase that builds the design-file elements: units and
+	// level of the active model, and the line strings, shapes, links and nodes that the
+	// transformations hand to the exporter target.
 	public abstract partial class GeometryDataTransformationBase : IDisposable
 	{
 		/// <summary>

@@ -5,9 +5,8 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-    // The half of GeometryPoint2DDataTransformation declared nowhere in the tree: its constructor
-    // (the cell named by the map for the element type, when the attached cell library holds it) and
-    // the node it places.
+    // The half of GeometryPoint2DDataTransformation with its constructor (the cell named by the map
+    // for the element type, when the attached cell library holds it) and the node it places.
     public partial class GeometryPoint2DDataTransformation
     {
         public GeometryPoint2DDataTransformation(IField field, IDictionary fieldAttributes, DataExchangeBase dataExchange)

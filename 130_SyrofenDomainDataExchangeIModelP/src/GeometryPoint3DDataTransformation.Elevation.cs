@@ -4,10 +4,9 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-	// The half of GeometryPoint3DDataTransformation declared nowhere in the tree: the elevation
-	// field the map names for the geometry's element type ("elevationfieldname" and
-	// "elevationalternativetype", Physical by default), read in the geometry's working unit.
-	// Without one, points sit at zero.
+	// GeometryPoint3DDataTransformation's elevation: the field the map names for the geometry's
+	// element type ("elevationfieldname" and "elevationalternativetype", Physical by default), read
+	// in the geometry's working unit. Without one, points sit at zero.
 	partial class GeometryPoint3DDataTransformation
 	{
 		protected virtual void CacheElevationField(IDictionary fieldAttributes)

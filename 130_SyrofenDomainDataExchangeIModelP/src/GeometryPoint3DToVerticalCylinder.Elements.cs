@@ -5,8 +5,8 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-	// The half of GeometryPoint3DToVerticalCylinder declared nowhere in the tree: the fields the
-	// map names for the geometry's node type ("alternativetype", Physical by default, and the field names
+	// The half of GeometryPoint3DToVerticalCylinder with the fields the map names for the
+	// geometry's node type ("alternativetype", Physical by default, and the field names
 	// "topelevationfieldname", "bottomelevationfieldname", "shapetypefieldname",
 	// "diameterfieldname", "lengthfieldname", "widthfieldname") and the upright body between the
 	// node's bottom and top: a cylinder (shape type 0) or a rectangular box.

@@ -3,9 +3,8 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-    // The half of GeometryPolyline3DConduit declared nowhere in the tree: a catalog conduit's shape
-    // and, from the catalog row of the conduit's size, its equivalent diameter, rise, span and side
-    // slopes.
+    // The half of GeometryPolyline3DConduit that reads a catalog conduit's shape and, from the
+    // catalog row of the conduit's size, its equivalent diameter, rise, span and side slopes.
     public partial class GeometryPolyline3DConduit
     {
         protected int GetShapeTypeFromCatalog(int catalogID, int domainElementId)

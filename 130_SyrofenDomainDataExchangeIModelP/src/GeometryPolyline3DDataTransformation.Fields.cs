@@ -5,11 +5,11 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-    // The constructor of GeometryPolyline3DDataTransformation, declared nowhere in the tree: the
-    // link's end nodes from its type's topology, the node elevation field the map names
-    // ("nodeelevationfieldname", "nodeelevationalternativetype"; a node's physical ground elevation
-    // by default) and the link type's diameter field ("linkdiameterfieldname",
-    // "linkdiameteralternativetype", Physical by default), read in the geometry's working unit.
+    // The constructor of GeometryPolyline3DDataTransformation: the link's end nodes from its type's
+    // topology, the node elevation field the map names ("nodeelevationfieldname",
+    // "nodeelevationalternativetype"; a node's physical ground elevation by default) and the link
+    // type's diameter field ("linkdiameterfieldname", "linkdiameteralternativetype", Physical by
+    // default), read in the geometry's working unit.
     public partial class GeometryPolyline3DDataTransformation
     {
         public GeometryPolyline3DDataTransformation(IField field, IDictionary fieldAttributes, DataExchangeBase dataExchange)

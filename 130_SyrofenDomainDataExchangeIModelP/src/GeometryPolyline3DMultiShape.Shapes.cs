@@ -4,9 +4,9 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-    // The half of GeometryPolyline3DMultiShape declared nowhere in the tree: the section drawn at
-    // the link's start (a rectangle of the rise and span, or a trapezoid of the rise, bottom width
-    // and side slopes, its bottom at the invert) swept along the link's path.
+    // The half of GeometryPolyline3DMultiShape that draws the section at the link's start (a
+    // rectangle of the rise and span, or a trapezoid of the rise, bottom width and side slopes, its
+    // bottom at the invert) swept along the link's path.
     public abstract partial class GeometryPolyline3DMultiShape
     {
         protected IntPtr NewShapeWithThicknessPolyline3D(DataTransformationContext context, GeometryPoint[] sourcePoints, CreateShapeDelegate createShape)

@@ -5,10 +5,10 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
     using System;
     using System.IO;
 
-    // The create half of IModelPlugInBase, declared nowhere in the tree: the plug-in context is
-    // read from the file its credential names, the model is opened, its active scenario set to the
-    // one to publish, the exporter (reporting progress to the application) writes each element (business data and graphics) into the
-    // design file through the target, and the first view is fitted to them.
+    // The create half of IModelPlugInBase: the plug-in context is read from the file its credential
+    // names, the model is opened, its active scenario set to the one to publish, the exporter
+    // (reporting progress to the application) writes each element (business data and graphics) into
+    // the design file through the target, and the first view is fitted to them.
     public abstract partial class IModelPlugInBase
     {
         private void PublishImpl(string fileNamePath, string schemaFullPath, int schemaMajorVersion, int schemaMinorVersion, string productName, string productVersion, IExtendedData extendedData)

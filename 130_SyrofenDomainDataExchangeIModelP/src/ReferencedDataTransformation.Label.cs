@@ -2,8 +2,8 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-    // The transform of ReferencedDataTransformation, declared nowhere in the tree: a field that
-    // refers to another element (an end node, a catalog entry) is written as that element's label.
+    // The transform of ReferencedDataTransformation: a field that refers to another element (an end
+    // node, a catalog entry) is written as that element's label.
     public partial class ReferencedDataTransformation
     {
         protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)

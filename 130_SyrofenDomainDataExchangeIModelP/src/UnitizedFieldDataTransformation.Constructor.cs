@@ -3,8 +3,8 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataExchange.IModelPlugIn
 {
-    // The constructor of UnitizedFieldDataTransformation, declared nowhere in the tree: the
-    // data exchange makes each transformation through this signature.
+    // The constructor of UnitizedFieldDataTransformation: the data exchange makes each
+    // transformation through this signature.
     internal partial class UnitizedFieldDataTransformation
     {
         public UnitizedFieldDataTransformation(IField field, IDictionary fieldAttributes, DataExchangeBase dataExchange)

@@ -14,7 +14,7 @@ namespace Syrofen.StormSewer
         EggCxType = 6,
         SemiEllipseCxType = 7,
         // Kinds of a cross section's CrossSectionType that 204's element editor base names (an irregular
-        // channel section, a conduit's (pipe) section, a catalog section); no member above is plainly one, numbered away.
+        // channel section, a conduit's (pipe) section, a catalog section).
         Irregular = 204001, PipeType = 204002, Catalog = 204003,
     }
 }

@@ -15,7 +15,7 @@ namespace Syrofen.StormSewer
         KerbUK = 100,
         GratingUK = 101,
         // No inlet type chosen yet, which the inlet library's editor (InletLibraryElementEditorModel)
-        // shows the curb and grate fields for; numbered away from the stored types.
+        // shows the curb and grate fields for.
         None = -1,
     }
 }

@@ -316,9 +316,8 @@ namespace Syrofen.CivilStorm.Calculations.Tests
 
         /// <summary>
         /// The ids under which the storm engine's result files are looked for and closed (a project's save and close
-        /// close them through these): the scenarios and the conduits flagged as culverts (the other version's culvert
-        /// drainage structures), not the other conduits; the kinds the storm data set lacks (flood plains, network
-        /// volumes, piping systems) give none.
+        /// close them through these): the scenarios and the conduits flagged as culverts, not the other conduits; the
+        /// kinds the storm data set lacks (flood plains, network volumes, piping systems) give none.
         /// </summary>
         [Fact]
         public void TheResultConnectionIDsAreTheScenariosAndTheCulverts()

@@ -4,8 +4,8 @@ using System.Diagnostics;
 namespace Bentley.Collaboration.Logging
 {
     /// <summary>
-    /// The collaboration log, written here because no part declares it (its callers name it
-    /// Bentley.Collaboration.Logging.Logging). Lines go to System.Diagnostics.Trace.
+    /// The collaboration log (its callers name it Bentley.Collaboration.Logging.Logging). Lines go
+    /// to System.Diagnostics.Trace.
     /// </summary>
     public static class Logging
     {

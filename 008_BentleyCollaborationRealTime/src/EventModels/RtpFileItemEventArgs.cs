@@ -4,7 +4,7 @@ namespace Bentley.Collaboration.RealTime.EventModels
 {
     /// <summary>
     /// A file sent or received over a peer-to-peer file connection, and how far its transfer has
-    /// got (written here because no part declares it; the members are those the providers use).
+    /// got (the members are those the providers use).
     /// </summary>
     public class RtpFileItemEventArgs : EventArgs
     {

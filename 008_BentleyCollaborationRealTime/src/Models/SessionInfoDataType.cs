@@ -12,8 +12,7 @@ namespace Bentley.Collaboration.RealTime.Models
         Answer,
         Candidate,
         /// <summary>
-        /// A call notification (RealTimeProvider starts local audio on one; it named it
-        /// MQTTTypes.notification, a type declared nowhere).
+        /// A call notification (RealTimeProvider starts local audio on one).
         /// </summary>
         Notification
     }

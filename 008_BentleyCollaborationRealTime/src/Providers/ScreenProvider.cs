@@ -5,8 +5,7 @@ using Bentley.Collaboration.RealTime.Models;
 namespace Bentley.Collaboration.RealTime.Providers
 {
     /// <summary>
-    /// Lists the screens that can be shared (written here because no part declares it; the
-    /// device manager asks it for the video sources). Resolution is the screen's bounds in pixels,
+    /// Lists the screens that can be shared (the device manager asks it for the video sources). Resolution is the screen's bounds in pixels,
     /// Adjusted the same bounds in device-independent units (96 per inch).
     /// </summary>
     internal class ScreenProvider

@@ -7,9 +7,9 @@ using Syrofen.Framework.Application;
 namespace Syrofen.ArcGIS.ThiessenPolygon.Application
 {
 	/// <summary>
-	/// The Thiessen-polygon dialog (declared nowhere in the tree; written from HThiessenPolygon, which
-	/// opens it): the output feature class name, the node ID field and the buffer percentage round the
-	/// points; OK builds the polygons through its model.
+	/// The Thiessen-polygon dialog, which HThiessenPolygon opens: the output feature class name, the
+	/// node ID field and the buffer percentage round the points; OK builds the polygons through its
+	/// model.
 	/// </summary>
 	public class TPForm : Form
 	{

@@ -15,11 +15,10 @@ using Syrofen.Framework.Application;
 namespace Syrofen.ArcGIS.ThiessenPolygon.Application
 {
 	/// <summary>
-	/// The model behind the Thiessen-polygon dialog (declared nowhere in the tree; written from its
-	/// callers). It computes the Thiessen (Voronoi) cell of every node point gathered by
-	/// CreatePolygonLayer, hands the cells' edges to CreatePolygonLayer in the tab-separated form its
-	/// ImportPoints reads, and lets CreatePolygonLayer build the polygon feature class, clipped to the
-	/// buffered outline of the points.
+	/// The model behind the Thiessen-polygon dialog. It computes the Thiessen (Voronoi) cell of every
+	/// node point gathered by CreatePolygonLayer, hands the cells' edges to CreatePolygonLayer in the
+	/// tab-separated form its ImportPoints reads, and lets CreatePolygonLayer build the polygon feature
+	/// class, clipped to the buffered outline of the points.
 	/// </summary>
 	public class TpFormModel
 	{

@@ -2,9 +2,9 @@ namespace Syrofen.IModel.RemoteSupport.Diagram
 {
     /// <summary>
     /// Cross-section shapes of a channel or conduit as the geometry transformations read them from
-    /// a conduit's shape field and its catalog. Declared nowhere in the tree; the values that the
-    /// transformations give as numbers are kept: -1 unknown, 0 irregular, 1 trapezoidal (cross
-    /// sections and gutters), 19 parabolic and 20 triangular right-angle (gutters).
+    /// a conduit's shape field and its catalog. The values are the numbers the transformations
+    /// give: -1 unknown, 0 irregular, 1 trapezoidal (cross sections and gutters), 19 parabolic and
+    /// 20 triangular right-angle (gutters).
     /// </summary>
     public enum ChannelShapeType
     {

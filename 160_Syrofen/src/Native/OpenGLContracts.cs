@@ -1,4 +1,4 @@
-// The OpenGL device's own contracts and GL enumerations that its files use and no file declares.
+// The OpenGL device's own contracts and GL enumerations that its files use.
 // Enumeration values are the OpenGL constants the native half passes to GL.
 using System;
 using System.Drawing;

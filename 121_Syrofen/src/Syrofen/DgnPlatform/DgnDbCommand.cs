@@ -1,6 +1,6 @@
-// Written for the build: the ECSql command over an open DgnDb that the model builder (177) runs
-// (counts and class rows), declared nowhere in the tree: it prepares its text on a new native
-// statement of the connection's data source and reads it through DgnDbDataReader.
+// The ECSql command over an open DgnDb that the model builder (177) runs (counts and class rows): it
+// prepares its text on a new native statement of the connection's data source and reads it through
+// DgnDbDataReader.
 using System;
 
 namespace Syrofen.DgnPlatform

@@ -1,6 +1,6 @@
-// Written for the build: the connection to an open DgnDb data source on which the model builder (177)
-// runs its ECSql commands and whose state the data reader sets while it fetches, and the parameter
-// type of DgnDbDataParameterList; declared nowhere in the tree (only the members their callers use).
+// The connection to an open DgnDb data source on which the model builder (177) runs its ECSql commands
+// and whose state the data reader sets while it fetches, and the parameter type of
+// DgnDbDataParameterList (only the members their callers use).
 using System;
 using System.Data;
 

@@ -1,5 +1,5 @@
-// Written for the build: the EC class lookups of DgnDbDataSource that the model builder (177) calls
-// and no file holds: a class's properties as columns (name, managed type, unit) and its ECSql name.
+// The EC class lookups of DgnDbDataSource that the model builder (177) calls: a class's properties as
+// columns (name, managed type, unit) and its ECSql name.
 using System.Collections.Generic;
 
 namespace Syrofen.DgnPlatform

@@ -1,6 +1,6 @@
-// Written for the build: the base of the DgnDb element iterators (point, polygon, polyline, text),
-// declared nowhere in the tree. It walks a native entity iterator through Module1's iterator calls,
-// keeps the position, and builds the iterator's field collection once, as each iterator lists it.
+// The base of the DgnDb element iterators (point, polygon, polyline, text). It walks a native entity
+// iterator through Module1's iterator calls, keeps the position, and builds the iterator's field
+// collection once, as each iterator lists it.
 using System;
 using Syrofen.Support.Cad;
 using Syrofen.Support.Support;

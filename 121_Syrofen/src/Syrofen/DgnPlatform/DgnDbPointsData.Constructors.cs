@@ -1,5 +1,5 @@
-// Written for the build: the constructors of DgnDbPointsData, which its callers use and no file
-// holds. A part given by its two end points holds those two points; a native part copies its points.
+// The constructors of DgnDbPointsData, which its callers use. A part given by its two end points
+// holds those two points; a native part copies its points.
 using System.Collections.Generic;
 using Syrofen.Support.Support;
 

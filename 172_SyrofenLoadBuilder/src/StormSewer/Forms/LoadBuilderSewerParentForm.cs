@@ -11,9 +11,9 @@ using Syrofen.Support.Support;
 namespace Syrofen.LoadBuilder.StormSewer.Forms
 {
 	/// <summary>
-	/// The sewer load builder's window (written from 204's OpenLoadBuilderAction, its caller): the
-	/// sewer load build list on the parent form model's list view model; the load builds are saved
-	/// with the project when the window closes.
+	/// The sewer load builder's window, which 204's OpenLoadBuilderAction opens: the sewer load
+	/// build list on the parent form model's list view model; the load builds are saved with the
+	/// project when the window closes.
 	/// </summary>
 	public class LoadBuilderSewerParentForm : SyrofenForm
 	{

@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 					case HmiProductBeta.Sediment:
 					case HmiProductBeta.PipeNet:
 					case HmiProductBeta.HydroGEMS:			
-					// The storm-sewer products here (HmiProduct.StormCAD, and Melrevik, which 204's storm product description names); the three above name no product here and are numbered away in 059.
+					// The storm-sewer products here (HmiProduct.StormCAD, and Melrevik, which 204's storm product description names); the three above name no product here.
 					case HmiProductBeta.StormCAD:
 					case HmiProductBeta.Melrevik:
 						return DomainDataSet.DomainDataSetType().DomainElementType(elementTypeID).SupportsAlternativeType(alternativeType, true);

@@ -1,4 +1,4 @@
-// The rest of the GCS name converter (declared nowhere in the part): datum names of the coordinate-system
+// The GCS name converter's datum, unit and parameter-type names: datum names of the coordinate-system
 // library are the authority-independent datum identifiers' own names (WGS84, NAD27, NAD83, ...); units and
 // parameter types have no independent names here (like the lookups beside them), and the library's WGS84
 // geographic system is LL84.
