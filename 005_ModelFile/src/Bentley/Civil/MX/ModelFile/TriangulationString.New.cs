@@ -12,7 +12,7 @@ namespace Bentley.Civil.MX.ModelFile
         internal override unsafe StringTableRecord* CreateNew()
         {
             MXTriangleString* triangleString = (MXTriangleString*)@new(124u);
-            return triangleString == null ? null : (StringTableRecord*)triangleString->Construct();
+            return triangleString == null ? null : triangleString->Construct();
         }
     }
 }
