@@ -208,9 +208,9 @@ internal static unsafe class Module1
 	internal static void cs_GCRIsetDescription(BaseGCS* gcs, sbyte* value) { NativeGcs.Of(gcs).Set("Description", NativeText.Read(value)); }
 	internal static sbyte* cs_GCRIgetProjection(BaseGCS* gcs) { return NativeGcs.Of(gcs).Text("Projection"); }
 	internal static int cs_GCRIgetProjectionCode(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("ProjectionCode"); }
-	internal static void cs_GCRIsetProjectionCode(BaseGCS* gcs, BaseGCS.ProjectionCodeValue value) { NativeGcs.Of(gcs).Set("ProjectionCode", (double)(int)value); }
+	internal static void cs_GCRIsetProjectionCode(BaseGCS* gcs, BaseGCS.ProjectionCodeValue value) { NativeGcs.Of(gcs).Set("ProjectionCode", (int)value); }
 	internal static int cs_GCRIgetUnitCode(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("UnitCode"); }
-	internal static void cs_GCRIsetUnitCode(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("UnitCode", (double)value); }
+	internal static void cs_GCRIsetUnitCode(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("UnitCode", value); }
 	internal static sbyte* cs_GCRIgetGroup(BaseGCS* gcs) { return NativeGcs.Of(gcs).Text("Group"); }
 	internal static void cs_GCRIsetGroup(BaseGCS* gcs, sbyte* value) { NativeGcs.Of(gcs).Set("Group", NativeText.Read(value)); }
 	internal static sbyte* cs_GCRIgetLocation(BaseGCS* gcs) { return NativeGcs.Of(gcs).Text("Location"); }
@@ -220,15 +220,15 @@ internal static unsafe class Module1
 	internal static sbyte* cs_GCRIgetDatumName(BaseGCS* gcs) { return NativeGcs.Of(gcs).Text("DatumName"); }
 	internal static int cs_GCRIgetDatumConvertMethod(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("DatumConvertMethod"); }
 	internal static int cs_GCRIgetDatumCode(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("DatumCode"); }
-	internal static void cs_GCRIsetDatumCode(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("DatumCode", (double)value); }
+	internal static void cs_GCRIsetDatumCode(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("DatumCode", value); }
 	internal static sbyte* cs_GCRIgetDatumDescription(BaseGCS* gcs) { return NativeGcs.Of(gcs).Text("DatumDescription"); }
 	internal static double cs_GCRIgetDatumScale(BaseGCS* gcs) { return NativeGcs.Of(gcs).Number("DatumScale"); }
 	internal static sbyte* cs_GCRIgetVerticalDatumName(BaseGCS* gcs) { return NativeGcs.Of(gcs).Text("VerticalDatumName"); }
 	internal static int cs_GCRIgetVerticalDatumCode(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("VerticalDatumCode"); }
-	internal static void cs_GCRIsetVerticalDatumCode(BaseGCS* gcs, VertDatumCode value) { NativeGcs.Of(gcs).Set("VerticalDatumCode", (double)(int)value); }
+	internal static void cs_GCRIsetVerticalDatumCode(BaseGCS* gcs, VertDatumCode value) { NativeGcs.Of(gcs).Set("VerticalDatumCode", (int)value); }
 	internal static sbyte* cs_GCRIgetEllipsoidName(BaseGCS* gcs) { return NativeGcs.Of(gcs).Text("EllipsoidName"); }
 	internal static int cs_GCRIgetEllipsoidCode(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("EllipsoidCode"); }
-	internal static void cs_GCRIsetEllipsoidCode(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("EllipsoidCode", (double)value); }
+	internal static void cs_GCRIsetEllipsoidCode(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("EllipsoidCode", value); }
 	internal static sbyte* cs_GCRIgetEllipsoidDescription(BaseGCS* gcs) { return NativeGcs.Of(gcs).Text("EllipsoidDescription"); }
 	internal static double cs_GCRIgetOriginLatitude(BaseGCS* gcs) { return NativeGcs.Of(gcs).Number("OriginLatitude"); }
 	internal static void cs_GCRIsetOriginLatitude(BaseGCS* gcs, double value) { NativeGcs.Of(gcs).Set("OriginLatitude", value); }
@@ -274,13 +274,13 @@ internal static unsafe class Module1
 	internal static double cs_GCRIgetElevationAboveGeoid(BaseGCS* gcs) { return NativeGcs.Of(gcs).Number("ElevationAboveGeoid"); }
 	internal static void cs_GCRIsetElevationAboveGeoid(BaseGCS* gcs, double value) { NativeGcs.Of(gcs).Set("ElevationAboveGeoid", value); }
 	internal static int cs_GCRIgetUTMZone(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("UTMZone"); }
-	internal static void cs_GCRIsetUTMZone(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("UTMZone", (double)value); }
+	internal static void cs_GCRIsetUTMZone(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("UTMZone", value); }
 	internal static int cs_GCRIgetHemisphere(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("Hemisphere"); }
-	internal static void cs_GCRIsetHemisphere(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("Hemisphere", (double)value); }
+	internal static void cs_GCRIsetHemisphere(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("Hemisphere", value); }
 	internal static int cs_GCRIgetQuadrant(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("Quadrant"); }
-	internal static void cs_GCRIsetQuadrant(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("Quadrant", (double)value); }
+	internal static void cs_GCRIsetQuadrant(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("Quadrant", value); }
 	internal static int cs_GCRIgetDanishSys34Region(BaseGCS* gcs) { return (int)NativeGcs.Of(gcs).Number("DanishSys34Region"); }
-	internal static void cs_GCRIsetDanishSys34Region(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("DanishSys34Region", (double)value); }
+	internal static void cs_GCRIsetDanishSys34Region(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("DanishSys34Region", value); }
 	internal static double cs_GCRIgetPoint1Longitude(BaseGCS* gcs) { return NativeGcs.Of(gcs).Number("Point1Longitude"); }
 	internal static void cs_GCRIsetPoint1Longitude(BaseGCS* gcs, double value) { NativeGcs.Of(gcs).Set("Point1Longitude", value); }
 	internal static double cs_GCRIgetPoint1Latitude(BaseGCS* gcs) { return NativeGcs.Of(gcs).Number("Point1Latitude"); }
@@ -307,7 +307,7 @@ internal static unsafe class Module1
 	internal static void cs_GCRIsetCanEdit(BaseGCS* gcs, bool value) { NativeGcs.Of(gcs).Set("CanEdit", value); }
 	internal static bool cs_GCRIgetIsNAD27(BaseGCS* gcs) { return NativeGcs.Of(gcs).Flag("IsNAD27"); }
 	internal static bool cs_GCRIgetIsNAD83(BaseGCS* gcs) { return NativeGcs.Of(gcs).Flag("IsNAD83"); }
-	internal static void cs_GCRIsetLocalTransformer(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("LocalTransformer", (double)value); }
+	internal static void cs_GCRIsetLocalTransformer(BaseGCS* gcs, int value) { NativeGcs.Of(gcs).Set("LocalTransformer", value); }
 	internal static int cs_GCRidefinitionComplete(BaseGCS* gcs) { return NativeGcs.Of(gcs).DefinitionComplete(); }
 	internal static bool cs_GCRIisEquivalent(BaseGCS* gcs, BaseGCS* other) { return NativeGcs.Of(gcs).IsEquivalent(NativeGcs.Of(other)); }
 	internal static bool cs_GCRidatumsEquivalent(BaseGCS* gcs, BaseGCS* other) { return NativeGcs.Of(gcs).HasEquivalentDatum(NativeGcs.Of(other)); }
@@ -352,7 +352,7 @@ internal static unsafe class Module1
 	internal static void cs_GCRIsetLocalTransformer(BaseGCS* gcs, LocalTransformer* transformer)
 	{
 		NativeGcs state = NativeGcs.Of(gcs);
-		state.Transformer = null == transformer ? (LocalTransformer?)null : *transformer;
+		state.Transformer = null == transformer ? null : *transformer;
 		if (null != transformer)
 			System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)transformer);
 	}
