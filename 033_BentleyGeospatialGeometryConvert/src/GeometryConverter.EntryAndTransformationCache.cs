@@ -146,7 +146,7 @@ namespace Bentley.Geospatial.GeometryConvert
                 double x = a * Math.Cos (angle);
                 double y = b * Math.Sin (angle);
                 IOgcPoint point = new ECPointValue (null, null, -1);
-                point.SpatialReference = ((IOgcGeometry) ogcArc).SpatialReference;
+                point.SpatialReference = ogcArc.SpatialReference;
                 point.X = ogcArc.Center.X + x * cosRotation - y * sinRotation;
                 point.Y = ogcArc.Center.Y + x * sinRotation + y * cosRotation;
                 point.Z = ogcArc.Center.Z;
