@@ -431,9 +431,9 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     if (type != null)
                     {
                         parameter.SetParameterType(type);
-                        if (((IOgcQuantityType)type).GetUnitType() == IOgcUnit.OgcUnitType.Linear)
+                        if (type.GetUnitType() == IOgcUnit.OgcUnitType.Linear)
                             parameter.SetUnit(linearUnit);
-                        else if (((IOgcQuantityType)type).GetUnitType() == IOgcUnit.OgcUnitType.Angular)
+                        else if (type.GetUnitType() == IOgcUnit.OgcUnitType.Angular)
                             parameter.SetUnit(geographic.GetAngularUnit());
                     }
                 }
