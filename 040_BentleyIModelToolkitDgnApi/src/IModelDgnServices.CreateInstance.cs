@@ -54,7 +54,7 @@ namespace Bentley.IModelToolkit.DgnApi
                 }
                 schemaName = schema.Name;
 
-                IECInstance instance = (IECInstance)new ECInstanceXmlStringReader(schema, instanceXml).Deserialize();
+                IECInstance instance = new ECInstanceXmlStringReader(schema, instanceXml).Deserialize();
 
                 // The graphics are the host's element descriptor: the host writes it with the
                 // instance's attributes into its active design file.
