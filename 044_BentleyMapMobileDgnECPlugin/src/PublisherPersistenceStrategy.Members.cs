@@ -116,7 +116,7 @@ namespace Bentley.Map.Mobile.DgnECPlugin
                 IECClass sourceClass = source == null ? null : source.GetClass(customAttribute.Name);
                 if (sourceClass != null)
                 {
-                    schema.AddClass(ECClassCopier.Copy(sourceClass, (Bentley.Collections.IExtendedParameters)null));
+                    schema.AddClass(ECClassCopier.Copy(sourceClass, null));
                     continue;
                 }
                 ECClass attributeClass = new ECClass(customAttribute.Name) { IsCustomAttribute = true, IsDomainClass = false };
