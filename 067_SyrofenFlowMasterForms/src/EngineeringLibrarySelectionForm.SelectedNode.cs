@@ -45,7 +45,7 @@ namespace Syrofen.FlowMaster.Forms
 					fieldName = StandardEngineeringLibraryFieldName.HmiMaterialLibraryManningsCoefficient;
 					break;
 			}
-			m_BindingFieldDefinitionBase.Value = GetEngineeringLibrary(aselectedNode).ModelingElementField(fieldName).GetValue(((IModelingElement)reference).Id);
+			m_BindingFieldDefinitionBase.Value = GetEngineeringLibrary(aselectedNode).ModelingElementField(fieldName).GetValue(reference.Id);
 		}
 	}
 }

@@ -288,7 +288,7 @@ namespace Syrofen.FlowMaster.Adapting
 
 		public string GetRowLabelAt(int aindex)
 		{
-			return ((IEditLabeled)Manager.Element(ElementIdAt(aindex))).Label;
+			return Manager.Element(ElementIdAt(aindex)).Label;
 		}
 
 		#endregion

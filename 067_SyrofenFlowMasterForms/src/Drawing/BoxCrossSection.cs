@@ -144,7 +144,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
     BoxWorksheetElement BoxWorksheetElement
     {
-      get { return (BoxWorksheetElement) BoxElementEditorModel.CurrentElement; }
+      get { return BoxElementEditorModel.CurrentElement; }
     }
   }
 }

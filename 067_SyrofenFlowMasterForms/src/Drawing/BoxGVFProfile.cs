@@ -22,7 +22,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		BoxElementEditorModel BoxElementEditorModel => (BoxElementEditorModel)ElementEditorModel;
 
-		BoxWorksheetElement BoxWorksheetElement => (BoxWorksheetElement)BoxElementEditorModel.CurrentElement;
+		BoxWorksheetElement BoxWorksheetElement => BoxElementEditorModel.CurrentElement;
 
 		public override void InitializeValues()
 		{

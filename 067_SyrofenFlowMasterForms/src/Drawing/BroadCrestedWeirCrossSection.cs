@@ -202,7 +202,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		BroadCrestedWeirWorksheetElement BroadCrestedWeirWorksheetElement
 		{
-			get { return (BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement; }
+			get { return BroadCrestedWeirElementEditorModel.CurrentElement; }
 		}
 		#endregion
     }

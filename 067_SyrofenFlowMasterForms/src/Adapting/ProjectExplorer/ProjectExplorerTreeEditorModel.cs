@@ -185,7 +185,7 @@ namespace Syrofen.FlowMaster.Adapting.ProjectExplorer
 				WorksheetElementManager manager = (WorksheetElementManager)dataSet.SupportElementManager((int)entry.Value);
 				foreach (int id in manager.ElementIDs())
 				{
-					if (Convert.ToInt32(((IField)manager.ParentFolderIDField).GetValue(id)) == parent.ElementId)
+					if (Convert.ToInt32(manager.ParentFolderIDField.GetValue(id)) == parent.ElementId)
 						children.Add(new ProjectExplorerTreeNodeModel((ProjectExplorerTreeNodeType)entry.Key, id, parent));
 				}
 			}
