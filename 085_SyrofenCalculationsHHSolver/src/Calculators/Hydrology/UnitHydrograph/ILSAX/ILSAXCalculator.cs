@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.ILS
             IFixedStepRainfallCurve intensity = Domain.Library.Rainfall.RainfallCurveLibrary.TranslateCurveToIntensity(rainfall);
 
             SoilTypeCalculatorBase soil = ilsax.PerviousCoverDefinitionType == ILSAXPerviousCoverDefinitionTypeEnum.UserDefined
-                ? (SoilTypeCalculatorBase)new UserDefinedSoilTypeCalculator()
+                ? new UserDefinedSoilTypeCalculator()
                 : new StandardSoilTypeCalculator();
             ILSAXHortonLossResults horton = soil.Compute(new ILSAXInfiltrationComputeArguments(0, ilsax.SoilType,
                 ilsax.MoistureCondition, ilsax.UserDefinedPerviousCover));
