@@ -158,7 +158,7 @@ namespace Syrofen.Dynamic.DataExchange.Garvivik.SWMM5
 		{
 			IDomainElementManager manager = dataSet.DomainElementManager((int)type);
 			int id = manager.Add();
-			((IEditLabeled)manager.Element(id)).Label = label;
+			manager.Element(id).Label = label;
 			Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
 			return id;
 		}
