@@ -246,27 +246,27 @@ namespace Syrofen.DgnPlatform
 
         internal static object ReadBoolResult(NativeSqlStatement* statement, int index)
         {
-            return ECSqlAccessor.GetIsNullable(statement, index) ? null : (object)ECSqlAccessor.GetIsBoolean(statement, index);
+            return ECSqlAccessor.GetIsNullable(statement, index) ? null : ECSqlAccessor.GetIsBoolean(statement, index);
         }
 
         internal static object ReadIntResult(NativeSqlStatement* statement, int index)
         {
-            return ECSqlAccessor.GetIsNullable(statement, index) ? null : (object)ECSqlAccessor.GetInt(statement, index);
+            return ECSqlAccessor.GetIsNullable(statement, index) ? null : ECSqlAccessor.GetInt(statement, index);
         }
 
         internal static object ReadLongResult(NativeSqlStatement* statement, int index)
         {
-            return ECSqlAccessor.GetIsNullable(statement, index) ? null : (object)ECSqlAccessor.GetLong(statement, index);
+            return ECSqlAccessor.GetIsNullable(statement, index) ? null : ECSqlAccessor.GetLong(statement, index);
         }
 
         internal static object ReadUlongResult(NativeSqlStatement* statement, int index)
         {
-            return ECSqlAccessor.GetIsNullable(statement, index) ? null : (object)ECSqlAccessor.GetULong(statement, index);
+            return ECSqlAccessor.GetIsNullable(statement, index) ? null : ECSqlAccessor.GetULong(statement, index);
         }
 
         internal static object ReadDoubleResult(NativeSqlStatement* statement, int index)
         {
-            return ECSqlAccessor.GetIsNullable(statement, index) ? null : (object)ECSqlAccessor.GetDouble(statement, index);
+            return ECSqlAccessor.GetIsNullable(statement, index) ? null : ECSqlAccessor.GetDouble(statement, index);
         }
     }
 }
