@@ -13,7 +13,7 @@ namespace Syrofen.Domain.DataExchange{
 				return m_defaultValue;
 			}
 			int assignedID=m_importer.GetAssignedIDForSourceID(Convert.ToInt32(sourceValue));
-			return assignedID==0 ? m_defaultValue : (object)assignedID;
+			return assignedID==0 ? m_defaultValue : assignedID;
 		}
 	}
 

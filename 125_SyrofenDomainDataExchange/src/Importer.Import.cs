@@ -74,7 +74,7 @@ namespace Syrofen.Domain.DataExchange {
 			for( int i = 0; i < engineTypes.Count; i++ ){
 				IDictionary managerAttributes = new Hashtable();
 				managerAttributes["type"] = engineTypes[i].Name;
-				IListManager calculationOptionsManager = (IListManager)DomainDataSet.ScenarioManager.CalculationOptionsManager( engineTypes[i].Name );
+				IListManager calculationOptionsManager = DomainDataSet.ScenarioManager.CalculationOptionsManager(engineTypes[i].Name);
 				HmIDCollection optionsIDs = ImporterDataSource.ModelingElementIDs( ModelingElementType.CalculationOptions, engineTypes[i].Id );
 				for( int n = 0; optionsIDs != null && n < optionsIDs.Count; n++ )
 					ImportModelingElement( "calculationoptionsmanager", managerAttributes, optionsIDs[n], calculationOptionsManager, 0 );
