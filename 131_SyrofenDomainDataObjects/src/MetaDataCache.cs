@@ -789,34 +789,34 @@ namespace Syrofen.Domain.DataObjects
                 columnFieldTypeID.AutoIncrement = true;
                 columnFieldTypeID.AutoIncrementSeed = 1;
                 columnFieldTypeID.AllowDBNull = false;
-                columnFieldDataType.DefaultValue = (int)0;
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnIsStandardType.DefaultValue = (bool)false;
-                columnCategory.DefaultValue = (string)"";
-                columnType.DefaultValue = (string)"";
-                columnStorageUnit.DefaultValue = (int)0;
-                columnTextLength.DefaultValue = (int)0;
-                columnReferencedElementType.DefaultValue = (string)"";
-                columnReferencedTypeId.DefaultValue = (int)0;
-                columnReferencedDataSetTypeId.DefaultValue = (int)0;
-                columnReferenceCardinality.DefaultValue = (int)0;
-                columnDefaultValue.DefaultValue = (string)"";
-                columnEnumeratedTypeMemberParentID.DefaultValue = (int)0;
-                columnCollectionFieldTypeID.DefaultValue = (int)0;
-                columnIsSerializedAsBinary.DefaultValue = (bool)false;
-                columnIsSharedEnumeratedMember.DefaultValue = (bool)false;
-                columnNumericalRangeMinValue.DefaultValue = (double)0D;
-                columnNumericalRangeMaxValue.DefaultValue = (double)0D;
-                columnOrderIndex.DefaultValue = (int)0;
-                columnIsReadOnly.DefaultValue = (bool)false;
-                columnProductFiltering.DefaultValue = (string)"";
-                columnNumericalEngineTypeFiltering.DefaultValue = (string)"";
-                columnActionFactoryClassMethod.DefaultValue = (string)"";
-                columnAssociatedElementTypes.DefaultValue = (string)"";
-                columnBlankIfReadOnly.DefaultValue = (bool)false;
-                columnRefreshDependentsOnChange.DefaultValue = (bool)false;
-                columnHideInPrototypes.DefaultValue = (bool)false;
+                columnFieldDataType.DefaultValue = 0;
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnIsStandardType.DefaultValue = false;
+                columnCategory.DefaultValue = "";
+                columnType.DefaultValue = "";
+                columnStorageUnit.DefaultValue = 0;
+                columnTextLength.DefaultValue = 0;
+                columnReferencedElementType.DefaultValue = "";
+                columnReferencedTypeId.DefaultValue = 0;
+                columnReferencedDataSetTypeId.DefaultValue = 0;
+                columnReferenceCardinality.DefaultValue = 0;
+                columnDefaultValue.DefaultValue = "";
+                columnEnumeratedTypeMemberParentID.DefaultValue = 0;
+                columnCollectionFieldTypeID.DefaultValue = 0;
+                columnIsSerializedAsBinary.DefaultValue = false;
+                columnIsSharedEnumeratedMember.DefaultValue = false;
+                columnNumericalRangeMinValue.DefaultValue = 0D;
+                columnNumericalRangeMaxValue.DefaultValue = 0D;
+                columnOrderIndex.DefaultValue = 0;
+                columnIsReadOnly.DefaultValue = false;
+                columnProductFiltering.DefaultValue = "";
+                columnNumericalEngineTypeFiltering.DefaultValue = "";
+                columnActionFactoryClassMethod.DefaultValue = "";
+                columnAssociatedElementTypes.DefaultValue = "";
+                columnBlankIfReadOnly.DefaultValue = false;
+                columnRefreshDependentsOnChange.DefaultValue = false;
+                columnHideInPrototypes.DefaultValue = false;
             }
 
             public FieldTypeRow NewFieldTypeRow()
@@ -1004,14 +1004,14 @@ namespace Syrofen.Domain.DataObjects
                 columnEnumeratedTypeMemberID.AutoIncrement = true;
                 columnEnumeratedTypeMemberID.AutoIncrementSeed = 1;
                 columnEnumeratedTypeMemberID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnFieldTypeID.DefaultValue = (int)0;
-                columnMemberValue.DefaultValue = (int)0;
-                columnIsStandardType.DefaultValue = (bool)false;
-                columnProductFiltering.DefaultValue = (string)"";
-                columnNumericalEngineTypeFiltering.DefaultValue = (string)"";
+                columnName.DefaultValue = "";
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnFieldTypeID.DefaultValue = 0;
+                columnMemberValue.DefaultValue = 0;
+                columnIsStandardType.DefaultValue = false;
+                columnProductFiltering.DefaultValue = "";
+                columnNumericalEngineTypeFiltering.DefaultValue = "";
             }
 
             public EnumeratedTypeMemberRow NewEnumeratedTypeMemberRow()
@@ -1175,13 +1175,13 @@ namespace Syrofen.Domain.DataObjects
                 columnAlternativeTypeID.AutoIncrement = true;
                 columnAlternativeTypeID.AutoIncrementSeed = 1;
                 columnAlternativeTypeID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnIsStandardType.DefaultValue = (bool)false;
-                columnProductFiltering.DefaultValue = (string)"";
-                columnOrderIndex.DefaultValue = (int)0;
-                columnHideInUserInterface.DefaultValue = (bool)false;
+                columnName.DefaultValue = "";
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnIsStandardType.DefaultValue = false;
+                columnProductFiltering.DefaultValue = "";
+                columnOrderIndex.DefaultValue = 0;
+                columnHideInUserInterface.DefaultValue = false;
             }
 
             public AlternativeTypeRow NewAlternativeTypeRow()
@@ -1369,14 +1369,14 @@ namespace Syrofen.Domain.DataObjects
                 columnDomainElementTypeID.AutoIncrement = true;
                 columnDomainElementTypeID.AutoIncrementSeed = 1;
                 columnDomainElementTypeID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
-                columnDomainElementShapeType.DefaultValue = (string)"";
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnIsStandardType.DefaultValue = (bool)false;
-                columnParentID.DefaultValue = (int)0;
-                columnProductFiltering.DefaultValue = (string)"";
-                columnOrderIndex.DefaultValue = (int)0;
+                columnName.DefaultValue = "";
+                columnDomainElementShapeType.DefaultValue = "";
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnIsStandardType.DefaultValue = false;
+                columnParentID.DefaultValue = 0;
+                columnProductFiltering.DefaultValue = "";
+                columnOrderIndex.DefaultValue = 0;
             }
 
             public DomainElementTypeRow NewDomainElementTypeRow()
@@ -1544,12 +1544,12 @@ namespace Syrofen.Domain.DataObjects
                 columnSupportElementTypeID.AutoIncrement = true;
                 columnSupportElementTypeID.AutoIncrementSeed = 1;
                 columnSupportElementTypeID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnIsStandardType.DefaultValue = (bool)false;
-                columnProductFiltering.DefaultValue = (string)"";
-                columnActionFactoryClassMethod.DefaultValue = (string)"";
+                columnName.DefaultValue = "";
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnIsStandardType.DefaultValue = false;
+                columnProductFiltering.DefaultValue = "";
+                columnActionFactoryClassMethod.DefaultValue = "";
             }
 
             public SupportElementTypeRow NewSupportElementTypeRow()
@@ -1726,13 +1726,13 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnProductFiltering);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnNumericalEngineTypeID }, true));
                 columnNumericalEngineTypeID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnIsStandardType.DefaultValue = (bool)false;
-                columnCalculationClassName.DefaultValue = (string)"";
-                columnCalculationAssemblyName.DefaultValue = (string)"";
-                columnProductFiltering.DefaultValue = (string)"";
+                columnName.DefaultValue = "";
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnIsStandardType.DefaultValue = false;
+                columnCalculationClassName.DefaultValue = "";
+                columnCalculationAssemblyName.DefaultValue = "";
+                columnProductFiltering.DefaultValue = "";
             }
 
             public NumericalEngineTypeRow NewNumericalEngineTypeRow()
@@ -1880,10 +1880,10 @@ namespace Syrofen.Domain.DataObjects
                 columnResultRecordTypeID.AutoIncrement = true;
                 columnResultRecordTypeID.AutoIncrementSeed = 1;
                 columnResultRecordTypeID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnIsStandardType.DefaultValue = (bool)false;
+                columnName.DefaultValue = "";
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnIsStandardType.DefaultValue = false;
             }
 
             public ResultRecordTypeRow NewResultRecordTypeRow()
@@ -2031,10 +2031,10 @@ namespace Syrofen.Domain.DataObjects
                 columnNumericFormatterID.AutoIncrement = true;
                 columnNumericFormatterID.AutoIncrementSeed = 1;
                 columnNumericFormatterID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnIsStandardType.DefaultValue = (bool)false;
+                columnName.DefaultValue = "";
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnIsStandardType.DefaultValue = false;
             }
 
             public NumericFormatterRow NewNumericFormatterRow()
@@ -2189,12 +2189,12 @@ namespace Syrofen.Domain.DataObjects
                 columnStoredQueryID.AutoIncrement = true;
                 columnStoredQueryID.AutoIncrementSeed = 1;
                 columnStoredQueryID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
-                columnLabel.DefaultValue = (string)"";
-                columnNotes.DefaultValue = (string)"";
-                columnQueryText.DefaultValue = (string)"";
-                columnQueryType.DefaultValue = (int)0;
-                columnIsStandardType.DefaultValue = (bool)false;
+                columnName.DefaultValue = "";
+                columnLabel.DefaultValue = "";
+                columnNotes.DefaultValue = "";
+                columnQueryText.DefaultValue = "";
+                columnQueryType.DefaultValue = 0;
+                columnIsStandardType.DefaultValue = false;
             }
 
             public StoredQueryRow NewStoredQueryRow()
@@ -2311,7 +2311,7 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnIsStandardType);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnName }, true));
                 columnName.AllowDBNull = false;
-                columnIsStandardType.DefaultValue = (bool)false;
+                columnIsStandardType.DefaultValue = false;
             }
 
             public ProductRow NewProductRow()
@@ -2428,7 +2428,7 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnValue);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnName }, true));
                 columnName.AllowDBNull = false;
-                columnValue.DefaultValue = (string)"";
+                columnValue.DefaultValue = "";
             }
 
             public SchemaPropertiesRow NewSchemaPropertiesRow()
@@ -2575,11 +2575,11 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnShowInComputeCenter);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnModelingElementType, columnElementTypeID, columnName }, true));
                 Constraints.Add(new UniqueConstraint("Constraint2", new DataColumn[] { columnFieldTypeID }, false));
-                columnFieldTypeID.DefaultValue = (int)0;
+                columnFieldTypeID.DefaultValue = 0;
                 columnModelingElementType.AllowDBNull = false;
                 columnElementTypeID.AllowDBNull = false;
                 columnName.AllowDBNull = false;
-                columnShowInComputeCenter.DefaultValue = (bool)false;
+                columnShowInComputeCenter.DefaultValue = false;
             }
 
             public ModelingElementFieldTypeRow NewModelingElementFieldTypeRow()
@@ -2706,7 +2706,7 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnName);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnAlternativeTypeID, columnName }, true));
                 Constraints.Add(new UniqueConstraint("Constraint2", new DataColumn[] { columnFieldTypeID }, false));
-                columnFieldTypeID.DefaultValue = (int)0;
+                columnFieldTypeID.DefaultValue = 0;
                 columnAlternativeTypeID.AllowDBNull = false;
                 columnName.AllowDBNull = false;
             }
@@ -2835,7 +2835,7 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnName);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnAlternativeTypeID, columnName }, true));
                 Constraints.Add(new UniqueConstraint("Constraint2", new DataColumn[] { columnFieldTypeID }, false));
-                columnFieldTypeID.DefaultValue = (int)0;
+                columnFieldTypeID.DefaultValue = 0;
                 columnAlternativeTypeID.AllowDBNull = false;
                 columnName.AllowDBNull = false;
             }
@@ -2964,7 +2964,7 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnName);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnSupportElementTypeID, columnName }, true));
                 Constraints.Add(new UniqueConstraint("Constraint2", new DataColumn[] { columnFieldTypeID }, false));
-                columnFieldTypeID.DefaultValue = (int)0;
+                columnFieldTypeID.DefaultValue = 0;
                 columnSupportElementTypeID.AllowDBNull = false;
                 columnName.AllowDBNull = false;
             }
@@ -3083,7 +3083,7 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnName);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnCollectionFieldTypeID }, true));
                 columnCollectionFieldTypeID.AllowDBNull = false;
-                columnName.DefaultValue = (string)"";
+                columnName.DefaultValue = "";
             }
 
             public CollectionFieldTypeRow NewCollectionFieldTypeRow()
@@ -3200,7 +3200,7 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnName);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnName }, true));
                 Constraints.Add(new UniqueConstraint("Constraint2", new DataColumn[] { columnFieldTypeID }, false));
-                columnFieldTypeID.DefaultValue = (int)0;
+                columnFieldTypeID.DefaultValue = 0;
                 columnName.AllowDBNull = false;
             }
 
@@ -3358,12 +3358,12 @@ namespace Syrofen.Domain.DataObjects
                 Columns.Add(columnExpressionType);
                 Constraints.Add(new UniqueConstraint("Constraint1", new DataColumn[] { columnResultRecordTypeID, columnName }, true));
                 Constraints.Add(new UniqueConstraint("Constraint2", new DataColumn[] { columnResultFieldTypeID }, false));
-                columnResultFieldTypeID.DefaultValue = (int)0;
+                columnResultFieldTypeID.DefaultValue = 0;
                 columnResultRecordTypeID.AllowDBNull = false;
                 columnName.AllowDBNull = false;
-                columnIsTimeVariant.DefaultValue = (bool)false;
-                columnExpression.DefaultValue = (string)"";
-                columnExpressionType.DefaultValue = (int)0;
+                columnIsTimeVariant.DefaultValue = false;
+                columnExpression.DefaultValue = "";
+                columnExpressionType.DefaultValue = 0;
             }
 
             public ResultRecordFieldTypeRow NewResultRecordFieldTypeRow()

@@ -91,7 +91,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
         public static object ExecuteNullableScalar(SQLiteCommand command)
         {
-            return ExecuteNullableScalar(command, (object)null);
+            return ExecuteNullableScalar(command, null);
         }
 
         /// <summary>
