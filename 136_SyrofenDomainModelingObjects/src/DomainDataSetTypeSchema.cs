@@ -208,7 +208,7 @@ namespace Syrofen.Domain.ModelingObjects
 			else if (owner is IAlternativeType)
 			{
 				fieldType = isSystem
-					? (IFieldType)((IAlternativeType)owner).AddSystemRecordFieldType(parts[first], dataType)
+					? ((IAlternativeType)owner).AddSystemRecordFieldType(parts[first], dataType)
 					: ((IAlternativeType)owner).AddFieldType(parts[first], dataType);
 			}
 			else if (owner is IResultRecordType)
@@ -283,7 +283,7 @@ namespace Syrofen.Domain.ModelingObjects
 				{
 					string name = option.Substring("ref=".Length);
 					fieldType.SetReferenceElementType(domainDataSetType.DomainElementTypeExists(name)
-						? (IElementType)domainDataSetType.DomainElementType(name)
+						? domainDataSetType.DomainElementType(name)
 						: domainDataSetType.SupportElementType(name));
 				}
 				else if (option.StartsWith("engines="))
@@ -344,7 +344,7 @@ namespace Syrofen.Domain.ModelingObjects
 					return null;
 				case FieldDataType.DateTime:
 					// A date has none unless the table gives one (217's performance study reads its dates unguarded).
-					return value == null ? null : (object)DateTime.Parse(value, CultureInfo.InvariantCulture);
+					return value == null ? null : DateTime.Parse(value, CultureInfo.InvariantCulture);
 				default:
 					return value == null ? string.Empty : value;
 			}

@@ -36,7 +36,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 		public override void SetName(string newName)
 		{
-			((ITypeDataBroker)SupportElementFieldTypeDataBroker).SetName(Id, newName);
+			SupportElementFieldTypeDataBroker.SetName(Id, newName);
 		}
 
 		#region FieldTypeBase Members
