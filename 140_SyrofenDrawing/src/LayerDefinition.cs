@@ -1360,7 +1360,7 @@ namespace Syrofen.Drawing
 			m_zoomDependentVisibilityData.Read(astream, aiVersion);
 
 			m_tableModule = NewTableModule();
-			((IStorageAtom)m_tableModule).Read(astream, aiVersion);
+			m_tableModule.Read(astream, aiVersion);
 
 			m_drawingObjects.Clear();
 			m_idToDrawingObject.Clear();
