@@ -390,7 +390,7 @@ namespace Syrofen.Framework.Adapting
 							if (val is string)
 							{
 								val = StringLibrary.IsWholeNumber((string)val, CultureInfo.InvariantCulture.NumberFormat)
-									? (object)Int32.Parse((string)val, CultureInfo.InvariantCulture)
+									? Int32.Parse((string)val, CultureInfo.InvariantCulture)
 									: null;
 							}
 							else if (val != null && !(val is int))
