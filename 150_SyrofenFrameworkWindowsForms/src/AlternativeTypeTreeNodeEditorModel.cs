@@ -20,7 +20,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
         private readonly IAlternativeType m_alternativeType;
 
         public AlternativeTypeTreeNodeEditorModel(IAlternativeType alternativeType)
-            : base("AlternativeTypeTreeNodeEditorModel", (NumericPresentationManager)null)
+            : base("AlternativeTypeTreeNodeEditorModel", null)
         {
             m_alternativeType = alternativeType;
             InitializeFieldDefinitions();

@@ -37,7 +37,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				IWin32Window owner = m_propertyGridControl == null ? null : m_propertyGridControl.FindForm();
 				DialogResult result = owner == null ? dialog.ShowDialog() : dialog.ShowDialog(owner);
 
-				return result == DialogResult.OK ? (object)dialog.Color : value;
+				return result == DialogResult.OK ? dialog.Color : value;
 			}
 		}
 

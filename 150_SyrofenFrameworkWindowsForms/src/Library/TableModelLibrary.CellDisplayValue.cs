@@ -22,7 +22,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
             IChoiceFieldDefinition choiceField = columnDefinition.FieldDefinition as IChoiceFieldDefinition;
             if (choiceField != null)
             {
-                string displayValue = GetChoiceListDisplayValue(choiceField.GetChoicesAt(rowIndex) as IList, value, choiceField.ChoiceDisplayMember, choiceField.ChoiceValueMember);
+                string displayValue = GetChoiceListDisplayValue(choiceField.GetChoicesAt(rowIndex), value, choiceField.ChoiceDisplayMember, choiceField.ChoiceValueMember);
                 if (displayValue != null)
                 {
                     return displayValue;
