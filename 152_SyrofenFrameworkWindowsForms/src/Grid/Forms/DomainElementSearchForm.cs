@@ -99,7 +99,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Forms
 			// 
 			// textBoxFind
 			// 
-			this.textBoxFind.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+			this.textBoxFind.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
 			this.textBoxFind.Location = new System.Drawing.Point(80, 8);
 			this.textBoxFind.Name = "textBoxFind";
 			this.textBoxFind.Size = new System.Drawing.Size(220, 20);
@@ -107,7 +107,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Forms
 			// 
 			// buttonFind
 			// 
-			this.buttonFind.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonFind.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonFind.Location = new System.Drawing.Point(308, 6);
 			this.buttonFind.Name = "buttonFind";
 			this.buttonFind.Size = new System.Drawing.Size(75, 23);
@@ -116,7 +116,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Forms
 			// 
 			// flexGridControlResults
 			// 
-			this.flexGridControlResults.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+			this.flexGridControlResults.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
 			this.flexGridControlResults.Location = new System.Drawing.Point(8, 38);
 			this.flexGridControlResults.Name = "flexGridControlResults";
 			this.flexGridControlResults.Size = new System.Drawing.Size(375, 190);
@@ -124,7 +124,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Forms
 			// 
 			// buttonOK
 			// 
-			this.buttonOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonOK.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOK.Location = new System.Drawing.Point(227, 236);
 			this.buttonOK.Name = "buttonOK";
@@ -134,7 +134,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Forms
 			// 
 			// buttonCancel
 			// 
-			this.buttonCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonCancel.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.buttonCancel.Location = new System.Drawing.Point(308, 236);
 			this.buttonCancel.Name = "buttonCancel";

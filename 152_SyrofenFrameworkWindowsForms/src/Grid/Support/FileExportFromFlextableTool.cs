@@ -191,7 +191,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Support
 		{
 			IDomainElementEditorModel elementModel = tableModel as IDomainElementEditorModel;
 			IDomainProject project = m_formModel is FlexTableFormModel ? ((FlexTableFormModel)m_formModel).CurrentProject as IDomainProject : null;
-			return elementModel != null && project != null ? project.DomainDataSet.DomainElementManager(elementModel.ElementTypeID).DomainElementType().Label : ((ILabeled)tableModel).Label;
+			return elementModel != null && project != null ? project.DomainDataSet.DomainElementManager(elementModel.ElementTypeID).DomainElementType().Label : tableModel.Label;
 		}
 
 		private static List<ColumnDefinition> Columns(ITableEditorModel tableModel)
