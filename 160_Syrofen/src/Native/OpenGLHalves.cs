@@ -147,7 +147,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
         public virtual void SetColor(float red, float green, float blue, float alpha) { SetColor((byte)(red * 255.0), (byte)(green * 255.0), (byte)(blue * 255.0), (byte)(alpha * 255.0)); }
         public virtual void SetColor(float red, float green, float blue) { SetColor(red, green, blue, 1.0f); }
         public virtual void SetColor(byte red, byte green, byte blue, byte alpha) { m_color = new DrawingColor(red, green, blue, alpha); }
-        public virtual void SetColor(byte red, byte green, byte blue) { SetColor(red, green, blue, (byte)255); }
+        public virtual void SetColor(byte red, byte green, byte blue) { SetColor(red, green, blue, 255); }
         public virtual LogicOp LogicOp { get; set; }
         public virtual bool LogicOpEnabled { get; set; }
         public virtual ShadeModel ShadeModel { get; set; }
