@@ -88,7 +88,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			ArrayList colorList = new ArrayList();
 			ArrayList isACI7List = new ArrayList();
 
-			int count = ((IVectorFileDataSet)cadFileDataSet).Count;
+			int count = cadFileDataSet.Count;
 			if (count > 0)
 				cadFileDataSet.MoveFirst();
 			for (int i = 0; i < count; i++)
@@ -118,7 +118,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			ArrayList lengthList = new ArrayList();
 			ArrayList boundingBoxList = new ArrayList();
 
-			int count = ((IVectorFileDataSet)cadFileDataSet).Count;
+			int count = cadFileDataSet.Count;
 			if (count > 0)
 				cadFileDataSet.MoveFirst();
 			for (int i = 0; i < count; i++)
@@ -145,7 +145,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			ArrayList lengthList = new ArrayList();
 			ArrayList boundingBoxList = new ArrayList();
 
-			int count = ((IVectorFileDataSet)cadFileDataSet).Count;
+			int count = cadFileDataSet.Count;
 			if (count > 0)
 				cadFileDataSet.MoveFirst();
 			for (int i = 0; i < count; i++)
@@ -174,7 +174,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			ArrayList scaleList = new ArrayList();
 			ArrayList rotationList = new ArrayList();
 
-			int count = ((IVectorFileDataSet)cadFileDataSet).Count;
+			int count = cadFileDataSet.Count;
 			if (count > 0)
 				cadFileDataSet.MoveFirst();
 			for (int i = 0; i < count; i++)
