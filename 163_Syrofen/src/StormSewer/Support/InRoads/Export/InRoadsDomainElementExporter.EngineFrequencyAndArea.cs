@@ -37,10 +37,10 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
       if (string.IsNullOrEmpty(engine))
         return 0;
       var options = DataSet.ScenarioManager.CalculationOptionsManager(engine);
-      IField field = options == null ? null : options.CalculationOptionsField("GlobalStormEvent_ReturnPeriod") as IField;
+      IField field = options == null ? null : options.CalculationOptionsField("GlobalStormEvent_ReturnPeriod");
       if (field == null)
         return 0;
-      IScenario scenario = (IScenario)((IModelingElementManager)DataSet.ScenarioManager).Element(DataSet.ScenarioManager.ActiveScenarioID);
+      IScenario scenario = (IScenario)DataSet.ScenarioManager.Element(DataSet.ScenarioManager.ActiveScenarioID);
       return Convert.ToInt32(field.GetValue(scenario.CalculationOptionsID(engine)));
     }
 
