@@ -166,7 +166,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data
 						if (part.Length > 1)
 							lines.Add(Factory.CreateLineString(Coordinates(part, false)));
 					}
-					return lines.Count == 1 ? (Geometry)lines[0] : Factory.CreateMultiLineString(lines.ToArray());
+					return lines.Count == 1 ? lines[0] : Factory.CreateMultiLineString(lines.ToArray());
 				default:
 					return ToPolygon(shape.Parts);
 			}
@@ -197,7 +197,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data
 				List<LinearRing> shellHoles = holes.FindAll(hole => shellPolygon.Contains(Factory.CreatePoint(hole.GetCoordinateN(0))));
 				polygons.Add(Factory.CreatePolygon(shell, shellHoles.ToArray()));
 			}
-			return polygons.Count == 1 ? (Geometry)polygons[0] : Factory.CreateMultiPolygon(polygons.ToArray());
+			return polygons.Count == 1 ? polygons[0] : Factory.CreateMultiPolygon(polygons.ToArray());
 		}
 
 		/// <summary>

@@ -108,7 +108,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 				foreach (string fieldName in listFieldName)
 				{
 					fieldNameToValue[fieldName] = fieldName.Equals("ElementID") ? elementID
-						: ((IModelingElementManager)m_dataSet.DomainElementManager(ElementIDToElementTypeIDMap[elementID])).ModelingElementField(fieldName).GetValue(elementID);
+						: m_dataSet.DomainElementManager(ElementIDToElementTypeIDMap[elementID]).ModelingElementField(fieldName).GetValue(elementID);
 				}
 				listGeometryPoints.Add((GeometryPoint)point);
 				listFieldNameToValueMap.Add(fieldNameToValue);
@@ -186,7 +186,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 				{
 					oldSearcher.Dispose();
 				}
-				polylineSearch.Searcher = toPoint ? (RangeTree2DSearcherBase)new ClosestPolyline2DToPointSearcher() : new ClosePolylines2DToPolylineSearcher();
+				polylineSearch.Searcher = toPoint ? new ClosestPolyline2DToPointSearcher() : new ClosePolylines2DToPolylineSearcher();
 			}
 			m_PolylineSearcher = m_RangeTree;
 		}

@@ -150,7 +150,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
     public virtual void SetGeometryNative(IntPtr geometry)
     {
       NativeShape shape = Shape(geometry);
-      SetGeometry(shape.Kind == NativeShapeKind.Point ? (object)shape.Parts[0][0] : shape.Parts.ToArray());
+      SetGeometry(shape.Kind == NativeShapeKind.Point ? shape.Parts[0][0] : shape.Parts.ToArray());
     }
 
     /// <summary>
