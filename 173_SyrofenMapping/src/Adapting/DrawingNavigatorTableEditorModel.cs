@@ -114,7 +114,7 @@ namespace Syrofen.Mapping.Adapting
         /// </summary>
         internal string LabelOf(int id)
         {
-            IDomainProject project = ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject as IDomainProject;
+            IDomainProject project = AppModel.ProjectManager.CurrentProject as IDomainProject;
             if (project == null || project.DomainDataSet == null || !project.DomainDataSet.Exists(id))
             {
                 return string.Empty;

@@ -57,7 +57,7 @@ namespace Syrofen.Mapping.Forms
 			// 
 			// treeViewControlScenarios
 			// 
-			this.treeViewControlScenarios.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+			this.treeViewControlScenarios.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
 			this.treeViewControlScenarios.Location = new System.Drawing.Point(8, 8);
 			this.treeViewControlScenarios.Name = "treeViewControlScenarios";
 			this.treeViewControlScenarios.Size = new System.Drawing.Size(300, 260);
@@ -65,7 +65,7 @@ namespace Syrofen.Mapping.Forms
 			// 
 			// buttonOK
 			// 
-			this.buttonOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonOK.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOK.Location = new System.Drawing.Point(152, 276);
 			this.buttonOK.Name = "buttonOK";
@@ -74,7 +74,7 @@ namespace Syrofen.Mapping.Forms
 			// 
 			// buttonCancel
 			// 
-			this.buttonCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonCancel.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.buttonCancel.Location = new System.Drawing.Point(233, 276);
 			this.buttonCancel.Name = "buttonCancel";

@@ -91,7 +91,7 @@ namespace Syrofen.Mapping.Forms
 			// 
 			// listViewControlElements
 			// 
-			this.listViewControlElements.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+			this.listViewControlElements.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
 			this.listViewControlElements.Location = new System.Drawing.Point(8, 8);
 			this.listViewControlElements.Name = "listViewControlElements";
 			this.listViewControlElements.Size = new System.Drawing.Size(300, 260);
@@ -99,7 +99,7 @@ namespace Syrofen.Mapping.Forms
 			// 
 			// buttonSelect
 			// 
-			this.buttonSelect.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonSelect.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonSelect.Location = new System.Drawing.Point(316, 8);
 			this.buttonSelect.Name = "buttonSelect";
 			this.buttonSelect.Size = new System.Drawing.Size(90, 23);
@@ -108,7 +108,7 @@ namespace Syrofen.Mapping.Forms
 			// 
 			// buttonRemoveAll
 			// 
-			this.buttonRemoveAll.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonRemoveAll.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonRemoveAll.Location = new System.Drawing.Point(316, 37);
 			this.buttonRemoveAll.Name = "buttonRemoveAll";
 			this.buttonRemoveAll.Size = new System.Drawing.Size(90, 23);
@@ -117,7 +117,7 @@ namespace Syrofen.Mapping.Forms
 			// 
 			// buttonOK
 			// 
-			this.buttonOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonOK.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonOK.Location = new System.Drawing.Point(250, 276);
 			this.buttonOK.Name = "buttonOK";
 			this.buttonOK.Size = new System.Drawing.Size(75, 23);
@@ -126,7 +126,7 @@ namespace Syrofen.Mapping.Forms
 			// 
 			// buttonCancel
 			// 
-			this.buttonCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.buttonCancel.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
 			this.buttonCancel.Location = new System.Drawing.Point(331, 276);
 			this.buttonCancel.Name = "buttonCancel";
 			this.buttonCancel.Size = new System.Drawing.Size(75, 23);
