@@ -11,7 +11,7 @@ namespace Syrofen.Network
 		{
 			if (data != null)
 			{
-				delete((void *)data);
+				delete(data);
 				data = null;
 			}
 		}
