@@ -69,7 +69,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
         private void buttonOK_Click(object sender, EventArgs e)
         {
             m_grid.GridEndEdit();
-            ((System.ComponentModel.IEditableObject)TableModel).EndEdit();
+            TableModel.EndEdit();
             DialogResult = DialogResult.OK;
             Close();
         }
