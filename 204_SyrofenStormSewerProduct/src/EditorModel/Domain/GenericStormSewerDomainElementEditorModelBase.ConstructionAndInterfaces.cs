@@ -174,7 +174,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             KeyValuePair<string, string> key = new KeyValuePair<string, string>(name, alternativeTypeName);
             if (m_FieldsDictionary != null && m_FieldsDictionary.ContainsKey(key))
-                return (IField)m_FieldsDictionary[key];
+                return m_FieldsDictionary[key];
 
             if (!string.IsNullOrEmpty(alternativeTypeName))
             {

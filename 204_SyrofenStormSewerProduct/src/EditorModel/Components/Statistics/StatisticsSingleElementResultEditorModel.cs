@@ -29,7 +29,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
 
         public StatisticsSingleElementResultEditorModel(NumericPresentationManager npm, object element,
             IDomainDataSet domainDataSet, IProject project, StatsSelection statsSelection)
-            : base("StatisticsSingleElementResultEditorModel", npm, element ?? (object)NewResults(statsSelection, domainDataSet))
+            : base("StatisticsSingleElementResultEditorModel", npm, element ?? NewResults(statsSelection, domainDataSet))
         {
             m_statsSelection = statsSelection;
             m_domainDataSet = domainDataSet;

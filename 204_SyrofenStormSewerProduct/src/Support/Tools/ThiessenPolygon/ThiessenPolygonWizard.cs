@@ -83,7 +83,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools
 					if (!IsInput(input, manager, id))
 						continue;
 					ids.Add(id);
-					labels.Add(((IEditLabeled)manager.Element(id)).Label);
+					labels.Add(manager.Element(id).Label);
 					points.Add((GeometryPoint)manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry").GetValue(id));
 				}
 			}
