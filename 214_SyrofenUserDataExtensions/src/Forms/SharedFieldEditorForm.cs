@@ -69,9 +69,9 @@ namespace Syrofen.UserDataExtensions.Forms
             // 
             // listViewControlDomainElementTypes
             // 
-            this.listViewControlDomainElementTypes.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.listViewControlDomainElementTypes.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)
-            | System.Windows.Forms.AnchorStyles.Right)));
+            | System.Windows.Forms.AnchorStyles.Right);
             this.listViewControlDomainElementTypes.BackColor = System.Drawing.SystemColors.Window;
             this.listViewControlDomainElementTypes.ListViewLargeImageList = null;
             this.listViewControlDomainElementTypes.ListViewModel = null;
@@ -84,7 +84,7 @@ namespace Syrofen.UserDataExtensions.Forms
             // 
             // buttonOk
             // 
-            this.buttonOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonOk.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.buttonOk.Location = new System.Drawing.Point(322, 256);
             this.buttonOk.Name = "buttonOk";
             this.buttonOk.Size = new System.Drawing.Size(80, 23);
@@ -94,7 +94,7 @@ namespace Syrofen.UserDataExtensions.Forms
             // 
             // buttonCancel
             // 
-            this.buttonCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonCancel.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.buttonCancel.Location = new System.Drawing.Point(408, 256);
             this.buttonCancel.Name = "buttonCancel";
