@@ -43,7 +43,7 @@ namespace Syrofen.Water.Forms.Application.Alternatives
         protected override ITableEditorModel NewAlternativeTableEditorModelBasic(IDomainElementManager domainElementManager, IAlternative alternative, IDomainElementType domainElementType)
         {
             IDomainProject project = CurrentProject;
-            FireFlowNodeAlternativeTableEditorModel tableModel = new FireFlowNodeAlternativeTableEditorModel(domainElementType.Id, (IModelingElementManager)domainElementManager,
+            FireFlowNodeAlternativeTableEditorModel tableModel = new FireFlowNodeAlternativeTableEditorModel(domainElementType.Id, domainElementManager,
                 project.NumericPresentationManager, (DomainElementEventChannel)DomainElementEventChannel, project.UndoManager, project, ApplicationModel);
             return NewWrapperedAlternativeTableEditorModel(tableModel, domainElementManager, alternative, domainElementType);
         }

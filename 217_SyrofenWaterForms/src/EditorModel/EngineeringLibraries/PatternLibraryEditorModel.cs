@@ -92,7 +92,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 
 		IEngineeringReference GetEngineeringReference()
 		{
-			return (IEngineeringReference)((IModelingElementManager)EngineeringLibrary).Element(ElementId);
+			return (IEngineeringReference)EngineeringLibrary.Element(ElementId);
 		}
 
 		IEngineeringLibrary EngineeringLibrary

@@ -142,7 +142,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                ElementIds = new HmIDCollection();
                SelectedIds = new HmIDCollection();
                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
-               OnControlsFiltered(ControlToolbarType.Conditions, this.Count, ((IListManager)Manager).Count, true);
+               OnControlsFiltered(ControlToolbarType.Conditions, this.Count, Manager.Count, true);
                return;
             }
 
@@ -197,7 +197,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             SelectedIds = ElementIds;
          }
 
-         OnControlsFiltered(ControlToolbarType.Conditions, this.Count, ((IListManager)Manager).Count, usefilter);
+         OnControlsFiltered(ControlToolbarType.Conditions, this.Count, Manager.Count, usefilter);
 
          if (SortContext != null && SortContext.Length != 0)
          {
@@ -529,7 +529,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          if (m_listConditionTypeFilter == null)
          {
             IChoiceFieldDefinition ifdChoices = (IChoiceFieldDefinition)this.FieldDefinitionNamed("ConditionType");
-            ArrayList choices = new ArrayList((ICollection)ifdChoices.GetChoicesAt(0));
+            ArrayList choices = new ArrayList(ifdChoices.GetChoicesAt(0));
             choices.Insert(0, new DictionaryEntryEx(TextManager.Current["AllFilter"], -1));
             m_listConditionTypeFilter = choices;
          }
@@ -609,7 +609,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             new SupportElementManagerDelegate(delegate { return (ISupportElementManager)Manager; }),
             new ElementIdDelegate(delegate { return ElementId; }),
             new FieldDelegate(delegate(string name) { return ControlSummaryNonPrefixed; }),
-            new EditorModelDelegate(delegate { return (IDomainElementEditorModel)this; }),
+            new EditorModelDelegate(delegate { return this; }),
             Project);
       }
 
@@ -634,8 +634,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          IField controlIDField = flm.Field("LogicalControlCollection_IdahoLogicalControlID");
          IField conditionField = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager).SupportElementField("IdahoControl_ControlCondition");
 
-         IHmIDToObjectDictionary ids = new HmIDToObjectHashtable(((IListManager)flm).Count);
-         for (int i = 0; i < ((IListManager)flm).Count; i++)
+         IHmIDToObjectDictionary ids = new HmIDToObjectHashtable(flm.Count);
+         for (int i = 0; i < flm.Count; i++)
          {
             object controlID = controlIDField.GetValue(i);
             if (controlID is int && (int)controlID != 0)

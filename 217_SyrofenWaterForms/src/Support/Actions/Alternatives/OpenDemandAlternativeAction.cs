@@ -31,7 +31,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Alternatives
             IApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IApplicationModel>();
             IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
 
-            GraphicalParentFormUIModelBase parentFormUIModel = ((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<GraphicalParentFormUIModelBase>();
+            GraphicalParentFormUIModelBase parentFormUIModel = queryApplicationState.QueryUIAdapter<GraphicalParentFormUIModelBase>();
             FeatureManagerBase featureManager = queryApplicationState.QueryFeatureManager<FeatureManagerBase>();
             IDomainManager domainManager = queryApplicationState.QueryLayoutController<LayoutControllerBase>().DomainManager;
 

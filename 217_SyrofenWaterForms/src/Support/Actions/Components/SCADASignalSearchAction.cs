@@ -46,8 +46,8 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
 		/// </summary>
 		private IList<KeyValuePair<int, string>> SignalsOfDataSources(IDomainDataSet dataSet)
 		{
-			ISupportElementManager signals = (ISupportElementManager)dataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
-			ISupportElementManager dataSources = (ISupportElementManager)dataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
+			ISupportElementManager signals = dataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
+			ISupportElementManager dataSources = dataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 			IField signalLabel = signals.SupportElementField("ScadaSignal_SignalLabel");
 			IField signalSource = signals.SupportElementField("ScadaSignal_ScadaDatasourceID");
 			IField sourceLabel = dataSources.ModelingElementField("Label");

@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
 				return false;
 			}
 
-			string label = ((IModelingElement)dataSet.DomainElementManager((int)DomainElementType.HydropneumaticTankElementManager).Element(TankID)).Label;
+			string label = dataSet.DomainElementManager((int)DomainElementType.HydropneumaticTankElementManager).Element(TankID).Label;
 			FormLibrary.Show(new HydropneumaticTankCurveForm(label, generator.GetVolumeValues(), generator.GetPressureValues()), applicationModel.UserInterface.OwnerWindow);
 			return true;
 		}

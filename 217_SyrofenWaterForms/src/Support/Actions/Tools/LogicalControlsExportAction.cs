@@ -44,7 +44,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Tools
             target.Open(fileName);
             try
             {
-                Exporter exporter = new Exporter(source, target, DomainProject.DomainDataSet, (IProject)DomainProject);
+                Exporter exporter = new Exporter(source, target, DomainProject.DomainDataSet, DomainProject);
                 if (ProgressIndicator != null)
                     exporter.Initialize(ProgressIndicator);
                 exporter.Execute();

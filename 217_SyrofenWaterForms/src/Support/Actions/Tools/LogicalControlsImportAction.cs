@@ -38,7 +38,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Tools
             }
 
             ControlsImporterDataSource source = new ControlsImporterDataSource();
-            ControlsImporter importer = new ControlsImporter(source, DomainProject.DomainDataSet, (IProject)DomainProject);
+            ControlsImporter importer = new ControlsImporter(source, DomainProject.DomainDataSet, DomainProject);
             if (ProgressIndicator != null)
                 importer.Initialize(ProgressIndicator);
             source.Open(fileName);
