@@ -55,7 +55,7 @@ namespace Syrofen.Idaho.Application
 			HThiessenPolygon generator = new HThiessenPolygon(project.Project);
 			generator.Initialize(project.ArcGISProjectGeodatabase.FeatureDataset,
 				(IScenario)domainDataSet.ScenarioManager.Element(domainDataSet.ScenarioManager.ActiveScenarioID), nodes);
-			generator.ShowApplication(((IWin32Window)manager.ParentFormSurrogate).Handle.ToInt32(), project.Project, applicationModel);
+			generator.ShowApplication(manager.ParentFormSurrogate.Handle.ToInt32(), project.Project, applicationModel);
 			object featureClass;
 			return generator.Finalize(out featureClass);
 		}
