@@ -80,7 +80,7 @@ namespace Bentley.ECObjects.Expressions
     public partial class ECContext
     {
         public ECContext()
-            : this((ECContext)null)
+            : this(null)
         {
         }
 
