@@ -116,14 +116,14 @@ namespace CodeBase
 					double number;
 					if (trimmed.Length > 0 && !double.TryParse(trimmed, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 						return Data4.ErrorFieldType;
-					value = (trimmed.Length == 0) ? (object)null : double.Parse(trimmed, NumberStyles.Float, CultureInfo.InvariantCulture);
+					value = (trimmed.Length == 0) ? null : double.Parse(trimmed, NumberStyles.Float, CultureInfo.InvariantCulture);
 					break;
 				case 'L':
-					value = (trimmed.Length == 0) ? (object)null : ("TtYy".IndexOf(trimmed[0]) >= 0);
+					value = (trimmed.Length == 0) ? null : ("TtYy".IndexOf(trimmed[0]) >= 0);
 					break;
 				case 'D':
 					DateTime date;
-					value = DateTime.TryParseExact(trimmed, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? (object)date : null;
+					value = DateTime.TryParseExact(trimmed, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? date : null;
 					break;
 				default:
 					string content = (text ?? string.Empty).TrimEnd();
