@@ -362,7 +362,7 @@ namespace DAO
 				ColumnSchema column = TableColumn(i);
 				// A Yes/No field is No unless set, as the store declares it.
 				Buffer[i] = column != null && column.Default != null ? Types.ToClr(column.Default, column.Type)
-					: column != null && column.Type == 1 ? (object)false : DBNull.Value;
+					: column != null && column.Type == 1 ? false : DBNull.Value;
 				if (column != null && column.Counter)
 					Buffer[i] = Database.Content.NextCounter(table, column.Name);
 			}

@@ -271,7 +271,7 @@ namespace DAO
 			try
 			{
 				object typed = ToClr(value, type);
-				return typed is DateTime ? (object)((DateTime)typed).ToOADate() : typed;
+				return typed is DateTime ? ((DateTime)typed).ToOADate() : typed;
 			}
 			catch (FormatException)
 			{
