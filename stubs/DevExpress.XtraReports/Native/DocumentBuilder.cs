@@ -1028,7 +1028,7 @@ namespace DevExpress.XtraReports.Native
                     DataTable table = tableName != null && dataSet.Tables.Contains(tableName)
                         ? dataSet.Tables[tableName]
                         : (dataSet.Tables.Count > 0 ? dataSet.Tables[0] : null);
-                    return table == null ? new ArrayList() : (IList)table.DefaultView;
+                    return table == null ? new ArrayList() : table.DefaultView;
                 }
                 DataTable dataTable = dataSource as DataTable;
                 if (dataTable != null)
