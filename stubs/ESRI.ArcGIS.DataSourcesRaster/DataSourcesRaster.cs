@@ -207,7 +207,7 @@ namespace ESRI.ArcGIS.DataSourcesRaster
 			if (column < 0 || row < 0 || column >= Width || row >= Height)
 				return null;
 			float value = m_Cells[column, row];
-			return m_NoData.HasValue && value == m_NoData.Value ? null : (object)value;
+			return m_NoData.HasValue && value == m_NoData.Value ? null : value;
 		}
 
 		public IPixelBlock CreatePixelBlock(IPnt size)
