@@ -80,7 +80,7 @@ namespace IModelEngineForHAndH
             // binding has no client channel there).
             string tcpPort = Environment.GetEnvironmentVariable("IMODEL_IPC_TCP_PORT");
             System.ServiceModel.Channels.Binding binding = string.IsNullOrEmpty(tcpPort)
-                ? (System.ServiceModel.Channels.Binding)new NetNamedPipeBinding(NetNamedPipeSecurityMode.None)
+                ? new NetNamedPipeBinding(NetNamedPipeSecurityMode.None)
                 : new NetTcpBinding(SecurityMode.None);
             binding.ReceiveTimeout = TimeSpan.MaxValue;
             binding.SendTimeout = TimeSpan.MaxValue;
