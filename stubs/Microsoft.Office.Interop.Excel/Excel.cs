@@ -211,7 +211,7 @@ namespace Microsoft.Office.Interop.Excel
 			if (format != XlFileFormat.xlOpenXMLWorkbook && format != XlFileFormat.xlWorkbookNormal)
 				throw ApplicationClass.Refused("The file format " + format + " is not supported by this stand-in.");
 
-			IWorkbook book = format == XlFileFormat.xlWorkbookNormal ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
+			IWorkbook book = format == XlFileFormat.xlWorkbookNormal ? new HSSFWorkbook() : new XSSFWorkbook();
 			ICellStyle dateStyle = book.CreateCellStyle();
 			dateStyle.DataFormat = book.CreateDataFormat().GetFormat("m/d/yyyy h:mm");
 			foreach (WorksheetImpl sheet in m_sheets.List)
