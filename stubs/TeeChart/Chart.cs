@@ -143,7 +143,7 @@ namespace Steema.TeeChart
 					tool.Draw(g);
 
 			if (AfterDraw != null)
-				AfterDraw(Parent != null ? (object)Parent : this, g);
+				AfterDraw(Parent != null ? Parent : this, g);
 			graphics.ResetClip();
 		}
 
