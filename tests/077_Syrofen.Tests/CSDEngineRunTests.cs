@@ -34,7 +34,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
         {
             IDomainElementManager manager = dataSet.DomainElementManager((int)type);
             int id = manager.Add();
-            ((IEditLabeled)manager.Element(id)).Label = label;
+            manager.Element(id).Label = label;
             Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id, new GeometryPoint(x, 0));
             Set(dataSet, type, "Physical", "Physical_InvertElevation", id, invert);
@@ -47,7 +47,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             DomainElementType type = DomainElementType.ConduitElementManager;
             IDomainElementManager manager = dataSet.DomainElementManager((int)type);
             int id = manager.Add();
-            ((IEditLabeled)manager.Element(id)).Label = label;
+            manager.Element(id).Label = label;
             Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id, new[] { new GeometryPoint(startX, 0), new GeometryPoint(stopX, 0) });
             Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
@@ -195,7 +195,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
                 DomainElementType type = DomainElementType.CatchmentElementManager;
                 IDomainElementManager manager = dataSet.DomainElementManager((int)type);
                 int catchment = manager.Add();
-                ((IEditLabeled)manager.Element(catchment)).Label = "CM-1";
+                manager.Element(catchment).Label = "CM-1";
                 Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", catchment, true);
                 Set(dataSet, type, "Hydrologic", "Hydrologic_Area", catchment, 10.0);
                 Set(dataSet, type, "Hydrologic", "Hydrologic_OutflowNode", catchment, j1);
