@@ -39,7 +39,7 @@ namespace Syrofen.SwmmInputBuilder.Tests
         {
             IDomainElementManager manager = dataSet.DomainElementManager((int)type);
             int id = manager.Add();
-            ((IEditLabeled)manager.Element(id)).Label = label;
+            manager.Element(id).Label = label;
             Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             return id;
         }

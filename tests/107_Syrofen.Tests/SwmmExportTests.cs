@@ -144,7 +144,7 @@ namespace Syrofen.SwmmInputBuilder.Tests
         {
             ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             int group = groups.Add();
-            ((IEditLabeled)groups.Element(group)).Label = label;
+            groups.Element(group).Label = label;
             ((IEditField)groups.SupportElementField("StormEventGroupType")).SetValue(group, (int)StormEventGroupTypeEnum.SynthesizedRainfallSeries);
             IEditField stormsField = (IEditField)groups.SupportElementField("StormEventsCollection");
             ICollectionFieldListManager storms = (ICollectionFieldListManager)stormsField.GetValue(group);
@@ -262,7 +262,7 @@ namespace Syrofen.SwmmInputBuilder.Tests
                 DynamicDomainDataSet dataSet = model.Create();
                 ISupportElementManager packs = dataSet.SupportElementManager(250);
                 int pack = packs.Add();
-                ((IEditLabeled)packs.Element(pack)).Label = "Pack";
+                packs.Element(pack).Label = "Pack";
                 // 2 in of snow at full cover and a base temperature of 32 F, written to an SI file
                 // as 50.8 mm and 0 C.
                 ((IEditField)packs.SupportElementField("SnowPack_ImperviousDepthAtFullCover")).SetValue(pack, 2.0);

@@ -21,7 +21,7 @@ namespace Syrofen.SwmmInputBuilder.Tests
             Dictionary<string, int> ids = new Dictionary<string, int>();
             IDomainElementManager manager = dataSet.DomainElementManager((int)type);
             foreach (int id in manager.ElementIDs())
-                ids[((IEditLabeled)manager.Element(id)).Label] = id;
+                ids[manager.Element(id).Label] = id;
             return ids;
         }
 
