@@ -27,7 +27,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
         {
             IDomainElementManager manager = dataSet.DomainElementManager((int)type);
             int id = manager.Add();
-            ((IEditLabeled)manager.Element(id)).Label = label;
+            manager.Element(id).Label = label;
             DynamicModel.Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             return id;
         }
