@@ -33,7 +33,7 @@ namespace Syrofen.CanvasLibrary.Framework.Tests
         {
             ICanvasLayer layer = canvas.AddLayer(id);
             layer.Label = label;
-            layer.Color = new DrawingColor((byte)red, (byte)green, (byte)blue, (byte)255);
+            layer.Color = new DrawingColor((byte)red, (byte)green, (byte)blue, 255);
             return layer;
         }
 
