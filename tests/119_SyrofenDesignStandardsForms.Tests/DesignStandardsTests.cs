@@ -112,7 +112,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
                 Set(editor, row, DesignStandardsFieldName.MaximumValue, "1.0");
                 Screenshot("design-standards-editor");
                 Find<ToolStrip>(form, "toolStripDesignStandards").Items["toolStripButtonCompute"].PerformClick();
-                Assert.Equal("", ((DesignStandardsDefinitionForm)form).StatusBarPanelMessages.Text);
+                Assert.Equal("", form.StatusBarPanelMessages.Text);
                 Find<Button>(form, "buttonOkay").PerformClick();
             });
             Assert.True(new OpenDesignStandardDefinitionsAction(new QueryApplicationState(m_model)).Execute());
@@ -169,7 +169,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
                 Set(editor, row, DesignStandardsFieldName.MaximumValue, "5.0");
                 Screenshot("design-standards-velocity-editor");
                 Find<ToolStrip>(form, "toolStripDesignStandards").Items["toolStripButtonCompute"].PerformClick();
-                Assert.Equal("", ((DesignStandardsDefinitionForm)form).StatusBarPanelMessages.Text);
+                Assert.Equal("", form.StatusBarPanelMessages.Text);
                 Find<Button>(form, "buttonOkay").PerformClick();
             });
             Assert.True(new OpenDesignStandardDefinitionsAction(new QueryApplicationState(m_model)).Execute());
