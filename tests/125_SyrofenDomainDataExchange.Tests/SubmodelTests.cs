@@ -34,7 +34,7 @@ namespace Syrofen.Domain.DataExchange.Tests
                 chosen[sourceSet.DomainDataSetType().DomainElementType("Pipe").Id] = new HmIDCollection(new int[] { p1, p3 });
                 IDomainDataSet submodelSet = submodel.NewDataSet(out scenarioID, out alternativeID);
                 PipeDomainToSubmodel export = new PipeDomainToSubmodel(sourceSet, chosen);
-                Importer exporter = new Importer(export, submodelSet, (IProject)null, false);
+                Importer exporter = new Importer(export, submodelSet, null, false);
                 export.CheckForValidTopology();
                 exporter.CleanUpDataSet();
                 exporter.Execute();
@@ -81,7 +81,7 @@ namespace Syrofen.Domain.DataExchange.Tests
                 chosen[(int)DomainElementType.ConduitElementManager] = new HmIDCollection(new int[] { conduit });
                 SewerDomainToSubmodel export = new SewerDomainToSubmodel(source.DataSet, chosen);
                 export.CheckForValidTopology();
-                Importer exporter = new Importer(export, submodel.DataSet, (IProject)null, false);
+                Importer exporter = new Importer(export, submodel.DataSet, null, false);
                 exporter.CleanUpDataSet();
                 exporter.Execute();
 
@@ -100,7 +100,7 @@ namespace Syrofen.Domain.DataExchange.Tests
         {
             IDomainElementManager pipes = dataSet.DomainElementManager("Pipe");
             int id = pipes.Add();
-            ((IEditLabeled)pipes.Element(id)).Label = label;
+            pipes.Element(id).Label = label;
             ((IEditField)pipes.DomainElementField("Diameter", "Physical")).SetValue(id, diameter);
             ((IEditField)pipes.DomainElementField("Material", "Physical")).SetValue(id, material);
             return id;
