@@ -32,8 +32,8 @@ namespace Syrofen.Domain.DataObjects.Tests
                 return null;
             });
             IAlternativeManagerDataBroker alternatives = InterfaceStub<IAlternativeManagerDataBroker>.Create(call =>
-                call.MethodName == "ElementIDs" ? (object)new HmIDCollection(new[] { parent, child })
-                    : (object)((int)call.GetArg(0) == child ? parent : 0));
+                call.MethodName == "ElementIDs" ? new HmIDCollection(new[] { parent, child })
+                    : (int)call.GetArg(0) == child ? parent : 0);
             IDomainElementManagerDataBroker elements = InterfaceStub<IDomainElementManagerDataBroker>.Create(call => new HmIDCollection(new[] { element }));
             IDomainDataSetDataBroker dataSets = InterfaceStub<IDomainDataSetDataBroker>.Create(call => new HmIDCollection(new[] { 5 }));
             IDataConnection connection = InterfaceStub<IDataConnection>.Create(call =>
