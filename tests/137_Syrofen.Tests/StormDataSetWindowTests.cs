@@ -68,7 +68,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
                     parameters.Add("[@DomainElementTypeID" + i + "]", System.DBNull.Value);
                 FieldTypeCollection fields = new FieldTypeCollection();
                 fields.Add(dataSet.DomainDataSetType().ModelingElementType(ModelingElementType.DomainElement).ModelingElementFieldType("ElementID"));
-                ISelectableManager manager = (ISelectableManager)dataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager);
+                ISelectableManager manager = dataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager);
                 using (IFieldCollectionDataReader then = manager.GetDataReader("HMIIdahoControl_ThenActionElementIDsQueryDef", fields, parameters))
                 using (IFieldCollectionDataReader otherwise = manager.GetDataReader("HMIIdahoControl_ElseActionElementIDsQueryDef", fields, parameters))
                 {
