@@ -326,7 +326,7 @@ namespace Syrofen.Drawing.Tests
             Drawing drawing = NewNetwork();
             LayerDefinition nodes = (LayerDefinition)drawing.GetLayerDefinition(NodeTypeId);
             nodes.UpdateConnection(1, NodeTypeId, 3);
-            ConnectionDecorationDrawingObject connection = ((ICompositeDrawingObject)drawing.FindNodeInLayers(1)).DrawingObjects
+            ConnectionDecorationDrawingObject connection = drawing.FindNodeInLayers(1).DrawingObjects
                 .OfType<ConnectionDecorationDrawingObject>().First();
 
             ConnectionDecorationDrawingObject clone = (ConnectionDecorationDrawingObject)connection.Clone();
