@@ -9,7 +9,7 @@ namespace Syrofen.Framework.Tests
         [Fact]
         public void AFieldWhoseReadOnlyDelegateIsClearedIsEditable()
         {
-            FieldDefinition field = new FieldDefinition((IAttributeDefinition)null);
+            FieldDefinition field = new FieldDefinition(null);
             field.ReadOnlyDelegate = null;
 
             Assert.False(field.GetReadOnlyAt(0));
@@ -18,7 +18,7 @@ namespace Syrofen.Framework.Tests
         [Fact]
         public void AFieldWhoseNullValueWhenReadOnlyDelegateIsClearedKeepsItsValue()
         {
-            FieldDefinition field = new FieldDefinition((IAttributeDefinition)null);
+            FieldDefinition field = new FieldDefinition(null);
             field.ReturnNullValueWhenReadOnlyDelegate = null;
 
             Assert.False(field.GetNullValueWhenReadOnlyAt(0));
