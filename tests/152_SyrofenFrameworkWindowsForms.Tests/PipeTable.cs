@@ -40,7 +40,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Tests
             public override object GetValueAt(int aposition)
             {
                 Pipe pipe = m_table.Pipes[aposition];
-                return m_name == "Label" ? (object)pipe.Label : pipe.Diameter;
+                return m_name == "Label" ? pipe.Label : pipe.Diameter;
             }
 
             public override void SetValueAt(int aposition, object avalue)
