@@ -44,7 +44,7 @@ namespace Syrofen.Mapping.Tests
                 {
                     Hashtable values = new Hashtable();
                     foreach (int id in (HmIDCollection)args[0])
-                        values[id] = id == junction ? (object)new GeometryPoint(5, 5) : rings;
+                        values[id] = id == junction ? new GeometryPoint(5, 5) : rings;
                     return values;
                 })
                 .Returns("GetRings", rings);
