@@ -50,7 +50,7 @@ namespace Syrofen.SCADA.Domain.Application.Tests
 
             ISupportElementManager sources = DataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
             DataSourceID = sources.Add();
-            ((IEditLabeled)sources.Element(DataSourceID)).Label = "Readings";
+            sources.Element(DataSourceID).Label = "Readings";
             Set(sources, "ScadaDatasourceType", (int)ScadaDatasourceType.Database);
             Set(sources, "DatabaseDatasourceType", (int)DatabaseDataSourceType.OdbcConnection);
             Set(sources, "SourceFormat", (int)DatabaseDataSourceFormat.OneValuePerRow);
@@ -78,8 +78,8 @@ namespace Syrofen.SCADA.Domain.Application.Tests
             // Both placed in the active topology, as the drawing places an element.
             Tank = DataSet.IdahoTankElementManager.Add();
             ScadaElement = DataSet.ScadaElementManager.Add();
-            ((IEditLabeled)DataSet.IdahoTankElementManager.Element(Tank)).Label = "T-1";
-            ((IEditLabeled)DataSet.ScadaElementManager.Element(ScadaElement)).Label = "SE-T1";
+            DataSet.IdahoTankElementManager.Element(Tank).Label = "T-1";
+            DataSet.ScadaElementManager.Element(ScadaElement).Label = "SE-T1";
             ((IEditField)DataSet.IdahoTankElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(Tank, true);
             ((IEditField)DataSet.ScadaElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(ScadaElement, true);
             SetScada("TargetAttribute", (int)TargetAttribute.TankLevel);
@@ -113,7 +113,7 @@ namespace Syrofen.SCADA.Domain.Application.Tests
             ISupportElementManager signals = DataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             int id = signals.Add();
             // Both labels, as the SCADA forms' signal add sets them (the signals grid shows the element's).
-            ((IEditLabeled)signals.Element(id)).Label = label;
+            signals.Element(id).Label = label;
             Set(signals, "ScadaSignal_ScadaDatasourceID", DataSourceID, id);
             Set(signals, "ScadaSignal_SignalLabel", label, id);
             return id;
