@@ -66,7 +66,7 @@ namespace Syrofen.SQLiteConverter.Core.Tests
                     // A message box draws its text itself; Mono keeps it in msgbox_text.
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     shown.Add(text != null ? (string)text.GetValue(form) : form.Text);
-                    form.BeginInvoke((Action)form.Close);
+                    form.BeginInvoke(form.Close);
                 }
             }
             Assert.True(main.Join(10000));
