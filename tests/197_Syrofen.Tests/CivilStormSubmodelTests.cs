@@ -35,9 +35,9 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
             IDomainElementManager mh = ds.DomainElementManager((int)DomainElementType.ManholeElementManager);
             IDomainElementManager of = ds.DomainElementManager((int)DomainElementType.OutfallElementManager);
             IDomainElementManager co = ds.DomainElementManager((int)DomainElementType.ConduitElementManager);
-            int m1 = mh.Add(); ((IEditLabeled)mh.Element(m1)).Label = "MH-1";
-            int o1 = of.Add(); ((IEditLabeled)of.Element(o1)).Label = "O-1";
-            int c1 = co.Add(); ((IEditLabeled)co.Element(c1)).Label = "CO-1";
+            int m1 = mh.Add(); mh.Element(m1).Label = "MH-1";
+            int o1 = of.Add(); of.Element(o1).Label = "O-1";
+            int c1 = co.Add(); co.Element(c1).Label = "CO-1";
             ((IEditField)co.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology")).SetValue(c1, m1);
             ((IEditField)co.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology")).SetValue(c1, o1);
             IDictionary chosen = new Hashtable();
@@ -46,7 +46,7 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
             chosen[(int)DomainElementType.ConduitElementManager] = new HmIDCollection(new[] { c1 });
             IDomainDataSet sub = b.Create();
             var export = new CivilStormDomainToSubmodelDataSource(ds, chosen);
-            Importer ex = new Importer(export, sub, (IProject)null, false);
+            Importer ex = new Importer(export, sub, null, false);
             ex.CleanUpDataSet(); ex.Execute(); export.Close(); b.Dispose(); a.Dispose();
             IDomainDataSet t = c.Create();
             var import = new CivilStormSubmodelToDomainDataSource(t) { DomainConnectionType = ConnectionType.Sqlite };

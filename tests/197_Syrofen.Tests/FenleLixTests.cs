@@ -111,7 +111,7 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
                 ModelProject project = ModelProject.On(dataSet);
                 FenleLixImporterDataSource source = new FenleLixImporterDataSource(project);
                 source.Open(file);
-                Importer importer = new Importer(source, dataSet, (IProject)null, false);
+                Importer importer = new Importer(source, dataSet, null, false);
                 importer.CleanUpDataSet();
                 importer.Execute();
                 source.Close();

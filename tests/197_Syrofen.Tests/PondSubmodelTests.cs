@@ -46,15 +46,15 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
             IDomainDataSet ds = a.MontanaDomainDataSet;
             IDomainElementManager ponds = ds.DomainElementManager((int)DomainElementType.PondElementManager);
             IDomainElementManager outfalls = ds.DomainElementManager((int)DomainElementType.OutfallElementManager);
-            int p1 = ponds.Add(); ((IEditLabeled)ponds.Element(p1)).Label = "PO-1";
-            int o1 = outfalls.Add(); ((IEditLabeled)outfalls.Element(o1)).Label = "O-1";
+            int p1 = ponds.Add(); ponds.Element(p1).Label = "PO-1";
+            int o1 = outfalls.Add(); outfalls.Element(o1).Label = "O-1";
             outfalls.Add(); // not chosen
             IDictionary chosen = new Hashtable();
             chosen[(int)DomainElementType.PondElementManager] = new HmIDCollection(new[] { p1 });
             chosen[(int)DomainElementType.OutfallElementManager] = new HmIDCollection(new[] { o1 });
             IDomainDataSet sub = b.MontanaDomainDataSet;
             var export = new PondDomainToSubmodelDataSource(ds, chosen);
-            Importer ex = new Importer(export, sub, (IProject)null, false);
+            Importer ex = new Importer(export, sub, null, false);
             ex.CleanUpDataSet(); ex.Execute(); export.Close();
             b.Close(); a.Close();
 

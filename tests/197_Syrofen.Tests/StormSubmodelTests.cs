@@ -55,7 +55,7 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
         private static int Add(IDomainElementManager manager, string label)
         {
             int id = manager.Add();
-            ((IEditLabeled)manager.Element(id)).Label = label;
+            manager.Element(id).Label = label;
             return id;
         }
 
@@ -85,7 +85,7 @@ namespace Syrofen.Storm.DataExchange.Submodels.Tests
             StormSewerDataSource submodel = NewModel("submodel.sqlite");
             StormDomainToSubmodelDataSource export = new StormDomainToSubmodelDataSource(dataSet, chosen);
             export.CheckForValidTopology();
-            Importer exporter = new Importer(export, submodel.StormSewerDomainDataSet, (IProject)null, false);
+            Importer exporter = new Importer(export, submodel.StormSewerDomainDataSet, null, false);
             exporter.CleanUpDataSet();
             exporter.Execute();
             export.Close();
