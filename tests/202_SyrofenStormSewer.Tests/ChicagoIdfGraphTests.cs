@@ -63,9 +63,9 @@ namespace Syrofen.StormSewer.Tests
             for (int i = 0; i < 3; i++)
             {
                 GraphSeriesModelBase series = (GraphSeriesModelBase)graph.GraphSeriesModels[i];
-                Assert.Equal(((IField)idf.Columns()[i]).Label, series.Label);
+                Assert.Equal(idf.Columns()[i].Label, series.Label);
                 Assert.Equal(time.Name, series.FieldDefinitions[0].Name);
-                Assert.Equal(((IField)idf.Columns()[i]).Name, series.FieldDefinitions[1].Name);
+                Assert.Equal(idf.Columns()[i].Name, series.FieldDefinitions[1].Name);
             }
             // The axis list holds the durations and one intensity definition that every series shares an axis with.
             Assert.Equal(2, graph.FieldDefinitions.Length);

@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.Tests
                 {
                     // As the domain manager does: a new profile holding the profiled elements.
                     profiled = ids;
-                    int id = ((IModelingElementManager)dataSet.ProfileManager).Add();
+                    int id = dataSet.ProfileManager.Add();
                     ((IEditField)dataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs")).SetValue(id, ids);
                     return id;
                 });
