@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.Tests
             int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
             // The active scenario computes with the gravity (GVF rational) solver: its engine type's id, as the store
             // numbers it (139's SetActiveEngineForScenario writes the same).
-            IScenario scenario = (IScenario)((IModelingElementManager)dataSet.ScenarioManager).Element(dataSet.ScenarioManager.ActiveScenarioID);
+            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
             ((IEditField)dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("HmiActiveSubNumericalEngine"))
                 .SetValue(scenario.CalculationOptionsID("IxsalioProductEngine"), dataSet.DomainDataSetType().NumericalEngineType(StandardProductFilters.GVFRationalSolver).Id);
 

@@ -35,7 +35,7 @@ namespace Syrofen.StormSewerProduct.Tests
             IHmIDDelayedCollection ids = summary.SelectElementIDs(sorts, filters);
 
             // MH-1, MH-2, MH-10: the labels' numbers are compared as numbers, not as text.
-            Assert.Equal(new[] { 2, 1, 0 }, new[] { (int)ids[0], (int)ids[1], (int)ids[2] });
+            Assert.Equal(new[] { 2, 1, 0 }, new[] { ids[0], ids[1], ids[2] });
             Assert.Equal(3, ids.Count);
         }
 
@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.Tests
             IHmIDDelayedCollection ids = summary.SelectElementIDs(new SortContextCollection(), filters);
 
             Assert.Equal(1, ids.Count);
-            Assert.Equal(3, (int)ids[0]);
+            Assert.Equal(3, ids[0]);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.Tests
         // The pages are the only callers; this page of no kind of its own reaches the base's reader.
         private sealed class Page : ScenarioWizardControlModelBase
         {
-            public Page(IApplicationModel applicationModel) : base(applicationModel, (ScenarioWizardEditorModel)null) { }
+            public Page(IApplicationModel applicationModel) : base(applicationModel, null) { }
             public IIDFCollectionFieldListManager Read(int group) { return GetIDFCollection(group); }
         }
 

@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.Tests
 
         private static string Column(StorageComponentLevelWidthTableEditorModel table, int index)
         {
-            return ((IFieldDefinition)((ColumnDefinition)table.ColumnDefinitions[index]).FieldDefinition).Name;
+            return ((ColumnDefinition)table.ColumnDefinitions[index]).FieldDefinition.Name;
         }
 
         [Fact]

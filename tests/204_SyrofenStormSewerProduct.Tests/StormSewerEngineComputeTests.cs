@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.Tests
         private int Node(DomainElementType type, string label, double x, double invert)
         {
             int id = dataSet.DomainElementManager((int)type).Add();
-            ((IEditLabeled)dataSet.DomainElementManager((int)type).Element(id)).Label = label;
+            dataSet.DomainElementManager((int)type).Element(id).Label = label;
             Set(type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             Set(type, "HmiDataSetGeometry", "HMIGeometry", id, new GeometryPoint(x, 0));
             Set(type, "Physical", "Physical_InvertElevation", id, invert);
@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.Tests
         {
             DomainElementType type = DomainElementType.ConduitElementManager;
             int id = dataSet.DomainElementManager((int)type).Add();
-            ((IEditLabeled)dataSet.DomainElementManager((int)type).Element(id)).Label = label;
+            dataSet.DomainElementManager((int)type).Element(id).Label = label;
             Set(type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             Set(type, "HmiDataSetGeometry", "HMIGeometry", id, new[] { new GeometryPoint(startX, 0), new GeometryPoint(stopX, 0) });
             Set(type, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewerProduct.Tests
             foreach (string schema in testSchemas)
                 DomainDataSetTypeSchema.AddTypes(source.DomainDataSetType(source.ActiveDataSetTypeID), GetType().Assembly, schema, null);
             source.EndSchemaEdit();
-            dataSet = source is StormSewerDataSource ? (IDomainDataSet)((StormSewerDataSource)source).StormSewerDomainDataSet
+            dataSet = source is StormSewerDataSource ? ((StormSewerDataSource)source).StormSewerDomainDataSet
                 : ((DynamicDataSource)source).DynamicDomainDataSet;
             int j1 = Node(DomainElementType.ManholeElementManager, "MH-1", 0, 110.0);
             int j2 = Node(DomainElementType.ManholeElementManager, "MH-2", 300, 108.0);

@@ -341,7 +341,7 @@ namespace Syrofen.StormSewerProduct.Tests
             ProfileManagerListViewControl profilesPanel = new ProfileManagerListViewControl();
             profilesPanel.LoadUserControl(panel);
             Run<Form>(() => m_ui.ExecuteCommand(CommandType.ProfileNode, new object[] { (int)DomainElementType.ManholeElementManager, nodes[0] }), null);
-            IModelingElementManager profiles = (IModelingElementManager)DataSet.ProfileManager;
+            IModelingElementManager profiles = DataSet.ProfileManager;
             HmIDCollection path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[0]);
             Assert.Equal(new[] { nodes[0], nodes[1], nodes[2], nodes[3] }, path.Cast<int>().Where((id, i) => i % 2 == 0).ToArray());
             Assert.True(System.Windows.Forms.Application.OpenForms.OfType<ProfileElementViewerForm>().Single().Visible);
@@ -407,7 +407,7 @@ namespace Syrofen.StormSewerProduct.Tests
             // The UI model's profile command traces the first manhole's network (076's DW network builder) through the pump,
             // warns of nothing, and profiles the pump's invert and width as a point node's.
             Run<Form>(() => m_ui.ExecuteCommand(CommandType.ProfileNode, new object[] { (int)DomainElementType.ManholeElementManager, nodes[0] }), null);
-            IModelingElementManager profiles = (IModelingElementManager)DataSet.ProfileManager;
+            IModelingElementManager profiles = DataSet.ProfileManager;
             Assert.Empty(m_messages);
             HmIDCollection path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[0]);
             Assert.Equal(nodes, path.Cast<int>().Where((id, i) => i % 2 == 0).ToArray());

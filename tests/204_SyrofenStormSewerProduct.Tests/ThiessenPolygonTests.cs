@@ -104,7 +104,7 @@ namespace Syrofen.StormSewerProduct.Tests
         {
             IDomainElementManager manager = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
             int id = manager.Add();
-            ((IEditLabeled)manager.Element(id)).Label = label;
+            manager.Element(id).Label = label;
             ((IEditField)manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry")).SetValue(id, new GeometryPoint(x, y));
             ((IEditField)manager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(id, true);
             return id;
