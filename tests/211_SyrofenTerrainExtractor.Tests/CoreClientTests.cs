@@ -51,7 +51,7 @@ namespace Syrofen.TerrainExtractor.Tests
 			layer.ElevationFieldName = null;
 
 			IDemLoadable dem = client.CreateDEMObject(layer);
-			Assert.Equal(DemTypes.DXFPoint, ((IDemData)dem).Type);
+			Assert.Equal(DemTypes.DXFPoint, dem.Type);
 			client.DataLoad(dem, layer, null, new NullProgressIndicator(), 0);
 
 			bool isValid;
