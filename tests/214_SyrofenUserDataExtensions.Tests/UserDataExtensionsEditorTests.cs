@@ -170,7 +170,7 @@ namespace Syrofen.UserDataExtensions.Tests
                 Assert.Equal(fields, afterDelete);
                 Assert.Equal(0, applicationModel.ExitCode);
                 List<string> names = new List<string>();
-                foreach (IFieldType fieldType in ((IModelingElementType)dataSet.DomainDataSetType().DomainElementType((int)DomainElementType.ConduitElementManager)).FieldTypes())
+                foreach (IFieldType fieldType in dataSet.DomainDataSetType().DomainElementType((int)DomainElementType.ConduitElementManager).FieldTypes())
                 {
                     names.Add(fieldType.Name);
                 }
