@@ -179,7 +179,7 @@ namespace Syrofen.Idaho.DataExchange.Tests
                 // The chosen elements into a new water model file, as the program's submodel export does.
                 WaterDomainToSubmodelDataSource export = new WaterDomainToSubmodelDataSource(m_dataSet, chosen);
                 export.CheckForValidTopology();
-                Domain.DataExchange.Importer exporter = new Domain.DataExchange.Importer(export, submodel.Source.IdahoDomainDataSet, (IProject)null, false);
+                Domain.DataExchange.Importer exporter = new Domain.DataExchange.Importer(export, submodel.Source.IdahoDomainDataSet, null, false);
                 exporter.CleanUpDataSet();
                 exporter.Execute();
                 export.Close();
@@ -215,7 +215,7 @@ namespace Syrofen.Idaho.DataExchange.Tests
         private static int Add(IDomainElementManager manager, string label)
         {
             int id = manager.Add();
-            ((IEditLabeled)manager.Element(id)).Label = label;
+            manager.Element(id).Label = label;
             return id;
         }
 
