@@ -170,7 +170,7 @@ namespace Syrofen.Water.DataExchange.Controls.Tests
         private void AddElement(DomainElementType type, string label)
         {
             IDomainElementManager manager = m_dataSet.DomainElementManager((int)type);
-            ((IEditLabeled)manager.Element(manager.Add())).Label = label;
+            manager.Element(manager.Add()).Label = label;
         }
     }
 }
