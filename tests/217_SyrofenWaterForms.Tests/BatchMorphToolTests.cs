@@ -103,7 +103,7 @@ namespace Syrofen.Water.Forms.Tests
             // The selection set the user made of one junction.
             ISelectionSetManager sets = Project.DomainDataSet.SelectionSetManager;
             int set = sets.Add();
-            ((IEditLabeled)sets.Element(set)).Label = "Picked";
+            sets.Element(set).Label = "Picked";
             ((IEditField)((ISelectionSet)sets.Element(set)).SelectionSetField("SelectionSetElementIDs")).SetValue(set, new HmIDCollection(new[] { picked }));
 
             FeatureManagerBase features = new Mock<FeatureManagerBase> { CallBase = true }.Object;

@@ -75,7 +75,7 @@ namespace Syrofen.Water.Forms.Tests
         /// <summary>The table as the simulator's options grid builds it, over the options' collection.</summary>
         private ControlOverridesCollectionTableModel NewTable(out ICollectionFieldListManager overrides)
         {
-            NumericPresentationManager npm = ((IProject)Project).NumericPresentationManager;
+            NumericPresentationManager npm = Project.NumericPresentationManager;
             CalculationOptionsManagerEditorModel optionsModel = new CalculationOptionsManagerEditorModel("EpaNetEngine",
                 (int)ModelingElementType.CalculationOptions, npm, m_model.ModelingElementEventChannel, Project.UndoManager, Project);
             optionsModel.UpdateElementID(OptionsID);

@@ -72,7 +72,7 @@ namespace Syrofen.Water.Forms.Tests
                 form.Show();
                 formModel.SetValue("PumpID", pump);
                 formModel.SetValue("StorageID", m_water.Tank);
-                ElementEditorModelBase table = (ElementEditorModelBase)formModel.ControlWizardTableModel;
+                ElementEditorModelBase table = formModel.ControlWizardTableModel;
                 ((IPositioningFieldDefinition)table.FieldDefinitionNamed("OnRENDATIA")).SetValueAt(0, 110.0);
                 ((IPositioningFieldDefinition)table.FieldDefinitionNamed("OffRENDATIA")).SetValueAt(0, 95.0);
                 ((ICommitModel)table).Commit();
@@ -87,7 +87,7 @@ namespace Syrofen.Water.Forms.Tests
             ISupportElementManager controls = dataSet.SupportElementManager(StandardDomainSupportElementTypeID.Control);
             ISupportElementManager conditions = dataSet.SupportElementManager(StandardDomainSupportElementTypeID.Condition);
             ISupportElementManager actions = dataSet.SupportElementManager(StandardDomainSupportElementTypeID.Action);
-            HmIDCollection controlIDs = (HmIDCollection)controls.ElementIDs();
+            HmIDCollection controlIDs = controls.ElementIDs();
             Assert.Equal(2, controlIDs.Count);
 
             IUnitizedField grade = (IUnitizedField)conditions.SupportElementField("ElementType_HydraulicGrade");

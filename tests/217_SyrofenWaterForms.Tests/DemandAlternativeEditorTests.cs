@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.Tests
                 StandardElementTypePermission.RevertAssert();
             }
             m_junction = m_water.DataSet.IdahoJunctionElementManager.Add();
-            ((IEditLabeled)m_water.DataSet.IdahoJunctionElementManager.Element(m_junction)).Label = "J-1";
+            m_water.DataSet.IdahoJunctionElementManager.Element(m_junction).Label = "J-1";
             ((IEditField)m_water.DataSet.IdahoJunctionElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(m_junction, true);
             string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
             m_water.Source.Close();
@@ -75,9 +75,9 @@ namespace Syrofen.Water.Forms.Tests
             m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Demand alternative.wtg"));
             ISupportElementManager patterns = DataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
             m_daily = patterns.Add();
-            ((IEditLabeled)patterns.Element(m_daily)).Label = "Daily";
+            patterns.Element(m_daily).Label = "Daily";
             m_weekly = patterns.Add();
-            ((IEditLabeled)patterns.Element(m_weekly)).Label = "Weekly";
+            patterns.Element(m_weekly).Label = "Weekly";
             // The junction's demand of the model: one row following the daily pattern.
             IEditField demands = DemandsField();
             ICollectionFieldListManager rows = (ICollectionFieldListManager)demands.GetValue(m_junction);
@@ -128,7 +128,7 @@ namespace Syrofen.Water.Forms.Tests
             Assert.Equal(1, junctions.TableModel.Count);
             Assert.Equal(m_junction, ((IDomainElementEditorModel)junctions.TableModel).ElementIdAt(0));
             CollectionFieldDefinitionControl demands = (CollectionFieldDefinitionControl)form.Controls.Find("collectionFieldDefinitionControlJunctionDemands", true)[0];
-            ITableEditorModel demandRows = (ITableEditorModel)demands.CollectionTableModel;
+            ITableEditorModel demandRows = demands.CollectionTableModel;
             Assert.Equal(1, demandRows.Count);
             Assert.Equal(m_daily, ((ElementEditorModelBase)demandRows).BindingFieldDefinitionNamed("DemandCollection_DemandPattern").Value);
 

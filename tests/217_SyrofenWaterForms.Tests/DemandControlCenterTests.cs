@@ -44,7 +44,7 @@ namespace Syrofen.Water.Forms.Tests
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
             m_water = new ScadaWaterModel();
             m_junction = m_water.DataSet.IdahoJunctionElementManager.Add();
-            ((IEditLabeled)m_water.DataSet.IdahoJunctionElementManager.Element(m_junction)).Label = "J-1";
+            m_water.DataSet.IdahoJunctionElementManager.Element(m_junction).Label = "J-1";
             string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
             m_water.Source.Close();
             File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));

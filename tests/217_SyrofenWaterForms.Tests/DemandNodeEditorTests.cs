@@ -54,7 +54,7 @@ namespace Syrofen.Water.Forms.Tests
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
             m_water = new ScadaWaterModel();
             m_junction = m_water.DataSet.IdahoJunctionElementManager.Add();
-            ((IEditLabeled)m_water.DataSet.IdahoJunctionElementManager.Element(m_junction)).Label = "J-1";
+            m_water.DataSet.IdahoJunctionElementManager.Element(m_junction).Label = "J-1";
             ((IEditField)m_water.DataSet.IdahoJunctionElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(m_junction, true);
             string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
             m_water.Source.Close();
@@ -64,7 +64,7 @@ namespace Syrofen.Water.Forms.Tests
             // A hydraulic (demand) pattern the demand can follow.
             ISupportElementManager patterns = DataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
             m_pattern = patterns.Add();
-            ((IEditLabeled)patterns.Element(m_pattern)).Label = "Daily";
+            patterns.Element(m_pattern).Label = "Daily";
         }
 
         public void Dispose()

@@ -59,7 +59,7 @@ namespace Syrofen.Water.Forms.Tests
             double[] prices = { 0.08, 0.15, 0.11 };
 
             using (EnergyPricingCurveTableEditorModel table = new EnergyPricingCurveTableEditorModel(
-                (ICollectionFieldListManager)curve.GetValue(pricing), "EnergyPriceCurve", ((IProject)project).NumericPresentationManager))
+                (ICollectionFieldListManager)curve.GetValue(pricing), "EnergyPriceCurve", project.NumericPresentationManager))
             {
                 for (int i = 0; i < prices.Length; i++)
                 {

@@ -67,7 +67,7 @@ namespace Syrofen.Water.Forms.Tests
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
             IDomainDataSet dataSet = project.DomainDataSet;
-            NumericPresentationManager npm = ((IProject)project).NumericPresentationManager;
+            NumericPresentationManager npm = project.NumericPresentationManager;
             // The water product's formatters for the system head and for times, which the test project lacks.
             npm.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.SystemHeadNumericDisplayFormatter, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemHeadNumericDisplayFormatter), Unit.Feet, "n", 2));
             npm.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.Minutes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Minutes), Unit.Minutes, "n", 1));
@@ -103,7 +103,7 @@ namespace Syrofen.Water.Forms.Tests
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
             IDomainDataSet dataSet = project.DomainDataSet;
-            NumericPresentationManager npm = ((IProject)project).NumericPresentationManager;
+            NumericPresentationManager npm = project.NumericPresentationManager;
             npm.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.Minutes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Minutes), Unit.Minutes, "n", 1));
             IDomainElementManager hydrants = dataSet.DomainElementManager((int)WaterDomainElementType.FireHydrant);
             int hydrant = hydrants.Add();
@@ -137,7 +137,7 @@ namespace Syrofen.Water.Forms.Tests
             SystemHeadCurveElement curve = new SystemHeadCurveElement { ElementId = pump, MaximumFlow = 2.0, NumberOfIntervals = 4 };
             IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
             INumericalEngine engine = dataSet.NumericalEngine(scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord"));
-            SystemHeadCurveGraphModel graph = new SystemHeadCurveGraphModel(dataSet, ((IProject)project).NumericPresentationManager, curve, engine,
+            SystemHeadCurveGraphModel graph = new SystemHeadCurveGraphModel(dataSet, project.NumericPresentationManager, curve, engine,
                 new PressureEngineLicenseProvider(m_model.LicensedFeatureSet.GetActiveLicense(), FeatureTrackingGUIDs.AnalysisCompute, FeatureTrackingGUIDs.AnalysisComputeSCADA));
 
             Assert.Throws<ApplicationException>(() => graph.Compute(pump, curve.MaximumFlow, curve.NumberOfIntervals, new[] { 0 }));

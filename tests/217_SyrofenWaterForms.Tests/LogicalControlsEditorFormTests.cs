@@ -119,7 +119,7 @@ namespace Syrofen.Water.Forms.Tests
             ControlWizardFormModel wizardModel = (ControlWizardFormModel)wizard.FormModel;
             wizardModel.SetValue("PumpID", pump);
             wizardModel.SetValue("StorageID", m_water.Tank);
-            ElementEditorModelBase table = (ElementEditorModelBase)wizardModel.ControlWizardTableModel;
+            ElementEditorModelBase table = wizardModel.ControlWizardTableModel;
             ((IPositioningFieldDefinition)table.FieldDefinitionNamed("OnRENDATIA")).SetValueAt(0, 110.0);
             ((IPositioningFieldDefinition)table.FieldDefinitionNamed("OffRENDATIA")).SetValueAt(0, 95.0);
             ((ICommitModel)table).Commit();

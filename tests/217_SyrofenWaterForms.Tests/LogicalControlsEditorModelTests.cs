@@ -55,7 +55,7 @@ namespace Syrofen.Water.Forms.Tests
         public void AControlWithAConditionAndAnActionReadsBackAsIfConditionThenAction()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
-            IProject projectSettings = (IProject)project;
+            IProject projectSettings = project;
             IDomainDataSet dataSet = project.DomainDataSet;
             int pump = dataSet.DomainElementManager(StandardDomainElementTypeID.WaterPump).Add();
 
@@ -108,7 +108,7 @@ namespace Syrofen.Water.Forms.Tests
         public void APartialCopyOfAControlKeepsTheLabelsOfTheConditionAndActionItShares()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
-            IProject projectSettings = (IProject)project;
+            IProject projectSettings = project;
             IDomainDataSet dataSet = project.DomainDataSet;
             ISupportElementManager conditionManager = dataSet.SupportElementManager(StandardDomainSupportElementTypeID.Condition);
             ISupportElementManager actionManager = dataSet.SupportElementManager(StandardDomainSupportElementTypeID.Action);
@@ -135,7 +135,7 @@ namespace Syrofen.Water.Forms.Tests
         public void ACompositeActionListsAChildActionWithNoElementAsNone()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
-            IProject projectSettings = (IProject)project;
+            IProject projectSettings = project;
             ISupportElementManager actionManager = project.DomainDataSet.SupportElementManager(StandardDomainSupportElementTypeID.Action);
             // A simple action with no element yet, whose description is the editor's default template.
             int child = actionManager.Add();

@@ -63,7 +63,7 @@ namespace Syrofen.Water.Forms.Tests
         public void TheControlsReportPreviewsTheControlsDescription()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
-            IProject projectSettings = (IProject)project;
+            IProject projectSettings = project;
             IDomainDataSet dataSet = project.DomainDataSet;
             int pump = dataSet.DomainElementManager(StandardDomainElementTypeID.WaterPump).Add();
 

@@ -59,7 +59,7 @@ namespace Syrofen.Water.Forms.Tests
             double[] multipliers = { 1.25, 0.8, 1.5 };
 
             using (PatternCurveTableEditorModel table = new PatternCurveTableEditorModel(
-                (ICollectionFieldListManager)curve.GetValue(pattern), "PatternCurve", ((IProject)project).NumericPresentationManager))
+                (ICollectionFieldListManager)curve.GetValue(pattern), "PatternCurve", project.NumericPresentationManager))
             {
                 for (int i = 0; i < multipliers.Length; i++)
                 {

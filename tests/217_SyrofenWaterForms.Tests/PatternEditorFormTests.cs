@@ -50,7 +50,7 @@ namespace Syrofen.Water.Forms.Tests
             File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));
             m_model = new FactoryWaterApplicationModel(m_directory, m_window);
             m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Patterns.wtg"));
-            PatternEditorFormatters.Add((IProject)m_model.ProjectManager.CurrentProject);
+            PatternEditorFormatters.Add(m_model.ProjectManager.CurrentProject);
         }
 
         public void Dispose()

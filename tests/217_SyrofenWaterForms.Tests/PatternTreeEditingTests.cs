@@ -63,8 +63,8 @@ namespace Syrofen.Water.Forms.Tests
             double[] multipliers = { 0.6, 1.4, 1.1 };
             int id;
 
-            using (PatternEditorModel editor = new PatternEditorModel(patterns, ((IProject)project).NumericPresentationManager,
-                m_model.SupportElementEventChannel, ((IProject)project).UndoManager, project))
+            using (PatternEditorModel editor = new PatternEditorModel(patterns, project.NumericPresentationManager,
+                m_model.SupportElementEventChannel, project.UndoManager, project))
             using (PatternTreeViewEditorModel tree = new PatternTreeViewEditorModel(patterns, editor,
                 new Mock<IMessageHandler>().Object, m_model, supported))
             {
@@ -105,8 +105,8 @@ namespace Syrofen.Water.Forms.Tests
             ISupportElementManager patterns = project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
             IDictionary supported = new Hashtable { { PatternCategoryEnum.OperationalValve, null }, { PatternCategoryEnum.OperationalPump, null }, { PatternCategoryEnum.OperationalTurbine, null } };
 
-            using (PatternEditorModel editor = new PatternEditorModel(patterns, ((IProject)project).NumericPresentationManager,
-                m_model.SupportElementEventChannel, ((IProject)project).UndoManager, project))
+            using (PatternEditorModel editor = new PatternEditorModel(patterns, project.NumericPresentationManager,
+                m_model.SupportElementEventChannel, project.UndoManager, project))
             using (PatternTreeViewEditorModel tree = new PatternTreeViewEditorModel(patterns, editor,
                 new Mock<IMessageHandler>().Object, m_model, supported))
             {

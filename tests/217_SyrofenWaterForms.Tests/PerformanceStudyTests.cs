@@ -98,7 +98,7 @@ namespace Syrofen.Water.Forms.Tests
         public void TheStudyOfAPumpReadsItsFlowsAndHeadsFromTheScadaSignals()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
-            NumericPresentationManager formatters = ((IProject)project).NumericPresentationManager;
+            NumericPresentationManager formatters = project.NumericPresentationManager;
 
             using (PerformanceStudy study = new PerformanceStudy(project.DomainDataSet, formatters, m_pump))
             {
@@ -138,7 +138,7 @@ namespace Syrofen.Water.Forms.Tests
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
 
-            using (PerformanceStudy study = new PerformanceStudy(project.DomainDataSet, ((IProject)project).NumericPresentationManager, m_pump))
+            using (PerformanceStudy study = new PerformanceStudy(project.DomainDataSet, project.NumericPresentationManager, m_pump))
             {
                 ReadTheSignalsFromTheStart(study);
                 // The period ends at a date and time of its own; the days-ahead count is not used.
@@ -169,7 +169,7 @@ namespace Syrofen.Water.Forms.Tests
             step.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
             ((IEditField)step).SetValue(optionsID, 1.0);
 
-            using (PerformanceStudy study = new PerformanceStudy(dataSet, ((IProject)project).NumericPresentationManager, m_pump))
+            using (PerformanceStudy study = new PerformanceStudy(dataSet, project.NumericPresentationManager, m_pump))
             {
                 // One time a step over the three hours, the first chosen.
                 ICollectionFieldListManager times = study.SystemHeadCurveTimes;
@@ -218,7 +218,7 @@ namespace Syrofen.Water.Forms.Tests
         [Fact]
         public void AStudyChartWithoutMeasuredEfficienciesDrawsTheEfficiencyCurve()
         {
-            NumericPresentationManager formatters = ((IProject)m_model.ProjectManager.CurrentProject).NumericPresentationManager;
+            NumericPresentationManager formatters = m_model.ProjectManager.CurrentProject.NumericPresentationManager;
             Mock<ICurvePlotUnitizedGraphFieldDefinition> flows = Definition(formatters, StandardNumericFormatters.Flow, Unit.GPM, new[] { 0.0, 500.0, 1000.0 });
             Mock<ICurvePlotUnitizedGraphFieldDefinition> efficiencies = Definition(formatters, StandardNumericFormatters.Efficiency, Unit.PercentPercent, new[] { 0.0, 70.0, 55.0 });
             Mock<ICurvePlotGraphSeriesModel> curve = new Mock<ICurvePlotGraphSeriesModel>();

@@ -56,7 +56,7 @@ namespace Syrofen.Water.Forms.Tests
         {
             IDomainElementManager pipes = m_water.DataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager);
             int pipe = pipes.Add();
-            ((IEditLabeled)pipes.Element(pipe)).Label = label;
+            pipes.Element(pipe).Label = label;
             ((IEditField)pipes.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(pipe, true);
             ((IEditField)pipes.DomainElementField("Physical_PipeMaterial", "Physical")).SetValue(pipe, material);
             IUnitizedField diameter = (IUnitizedField)pipes.DomainElementField("Physical_PipeDiameter", "Physical");

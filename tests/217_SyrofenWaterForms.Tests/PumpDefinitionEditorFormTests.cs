@@ -56,7 +56,7 @@ namespace Syrofen.Water.Forms.Tests
             // Pump heads show in feet through the pressure formatter, as in PumpDefinitionEditorModelTests;
             // the editor's other boxes and tables name product formatters that 190's test project
             // does not register (the product's own list is not in the tree).
-            NumericPresentationManager formatters = ((IProject)m_project).NumericPresentationManager;
+            NumericPresentationManager formatters = m_project.NumericPresentationManager;
             formatters.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.Pressure,
                 NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure), Unit.Feet, "n", 2, Unit.Meters, Unit.Feet));
             AddFormatter(StandardNumericFormatters.CharacteristicHead, Unit.Feet, Unit.Meters);
@@ -73,7 +73,7 @@ namespace Syrofen.Water.Forms.Tests
 
         private void AddFormatter(StandardNumericFormatters kind, Unit us, Unit si)
         {
-            NumericPresentationManager formatters = ((IProject)m_project).NumericPresentationManager;
+            NumericPresentationManager formatters = m_project.NumericPresentationManager;
             string name = NumericFormatterLibrary.GetNumericFormatterName(kind);
             if (formatters[name] == null)
                 formatters.AddFormatter(new NumericFormatter((int)kind, name, us, "n", 2, si, us));
@@ -115,7 +115,7 @@ namespace Syrofen.Water.Forms.Tests
         {
             ISupportElementManager definitions = m_project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
             int id = definitions.Add();
-            ((IEditLabeled)definitions.Element(id)).Label = "PMP-DEF-1";
+            definitions.Element(id).Label = "PMP-DEF-1";
             Exception failure = null;
             EventHandler idle = null;
             idle = (sender, e) =>
@@ -129,7 +129,7 @@ namespace Syrofen.Water.Forms.Tests
                     try
                     {
                         FieldDefinitionControl type = Find<FieldDefinitionControl>(form, "fieldDefinitionControlPumpDefinitionType");
-                        ((IBindingFieldDefinition)type.FieldDefinition).Value = PumpDefinitionTypeEnum.StandardType;
+                        type.FieldDefinition.Value = PumpDefinitionTypeEnum.StandardType;
                         typeof(PumpDefinitionEditorForm).GetMethod("fieldDefinitionControlPumpDefinitionType_ComboSelectionCommitted", BindingFlags.Instance | BindingFlags.NonPublic)
                             .Invoke(form, new object[] { type, null });
 

@@ -49,7 +49,7 @@ namespace Syrofen.Water.Forms.Tests
             m_definitions = m_project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
             // The water product shows pump heads in feet of head through its pressure formatter
             // (the SCADA tests' water project shows pressures in psi).
-            ((IProject)m_project).NumericPresentationManager.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.Pressure,
+            m_project.NumericPresentationManager.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.Pressure,
                 NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure), Unit.Feet, "n", 2, Unit.Meters, Unit.Feet));
         }
 
@@ -83,7 +83,7 @@ namespace Syrofen.Water.Forms.Tests
 
         private PumpDefinitionListViewEditorModel NewEditorModel(int id)
         {
-            IProject project = (IProject)m_project;
+            IProject project = m_project;
             PumpDefinitionListViewEditorModel model = new PumpDefinitionListViewEditorModel(m_definitions, project.NumericPresentationManager,
                 m_model.SupportElementEventChannel, project.UndoManager, m_project, m_model, null);
             model.SelectPosition(id);
@@ -174,7 +174,7 @@ namespace Syrofen.Water.Forms.Tests
         public void AGraphOfADefinitionTypeWithNoCurveIsRefusedEachTime()
         {
             int id = NewDefinition(PumpDefinitionTypeEnum.VolumeFlow, 100.0, 2.0, 80.0, 4.0, 40.0);
-            PumpDefinitionGraphModel graph = new PumpDefinitionGraphModel(m_definitions, ((IProject)m_project).NumericPresentationManager, false);
+            PumpDefinitionGraphModel graph = new PumpDefinitionGraphModel(m_definitions, m_project.NumericPresentationManager, false);
 
             Assert.False(graph.Compute(id));
             Assert.False(graph.Compute(id));

@@ -109,7 +109,7 @@ namespace Syrofen.Water.Forms.Tests
         /// <summary>The table as the simulator's options grid builds it, over the options' fire demands.</summary>
         private QuickAddFireDemandCollectionTableModel NewTable()
         {
-            NumericPresentationManager npm = ((IProject)Project).NumericPresentationManager;
+            NumericPresentationManager npm = Project.NumericPresentationManager;
             CalculationOptionsManagerEditorModel optionsModel = new CalculationOptionsManagerEditorModel("EpaNetEngine",
                 (int)ModelingElementType.CalculationOptions, npm, m_model.ModelingElementEventChannel, Project.UndoManager, Project);
             optionsModel.UpdateElementID(OptionsID);
@@ -190,7 +190,7 @@ namespace Syrofen.Water.Forms.Tests
             // As the simulator's options grid opens it: the collection field over the options model.
             IEditField field = (IEditField)Options.CalculationOptionsField("QuickAddFireDemandCollection");
             CollectionDomainFieldDefinition collection = new CollectionDomainFieldDefinition(field.Name, typeof(QuickAddFireDemandCollectionTableModel), m_options,
-                ((IProject)Project).NumericPresentationManager, field, field.Name,
+                Project.NumericPresentationManager, field, field.Name,
                 new QuickAddFireDemandCollectionArgs(m_model, m_features.Object, m_options, new Mock<ISelectFromDrawingAssistanceFormHelper>().Object));
             QuickAddFireDemandCollectionFormModel formModel = new QuickAddFireDemandCollectionFormModel("QuickAddFireDemandCollectionFormModel",
                 m_options, collection, string.Empty, OptionsID, 5, collection, m_features.Object);
@@ -242,7 +242,7 @@ namespace Syrofen.Water.Forms.Tests
             Syrofen.Drawing.Control.Adapting.SelectMultipleElementsCollectionFieldDefinition collection =
                 new Syrofen.Drawing.Control.Adapting.SelectMultipleElementsCollectionFieldDefinition(field.Name,
                     typeof(Syrofen.Drawing.Control.EditorModel.Collection.SelectMultipleElementsCollectionTableEditorModel), m_options,
-                    ((IProject)Project).NumericPresentationManager, field, field.Name,
+                    Project.NumericPresentationManager, field, field.Name,
                     new Syrofen.Drawing.Control.EditorModel.Collection.SelectMultipleElementsCollectionEventArgs(m_model, "QuickAddFireDemandCollection_DemandNode"));
             Syrofen.Drawing.Windows.Forms.SelectMultipleElementsCollectionFormModel model = new Syrofen.Drawing.Windows.Forms.SelectMultipleElementsCollectionFormModel(
                 "QuickAddFireDemandCollection_DemandNode", Project, collection, OptionsID, "QuickAddFireDemandCollection_DemandNode",

@@ -126,7 +126,7 @@ namespace Syrofen.Water.Forms.Tests
             int closedPipe = NewElement(69, new[] { new GeometryPoint(300, 0), new GeometryPoint(300, 100) });
 
             // The shutdowns table as the simulator's options grid builds it, over the options' shutdowns.
-            NumericPresentationManager npm = ((IProject)Project).NumericPresentationManager;
+            NumericPresentationManager npm = Project.NumericPresentationManager;
             CalculationOptionsManagerEditorModel optionsModel = new CalculationOptionsManagerEditorModel("EpaNetEngine",
                 (int)ModelingElementType.CalculationOptions, npm, m_model.ModelingElementEventChannel, Project.UndoManager, Project);
             optionsModel.UpdateElementID(OptionsID);

@@ -58,7 +58,7 @@ namespace Syrofen.Water.Forms.Tests
             IDomainDataSet dataSet = project.DomainDataSet;
             int optionsID = ((IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID)).CalculationOptionsID("EpaNetEngine");
             IEditField adjustments = (IEditField)dataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine").ModelingElementField(Collection);
-            NumericPresentationManager formatters = ((IProject)project).NumericPresentationManager;
+            NumericPresentationManager formatters = project.NumericPresentationManager;
             // The formatters the table shows its values with, as the product's unit settings give them.
             if (formatters["flow"] == null)
                 formatters.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.Flow, "flow", Unit.CFS, "n", 3));

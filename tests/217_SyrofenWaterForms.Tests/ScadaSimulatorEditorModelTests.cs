@@ -43,14 +43,14 @@ namespace Syrofen.Water.Forms.Tests
 
             IScenarioManager scenarios = Project.DomainDataSet.ScenarioManager;
             m_epsScenarioID = scenarios.ActiveScenarioID;
-            ((IEditLabeled)scenarios.Element(m_epsScenarioID)).Label = "EPS base";
+            scenarios.Element(m_epsScenarioID).Label = "EPS base";
             m_epsOptionsID = ((IScenario)scenarios.Element(m_epsScenarioID)).CalculationOptionsID("EpaNetEngine");
             TimeAnalysis.SetValue(m_epsOptionsID, (int)EpaNetEngine_TimeAnalysisTypeEnum.EpsType);
 
-            int steadyOptionsID = ((IModelingElementManager)Options).Add();
+            int steadyOptionsID = Options.Add();
             TimeAnalysis.SetValue(steadyOptionsID, (int)EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateType);
             m_steadyScenarioID = scenarios.Add();
-            ((IEditLabeled)scenarios.Element(m_steadyScenarioID)).Label = "Steady";
+            scenarios.Element(m_steadyScenarioID).Label = "Steady";
             ((IScenario)scenarios.Element(m_steadyScenarioID)).CalculationOptionsID("EpaNetEngine", steadyOptionsID);
         }
 
@@ -87,7 +87,7 @@ namespace Syrofen.Water.Forms.Tests
         private SCADAConnectSimulatorEditorModel NewEditorModel()
         {
             return new SCADAConnectSimulatorEditorModel(OPCPublishingLibrary.GetCurrentSCADAConnectSimulatorID(Project.DomainDataSet), Simulators,
-                ((IProject)Project).NumericPresentationManager, m_model.SupportElementEventChannel, Project.UndoManager, m_model, Project);
+                Project.NumericPresentationManager, m_model.SupportElementEventChannel, Project.UndoManager, m_model, Project);
         }
 
         [Fact]
@@ -117,7 +117,7 @@ namespace Syrofen.Water.Forms.Tests
             using (SCADAConnectSimulatorEditorModel model = NewEditorModel())
             {
                 IDomainFieldDefinition baseline = (IDomainFieldDefinition)model.FieldDefinitionNamed("SCADAConnectSimulator_BaselineScenario");
-                CommandItem edit = (CommandItem)((IFieldDefinition)baseline).ExtraEditCommands[0];
+                CommandItem edit = (CommandItem)baseline.ExtraEditCommands[0];
                 Assert.False(edit.Enabled);
 
                 baseline.SetValue(model.ElementId, m_epsScenarioID);

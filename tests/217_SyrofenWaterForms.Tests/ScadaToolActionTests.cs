@@ -62,7 +62,7 @@ namespace Syrofen.Water.Forms.Tests
             ((IEditField)options.CalculationOptionsField("EpaNetEngine_AnalysisStartTime")).SetValue(OptionsID, AnalysisStart);
 
             // The import window's change tolerance is shown through the water product's unitless percent formatter.
-            ((IProject)Project).NumericPresentationManager.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.UnitlessPercent,
+            Project.NumericPresentationManager.AddFormatter(new NumericFormatter((int)StandardNumericFormatters.UnitlessPercent,
                 NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitlessPercent), Unit.UnitlessPercent, "n", 1));
 
             m_parent.Setup(p => p.ApplicationModel).Returns(m_model);
