@@ -66,7 +66,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Tests
                             picker.Close();
                     };
                     timer.Start();
-                    ((ICommand)label.ExtraEditCommands[0]).Execute();
+                    label.ExtraEditCommands[0].Execute();
 
                     ScenarioSectionElement scenario = (ScenarioSectionElement)definition.Sections.Single();
                     FlexTableSectionElement flexTable = (FlexTableSectionElement)scenario.Sections.Single();
