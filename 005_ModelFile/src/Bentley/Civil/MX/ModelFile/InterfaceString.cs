@@ -80,7 +80,7 @@ namespace Bentley.Civil.MX.ModelFile
       {
         // If the native constructor throws, the raw block is freed here so it does not leak, then
         // the exception is rethrown.
-        NativeMethods.Free((void*)stringTableRecord);
+        NativeMethods.Free(stringTableRecord);
         throw;
       }
     }
