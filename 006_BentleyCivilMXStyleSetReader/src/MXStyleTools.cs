@@ -215,7 +215,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             {
                 weight = (MXLineWeight)s_lineWeights[i];
 
-                if ((long)weight.LineWeight == Weight)
+                if (weight.LineWeight == Weight)
                 {
                     return weight.MXLineThickness;
                 }
@@ -232,7 +232,7 @@ namespace Bentley.Civil.MX.StyleSetReader
         {
             for (int i = 1; i < s_colors.Length; i++)
             {
-                if ((long)s_colors[i] == Color)
+                if (s_colors[i] == Color)
                     return i;
             }
 
