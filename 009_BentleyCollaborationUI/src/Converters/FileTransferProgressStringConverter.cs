@@ -39,7 +39,7 @@ namespace Bentley.Collaboration.UI.Converters
                         // Float division keeps the fraction: 512 of 2048 bytes gives "25% ( ... /
                         // ... )". A zero fileSize makes a non-number percent instead of an
                         // exception.
-                        return String.Format("{0}% ( {1} / {2} )", Math.Round(((float)bytesTransferred / (float)fileSize) * 100), Utility.GetStringFileSizeFromBytes(bytesTransferred), Utility.GetStringFileSizeFromBytes(fileSize));
+                        return String.Format("{0}% ( {1} / {2} )", Math.Round((bytesTransferred / (float)fileSize) * 100), Utility.GetStringFileSizeFromBytes(bytesTransferred), Utility.GetStringFileSizeFromBytes(fileSize));
                     }
                     else if (transferStatus == FileUITransferStatus.Ended)
                     {

@@ -35,7 +35,7 @@ namespace Bentley.Collaboration.UI.Converters
                     {
                         // Float division then rounding: 1 of 3 bytes gives 33. Math.Round of a
                         // float returns a double, matching the 0d fallbacks.
-                        return System.Math.Round((((float)bytesTransferred / (float)fileSize) * 100));
+                        return System.Math.Round(((bytesTransferred / (float)fileSize) * 100));
                     }
 
                     return 0d;
