@@ -887,7 +887,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration
 				// that return no editor, or a null bound collection, throw here.
 				foreach(ConfigurationSet singleSet in m_boundConfigurationSets)
 				{	
-					IConfigurationSetUserControl singleControl = singleSet.EditorViewer as IConfigurationSetUserControl;
+					IConfigurationSetUserControl singleControl = singleSet.EditorViewer;
 					singleControl.FieldAccess = value;
 				}
 			}
@@ -917,7 +917,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration
 				// behavior.
 				foreach(ConfigurationSet singleSet in m_boundConfigurationSets)
 				{
-					IConfigurationSetUserControl singleControl = singleSet.EditorViewer as IConfigurationSetUserControl;
+					IConfigurationSetUserControl singleControl = singleSet.EditorViewer;
 					singleControl.ConnectButtonMode = value;
 				}
 			}
