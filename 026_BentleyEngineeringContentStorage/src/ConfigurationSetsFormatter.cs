@@ -200,7 +200,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Serialization.Xml
                             cfgSet.UserName = geodatabaseUsername;
                         }
 
-                        ((IList)resultCfgSets).Add(cfgSet);
+                        resultCfgSets.Add(cfgSet);
                     }
                     catch
                     {
