@@ -240,9 +240,9 @@ n++;
 while(n<objects.CountObjects());
 }
 }
-m_elementsCache=((Bentley.Ogc.IOgcDescribedObject[])(null));
+m_elementsCache=null;
 m_cacheDirty=true;
-m_parentObject=((Bentley.Ogc.IOgcDescribedObject)(null));
+m_parentObject=null;
 __nothrow=true;
 }
 finally
@@ -259,9 +259,9 @@ bool __nothrow=false;
 try
 {
 m_elements=new System.Collections.ArrayList();
-m_elementsCache=((Bentley.Ogc.IOgcDescribedObject[])(null));
+m_elementsCache=null;
 m_cacheDirty=true;
-m_parentObject=((Bentley.Ogc.IOgcDescribedObject)(null));
+m_parentObject=null;
 m_ordered=ordered;
 __nothrow=true;
 }
@@ -279,9 +279,9 @@ bool __nothrow=false;
 try
 {
 m_elements=new System.Collections.ArrayList();
-m_elementsCache=((Bentley.Ogc.IOgcDescribedObject[])(null));
+m_elementsCache=null;
 m_cacheDirty=true;
-m_parentObject=((Bentley.Ogc.IOgcDescribedObject)(null));
+m_parentObject=null;
 m_ordered=false;
 __nothrow=true;
 }
@@ -461,7 +461,7 @@ private void BuildCacheIfRequired()
 {
 if(m_cacheDirty)
 {
-m_elementsCache=((Bentley.Ogc.IOgcDescribedObject[])(null));
+m_elementsCache=null;
 if(CountObjects()>0)
 {
 m_elementsCache=new Bentley.Ogc.IOgcDescribedObject[(int)CountObjects()];
@@ -733,7 +733,7 @@ public virtual uint DecorateObjectWithAliases(Bentley.Ogc.IOgcDescribedObject de
 {
 System.Collections.ArrayList m_resultsIds=new System.Collections.ArrayList();
 // The object must also implement IOgcIdentifier, because it is used as the lookup key.
-if(GetAliases(m_resultsIds, (Bentley.Ogc.IOgcIdentifier)describedObjectToDecorate)>0)
+if(GetAliases(m_resultsIds, describedObjectToDecorate)>0)
 {
 int i;
 i=0;
@@ -756,7 +756,7 @@ if(multiDirectionalMapLookUp)
 if(GetDirectionalMapping())
 {
 m_resultsIds=new System.Collections.ArrayList();
-if(GetIdentifiers(m_resultsIds, (Bentley.Ogc.IOgcIdentifier)describedObjectToDecorate)>0)
+if(GetIdentifiers(m_resultsIds, describedObjectToDecorate)>0)
 {
 int i;
 i=0;
@@ -780,7 +780,7 @@ Bentley.Ogc.IOgcIdentifier aliasToInclude;
 aliasToInclude=(Bentley.Ogc.IOgcIdentifier)m_aliasesList[j];
 // Compares the key objects by reference, so an alias that carries this object's own key instance
 // is not added back to it.
-if((object)((Bentley.Ogc.IOgcIdentifier)describedObjectToDecorate).GetKey()!=(object)aliasToInclude.GetKey())
+if(describedObjectToDecorate.GetKey() != (object)aliasToInclude.GetKey())
 {
 describedObjectToDecorate.AddAlias(aliasToInclude);
 }
@@ -805,43 +805,43 @@ protected bool AddAliasSet(Bentley.Ogc.IOgcIdentifier key, Bentley.Ogc.IOgcIdent
 {
 // A null key returns false without adding anything. Null aliases are skipped.
 bool mapped=false;
-if(key!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(key!=null)
 {
-if(alias1!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias1!=null)
 {
 mapped=((Convert.ToByte((((byte)(AddAlias(key, alias1)?1:0))!=0)?1:0))!=0)?true:false;
 }
-if(alias2!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias2!=null)
 {
 // AddAlias is called before the OR with mapped, so every non-null alias is attempted. The result
 // is true if any of them was added.
 mapped=((Convert.ToByte(((((byte)(AddAlias(key, alias2)?1:0))!=0)||mapped)?1:0))!=0)?true:false;
 }
-if(alias3!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias3!=null)
 {
 mapped=((Convert.ToByte(((((byte)(AddAlias(key, alias3)?1:0))!=0)||mapped)?1:0))!=0)?true:false;
 }
-if(alias4!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias4!=null)
 {
 mapped=((Convert.ToByte(((((byte)(AddAlias(key, alias4)?1:0))!=0)||mapped)?1:0))!=0)?true:false;
 }
-if(alias5!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias5!=null)
 {
 mapped=((Convert.ToByte(((((byte)(AddAlias(key, alias5)?1:0))!=0)||mapped)?1:0))!=0)?true:false;
 }
-if(alias6!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias6!=null)
 {
 mapped=((Convert.ToByte(((((byte)(AddAlias(key, alias6)?1:0))!=0)||mapped)?1:0))!=0)?true:false;
 }
-if(alias7!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias7!=null)
 {
 mapped=((Convert.ToByte(((((byte)(AddAlias(key, alias7)?1:0))!=0)||mapped)?1:0))!=0)?true:false;
 }
-if(alias8!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias8!=null)
 {
 mapped=((Convert.ToByte(((((byte)(AddAlias(key, alias8)?1:0))!=0)||mapped)?1:0))!=0)?true:false;
 }
-if(alias9!=((Bentley.Ogc.IOgcIdentifier)(null)))
+if(alias9!=null)
 {
 mapped=((Convert.ToByte(((((byte)(AddAlias(key, alias9)?1:0))!=0)||mapped)?1:0))!=0)?true:false;
 }

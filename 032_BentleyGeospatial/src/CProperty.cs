@@ -109,7 +109,7 @@ namespace Bentley.Geospatial
 		{
 			// The property type is stored without checking the current string value against its
 			// limitation.
-			m_propertyType = (IOgcPropertyType)propertyType;
+			m_propertyType = propertyType;
 			return true;
 		}
 

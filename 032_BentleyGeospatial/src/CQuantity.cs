@@ -233,7 +233,7 @@ namespace Bentley.Geospatial
 			// A quantity with no quantity type, or a type with no limitation, accepts every value.
 			if ( null != this.GetQuantityType() )
 			{
-                if (((IOgcPropertyType)this.GetQuantityType()).GetValueLimitation() != null)
+                if (this.GetQuantityType().GetValueLimitation() != null)
                 {
                     double value = (double)pi_Value;
 
@@ -251,7 +251,7 @@ namespace Bentley.Geospatial
                     }
 
                     IOgcValueLimitation valLimit 
-                        = ((IOgcPropertyType) this.GetQuantityType()).
+                        = this.GetQuantityType().
                         GetValueLimitation();
                     IOgcDoubleValueLimitation doubleValLimit 
                         = valLimit as IOgcDoubleValueLimitation;

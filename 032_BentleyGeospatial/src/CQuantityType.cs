@@ -184,7 +184,7 @@ namespace Bentley.Geospatial
         /// <returns><c>true</c> by default.</returns>
         public override bool IsComplete()
         {
-            return this.IsComplete((ArrayList)null);
+            return this.IsComplete(null);
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace Bentley.Geospatial
         /// </returns>
         protected bool CompleteWithQuantityType(IOgcQuantityType pi_rpParameterType, bool pi_CopyOptionals)
         {
-            return this.CompleteWithQuantityType(pi_rpParameterType, pi_CopyOptionals, (ArrayList)null);
+            return this.CompleteWithQuantityType(pi_rpParameterType, pi_CopyOptionals, null);
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ namespace Bentley.Geospatial
         /// </returns>
         protected bool CompleteWithQuantityType(IOgcQuantityType pi_rpParameterType)
         {
-            return this.CompleteWithQuantityType(pi_rpParameterType, false, (ArrayList)null);
+            return this.CompleteWithQuantityType(pi_rpParameterType, false, null);
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace Bentley.Geospatial
         /// </returns>
         protected bool IsCompatibleWithQuantityType(IOgcQuantityType pi_rParameterType)
         {
-            return this.IsCompatibleWithQuantityType(pi_rParameterType, (ArrayList)null);
+            return this.IsCompatibleWithQuantityType(pi_rParameterType, null);
         }
 
         /// <summary>

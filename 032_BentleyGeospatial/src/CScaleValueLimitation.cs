@@ -48,7 +48,7 @@ namespace Bentley.Geospatial
 		/// </param>
 		public CScaleValueLimitation(
 			CScaleValueLimitation scaleValueLimitation) 
-			: base((CDoubleValueLimitation)scaleValueLimitation) 
+			: base(scaleValueLimitation) 
         {
 			// The base copy constructor copies the range and its defined flags; only the tolerance
 			// is copied here.

@@ -35,7 +35,7 @@ namespace Bentley.Geospatial
 			m_lengthLimit		= lengthLimit;
 			m_lengthLimitSet	= true;
 			// Whatever is passed is kept as the set; a null set still marks the set as defined.
-			m_characterSet		= (string)characterSet;
+			m_characterSet		= characterSet;
 			m_characterSetSet	= true;
 		}
 
@@ -53,7 +53,7 @@ namespace Bentley.Geospatial
 			// Zero is only a placeholder; m_lengthLimitSet false means strings of any length pass.
 			m_lengthLimit		= 0;
 			m_lengthLimitSet	= false;
-			m_characterSet		= (string)characterSet;
+			m_characterSet		= characterSet;
 			m_characterSetSet	= true;
 		}
 	
@@ -252,12 +252,12 @@ namespace Bentley.Geospatial
 				int i = 0;
 				// Stops at the first character that is not found; an empty string passes any
 				// character set.
-				while ( i < (int)stringValue.Length  &&  valid )
+				while ( i < stringValue.Length  &&  valid )
 				{                                 
 					// Membership is an ordinal search of the set string, so the check is case
 					// sensitive and repeated characters in the set do no harm. With set
 					// "0123456789", "12a" fails at 'a'.
-					valid = ((int)m_characterSet.IndexOf(
+					valid = (m_characterSet.IndexOf(
 						stringValue[i]) >= 0);                
 					++i;
 				}
