@@ -474,15 +474,15 @@ namespace Bentley.Geospatial.SpatialReferenceSystems {
 
       // Projected systems are searched first, then geographic, then local, so a key present in
       // more than one cache resolves to the projected one.
-      Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateReferenceSystem crsToReturn = (Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateReferenceSystem)(GetProjectedCoordinateReferenceSystem (pi_Key));
+      Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateReferenceSystem crsToReturn = (GetProjectedCoordinateReferenceSystem (pi_Key));
 
       if (crsToReturn == null)  {
 
-        crsToReturn = (Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateReferenceSystem)(GetGeographicCoordinateReferenceSystem (pi_Key));
+        crsToReturn = (GetGeographicCoordinateReferenceSystem (pi_Key));
 
         if (crsToReturn == null)  {
 
-          crsToReturn = (Bentley.Ogc.SpatialReferenceSystems.IOgcCoordinateReferenceSystem)(GetLocalCoordinateReferenceSystem (pi_Key));
+          crsToReturn = (GetLocalCoordinateReferenceSystem (pi_Key));
 
         }
 

@@ -166,19 +166,19 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 IOgcCartographicProjectionParameter latProjOrigin = SRSCartographicProjectionParameter.CreateParameter(
                                                                         objectFactory,
                                                                         latOrigin,
-                                                                        (double)0 );
+                                                                        0 );
                 method.AddDefaultParameter(latProjOrigin);
 
                 IOgcCartographicProjectionParameter lonProjOrigin = SRSCartographicProjectionParameter.CreateParameter(
                                                                         objectFactory,
                                                                         lonCentralMeridian,
-                                                                        (double)0 );
+                                                                        0 );
                 method.AddDefaultParameter(lonProjOrigin);
 
                 IOgcCartographicProjectionParameter scaleOrigin = SRSCartographicProjectionParameter.CreateParameter(
                                                                         objectFactory,
                                                                         scaleFactor,
-                                                                        (double)1 );
+                                                                        1 );
                 method.AddDefaultParameter(scaleOrigin);
                 }
 
@@ -186,7 +186,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             IOgcCartographicProjectionParameter latCenterParam = SRSCartographicProjectionParameter.CreateParameter(
                                                                     objectFactory,
                                                                     latCenterLine,
-                                                                    (double)0 );
+                                                                    0 );
             // Added whether or not defaultParameters is set, so a Cube method always has a
             // centerline latitude of 0 until it is overridden.
             method.AddDefaultParameter(latCenterParam);

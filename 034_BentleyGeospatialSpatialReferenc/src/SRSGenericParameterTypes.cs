@@ -320,7 +320,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Angular );
 
             // Set a limitation
-            parameterType.SetValueLimitation ((IOgcValueLimitation) SRSGlobalFunctions.CreateAngleRangeValueLimitation ( objectFactory, -Math.PI / 2, Math.PI / 2 ));
+            parameterType.SetValueLimitation (SRSGlobalFunctions.CreateAngleRangeValueLimitation ( objectFactory, -Math.PI / 2, Math.PI / 2 ));
         }
         #endregion
 
@@ -399,7 +399,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             parameterType.SetUnitType ( IOgcUnit.OgcUnitType.Angular );
 
             // Set a limitation
-            parameterType.SetValueLimitation ( (IOgcValueLimitation) SRSGlobalFunctions.CreateAngleRangeValueLimitation ( objectFactory, -Math.PI, Math.PI ) );
+            parameterType.SetValueLimitation ( SRSGlobalFunctions.CreateAngleRangeValueLimitation ( objectFactory, -Math.PI, Math.PI ) );
         }
         #endregion
 

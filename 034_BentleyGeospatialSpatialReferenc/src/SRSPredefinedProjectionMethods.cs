@@ -22,7 +22,7 @@ public class SRSPredefinedProjectionMethods {
         case (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID)7:
             SRSObliqueMercatorHotineAzimuthCenterMethod.Construct(method, paramTypeProvider, objectFactory, defaultParameters);
             break;
-        case (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID)0:
+        case 0:
             SRSGaussKrugerMethod.Construct(method, paramTypeProvider, objectFactory, defaultParameters);
             break;
         case (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID)1:

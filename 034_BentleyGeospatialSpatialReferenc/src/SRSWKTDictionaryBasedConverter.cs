@@ -705,15 +705,15 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                         // Linear parameters take the CRS linear unit and angular ones take the
                         // geographic angular unit. Parameters of any other unit type keep the unit
                         // they were parsed with.
-                        if (((IOgcQuantityType)paramType).GetUnitType() ==
+                        if (paramType.GetUnitType() ==
                             IOgcUnit.OgcUnitType.Linear)
                         {
-                            ((IOgcQuantity)projection[index]).SetUnit(linearUnit);
+                            projection[index].SetUnit(linearUnit);
                         }
-                        else if (((IOgcQuantityType)paramType).GetUnitType() ==
+                        else if (paramType.GetUnitType() ==
                             IOgcUnit.OgcUnitType.Angular)
                         {
-                            ((IOgcQuantity)projection[index]).SetUnit(angleUnit);
+                            projection[index].SetUnit(angleUnit);
                         }
                     }
                 }

@@ -28,8 +28,8 @@ namespace Bentley
                     // Several builders are shared by many ids, for example the latitude builder
                     // serves ids 0, 5, 12, 14, 16, 17 and more. The id is passed through so one
                     // builder can produce a distinct definition for each of those ids.
-                    case (ParamTypeID)0:
-                        SRSGenericLatitudeParameterType.Construct((ParamTypeID)0, parameterType, objectFactory);
+                    case 0:
+                        SRSGenericLatitudeParameterType.Construct(0, parameterType, objectFactory);
                     break;
                     case (ParamTypeID)1:
                         SRSGenericLongitudeParameterType.Construct((ParamTypeID)1, parameterType, objectFactory);
