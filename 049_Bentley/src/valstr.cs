@@ -25,7 +25,7 @@ public unsafe valstr(std.NativeString* val)
 	{
 		if (!constructed)
 		{
-			NativeMethods.delete((void*)buffer);
+			NativeMethods.delete(buffer);
 		}
 	}
 
@@ -53,7 +53,7 @@ public unsafe valstr()
 	{
 		if (!constructed)
 		{
-			NativeMethods.delete((void*)buffer);
+			NativeMethods.delete(buffer);
 		}
 	}
 
