@@ -223,7 +223,7 @@ namespace Syrofen.Support.Support
 			{
 				int dictionaryIndex = GetDictionaryIndex( key );
 				var dictionary = dictionaries[dictionaryIndex];
-				if( (object)dictionary == null )
+				if( dictionary == null )
 				{
 					return false;
 				}
@@ -242,7 +242,7 @@ namespace Syrofen.Support.Support
 					// Scans every non-null chunk in turn, so the cost grows with the whole table.
 					// The cast assumes every chunk is an HmIDToObjectHashtable, which Add and the
 					// setter always create.
-					if( (object)dictionaries[i] != null && ((HmIDToObjectHashtable)(object)dictionaries[i]).ContainsValue( value ) )
+					if( dictionaries[i] != null && ((HmIDToObjectHashtable)(object)dictionaries[i]).ContainsValue( value ) )
 					{
 						return true;
 					}
@@ -257,7 +257,7 @@ namespace Syrofen.Support.Support
 				var dictionaryClones = new IHmIDToObjectDictionary[dictionaries.Length];
 				for( var i = 0; i < dictionaries.Length; i++ )
 				{
-					if( (object)dictionaries[i] != null )
+					if( dictionaries[i] != null )
 					{
 						// Each chunk is cloned through ICloneable. Values are shared or copied
 						// only as that chunk's Clone does it.

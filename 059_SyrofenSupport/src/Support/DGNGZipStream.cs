@@ -134,7 +134,7 @@ namespace Syrofen.Support.Support
                 fsOut.Write(data, 0, data.Length);
 
                 //put a linefeed after every file written so we can easily read back without BinaryReader
-                fsOut.WriteByte((byte)LINE_FEED);
+                fsOut.WriteByte(LINE_FEED);
             }
             finally
             {

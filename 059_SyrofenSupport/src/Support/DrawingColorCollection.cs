@@ -751,7 +751,7 @@ namespace Syrofen.Support.Support {
 			   // otherwise the highest valid index is Count - 1.
 			   int max = (allowEqualEnd) ? (m_count) : (m_count-1);
 			   if (i < 0 || i > max) {
-				   throw (new System.ArgumentOutOfRangeException(TextManager.Current["supportExceptionIndexOutOfRange"], (object)i, TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]));
+				   throw (new System.ArgumentOutOfRangeException(TextManager.Current["supportExceptionIndexOutOfRange"], i, TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]));
 			   }
 		   }
 

@@ -842,7 +842,7 @@ namespace Syrofen.Support.Support
             int max = (allowEqualEnd)?(m_count):(m_count-1);
             if (i < 0 || i > max)
             {
-                throw (new ArgumentOutOfRangeException(TextManager.Current["supportExceptionIndexOutOfRange"],(object)i, TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]) );
+                throw (new ArgumentOutOfRangeException(TextManager.Current["supportExceptionIndexOutOfRange"],i, TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]) );
             }
         }
 
@@ -873,7 +873,7 @@ namespace Syrofen.Support.Support
         
         object IList.this[int i]
         {
-            get { return (object)this[i]; }
+            get { return this[i]; }
             // A non-IFilterContext value throws InvalidCastException. Null passes the cast and is
             // stored.
             set { this[i] = (IFilterContext)value; }

@@ -166,7 +166,7 @@ namespace Syrofen.Support.Support
 			get
 			{
                 ValidateIndex(index);
-                return (GeometryPoint) m_array[index];
+                return m_array[index];
             }
 			#endregion			
 			
@@ -581,7 +581,7 @@ namespace Syrofen.Support.Support
             {
 				lock( m_root )
 				{
-					m_collection.CopyTo( (GeometryPoint[]) array, start );
+					m_collection.CopyTo( array, start );
 				}
             }
 
@@ -606,14 +606,14 @@ namespace Syrofen.Support.Support
 				{
 					lock( m_root )
 					{
-                        m_collection[i] = (GeometryPoint)value;
+                        m_collection[i] = value;
 					}
 				}
 				get
 				{
 					lock( m_root )
 					{
-						return (GeometryPoint) m_collection[i];
+						return m_collection[i];
 					}
 				}
 			}
@@ -649,7 +649,7 @@ namespace Syrofen.Support.Support
 			{
 				lock( m_root )
 				{
-                    m_collection.Insert(pos, (GeometryPoint)x);
+                    m_collection.Insert(pos, x);
 				}
 			}
             public override void Remove(GeometryPoint x)
@@ -757,7 +757,7 @@ namespace Syrofen.Support.Support
             }
             public override void CopyTo(GeometryPoint[] array, int start)
             {
-                m_collection.CopyTo( (GeometryPoint[]) array, start);
+                m_collection.CopyTo( array, start);
             }
 
             public override int Count

@@ -281,7 +281,7 @@ namespace Syrofen.Support.Support
                     {
                         string lowerName = astringName.ToLowerInvariant();
                         objectLookedUp = (lowerName.EndsWith("banner") || lowerName.EndsWith("image"))
-                            ? (object)new System.Drawing.Bitmap(16, 16)
+                            ? new System.Drawing.Bitmap(16, 16)
                             : BlankIcon;
                     }
                 }

@@ -459,7 +459,7 @@ namespace Syrofen.Support.Support
             int max = ( allowEqualEnd ) ? ( m_count ) : ( m_count - 1 );
             if ( i < 0 || i > max )
             {
-                throw new ArgumentOutOfRangeException( TextManager.Current[ "supportExceptionIndexOutOfRange" ], (object)i, TextManager.Current[ "supportExceptionSpecifiedArgument_OutOfValidValuesRange" ] );
+                throw new ArgumentOutOfRangeException( TextManager.Current[ "supportExceptionIndexOutOfRange" ], i, TextManager.Current[ "supportExceptionSpecifiedArgument_OutOfValidValuesRange" ] );
             }
         }
 

@@ -355,7 +355,7 @@ namespace Syrofen.Support.Support
 			if (i < 0 || i > max)
 				throw new ArgumentOutOfRangeException(
 				                                      TextManager.Current["supportExceptionIndexOutOfRange"],
-				                                      (object) i,
+				                                      i,
 				                                      TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]
 			                                     );
 		}

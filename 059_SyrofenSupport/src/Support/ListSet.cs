@@ -90,7 +90,7 @@ namespace Syrofen.Support.Support
 		{
 			// List<T>.Enumerator is a struct; the cast boxes it, and the list's own version check
 			// still throws if the set is changed while enumerating.
-			return ( IEnumerator<TData> )DataList.GetEnumerator();
+			return DataList.GetEnumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()

@@ -161,7 +161,7 @@ namespace Syrofen.Support.Support
 			bool areEqual = false;
 			if( ( System.Object )doc1 == null || ( System.Object )doc2 == null )
 			{
-				areEqual = ( System.Object )doc1 == ( System.Object )doc2;
+				areEqual = doc1 == ( System.Object )doc2;
 			}
 			else
 			{
