@@ -86,7 +86,7 @@ namespace Bentley.EC.SQLAdapter
         /// <param name="database">Database schema of the database the instance writer will commit the class instances to.</param>
         public InstanceWriter(SQLPersistenceProvider sqlPersistenceProvider, ECRelationshipMap classMap, ECClassMap sourceMap, ECClassMap targetMap,
                       SQLAdapter sqlAdapter, SQLStatementBuilder sqlBuilder, Database database)
-            : this(sqlPersistenceProvider, (ECClassMap)classMap, sqlAdapter, sqlBuilder, database)
+            : this(sqlPersistenceProvider, classMap, sqlAdapter, sqlBuilder, database)
         {
             // For relationships both endpoint maps are required; the single-class constructor
             // leaves them null, and GetStatementsByType receives null endpoints for plain classes.

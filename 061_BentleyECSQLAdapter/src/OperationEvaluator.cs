@@ -25,7 +25,7 @@ namespace Bentley.EC.SQLAdapter
                     // Null or DBNull never matches a list of values.
                     if ((value == null) || (value == DBNull.Value))
                         return false;
-                    return AnyOf(value, ((TableColumnWithValue)constColumn).Value);
+                    return AnyOf(value, constColumn.Value);
                 case ValueComparisonOperation.IsNull:
                     return IsNull(value);
                 case ValueComparisonOperation.IsNotNull:
@@ -35,7 +35,7 @@ namespace Bentley.EC.SQLAdapter
                         return false;
 
                     object parsedValue;
-                    string valString = ((TableColumnWithValue)constColumn).Value;
+                    string valString = constColumn.Value;
                     // A value in single quotes is compared as a string with the quotes stripped;
                     // otherwise the text is converted to the row value's runtime type, and a
                     // failed conversion means no match.
