@@ -256,7 +256,7 @@ namespace Syrofen.FlowMaster.Forms
             String notesValue = worksheetMessagesControl.NotesFieldDefinitionControl.FieldDefinition.FormLabel + " "
                 + worksheetMessagesControl.NotesFieldDefinitionControl.FieldDefinition.Value.ToString();
 
-            SelectedFrictionMethod frictionMethod = ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).SelectedFrictionMethod;
+            SelectedFrictionMethod frictionMethod = BoxElementEditorModel.CurrentElement.SelectedFrictionMethod;
 
             String uniformFlowData = roughnessValue + sNewLine
                 + slopeValue + sNewLine
@@ -301,36 +301,36 @@ namespace Syrofen.FlowMaster.Forms
 
             ArrayList requiredNonResultFieldIDs = new ArrayList();
 
-            if( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.NormalDepth )
+            if( BoxElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.NormalDepth )
             {
                 requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.Depth );
                 requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.CriticalSlope );
             }
-            else if( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.ChannelSlope )
+            else if( BoxElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.ChannelSlope )
             {
                 requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.ChannelSlope );
                 requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.Depth );
             }
-            else if( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.Height )
+            else if( BoxElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.Height )
             {
                 requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.Height );
                 requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.Depth );
             }
             else
             {
-                requiredNonResultFieldIDs.Add( (int)( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor );
+                requiredNonResultFieldIDs.Add( (int)BoxElementEditorModel.CurrentElement.WorksheetSolveFor );
             }
 
             // create a temporary pipe and populate it with data from this pipe
             ArrayList frictionDataCollection = new ArrayList();
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).SelectedFrictionMethod );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).RoughnessCoefficient );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).ChannelSlope );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).Depth );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).Height );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).BottomWidth );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).Discharge );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).KinematicViscosity );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.SelectedFrictionMethod );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.RoughnessCoefficient );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.ChannelSlope );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.Depth );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.Height );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.BottomWidth );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.Discharge );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.KinematicViscosity );
 
             BoxElementEditorModel tempBoxElementEditorModel =
                 (BoxElementEditorModel)BoxElementEditorModel.NewElementEditorModel();
@@ -341,13 +341,13 @@ namespace Syrofen.FlowMaster.Forms
                     0, tempBoxElementEditorModel.BoxRatingCurveElementManager,
                     tempBoxElementEditorModel.NumericPresentationManager,
                     tempBoxElementEditorModel.EventChannel, tempBoxElementEditorModel.UndoManager,
-                    ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor,
-                    ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).SelectedFrictionMethod );
+                    BoxElementEditorModel.CurrentElement.WorksheetSolveFor,
+                    BoxElementEditorModel.CurrentElement.SelectedFrictionMethod );
             tempBoxElementEditorModel.Position = BoxElementEditorModel.Position;
             tempBoxElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(
-                ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).RatingCurveSetupCollection );
+                BoxElementEditorModel.CurrentElement.RatingCurveSetupCollection );
 
-            RatingCurveSetupForm frm = new RatingCurveSetupForm( ( (FlowMasterFormModel)m_formModel ).NewFlowMasterFormModel(),
+            RatingCurveSetupForm frm = new RatingCurveSetupForm( m_formModel.NewFlowMasterFormModel(),
                 tempBoxElementEditorModel, frictionDataCollection, MdiParent, ProjectExplorerTreeNodeModel );
             frm.ShowDialog( this );
         }
@@ -361,25 +361,25 @@ namespace Syrofen.FlowMaster.Forms
 
             // create a temporary pipe and populate it with data from this pipe
             ArrayList frictionDataCollection = new ArrayList();
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).RoughnessCoefficient );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).ChannelSlope );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).Depth );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).Height );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).BottomWidth );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).Discharge );
-            frictionDataCollection.Add( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).KinematicViscosity );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.RoughnessCoefficient );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.ChannelSlope );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.Depth );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.Height );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.BottomWidth );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.Discharge );
+            frictionDataCollection.Add( BoxElementEditorModel.CurrentElement.KinematicViscosity );
 
             BoxElementEditorModel tempBoxElementEditorModel =
                 (BoxElementEditorModel)BoxElementEditorModel.NewElementEditorModel();
             tempBoxElementEditorModel.RatingTableElementEditorModel = new BoxRatingTableElementEditorModel(
                     BoxElementEditorModel.GetRatingElementSelectableFieldIDs(), "BoxRatingTableElementEditorModel",
                     0,
-                    ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor, tempBoxElementEditorModel );
+                    BoxElementEditorModel.CurrentElement.WorksheetSolveFor, tempBoxElementEditorModel );
             tempBoxElementEditorModel.Position = BoxElementEditorModel.Position;
             tempBoxElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(
-                ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).RatingTableSetupCollection );
+                BoxElementEditorModel.CurrentElement.RatingTableSetupCollection );
 
-            RatingTableSetupForm frm = new RatingTableSetupForm( ( (FlowMasterFormModel)m_formModel ).NewFlowMasterFormModel(),
+            RatingTableSetupForm frm = new RatingTableSetupForm( m_formModel.NewFlowMasterFormModel(),
                 tempBoxElementEditorModel, frictionDataCollection, MdiParent, ProjectExplorerTreeNodeModel );
             frm.ShowDialog( this );
         }
@@ -570,7 +570,7 @@ namespace Syrofen.FlowMaster.Forms
             IDrawing drawingTemp = new BoxGVFProfile( tempBoxElementEditorModel );
             drawingTemp.SetDrawingPane( 20, 150, 20, 150, 400, 400 );
 
-            GVFProfileForm frm = new GVFProfileForm( ( (FlowMasterFormModel)m_formModel ).NewFlowMasterFormModel(), drawingTemp, ProjectExplorerTreeNodeModel );
+            GVFProfileForm frm = new GVFProfileForm( m_formModel.NewFlowMasterFormModel(), drawingTemp, ProjectExplorerTreeNodeModel );
             frm.MdiParent = MdiParent;
             frm.Show();
         }
@@ -581,11 +581,11 @@ namespace Syrofen.FlowMaster.Forms
             {
                 try
                 {
-                    BoxWorksheetElement What = (BoxWorksheetElement)BoxElementEditorModel.CurrentElement;
+                    BoxWorksheetElement What = BoxElementEditorModel.CurrentElement;
                     ArrayList profilePointsAL = What.ProfilePoints;
                     BoxElementEditorModel.GVFProfileChartEditorModel.PopulateTable(
                         What.GVFProfileStationCollection );
-                    GVFProfileChartForm frm = new GVFProfileChartForm( ( (FlowMasterFormModel)m_formModel ).NewFlowMasterFormModel(),BoxElementEditorModel,
+                    GVFProfileChartForm frm = new GVFProfileChartForm( m_formModel.NewFlowMasterFormModel(),BoxElementEditorModel,
                         BoxElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel );
                     frm.MdiParent = MdiParent;
                     frm.Show();
@@ -630,9 +630,9 @@ namespace Syrofen.FlowMaster.Forms
 
                 BoxElementEditorModel.Solve();
                 if ( ( (FlowMasterFormModel)FormModel ).ElementEditorModel.CurrentElement.CalculationMessages == "" )
-                    tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
+                    tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
                 else
-                    tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTab;
+                    tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTab;
                 isCalculationSuccessful = true;
             }
             catch( Exception ex )
@@ -680,7 +680,7 @@ namespace Syrofen.FlowMaster.Forms
             Icon = (Icon)GraphicResourceManager.Current[ "worksheetbox" ];
 
             tabControlExtWorksheet.ImageList = ToolbarMenuImages.Images;
-            tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
+            tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
         }
 
         private void tabControlExtWorksheet_SelectedIndexChanged( object sender, EventArgs e )

@@ -187,13 +187,13 @@ namespace Syrofen.FlowMaster.Forms {
 			// These inputs are passed by position, in the same order as the input panel. Keep this
 			// order matched to what RatingTableSetupForm expects.
 			ArrayList arrSolveFor = new ArrayList();
-			arrSolveFor.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).Discharge);
-			arrSolveFor.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).HeadwaterElevation);
-			arrSolveFor.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).CrestElevation);
-			arrSolveFor.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).TailwaterElevation);
-			arrSolveFor.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).CrestSurfaceType);
-			arrSolveFor.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).CrestBreadth);
-			arrSolveFor.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).CrestLength);
+			arrSolveFor.Add(BroadCrestedWeirElementEditorModel.CurrentElement.Discharge);
+			arrSolveFor.Add(BroadCrestedWeirElementEditorModel.CurrentElement.HeadwaterElevation);
+			arrSolveFor.Add(BroadCrestedWeirElementEditorModel.CurrentElement.CrestElevation);
+			arrSolveFor.Add(BroadCrestedWeirElementEditorModel.CurrentElement.TailwaterElevation);
+			arrSolveFor.Add(BroadCrestedWeirElementEditorModel.CurrentElement.CrestSurfaceType);
+			arrSolveFor.Add(BroadCrestedWeirElementEditorModel.CurrentElement.CrestBreadth);
+			arrSolveFor.Add(BroadCrestedWeirElementEditorModel.CurrentElement.CrestLength);
 
 			// The dialog edits a separate editor model from NewElementEditorModel, not this
 			// worksheet's own editor. Only the solve-for field, the position and the saved setup
@@ -201,13 +201,13 @@ namespace Syrofen.FlowMaster.Forms {
 			BroadCrestedWeirElementEditorModel TmpCrestedWeirEditor = (BroadCrestedWeirElementEditorModel)BroadCrestedWeirElementEditorModel.NewElementEditorModel();
 			// The worksheet's current solve-for field is passed in, so the table is set up around
 			// the value the worksheet is solving for.
-			TmpCrestedWeirEditor.RatingTableElementEditorModel = new BroadCrestedWeirRatingTableElementEditorModel(BroadCrestedWeirElementEditorModel.GetRatingElementSelectableFieldIDs(), "BroadCrestedWeirRatingTableElementEditorModel", 0, ((WorksheetElement)(BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).WorksheetSolveFor, TmpCrestedWeirEditor);
+			TmpCrestedWeirEditor.RatingTableElementEditorModel = new BroadCrestedWeirRatingTableElementEditorModel(BroadCrestedWeirElementEditorModel.GetRatingElementSelectableFieldIDs(), "BroadCrestedWeirRatingTableElementEditorModel", 0, BroadCrestedWeirElementEditorModel.CurrentElement.WorksheetSolveFor, TmpCrestedWeirEditor);
 			TmpCrestedWeirEditor.Position = BroadCrestedWeirElementEditorModel.Position; // Logic to position forms
 			// The setup collection saved on the current element is loaded into the fresh editor.
 			// This lets the user's previous table settings show up again.
-			TmpCrestedWeirEditor.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((WorksheetElement)(BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).RatingTableSetupCollection);
+			TmpCrestedWeirEditor.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(BroadCrestedWeirElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-			RatingTableSetupForm oRatingTableSetupForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), TmpCrestedWeirEditor, arrSolveFor, this.MdiParent, ProjectExplorerTreeNodeModel);
+			RatingTableSetupForm oRatingTableSetupForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), TmpCrestedWeirEditor, arrSolveFor, this.MdiParent, ProjectExplorerTreeNodeModel);
 			oRatingTableSetupForm.ShowDialog(this);
 		}
 
@@ -225,32 +225,32 @@ namespace Syrofen.FlowMaster.Forms {
 			// The curve takes two field ids as ints. The first is the worksheet's current
 			// solve-for field and the second is always tailwater elevation.
 			ArrayList arrCurveSolveFor = new ArrayList();
-			arrCurveSolveFor.Add((int) ((WorksheetElement) 
-				(BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).WorksheetSolveFor);
+			arrCurveSolveFor.Add((int)
+				BroadCrestedWeirElementEditorModel.CurrentElement.WorksheetSolveFor);
 			arrCurveSolveFor.Add((int) WorksheetSolveFor.TailwaterElevation);
 
 			// The input values use the same positional order as the rating table list above.
 			ArrayList arrSolveForInputValues = new ArrayList();
-			arrSolveForInputValues.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).Discharge);
-			arrSolveForInputValues.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).HeadwaterElevation);
-			arrSolveForInputValues.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).CrestElevation);
-			arrSolveForInputValues.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).TailwaterElevation);
-			arrSolveForInputValues.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).CrestSurfaceType);
-			arrSolveForInputValues.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).CrestBreadth);
-			arrSolveForInputValues.Add(((BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).CrestLength);
+			arrSolveForInputValues.Add(BroadCrestedWeirElementEditorModel.CurrentElement.Discharge);
+			arrSolveForInputValues.Add(BroadCrestedWeirElementEditorModel.CurrentElement.HeadwaterElevation);
+			arrSolveForInputValues.Add(BroadCrestedWeirElementEditorModel.CurrentElement.CrestElevation);
+			arrSolveForInputValues.Add(BroadCrestedWeirElementEditorModel.CurrentElement.TailwaterElevation);
+			arrSolveForInputValues.Add(BroadCrestedWeirElementEditorModel.CurrentElement.CrestSurfaceType);
+			arrSolveForInputValues.Add(BroadCrestedWeirElementEditorModel.CurrentElement.CrestBreadth);
+			arrSolveForInputValues.Add(BroadCrestedWeirElementEditorModel.CurrentElement.CrestLength);
 
 			BroadCrestedWeirElementEditorModel TmpCrestedWeirEditor = (BroadCrestedWeirElementEditorModel)BroadCrestedWeirElementEditorModel.NewElementEditorModel();
 			// The manager must be set before the curve editor model is built, because the
 			// constructor receives it through
 			// TmpCrestedWeirEditor.BroadCrestedWeirRatingCurveElementManager.
 			TmpCrestedWeirEditor.BroadCrestedWeirRatingCurveElementManager = new RatingCurveElementManager();
-			TmpCrestedWeirEditor.RatingCurveEditorModel = new BroadCrestedWeirRatingCurveElementEditorModel(TmpCrestedWeirEditor, arrCurveSolveFor, TmpCrestedWeirEditor.GetRatingElementSelectableFieldIDs(), "BroadCrestedWeirRatingCurveElementEditorModel", 0, TmpCrestedWeirEditor.BroadCrestedWeirRatingCurveElementManager, TmpCrestedWeirEditor.NumericPresentationManager, TmpCrestedWeirEditor.EventChannel, TmpCrestedWeirEditor.UndoManager, ((WorksheetElement)(BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).WorksheetSolveFor, ((WorksheetElement)(BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).SelectedFrictionMethod);
+			TmpCrestedWeirEditor.RatingCurveEditorModel = new BroadCrestedWeirRatingCurveElementEditorModel(TmpCrestedWeirEditor, arrCurveSolveFor, TmpCrestedWeirEditor.GetRatingElementSelectableFieldIDs(), "BroadCrestedWeirRatingCurveElementEditorModel", 0, TmpCrestedWeirEditor.BroadCrestedWeirRatingCurveElementManager, TmpCrestedWeirEditor.NumericPresentationManager, TmpCrestedWeirEditor.EventChannel, TmpCrestedWeirEditor.UndoManager, BroadCrestedWeirElementEditorModel.CurrentElement.WorksheetSolveFor, BroadCrestedWeirElementEditorModel.CurrentElement.SelectedFrictionMethod);
 			TmpCrestedWeirEditor.Position = BroadCrestedWeirElementEditorModel.Position; // Logic to position forms
-			TmpCrestedWeirEditor.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((WorksheetElement)(BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+			TmpCrestedWeirEditor.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(BroadCrestedWeirElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
 			// Unlike the table dialog, this form is kept in a field. It stays referenced after the
 			// dialog closes, until the next call replaces it.
-			ratingCurveSetupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), TmpCrestedWeirEditor, arrSolveForInputValues, this.MdiParent, ProjectExplorerTreeNodeModel);
+			ratingCurveSetupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), TmpCrestedWeirEditor, arrSolveForInputValues, this.MdiParent, ProjectExplorerTreeNodeModel);
 			ratingCurveSetupForm.ShowDialog(this);
 		}
 		#endregion

@@ -152,7 +152,7 @@ namespace Syrofen.FlowMaster.Forms
 				// Restores any rating table setup already stored on the worksheet's element, so
 				// reopening the dialog keeps earlier choices.
 				ratingTableWeirEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(CipollettiWeirElementEditorModel.CurrentElement.RatingTableSetupCollection);
-				RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), ratingTableWeirEditorModel, outputVariableAttributeIDs, MdiParent, ProjectExplorerTreeNodeModel);
+				RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), ratingTableWeirEditorModel, outputVariableAttributeIDs, MdiParent, ProjectExplorerTreeNodeModel);
 
 				ratingTableSetupForm.ShowDialog(this);
 			}
@@ -205,7 +205,7 @@ namespace Syrofen.FlowMaster.Forms
 
 				// Kept in a field rather than a local, so the last curve dialog stays referenced
 				// after it closes.
-				ratingCurveSetupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), ratingCurveWeirEditorModel, outputVariableAttributeIDs, MdiParent, ProjectExplorerTreeNodeModel);
+				ratingCurveSetupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), ratingCurveWeirEditorModel, outputVariableAttributeIDs, MdiParent, ProjectExplorerTreeNodeModel);
 
 				ratingCurveSetupForm.ShowDialog(this);
 			}

@@ -84,25 +84,25 @@ namespace Syrofen.FlowMaster.Forms
 			// These are the six input fields the rating table may vary. OpenRatingCurveSetupForm
 			// builds the same list, so a field added here should be added there too.
 			System.Collections.ArrayList arlChangeableFieldIDs = new System.Collections.ArrayList();
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).Discharge);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).HeadwaterElevation);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).CentroidElevation);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).TailwaterElevation);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).DischargeCoefficient);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).Diameter);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.Discharge);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.HeadwaterElevation);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.CentroidElevation);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.TailwaterElevation);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.DischargeCoefficient);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.Diameter);
 
 			// The dialog gets a new editor model from NewElementEditorModel, not the worksheet's
 			// own model. Its position and setup rows are then copied from the current element.
 			Syrofen.FlowMaster.Adapting.Orifices.CircularOrificeElementEditorModel editorModel = (Syrofen.FlowMaster.Adapting.Orifices.CircularOrificeElementEditorModel)CircularOrificeElementEditorModel.NewElementEditorModel();
 			// The rating table model is built with the field IDs it may offer and the element's
 			// current solve-for field.
-			editorModel.RatingTableElementEditorModel = new Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements.CircularOrificeRatingTableElementEditorModel(CircularOrificeElementEditorModel.GetRatingElementSelectableFieldIDs(), "CircularOrificeRatingTableElementEditorModel", 0, ((Syrofen.FlowMaster.Domain.WorksheetElement) (Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement)CircularOrificeElementEditorModel.CurrentElement).WorksheetSolveFor, editorModel);
+			editorModel.RatingTableElementEditorModel = new Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements.CircularOrificeRatingTableElementEditorModel(CircularOrificeElementEditorModel.GetRatingElementSelectableFieldIDs(), "CircularOrificeRatingTableElementEditorModel", 0, CircularOrificeElementEditorModel.CurrentElement.WorksheetSolveFor, editorModel);
 			editorModel.Position = CircularOrificeElementEditorModel.Position;
 			// Loads the setup rows already stored on the element, so earlier table settings show
 			// again in the dialog.
-			editorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((Syrofen.FlowMaster.Domain.WorksheetElement) (Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement)CircularOrificeElementEditorModel.CurrentElement).RatingTableSetupCollection);
+			editorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(CircularOrificeElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-			Syrofen.FlowMaster.Forms.RatingTableSetupForm frm = new RatingTableSetupForm(((Syrofen.FlowMaster.Application.FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), editorModel, arlChangeableFieldIDs, this.MdiParent, ProjectExplorerTreeNodeModel);
+			Syrofen.FlowMaster.Forms.RatingTableSetupForm frm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), editorModel, arlChangeableFieldIDs, this.MdiParent, ProjectExplorerTreeNodeModel);
 			// Modal with this form as owner, so the worksheet stays blocked until the dialog
 			// closes.
 			frm.ShowDialog(this);
@@ -120,16 +120,16 @@ namespace Syrofen.FlowMaster.Forms
 			// These field IDs are kept out of the curve's choices: the field being solved for, and
 			// the line identifier. Both are stored as int.
 			System.Collections.ArrayList arlExcludeFieldInfo = new System.Collections.ArrayList();
-			arlExcludeFieldInfo.Add((int)((Syrofen.FlowMaster.Domain.WorksheetElement) (Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement)CircularOrificeElementEditorModel.CurrentElement).WorksheetSolveFor);
+			arlExcludeFieldInfo.Add((int)CircularOrificeElementEditorModel.CurrentElement.WorksheetSolveFor);
 			arlExcludeFieldInfo.Add((int)Syrofen.FlowMaster.Domain.FlowMasterElement.FieldID.LineIdentifier);
 
 			System.Collections.ArrayList arlChangeableFieldIDs = new System.Collections.ArrayList();
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).Discharge);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).HeadwaterElevation);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).CentroidElevation);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).TailwaterElevation);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).DischargeCoefficient);
-			arlChangeableFieldIDs.Add(((Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement) (CircularOrificeElementEditorModel.CurrentElement)).Diameter);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.Discharge);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.HeadwaterElevation);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.CentroidElevation);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.TailwaterElevation);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.DischargeCoefficient);
+			arlChangeableFieldIDs.Add(CircularOrificeElementEditorModel.CurrentElement.Diameter);
 
 			Syrofen.FlowMaster.Adapting.Orifices.CircularOrificeElementEditorModel editorModel = (Syrofen.FlowMaster.Adapting.Orifices.CircularOrificeElementEditorModel)CircularOrificeElementEditorModel.NewElementEditorModel();
 			// Each curve setup gets its own new RatingCurveElementManager. It is passed to the
@@ -139,13 +139,13 @@ namespace Syrofen.FlowMaster.Forms
 
 			// The curve model also takes the current solve-for field and the selected friction
 			// method from the worksheet element.
-			editorModel.RatingCurveEditorModel = new Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements.CircularOrificeRatingCurveElementEditorModel(editorModel, arlExcludeFieldInfo, editorModel.GetRatingElementSelectableFieldIDs(), "CircularOrificeRatingCurveElementEditorModel", 0, editorModel.CircularOrificeRatingCurveElementManager, editorModel.NumericPresentationManager, editorModel.EventChannel, editorModel.UndoManager, ((Syrofen.FlowMaster.Domain.WorksheetElement) (Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement)CircularOrificeElementEditorModel.CurrentElement).WorksheetSolveFor, ((Syrofen.FlowMaster.Domain.WorksheetElement) (Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement)CircularOrificeElementEditorModel.CurrentElement).SelectedFrictionMethod);
+			editorModel.RatingCurveEditorModel = new Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements.CircularOrificeRatingCurveElementEditorModel(editorModel, arlExcludeFieldInfo, editorModel.GetRatingElementSelectableFieldIDs(), "CircularOrificeRatingCurveElementEditorModel", 0, editorModel.CircularOrificeRatingCurveElementManager, editorModel.NumericPresentationManager, editorModel.EventChannel, editorModel.UndoManager, CircularOrificeElementEditorModel.CurrentElement.WorksheetSolveFor, CircularOrificeElementEditorModel.CurrentElement.SelectedFrictionMethod);
 
 			editorModel.Position = CircularOrificeElementEditorModel.Position;
-			editorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((Syrofen.FlowMaster.Domain.WorksheetElement) (Syrofen.FlowMaster.Domain.CircularOrificeWorksheetElement)CircularOrificeElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+			editorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(CircularOrificeElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
 			// The dialog is kept in a field, unlike the rating table dialog, which is a local.
-			ratingCurveSetupForm = new Syrofen.FlowMaster.Forms.RatingCurveSetupForm(((Syrofen.FlowMaster.Application.FlowMasterFormModel)this.m_formModel).NewFlowMasterFormModel(), editorModel, arlChangeableFieldIDs, this.MdiParent, ProjectExplorerTreeNodeModel);
+			ratingCurveSetupForm = new Syrofen.FlowMaster.Forms.RatingCurveSetupForm(this.m_formModel.NewFlowMasterFormModel(), editorModel, arlChangeableFieldIDs, this.MdiParent, ProjectExplorerTreeNodeModel);
 			ratingCurveSetupForm.ShowDialog(this);
 		}
 

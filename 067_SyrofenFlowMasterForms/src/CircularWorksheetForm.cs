@@ -248,7 +248,7 @@ namespace Syrofen.FlowMaster.Forms
 				ratingtableFormElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(CircularElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
 				//create and open a new form passing the new element editor model and set the return form to the worksheet
-				RatingTableSetupForm form = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), ratingtableFormElementEditorModel, alPointsToGet, MdiParent, ProjectExplorerTreeNodeModel);
+				RatingTableSetupForm form = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), ratingtableFormElementEditorModel, alPointsToGet, MdiParent, ProjectExplorerTreeNodeModel);
 				// Shown modally, owned by this worksheet.
 				form.ShowDialog(this);
 
@@ -325,7 +325,7 @@ namespace Syrofen.FlowMaster.Forms
 				ratingCurveSetupFormElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(CircularElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
 				//create and open a new form passing the new element editor model and set the return form to the worksheet
-				ratingCurveSetupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), ratingCurveSetupFormElementEditorModel, alPointsToGet, MdiParent, ProjectExplorerTreeNodeModel);
+				ratingCurveSetupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), ratingCurveSetupFormElementEditorModel, alPointsToGet, MdiParent, ProjectExplorerTreeNodeModel);
 				ratingCurveSetupForm.ShowDialog(this);
 
 			}
@@ -355,7 +355,7 @@ namespace Syrofen.FlowMaster.Forms
 			drawing.SetDrawingPane(20, 150, 20, 150, 400, 400);
 
 			//create and open a new form passing the new element editor model and set the return form to the worksheet
-			GVFProfileForm form = new GVFProfileForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), drawing, ProjectExplorerTreeNodeModel);
+			GVFProfileForm form = new GVFProfileForm(m_formModel.NewFlowMasterFormModel(), drawing, ProjectExplorerTreeNodeModel);
 			// Opened modelessly as an MDI child of this worksheet's parent, not as a dialog.
 			form.MdiParent = MdiParent;
 			form.Show();
@@ -370,14 +370,14 @@ namespace Syrofen.FlowMaster.Forms
 				// no form and no message.
 				try
 				{
-					CircularWorksheetElement worksheetElement = (CircularWorksheetElement)CircularElementEditorModel.CurrentElement;
+					CircularWorksheetElement worksheetElement = CircularElementEditorModel.CurrentElement;
 
 					ArrayList alPoints = worksheetElement.ProfilePoints;
 					// The chart model's table is filled from the element's station collection
 					// before the chart form is created.
 					CircularElementEditorModel.GVFProfileChartEditorModel.PopulateTable(worksheetElement.GVFProfileStationCollection);
 
-					GVFProfileChartForm form = new GVFProfileChartForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), CircularElementEditorModel, CircularElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel);
+					GVFProfileChartForm form = new GVFProfileChartForm(m_formModel.NewFlowMasterFormModel(), CircularElementEditorModel, CircularElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel);
 					form.MdiParent = MdiParent;
 					form.Show();
 
@@ -647,7 +647,7 @@ namespace Syrofen.FlowMaster.Forms
 			this.Icon						= (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["worksheetcircular"];
 			tabControlExtWorksheet.ImageList = ToolbarMenuImages.Images;
 
-			tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
+			tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
 		}
 
 		private void tabControlExtWorksheet_SelectedIndexChanged(object sender, EventArgs e)
@@ -690,9 +690,9 @@ namespace Syrofen.FlowMaster.Forms
 				// carries any calculation message text, and back to the normal image only when
 				// that text is exactly empty.
 				if ((((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == ""))
-					tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
+					tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
 				else
-					tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTab;
+					tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTab;
 				
 				bSuccess = true;
 			}

@@ -194,21 +194,21 @@ namespace Syrofen.FlowMaster.Forms
 				// Fifteen input values in a fixed order: gutter, inlet, grate, then curb.
 				// OpenRatingCurveSetupForm builds the same list in the same order, so change both
 				// together.
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).Discharge);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).Spread);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GutterWidth);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GutterCrossSlope);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).RoadCrossSlope);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).LocalDepression);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).LocalDepressionWidth);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GrateWidth);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GrateLength);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GrateType);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).Clogging);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).CurbOpeningLength);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).OpeningHeight);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).CurbThroatType);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).ThroatInclineAngle);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.Discharge);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.Spread);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GutterWidth);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GutterCrossSlope);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.RoadCrossSlope);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.LocalDepression);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.LocalDepressionWidth);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GrateWidth);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GrateLength);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GrateType);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.Clogging);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.CurbOpeningLength);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.OpeningHeight);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.CurbThroatType);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.ThroatInclineAngle);
 
 				// The setup works on a new element editor model, not on the worksheet's own one.
 				// Position is copied so the new editor points at the same element, and the
@@ -218,16 +218,16 @@ namespace Syrofen.FlowMaster.Forms
 					CombinationInletInSagElementEditorModel.GetRatingElementSelectableFieldIDs(),
 					"CombinationInletInSagRatingTableElementEditorModel",
 					0,
-					((WorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor,
+					CombinationInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor,
 					ratingTableElementEditor);
 				ratingTableElementEditor.Position = CombinationInletInSagElementEditorModel.Position;
 
 				// Reloads the rating table setups already stored on the current worksheet element
 				// into the new editor.
 				ratingTableElementEditor.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(
-					((WorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).RatingTableSetupCollection);
+					CombinationInletInSagElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-				RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+				RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(),
 					ratingTableElementEditor,
 					decisionVars,
 					MdiParent, ProjectExplorerTreeNodeModel);
@@ -245,7 +245,7 @@ namespace Syrofen.FlowMaster.Forms
 
 				// For the ResultingDepression target, two extra field ids are put at the front of
 				// the list. The ids are compared as ints because the list holds plain ints.
-				if ((int)((WorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor == (int)WorksheetSolveFor.ResultingDepression)
+				if ((int)CombinationInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor == (int)WorksheetSolveFor.ResultingDepression)
 				{
 					independentVars.Add(28);
 					independentVars.Add(11);
@@ -256,26 +256,26 @@ namespace Syrofen.FlowMaster.Forms
 				// The current solve-for target is always added next, with the fixed id after it.
 				// The position of each id in this list follows the conditional pair above, so keep
 				// that order.
-				independentVars.Add((int)((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor);
+				independentVars.Add((int)CombinationInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor);
 				independentVars.Add(13);
 
 
 				System.Collections.ArrayList decisionVars = new System.Collections.ArrayList();
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).Discharge);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).Spread);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GutterWidth);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GutterCrossSlope);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).RoadCrossSlope);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).LocalDepression);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).LocalDepressionWidth);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GrateWidth);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GrateLength);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).GrateType);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).Clogging);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).CurbOpeningLength);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).OpeningHeight);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).CurbThroatType);
-				decisionVars.Add(((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).ThroatInclineAngle);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.Discharge);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.Spread);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GutterWidth);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GutterCrossSlope);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.RoadCrossSlope);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.LocalDepression);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.LocalDepressionWidth);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GrateWidth);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GrateLength);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.GrateType);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.Clogging);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.CurbOpeningLength);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.OpeningHeight);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.CurbThroatType);
+				decisionVars.Add(CombinationInletInSagElementEditorModel.CurrentElement.ThroatInclineAngle);
 
 				//Rating Curve Elements	
 				CombinationInletInSagElementEditorModel ratingCurveElementEditor = (CombinationInletInSagElementEditorModel)CombinationInletInSagElementEditorModel.NewElementEditorModel();
@@ -293,15 +293,15 @@ namespace Syrofen.FlowMaster.Forms
 					ratingCurveElementEditor.NumericPresentationManager,
 					ratingCurveElementEditor.EventChannel,
 					ratingCurveElementEditor.UndoManager,
-					((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor,
-					((CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).SelectedFrictionMethod);
+					CombinationInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor,
+					CombinationInletInSagElementEditorModel.CurrentElement.SelectedFrictionMethod);
 
 				ratingCurveElementEditor.Position = CombinationInletInSagElementEditorModel.Position;
 				// Earlier rating curve setups stored on the worksheet element are carried into the
 				// new editor, as for the rating table.
-				ratingCurveElementEditor.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((WorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+				ratingCurveElementEditor.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(CombinationInletInSagElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 					
-				RatingCurveSetupForm ratingCurveSetupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+				RatingCurveSetupForm ratingCurveSetupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(),
 					ratingCurveElementEditor,
 					decisionVars,
 					MdiParent, ProjectExplorerTreeNodeModel);

@@ -140,17 +140,17 @@ namespace Syrofen.FlowMaster.Forms
                 // inputs in form order. Depth, gutter depression and total depression are results,
                 // so they are not offered.
                 ArrayList alSelectableFieldIDs = new ArrayList();
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).Discharge );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).Spread );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).GutterWidth );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).GutterCrossSlope );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).RoadCrossSlope );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).CurbOpeningLength );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).OpeningHeight );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).CurbThroatType );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).LocalDepression );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).LocalDepressionWidth );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).ThroatInclineAngle );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.Discharge );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.Spread );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.GutterWidth );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.GutterCrossSlope );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.RoadCrossSlope );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.CurbOpeningLength );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.OpeningHeight );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.CurbThroatType );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.LocalDepression );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.LocalDepressionWidth );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.ThroatInclineAngle );
 
                 // The dialog works on a fresh editor model, not on the worksheet's own. Only its
                 // position and the stored rating table setup rows are carried over from the
@@ -159,11 +159,11 @@ namespace Syrofen.FlowMaster.Forms
 
                 // The rating table model is built with the worksheet's current solve-for field, so
                 // the table solves for the same quantity as the worksheet.
-                aTempElementEditorModel.RatingTableElementEditorModel = new CurbInletInSagRatingTableElementEditorModel( CurbInletInSagElementEditorModel.GetRatingElementSelectableFieldIDs(), "CurbInletInSagRatingTableElementEditorModel", 0, ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).WorksheetSolveFor, aTempElementEditorModel );
+                aTempElementEditorModel.RatingTableElementEditorModel = new CurbInletInSagRatingTableElementEditorModel( CurbInletInSagElementEditorModel.GetRatingElementSelectableFieldIDs(), "CurbInletInSagRatingTableElementEditorModel", 0, CurbInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor, aTempElementEditorModel );
                 aTempElementEditorModel.Position = CurbInletInSagElementEditorModel.Position;
-                aTempElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).RatingTableSetupCollection );
+                aTempElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( CurbInletInSagElementEditorModel.CurrentElement.RatingTableSetupCollection );
 
-                RatingTableSetupForm frmCurbInletInSagRatingTableSetupForm = new RatingTableSetupForm( ( ( FlowMasterFormModel )m_formModel ).NewFlowMasterFormModel(), aTempElementEditorModel, alSelectableFieldIDs, MdiParent, ProjectExplorerTreeNodeModel );
+                RatingTableSetupForm frmCurbInletInSagRatingTableSetupForm = new RatingTableSetupForm( m_formModel.NewFlowMasterFormModel(), aTempElementEditorModel, alSelectableFieldIDs, MdiParent, ProjectExplorerTreeNodeModel );
 
                 // The dialog is modal and owned by this worksheet, so the worksheet cannot be
                 // edited while it is open.
@@ -178,23 +178,23 @@ namespace Syrofen.FlowMaster.Forms
                 // These fields are fixed for the rating curve: the current solve-for field and
                 // depth.
                 ArrayList calFixedFieldIDs = new ArrayList();
-                calFixedFieldIDs.Add( ( int )( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).WorksheetSolveFor );
+                calFixedFieldIDs.Add( ( int )CurbInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor );
                 calFixedFieldIDs.Add( ( int )WorksheetSolveFor.Depth );
 
                 ArrayList alSelectableFieldIDs = new ArrayList();
                 // These are the same eleven selectable inputs as the rating table, in the same
                 // order.
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).Discharge );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).Spread );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).GutterWidth );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).GutterCrossSlope );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).RoadCrossSlope );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).CurbOpeningLength );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).OpeningHeight );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).CurbThroatType );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).LocalDepression );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).LocalDepressionWidth );
-                alSelectableFieldIDs.Add( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).ThroatInclineAngle );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.Discharge );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.Spread );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.GutterWidth );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.GutterCrossSlope );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.RoadCrossSlope );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.CurbOpeningLength );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.OpeningHeight );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.CurbThroatType );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.LocalDepression );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.LocalDepressionWidth );
+                alSelectableFieldIDs.Add( CurbInletInSagElementEditorModel.CurrentElement.ThroatInclineAngle );
 
                 CurbInletInSagElementEditorModel aTempElementEditorModel = ( CurbInletInSagElementEditorModel )CurbInletInSagElementEditorModel.NewElementEditorModel();
                 // Each rating curve dialog gets its own new curve element manager. That manager is
@@ -207,14 +207,14 @@ namespace Syrofen.FlowMaster.Forms
                 aTempElementEditorModel.RatingCurveEditorModel = new CurbInletInSagRatingCurveElementEditorModel( aTempElementEditorModel, calFixedFieldIDs, 
                     aTempElementEditorModel.GetRatingElementSelectableFieldIDs(), "CurbInletInSagRatingCurveElementEditorModel", 0, aTempElementEditorModel.CurbInletInSagRatingCurveElementManager, 
                     aTempElementEditorModel.NumericPresentationManager, aTempElementEditorModel.EventChannel, aTempElementEditorModel.UndoManager, 
-                    ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).WorksheetSolveFor, ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).SelectedFrictionMethod );
+                    CurbInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor, CurbInletInSagElementEditorModel.CurrentElement.SelectedFrictionMethod );
                 
                 aTempElementEditorModel.Position = CurbInletInSagElementEditorModel.Position;
-                aTempElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( ( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).RatingCurveSetupCollection );
+                aTempElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( CurbInletInSagElementEditorModel.CurrentElement.RatingCurveSetupCollection );
 
                 // This call passes a new FlowMaster form model, cast to the base form model type
                 // that the dialog constructor takes.
-                RatingCurveSetupForm frmCurbInletInSagRatingCurveSetupForm = new RatingCurveSetupForm( (SyrofenFormModel)((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), aTempElementEditorModel, alSelectableFieldIDs, MdiParent, ProjectExplorerTreeNodeModel );
+                RatingCurveSetupForm frmCurbInletInSagRatingCurveSetupForm = new RatingCurveSetupForm( m_formModel.NewFlowMasterFormModel(), aTempElementEditorModel, alSelectableFieldIDs, MdiParent, ProjectExplorerTreeNodeModel );
 
                 frmCurbInletInSagRatingCurveSetupForm.ShowDialog( this );
             }
@@ -335,9 +335,9 @@ namespace Syrofen.FlowMaster.Forms
             // An empty string shows the blank icon and any other text shows the attention icon.
             // Without this, the icon would keep the state from an earlier solve.
             if ( ( ( FlowMasterFormModel )FormModel ).ElementEditorModel.CurrentElement.CalculationMessages == "" )
-                tabPageExtMessages.ImageIndex = ( int )ToolbarMenuImages.MessagesTabEmpty;
+                tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
             else
-                tabPageExtMessages.ImageIndex = ( int )ToolbarMenuImages.MessagesTab;
+                tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTab;
 
             return bResult;
         }
@@ -354,7 +354,7 @@ namespace Syrofen.FlowMaster.Forms
 		{
             Icon = ( Icon )GraphicResourceManager.Current[ "worksheetinlet" ];
             tabControlExtWorksheet.ImageList = Images.ToolbarMenuImages.Images;
-            tabPageExtMessages.ImageIndex = ( int )ToolbarMenuImages.MessagesTabEmpty;
+            tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
 		}
 
         /// <summary>

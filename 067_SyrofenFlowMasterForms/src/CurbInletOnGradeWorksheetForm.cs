@@ -149,16 +149,16 @@ namespace Syrofen.FlowMaster.Forms
         // same order is built in OpenRatingCurveSetupForm, and both lists need to stay in step
         // with each other.
         System.Collections.ArrayList lArrayList = new System.Collections.ArrayList();
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).Discharge);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).Slope);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).GutterWidth);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).GutterCrossSlope);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).RoadCrossSlope);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).RoughnessCoefficient);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).Efficiency);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).CurbOpeningLength);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).LocalDepression);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).LocalDepressionWidth);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.Discharge);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.Slope);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.GutterWidth);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.GutterCrossSlope);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.RoadCrossSlope);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.RoughnessCoefficient);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.Efficiency);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.CurbOpeningLength);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.LocalDepression);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.LocalDepressionWidth);
 
         // The rating table uses a new element editor model rather than the worksheet's own. It
         // gets the worksheet's Position and a copy of the assignments from the current element's
@@ -168,12 +168,12 @@ namespace Syrofen.FlowMaster.Forms
         // The rating table model gets the selectable field IDs from the worksheet's editor model,
         // together with the current solve-for value. The last argument is the new editor model,
         // which owns the table model.
-        lCurbInletOnGradeRatingTableElementEditorModel.RatingTableElementEditorModel = new CurbInletOnGradeRatingTableElementEditorModel(CurbInletOnGradeElementEditorModel.GetRatingElementSelectableFieldIDs(), "CurbInletOnGradeRatingTableElementEditorModel", 0, ((WorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor, lCurbInletOnGradeRatingTableElementEditorModel);
+        lCurbInletOnGradeRatingTableElementEditorModel.RatingTableElementEditorModel = new CurbInletOnGradeRatingTableElementEditorModel(CurbInletOnGradeElementEditorModel.GetRatingElementSelectableFieldIDs(), "CurbInletOnGradeRatingTableElementEditorModel", 0, CurbInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor, lCurbInletOnGradeRatingTableElementEditorModel);
         lCurbInletOnGradeRatingTableElementEditorModel.Position = CurbInletOnGradeElementEditorModel.Position;
 
-        lCurbInletOnGradeRatingTableElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((WorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).RatingTableSetupCollection);
+        lCurbInletOnGradeRatingTableElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(CurbInletOnGradeElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-        RatingTableSetupForm lRatingTableSetupForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), lCurbInletOnGradeRatingTableElementEditorModel, lArrayList, MdiParent, ProjectExplorerTreeNodeModel);
+        RatingTableSetupForm lRatingTableSetupForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), lCurbInletOnGradeRatingTableElementEditorModel, lArrayList, MdiParent, ProjectExplorerTreeNodeModel);
         lRatingTableSetupForm.ShowDialog(this);
       }
     }
@@ -190,20 +190,20 @@ namespace Syrofen.FlowMaster.Forms
         System.Collections.ArrayList lRatingCurveTypesArrayList = new System.Collections.ArrayList();
         // A curve is offered for two columns: whatever the worksheet currently solves for, and the
         // bypass column. Both are stored as int.
-        lRatingCurveTypesArrayList.Add((int)((WorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor);
+        lRatingCurveTypesArrayList.Add((int)CurbInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor);
         lRatingCurveTypesArrayList.Add((int)WorksheetSolveFor.SolveForBypassFlow);
 
         System.Collections.ArrayList lArrayList = new System.Collections.ArrayList();
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).Discharge);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).Slope);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).GutterWidth);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).GutterCrossSlope);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).RoadCrossSlope);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).RoughnessCoefficient);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).Efficiency);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).CurbOpeningLength);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).LocalDepression);
-        lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).LocalDepressionWidth);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.Discharge);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.Slope);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.GutterWidth);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.GutterCrossSlope);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.RoadCrossSlope);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.RoughnessCoefficient);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.Efficiency);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.CurbOpeningLength);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.LocalDepression);
+        lArrayList.Add(CurbInletOnGradeElementEditorModel.CurrentElement.LocalDepressionWidth);
 
         CurbInletOnGradeElementEditorModel lGradeInletOnGradeRatingCurveElementEditorModel = (CurbInletOnGradeElementEditorModel)CurbInletOnGradeElementEditorModel.NewElementEditorModel();
 
@@ -213,12 +213,12 @@ namespace Syrofen.FlowMaster.Forms
 
         // Unlike the table setup, the curve's selectable field IDs come from the new editor model.
         // The current friction method is also passed.
-        lGradeInletOnGradeRatingCurveElementEditorModel.RatingCurveEditorModel = new CurbInletOnGradeRatingCurveElementEditorModel(lGradeInletOnGradeRatingCurveElementEditorModel, lRatingCurveTypesArrayList, lGradeInletOnGradeRatingCurveElementEditorModel.GetRatingElementSelectableFieldIDs(), "CurbInletOnGradeRatingCurveElementEditorModel", 0, lGradeInletOnGradeRatingCurveElementEditorModel.CurbInletOnGradeRatingCurveElementManager, lGradeInletOnGradeRatingCurveElementEditorModel.NumericPresentationManager, lGradeInletOnGradeRatingCurveElementEditorModel.EventChannel, lGradeInletOnGradeRatingCurveElementEditorModel.UndoManager, ((WorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor, ((WorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).SelectedFrictionMethod);
+        lGradeInletOnGradeRatingCurveElementEditorModel.RatingCurveEditorModel = new CurbInletOnGradeRatingCurveElementEditorModel(lGradeInletOnGradeRatingCurveElementEditorModel, lRatingCurveTypesArrayList, lGradeInletOnGradeRatingCurveElementEditorModel.GetRatingElementSelectableFieldIDs(), "CurbInletOnGradeRatingCurveElementEditorModel", 0, lGradeInletOnGradeRatingCurveElementEditorModel.CurbInletOnGradeRatingCurveElementManager, lGradeInletOnGradeRatingCurveElementEditorModel.NumericPresentationManager, lGradeInletOnGradeRatingCurveElementEditorModel.EventChannel, lGradeInletOnGradeRatingCurveElementEditorModel.UndoManager, CurbInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor, CurbInletOnGradeElementEditorModel.CurrentElement.SelectedFrictionMethod);
         lGradeInletOnGradeRatingCurveElementEditorModel.Position = CurbInletOnGradeElementEditorModel.Position;
 
-        lGradeInletOnGradeRatingCurveElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((WorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+        lGradeInletOnGradeRatingCurveElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(CurbInletOnGradeElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
-        RatingCurveSetupForm lRatingCurveSetupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), lGradeInletOnGradeRatingCurveElementEditorModel, lArrayList, MdiParent, ProjectExplorerTreeNodeModel);
+        RatingCurveSetupForm lRatingCurveSetupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), lGradeInletOnGradeRatingCurveElementEditorModel, lArrayList, MdiParent, ProjectExplorerTreeNodeModel);
         lRatingCurveSetupForm.ShowDialog(this);
       }
     }

@@ -201,17 +201,17 @@ namespace Syrofen.FlowMaster.Forms
             // spread, side slopes, bottom width, then the grate values. The same order is used for
             // the rating curve form and for the clipboard text.
             ArrayList WorksheetIDs = new ArrayList();
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).Discharge);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).Spread);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).LeftSideSlope);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).RightSideSlope);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).BottomWidth);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).GrateWidth);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).GrateLength);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).LocalDepression);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).LocalDepressionWidth);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).GrateType);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).Clogging);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.Discharge);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.Spread);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.LeftSideSlope);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.RightSideSlope);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.BottomWidth);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.GrateWidth);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.GrateLength);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.LocalDepression);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.LocalDepressionWidth);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.GrateType);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.Clogging);
 
             // The setup form works on a fresh editor model rather than the live one, so edits made
             // in the dialog do not touch the worksheet element until the base classes decide to
@@ -226,18 +226,18 @@ namespace Syrofen.FlowMaster.Forms
                     DitchInletInSagElementEditorModel.GetRatingElementSelectableFieldIDs(),
                     "DitchInletInSagRatingTableElementEditorModel",
                     0,
-                    ((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor,
+                    DitchInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor,
                     newElementEditorModel);
 
             // The new model has to point at the same position as the current one before the setup
             // elements are assigned, so the rating table rows are copied from the element being
             // edited.
             newElementEditorModel.Position = DitchInletInSagElementEditorModel.Position;
-            newElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).RatingTableSetupCollection);
+            newElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(DitchInletInSagElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
             // A new form model is created for the dialog so it does not share state with this
             // worksheet's form model.
-            RatingTableSetupForm frm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), newElementEditorModel, 
+            RatingTableSetupForm frm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), newElementEditorModel, 
                 WorksheetIDs, MdiParent, this.ProjectExplorerTreeNodeModel);
             frm.ShowDialog(this);
 
@@ -255,21 +255,21 @@ namespace Syrofen.FlowMaster.Forms
             // The first entry is the value the worksheet currently solves for, cast to its integer
             // id; the second entry is a fixed field id passed along with it.
             ArrayList worksheetIDCollection = new ArrayList();
-            worksheetIDCollection.Add((Int32)((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor);
+            worksheetIDCollection.Add((Int32)DitchInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor);
             worksheetIDCollection.Add(13);
 
             ArrayList WorksheetIDs = new ArrayList();
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).Discharge);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).Spread);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).LeftSideSlope);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).RightSideSlope);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).BottomWidth);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).GrateWidth);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).GrateLength);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).LocalDepression);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).LocalDepressionWidth);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).GrateType);
-            WorksheetIDs.Add(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).Clogging);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.Discharge);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.Spread);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.LeftSideSlope);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.RightSideSlope);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.BottomWidth);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.GrateWidth);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.GrateLength);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.LocalDepression);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.LocalDepressionWidth);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.GrateType);
+            WorksheetIDs.Add(DitchInletInSagElementEditorModel.CurrentElement.Clogging);
 
             Syrofen.FlowMaster.Adapting.Inlets.DitchInletInSagElementEditorModel newElementEditorModel
                 = (Syrofen.FlowMaster.Adapting.Inlets.DitchInletInSagElementEditorModel)this.DitchInletInSagElementEditorModel.NewElementEditorModel();
@@ -280,27 +280,27 @@ namespace Syrofen.FlowMaster.Forms
             // A new manager and a new curve editor model are built on every call so no curve
             // points from an earlier run carry over. Both the solve-for field and the friction
             // method are read from the current element after it has been solved.
-            newElementEditorModel.RatingCurveEditorModel = (RatingCurveElementEditorModelBase)new DitchInletInSagRatingCurveElementEditorModel(
+            newElementEditorModel.RatingCurveEditorModel = new DitchInletInSagRatingCurveElementEditorModel(
                 newElementEditorModel,
                 worksheetIDCollection, 
                 newElementEditorModel.GetRatingElementSelectableFieldIDs(),
                 "DitchInletInSagRatingCurveElementEditorModel", 
                 0, 
-                (IObjectListManager)(newElementEditorModel.DitchInletInSagRatingCurveElementManager), 
+                newElementEditorModel.DitchInletInSagRatingCurveElementManager, 
                 newElementEditorModel.NumericPresentationManager, 
                 newElementEditorModel.EventChannel, 
                 newElementEditorModel.UndoManager, 
-                ((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor, 
-                ((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).SelectedFrictionMethod);
+                DitchInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor, 
+                DitchInletInSagElementEditorModel.CurrentElement.SelectedFrictionMethod);
 
             // As with the rating table, the position is set before the setup collection is
             // assigned so the rows come from the element being edited.
             newElementEditorModel.Position = DitchInletInSagElementEditorModel.Position;
-            newElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((DitchInletInSagWorksheetElement)DitchInletInSagElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+            newElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(DitchInletInSagElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
             // ShowDialog makes the setup form modal, so the worksheet cannot be edited while
             // rating curve setup is open.
-            RatingCurveSetupForm frm = new RatingCurveSetupForm((SyrofenFormModel) ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), newElementEditorModel,
+            RatingCurveSetupForm frm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), newElementEditorModel,
                 WorksheetIDs, MdiParent, this.ProjectExplorerTreeNodeModel);
             frm.ShowDialog(this);
         }

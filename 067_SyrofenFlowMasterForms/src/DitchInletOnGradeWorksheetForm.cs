@@ -79,7 +79,7 @@ namespace Syrofen.FlowMaster.Forms
 
             // The help file comes from the container model, so the model passed in must be an
             // SyrofenContainerControlModel.
-            InitializeHelp(((SyrofenContainerControlModel)amodel).HelpFile);
+            InitializeHelp(amodel.HelpFile);
 
             helpProviderSyrofenForm.SetHelpKeyword(this, "25105");
 
@@ -161,36 +161,36 @@ namespace Syrofen.FlowMaster.Forms
                 // dialogs receive them in this order.
                 ArrayList preLoadedRatingElements = new ArrayList();
 
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).RoughnessCoefficient);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).Slope);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).LeftSideSlope);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).RightSideSlope);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).BottomWidth);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.RoughnessCoefficient);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.Slope);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.LeftSideSlope);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.RightSideSlope);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.BottomWidth);
 
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).Discharge);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).Efficiency);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).GrateWidth);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).GrateLength);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).GrateType);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).Clogging);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.Discharge);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.Efficiency);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.GrateWidth);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.GrateLength);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.GrateType);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.Clogging);
 
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).GrateFlowOption);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.GrateFlowOption);
 
                 // The dialog gets a fresh editor model, not the one behind this form. Edits made
                 // in the dialog go through that new model, and this worksheet's editor state is
                 // left as it is.
                 var editorModel = (DitchInletOnGradeElementEditorModel)DitchInletOnGradeElementEditorModel.NewElementEditorModel();
 
-                editorModel.RatingTableElementEditorModel = new DitchInletOnGradeRatingTableElementEditorModel(DitchInletOnGradeElementEditorModel.GetRatingElementSelectableFieldIDs(), "DitchInletOnGradeRatingTableElementEditorModel", 0, ((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor, editorModel);
+                editorModel.RatingTableElementEditorModel = new DitchInletOnGradeRatingTableElementEditorModel(DitchInletOnGradeElementEditorModel.GetRatingElementSelectableFieldIDs(), "DitchInletOnGradeRatingTableElementEditorModel", 0, DitchInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor, editorModel);
                 // The new model is given the current model's position so that it points at the
                 // same element as this worksheet.
                 editorModel.Position = DitchInletOnGradeElementEditorModel.Position;
 
                 // The stored table setup rows are copied into the new model, so the dialog opens
                 // with the last saved table layout.
-                editorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).RatingTableSetupCollection);
+                editorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(DitchInletOnGradeElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-                RatingTableSetupForm setupForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), editorModel, preLoadedRatingElements
+                RatingTableSetupForm setupForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), editorModel, preLoadedRatingElements
     , MdiParent, ProjectExplorerTreeNodeModel);
 
                 setupForm.ShowDialog(this);
@@ -208,7 +208,7 @@ namespace Syrofen.FlowMaster.Forms
             if (HandleSolveWorksheet())
             {
                 ArrayList fieldIds = new ArrayList();
-                fieldIds.Add((int)((WorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor);
+                fieldIds.Add((int)DitchInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor);
                 // The solve-for field ID goes first and a fixed field ID second, so the curve
                 // dialog starts with that pair of fields. The pair changes whenever the current
                 // solve-for selection changes.
@@ -216,20 +216,20 @@ namespace Syrofen.FlowMaster.Forms
 
                 ArrayList preLoadedRatingElements = new ArrayList();
 
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).RoughnessCoefficient);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).Slope);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).LeftSideSlope);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).RightSideSlope);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).BottomWidth);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.RoughnessCoefficient);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.Slope);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.LeftSideSlope);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.RightSideSlope);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.BottomWidth);
 
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).Discharge);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).Efficiency);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).GrateWidth);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).GrateLength);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).GrateType);
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).Clogging);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.Discharge);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.Efficiency);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.GrateWidth);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.GrateLength);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.GrateType);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.Clogging);
 
-                preLoadedRatingElements.Add(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).GrateFlowOption);
+                preLoadedRatingElements.Add(DitchInletOnGradeElementEditorModel.CurrentElement.GrateFlowOption);
 
 
                 var editorModel = (DitchInletOnGradeElementEditorModel)DitchInletOnGradeElementEditorModel.NewElementEditorModel();
@@ -237,14 +237,14 @@ namespace Syrofen.FlowMaster.Forms
                 // Each curve dialog gets its own element manager, so curves from an earlier
                 // opening do not carry over.
                 editorModel.DitchInletOnGradeRatingCurveElementManager = new RatingCurveElementManager();
-                editorModel.RatingCurveEditorModel = new DitchInletOnGradeRatingCurveElementEditorModel(editorModel, fieldIds, editorModel.GetRatingElementSelectableFieldIDs(), "DitchInletOnGradeRatingCurveElementEditorModel", 0, editorModel.DitchInletOnGradeRatingCurveElementManager, editorModel.NumericPresentationManager,editorModel.EventChannel, editorModel.UndoManager, ((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor, ((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).SelectedFrictionMethod);
+                editorModel.RatingCurveEditorModel = new DitchInletOnGradeRatingCurveElementEditorModel(editorModel, fieldIds, editorModel.GetRatingElementSelectableFieldIDs(), "DitchInletOnGradeRatingCurveElementEditorModel", 0, editorModel.DitchInletOnGradeRatingCurveElementManager, editorModel.NumericPresentationManager,editorModel.EventChannel, editorModel.UndoManager, DitchInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor, DitchInletOnGradeElementEditorModel.CurrentElement.SelectedFrictionMethod);
                 editorModel.Position = DitchInletOnGradeElementEditorModel.Position;
 
                 // The stored curve setup rows are assigned here, so earlier curve settings are
                 // restored when the dialog opens.
-                editorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((DitchInletOnGradeWorksheetElement)DitchInletOnGradeElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+                editorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(DitchInletOnGradeElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
-                RatingCurveSetupForm setupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), editorModel, preLoadedRatingElements
+                RatingCurveSetupForm setupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), editorModel, preLoadedRatingElements
     , MdiParent, ProjectExplorerTreeNodeModel);
 
                 setupForm.ShowDialog(this);

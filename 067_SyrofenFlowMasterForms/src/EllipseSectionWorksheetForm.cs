@@ -253,7 +253,7 @@ namespace Syrofen.FlowMaster.Forms
 			profile.SetDrawingPane( 20, 150, 20, 150, 400, 400 );				
 
 			// The profile window is opened non-modally as an MDI child of this worksheet's parent.
-			GVFProfileForm GVFProfileForm = new GVFProfileForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), profile, ProjectExplorerTreeNodeModel );
+			GVFProfileForm GVFProfileForm = new GVFProfileForm(m_formModel.NewFlowMasterFormModel(), profile, ProjectExplorerTreeNodeModel );
 			GVFProfileForm.MdiParent = this.MdiParent;
 			GVFProfileForm.Show();
 		}
@@ -276,7 +276,7 @@ namespace Syrofen.FlowMaster.Forms
                     // before the form is created, so the form opens with data.
                     EllipseElementEditorModel.GVFProfileChartEditorModel.PopulateTable(wsElement.GVFProfileStationCollection);
 
-                    GVFProfileChartForm profilePointsForm = new GVFProfileChartForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), EllipseElementEditorModel, EllipseElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel);
+                    GVFProfileChartForm profilePointsForm = new GVFProfileChartForm(m_formModel.NewFlowMasterFormModel(), EllipseElementEditorModel, EllipseElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel);
                     profilePointsForm.MdiParent = this.MdiParent;
                     profilePointsForm.Show();
                 }
@@ -304,24 +304,24 @@ namespace Syrofen.FlowMaster.Forms
 			// identifiers: time to empty by depth and time to empty, minimum depth by channel
 			// width and depth, and minimum diameter by diameter and depth. Every other choice
 			// passes its own value as a single identifier.
-			if (((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.TimeToEmptyType)
+			if (this.EllipseElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.TimeToEmptyType)
 			{
 				varCollection2.Add((int)WorksheetSolveFor.Depth);
 				varCollection2.Add((int)WorksheetSolveFor.TimeToEmptyType);
 			}
-			else if (((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.MinimumDepth)
+			else if (this.EllipseElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.MinimumDepth)
 			{
 				varCollection2.Add((int)WorksheetSolveFor.BottomWidth);
 				varCollection2.Add((int)WorksheetSolveFor.Depth);
 			}
-			else if (((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.MinimumDiameter)
+			else if (this.EllipseElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.MinimumDiameter)
 			{
 				varCollection2.Add((int)WorksheetSolveFor.Diameter);
 				varCollection2.Add((int)WorksheetSolveFor.Depth);
 			}
 			else
 			{
-				varCollection2.Add((int)((EllipseWorksheetElement)EllipseElementEditorModel.CurrentElement).WorksheetSolveFor);
+				varCollection2.Add((int)EllipseElementEditorModel.CurrentElement.WorksheetSolveFor);
 			}
 
 			// These are the current input values handed to the setup form, in this order:
@@ -329,14 +329,14 @@ namespace Syrofen.FlowMaster.Forms
 			// kinematic viscosity. The setup form receives them as one list, so the order here is
 			// the order it gets.
 			varCollection = new ArrayList();
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).RoughnessCoefficient);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).ChannelSlope);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).Depth);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).Rise);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).Span);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).Discharge);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).SelectedFrictionMethod);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).KinematicViscosity);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.RoughnessCoefficient);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.ChannelSlope);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.Depth);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.Rise);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.Span);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.Discharge);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.SelectedFrictionMethod);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.KinematicViscosity);
 
 			// A fresh editor model is used for the rating curve so its setup is kept apart from
 			// the worksheet's own model. Its Position is copied so it refers to the same element.
@@ -353,17 +353,17 @@ namespace Syrofen.FlowMaster.Forms
 				eem.NumericPresentationManager,
 				eem.EventChannel,
 				eem.UndoManager,
-				((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).WorksheetSolveFor,
-				((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).SelectedFrictionMethod );
+				this.EllipseElementEditorModel.CurrentElement.WorksheetSolveFor,
+				this.EllipseElementEditorModel.CurrentElement.SelectedFrictionMethod );
             eem.Position = EllipseElementEditorModel.Position;
 
 			// The worksheet element's saved rating curve setup is loaded into the new model, so
 			// earlier choices reappear.
 			eem.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(
-				((EllipseWorksheetElement)EllipseElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+				EllipseElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
 			ratingCurveSetupForm = new RatingCurveSetupForm(
-				((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+				m_formModel.NewFlowMasterFormModel(),
 				eem, 
 				varCollection, 
 				this.MdiParent,
@@ -388,13 +388,13 @@ namespace Syrofen.FlowMaster.Forms
 			// friction method. The order is roughness coefficient, slope, depth, rise, span,
 			// discharge, kinematic viscosity.
 			varCollection = new ArrayList();
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).RoughnessCoefficient);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).ChannelSlope);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).Depth);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).Rise);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).Span);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).Discharge);
-			varCollection.Add(((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).KinematicViscosity);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.RoughnessCoefficient);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.ChannelSlope);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.Depth);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.Rise);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.Span);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.Discharge);
+			varCollection.Add(this.EllipseElementEditorModel.CurrentElement.KinematicViscosity);
 
 			eem = (EllipseElementEditorModel) this.EllipseElementEditorModel.NewElementEditorModel();  
 
@@ -402,17 +402,17 @@ namespace Syrofen.FlowMaster.Forms
 				this.EllipseElementEditorModel.GetRatingElementSelectableFieldIDs(), 
 				"EllipseRatingTableElementEditorModel",
 				0,
-				((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).WorksheetSolveFor,
+				this.EllipseElementEditorModel.CurrentElement.WorksheetSolveFor,
 				eem);	
             eem.Position = EllipseElementEditorModel.Position;
 
 			// The worksheet element's saved rating table setup is loaded so earlier choices
 			// reappear.
 			eem.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(
-				((EllipseWorksheetElement)EllipseElementEditorModel.CurrentElement).RatingTableSetupCollection);
+				EllipseElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
 			ratingTableSetupForm = new RatingTableSetupForm(
-				((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+				m_formModel.NewFlowMasterFormModel(),
 				eem, 
 				varCollection, 
 				this.MdiParent,

@@ -221,12 +221,12 @@ namespace Syrofen.FlowMaster.Forms
             return new MaterialReferencePropertyEditorModel(
                 "Material Reference",
                 3,
-                (IModelingElementManager)GetEngineeringLibrary(aselectedNode), 
-                ((IProjectApplicationModel)ControlModel.AppModel).ProjectManager.CurrentProject.NumericPresentationManager,
+                GetEngineeringLibrary(aselectedNode), 
+                ControlModel.AppModel.ProjectManager.CurrentProject.NumericPresentationManager,
 				ControlModel.AppModel.DomainElementEventChannel,
-                ((IProjectApplicationModel)ControlModel.AppModel).ProjectManager.CurrentProject.UndoManager,
-                (IDomainProject)((IProjectApplicationModel)ControlModel.AppModel).ProjectManager.CurrentProject,
-				((IModelingElement)aReference).Id,
+                ControlModel.AppModel.ProjectManager.CurrentProject.UndoManager,
+                (IDomainProject)ControlModel.AppModel.ProjectManager.CurrentProject,
+				aReference.Id,
                 true);
 		}
 

@@ -139,12 +139,12 @@ namespace Syrofen.FlowMaster.Forms
                 // The path runs from the project node down to this form's node, so path[0] is the
                 // project that owns the edited element. An empty path means the node is no longer
                 // in the explorer, and the form stays open.
-                ITreeNodeModel[] path = ((TreeEditorModelBase)((FlowMasterParentForm)ParentForm).FlowMasterParentFormModel.ProjectExplorerTreeEditorModel).GetNodeModelPath(
+                ITreeNodeModel[] path = ((FlowMasterParentForm)ParentForm).FlowMasterParentFormModel.ProjectExplorerTreeEditorModel.GetNodeModelPath(
 					m_ProjectExplorerTreeNodeModel);
 
 				if(path.Length>0)
 				{
-					IProject project = ((SyrofenParentFormModel)((FlowMasterParentForm)ParentForm).FlowMasterParentFormModel).CurrentProject;
+					IProject project = ((FlowMasterParentForm)ParentForm).FlowMasterParentFormModel.CurrentProject;
 
                     if (project == ((ProjectExplorerTreeProjectNodeModel)path[0]).Project)
                     {

@@ -318,8 +318,8 @@ namespace Syrofen.FlowMaster.Forms
         protected override void LoadSettings()
             {
             //  Load the Docking Layout
-            string dockLayoutPath = Path.Combine( ( (SyrofenContainerControlModel)FormModel ).ApplicationDescription.LocalUserSettingsDirectory, DEFAULT_DOCK_LAYOUT_KEY );
-            string toolBarLayoutPath = Path.Combine( ( (SyrofenContainerControlModel)FormModel ).ApplicationDescription.LocalUserSettingsDirectory, DEFAULT_TOOLBAR_LAYOUT_KEY );
+            string dockLayoutPath = Path.Combine( FormModel.ApplicationDescription.LocalUserSettingsDirectory, DEFAULT_DOCK_LAYOUT_KEY );
+            string toolBarLayoutPath = Path.Combine( FormModel.ApplicationDescription.LocalUserSettingsDirectory, DEFAULT_TOOLBAR_LAYOUT_KEY );
 
             // LoadLayoutFromFile returns false when the layout cannot be applied, for example on
             // first start with no saved file. The default layout is then used, so the window never

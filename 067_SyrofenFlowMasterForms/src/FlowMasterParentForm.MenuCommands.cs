@@ -422,7 +422,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			// Properties are edited on a disconnected model, so nothing reaches the project
 			// options unless the dialog returns OK; Cancel leaves the options untouched.
-			ProjectPropertiesPropertyEditorModel model = (ProjectPropertiesPropertyEditorModel)FlowMasterParentFormModel.NewProjectPropertiesDisconnectedModel(project);
+			ProjectPropertiesPropertyEditorModel model = FlowMasterParentFormModel.NewProjectPropertiesDisconnectedModel(project);
 			model.AddNew();
 
 			ProjectPropertiesElement projectProperties = model.CurrentElement;

@@ -890,7 +890,7 @@ namespace Syrofen.FlowMaster.Forms
 
             // A mapped type of zero means the tooltip gave no specific worksheet type. Any nonzero
             // type creates that exact worksheet.
-            if ((int)ePETNType != 0)
+            if (ePETNType != 0)
             {
                 AddWorksheet(ePETNType);
             }

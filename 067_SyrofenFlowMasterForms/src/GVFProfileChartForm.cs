@@ -140,7 +140,7 @@ namespace Syrofen.FlowMaster.Forms
 
         private void OpenGVFProfileChartReport( FlowMasterElementEditorModel aModel, string reportTitle)
         {
-            IProject currentProject = ((IProjectApplicationModel)m_worksheetElementEditorModel.ApplicationModel).ProjectManager.CurrentProject;
+            IProject currentProject = m_worksheetElementEditorModel.ApplicationModel.ProjectManager.CurrentProject;
             IReportEditorModelEx GVFProfileChartReportModel = m_worksheetElementEditorModel.GetGVFProfileChartReportEditorModel(m_GVFProfileChartTableModel);
             ReportGeneratorCollection reportGenerators = new ReportGeneratorCollection();
             reportGenerators.Add( GVFProfileChartReportModel.NewReportGenerator( aModel.ElementId ) );

@@ -127,7 +127,7 @@ namespace Syrofen.FlowMaster.Forms
             m_reportTitle = userInputDlg.UserDefinedTitle;
             // The report is built from a new editor model, so report generation works on that
             // copy; only its ElementId is used below.
-            FlowMasterElementEditorModel clonedModel = (FlowMasterElementEditorModel)ElementEditorModel.NewElementEditorModel();
+            FlowMasterElementEditorModel clonedModel = ElementEditorModel.NewElementEditorModel();
 
             OpenGVFProfileReport(clonedModel, m_reportTitle);
             Cursor.Current = Cursors.Default;
@@ -259,7 +259,7 @@ namespace Syrofen.FlowMaster.Forms
       /// </summary>
       private void OpenGVFProfileReport(FlowMasterElementEditorModel aModel, string reportTitle)
       {
-         IProject project = ((IProjectApplicationModel)ElementEditorModel.ApplicationModel).ProjectManager.CurrentProject;
+         IProject project = ElementEditorModel.ApplicationModel.ProjectManager.CurrentProject;
 
          // get the report editor model associated with the GVF Profile Chart's editor model
          IReportEditorModelEx reportEditorModel;

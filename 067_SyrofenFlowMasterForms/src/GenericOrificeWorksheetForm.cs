@@ -51,7 +51,7 @@ namespace Syrofen.FlowMaster.Forms
 		{
 			InitializeComponent();
 
-			base.InitializeHelp(((Syrofen.Framework.Application.SyrofenContainerControlModel)amodel).HelpFile);
+			base.InitializeHelp(amodel.HelpFile);
 
 			this.helpProviderSyrofenForm.SetHelpKeyword(this, "25075");
 
@@ -102,12 +102,12 @@ namespace Syrofen.FlowMaster.Forms
 			if (HandleSolveWorksheet())
 			{
 				ArrayList oRatingTableFieldIDs = new ArrayList();
-				oRatingTableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).Discharge);
-				oRatingTableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).HeadwaterElevation);
-				oRatingTableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).CentroidElevation);
-				oRatingTableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).TailwaterElevation);
-				oRatingTableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).DischargeCoefficient);
-				oRatingTableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).OpeningArea);
+				oRatingTableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.Discharge);
+				oRatingTableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.HeadwaterElevation);
+				oRatingTableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.CentroidElevation);
+				oRatingTableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.TailwaterElevation);
+				oRatingTableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.DischargeCoefficient);
+				oRatingTableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.OpeningArea);
 
 				// The rating table is edited on a fresh editor model rather than the live one, so
 				// changes made in the dialog go through that model and its Position, copied from
@@ -115,13 +115,13 @@ namespace Syrofen.FlowMaster.Forms
 				GenericOrificeElementEditorModel newGenericOrificeWorksheetElementEditorModel = (GenericOrificeElementEditorModel)GenericOrificeElementEditorModel.NewElementEditorModel();
 				newGenericOrificeWorksheetElementEditorModel.RatingTableElementEditorModel = new GenericOrificeRatingTableElementEditorModel(
 					GenericOrificeElementEditorModel.GetRatingElementSelectableFieldIDs(), "GenericOrificeRatingTableElementEditorModel",
-					0, ((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).WorksheetSolveFor, newGenericOrificeWorksheetElementEditorModel);
+					0, this.GenericOrificeElementEditorModel.CurrentElement.WorksheetSolveFor, newGenericOrificeWorksheetElementEditorModel);
 				newGenericOrificeWorksheetElementEditorModel.Position = this.GenericOrificeElementEditorModel.Position;
 
 				newGenericOrificeWorksheetElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(
-					((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).RatingTableSetupCollection);
+					this.GenericOrificeElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-				RatingTableSetupForm frmRatingTableSetup = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), newGenericOrificeWorksheetElementEditorModel, oRatingTableFieldIDs, this.MdiParent, this.ProjectExplorerTreeNodeModel);
+				RatingTableSetupForm frmRatingTableSetup = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), newGenericOrificeWorksheetElementEditorModel, oRatingTableFieldIDs, this.MdiParent, this.ProjectExplorerTreeNodeModel);
 				frmRatingTableSetup.ShowDialog(this);
 			}
 		}
@@ -134,16 +134,16 @@ namespace Syrofen.FlowMaster.Forms
 				// The first fixed field is the worksheet's current solve-for choice, converted to
 				// its integer field ID; the second is the fixed ID 61. Both stay fixed in the
 				// rating curve setup, separate from the selectable fields listed next.
-				oRatingCurveFixedSelectableFieldIDs.Add(Convert.ToInt32(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).WorksheetSolveFor));
+				oRatingCurveFixedSelectableFieldIDs.Add(Convert.ToInt32(this.GenericOrificeElementEditorModel.CurrentElement.WorksheetSolveFor));
 				oRatingCurveFixedSelectableFieldIDs.Add(61);
 
 				ArrayList oRatingCurveSelectableFieldIDs = new ArrayList();
-				oRatingCurveSelectableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).Discharge);
-				oRatingCurveSelectableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).HeadwaterElevation);
-				oRatingCurveSelectableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).CentroidElevation);
-				oRatingCurveSelectableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).TailwaterElevation);
-				oRatingCurveSelectableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).DischargeCoefficient);
-				oRatingCurveSelectableFieldIDs.Add(((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).OpeningArea);
+				oRatingCurveSelectableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.Discharge);
+				oRatingCurveSelectableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.HeadwaterElevation);
+				oRatingCurveSelectableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.CentroidElevation);
+				oRatingCurveSelectableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.TailwaterElevation);
+				oRatingCurveSelectableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.DischargeCoefficient);
+				oRatingCurveSelectableFieldIDs.Add(this.GenericOrificeElementEditorModel.CurrentElement.OpeningArea);
 
 				GenericOrificeElementEditorModel newGenericOrificeWorksheetElementEditorModel = (GenericOrificeElementEditorModel)GenericOrificeElementEditorModel.NewElementEditorModel();
 				// The curve manager is set on the new model before the curve editor model is
@@ -153,15 +153,15 @@ namespace Syrofen.FlowMaster.Forms
 					newGenericOrificeWorksheetElementEditorModel, oRatingCurveFixedSelectableFieldIDs, newGenericOrificeWorksheetElementEditorModel.GetRatingElementSelectableFieldIDs(),
 					"GenericOrificeRatingCurveElementEditorModel", 0, newGenericOrificeWorksheetElementEditorModel.GenericOrificeRatingCurveElementManager,
 					newGenericOrificeWorksheetElementEditorModel.NumericPresentationManager, newGenericOrificeWorksheetElementEditorModel.EventChannel, newGenericOrificeWorksheetElementEditorModel.UndoManager, 
-					((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).WorksheetSolveFor, ((GenericOrificeWorksheetElement)GenericOrificeElementEditorModel.CurrentElement).SelectedFrictionMethod);
+					this.GenericOrificeElementEditorModel.CurrentElement.WorksheetSolveFor, GenericOrificeElementEditorModel.CurrentElement.SelectedFrictionMethod);
 				newGenericOrificeWorksheetElementEditorModel.Position = this.GenericOrificeElementEditorModel.Position;
 
 				newGenericOrificeWorksheetElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(
-					((GenericOrificeWorksheetElement)this.GenericOrificeElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+					this.GenericOrificeElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
 				// The dialog is kept in a field, unlike the rating table dialog, and is replaced
 				// each time this method runs.
-				this.ratingCurveSetupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), newGenericOrificeWorksheetElementEditorModel, oRatingCurveSelectableFieldIDs, this.MdiParent,
+				this.ratingCurveSetupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), newGenericOrificeWorksheetElementEditorModel, oRatingCurveSelectableFieldIDs, this.MdiParent,
 					this.ProjectExplorerTreeNodeModel);
 				ratingCurveSetupForm.ShowDialog(this);
 			}

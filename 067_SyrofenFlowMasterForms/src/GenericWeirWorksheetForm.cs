@@ -196,7 +196,7 @@ namespace Syrofen.FlowMaster.Forms
 
                 //Create the Generic Weir element
                 GenericWeirElementEditorModel modelGenericWeir =
-                    (GenericWeirElementEditorModel) ((GenericWeirElementEditorModel) GenericWeirElementEditorModel).NewElementEditorModel();
+                    (GenericWeirElementEditorModel) GenericWeirElementEditorModel.NewElementEditorModel();
                 
 
                 // The manager has to exist before the editor model is created, because the

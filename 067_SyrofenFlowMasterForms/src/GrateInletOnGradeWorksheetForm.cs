@@ -171,18 +171,18 @@ namespace Syrofen.FlowMaster.Forms
 				// same order. Change both lists together.
 				ArrayList aWorksheetInputFieldIDs = new ArrayList();
 				
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).Discharge);
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).Slope );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GutterWidth );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GutterCrossSlope );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).RoadCrossSlope );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).RoughnessCoefficient );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).Efficiency );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GrateWidth );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GrateLength );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GrateType );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).Clogging );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GrateFlowOption );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.Discharge);
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.Slope );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GutterWidth );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GutterCrossSlope );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.RoadCrossSlope );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.RoughnessCoefficient );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.Efficiency );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GrateWidth );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GrateLength );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GrateType );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.Clogging );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GrateFlowOption );
 											
 				// The cast assumes NewElementEditorModel returns a
 				// GrateInletOnGradeElementEditorModel.
@@ -191,7 +191,7 @@ namespace Syrofen.FlowMaster.Forms
 				aGrateInletOnGradeElementEditorModel.RatingTableElementEditorModel = new GrateInletOnGradeRatingTableElementEditorModel( GrateInletOnGradeElementEditorModel.GetRatingElementSelectableFieldIDs(),
 																																		"GrateInletOnGradeRatingTableElementEditorModel",
 																																		0,
-																																		( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).WorksheetSolveFor,
+																																		GrateInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor,
 																																		aGrateInletOnGradeElementEditorModel );
 			
 				// The new model takes the worksheet model's Position before the setup elements are
@@ -200,9 +200,9 @@ namespace Syrofen.FlowMaster.Forms
 
 				// Seeds the table setup with the setup collection already stored on the current
 				// worksheet element.
-				aGrateInletOnGradeElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).RatingTableSetupCollection );
+				aGrateInletOnGradeElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( GrateInletOnGradeElementEditorModel.CurrentElement.RatingTableSetupCollection );
 
-				RatingTableSetupForm aRatingTableSetupForm = new RatingTableSetupForm( ( ( FlowMasterFormModel ) m_formModel ).NewFlowMasterFormModel(), 
+				RatingTableSetupForm aRatingTableSetupForm = new RatingTableSetupForm( m_formModel.NewFlowMasterFormModel(), 
 																					   aGrateInletOnGradeElementEditorModel, 
 																					   aWorksheetInputFieldIDs, MdiParent, 
 																					   ProjectExplorerTreeNodeModel);
@@ -221,23 +221,23 @@ namespace Syrofen.FlowMaster.Forms
 				// The first entry is the current solve-for value cast to int, followed by a fixed
 				// constant. The curve editor model receives both entries in this order.
 				ArrayList aWorksheetConstants = new ArrayList();		
-				aWorksheetConstants.Add( ( int ) ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).WorksheetSolveFor );
+				aWorksheetConstants.Add( ( int ) GrateInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor );
 				aWorksheetConstants.Add( 35 );
 				
 				ArrayList aWorksheetInputFieldIDs = new ArrayList();
 				
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).Discharge);
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).Slope );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GutterWidth );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GutterCrossSlope );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).RoadCrossSlope );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).RoughnessCoefficient );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).Efficiency );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GrateWidth );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GrateLength );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GrateType );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).Clogging );
-				aWorksheetInputFieldIDs.Add( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).GrateFlowOption );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.Discharge);
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.Slope );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GutterWidth );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GutterCrossSlope );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.RoadCrossSlope );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.RoughnessCoefficient );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.Efficiency );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GrateWidth );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GrateLength );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GrateType );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.Clogging );
+				aWorksheetInputFieldIDs.Add( GrateInletOnGradeElementEditorModel.CurrentElement.GrateFlowOption );
 
 				GrateInletOnGradeElementEditorModel aGrateInletOnGradeElementEditorModel = ( GrateInletOnGradeElementEditorModel ) GrateInletOnGradeElementEditorModel.NewElementEditorModel();
 				
@@ -255,16 +255,16 @@ namespace Syrofen.FlowMaster.Forms
 																																 aGrateInletOnGradeElementEditorModel.NumericPresentationManager,
 																																 aGrateInletOnGradeElementEditorModel.EventChannel,
 																																 aGrateInletOnGradeElementEditorModel.UndoManager,
-																																 ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).WorksheetSolveFor,
-																																 ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).SelectedFrictionMethod );
+																																 GrateInletOnGradeElementEditorModel.CurrentElement.WorksheetSolveFor,
+																																 GrateInletOnGradeElementEditorModel.CurrentElement.SelectedFrictionMethod );
 				
 				aGrateInletOnGradeElementEditorModel.Position = GrateInletOnGradeElementEditorModel.Position;
 				
 				// Seeds the curve setup with the setup collection already stored on the current
 				// worksheet element.
-				aGrateInletOnGradeElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( ( ( GrateInletOnGradeWorksheetElement ) GrateInletOnGradeElementEditorModel.CurrentElement ).RatingCurveSetupCollection );
+				aGrateInletOnGradeElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( GrateInletOnGradeElementEditorModel.CurrentElement.RatingCurveSetupCollection );
 				
-				RatingCurveSetupForm aRatingCurveSetupFormForm = new RatingCurveSetupForm( ( ( FlowMasterFormModel ) m_formModel ).NewFlowMasterFormModel(),
+				RatingCurveSetupForm aRatingCurveSetupFormForm = new RatingCurveSetupForm( m_formModel.NewFlowMasterFormModel(),
 																						   aGrateInletOnGradeElementEditorModel,
 																						   aWorksheetInputFieldIDs,
 																						   MdiParent,

@@ -127,13 +127,13 @@ namespace Syrofen.FlowMaster.Forms
         // is the same list as in OpenRatingCurveSetupForm, so a change to one list should be made
         // in the other.
         ArrayList GridHeaders = new ArrayList();
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).ChannelSlope);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).Discharge);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).GutterWidth);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).GutterCrossSlope);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).RoadCrossSlope);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).Spread);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).RoughnessCoefficient);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.ChannelSlope);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.Discharge);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.GutterWidth);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.GutterCrossSlope);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.RoadCrossSlope);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.Spread);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.RoughnessCoefficient);
 
         // The dialog edits a fresh editor model rather than the worksheet's own. Its position and
         // its setup elements are copied from the worksheet's model, so the dialog starts from the
@@ -143,12 +143,12 @@ namespace Syrofen.FlowMaster.Forms
         gutterElementEditorModel.RatingTableElementEditorModel = new GutterRatingTableElementEditorModel(GutterElementEditorModel.GetRatingElementSelectableFieldIDs(),
           "GutterRatingTableElementEditorModel",
           0,
-          ((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).WorksheetSolveFor,
+          GutterElementEditorModel.CurrentElement.WorksheetSolveFor,
           gutterElementEditorModel);
 
         gutterElementEditorModel.Position = GutterElementEditorModel.Position;
 
-        gutterElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).RatingTableSetupCollection);
+        gutterElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(GutterElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
         Syrofen.FlowMaster.Forms.RatingTableSetupForm ratingTableSetupForm = new Syrofen.FlowMaster.Forms.RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), gutterElementEditorModel, GridHeaders, MdiParent, ProjectExplorerTreeNodeModel);
 
@@ -163,17 +163,17 @@ namespace Syrofen.FlowMaster.Forms
         ArrayList AdjustableIds = new ArrayList();
         // The adjustable ids for the rating curve are the current solve-for field and the field
         // with id 61. The solve-for enum is cast to int so both entries have the same type.
-        AdjustableIds.Add((int)((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).WorksheetSolveFor);
+        AdjustableIds.Add((int)GutterElementEditorModel.CurrentElement.WorksheetSolveFor);
         AdjustableIds.Add(61);
 
         ArrayList GridHeaders = new ArrayList();
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).ChannelSlope);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).Discharge);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).GutterWidth);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).GutterCrossSlope);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).RoadCrossSlope);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).Spread);
-        GridHeaders.Add(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).RoughnessCoefficient);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.ChannelSlope);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.Discharge);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.GutterWidth);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.GutterCrossSlope);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.RoadCrossSlope);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.Spread);
+        GridHeaders.Add(GutterElementEditorModel.CurrentElement.RoughnessCoefficient);
 
         GutterElementEditorModel gutterElementEditorModel = (GutterElementEditorModel)GutterElementEditorModel.NewElementEditorModel();
         // The new model gets its own RatingCurveElementManager before the curve editor model is
@@ -188,13 +188,13 @@ namespace Syrofen.FlowMaster.Forms
           gutterElementEditorModel.NumericPresentationManager,
           gutterElementEditorModel.EventChannel,
           gutterElementEditorModel.UndoManager,
-          ((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).WorksheetSolveFor,
-          ((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).SelectedFrictionMethod);
+          GutterElementEditorModel.CurrentElement.WorksheetSolveFor,
+          GutterElementEditorModel.CurrentElement.SelectedFrictionMethod);
         // The position is set after the curve editor model exists, the same way it is done for the
         // rating table.
         gutterElementEditorModel.Position = GutterElementEditorModel.Position;
 
-        gutterElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((GutterWorksheetElement)GutterElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+        gutterElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(GutterElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
         // The dialog is stored in a field, unlike the rating table dialog, so it can still be
         // reached after ShowDialog returns.

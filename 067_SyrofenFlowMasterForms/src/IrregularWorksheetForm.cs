@@ -97,7 +97,7 @@ namespace Syrofen.FlowMaster.Forms
 			//
 			InitializeComponent();
 
-			InitializeHelp( ((SyrofenContainerControlModel)amodel).HelpFile );
+			InitializeHelp( amodel.HelpFile );
 			helpProviderSyrofenForm.SetHelpKeyword( this, "25035" );
 
 			m_IrregularWorksheetFormModel = (IrregularWorksheetEditorFormModel)amodel;
@@ -122,7 +122,7 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		public override void Print()
 		{
-			if( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).Stations.Count <= 0 )
+			if( IrregularElementEditorModel.CurrentElement.Stations.Count <= 0 )
 			{
 				MessageBox.Show( "Please define a section before generating a Detailed Report", "Detailed Report Error", MessageBoxButtons.OK, MessageBoxIcon.Warning );
 			}
@@ -140,7 +140,7 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		public override void OpenDetailedReportForm()
 		{
-			if( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).Stations.Count <= 0 )
+			if( IrregularElementEditorModel.CurrentElement.Stations.Count <= 0 )
 			{
 				MessageBox.Show( "Please define a section before generating a Detailed Report", "Detailed Report Error", MessageBoxButtons.OK, MessageBoxIcon.Warning );
 			}
@@ -199,7 +199,7 @@ namespace Syrofen.FlowMaster.Forms
 			string msgMsgs       = worksheetMessagesControl.MessagesFieldDefinitionControl.FieldDefinition.FormLabel + " " + worksheetMessagesControl.MessagesFieldDefinitionControl.FieldDefinition.Value;
 			string msgNts        = worksheetMessagesControl.NotesFieldDefinitionControl.FieldDefinition.FormLabel + " " + worksheetMessagesControl.NotesFieldDefinitionControl.FieldDefinition.Value;
 
-			SelectedFrictionMethod selectedFrictionMethod = ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).SelectedFrictionMethod;
+			SelectedFrictionMethod selectedFrictionMethod = IrregularElementEditorModel.CurrentElement.SelectedFrictionMethod;
 			string strUpp = ( colRough + NewLine +
 				colgSlp + NewLine +
 				colElv + NewLine +
@@ -241,18 +241,18 @@ namespace Syrofen.FlowMaster.Forms
 			{
 				//Get active columns and store in list
 				ArrayList columnInformationList = new ArrayList();
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).RoughnessCoefficient );
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).ChannelSlope ); 
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).ActualDepth );
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).Discharge );
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).WaterSurfaceElevation );
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).KinematicViscosity );
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod );
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).SelectedClosedChannelWeightedRoughnessMethod );
-				columnInformationList.Add( ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).IsOpenChannel );
-                DoubleCollection stationsList = ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).Stations;
-                DoubleCollection elevationList = ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).Elevations;
-				DoubleCollection roughnessList = ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).RoughnessCollection;
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.RoughnessCoefficient );
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.ChannelSlope ); 
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.ActualDepth );
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.Discharge );
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.WaterSurfaceElevation );
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.KinematicViscosity );
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod );
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.SelectedClosedChannelWeightedRoughnessMethod );
+				columnInformationList.Add( IrregularElementEditorModel.CurrentElement.IsOpenChannel );
+                DoubleCollection stationsList = IrregularElementEditorModel.CurrentElement.Stations;
+                DoubleCollection elevationList = IrregularElementEditorModel.CurrentElement.Elevations;
+				DoubleCollection roughnessList = IrregularElementEditorModel.CurrentElement.RoughnessCollection;
 
 				IrregularElementEditorModel newElementEditorModel = (IrregularElementEditorModel)IrregularElementEditorModel.NewElementEditorModel(); 
 
@@ -260,20 +260,20 @@ namespace Syrofen.FlowMaster.Forms
 					IrregularElementEditorModel.GetRatingElementSelectableFieldIDs(), 
 					"IrregularRatingTableElementEditorModel", 
 					0, 
-					((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).WorksheetSolveFor,
-					((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).Stations,
-					((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).Elevations,
-					((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).RoughnessCollection,
-					((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).StartingStations,
-					((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).EndingStations,
+					IrregularElementEditorModel.CurrentElement.WorksheetSolveFor,
+					IrregularElementEditorModel.CurrentElement.Stations,
+					IrregularElementEditorModel.CurrentElement.Elevations,
+					IrregularElementEditorModel.CurrentElement.RoughnessCollection,
+					IrregularElementEditorModel.CurrentElement.StartingStations,
+					IrregularElementEditorModel.CurrentElement.EndingStations,
 					newElementEditorModel );
 
 				newElementEditorModel.Position = IrregularElementEditorModel.Position;
 
 				newElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(
-					((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).RatingTableSetupCollection );
+					IrregularElementEditorModel.CurrentElement.RatingTableSetupCollection );
 
-                FlowMasterFormModel formModel = ( (FlowMasterFormModel)m_formModel ).NewFlowMasterFormModel();
+                FlowMasterFormModel formModel = m_formModel.NewFlowMasterFormModel();
 
 				RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm( formModel, newElementEditorModel, columnInformationList, MdiParent, ProjectExplorerTreeNodeModel );
 				ratingTableSetupForm.ShowDialog( this );
@@ -293,33 +293,33 @@ namespace Syrofen.FlowMaster.Forms
                 // EGL maps to water surface elevation and RENDATIA to actual depth, so the curve's
                 // solve-for is never EGL or RENDATIA.
                 WorksheetSolveFor solvingForMethod;
-                if( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.WaterSurfaceElevation )
+                if( IrregularElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.WaterSurfaceElevation )
                 {
                     solvingForMethod = WorksheetSolveFor.WaterSurfaceElevation;
                     columnInformationList.Add( (int)WorksheetSolveFor.WaterSurfaceElevation );
                 }
-                else if( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.NormalDepth )
+                else if( IrregularElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.NormalDepth )
                 {
                     solvingForMethod = WorksheetSolveFor.NormalDepth;
                     columnInformationList.Add( (int)WorksheetSolveFor.NormalDepth );
                 }
                 else
                 {
-                    solvingForMethod = ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor;
+                    solvingForMethod = IrregularElementEditorModel.CurrentElement.WorksheetSolveFor;
                 }
 
                 // For EGL, RENDATIA, velocity and velocity head the plotted column is velocity;
                 // otherwise it is the solve-for value cast to int.
-                if( ( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.WaterSurfaceElevation
-                    || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.NormalDepth
-                    || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.Velocity )
-                    || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.VelocityHead )
+                if( ( IrregularElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.WaterSurfaceElevation
+                    || IrregularElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.NormalDepth
+                    || IrregularElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.Velocity )
+                    || IrregularElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.VelocityHead )
                 {
                     columnInformationList.Add( (int)WorksheetSolveFor.Velocity );
                 }
                 else
                 {
-                    columnInformationList.Add( (int)( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor );
+                    columnInformationList.Add( (int)IrregularElementEditorModel.CurrentElement.WorksheetSolveFor );
                 }
 
                 columnInformationList.Add( (int)WorksheetSolveFor.FlowArea );
@@ -330,15 +330,15 @@ namespace Syrofen.FlowMaster.Forms
                 // Despite its name this list holds the same element values in the same order as
                 // the rating table's column list.
                 ArrayList integerInformationList = new ArrayList();
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).RoughnessCoefficient );
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).ChannelSlope );
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).ActualDepth );
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).Discharge );
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WaterSurfaceElevation );
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).KinematicViscosity );
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).SelectedOpenChannelWeightedRoughnessMethod );
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).SelectedClosedChannelWeightedRoughnessMethod );
-                integerInformationList.Add( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).IsOpenChannel );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.RoughnessCoefficient );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.ChannelSlope );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.ActualDepth );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.Discharge );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.WaterSurfaceElevation );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.KinematicViscosity );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.SelectedClosedChannelWeightedRoughnessMethod );
+                integerInformationList.Add( IrregularElementEditorModel.CurrentElement.IsOpenChannel );
 
 				IrregularElementEditorModel newElementEditorModel = (IrregularElementEditorModel)IrregularElementEditorModel.NewElementEditorModel(); 
 				newElementEditorModel.IrregularRatingCurveElementManager = new RatingCurveElementManager();
@@ -353,20 +353,20 @@ namespace Syrofen.FlowMaster.Forms
 					newElementEditorModel.EventChannel, 
 					newElementEditorModel.UndoManager,
 					solvingForMethod,
-					( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).Stations,
-					( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).Elevations,
-					( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).RoughnessCollection,
-					( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).StartingStations,
-					( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).EndingStations,
-					( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).SelectedFrictionMethod 
+					IrregularElementEditorModel.CurrentElement.Stations,
+					IrregularElementEditorModel.CurrentElement.Elevations,
+					IrregularElementEditorModel.CurrentElement.RoughnessCollection,
+					IrregularElementEditorModel.CurrentElement.StartingStations,
+					IrregularElementEditorModel.CurrentElement.EndingStations,
+					IrregularElementEditorModel.CurrentElement.SelectedFrictionMethod 
 					);
 
 				newElementEditorModel.Position = IrregularElementEditorModel.Position;
 
 				newElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(
-                    ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).RatingCurveSetupCollection );
+                    IrregularElementEditorModel.CurrentElement.RatingCurveSetupCollection );
 
-                FlowMasterFormModel formModel = ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel();
+                FlowMasterFormModel formModel = m_formModel.NewFlowMasterFormModel();
 
                 RatingCurveSetupForm ratingCurveSetupForm = new RatingCurveSetupForm( formModel, newElementEditorModel, integerInformationList, MdiParent, ProjectExplorerTreeNodeModel );
                 ratingCurveSetupForm.ShowDialog( this );
@@ -395,7 +395,7 @@ namespace Syrofen.FlowMaster.Forms
 			IDrawing drawing = new IrregularGVFProfile( newElementEditorModel );
 			drawing.SetDrawingPane( 20, 150, 20, 150, 400, 400 );
 			
-            GVFProfileForm gvfProfileForm = new GVFProfileForm( ( (FlowMasterFormModel)m_formModel ).NewFlowMasterFormModel(), drawing, ProjectExplorerTreeNodeModel );
+            GVFProfileForm gvfProfileForm = new GVFProfileForm( m_formModel.NewFlowMasterFormModel(), drawing, ProjectExplorerTreeNodeModel );
             gvfProfileForm.MdiParent = MdiParent;
             gvfProfileForm.Show();
         }
@@ -409,11 +409,11 @@ namespace Syrofen.FlowMaster.Forms
                 // has the most recent values.  Initializing this here would use the old values.
                 try
 				{
-                    IrregularWorksheetElement currentEle = (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement;
+                    IrregularWorksheetElement currentEle = IrregularElementEditorModel.CurrentElement;
 					ArrayList profilePointsList = currentEle.ProfilePoints;
 
 					IrregularElementEditorModel.GVFProfileChartEditorModel.PopulateTable( currentEle.GVFProfileStationCollection );
-                    GVFProfileChartForm gvfProfileChartForm = new GVFProfileChartForm( ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), IrregularElementEditorModel, IrregularElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel );
+                    GVFProfileChartForm gvfProfileChartForm = new GVFProfileChartForm( m_formModel.NewFlowMasterFormModel(), IrregularElementEditorModel, IrregularElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel );
                     gvfProfileChartForm.MdiParent = MdiParent;
                     gvfProfileChartForm.Show();
 				}
@@ -742,7 +742,7 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		void IrregularElementEditorModel_FormatChanged( object aobject ,FormatChangeEventArgs afea )
 		{
-			IrregularWorksheetElement irregularElement = (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement;
+			IrregularWorksheetElement irregularElement = IrregularElementEditorModel.CurrentElement;
 
 			irregularElement.ElevationRange = ((IBindingFieldDefinition)IrregularElementEditorModel.FieldDefinitionNamed( "MinimumElevation" )).Value.ToString() + " " + TextManager.Current[ "fmTo", new string[0] ] + " " + ((IBindingFieldDefinition)IrregularElementEditorModel.FieldDefinitionNamed( "MaximumElevation" )).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)IrregularElementEditorModel.FieldDefinitionNamed( "MaximumElevation" )).DisplayUnit.ToString();
 			fdcElevationRange.RefreshControls();
@@ -782,12 +782,12 @@ namespace Syrofen.FlowMaster.Forms
 				m_SectionList = (ArrayList)IrregularWorksheetFormModel.IrregularElementEditorModel.IrregularEditorSectionDefinitionModel.IrregularSectionDefinitionManager.Elements();
 				m_SegmentList = (ArrayList)IrregularWorksheetFormModel.IrregularElementEditorModel.IrregularEditorSegmentDefinitionModel.IrregularSegmentDefinitionManager.Elements();
 				
-				IrregularWorksheetElement currentEle = (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement;
+				IrregularWorksheetElement currentEle = IrregularElementEditorModel.CurrentElement;
 				// Geometry must be set before the elevation range is built, since the range reads
 				// the minimum and maximum elevation fields the new geometry defines.
 				currentEle.SetGeometricValues( m_SectionList, m_SegmentList );
 
-				IrregularWorksheetElement irregularElement = (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement;
+				IrregularWorksheetElement irregularElement = IrregularElementEditorModel.CurrentElement;
 				// Gives text like "10 to 25 ft": the minimum, the localized "fmTo" word, the
 				// maximum and the maximum's display unit; both ends are taken to share that unit.
 				irregularElement.ElevationRange = ((IBindingFieldDefinition)IrregularElementEditorModel.FieldDefinitionNamed( "MinimumElevation" )).Value.ToString() + " " + TextManager.Current[ "fmTo", new string[0] ] + " " + ((IBindingFieldDefinition)IrregularElementEditorModel.FieldDefinitionNamed( "MaximumElevation" )).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)IrregularElementEditorModel.FieldDefinitionNamed( "MaximumElevation" )).DisplayUnit.ToString();
@@ -842,7 +842,7 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		private void OpenIrregularSectionOptions()
 		{
-			WeightedRoughnessMethodDialog roughnessMethodDialog = new WeightedRoughnessMethodDialog( IrregularElementEditorModel, ((IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement).IsOpenChannel, FormModel );
+			WeightedRoughnessMethodDialog roughnessMethodDialog = new WeightedRoughnessMethodDialog( IrregularElementEditorModel, IrregularElementEditorModel.CurrentElement.IsOpenChannel, FormModel );
 
 			if( roughnessMethodDialog.ShowDialog( this ) == DialogResult.OK )
 			{

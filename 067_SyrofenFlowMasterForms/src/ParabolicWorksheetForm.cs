@@ -202,7 +202,7 @@ namespace Syrofen.FlowMaster.Forms
 				elementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( ParabolicElementEditorModel.CurrentElement.RatingTableSetupCollection );
 
 				RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(
-              ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), 
+              m_formModel.NewFlowMasterFormModel(), 
 					elementEditorModel, 
 					solveArgs, 
 					MdiParent,
@@ -250,7 +250,7 @@ namespace Syrofen.FlowMaster.Forms
 				elementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( ParabolicElementEditorModel.CurrentElement.RatingCurveSetupCollection );
 
 				RatingCurveSetupForm ratingCurveSetupForm = new RatingCurveSetupForm(
-              ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+              m_formModel.NewFlowMasterFormModel(),
 					elementEditorModel, 
 					solveArgs, 
 					MdiParent,
@@ -283,7 +283,7 @@ namespace Syrofen.FlowMaster.Forms
 			// Fixed drawing pane margins and size in pixels.
 			drawing.SetDrawingPane( 20, 150, 20, 150, 400, 400 );
 
-			GVFProfileForm drawingForm = new GVFProfileForm( ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), drawing, ProjectExplorerTreeNodeModel);
+			GVFProfileForm drawingForm = new GVFProfileForm( m_formModel.NewFlowMasterFormModel(), drawing, ProjectExplorerTreeNodeModel);
 			drawingForm.MdiParent = MdiParent;
 			drawingForm.Show();
 
@@ -302,7 +302,7 @@ namespace Syrofen.FlowMaster.Forms
 				try
 				{
 					// Get the GVF Element from the ElementEditModel
-					ParabolicWorksheetElement element = (ParabolicWorksheetElement)ParabolicElementEditorModel.CurrentElement;
+					ParabolicWorksheetElement element = ParabolicElementEditorModel.CurrentElement;
 					
 					ArrayList ProfilePointCollection = element.ProfilePoints;
 					// The chart model's table is refilled from the element's stations on every
@@ -310,7 +310,7 @@ namespace Syrofen.FlowMaster.Forms
 					ParabolicElementEditorModel.GVFProfileChartEditorModel.PopulateTable( element.GVFProfileStationCollection );
                     
 					GVFProfileChartForm form = new GVFProfileChartForm(
-						((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), 
+						m_formModel.NewFlowMasterFormModel(), 
 						ParabolicElementEditorModel, 
 						ParabolicElementEditorModel.GVFProfileChartEditorModel,
 						ProjectExplorerTreeNodeModel);
@@ -496,7 +496,7 @@ namespace Syrofen.FlowMaster.Forms
 			Icon = (Icon)GraphicResourceManager.Current["worksheetparabolic"];
 			tabControlExtWorksheet.ImageList = Images.ToolbarMenuImages.Images;
 
-			tabPageExtMessages.ImageIndex = ((int)(Images.ToolbarMenuImages.Message));
+			tabPageExtMessages.ImageIndex = Images.ToolbarMenuImages.Message;
 		}
 
 		/// <summary>
@@ -523,7 +523,7 @@ namespace Syrofen.FlowMaster.Forms
 
 				// A solve that ends with non-empty CalculationMessages still counts as success;
 				// only the Messages tab icon changes to flag that there is something to read.
-				if ( ((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == "" ) tabPageExtMessages.ImageIndex = ((int)(Images.ToolbarMenuImages.Message)); else tabPageExtMessages.ImageIndex = ((int)(Images.ToolbarMenuImages.Exclude));
+				if ( ((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == "" ) tabPageExtMessages.ImageIndex = Images.ToolbarMenuImages.Message; else tabPageExtMessages.ImageIndex = Images.ToolbarMenuImages.Exclude;
 				result = true;
          }
          catch(Exception e)
@@ -578,20 +578,20 @@ namespace Syrofen.FlowMaster.Forms
 				if (ParabolicElementEditorModel.CurrentElement.ConstructedDepth < ParabolicElementEditorModel.CurrentElement.Depth)
 				{
 						statusBarAdvPanelWorksheet.Text = TextManager.Current[ "fmDepthShouldBeLessThanConstructedDepth" ];					    
-                        statusBarAdvPanelWorksheet.Image = (Image)((Icon)GraphicResourceManager.Current["information"]).ToBitmap();
+                        statusBarAdvPanelWorksheet.Image = ((Icon)GraphicResourceManager.Current["information"]).ToBitmap();
 				        // Re-bind again for internal properties to fill green box properly
                         RefreshBoundControls(null, null);
                         return result;
 				}
 				else
 				{
-				    statusBarAdvPanelWorksheet.Image = (Image)((Icon)GraphicResourceManager.Current["success"]).ToBitmap();
+				    statusBarAdvPanelWorksheet.Image = ((Icon)GraphicResourceManager.Current["success"]).ToBitmap();
 				    statusBarAdvPanelWorksheet.Text = "Calculation Successful.";
 				}
 			}
 			else
 			{
-				statusBarAdvPanelWorksheet.Image = (Image)((Icon)GraphicResourceManager.Current["error"]).ToBitmap();
+				statusBarAdvPanelWorksheet.Image = ((Icon)GraphicResourceManager.Current["error"]).ToBitmap();
 			}
 			// Re-bind again for internal properties to fill green box properly
 			RefreshBoundControls(null, null);

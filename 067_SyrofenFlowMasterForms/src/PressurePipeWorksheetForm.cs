@@ -776,7 +776,7 @@ namespace Syrofen.FlowMaster.Forms
                     PressurePipeElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
                 RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(
-                        ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), tempPressurePipeElementEditorModel, aElementIDList, MdiParent, ProjectExplorerTreeNodeModel);
+                        m_formModel.NewFlowMasterFormModel(), tempPressurePipeElementEditorModel, aElementIDList, MdiParent, ProjectExplorerTreeNodeModel);
 
                 // The form is modal and owned by this worksheet; the method returns only after the
                 // dialog closes.
@@ -837,7 +837,7 @@ namespace Syrofen.FlowMaster.Forms
 
                 // The form is kept in a field, unlike the rating table form, which stays a local.
                 ratingCurveSetupForm = new RatingCurveSetupForm(
-                        ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), tempPressurePipeElementEditorModel, aElementIDList, MdiParent, ProjectExplorerTreeNodeModel);
+                        m_formModel.NewFlowMasterFormModel(), tempPressurePipeElementEditorModel, aElementIDList, MdiParent, ProjectExplorerTreeNodeModel);
 
                 ratingCurveSetupForm.ShowDialog(this);
             }
@@ -881,7 +881,7 @@ namespace Syrofen.FlowMaster.Forms
         {
             get
             {
-                return (RatingTableSetupElementEditorModel)((PressurePipeRatingTableElementEditorModel)
+                return ((PressurePipeRatingTableElementEditorModel)
                             PressurePipeElementEditorModel.RatingTableElementEditorModel).RatingTableSetupElementEditorModel;
             }
         }

@@ -142,13 +142,13 @@ namespace Syrofen.FlowMaster.Forms
 				// is built in OpenRatingCurveSetupForm, so the two must be kept in step when a
 				// field is added or removed.
 				ArrayList excludedFieldIds = new ArrayList();
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).Discharge);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).HeadwaterElevation);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).CentroidElevation);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).TailwaterElevation);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).DischargeCoefficient);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).OpeningWidth);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).OpeningHeight);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.Discharge);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.HeadwaterElevation);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.CentroidElevation);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.TailwaterElevation);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.DischargeCoefficient);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.OpeningWidth);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.OpeningHeight);
 
 				// The dialog edits a new editor model rather than the current one. Only the
 				// position and the rating table setup collection are carried over from the current
@@ -157,15 +157,15 @@ namespace Syrofen.FlowMaster.Forms
 				// Use the current model's selectable field ids and the current element's solve-for
 				// value, so the table offers the same choices as the worksheet.
 				newRectangularOrificeEditorModel.RatingTableElementEditorModel = new RectangularOrificeRatingTableElementEditorModel(RectangularOrificeElementEditorModel.GetRatingElementSelectableFieldIDs(),
-					"RectangularOrificeRatingTableElementEditorModel", 0, ((WorksheetElement)(RectangularOrificeWorksheetElement)
-					RectangularOrificeElementEditorModel.CurrentElement).WorksheetSolveFor, newRectangularOrificeEditorModel);
+					"RectangularOrificeRatingTableElementEditorModel", 0,
+					RectangularOrificeElementEditorModel.CurrentElement.WorksheetSolveFor, newRectangularOrificeEditorModel);
 				newRectangularOrificeEditorModel.Position = RectangularOrificeElementEditorModel.Position;
 
 				// This must follow the assignment of RatingTableElementEditorModel, because
 				// AssignElements is reached through it.
-				newRectangularOrificeEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((WorksheetElement)(RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).RatingTableSetupCollection);
+				newRectangularOrificeEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(RectangularOrificeElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-				RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+				RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(),
 					newRectangularOrificeEditorModel, excludedFieldIds, MdiParent, ProjectExplorerTreeNodeModel);
 
 				ratingTableSetupForm.ShowDialog(this);
@@ -177,19 +177,19 @@ namespace Syrofen.FlowMaster.Forms
 			if (HandleSolveWorksheet())
 			{
 				ArrayList ratingSolveFor = new ArrayList();
-				ratingSolveFor.Add((int)((WorksheetElement)(RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).WorksheetSolveFor);
+				ratingSolveFor.Add((int)RectangularOrificeElementEditorModel.CurrentElement.WorksheetSolveFor);
 				// Order matters here. The first entry is always the worksheet's current solve-for
 				// value, and the second is a fixed id passed to the rating curve model with it.
 				ratingSolveFor.Add(61);
 
 				ArrayList excludedFieldIds = new ArrayList();
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).Discharge);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).HeadwaterElevation);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).CentroidElevation);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).TailwaterElevation);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).DischargeCoefficient);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).OpeningWidth);
-				excludedFieldIds.Add(((RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).OpeningHeight);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.Discharge);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.HeadwaterElevation);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.CentroidElevation);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.TailwaterElevation);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.DischargeCoefficient);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.OpeningWidth);
+				excludedFieldIds.Add(RectangularOrificeElementEditorModel.CurrentElement.OpeningHeight);
 
 				RectangularOrificeElementEditorModel newRectangularOrificeEditorModel = (RectangularOrificeElementEditorModel)RectangularOrificeElementEditorModel.NewElementEditorModel();
 				// The manager is created first because the rating curve editor model takes it as a
@@ -201,18 +201,18 @@ namespace Syrofen.FlowMaster.Forms
 						ratingSolveFor, newRectangularOrificeEditorModel.GetRatingElementSelectableFieldIDs(),
 						"RectangularOrificeRatingCurveElementEditorModel", 0, newRectangularOrificeEditorModel.RectangularOrificeRatingCurveElementManager, newRectangularOrificeEditorModel.NumericPresentationManager,
 						newRectangularOrificeEditorModel.EventChannel, newRectangularOrificeEditorModel.UndoManager,
-						((WorksheetElement)(RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).WorksheetSolveFor,
-						((WorksheetElement)(RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).SelectedFrictionMethod);
+						RectangularOrificeElementEditorModel.CurrentElement.WorksheetSolveFor,
+						RectangularOrificeElementEditorModel.CurrentElement.SelectedFrictionMethod);
 
 				newRectangularOrificeEditorModel.Position = RectangularOrificeElementEditorModel.Position;
 
 				// This must follow the assignment of RatingCurveEditorModel, because
 				// AssignElements is reached through it.
-				newRectangularOrificeEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((WorksheetElement)(RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+				newRectangularOrificeEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(RectangularOrificeElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
 				// The dialog is kept in a field, so it stays referenced by the form after
 				// ShowDialog returns.
-				ratingCurveSetupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+				ratingCurveSetupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(),
 					newRectangularOrificeEditorModel, excludedFieldIds, MdiParent, ProjectExplorerTreeNodeModel);
 				ratingCurveSetupForm.ShowDialog(this);
 

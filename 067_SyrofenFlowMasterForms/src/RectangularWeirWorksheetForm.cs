@@ -130,13 +130,13 @@ namespace Syrofen.FlowMaster.Forms
             // type here.
             ArrayList ratingElementSelectableFieldIDs = new ArrayList();
 
-            ratingElementSelectableFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).Discharge );
-            ratingElementSelectableFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).HeadwaterElevation );
-            ratingElementSelectableFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).CrestElevation );
-            ratingElementSelectableFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).TailwaterElevation );
-            ratingElementSelectableFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).WeirCoefficient );
-            ratingElementSelectableFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).CrestLength );
-            ratingElementSelectableFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).NumberOfContractions );
+            ratingElementSelectableFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.Discharge );
+            ratingElementSelectableFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.HeadwaterElevation );
+            ratingElementSelectableFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.CrestElevation );
+            ratingElementSelectableFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.TailwaterElevation );
+            ratingElementSelectableFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.WeirCoefficient );
+            ratingElementSelectableFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.CrestLength );
+            ratingElementSelectableFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.NumberOfContractions );
 
             // A new element editor carries the rating table model. The table editor receives the
             // current solve-for, so the table varies around whichever value the user chose to
@@ -148,12 +148,12 @@ namespace Syrofen.FlowMaster.Forms
                                                                                                                                       RectangularWeirElementEditorModel.CurrentElement.WorksheetSolveFor,
                                                                                                                                       RectangularWeirRatingTableElementEditor );
             RectangularWeirRatingTableElementEditor.Position = RectangularWeirElementEditorModel.Position;
-            RectangularWeirRatingTableElementEditor.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).RatingTableSetupCollection );
+            RectangularWeirRatingTableElementEditor.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( RectangularWeirElementEditorModel.CurrentElement.RatingTableSetupCollection );
 
             // A fresh FlowMaster form model is created for the dialog instead of reusing this
             // form's model. The MDI parent and the project tree node are passed through so the
             // dialog can attach to the same workspace.
-            RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm( ((Syrofen.FlowMaster.Application.FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+            RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm( m_formModel.NewFlowMasterFormModel(),
                                                                                   RectangularWeirRatingTableElementEditor,
                                                                                   ratingElementSelectableFieldIDs,
                                                                                   this.MdiParent,
@@ -181,13 +181,13 @@ namespace Syrofen.FlowMaster.Forms
             // These seven entries are the user-enterable fields and match the rating table list.
             // The order here is the order the setup form receives them, so keep the two lists in
             // step.
-            selectableRatingElementFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).Discharge );
-            selectableRatingElementFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).HeadwaterElevation );
-            selectableRatingElementFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).CrestElevation );
-            selectableRatingElementFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).TailwaterElevation );
-            selectableRatingElementFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).WeirCoefficient );
-            selectableRatingElementFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).CrestLength );
-            selectableRatingElementFieldIDs.Add( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).NumberOfContractions );
+            selectableRatingElementFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.Discharge );
+            selectableRatingElementFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.HeadwaterElevation );
+            selectableRatingElementFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.CrestElevation );
+            selectableRatingElementFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.TailwaterElevation );
+            selectableRatingElementFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.WeirCoefficient );
+            selectableRatingElementFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.CrestLength );
+            selectableRatingElementFieldIDs.Add( RectangularWeirElementEditorModel.CurrentElement.NumberOfContractions );
 
             // The rating curve gets a fresh editor model and its own element manager. Edits made
             // in the dialog stay in that model until the setup collection is assigned. The
@@ -210,12 +210,12 @@ namespace Syrofen.FlowMaster.Forms
             // The new editor is given the worksheet's position before the setup collection is
             // assigned. Both the table and the curve paths do this in the same order.
             RectangularWeirRatingCurveEditor.Position = RectangularWeirElementEditorModel.Position;
-            RectangularWeirRatingCurveEditor.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( ((RectangularWeirWorksheetElement)( RectangularWeirElementEditorModel.CurrentElement )).RatingCurveSetupCollection );
+            RectangularWeirRatingCurveEditor.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( RectangularWeirElementEditorModel.CurrentElement.RatingCurveSetupCollection );
 
             // The dialog is kept in a field rather than a local, so it stays reachable after
             // ShowDialog returns. It is shown modally with this form as the owner, which blocks
             // input to the worksheet until it closes.
-            ratingCurveSetupForm = new RatingCurveSetupForm( ((Syrofen.FlowMaster.Application.FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+            ratingCurveSetupForm = new RatingCurveSetupForm( m_formModel.NewFlowMasterFormModel(),
                                                              RectangularWeirRatingCurveEditor,
                                                              selectableRatingElementFieldIDs,
                                                              this.MdiParent,

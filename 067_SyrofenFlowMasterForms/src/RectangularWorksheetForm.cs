@@ -140,7 +140,7 @@ namespace Syrofen.FlowMaster.Forms
 			
 			// The method is read from the element rather than from the control, but it gives the
 			// same test as the visibility switch.
-			SelectedFrictionMethod selectedFrictionMethod = ((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).SelectedFrictionMethod;
+			SelectedFrictionMethod selectedFrictionMethod = RectangularElementEditorModel.CurrentElement.SelectedFrictionMethod;
 
 			string leftPaneData = saRoughness + NewLine + saSlope + NewLine + saDepth + NewLine + saBottomWidth + NewLine + saDischarge + NewLine;
 
@@ -179,12 +179,12 @@ namespace Syrofen.FlowMaster.Forms
 		
 			// The order of these six elements is the order the setup form receives them. Keep it
 			// the same as in OpenRatingCurveSetupForm.
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).RoughnessCoefficient);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).ChannelSlope);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).Depth);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).BottomWidth);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).Discharge);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).KinematicViscosity);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.RoughnessCoefficient);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.ChannelSlope);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.Depth);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.BottomWidth);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.Discharge);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.KinematicViscosity);
 
 			// The rating table gets its own editor model, so changes made in the setup dialog do
 			// not go through the worksheet's editor model.
@@ -203,9 +203,9 @@ namespace Syrofen.FlowMaster.Forms
 
 			// Fills the setup with the rating table settings stored on the current element, so
 			// earlier choices appear again.
-			ratingTableRectangularElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((RectangularWorksheetElement)this.RectangularElementEditorModel.CurrentElement).RatingTableSetupCollection);
+			ratingTableRectangularElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(this.RectangularElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-			RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm( ((Syrofen.FlowMaster.Application.FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+			RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm( m_formModel.NewFlowMasterFormModel(),
 				ratingTableRectangularElementEditorModel, 
 				initialElements, 
 				this.MdiParent, ProjectExplorerTreeNodeModel);
@@ -236,12 +236,12 @@ namespace Syrofen.FlowMaster.Forms
 
 			ArrayList initialElements					= new ArrayList();
 		
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).RoughnessCoefficient);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).ChannelSlope);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).Depth);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).BottomWidth);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).Discharge);
-			initialElements.Add(((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement).KinematicViscosity);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.RoughnessCoefficient);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.ChannelSlope);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.Depth);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.BottomWidth);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.Discharge);
+			initialElements.Add(RectangularElementEditorModel.CurrentElement.KinematicViscosity);
 
 			// A separate editor model with a new curve element manager, so each opening of the
 			// curve setup starts with its own managed elements.
@@ -265,9 +265,9 @@ namespace Syrofen.FlowMaster.Forms
 
 			rectangularElementEditorModel.Position = this.RectangularElementEditorModel.Position;
 
-			rectangularElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((RectangularWorksheetElement)this.RectangularElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+			rectangularElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(this.RectangularElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
-			RatingCurveSetupForm ratingCurveSetupForm = new RatingCurveSetupForm( ((Syrofen.FlowMaster.Application.FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+			RatingCurveSetupForm ratingCurveSetupForm = new RatingCurveSetupForm( m_formModel.NewFlowMasterFormModel(),
 				rectangularElementEditorModel, 
 				initialElements, 
 				this.MdiParent, ProjectExplorerTreeNodeModel);
@@ -298,9 +298,9 @@ namespace Syrofen.FlowMaster.Forms
 
 			try
 			{
-				ArrayList profilePoints = ((RectangularWorksheetElement)profileRectangularElementEditorModel.CurrentElement).ProfilePoints;
-				double startingDepth	= ((RectangularWorksheetElement)profileRectangularElementEditorModel.CurrentElement).UpstreamDepth;
-				double endingDepth		= ((RectangularWorksheetElement)profileRectangularElementEditorModel.CurrentElement).DownstreamDepth;
+				ArrayList profilePoints = profileRectangularElementEditorModel.CurrentElement.ProfilePoints;
+				double startingDepth	= profileRectangularElementEditorModel.CurrentElement.UpstreamDepth;
+				double endingDepth		= profileRectangularElementEditorModel.CurrentElement.DownstreamDepth;
 			}
 			catch ( Exception error )
 			{
@@ -309,7 +309,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			// The drawing pane must be set before the drawing is handed to the profile form.
 			gvfProfileWaterSurfaceProfile.SetDrawingPane(20, 150, 20, 150, 400, 400);
-			GVFProfileForm profileForm = new GVFProfileForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), gvfProfileWaterSurfaceProfile, ProjectExplorerTreeNodeModel);
+			GVFProfileForm profileForm = new GVFProfileForm(m_formModel.NewFlowMasterFormModel(), gvfProfileWaterSurfaceProfile, ProjectExplorerTreeNodeModel);
 			profileForm.MdiParent = this.MdiParent;
 			profileForm.Show();
 		}
@@ -326,7 +326,7 @@ namespace Syrofen.FlowMaster.Forms
 				
 			try
 			{
-				RectangularWorksheetElement rectangularWorksheetElement = ((RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement);
+				RectangularWorksheetElement rectangularWorksheetElement = RectangularElementEditorModel.CurrentElement;
 				ArrayList profilePoints = rectangularWorksheetElement.ProfilePoints;
 				ArrayList profilePoints2 = rectangularWorksheetElement.ProfilePoints;
 
@@ -337,7 +337,7 @@ namespace Syrofen.FlowMaster.Forms
 				// opens.
 				RectangularElementEditorModel.GVFProfileChartEditorModel.PopulateTable(rectangularWorksheetElement.GVFProfileStationCollection);
 				
-				GVFProfileChartForm gvfProfileChartForm = new GVFProfileChartForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), RectangularElementEditorModel, RectangularElementEditorModel.GVFProfileChartEditorModel,
+				GVFProfileChartForm gvfProfileChartForm = new GVFProfileChartForm(m_formModel.NewFlowMasterFormModel(), RectangularElementEditorModel, RectangularElementEditorModel.GVFProfileChartEditorModel,
 					ProjectExplorerTreeNodeModel);
 				gvfProfileChartForm.MdiParent = this.MdiParent;
 				gvfProfileChartForm.Show();

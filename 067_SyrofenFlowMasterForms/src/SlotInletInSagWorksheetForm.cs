@@ -106,16 +106,16 @@ namespace Syrofen.FlowMaster.Forms
 
 				// These are the fields the table setup may vary. Unlike the rating curve list,
 				// this one includes Depth.
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).Discharge);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).Spread);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).GutterWidth);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).GutterCrossSlope);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).RoadCrossSlope);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).SlotWidth);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).SlotLength);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).LocalDepression);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).LocalDepressionWidth);
-				allowableFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).Depth);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.Discharge);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.Spread);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.GutterWidth);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.GutterCrossSlope);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.RoadCrossSlope);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.SlotWidth);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.SlotLength);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.LocalDepression);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.LocalDepressionWidth);
+				allowableFields.Add(SlotInletInSagElementEditorModel.CurrentElement.Depth);
 
 				SlotInletInSagElementEditorModel newElementEditorModel = (SlotInletInSagElementEditorModel)SlotInletInSagElementEditorModel.NewElementEditorModel();
 				// The rating table model is attached to a fresh element editor model rather than
@@ -124,7 +124,7 @@ namespace Syrofen.FlowMaster.Forms
 				newElementEditorModel.RatingTableElementEditorModel = new SlotInletInSagRatingTableElementEditorModel(
 					SlotInletInSagElementEditorModel.GetRatingElementSelectableFieldIDs(),
 					"SlotInletInSagRatingTableElementEditorModel", 0,
-					((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor,
+					SlotInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor,
 					newElementEditorModel);
 
 				// Position is copied from the worksheet's model before the dialog opens.
@@ -132,8 +132,8 @@ namespace Syrofen.FlowMaster.Forms
 				// The existing table setups are copied in, so the dialog opens with what was
 				// configured before.
 				newElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(
-					((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).RatingTableSetupCollection);
-				RatingTableSetupForm newForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), newElementEditorModel,
+					SlotInletInSagElementEditorModel.CurrentElement.RatingTableSetupCollection);
+				RatingTableSetupForm newForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), newElementEditorModel,
 					allowableFields, MdiParent, ProjectExplorerTreeNodeModel);
 				// The dialog is modal and owned by this form, so the worksheet cannot be edited
 				// while it is open.
@@ -149,20 +149,20 @@ namespace Syrofen.FlowMaster.Forms
 				ArrayList calculationFields = new ArrayList();
 				// The order matters: first the solve-for value as an int, then the element type as
 				// an int. Both are stored as boxed ints in an ArrayList, not as enums.
-				calculationFields.Add((int)((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor);
+				calculationFields.Add((int)SlotInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor);
 				calculationFields.Add((int)WorksheetSolveFor.Depth);
 				ArrayList intermediateFields = new ArrayList();
 
 				// This is the same field list as the rating table but without Depth.
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).Discharge);
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).Spread);
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).GutterWidth);
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).GutterCrossSlope);
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).RoadCrossSlope);
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).SlotWidth);
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).SlotLength);
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).LocalDepression);
-				intermediateFields.Add(((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).LocalDepressionWidth);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.Discharge);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.Spread);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.GutterWidth);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.GutterCrossSlope);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.RoadCrossSlope);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.SlotWidth);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.SlotLength);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.LocalDepression);
+				intermediateFields.Add(SlotInletInSagElementEditorModel.CurrentElement.LocalDepressionWidth);
 
 				var newElementEditorModel = (SlotInletInSagElementEditorModel)SlotInletInSagElementEditorModel.NewElementEditorModel();
 				// Each curve dialog gets a new element manager. The curve model below is built
@@ -173,18 +173,18 @@ namespace Syrofen.FlowMaster.Forms
 					newElementEditorModel, calculationFields,
 					newElementEditorModel.GetRatingElementSelectableFieldIDs(),
 					"SlotInletInSagRatingCurveElementEditorModel", 0,
-					(IObjectListManager)newElementEditorModel.SlotInletInSagRatingCurveElementManager,
+					newElementEditorModel.SlotInletInSagRatingCurveElementManager,
 					newElementEditorModel.NumericPresentationManager,
 					newElementEditorModel.EventChannel,
 					newElementEditorModel.UndoManager,
-					((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor,
-					((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).SelectedFrictionMethod);
+					SlotInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor,
+					SlotInletInSagElementEditorModel.CurrentElement.SelectedFrictionMethod);
 
 				newElementEditorModel.Position = SlotInletInSagElementEditorModel.Position;
 				// Existing curve setups are copied in, the same way as for the rating table.
 				newElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(
-					((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).RatingCurveSetupCollection);
-				RatingCurveSetupForm newForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), newElementEditorModel,
+					SlotInletInSagElementEditorModel.CurrentElement.RatingCurveSetupCollection);
+				RatingCurveSetupForm newForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), newElementEditorModel,
 					intermediateFields, MdiParent, ProjectExplorerTreeNodeModel);
 
 				newForm.ShowDialog(this);
@@ -309,9 +309,9 @@ namespace Syrofen.FlowMaster.Forms
 			// messages icon. The icon is refreshed after every solve, whether or not the base
 			// solve succeeded.
 			if (((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == "")
-				tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
+				tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
 			else
-				tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTab;
+				tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTab;
 			return returnValue;
 		}
 		#endregion
@@ -346,7 +346,7 @@ namespace Syrofen.FlowMaster.Forms
 			Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["worksheetinlet"];
 			tabControlExtWorksheet.ImageList = Images.ToolbarMenuImages.Images;
 			// The messages icon starts as clear until the first solve reports messages.
-			tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
+			tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
 		}
 		//--------------------------------------------------------------------------
 		private void tabControlExtWorksheet_SelectedIndexChanged(object sender, EventArgs e)

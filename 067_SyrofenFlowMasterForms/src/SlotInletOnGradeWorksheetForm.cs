@@ -218,16 +218,16 @@ namespace Syrofen.FlowMaster.Forms
             // The rating table works on a new editor model, so changes made in the setup dialog do
             // not write back into this worksheet's element.
             Syrofen.FlowMaster.Adapting.Inlets.SlotInletOnGradeElementEditorModel NewSlotInletOnGradeElementEditorModel =
-               (Syrofen.FlowMaster.Adapting.Inlets.SlotInletOnGradeElementEditorModel)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).NewElementEditorModel();
-            ((FlowMasterElementEditorModel)NewSlotInletOnGradeElementEditorModel).RatingTableElementEditorModel = new Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements.SlotInletOnGradeRatingTableElementEditorModel(
-               ((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).GetRatingElementSelectableFieldIDs(), "SlotInletOnGradeRatingTableElementEditorModel", 0, ((Syrofen.FlowMaster.Domain.Inlets.SlotInletOnGradeWorksheetElement)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement).WorksheetSolveFor, (FlowMasterElementEditorModel)NewSlotInletOnGradeElementEditorModel);
+               (Syrofen.FlowMaster.Adapting.Inlets.SlotInletOnGradeElementEditorModel)SlotInletOnGradeElementEditorModel.NewElementEditorModel();
+            NewSlotInletOnGradeElementEditorModel.RatingTableElementEditorModel = new Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements.SlotInletOnGradeRatingTableElementEditorModel(
+               SlotInletOnGradeElementEditorModel.GetRatingElementSelectableFieldIDs(), "SlotInletOnGradeRatingTableElementEditorModel", 0, ((Syrofen.FlowMaster.Domain.Inlets.SlotInletOnGradeWorksheetElement)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement).WorksheetSolveFor, NewSlotInletOnGradeElementEditorModel);
             // Copying Position keeps the new editor model on the same element as this worksheet.
             NewSlotInletOnGradeElementEditorModel.Position = SlotInletOnGradeElementEditorModel.Position;
 
-            ((FlowMasterElementEditorModel)NewSlotInletOnGradeElementEditorModel).RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((Syrofen.FlowMaster.Domain.Inlets.SlotInletOnGradeWorksheetElement)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement).RatingTableSetupCollection);
+            NewSlotInletOnGradeElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((Syrofen.FlowMaster.Domain.Inlets.SlotInletOnGradeWorksheetElement)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement).RatingTableSetupCollection);
             // The setup form is modal and owned by this form, so the worksheet cannot be edited
             // while it is open.
-            RatingTableSetupForm RatingTableSetupFormTemp = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), NewSlotInletOnGradeElementEditorModel, SelectedFieldIDs, MdiParent, ProjectExplorerTreeNodeModel);
+            RatingTableSetupForm RatingTableSetupFormTemp = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), NewSlotInletOnGradeElementEditorModel, SelectedFieldIDs, MdiParent, ProjectExplorerTreeNodeModel);
             RatingTableSetupFormTemp.ShowDialog(this);
          }
       }
@@ -266,23 +266,23 @@ namespace Syrofen.FlowMaster.Forms
             BoundaryFieldIDs.Add(((SlotInletOnGradeWorksheetElement)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement).LocalDepressionWidth);
 
             Syrofen.FlowMaster.Adapting.Inlets.SlotInletOnGradeElementEditorModel NewSlotInletOnGradeElementEditorModel =
-               (Syrofen.FlowMaster.Adapting.Inlets.SlotInletOnGradeElementEditorModel)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).NewElementEditorModel();
+               (Syrofen.FlowMaster.Adapting.Inlets.SlotInletOnGradeElementEditorModel)SlotInletOnGradeElementEditorModel.NewElementEditorModel();
 
             // Create a new ElementManager, so the rating table worksheet edits don't populate the main worksheet.
             NewSlotInletOnGradeElementEditorModel.SlotInletOnGradeRatingCurveElementManager = new RatingCurveElementManager();
-            ((FlowMasterElementEditorModel)NewSlotInletOnGradeElementEditorModel).RatingCurveEditorModel = new Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements.SlotInletOnGradeRatingCurveElementEditorModel(
-               NewSlotInletOnGradeElementEditorModel, SelectedFieldIDs, ((FlowMasterElementEditorModel)NewSlotInletOnGradeElementEditorModel).GetRatingElementSelectableFieldIDs(), "SlotInletOnGradeRatingCurveElementEditorModel", 0,
+            NewSlotInletOnGradeElementEditorModel.RatingCurveEditorModel = new Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements.SlotInletOnGradeRatingCurveElementEditorModel(
+               NewSlotInletOnGradeElementEditorModel, SelectedFieldIDs, NewSlotInletOnGradeElementEditorModel.GetRatingElementSelectableFieldIDs(), "SlotInletOnGradeRatingCurveElementEditorModel", 0,
                NewSlotInletOnGradeElementEditorModel.SlotInletOnGradeRatingCurveElementManager, NewSlotInletOnGradeElementEditorModel.NumericPresentationManager,
-               ((FlowMasterElementEditorModel)NewSlotInletOnGradeElementEditorModel).EventChannel, ((FlowMasterElementEditorModel)NewSlotInletOnGradeElementEditorModel).UndoManager,
-               ((WorksheetElement)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement).WorksheetSolveFor, ((WorksheetElement)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement).SelectedFrictionMethod);
+               NewSlotInletOnGradeElementEditorModel.EventChannel, NewSlotInletOnGradeElementEditorModel.UndoManager,
+               ((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement.WorksheetSolveFor, ((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement.SelectedFrictionMethod);
             // The new curve editor model shares the worksheet's position but has its own element
             // manager, set just above.
             NewSlotInletOnGradeElementEditorModel.Position = SlotInletOnGradeElementEditorModel.Position;
 
-            ((FlowMasterElementEditorModel)NewSlotInletOnGradeElementEditorModel).RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((WorksheetElement)((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement).RatingCurveSetupCollection);
+            NewSlotInletOnGradeElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((FlowMasterElementEditorModel)SlotInletOnGradeElementEditorModel).CurrentElement.RatingCurveSetupCollection);
             // Boundary fields, not the selection list, go to the form. The selection list was
             // already given to the curve editor model.
-            RatingCurveSetupForm RatingCurveSetupFormTemp = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), NewSlotInletOnGradeElementEditorModel, BoundaryFieldIDs, MdiParent, ProjectExplorerTreeNodeModel);
+            RatingCurveSetupForm RatingCurveSetupFormTemp = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(), NewSlotInletOnGradeElementEditorModel, BoundaryFieldIDs, MdiParent, ProjectExplorerTreeNodeModel);
             RatingCurveSetupFormTemp.ShowDialog(this);
          }
       }
@@ -442,9 +442,9 @@ namespace Syrofen.FlowMaster.Forms
          bool bHandleSolveWorksheet = base.HandleSolveWorksheet();
 
          if (((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == string.Empty)
-            tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
+            tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
          else
-            tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTab;
+            tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTab;
 
          return bHandleSolveWorksheet;
       }
@@ -489,7 +489,7 @@ namespace Syrofen.FlowMaster.Forms
          tabControlExtWorksheet.ImageList = Syrofen.FlowMaster.Images.ToolbarMenuImages.Images;
          // The Messages tab starts with the plain icon. HandleSolveWorksheet switches it after
          // each solve.
-         tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
+         tabPageExtMessages.ImageIndex = ToolbarMenuImages.MessagesTabEmpty;
       }
 
       private void tabPageExtCalculations_Click(object sender, System.EventArgs e)

@@ -212,7 +212,7 @@ namespace Syrofen.FlowMaster.Forms
                 // This disposes the same object as m_tablemodel below, so the wrapper's Dispose
                 // runs twice. A model that is not a TableEditorModelWrapperBase makes the second
                 // cast throw.
-                TableEditorModelWrapperBase tableModelToDispose = TableModel as TableEditorModelWrapperBase;
+                TableEditorModelWrapperBase tableModelToDispose = TableModel;
                 if (tableModelToDispose != null)
                     tableModelToDispose.Dispose();
 
@@ -222,7 +222,7 @@ namespace Syrofen.FlowMaster.Forms
                 }
 
                 if (m_tablemodel != null)
-                    ((TableEditorModelWrapperBase)m_tablemodel).Dispose();
+                    m_tablemodel.Dispose();
             }
 
             base.Dispose(disposing);
@@ -385,7 +385,7 @@ namespace Syrofen.FlowMaster.Forms
             switch (buttonTag)
             {
                 case "Copy":
-                    if (((SyrofenContainerControlModel)FormModel).LicensedFeatureSet.AllowCopyToClipboard(this))
+                    if (FormModel.LicensedFeatureSet.AllowCopyToClipboard(this))
                     {
                         // In cell selection mode only the selected cells are copied; any other
                         // mode passes true to the copy call.

@@ -149,7 +149,7 @@ namespace Syrofen.FlowMaster.Forms
             // The selected friction method decides whether viscosity, friction factor and Reynolds
             // number are copied. This matches which of those fields are shown, so the clipboard
             // text mirrors what the user can see.
-            SelectedFrictionMethod eSelectedFrictionMethod = (TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).SelectedFrictionMethod;
+            SelectedFrictionMethod eSelectedFrictionMethod = TrapezoidalElementEditorModel.CurrentElement.SelectedFrictionMethod;
 
             // Discharge is always the last entry in the inputs block and flow type the last in the
             // results block. Viscosity, friction factor and Reynolds number go after them when
@@ -184,14 +184,14 @@ namespace Syrofen.FlowMaster.Forms
                 // slopes. The curve setup builds the same list in the same order.
                 ArrayList oFieldSelectionCollection = new ArrayList();
 
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).BottomWidth);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).ChannelSlope);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).Depth);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).KinematicViscosity);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).Discharge);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).RoughnessCoefficient);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).LeftSideSlope);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).RightSideSlope);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.BottomWidth);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.ChannelSlope);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.Depth);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.KinematicViscosity);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.Discharge);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.RoughnessCoefficient);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.LeftSideSlope);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.RightSideSlope);
 
                 TrapezoidalElementEditorModel oRatingTableAndCurveElementEditorModel = TrapezoidalElementEditorModel.NewElementEditorModel() as TrapezoidalElementEditorModel;
                 // The rating table model is built with the worksheet's solve mode, so the
@@ -208,7 +208,7 @@ namespace Syrofen.FlowMaster.Forms
                 
                 oRatingTableAndCurveElementEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(TrapezoidalElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-                RatingTableSetupForm oRatingTableSetupForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+                RatingTableSetupForm oRatingTableSetupForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(),
                                                                                         oRatingTableAndCurveElementEditorModel,
                                                                                         oFieldSelectionCollection,
                                                                                         MdiParent,ProjectExplorerTreeNodeModel);
@@ -245,14 +245,14 @@ namespace Syrofen.FlowMaster.Forms
                 
                 ArrayList oFieldSelectionCollection = new ArrayList();
 
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).BottomWidth);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).ChannelSlope);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).Depth);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).KinematicViscosity);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).Discharge);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).RoughnessCoefficient);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).LeftSideSlope);
-                oFieldSelectionCollection.Add((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).RightSideSlope);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.BottomWidth);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.ChannelSlope);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.Depth);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.KinematicViscosity);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.Discharge);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.RoughnessCoefficient);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.LeftSideSlope);
+                oFieldSelectionCollection.Add(TrapezoidalElementEditorModel.CurrentElement.RightSideSlope);
 
                 // The setup dialog works on a fresh editor model, not the worksheet's own model.
                 // Edits made in the dialog reach the worksheet only through the setup collection
@@ -279,7 +279,7 @@ namespace Syrofen.FlowMaster.Forms
 
                 oRatingTableAndCurveElementEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(TrapezoidalElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
-                ratingCurveSetupForm = new RatingCurveSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(),
+                ratingCurveSetupForm = new RatingCurveSetupForm(m_formModel.NewFlowMasterFormModel(),
                                                                 oRatingTableAndCurveElementEditorModel,
                                                                 oFieldSelectionCollection,
                                                                 MdiParent,ProjectExplorerTreeNodeModel);
@@ -304,7 +304,7 @@ namespace Syrofen.FlowMaster.Forms
             // Fixed drawing-pane layout values passed to the drawing; the drawing defines what
             // they mean.
             drawing.SetDrawingPane(20, 150, 20, 150, 400, 400);
-            GVFProfileForm GVFForm = new GVFProfileForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), drawing, ProjectExplorerTreeNodeModel);
+            GVFProfileForm GVFForm = new GVFProfileForm(m_formModel.NewFlowMasterFormModel(), drawing, ProjectExplorerTreeNodeModel);
             GVFForm.MdiParent = MdiParent;
             GVFForm.Show();
         }
@@ -320,8 +320,8 @@ namespace Syrofen.FlowMaster.Forms
 			{
 				try
 				{
-					TrapezoidalElementEditorModel.GVFProfileChartEditorModel.PopulateTable(((TrapezoidalElementEditorModel.CurrentElement as TrapezoidalWorksheetElement).GVFProfileStationCollection));					
-					GVFProfileChartForm GVFForm = new GVFProfileChartForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), TrapezoidalElementEditorModel, TrapezoidalElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel);
+					TrapezoidalElementEditorModel.GVFProfileChartEditorModel.PopulateTable((TrapezoidalElementEditorModel.CurrentElement.GVFProfileStationCollection));					
+					GVFProfileChartForm GVFForm = new GVFProfileChartForm(m_formModel.NewFlowMasterFormModel(), TrapezoidalElementEditorModel, TrapezoidalElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel);
 					GVFForm.MdiParent = MdiParent;
 					GVFForm.Show();
 				}

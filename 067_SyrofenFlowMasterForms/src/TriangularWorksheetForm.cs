@@ -141,7 +141,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			// Assumes CurrentElement is a TriangularWorksheetElement. Any other element type
 			// throws InvalidCastException here and in the rating setup methods.
-			SelectedFrictionMethod frictionMethod = (( TriangularWorksheetElement ) TriangularElementEditorModel.CurrentElement).SelectedFrictionMethod;
+			SelectedFrictionMethod frictionMethod = TriangularElementEditorModel.CurrentElement.SelectedFrictionMethod;
 			string clipboardData = sRoughness + NewLine + sSlope + NewLine + sDepth + NewLine + sLeftSideSlope + NewLine + sRightSideSlope + NewLine + sDischarge + NewLine;
 			string clipboardData2 = sFlowArea + NewLine + sWettedPerimeter + NewLine + sHydraulicRadius + NewLine + sTopWidth + NewLine
 				+ sCriticalDepth + NewLine + sCriticalSlope + NewLine + sVelocity + NewLine + sVelocityHead + NewLine
@@ -170,24 +170,24 @@ namespace Syrofen.FlowMaster.Forms
 			if (HandleSolveWorksheet())
 			{
 				ArrayList solveForIds = new ArrayList();
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).RoughnessCoefficient);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).ChannelSlope);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).Depth);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).LeftSideSlope);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).RightSideSlope);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).Discharge);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).KinematicViscosity);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.RoughnessCoefficient);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.ChannelSlope);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.Depth);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.LeftSideSlope);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.RightSideSlope);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.Discharge);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.KinematicViscosity);
 
 				// The table gets its own editor model. Only Position and the worksheet's rating
 				// table setup collection are carried over from the current model.
 				TriangularElementEditorModel ratingTableEditorModel = ( TriangularElementEditorModel ) TriangularElementEditorModel.NewElementEditorModel();
 		
-				ratingTableEditorModel.RatingTableElementEditorModel = new TriangularRatingTableElementEditorModel(TriangularElementEditorModel.GetRatingElementSelectableFieldIDs(),"TriangularRatingTableElementEditorModel",0,((WorksheetElement)TriangularElementEditorModel.CurrentElement).WorksheetSolveFor, ratingTableEditorModel);
+				ratingTableEditorModel.RatingTableElementEditorModel = new TriangularRatingTableElementEditorModel(TriangularElementEditorModel.GetRatingElementSelectableFieldIDs(),"TriangularRatingTableElementEditorModel",0,TriangularElementEditorModel.CurrentElement.WorksheetSolveFor, ratingTableEditorModel);
 				ratingTableEditorModel.Position = TriangularElementEditorModel.Position;
-				ratingTableEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(((WorksheetElement) TriangularElementEditorModel.CurrentElement).RatingTableSetupCollection);
+				ratingTableEditorModel.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements(TriangularElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
-                RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), ratingTableEditorModel, solveForIds, this.MdiParent, ProjectExplorerTreeNodeModel);
-				ratingTableSetupForm.ShowDialog( (IWin32Window) this );
+                RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(m_formModel.NewFlowMasterFormModel(), ratingTableEditorModel, solveForIds, this.MdiParent, ProjectExplorerTreeNodeModel);
+				ratingTableSetupForm.ShowDialog( this );
 			}
 		}
 
@@ -199,7 +199,7 @@ namespace Syrofen.FlowMaster.Forms
 				ArrayList lockedVariables = new ArrayList();
 				// Only when solving for discharge do these two ids join the locked list. The
 				// remaining entries are locked in every mode.
-				if (((WorksheetElement)TriangularElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.Discharge)
+				if (TriangularElementEditorModel.CurrentElement.WorksheetSolveFor == WorksheetSolveFor.Discharge)
 				{
 					lockedVariables.Add(37);
 					lockedVariables.Add(48);
@@ -207,37 +207,37 @@ namespace Syrofen.FlowMaster.Forms
 
 				// The solve-for target itself is locked as its integer enum value, held in the
 				// same list as the numeric ids.
-				lockedVariables.Add( ( int ) ((WorksheetElement)TriangularElementEditorModel.CurrentElement).WorksheetSolveFor );
+				lockedVariables.Add( ( int ) TriangularElementEditorModel.CurrentElement.WorksheetSolveFor );
 				lockedVariables.Add(61);
 				lockedVariables.Add(22);
 				lockedVariables.Add(65);
 				lockedVariables.Add(60);
 
 				ArrayList solveForIds = new ArrayList();
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).RoughnessCoefficient);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).ChannelSlope);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).Depth);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).LeftSideSlope);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).RightSideSlope);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).Discharge);
-				solveForIds.Add(((TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement).KinematicViscosity);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.RoughnessCoefficient);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.ChannelSlope);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.Depth);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.LeftSideSlope);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.RightSideSlope);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.Discharge);
+				solveForIds.Add(TriangularElementEditorModel.CurrentElement.KinematicViscosity);
 
 				TriangularElementEditorModel ratingCurveEditorModel = (TriangularElementEditorModel)TriangularElementEditorModel.NewElementEditorModel();
 				ratingCurveEditorModel.TriangularRatingCurveElementManager = new RatingCurveElementManager();
 
 				ratingCurveEditorModel.RatingCurveEditorModel = 
 					new TriangularRatingCurveElementEditorModel( ratingCurveEditorModel, lockedVariables, 
-					ratingCurveEditorModel.GetRatingElementSelectableFieldIDs(), "TriangularRatingCurveElementEditorModel",0, ratingCurveEditorModel.TriangularRatingCurveElementManager, ratingCurveEditorModel.NumericPresentationManager, ratingCurveEditorModel.EventChannel, ratingCurveEditorModel.UndoManager, ((WorksheetElement)TriangularElementEditorModel.CurrentElement).WorksheetSolveFor, ((WorksheetElement)TriangularElementEditorModel.CurrentElement).SelectedFrictionMethod );
+					ratingCurveEditorModel.GetRatingElementSelectableFieldIDs(), "TriangularRatingCurveElementEditorModel",0, ratingCurveEditorModel.TriangularRatingCurveElementManager, ratingCurveEditorModel.NumericPresentationManager, ratingCurveEditorModel.EventChannel, ratingCurveEditorModel.UndoManager, TriangularElementEditorModel.CurrentElement.WorksheetSolveFor, TriangularElementEditorModel.CurrentElement.SelectedFrictionMethod );
 
 				ratingCurveEditorModel.Position = TriangularElementEditorModel.Position;
 
 				//Read the rating curves data from the worksheet
-				ratingCurveEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(((WorksheetElement)TriangularElementEditorModel.CurrentElement).RatingCurveSetupCollection);
+				ratingCurveEditorModel.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements(TriangularElementEditorModel.CurrentElement.RatingCurveSetupCollection);
 
 				// The dialog is kept in a field, but it is still shown modally and blocks until
 				// closed.
-				this.ratingCurveSetupForm = new RatingCurveSetupForm( (Syrofen.Framework.Application.SyrofenFormModel)((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), ratingCurveEditorModel, solveForIds, this.MdiParent, ProjectExplorerTreeNodeModel);
-				this.ratingCurveSetupForm.ShowDialog( (IWin32Window) this );
+				this.ratingCurveSetupForm = new RatingCurveSetupForm( m_formModel.NewFlowMasterFormModel(), ratingCurveEditorModel, solveForIds, this.MdiParent, ProjectExplorerTreeNodeModel);
+				this.ratingCurveSetupForm.ShowDialog( this );
 			}
 
 		}
@@ -252,7 +252,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			IDrawing gvfProfileCrossSection = new TriangularGVFProfile( gvfProfileModel );
 			gvfProfileCrossSection.SetDrawingPane( 20, 150, 20, 150, 400, 400 );
-			GVFProfileForm gvfProfileForm = new GVFProfileForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), gvfProfileCrossSection, ProjectExplorerTreeNodeModel);
+			GVFProfileForm gvfProfileForm = new GVFProfileForm(m_formModel.NewFlowMasterFormModel(), gvfProfileCrossSection, ProjectExplorerTreeNodeModel);
 			gvfProfileForm.MdiParent = MdiParent;
 			// Shown modeless as an MDI child of this form's parent, so several profile windows can
 			// be open at once.
@@ -268,13 +268,13 @@ namespace Syrofen.FlowMaster.Forms
 				// table or building the chart form is ignored, and then no chart appears.
 				try
 				{
-					TriangularWorksheetElement triangularElt = (TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement;
+					TriangularWorksheetElement triangularElt = TriangularElementEditorModel.CurrentElement;
 					ArrayList profilePoints = triangularElt.ProfilePoints;
 					// The table is filled from the element's station collection before the chart
 					// form is created, so the form opens with current stations.
 					TriangularElementEditorModel.GVFProfileChartEditorModel.PopulateTable(triangularElt.GVFProfileStationCollection);
 
-					GVFProfileChartForm gvfProfileChartForm = new GVFProfileChartForm(((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), TriangularElementEditorModel, TriangularElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel);
+					GVFProfileChartForm gvfProfileChartForm = new GVFProfileChartForm(m_formModel.NewFlowMasterFormModel(), TriangularElementEditorModel, TriangularElementEditorModel.GVFProfileChartEditorModel, ProjectExplorerTreeNodeModel);
 					gvfProfileChartForm.MdiParent = MdiParent;
 					gvfProfileChartForm.Show();
 				}

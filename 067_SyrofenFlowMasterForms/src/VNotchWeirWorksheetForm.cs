@@ -110,12 +110,12 @@ namespace Syrofen.FlowMaster.Forms
                 // The six fields are added in the same order they appear on the form, from
                 // discharge down to angle.
                 ArrayList solveForFieldIDs = new ArrayList();
-                solveForFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).Discharge);
-                solveForFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).HeadwaterElevation);
-                solveForFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).CrestElevation);
-                solveForFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).TailwaterElevation);
-                solveForFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).VNotchWeirCoefficient);
-                solveForFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).Angle);
+                solveForFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.Discharge);
+                solveForFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.HeadwaterElevation);
+                solveForFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.CrestElevation);
+                solveForFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.TailwaterElevation);
+                solveForFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.VNotchWeirCoefficient);
+                solveForFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.Angle);
 
                 //Create worksheet element to be used.
                 VNotchWeirElementEditorModel ratingTableWorksheetElement = 
@@ -124,16 +124,16 @@ namespace Syrofen.FlowMaster.Forms
                 //Create new main rating table element.
                 ratingTableWorksheetElement.RatingTableElementEditorModel =
                     new VNotchWeirRatingTableElementEditorModel(VNotchWeirElementEditorModel.GetRatingElementSelectableFieldIDs(),
-                    "VNotchWeirRatingTableElementEditorModel", 0, ((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).WorksheetSolveFor, ratingTableWorksheetElement);
+                    "VNotchWeirRatingTableElementEditorModel", 0, VNotchWeirElementEditorModel.CurrentElement.WorksheetSolveFor, ratingTableWorksheetElement);
                 // The new model takes the worksheet's position, and the worksheet's saved table
                 // setup collection is assigned to it, so earlier setup choices are shown again.
                 ratingTableWorksheetElement.Position = VNotchWeirElementEditorModel.Position;
-                ratingTableWorksheetElement.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( ((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).RatingTableSetupCollection);
+                ratingTableWorksheetElement.RatingTableElementEditorModel.RatingTableSetupElementEditorModel.AssignElements( VNotchWeirElementEditorModel.CurrentElement.RatingTableSetupCollection);
 
                 // The setup form is shown modally with this form as its owner, so this method
                 // returns only after the dialog closes.
                 RatingTableSetupForm ratingTableSetupForm = new RatingTableSetupForm(
-                    ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), ratingTableWorksheetElement, solveForFieldIDs, this.MdiParent, ProjectExplorerTreeNodeModel);
+                    m_formModel.NewFlowMasterFormModel(), ratingTableWorksheetElement, solveForFieldIDs, this.MdiParent, ProjectExplorerTreeNodeModel);
                 ratingTableSetupForm.ShowDialog(this);
             }
         }
@@ -146,18 +146,18 @@ namespace Syrofen.FlowMaster.Forms
                 ArrayList solveForFieldIDs = new ArrayList();
                 // The solve-for list starts with the worksheet's current solve-for selection, cast
                 // to int.
-                solveForFieldIDs.Add((int)((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).WorksheetSolveFor);
+                solveForFieldIDs.Add((int)VNotchWeirElementEditorModel.CurrentElement.WorksheetSolveFor);
                 solveForFieldIDs.Add(61);
 
                 // These are the same six input fields, in the same order, that the rating table
                 // uses. For curves they are passed as calculation fields.
                 ArrayList calculationFieldIDs = new ArrayList();
-                calculationFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).Discharge);
-                calculationFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).HeadwaterElevation);
-                calculationFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).CrestElevation);
-                calculationFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).TailwaterElevation);
-                calculationFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).VNotchWeirCoefficient);
-                calculationFieldIDs.Add(((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).Angle);
+                calculationFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.Discharge);
+                calculationFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.HeadwaterElevation);
+                calculationFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.CrestElevation);
+                calculationFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.TailwaterElevation);
+                calculationFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.VNotchWeirCoefficient);
+                calculationFieldIDs.Add(VNotchWeirElementEditorModel.CurrentElement.Angle);
 
                 //Create worksheet element to be used.
                 VNotchWeirElementEditorModel ratingCurveWorksheetElement = 
@@ -167,16 +167,16 @@ namespace Syrofen.FlowMaster.Forms
                 ratingCurveWorksheetElement.VNotchWeirRatingCurveElementManager = new RatingCurveElementManager();
                 ratingCurveWorksheetElement.RatingCurveEditorModel =
                     new VNotchWeirRatingCurveElementEditorModel(ratingCurveWorksheetElement, solveForFieldIDs, ratingCurveWorksheetElement.GetRatingElementSelectableFieldIDs(), "VNotchWeirRatingCurveElementEditorModel",                    0, ratingCurveWorksheetElement.VNotchWeirRatingCurveElementManager, ratingCurveWorksheetElement.NumericPresentationManager, ratingCurveWorksheetElement.EventChannel, ratingCurveWorksheetElement.UndoManager,
-                    ((VNotchWeirWorksheetElement)this.VNotchWeirElementEditorModel.CurrentElement).WorksheetSolveFor, ((VNotchWeirWorksheetElement)this.VNotchWeirElementEditorModel.CurrentElement).SelectedFrictionMethod);
+                    this.VNotchWeirElementEditorModel.CurrentElement.WorksheetSolveFor, this.VNotchWeirElementEditorModel.CurrentElement.SelectedFrictionMethod);
                 // The new model takes the worksheet's position and the saved curve setup
                 // collection, as for the rating table.
                 ratingCurveWorksheetElement.Position = VNotchWeirElementEditorModel.Position;
-                ratingCurveWorksheetElement.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( ((VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement).RatingCurveSetupCollection );
+                ratingCurveWorksheetElement.RatingCurveEditorModel.RatingCurveSetupElementEditorModel.AssignElements( VNotchWeirElementEditorModel.CurrentElement.RatingCurveSetupCollection );
                 
                 // The curve setup form is kept in a field, and each call replaces the previous
                 // reference.
                 ratingCurveSetupForm = new RatingCurveSetupForm(
-                    ((FlowMasterFormModel)m_formModel).NewFlowMasterFormModel(), 
+                    m_formModel.NewFlowMasterFormModel(), 
                     ratingCurveWorksheetElement, 
                     calculationFieldIDs, 
                     this.MdiParent,

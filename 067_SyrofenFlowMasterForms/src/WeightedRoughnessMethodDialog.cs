@@ -60,10 +60,10 @@ namespace Syrofen.FlowMaster.Forms
             this.m_editorModel = editorModel;
             this.m_IsOpenChannel = IsOpenChannel;
             // Set up drop down menus to default values
-            OpenChannelDropDown.SelectedIndex = (Int32)((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod;
+            OpenChannelDropDown.SelectedIndex = (Int32)m_editorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod;
             // The stored enum value is used directly as a list index, so the enum order must match
             // the item order in FillDropDowns.
-            ClosedChannelDropDown.SelectedIndex = (Int32)((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedClosedChannelWeightedRoughnessMethod;
+            ClosedChannelDropDown.SelectedIndex = (Int32)m_editorModel.CurrentElement.SelectedClosedChannelWeightedRoughnessMethod;
         }
         #endregion
 
@@ -311,7 +311,7 @@ namespace Syrofen.FlowMaster.Forms
             // Shows the element's stored current method rather than the new selection, so the text
             // does not follow this drop-down.
             if (m_IsOpenChannel == (Int32)YesOrNo.NO)
-                CurrentMethodTxt.Text = ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedCurrentWeightedRoughnessMethod + " " + TextManager.Current["fmMethod"];
+                CurrentMethodTxt.Text = m_editorModel.CurrentElement.SelectedCurrentWeightedRoughnessMethod + " " + TextManager.Current["fmMethod"];
         }
 
         /// <summary>
@@ -325,26 +325,26 @@ namespace Syrofen.FlowMaster.Forms
                 switch (OpenChannelDropDown.SelectedIndex)
                 {
                     case ((Int32)SelectedWeightedRoughnessMethod.Pavlovskii):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Pavlovskii;
+                        m_editorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Pavlovskii;
                         break;
 
                     case ((Int32)SelectedWeightedRoughnessMethod.Hortons):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Hortons;
+                        m_editorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Hortons;
                         break;
 
                      case ((Int32)SelectedWeightedRoughnessMethod.Colebatch):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Colebatch;
+                        m_editorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Colebatch;
                         break;
                         
                     case ((Int32)SelectedWeightedRoughnessMethod.Cox):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Cox;
+                        m_editorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Cox;
                         break;
                    
                     case ((Int32)SelectedWeightedRoughnessMethod.Lotters):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Lotters;
+                        m_editorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Lotters;
                         break;
                     case ((Int32)SelectedWeightedRoughnessMethod.ImprovedLotters):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.ImprovedLotters;
+                        m_editorModel.CurrentElement.SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.ImprovedLotters;
                         break;
                 }
             } 
@@ -355,10 +355,10 @@ namespace Syrofen.FlowMaster.Forms
                 switch (ClosedChannelDropDown.SelectedIndex)
 	            {
                     case ((Int32)SelectedWeightedRoughnessMethod.Pavlovskii):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedClosedChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Pavlovskii;
+                        m_editorModel.CurrentElement.SelectedClosedChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Pavlovskii;
                         break;
                     case ((Int32)SelectedWeightedRoughnessMethod.Hortons):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedClosedChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Hortons;
+                        m_editorModel.CurrentElement.SelectedClosedChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Hortons;
                     break;
                 }
             }

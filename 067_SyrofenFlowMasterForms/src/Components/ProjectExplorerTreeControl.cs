@@ -480,7 +480,7 @@ namespace Syrofen.FlowMaster.Forms.Components
             
             if (treeNodeModel.Identifier is FlowMasterProject)
             {
-                tempTreeEditorModel.ProjectManager.CurrentProject = (IProject)(FlowMasterProject)treeNodeModel.Identifier;
+                tempTreeEditorModel.ProjectManager.CurrentProject = (FlowMasterProject)treeNodeModel.Identifier;
             }
             else
             {
@@ -527,7 +527,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                             p = p.Parent;
                         }
 
-                        tempTreeEditorModel.ProjectManager.CurrentProject = (IProject)(FlowMasterProject)p.Identifier;
+                        tempTreeEditorModel.ProjectManager.CurrentProject = (FlowMasterProject)p.Identifier;
                     }
 
                     FlowMasterFormModel formModel;
@@ -634,7 +634,7 @@ namespace Syrofen.FlowMaster.Forms.Components
 			// Afterwards the first root node is selected, and its identifier is cast to a project.
 			// This relies on the first root node always being a project node.
 			m_treeViewControl.TreeView.SelectedNode = m_treeViewControl.TreeView.Nodes[0];
-            ProjectExplorerTreeEditorModel.ProjectManager.CurrentProject = (IProject)(FlowMasterProject)ProjectExplorerTreeEditorModel.SelectedNodeModel.Identifier;
+            ProjectExplorerTreeEditorModel.ProjectManager.CurrentProject = (FlowMasterProject)ProjectExplorerTreeEditorModel.SelectedNodeModel.Identifier;
 		}
 
 		private void HandleClickRename(object sender, EventArgs e)

@@ -50,7 +50,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
       CipollettiWeirElementEditorModel CipollettiWeirElementEditorModel => (CipollettiWeirElementEditorModel)ElementEditorModel;
 
-      CipollettiWeirWorksheetElement CipollettiWeirWorksheetElement => (CipollettiWeirWorksheetElement)CipollettiWeirElementEditorModel.CurrentElement;
+      CipollettiWeirWorksheetElement CipollettiWeirWorksheetElement => CipollettiWeirElementEditorModel.CurrentElement;
 
       #endregion Properties
 
@@ -173,7 +173,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
          // Rise over run of the right side wall. In the example it is (1 - 0) / (4 - 3.5) = 2.
          // Equal top width and crest length gives a zero run, so the slope is infinite.
-         Double slope = ( ( Double )m_BottomLine.y2 - ( Double )m_TopLine.y2 ) / ( ( Double )m_TopLine.x2 - ( Double )m_BottomLine.x2 );
+         Double slope = (m_BottomLine.y2 - ( Double )m_TopLine.y2 ) / (m_TopLine.x2 - ( Double )m_BottomLine.x2 );
 
          // Extends each wall above the surface by a tenth of the head, along the wall's own slope.
          // In the example x1 = -0.1 * 1 / 2 = -0.05 and y1 = -0.1.

@@ -46,7 +46,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
       CircularElementEditorModel CircularElementEditorModel => (CircularElementEditorModel)ElementEditorModel;
 
-      CircularWorksheetElement CircularWorksheetElement => (CircularWorksheetElement)CircularElementEditorModel.CurrentElement;
+      CircularWorksheetElement CircularWorksheetElement => CircularElementEditorModel.CurrentElement;
 
       #endregion Properties
 

@@ -30,7 +30,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
       CircularElementEditorModel CircularElementEditorModel => (CircularElementEditorModel)ElementEditorModel;
 
-      CircularWorksheetElement CircularWorksheetElement => (CircularWorksheetElement)CircularElementEditorModel.CurrentElement;
+      CircularWorksheetElement CircularWorksheetElement => CircularElementEditorModel.CurrentElement;
 
       #endregion Properties
 

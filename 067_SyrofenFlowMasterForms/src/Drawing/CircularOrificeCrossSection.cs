@@ -44,7 +44,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
       CircularOrificeElementEditorModel CircularOrificeElementEditorModel => (CircularOrificeElementEditorModel)ElementEditorModel;
 
-      CircularOrificeWorksheetElement CircularOrificeWorksheetElement => (CircularOrificeWorksheetElement)CircularOrificeElementEditorModel.CurrentElement;
+      CircularOrificeWorksheetElement CircularOrificeWorksheetElement => CircularOrificeElementEditorModel.CurrentElement;
 
       #endregion Properties
 

@@ -53,7 +53,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
       CombinationInletInSagElementEditorModel CombinationInletInSagElementEditorModel => (CombinationInletInSagElementEditorModel)ElementEditorModel;
 
-      CombinationInletInSagWorksheetElement CombinationInletInSagWorksheetElement => (CombinationInletInSagWorksheetElement)CombinationInletInSagElementEditorModel.CurrentElement;
+      CombinationInletInSagWorksheetElement CombinationInletInSagWorksheetElement => CombinationInletInSagElementEditorModel.CurrentElement;
 
       #endregion Properties
 

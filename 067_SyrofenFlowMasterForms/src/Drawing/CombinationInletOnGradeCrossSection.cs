@@ -42,7 +42,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 		{
 			string desc = TextManager.Current["fmWorksheet"]+":\t"+((IEditLabeled)this.CombinationInletOnGradeWorksheetElement).Label;
 			desc += "\n" + TextManager.Current["fmFlowElement"]+":\t"+TextManager.Current["fmCombinationInletOnGrade"];
-			desc += "\n" + TextManager.Current["fmSolveFor"]+":      \t" + TextManager.Current[EnumStringReference.Instance.GetReference(((WorksheetElement)this.CombinationInletOnGradeWorksheetElement).WorksheetSolveFor)];
+			desc += "\n" + TextManager.Current["fmSolveFor"]+":      \t" + TextManager.Current[EnumStringReference.Instance.GetReference(this.CombinationInletOnGradeWorksheetElement.WorksheetSolveFor)];
 			return desc;
 		}
 
@@ -208,7 +208,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		private Syrofen.FlowMaster.Domain.Inlets.CombinationInletOnGradeWorksheetElement CombinationInletOnGradeWorksheetElement
 		{
-			get { return (CombinationInletOnGradeWorksheetElement)CombinationInletOnGradeElementEditorModel.CurrentElement; }
+			get { return CombinationInletOnGradeElementEditorModel.CurrentElement; }
 		}
 	}
 }

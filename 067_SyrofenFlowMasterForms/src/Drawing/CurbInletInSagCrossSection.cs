@@ -42,7 +42,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 		{
 			string desc = TextManager.Current["fmWorksheet"]+":\t"+((IEditLabeled)this.CurbInletInSagWorksheetElement).Label;
 			desc += "\n" + TextManager.Current["fmFlowElement"]+":\t"+TextManager.Current["fmCurbInletInSag"];
-			desc += "\n" + TextManager.Current["fmSolveFor"]+":      \t" + TextManager.Current[EnumStringReference.Instance.GetReference(((WorksheetElement)this.CurbInletInSagWorksheetElement).WorksheetSolveFor)];
+			desc += "\n" + TextManager.Current["fmSolveFor"]+":      \t" + TextManager.Current[EnumStringReference.Instance.GetReference(this.CurbInletInSagWorksheetElement.WorksheetSolveFor)];
 			return desc;
 		}
 
@@ -191,7 +191,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		private Syrofen.FlowMaster.Domain.Inlets.CurbInletInSagWorksheetElement CurbInletInSagWorksheetElement
 		{
-			get { return ((CurbInletInSagWorksheetElement)CurbInletInSagElementEditorModel.CurrentElement); }
+			get { return CurbInletInSagElementEditorModel.CurrentElement; }
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 		{
 			string desc = TextManager.Current["fmWorksheet"]+":\t"+((IEditLabeled)this.CurbInletOnGradeWorksheetElement).Label;
 			desc += "\n" + TextManager.Current["fmFlowElement"]+":\t"+TextManager.Current["fmCurbInletOnGrade"];
-			desc += "\n" + TextManager.Current["fmSolveFor"]+":      \t" + TextManager.Current[EnumStringReference.Instance.GetReference(((WorksheetElement)CurbInletOnGradeWorksheetElement).WorksheetSolveFor)];
+			desc += "\n" + TextManager.Current["fmSolveFor"]+":      \t" + TextManager.Current[EnumStringReference.Instance.GetReference(CurbInletOnGradeWorksheetElement.WorksheetSolveFor)];
 			return desc;
 		}
 
@@ -185,7 +185,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		private Syrofen.FlowMaster.Domain.Inlets.CurbInletOnGradeWorksheetElement CurbInletOnGradeWorksheetElement
 		{
-			get { return ((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement); }
+			get { return CurbInletOnGradeElementEditorModel.CurrentElement; }
 		}
 	}
 }

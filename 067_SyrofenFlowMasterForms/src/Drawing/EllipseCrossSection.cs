@@ -235,7 +235,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
             // depth is between 0 and the rise.
             m_BottomBound = m_Ellipse.y + m_Ellipse.m_DiameterVertical;
             m_LeftBound = m_Ellipse.x;
-            m_RightBound = m_Ellipse.x + (float)m_Ellipse.m_DiameterHorizontal;
+            m_RightBound = m_Ellipse.x + m_Ellipse.m_DiameterHorizontal;
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
         private GenericWeirWorksheetElement GenericWeirWorksheetElement
         {
-            get { return (GenericWeirWorksheetElement)GenericWeirElementEditorModel.CurrentElement; }
+            get { return GenericWeirElementEditorModel.CurrentElement; }
         }
 
         /// <summary>

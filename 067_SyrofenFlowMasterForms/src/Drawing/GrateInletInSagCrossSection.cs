@@ -66,7 +66,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
         private GrateInletInSagWorksheetElement GrateInletInSagWorksheetElement
         {
-            get { return (GrateInletInSagWorksheetElement)GrateInletInSagElementEditorModel.CurrentElement; }
+            get { return GrateInletInSagElementEditorModel.CurrentElement; }
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
         private GrateInletOnGradeWorksheetElement GrateInletOnGradeWorksheetElement
         {
-            get { return (GrateInletOnGradeWorksheetElement)GrateInletOnGradeElementEditorModel.CurrentElement; }
+            get { return GrateInletOnGradeElementEditorModel.CurrentElement; }
         }
 
         /// <summary>

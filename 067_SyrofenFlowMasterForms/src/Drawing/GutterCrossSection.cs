@@ -62,9 +62,9 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         {
             try
             {
-                m_Depth = (double) GutterWorksheetElement.Depth;
-                m_GutterWidth = (double) GutterWorksheetElement.GutterWidth;
-                m_Spread = (double) GutterWorksheetElement.Spread;
+                m_Depth = GutterWorksheetElement.Depth;
+                m_GutterWidth = GutterWorksheetElement.GutterWidth;
+                m_Spread = GutterWorksheetElement.Spread;
                 m_GutterSlope = GutterWorksheetElement.GutterCrossSlope;
                 m_RoadSlope =  GutterWorksheetElement.RoadCrossSlope;
             }
@@ -206,7 +206,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
         private GutterWorksheetElement GutterWorksheetElement
         {
-            get { return ( GutterWorksheetElement )GutterElementEditorModel.CurrentElement; }
+            get { return GutterElementEditorModel.CurrentElement; }
         }
     }
 }

@@ -58,7 +58,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
     /// </summary>
     IrregularWorksheetElement IrregularWorksheetElement
     {
-      get { return (IrregularWorksheetElement) IrregularElementEditorModel.CurrentElement; }
+      get { return IrregularElementEditorModel.CurrentElement; }
     }
   }
 }

@@ -81,7 +81,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         m_TopLine.Draw(aGraphics, lPen);
         // The depth ruler is labelled with the NormalDepth field's value and display unit, while
         // its length comes from the drawn surface line.
-        m_RulerDepth.Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("NormalDepth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("NormalDepth")).DisplayUnit.Label.ToString();
+        m_RulerDepth.Text = ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("NormalDepth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("NormalDepth")).DisplayUnit.Label.ToString();
         m_RulerDepth.x = (int)(m_Parabola.m_Width + m_Parabola.x + 30);
         // Centred vertically between the surface line and the parabola bottom, 30 pixels right of
         // the parabola.
@@ -89,12 +89,12 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         m_RulerDepth.m_Length = m_Parabola.m_Height + m_Parabola.y - m_TopLine.y2;
         m_RulerDepth.m_Angle = 90;
         m_RulerDepth.Draw(aGraphics);
-        m_RulerConstructedTopWidth.Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("ConstructedTopWidth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("ConstructedTopWidth")).DisplayUnit.Label.ToString();
+        m_RulerConstructedTopWidth.Text = ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("ConstructedTopWidth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("ConstructedTopWidth")).DisplayUnit.Label.ToString();
         m_RulerConstructedTopWidth.x = (int)(m_Parabola.m_Width / 2 + m_Parabola.x);
         m_RulerConstructedTopWidth.y = (int)(m_Parabola.m_Height + m_Parabola.y + 20);
         m_RulerConstructedTopWidth.m_Length = m_Parabola.m_Width;
         m_RulerConstructedTopWidth.Draw(aGraphics);      
-        m_RulerConstructedDepth.Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("ConstructedDepth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("ConstructedDepth")).DisplayUnit.Label.ToString();
+        m_RulerConstructedDepth.Text = ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("ConstructedDepth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)ParabolicElementEditorModel.FieldDefinitionNamed("ConstructedDepth")).DisplayUnit.Label.ToString();
         // Placed 30 pixels further out than the depth ruler so the two vertical rulers do not
         // overlap.
         m_RulerConstructedDepth.x = (int)(m_Parabola.m_Width + m_Parabola.x + 60);
@@ -185,7 +185,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
     ParabolicWorksheetElement ParabolicWorksheetElement
     {
-      get { return (ParabolicWorksheetElement) ParabolicElementEditorModel.CurrentElement; }
+      get { return ParabolicElementEditorModel.CurrentElement; }
     }
 
     #endregion

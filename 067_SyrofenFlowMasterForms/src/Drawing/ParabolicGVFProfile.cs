@@ -63,7 +63,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
     ParabolicWorksheetElement ParabolicWorksheetElement
     {
-      get { return (ParabolicWorksheetElement) ParabolicElementEditorModel.CurrentElement; }
+      get { return ParabolicElementEditorModel.CurrentElement; }
     }
 
     #endregion

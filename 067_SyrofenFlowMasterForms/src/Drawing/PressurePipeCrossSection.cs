@@ -74,31 +74,31 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         TranslateDrawing(HorizontalTranslate, VerticalTranslate);        
         m_TopLine.Draw(aGraphics, lPen2);
         m_BottomLine.Draw(aGraphics, lPen2);
-        m_RulerLength.Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Length")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Length")).DisplayUnit.Label.ToString();
+        m_RulerLength.Text = ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Length")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Length")).DisplayUnit.Label.ToString();
         // Centred under the lower end of the pipe, 20 pixels below its bottom line.
         m_RulerLength.x = (int)((m_BottomLine.x2 + m_BottomLine.x1) / 2);
         m_RulerLength.y = (int)(Math.Max(m_BottomLine.y1, m_BottomLine.y2) + 20);
         m_RulerLength.m_Length = m_BottomLine.x2 - m_BottomLine.x1;
         m_RulerLength.Draw(aGraphics);
-        m_Section1Elevation.m_Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Elevation1")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Elevation1")).DisplayUnit.Label.ToString();
+        m_Section1Elevation.m_Text = ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Elevation1")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Elevation1")).DisplayUnit.Label.ToString();
         m_Section1Elevation.TextAlign = TextAlign.Left;
         // Section 1 labels sit 5 pixels left of the pipe start, pressure 16 pixels below
         // elevation.
         m_Section1Elevation.x = (int)(m_BottomLine.x1 - 5);
         m_Section1Elevation.y = (int)m_BottomLine.y1;
         m_Section1Elevation.Draw(aGraphics);
-        m_Section1Pressure.m_Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Pressure1")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Pressure1")).DisplayUnit.Label.ToString();
+        m_Section1Pressure.m_Text = ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Pressure1")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Pressure1")).DisplayUnit.Label.ToString();
         m_Section1Pressure.TextAlign = TextAlign.Left;
         m_Section1Pressure.x = (int)(m_BottomLine.x1 - 5);
         m_Section1Pressure.y = (int)(m_BottomLine.y1 + 16);
         m_Section1Pressure.Draw(aGraphics);
-        m_Section2Elevation.m_Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Elevation2")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Elevation2")).DisplayUnit.Label.ToString();
+        m_Section2Elevation.m_Text = ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Elevation2")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Elevation2")).DisplayUnit.Label.ToString();
         m_Section2Elevation.TextAlign = TextAlign.Right;
         // Section 2 labels sit 5 pixels right of the pipe end.
         m_Section2Elevation.x = (int)(m_BottomLine.x2 + 5);
         m_Section2Elevation.y = (int)m_BottomLine.y2;
         m_Section2Elevation.Draw(aGraphics);
-        m_Section2Pressure.m_Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Pressure2")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Pressure2")).DisplayUnit.Label.ToString();
+        m_Section2Pressure.m_Text = ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Pressure2")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("Pressure2")).DisplayUnit.Label.ToString();
         m_Section2Pressure.TextAlign = TextAlign.Right;
         m_Section2Pressure.x = (int)(m_BottomLine.x2 + 5);
         m_Section2Pressure.y = (int)(m_BottomLine.y2 + 16);
@@ -193,7 +193,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
     PressurePipeWorksheetElement PressurePipeWorksheetElement
     {
-      get { return (PressurePipeWorksheetElement) PressurePipeElementEditorModel.CurrentElement; }
+      get { return PressurePipeElementEditorModel.CurrentElement; }
     }
 
     #endregion

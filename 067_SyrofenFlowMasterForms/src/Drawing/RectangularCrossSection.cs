@@ -74,13 +74,13 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         m_RightLine.Draw(aGraphics, lPen);
         lPen.Color = Color.Blue;
         m_TopLine.Draw(aGraphics, lPen);        
-        m_RulerBottomWidth.Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed("BottomWidth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed("BottomWidth")).DisplayUnit.Label.ToString();
+        m_RulerBottomWidth.Text = ((UnitizedDomainFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed("BottomWidth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed("BottomWidth")).DisplayUnit.Label.ToString();
         m_RulerBottomWidth.x = (int)((m_BottomLine.x1 + m_BottomLine.x2) / 2);
         m_RulerBottomWidth.y = (int)(m_BottomLine.y1 + 20);
         m_RulerBottomWidth.m_Length = m_BottomLine.x2 - m_BottomLine.x1;
         m_RulerBottomWidth.Draw(aGraphics);        
         // Labelled with the NormalDepth field while its length comes from the drawn depth.
-        m_RulerDepth.Text = ((BindingFieldDefinitionBase)(UnitizedDomainFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed("NormalDepth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed("NormalDepth")).DisplayUnit.Label.ToString();
+        m_RulerDepth.Text = ((UnitizedDomainFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed("NormalDepth")).Value.ToString() + " " + ((UnitizedDomainFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed("NormalDepth")).DisplayUnit.Label.ToString();
         m_RulerDepth.x = (int)(m_TopLine.x2 + 30);
         m_RulerDepth.y = (int)((m_TopLine.y2 + m_BottomLine.y2) / 2);
         // Surface y minus bottom y is negative since screen y grows downward; the 90 degree angle
@@ -175,7 +175,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
     RectangularWorksheetElement RectangularWorksheetElement
     {
-      get { return (RectangularWorksheetElement) RectangularElementEditorModel.CurrentElement; }
+      get { return RectangularElementEditorModel.CurrentElement; }
     }
 
     #endregion

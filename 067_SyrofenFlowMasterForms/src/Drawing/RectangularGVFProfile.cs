@@ -66,7 +66,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		private RectangularWorksheetElement RectangularWorksheetElement
 		{
-			get { return (RectangularWorksheetElement)RectangularElementEditorModel.CurrentElement; }
+			get { return RectangularElementEditorModel.CurrentElement; }
 		}
 		#endregion
 	}

@@ -206,7 +206,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		RectangularOrificeWorksheetElement RectangularOrificeWorksheetElement
 		{
-			get { return (RectangularOrificeWorksheetElement)RectangularOrificeElementEditorModel.CurrentElement; }
+			get { return RectangularOrificeElementEditorModel.CurrentElement; }
 		}
 		#endregion
     }

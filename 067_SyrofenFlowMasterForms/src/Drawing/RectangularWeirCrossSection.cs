@@ -203,7 +203,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		RectangularWeirWorksheetElement RectangularWeirWorksheetElement
 		{
-			get { return (RectangularWeirWorksheetElement)RectangularWeirElementEditorModel.CurrentElement; }
+			get { return RectangularWeirElementEditorModel.CurrentElement; }
 		}
 		#endregion
     }

@@ -219,7 +219,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		SlotInletInSagWorksheetElement SlotInletInSagWorksheetElement
 		{
-			get { return (SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement; }
+			get { return SlotInletInSagElementEditorModel.CurrentElement; }
 		}
 		#endregion
     }

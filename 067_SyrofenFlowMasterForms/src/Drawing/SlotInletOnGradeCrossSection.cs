@@ -264,7 +264,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 		/// Element being edited.
 		/// </summary>
 		private Syrofen.FlowMaster.Domain.Inlets.SlotInletOnGradeWorksheetElement SlotInletOnGradeWorksheetElement {
-			get { return (Syrofen.FlowMaster.Domain.Inlets.SlotInletOnGradeWorksheetElement)SlotInletOnGradeElementEditorModel.CurrentElement; }
+			get { return SlotInletOnGradeElementEditorModel.CurrentElement; }
 		}
 		#endregion
 	}

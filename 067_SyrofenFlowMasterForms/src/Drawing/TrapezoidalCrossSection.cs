@@ -244,7 +244,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 		/// Element being edited.
 		/// </summary>
 		private Syrofen.FlowMaster.Domain.TrapezoidalWorksheetElement TrapezoidalWorksheetElement {
-			get { return (Syrofen.FlowMaster.Domain.TrapezoidalWorksheetElement)TrapezoidalElementEditorModel.CurrentElement; }
+			get { return TrapezoidalElementEditorModel.CurrentElement; }
 		}
 		#endregion
 	}

@@ -225,7 +225,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 		/// Element being edited.
 		/// </summary>
 		private Syrofen.FlowMaster.Domain.TriangularWorksheetElement TriangularWorksheetElement {
-			get { return (Syrofen.FlowMaster.Domain.TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement; }
+			get { return TriangularElementEditorModel.CurrentElement; }
 		}
 	#endregion
 }

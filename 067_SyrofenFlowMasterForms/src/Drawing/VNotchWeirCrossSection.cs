@@ -168,7 +168,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         }
         VNotchWeirWorksheetElement VNotchWeirWorksheetElement
         {
-            get { return (VNotchWeirWorksheetElement)VNotchWeirElementEditorModel.CurrentElement; }
+            get { return VNotchWeirElementEditorModel.CurrentElement; }
         }                		
 		#region Private Data
 		private SurfaceLine m_TopLine;
