@@ -937,7 +937,7 @@ namespace Syrofen.FlowMaster.Domain
 
             // Each row of the list manager becomes one setup element. The four columns are read by
             // name and unboxed as double.
-            for(int i = 0; i < ((IListManager)ratingTableSetupListManager).Count; i++)
+            for(int i = 0; i < ratingTableSetupListManager.Count; i++)
             {
                RatingTableSetupElement ratingTableSetupData = new RatingTableSetupElement();
                ratingTableSetupData.FieldID = (double)ratingTableSetupListManager.Field("FieldID").GetValue(i);
@@ -957,9 +957,9 @@ namespace Syrofen.FlowMaster.Domain
 
             // Every existing row is deleted from the front before the new rows are added. This
             // keeps old setups from surviving a shorter list.
-            while(((IListManager)ratingTableSetupListManager).Count != 0)
+            while(ratingTableSetupListManager.Count != 0)
             {
-               ((IListManager)ratingTableSetupListManager).Delete(0);
+               ratingTableSetupListManager.Delete(0);
             }
             
             IEditField fieldID = (IEditField)ratingTableSetupListManager.Field("FieldID");
@@ -970,7 +970,7 @@ namespace Syrofen.FlowMaster.Domain
             for(int i = 0; i < m_RatingTableSetupCollection.Count; i++)
             {
                // Values go to the index returned by Add, not to the loop counter.
-               int index = ((IListManager)ratingTableSetupListManager).Add();
+               int index = ratingTableSetupListManager.Add();
                
                fieldID.SetValue(index, ((RatingTableSetupElement)m_RatingTableSetupCollection[i]).FieldID);
                minimum.SetValue(index, ((RatingTableSetupElement)m_RatingTableSetupCollection[i]).Minimum);

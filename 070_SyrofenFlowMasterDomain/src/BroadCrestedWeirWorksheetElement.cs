@@ -120,7 +120,7 @@ namespace Syrofen.FlowMaster.Domain
 					{
 						// The cast assumes the stored field holds a boxed double. Any other stored
 						// type throws InvalidCastException here.
-						m_Discharge = (double)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).DischargeField).GetValue(Id);
+						m_Discharge = (double)((BroadCrestedWeirWorksheetElementManager)Manager).DischargeField.GetValue(Id);
 					}
 				}
 				return m_Discharge;
@@ -143,7 +143,7 @@ namespace Syrofen.FlowMaster.Domain
 					}
 					else
 					{
-						m_HeadwaterElevation = (double)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).HeadwaterElevationField).GetValue(Id);
+						m_HeadwaterElevation = (double)((BroadCrestedWeirWorksheetElementManager)Manager).HeadwaterElevationField.GetValue(Id);
 					}
 				}
 				return m_HeadwaterElevation;
@@ -169,7 +169,7 @@ namespace Syrofen.FlowMaster.Domain
 					}
 					else
 					{
-						m_CrestElevation = (double)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).CrestElevationField).GetValue(Id);
+						m_CrestElevation = (double)((BroadCrestedWeirWorksheetElementManager)Manager).CrestElevationField.GetValue(Id);
 					}
 				}
 				return m_CrestElevation;
@@ -183,7 +183,7 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				if (Double.IsNaN(m_TailwaterElevation))
 				{
-					m_TailwaterElevation = (double)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).TailwaterElevationField).GetValue(Id);
+					m_TailwaterElevation = (double)((BroadCrestedWeirWorksheetElementManager)Manager).TailwaterElevationField.GetValue(Id);
 				}
 				return m_TailwaterElevation;
 			}
@@ -195,7 +195,7 @@ namespace Syrofen.FlowMaster.Domain
 		/// </summary>
 		public CrestSurfaceType CrestSurfaceType
 		{
-			get { return (CrestSurfaceType)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).CrestSurfaceTypeField).GetValue(Id); }
+			get { return (CrestSurfaceType)((BroadCrestedWeirWorksheetElementManager)Manager).CrestSurfaceTypeField.GetValue(Id); }
 			set { ((BroadCrestedWeirWorksheetElementManager)Manager).CrestSurfaceTypeField.SetValue(Id, value); }
 		}
 
@@ -205,7 +205,7 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				if (Double.IsNaN(m_CrestBreadth))
 				{
-					m_CrestBreadth = (double)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).CrestBreadthField).GetValue(Id);
+					m_CrestBreadth = (double)((BroadCrestedWeirWorksheetElementManager)Manager).CrestBreadthField.GetValue(Id);
 				}
 				return m_CrestBreadth;
 			}
@@ -235,7 +235,7 @@ namespace Syrofen.FlowMaster.Domain
 				}
 				else
 				{
-					m_CrestLength = (double)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).CrestLengthField).GetValue(Id);
+					m_CrestLength = (double)((BroadCrestedWeirWorksheetElementManager)Manager).CrestLengthField.GetValue(Id);
 				}
 				return m_CrestLength;
 			}
@@ -387,7 +387,7 @@ namespace Syrofen.FlowMaster.Domain
 				// Each read rebuilds the list from storage, so a reference obtained earlier is
 				// cleared and refilled by the next read.
 				m_RatingTableSetupCollection.Clear();
-				ICollectionFieldListManager listMan = (ICollectionFieldListManager)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).RatingTableSetupField).GetValue(this.Id);
+				ICollectionFieldListManager listMan = (ICollectionFieldListManager)((BroadCrestedWeirWorksheetElementManager)Manager).RatingTableSetupField.GetValue(this.Id);
 				for (int i = 0; i < listMan.Count; i++)
 				{
 					RatingTableSetupElement ratingTableSetupElement = new RatingTableSetupElement();
@@ -404,7 +404,7 @@ namespace Syrofen.FlowMaster.Domain
 				// The caller's list becomes the cache, and a later getter call clears that same
 				// list. A caller who keeps the reference sees it change.
 				m_RatingTableSetupCollection = value;
-				ICollectionFieldListManager listManager = (ICollectionFieldListManager)((IField)((BroadCrestedWeirWorksheetElementManager)Manager).RatingTableSetupField).GetValue(this.Id);
+				ICollectionFieldListManager listManager = (ICollectionFieldListManager)((BroadCrestedWeirWorksheetElementManager)Manager).RatingTableSetupField.GetValue(this.Id);
 
 				// Every stored row is deleted before the new rows are written, so setting an empty
 				// list leaves no rows.

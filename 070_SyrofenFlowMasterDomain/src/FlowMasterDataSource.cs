@@ -31,7 +31,7 @@ namespace Syrofen.FlowMaster.Domain
       {
          // Returns null when no data-set type with this id exists, because GetDataSetType checks
          // first.
-         return (IDomainDataSetType)GetDataSetType(id);
+         return GetDataSetType(id);
       }
 
 
@@ -152,7 +152,7 @@ namespace Syrofen.FlowMaster.Domain
          // Checks that the id exists, so no type object is built for an unknown id.
          if (DataConnection.DomainDataSetTypeDataBroker.Exists(aintID)) 
          {
-            return (IDomainDataSetType)NewDomainDataSetType(aintID);
+            return NewDomainDataSetType(aintID);
          }
          return null;
       }

@@ -61,11 +61,11 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (Double.IsNaN(m_ChannelSlope))
                 {
-                    m_ChannelSlope = (double)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).SlopeField).GetValue(((ModelingElementBase)this).Id);
+                    m_ChannelSlope = (double)((GutterWorksheetElementManager)this.Manager).SlopeField.GetValue(this.Id);
                 }
                 return m_ChannelSlope;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).SlopeField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).SlopeField.SetValue(this.Id, value); }
         }
 
         public double Discharge
@@ -83,12 +83,12 @@ namespace Syrofen.FlowMaster.Domain
                     }
                     else
                     {
-                        m_Discharge = (double)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).DischargeField).GetValue(((ModelingElementBase)this).Id);
+                        m_Discharge = (double)((GutterWorksheetElementManager)this.Manager).DischargeField.GetValue(this.Id);
                     }
                 }
                 return m_Discharge;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).DischargeField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).DischargeField.SetValue(this.Id, value); }
         }
 
         public double GutterWidth
@@ -97,11 +97,11 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (Double.IsNaN(m_GutterWidth))
                 {
-                    m_GutterWidth = (double)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).GutterWidthField).GetValue(((ModelingElementBase)this).Id);
+                    m_GutterWidth = (double)((GutterWorksheetElementManager)this.Manager).GutterWidthField.GetValue(this.Id);
                 }
                 return m_GutterWidth;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).GutterWidthField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).GutterWidthField.SetValue(this.Id, value); }
         }
 
         public double GutterCrossSlope
@@ -110,11 +110,11 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (Double.IsNaN(m_GutterCrossSlope))
                 {
-                    m_GutterCrossSlope = (double)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).GutterCrossSlopeField).GetValue(((ModelingElementBase)this).Id);
+                    m_GutterCrossSlope = (double)((GutterWorksheetElementManager)this.Manager).GutterCrossSlopeField.GetValue(this.Id);
                 }
                 return m_GutterCrossSlope;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).GutterCrossSlopeField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).GutterCrossSlopeField.SetValue(this.Id, value); }
         }
 
         public double RoadCrossSlope
@@ -123,11 +123,11 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (Double.IsNaN(m_RoadCrossSlope))
                 {
-                    m_RoadCrossSlope = (double)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).RoadCrossSlopeField).GetValue(((ModelingElementBase)this).Id);
+                    m_RoadCrossSlope = (double)((GutterWorksheetElementManager)this.Manager).RoadCrossSlopeField.GetValue(this.Id);
                 }
                 return m_RoadCrossSlope;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).RoadCrossSlopeField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).RoadCrossSlopeField.SetValue(this.Id, value); }
         }
 
         public double Spread
@@ -145,12 +145,12 @@ namespace Syrofen.FlowMaster.Domain
                     }
                     else
                     {
-                        m_Spread = (double)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).SpreadField).GetValue(((ModelingElementBase)this).Id);
+                        m_Spread = (double)((GutterWorksheetElementManager)this.Manager).SpreadField.GetValue(this.Id);
                     }
                 }
                 return m_Spread;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).SpreadField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).SpreadField.SetValue(this.Id, value); }
         }
 
         public double RoughnessCoefficient
@@ -159,11 +159,11 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (Double.IsNaN(m_RoughnessCoefficient))
                 {
-                    m_RoughnessCoefficient = (double)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).RoughnessCoefficientField).GetValue(((ModelingElementBase)this).Id);
+                    m_RoughnessCoefficient = (double)((GutterWorksheetElementManager)this.Manager).RoughnessCoefficientField.GetValue(this.Id);
                 }
                 return m_RoughnessCoefficient;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).RoughnessCoefficientField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).RoughnessCoefficientField.SetValue(this.Id, value); }
         }
 
         public double FlowArea
@@ -177,7 +177,7 @@ namespace Syrofen.FlowMaster.Domain
                 }
                 return m_FlowArea;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).FlowAreaField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).FlowAreaField.SetValue(this.Id, value); }
         }
 
         public double Depth
@@ -191,7 +191,7 @@ namespace Syrofen.FlowMaster.Domain
                 }
                 return m_Depth;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).DepthField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).DepthField.SetValue(this.Id, value); }
         }
 
         public double GutterDepression
@@ -206,7 +206,7 @@ namespace Syrofen.FlowMaster.Domain
                 }
                 return m_GutterDepression;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).GutterDepressionField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).GutterDepressionField.SetValue(this.Id, value); }
         }
 
         public double Velocity
@@ -220,7 +220,7 @@ namespace Syrofen.FlowMaster.Domain
                 }
                 return m_Velocity;
             }
-            set { ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).VelocityField.SetValue(((ModelingElementBase)this).Id, value); }
+            set { ((GutterWorksheetElementManager)this.Manager).VelocityField.SetValue(this.Id, value); }
         }
 
         /// <summary>
@@ -242,7 +242,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 m_RatingTableSetupCollection.Clear();
 
-                ICollectionFieldListManager ratingTableCollection = (ICollectionFieldListManager)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).RatingTableSetupField).GetValue(((ModelingElementBase)this).Id);
+                ICollectionFieldListManager ratingTableCollection = (ICollectionFieldListManager)((GutterWorksheetElementManager)this.Manager).RatingTableSetupField.GetValue(this.Id);
 
                 for (int i = 0; i < ratingTableCollection.Count; i++)
                 {
@@ -261,7 +261,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 m_RatingTableSetupCollection = value;
 
-                ICollectionFieldListManager ratingTableCollection = (ICollectionFieldListManager)((IField)((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).RatingTableSetupField).GetValue(((ModelingElementBase)this).Id);
+                ICollectionFieldListManager ratingTableCollection = (ICollectionFieldListManager)((GutterWorksheetElementManager)this.Manager).RatingTableSetupField.GetValue(this.Id);
 
                 // Clear collection
                 while (ratingTableCollection.Count != 0)
@@ -283,7 +283,7 @@ namespace Syrofen.FlowMaster.Domain
                     increment.SetValue(newID, ((RatingTableSetupElement)m_RatingTableSetupCollection[i]).Increment);
                 }
 
-                ((GutterWorksheetElementManager)((ModelingElementBase)this).Manager).RatingTableSetupField.SetValue(((ModelingElementBase)this).Id, ratingTableCollection);
+                ((GutterWorksheetElementManager)this.Manager).RatingTableSetupField.SetValue(this.Id, ratingTableCollection);
             }
         }
         #endregion

@@ -866,7 +866,7 @@ namespace Syrofen.FlowMaster.Domain
 					// The known boundary depth is always put on Station1. For a downstream start
 					// it is DownstreamDepth; otherwise it is UpstreamDepth, and the calculator
 					// returns the downstream depth through m_DownstreamDepth, stored as DownstreamDepth.
-					if((int)SelectedGVFBackwater == (int)GVFBackwater.Backwater)
+					if(SelectedGVFBackwater == (int)GVFBackwater.Backwater)
 					{
 						m_SubReach.Station1.Depth = DownstreamDepth;
 						m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenDownstream(m_SubReach,NumberOfSteps, out message);

@@ -109,7 +109,7 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						else
 						{
-							Pressure1 = m_Pressure1 = ((BernoulliCalculator) m_PressurePipeSection).CalculatePressure1( SpecificWeight, PressureHead2, Elevation2, HeadLoss, Elevation1 );
+							Pressure1 = m_Pressure1 = m_PressurePipeSection.CalculatePressure1( SpecificWeight, PressureHead2, Elevation2, HeadLoss, Elevation1 );
 						}
 					}
 					else
@@ -143,7 +143,7 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						else
 						{
-							Pressure2 = m_Pressure2 = ((BernoulliCalculator) m_PressurePipeSection).CalculatePressure2( SpecificWeight, PressureHead1, Elevation1, HeadLoss, Elevation2 );
+							Pressure2 = m_Pressure2 = m_PressurePipeSection.CalculatePressure2( SpecificWeight, PressureHead1, Elevation1, HeadLoss, Elevation2 );
 						}
 					}
 					else
@@ -177,7 +177,7 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						else
 						{
-							Elevation1 = m_Elevation1 = ((BernoulliCalculator) m_PressurePipeSection).CalculateElevation1( PressureHead2, Elevation2, HeadLoss, PressureHead1 );
+							Elevation1 = m_Elevation1 = m_PressurePipeSection.CalculateElevation1( PressureHead2, Elevation2, HeadLoss, PressureHead1 );
 						}
 					}
 					else
@@ -211,7 +211,7 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						else
 						{
-							Elevation2 = m_Elevation2 = ((BernoulliCalculator) m_PressurePipeSection).CalculateElevation2( PressureHead1, Elevation1, HeadLoss, PressureHead2 );
+							Elevation2 = m_Elevation2 = m_PressurePipeSection.CalculateElevation2( PressureHead1, Elevation1, HeadLoss, PressureHead2 );
 						}
 					}
 					else
@@ -457,11 +457,11 @@ namespace Syrofen.FlowMaster.Domain
 					// would make the getters recurse into each other.
 					if ( WorksheetSolveFor != WorksheetSolveFor.Pressure1 && WorksheetSolveFor != WorksheetSolveFor.Pressure2 && WorksheetSolveFor != WorksheetSolveFor.Elevation1 && WorksheetSolveFor != WorksheetSolveFor.Elevation2 )
 					{
-						HeadLoss = m_HeadLoss = ((BernoulliCalculator) m_PressurePipeSection).CalculateHeadloss( PressureHead1, Elevation1, PressureHead2, Elevation2 );
+						HeadLoss = m_HeadLoss = m_PressurePipeSection.CalculateHeadloss( PressureHead1, Elevation1, PressureHead2, Elevation2 );
 					}
 					else
 					{
-						HeadLoss = m_HeadLoss = ((BernoulliCalculator) m_PressurePipeSection).CalculateHeadloss( Length, FrictionSlope );
+						HeadLoss = m_HeadLoss = m_PressurePipeSection.CalculateHeadloss( Length, FrictionSlope );
 					}
 				}
 				return m_HeadLoss;
@@ -478,7 +478,7 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				if ( double.IsNaN( m_EnergyGrade1 ) )
 				{
-					EnergyGrade1 = m_EnergyGrade1 = ((BernoulliCalculator) m_PressurePipeSection).CalculateEnergyGrade( HydraulicGrade1, VelocityHead );
+					EnergyGrade1 = m_EnergyGrade1 = m_PressurePipeSection.CalculateEnergyGrade( HydraulicGrade1, VelocityHead );
 				}
 				return m_EnergyGrade1;
 			}
@@ -494,7 +494,7 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				if ( double.IsNaN( m_EnergyGrade2 ) )
 				{
-					EnergyGrade2 = m_EnergyGrade2 = ((BernoulliCalculator) m_PressurePipeSection).CalculateEnergyGrade( HydraulicGrade2, VelocityHead );
+					EnergyGrade2 = m_EnergyGrade2 = m_PressurePipeSection.CalculateEnergyGrade( HydraulicGrade2, VelocityHead );
 				}
 				return m_EnergyGrade2;
 			}
@@ -511,7 +511,7 @@ namespace Syrofen.FlowMaster.Domain
 				if ( double.IsNaN( m_HydraulicGrade1 ) )
 				{
 					double m_tempHydraulicGrade1;
-					HydraulicGrade1 = m_tempHydraulicGrade1 = m_HydraulicGrade1 = ((BernoulliCalculator) m_PressurePipeSection).CalculateHydraulicGrade( Pressure1, Elevation1, SpecificWeight );
+					HydraulicGrade1 = m_tempHydraulicGrade1 = m_HydraulicGrade1 = m_PressurePipeSection.CalculateHydraulicGrade( Pressure1, Elevation1, SpecificWeight );
 					HydraulicGrade1 = m_tempHydraulicGrade1;
 				}
 				return m_HydraulicGrade1;
@@ -528,7 +528,7 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				if ( double.IsNaN( m_HydraulicGrade2 ) )
 				{
-					HydraulicGrade2 = m_HydraulicGrade2 = ((BernoulliCalculator) m_PressurePipeSection).CalculateHydraulicGrade( Pressure2, Elevation2, SpecificWeight );
+					HydraulicGrade2 = m_HydraulicGrade2 = m_PressurePipeSection.CalculateHydraulicGrade( Pressure2, Elevation2, SpecificWeight );
 				}
 				return m_HydraulicGrade2;
 			}
@@ -602,7 +602,7 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				if ( double.IsNaN( m_VelocityHead ) )
 				{
-					VelocityHead = m_VelocityHead = ((BernoulliCalculator) m_PressurePipeSection).CalculateVelocityHead( Velocity );
+					VelocityHead = m_VelocityHead = m_PressurePipeSection.CalculateVelocityHead( Velocity );
 				}
 				return m_VelocityHead;
 			}
@@ -648,7 +648,7 @@ namespace Syrofen.FlowMaster.Domain
 		{
 			get
 			{
-				m_PressureHead1 = ((BernoulliCalculator) m_PressurePipeSection).CalculatePressureHead( Pressure1, SpecificWeight );
+				m_PressureHead1 = m_PressurePipeSection.CalculatePressureHead( Pressure1, SpecificWeight );
 				return m_PressureHead1;
 			}
 			set { m_PressureHead1 = value; }
@@ -658,7 +658,7 @@ namespace Syrofen.FlowMaster.Domain
 		{
 			get
 			{
-				m_PressureHead2 = ((BernoulliCalculator) m_PressurePipeSection).CalculatePressureHead( Pressure2, SpecificWeight );
+				m_PressureHead2 = m_PressurePipeSection.CalculatePressureHead( Pressure2, SpecificWeight );
 				return m_PressureHead2;
 			}
 			set { m_PressureHead2 = value; }

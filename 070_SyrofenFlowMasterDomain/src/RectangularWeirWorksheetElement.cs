@@ -22,19 +22,19 @@ namespace Syrofen.FlowMaster.Domain
 		/// persists the results.
 		/// </summary>
 		SharpCrestedRectangularWeirElement m_RectangularWeirElement = new SharpCrestedRectangularWeirElement();
-		double m_Discharge = (double)Double.NaN;
-		double m_HeadwaterElevation = (double)Double.NaN;
-		double m_CrestElevation = (double)Double.NaN;
-		double m_TailwaterElevation = (double)Double.NaN;
-		double m_WeirCoefficient = (double)Double.NaN;
-		double m_CrestLength = (double)Double.NaN;
-		int m_NumberOfContractions = (int)-1;
-		double m_HeadwaterHeightAboveCrest = (double)Double.NaN;
-		double m_TailwaterHeightAboveCrest = (double)Double.NaN;
-		double m_FlowArea = (double)Double.NaN;
-		double m_Velocity = (double)Double.NaN;
-		double m_WettedPerimeter = (double)Double.NaN;
-		double m_TopWidth = (double)Double.NaN;
+		double m_Discharge = Double.NaN;
+		double m_HeadwaterElevation = Double.NaN;
+		double m_CrestElevation = Double.NaN;
+		double m_TailwaterElevation = Double.NaN;
+		double m_WeirCoefficient = Double.NaN;
+		double m_CrestLength = Double.NaN;
+		int m_NumberOfContractions = -1;
+		double m_HeadwaterHeightAboveCrest = Double.NaN;
+		double m_TailwaterHeightAboveCrest = Double.NaN;
+		double m_FlowArea = Double.NaN;
+		double m_Velocity = Double.NaN;
+		double m_WettedPerimeter = Double.NaN;
+		double m_TopWidth = Double.NaN;
 		ArrayList m_RatingTableSetupCollection = new ArrayList();
 
 		public RectangularWeirWorksheetElement(int id, IModelingElementManager manager, ISupportElementManagerDataBroker dataBroker) : base(id, manager, dataBroker) { }
@@ -82,7 +82,7 @@ namespace Syrofen.FlowMaster.Domain
 							throw new Exception("Headwater Elevation to Crest Length ratio not satisfied.");
 						// Assigns the cache and the persisted field in one statement, so later
 						// reads return the solved value without solving again.
-						Discharge = m_Discharge = (double)m_RectangularWeirElement.CalculateDischarge(WeirCoefficient, CrestLength, NumberOfContractions, TailwaterElevation, HeadwaterElevation, CrestElevation);
+						Discharge = m_Discharge = m_RectangularWeirElement.CalculateDischarge(WeirCoefficient, CrestLength, NumberOfContractions, TailwaterElevation, HeadwaterElevation, CrestElevation);
 					}
 					else
 					{
@@ -109,7 +109,7 @@ namespace Syrofen.FlowMaster.Domain
 					{
 						// Solving headwater reads Discharge. Discharge only solves itself when it
 						// is the unknown, so the two getters do not call each other without end.
-						HeadwaterElevation = m_HeadwaterElevation = (double)m_RectangularWeirElement.CalculateHeadwaterElevation(Discharge, WeirCoefficient, CrestLength, NumberOfContractions, CrestElevation, TailwaterElevation);
+						HeadwaterElevation = m_HeadwaterElevation = m_RectangularWeirElement.CalculateHeadwaterElevation(Discharge, WeirCoefficient, CrestLength, NumberOfContractions, CrestElevation, TailwaterElevation);
 					}
 					else
 					{
@@ -132,7 +132,7 @@ namespace Syrofen.FlowMaster.Domain
 				{
 					if (WorksheetSolveFor == WorksheetSolveFor.CrestElevation)
 					{
-						CrestElevation = m_CrestElevation = (double)m_RectangularWeirElement.CalculateCrestElevation(Discharge, WeirCoefficient, CrestLength, NumberOfContractions, HeadwaterElevation, TailwaterElevation);
+						CrestElevation = m_CrestElevation = m_RectangularWeirElement.CalculateCrestElevation(Discharge, WeirCoefficient, CrestLength, NumberOfContractions, HeadwaterElevation, TailwaterElevation);
 					}
 					else
 					{
@@ -174,7 +174,7 @@ namespace Syrofen.FlowMaster.Domain
 				{
 					if (WorksheetSolveFor == WorksheetSolveFor.WeirCoefficient)
 					{
-						WeirCoefficient = m_WeirCoefficient = (double)m_RectangularWeirElement.CalculateWeirCoefficient(Discharge, CrestLength, HeadwaterElevation, CrestElevation, TailwaterElevation, NumberOfContractions);
+						WeirCoefficient = m_WeirCoefficient = m_RectangularWeirElement.CalculateWeirCoefficient(Discharge, CrestLength, HeadwaterElevation, CrestElevation, TailwaterElevation, NumberOfContractions);
 					}
 					else
 					{
@@ -197,7 +197,7 @@ namespace Syrofen.FlowMaster.Domain
 				{
 					if (WorksheetSolveFor == WorksheetSolveFor.CrestLength)
 					{
-						CrestLength = m_CrestLength = (double)m_RectangularWeirElement.CalculateCrestLength(Discharge, WeirCoefficient, HeadwaterElevation, CrestElevation, TailwaterElevation, NumberOfContractions);
+						CrestLength = m_CrestLength = m_RectangularWeirElement.CalculateCrestLength(Discharge, WeirCoefficient, HeadwaterElevation, CrestElevation, TailwaterElevation, NumberOfContractions);
 					}
 					else
 					{

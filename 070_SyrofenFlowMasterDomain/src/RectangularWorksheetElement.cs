@@ -746,12 +746,12 @@ namespace Syrofen.FlowMaster.Domain
                     m_UpstreamDepth = UpstreamDepth;
                     if(SelectedGVFBackwater == GVFBackwater.Backwater)
                     {
-                        ((GraduallyVariedFlowSubreachBase)m_SubReach).Station1.Depth = m_DownstreamDepth;
+                        m_SubReach.Station1.Depth = m_DownstreamDepth;
                         m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenDownstream(m_SubReach, NumberOfSteps, out calculationMessages);
                     }
                     else
                     {
-                        ((GraduallyVariedFlowSubreachBase)m_SubReach).Station1.Depth = m_UpstreamDepth;
+                        m_SubReach.Station1.Depth = m_UpstreamDepth;
                         // In upstream mode the calculator receives m_DownstreamDepth by ref and
                         // may write the computed downstream depth into it. DownstreamDepth is then
                         // stored from that field on the next lines.
@@ -839,7 +839,7 @@ namespace Syrofen.FlowMaster.Domain
                 // ProfileHeadloss, DownstreamVelocity and UpstreamVelocity are not cached.
                 // ProfileHeadloss and UpstreamVelocity use m_SubReach directly and depend on it
                 // having been built first; DownstreamVelocity reads SubReach, which builds it.
-                ProfileHeadloss = m_ProfileHeadloss =  m_DirectStepProfileCalculator.CalculateHeadloss((GraduallyVariedFlowSubreachBase)m_SubReach);
+                ProfileHeadloss = m_ProfileHeadloss =  m_DirectStepProfileCalculator.CalculateHeadloss(m_SubReach);
                 return m_ProfileHeadloss;
             }
             set
@@ -854,7 +854,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 // The GVFBackwater value is passed as an int, so the calculator depends on the
                 // enum's numeric values.
-                DownstreamVelocity = m_DownstreamVelocity =  m_DirectStepProfileCalculator.CalculateDownstreamVelocity((GraduallyVariedFlowSubreachBase)SubReach, (int)SelectedGVFBackwater);
+                DownstreamVelocity = m_DownstreamVelocity =  m_DirectStepProfileCalculator.CalculateDownstreamVelocity(SubReach, (int)SelectedGVFBackwater);
                 return m_DownstreamVelocity;
             }
             set
@@ -867,7 +867,7 @@ namespace Syrofen.FlowMaster.Domain
         {
             get
             {
-                UpstreamVelocity = m_UpstreamVelocity =  m_DirectStepProfileCalculator.CalculateUpstreamVelocity((GraduallyVariedFlowSubreachBase)m_SubReach, (int)SelectedGVFBackwater);
+                UpstreamVelocity = m_UpstreamVelocity =  m_DirectStepProfileCalculator.CalculateUpstreamVelocity(m_SubReach, (int)SelectedGVFBackwater);
                 return m_UpstreamVelocity;
             }
             set

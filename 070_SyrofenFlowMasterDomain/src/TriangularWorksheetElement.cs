@@ -1031,7 +1031,7 @@ namespace Syrofen.FlowMaster.Domain
 					// upstream depth is given and the calculator solves the downstream depth into
 					// m_DownstreamDepth by ref, which is then written to the stored field read by
 					// the public DownstreamDepth.
-					if ((int)SelectedGVFBackwater == 0)
+					if (SelectedGVFBackwater == 0)
 					{
 						m_SubReach.Station1.Depth = DownstreamDepth;
 

@@ -59,7 +59,7 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				// Reading the messages also writes the same string back through the setter, so
 				// every read stores a value in the field.
-				CalculationMessages = m_calculationMessages = (string)((IField)((WorksheetElementManager)Manager).MessagesField).GetValue(Id);
+				CalculationMessages = m_calculationMessages = (string)((WorksheetElementManager)Manager).MessagesField.GetValue(Id);
 				return m_calculationMessages; 
 			}
 
@@ -75,7 +75,7 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				// Convert.ToInt32 accepts whatever numeric type the store returns for the folder
 				// id.
-				return Convert.ToInt32(((IField)((WorksheetElementManager)Manager).ParentFolderIDField).GetValue(Id));
+				return Convert.ToInt32(((WorksheetElementManager)Manager).ParentFolderIDField.GetValue(Id));
 			}
 			 
 			set
@@ -89,7 +89,7 @@ namespace Syrofen.FlowMaster.Domain
 		{
 			get
 			{
-				int intval = (int)((IField)((WorksheetElementManager)Manager).WorksheetSolveForField).GetValue(Id);
+				int intval = (int)((WorksheetElementManager)Manager).WorksheetSolveForField.GetValue(Id);
 				// A stored -1 means no unknown has been chosen yet. The default is written back,
 				// so later reads find a real value and this branch runs only once per element.
 				if (intval == -1)
@@ -137,7 +137,7 @@ namespace Syrofen.FlowMaster.Domain
 				// The curve table stores WorksheetSolveFor as a double, so the enum is compared by
 				// its integer value. The first matching row wins, and -1 is returned when no row
 				// matches or the table is empty.
-				if ((double)(object)collection.Field("WorksheetSolveFor").GetValue(j) == ((int)this.WorksheetSolveFor))
+				if ((double)collection.Field("WorksheetSolveFor").GetValue(j) == ((int)this.WorksheetSolveFor))
 				{
 					return j;			
 				}								
@@ -154,7 +154,7 @@ namespace Syrofen.FlowMaster.Domain
 				// one element.
 				m_RatingCurveSetupCollection.Clear();
 
-				ICollectionFieldListManager collection = (ICollectionFieldListManager)((IField)((WorksheetElementManager)Manager).RatingCurveSetupField).GetValue(Id);
+				ICollectionFieldListManager collection = (ICollectionFieldListManager)((WorksheetElementManager)Manager).RatingCurveSetupField.GetValue(Id);
 				int solveForRowNumber = SolveForExistsInCurveTable(collection);
 
 				// When no row exists for the current unknown, the getter returns an empty list,
@@ -163,17 +163,17 @@ namespace Syrofen.FlowMaster.Domain
 				{
 					RatingCurveSetupElement ratingCurveSetupElement = new RatingCurveSetupElement();
 
-					ratingCurveSetupElement.FamilyOfCurves = (bool)(object)collection.Field("IsFamilyOfCurves").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.FieldPlotID = (double)(object)collection.Field("PlotID").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.FieldVsID = (double)(object)collection.Field("VersusID").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.MinimumVs = (double)(object)collection.Field("VersusMinimum").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.MaximumVs = (double)(object)collection.Field("VersusMaximum").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.IncrementVs = (double)(object)collection.Field("VersusIncrement").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.FieldVaryingID = (double)(object)collection.Field("VaryingID").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.MinimumVarying = (double)(object)collection.Field("VaryingMinimum").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.MaximumVarying = (double)(object)collection.Field("VaryingMaximum").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.IncrementVarying = (double)(object)collection.Field("VaryingIncrement").GetValue(solveForRowNumber);
-					ratingCurveSetupElement.WorksheetSolveFor = (double)(object)collection.Field("WorksheetSolveFor").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.FamilyOfCurves = (bool)collection.Field("IsFamilyOfCurves").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.FieldPlotID = (double)collection.Field("PlotID").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.FieldVsID = (double)collection.Field("VersusID").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.MinimumVs = (double)collection.Field("VersusMinimum").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.MaximumVs = (double)collection.Field("VersusMaximum").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.IncrementVs = (double)collection.Field("VersusIncrement").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.FieldVaryingID = (double)collection.Field("VaryingID").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.MinimumVarying = (double)collection.Field("VaryingMinimum").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.MaximumVarying = (double)collection.Field("VaryingMaximum").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.IncrementVarying = (double)collection.Field("VaryingIncrement").GetValue(solveForRowNumber);
+					ratingCurveSetupElement.WorksheetSolveFor = (double)collection.Field("WorksheetSolveFor").GetValue(solveForRowNumber);
 
 					m_RatingCurveSetupCollection.Add(ratingCurveSetupElement);
 				}
@@ -186,7 +186,7 @@ namespace Syrofen.FlowMaster.Domain
 				// index. Any further elements are kept in memory but never stored.
 				m_RatingCurveSetupCollection = value;
 
-				ICollectionFieldListManager collection = (ICollectionFieldListManager)((IField)((WorksheetElementManager)Manager).RatingCurveSetupField).GetValue(Id);
+				ICollectionFieldListManager collection = (ICollectionFieldListManager)((WorksheetElementManager)Manager).RatingCurveSetupField.GetValue(Id);
 
 				IEditField isFamilyOfCurvesEditField = (IEditField)(object)collection.Field("IsFamilyOfCurves");
 				IEditField plotIDEditField = (IEditField)(object)collection.Field("PlotID");
@@ -455,12 +455,12 @@ namespace Syrofen.FlowMaster.Domain
 		/// </summary>
 		public IDictionary ParentFolderID()
 		{
-			return ((IField)ParentFolderIDField).GetValues();
+			return ParentFolderIDField.GetValues();
 		}
 
 		public IDictionary Messages()
 		{
-			return ((IField)MessagesField).GetValues();
+			return MessagesField.GetValues();
 		}
 
 		/// <summary>
@@ -469,7 +469,7 @@ namespace Syrofen.FlowMaster.Domain
 		/// </summary>
 		public IDictionary WorksheetSolveFor()
 		{
-			return ((IField)WorksheetSolveForField).GetValues();
+			return WorksheetSolveForField.GetValues();
 		}
 
 		private void AssignFields()

@@ -159,9 +159,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                 {
                     // Reading from the store happens only while the cache is NaN. A NaN stored
                     // value is read again on every access.
-                    this.m_Discharge = (double)((IField)
+                    this.m_Discharge = (double)
                                       ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                      DischargeField).GetValue(this.Id);
+                                      DischargeField.GetValue(this.Id);
                 }
                 return this.m_Discharge;
             }
@@ -182,9 +182,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (double.IsNaN(this.m_Slope))
                 {
-                    this.m_Slope = (double)((IField)
+                    this.m_Slope = (double)
                                    ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                   SlopeField).GetValue(this.Id);
+                                   SlopeField.GetValue(this.Id);
                 }
                 return this.m_Slope;
             }
@@ -204,9 +204,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (double.IsNaN(this.m_GutterWidth))
                 {
-                    this.m_GutterWidth = (double)((IField)
+                    this.m_GutterWidth = (double)
                                          ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                         GutterWidthField).GetValue(this.Id);
+                                         GutterWidthField.GetValue(this.Id);
                 }
                 return this.m_GutterWidth;
             }
@@ -226,9 +226,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (double.IsNaN(this.m_GutterCrossSlope))
                 {
-                    this.m_GutterCrossSlope = (double)((IField)
+                    this.m_GutterCrossSlope = (double)
                                               ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                              GutterCrossSlopeField).GetValue(this.Id);
+                                              GutterCrossSlopeField.GetValue(this.Id);
                 }
                 return this.m_GutterCrossSlope;
             }
@@ -248,9 +248,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (double.IsNaN(m_RoadCrossSlope))
                 {
-                    m_RoadCrossSlope = (double)((IField)
+                    m_RoadCrossSlope = (double)
                                        ((GrateInletOnGradeWorksheetElementManager)
-                                       this.Manager).RoadCrossSlopeField).GetValue(this.Id);
+                                       this.Manager).RoadCrossSlopeField.GetValue(this.Id);
                 }
                 return m_RoadCrossSlope;
             }
@@ -270,9 +270,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (double.IsNaN(this.m_RoughnessCoefficient))
                 {
-                    this.m_RoughnessCoefficient = (double)((IField)
+                    this.m_RoughnessCoefficient = (double)
                                                   ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                                  RoughnessCoefficientField).GetValue(this.Id);
+                                                  RoughnessCoefficientField.GetValue(this.Id);
                 }
                 return this.m_RoughnessCoefficient;
             }
@@ -306,9 +306,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 
                     else
                     {
-                        this.m_Efficiency = (double)((IField)
+                        this.m_Efficiency = (double)
                                             ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                            EfficiencyField).GetValue(this.Id);
+                                            EfficiencyField.GetValue(this.Id);
                     }
                 }
                 return this.m_Efficiency;
@@ -329,9 +329,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (double.IsNaN(this.m_GrateWidth))
                 {
-                    this.m_GrateWidth = (double)((IField)
+                    this.m_GrateWidth = (double)
                                         ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                        GrateWidthField).GetValue(this.Id);
+                                        GrateWidthField.GetValue(this.Id);
 
                     // The check runs only when the gutter width is positive. So a gutter width of
                     // zero or less lets any grate width through. It reads the width from the
@@ -382,9 +382,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 
                     else
                     {
-                        this.m_GrateLength = (double)((IField)
+                        this.m_GrateLength = (double)
                                              ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                             GrateLengthField).GetValue(this.Id);
+                                             GrateLengthField.GetValue(this.Id);
                     }
                 }
                 return this.m_GrateLength;
@@ -404,9 +404,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             get
             {
                 // This value is not cached; every read goes to the store.
-                return (GrateType)((IField)
+                return (GrateType)
                                   ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                  GrateTypeField).GetValue(this.Id);
+                                  GrateTypeField.GetValue(this.Id);
             }
             set
             {
@@ -423,9 +423,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (double.IsNaN(this.m_Clogging))
                 {
-                    this.m_Clogging = (double)((IField)
+                    this.m_Clogging = (double)
                                        ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                       CloggingField).GetValue(this.Id);
+                                       CloggingField.GetValue(this.Id);
 
                     // Clogging is stored as a fraction: 0.0 is allowed and 1.0 is rejected. For
                     // example, 0.5 means half the grate is blocked. Only a value read from the
@@ -756,7 +756,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 // The stored value is unboxed as an int before it is cast to the enum, so the
                 // field must hold an int.
-                return (GrateFlowOption)(int)((IField)
+                return (GrateFlowOption)(int)(
                                         ((GrateInletOnGradeWorksheetElementManager)this.Manager).
                                         GrateFlowOptionField).GetValue(this.Id);
             }
@@ -789,7 +789,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                 m_RatingTableSetupCollection.Clear();
 
                 ICollectionFieldListManager list = (ICollectionFieldListManager)
-                                                   ((IField)((GrateInletOnGradeWorksheetElementManager)
+                                                   (((GrateInletOnGradeWorksheetElementManager)
                                                    this.Manager).RatingTableSetupField).
                                                    GetValue(this.Id);
 
@@ -813,7 +813,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                 m_RatingTableSetupCollection = value;
 
                 ICollectionFieldListManager list = (ICollectionFieldListManager)
-                    ((IField)((GrateInletOnGradeWorksheetElementManager)
+                    (((GrateInletOnGradeWorksheetElementManager)
                     this.Manager).RatingTableSetupField).
                     GetValue(this.Id);
 

@@ -507,10 +507,10 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 				for (int i = 0; i < this.m_RatingTableSetupCollection.Count; i++)
 				{
 					int index = iCollectionFieldListManager.Add();
-					editField.SetValue(index, (double)((Syrofen.FlowMaster.Domain.RatingElements.RatingTableSetupElement)this.m_RatingTableSetupCollection[i]).FieldID);
-					editField2.SetValue(index, (double)((Syrofen.FlowMaster.Domain.RatingElements.RatingTableSetupElement)this.m_RatingTableSetupCollection[i]).Minimum);
-					editField3.SetValue(index, (double)((Syrofen.FlowMaster.Domain.RatingElements.RatingTableSetupElement)this.m_RatingTableSetupCollection[i]).Maximum);
-					editField4.SetValue(index, (double)((Syrofen.FlowMaster.Domain.RatingElements.RatingTableSetupElement)this.m_RatingTableSetupCollection[i]).Increment);
+					editField.SetValue(index, ((Syrofen.FlowMaster.Domain.RatingElements.RatingTableSetupElement)this.m_RatingTableSetupCollection[i]).FieldID);
+					editField2.SetValue(index, ((Syrofen.FlowMaster.Domain.RatingElements.RatingTableSetupElement)this.m_RatingTableSetupCollection[i]).Minimum);
+					editField3.SetValue(index, ((Syrofen.FlowMaster.Domain.RatingElements.RatingTableSetupElement)this.m_RatingTableSetupCollection[i]).Maximum);
+					editField4.SetValue(index, ((Syrofen.FlowMaster.Domain.RatingElements.RatingTableSetupElement)this.m_RatingTableSetupCollection[i]).Increment);
 				}
 				((SlotInletOnGradeWorksheetElementManager)base.Manager).RatingTableSetupField.SetValue(base.Id, iCollectionFieldListManager);
 			}

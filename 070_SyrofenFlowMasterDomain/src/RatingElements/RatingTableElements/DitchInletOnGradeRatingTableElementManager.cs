@@ -90,7 +90,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.AlphaNumeric26Char),
                     Syrofen.Support.Units.Unit.UnitlessUnit,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmRoughnessCoefficient",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -110,7 +110,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.PercentThreeDecimalGeneral),
                     Syrofen.Support.Units.Unit.FootPerFoot,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmSlope",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -131,7 +131,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.OneThroughTen),
                     Syrofen.Support.Units.Unit.FootHorizontalPerFootVertical,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmLeftSideSlope",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -151,7 +151,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.OneThroughTen),
                     Syrofen.Support.Units.Unit.FootHorizontalPerFootVertical,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmRightSideSlope",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -171,7 +171,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.WidthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmBottomWidth",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -192,7 +192,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.FlowRateGeneral),
                     Syrofen.Support.Units.Unit.CubicFeetPerSecond,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmDischarge",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -212,7 +212,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.ElevationOrRoughnessCoefficient),
                     Syrofen.Support.Units.Unit.UnitlessPercent,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmEfficiency",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -232,7 +232,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.WidthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmGrateWidth",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -252,7 +252,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.LengthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmGrateLength",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -272,7 +272,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.ZeroThroughOne),
                     Syrofen.Support.Units.Unit.UnitlessPercent,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmClogging",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -292,7 +292,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.FlowRateGeneral),
                     Syrofen.Support.Units.Unit.CubicFeetPerSecond,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmInterceptedFlow",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,

@@ -84,7 +84,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.AlphaNumeric26Char),
                     Syrofen.Support.Units.Unit.UnitlessUnit,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmRoughnessCoefficient",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -103,7 +103,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.DepthNoLimitTwoDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"roughness_darcyweisbach",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -123,7 +123,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.PercentThreeDecimalGeneral),
                     Syrofen.Support.Units.Unit.FootPerFoot,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmChannelSlope",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -143,7 +143,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.DepthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmDepth",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -163,7 +163,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.LengthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmRise",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -182,7 +182,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.LengthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmSpan",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -202,7 +202,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.FlowRateGeneral),
                     Syrofen.Support.Units.Unit.CubicFeetPerSecond,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmDischarge",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -221,7 +221,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.VelocityNoLimitThreeDecimal),
                     Syrofen.Support.Units.Unit.VelocityFeetPerSecond,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmVelocity",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -241,7 +241,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.AreaLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.SquareFeet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmFlowArea",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -260,7 +260,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.LengthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmWettedPerimeter",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -279,7 +279,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.WidthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmTopWidth",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,

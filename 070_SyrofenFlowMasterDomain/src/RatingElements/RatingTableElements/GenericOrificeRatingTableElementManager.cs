@@ -71,7 +71,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.FlowRateGeneral),
                     Syrofen.Support.Units.Unit.CubicFeetPerSecond,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmDischarge",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -91,7 +91,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmHeadwaterElevation",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -111,7 +111,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmCentroidElevation",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -130,7 +130,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmTailwaterElevation",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -150,7 +150,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.FiveDecimalGeneral),
                     Syrofen.Support.Units.Unit.UnitlessUnit,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmDischargeCoefficient",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -170,7 +170,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.AreaLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.SquareFeet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmOpeningArea",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -190,7 +190,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.VelocityNoLimitThreeDecimal),
                     Syrofen.Support.Units.Unit.VelocityFeetPerSecond,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmVelocity",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,

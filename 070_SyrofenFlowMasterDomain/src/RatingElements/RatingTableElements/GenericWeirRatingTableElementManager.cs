@@ -71,7 +71,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.FlowRateGeneral),
                     Syrofen.Support.Units.Unit.CubicFeetPerSecond,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmDischarge",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -91,7 +91,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmHeadwaterElevation",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -107,7 +107,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmCrestElevation",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -127,7 +127,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.WeirCoefficient),
                     Syrofen.Support.Units.Unit.WeirCoefficientUs,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmWeirCoefficient",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -146,7 +146,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.LengthLargeThreeDecimal),
                     Syrofen.Support.Units.Unit.Feet,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmCrestLength",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,
@@ -165,7 +165,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
                     /*arrType:*/typeof(double),
                     /*arrNumericFormatter:*/ Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.VelocityNoLimitThreeDecimal),
                     Syrofen.Support.Units.Unit.VelocityFeetPerSecond,
-                    (Syrofen.Framework.Support.IChoiceValidater)null, // Choice Validater
+                    null, // Choice Validater
                     /*arrFieldKey:*/"fmVelocity",
                     /*arrProperty:*/null,
                     /*arrProperty:*/null,

@@ -94,70 +94,70 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
 			// The default is written as (object)0d so it boxes a Double and matches
 			// typeof(System.Double). A plain 0 would box an Int32 instead. The same holds for
 			// every field below.
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("Discharge", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Flow), Unit.CubicFeetPerSecond, (Syrofen.Framework.Support.IChoiceValidater)null, "fmDischarge", (string)null, (string)null, (object)0d), this, "Discharge");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("Discharge", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Flow), Unit.CubicFeetPerSecond, null, "fmDischarge", null, null, 0d), this, "Discharge");
 		}
 
 		private IField NewChannelSlopeField()
 		{
 			// Slope is stored as a ratio in foot per foot. For example, a drop of 1 ft over 100 ft
 			// is 0.01.
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("ChannelSlope", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Slope), Unit.FootPerFoot, (Syrofen.Framework.Support.IChoiceValidater)null, "fmChannelSlope", (string)null, (string)null, (object)0d), this, "ChannelSlope");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("ChannelSlope", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Slope), Unit.FootPerFoot, null, "fmChannelSlope", null, null, 0d), this, "ChannelSlope");
 		}
 
 		private IField NewDepthField()
 		{
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("NormalDepth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Depth), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmNormalDepth", (string)null, (string)null, (object)0d), this, "NormalDepth");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("NormalDepth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Depth), Unit.Feet, null, "fmNormalDepth", null, null, 0d), this, "NormalDepth");
 		}
 
 		private IField NewRoughnessCoefficientModel()
 		{
 			// Roughness coefficient is unitless, so it is stored with UnitlessUnit and no
 			// conversion is applied.
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("RoughnessCoefficient", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessCoefficient), Unit.UnitlessUnit, (Syrofen.Framework.Support.IChoiceValidater)null, "fmRoughnessCoefficient", (string)null, (string)null, (object)0d), this, "RoughnessCoefficient");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("RoughnessCoefficient", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessCoefficient), Unit.UnitlessUnit, null, "fmRoughnessCoefficient", null, null, 0d), this, "RoughnessCoefficient");
 		}
 
 		private IField NewRoughnessHeightModel()
 		{
 			// Roughness height is a length in feet. Its label key is "roughness_darcyweisbach",
 			// not one of the "fm" keys used by the other fields.
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("RoughnessHeight", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessHeight), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "roughness_darcyweisbach", (string)null, (string)null, (object)0d), this, "RoughnessCoefficient");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("RoughnessHeight", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessHeight), Unit.Feet, null, "roughness_darcyweisbach", null, null, 0d), this, "RoughnessCoefficient");
 		}
 
 		private IField NewWaterSurfaceElevationModel()
 		{
 			// Water surface elevation appears only in the irregular channel list, in feet.
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("WaterSurfaceElevation", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmWaterSurfaceElevation", (string)null, (string)null, (object)0d), this, "WaterSurfaceElevation");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("WaterSurfaceElevation", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation), Unit.Feet, null, "fmWaterSurfaceElevation", null, null, 0d), this, "WaterSurfaceElevation");
 		}
 
 		private IField NewVelocityField()
 		{
 			// Velocity uses VelocityFeetPerSecond, which is a separate unit from the flow unit
 			// CubicFeetPerSecond.
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("Velocity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Velocity), Unit.VelocityFeetPerSecond, (Syrofen.Framework.Support.IChoiceValidater)null, "fmVelocity", (string)null, (string)null, (object)0d), this, "Velocity");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("Velocity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Velocity), Unit.VelocityFeetPerSecond, null, "fmVelocity", null, null, 0d), this, "Velocity");
 		}
 
 		private IField NewFlowAreaField()
 		{
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("FlowArea", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Area), Unit.SquareFeet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmFlowArea", (string)null, (string)null, (object)0d), this, "FlowArea");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("FlowArea", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Area), Unit.SquareFeet, null, "fmFlowArea", null, null, 0d), this, "FlowArea");
 		}
 
 		private IField NewWettedPerimeterField()
 		{
 			// Wetted perimeter uses the length formatter rather than the width formatter, but the
 			// same feet unit.
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("WettedPerimeter", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Length), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmWettedPerimeter", (string)null, (string)null, (object)0d), this, "WettedPerimeter");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("WettedPerimeter", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Length), Unit.Feet, null, "fmWettedPerimeter", null, null, 0d), this, "WettedPerimeter");
 		}
 
 		private IField NewTopWidthField()
 		{
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("TopWidth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Width), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmTopWidth", (string)null, (string)null, (object)0d), this, "TopWidth");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("TopWidth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Width), Unit.Feet, null, "fmTopWidth", null, null, 0d), this, "TopWidth");
 		}
 
 		private IField NewKinematicViscosityField()
 		{
 			// Kinematic viscosity is in square feet per second, so it should not be given the area
 			// unit used by FlowArea.
-			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("KinematicViscosity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.KinematicViscosity), Unit.SquareFeetPerSecond, (Syrofen.Framework.Support.IChoiceValidater)null, "fmKinematicViscosity", (string)null, (string)null, (object)0d), this, "KinematicViscosity");
+			return new ObjectListAttributeModel(new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("KinematicViscosity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.KinematicViscosity), Unit.SquareFeetPerSecond, null, "fmKinematicViscosity", null, null, 0d), this, "KinematicViscosity");
 		}
 
 		#endregion
@@ -244,70 +244,70 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
 
 		private IField NewRoughnessCoefficientField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessCoefficient", typeof(System.Double), NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessCoefficient), Unit.UnitlessUnit, (Syrofen.Framework.Support.IChoiceValidater)null, "fmRoughnessCoefficient", (string)null, (string)null, (object)0d), this, "RoughnessCoefficient");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessCoefficient", typeof(System.Double), NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessCoefficient), Unit.UnitlessUnit, null, "fmRoughnessCoefficient", null, null, 0d), this, "RoughnessCoefficient");
 		}
 
 		private IField NewRoughnessHeightField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessHeight", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessHeight), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "roughness_darcyweisbach", (string)null, (string)null, (object)0d), this, "RoughnessCoefficient");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessHeight", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessHeight), Unit.Feet, null, "roughness_darcyweisbach", null, null, 0d), this, "RoughnessCoefficient");
 		}
 
 		private IField NewChannelSlopeField()
 		{
 			// Slope is stored as a ratio in foot per foot. For example, a drop of 2 ft over 400 ft
 			// is 0.005.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("ChannelSlope", typeof(System.Double), NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Slope), Unit.FootPerFoot, (Syrofen.Framework.Support.IChoiceValidater)null, "fmChannelSlope", (string)null, (string)null, (object)0d), this, "ChannelSlope");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("ChannelSlope", typeof(System.Double), NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Slope), Unit.FootPerFoot, null, "fmChannelSlope", null, null, 0d), this, "ChannelSlope");
 		}
 
 		private IField NewConstructedDepthField()
 		{
 			// Constructed depth is a separate value from the flow depth below, though both use the
 			// depth formatter and feet.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("ConstructedDepth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Depth), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmConstructedDepth", (string)null, (string)null, (object)0d), this, "ConstructedDepth");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("ConstructedDepth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Depth), Unit.Feet, null, "fmConstructedDepth", null, null, 0d), this, "ConstructedDepth");
 		}
 
 		private IField NewNormalDepthField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Depth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Depth), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmDepth", (string)null, (string)null, (object)0d), this, "Depth");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Depth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Depth), Unit.Feet, null, "fmDepth", null, null, 0d), this, "Depth");
 		}
 
 		private IField NewConstructedTopWidthField()
 		{
 			// Constructed top width is a separate value from TopWidth, though both use the width
 			// formatter and feet.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("ConstructedTopWidth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Width), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmConstructedTopWidth", (string)null, (string)null, (object)0d), this, "ConstructedTopWidth");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("ConstructedTopWidth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Width), Unit.Feet, null, "fmConstructedTopWidth", null, null, 0d), this, "ConstructedTopWidth");
 		}
 
 		private IField NewDischargeField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Discharge", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Flow), Unit.CubicFeetPerSecond, (Syrofen.Framework.Support.IChoiceValidater)null, "fmDischarge", (string)null, (string)null, (object)0d), this, "Discharge");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Discharge", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Flow), Unit.CubicFeetPerSecond, null, "fmDischarge", null, null, 0d), this, "Discharge");
 		}
 
 		private IField NewVelocityField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Velocity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Velocity), Unit.VelocityFeetPerSecond, (Syrofen.Framework.Support.IChoiceValidater)null, "fmVelocity", (string)null, (string)null, (object)0d), this, "Velocity");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Velocity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Velocity), Unit.VelocityFeetPerSecond, null, "fmVelocity", null, null, 0d), this, "Velocity");
 		}
 
 		private IField NewFlowAreaField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("FlowArea", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Area), Unit.SquareFeet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmFlowArea", (string)null, (string)null, (object)0d), this, "FlowArea");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("FlowArea", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Area), Unit.SquareFeet, null, "fmFlowArea", null, null, 0d), this, "FlowArea");
 		}
 
 		private IField NewWettedPerimeterField()
 		{
 			// Wetted perimeter uses the length formatter and feet, the same as in the irregular
 			// channel list.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("WettedPerimeter", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Length), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmWettedPerimeter", (string)null, (string)null, (object)0d), this, "WettedPerimeter");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("WettedPerimeter", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Length), Unit.Feet, null, "fmWettedPerimeter", null, null, 0d), this, "WettedPerimeter");
 		}
 
 		private IField NewTopWidthField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("TopWidth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Width), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmTopWidth", (string)null, (string)null, (object)0d), this, "TopWidth");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("TopWidth", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Width), Unit.Feet, null, "fmTopWidth", null, null, 0d), this, "TopWidth");
 		}
 
 		private IField NewKinematicViscosityField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("KinematicViscosity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.KinematicViscosity), Unit.SquareFeetPerSecond, (Syrofen.Framework.Support.IChoiceValidater)null, "fmKinematicViscosity", (string)null, (string)null, (object)0d), this, "KinematicViscosity");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("KinematicViscosity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.KinematicViscosity), Unit.SquareFeetPerSecond, null, "fmKinematicViscosity", null, null, 0d), this, "KinematicViscosity");
 		}
 
 		#endregion
@@ -393,55 +393,55 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
 		{
 			// Pressure is the only field in these lists that uses pounds per square inch rather
 			// than a feet-based unit.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Pressure1", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Pressure), Unit.PoundsPerSquareInch, (Syrofen.Framework.Support.IChoiceValidater)null, "fmPressure1", (string)null, (string)null, (object)0d), this, "Pressure1");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Pressure1", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Pressure), Unit.PoundsPerSquareInch, null, "fmPressure1", null, null, 0d), this, "Pressure1");
 		}
 
 		private IField NewPressure2Field()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Pressure2", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Pressure), Unit.PoundsPerSquareInch, (Syrofen.Framework.Support.IChoiceValidater)null, "fmPressure2", (string)null, (string)null, (object)0d), this, "Pressure2");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Pressure2", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Pressure), Unit.PoundsPerSquareInch, null, "fmPressure2", null, null, 0d), this, "Pressure2");
 		}
 
 		private IField NewElevation1Field()
 		{
 			// Elevation1 goes with Pressure1, and Elevation2 goes with Pressure2.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Elevation1", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmElevation1", (string)null, (string)null, (object)0d), this, "Elevation1");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Elevation1", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation), Unit.Feet, null, "fmElevation1", null, null, 0d), this, "Elevation1");
 		}
 
 		private IField NewElevation2Field()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Elevation2", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmElevation2", (string)null, (string)null, (object)0d), this, "Elevation2");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Elevation2", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Elevation), Unit.Feet, null, "fmElevation2", null, null, 0d), this, "Elevation2");
 		}
 
 		private IField NewLengthField()
 		{
 			// Length is the pipe length in feet, formatted with the general length formatter.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Length", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Length), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmLength", (string)null, (string)null, (object)0d), this, "Length");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Length", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Length), Unit.Feet, null, "fmLength", null, null, 0d), this, "Length");
 		}
 
 		private IField NewRoughnessCoefficientModel()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessCoefficient", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessCoefficient), Unit.UnitlessUnit, (Syrofen.Framework.Support.IChoiceValidater)null, "fmRoughnessCoefficient", (string)null, (string)null, (object)0d), this, "RoughnessCoefficient");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessCoefficient", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessCoefficient), Unit.UnitlessUnit, null, "fmRoughnessCoefficient", null, null, 0d), this, "RoughnessCoefficient");
 		}
 
 		private IField NewRoughnessHeightModel()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessHeight", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessHeight), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "roughness_darcyweisbach", (string)null, (string)null, (object)0d), this, "RoughnessCoefficient");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessHeight", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RoughnessHeight), Unit.Feet, null, "roughness_darcyweisbach", null, null, 0d), this, "RoughnessCoefficient");
 		}
 
 		private IField NewDiameterModel()
 		{
 			// Diameter is entered in feet, so a 12 inch pipe is 1.0.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Diameter", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Diameter), Unit.Feet, (Syrofen.Framework.Support.IChoiceValidater)null, "fmDiameter", (string)null, (string)null, (object)0d), this, "Diameter");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Diameter", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Diameter), Unit.Feet, null, "fmDiameter", null, null, 0d), this, "Diameter");
 		}
 
 		private IField NewDischargeField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Discharge", typeof(System.Double), NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Flow), Unit.CubicFeetPerSecond, (Syrofen.Framework.Support.IChoiceValidater)null, "fmDischarge", (string)null, (string)null, (object)0d), this, "Discharge");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Discharge", typeof(System.Double), NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Flow), Unit.CubicFeetPerSecond, null, "fmDischarge", null, null, 0d), this, "Discharge");
 		}
 
 		private IField NewKinematicViscosityField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("KinematicViscosity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.KinematicViscosity), Unit.SquareFeetPerSecond, (Syrofen.Framework.Support.IChoiceValidater)null, "fmKinematicViscosity", (string)null, (string)null, (object)0d), this, "KinematicViscosity");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("KinematicViscosity", typeof(System.Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.KinematicViscosity), Unit.SquareFeetPerSecond, null, "fmKinematicViscosity", null, null, 0d), this, "KinematicViscosity");
 		}
 
 		#endregion
