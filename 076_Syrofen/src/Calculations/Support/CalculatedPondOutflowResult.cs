@@ -360,7 +360,7 @@ namespace Syrofen.Calculations.Support
 				int result = linkIDs[i];
                 DomainElementType type = (DomainElementType)m_domainDataSet.DomainElementTypeID(result);
                 m_FieldCache.ChangeFieldDomainType(IS_LINK_ACTIVE_ID, type);
-				bool isActive = (bool)((IField)m_FieldCache[IS_LINK_ACTIVE_ID]).GetValue(result);
+				bool isActive = (bool)m_FieldCache[IS_LINK_ACTIVE_ID].GetValue(result);
 				if( !isActive ) {
 					continue;
 				}
@@ -387,7 +387,7 @@ namespace Syrofen.Calculations.Support
 				int id					= linkIDs[j];
 				DomainElementType type	= (DomainElementType)m_domainDataSet.DomainElementTypeID(id);
 				m_FieldCache.ChangeFieldDomainType(IS_LINK_ACTIVE_ID, type);
-				bool isActive			= (bool)((IField)m_FieldCache[IS_LINK_ACTIVE_ID]).GetValue( id );
+				bool isActive			= (bool)m_FieldCache[IS_LINK_ACTIVE_ID].GetValue( id );
 				if( !isActive ) {
 					continue;
 				}

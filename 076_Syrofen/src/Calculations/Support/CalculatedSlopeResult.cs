@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.Support
             {
                 ScenarioID = scenarioID;
                 Syrofen.Domain.IScenario scenario =
-                    (Syrofen.Domain.IScenario)((IModelingElementManager)IDomainDataSet.ScenarioManager).Element(scenarioID);
+                    (Syrofen.Domain.IScenario)IDomainDataSet.ScenarioManager.Element(scenarioID);
                 this.m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                 this.m_intTopAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
                 this.m_intGeomID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
@@ -193,52 +193,52 @@ namespace Syrofen.Calculations.Support
         // ---------------------------
         protected IAlternativeField IsUserDefinedField
         {
-            get { return (IAlternativeField)FieldCache[IS_USER_DEFINED_LENGTH_FLD]; }
+            get { return FieldCache[IS_USER_DEFINED_LENGTH_FLD]; }
         }
 
         protected IAlternativeField UserDefinedLength
         {
-            get { return (IAlternativeField)FieldCache[USER_DEFINED_LENGTH_FLD]; }
+            get { return FieldCache[USER_DEFINED_LENGTH_FLD]; }
         }
 
         protected IAlternativeField ScaledLength
         {
-            get { return (IAlternativeField)FieldCache[SCALED_LENGTH_FLD]; }
+            get { return FieldCache[SCALED_LENGTH_FLD]; }
         }
 
         protected IAlternativeField StartNodeField
         {
-            get { return (IAlternativeField)FieldCache[START_NODE_ID_FLD]; }
+            get { return FieldCache[START_NODE_ID_FLD]; }
         }
 
         protected IAlternativeField StopNodeField
         {
-            get { return (IAlternativeField)FieldCache[STOP_NODE_ID_FLD]; }
+            get { return FieldCache[STOP_NODE_ID_FLD]; }
         }
 
         protected IAlternativeField ChannelTypeField
         {
-            get { return (IAlternativeField)FieldCache[CHANNEL_TYPE_FLD]; }
+            get { return FieldCache[CHANNEL_TYPE_FLD]; }
         }
 
         protected IAlternativeField ChannelDataField
         {
-            get { return (IAlternativeField)FieldCache[CHANNEL_DATA_FLD]; }
+            get { return FieldCache[CHANNEL_DATA_FLD]; }
         }
 
         protected IAlternativeField TrapInvertField
         {
-            get { return (IAlternativeField)FieldCache[TRAP_INVERT_FLD]; }
+            get { return FieldCache[TRAP_INVERT_FLD]; }
         }
 
         protected IAlternativeField GroundElevationField
         {
-            get { return (IAlternativeField)FieldCache[GROUND_ELEVATION_FLD]; }
+            get { return FieldCache[GROUND_ELEVATION_FLD]; }
         }
 
         protected IAlternativeField OutfallInvertField
         {
-            get { return (IAlternativeField)FieldCache[OUTFALL_INVERT_FLD]; }
+            get { return FieldCache[OUTFALL_INVERT_FLD]; }
         }
 
         protected int PhysAltId

@@ -1133,7 +1133,7 @@ namespace Syrofen.Garvivik.Validation
 			bool inCalculation )
 		{
 			// The inlet location is read here but has no effect on the checks below.
-			InletLocation inletLocation = (InletLocation)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
+			InletLocation inletLocation = (InletLocation)catalogInletManager.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
 
 			for (int i = 0; i < inflows.Length; i++)
 			{
@@ -1213,7 +1213,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			// The inlet location is read from the catch basin element manager reached through the
 			// catalog manager's data set.
-			InletLocation inletLocation = (InletLocation)((IModelingElementManager)catalogInletManager).DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
+			InletLocation inletLocation = (InletLocation)catalogInletManager.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField( "InletLocation", "Physical" ).GetValue(catchbasinId);
 			// A depth-to-captured-flow curve is accepted only for an in-sump location. An on-grade
 			// catch basin is reported, and during calculation the run stops here before the curve
 			// points are looked at.
@@ -1239,7 +1239,7 @@ namespace Syrofen.Garvivik.Validation
 			if (depths.Length < 2)
 			{
 				// The catalog label is shown in the notification.
-				IField labelField = ((IModelingElementManager)catalogInletManager).ModelingElementField("Label");
+				IField labelField = catalogInletManager.ModelingElementField("Label");
 				string label = (string)labelField.GetValue(catalogInletID);
 
 				IUserNotification notification = new CalculationUserNotification( 0, 

@@ -425,7 +425,7 @@ namespace Syrofen.Garvivik.Validation
         /// </summary>
         private void ValidateNumberOfBarrelsInOneConduit()
         {
-            switch ((ConduitShapeEnum)NetworkInput.ConduitElementInput().ConduitShape(id))
+            switch (NetworkInput.ConduitElementInput().ConduitShape(id))
             {
                 case ConduitShapeEnum.CircularConduitType:
                 case ConduitShapeEnum.BoxConduitType:

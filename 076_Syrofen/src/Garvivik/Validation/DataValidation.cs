@@ -121,7 +121,7 @@ namespace Syrofen.Garvivik.Validation
         {
             // The builder gets no notification manager, formatter map or owner window, so it
             // cannot report to the user or format numbers through this path.
-            return new global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder(networkInput, inputData, (IUserNotificationManager)null, (IDictionary)null, (object)null);
+            return new global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder(networkInput, inputData, null, null, null);
         }
         protected override int NumberOfPressurePipes
         {

@@ -915,7 +915,7 @@ namespace Syrofen.Garvivik.Validation
 						ProgressIndicator.AddTask(TextManager.Current["hmv.info.DataValidationValidateCatchmentsWithEllipsis"]);
 						ProgressIndicator.IncrementTask();
 						ProgressIndicator.BeginTask(1);
-						catchmentCalculator.Validate((ModelingElementCollection)null, UserNotifications, new object[] { NumericFormatterMap });
+						catchmentCalculator.Validate(null, UserNotifications, new object[] { NumericFormatterMap });
 						ProgressIndicator.IncrementStep();
 						ProgressIndicator.EndTask();
 					}
@@ -1064,7 +1064,7 @@ namespace Syrofen.Garvivik.Validation
 			// The same-direction table comes from the parser built above. When parsing was skipped
 			// because errors already existed, newNetworkParser is still null when it is passed
 			// here.
-			linkIdParserUISameDirectionTable = (Hashtable)((COMNetworkParserInfo.GetParserDirectionSameAsUI(newNetworkParser)));
+			linkIdParserUISameDirectionTable = (COMNetworkParserInfo.GetParserDirectionSameAsUI(newNetworkParser));
 		}
 
 		protected abstract global::Syrofen.Calculations.Dynamic.InputCreator.NetworkBuilder NewNetworkBuilder(DomainNetworkElementInput networkInput, InputData inputData);

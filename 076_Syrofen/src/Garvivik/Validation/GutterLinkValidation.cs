@@ -729,7 +729,7 @@ namespace Syrofen.Garvivik.Validation
 			// caller's list. No cross-section check runs in between.
 			try
 			{
-				(this.UserNotifications as IList).Clear();
+				this.UserNotifications.Clear();
 				gutterEle = null;
 				id = gutterId;
 			}

@@ -295,7 +295,7 @@ namespace Syrofen.Garvivik.Validation
             HmIDCollection manholeIds = domainDataSet.DomainElementManager( 1/*DomainElementType*/).ElementIDs();
             for ( int i = 0; i < manholeIds.Count; i++)
             {
-                int manholeID = (int)manholeIds[i];
+                int manholeID = manholeIds[i];
                 // The cast assumes every manhole id has a boolean entry in the dictionary; a
                 // missing or null entry would throw here.
                 if ( (bool)applyRTKValues[manholeID] )

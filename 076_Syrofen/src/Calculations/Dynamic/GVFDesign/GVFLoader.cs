@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.Dynamic.GVFDesign
             Syrofen.Support.Support.HmIDCollection pipeIdList = m_networkInput.DomainDataSet.ConduitElementManager.ElementIDs();
             for (int i = 0; i < pipeIdList.Count; i++)
             {
-                int pipeID = (int)pipeIdList[i];
+                int pipeID = pipeIdList[i];
                 // Conduits that are not active in the topology are left out, so the pipe list can
                 // be shorter than the ID list.
                 if (!m_networkInput.BaseLinkInput().HMIActiveTopologyIsActive(pipeID))
@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.Dynamic.GVFDesign
             Syrofen.Support.Support.HmIDCollection nodeIDList = m_networkInput.DomainDataSet.ManholeElementManager.ElementIDs();
             for (int i = 0; i < nodeIDList.Count; i++)
             {
-                int nodeID = (int)nodeIDList[i];
+                int nodeID = nodeIDList[i];
                 if (!m_networkInput.BaseNodeInput().HMIActiveTopologyIsActive(nodeIDList[i]))
                     continue;
 
@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.Dynamic.GVFDesign
             Syrofen.Support.Support.HmIDCollection nodeIDList = m_networkInput.DomainDataSet.OutfallElementManager.ElementIDs();
             for (int i = 0; i < nodeIDList.Count; i++)
             {
-                int nodeID = (int)nodeIDList[i];
+                int nodeID = nodeIDList[i];
                 if (!m_networkInput.BaseNodeInput().HMIActiveTopologyIsActive(nodeIDList[i]))
                     continue;
                 GVFBoundary boundary = new GVFBoundary();

@@ -139,13 +139,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
         private void GetCalculationSettingData()
         {
-            int calcOptionsId = ((IModelingElement)this.FileCreator.CalcOptions).Id;
+            int calcOptionsId = this.FileCreator.CalcOptions.Id;
             CalculationOptionValidation calcOptionsValidation = new CalculationOptionValidation(
                 ScenarioId, this.FileCreator.CalcOptions, this.FileCreator.UserNotifications,
                 this.FileCreator.NumericFormatterMap, true);
             // Every value is first checked by calcOptionsValidation, which adds its messages to
             // the list. The checked value is still kept, except where it is clamped below.
-            calculationTerminateTime = SimulationDurationLibrary.GetSimulationDuration(((IModelingElement)this.FileCreator.CalcOptions).Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager(this.InputData.CalcOptionEngineName), calcOptionsId);
+            calculationTerminateTime = SimulationDurationLibrary.GetSimulationDuration(this.FileCreator.CalcOptions.Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager(this.InputData.CalcOptionEngineName), calcOptionsId);
             calcOptionsValidation.ValidateTerminateTime(calculationTerminateTime, this.FileCreator.UserNotificationList);
 
             IField timeStepField = this.FileCreator.CalcOptions.CalculationOptionsField("CivilStormDynamicEngine_CalcTimeStep");
@@ -153,8 +153,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             calculationTimeStep = (double)timeStepField.GetValue(calcOptionsId);
             calcOptionsValidation.ValidateCalculationTimeStep(calculationTimeStep, this.FileCreator.UserNotificationList);
 
-            INumericalEngineType engineType = ((IModelingElement)this.FileCreator.CalcOptions).Manager.DomainDataSet.DomainDataSetType().NumericalEngineType(DynamicDomainHelper.GetCalcOptionEngineName(this.InputData.DomainDataSet));
-            if (((IModelingElement)this.FileCreator.CalcOptions).Manager.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.CalculationOptions).ModelingElementFieldTypeExists("FloodwaveOptionsType_NRIterations", ((IElementType)engineType).Id))
+            INumericalEngineType engineType = this.FileCreator.CalcOptions.Manager.DomainDataSet.DomainDataSetType().NumericalEngineType(DynamicDomainHelper.GetCalcOptionEngineName(this.InputData.DomainDataSet));
+            if (this.FileCreator.CalcOptions.Manager.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.CalculationOptions).ModelingElementFieldTypeExists("FloodwaveOptionsType_NRIterations", engineType.Id))
             {
                 IField maxIterationsField = this.FileCreator.CalcOptions.CalculationOptionsField("FloodwaveOptionsType_NRIterations");
                 maxIterations = (int)maxIterationsField.GetValue(calcOptionsId);
@@ -259,7 +259,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 // access and then cached.
                 if (pressureFrictionMethod == -1)
                 {
-                    int calcOptionsId = ((IModelingElement)this.FileCreator.CalcOptions).Id;
+                    int calcOptionsId = this.FileCreator.CalcOptions.Id;
                     pressureFrictionMethod = (int)FileCreator.CalcOptions.CalculationOptionsField("PressureFrictionMethod").GetValue(calcOptionsId);
                 }
 

@@ -126,8 +126,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             positions = new double[numOfPairs];
             elevations = new double[numOfPairs];
 
-            IField stationLis = (IField)channelPosiElevLists.Field("IrregularChannelCollection_Station");
-            IField elevationLis = (IField)channelPosiElevLists.Field("IrregularChannelCollection_Elevation");
+            IField stationLis = channelPosiElevLists.Field("IrregularChannelCollection_Station");
+            IField elevationLis = channelPosiElevLists.Field("IrregularChannelCollection_Elevation");
 
 			((IUnitizedField)stationLis).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
             ((IUnitizedField)elevationLis).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;

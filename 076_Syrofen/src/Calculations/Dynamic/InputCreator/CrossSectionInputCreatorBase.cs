@@ -1514,7 +1514,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					// The rise is written in both the span and rise columns.
 					WriteDoubleLine(" {0, 7:G}", rise);
@@ -1531,8 +1531,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					WriteDouble(" {0, 7:G}", invert);
 					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					span = (double)spanCollectionField.GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					
@@ -1550,8 +1550,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					IUnitizedField powerExponentField = classSizeCollection.Field("ClassSizeCollection_PowerExponenet") as IUnitizedField;
-					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					span = (double)spanCollectionField.GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", powerExponentField.GetDoubleValue(rowIndex));
@@ -1571,8 +1571,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					WriteDouble(" {0, 7:G}", invert);
 					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					span = (double)spanCollectionField.GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 
 					// A three-sided section is written as a trapezoid whose bottom width is the
 					// span and whose side slopes are zero.
@@ -1594,7 +1594,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1610,7 +1610,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					WriteDouble(" {0, 7:G}", invert);
 					IField diameterCollectionField = classSizeCollection.Field("ClassSizeCollection_InsideDiameter");
 					((IUnitizedField)diameterCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					double diameter = (double)((IField)diameterCollectionField).GetValue(rowIndex);
+					double diameter = (double)diameterCollectionField.GetValue(rowIndex);
 					WriteDoubleLine(" {0, 7:G}", diameter);
 					break;
 				#endregion
@@ -1625,8 +1625,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					span = (double)spanCollectionField.GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1642,8 +1642,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					WriteDouble(" {0, 7:G}", invert);
 					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					span = (double)spanCollectionField.GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1660,8 +1660,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
-					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
+					span = (double)spanCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1677,8 +1677,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					WriteDouble(" {0, 7:G}", invert);
 					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					span = (double)spanCollectionField.GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					
@@ -1697,8 +1697,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					WriteDouble(" {0, 7:G}", invert);
 					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					span = (double)((IField)spanCollectionField).GetValue(rowIndex);
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					span = (double)spanCollectionField.GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", span);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1712,7 +1712,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1726,7 +1726,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1740,7 +1740,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1754,7 +1754,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1768,7 +1768,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					}
 					WriteDouble(" {0, 7:G}", invert);
 					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-					rise = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					rise = (double)riseCollectionField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", rise);
 					WriteDoubleLine(" {0, 7:G}", rise);
 					break;
@@ -1788,13 +1788,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					IField trapezoidRightSideSlopeField= classSizeCollection.Field("ClassSizeCollection_RightSideSlope");
 					((IUnitizedField)trapezoidRightSideSlopeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					
-					double trapezoidBottomWidth = (double)(((IField)trapezoidBottomWidthField).GetValue(rowIndex));
-					double trapezoidLeftSideSlope = (double)(((IField)trapezoidLeftSideSlopeField).GetValue(rowIndex));
-					double trapezoidRightSideSlope = (double)(((IField)trapezoidRightSideSlopeField).GetValue(rowIndex));
+					double trapezoidBottomWidth = (double)trapezoidBottomWidthField.GetValue(rowIndex);
+					double trapezoidLeftSideSlope = (double)trapezoidLeftSideSlopeField.GetValue(rowIndex);
+					double trapezoidRightSideSlope = (double)trapezoidRightSideSlopeField.GetValue(rowIndex);
 					WriteDouble(" {0, 7:G}", trapezoidBottomWidth);
 					WriteDouble(" {0, 7:G}", trapezoidLeftSideSlope);
 					WriteDouble(" {0, 7:G}", trapezoidRightSideSlope);
-					double rise1 = (double)((IField)riseCollectionField).GetValue(rowIndex);
+					double rise1 = (double)riseCollectionField.GetValue(rowIndex);
 
 					WriteDoubleLine(" {0, 7:G}", rise1);
 

@@ -79,8 +79,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					int linkBranchNumber			= NetworkParser.GetBranchNumberOfPipe( conduitId );
 
 					int outletStructureId			= (int)outletStructureEnumerator.Value;
-					int outletStructureTypeId		= ( (DomainDataSetBase)NetworkInput.DomainDataSet ).DomainElementTypeID( outletStructureId );
-					int upstreamPondId				= (int)( (DomainDataSetBase)NetworkInput.DomainDataSet ).DomainElementManager( outletStructureTypeId ).DomainElementField( "Physical_UpstreamPondID", "Physical" ).GetValue( outletStructureId );
+					int outletStructureTypeId		= NetworkInput.DomainDataSet.DomainElementTypeID( outletStructureId );
+					int upstreamPondId				= (int)NetworkInput.DomainDataSet.DomainElementManager( outletStructureTypeId ).DomainElementField( "Physical_UpstreamPondID", "Physical" ).GetValue( outletStructureId );
 
 					int startBranchNumber			= NetworkParser.GetBranchNumberOfNode( upstreamPondId );
 					// The row starts at the pond node's upstream section.
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					string eqtFileName				= GetEqtFileName( outletStructureId );
 
-					ReferenceField pondCompositeOutletStructureIDField = new ReferenceField( ( (DomainDataSetBase)NetworkInput.DomainDataSet ).FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", "Physical", "PondOutletStructure") as IEditField );
+					ReferenceField pondCompositeOutletStructureIDField = new ReferenceField( NetworkInput.DomainDataSet.FieldManager.DomainElementField( "PondCompositeOutletType_CompositeOutletStrucuteID", "Physical", "PondOutletStructure") as IEditField );
 
 					int pondOutletStructureID		= (int)pondCompositeOutletStructureIDField.GetValue( outletStructureId );
 
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					
 					try
 					{
-						sucess							= ( (IStormSewerCalculator)this.FileCreator.DrainageMasterCalculator.CulvertCalculator ).Calculate( (ModelingElementCollection)null,
+						sucess							= this.FileCreator.DrainageMasterCalculator.CulvertCalculator.Calculate( null,
 							this.FileCreator.UserNotifications, conduit, conduitStartNodeId, conduitStopNodeId, index+1);
 					}
 					catch ( EngineWarningsException )
@@ -438,7 +438,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				if ( hasOvertoppingWeirField == null )
 				{
-					IDomainElementManager elemMgr	= ( (DomainDataSetBase) NetworkInput.DomainDataSet ).DomainElementManager( (int) DomainElementType.ConduitElementManager );
+					IDomainElementManager elemMgr	= NetworkInput.DomainDataSet.DomainElementManager( (int) DomainElementType.ConduitElementManager );
 					hasOvertoppingWeirField = elemMgr.DomainElementField( "Physical_HasOvertoppingWeir", "Physical" );
 				}
 

@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			string currentNumericalEngine	= nume.GetActiveNumericalEngine(scenarioId).NumericalEngineTypeName;
 
 			Syrofen.Support.Support.FieldCollection fieldCollection = new Syrofen.Support.Support.FieldCollection(); 
-			fieldCollection.Add((Syrofen.Support.Support.IField)domainfield);
+			fieldCollection.Add(domainfield);
 			// The filter keeps the field only if it applies to the active numerical engine, so a
 			// count of exactly one means available.
 			fieldCollection	= Syrofen.Domain.FieldLibrary.FilterFieldsByNumericalEngineType(fieldCollection, currentNumericalEngine);

@@ -582,7 +582,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// retrieve the irregular Gutter field...
 					if (isCatalog)
 					{
-						int gtrCatalogId = ((ModelingElementBase)catalogGutter).Id;
+						int gtrCatalogId = catalogGutter.Id;
 
 						irregularCrossSectionField = this.NetworkInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter).SupportElementField("IrregularGutterCrossSection");
 						irregularCrossSectionFieldListMgr = (ICollectionFieldListManager)irregularCrossSectionField.GetValue(gtrCatalogId);
@@ -594,7 +594,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 							irregularCrossSectionField = this.NetworkInput.DomainDataSet.FieldManager.DomainElementField
 								("IrregularGutterCrossSection", "Physical", DomainElementType.CatchBasinElementManager.ToString());
 
-							irregularCrossSectionFieldListMgr = (ICollectionFieldListManager)irregularCrossSectionField.GetValue(((ModelingElementBase)catchBasinElement).Id);
+							irregularCrossSectionFieldListMgr = (ICollectionFieldListManager)irregularCrossSectionField.GetValue(catchBasinElement.Id);
 						}
 						else
 						{
@@ -609,7 +609,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 					int elemId = 0;
 					if (isEmbedded)
-						elemId = ((ModelingElementBase)catchBasinElement).Id;					// if catch basin get CB id
+						elemId = catchBasinElement.Id;					// if catch basin get CB id
 					else
 						elemId = gutterId;														// if catalog / compositive gutter.. get that.
 

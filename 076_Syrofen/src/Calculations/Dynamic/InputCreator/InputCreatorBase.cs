@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             // Casts the element type ID and goes through the enum overload, which in turn uses the
             // int overload.
-            return GetAlternativeField(fieldName, (AlternativeType)alternativeType, (DomainElementType)elementTypeId);
+            return GetAlternativeField(fieldName, alternativeType, (DomainElementType)elementTypeId);
 
         }
 

@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     rise = (double)(riseField2.GetValue(classSizeCollectionId));
                     // This equals 2*sqrt(span*rise*n/pi). Span 1000 by rise 500 gives about 797.9
                     // mm for one barrel, and about 1128.4 mm for two.
-                    diameter = 2.0 * Math.Sqrt(((span * rise) / Math.PI)) * Math.Sqrt((double)(numOfBarrels));
+                    diameter = 2.0 * Math.Sqrt(((span * rise) / Math.PI)) * Math.Sqrt(numOfBarrels);
                     break;
                 case CatalogConduitShapeEnum.Channel:
                     IField spanField1 = classSizeCollectionManager.Field("ClassSizeCollection_Span");
@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     ((IUnitizedField)riseField1).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanField1.GetValue(classSizeCollectionId));
                     rise = (double)(riseField1.GetValue(classSizeCollectionId));
-                    diameter = 2.0 * Math.Sqrt(((span * rise) / Math.PI)) * Math.Sqrt((double)(numOfBarrels));
+                    diameter = 2.0 * Math.Sqrt(((span * rise) / Math.PI)) * Math.Sqrt(numOfBarrels);
                     break;
                 case CatalogConduitShapeEnum.HorizontalEllipse:
                     IField riseField6 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
@@ -153,7 +153,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     ((IUnitizedField)riseField9).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanField5.GetValue(classSizeCollectionId));
                     rise = (double)(riseField9.GetValue(classSizeCollectionId));
-                    diameter = 2.0 * Math.Sqrt(((0.8 * span * rise) / Math.PI)) * Math.Sqrt((double)(numOfBarrels));
+                    diameter = 2.0 * Math.Sqrt(((0.8 * span * rise) / Math.PI)) * Math.Sqrt(numOfBarrels);
                     break;
                 case CatalogConduitShapeEnum.TReinforcedConcretePipeArch:
                     diameter = 0.0;
@@ -269,7 +269,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     // Trapezoid area is (b + h*(m1+m2)/2)*h. For b=1000, h=500, m1=2 and m2=1,
                     // this gives 875000 and a diameter of about 1055.5 mm per barrel.
                     double area_trap = (bottomWidth + height * (slope1 + slope2) / 2.0) * height;
-                    diameter = 2.0 * Math.Sqrt(area_trap / Math.PI) * Math.Sqrt((double)numOfBarrels);
+                    diameter = 2.0 * Math.Sqrt(area_trap / Math.PI) * Math.Sqrt(numOfBarrels);
                     break;
                 case CatalogConduitShapeEnum.Triangular:
                     IField spanFieldTri = classSizeCollectionManager.Field("ClassSizeCollection_Span");
@@ -280,7 +280,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     rise = (double)(riseFieldTri.GetValue(classSizeCollectionId));
                     // Triangle area is span*rise/2. Span 1000 by rise 500 gives 250000 and a
                     // diameter of about 564.2 mm per barrel.
-                    diameter = 2.0 * Math.Sqrt(span * rise / 2.0 / Math.PI) * Math.Sqrt((double)(numOfBarrels));
+                    diameter = 2.0 * Math.Sqrt(span * rise / 2.0 / Math.PI) * Math.Sqrt(numOfBarrels);
                     break;
                 case CatalogConduitShapeEnum.IrregularClosedSection:
                     // Irregular closed sections return straight away and skip the shared rise/span

@@ -555,14 +555,14 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		/// </summary>
 		public double GetGlobalMinimumTractiveStress()
 		{
-			IScenario scenario = ((IModelingElementManager)this.DomainDataSet.ScenarioManager).Element(this.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
+			IScenario scenario = this.DomainDataSet.ScenarioManager.Element(this.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
 			int calculationOptionsId = scenario.CalculationOptionsID("IxsalioProductEngine");
 			ICalculationOptionsManager calculationOptionsManager = this.DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
 			IUnitizedField unitizedField = (IUnitizedField)calculationOptionsManager.CalculationOptionsField("GVFPressureEngine_GlobalMinimumTractiveStress");
 			// The working unit must be set before GetValue, because the value is returned in that
 			// unit.
 			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-			return (double)((IField)unitizedField).GetValue(calculationOptionsId);
+			return (double)unitizedField.GetValue(calculationOptionsId);
 		}
 		public bool GetConduitHasLocalTractiveStress(int conduitId)
 		{

@@ -447,15 +447,15 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 // Rows are read by their index keys 0 to 4 and mapped in order to the P, Q, R, S
                 // and T values, so the row order in the calculation options decides which grating
                 // type gets which parameter.
-                double p = (double)gratingParameterUKGratingParameterFieldValues[(object)0];
+                double p = (double)gratingParameterUKGratingParameterFieldValues[0];
                 calcOptions.GratingTypePValue = p;
-                p = (double)gratingParameterUKGratingParameterFieldValues[(object)1];
+                p = (double)gratingParameterUKGratingParameterFieldValues[1];
                 calcOptions.GratingTypeQValue = p;
-                p = (double)gratingParameterUKGratingParameterFieldValues[(object)2];
+                p = (double)gratingParameterUKGratingParameterFieldValues[2];
                 calcOptions.GratingTypeRValue = p;
-                p = (double)gratingParameterUKGratingParameterFieldValues[(object)3];
+                p = (double)gratingParameterUKGratingParameterFieldValues[3];
                 calcOptions.GratingTypeSValue = p;
-                p = (double)gratingParameterUKGratingParameterFieldValues[(object)4];
+                p = (double)gratingParameterUKGratingParameterFieldValues[4];
                 calcOptions.GratingTypeTValue = p;
             }
             

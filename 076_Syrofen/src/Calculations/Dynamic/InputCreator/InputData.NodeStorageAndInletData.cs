@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     return true;
 
                 case VolumeTypeEnum.Tabular:
-                    Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics.OutletStructures.HeadwaterTailwaterRangeLibrary.GetHeadwaterRange((IDomainDataSet)networkinput.DomainDataSet, pondNodeId, out bottomElevation, out topElevation);
+                    Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics.OutletStructures.HeadwaterTailwaterRangeLibrary.GetHeadwaterRange(networkinput.DomainDataSet, pondNodeId, out bottomElevation, out topElevation);
                     return true;
 
                 default:

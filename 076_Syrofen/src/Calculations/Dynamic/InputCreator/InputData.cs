@@ -58,11 +58,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         HmIDCollection pondIDs = null;
         bool m_isRunningCalculation = true;
 
-        GrateFlowOption m_GrateFlowOption = (GrateFlowOption)0;
+        GrateFlowOption m_GrateFlowOption = 0;
         bool m_IsGrateFlowOptionSet = false;
-        CombinationCalculationOption m_CombInletGradeOption = (CombinationCalculationOption)0;
+        CombinationCalculationOption m_CombInletGradeOption = 0;
         bool m_IsCombInletGradeOptionSet = false;
-        CombinationCalculationOption m_CombInletSagOption = (CombinationCalculationOption)0;
+        CombinationCalculationOption m_CombInletSagOption = 0;
         bool m_IsCombInletSagOptionSet = false;
         bool m_NeglectGutterCrossSlopeForSideFlow = false;
         bool m_IsNeglectGutterCrossSlopeForSideFlowSet = false;

@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			// This type field is read directly rather than through Field, so no working unit is
 			// set on it.
-			IField field = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.SupportElementField("CsControlStructure", 9);
+			IField field = NetworkInput.DomainDataSet.FieldManager.SupportElementField("CsControlStructure", 9);
 			CsControlStructureEnum csType = (CsControlStructureEnum)field.GetValue(controlStrucId);
 			switch( csType )
 			{
@@ -191,7 +191,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 		private IField Field(string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
 		{
-			IField field = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.SupportElementField(fieldName, 9);
+			IField field = NetworkInput.DomainDataSet.FieldManager.SupportElementField(fieldName, 9);
 
 			// Setting the working unit changes the shared field object, so the unit stays in
 			// effect for later reads of that field.

@@ -252,7 +252,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 bool flapGate = NetworkInput.ConduitElementInput().Physical_HasFlapGate(conduitId);
                 if (flapGate)
                 {
-                    IField isFlap = ((DomainDataSetBase)this.SupportInput.DomainDataSet).FieldManager.
+                    IField isFlap = this.SupportInput.DomainDataSet.FieldManager.
                         SupportElementField("ControlStructureElement_CsHasFlapGate",
                         (int)SupportElementType.ControlStructureElementElementManager);
 

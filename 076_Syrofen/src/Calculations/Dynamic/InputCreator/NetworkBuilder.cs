@@ -161,13 +161,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// The first ring of the pond polygon gives its position: the plain average of its
 				// vertices. For example, (0,0), (4,0) and (4,2) give (2.67, 0.67). An empty ring
 				// would give NaN.
-				Syrofen.Support.Support.GeometryPoint[][] geometryArray = ((Syrofen.Support.Support.GeometryPoint[][])(pond.Geometry));
+				Syrofen.Support.Support.GeometryPoint[][] geometryArray = pond.Geometry;
 				Syrofen.Support.Support.GeometryPoint[] pondGeomPoints = geometryArray[0];
 				double sumx = 0.0;
 				double sumy = 0.0;
 				for (int index = 0; index < pondGeomPoints.Length; index++)
 				{
-					Syrofen.Support.Support.GeometryPoint singlePoint = (Syrofen.Support.Support.GeometryPoint)(pondGeomPoints[index]);
+					Syrofen.Support.Support.GeometryPoint singlePoint = pondGeomPoints[index];
 					sumx += singlePoint.X;
 					sumy += singlePoint.Y;
 				}
@@ -292,7 +292,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					case HeadwallNetworkBoundaryType.ParabolicHeadwater:
 						if (networkinput.BaseNodeInput().HMIActiveTopologyIsActive(customCurveHeadwallIds[i]))
 						{
-							IField hasCrossSectionField = ((DomainDataSetBase)networkinput.DomainDataSet).
+							IField hasCrossSectionField = networkinput.DomainDataSet.
 										DomainElementManager((int)DomainElementType.Headwall).DomainElementField(
 											"Physical_HeadwallHasCrossSection", "Physical");
 							Boolean hasCrossSection = (Boolean)hasCrossSectionField.GetValue(customCurveHeadwallIds[i]);
@@ -919,11 +919,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						}
 						// Hashtable.Add throws on a duplicate key, so one link shared by two pumps
 						// here would end the build with an ArgumentException.
-						LinksVirtualOrChangedToVirtualMap.Add(pumpUpstreamLinkId, (Int32)1);
-						LinksVirtualOrChangedToVirtualMap.Add(pumpDownstreamLinkId, (Int32)1);
+						LinksVirtualOrChangedToVirtualMap.Add(pumpUpstreamLinkId, 1);
+						LinksVirtualOrChangedToVirtualMap.Add(pumpDownstreamLinkId, 1);
 					}
 					else if (isPumpDownstreamLinkVirtual)
-						LinksVirtualOrChangedToVirtualMap.Add(pumpUpstreamLinkId, (Int32)1);
+						LinksVirtualOrChangedToVirtualMap.Add(pumpUpstreamLinkId, 1);
 				}
 			}
 			return true;
@@ -942,7 +942,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 		public void CreatePumpUpstreamLinkNotVirtualUserNotification(int linkId)
 		{
-			int domainElementTypeId = ((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(linkId);
+			int domainElementTypeId = NetworkInput.DomainDataSet.DomainElementTypeID(linkId);
 			String message;
 			if (domainElementTypeId == (Int32)DomainElementType.ChannelElementManager)
 				message = Syrofen.Support.User.MessageKeys.PumpUpstreamChannelLinkIsNotVirtual.ToString();

@@ -520,7 +520,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 			// The check covers the ids and all value arrays at once, before allocating; a negative
 			// count or a section running past the end throws EndOfStreamException. The
 			// multiplication is done in long to avoid int overflow.
-			CheckValuesFit (position, (long)count * (1L + numberOfValuesInArray), 4);
+			CheckValuesFit (position, count * (1L + numberOfValuesInArray), 4);
 
 			HmIDToObjectHashtable results = new HmIDToObjectHashtable(count);
 

@@ -77,7 +77,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
           double topElevation;
           // The flag is read through a generic field lookup and cast straight to bool. A value
           // that is not a boxed bool makes this cast throw.
-          IField field = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_SetTopToGroundElevation", 4, 15);
+          IField field = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_SetTopToGroundElevation", 4, 15);
           bool set_top_to_ground = (bool)field.GetValue(this.id);
           // When the flag is set, the chamber's own top elevation is ignored and the ground is
           // used instead. Top minus ground is then zero, so the above-ground warning cannot fire.

@@ -58,9 +58,9 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
     /// </summary>
     private void InitializeManagers(IxsalioDomainNetworkElementInput networkinput)
     {
-      jcMan = ((IxsalioDomainDataSet)((DomainNetworkElementInput)networkinput).DomainDataSet).JunctionChamberElementManager;
-      ppMan = ((IxsalioDomainDataSet)((DomainNetworkElementInput)networkinput).DomainDataSet).PressurePipeElementManager;
-      pjMan = ((IxsalioDomainDataSet)((DomainNetworkElementInput)networkinput).DomainDataSet).PressureJunctionElementManager;
+      jcMan = ((IxsalioDomainDataSet)networkinput.DomainDataSet).JunctionChamberElementManager;
+      ppMan = ((IxsalioDomainDataSet)networkinput.DomainDataSet).PressurePipeElementManager;
+      pjMan = ((IxsalioDomainDataSet)networkinput.DomainDataSet).PressureJunctionElementManager;
     }
 
 

@@ -76,7 +76,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         get
         {
           if (manholeMan == null)
-            manholeMan = (IxsalioManholeElementManager)((DomainNetworkElementInput)(IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.ManholeElementManager;
+            manholeMan = (IxsalioManholeElementManager)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.ManholeElementManager;
           return manholeMan;
         }
       }

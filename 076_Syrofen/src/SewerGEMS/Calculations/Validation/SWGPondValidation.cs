@@ -66,7 +66,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         {
           if (sanitaryFlowField == null)
           {
-            PondElementManager pondMan = ((DomainNetworkElementInput)(IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.PondElementManager;
+            PondElementManager pondMan = ((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.PondElementManager;
             sanitaryFlowField = pondMan.DomainElementField("SanitaryLoads", "SanitaryLoading");
           }
           return sanitaryFlowField;

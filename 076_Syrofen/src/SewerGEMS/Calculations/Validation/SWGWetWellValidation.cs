@@ -74,7 +74,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
       get
       {
         if (wetWellMan == null)
-          wetWellMan = (IxsalioWetWellElementManager)((DomainNetworkElementInput)(IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.WetWellElementManager;
+          wetWellMan = (IxsalioWetWellElementManager)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.WetWellElementManager;
         return wetWellMan;
       }
     }

@@ -127,10 +127,10 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 			HmIDCollection.IHmIDCollectionEnumerator patternElementTypeIDEnumerator = myDataSet.DomainDataSetType().AlternativeType("SanitaryLoading").FieldType("SanitaryLoads").SupportedDomainElementTypeIDs().GetEnumerator();
 			while (patternElementTypeIDEnumerator.MoveNext())			
 			{
-				int supportElmTypeId = (int)patternElementTypeIDEnumerator.Current;
+				int supportElmTypeId = patternElementTypeIDEnumerator.Current;
 				IField patternField = myDataSet.DomainElementManager(supportElmTypeId).DomainElementField("SanitaryLoads", "SanitaryLoading");
 
-				HmIDCollection.IHmIDCollectionEnumerator supportElmIDEnumerator = ((IModelingElementManager)myDataSet.DomainElementManager(supportElmTypeId)).ElementIDs().GetEnumerator();
+				HmIDCollection.IHmIDCollectionEnumerator supportElmIDEnumerator = myDataSet.DomainElementManager(supportElmTypeId).ElementIDs().GetEnumerator();
 				while(supportElmIDEnumerator.MoveNext())
 				{
 					ICollectionFieldListManager fieldListManager = (ICollectionFieldListManager)patternField.GetValue(supportElmIDEnumerator.Current);
@@ -287,7 +287,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 			// Reads the unit loads in the working unit used by the dynamic engine, so the negative
 			// check and the reported value share that unit.
 			IField unitLoadField = unitLoadsElementManager.UnitSanitaryLoad_UnitLoad;
-			((IUnitizedField)unitLoadField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
+			((IUnitizedField)unitLoadField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
 			IField nameField = unitLoadsElementManager.ModelingElementField("Label");
 
 			HmIDCollection unitLoadIds = unitLoadsElementManager.ElementIDs();

@@ -51,7 +51,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		public Double GetInfiltrationRatePerLoadingUnit(int conduitId)
 		{
 			IField infiltrationRatePerLoadingUnitField = ixsalioConduitMan.InfiltrationRatePerLoadingUnitField;
-			((IUnitizedField)infiltrationRatePerLoadingUnitField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
+			((IUnitizedField)infiltrationRatePerLoadingUnitField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
 			return (double)infiltrationRatePerLoadingUnitField.GetValue(conduitId);
 		}
 
@@ -89,8 +89,8 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			IField infHydTimeField = fieldListMan.Field("infHydrographCurve_infHydTime");
 			IField infHydFlowField = fieldListMan.Field("infHydrographCurve_infHydFlow");
 
-			((IUnitizedField)infHydTimeField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Minutes;
-			((IUnitizedField)infHydFlowField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
+			((IUnitizedField)infHydTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+			((IUnitizedField)infHydFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
 
 			IDictionary infiltrationHydrographTimes = infHydTimeField.GetValues();
 			IDictionary infiltrationHydrographFlows = infHydFlowField.GetValues();
@@ -277,7 +277,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					// returns flows in that unit.
 					dryLoad_InfiltrationFlowField = ixsalioConduitMan.DomainElementField("InfiltrationAndInflow_InfiltrationFlow", 
 						"InfiltrationAndInflow");
-					((IUnitizedField)dryLoad_InfiltrationFlowField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
+					((IUnitizedField)dryLoad_InfiltrationFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
 				}
 				return dryLoad_InfiltrationFlowField;
 			}

@@ -574,15 +574,15 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
                     // An outlet node with no section of its own borrows one from the channel's far
                     // end. The channel's topology start and stop tells which end is the far one.
-                    if (((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementTypeID(nodeId) == ((Int32)DomainElementType.OutletNode))
+                    if (this.NetworkInput.DomainDataSet.DomainElementTypeID(nodeId) == ((Int32)DomainElementType.OutletNode))
                     {
-                        IDomainElementManager outletManager = ((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementManager((Int32)DomainElementType.OutletNode);
+                        IDomainElementManager outletManager = this.NetworkInput.DomainDataSet.DomainElementManager((Int32)DomainElementType.OutletNode);
                         IField hasXSField = outletManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
                         Boolean hasXS = (Boolean)hasXSField.GetValue(nodeId);
 
                         if (hasXS == false)
                         {
-                            IDomainElementManager channelManager = ((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementManager((Int32)DomainElementType.ChannelElementManager);
+                            IDomainElementManager channelManager = this.NetworkInput.DomainDataSet.DomainElementManager((Int32)DomainElementType.ChannelElementManager);
                             IField startNodeField = channelManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
                             Int32 startNodeId = (Int32)startNodeField.GetValue(nextLinkId);
                             IField stopNodeField = channelManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
@@ -615,15 +615,15 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
                 // This mirrors the type-pass logic above, so the data written matches the types
                 // already returned.
-                if (((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementTypeID(nodeId) == ((Int32)DomainElementType.OutletNode))
+                if (this.NetworkInput.DomainDataSet.DomainElementTypeID(nodeId) == ((Int32)DomainElementType.OutletNode))
                 {
-                    IDomainElementManager outletManager = ((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementManager((Int32)DomainElementType.OutletNode);
+                    IDomainElementManager outletManager = this.NetworkInput.DomainDataSet.DomainElementManager((Int32)DomainElementType.OutletNode);
                     IField hasXSField = outletManager.DomainElementField("Physical_HeadwallHasCrossSection", "Physical");
                     Boolean hasXS = (Boolean)hasXSField.GetValue(nodeId);
 
                     if (hasXS == false)
                     {
-                        IDomainElementManager channelManager = ((DomainDataSetBase)this.NetworkInput.DomainDataSet).DomainElementManager((Int32)DomainElementType.ChannelElementManager);
+                        IDomainElementManager channelManager = this.NetworkInput.DomainDataSet.DomainElementManager((Int32)DomainElementType.ChannelElementManager);
                         IField startNodeField = channelManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
                         Int32 startNodeId = (Int32)startNodeField.GetValue(nextLinkId);
                         IField stopNodeField = channelManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");

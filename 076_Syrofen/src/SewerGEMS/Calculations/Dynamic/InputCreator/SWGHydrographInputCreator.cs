@@ -169,7 +169,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				int nodeId = br.GetNodeID(i);
 				bool hasRunoffInflow = false;
 
-				if(((IPpkStormSewerOutputReader)FileCreator.DrainageMasterCalculator.CatchmentCalculator.CatchmentOutputReader).HasResults(nodeId, ScenarioId))
+				if(FileCreator.DrainageMasterCalculator.CatchmentCalculator.CatchmentOutputReader.HasResults(nodeId, ScenarioId))
 						hasRunoffInflow = true;
 				bool hasUserInflow = false;
 				int numOfInflowPattern = 0;
@@ -404,7 +404,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				case DomainElementType.ManholeElementManager:
 					IxsalioManholeElement manElem = (IxsalioManholeElement)IxsalioManholeElementManager.Element(nodeId);
 					if ((int)inflowListCountField.GetValue(nodeId) > 0)
-						inflowListMan = ((ManholeElement)manElem).InflowList;
+						inflowListMan = manElem.InflowList;
 					if ((int)sanitaryLoadCountField.GetValue(nodeId) > 0)
 					{
 						IField sanitaryField = IxsalioManholeElementManager.SanitaryLoadingField;

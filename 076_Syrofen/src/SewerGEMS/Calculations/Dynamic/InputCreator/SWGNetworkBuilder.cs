@@ -73,11 +73,11 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			}
 			
 			IDomainElementManager adapterElementManager = networkDomain.DomainElementManager((int)DomainElementType.AdapterElement);
-			HmIDCollection adapterNodeIDs = ((IModelingElementManager)adapterElementManager).ElementIDs();
+			HmIDCollection adapterNodeIDs = adapterElementManager.ElementIDs();
 			IDictionary activeMap = null, xMap = null, yMap = null;
 			// The field maps are fetched only when adapters exist. With none, the loop below never
 			// runs, so the null maps are never read.
-			if (((IListManager)adapterElementManager).Count > 0)
+			if (adapterElementManager.Count > 0)
 			{
 				IField activeField = networkDomain.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.AdapterElement);
 				IField xField = networkDomain.FieldManager.DomainElementField("HMIGeometryXCoordinate", 1, (int)DomainElementType.AdapterElement);
@@ -484,9 +484,9 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 
 					// Upstream outlet structures are replaced by their pond so parallel pumps
 					// drawn from the same pond share one station key.
-					if (pumpUpstreamNodeId > 0 & ((DomainDataSetBase)NetworkInput.DomainDataSet).Exists(pumpUpstreamNodeId))
+					if (pumpUpstreamNodeId > 0 & NetworkInput.DomainDataSet.Exists(pumpUpstreamNodeId))
 					{
-						if (((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(pumpUpstreamNodeId) == (int)DomainElementType.PondOutletStructureElementManager)
+						if (NetworkInput.DomainDataSet.DomainElementTypeID(pumpUpstreamNodeId) == (int)DomainElementType.PondOutletStructureElementManager)
 							pumpUpstreamNodeId = NetworkInput.PondOutletStructureElementInput().Physical_UpstreamPondID(pumpUpstreamNodeId);
 					}
 
@@ -539,14 +539,14 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 		/// </summary>
 		private bool CheckIfLinkIsVirtual(int linkId)
 		{
-			if (linkId > 0 && ((DomainDataSetBase)NetworkInput.DomainDataSet).Exists(linkId))
+			if (linkId > 0 && NetworkInput.DomainDataSet.Exists(linkId))
 			{
-				int elementTypeId = ((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(linkId);
+				int elementTypeId = NetworkInput.DomainDataSet.DomainElementTypeID(linkId);
 				if (elementTypeId == (int)DomainElementType.ConduitElementManager)
 					return CheckIfConduitIsVirtual(linkId);
 				if (elementTypeId == (int)DomainElementType.PressurePipeElementManager)
 				{
-					IField isVirtualField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_IsVirtual", 4, (int)DomainElementType.PressurePipeElementManager);
+					IField isVirtualField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_IsVirtual", 4, (int)DomainElementType.PressurePipeElementManager);
 					return (bool)isVirtualField.GetValue(linkId);
 				}
 
@@ -565,10 +565,10 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 		{
 			IxsalioDomainNetworkElementInput inputElement = (IxsalioDomainNetworkElementInput)NetworkInput;
 			// Downstream node
-			if (downstreamLinkId > 0 && ((DomainDataSetBase)NetworkInput.DomainDataSet).Exists(downstreamLinkId))
+			if (downstreamLinkId > 0 && NetworkInput.DomainDataSet.Exists(downstreamLinkId))
 			{
 
-				int elementTypeId = ((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(downstreamLinkId);
+				int elementTypeId = NetworkInput.DomainDataSet.DomainElementTypeID(downstreamLinkId);
 				if (elementTypeId == (int)DomainElementType.PressurePipeElementManager)
 				{
 					int linkUpNode = inputElement.PressurePipeElementInput().HMITopologyStartNodeID(downstreamLinkId);
@@ -596,9 +596,9 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 			}
 
 			// Upstream node
-			if (upstreamLinkId > 0 && ((DomainDataSetBase)NetworkInput.DomainDataSet).Exists(upstreamLinkId))
+			if (upstreamLinkId > 0 && NetworkInput.DomainDataSet.Exists(upstreamLinkId))
 			{
-				int elementTypeId = ((DomainDataSetBase)NetworkInput.DomainDataSet).DomainElementTypeID(upstreamLinkId);
+				int elementTypeId = NetworkInput.DomainDataSet.DomainElementTypeID(upstreamLinkId);
 
 				if (elementTypeId == (int)DomainElementType.PressurePipeElementManager)
 				{
@@ -646,7 +646,7 @@ var lateralLinkType = LinkTypeEnum.Edge_Pipe;
 			{
 				if (m_tapNodeReferencedElementMap == null)
 				{
-					int alternativeId = ((IScenario)((IModelingElementManager)InputData.DomainDataSet.ScenarioManager).Element(InputData.DomainDataSet.ScenarioManager.ActiveScenarioID)).AlternativeID(2);
+					int alternativeId = ((IScenario)InputData.DomainDataSet.ScenarioManager.Element(InputData.DomainDataSet.ScenarioManager.ActiveScenarioID)).AlternativeID(2);
 					IField fieldRefLinkIDs = InputData.DomainDataSet.FieldManager.AlternativeField("HMITopologyReferenceNodeLinkID", 2, 26, alternativeId);
 
 					m_tapNodeReferencedElementMap = fieldRefLinkIDs.GetValues();

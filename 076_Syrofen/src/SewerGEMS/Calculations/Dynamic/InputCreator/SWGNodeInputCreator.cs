@@ -145,7 +145,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			double groundElevation = networkInput.BaseNodeInput().Physical_GroundElevation(nodeId);
 			double topElevation;
 			
-			IField  setTopToGroundField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_SetTopToGroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionChamberElementManager);
+			IField  setTopToGroundField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_SetTopToGroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionChamberElementManager);
 			bool    setTopToGround = (bool)setTopToGroundField.GetValue(nodeId);
 			if (setTopToGround)
 			{
@@ -221,7 +221,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			{
 				if (m_airValveInvertDic == null)
 				{
-					IField elevField = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.DomainElementField("Physical_AirValveElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager);
+					IField elevField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("Physical_AirValveElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager);
 					IUnitizedField unitField = (IUnitizedField)elevField; // return elevation unites meters
 					// The unit must be set before GetValues, so that the cached values are in
 					// meters.
