@@ -363,7 +363,7 @@ namespace Syrofen.CivilStorm.Calculations
             DisposeLibrary.SafeDispose(ref elementIDs);
 
             IModelingElementManager scenarioManager =
-                DomainDataSet.ScenarioManager as IModelingElementManager;
+                DomainDataSet.ScenarioManager;
             HmIDCollection scenarioIDs = scenarioManager.ElementIDs();
             IModelingElementManager scenarioOptionsElementManager =
                 DomainDataSet.DomainElementManager(DomainElementTypes.SimulationOptions) as

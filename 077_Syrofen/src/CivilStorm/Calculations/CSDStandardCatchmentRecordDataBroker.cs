@@ -144,7 +144,7 @@ namespace Syrofen.CivilStorm.Calculations
 
             StormSewerHHResultDataConnection resultDataConnection = (StormSewerHHResultDataConnection) modelerAiNumericalEngine.ResultDataConnection;
 
-            IHHResultsFileReader outputReader = ((HHResultDataConnection)resultDataConnection).OutputReader(scenarioID);
+            IHHResultsFileReader outputReader = resultDataConnection.OutputReader(scenarioID);
 
             if (outputReader != null)
             {

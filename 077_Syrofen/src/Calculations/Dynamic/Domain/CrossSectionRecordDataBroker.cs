@@ -79,11 +79,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             int channelLinkId = 0;
             Syrofen.Support.Support.HmIDCollection outcomingLinkIDs =
-                ((IDomainDataSetSearch)((ResultDataConnectionBase) FLDResultDataConnection).DomainDataSet).
+                ((IDomainDataSetSearch)FLDResultDataConnection.DomainDataSet).
                     GetOutcomingLinkIDsFromNode(crossSectionNodeID);
             for (int i = 0; i < outcomingLinkIDs.Count; i++)
             {
-                if (((ResultDataConnectionBase) FLDResultDataConnection).DomainDataSet.DomainElementTypeID(
+                if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(
                     outcomingLinkIDs[i]) == ChannelElementTypeID)
                 {
                     channelLinkId = outcomingLinkIDs[i];

@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return double.NaN;
             }
 
-            var rendatiaRrdb = ((ResultDataConnectionBase)FLDResultDataConnection).ResultRecordDataBroker("BoundingHydraulicGradeResults");
+            var rendatiaRrdb = FLDResultDataConnection.ResultRecordDataBroker("BoundingHydraulicGradeResults");
             double fromRendatia = (double)rendatiaRrdb.GetValue(elementID, scenarioID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", timeStep);
             double toRendatia = (double)rendatiaRrdb.GetValue(elementID, scenarioID, "BoundingHydraulicGradeResults_HydraulicGradeLineOut", timeStep);
             // A NaN on either side means no grade is available, so the headloss is NaN as well.
@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 return NaNDoubleArray(scenarioID);
             }
 
-            var rendatiaRrdb = ((ResultDataConnectionBase)FLDResultDataConnection).ResultRecordDataBroker("BoundingHydraulicGradeResults");
+            var rendatiaRrdb = FLDResultDataConnection.ResultRecordDataBroker("BoundingHydraulicGradeResults");
             // Time step 0 is only a probe. A NaN at the first step is taken to mean no grade
             // exists at any step, and a NaN array is returned.
             double fromRendatia = (double) rendatiaRrdb.GetValue(elementID, scenarioID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", 0);

@@ -447,7 +447,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // This must come before the read, or the flag would come from whichever alternative
             // the cache last held.
             FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, alternativeID);
-            return (bool)((IField)FieldCache[IS_BOLTED_FLD]).GetValue(elementID);
+            return (bool)FieldCache[IS_BOLTED_FLD].GetValue(elementID);
         }
 
         private double GetInvertElevation(int elementID, int scenarioID)

@@ -627,7 +627,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			// The field cache reads in the current alternative, so the scenario's physical
 			// alternative must be set before the bolted flag is read.
 			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, physAlt);
-			return (bool)((IField)FieldCache[IS_BOLTED_FLD]).GetValue(elementID);
+			return (bool)FieldCache[IS_BOLTED_FLD].GetValue(elementID);
 		}
 
 		private double GetInvertElevation(int elementID, int scenarioID)
@@ -642,7 +642,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			// Only the first ID is checked, so a collection is treated as all outfalls or none,
 			// and an empty collection fails here.
-			return (int)ResultDataConnection.DomainDataSet.DomainElementTypeID(ids[0]) == (int)DomainElementType.OutfallNode;
+			return ResultDataConnection.DomainDataSet.DomainElementTypeID(ids[0]) == (int)DomainElementType.OutfallNode;
 		}
 
 		/// <summary>
@@ -853,7 +853,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				{
 					IField timeElevationCurveField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("TimeElevationCurve", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallNode, outfallAltID );
 					ICollectionFieldListManager curveManager = (ICollectionFieldListManager)timeElevationCurveField.GetValue( elementID );
-					int pointCount = ((IListManager)curveManager).Count;
+					int pointCount = curveManager.Count;
 					IField tideTimeField = curveManager.Field("TimeElevationCurve_TideTime");
 					((IUnitizedField)tideTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 					IField tideElevationField = curveManager.Field("TimeElevationCurve_TideElevation");

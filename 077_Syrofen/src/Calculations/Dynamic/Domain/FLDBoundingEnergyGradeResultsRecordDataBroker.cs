@@ -228,13 +228,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
       
       // Throws if the node has no entry in the section map; callers reach this only for nodes
       // valid in the reader.
-      int nodeConnectedSectionId = (int)reader.ElementIDIndexMap.NodeIdSectionIndexMap[(object)nodeId];
+      int nodeConnectedSectionId = (int)reader.ElementIDIndexMap.NodeIdSectionIndexMap[nodeId];
       for (int index = 0; index < connectedLinkIds.Count; ++index)
       {
         int linkId = connectedLinkIds[index];
-        if (reader.IsLinkValid(linkId) && reader.ElementIDIndexMap.LinkIdFirstSectionIndexMap.Contains((object)linkId))
+        if (reader.IsLinkValid(linkId) && reader.ElementIDIndexMap.LinkIdFirstSectionIndexMap.Contains(linkId))
         {
-          int linkFirstSectionId = (int)reader.ElementIDIndexMap.LinkIdFirstSectionIndexMap[(object)linkId];
+          int linkFirstSectionId = (int)reader.ElementIDIndexMap.LinkIdFirstSectionIndexMap[linkId];
           if (linkFirstSectionId != nodeConnectedSectionId)
           {
             {

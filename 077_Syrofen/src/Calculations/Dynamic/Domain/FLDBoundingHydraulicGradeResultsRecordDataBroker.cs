@@ -469,9 +469,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			int pipeID = 0;
 			HmIDCollection types = GetSupportedLinkTypes();
 
-			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
+			IScenario scenario = ( IScenario )FLDResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int alternativeID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
-			IDomainDataSetSearch search = ( IDomainDataSetSearch )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet;
+			IDomainDataSetSearch search = ( IDomainDataSetSearch )FLDResultDataConnection.DomainDataSet;
 			HmIDCollection pipesOut = search.GetOutcomingLinkIDsFromNode( pondOutletHeadwallNodeID, alternativeID, types );
 
 			if ( pipesOut.Count > 0 )
@@ -540,10 +540,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		/// </summary>
 		private int BoundaryElementOutfall( int elementID, int scenarioID )
 		{
-			DomainElementType domainElementtype = ( DomainElementType )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( elementID );
+			DomainElementType domainElementtype = ( DomainElementType )FLDResultDataConnection.DomainDataSet.DomainElementTypeID( elementID );
 			if ( domainElementtype == DomainElementType.Headwall || domainElementtype == DomainElementType.OutfallElementManager )
 			{
-                IDomainElementManager mgr = ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementManager( ( int )domainElementtype );
+                IDomainElementManager mgr = FLDResultDataConnection.DomainDataSet.DomainElementManager( ( int )domainElementtype );
 
 				IField outfallTypeField = mgr.DomainElementField( "BoundaryConditionType", "BoundaryCondition" );
 				BoundaryConditionTypeEnum boundaryEnum = ( BoundaryConditionTypeEnum )outfallTypeField.GetValue( elementID );
@@ -659,21 +659,21 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 		private bool IsBoltedManhole( int elementID, int scenarioID )
 		{
-			DomainElementType domainElementtype = ( DomainElementType )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( elementID );
+			DomainElementType domainElementtype = ( DomainElementType )FLDResultDataConnection.DomainDataSet.DomainElementTypeID( elementID );
 			if ( domainElementtype != DomainElementType.ManholeElementManager )
 			{
 				return false;
 			}
 			else
 			{
-				IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
+				IScenario scenario = ( IScenario )FLDResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 				int alternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
 				// The shared field cache must be pointed at this scenario's physical alternative
 				// before reading. Otherwise the bolted flag would come from whatever alternative
 				// was set last.
 				FieldCache.SetCurrentAlternativeID( AlternativeType.PhysicalAlternative, alternateID );
 
-				IField bolted = ( IField )FieldCache[ IS_BOLTED_FLD ];
+				IField bolted = FieldCache[ IS_BOLTED_FLD ];
 				return ( bool )bolted.GetValue( elementID );
 			}
 		}
@@ -685,12 +685,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 		private double GetNodeTopElevation( int elementID, int scenarioID )
 		{
-			return GarvivikLibrary.GetTopOfNode( elementID, ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet, UnitIndex.Feet, scenarioID );
+			return GarvivikLibrary.GetTopOfNode( elementID, FLDResultDataConnection.DomainDataSet, UnitIndex.Feet, scenarioID );
 		}
 
 		private bool IsOutfallCollection( HmIDCollection ids )
 		{
-			return ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.DomainElementTypeID( ids[ 0 ] ) == ( int )DomainElementType.OutfallElementManager;
+			return FLDResultDataConnection.DomainDataSet.DomainElementTypeID( ids[ 0 ] ) == ( int )DomainElementType.OutfallElementManager;
 		}
 		#endregion
 
@@ -701,7 +701,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		/// </summary>
 		private double GetDepthAtOutfall( int elementID, int scenarioID, int timeStep, DWOutputReader outReader )
 		{
-			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
+			IScenario scenario = ( IScenario )FLDResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
@@ -775,7 +775,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			// Handle custom TEC
 
-			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
+			IScenario scenario = ( IScenario )FLDResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryConditionAlternative );
 			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
@@ -889,7 +889,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		private double[] GetRENDATIAAtOutfallsOverTime( int elementID, int scenarioID, DWOutputReader outReader )
 		{
 			int elementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID );
-			IScenario scenario = ( IScenario )( ( IModelingElementManager )FLDResultDataConnection.DomainDataSet.ScenarioManager ).Element( scenarioID );
+			IScenario scenario = ( IScenario )FLDResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			int boundaryTypeAlternateID = scenario.AlternativeID( ( int )AlternativeType.BoundaryConditionAlternative );
 			int horizontalAlternateID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
@@ -983,7 +983,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				IField tecListField = FLDResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "TimeElevationCurve", ( int )AlternativeType.BoundaryConditionAlternative, elementTypeID, boundaryTypeAlternateID );
 				ICollectionFieldListManager cfListManager = ( ICollectionFieldListManager )tecListField.GetValue( elementID );
 
-				int count = ( ( IListManager )cfListManager ).Count;
+				int count = cfListManager.Count;
 				IField timeField = cfListManager.Field( "TimeElevationCurve_TideTime" );
 				( ( IUnitizedField )timeField ).WorkingUnitIndex = UnitIndex.Seconds;
 				IField tideField = cfListManager.Field( "TimeElevationCurve_TideElevation" );
@@ -1031,7 +1031,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		/// </summary>
 		private double GetRENDATIAAtOutfall( int elementID, int scenarioID, int timeStep, DWOutputReader outReader )
 		{
-			IScenario scenario = ( IScenario )( ( IModelingElementManager )( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet.ScenarioManager ).Element( scenarioID );
+			IScenario scenario = ( IScenario )FLDResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int alternateID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
 			int topoAlternateID = scenario.AlternativeID( ( int )AlternativeType.HMIActiveTopologyAlternative );
 
@@ -1105,14 +1105,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		/// </summary>
 		private HmIDCollection GetSupportedLinkTypes()
 		{
-			IDomainDataSet dataset = ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet;
+			IDomainDataSet dataset = FLDResultDataConnection.DomainDataSet;
 			DomainElementTypeCollection types = dataset.DomainDataSetType().DomainElementTypes( false );
 			HmIDCollection linkTypes = new HmIDCollection();
 			for ( int i = 0; i < types.Count; i++ )
 			{
 				if ( types[ i ].DomainElementShapeType() == DomainElementShapeType.Polyline )
 				{
-					linkTypes.Add( ( ( IElementType )types[ i ] ).Id );
+					linkTypes.Add( types[ i ].Id );
 				}
 			}
 			return linkTypes;

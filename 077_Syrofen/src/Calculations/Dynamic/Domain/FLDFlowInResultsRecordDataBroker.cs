@@ -523,7 +523,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             // Elements with a hydrograph get their unified outflow added. This covers nodes that
             // have no link results from the dynamic engine.
-            if (((IPpkStormSewerOutputReader)reader2).HasResults(elementID, scenarioID))
+            if (reader2.HasResults(elementID, scenarioID))
             {
                 double[] timeSteps = ResultDataConnection.TimeStepsInSeconds(scenarioID);
                 double deltaT = timeSteps[1] - timeSteps[0];
@@ -635,7 +635,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             ICatchmentOutputReader reader2 = FLDResultDataConnection.DMWHydrographOutputReader(scenarioID);
 
-            if (((IPpkStormSewerOutputReader)reader2).HasResults(elementID, scenarioID))
+            if (reader2.HasResults(elementID, scenarioID))
             {
                 double[] timeSteps = ResultDataConnection.TimeStepsInSeconds(scenarioID);
                 double deltaT = timeSteps[1] - timeSteps[0];

@@ -183,9 +183,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var reader = FLDResultDataConnection.OutputReader(scenarioID);
 
             var slrb = ResultDataConnection.ResultRecordDataBroker("SectionalLinkResults");
-            var dse = ((IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Weir)).ElementIDs();
-            dse.AddRange(((IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager)).ElementIDs());
-            dse.AddRange(((IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager)).ElementIDs());
+            var dse = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Weir).ElementIDs();
+            dse.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).ElementIDs());
+            dse.AddRange(ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs());
 
             IHmIDToObjectDictionary upstreamTopology, downstreamTopology;
             FLDResultLibrary.GetTopologyForAllNodes(ResultDataConnection.DomainDataSet, scenarioID, out upstreamTopology, out downstreamTopology);
@@ -554,7 +554,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             for (int i = 0; i < dts.Count; i++)
             {
                 if (dts[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
-                    ret.Add(((IElementType)dts[i]).Id);
+                    ret.Add(dts[i].Id);
             }
             return ret;
         }
@@ -630,7 +630,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // Alternative slot 7 (the hydrologic alternative) of the scenario supplies the runoff
             // method, a catchment field there; this overload is not called in the shown code.
-            var addsce = (IScenario)((IModelingElementManager)ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioID);
+            var addsce = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             var field = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RunoffMethodType",
                 (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, addsce.AlternativeID(7));
             var fuzzvalue = field.GetValue(elementID);
@@ -848,7 +848,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     var dmwReader = FLDResultDataConnection.DMWHydrographOutputReader(scenarioID);
                     // Catchments use the hydrograph reader, so the main output reader being open
                     // does not matter here.
-                    if (((IPpkStormSewerOutputReader)dmwReader).HasResults(elementID, scenarioID))
+                    if (dmwReader.HasResults(elementID, scenarioID))
                     {
                         var tsins = ResultDataConnection.TimeStepsInSeconds(scenarioID);
                         var report = dmwReader.GetSummedHydrograph(elementID, scenarioID, false);
@@ -964,7 +964,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             filters.Add(onf, ComparisonOperator.EqualTo, outflowNodeID);
             HmIDCollection filteredids = null;
             HmIDCollection catids = null;
-            catids = (HmIDCollection)((ISelectableManager)dem).SelectElementIDs(new SortContextCollection(), filters);
+            catids = (HmIDCollection)dem.SelectElementIDs(new SortContextCollection(), filters);
             // The copy always yields a collection, so callers can rely on Count without a null
             // check.
             filteredids = new HmIDCollection(catids);

@@ -159,12 +159,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			filterContextCollection.Add( nodeIDFilterContext );
 
 			HmIDCollection incomingNodeIDs = new HmIDCollection();
-			using (IHmIDDelayedCollection nodeIDs = ((ISelectableManager)base.ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.NETWORK)).SelectElementIDs( new SortContextCollection(), filterContextCollection))
+			using (IHmIDDelayedCollection nodeIDs = base.ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.NETWORK).SelectElementIDs( new SortContextCollection(), filterContextCollection))
 			{
 				// The delayed collection is copied to an array inside the using block, because it
 				// is disposed when the block ends.
-				int[] nodeIDArray = new int[((ICollection)nodeIDs).Count];
-				((ICollection)nodeIDs).CopyTo(nodeIDArray, 0);
+				int[] nodeIDArray = new int[nodeIDs.Count];
+				nodeIDs.CopyTo(nodeIDArray, 0);
 				foreach( int nodeID in nodeIDArray )
 				{
 					HmIDCollection nodeIncomingLinkIDs = ((IDomainDataSetSearch)base.ResultDataConnection.DomainDataSet).GetIncomingLinkIDsToNode(nodeID);

@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
           {
             // The middle section is found by integer division of the first and last section
             // indexes, e.g. sections 4 and 9 give section 6.
-            int linkID = ( int )( ( ( int )fldOutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap[elementID] + ( int )fldOutputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID] ) / 2 );
+            int linkID = ( ( ( int )fldOutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap[elementID] + ( int )fldOutputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID] ) / 2 );
             switch ( fieldTypeName )
             {
               case "VelocityStatistics_TimeToMaxVelocity":

@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 		{
 			IScenario scen = (IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
 			int downstreamLinkID = GetDownstreamLink(pumpID, scenarioID);
-			InitializeLinkTopologyFields(downstreamLinkID, (int)this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(downstreamLinkID), scen);
+			InitializeLinkTopologyFields(downstreamLinkID, this.FLDResultDataConnection.DomainDataSet.DomainElementTypeID(downstreamLinkID), scen);
 			int nonPumpNode = this.GetNonPumpNode(pumpID, downstreamLinkID);
 			return nonPumpNode;
 		}

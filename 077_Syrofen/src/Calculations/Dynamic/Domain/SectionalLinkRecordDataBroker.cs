@@ -419,7 +419,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
          DataTable backingTable;
          // The field type is looked up under this broker's record type name, so "SectionsResults"
          // must be defined as a field of that record.
-         IResultFieldType fieldType = (IResultFieldType)((ResultDataConnectionBase)FLDResultDataConnection).DomainDataSet.DomainDataSetType().ResultRecordType(ResultRecordTypeName).FieldType("SectionsResults");
+         IResultFieldType fieldType = (IResultFieldType)FLDResultDataConnection.DomainDataSet.DomainDataSetType().ResultRecordType(ResultRecordTypeName).FieldType("SectionsResults");
          ICollectionFieldListManager results = NewEmptyCollectionFieldListManager(fieldType,
             CollectionFieldListManagerBase.NullFilterID, out backingTable);
 
@@ -631,7 +631,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
       {
          pumpId = 0;
          directionSign = 1;
-         var domainDataSet = ((ResultDataConnectionBase)FLDResultDataConnection).DomainDataSet;
+         var domainDataSet = FLDResultDataConnection.DomainDataSet;
          int elementType = domainDataSet.DomainElementTypeID(linkId);
          if (elementType == (int)DomainElementType.ConduitElementManager)
          {

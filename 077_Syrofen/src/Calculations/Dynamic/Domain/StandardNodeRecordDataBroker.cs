@@ -173,17 +173,17 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 base.FieldCache.AddField(
                 "Physical_IsBolted",
                 AlternativeType.PhysicalAlternative,
-                (DomainElementType)DomainElementType.ManholeElementManager);
+                DomainElementType.ManholeElementManager);
             OUTFALL_TYPE_FLD = 
                 base.FieldCache.AddField(
                 "BoundaryConditionType",
                 AlternativeType.BoundaryConditionAlternative,
-                (DomainElementType)DomainElementType.OutfallStructure);
+                DomainElementType.OutfallStructure);
             BOUNDARY_ELEMENT_FLD = 
                 base.FieldCache.AddField(
                 "BoundaryElementType_ElementID",
                 AlternativeType.BoundaryConditionAlternative,
-                (DomainElementType)DomainElementType.OutfallStructure);
+                DomainElementType.OutfallStructure);
         }
 
         #endregion

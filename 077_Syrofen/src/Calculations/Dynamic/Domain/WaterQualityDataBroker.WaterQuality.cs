@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // looked up through the record type given to the base constructor.
                 case "PollutantsCollection":
                     System.Data.DataTable table;
-                    IResultFieldType fieldType = (IResultFieldType)((ResultDataConnectionBase)FLDResultDataConnection).DomainDataSet.DomainDataSetType().ResultRecordType(ResultRecordTypeName).FieldType("PollutantsCollection");
+                    IResultFieldType fieldType = (IResultFieldType)FLDResultDataConnection.DomainDataSet.DomainDataSetType().ResultRecordType(ResultRecordTypeName).FieldType("PollutantsCollection");
                     return NewEmptyCollectionFieldListManager(fieldType, CollectionFieldListManagerBase.NullFilterID, out table);
                 // Kept at zero to agree with the empty collection above.
                 case "PollutantsCollectionCount":
