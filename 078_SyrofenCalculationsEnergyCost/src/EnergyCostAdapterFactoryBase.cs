@@ -19,7 +19,7 @@ namespace Syrofen.Calculations.EnergyCost {
 		}
 
 		void InitializeAlternativeIDs(){
-			IScenario scenario= ((IModelingElementManager)DomainDataSet.ScenarioManager).Element(SelectedScenarioID) as IScenario;
+			IScenario scenario= DomainDataSet.ScenarioManager.Element(SelectedScenarioID) as IScenario;
 			_ActiveTopologyAltID = scenario.AlternativeID(3);
 			_EnergyPricingAltID = scenario.AlternativeID(28);
 		}
@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.EnergyCost {
 				// topology and marked for energy costing.
 				filterContexts.Add(activeTopoField, ComparisonOperator.EqualTo, true);
 				filterContexts.Add(includedInCalcField, ComparisonOperator.EqualTo, true);
-			return ((ISelectableManager)elementManager).SelectElementIDs(new SortContextCollection(0), filterContexts);
+			return elementManager.SelectElementIDs(new SortContextCollection(0), filterContexts);
 		}
 
 		public abstract Support.EnergyPricePatternCalculator GetEnergyPricePatternCalculator();

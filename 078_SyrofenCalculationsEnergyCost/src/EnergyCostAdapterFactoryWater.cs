@@ -79,7 +79,7 @@ namespace Syrofen.Calculations.EnergyCost
             // so two scenarios can give different gravities. The cast unboxes, so it throws if the
             // field holds anything but a boxed double, such as an int.
             return (double)liquidSG_CalcOptionField.GetValue(
-                ((IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(
+                ((IScenario)DomainDataSet.ScenarioManager.Element(
                     SelectedScenarioID)).CalculationOptionsID("EpaNetEngine"));
         }
 

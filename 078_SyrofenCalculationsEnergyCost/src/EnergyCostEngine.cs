@@ -307,7 +307,7 @@ namespace Syrofen.Calculations.EnergyCost
         /// </summary>
         public bool ValidateVSPBForDataErrors(int pumpIndex)
         {
-            return ValidatePumpForDataErrors((IEnergyCostPumpElementAdapter)m_VSPBElementAdapters[pumpIndex]);
+            return ValidatePumpForDataErrors(m_VSPBElementAdapters[pumpIndex]);
         }
         #endregion
 
@@ -1888,7 +1888,7 @@ namespace Syrofen.Calculations.EnergyCost
                 case TariffType.UseConstantMoneyCost:
                     // For a constant price, only the first price entry is checked. It must be
                     // positive.
-                    if ((double)pumpElementAdapter.EnergyPricePatternCurvePrices[0] <= 0)
+                    if (pumpElementAdapter.EnergyPricePatternCurvePrices[0] <= 0)
                     {
                         validationString =
                             "energyStartPriceMustBeGreaterThanZero"; //"Energy start price must be greater than 0";
@@ -1929,7 +1929,7 @@ namespace Syrofen.Calculations.EnergyCost
                     if (!string.IsNullOrEmpty(validationString)) criticalError = false;
                     break;
                 case TariffType.UseConstantMoneyCost:
-                    if ((double)turbineElementAdapter.EnergyPricePatternCurvePrices[0] <= 0)
+                    if (turbineElementAdapter.EnergyPricePatternCurvePrices[0] <= 0)
                     {
                         validationString =
                             "energyStartPriceMustBeGreaterThanZero";

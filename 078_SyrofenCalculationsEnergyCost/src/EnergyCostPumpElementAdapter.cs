@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.EnergyCost
                     int carbonEmissionId = (int)UnitCarbonEmissionIdField.GetValue(Id);
 
                     // The id must also point to an existing emission record.
-                    if (((IModelingElementManager)UnitCarbonEmissionManager).DomainDataSet.Exists(carbonEmissionId))
+                    if (UnitCarbonEmissionManager.DomainDataSet.Exists(carbonEmissionId))
                     {
                         IUnitizedField UnitCarbonEmissionFactor = (IUnitizedField)UnitCarbonEmissionManager.SupportElementField("UnitCarbonEmission_CarbonEmissionFactor");
                         return UnitCarbonEmissionFactor.GetDoubleValue(carbonEmissionId);
@@ -365,7 +365,7 @@ namespace Syrofen.Calculations.EnergyCost
                     // The working unit is set first, so the charge comes back in dollars per
                     // kilowatt.
                     PeakDemandChargeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DollarsPerKiloWatt;
-                    m_PeakDemandCharge = (double)((IField)PeakDemandChargeField).GetValue(EnergyPriceId);
+                    m_PeakDemandCharge = (double)PeakDemandChargeField.GetValue(EnergyPriceId);
                 }
 
                 return m_PeakDemandCharge;
@@ -380,7 +380,7 @@ namespace Syrofen.Calculations.EnergyCost
                 if (double.IsNaN(m_BillingPeriod))
                 {
                     BillingPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Days;
-                    m_BillingPeriod = (double)((IField)BillingPeriodField).GetValue(EnergyPriceId);
+                    m_BillingPeriod = (double)BillingPeriodField.GetValue(EnergyPriceId);
                 }
 
                 return m_BillingPeriod;
@@ -398,7 +398,7 @@ namespace Syrofen.Calculations.EnergyCost
                 // The pricing id must be an int and must exist in the pricing data set. Without
                 // both, the element has no pricing.
                 m_HasEnergyPricing = EnergyPricingIdField.GetValue(Id) is int &&
-                    ((IModelingElementManager)EnergyPricingManager).DomainDataSet.Exists((int)EnergyPricingIdField.GetValue(Id));
+                    EnergyPricingManager.DomainDataSet.Exists((int)EnergyPricingIdField.GetValue(Id));
                 return m_HasEnergyPricing;
             }
         }
@@ -686,7 +686,7 @@ namespace Syrofen.Calculations.EnergyCost
 				{
 					// Standard pumps and variable-speed pump batteries keep their definition id in
 					// different fields.
-					if ((int)DomainElementType.StandardPumpElementManager == ((IModelingElementManager)ElementManager).DomainDataSet.DomainElementTypeID(Id))
+					if ((int)DomainElementType.StandardPumpElementManager == ElementManager.DomainDataSet.DomainElementTypeID(Id))
 					{
 						IField definitionIdField = ElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical");
 
@@ -696,7 +696,7 @@ namespace Syrofen.Calculations.EnergyCost
 							m_DefinitionId = (int)definitionIdValue;
 						}
 					}
-					else if ((int)DomainElementType.VariableSpeedPumpBatteryElementManager == ((IModelingElementManager)ElementManager).DomainDataSet.DomainElementTypeID(Id))
+					else if ((int)DomainElementType.VariableSpeedPumpBatteryElementManager == ElementManager.DomainDataSet.DomainElementTypeID(Id))
 					{
 						IField definitionIdField = ElementManager.DomainElementField("Physical_VspbDefinition", "Physical");
 
@@ -754,7 +754,7 @@ namespace Syrofen.Calculations.EnergyCost
             {
                 if (m_pumpDefinitionManager == null)
                 {
-                    m_pumpDefinitionManager = ((IModelingElementManager)ElementManager).DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
+                    m_pumpDefinitionManager = ElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
                 }
 
                 return m_pumpDefinitionManager;
@@ -822,7 +822,7 @@ namespace Syrofen.Calculations.EnergyCost
 		{
 			get
 			{
-				return ((IModelingElementManager)ElementManager).DomainDataSet.SupportElementManager((int)SupportElementType.EnergyPricingElementManager);
+				return ElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.EnergyPricingElementManager);
 			}
 		}
 
@@ -833,7 +833,7 @@ namespace Syrofen.Calculations.EnergyCost
         {
             get
             {
-                return ((IModelingElementManager)ElementManager).DomainDataSet.SupportElementManager((int)SupportElementType.UnitCarbonEmissions);
+                return ElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.UnitCarbonEmissions);
             }
         }
 

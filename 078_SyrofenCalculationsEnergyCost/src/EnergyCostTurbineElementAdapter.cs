@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.EnergyCost
                    DateTime timeOnly = (DateTime) startTime.GetValue(EnergyPriceId);
                    int startHourOfDay = timeOnly.Hour;
                    int startMinutesOfDay = timeOnly.Minute;
-                   double startMinutesFloatHours = ((double) startMinutesOfDay) / (double) 60;
+                   double startMinutesFloatHours = startMinutesOfDay / (double) 60;
                    // Converts the configured clock time to seconds after midnight, dropping
                    // seconds; for example 06:30 gives 6 * 3600 + 0.5 * 3600 = 23400.
                    m_startTimeInSeconds = (double) startHourOfDay* 3600  + (double) startMinutesFloatHours * 3600;                   
@@ -545,7 +545,7 @@ namespace Syrofen.Calculations.EnergyCost
 
                    // The unit index is set before reading so the charge comes back in dollars per
                    // kW.
-                   m_PeakDemandCharge = (double) ((IField) PeakDemandChargeField).GetValue(EnergyPriceId);
+                   m_PeakDemandCharge = (double) PeakDemandChargeField.GetValue(EnergyPriceId);
 
                }
                return m_PeakDemandCharge;
@@ -565,7 +565,7 @@ namespace Syrofen.Calculations.EnergyCost
                    // The billing period is read in days.
                    this.BillingPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Days;
 
-                   m_BillingPeriod = (double)((IField) BillingPeriodField).GetValue(EnergyPriceId);
+                   m_BillingPeriod = (double)BillingPeriodField.GetValue(EnergyPriceId);
                }
                return m_BillingPeriod;
            }
