@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             m_filename = filename;
 
             // Replaces any file name given to the constructor.
-            m_energyCostResultFile = (IStorageFile)new EnergyCostBinaryStorageResultFile(m_filename);
+            m_energyCostResultFile = new EnergyCostBinaryStorageResultFile(m_filename);
             m_energyCostResultFile.OpenRead();
             m_storageManager = new StorageManagerBase(m_energyCostResultFile);
 
@@ -970,7 +970,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
                 values = new DoubleCollection(energyCostPumpTimeDetailRecords.Length);
                 for (int i = 0; i < energyCostPumpTimeDetailRecords.Length; i++)
                 {
-                    values.Add((double)energyCostPumpTimeDetailRecords[i].Status);
+                    values.Add(energyCostPumpTimeDetailRecords[i].Status);
                 }
             }
             return values;
@@ -987,7 +987,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
                 values = new DoubleCollection(energyCostVspbTimeDetailRecords.Length);
                 for (int i = 0; i < energyCostVspbTimeDetailRecords.Length; i++)
                 {
-                    values.Add((double)energyCostVspbTimeDetailRecords[i].Status);
+                    values.Add(energyCostVspbTimeDetailRecords[i].Status);
                 }
             }
             return values;
@@ -1004,7 +1004,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
                 values = new DoubleCollection(energyCostPumpStationTimeDetailRecords.Length);
                 for (int i = 0; i < energyCostPumpStationTimeDetailRecords.Length; i++)
                 {
-                    values.Add((double)energyCostPumpStationTimeDetailRecords[i].Status);
+                    values.Add(energyCostPumpStationTimeDetailRecords[i].Status);
                 }
             }
             return values;
@@ -1888,7 +1888,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
                 values = new DoubleCollection(energyCostTurbineTimeDetailRecords.Length);
                 for (int i = 0; i < energyCostTurbineTimeDetailRecords.Length; i++)
                 {
-                    values.Add((double)energyCostTurbineTimeDetailRecords[i].Status);
+                    values.Add(energyCostTurbineTimeDetailRecords[i].Status);
                 }
             }
             return values;
