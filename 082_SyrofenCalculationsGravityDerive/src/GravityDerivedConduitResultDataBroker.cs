@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.GravityDerived
         private IField m_CalculatedBendAngleField;
 
         public GravityDerivedConduitResultDataBroker(GravityDerivedResultDataConnection resultDataConnection)
-            : base(resultDataConnection, (string)"GravityDerivedConduitResults")
+            : base(resultDataConnection, "GravityDerivedConduitResults")
         {
         }
 

@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.GravityDerived
         #region Helper Functions
         protected int GetAlternativeID(int scenarioID, AlternativeType altType)
         {
-            IScenario scenario = (IScenario)((IModelingElementManager)this.ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             return scenario.AlternativeID((int)altType);
         }
 
@@ -109,14 +109,14 @@ namespace Syrofen.Calculations.GravityDerived
             // Sets the active alternative on the shared field object, so later reads through the
             // same field use this alternative until it is changed again.
             field.ActiveAlternativeID = altID;
-            return ((IField)field).GetValue(elementID);
+            return field.GetValue(elementID);
         }
 
         protected object GetFieldValues(string fieldName, int altID)
         {
             IAlternativeField field = (IAlternativeField)FieldManager[fieldName];
             field.ActiveAlternativeID = altID;
-            return ((IField)field).GetValues();
+            return field.GetValues();
         }
 
         protected IHmIDDelayedCollection GetElementIDsForFieldValue(IField field, Object val, IDomainElementManager manager)
@@ -127,7 +127,7 @@ namespace Syrofen.Calculations.GravityDerived
             filter.Add(field, ComparisonOperator.EqualTo, val);
             SortContextCollection sort = new SortContextCollection();
 
-            IHmIDDelayedCollection col = ((ISelectableManager)manager).SelectElementIDs(sort, filter);
+            IHmIDDelayedCollection col = manager.SelectElementIDs(sort, filter);
 
             return col;
         }

@@ -59,7 +59,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
       // Element 0 of the parameter array is always the rise; an empty array gives NaN.
       if (channelParameters.Length != 0)
       {
-        rise = (double)channelParameters[0];
+        rise = channelParameters[0];
       }
       else
       {
@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 
       if (channelParameters.Length != 0)
       {
-        rise = (double)channelParameters[0];
+        rise = channelParameters[0];
       }
       else
       {
@@ -139,13 +139,13 @@ namespace Syrofen.Calculations.GravityDerived.Support
         switch (condshape)
       {
         case ConduitShapeType.Arch:
-          section = new GenericArchTableBasedSection((double)rise, (double)channelParameters[1]);
+          section = new GenericArchTableBasedSection((double)rise, channelParameters[1]);
           break;
         case ConduitShapeType.BasketHandlePipeType:
           section = new BasketHandleSection((double)rise);
           break;
         case ConduitShapeType.BoxPipeType:
-          section = new BoxSection((double)channelParameters[1], (double)rise); //dWidth
+          section = new BoxSection(channelParameters[1], (double)rise); //dWidth
           break;
         case ConduitShapeType.CatenaryPipeType:
           section = new CatenaryArchTableBasedSection((double)rise);
@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
           section = new EggTableBasedSection((double)rise);
           break;
         case ConduitShapeType.EllipticalPipeType:
-          section = new EllipseSection((double)channelParameters[1], (double)rise);
+          section = new EllipseSection(channelParameters[1], (double)rise);
           break;
         case ConduitShapeType.GothicPipeType:
           section = new GothicTableBasedSection((double)rise);
@@ -174,33 +174,33 @@ namespace Syrofen.Calculations.GravityDerived.Support
         case ConduitShapeType.ModBasketHandlePipeType:
           section = new ModifiedBasketHandleSection();
           ((ModifiedBasketHandleSection)section).Rise = (double)rise;
-          ((ModifiedBasketHandleSection)section).Span = (double)channelParameters[1];
+          ((ModifiedBasketHandleSection)section).Span = channelParameters[1];
           break;
         case ConduitShapeType.ParabolicChannel:
-          section = new ParabolicSection((double)rise, (double)channelParameters[1]);
+          section = new ParabolicSection((double)rise, channelParameters[1]);
           break;
         case ConduitShapeType.PipeArchType:
           // Width and rise are multiplied by 12 before the pipe-arch section is built, and indices
           // 3 to 7 must be present.
-          double dWidth = (double)channelParameters[1] * Convert.ToDouble(12);
+          double dWidth = channelParameters[1] * Convert.ToDouble(12);
           double dRise = (double)rise * Convert.ToDouble(12);
-          section = new PipeArchSection(dWidth, dRise, (double)channelParameters[3],
-            (double)channelParameters[4], (double)channelParameters[5], (double)channelParameters[6], (double)channelParameters[7]);
+          section = new PipeArchSection(dWidth, dRise, channelParameters[3],
+            channelParameters[4], channelParameters[5], channelParameters[6], channelParameters[7]);
           break;
         
 
         case ConduitShapeType.PowerChannelType:
-          section = new PowerFunctionSection((double)rise, (double)channelParameters[1], (double)channelParameters[3]);
+          section = new PowerFunctionSection((double)rise, channelParameters[1], channelParameters[3]);
           break;
         case ConduitShapeType.RectangularChannel:
           // The rectangular box height is twice the rise.
-          section = new BoxSection((double)channelParameters[1], ((double)rise * Convert.ToDouble(2)));
+          section = new BoxSection(channelParameters[1], ((double)rise * Convert.ToDouble(2)));
           break;
         case ConduitShapeType.RectRoundChannelType:
-          section = new RectangularRoundBottomSection((double)rise, (double)channelParameters[1], (double)channelParameters[3]);
+          section = new RectangularRoundBottomSection((double)rise, channelParameters[1], channelParameters[3]);
           break;
         case ConduitShapeType.RectTriangleChannelType:
-          section = new RectangularTriangularBottomSection((double)rise, (double)channelParameters[1], (double)channelParameters[3]);
+          section = new RectangularTriangularBottomSection((double)rise, channelParameters[1], channelParameters[3]);
           break;
         case ConduitShapeType.SemiCircularPipeType:
           section = new SemiCircularTableBasedSection((double)rise);
@@ -209,10 +209,10 @@ namespace Syrofen.Calculations.GravityDerived.Support
           section = new SemiEllipticalTableBasedSection((double)rise);
           break;
         case ConduitShapeType.TrapezoidalChannel:
-          section = new TrapezoidalSection((double)channelParameters[3], (double)channelParameters[5], (double)channelParameters[4]);
+          section = new TrapezoidalSection(channelParameters[3], channelParameters[5], channelParameters[4]);
           break;
         case ConduitShapeType.TriangularChannel:
-          double dSpan = (double)channelParameters[1];
+          double dSpan = channelParameters[1];
           // The side slope is half the span over the rise, so a span of 4 and a rise of 1 give 2
           // horizontal per vertical on each side, with a zero bottom width.
           double dTheta = 0.5 * dSpan / (double)rise;

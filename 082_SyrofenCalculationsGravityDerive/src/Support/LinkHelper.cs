@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
             if(MathLibrary.EqualsWithinAbsoluteTolerance(length, 0, 1e-9) )
                 return double.NaN;        
 
-            return ((double)IsReversed( elementID ) * (startInvert - stopInvert) / length);
+            return (IsReversed( elementID ) * (startInvert - stopInvert) / length);
         }
 
         /// <summary>

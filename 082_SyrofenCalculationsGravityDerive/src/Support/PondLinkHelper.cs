@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 		{
 			// Uses the active scenario's equation alternative, not an alternative passed in by the
 			// caller.
-			IScenario scenario = (IScenario)((IModelingElementManager)this.DataSet.ScenarioManager).Element(this.DataSet.ScenarioManager.ActiveScenarioID);
+			IScenario scenario = (IScenario)this.DataSet.ScenarioManager.Element(this.DataSet.ScenarioManager.ActiveScenarioID);
 			int activeAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 			VolumeType volumeType = (VolumeType)GetValue(elementID, "VolumeType", activeAlternativeID);
 			return volumeType;
@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 		{
 			double topElevation;
 
-			IScenario scenario = (IScenario)((IModelingElementManager)this.DataSet.ScenarioManager).Element(this.DataSet.ScenarioManager.ActiveScenarioID);
+			IScenario scenario = (IScenario)this.DataSet.ScenarioManager.Element(this.DataSet.ScenarioManager.ActiveScenarioID);
 			int activeAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
 			// Check Rules

@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 		public ProfilingFieldAccessorFromPond(IDomainDataSet domainDataSet)
 		{
          // The pond manager is fetched once, and every field lookup goes through it.
-         m_PondManager = (IDomainElementManager)domainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
+         m_PondManager = domainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 		}
 
 		public IField GetField(string fieldName, string alternativeName)

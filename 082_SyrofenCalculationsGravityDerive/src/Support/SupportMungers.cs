@@ -81,7 +81,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
 			IAlternativeField field = (IAlternativeField)_dataSet.FieldManager.AlternativeField(fieldName, (int)altType, (int)domType, 0);
 
 			if (field is IEditField
-				&& ((IField)field).FieldDataType == FieldDataType.Referenced)
+				&& field.FieldDataType == FieldDataType.Referenced)
 			{
 				field = new ObjectModel.DomainReferenceField(field as IEditField);
 			}

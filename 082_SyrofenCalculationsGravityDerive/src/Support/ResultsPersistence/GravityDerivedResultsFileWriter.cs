@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.GravityDerived.Support.ResultsPersistence
 
 			// FileMode.Create truncates any existing file, so a failed write leaves a partial file
 			// behind.
-			using (BinaryWriter writer = new BinaryWriter((Stream)File.Open(CurrentFilePath, FileMode.Create)))
+			using (BinaryWriter writer = new BinaryWriter(File.Open(CurrentFilePath, FileMode.Create)))
 			{
 				WriteMagicNumber(writer);
 				WriteVersion(writer);
