@@ -89,7 +89,7 @@ namespace Syrofen.Calculations.GVFSolver
             for (int i = 0; i < m_UpstreamConduits.Length; ++i)
             {
 
-                GVFConduit conduit = (GVFConduit)(m_UpstreamConduits[i]);
+                GVFConduit conduit = m_UpstreamConduits[i];
                 double angle = conduit.BendAngle;
                 double bendCoe = getBendLossCoe(angle, m_BendAngles, m_BendCoefficients);
                 flowSection = conduit.ConduitSection;
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.GVFSolver
             for (int i = 0; i < m_UpstreamConduits.Length; ++i)
             {
 
-                GVFConduit conduit = (GVFConduit)(m_UpstreamConduits[i]);
+                GVFConduit conduit = m_UpstreamConduits[i];
                 flowSection = conduit.ConduitSection;
 
                 flowSection.FlowDepth = RENDATIA - conduit.StopInvertElevation;

@@ -690,7 +690,7 @@ namespace Syrofen.Calculations.GVFSolver
                     GVFManhole aNodeA = (GVFManhole)NodeList[aPipe.DownNodeIndex];
                     aNodeA.IsSurcharged = 1;
                     aNodeA.IsEverSurcharged = 1;
-                    NodeList[aPipe.DownNodeIndex] = (object)aNodeA;
+                    NodeList[aPipe.DownNodeIndex] = aNodeA;
                 }
             }
 

@@ -547,7 +547,7 @@ namespace Syrofen.Calculations.GVFSolver
 
                                 double inflow = 0.0;
                                 if (aSnode.EPSInflow != null)
-                                    inflow += (double) aSnode.EPSInflow[k];
+                                    inflow += aSnode.EPSInflow[k];
 
                                 if (aSnode.InputHydrographList !=null)
                                     inflow += GVFTools.getHydrographFlow(aSnode.InputHydrographList,t);
@@ -993,7 +993,7 @@ namespace Syrofen.Calculations.GVFSolver
                     Syrofen.Support.NumericalMethods.Point pt;
                     pt = (Syrofen.Support.NumericalMethods.Point) 
                         aPipe.InfiltrationCurve[0];
-                    infilRate = (double) pt.Y;
+                    infilRate = pt.Y;
                 }	
 
 

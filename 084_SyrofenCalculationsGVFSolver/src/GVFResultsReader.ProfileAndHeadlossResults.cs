@@ -299,7 +299,7 @@ namespace Syrofen.Calculations.GVFSolver
             for (i = 1; i <= m_NumConduit; i++)
             {
                 pConduit = (GVFConduit)m_ConduitList[i - 1];
-                int flowtype = (int)pConduit.DnPipeFlowType;
+                int flowtype = pConduit.DnPipeFlowType;
                 iPara = 0;
                 m_BinaryWriter.Write(iPara);
             }

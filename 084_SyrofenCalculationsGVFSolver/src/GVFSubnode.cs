@@ -1396,8 +1396,8 @@ namespace Syrofen.Calculations.GVFSolver
 			for (int i = 0; i <= nn-1; i++)
 			{
 				ssCurve = (Syrofen.Support.NumericalMethods.Point)m_Manhole.HeadLossCurve[i];
-				FlowRates[i] = (double)ssCurve.X;
-				LossValues[i] = (double)ssCurve.Y;
+				FlowRates[i] = ssCurve.X;
+				LossValues[i] = ssCurve.Y;
 			}
 
 			double dischargeValue = m_SectionDn.FlowDischarge;
@@ -1435,11 +1435,11 @@ namespace Syrofen.Calculations.GVFSolver
 			for (int i = 0; i<=size-1; i++)
 			{
 				aPoint = (Syrofen.Support.NumericalMethods.Point)m_CalOpt.AASHTOBendData[i];
-				resultArray[i] = (double)aPoint.X;
+				resultArray[i] = aPoint.X;
 				// type 1 returns the angles (X) and type 2 returns the coefficients (Y) from the
 				// AASHTO bend table.
 				if (type==2)
-					resultArray[i] = (double)aPoint.Y;
+					resultArray[i] = aPoint.Y;
 
 			}
 			return resultArray;
@@ -1878,7 +1878,7 @@ namespace Syrofen.Calculations.GVFSolver
 				// MostAligned picks the smallest deflection and keeps the later pipe on ties.
 				// Qvelocity picks the largest velocity head. HighestUpstreamVelocityHead picks the
 				// largest discharge × velocity.
-				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.MinimumBendAngle)
+				if (m_CalOpt.GenericLossMethod == H.HeadLossMethods.UpstreamVelocityHeadMethod.MinimumBendAngle)
 				{
 					// the pipe has a smaller turn angle
 					double bendAngle = aPipeIn.BendAngle;
@@ -1892,7 +1892,7 @@ namespace Syrofen.Calculations.GVFSolver
 		
 				}
 
-				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.MaximumVelocityHead && VelocityFlrHeadUp>=minValue)
+				if (m_CalOpt.GenericLossMethod == H.HeadLossMethods.UpstreamVelocityHeadMethod.MaximumVelocityHead && VelocityFlrHeadUp>=minValue)
 				{
 					minValue = VelocityFlrHeadUp;
 					VelocityTry = VelocityUp;
@@ -1900,7 +1900,7 @@ namespace Syrofen.Calculations.GVFSolver
 					m_InPipeGovIndex = k;
 				}
 
-				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.MaximumQV)
+				if (m_CalOpt.GenericLossMethod == H.HeadLossMethods.UpstreamVelocityHeadMethod.MaximumQV)
 				{
 					double val = aPipeIn.Discharge * VelocityUp;
 					if (val >= minValue)

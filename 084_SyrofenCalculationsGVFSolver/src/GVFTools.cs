@@ -372,7 +372,7 @@ namespace Syrofen.Calculations.GVFSolver
                                 int adj = 0;
                                 // Type 0 patterns use option 2, i.e. stepwise values; other types
                                 // interpolate.
-                                if ((int)p.PatternType == 0)
+                                if (p.PatternType == 0)
                                     adj = 2;
 
                                 bMul = getCurveValue(p.PatternCurve, gFac, adj);
@@ -438,7 +438,7 @@ namespace Syrofen.Calculations.GVFSolver
                             ft2 -= fo2;
 
                         int unitfactor = 0;
-                        if ((int)pDaily.PatternType == 0)
+                        if (pDaily.PatternType == 0)
                             unitfactor = 2;
 
                         double bu2 = getCurveValue(pDaily.PatternCurve, ft2, unitfactor);

@@ -462,7 +462,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             velocity = 0.0;
 
 
-            switch ((ConduitShapeEnum)conduit.ConduitShape)
+            switch (conduit.ConduitShape)
             {
 
                 case ConduitShapeEnum.BasketHandleConduitType:

@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             }
             double localIntensity = aInlet.LocalIntensity;
             bool designInletOpening;
-            InletMethod inletMethod = (InletMethod)aInlet.aInletMethod;
+            InletMethod inletMethod = aInlet.aInletMethod;
             // These methods do not size an opening, so nothing is designed for them.
             if (inletMethod == InletMethod.Percentage || inletMethod == InletMethod.Maximun
                 || inletMethod == InletMethod.FullCapture) return;
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 double maxDepth = 0.0f;
                 // A minimum efficiency is read only for on-grade inlets. For other inlets it stays
                 // 0, so the on-grade efficiency test never applies to them.
-                if ((int)aInlet.InletLoc == 0) // 0 is InletLoc.OnGrade
+                if (aInlet.InletLoc == 0) // 0 is InletLoc.OnGrade
                 {
                     minEfficiency = (double)ConstraintReader.GetInletConstraintValue(aInlet, InletConstraints.MinEfficiencyOnGrade);
                 }
@@ -232,7 +232,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 int grating = (int)gratingList[i];
                 aInlet.GratingType = grating;
                 aGutter.CalculateBypassFlow(aInlet);
-                if ((int)aInlet.InletLoc == 0)
+                if (aInlet.InletLoc == 0)
                 { //OnGrade
                     if (aInlet.CaptureEfficiency > minEfficiency)
                     {
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 aInlet.InletLength = newLength;
                 aInlet.OpeningLength = newLength;
                 aGutter.CalculateBypassFlow(aInlet);
-                if ((int)aInlet.InletLoc == 0)
+                if (aInlet.InletLoc == 0)
                 { //OnGrade
                     if (aInlet.CaptureEfficiency > minEfficiency)
                     {

@@ -115,7 +115,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             maxTravelTime = Network.CalcOption.MinimumTc;
          }
 
-         double intensity = ((IIntensityRainfallCurve) Network.Rainfall).ComputeIntensity(maxTravelTime);
+         double intensity = Network.Rainfall.ComputeIntensity(maxTravelTime);
          // The 1.008 factor multiplies intensity times CA. For example, an intensity of 4.0 and a
          // CA of 2.5 give 1.008 × 4.0 × 2.5 = 10.08.
          double stormFlow = 1.008 * intensity * systemCA;
@@ -984,7 +984,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                maxTc = inletTc;
             }
 
-            double intensity = ((IIntensityRainfallCurve) Network.Rainfall).ComputeIntensity(maxTc);
+            double intensity = Network.Rainfall.ComputeIntensity(maxTc);
             rationalFlowForInlet = 1.008*intensity*currentInlet.ExternalCA;
          }
          Conduit.RationalFlowForDesign = rationalFlowForUpstreamConduits + rationalFlowForInlet +
