@@ -180,7 +180,7 @@ namespace Syrofen.Calculations.HHSolver
 					// Custom wording applies only in network runs. Outside them lableright stays
 					// false and showLabel stays true, so the type-only message is used.
 					if (Current.ComputeNetwork) {
-						type = ((IHHElement)Current.CurrentHeader).FormType;
+						type = Current.CurrentHeader.FormType;
 						switch (type) {
 							case DataType.DTpipe:
 							case DataType.DTweir:

@@ -37,11 +37,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 			ReadOnlyType readOnlyParameters = ReadOnlyType.New();
 			// Metadata comes from the engine's current header, not from the header argument, so
 			// both must refer to the same element.
-			readOnlyParameters.fType = ((IHHElement) Engine.Current.CurrentHeader).FormType;
+			readOnlyParameters.fType = Engine.Current.CurrentHeader.FormType;
 			readOnlyParameters.fID = Engine.Current.CurrentHeader.Label;
 			readOnlyParameters.fTag = Engine.Current.CurrentHeader.Sublabel;
-			readOnlyParameters.OwnerID = ((IHHElement) Engine.Current.CurrentHeader).OwnerID;
-			readOnlyParameters.ID = ((IHHElement) Engine.Current.CurrentHeader).ID;
+			readOnlyParameters.OwnerID = Engine.Current.CurrentHeader.OwnerID;
+			readOnlyParameters.ID = Engine.Current.CurrentHeader.ID;
 			readOnlyParameters.ModelingElementType = Engine.Current.CurrentHeader.ModelingElementType;
 			readOnlyParameters.ElementTypeID	= Engine.Current.CurrentHeader.ElementTypeID;
 			readOnlyParameters.Tag = Engine.Current.CurrentHeader.Tag;

@@ -192,8 +192,8 @@ namespace Syrofen.Calculations.HHSolver.Support
 
             writer.Write(nArrayElements);
             writer.Write(ArrayN);
-            writer.Write((long)Offset);
-            writer.Write((long)Size);
+            writer.Write(Offset);
+            writer.Write(Size);
             writer.Write((int)OwnerType);
             writer.Write(OwnerLabel);
             writer.Write(OwnerTag);

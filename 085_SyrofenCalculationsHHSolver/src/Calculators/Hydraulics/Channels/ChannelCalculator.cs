@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
                 // The header is added once as is, then again after its form type is set to CCT,
                 // giving two report sections.
                 Engine.Current.AddReportSection(Engine.Current.PrintHead);
-                ((HHElementBase)(DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CCT);
+                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CCT);
                 Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
                 // Sorting runs only after the table section is added, since it works on the most

@@ -1157,7 +1157,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
             for (int i = 0; i < segments.Count; i++)
             {
                 Segment segmentIn = (Segment)segments[i];
-                if ((object)segmentIn != null && segmentIn.Stations.Count > 0)
+                if (segmentIn != null && segmentIn.Stations.Count > 0)
                 {
                     double FromStation = segmentIn.Stations[0];
                     double ThruStation = segmentIn.Stations[segmentIn.Stations.Count - 1];

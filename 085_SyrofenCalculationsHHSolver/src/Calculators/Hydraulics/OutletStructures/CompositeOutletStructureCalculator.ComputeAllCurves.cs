@@ -2083,7 +2083,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     if (OutletX[KtotQcount].Mesg.IndexOf("Riser orifice equation controlling") > -1)
                     {
                         Engine.Current.Outfall.RiserWarning = true;
-                        Engine.Current.AddWarningMessage(WarningMessageKeys.OutletStructures_RiserOrificeEquationControlling, ((ICloneable<IDataHeader>)Engine.Current.CurrentHeader).Clone());
+                        Engine.Current.AddWarningMessage(WarningMessageKeys.OutletStructures_RiserOrificeEquationControlling, Engine.Current.CurrentHeader.Clone());
                     }
                 }
             }
@@ -2094,7 +2094,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 if (!Engine.Current.Outfall.ConvergenceWarning)
                 {
                     Engine.Current.Outfall.ConvergenceWarning = true;
-                    Engine.Current.AddWarningMessage(WarningMessageKeys.OutletStructures_ConvergenceNotReached, ((ICloneable<IDataHeader>)Engine.Current.CurrentHeader).Clone());
+                    Engine.Current.AddWarningMessage(WarningMessageKeys.OutletStructures_ConvergenceNotReached, Engine.Current.CurrentHeader.Clone());
                 }
             }
         }

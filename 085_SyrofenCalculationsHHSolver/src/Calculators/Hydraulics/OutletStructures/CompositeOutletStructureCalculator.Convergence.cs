@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     }
 
 
-                    var type = ((IHHElement)TWqp.OTL.FormChan).FormType;
+                    var type = TWqp.OTL.FormChan.FormType;
 
                     // Irregular channels and standard inlets get their TW from the group table.
                     // The midpoint moves towards the table's solved elevation. Other channel forms

@@ -201,7 +201,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 			if (critNoCon != 0)
 			{
 				Engine.Current.DataOK = (int)Engine.OkStatus.ProblemOk;
-				Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.CompOutlet_CritControl_FatalError_0004_DidNotConverge, ((ICloneable<IDataHeader>)Engine.Current.CurrentHeader).Clone());
+				Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.CompOutlet_CritControl_FatalError_0004_DidNotConverge, Engine.Current.CurrentHeader.Clone());
 				return;
 			}
 			Lfull = 0;
@@ -451,7 +451,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 			if (HGLxSec.NoConverge == 1)
 			{
 				Engine.Current.DataOK = (int)Engine.OkStatus.ProblemOk;
-				Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.CompOutlet_SolveStandardStepVariables_FatalError_0005, ((ICloneable<IDataHeader>)Engine.Current.CurrentHeader).Clone());
+				Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.CompOutlet_SolveStandardStepVariables_FatalError_0005, Engine.Current.CurrentHeader.Clone());
 				return;
 			}
 			this.GetFlowGeometry(ref WSelev, ref HGLxSec);
@@ -744,7 +744,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 					RENDATIA.Efull = 0;
 					RENDATIA.Lfull = 0;
 					Engine.Current.DataOK = (int)Engine.OkStatus.ProblemOk;
-					Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.CompOutlet_SolveHGLtopIntersection_FatalError_0006, ((ICloneable<IDataHeader>)Engine.Current.CurrentHeader).Clone());
+					Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.CompOutlet_SolveHGLtopIntersection_FatalError_0006, Engine.Current.CurrentHeader.Clone());
 					return;
 				}
 			}

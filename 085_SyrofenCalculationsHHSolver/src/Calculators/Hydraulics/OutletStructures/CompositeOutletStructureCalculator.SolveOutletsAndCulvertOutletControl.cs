@@ -788,7 +788,7 @@ private void CALC_CLVTCalculation(ref string IDsx,ref CalcOutletType Qp, ref int
 						TEMP = 1.0F;
 						if (Recalc > 1)
 						{
-							(RENDATIA.nXsections) = (int)(10.0F * Math.Pow(2.0F, (double) (Recalc - 1))) + 1;
+							(RENDATIA.nXsections) = (int)(10.0F * Math.Pow(2.0F, (Recalc - 1))) + 1;
 							if (RENDATIA.nXsections > RENDATIA.MaxSections)
 							{
 								// ****  FIRST CALCULATION DID NOT CONVERGE   ****

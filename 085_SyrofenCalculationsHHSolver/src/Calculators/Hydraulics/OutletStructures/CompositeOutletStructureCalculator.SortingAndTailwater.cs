@@ -451,10 +451,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             {
                 if (OutletX[i].fType != (DataType)102 &&
                     OutletX[i].fType != (DataType)103 &&
-                    OutletX[i].fType != (DataType)(int)161 &&
-                    OutletX[i].fType != (DataType)(int)162 &&
-                    OutletX[i].fType != (DataType)(int)165 &&
-                    OutletX[i].fType != (DataType)(int)166)
+                    OutletX[i].fType != (DataType)161 &&
+                    OutletX[i].fType != (DataType)162 &&
+                    OutletX[i].fType != (DataType)165 &&
+                    OutletX[i].fType != (DataType)166)
                 {
                     // A limit of 0.0004 or less counts as unset. These limits default to the full
                     // pond range, with E2 just above Emax so the top elevation is included.
@@ -500,10 +500,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 // Fix headwater/tailwater elev
                 if (OutletX[i].fType != (DataType)102 &&
                     OutletX[i].fType != (DataType)103 &&
-                    OutletX[i].fType != (DataType)(int)161 &&
-                    OutletX[i].fType != (DataType)(int)162 &&
-                    OutletX[i].fType != (DataType)(int)165 &&
-                    OutletX[i].fType != (DataType)(int)166)
+                    OutletX[i].fType != (DataType)161 &&
+                    OutletX[i].fType != (DataType)162 &&
+                    OutletX[i].fType != (DataType)165 &&
+                    OutletX[i].fType != (DataType)166)
                 {
                     if (OutletX[i].InvertElevation < MinInvert)
                     {
@@ -607,7 +607,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 case 1:
                 case 4:
                 case 5:
-                    DataType xType = ((IHHElement)TWqp.OTL.FormChan).FormType;
+                    DataType xType = TWqp.OTL.FormChan.FormType;
                     if (xType == DataType.FORMREACH || xType == DataType.FORMCHANNEL)
                     {
                         TWqp.OTL.nTWcurves = 1;
@@ -824,7 +824,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             xOutlet = 0;
             for (i = 1; i <= Engine.Current.Outfall.nOutlets; i++)
             {
-                if (OutletX[i].fType == (DataType)(int)102)
+                if (OutletX[i].fType == (DataType)102)
                 {
                     xOutlet = i;
                     break;

@@ -811,14 +811,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 // Reading restarts at the beginning of the outlet file. The file is disposed in
                 // finally, even when a fatal error is raised.
                 IOOutFile.Seek(0, SeekOrigin.Begin);
-                TWqp.OTL.FormOutlet = (IDataHeader) Engine.Current.CurrentHeader.Clone();
+                TWqp.OTL.FormOutlet = Engine.Current.CurrentHeader.Clone();
                 ICompositeOutletStructureOutput OutStructTbl = new CompositeOutletStructureOutput(
                     TWqp.OTL.FormOutlet.FormType,
                     TWqp.OTL.FormOutlet.GetKey(),
                     TWqp.OTL.FormOutlet.OwnerID,
                     TWqp.OTL.FormOutlet.ID);
                 Engine.Current.AddLoadedForm(TWqp.OTL.FormOutlet);
-                Engine.Current.PrintHead = (IDataHeader) Engine.Current.CurrentHeader.Clone();
+                Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
                 Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
                 PrintConnectivity(OutletX, OutStructTbl);
@@ -860,14 +860,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 {
                     Engine.Current.DataOK = -1;
                     Engine.Current.DataReader.Messages.AddFatalErrorMessage(
-                        FatalErrorMessageKeys.BadTWForCommandCombination, ((ICloneable<IDataHeader>)TWqp.OTL.FormOutlet).Clone());
+                        FatalErrorMessageKeys.BadTWForCommandCombination, TWqp.OTL.FormOutlet.Clone());
                 }
 
                 return OutStructTbl;
             }
             finally
             {
-                ((IDisposable)IOOutFile).Dispose();
+                IOOutFile.Dispose();
             }
         }
         #endregion

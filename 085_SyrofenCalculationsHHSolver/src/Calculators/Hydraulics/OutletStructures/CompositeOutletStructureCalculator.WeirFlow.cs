@@ -236,7 +236,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 {
                     stage = Qp.TW;
                 }
-                IDataHeader outletHeader = ((ICloneable<IDataHeader>)Qp.FormOutlet).Clone();
+                IDataHeader outletHeader = Qp.FormOutlet.Clone();
                 Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.StrWRNegative, Qp.ID, Qp.Q, stage, head, outletHeader, tmpREF);
                 Qp.Q = 0;
                 return;
@@ -314,7 +314,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     Qp.Mesg = "Fatal Error: OUT OF RANGE: Split flow";
                     i = Qp.NX + 1;
                     Engine.Current.DataOK = -1;
-                    Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.WeirSplit, ((ICloneable<IDataHeader>)Qp.FormCurrent).Clone());
+                    Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.WeirSplit, Qp.FormCurrent.Clone());
 
                     continue;
                 }

@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
                     // Array.Resize also creates the array when it is still null.
                     Array.Resize(ref ElevContour, vol.nElevContour + 1);
                     InitializeElevData(ElevContour[vol.nElevContour]);
-                    ElevContour[vol.nElevContour] = (PondVolumeType)ElevTable[i].Clone();
+                    ElevContour[vol.nElevContour] = ElevTable[i].Clone();
                 }
             }
         }

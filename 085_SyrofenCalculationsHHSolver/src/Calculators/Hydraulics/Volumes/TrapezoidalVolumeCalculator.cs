@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
                 // (interpolated length times interpolated width)
                 ElevTable[it].Area = (xy[2, 3].X - xy[2, 4].X) * (xy[2, 4].Y - xy[2, 1].Y);
 
-                ElevContour[it] = (PondVolumeType)ElevTable[it].Clone();
+                ElevContour[it] = ElevTable[it].Clone();
             }
 
             // The areas must be filled before this call. This class does not derive from

@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
                                 calcData.tHYGend = Math.Round(calcData.tHYGstart + (calcData.nHYGpts - 1) * calcData.tHYGstep, 0, MidpointRounding.AwayFromZero);
 
                                 HydrographLibrary.GetHYGvolume(ordinates, calcData);
-                                string Label = ((IEditLabeled)timeSeries).Label;
+                                string Label = timeSeries.Label;
                                 if (string.IsNullOrEmpty(Label))
                                 {
                                     Label = String.Empty;
@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
 
             //used for EPA Runoff.  Note: rain for each timestep is given instead of cumulative at each timestep
             //so we change back to cumulative rain
-            IFixedStepRainfallCurve cumulativeRawRainfallCurve = (IFixedStepRainfallCurve)Domain.Library.Rainfall.RainfallCurveLibrary.TranslateCurveToCumulative(rainfallCurve as IFixedStepRainfallCurve);
+            IFixedStepRainfallCurve cumulativeRawRainfallCurve = Domain.Library.Rainfall.RainfallCurveLibrary.TranslateCurveToCumulative(rainfallCurve as IFixedStepRainfallCurve);
             
             //explicitly convert first point to NaN because Net2 does not accept zero as the first point and
             //by copying, our first point is now NaN

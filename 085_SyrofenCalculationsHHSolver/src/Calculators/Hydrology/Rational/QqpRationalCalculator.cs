@@ -333,7 +333,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational
 
 			// Store Row1 data (Flows)
 			nQqps[1] = (int)RatTableData[1,0,1];
-			Qqp = new QqpType[(int)RatTable.nCols + 1, nQqps[1] + 1];
+			Qqp = new QqpType[RatTable.nCols + 1, nQqps[1] + 1];
 
 
 			for(int J = 2; J <= RatTable.nCols; J++) 

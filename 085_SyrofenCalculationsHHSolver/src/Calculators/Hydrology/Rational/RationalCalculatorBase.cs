@@ -65,8 +65,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational
             {
                 nRats = 1;
                 RatTag = Engine.Current.ppk.StormTag;
-                RatCAdj = (double)hData.Cadjust;
-                RatQmax = (double)hData.HYGmaxOutflow;
+                RatCAdj = hData.Cadjust;
+                RatQmax = hData.HYGmaxOutflow;
             }
         }
 
@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational
             // Outflow method 1 ignores the passed adjustment and cap: the coefficient is always
             // used unadjusted, and the flow limit is zero in a pre-calculation pass or the
             // allowable pre-development flow otherwise.
-            if ((int)hData.OutflowMethod == 1)
+            if (hData.OutflowMethod == 1)
             {
                 if (RatPreCalc)
                 {

@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
             LoadCatchmentData(catchment, InputData);
 
             // Initialize RunoffDepthCalculator
-            RunoffDepthCalculator = new RunoffDepthCalculator((ICatchmentRunoff)catchment, catchment.AdvancedOptions.ImperviousArea);
+            RunoffDepthCalculator = new RunoffDepthCalculator(catchment, catchment.AdvancedOptions.ImperviousArea);
 
             return catchment;
         }
@@ -104,36 +104,36 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
             // The HYGinfiltration codes 0 to 3 select the pervious loss method in the solver. For
             // the continuous, factor-reduction and unknown methods, HYGinfiltration and the
             // pervious area are left unchanged.
-            LossMethodTypeEnum infiltrationMethodType = ((ICatchmentRunoff)catchment).InfiltrationMethod.LossMethod;
+            LossMethodTypeEnum infiltrationMethodType = catchment.InfiltrationMethod.LossMethod;
 
             switch (infiltrationMethodType)
             {
 
                 case LossMethodTypeEnum.ScsCurveNumber:
                     InputData.HYGinfiltration = 0;
-                    InputData.CNp = ((IScsCnInfiltrationMethod)((ICatchmentRunoff)catchment).InfiltrationMethod).CNp;
-                    InputData.Ap = ((ICatchmentRunoff)catchment).PerviousArea;
+                    InputData.CNp = ((IScsCnInfiltrationMethod)catchment.InfiltrationMethod).CNp;
+                    InputData.Ap = catchment.PerviousArea;
 
                     IUnitHydrographCatchmentOutput unitHydOutputSCS = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
-                    unitHydOutputSCS.StoreScsCnResults(((IScsCnInfiltrationMethod)((ICatchmentRunoff)catchment).InfiltrationMethod).ScsCollection); 
+                    unitHydOutputSCS.StoreScsCnResults(((IScsCnInfiltrationMethod)catchment.InfiltrationMethod).ScsCollection); 
                     break;
 
 
                 case LossMethodTypeEnum.UserDefined:
                     InputData.HYGinfiltration = 1;
-                    InputData.UsrDefApF = ((ICatchmentRunoff)catchment).PerviousArea;
+                    InputData.UsrDefApF = catchment.PerviousArea;
                     break;
 
 
                 case LossMethodTypeEnum.GreenAndAmpt:
                     InputData.HYGinfiltration = 2;
-                    InputData.gaArea = ((ICatchmentRunoff)catchment).PerviousArea;
+                    InputData.gaArea = catchment.PerviousArea;
                     break;
 
 
                 case LossMethodTypeEnum.Horton:
                     InputData.HYGinfiltration = 3;
-                    InputData.hiArea = ((ICatchmentRunoff)catchment).PerviousArea;
+                    InputData.hiArea = catchment.PerviousArea;
                     break;
 
                 case LossMethodTypeEnum.ContinuousInfiltration:

@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
                             NetworkLibrary.RetrievePondNodeData(formData, hData);
 
-                            hData.FormPondNode = ((ICloneable<IDataHeader>)formData).Clone();
+                            hData.FormPondNode = formData.Clone();
                             hData.PondType = 0;
 
                             //if NoVolumes turned on
@@ -539,10 +539,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                     }
 
                     Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].cType = DataType.NodeHello;
-                    Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].cID = ((IEditLabeled)dataHeader).Label;
+                    Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].cID = dataHeader.Label;
                     Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].cTag = new string(' ', 6);
-                    Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].ID = ((IHHElement)dataHeader).ID;
-                    Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].OwnerID = ((IHHElement)dataHeader).OwnerID;
+                    Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].ID = dataHeader.ID;
+                    Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].OwnerID = dataHeader.OwnerID;
                     Engine.Current.HYGpointer[NodePointer[CountAssigned].HYGpointerNumUS].Suffix = ext;
                 }
                 else
@@ -699,7 +699,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
                         pondHeader = NetworkLibrary.NumCodeToID(NodePointer[iBottomNodeNum].NodeNum);
                         NetworkLibrary.RetrievePondNodeData(pondHeader, hData);
-                        hData.FormPondNode = ((ICloneable<IDataHeader>)pondHeader).Clone();
+                        hData.FormPondNode = pondHeader.Clone();
                         hData.PondType = ICPRnodes[ICPRnode].PondType;
                         hData.ReachBaseFlow = 0.0d;
                         TWtype = -1;
@@ -727,8 +727,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                             if (ICPRnodes[ICPRnode].INF.InfiltType_Renamed > 0)
                             {
                                 dataHeader = NetworkLibrary.NumCodeToID(ICPRnodes[ICPRnode].NodeNum);
-                                Engine.Current.PrintHead = ((ICloneable<IDataHeader>)dataHeader).Clone();
-                                ((IEditLabeled)Engine.Current.PrintHead).Label = ((IEditLabeled)dataHeader).Label;
+                                Engine.Current.PrintHead = dataHeader.Clone();
+                                Engine.Current.PrintHead.Label = dataHeader.Label;
                                 Engine.Current.PrintHead.Sublabel = dataHeader.Sublabel;
 
                                 IInfiltrationOutput infiltrationOutput = Engine.Current.GetOutput(OutputSectionType.Network, dataHeader) as IInfiltrationOutput;
@@ -789,11 +789,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
             }
 
             Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].cType = DataType.NodeHello;
-            Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].cID = ((IEditLabeled)vElement).Label;
+            Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].cID = vElement.Label;
             Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].cTag = new string(' ', 6);
-            Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].OwnerFormType = ((IHHElement)vElement).FormType;
-            Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].ID = ((IHHElement)vElement).ID;
-            Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].OwnerID = ((IHHElement)vElement).OwnerID;
+            Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].OwnerFormType = vElement.FormType;
+            Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].ID = vElement.ID;
+            Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].OwnerID = vElement.OwnerID;
             Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].Suffix = HYGext;
 
             switch (LinkOrNode)
@@ -1930,10 +1930,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
             // label to a fixed width.
             if (Engine.Current.HYGpointer[HYGnum].OwnerFormType == DataType.ICPRpondWater && Engine.Current.HYGpointer[HYGnum].Suffix == SuffixType.PeakInSeries)
             {
-               ((IEditLabeled)header).Label = ((IEditLabeled)header).Label.PadRight(253) + SuffixType.PeakInSeries.ToString();
+               header.Label = header.Label.PadRight(253) + SuffixType.PeakInSeries.ToString();
             }
 
-            Engine.Current.PrintHead = ((ICloneable<IDataHeader>)header).Clone();
+            Engine.Current.PrintHead = header.Clone();
             Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
             QHydTemp = null;
@@ -1948,9 +1948,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
                 tableData.OwnerLabel = Engine.Current.HYGpointer[HYGnum].cID;
                 tableData.OwnerTag = Engine.Current.HYGpointer[HYGnum].cTag;
-                tableData.ID = ((IHHElement)hData.FormPondNode).ID;
-                tableData.OwnerID = ((IHHElement)hData.FormPondNode).OwnerID;
-                Engine.Current.HYGpointer[HYGnum].OwnerFormType = ((IHHElement)hData.FormPondNode).FormType;
+                tableData.ID = hData.FormPondNode.ID;
+                tableData.OwnerID = hData.FormPondNode.OwnerID;
+                Engine.Current.HYGpointer[HYGnum].OwnerFormType = hData.FormPondNode.FormType;
                 tableData.Type = tableData.OwnerType;
                 tableData.Label = tableData.OwnerLabel;
                 tableData.Tag = tableData.OwnerTag;
@@ -2594,12 +2594,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
                     if (Engine.Current.ICPRnodes[ICPRnode].PondTblVol > 0)
                     {
-                        ((IEditLabeled)hData.FormPondVolume).Label =
+                        hData.FormPondVolume.Label =
                             Engine.Current.CALCpointer[Engine.Current.ICPRnodes[ICPRnode].PondTblVol].Label;
                     }
                     else
                     {
-                        ((IEditLabeled)hData.FormPondVolume).Label = "No Volume";
+                        hData.FormPondVolume.Label = "No Volume";
                     }
 
                     npts = 1;
@@ -2634,7 +2634,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                     pondTopW3 = Engine.Current.HYGpointer[pondVolID].tStart;
                     pondRecess3 = Engine.Current.HYGpointer[pondVolID].tStep;
 
-                    Engine.Current.PrintHead = ((ICloneable<IDataHeader>)hData.FormPondVolume).Clone();
+                    Engine.Current.PrintHead = hData.FormPondVolume.Clone();
                     ((HHElementBase)Engine.Current.PrintHead).SetFormType(DataType.ICPRoutingNode);
 
                     label = " ROUTING SUMMARY";
@@ -2785,7 +2785,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
             if (VolTest > VolWarningLimit)
             {
                 Engine.Current.AddWarningMessage(WarningMessageKeys.ICPRVolumeBalance, 
-                   VolWarningLimit, VolTest, label2, ((ICloneable<IDataHeader>)formData).Clone());
+                   VolWarningLimit, VolTest, label2, formData.Clone());
                 
             }
             return VolTest;

@@ -340,7 +340,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                 IHHCalculator calc = calcFactory.NewCalculator(summaryDataHeader);
                 // The summary runs as a separate worksheet calculator and receives this output as
                 // its argument.
-                calc.Calculate(summaryDataHeader.GetKey(), dataHeader, (IHHElement)storageOptions, output);
+                calc.Calculate(summaryDataHeader.GetKey(), dataHeader, storageOptions, output);
             }
             
             return output;

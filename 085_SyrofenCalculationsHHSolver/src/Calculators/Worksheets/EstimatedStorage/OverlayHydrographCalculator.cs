@@ -86,8 +86,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
 
             // This assumes both worksheet hydrographs are also IHHElement instances, because the
             // cast is made only to read their IDs.
-            overlayOutput.InflowHydrographID = ((IHHElement)worksheet.InflowHydrograph).ID;
-            overlayOutput.OutflowHydrographID = ((IHHElement)worksheet.OutflowHydrograph).ID;
+            overlayOutput.InflowHydrographID = worksheet.InflowHydrograph.ID;
+            overlayOutput.OutflowHydrographID = worksheet.OutflowHydrograph.ID;
         }
 
         protected override int EstimateType

@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                 Engine.Current.IsDataOK = false;
                 Engine.Current.ppk.FatalError = -1;
                 // The current header is cloned so the message keeps its own copy of the header.
-                Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.PeakEstimateTooBig, ((ICloneable<IDataHeader>)Engine.Current.CurrentHeader).Clone(), o2Data.HYGpeak, oData.HYGpeak);
+                Engine.Current.DataReader.Messages.AddFatalErrorMessage(FatalErrorMessageKeys.PeakEstimateTooBig, Engine.Current.CurrentHeader.Clone(), o2Data.HYGpeak, oData.HYGpeak);
                 return false;
             }
 

@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network
                 long oldLoc = writer.BaseStream.Position;
 
                 // Rewrite offsets once solved
-                writer.BaseStream.Seek(start + (long)dataPositions[i], SeekOrigin.Begin);
+                writer.BaseStream.Seek(start + dataPositions[i], SeekOrigin.Begin);
                 // Offsets are written in the same order the placeholders were reserved: link,
                 // node, grand summary, tag. Reordering either side would make the reader look in
                 // the wrong place.

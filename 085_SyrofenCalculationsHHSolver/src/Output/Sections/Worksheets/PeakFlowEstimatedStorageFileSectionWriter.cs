@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
                     writer.Write(estimate.PeakInflow);
                     writer.Write(estimate.PeakOutflow);
 
-                    ((IWriteable)estimate.HYGdata).Write(writer, writer.BaseStream.Position);
+                    estimate.HYGdata.Write(writer, writer.BaseStream.Position);
 
                     // Write PondStorageType data.
                     writer.Write(estimate.PondEst.Count);
@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
                     writer.Write(graph.Tag);
                     writer.Write((int)graph.PeakEstimateType);
 
-                    ((IWriteable)graph.Hydrograph).Write(writer, -1);
+                    graph.Hydrograph.Write(writer, -1);
 
                     writer.Write(graph.IDs.Length);
                     for(int j = 0; j < graph.IDs.Length; j++)

@@ -243,8 +243,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
 
                 rcalcOutput.AddPeakDischarge(RatCalc.IDFRainfall.ReturnPeriod, RatDat.C, RatCalc.Cadj, RatCalc.Cwt, i_st_max[1], RatDat.Ap, q_st_max[1]);
 
-                Engine.Current.PrintHead = (IDataHeader)(Engine.Current.CurrentHeader).Clone();
-                ((IDataHeader)Engine.Current.PrintHead).Sublabel = Engine.Current.ppk.StormTag;
+                Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
+                Engine.Current.PrintHead.Sublabel = Engine.Current.ppk.StormTag;
                 Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
                 // Only a network compute (ComputeNet == -1) registers the hydrograph in the shared
@@ -280,7 +280,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
                 /*if it is a predevelopment calc */
                 if (RatPreCalc)
                 {
-                    Engine.Current.PrintHead = (IDataHeader)(Engine.Current.CurrentHeader).Clone();
+                    Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
                     ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.HAP);
                     Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
@@ -306,7 +306,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
             double C = 0.0;
             double epsilon = 1E-03;
             int i = nstorms;
-            Engine.Current.PrintHead = (IDataHeader)(Engine.Current.Network.ComputeNet.Network).Clone();
+            Engine.Current.PrintHead = Engine.Current.Network.ComputeNet.Network.Clone();
             ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.RRG);
             ((DataHeader)Engine.Current.PrintHead).SetId(0);
             ((DataHeader)Engine.Current.PrintHead).SetOwnerId(0);
@@ -337,7 +337,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
                     ic = RatCalc.i;
                 }
 
-                ((IModifiedRationalGrandSummaryOutput)gso).AddModifiedRationalFrequency(RatCalc.IDFRainfall.ReturnPeriod, RatDat.Ap, RatDat.Tc, RatCalc.Cwt, td, ic, qd, RatCalc.Qmax, v_sg, v_sginic);
+                gso.AddModifiedRationalFrequency(RatCalc.IDFRainfall.ReturnPeriod, RatDat.Ap, RatDat.Tc, RatCalc.Cwt, td, ic, qd, RatCalc.Qmax, v_sg, v_sginic);
             }
         }
 
@@ -351,7 +351,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
             // Index 0 holds Tc, so that the Tc storm is listed first. Later durations at or below
             // Tc are skipped.
             Durations[0] = RatDat.Tc;
-            Engine.Current.PrintHead = (IDataHeader)(Engine.Current.CurrentHeader).Clone();
+            Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
             ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.RV3);
 
             Engine.Current.AddReportSection(Engine.Current.PrintHead);
@@ -441,7 +441,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
             double ta_maxdata = ta_max[f];
             double TbCompmax = tb_max[f];
 
-            Engine.Current.PrintHead = (IDataHeader)(Engine.Current.CurrentHeader).Clone();
+            Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
             ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.RV4);
             Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
@@ -970,7 +970,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
                 if (td <= Dur[n_Durations])
                 {
                     timeitpk = td;
-                    rip = ((IIntensityRainfallCurve)IDFCurve).ComputeIntensity(Unit.Minutes.ConvertFrom(timeitpk, Unit.Hours));
+                    rip = IDFCurve.ComputeIntensity(Unit.Minutes.ConvertFrom(timeitpk, Unit.Hours));
                     timeipk = rip;
                     Qip = CwtG * timeipk * ArG * RatDat.Convert;
 

@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.RTK
                                 // Sample j falls at start + j * increment; for example, start 2.0,
                                 // increment 0.25 and j 3 give time 2.75.
                                 double time = arguments.UnitFlows[i].Key + j * arguments.OutputIncrement;
-                                double flow = (double)data[j];
+                                double flow = data[j];
                                 hyd.Series.Add(time, flow);
                             }
                             // The hydrograph ends at its last sample, not at the simulation

@@ -301,7 +301,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 
 
 				((Domain.Hydrology.CatchmentBase)Catchment).IsLocalRainfall = true;
-				((StormEvent)Catchment.LocalStormEvent).Rainfall = (IRainfallCurve)cumulativecurve;
+				((StormEvent)Catchment.LocalStormEvent).Rainfall = cumulativecurve;
 				Engine.Current.StormEventBuilder.LoadRainfall(
 					Catchment.IsLocalRainfall, Catchment.LocalStormEvent, h, true);
 			}
@@ -458,7 +458,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 
 			segment.Compute(intensityCurve.Count,
 				timeStep,
-				((ICatchmentTimeArea)this.TimeAreaCatchment).GetTotalTimeInSeconds());
+				this.TimeAreaCatchment.GetTotalTimeInSeconds());
 
 			TimeAreaCalculator timeAreaCalculator = new TimeAreaCalculator();
 

@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             int UpperIncr = 0;
             int LowerIncr = 0;
 
-            var rt = ((IHHElement) HYGdata.FormReachData).FormType;
+            var rt = HYGdata.FormReachData.FormType;
             switch (rt)
             {
                 case DataType.RtRouteMuskingum:
@@ -134,7 +134,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             double InflowVh, double InflowTp, double InflowQp, double tEnd, double tStart, double Qavg, double TravelTime, DataType RouteType,
             CalcDataType HYGdata, DetentionTimeType DetTime, double[] Qin, double[] Infilt, double Tstep)
         {
-            var rt = ((IHHElement) HYGdata.FormReachData).FormType;
+            var rt = HYGdata.FormReachData.FormType;
             switch (rt)
             {
                 case DataType.RtRouteMuskingum:
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             double[] St20OutPos, ReadOnlyType ReadData, CalcDataType HYGdata, CalcTableType CalcTable)
         {
             // Only modified Puls routing produces level-pool tables to store.
-            if (((IHHElement) HYGdata.FormReachData).FormType == DataType.RtRouteMODPUL)
+            if (HYGdata.FormReachData.FormType == DataType.RtRouteMODPUL)
             {
                 base.StoreRoutingResults(NodeLink, QElv, Qvol, St20OutNeg, St20OutPos, ReadData, HYGdata, CalcTable);
             }
@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
                 }
             }
 
-            switch (((IHHElement) HYGdata.FormReachData).FormType)
+            switch (HYGdata.FormReachData.FormType)
             {
                 case DataType.RtRouteMuskingum:
                     {
@@ -415,7 +415,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             }
 
             //Store results and Muskingum parameters for output routine
-            var rrOutput = new MuskingumReachOutput(HYGdata.FormReachData.GetKey(), ((IHHElement) HYGdata.FormReachData).OwnerID, ((IHHElement) HYGdata.FormReachData).ID);
+            var rrOutput = new MuskingumReachOutput(HYGdata.FormReachData.GetKey(), HYGdata.FormReachData.OwnerID, HYGdata.FormReachData.ID);
             double KIncrement = double.NaN;
             // KPerSubreach stays NaN when there is a single subreach, which marks it as not
             // applicable in the output.
@@ -553,8 +553,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
 
             // Section types other than a plain channel or a cross-section need their rating table
             // built first, by running that section's own calculator with printing turned off.
-            if (((IHHElement)HYGdata.OTL.FormChan).FormType != (DataType)RtRouteChannelTypes.RtChnChannel
-                && ((IHHElement)HYGdata.OTL.FormChan).FormType != (DataType) RtRouteChannelTypes.RtChnXSection)
+            if (HYGdata.OTL.FormChan.FormType != (DataType)RtRouteChannelTypes.RtChnChannel
+                && HYGdata.OTL.FormChan.FormType != (DataType) RtRouteChannelTypes.RtChnXSection)
             {
                 Engine.Current.AddLoadedForm(HYGdata.OTL.FormChan);
 
@@ -672,9 +672,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             CalcTableType[] mCALCpointer = Engine.Current.CALCpointer;
             for (int i = 1; i <= ChanArrayStart; i++)
             {
-                var tmpHead = new DataHeader(((IHHElement)rhPtrChn[i]).FormType, 
-                                    ((IHHElement)rhPtrChn[i]).OwnerID, ((IHHElement)rhPtrChn[i]).ID, 
-                                    ((IEditLabeled)rhPtrChn[i]).Label, rhPtrChn[i].Sublabel);                
+                var tmpHead = new DataHeader(rhPtrChn[i].FormType, 
+                                    rhPtrChn[i].OwnerID, rhPtrChn[i].ID, 
+                                    rhPtrChn[i].Label, rhPtrChn[i].Sublabel);                
 
                 int CALCnum = Engine.Current.CalcTableData.FindCalcTableMatch(tmpHead);
 
@@ -705,10 +705,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
                     xSecQ[i, j] = Table[1, j, 2];
                     xSecA[i, j] = Table[1, j, 3];
                     int keepit = 0;
-                    if (((IHHElement)rhPtrChn[i]).FormType != (DataType)RtRouteChannelTypes.RtChnChannel)
+                    if (rhPtrChn[i].FormType != (DataType)RtRouteChannelTypes.RtChnChannel)
                     {
                         xSecFT[i, j] = Table[1, j, 4];
-                        if (((IHHElement)rhPtrChn[i]).FormType == (DataType)RtRouteChannelTypes.RtChnSemiCircular) //round pipe, only do for symmetric
+                        if (rhPtrChn[i].FormType == (DataType)RtRouteChannelTypes.RtChnSemiCircular) //round pipe, only do for symmetric
                         {
                             // HECRAS takes circular sections and ignores super elevation for Q & A 
                             delzInch = xSecE[i, j] - HYGdata.mIE;
@@ -1171,7 +1171,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             xVol = xArea * ReachLength;
             double xDepth;
 
-            var Chntype = ((IHHElement)ChnForm[Chn]).FormType;
+            var Chntype = ChnForm[Chn].FormType;
             if (Chntype == (DataType)RtRouteChannelTypes.RtChnChannel)
             {
                 // For a plain channel, the surface area is taken as volume divided by depth above

@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Channels
                         writer.Write(output.SubSec[p].FromX);
                         writer.Write(output.SubSec[p].ThruX);
                         writer.Write(output.SubSec[p].N);
-                        writer.Write((string) output.SubSec[p].Descr);
+                        writer.Write(output.SubSec[p].Descr);
                     }
 
                     long loc44 = writer.BaseStream.Position - sectionStartPosition;
@@ -385,7 +385,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Channels
                int chanType = 0;
 
                if (output.Qp != null)
-                  chanType = (int)output.Qp.mChanType;
+                  chanType = output.Qp.mChanType;
 
                IChannelSectionDefinition channelSectionDefinition = new ChannelSectionDefinition(chanType, 
                                                                                                  output.FileSectionDefinition.ModelingElementType, 

@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Volumes
             writer.Write((long)0);
 
             //write the output count
-            writer.Write((Int32)this.Output.Count);
+            writer.Write(this.Output.Count);
 
             // Zero Out positon write to file, these will be updated later
             var offsets = new Int64[Output.Count];
@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Volumes
             // placeholders.
             for (int i = 0; i < offsets.Length; i++)
             {
-                writer.Write((Int32)this.Output[i].ID);
+                writer.Write(this.Output[i].ID);
                 writer.Write(offsets[i]);
             }
 
@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Volumes
                 writer.Write((Int64)0);   //ElevPipe
 
                 // to get total count values
-                writer.Write((Int32)output.nElevTable);    
+                writer.Write(output.nElevTable);    
                 // These flags tell a reader whether the optional tables exist. An offset left at
                 // zero also means the table is absent.
                 writer.Write(output.Volumes       != null); 
@@ -84,17 +84,17 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Volumes
                     
                     // The tables are read from index 1 through nElevTable, so index 0 is never
                     // written.
-                    writer.Write((Double)output.ElevTable[j].Elev);            
-                    writer.Write((Double)output.ElevTable[j].Planimeter);      
-                    writer.Write((Double)output.ElevTable[j].Area);            
-                    writer.Write((Double)output.ElevTable[j].AreaAvg);         
+                    writer.Write(output.ElevTable[j].Elev);            
+                    writer.Write(output.ElevTable[j].Planimeter);      
+                    writer.Write(output.ElevTable[j].Area);            
+                    writer.Write(output.ElevTable[j].AreaAvg);         
                     // rounding is added so the values will be consistent between machines during the comparison tests
                     writer.Write((Double)Math.Round(output.ElevTable[j].VolumeIncr, 0, MidpointRounding.AwayFromZero));      
                     // Values are rounded to whole numbers with ties away from zero. For example,
                     // 12.5 becomes 13 and -12.5 becomes -13.
                     writer.Write((Double)Math.Round(output.ElevTable[j].VolumeSum, 0, MidpointRounding.AwayFromZero));       
                     writer.Write(output.ElevTable[j].Interp ? 1.0 : 0.0);          
-                    writer.Write((Double)output.ElevTable[j].VoidSpace);       
+                    writer.Write(output.ElevTable[j].VoidSpace);       
                 }
 
                 // write channel volume if exist
@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Volumes
                     for (int j = 1; j <= output.nElevTable; j++)
                     {
                         
-                        writer.Write((Double)output.ElevTable[j].Elev);                 
+                        writer.Write(output.ElevTable[j].Elev);                 
                         // rounding is added so the values will be consistent between machines during the comparison tests
                         writer.Write((Double)Math.Round(output.Volumes[j], 0, MidpointRounding.AwayFromZero));            
                         writer.Write((Double)Math.Round(output.ElevTable[j].VolumeSum, 0, MidpointRounding.AwayFromZero));       
@@ -121,17 +121,17 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Volumes
                     for (int j = 1; j <= output.nElevTable; j++)
                     {
 
-                        writer.Write((Double)output.ElevPipe[j].Elev);                  
-                        writer.Write((Double)output.ElevPipe[j].DepthDS);            
-                        writer.Write((Double)output.ElevPipe[j].AreaDS);             
-                        writer.Write((Double)output.ElevPipe[j].LengthS);            
-                        writer.Write((Double)output.ElevPipe[j].LengthW);            
-                        writer.Write((Double)output.ElevPipe[j].DepthUS);            
-                        writer.Write((Double)output.ElevPipe[j].AreaUS);             
+                        writer.Write(output.ElevPipe[j].Elev);                  
+                        writer.Write(output.ElevPipe[j].DepthDS);            
+                        writer.Write(output.ElevPipe[j].AreaDS);             
+                        writer.Write(output.ElevPipe[j].LengthS);            
+                        writer.Write(output.ElevPipe[j].LengthW);            
+                        writer.Write(output.ElevPipe[j].DepthUS);            
+                        writer.Write(output.ElevPipe[j].AreaUS);             
                         // rounding is added so the values will be consistent between machines during the comparison tests
                         writer.Write((Double)Math.Round(output.ElevPipe[j].VolumeSum, 0, MidpointRounding.AwayFromZero));       
                         // Each pipe row is nine doubles.
-                        writer.Write((Double)output.ElevPipe[j].InfiltrationArea);   
+                        writer.Write(output.ElevPipe[j].InfiltrationArea);   
                     }
                 }
 

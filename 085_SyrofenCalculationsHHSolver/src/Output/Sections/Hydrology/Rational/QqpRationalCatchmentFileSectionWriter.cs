@@ -43,13 +43,13 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational
             writer.Write((long)0);
 
             //write the output count
-            writer.Write((Int32)this.Output.Count);
+            writer.Write(this.Output.Count);
 
             // Zero Out positon write to file, these will be filled in later
             for (int i = 0; i < this.Output.Count; i++)
             {
                 // The index uses ID here, while the reach and unit hydrograph writers use OwnerID.
-                writer.Write((Int32)this.Output[i].ID);
+                writer.Write(this.Output[i].ID);
                 writer.Write((long)0);
             }
 
@@ -92,8 +92,8 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational
                 // The seek goes to the absolute block start, so both placeholders are overwritten
                 // in place.
                 writer.BaseStream.Seek(positionStart, SeekOrigin.Begin);
-                writer.Write((long)positionTOfC);
-                writer.Write((long)positionCArea);
+                writer.Write(positionTOfC);
+                writer.Write(positionCArea);
 
                 //reset the position so we can conintue writing more output
                 writer.BaseStream.Seek(LastPosition, SeekOrigin.Begin);
@@ -107,13 +107,13 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational
             writer.Write(this.Version);
             writer.Write(DataSize);
             //write again the size so we can get back to where we were writing the info block
-            writer.Write((int)this.Output.Count);
+            writer.Write(this.Output.Count);
 
             //write the data offset for each catchment
             for (int i = 0; i < this.Output.Count; i++)
             {
-                writer.Write((Int32)this.Output[i].ID);
-                writer.Write((long)dataOffsets[i]);
+                writer.Write(this.Output[i].ID);
+                writer.Write(dataOffsets[i]);
             }
 
             // The stream is returned to the end of the section for the next writer.

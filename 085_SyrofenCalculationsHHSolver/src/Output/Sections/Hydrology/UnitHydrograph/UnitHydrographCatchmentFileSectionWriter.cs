@@ -168,13 +168,13 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.UnitHydrograph
                 writer.BaseStream.Seek(dataoffset + beginSection, SeekOrigin.Begin);
 
                 //go back and write in the offsets for the data
-                writer.Write((long)startPosition);
+                writer.Write(startPosition);
                 // All five sub-offsets are relative to beginSection. For example, a block at 40
                 // whose coordinates start at 208 stores 208, not 168.
-                writer.Write((long)startPositionAdjusted);
-                writer.Write((long)startPositionResults);
-                writer.Write((long)timeOfConcentrationStartPosition);
-                writer.Write((long)scsCNStartPosition);
+                writer.Write(startPositionAdjusted);
+                writer.Write(startPositionResults);
+                writer.Write(timeOfConcentrationStartPosition);
+                writer.Write(scsCNStartPosition);
 
                 //move the postion of the stream back to the position we started with
                 writer.BaseStream.Seek(catchmentDataBlockEndPosition, SeekOrigin.Begin);

@@ -45,12 +45,12 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational.Modif
             writer.Write((long)0);
 
             //write the count of catchments
-            writer.Write((Int32)this.Output.Count);
+            writer.Write(this.Output.Count);
 
             //Write empty placeholders, these will be filled in later
             for (int i = 0; i < this.Output.Count; i++)
             {
-                writer.Write((Int32)this.Output[i].ID);
+                writer.Write(this.Output[i].ID);
                 //skip the offset we'll write back to later so this is an empty block
                 writer.Write((long)0);
             }
@@ -146,15 +146,15 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational.Modif
                 // a valid count.
                 if (output.TrapezoidalHydrograph == null)
                 {
-                    writer.Write((Int32)0);
+                    writer.Write(0);
                 }
                 else
                 {
-                    writer.Write((Int32)output.TrapezoidalHydrograph.Count);
+                    writer.Write(output.TrapezoidalHydrograph.Count);
                     for (int j = 0; j < output.TrapezoidalHydrograph.Count; j++)
                     {
-                        writer.Write((double)output.TrapezoidalHydrograph[j].Time);
-                        writer.Write((double)output.TrapezoidalHydrograph[j].Flow);
+                        writer.Write(output.TrapezoidalHydrograph[j].Time);
+                        writer.Write(output.TrapezoidalHydrograph[j].Flow);
                     }
                 }
 
@@ -166,16 +166,16 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational.Modif
                 //jump to where we stored the catchment record
                 writer.BaseStream.Seek(positionStart, SeekOrigin.Begin);
                 //write the data offset values
-                writer.Write((long)positionTOfC);
+                writer.Write(positionTOfC);
                 // Each offset is relative to the section start. Adding beginSection gives the
                 // absolute file position.
-                writer.Write((long)positionCArea);
-                writer.Write((long)positionRatPeakDis);
-                writer.Write((long)positionPreTOfC);
-                writer.Write((long)positionPreCArea);
-                writer.Write((long)positionPrePeakDis);
-                writer.Write((long)positionModRatStorm);
-                writer.Write((long)positionTrapHydrograph);
+                writer.Write(positionCArea);
+                writer.Write(positionRatPeakDis);
+                writer.Write(positionPreTOfC);
+                writer.Write(positionPreCArea);
+                writer.Write(positionPrePeakDis);
+                writer.Write(positionModRatStorm);
+                writer.Write(positionTrapHydrograph);
                 //reset the position so we can conintue writing more output
                 writer.BaseStream.Seek(LastPosition, SeekOrigin.Begin);
             }
@@ -189,7 +189,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational.Modif
             writer.Write(this.Version);
             writer.Write(DataSize);
             //write again the size so we can get back to where we were writing the info block
-            writer.Write((int)this.Output.Count);
+            writer.Write(this.Output.Count);
 
 
             //write the data offset for each catchment             
@@ -197,8 +197,8 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational.Modif
             {
                 // The index is rewritten in place with the same ID and offset widths as the
                 // placeholders.
-                writer.Write((Int32)this.Output[i].ID);
-                writer.Write((long)dataOffsets[i]);
+                writer.Write(this.Output[i].ID);
+                writer.Write(dataOffsets[i]);
             }
 
 
@@ -251,7 +251,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational.Modif
         private void WritePeakDischarges(BinaryWriter writer, IList<IPeakDischarge> peakDischarges)
         {
             //write the count
-            writer.Write((Int32)peakDischarges.Count);
+            writer.Write(peakDischarges.Count);
 
             //iterate the collection and write the properties of each discharge
             for (int j = 0; j < peakDischarges.Count; j++)
@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational.Modif
         private void WriteModifiedRationalCalculations(BinaryWriter writer, IList<IModifiedRationalStormCalculation> modRatCalcs)
         {            
             //write the count
-            writer.Write((Int32)modRatCalcs.Count);
+            writer.Write(modRatCalcs.Count);
 
             //iterate the collection and write the properties of each calculation
             for (int j = 0; j < modRatCalcs.Count; j++)
@@ -287,7 +287,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational.Modif
                 writer.Write((double)modRatCalcs[j].Duration);
                 writer.Write((double)modRatCalcs[j].InflowVolume);
                 writer.Write((double)modRatCalcs[j].Intensity);
-                writer.Write((bool)modRatCalcs[j].IsMaximumStorage);
+                writer.Write(modRatCalcs[j].IsMaximumStorage);
                 writer.Write((double)modRatCalcs[j].PeakFlow);
                 writer.Write((double)modRatCalcs[j].StorageVolume);
                 writer.Write((double)modRatCalcs[j].WeightedC);

@@ -112,13 +112,13 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network.Hydraulics.Reach
             writer.Write((long)0);
 
             //write section count
-            writer.Write((int)this.Output.Count);
+            writer.Write(this.Output.Count);
 
             //write a reference table of the output's ownerID and reach method
             for (int i = 0; i < this.Output.Count; i++)
             {
                 //write the output's ownerID
-                writer.Write((int)this.Output[i].OwnerID);
+                writer.Write(this.Output[i].OwnerID);
                 //determine the type of output it is
                 ReachOutputBase reachOutput = this.Output[i] as ReachOutputBase;
                 //write the reach method

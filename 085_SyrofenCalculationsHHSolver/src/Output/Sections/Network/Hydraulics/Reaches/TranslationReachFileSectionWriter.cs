@@ -50,7 +50,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network.Hydraulics.Reach
             for (int i = 0; i < this.Output.Count; i++)
             {
                 //write the ownerID
-                writer.Write((int)this.Output[i].OwnerID);
+                writer.Write(this.Output[i].OwnerID);
 
                 //skip the offset until we know it
                 writer.Write((long)0);
@@ -111,10 +111,10 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network.Hydraulics.Reach
             for (int i = 0; i < this.Output.Count; i++)
             {
                 //write the ownerID
-                writer.Write((int)this.Output[i].OwnerID);
+                writer.Write(this.Output[i].OwnerID);
                 // The index is rewritten in the same order and with the same widths as the
                 // placeholders, so the bytes line up exactly over them.
-                writer.Write((long)dataOffsets[i]);
+                writer.Write(dataOffsets[i]);
             }
             //return the stream back to its original position
             writer.BaseStream.Seek(Position, SeekOrigin.Begin);
