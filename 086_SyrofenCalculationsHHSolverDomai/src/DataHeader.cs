@@ -266,9 +266,9 @@ namespace Syrofen.Calculations.HHSolver.Domain {
                     // Owner and id both -1 mean a scenario-level form, and the ScenarioID is used
                     // in place of both.
                     if (parentID == -1 && id == -1)
-                        return GetKeyImpl(fType, modelingElementType, elementTypeID, ScenarioID, ScenarioID, string.Empty, (Object[])null);
+                        return GetKeyImpl(fType, modelingElementType, elementTypeID, ScenarioID, ScenarioID, string.Empty, null);
                     else
-                        return GetKeyImpl(fType, modelingElementType, elementTypeID, parentID, id, string.Empty, (Object[])null);
+                        return GetKeyImpl(fType, modelingElementType, elementTypeID, parentID, id, string.Empty, null);
                 case DataType.FRMRNFVOLCN:
                     label = string.Empty;
                     pair2 = new Pair(pair, fType.ToString().ToUpper() + label.ToUpper());

@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.Hydrology
 
 			for (int i = 0; i < Count; ++i)
 			{
-				ICAreaData data = (ICAreaData)base[i];
+				ICAreaData data = base[i];
 				double CCoefficient = data.CCoefficient;
 				double area = data.Area;
 

@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
             int k = 1;
             var minutes = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Minutes);
             var intensityUnits = UnitConversionManager.Current.UnitAt(this.Rainfall.IntensityUnitIndex);
-            var rainfallTimeUnit = UnitConversionManager.Current.UnitAt(((IUnitizedSeries<Point>) this.Rainfall).XUnitIndex);
+            var rainfallTimeUnit = UnitConversionManager.Current.UnitAt(this.Rainfall.XUnitIndex);
 
             // Force the rainfall to extrapolate, if possible...
 

@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 
 			for (int i = 0; i < base.Count; i++)
 			{
-				((IWriteable)base[i]).Write(writer, -1);
+				base[i].Write(writer, -1);
 			}
 
 			writer.Write(CompositeTc);
@@ -65,12 +65,12 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 
 			for (int i = 0; i < numberOfItems; i++)
 			{
-				((IReadable)base[i]).Read(reader, reader.BaseStream.Position);
+				base[i].Read(reader, reader.BaseStream.Position);
 				ITcMethodResult result = new TcMethodResult(base[i].TcMethod);
 				base[i].Read(result);
 				// Each loaded item is replaced by a result object built from its values, so after
 				// Read the list holds results rather than the concrete method classes.
-				base[i] = (ITcMethod)result;
+				base[i] = result;
 			}
 
 			CompositeTc = reader.ReadDouble();

@@ -41,14 +41,14 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures
 		/// </summary>
 		public void ToArray( double[,,] Txy, int TblCount, double[] AddConst, double[] MinVal, double[] MaxVal )
 		{
-			((ITxyTable)IrregularWeir).ToArray( Txy, TblCount, AddConst, MinVal, MaxVal );
+			IrregularWeir.ToArray( Txy, TblCount, AddConst, MinVal, MaxVal );
 		}
 
 		public int nRows
 		{
 			get
 			{
-				return ((ITxyTable)IrregularWeir).nRows;
+				return IrregularWeir.nRows;
 			}
 		}
 
@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures
 		{
 			get
 			{
-				return ((ITxyTable)IrregularWeir).nCols;
+				return IrregularWeir.nCols;
 			}
 		}
 

@@ -144,14 +144,14 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 				diversionRatingTableField.OutfallLabel = outfallLabel;
 				if (outfallID > 0)
 				{
-					((IField)diversionRatingTableField).Label = TextManager.Current["div_OutfallWithSuffix", new string[]
+					diversionRatingTableField.Label = TextManager.Current["div_OutfallWithSuffix", new string[]
 					{
 						outfallLabel
 					}];
 				}
 				else
 				{
-					((IField)diversionRatingTableField).Label = outfallLabel;
+					diversionRatingTableField.Label = outfallLabel;
 				}
 				((DiversionRatingTableField)diversionRatingTableField).Id = this.Fields.Count;
 				this.Fields.Add(diversionRatingTableField);
@@ -256,7 +256,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 				{
 					IDiversionRatingTableField fieldValue = (IDiversionRatingTableField)fieldCollection2[k];
 					// Values are read in each field's current working unit.
-					writer.Write(((IUnitizedField)fieldValue).GetDoubleValue(j));
+					writer.Write(fieldValue.GetDoubleValue(j));
 				}
 			}
 			this.TableSize = writer.BaseStream.Position - position2;
@@ -291,7 +291,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 					else
 					{
 						IDiversionRatingTableField fieldValue = (IDiversionRatingTableField)this.Fields[k];
-						((IEditField)fieldValue).SetValue(j, reader.ReadDouble());
+						fieldValue.SetValue(j, reader.ReadDouble());
 					}
 				}
 			}

@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 			writer.Write(this.Subsection);
 			writer.Write(this.StormFrequency);
 			writer.Write((int)this.NodeDirection);		
-            ((IWriteable)this.Header).Write(writer, writer.BaseStream.Position);
+            this.Header.Write(writer, writer.BaseStream.Position);
 		}
 
 		public void Read(BinaryReader reader, long location)
@@ -199,7 +199,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 			this.Subsection = reader.ReadInt32();
 			this.StormFrequency = reader.ReadString();
 			this.NodeDirection = (NodeDirection)reader.ReadInt32();
-			((IReadable)this.Header).Read(reader, reader.BaseStream.Position);
+			this.Header.Read(reader, reader.BaseStream.Position);
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Worksheets
 			// A missing HYGdata becomes a fresh header with zero values, so the clone's HYGdata is
 			// never null.
 			if (this.HYGdata == null) theClone.HYGdata = new DataHeader(DataType.FRMHYDTBL, 0, 0, 0, 0);
-			else theClone.HYGdata = (this.HYGdata as ICloneable<IDataHeader>).Clone();
+			else theClone.HYGdata = this.HYGdata.Clone();
 
 			return theClone;
 		}
