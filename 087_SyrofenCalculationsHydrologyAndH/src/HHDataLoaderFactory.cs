@@ -51,253 +51,253 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
             {
                 // The form type picks the concrete loader. Adding a new DataType without a case
                 // here falls through to the default branch and throws, rather than returning null.
-                DataType formType = ((IHHElement) header).FormType;
+                DataType formType = header.FormType;
                 switch (formType)
                 {
                     case DataType.FIRSTFLUSH_DATA:
-                        dataLoader = new Worksheets.FirstFlushDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Worksheets.FirstFlushDataLoader(header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.QQPEAK_SUBMENU:
-                        dataLoader = new Worksheets.RationalMethodQPeakDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Worksheets.RationalMethodQPeakDataLoader(header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.SCSCNVOLUME_SUBMENU:
-                        dataLoader = new Worksheets.ScsCnVolumeDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Worksheets.ScsCnVolumeDataLoader(header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.WORKSHEET_SUBMENU:
                         // Some loaders receive this factory so they can ask it for the loaders of
                         // the elements they depend on. Those nested calls go back through the same
                         // cache, so shared dependencies are built only once.
-                        dataLoader = new Worksheets.MinimumDrainTimeDataLoader(((IHHElement)header).ID, DomainDataSet, this, EngineInput, DataLoaderCache);
+                        dataLoader = new Worksheets.MinimumDrainTimeDataLoader(header.ID, DomainDataSet, this, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMHYDTR55:
                         // OwnerID is the element that contains the item and ID is the item itself.
                         // Worksheet loaders built from ID alone need no owner.
-                        dataLoader = new Worksheets.Tr55TabularHydrographDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Worksheets.Tr55TabularHydrographDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.ESTIMATED_STORAGE_OUT:
-                        dataLoader = new Worksheets.PeakEstimatedStorageDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Worksheets.PeakEstimatedStorageDataLoader(header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.HYD_OVERLAY_OUT:
-                        dataLoader = new Worksheets.OverlayHydrographDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Worksheets.OverlayHydrographDataLoader(header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMTR55PEAK:
                     // Both graphical TR-55 types share one loader class, but each header still
                     // gets its own cache entry unless their keys collide.
                     case DataType.FRMTR55POND:
-                        dataLoader = new Worksheets.Tr55GraphicalPeakAndStorageDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Worksheets.Tr55GraphicalPeakAndStorageDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMCHNCIR:
-                        dataLoader = new CircularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new CircularChannelDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMCHNIRREG:
-                        dataLoader = new IrregularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new IrregularChannelDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMCHNRECT:
-                        dataLoader = new RectangularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new RectangularChannelDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMCHNTRAPZ:
-                        dataLoader = new TrapezoidalChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new TrapezoidalChannelDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMCHNPARAB:
-                        dataLoader = new ParabolicChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new ParabolicChannelDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMCHNTBL:
                         // Sublabel is passed through as text here, unlike the structure cases
                         // below, which parse it as an integer.
-                        dataLoader = new EQAChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
+                        dataLoader = new EQAChannelDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
                         break;
                     case DataType.FRMTBLFLOW:
-                        dataLoader = new EQChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new EQChannelDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMNONE:
-                        dataLoader = new HHDomainNullElementLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new HHDomainNullElementLoader(header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMVOLTBL:
-                        dataLoader = new ElevationVolumeVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new ElevationVolumeVolumeDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMVOLAREA:
-                        dataLoader = new ElevationAreaVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new ElevationAreaVolumeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMVOLCNT:
-                        dataLoader = new PlanimeterVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new PlanimeterVolumeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMVOLPIPE:
-                        dataLoader = new PipeVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new PipeVolumeDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMVOLTRAPZ:
-                        dataLoader = new TrapezoidalVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new TrapezoidalVolumeDataLoader(header.OwnerID,header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMVOLCHAMBER :
-                        dataLoader = new StorageChamberVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new StorageChamberVolumeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMOUTLETS:
-                        dataLoader = new CompositeOutletStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new CompositeOutletStructureDataLoader(header.OwnerID, header.ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMOTHWELV:
-                        dataLoader = new HeadwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new HeadwaterDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMOTTWNRM:
-                        dataLoader = new TailwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new TailwaterDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMOTCLVBX:
                         // Sublabel must hold an integer text for every outlet structure type.
                         // int.Parse throws FormatException on non-numeric text and
                         // ArgumentNullException on null, and nothing is cached in that case, so
                         // the next call with the same key will try again.
-                        dataLoader = new BoxCulvertStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                       int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new BoxCulvertStructureDataLoader(header.OwnerID, header.ID,
+                                                                       int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTCLVCR:
-                        dataLoader = new CircularCulvertStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new CircularCulvertStructureDataLoader(header.OwnerID, header.ID,
+                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTORFAR:
-                        dataLoader = new AreaOrificeStructureDataLoader(((IHHElement) header).OwnerID, ((IHHElement) header).ID,
-                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new AreaOrificeStructureDataLoader(header.OwnerID, header.ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTORFVC:
-                        dataLoader = new CircularOrificeStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new CircularOrificeStructureDataLoader(header.OwnerID, header.ID,
+                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTWRVN:
-                        dataLoader = new VnotchWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                       int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new VnotchWeirStructureDataLoader(header.OwnerID, header.ID,
+                                                                       int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTWRVR:
-                        dataLoader = new RectangularWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new RectangularWeirStructureDataLoader(header.OwnerID, header.ID,
+                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTWRXY:
-                        dataLoader = new IrregularWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                          int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new IrregularWeirStructureDataLoader(header.OwnerID, header.ID,
+                                                                          int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMWEIRCTBL:
-                        dataLoader = new Support.Hydraulics.OutletStructures.WeirDepthCoefficientDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Support.Hydraulics.OutletStructures.WeirDepthCoefficientDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMWEIRSTBL:
-                        dataLoader = new Support.Hydraulics.OutletStructures.WeirSubmergenceTableDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Support.Hydraulics.OutletStructures.WeirSubmergenceTableDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMOTINLBX:
-                        dataLoader = new InletBoxRiserStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new InletBoxRiserStructureDataLoader(header.OwnerID, header.ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTSTAND:
-                        dataLoader = new StandPipeRiserStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new StandPipeRiserStructureDataLoader(header.OwnerID, header.ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTTBL:
-                        dataLoader = new RatingTableStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new RatingTableStructureDataLoader(header.OwnerID, header.ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTVORTEXT:
-                        dataLoader = new VortexValveStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
-                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        dataLoader = new VortexValveStructureDataLoader(header.OwnerID, header.ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, header.Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
                     case DataType.FRMOTLEQS:
-                        dataLoader = new ElevationFlowTailwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new ElevationFlowTailwaterDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.Hydrograph:
-                        dataLoader = new HydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new HydrographDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMHYDQUE:
-                        dataLoader = new HydrographQueueDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new HydrographQueueDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMHYDSCS0:
-                        dataLoader = new ScsUnitHydrographCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new ScsUnitHydrographCatchmentDataLoader(header.OwnerID, header.ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMHYDGUH:
-                        dataLoader = new GenericUnitHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new GenericUnitHydrographDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMHYDUH:
-                        dataLoader = new DimensionlessUnitHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new DimensionlessUnitHydrographDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMHYDSBH0:
-                        dataLoader = new SbuhCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new SbuhCatchmentDataLoader(header.OwnerID, header.ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMRATNETMOD:
-                        dataLoader = new ModifiedRationalCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new ModifiedRationalCatchmentDataLoader(header.OwnerID, header.ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMRATNETQQP:
-                        dataLoader = new QqpRationalCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new QqpRationalCatchmentDataLoader(header.OwnerID, header.ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMHYDQQPT:
-                        dataLoader = new QqpTemplateDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new QqpTemplateDataLoader(header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMRNFCN:
-                        dataLoader = new CnAreaDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new CnAreaDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMRNFC:
-                        dataLoader = new CAreaDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new CAreaDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMTCCALC:
-                        dataLoader = new TcDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new TcDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMCOMPUTE:
                         // The network loader is keyed by the owner only and is the only loader
                         // given EngineFeedback.
-                        dataLoader = new NetworkDataLoader(((IHHElement)header).OwnerID, this, DomainDataSet, EngineInput, EngineFeedback, DataLoaderCache);
+                        dataLoader = new NetworkDataLoader(header.OwnerID, this, DomainDataSet, EngineInput, EngineFeedback, DataLoaderCache);
                         break;
                     case DataType.UnitHydrographCatchment:
                         // The generic unit hydrograph catchment type reuses the SCS loader, so
                         // both types load the same way.
-                        dataLoader = new ScsUnitHydrographCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new ScsUnitHydrographCatchmentDataLoader(header.OwnerID, header.ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMLINKCOMBINE:
-                        dataLoader = new AddLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new AddLinkDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMLINKREACH:
-                        dataLoader = new ReachLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new ReachLinkDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMLINKOTL :
-                        dataLoader = new OutletLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new OutletLinkDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMNODEHYD:
-                        dataLoader = new HydrographNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new HydrographNodeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMNODESUBAREA:
-                        dataLoader = new SubareaNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new SubareaNodeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMNODEJCT:
-                        dataLoader = new JunctionNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new JunctionNodeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMNODEPOND:
-                        dataLoader = new PondNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new PondNodeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMNODEOUT:
-                        dataLoader = new OutfallNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new OutfallNodeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FreeOutfallNode:
                         // A free outfall uses the same loader as a regular outfall; any difference
                         // must come from the data read for that ID.
-                        dataLoader = new OutfallNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new OutfallNodeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMTBLTIME:
-                        dataLoader = new Support.Network.Nodes.TimeElevationDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new Support.Network.Nodes.TimeElevationDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMCHNPULS:
-                        dataLoader = new ModifiedPulsDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new ModifiedPulsDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMCHNMUSK:
-                        dataLoader = new MuskingumDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new MuskingumDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FRMCHNTRANS:
-                        dataLoader = new TranslateDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        dataLoader = new TranslateDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.OUTERR:
                         // Unlike the outlet structures, the tag here is a direct cast to
                         // RunoffNetworkType. A missing or wrongly typed tag throws when the loader
                         // is built, and nothing is cached.
-                        dataLoader = new StormEventDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, header.StormEventGuid, DomainDataSet, EngineInput, (RunoffNetworkType)((ITaggable)header).Tag, DataLoaderCache);
+                        dataLoader = new StormEventDataLoader(header.OwnerID, header.ID, header.StormEventGuid, DomainDataSet, EngineInput, (RunoffNetworkType)header.Tag, DataLoaderCache);
                         break;
                     case DataType.POND_AUTO_SIZE_SUBMENU:
                         // The pond designer loader is keyed by owner alone, with no element ID.
-                        dataLoader = new PondMakerDataLoader(((IHHElement)header).OwnerID, DomainDataSet, EngineInput, DataLoaderCache);
+                        dataLoader = new PondMakerDataLoader(header.OwnerID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.FRMHYDTBL2:
-                        dataLoader = new PondMakerHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
+                        dataLoader = new PondMakerHydrographDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
                         break;
                     default:
-                        throw new InvalidOperationException("The header type " + ((IHHElement)header).FormType + " is not yet handled.");
+                        throw new InvalidOperationException("The header type " + header.FormType + " is not yet handled.");
                 }
 
                 // Add runs only after a loader has been built. If a nested call for the same key
@@ -318,7 +318,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
         {
             if (DataLoaderCache != null)
             {
-                ((IDisposable)DataLoaderCache).Dispose();
+                DataLoaderCache.Dispose();
             }
             DataLoaderCache = null;
         } 

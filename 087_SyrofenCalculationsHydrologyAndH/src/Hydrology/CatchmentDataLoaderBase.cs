@@ -80,8 +80,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
             ICrossElementFieldListManager fieldList = detailsManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
             FilterContextCollection stormEventsFilter = new FilterContextCollection();
 
-            IField stormEventTagField = ((ICollectionFieldListManager)fieldList).Field("StormEventsCollection_StormIdentifier");
-            IField elementIDField = ((ICollectionFieldListManager)fieldList).Field("ElementID");
+            IField stormEventTagField = fieldList.Field("StormEventsCollection_StormIdentifier");
+            IField elementIDField = fieldList.Field("ElementID");
 
             // Only rows whose storm identifier equals the given guid survive the reload, so an
             // empty or unknown guid leaves no match.

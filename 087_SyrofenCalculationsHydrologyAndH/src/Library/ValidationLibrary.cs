@@ -164,12 +164,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library
     public static IUserNotification CheckIfGreaterThan
       (double val, string fieldName, int elementID, double checkValue, INumericalEngineInput engineInput)
     {
-      return CheckIfGreaterThanEqual(val, fieldName, (int)DomainEnum.Conduit, elementID, checkValue, engineInput);
+      return CheckIfGreaterThanEqual(val, fieldName, DomainEnum.Conduit, elementID, checkValue, engineInput);
     }
 
     public static IUserNotification CheckIfNegative(double val, string fieldName, int elementID, INumericalEngineInput engineInput)
     {
-      return CheckIfNegative(val, fieldName, (int)DomainEnum.Conduit, elementID, engineInput);
+      return CheckIfNegative(val, fieldName, DomainEnum.Conduit, elementID, engineInput);
     }
 
     public static IUserNotification CheckIfNegative(double val, string fieldName, int elementType, int elementID, INumericalEngineInput engineInput)
@@ -223,7 +223,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library
 
       for (int i = 0; i < valuesCount; ++i)
       {
-        currentVal = (double)valuesArray[i];
+        currentVal = valuesArray[i];
         if (i != 0)
         {
           // When duplicates are allowed, an exact repeat is skipped and prevVal stays the same.

@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Rainfall
 			{
 				stormEvent = new StormEvent(DataType.FRMRNFSTORM, rainfallCurve.OwnerID, rainfallCurve.ID)
 				{
-					Label = (string)LabelField.GetValue(((IHHElement)rainfallCurve).OwnerID),
+					Label = (string)LabelField.GetValue(rainfallCurve.OwnerID),
 					ClimateMultiplier = _ClimateMultiplierLoader.GetMultiplier()
 				};
 
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Rainfall
 							rainfallHeader = new DataHeader(DataType.FRMRNFTBL, 4, 105, rainfallCurve.OwnerID, rainfallCurve.ID, rainfallCurve.Label, stormEvent.StormTag);
 							// The last ordinate of a cumulative curve is the total depth; for
 							// ordinates 0, 0.4, 1.1, 2.0 the total is 2.0.
-							stormEvent.TotalDepth = ((IList<Syrofen.Support.NumericalMethods.Point>)rainfallCurve)[((ICollection<Syrofen.Support.NumericalMethods.Point>)rainfallCurve).Count - 1].Y;
+							stormEvent.TotalDepth = ((IList<Syrofen.Support.NumericalMethods.Point>)rainfallCurve)[rainfallCurve.Count - 1].Y;
 							// Duration multiplier and depth stay at 1.0 because scaling is already
 							// in the curve ordinates.
 							stormEvent.DurationMultiplier = 1.0;

@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				return string.Empty;
 			}
-			return (string)(object)Labels[id];
+			return (string)Labels[id];
 		}
 
 		public RunoffMethodTypeEnum GetRunoffMethodType(int id)
@@ -115,7 +115,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 				// on the dictionary.
 				RunoffMethodTypes = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("RunoffMethodType");
 			}
-			return (RunoffMethodTypeEnum)(object)RunoffMethodTypes[id];
+			return (RunoffMethodTypeEnum)RunoffMethodTypes[id];
 		}
 
 		public LossMethodTypeEnum LossMethodType(int id)
@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				LossMethodTypes = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("LossMethodType");
 			}
-			return (LossMethodTypeEnum)(object)LossMethodTypes[id];
+			return (LossMethodTypeEnum)LossMethodTypes[id];
 		}
 
 		public CNInputTypeEnum CNInputType(int id)
@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 				// read from its reader.
 				CNInputTypes = (IHmIDToObjectDictionary)CatchmentPondPackDataReader.GetValues("CNInputType");
 			}
-			return (CNInputTypeEnum)(object)CNInputTypes[id];
+			return (CNInputTypeEnum)CNInputTypes[id];
 		}
 
 		public TCInputTypeEnum TcComputeType(int id)
@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				TcComputeTypes = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("TcComputeType");
 			}
-			return (TCInputTypeEnum)(object)TcComputeTypes[id];
+			return (TCInputTypeEnum)TcComputeTypes[id];
 		}
 
 		public double TimeOfConcentration(int id, UnitConversionManager.UnitIndex unit)
@@ -165,7 +165,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				UseScaledAreas = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("Hydrologic_UseScaledArea");
 			}
-			return (bool)(object)UseScaledAreas[id];
+			return (bool)UseScaledAreas[id];
 		}
 
 		public double Area(int id, UnitConversionManager.UnitIndex unit)
@@ -219,7 +219,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				return UnitHydrographMethodTypeEnum.None;
 			}
-			return (UnitHydrographMethodTypeEnum)(object)UnitHydrographMethodTypes[id];
+			return (UnitHydrographMethodTypeEnum)UnitHydrographMethodTypes[id];
 		}
 
 		private IHmIDToObjectDictionary GetDictionaryForField(string fieldName)
@@ -241,7 +241,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 				((EngineInput.DomainDataSet.FieldManager.DomainElementField("ScsUnitHydrographMethodType", "Hydrologic", "Catchment") as IDomainField)).GetUniqueValues();
 				ScsUnitHydrographMethodTypes = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("ScsUnitHydrographMethodType");
 			}
-			return (ScsUnitHydrographMethodTypeEnum)(object)ScsUnitHydrographMethodTypes[id];
+			return (ScsUnitHydrographMethodTypeEnum)ScsUnitHydrographMethodTypes[id];
 		}
 
 		public AreaDefinitionTypeEnum AreaDefinitionType(int id)
@@ -250,7 +250,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				AreaDefinitionTypes = (IHmIDToObjectDictionary)CatchmentStormSewerDataReader.GetValues("AreaDefinitionType");
 			}
-			return (AreaDefinitionTypeEnum)(object)AreaDefinitionTypes[id];
+			return (AreaDefinitionTypeEnum)AreaDefinitionTypes[id];
 		}
 
 		public double CN(int id)
@@ -269,7 +269,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				UseLocalRainfalls = (IHmIDToObjectDictionary)CatchmentRainfallDataReader.GetValues("RainfallRunoff_UseLocalRainfall");
 			}
-			return (bool)(object)UseLocalRainfalls[id];
+			return (bool)UseLocalRainfalls[id];
 		}
 
 		public string StormEventID(int id)
@@ -278,7 +278,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				StormEventIDs = (IHmIDToObjectDictionary)CatchmentRainfallDataReader.GetValues("RainfallRunoff_StormEventID");
 			}
-			return (string)(object)StormEventIDs[id];
+			return (string)StormEventIDs[id];
 		}
 
 		protected INumericalEngineInput EngineInput { get; private set; }

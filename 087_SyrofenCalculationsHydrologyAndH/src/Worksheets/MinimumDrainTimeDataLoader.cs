@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
         {
             //validate start, increment and end times
             foreach (IUserNotification userNote in ValidationLibrary.ValidateTimes(
-                 (int)NotificationSource.MinimumDrainTime, ID, DomainDataSet.ScenarioManager.ActiveScenarioID, minDrainTime.StartTime, minDrainTime.Increment, minDrainTime.EndTime))
+                 NotificationSource.MinimumDrainTime, ID, DomainDataSet.ScenarioManager.ActiveScenarioID, minDrainTime.StartTime, minDrainTime.Increment, minDrainTime.EndTime))
             {
                 AddUserNotification(userNote);
             }
@@ -170,11 +170,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // reported as not present. Only an existing pond is validated further.
             if (minDrainTime.Pond.ID == 0)
             {
-                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimePondNotSpecified.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification(NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimePondNotSpecified.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else if (!EngineInput.IsValidElementID(ModelingElementType.DomainElement, minDrainTime.Pond.ID))
             {
-                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimePondNotPresent.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification(NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimePondNotPresent.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else
             {
@@ -192,11 +192,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // uses the support-element type.
             if (minDrainTime.OutletStructure.ID == 0)
             {
-                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimeOutletStructureNotSpecified.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification(NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimeOutletStructureNotSpecified.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else if (!EngineInput.IsValidElementID(ModelingElementType.SupportElement, minDrainTime.OutletStructure.ID))
             {
-                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimeOutletStructureNotPresent.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification(NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimeOutletStructureNotPresent.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else
             {

@@ -93,12 +93,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // specified" fatal notice.
             if (!EngineInput.IsValidElementID(ModelingElementType.SupportElement, worksheet.InflowHydrograph.ID))
             {
-                AddUserNotification((int)NotificationSource.OverlayHydrograph, NotificationLevel.Error, "OverlayHydrographNoInflowSpecified", "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification(NotificationSource.OverlayHydrograph, NotificationLevel.Error, "OverlayHydrographNoInflowSpecified", "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
 
             if (!EngineInput.IsValidElementID(ModelingElementType.SupportElement, worksheet.OutflowHydrograph.ID))
             {
-                AddUserNotification((int)NotificationSource.OverlayHydrograph, NotificationLevel.Error, "OverlayHydrographNoOutflowSpecified", "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification(NotificationSource.OverlayHydrograph, NotificationLevel.Error, "OverlayHydrographNoOutflowSpecified", "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
         }
          

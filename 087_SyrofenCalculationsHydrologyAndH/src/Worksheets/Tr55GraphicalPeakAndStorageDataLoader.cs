@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             }
 
             string rainfallDepths = TextManager.Current["TR55RainfallDepths"];
-            IField useRainfallField = (IField)rainfallCollection.Field("TR55RainfallDepths_Use");
+            IField useRainfallField = rainfallCollection.Field("TR55RainfallDepths_Use");
             IUnitizedField frequencyRainfallField = (IUnitizedField)rainfallCollection.Field("TR55RainfallDepths_Frequency");
             // The working units have to be set before any values are read, so that frequency is
             // returned as a return period and depth in the solver's depth unit.

@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
                     "PreCalculationSource",
                     ID,
                     DomainDataSet.ScenarioManager.ActiveScenarioID,
-                    new object[] { ( (int)eTableDefinition.BoundaryConditionElevationFlowCurve ), label.ToLower() },
+                    new object[] { eTableDefinition.BoundaryConditionElevationFlowCurve, label.ToLower() },
                     new Unit[] { Unit.None, Unit.None },
                     new string[2],
                     -1 );

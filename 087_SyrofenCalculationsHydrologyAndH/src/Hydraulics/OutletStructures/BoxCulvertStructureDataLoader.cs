@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             {
                 // The notification is attached to the owner composite structure (OwnerID), not to
                 // this culvert row.
-                this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                      "OutletStructureCulvertHeightInvalid",
                     "PreCalculationSource",
                     this.OwnerID,
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             }
             if (structure.Width <= 0)
             {
-                this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                      "OutletStructureCulvertWidthInvalid",
                     "PreCalculationSource",
                     this.OwnerID,

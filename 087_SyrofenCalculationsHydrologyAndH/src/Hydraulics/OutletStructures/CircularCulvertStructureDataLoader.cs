@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             {
                 // The notification is raised against OwnerID, so it appears on the composite
                 // structure.
-                this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                      "OutletStructureCulvertDiameterInvalid",
                     "PreCalculationSource",
                     this.OwnerID,

@@ -124,18 +124,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
       protected virtual IDataHeader NewOutletStructureHeader()
       {
-         return new DataHeader(HHSolver.Domain.DataType.FRMOUTLETS, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, OwnerID, ID, Label, string.Empty);
+         return new DataHeader(HHSolver.Domain.DataType.FRMOUTLETS, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, OwnerID, ID, Label, string.Empty);
       }
 
       protected virtual IDataHeader NewHeadwaterHeader()
       {
          // Unlike the outlet and tailwater headers, this header uses ID as its owner, not OwnerID.
-         return new DataHeader(HHSolver.Domain.DataType.FRMOTHWELV, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, ID, Label, string.Empty);
+         return new DataHeader(HHSolver.Domain.DataType.FRMOTHWELV, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, ID, ID, Label, string.Empty);
       }
 
       protected virtual IDataHeader NewTailwaterHeader()
       {
-         return new DataHeader(HHSolver.Domain.DataType.FRMOTTWNRM, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, OwnerID, ID, Label, string.Empty);
+         return new DataHeader(HHSolver.Domain.DataType.FRMOTTWNRM, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, OwnerID, ID, Label, string.Empty);
       }
 
       protected virtual ICompositeOutletStructure ReadStructureData(ICollectionFieldListManager cflm)
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
          // The row index is the header ID and the running orifice count is the suffix. For
          // example, orifices in rows 0 and 3 get suffixes "1" and "2".
-         return new DataHeader(type, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, index, outletID, OrificeCount.ToString());
+         return new DataHeader(type, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, ID, index, outletID, OrificeCount.ToString());
       }
 
       protected virtual IDataHeader ReadRiser(ICollectionFieldListManager cflm, int index)
@@ -264,7 +264,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
          string outletID = (string)(cflm.Field("OutletStructureList_OutletID").GetValue(index));
 
-         return new DataHeader(type, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, index, outletID, RiserCount.ToString());
+         return new DataHeader(type, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, ID, index, outletID, RiserCount.ToString());
       }
 
       protected virtual IDataHeader ReadWeir(ICollectionFieldListManager cflm, int index)
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
          string outletID = (string)(cflm.Field("OutletStructureList_OutletID").GetValue(index));
 
-         return new DataHeader(type, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, index, outletID, WeirCount.ToString());
+         return new DataHeader(type, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, ID, index, outletID, WeirCount.ToString());
       }
 
       protected virtual IDataHeader ReadRatingTable(ICollectionFieldListManager cflm, int index)
@@ -302,7 +302,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
          // The count is pre-incremented, so the first rating table gets suffix "1". The header
          // label is the structure's Label, not an outlet ID.
-         return new DataHeader(type, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, index, Label, (++RatingTableCount).ToString());
+         return new DataHeader(type, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, ID, index, Label, (++RatingTableCount).ToString());
       }
 
       protected virtual IDataHeader ReadCulvert(ICollectionFieldListManager cflm, int index)
@@ -328,7 +328,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
          string outletID = (string)(cflm.Field("OutletStructureList_OutletID").GetValue(index));
 
-         return new DataHeader(type, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, index, outletID, CulvertCount.ToString());
+         return new DataHeader(type, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, ID, index, outletID, CulvertCount.ToString());
       }
 
       protected virtual IDataHeader ReadVortexValve(ICollectionFieldListManager cflm, int index)
@@ -337,7 +337,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
          // The count is pre-incremented, so the first vortex valve gets suffix "1". As with rating
          // tables, the label is the structure's Label.
-         return new DataHeader(type, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, index, Label, (++VortexValveCount).ToString());
+         return new DataHeader(type, EngTimeBasedSetTypeID.NoTime, EngSetTypeID.Default, ID, index, Label, (++VortexValveCount).ToString());
       }
 
       void ValidateHeadwater(bool isComputing, ICompositeOutletStructure cos)

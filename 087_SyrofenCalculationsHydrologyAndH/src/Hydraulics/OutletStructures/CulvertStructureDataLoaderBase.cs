@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 			if (tailwaterType == TailwaterTypeEnum.ChannelButtInvert) {
 				double channelInvert = GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure, "ChannelCatalogType_ChannelInvertElevation", OwnerID, UnitConversionManager.UnitIndex.Feet);
 				if (culvertStructure.DownstreamInvert < channelInvert) {
-					AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertDownstreamInvertLessChannelInvert.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.DownstreamInvert, channelInvert},
+					AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertDownstreamInvertLessChannelInvert.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.DownstreamInvert, channelInvert},
 					                            new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Elevation,
 					                            EvaluateActionNames.Elevation}, -1);
 				}
@@ -108,40 +108,40 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 			// Cross-section count is checked only when the user chose to specify it; the minimum
 			// allowed is 1.
 			if (culvertStructure.SpecifyNumberBackwaterSections && culvertStructure.NumberOfCrossSections < 1) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertNumberCrossSectionsInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.NumberOfCrossSections, 1}, new[]{Unit.None, Unit.None}, new string[2], -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertNumberCrossSectionsInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.NumberOfCrossSections, 1}, new[]{Unit.None, Unit.None}, new string[2], -1);
 			}
 			// Barrels, length, Manning's n and the K, M, C and Y coefficients must be strictly
 			// positive.
 			if (culvertStructure.NumberOfBarrels <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertNumberBarrelsInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.NumberOfBarrels, 0}, new[]{Unit.None, Unit.None}, new string[2], -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertNumberBarrelsInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.NumberOfBarrels, 0}, new[]{Unit.None, Unit.None}, new string[2], -1);
 			}
 			if (culvertStructure.Length <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertLengthInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Length, 0d}, new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Length, EvaluateActionNames.Length}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertLengthInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Length, 0d}, new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Length, EvaluateActionNames.Length}, -1);
 			}
 			if (culvertStructure.ManningsN <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertManningsNInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.ManningsN, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertManningsNInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.ManningsN, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.K <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.K, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.K, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.M <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertMCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.M, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertMCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.M, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.C <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertCCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.C, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertCCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.C, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.Y <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertYCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Y, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertYCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Y, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			// Ke, Kr and the convergence tolerance may be zero but not negative.
 			if (culvertStructure.Ke < 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKeCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Ke, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKeCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Ke, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.Kr < 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKrCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Kr, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKrCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Kr, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.ConvergenceTolerance < 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertToleranceInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.ConvergenceTolerance, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertToleranceInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.ConvergenceTolerance, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 
 			// An upstream invert below the lowest headwater is only a warning; the invert,

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
          if (ownerId != 0 &&
               id != 0 &&
               DomainDataSet.ModelingElementType(ownerId) == ModelingElementType.SupportElement &&
-              DomainDataSet.SupportElementTypeID(ownerId) == (int)SupportComponentType.ElevationFlowTailwater)
+              DomainDataSet.SupportElementTypeID(ownerId) == SupportComponentType.ElevationFlowTailwater)
          {
             int newOwnerID = GetSupportElementReferencedID(
                "CompositeOutletStructure",

@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     // A pond ID of 0 or one missing from the data set means no pond was chosen.
                     // The user values are kept and an error is raised.
                     if (pondID == 0 || !DomainDataSet.Exists(pondID)) {
-                        AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error,
+                        AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error,
                                             SignalName.OutletStructureHWPondNotSpecified.ToString(),
                                             PreCalculationSource, ID,
                                             DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     // range, so it is reported by label and the user values are kept.
                     if (IsNoVolume(pondID)) {
                         var pondLabel = LabelField.GetValue(pondID);
-                        AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
+                        AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error,
                                             SignalName.OutletStructureHWPondHasNoVolume.ToString(),
                                             PreCalculationSource, ID,
                                             DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{pondLabel}, new[]{Unit.None},
@@ -114,24 +114,24 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         /// rows.
         /// </summary>
         protected virtual void ValidateStructure(IOutletHeadwater outletStructure) {
-            IOutletHeadwater hw = outletStructure as IOutletHeadwater;
+            IOutletHeadwater hw = outletStructure;
             // A range with either end NaN is flagged, since the later comparisons with NaN
             // are false and would report nothing.
             if (double.IsNaN(hw.Minimum) || double.IsNaN(hw.Maximum)) {
-                AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error,
+                AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWRangeInvalid,
                                     PreCalculationSource, ID, EngineInput.ActiveScenario,
                                     new object[0], new Unit[0], new string[0], -1);
             }
             else if (hw.Increment <= 0.0) {
-                AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
+                AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWStepInvalid.ToString(),
                                     PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Increment, 0d}, new[]{Unit.Feet,
                                     Unit.Feet}, new[]{EvaluateActionNames.Elevation, EvaluateActionNames.Elevation}, -1);
             }
             else if (hw.Minimum > hw.Maximum || MathLibrary.EqualsWithinPrecision(hw.Minimum, hw.Maximum, SIGNIFICANTDIGITS)) {
-                AddUserNotification((int)CalculationMessageType.Warning,
+                AddUserNotification(CalculationMessageType.Warning,
                                     NotificationLevel.Error, SignalName.OutletStructureMinHWGreaterThanEqualMaxHW.ToString(),
                                     PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Minimum, hw.Maximum},
@@ -140,7 +140,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             }
             else if (hw.Increment > 0.0 && MathLibrary.GetRowCount(hw.Minimum, hw.Increment, hw.Maximum, SIGNIFICANTDIGITS) > 3000)
             {
-                AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
+                AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWCountExceeded.ToString(),
                                     PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Increment, 3000}, new[]{Unit.Feet,
@@ -189,7 +189,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // Entries beyond the tenth are ignored without notice because there are only ten value
             // slots.
             if (num > 10) num = 10;
-            hw.SpotElevations[0] = (double) num;
+            hw.SpotElevations[0] = num;
             for (int j = 1; j <= num; j++) {
                 hw.SpotElevations[j] = unitizedField.GetDoubleValue(j - 1);
             }

@@ -56,10 +56,10 @@ public class InletBoxRiserStructureDataLoader : RiserStructureDataLoaderBase
 			base.ValidateStructure(outletStructure);
 			IStructureRiserInletBox boxRiserStructure = outletStructure as IStructureRiserInletBox;  //Calculations
 			if (boxRiserStructure.WeirLength <=0.0 ) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureWeirLengthInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{boxRiserStructure.WeirLength, 0d}, new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Length, EvaluateActionNames.Length}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureWeirLengthInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{boxRiserStructure.WeirLength, 0d}, new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Length, EvaluateActionNames.Length}, -1);
 			}
 			if (boxRiserStructure.OrificeArea <= 0.0 ) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureOrificeAreaInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{boxRiserStructure.OrificeArea, 0d}, new[]{Unit.SquareFeet, Unit.SquareFeet}, new[]{EvaluateActionNames.Area, EvaluateActionNames.Area}, -1);
+				AddUserNotification(CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureOrificeAreaInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{boxRiserStructure.OrificeArea, 0d}, new[]{Unit.SquareFeet, Unit.SquareFeet}, new[]{EvaluateActionNames.Area, EvaluateActionNames.Area}, -1);
 			}			
 		}
 		#endregion

@@ -63,9 +63,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // Both columns are read in feet so that point offsets match the invert elevation read
             // above.
             IUnitizedField xField = irregularWeirField.Field("IrregularWeirList_WeirX") as IUnitizedField;
-            (xField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            xField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             IUnitizedField yField = irregularWeirField.Field("IrregularWeirList_WeirY") as IUnitizedField;
-            (yField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            yField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             // At least three points are required; fewer is fatal, but loading still continues so
             // that later checks can report too.

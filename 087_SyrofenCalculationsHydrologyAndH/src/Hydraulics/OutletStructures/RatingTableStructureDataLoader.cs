@@ -69,8 +69,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             IUnitizedField elevField = rtField.Field("ElevationFlowCurve_OutletElevation") as IUnitizedField;
             IUnitizedField disField = rtField.Field("ElevationFlowCurve_OutletDischarge") as IUnitizedField;
-            (elevField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-            (disField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+            elevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            disField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             // The names are inverted: maxElev ends up holding the lowest table elevation and
             // minElev the highest. The checks below depend on this.
@@ -78,8 +78,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             double minElev = double.MinValue;
             for (int i = 0; i < rtField.Count; i++)
             {
-                double elevVal = (elevField as IUnitizedField).GetDoubleValue(i);
-                double disVal = (disField as IUnitizedField).GetDoubleValue(i);
+                double elevVal = elevField.GetDoubleValue(i);
+                double disVal = disField.GetDoubleValue(i);
                 ratingTableStructure.RatingTable.Add(elevVal, disVal);
 
                 if (elevVal < maxElev)

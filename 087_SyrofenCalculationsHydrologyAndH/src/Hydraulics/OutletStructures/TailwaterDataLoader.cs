@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                         else
                         {
                             this.AddUserNotification(
-                                (int)SectionID.PreCalculation,
+                                SectionID.PreCalculation,
                                 NotificationLevel.Error,
                                 "OutletStructureTailwaterChannelNotSpecified",
                                 "PreCalculationSource",
@@ -181,7 +181,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 // created.
                 if (eqtwTableID > 0 && !this.EngineInput.IsValidElementID(ModelingElementType.SupportElement, eqtwTableID))
                 {
-                    this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Warning,
+                    this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Warning,
                         "OutletStructureEQTWTableNotSpecified",
                         "PreCalculationSource",
                         this.ID,
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
                     if (!this.EngineInput.IsValidElementID(ModelingElementType.DomainElement, pondOutfallID))
                     {
-                        this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                        this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                             "OutletStructureTWPondNotSpecified",
                             "PreCalculationSource",
                             this.ID,
@@ -232,7 +232,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                         }
                         if (!isValid)
                         {
-                            this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                            this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                                 "OutletStructureTWPondHasNoVolume",
                                 "PreCalculationSource",
                                 this.ID,
@@ -348,7 +348,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             if (Math.Round(tw.Tolerances.MinQTol, 6) > MINTOLERANCE_MAXIMUM || Math.Round(tw.Tolerances.MinQTol, 6) < 0)
             {
                 this.AddUserNotification(
-                    (int)SectionID.PreCalculation,
+                    SectionID.PreCalculation,
                     NotificationLevel.Error,
                     "OutletStructureTWMinQTolInvalid",
                     "PreCalculationSource",
@@ -362,7 +362,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             if (Math.Round(tw.Tolerances.MinHWTolerance, 6) > MINTOLERANCE_MAXIMUM || Math.Round(tw.Tolerances.MinHWTolerance, 6) < 0)
             {
                 this.AddUserNotification(
-                    (int)SectionID.PreCalculation,
+                    SectionID.PreCalculation,
                     NotificationLevel.Error,
                     "OutletStructureTWMinHWTolInvalid",
                     "PreCalculationSource",
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     if (tw.Increment <= 0)
                     {
                         this.AddUserNotification(
-                            (int)SectionID.PreCalculation,
+                            SectionID.PreCalculation,
                             NotificationLevel.Error,
                             "OutletStructureTWIncrementInvalid",
                             "PreCalculationSource",
@@ -395,7 +395,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     }
                     else if (tw.Increment > 0 && MathLibrary.GetRowCount(tw.Minimum, tw.Increment, tw.Maximum, 6) > 3000)
                     {
-                        this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                        this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                            "OutletStructureTWCountExceeded",
                             "PreCalculationSource",
                             this.ID,
@@ -409,7 +409,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             }
             if (tw.Tolerances.MaxIterations < 0 || tw.Tolerances.MaxIterations > MAXIMUMITERATIONS)
             {
-                this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                     "OutletStructureTWIterationsInvalid",
                     "PreCalculationSource",
                     this.ID,
@@ -423,7 +423,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // negative value in the pair is not reported separately.
             if (tw.Tolerances.MinTWTolerance > tw.Tolerances.MaxTWTolerance)
             {
-                this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                     "OutletStructureTWEpsMinInvalid",
                     "PreCalculationSource",
                     this.ID,
@@ -435,7 +435,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             }
             else if (tw.Tolerances.MinTWTolerance < 0 || tw.Tolerances.MaxTWTolerance < 0)
             {
-                this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                     "OutletStructureTWEpsMinMaxInvalid",
                     "PreCalculationSource",
                     this.ID,
@@ -449,7 +449,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // errors can appear together.
             if (tw.Tolerances.MinQTol > tw.Tolerances.MaxQTol)
             {
-                this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                     "OutletStructureQEpsMinInvalid",
                     "PreCalculationSource",
                     this.ID,
@@ -461,7 +461,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             }
             if (tw.Tolerances.MinQTol < 0 || tw.Tolerances.MaxQTol < 0)
             {
-                this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
+                this.AddUserNotification(SectionID.PreCalculation, NotificationLevel.Error,
                     "OutletStructureQEpsMinMaxInvalid",
                     "PreCalculationSource",
                     this.ID,

@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     // Only a header pointing to the table is stored, not the table rows, and its
                     // label is looked up by the table ID.
                     IDataHeader depthCoefficient = new DataHeader( DataType.FRMWEIRCTBL, 
-                        (int)eSupportDataIndex.OutletStructureWeir, (int)eSupportData.OutletStructureWeirDepthCoefficient,
+                        eSupportDataIndex.OutletStructureWeir, eSupportData.OutletStructureWeirDepthCoefficient,
                         OwnerID, weirDepthCoefficientDataTableId, (string)LabelField.GetValue(weirDepthCoefficientDataTableId), string.Empty );
                     weir.WeirDepthCoeffiientTable = depthCoefficient;
                 }
@@ -178,7 +178,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 if ( weirSubmergenceTableId > 0 && DomainDataSet.Exists(weirSubmergenceTableId) )
                 {
                     IDataHeader submergence = new DataHeader( DataType.FRMWEIRSTBL, 
-                        (int)eSupportDataIndex.OutletStructureWeir, (int)eSupportData.OutletStructureWeirSubmergence, OwnerID, weirSubmergenceTableId,
+                        eSupportDataIndex.OutletStructureWeir, eSupportData.OutletStructureWeirSubmergence, OwnerID, weirSubmergenceTableId,
                         (string)LabelField.GetValue( weirSubmergenceTableId ), string.Empty );
                     weir.WeirSubmergenceTable = submergence;
                 }

@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // An empty table is reported, but loading continues and produces an empty curve.
             if (elevationAreatable.Count == 0)
             {
-                AddUserNotification((int)ElementType.Pond,
+                AddUserNotification(ElementType.Pond,
                     NotificationLevel.Error,
                     "TableNoItems",
                     "PreCalculationSource",
@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // in table order.
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(elevationAreatable, elevationItemElev, null))
             {
-                AddUserNotification((int)ElementType.Pond,
+                AddUserNotification(ElementType.Pond,
                     NotificationLevel.Error,
                     "TableNotSorted",
                     "PreCalculationSource",

@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // double.MaxValue, so the starting-volume error is also raised.
             if (elevationVolumeTable.Count == 0)
             {
-                AddUserNotification((int)ElementType.Pond,
+                AddUserNotification(ElementType.Pond,
                     NotificationLevel.Error,
                     "TableNoItems",
                     "PreCalculationSource",
@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(elevationVolumeTable, elevationItemElev, null))
             {
-                AddUserNotification((int)ElementType.Pond,
+                AddUserNotification(ElementType.Pond,
                     NotificationLevel.Error,
                     "TableNotSorted",
                     "PreCalculationSource",
@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // 0.0000004 acre-feet passes but 0.001 does not.
             if (!MathLibrary.EqualsWithinPrecision(minVolume, 0, 6))
             {
-                AddUserNotification((int)ElementType.Pond,
+                AddUserNotification(ElementType.Pond,
                 NotificationLevel.Error,
                 "PondElevationVolumeStartingVolumeInvalid",
                 "PreCalculationSource",

@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
         public override IList<IDataHeader> ReadHeaders(params object[] args)
         {
             IList<IDataHeader> dataSetHeaders = new List<IDataHeader>();
-            dataSetHeaders.Add(new DataHeader(GetCatchmentDataType(), DataTypeCategory.NetworkElement, (int)ElementType.Catchment,
+            dataSetHeaders.Add(new DataHeader(GetCatchmentDataType(), DataTypeCategory.NetworkElement, ElementType.Catchment,
                 OwnerID, ID, Label, string.Empty));
 
             return dataSetHeaders;

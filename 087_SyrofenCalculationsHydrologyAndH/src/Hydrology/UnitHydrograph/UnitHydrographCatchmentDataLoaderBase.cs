@@ -487,7 +487,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
         tcLoader.LoadTimeOfConcentration(tcCollection, ID, collectionFieldListManager, rainfall);
 
       }
-      else if ((int)tcType == 0)
+      else if (tcType == 0)
       {
 
         tcType = TCInputTypeEnum.UserDefined;

@@ -265,7 +265,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
                 // the one just below the root.
                 do
                 {
-                    parentID = ((ITreeElementType)domainDataSet.DomainDataSetType().DomainElementType(linkTypeID)).ParentID;
+                    parentID = domainDataSet.DomainDataSetType().DomainElementType(linkTypeID).ParentID;
                     if (parentID != (int)DomainElementType.DomainDataSetRoot)
                     {
                         linkTypeID = parentID;

@@ -213,7 +213,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             }
             else if (validate)
             {
-               this.AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+               this.AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                         NotificationLevel.Error,
                                         ModelingMessages.NetworkChannelNotSpecified,
                                         PreCalculationSource,
@@ -259,7 +259,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                // than zero.
                if (reachRoute.ConstantInfiltration < 0.0)
                {
-                  AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+                  AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                       NotificationLevel.Error,
                                       ModelingMessages.InfiltrationConstantFlowRateInvalid,
                                       PreCalculationSource,
@@ -276,7 +276,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                //Greater than 0
                if (reachRoute.AverageInfiltration <= 0.0)
                {
-                  AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+                  AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                       NotificationLevel.Error,
                                       ModelingMessages.InfiltrationAverageInvalid,
                                       PreCalculationSource,
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                //Greater than 0
                if (reachRoute.InfiltrationRate <= 0.0)
                {
-                  AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+                  AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                       NotificationLevel.Error,
                                       ModelingMessages.InfiltrationHeadDepthInvalid,
                                       PreCalculationSource,
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                //Greater than 0
                if (reachRoute.KExponent <= 0.0)
                {
-                  AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+                  AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                       NotificationLevel.Error,
                                       ModelingMessages.InfiltrationKExponentInvalid,
                                       PreCalculationSource,
@@ -325,7 +325,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          //Greater than 0
          if (reachRoute.BaseFlow < 0.0)
          {
-            AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+            AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                 NotificationLevel.Error,
                                 ModelingMessages.NetworkBaseFlowInvalid,
                                 PreCalculationSource,
@@ -364,7 +364,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          // their notifications.
          if (startNodeID == stopNodeID)
          {
-            AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+            AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                 NotificationLevel.Error,
                                 ModelingMessages.NetworkTopologyUpstreamDownstreamSame,
                                 PreCalculationSource,
@@ -432,7 +432,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
             if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, elementId) == false)
             {
-               AddUserNotification((int)ModelingTypeIndex.ModelingOutfall,
+               AddUserNotification(ModelingTypeIndex.ModelingOutfall,
                                              NotificationLevel.Error,
                                              ModelingMessages.NetworkOutfallBoundaryElementInvalid,
                                              PreCalculationSource,
@@ -444,13 +444,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             else
             {
                nodeHeader = new DataHeader(DataType.FRMNODEOUT, 3, (int)DomainElementType.PondElementManager, elementId, elementId);
-               ((IEditLabeled)nodeHeader).Label = (string)LabelField.GetValue(elementId);
+               nodeHeader.Label = (string)LabelField.GetValue(elementId);
             }
          }
          else
          {
             nodeHeader = new DataHeader(DataType.FRMNODEOUT, 3, (int)DomainElementType.OutfallElementManager, nodeID, nodeID);
-            ((IEditLabeled)nodeHeader).Label = (string)LabelField.GetValue(nodeID);
+            nodeHeader.Label = (string)LabelField.GetValue(nodeID);
          }
 
          return nodeHeader;

@@ -165,7 +165,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
       IDictionaryEnumerator enumerator = isActive.GetValues().GetEnumerator();
       while (enumerator.MoveNext())
       {
-        ((IDictionary)NodeIsActiveCache).Add(enumerator.Key, enumerator.Value);
+        NodeIsActiveCache.Add(enumerator.Key, enumerator.Value);
       }
     }
 
@@ -191,7 +191,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
       SortContextCollection sorts = new SortContextCollection();
       sorts.Add(field, SortOrder.Ascending);
 
-      using (IHmIDDelayedCollection catchmentIDs = (IHmIDDelayedCollection)elementManager.SelectElementIDs(sorts, filters))
+      using (IHmIDDelayedCollection catchmentIDs = elementManager.SelectElementIDs(sorts, filters))
       {
         ids = new HmIDCollection(catchmentIDs.Count);
 

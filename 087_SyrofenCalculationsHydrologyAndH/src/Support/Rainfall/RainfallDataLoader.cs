@@ -227,7 +227,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
 
             // This takes the first storm in the group with this GUID. The caller reaches this
             // point only after the same GUID matched a row.
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -345,7 +345,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -391,7 +391,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -508,7 +508,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -586,7 +586,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -643,7 +643,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 

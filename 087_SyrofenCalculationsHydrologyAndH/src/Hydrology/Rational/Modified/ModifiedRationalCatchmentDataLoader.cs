@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 
             IDataHeader dataSetHeader = null;
 
-            dataSetHeader = new DataHeader(DataType.FRMRATNETMOD, DataTypeCategory.NetworkElement, (int)ElementType.Catchment,
+            dataSetHeader = new DataHeader(DataType.FRMRATNETMOD, DataTypeCategory.NetworkElement, ElementType.Catchment,
               OwnerID, ID, Label, string.Empty);
             dataSetHeaders.Add(dataSetHeader);
 
@@ -50,23 +50,23 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
                 "OutflowCriteria", ID) == OutflowCriteriaType.Predeveloped)
             {
                 dataSetHeader = new DataHeader(DataType.FRMRNFC, DataTypeCategory.NetworkElement,
-                    (int)ElementType.Catchment, OwnerID, ID, Label, "PRE");
+                    ElementType.Catchment, OwnerID, ID, Label, "PRE");
                 dataSetHeaders.Add(dataSetHeader);
 
                 dataSetHeader = new DataHeader(DataType.FRMTCCALC, DataTypeCategory.NetworkElement,
-                    (int)ElementType.Catchment, OwnerID, ID, Label, "PRE");
+                    ElementType.Catchment, OwnerID, ID, Label, "PRE");
                 dataSetHeaders.Add(dataSetHeader);
             }
 
             dataSetHeader = new DataHeader(DataType.FRMRNFC, DataTypeCategory.NetworkElement,
-                (int)ElementType.Catchment, OwnerID, ID, Label, "POST");
+                ElementType.Catchment, OwnerID, ID, Label, "POST");
             dataSetHeaders.Add(dataSetHeader);
 
             if ((TCInputTypeEnum)this.GetDomainElementValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
                               "TcComputeType", ID) == TCInputTypeEnum.Advanced)
             {
                 dataSetHeader = new DataHeader(DataType.FRMTCCALC, DataTypeCategory.NetworkElement,
-                    (int)ElementType.Catchment, OwnerID, ID, Label, "POST");
+                    ElementType.Catchment, OwnerID, ID, Label, "POST");
                 dataSetHeaders.Add(dataSetHeader);
             }
 
@@ -165,7 +165,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 
             // Loads the rainfall only to gather its notifications, such as a missing storm event;
             // the loaded result is discarded.
-            rainDataLoaer.LoadRainfall(rainFallId, false, true, (int)ElementType.Catchment, ID, EngineInput.ActiveScenario,
+            rainDataLoaer.LoadRainfall(rainFallId, false, true, ElementType.Catchment, ID, EngineInput.ActiveScenario,
                 "NetworkStormEventNotSpecified");
 
             AddMessages(rainDataLoaer.UserNotifications);
@@ -173,12 +173,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
             if (catchment.OutflowCriteria == OutflowCriteriaType.Predeveloped)
             {
                 var preCArea = catchment.PreCArea;
-                AddMessages(preCArea.Validate(Syrofen.Support.Support.TextManager.Current["PreCAreaCollection"], (int)ElementType.Catchment, ID,
+                AddMessages(preCArea.Validate(Syrofen.Support.Support.TextManager.Current["PreCAreaCollection"], ElementType.Catchment, ID,
                     EngineInput.ActiveScenario));
                 
 
                 var preTcs = catchment.PreTimeOfConcentration;
-                AddMessages(preTcs.Validate((int)ElementType.Catchment, ID, EngineInput.ActiveScenario));
+                AddMessages(preTcs.Validate(ElementType.Catchment, ID, EngineInput.ActiveScenario));
             }
             else
 
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
                 // the bound.
                 if (catchment.Target < 0)
                 {
-                    AddUserNotification((int)ElementType.Catchment,
+                    AddUserNotification(ElementType.Catchment,
                     NotificationLevel.Error,
                     "CatchmentModRatTargetInvalid",
                     "PreCalculationSource",
@@ -209,16 +209,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
                 }
             }
 
-            AddMessages(catchment.CArea.Validate(Syrofen.Support.Support.TextManager.Current["CAreaCollection"], (int)ElementType.Catchment, ID,
+            AddMessages(catchment.CArea.Validate(Syrofen.Support.Support.TextManager.Current["CAreaCollection"], ElementType.Catchment, ID,
                 EngineInput.ActiveScenario));
-            AddMessages(catchment.TimeOfConcentration.Validate((int)ElementType.Catchment, ID, EngineInput.ActiveScenario));
+            AddMessages(catchment.TimeOfConcentration.Validate(ElementType.Catchment, ID, EngineInput.ActiveScenario));
 
 
             // The critical duration is checked only when it is user defined, and it must be
             // strictly positive.
             if (catchment.UserDefinedTD && (catchment.UserDefinedCriticalTD <= 0))
             {
-                AddUserNotification((int)ElementType.Catchment,
+                AddUserNotification(ElementType.Catchment,
                 NotificationLevel.Error,
                 "CatchmentModRatUserDefinedTDInvalid",
                 "PreCalculationSource",

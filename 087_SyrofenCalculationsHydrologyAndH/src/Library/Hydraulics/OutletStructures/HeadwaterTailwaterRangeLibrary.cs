@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             maximum = Double.NaN;
 
             IField volumeTypeField = pondFieldAccessor.GetField("VolumeType", "Physical");
-            VolumeType volumeType = (VolumeType)(object)volumeTypeField.GetValue(elementID);
+            VolumeType volumeType = (VolumeType)volumeTypeField.GetValue(elementID);
             switch (volumeType)
             {
                 case VolumeType.ElevationArea:
@@ -118,7 +118,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
                 "ElevationAreaListItem_PondElevation")
                 as IUnitizedField;
             SortContextCollection sortContext = new SortContextCollection();
-            sortContext.Add((IField)dimensionsField, SortOrder.Ascending);
+            sortContext.Add(dimensionsField, SortOrder.Ascending);
             // Rows come back sorted by elevation, so the first row holds the lowest elevation and
             // the last row the highest.
             HmIDCollection rowIDCollection = (HmIDCollection)((ISelectableManager)elevAreaTableListManager).SelectElementIDs(sortContext, new FilterContextCollection());
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
                 elevVolumeTable.Field("ElevationVolumeListItem_PondElevation")
                 as IUnitizedField;
             SortContextCollection sortContext = new SortContextCollection();
-            sortContext.Add((IField)dimensionsField, SortOrder.Ascending);
+            sortContext.Add(dimensionsField, SortOrder.Ascending);
             HmIDCollection rowIDCollection =
                 (HmIDCollection)((ISelectableManager)elevVolumeTable).SelectElementIDs(sortContext, new FilterContextCollection());
             minimum = dimensionsField.GetDoubleValue(rowIDCollection[0]);
@@ -166,7 +166,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             }
             IUnitizedField dimensionsField = planimeterTable.Field("PlanimeterListItem_PondElevation") as IUnitizedField;
             SortContextCollection sortContext = new SortContextCollection();
-            sortContext.Add((IField)dimensionsField, SortOrder.Ascending);
+            sortContext.Add(dimensionsField, SortOrder.Ascending);
             HmIDCollection rowIDCollection =
                 (HmIDCollection)((ISelectableManager)planimeterTable).SelectElementIDs(sortContext, new FilterContextCollection());
             minimum = dimensionsField.GetDoubleValue(rowIDCollection[0]);
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
 
             IUnitizedField elevField = elevFlowCollFieldMgr.Field("BoundaryElevationFlowCurve_Elevation") as IUnitizedField;
             SortContextCollection sortCtx = new SortContextCollection();
-            sortCtx.Add((IField)elevField, SortOrder.Ascending);
+            sortCtx.Add(elevField, SortOrder.Ascending);
             HmIDCollection filteredIDs = (HmIDCollection)((ISelectableManager)elevFlowCollFieldMgr).SelectElementIDs(sortCtx, new FilterContextCollection());
             try
             {

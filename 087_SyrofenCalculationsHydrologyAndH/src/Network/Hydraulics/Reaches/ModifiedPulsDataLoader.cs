@@ -304,7 +304,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
             }
             else
             {
-               AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+               AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                    NotificationLevel.Error,
                                    ModelingMessages.NetworkChannelNotSpecifiedOrIncomplete,
                                    PreCalculationSource,
@@ -369,7 +369,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
                               3,
                               overflowID,
                               overflowID);
-            ((IEditLabeled)modifiedPuls.OverflowChannel).Label = Label;
+            modifiedPuls.OverflowChannel.Label = Label;
             modifiedPuls.OverflowChannel.Sublabel =
                "OVRFLW";
          }
@@ -403,7 +403,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
          {
             if (modifiedPuls.nSubreaches < SUBREACHES_USERDEFINEDMINIMUM)
             {
-               AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+               AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                    NotificationLevel.Error,
                                    ModelingMessages.ModifiedPulsUserDefinedRoutingSubreachesInvalid,
                                    PreCalculationSource,
@@ -416,7 +416,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
          {
             if (modifiedPuls.OverflowHeight < 0.0f)
             {
-               AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
+               AddUserNotification(ModelingTypeIndex.ModelingPipe,
                                    NotificationLevel.Error,
                                    ModelingMessages.ModifiedPulsApproximateExtrapolationInvalid,
                                    PreCalculationSource,

@@ -515,20 +515,20 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
         /// </summary>
         protected double GetCatchmentArea(IDomainDataSet domainDataSet, int hydrologicAlternativeID, int elementID)
         {
-            domainDataSet.DomainElementManager((int)ElementType.Catchment);
+            domainDataSet.DomainElementManager(ElementType.Catchment);
             IUnitizedField areaField = null;
 
             // find whether UseScaledArea is true/false
-            if ((bool)domainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)ElementType.HydrologicAlternative, (int)ElementType.Catchment, hydrologicAlternativeID).GetValue(elementID))
+            if ((bool)domainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", ElementType.HydrologicAlternative, ElementType.Catchment, hydrologicAlternativeID).GetValue(elementID))
             {
                 //if using scaled area in HMI geometry
-                int hmiGeometryAlternativeID = domainDataSet.AlternativeManager((int)ElementType.System).ElementIDs()[0];
-                areaField = domainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", (int)ElementType.System, (int)ElementType.GeometryAlternative, hmiGeometryAlternativeID) as IUnitizedField;
+                int hmiGeometryAlternativeID = domainDataSet.AlternativeManager(ElementType.System).ElementIDs()[0];
+                areaField = domainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", ElementType.System, ElementType.GeometryAlternative, hmiGeometryAlternativeID) as IUnitizedField;
             }
             else
             {
                 //if using raw area area from hydrologic alternative
-                areaField = domainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)ElementType.HydrologicAlternative, (int)ElementType.Catchment, hydrologicAlternativeID) as IUnitizedField;
+                areaField = domainDataSet.FieldManager.AlternativeField("Hydrologic_Area", ElementType.HydrologicAlternative, ElementType.Catchment, hydrologicAlternativeID) as IUnitizedField;
             }
 
             // Acres are set explicitly because the Bransby case converts from acres.

@@ -27,13 +27,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 		/// </summary>
 		public void OpenEqtwTable(int ownerID, int id)
 		{
-			EqtwTable = new ElevationFlowTailwaterCollectionFieldListManager("EQTWInputTable", EngineInput.DomainDataSet, NewNumericFormatter("elevation"), NewNumericFormatter("flow"), id, (IMessageHandler)null);
+			EqtwTable = new ElevationFlowTailwaterCollectionFieldListManager("EQTWInputTable", EngineInput.DomainDataSet, NewNumericFormatter("elevation"), NewNumericFormatter("flow"), id, null);
 			EqtwTable.Load(id);
 
 			EqtwTable.DeletingRange = true;
 			try
 			{
-				((ICollectionFieldListManager)EqtwTable).Clear();
+				EqtwTable.Clear();
 			}
 			finally
 			{

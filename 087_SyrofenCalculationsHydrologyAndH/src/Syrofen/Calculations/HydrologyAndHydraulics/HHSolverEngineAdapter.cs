@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
             }
             finally
             {
-                ((IDisposable)engine).Dispose();
+                engine.Dispose();
                 loadTimer.Log("(" + DateTime.Now.ToString() + ")  Engine Execution (" + Path.GetFileName(OutputFilenameLibrary.GetProjectFileName(DomainDataSet)) + ")");
                 loadTimer.Flush();
                 loadTimer.Dispose();
