@@ -198,17 +198,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 
 					DataRow row = table.NewRow();
 					row[sectionTypeColumn] = (int)reportBuilderSection.Section;
-					row[headerHashCodeColumn] = ((IHHElement)reportBuilderSection.Header).ID;
+					row[headerHashCodeColumn] = reportBuilderSection.Header.ID;
 					// Form types are upper-cased and trimmed so they compare equal to the filter
 					// subsection keys and the form names used in FindFormType.
-					row[formTypeDataColumn] = ((IHHElement)reportBuilderSection.Header).FormType.ToString().ToUpperInvariant().Trim();
+					row[formTypeDataColumn] = reportBuilderSection.Header.FormType.ToString().ToUpperInvariant().Trim();
 					// Headers with a non-positive ID get scenario 0 instead of the section's
 					// scenario.
-					row[scenarioIdDataColumn] = ((IHHElement)reportBuilderSection.Header).ID > 0 ? reportBuilderSection.ScenarioId : 0;
+					row[scenarioIdDataColumn] = reportBuilderSection.Header.ID > 0 ? reportBuilderSection.ScenarioId : 0;
 					// A storm frequency that does not parse as a number is stored as NaN.
 					row[returnEventDataColumn] = StringLibrary.ParseDoubleAny(reportBuilderSection.StormFrequency.Trim(), double.NaN);
 					// Sections with no owner are recorded as their own parent.
-					row[parentIdColumn] = ((IHHElement)reportBuilderSection.Header).OwnerID > 0 ? ((IHHElement)reportBuilderSection.Header).OwnerID : ((IHHElement)reportBuilderSection.Header).ID;
+					row[parentIdColumn] = reportBuilderSection.Header.OwnerID > 0 ? reportBuilderSection.Header.OwnerID : reportBuilderSection.Header.ID;
 					row[nodeDirectionDataColumn] = (int)reportBuilderSection.NodeDirection;
 					row[includeGraphDataColumn] = reportBuilderSection.IncludeGraph;
 
@@ -796,14 +796,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 					IReportFilterSection filterSection = (IReportFilterSection)reportFilter.Element((int)section.Section);
 					// Forms listed as subsections of an enabled section pass only when checked.
 					// Forms not listed pass whenever their section is on.
-					if (filterSection.HasSubsection(((IHHElement)section.Header).FormType.ToString().ToUpperInvariant().Trim()))
+					if (filterSection.HasSubsection(section.Header.FormType.ToString().ToUpperInvariant().Trim()))
 					{
 						//This is a form, check the filter value
 						IReportFilterSection currentFilterSection = (IReportFilterSection)reportFilter.Element((int)section.Section);
-						if (currentFilterSection.HasSubsection(((IHHElement)section.Header).FormType.ToString().ToUpperInvariant().Trim()))
+						if (currentFilterSection.HasSubsection(section.Header.FormType.ToString().ToUpperInvariant().Trim()))
 						{
 							IReportFilterSubsection subsection =
-								currentFilterSection.Subsection(((IHHElement)section.Header).FormType.ToString().ToUpperInvariant().Trim());
+								currentFilterSection.Subsection(section.Header.FormType.ToString().ToUpperInvariant().Trim());
 							if (subsection.Checked)
 							{
 								if (subsection.HasGraphSection)
@@ -847,14 +847,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 					// removal, not just the grand summaries.
 					rat202SectionsIndicies.Add(j);
 
-					if (((IHHElement)currentSection.Header).FormType == DataType.NETGRANDMODRAT)
+					if (currentSection.Header.FormType == DataType.NETGRANDMODRAT)
 					{
 						// If several scenarios carry a grand summary of the same kind, the last
 						// one seen wins and the others are dropped.
 						m_rat202Section = currentSection;
 					}
-					else if (((IHHElement)currentSection.Header).FormType == DataType.RATMODGRAND
-					 || ((IHHElement)currentSection.Header).FormType == DataType.FRMRATNETMOD)
+					else if (currentSection.Header.FormType == DataType.RATMODGRAND
+					 || currentSection.Header.FormType == DataType.FRMRATNETMOD)
 					{
 						m_rat200Section = currentSection;
 					}
@@ -899,7 +899,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 				IReportBuilderSection currentSection = masterReportSections[i];
 				if (currentSection.Section == sectionType)
 				{
-					if (((IHHElement)currentSection.Header).FormType.ToString().ToUpperInvariant().Trim() == formName)
+					if (currentSection.Header.FormType.ToString().ToUpperInvariant().Trim() == formName)
 					{
 						//found the first spreadsheet form
 						locationIndex = i;
@@ -926,7 +926,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 				IReportBuilderSection currentSection = masterReportSections[i];
 				if (currentSection.Section == sectionType)
 				{
-					if (((IHHElement)currentSection.Header).FormType.ToString().ToUpperInvariant().Trim() == formName)
+					if (currentSection.Header.FormType.ToString().ToUpperInvariant().Trim() == formName)
 					{
 						//if we matched the scen type and form type remove it
 						masterReportSections.RemoveAt(i);

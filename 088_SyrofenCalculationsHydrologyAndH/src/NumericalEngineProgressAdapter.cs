@@ -242,7 +242,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
             ProgressValue = GetProgressValueFromSimulationValue(e.Progress);
             if (IsCanceled)
             {
-                ((System.ComponentModel.CancelEventArgs)e).Cancel = true;
+                e.Cancel = true;
                 ProgressDescription = e.Label;
             }
             else

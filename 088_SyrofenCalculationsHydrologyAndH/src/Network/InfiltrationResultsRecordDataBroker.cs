@@ -366,17 +366,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
                 {
                     // The list is already typed to this row type, so the cast does not change the
                     // value.
-                    IInfiltrationHeadDepthResultsRow result = rows[i] as IInfiltrationHeadDepthResultsRow;
+                    IInfiltrationHeadDepthResultsRow result = rows[i];
                     DataRow row = dataTable.NewRow();
 
                     // Elevation, total area and infiltration are read through the base row
                     // interface. The head-depth row type exposes them by extending it.
-                    row[elevationColumn] = ((IInfiltrationResultsRow)result).Elevation;
+                    row[elevationColumn] = result.Elevation;
                     row[lowElevationColumn] = result.LowElevation;
                     row[headColumn] = result.Head;
-                    row[totalAreaColumn] = ((IInfiltrationResultsRow)result).TotalArea;
+                    row[totalAreaColumn] = result.TotalArea;
                     row[edgeAreaColumn] = result.EdgeArea;
-                    row[infiltrationColumn] = ((IInfiltrationResultsRow)result).Infiltration;
+                    row[infiltrationColumn] = result.Infiltration;
                     row[totalFlowColumn] = result.TotalFlow;
 
                     dataTable.Rows.Add(row);

@@ -89,8 +89,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Rainfall
                 {
                     var item = idfCurve[i];
                     DataRow row = table.NewRow();
-                    row[timeColumn] = (double)item.X;
-                    row[intensityColumn] = (double)item.Y;
+                    row[timeColumn] = item.X;
+                    row[intensityColumn] = item.Y;
                     table.Rows.Add(row);
                 }
             }

@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             // The index selects one weighted result; only its first runoff result is read, for the
             // summary row.
             var element = section.GetWeightedScsCnRunoffVolumeCollection()[index];
-            var cnCollection = ((IScsCnCollectionFileSectionReader)section).GetScsCnDataCollection(id);
+            var cnCollection = section.GetScsCnDataCollection(id);
 
             table.BeginLoadData();
             try
@@ -115,7 +115,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             var data = NewEmptyCollectionFieldListManager(fieldType, CollectionFieldListManagerBase.NullFilterID, out directInflowTable);
 
             var resultElement = reader.GetCumulativeScsCnRunoffVolumeCollection()[index];
-            var cnCollection = ((IScsCnCollectionFileSectionReader)reader).GetScsCnDataCollection(id);
+            var cnCollection = reader.GetScsCnDataCollection(id);
 
             var descriptionColumn = directInflowTable.Columns["CumulativeRunoffCNAreaResultTable_Description"];
             var adjustedCNColumn = directInflowTable.Columns["CumulativeRunoffCNAreaResultTable_AdjustedCN"];

@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.Channels
                         // The lowest elevation and the sub-section and ground elevation tables
                         // need the irregular reader interface; this direct cast throws if the
                         // section does not implement it.
-                        result = ( ( IChannelIrregularFileSectionReader )channelFileSection ).ReadLowestElevationFor( elementID );
+                        result = channelFileSection.ReadLowestElevationFor( elementID );
                         break;
                     case "CrossSectionResultsTable":
                         result = GetChannelCrossSectionTable( elementID, channelFileSection );
@@ -240,7 +240,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.Channels
             IResultFieldType crossSectionSubSectionTableFieldType = (IResultFieldType)ResultDataConnection.DomainDataSet.DomainDataSetType().ResultRecordType( "ChannelCatalogResults" ).FieldType( "CrossSectionSubSectionTable" );
             ICollectionFieldListManager channelCatalogResultsSubSectionTableFLM = NewEmptyCollectionFieldListManager( crossSectionSubSectionTableFieldType, CollectionFieldListManagerBase.NullFilterID, out channelCatalogResultsSubSectionTable );
 
-            IList<IChannelSubsection> channelSubSectionTable = ( ( IChannelIrregularFileSectionReader )fileSection ).ReadSubsectionsFor( elementID );
+            IList<IChannelSubsection> channelSubSectionTable = fileSection.ReadSubsectionsFor( elementID );
             // A null result is replaced with an empty list, so the table comes back with no rows
             // instead of the loop failing.
             if ( channelSubSectionTable == null ) {
@@ -278,7 +278,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.Channels
             IResultFieldType groundElevationTableFieldType = ( IResultFieldType )ResultDataConnection.DomainDataSet.DomainDataSetType().ResultRecordType( "ChannelCatalogResults" ).FieldType( "GroundElevationTable" );
             ICollectionFieldListManager channelCatalogResultsGroundElevationTableFLM = NewEmptyCollectionFieldListManager( groundElevationTableFieldType, CollectionFieldListManagerBase.NullFilterID, out channelCatalogResultsGroundElevationTable );
 
-            IGroundElevationTable groundElevationTable = ( ( IChannelIrregularFileSectionReader )fileSection ).ReadGroundElevationTableFor( elementID );
+            IGroundElevationTable groundElevationTable = fileSection.ReadGroundElevationTableFor( elementID );
 
             // An empty GroundElevationTable takes the place of a null result, so the returned
             // table is empty rather than missing.
