@@ -330,7 +330,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader
                 result |= (num & 0x7f) << value;
                 value += 7;
 
-            } while ((int)num >= 128 /*0x80*/);
+            } while (num >= 128 /*0x80*/);
 
             return result;
         }

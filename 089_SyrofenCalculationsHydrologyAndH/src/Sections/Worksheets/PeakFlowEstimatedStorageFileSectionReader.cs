@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 				// The placeholder values are replaced by Read, which parses the hydrograph from
 				// the current position and leaves the stream just after it.
 				IHydrograph estimated = new Hydrograph(0, 0, double.NaN, double.NaN, double.NaN, string.Empty);
-				(estimated as IReadable).Read(Reader, Reader.BaseStream.Position);
+				estimated.Read(Reader, Reader.BaseStream.Position);
 
 				// When numID is 0 the result is an empty array rather than null.
 				int numID = Reader.ReadInt32();
@@ -232,7 +232,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 				// The zero arguments are placeholders; Read fills the header from the stream and
 				// moves the position past it.
 				pondEstimate.HYGdata = new DataHeader(DataType.Hydrograph, 0, 0, 0, 0);
-				(pondEstimate.HYGdata as IReadable).Read(Reader, Reader.BaseStream.Position);
+				pondEstimate.HYGdata.Read(Reader, Reader.BaseStream.Position);
 				
 				int numStorage = Reader.ReadInt32();
 				for (int j = 0; j < numStorage; j++)

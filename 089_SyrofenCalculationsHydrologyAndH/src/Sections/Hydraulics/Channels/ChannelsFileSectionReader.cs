@@ -107,8 +107,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             int sectionCount = Reader.ReadInt32();
             int id2SectionCount = Reader.ReadInt32();
             // Definitions are keyed by internal counter; a duplicate counter makes Add throw.
-            ChannelDefinitions = new Dictionary<int, IChannelSectionDefinition>((int)id2SectionCount);
-            Channels = new List<IChannelSectionDefinition>((int)id2SectionCount);
+            ChannelDefinitions = new Dictionary<int, IChannelSectionDefinition>(id2SectionCount);
+            Channels = new List<IChannelSectionDefinition>(id2SectionCount);
             // The size is built up from the bytes read: two counts, two offsets, 20 bytes per
             // definition, then the sizes reported by the two subsection readers.
             m_sectionSize = 2 * sizeof(Int32);
@@ -232,7 +232,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             // capacity hint covers only count.
             int count = ReadInt32();
             int count2 = ReadInt32();
-            IList<IChannelOtherSubsection> otherNs = new List<IChannelOtherSubsection>((int)count);
+            IList<IChannelOtherSubsection> otherNs = new List<IChannelOtherSubsection>(count);
             for (int i = 0; i < count; i++)
             {
                 for (int x = 0; x < count2; x++)
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
 
             int sectionCount = ReadInt32();
             int id2SectionCount = ReadInt32();
-            ElementOffsetMs = new Dictionary<int, long[]>((int)id2SectionCount);
+            ElementOffsetMs = new Dictionary<int, long[]>(id2SectionCount);
             if (id2SectionCount > 0)
             {
                 for (int i = 0; i < id2SectionCount; ++i)

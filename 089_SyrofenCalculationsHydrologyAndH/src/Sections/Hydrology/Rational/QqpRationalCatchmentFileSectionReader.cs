@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             //read file locations
             m_sectionSize = Reader.ReadInt64();
 
-            var numOffsets = (int)Reader.ReadInt32();
+            var numOffsets = Reader.ReadInt32();
             Offsets = new List<KeyValuePair<int, long>>(numOffsets);
             for (var i = 0; i < numOffsets; i++)
             {

@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             //read file locations
             m_sectionSize = Reader.ReadInt64();
 
-            var numOffsets = (int)Reader.ReadInt32();
+            var numOffsets = Reader.ReadInt32();
             // The list capacity is set from the count in the file. A negative count would make the
             // List constructor throw.
             Offsets = new List<KeyValuePair<int, long>>(numOffsets);

@@ -752,7 +752,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 				ret = new DiversionRatingTable("OutfallDiversionRatingCurve",
 					NewElevationFormatter(), NewFlowFormatter(), null);
 
-				((IReadable)ret).Read(Reader, SectionOffset + offset);
+				ret.Read(Reader, SectionOffset + offset);
 			}
 
 			return ret;

@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
             m_sectionSize = Reader.ReadInt64();
 
             //read Offsets
-            var numOffsets = (int)Reader.ReadInt32();
+            var numOffsets = Reader.ReadInt32();
             Offsets = new List<KeyValuePair<int, long>>();
             // When the count is zero, Offsets ends up empty rather than null.
             for (var i = 0; i < numOffsets; i++)
