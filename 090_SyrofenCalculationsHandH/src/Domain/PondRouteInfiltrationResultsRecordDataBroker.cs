@@ -28,7 +28,7 @@ namespace Syrofen.Calculations.HandH.Domain
 		{
 			// Opens the element's results only when the connection is not already active, so
 			// repeated requests reuse one open reader.
-			if (!((ResultDataConnectionBase)this.HHResultDataConnection).IsActive(elementID))
+			if (!this.HHResultDataConnection.IsActive(elementID))
 			{
 				this.HHResultDataConnection.Open(elementID, scenarioID);
 			}

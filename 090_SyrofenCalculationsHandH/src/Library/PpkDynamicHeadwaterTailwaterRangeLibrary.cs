@@ -582,7 +582,7 @@ namespace Syrofen.Calculations.HandH.Library
 
 			IField timeElevCurveField = outfallManager.DomainElementField("TimeElevationCurve", "BoundaryCondition");
 			ICollectionFieldListManager timeElevCurve = (ICollectionFieldListManager)timeElevCurveField.GetValue(elementID);
-			IField tideElevationField = timeElevCurve.Field("TimeElevationCurve_TideElevation") as IField;
+			IField tideElevationField = timeElevCurve.Field("TimeElevationCurve_TideElevation");
 			SortContextCollection sortContext = new SortContextCollection();
 			sortContext.Add(tideElevationField, SortOrder.Ascending);
 

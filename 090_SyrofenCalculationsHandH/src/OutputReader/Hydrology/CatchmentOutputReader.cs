@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
         public override bool HasResults(int id, int scenarioId)
         {
             // The id is not used. This answers for the whole scenario.
-            return ((ResultDataConnectionBase)HHResultDataConnection).HasResults(scenarioId);
+            return HHResultDataConnection.HasResults(scenarioId);
         }
 
         public override void Close(int scenarioID)
@@ -348,7 +348,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
         {
             // The array from the connection is converted from seconds to hours in place and then
             // returned.
-            var timesInSeconds = ((ResultDataConnectionBase)HHResultDataConnection).TimeStepsInSeconds(scenarioID);
+            var timesInSeconds = HHResultDataConnection.TimeStepsInSeconds(scenarioID);
 
             for (int i = 0; i < timesInSeconds.Length; ++i)
             {
@@ -364,7 +364,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
         /// <param name="scenarioID">The scenario ID.</param>
         public double[] GetTimesInSeconds(int scenarioID)
         {
-            return ((ResultDataConnectionBase)HHResultDataConnection).TimeStepsInSeconds(scenarioID);
+            return HHResultDataConnection.TimeStepsInSeconds(scenarioID);
         }
 
         public double GetFlowAt(int id, int scenarioId, int timeStepIndex)

@@ -661,7 +661,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
     private void CloseResults( int pondID, INumericalEngine engine )
     {
-      HmIDCollection ids = (HmIDCollection)engine.ResultDataConnection.ResultConnectionIDs();
+      HmIDCollection ids = engine.ResultDataConnection.ResultConnectionIDs();
       for( int i = 0; i < ids.Count; i++ )
       {
         engine.ResultDataConnection.Close( ids[i] );

@@ -443,7 +443,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
 
             // The rainfall list passed in by the caller is filled here as a side effect, in the
             // same order as ids.
-            rainfall.Add((IRainfallCurve)rc);
+            rainfall.Add(rc);
             dataSet.Tables.Add(RainfallCurveToDataTable(rc, ids[i]));
 
             //Attach LID Catchment Outflow Node Inflow Hydrographs.
@@ -520,7 +520,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
         {
           IResultNonTimeVariantField btypeResField = DomainDataSet.FieldManager.ResultField("HeadwallBoundaryType",
               "GravityDerivedEngine", "HeadwallNodeDerivedResults") as IResultNonTimeVariantField;
-          int btype = (int)(btypeResField as IField).GetValue(outflowNodeID);
+          int btype = (int)btypeResField.GetValue(outflowNodeID);
           // For type 800, boundary type 1 is normal and 2 is inline storage; this follows the
           // labels in the code. Any other value falls through to the original ID.
           if (btype == 1)//Normal

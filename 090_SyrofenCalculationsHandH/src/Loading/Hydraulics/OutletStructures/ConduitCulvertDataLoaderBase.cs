@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         {
             CulvertStructureBase culvert = OutletStructure as CulvertStructureBase;
 
-            ((OutletStructureBase)culvert).Direction = OutletDirectionType.FP1;
+            culvert.Direction = OutletDirectionType.FP1;
 
             culvert.SpecifyTransition = false;
             culvert.SpecifyNumberBackwaterSections = false;
@@ -107,8 +107,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
             culvert.ConvergenceTolerance = 0.001;
 
-            ((OutletStructureBase)culvert).E1 = 0.0;
-            ((OutletStructureBase)culvert).E2 = 0.0;
+            culvert.E1 = 0.0;
+            culvert.E2 = 0.0;
 
             return culvert;
         }

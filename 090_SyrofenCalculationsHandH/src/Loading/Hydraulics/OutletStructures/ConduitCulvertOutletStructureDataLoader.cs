@@ -68,8 +68,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
     {
       CompositeOutletStructure cos = new CompositeOutletStructure(OwnerID, ID);
 
-      ReadHeadwater((ICompositeOutletStructure)cos);
-      ReadTailwater((ICompositeOutletStructure)cos);
+      ReadHeadwater(cos);
+      ReadTailwater(cos);
 
       // ReadCulvert returns null when the shape is user defined or unmapped; the composite is then
       // left empty, which the structure count check reports.

@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.Volumes
             pipeVolumeData.VoidSpace = GetDomainElementDoubleValue("Pond", "Physical", "Physical_VoidSpace", ID, UnitIndex.PercentPercent);
 
             // The override below is empty, so this call leaves the infiltration values unset.
-            LoadInfiltration(ID, (IPondInfiltration)pipeVolumeData);
+            LoadInfiltration(ID, pipeVolumeData);
             
             // Critical data is checked here only outside validation. During validation the checks
             // are left to the validation pass.

@@ -174,25 +174,25 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			// The user therefore sees all bad inputs at once, not just the first.
 			if (charWidth <= 0.0)
 			{
-				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidCharacteristicWidth.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
+				notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidCharacteristicWidth.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 				FatalErrorMessages.Add(notification);
 			}
 
 			if (slope <= 0.0)
 			{
-				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidSlope.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
+				notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidSlope.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 				FatalErrorMessages.Add(notification);
 			}
 
 			if (manningsNPervious <= 0.0)
 			{
-				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidManningsNPervious.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
+				notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidManningsNPervious.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 				FatalErrorMessages.Add(notification);
 			}
 
 			if (manningsNImpervious <= 0.0)
 			{
-				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidManningsNImpervious.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
+				notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidManningsNImpervious.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 				FatalErrorMessages.Add(notification);
 			}
 
@@ -205,7 +205,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 					// 100.5 fails.
 					if (CN <= 0 || CN > 100)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidCurveNumber.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { CN }, new[] { Unit.UnitlessUnit }, new[] { "coefficient" });
+					    notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidCurveNumber.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { CN }, new[] { Unit.UnitlessUnit }, new[] { "coefficient" });
 						FatalErrorMessages.Add(notification);
 					}
 
@@ -215,18 +215,18 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 					// The Horton decay rate must be strictly positive.
 					if (hortonK <= 0)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonDecayRate.ToString(), "HydrologyValidationSource", ID, 36053.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { hortonK, 0.0 }, new[] { Unit.UnitlessUnit, Unit.UnitlessUnit }, new[] { "coefficient", "coefficient" });
+					    notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonDecayRate.ToString(), "HydrologyValidationSource", ID, 36053.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { hortonK, 0.0 }, new[] { Unit.UnitlessUnit, Unit.UnitlessUnit }, new[] { "coefficient", "coefficient" });
 						FatalErrorMessages.Add(notification);
 					}
 					// fc must lie in [0.001, 23.0], in the units of US_InfiltrationRate.
 					if (fc < 0.001 || fc > 23.0)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonFinalCapacity.ToString(), "HydrologyValidationSource", ID, 36054.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { fc, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
+					    notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonFinalCapacity.ToString(), "HydrologyValidationSource", ID, 36054.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { fc, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
 						FatalErrorMessages.Add(notification);
 					}
 					if (fo < 0.01 || fo > 23.0)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonFinalCapacity.ToString(), "HydrologyValidationSource", ID, 36055.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { fo, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
+					    notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonFinalCapacity.ToString(), "HydrologyValidationSource", ID, 36055.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { fo, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
 						FatalErrorMessages.Add(notification);
 					}
 
@@ -235,7 +235,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 				case LossMethodTypeEnum.GreenAndAmpt:
                     if (ks < 0.01 || ks > 23.0)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidConductivity.ToString(), "HydrologyValidationSource", ID, 36052.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { ks, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
+					    notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidConductivity.ToString(), "HydrologyValidationSource", ID, 36052.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { ks, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
 						FatalErrorMessages.Add(notification);
 					}
 					break;
@@ -248,7 +248,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			// allowed in that case.
 			if (!useScaledArea && area <= 0.0)
 			{
-                notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.AreaLessThanOrEqualToZero.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { area }, new[] { Unit.Acres }, new[] { "area_medium" });
+                notification = new CalculationUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.AreaLessThanOrEqualToZero.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { area }, new[] { Unit.Acres }, new[] { "area_medium" });
 				FatalErrorMessages.Add(notification);
 			}
 
@@ -256,7 +256,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			int outflowNodeID = GetDomainElementReferencedID("Catchment", "Hydrologic", "Hydrologic_OutflowNode", ID);
 			// Only a catchment that drains into another catchment is checked here. Its own inflow
 			// list is then reported as unused.
-			if (DomainDataSet.DomainElementTypeID(outflowNodeID) == (int)ElementTypes.Catchment)
+			if (DomainDataSet.DomainElementTypeID(outflowNodeID) == ElementTypes.Catchment)
 			{
 				var inflowMgr = (ICollectionFieldListManager)GetDomainElementValue("Catchment", "InfiltrationAndInflow", "InflowList", ID);
 				if (inflowMgr.Count > 0)
@@ -317,7 +317,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 
                                 //Validation checks
                                 var subcatchmentAreaValidator = new HHSwmmLIDAreaExceedsCatchmentArea();
-                                var args = new SwmmLIDAreaExceedsCatchmentArea.LIDAreaExceedsSubcatchmentAreaArgs("Hydrologic_Area", ID, (int)ElementTypes.Catchment, totalLidsArea, area);
+                                var args = new SwmmLIDAreaExceedsCatchmentArea.LIDAreaExceedsSubcatchmentAreaArgs("Hydrologic_Area", ID, ElementTypes.Catchment, totalLidsArea, area);
 
 						if (!subcatchmentAreaValidator.Validate(args))
 						{
@@ -325,7 +325,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 						}
 
                                 var percentImperviousValidator = new HHSwmmLIDImperviousExceed100Percent();
-                                if (!percentImperviousValidator.Validate(new ValidatorArgs("Hydrologic_PercentImpArea", ID, (int)ElementTypes.Catchment, percentImpArea)))
+                                if (!percentImperviousValidator.Validate(new ValidatorArgs("Hydrologic_PercentImpArea", ID, ElementTypes.Catchment, percentImpArea)))
 						{
                                         AddUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.SubcatchmentCannotBeOver100perImperv.ToString(), "HydrologyValidationSource", ID, EngineInput.ActiveScenario);
 						}
@@ -379,8 +379,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 	   /// </summary>
 	   private IHmIDDelayedCollection GetLIDElementAssociatedWithCatchment()
 	   {
-	       var correctParentContext = DomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)ElementTypes.LowImpactDevelopment);
-	       var correctIsActiveContext = DomainDataSet.FieldManager.DomainElementField(Syrofen.Domain.ModelingObjects.ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, 3, (int)ElementTypes.LowImpactDevelopment);
+	       var correctParentContext = DomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", ElementTypes.LowImpactDevelopment);
+	       var correctIsActiveContext = DomainDataSet.FieldManager.DomainElementField(Syrofen.Domain.ModelingObjects.ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, 3, ElementTypes.LowImpactDevelopment);
 
 	       var filterOne = new FilterContext(correctParentContext, ComparisonOperator.EqualTo, ID);
            var filterTwo = new FilterContext(correctIsActiveContext, ComparisonOperator.EqualTo, true);

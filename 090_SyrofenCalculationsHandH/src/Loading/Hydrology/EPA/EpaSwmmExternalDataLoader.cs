@@ -123,7 +123,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
             var engineOptions = this.DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
             // This assumes the active scenario exists and implements IScenario. If it does not,
             // the cast yields null and the next line throws.
-            var scenario = ((IModelingElementManager)this.DomainDataSet.ScenarioManager).Element(this.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
+            var scenario = this.DomainDataSet.ScenarioManager.Element(this.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
             var optionId = scenario.CalculationOptionsID("IxsalioProductEngine");
             var swmmDefaultInfiltrationField = engineOptions.CalculationOptionsField("SwmmDefaultInfiltration");
             var defaultInfiltration = (CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum)swmmDefaultInfiltrationField.GetValue(optionId);

@@ -415,7 +415,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				IDictionaryEnumerator enumerator = conduitIsActiveDictionairy.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
-					((IDictionary)NodeIsActiveCache).Add(enumerator.Key, enumerator.Value);
+					NodeIsActiveCache.Add(enumerator.Key, enumerator.Value);
 				}
 
 				// Add Catchment outflows
@@ -427,9 +427,9 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				{
 					// Catchment IDs already in the cache are skipped, so existing entries are kept
 					// and no duplicate key is added.
-					if (!((IDictionary)NodeIsActiveCache).Contains(enumerator.Key))
+					if (!NodeIsActiveCache.Contains(enumerator.Key))
 					{
-						((IDictionary)NodeIsActiveCache).Add(enumerator.Key, enumerator.Value);
+						NodeIsActiveCache.Add(enumerator.Key, enumerator.Value);
 					}
 				}
 			}

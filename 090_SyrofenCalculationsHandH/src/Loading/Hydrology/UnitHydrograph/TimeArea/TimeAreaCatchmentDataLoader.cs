@@ -213,7 +213,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          }
 
          // check number of rows
-         if (timeAreaType == TimeAreaMethodEnum.UserDefined && (table as ICollection<ITimeAreaCoefficientData>).Count < 3)
+         if (timeAreaType == TimeAreaMethodEnum.UserDefined && table.Count < 3)
          {
             AddUserNotification(NotificationType.Pre, NotificationLevel.Error, MessageKeys.HndHydrology_Flag_UserDefinedTimeAreaTableShouldContainAtLeast3Rows.ToString(), "HydrologyValidationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
          }
@@ -659,7 +659,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             for (int i = 0; i < ids.Count; ++i)
             {
                int headerID = ids[i];
-               headers.Add(new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchmentID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
+               headers.Add(new DataHeader(DataType.EpaSwmmLID, ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchmentID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
             }
          }
          return headers;
@@ -703,7 +703,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                      for (int i = 0; i < ids2.Count; ++i)
                      {
                         int headerID = ids2[i];
-                        headers.Add(new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchmentID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
+                        headers.Add(new DataHeader(DataType.EpaSwmmLID, ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchmentID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
                      }
                   }
                }
@@ -741,7 +741,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                   for (int i = 0; i < ids2.Count; ++i)
                   {
                      int headerID = ids2[i];
-                     catchment.LIDHeaders.Add(new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
+                     catchment.LIDHeaders.Add(new DataHeader(DataType.EpaSwmmLID, ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
                   }
                }
             }
@@ -765,7 +765,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                   {
                      int localHeaderIndex = localLidHeaders.FindIndex(h => (h.OwnerID == catchment.ID && h.ID == ids3[i]));
                      if (localHeaderIndex == -1)
-                        catchment.LIDHeaders.Add(new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, ids3[i], DataLoaderCache.GetLabel(ids3[i]), string.Empty));
+                        catchment.LIDHeaders.Add(new DataHeader(DataType.EpaSwmmLID, ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, ids3[i], DataLoaderCache.GetLabel(ids3[i]), string.Empty));
                   }
                }
             }
@@ -774,8 +774,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             // it comes from.
             for (int i = 0; i < ids.Count; ++i)
             {
-               IDataHeader underdrainHeader = new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, ids[i], DataLoaderCache.GetLabel(ids[i]), string.Empty);
-               ((ITaggable)underdrainHeader).Tag = (int)lidParentCatchmentIDField.GetValue(ids[i]);
+               IDataHeader underdrainHeader = new DataHeader(DataType.EpaSwmmLID, ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, ids[i], DataLoaderCache.GetLabel(ids[i]), string.Empty);
+               underdrainHeader.Tag = (int)lidParentCatchmentIDField.GetValue(ids[i]);
                catchment.LIDUnderdrainHeaders.Add(underdrainHeader);
             }
          }
@@ -791,7 +791,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             for (int i = 0; i < ids.Count; ++i)
             {
                int headerID = ids[i];
-               IDataHeader header = new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty);
+               IDataHeader header = new DataHeader(DataType.EpaSwmmLID, ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty);
                catchment.LIDHeaders.Add(header);
             }
          }

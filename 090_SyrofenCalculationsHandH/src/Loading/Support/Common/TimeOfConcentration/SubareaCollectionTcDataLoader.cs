@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
                 kCoeffField = cflm.Field("OtherType_KCoefficient") as IUnitizedField;
             }
             else
-                isPavedField = (IField)cflm.Field("Tr55ShallowConcentratedFlowType_isPaved");
+                isPavedField = cflm.Field("Tr55ShallowConcentratedFlowType_isPaved");
         }
     }
 }

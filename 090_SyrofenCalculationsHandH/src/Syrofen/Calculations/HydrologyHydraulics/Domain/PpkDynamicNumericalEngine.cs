@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Domain
                 // Close and Dispose run even when Load or Run throws, so the adapter is always
                 // released; Close comes first.
                 engineAdapter.Close();
-                ((IDisposable)engineAdapter).Dispose();
+                engineAdapter.Dispose();
             }
         }
 
