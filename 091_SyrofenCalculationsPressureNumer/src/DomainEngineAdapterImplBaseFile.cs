@@ -684,7 +684,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			m_reportingTimeSteps = new ReportingTimeSteps();
 
 			timeStepsRecord = (ICollectionFieldListManager)m_engineInput.GetCalculationOptionsValue(engineType, "ReportingTimeSteps");
-			reportTypeField = (IField)timeStepsRecord.Field("ReportType");
+			reportTypeField = timeStepsRecord.Field("ReportType");
 			hydraulicTimeStepField = (IUnitizedField)timeStepsRecord.Field("ReportingTimeSteps_HydraulicTimeStep");
 			reportTimeStepField = (IUnitizedField)timeStepsRecord.Field("ReportingTimeSteps_ReportingTimeStep");
 

@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			object[] args = null;
 			IElementType dataSetType = null;
 			args = null;
-			dataSetType = ((IElementType)(domainDataSet.DomainDataSetType()));
+			dataSetType = domainDataSet.DomainDataSetType();
 			if (dataSetType.Name.Equals("IdahoDataSet"))
 			{
 				// The decision pump IDs are handed to the back end's constructor, not through the
@@ -178,7 +178,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			args[2] = engineInput;
 			args[3] = reportFileName;
 			args[4] = outputFileName;
-			args[5] = (bool)false;
+			args[5] = false;
 			Implementation().Open(args);
 		}
 
@@ -191,7 +191,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			object[] args = null;
 			IElementType dataSetType = null;
 			args = null;
-			dataSetType = ((IElementType)(domainDataSet.DomainDataSetType()));
+			dataSetType = domainDataSet.DomainDataSetType();
 			if (dataSetType.Name.Equals("IdahoDataSet"))
 			{
 				m_implementation = new SystemHeadCurveDomainEngineAdapterImpl(pumpId);
@@ -236,7 +236,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			object[] args = null;
 			IElementType dataSetType = null;
 			args = null;
-			dataSetType = ((IElementType)(domainDataSet.DomainDataSetType()));
+			dataSetType = domainDataSet.DomainDataSetType();
 			if (dataSetType.Name.Equals("IdahoDataSet"))
 			{
 				m_implementation = new SCADADomainEngineAdapterImpl(operatorOverridesLoader, scadaResultsWriter);

@@ -1485,7 +1485,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
       Domain.ICollectionFieldListManager collectionManager = (Domain.ICollectionFieldListManager)m_engineInput.GetSystemRecordValue(
          "Flushing", collectionName);
 
-      Support.Support.IField elementIDField = (Support.Support.IField)collectionManager.Field(elementIDFieldName);
+      Support.Support.IField elementIDField = collectionManager.Field(elementIDFieldName);
 
       if (collectionManager.Count > 0)
       {

@@ -259,7 +259,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			// Then we calculate how many hydraulics time steps we've got before our first point.
 
-			int	numHydTimeStepsBefore = (int) firstPoint.Time / m_hydraulicTimeStep;
+			int	numHydTimeStepsBefore = firstPoint.Time / m_hydraulicTimeStep;
 
 			// Next we get the last pattern time and its relative closure. This is how many times EPANET
 			// runs simulation (hydraulics + WQ).

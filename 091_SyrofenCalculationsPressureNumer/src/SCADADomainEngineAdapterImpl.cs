@@ -200,10 +200,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             switch (schemaStatus)
             {
                 case (int)Syrofen.Calculations.Pressure.PumpStatus.Run:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.PumpRun;
+                    engineStatus = HdxSimulationCode.StatusCode.PumpRun;
                     break;
                 case (int)Syrofen.Calculations.Pressure.PumpStatus.Off:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.PumpOff;
+                    engineStatus = HdxSimulationCode.StatusCode.PumpOff;
                     break;
                 default:
                     throw new Exception("Unexpected pump status in SCADADomainEngineAdapterImpl:SchemaPumpStatusToPumpStatus.");
@@ -225,13 +225,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             switch (schemaStatus)
             {
                 case (int)Syrofen.Calculations.Pressure.ValveStatus.Open:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.ValveOpen;
+                    engineStatus = HdxSimulationCode.StatusCode.ValveOpen;
                     break;
                 case (int)Syrofen.Calculations.Pressure.ValveStatus.Closed:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.ValveClose;
+                    engineStatus = HdxSimulationCode.StatusCode.ValveClose;
                     break;
                 case (int) Syrofen.Calculations.Pressure.ValveStatus.Active:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.ValveActive;
+                    engineStatus = HdxSimulationCode.StatusCode.ValveActive;
                     break;
                 default:
                     throw new Exception("Unexpected valve status in SCADADomainEngineAdapterImpl:SchemaValveStatusToValveStatus.");
@@ -253,10 +253,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             switch (schemaStatus)
             {
                 case (int)Syrofen.Calculations.Pressure.FlowControlValveStatus.Active:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.ValveActive;
+                    engineStatus = HdxSimulationCode.StatusCode.ValveActive;
                     break;
                 case (int)Syrofen.Calculations.Pressure.FlowControlValveStatus.Closed:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.ValveClose;
+                    engineStatus = HdxSimulationCode.StatusCode.ValveClose;
                     break;
                 default:
                     throw new Exception("Unexpected GPV status in SCADADomainEngineAdapterImpl:SchemaGPVStatusToValveStatus.");
@@ -277,10 +277,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             switch (schemaStatus)
             {
                 case (int)Syrofen.Calculations.Pressure.PipeShutdownStatus.Closed:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.PipeClose;
+                    engineStatus = HdxSimulationCode.StatusCode.PipeClose;
                     break;
                 case (int)Syrofen.Calculations.Pressure.PipeShutdownStatus.Open:
-                    engineStatus = (int)HdxSimulationCode.StatusCode.PipeOpen;
+                    engineStatus = HdxSimulationCode.StatusCode.PipeOpen;
                     break;
                 default:
                     throw new Exception("Unexpected pipe status in SCADADomainEngineAdapterImpl:SchemaPipeStatusToPipeStatus.");
@@ -301,18 +301,18 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
             {
                 case DomainElementType.StandardPumpElementManager:
                 case DomainElementType.VariableSpeedPumpBatteryElementManager:
-                    status = (int)HdxSimulationCode.StatusCode.PumpOff;
+                    status = HdxSimulationCode.StatusCode.PumpOff;
                     break;
                 case DomainElementType.PRVElementManager:
                 case DomainElementType.FCVElementManager:
                 case DomainElementType.PSVElementManager:
                 case DomainElementType.PBVElementManager:
                 case DomainElementType.TCVElementManager:
-                    status = (int)HdxSimulationCode.StatusCode.ValveClose;
+                    status = HdxSimulationCode.StatusCode.ValveClose;
                     break;
                 // Types not listed here fall through to PipeClose as well.
                 default:
-                    status = (int)HdxSimulationCode.StatusCode.PipeClose;
+                    status = HdxSimulationCode.StatusCode.PipeClose;
                     break;
             }
             return status;

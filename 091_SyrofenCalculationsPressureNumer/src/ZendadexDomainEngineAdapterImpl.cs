@@ -36,12 +36,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		protected override int PressureEngineSuctionSideVSPControlNodeMustBeTankMessageKeyMapId
 		{
-			get { return (int) MessageKeyMapIDs.PressureEngineSuctionSideVSPControlNodeMustBeTankMessageKeyMapID; }
+			get { return MessageKeyMapIDs.PressureEngineSuctionSideVSPControlNodeMustBeTankMessageKeyMapID; }
 		}
 
 		protected override int PressureEngineVSPBMultipointCurveMessageKeyMapId
 		{
-			get { return (int)MessageKeyMapIDs.PressureEngineVSPBMultipointCurveMessageKeyMapID; }
+			get { return MessageKeyMapIDs.PressureEngineVSPBMultipointCurveMessageKeyMapID; }
 		}
 
 		protected override int ControlCount
@@ -712,7 +712,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			if (m_loadedAFixedHeadVSPOrVSPB && m_loadedAFixedFlowVSPOrVSPB)
 			{
 				ValidationError(m_engineInput.ActiveScenario, MessageKeys.PressureEngineCannotModelFixedHeadAndFlowPumpsInSameScenario,
-					(int) MessageKeyMapIDs.MessageParametersDefaultMessageKeyMapID);
+					MessageKeyMapIDs.MessageParametersDefaultMessageKeyMapID);
 			}
 		}
 
@@ -723,7 +723,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		protected override void TankConditionValidationError(int conditionID)
 		{
 			ValidationError(conditionID, MessageKeys.PressureEngineInvalidWetWellControlCondition,
-				(int) MessageKeyMapIDs.PressureEngineTanksMessageKeyMapID);
+				MessageKeyMapIDs.PressureEngineTanksMessageKeyMapID);
 		}
 
 		protected override int GetPDDSelectionSetID()
