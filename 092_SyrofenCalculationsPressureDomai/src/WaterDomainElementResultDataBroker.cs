@@ -141,8 +141,8 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 		private bool HasNotes( int elementID )
 		{
-			int typeID = ((IResultDataConnection)WaterDataConnection).DomainDataSet.DomainElementTypeID( elementID );
-			IModelingElement element = ((IModelingElementManager)((IResultDataConnection)WaterDataConnection).DomainDataSet.DomainElementManager( typeID )).Element(elementID);
+			int typeID = WaterDataConnection.DomainDataSet.DomainElementTypeID( elementID );
+			IModelingElement element = WaterDataConnection.DomainDataSet.DomainElementManager( typeID ).Element(elementID);
 			
 			// True when the element's notes differ from the empty string.
 			return !element.Notes.Equals(String.Empty);

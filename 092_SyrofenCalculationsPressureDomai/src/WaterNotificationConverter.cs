@@ -327,7 +327,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			ArrayList userNotificationList = new ArrayList();
 
 			CalculationFlags curFlag = m_Reader.GetStatusForTimeStep(timeStepInSeconds);
-			if (curFlag != (CalculationFlags)0)
+			if (curFlag != 0)
 			{
 				ArrayList indexes = GetFlagIdsFromFlag(curFlag);
 				for (int j=0; j < indexes.Count; j++)
@@ -344,7 +344,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			Hashtable addedNoteHash = new Hashtable(linkFlags.Length);
 			for (int i=0; i<linkFlags.Length; i++)
 			{
-				if (linkFlags[i] != (CalculationFlags)0)
+				if (linkFlags[i] != 0)
 				{
 					// The reader's link arrays are zero-based, but the ID cache is keyed from 1,
 					// which is why i+1 is used. The same offset is used for nodes and for every
@@ -377,7 +377,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			Hashtable addedFlagsHash = new Hashtable(nodeFlags.Length);
 			for(int i=0; i<nodeFlags.Length; i++)
 			{
-				if (nodeFlags[i] != (CalculationFlags)0)
+				if (nodeFlags[i] != 0)
 				{
 					int fakeElemId = Convert.ToInt32(m_nodeIdsCache[ i+1 ]);
 					int realElemId = m_dataConnection.GetRealElementIDForFakeIDUniversal(fakeElemId);
@@ -471,7 +471,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			Hashtable addedFlagsHash = new Hashtable(nodeFlags.Length);
 			for(int i=0; i<nodeFlags.Length; i++)
 			{
-				if (nodeFlags[i] != (CalculationFlags)0)
+				if (nodeFlags[i] != 0)
 				{
 					int fakeElemId = Convert.ToInt32(m_nodeIdsCache[ i+1 ]);
 					int realElemId = m_dataConnection.GetRealElementIDForFakeIDUniversal(fakeElemId);
@@ -506,7 +506,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			string[] formatter = new string[0];
 
 			System.Enum tempEnum = messageKey;
-			IUserNotification userNote = new CalculationUserNotification( -1, notificationLevel, tempEnum.ToString(), sourceKey, elementId, ((int)messageKeyMapId).ToString(), scenarioId, formatObjects, units, formatter, timeStep); 
+			IUserNotification userNote = new CalculationUserNotification( -1, notificationLevel, tempEnum.ToString(), sourceKey, elementId, messageKeyMapId.ToString(), scenarioId, formatObjects, units, formatter, timeStep); 
 			userNote.HasSubUserNotifications = false;
 
 			return userNote;
@@ -532,7 +532,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				formatObjects[0] = GetElementTypeString(elementId);
 				formatObjects[1] = GetElementLabel(elementId);
 
-				userNote = new CalculationUserNotification( elementType, notificationLevel, tempEnum.ToString(), "IdahoCalcWarnings", elementId, ((int)messageKeyMapId).ToString(), scenarioId, formatObjects, units, formatter, timeStep); 
+				userNote = new CalculationUserNotification( elementType, notificationLevel, tempEnum.ToString(), "IdahoCalcWarnings", elementId, messageKeyMapId.ToString(), scenarioId, formatObjects, units, formatter, timeStep); 
 				userNote.HasSubUserNotifications = false;
 			}
 
@@ -940,7 +940,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 
 			IUserNotification userNote;
 			System.Enum tempEnum = messageKey;
-			userNote = new CalculationUserNotification( elementID, notificationLevel, tempEnum.ToString(), "GenericEngineSource", elementID, ((int)messageKeyMapId).ToString(), scenarioID, formatObjects, units, formatter, timeStep); 
+			userNote = new CalculationUserNotification( elementID, notificationLevel, tempEnum.ToString(), "GenericEngineSource", elementID, messageKeyMapId.ToString(), scenarioID, formatObjects, units, formatter, timeStep); 
 			userNote.HasSubUserNotifications = false;
 
 			return userNote;
@@ -955,7 +955,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 			string[] formatter = new string[0];
 
 			System.Enum tempEnum = messageKey;
-			IUserNotification userNote = new CalculationUserNotification( -1, notificationLevel, tempEnum.ToString(),"GenericEngineSource", -1, ((int)messageKeyMapId).ToString(), scenarioID, formatObjects, units, formatter, timeStep); 
+			IUserNotification userNote = new CalculationUserNotification( -1, notificationLevel, tempEnum.ToString(),"GenericEngineSource", -1, messageKeyMapId.ToString(), scenarioID, formatObjects, units, formatter, timeStep); 
 			userNote.HasSubUserNotifications = false;
 
 			return userNote;

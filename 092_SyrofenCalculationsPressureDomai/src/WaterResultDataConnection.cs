@@ -496,7 +496,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         {
             if (m_scadaDataReader != null)
             {
-                ((IConnection)GetScadaDataReader()).CloseConnection();
+                GetScadaDataReader().CloseConnection();
                 this.CloseScadaReader();
             }
         }
@@ -1168,7 +1168,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             IScadaDataReader scadaReader = this.m_scadaDataReader;
             if (scadaReader != null)
             {
-                ((IDisposable)scadaReader).Dispose();
+                scadaReader.Dispose();
                 m_scadaDataReader = null;
             }
         }

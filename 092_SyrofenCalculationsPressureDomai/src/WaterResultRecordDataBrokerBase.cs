@@ -305,7 +305,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         /// </summary>
         protected int TimeStepInSecondsForIndex(int scenarioID, int elementID, int timeStepIndex)
         {
-            double [] timeSteps = WaterDataConnection.TimeStepsInSeconds(scenarioID, elementID) as double [];
+            double [] timeSteps = WaterDataConnection.TimeStepsInSeconds(scenarioID, elementID);
             if (timeStepIndex >= timeSteps.Length)
             {
                 return 0;
@@ -318,7 +318,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         {
             // Divides as doubles, so an integer quotient can't truncate to 0; with zero total
             // elements the result is infinity or NaN, and both compare false below.
-            double percentOfTotalElements = (double)numberOfElementsToRead/(double)totalNumberOfElements;
+            double percentOfTotalElements = numberOfElementsToRead / (double)totalNumberOfElements;
 
             // Below 5 percent of the network (e.g. 40 of 1000 elements) reading one at a time is
             // chosen.

@@ -218,7 +218,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             }
 
             IResultFieldType resultFieldType = 
-                (IResultFieldType)((IResultDataConnection)WaterDataConnection).DomainDataSet.DomainDataSetType().ResultRecordType("HmiScenarioResultRecord").FieldType("TrialsCollection");
+                (IResultFieldType)WaterDataConnection.DomainDataSet.DomainDataSetType().ResultRecordType("HmiScenarioResultRecord").FieldType("TrialsCollection");
             // The data table is created along with the returned manager, and the rows added below
             // fill that returned collection.
             ICollectionFieldListManager returnValue = base.NewEmptyCollectionFieldListManager(resultFieldType, CollectionFieldListManagerBase.NullFilterID, out dataTable);

@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.Pressure.Domain {
 	    /// out-of-range index reads the first reported time.
 	    /// </summary>
 	    protected int TimeStepInSecondsForIndex(int scenarioID, int timeStepIndex) {
-            double[] resStepsInSec = ((IPressureResultDataConnection)ResultDataConnection).TimeStepsInSeconds(scenarioID, -1) as double[];
+            double[] resStepsInSec = ((IPressureResultDataConnection)ResultDataConnection).TimeStepsInSeconds(scenarioID, -1);
             if (timeStepIndex >= resStepsInSec.Length) {
                 return 0;
             }

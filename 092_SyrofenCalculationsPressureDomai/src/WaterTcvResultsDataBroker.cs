@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.Pressure.Domain {
 		        if (reader.LinkIDExists(elementid.ToString())) {
 		            if (fieldTypeName.Equals("IdahoTcvResults_CalculatedHeadlossSetting")){
                         int id = elementID;
-                        return (double[]) reader.GetSettingsForAllTimeSteps(id.ToString());
+                        return reader.GetSettingsForAllTimeSteps(id.ToString());
                     }
 
                     if (fieldTypeName.Equals("IdahoTcvResults_CalculatedDischargeCoefficientSetting")){
