@@ -226,7 +226,7 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
 
             // Frees the ANSI copy once the storage objects no longer need it, because new
             // string(csp) has already made a managed copy.
-            Marshal.FreeHGlobal(new IntPtr((void*)csp));
+            Marshal.FreeHGlobal(new IntPtr(csp));
         }
 
         public void Close()

@@ -36,7 +36,7 @@ internal partial class Module1
         // stream position was left. Swapping the two calls would write the block at the old
         // position.
         seek(h, byteOffset, dir);
-        write(h, (void*)pBufffer, size);
+        write(h, pBufffer, size);
     }
 
     internal unsafe static bool* GetBinaryFileBoolPointer(BinaryFileStream* h, long offset, int size, int dir) {

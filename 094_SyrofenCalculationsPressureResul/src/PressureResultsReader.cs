@@ -83,7 +83,7 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
             IntPtr ptr;
             ptr = (IntPtr)((void *)cstr);
             String str = Marshal.PtrToStringAnsi(ptr);
-            free((void*) cstr);
+            free(cstr);
             return str;
         }
 
