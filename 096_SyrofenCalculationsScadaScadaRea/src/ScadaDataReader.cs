@@ -315,7 +315,7 @@ namespace Syrofen.Calculations.Scada.ScadaReader
 
             if (ScadaAdapter != null)
             {
-                ((IDisposable)ScadaAdapter).Dispose();
+                ScadaAdapter.Dispose();
             }
             // After disposal every read method dereferences a null adapter and throws
             // NullReferenceException rather than reading from a released adapter.
