@@ -105,8 +105,8 @@ namespace Syrofen.Calculations.Zendadex
                 DateTime x = (DateTime)patternStartTimeField.GetValue(id);
                 int hours = x.Hour;
                 int minutes = x.Minute;
-                double factionalHours = (double)minutes / 60.0;
-                double time = (double)hours + factionalHours;
+                double factionalHours = minutes / 60.0;
+                double time = hours + factionalHours;
 
                 IField patternStartingMultiplierField = this.PatternManager.SupportElementField("IdahoPattern_PatternStartingMultiplier");
 

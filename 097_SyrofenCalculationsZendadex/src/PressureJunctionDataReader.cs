@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.Zendadex
             }
 
             IHmIDToObjectDictionary sewerLoadingMapping = new HmIDToObjectHashtable(2);            
-            sewerLoadingMapping[(int) ElementTypeId] = nodeList;            
+            sewerLoadingMapping[ElementTypeId] = nodeList;            
             sewerLoadingMapping[100] = patterns;
             return  sewerLoadingMapping;
         }

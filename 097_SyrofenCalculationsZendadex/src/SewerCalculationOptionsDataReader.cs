@@ -213,7 +213,7 @@ namespace Syrofen.Calculations.Zendadex
 			if (CalculationOptions.TractiveStress < 0)
 			{
 				EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.FatalError, CalculationOptionsID,
-				((IField)_globalMinimumTractiveStress).Label, isValidating);
+				_globalMinimumTractiveStress.Label, isValidating);
 			}
 
 			// The variable name does not match the field it reads; the field named
@@ -642,7 +642,7 @@ namespace Syrofen.Calculations.Zendadex
 							if (_patternValue is int && !EngineInput.DomainDataSet.Exists((int)_patternValue))
 							{
 								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
-								 (int)_patternSetupID, "SWCPatternDeleted", isValidating);
+								 _patternSetupID, "SWCPatternDeleted", isValidating);
 							}
 							else
 							{
@@ -1597,7 +1597,7 @@ namespace Syrofen.Calculations.Zendadex
 			HmIDCollection _unitLoadIDs = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager).ElementIDs();
 			ISupportElementManager _extremeFlowSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowSetupElementManager);
 			IEditField _extremeFlowSetupCollectionList = _extremeFlowSetupCollectionManager.SupportElementField("ExtremeFlowSetupCollection") as IEditField;
-			ICollectionFieldListManager _extremeFlowSetupCollection = (ICollectionFieldListManager)((IField)_extremeFlowSetupCollectionList).GetValue(extremeFlowSetupID);
+			ICollectionFieldListManager _extremeFlowSetupCollection = (ICollectionFieldListManager)_extremeFlowSetupCollectionList.GetValue(extremeFlowSetupID);
 
 			ExtremeFlowFactorSetupFixerUpper.DuplicateHandler _duplicateHandler = (groups) =>
 			{

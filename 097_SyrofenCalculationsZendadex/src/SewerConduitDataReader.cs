@@ -414,7 +414,7 @@ namespace Syrofen.Calculations.Zendadex
             }
             if (collectionIDs.Count > 0)
             {
-                IField fieldLabel = ModelingElementManager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)ElementTypeId);
+                IField fieldLabel = ModelingElementManager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, ElementTypeId);
 
                 IDictionary mapLabel = fieldLabel.GetValues(collectionIDs);
                 ((ISewerEngineDataLoader)(EngineDataReader)).Progress = MathLibrary.ComputePercentage(Convert.ToInt32(collectionIDs.Count / 2), collectionIDs.Count);
@@ -463,11 +463,11 @@ namespace Syrofen.Calculations.Zendadex
 					// true to get link start node id
 					int modelStartNodeId = GetActualNodeId(StartNodeIDMap[conduitID]);
 					int gvfStartNodeId = GetRealNodeId(modelStartNodeId, true, isValidating,
-						(IDictionary)StartNodeIDMap, (IDictionary)StopNodeIDMap, null, null);
+						StartNodeIDMap, StopNodeIDMap, null, null);
 					// false to get link stop node id
 					int modelStopNodeId = GetActualNodeId(StopNodeIDMap[conduitID]);
 					int gvfStopNodeId = GetRealNodeId(modelStopNodeId, false, isValidating,
-						(IDictionary)StartNodeIDMap, (IDictionary)StopNodeIDMap, null, null);
+						StartNodeIDMap, StopNodeIDMap, null, null);
 
                     if (modelStartNodeId == 0)
                     {
@@ -691,7 +691,7 @@ namespace Syrofen.Calculations.Zendadex
                                         }
                                         break;
                                     case DomainElementType.Headwall:
-                                        IField fieldHeadwallBoundaryTpye = (IField)EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall)
+                                        IField fieldHeadwallBoundaryTpye = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall)
                                             .ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                                         HeadwallNetworkBoundaryType headwallBoundaryType = (HeadwallNetworkBoundaryType)fieldHeadwallBoundaryTpye.GetValue(modelStartNodeId);
                                         // Junction-or-outlet and free headwalls have no
@@ -1151,7 +1151,7 @@ namespace Syrofen.Calculations.Zendadex
             // here.
             if(m_dataReaderConduitInfiltration != null)
             {
-                ((IDisposable)m_dataReaderConduitInfiltration).Dispose();
+                m_dataReaderConduitInfiltration.Dispose();
             }
             m_dataReaderConduitInfiltration = null;
             base.Dispose();
@@ -1587,7 +1587,7 @@ namespace Syrofen.Calculations.Zendadex
         /// </summary>
         private bool CheckIfControlStructureIDExist(int controlStructureID)
         {
-            return ((IModelingElementManager)ModelingElementManager.DomainDataSet.SupportElementManager(9)).Exists(controlStructureID);
+            return ModelingElementManager.DomainDataSet.SupportElementManager(9).Exists(controlStructureID);
         }
 
         /// <summary>
@@ -2036,21 +2036,21 @@ namespace Syrofen.Calculations.Zendadex
             ICollectionFieldListManager collectionOutletRatingCurve = (ICollectionFieldListManager)fieldOutletRatingCurve.GetValue(structID);
             // A rating curve needs at least two rows. With fewer, an error is raised and null is
             // returned.
-            if (((IListManager)collectionOutletRatingCurve).Count > 1)
+            if (collectionOutletRatingCurve.Count > 1)
             {
                 IUnitizedField fieldCurveDepth = (IUnitizedField)collectionOutletRatingCurve.Field("OutletRatingCurve_CsDepth");
                 fieldCurveDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IUnitizedField fieldCurveFlow = (IUnitizedField)collectionOutletRatingCurve.Field("OutletRatingCurve_CsDischarge");
                 fieldCurveFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
-                List<Point> table = new List<Point>(((IListManager)collectionOutletRatingCurve).Count);
+                List<Point> table = new List<Point>(collectionOutletRatingCurve.Count);
 
                 // Does the rating curve contains negative value?
                 bool hasElevCheckWarnng = false;
                 bool hasFlowCheckWarnng = false;
                 bool hasDataError = false;
                 double tmpElev = 0;
-                for (int i = 0; i < ((IListManager)collectionOutletRatingCurve).Count; i++)
+                for (int i = 0; i < collectionOutletRatingCurve.Count; i++)
                 {
                     double flow = fieldCurveFlow.GetDoubleValue(i);
 
@@ -2473,11 +2473,11 @@ namespace Syrofen.Calculations.Zendadex
                         IField fieldHydCollection = DomainElementManager.DomainElementField("infHydrographCurve", "InfiltrationAndInflow");
                         ICollectionFieldListManager collectionHydCollection = (ICollectionFieldListManager)fieldHydCollection.GetValue(id);
 
-                        count = ((IListManager)collectionHydCollection).Count;
+                        count = collectionHydCollection.Count;
                         infiltrationCurveList = new ArrayList(count);
 
                         // let's check data
-                        if (((IListManager)collectionHydCollection).Count < 3)
+                        if (collectionHydCollection.Count < 3)
                         {
                             infiltrationCurveList.Clear();
                             this.ConduitValidater.CreateUserNotification(NotificationLevel.Error, id,
@@ -2672,7 +2672,7 @@ namespace Syrofen.Calculations.Zendadex
                         }
                         else
                         {
-                            startInvert = GetNodeInvert((int)startNodeID);
+                            startInvert = GetNodeInvert(startNodeID);
                         }
 
                         return startInvert;
@@ -2710,7 +2710,7 @@ namespace Syrofen.Calculations.Zendadex
                         }
                         else
                         {
-                            startInvert = GetNodeInvert((int)startNodeID);
+                            startInvert = GetNodeInvert(startNodeID);
                         }
 
                         return startInvert;
@@ -2764,7 +2764,7 @@ namespace Syrofen.Calculations.Zendadex
                         }
                         else
                         {
-                            stopInvert = GetNodeInvert((int)stopNodeID);
+                            stopInvert = GetNodeInvert(stopNodeID);
                         }
 
                         return stopInvert;

@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.Zendadex
         private HydrologyHydraulicsRunner m_hhRunner;
 
         public SewerEngineDataLoader(INumericalEngineInput engineInput, IGVFPressureEngineLoadingProgress progressIndicator, HmiNetwork network)
-            : base(engineInput, (IEngineLoadingProgress)progressIndicator)
+            : base(engineInput, progressIndicator)
         {
             m_network = network;
         }
@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.Zendadex
                 {
                     // The options reader is bound to the scenario that is active on first access.
                     // Switching scenarios later does not rebuild it.
-                    IScenario scenario = (IScenario)((IModelingElementManager)EngineInput.DomainDataSet.ScenarioManager).Element(EngineInput.ActiveScenario);
+                    IScenario scenario = (IScenario)EngineInput.DomainDataSet.ScenarioManager.Element(EngineInput.ActiveScenario);
                     m_dataReaderCalcOptions = new SewerCalculationOptionsDataReader(scenario.CalculationOptionsID(CalcOptionEngineName), this, EngineInput, CalcOptionEngineName, false);
                 }
                 return m_dataReaderCalcOptions;

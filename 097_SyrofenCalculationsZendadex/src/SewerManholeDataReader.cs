@@ -234,10 +234,10 @@ namespace Syrofen.Calculations.Zendadex
 				{
 					// Headloss methods are read from the design gravity junction headloss
 					// alternative, which covers every structure kind that calls LoadHeadlossData.
-					IField @field = GetAlternativeField( "HeadlossMethod", Syrofen.Domain.AlternativeType.HeadlossAlternative, (Syrofen.Domain.DomainElementType)DomainElementType.ManholeElementManager );
+					IField @field = GetAlternativeField( "HeadlossMethod", Syrofen.Domain.AlternativeType.HeadlossAlternative, DomainElementType.ManholeElementManager );
 					m_headlossMethodMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
-				return m_headlossMethodMap as IHmIDToObjectDictionary;
+				return m_headlossMethodMap;
 			}
 		}
 
@@ -539,7 +539,7 @@ namespace Syrofen.Calculations.Zendadex
 				if ( m_crossSectionCxDataTypeMap == null )
 				{
 					IField @field = GetAlternativeField("CxDataType", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
-					m_crossSectionCxDataTypeMap = (IDictionary) @field.GetValues();
+					m_crossSectionCxDataTypeMap = @field.GetValues();
 				}
 				return m_crossSectionCxDataTypeMap;
 			}
@@ -552,7 +552,7 @@ namespace Syrofen.Calculations.Zendadex
 				if ( m_crossSectionTypeMap == null )
 				{
 					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
-					m_crossSectionTypeMap = (IDictionary) @field.GetValues();
+					m_crossSectionTypeMap = @field.GetValues();
 				}
 				return m_crossSectionTypeMap;
 			}
@@ -565,7 +565,7 @@ namespace Syrofen.Calculations.Zendadex
 				if ( m_CatalogCrossSectionType_CatalogConduitIDMap == null )
 				{
 					IField @field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
-					m_CatalogCrossSectionType_CatalogConduitIDMap = (IDictionary) @field.GetValues();
+					m_CatalogCrossSectionType_CatalogConduitIDMap = @field.GetValues();
 				}
 				return m_CatalogCrossSectionType_CatalogConduitIDMap;
 			}
@@ -1037,7 +1037,7 @@ namespace Syrofen.Calculations.Zendadex
 		protected void LoadManholeData(IList nodeList, double timeStep, double simulationDuration, double simulationEndTime, bool isValidating, IList sewerLoadingNodes, IDictionary<int, GVFSewerNode> sewerNodeMap)
 		{
 			HmIDCollection ids = new HmIDCollection(GroundElevationMap.Count);
-			IHmIDToDoubleDictionaryEnumerator iEnum = GroundElevationMap.GetEnumerator() as IHmIDToDoubleDictionaryEnumerator;
+			IHmIDToDoubleDictionaryEnumerator iEnum = GroundElevationMap.GetEnumerator();
 			while ( iEnum.MoveNext() )
 			{
 				int domainElementTypeID = base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key);
@@ -1094,7 +1094,7 @@ namespace Syrofen.Calculations.Zendadex
 					if (!manhole.BoltedCover && (manhole.GroundElevation > manhole.RimElevation))
 					{
 						manhole.RimElevation = manhole.GroundElevation;
-						((IElementValidation)EngineDataReader.GravityStructureValidation).CreateUserNotification(NotificationLevel.Warning, id, "RimElavationWarning", isValidating);
+						EngineDataReader.GravityStructureValidation.CreateUserNotification(NotificationLevel.Warning, id, "RimElavationWarning", isValidating);
 
 					}
 					EngineDataReader.GravityStructureValidation.ValidateElevations(id, manhole.InvertElevation, manhole.RimElevation, isValidating);
@@ -1140,7 +1140,7 @@ namespace Syrofen.Calculations.Zendadex
 		public void LoadPropertyConnectionsAsManholes(IList nodeList, double timeStep, double simulationDuration, double simulationEndTime, bool isValidating, IList sewerLoadingNodes, IDictionary<int, GVFSewerNode> sewerNodeMap)
 		{
 			HmIDCollection ids = new HmIDCollection(PropConnectionInvertMap.Count);
-			IHmIDToDoubleDictionaryEnumerator iEnum = PropConnectionInvertMap.GetEnumerator() as IHmIDToDoubleDictionaryEnumerator;
+			IHmIDToDoubleDictionaryEnumerator iEnum = PropConnectionInvertMap.GetEnumerator();
 			while ( iEnum.MoveNext() )
 			{
 				if ( ((int)DomainElementType.PropertyConnectionElementManager == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key)))
@@ -1148,7 +1148,7 @@ namespace Syrofen.Calculations.Zendadex
 					ids.Add(iEnum.Int32Key);
 				}
 			}
-			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager)).ModelingElementField("Label").GetValues(ids);
+			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager).ModelingElementField("Label").GetValues(ids);
 			
 			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.PropertyConnectionElementManager);
 			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
@@ -1337,13 +1337,13 @@ namespace Syrofen.Calculations.Zendadex
 								sn.InputHydrographList.Add(sewerHydrograph);
 								int numberofHydroPts = listManager.Count;
 								string hydroKey = hydrographColKey.Name;
-								string TimeKey = ((IField)hydroTimeCol).Name;
-								string FlowKey = ((IField)hydroFlowCol).Name;
+								string TimeKey = hydroTimeCol.Name;
+								string FlowKey = hydroFlowCol.Name;
 								// At least two rows are required, and times must be non-negative
 								// and ascending. Flows must also be non-negative.
 								base.EngineDataReader.StandardValidation.ValidateNumberOfItemsInTable(NotificationLevel.Error, id, TextManager.Current[hydroKey], 2, hydroTimes, isValidating);
-								base.EngineDataReader.StandardValidation.ValidateDataNonNegative(NotificationLevel.Error, id, TextManager.Current[FlowKey], TextManager.Current[hydroKey], ((IField)hydroFlowCol).GetValues(), isValidating);
-								base.EngineDataReader.StandardValidation.ValidateDataNonNegative(NotificationLevel.Error, id, TextManager.Current[TimeKey], TextManager.Current[hydroKey], ((IField)hydroTimeCol).GetValues(), isValidating);
+								base.EngineDataReader.StandardValidation.ValidateDataNonNegative(NotificationLevel.Error, id, TextManager.Current[FlowKey], TextManager.Current[hydroKey], hydroFlowCol.GetValues(), isValidating);
+								base.EngineDataReader.StandardValidation.ValidateDataNonNegative(NotificationLevel.Error, id, TextManager.Current[TimeKey], TextManager.Current[hydroKey], hydroTimeCol.GetValues(), isValidating);
 								base.EngineDataReader.StandardValidation.ValidateDataInAscendingOrder(NotificationLevel.Error, id, TextManager.Current[TimeKey], TextManager.Current[hydroKey], hydroTimes, isValidating);
 							}
 							else
@@ -1373,7 +1373,7 @@ namespace Syrofen.Calculations.Zendadex
 		public void LoadCatchBasinsAsManholes(IList nodeList, double timeStep, double simulationDuration, double simulationEndTime, bool isValidating, IList sewerLoadingNodes, IDictionary<int, GVFSewerNode> sewerNodeMap)
 		{
 			HmIDCollection ids = new HmIDCollection(CatchBasinGroundElevationMap.Count);
-			IHmIDToDoubleDictionaryEnumerator iEnum = CatchBasinGroundElevationMap.GetEnumerator() as IHmIDToDoubleDictionaryEnumerator;
+			IHmIDToDoubleDictionaryEnumerator iEnum = CatchBasinGroundElevationMap.GetEnumerator();
 			while ( iEnum.MoveNext() )
 			{
 				if ( (int)DomainElementType.CatchBasinElementManager == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key) )
@@ -1381,7 +1381,7 @@ namespace Syrofen.Calculations.Zendadex
 					ids.Add(iEnum.Int32Key);
 				}
 			}
-            IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).ModelingElementField("Label").GetValues(ids);
+            IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).ModelingElementField("Label").GetValues(ids);
 
 			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.CatchBasinElementManager);
 			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
@@ -1444,7 +1444,7 @@ namespace Syrofen.Calculations.Zendadex
 						if ( (int)InletType.ClosedTop != (int)CatchBasinInletTypeMap[id] && (false == something) )
 						{
 							something = true;
-							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Warning, id, ((MessageKeys)MessageKeys.SWRCatchBasinClosedTopUnSupportedWarningLocal).ToString(), isValidating );
+							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.SWRCatchBasinClosedTopUnSupportedWarningLocal.ToString(), isValidating );
 						}
 						sewerLoadingNodes.Add(sn);
 						sewerLoadingNodesPerDomainElement.Add(sn);
@@ -1465,7 +1465,7 @@ namespace Syrofen.Calculations.Zendadex
 		public void LoadHeadwallNodeData(IList nodeList, double timeStep, double simulationDuration, double simulationEndTime, bool isValidating, IList sewerLoadingNodes, IDictionary<int, GVFSewerNode> sewerNodeMap)
 		{
 			HmIDCollection ids = new HmIDCollection(HeadwallCrossSectionInvertMap.Count);
-			IHmIDToDoubleDictionaryEnumerator iEnum = HeadwallCrossSectionInvertMap.GetEnumerator() as IHmIDToDoubleDictionaryEnumerator;
+			IHmIDToDoubleDictionaryEnumerator iEnum = HeadwallCrossSectionInvertMap.GetEnumerator();
 			while ( iEnum.MoveNext() )
 			{
 				if ( (int)DomainElementType.Headwall == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key) )
@@ -1473,7 +1473,7 @@ namespace Syrofen.Calculations.Zendadex
 					ids.Add(iEnum.Int32Key);
 				}
 			}
-			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall)).ModelingElementField("Label").GetValues(ids);
+			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ModelingElementField("Label").GetValues(ids);
 			IField BCField = HeadwallNodeManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.Headwall);
 			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
@@ -1570,7 +1570,7 @@ namespace Syrofen.Calculations.Zendadex
 		public void LoadCrossSectionNodeData(IList nodeList, double timeStep, double simulationDuration, double simulationEndTime, bool isValidating, IList sewerLoadingNodes, IDictionary<int, GVFSewerNode> sewerNodeMap)
 		{
 			HmIDCollection ids = new HmIDCollection(CrossSectionGroundElevationMap.Count);
-			IHmIDToDoubleDictionaryEnumerator iEnum = CrossSectionGroundElevationMap.GetEnumerator() as IHmIDToDoubleDictionaryEnumerator;
+			IHmIDToDoubleDictionaryEnumerator iEnum = CrossSectionGroundElevationMap.GetEnumerator();
 			while ( iEnum.MoveNext() )
 			{
 				if ( (int)DomainElementType.CrossSectionNodeElementManager == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key) )
@@ -1745,7 +1745,7 @@ namespace Syrofen.Calculations.Zendadex
 						HmIDCollection foundIDs = new HmIDCollection();
 						try
 						{
-							ElementIDs = (HmIDCollection)((ISelectableManager)outletDomainElementManager).SelectElementIDs(new SortContextCollection(), upstreamContext);
+							ElementIDs = (HmIDCollection)outletDomainElementManager.SelectElementIDs(new SortContextCollection(), upstreamContext);
 						}
 						finally
 						{
@@ -1763,7 +1763,7 @@ namespace Syrofen.Calculations.Zendadex
 
 						try
 						{
-							ElementIDs2 = (HmIDCollection)((ISelectableManager)noviceGravityJunctionManager).SelectElementIDs(new SortContextCollection(), outfallContext);
+							ElementIDs2 = (HmIDCollection)noviceGravityJunctionManager.SelectElementIDs(new SortContextCollection(), outfallContext);
 						}
 						finally
 						{
@@ -1783,7 +1783,7 @@ namespace Syrofen.Calculations.Zendadex
 						if ( foundIDs.Count > 1 )
 						{
 							gvfPond.HasPondOutlet = true;
-							base.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, id, ((MessageKeys) MessageKeys.MultiplePondOutletStructures).ToString(), isValidating );
+							base.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, id, MessageKeys.MultiplePondOutletStructures.ToString(), isValidating );
 						}
 						else if ( foundIDs.Count == 1 )
 						{
@@ -1828,7 +1828,7 @@ namespace Syrofen.Calculations.Zendadex
 										}
 										if ( sKey > 0 )
 										{
-											((ElementValidationBase)PondValidation).CreateUserNotification(NotificationLevel.Error, id, MessageKeys.StorageBasedOutfallWithPond.ToString(), isValidating );
+											PondValidation.CreateUserNotification(NotificationLevel.Error, id, MessageKeys.StorageBasedOutfallWithPond.ToString(), isValidating );
 										}
 									}
 								} 
@@ -1849,13 +1849,13 @@ namespace Syrofen.Calculations.Zendadex
 						{
 							if (!this.IsEPSRun())
 							{
-								((ElementValidationBase)PondValidation).CreateUserNotification(NotificationLevel.Warning, id, ((MessageKeys) MessageKeys.InfiltrationMethodUnsupportedWarning).ToString(), isValidating );
+								PondValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.InfiltrationMethodUnsupportedWarning.ToString(), isValidating );
 							}
 							else
 							{
 								if (foundIDs.Count == 0)
 								{
-									((ElementValidationBase)PondValidation).CreateUserNotification(NotificationLevel.Warning, id, ((MessageKeys) MessageKeys.InfiltrationMethodPondNoOutletWarning).ToString(), isValidating );
+									PondValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.InfiltrationMethodPondNoOutletWarning.ToString(), isValidating );
 								}
 							}
 
@@ -1863,7 +1863,7 @@ namespace Syrofen.Calculations.Zendadex
 
 						if (!gvfPond.HasPondOutlet)
 						{
-							((ElementValidationBase)PondValidation).CreateUserNotification(NotificationLevel.Warning, id, ((MessageKeys) MessageKeys.SWRSURoutingNotSupportedOutlet).ToString(), isValidating );
+							PondValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.SWRSURoutingNotSupportedOutlet.ToString(), isValidating );
 						}
 
 						// outletID is 0 when no single outlet was found. The downstream pipe and
@@ -2054,7 +2054,7 @@ namespace Syrofen.Calculations.Zendadex
 			// and the node keeps its default headloss settings.
 			if ( method == HeadlossMethodType.Manhole_HEC22 && EngineDataReader.CalculationOptionsDataReader.GetStructureLossMode() == GVFStructureLossMode.ExcludeEnergyLosses )
 			{
-				base.EngineDataReader.StandardValidation.CreateUserNotification( NotificationLevel.Error, id, ((MessageKeys) MessageKeys.SWRLocalLossWarning ).ToString(), isValidating );
+				base.EngineDataReader.StandardValidation.CreateUserNotification( NotificationLevel.Error, id, MessageKeys.SWRLocalLossWarning.ToString(), isValidating );
 				return;
 			}
 
@@ -2174,7 +2174,7 @@ namespace Syrofen.Calculations.Zendadex
                         if (skKey == 0 || !EngineDataReader.CurveDataReader.ContainsCurve(104, skKey))
                         {
                             EngineDataReader.StandardValidation.CreateUserNotification(
-                                NotificationLevel.Error, id, ((MessageKeys)MessageKeys.SWRUndefinedPumpConditionForPump).ToString(), isValidating);
+                                NotificationLevel.Error, id, MessageKeys.SWRUndefinedPumpConditionForPump.ToString(), isValidating);
                         }
                         else
                         {
@@ -2192,7 +2192,7 @@ namespace Syrofen.Calculations.Zendadex
 					// links. Any other count raises an error, but the method type is kept.
 					if (!IsValidLinkCount_ForHEC22MinorLossNode(id))
 					{
-						base.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, id, ((MessageKeys) MessageKeys.SWRNotValidLinkCount).ToString(), isValidating );
+						base.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, id, MessageKeys.SWRNotValidLinkCount.ToString(), isValidating );
 					}
 				}
 				break;
@@ -2224,7 +2224,7 @@ namespace Syrofen.Calculations.Zendadex
 						if (diameter < 0.0000000000001) 
 						{
 							diameter = 0.0;
-							((IElementValidation)base.GravityStructureValidation).CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["CircularStructureType_Diameter"], isValidating);
+							base.GravityStructureValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["CircularStructureType_Diameter"], isValidating);
 						}
 						break;
 					case GravityStructureType.Box:
@@ -2232,11 +2232,11 @@ namespace Syrofen.Calculations.Zendadex
 						double width = CatchBasinWidthMap[id];
 						if (length < 0.0000000000001)
 						{
-							((IElementValidation)base.GravityStructureValidation).CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["BoxStructureType_Length"], isValidating);
+							base.GravityStructureValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["BoxStructureType_Length"], isValidating);
 						}
 						if (width < 0.0000000000001)
 						{
-							((IElementValidation)base.GravityStructureValidation).CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["BoxStructureType_Width"], isValidating);
+							base.GravityStructureValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["BoxStructureType_Width"], isValidating);
 						}
 						// A box structure is reported to the solver as a circle of equal area.
 						// Example: 2 x 3 gives area 6 and diameter 2*sqrt(6/pi), about 2.76.
@@ -2268,7 +2268,7 @@ namespace Syrofen.Calculations.Zendadex
 						if ( diameter < 0.0000000000001 )
 						{
 							diameter = 0.0;
-							((IElementValidation)base.GravityStructureValidation).CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["CircularStructureType_Diameter"], isValidating );
+							base.GravityStructureValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["CircularStructureType_Diameter"], isValidating );
 						}
 						break;
 					case GravityStructureType.Box:
@@ -2276,11 +2276,11 @@ namespace Syrofen.Calculations.Zendadex
 						double width = WidthMap[id];
 						if ( length < 0.0000000000001 )
 						{
-							((IElementValidation)base.GravityStructureValidation).CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["BoxStructureType_Length"], isValidating );
+							base.GravityStructureValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["BoxStructureType_Length"], isValidating );
 						}
 						if ( width < 0.0000000000001 )
 						{
-							((IElementValidation)base.GravityStructureValidation).CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["BoxStructureType_Width"], isValidating );
+							base.GravityStructureValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, id, TextManager.Current["BoxStructureType_Width"], isValidating );
 						}
 						double area = length * width;
 						if( area < 0.0 ) 
@@ -2650,7 +2650,7 @@ namespace Syrofen.Calculations.Zendadex
 				if( m_headwallToRefCulvertIDMap == null)
 				{
 					IReferenceField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMIDataSetTopology_ReferencedCulvert", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.Headwall) as IReferenceField;
-					m_headwallToRefCulvertIDMap = ((IField)@field).GetValues();
+					m_headwallToRefCulvertIDMap = @field.GetValues();
 				}
 				return m_headwallToRefCulvertIDMap;
 			}
@@ -2813,7 +2813,7 @@ namespace Syrofen.Calculations.Zendadex
 					// The headwall boundary known flows are merged into the same map, keyed by
 					// element ID. Add throws if an ID already has a known flow from the manhole
 					// reader, so the two sources must never share an ID.
-					IDictionaryEnumerator iEnum = (IDictionaryEnumerator)boundaryMap.GetEnumerator();
+					IDictionaryEnumerator iEnum = boundaryMap.GetEnumerator();
 					while (iEnum.MoveNext())
 					{
 						int sKey = (int)iEnum.Key;
@@ -2877,7 +2877,7 @@ namespace Syrofen.Calculations.Zendadex
 				// The selection result is copied before disposal, so the returned collection
 				// outlives the finally block. If the selection throws, the exception propagates
 				// and the empty fallback is never reached.
-				finalIds = (HmIDCollection)((ISelectableManager)domainElementManager).SelectElementIDs(new SortContextCollection(), filterContexts);
+				finalIds = (HmIDCollection)domainElementManager.SelectElementIDs(new SortContextCollection(), filterContexts);
 				ids = new HmIDCollection(finalIds);
 			}
 			finally

@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.Zendadex.Library
                             // values from the previous loop to the previous node, and initialize
                             // the new node.
 
-                            sewerNode = (GVFSewerNode)sewerNodeMap[previousLoadElementIndex];
+                            sewerNode = sewerNodeMap[previousLoadElementIndex];
 
                             IHmIDToDoubleDictionaryEnumerator enumerator1 = unitLoadMap.GetEnumerator();
 
@@ -272,7 +272,7 @@ namespace Syrofen.Calculations.Zendadex.Library
                         }
 
                         //Used to assign the variable to the sanitary node.
-                        sewerNode = (GVFSewerNode)sewerNodeMap[sanitaryNodeID];
+                        sewerNode = sewerNodeMap[sanitaryNodeID];
 
                         LoadDefinitionEnum sanitaryLoadType = (LoadDefinitionEnum)loadDefinitionField.GetValue(loadElementIndex);
 
@@ -571,7 +571,7 @@ namespace Syrofen.Calculations.Zendadex.Library
                         if(previousLoadElementIndex > 0 && loadElementIndex > 0 && inflowNodeID != previousLoadElementIndex)
                         {
                             //Assign node flow variables to previous node
-                            sewerNode = (GVFSewerNode)sewerNodeMap[previousLoadElementIndex];
+                            sewerNode = sewerNodeMap[previousLoadElementIndex];
 
                         
                             sewerNode.WWFlow = currentWWFlow;
@@ -602,7 +602,7 @@ namespace Syrofen.Calculations.Zendadex.Library
                         }
 
 
-                        sewerNode = (GVFSewerNode)sewerNodeMap[inflowNodeID];
+                        sewerNode = sewerNodeMap[inflowNodeID];
 
 
 
