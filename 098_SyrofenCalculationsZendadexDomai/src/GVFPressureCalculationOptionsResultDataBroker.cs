@@ -477,7 +477,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					{
 						return double.NaN;
 					}
-					return (double)reader.GetRelativeFlowChangeForTimeStep(translatedTimeStep);
+					return reader.GetRelativeFlowChangeForTimeStep(translatedTimeStep);
 				case "HmiScenarioResultRecord_FlowSupplied":
 					if (reader == null)
 					{

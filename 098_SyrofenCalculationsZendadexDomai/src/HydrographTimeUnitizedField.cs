@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             // Same lock as the IField members, so time-variant reads and plain reads never overlap
             // on this wrapper.
-            lock ((object)m_thisLock)
+            lock (m_thisLock)
             {
                 return TimeField.GetValue(elementID, scenarioID, timeStep);
             }
@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// </summary>
         public System.Collections.IDictionary GetValues(HmIDCollection domainElementTypeIDs, int scenarioID, int timeStep)
         {
-            lock ((object)m_thisLock)
+            lock (m_thisLock)
             {
                 return TimeField.GetValues(domainElementTypeIDs, scenarioID, timeStep);
             }
@@ -167,7 +167,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// </summary>
         public System.Array GetValuesOverTime(int elementID, int scenarioID)
         {
-            lock ((object)m_thisLock)
+            lock (m_thisLock)
             {
                 return TimeField.GetValuesOverTime(elementID, scenarioID);
             }
@@ -175,14 +175,14 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
         public System.Array GetUniqueValues(int scenarioID, int timeStep)
         {
-            lock ((object)m_thisLock)
+            lock (m_thisLock)
             {
                 return TimeField.GetUniqueValues(scenarioID, timeStep);
             }
         }
         public System.Array GetUniqueValues(int scenarioID, int timeStep, HmIDCollection domainElementTypeIDs)
         {
-            lock ((object)m_thisLock)
+            lock (m_thisLock)
             {
                 return TimeField.GetUniqueValues(scenarioID, timeStep, domainElementTypeIDs);
             }
@@ -197,7 +197,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// </summary>
         public double GetDoubleValue(int id)
         {
-            lock ((object)m_thisLock)
+            lock (m_thisLock)
             {
                 return (this.TimeField as IUnitizedField).GetDoubleValue(id);
             }

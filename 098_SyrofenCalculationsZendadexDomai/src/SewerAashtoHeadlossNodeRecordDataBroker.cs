@@ -68,13 +68,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 case "GVFAashtoHeadlossResults_AdjustedHeadloss":
                 case "GVFAashtoHeadlossResults_BendLossConduitFlow":
                     // Steady-state results are one-element arrays read at time step 0.
-                    return new double[] { (double)((ResultRecordDataBrokerBase)this).GetValue(elementID, scenarioID, fieldTypeName, 0) };
+                    return new double[] { (double)this.GetValue(elementID, scenarioID, fieldTypeName, 0) };
                 case "GVFAashtoHeadlossResults_BendLossControllingPipe":
                 case "GVFAashtoHeadlossResults_ExpansionLossControllingPipe":
-                    return new int[] { (int)((ResultRecordDataBrokerBase)this).GetValue(elementID, scenarioID, fieldTypeName, 0) };
+                    return new int[] { (int)this.GetValue(elementID, scenarioID, fieldTypeName, 0) };
                 case "GVFAashtoHeadlossResults_IsNonPipedFlowSignifiant":
                     // GetValue returns this flag as a bool, as the EPS series holds it.
-                    return new bool[] { (bool)((ResultRecordDataBrokerBase)this).GetValue(elementID, scenarioID, fieldTypeName, 0 )};
+                    return new bool[] { (bool)this.GetValue(elementID, scenarioID, fieldTypeName, 0 )};
                 default:
                     {
                         // Unknown field names give a single NaN, keeping the one-value shape.

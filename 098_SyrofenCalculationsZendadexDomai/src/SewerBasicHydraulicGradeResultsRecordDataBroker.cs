@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         return sewerGravityEPSOutputReader.GetDoubleResult(translatedTimeStep, ElementResultType.Boundary, elementID, fieldTypeName);
       }
       else if (sewerGravityEPSOutputReader.IsOpen() 
-        && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
+        && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
       { //Force hydraulic grade for inlets to be bounding, so no 0 pressure gradient lines.  
         if (translatedTimeStep == -1)
         {
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
           if (sewerGravityEPSOutputReader.IsGravityNodeValid(elementID) 
             || (sewerGravityEPSOutputReader.IsBoundaryValid(elementID) && isElementSewerBoundaryElement) 
-            || ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager
+            || StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager
             || isElementOutfall)
           {
             // Same precedence as GetValue: boundary, then inlet, then gravity node, then outfall.
@@ -176,7 +176,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
               hydraulicGrades = sewerGravityEPSOutputReader.GetDoublesOverTime(ElementResultType.Boundary, elementID, fieldTypeName);
             }
-            else if (((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
+            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
             {
               hydraulicGrades = sewerGravityEPSOutputReader.GetDoublesOverTime(ElementResultType.GravityNode, elementID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
             }

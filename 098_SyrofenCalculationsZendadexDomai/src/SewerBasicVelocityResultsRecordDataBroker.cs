@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
               // The pressure translation only checks that the step exists; the velocity itself is
               // read by time in seconds below.
-              int translatedPressureTimeStepIndex = ((IDynamicTimeStepsResultDataConnection)(IPressureResultDataConnection)ResultDataConnection).GetTranslatedTimeStepIndex(scenarioID, elementID, timeStep);
+              int translatedPressureTimeStepIndex = ((IPressureResultDataConnection)ResultDataConnection).GetTranslatedTimeStepIndex(scenarioID, elementID, timeStep);
               if (translatedPressureTimeStepIndex < 0)
               {
                 return Double.NaN;

@@ -109,7 +109,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
               // The tank keeps its own time-step list, so the caller's step is translated for this
               // element. The result is then converted to seconds, because the pressure reader is
               // queried by time rather than by index.
-              int index2 = ((Calculations.StormSewer.Domain.GravityResultDataConnectionBase)(ZendadexResultDataConnection)ResultDataConnection).GetTranslatedTimeStepIndex(scenarioID, elementID, timeStep);
+              int index2 = ((ZendadexResultDataConnection)ResultDataConnection).GetTranslatedTimeStepIndex(scenarioID, elementID, timeStep);
               if(index2 == -1)
                 return double.NaN;
               int timestep = (int)((ZendadexResultDataConnection)ResultDataConnection).TimeStepsInSeconds(scenarioID, elementID)[index2];
@@ -403,7 +403,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           // 8-unit range gives a ratio of 0.5. A zero range yields Inf or NaN.
           double depthRatio = heightAboveBottom / availableHeight;
 
-          IListManager listManager = (IListManager)collectionListManager;
+          IListManager listManager = collectionListManager;
           int numCurve = listManager.Count;
           double prevDepthRatio = 0;
           double tempDepthRatio = 0;

@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     // present in the header map.
                     int outputReaderNodeIndex = (int)anOutputReader.Header.GravityNodeIdToIndexMap[elementID];
 
-                    IScenario currentScenario = (IScenario)((IModelingElementManager)this.CurrentDataSet.ScenarioManager).Element(scenarioID);
+                    IScenario currentScenario = (IScenario)this.CurrentDataSet.ScenarioManager.Element(scenarioID);
                     IField field = this.CurrentDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("StructureLossMode");
                     // The structure loss mode is a scenario calculation option. Only
                     // AbridgedZendadex selects the direct node-based EGL.
@@ -193,14 +193,14 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         return egl + totalHeadloss;
                     }
                 }
-                else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
+                else if (anOutputReader.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                 {
                     // Outlet boundaries defer to the basic EGL result rather than computing
                     // bounding values.
                     IResultRecordDataBroker basicEnergyGradeLineBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicEnergyGradeLineResults);
                     return basicEnergyGradeLineBroker.GetValue(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine, requestedTimeStep);
                 }
-                else if (((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.Exists(elementID) && IsBoundaryElementOutfall(elementID))
+                else if (StormSewerResultDataConnection.DomainDataSet.Exists(elementID) && IsBoundaryElementOutfall(elementID))
                 {
                     IResultRecordDataBroker basicEnergyGradeLineBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicEnergyGradeLineResults);
                     return basicEnergyGradeLineBroker.GetValue(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine, requestedTimeStep);
@@ -270,12 +270,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 break;
                         }
                     }
-                    else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
+                    else if (anOutputReader.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                     {
                         IResultRecordDataBroker outletEglBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicEnergyGradeLineResults);
                         return outletEglBroker.GetValuesOverTime(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine);
                     }
-                    else if (((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.Exists(elementID) && IsBoundaryElementOutfall(elementID))
+                    else if (StormSewerResultDataConnection.DomainDataSet.Exists(elementID) && IsBoundaryElementOutfall(elementID))
                     {
                         IResultRecordDataBroker outfallEglBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicEnergyGradeLineResults);
                         return outfallEglBroker.GetValuesOverTime(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine);
@@ -285,7 +285,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         return NaNDoubleArray(scenarioID);
                     }
 
-                    IScenario currentScenario = (IScenario)((IModelingElementManager)this.CurrentDataSet.ScenarioManager).Element(scenarioID);
+                    IScenario currentScenario = (IScenario)this.CurrentDataSet.ScenarioManager.Element(scenarioID);
                     IField field = this.CurrentDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine")
                         .CalculationOptionsField("StructureLossMode");
                     // Conduits always use plain RENDATIA plus velocity head. Only nodes read the

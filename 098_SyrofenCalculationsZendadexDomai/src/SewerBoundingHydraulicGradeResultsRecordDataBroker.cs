@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 }
                                 return double.NaN;
                             }
-                            else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
+                            else if (anOutputReader.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                             {
                                 IResultRecordDataBroker basicHydraulicGradeBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicHydraulicGradeResults);
                                 return basicHydraulicGradeBroker.GetValue(elementID, scenarioID, BasicHydraulicGradeResultsField.FieldTypeNames.HydraulicGrade, timeStep);
@@ -120,7 +120,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 }
                                 return double.NaN;
                             }
-                            else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
+                            else if (anOutputReader.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                             {
                                 IResultRecordDataBroker basicHydraulicGradeBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicHydraulicGradeResults);
                                 return basicHydraulicGradeBroker.GetValue(elementID, scenarioID, BasicHydraulicGradeResultsField.FieldTypeNames.HydraulicGrade, timeStep);
@@ -226,7 +226,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     }
                     else
                     {
-                        if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
+                        if (anOutputReader.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                         {
                             IResultRecordDataBroker basicHydraulicGradeBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicHydraulicGradeResults);
                             return basicHydraulicGradeBroker.GetValuesOverTime(elementID, scenarioID, BasicHydraulicGradeResultsField.FieldTypeNames.HydraulicGrade);
@@ -234,7 +234,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                         // Pressure results are sampled over the connection's own time steps and
                         // then remapped onto uber steps.
-                        double[] timeStepsInSeconds = ((ResultDataConnectionBase)(ZendadexResultDataConnection)ResultDataConnection).TimeStepsInSeconds(scenarioID);
+                        double[] timeStepsInSeconds = ((ZendadexResultDataConnection)ResultDataConnection).TimeStepsInSeconds(scenarioID);
                         int timeStepsLength = timeStepsInSeconds.Length;
                         PressureResultsReader pressureResultsReader = ((IPressureResultDataConnection)ResultDataConnection).OutputReader(scenarioID, elementID);
                         if (pressureResultsReader != null)

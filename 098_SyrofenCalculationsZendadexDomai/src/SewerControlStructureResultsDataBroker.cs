@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		{
 			
 			IGravityOutputReaderWrapper outputReaderWrapper = (IGravityOutputReaderWrapper)StormSewerResultDataConnection.GetOutputReaderFor( scenarioID );
-			GravityOutputReaderBase outputReader = (GravityOutputReaderBase)outputReaderWrapper.GetOutputReaderFor( scenarioID );
+			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor( scenarioID );
 			
 			if ( outputReader.IsOpen() && outputReader.IsConduitValid(elementID) )
 			{

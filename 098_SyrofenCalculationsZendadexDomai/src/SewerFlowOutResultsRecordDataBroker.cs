@@ -194,7 +194,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             ICatchmentOutputReader ppkReader = ((CSDResultDataConnectionBase)ResultDataConnection).DMWHydrographOutputReader(scenarioID);
             // Results are checked against the catchment ID.
-            if (((IPpkStormSewerOutputReader)ppkReader).HasResults(elementID, scenarioID))
+            if (ppkReader.HasResults(elementID, scenarioID))
             {
                int translatedHydTimeStep = ((ZendadexResultDataConnection)ResultDataConnection).GetTranslatedHydrologicTimeStepIndex(scenarioID, timeStep);
                // Any negative index, not only -1, is treated as no matching hydrologic step.
@@ -208,7 +208,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                // try/finally, so an exception in TimeStepsInSeconds leaves the flag set to true.
                bool saveUTS = ((ZendadexResultDataConnection)ResultDataConnection).UseHydrologicTimeSteps;
                ((ZendadexResultDataConnection)ResultDataConnection).UseHydrologicTimeSteps = true;
-               double[] translatedTimeSteps = ((GravityResultDataConnectionBase)((ZendadexResultDataConnection)ResultDataConnection)).TimeStepsInSeconds(scenarioID);
+               double[] translatedTimeSteps = ((ZendadexResultDataConnection)ResultDataConnection).TimeStepsInSeconds(scenarioID);
                ((ZendadexResultDataConnection)ResultDataConnection).UseHydrologicTimeSteps = saveUTS;
 
                return CatchmentOutflowResult.GetValue(elementID, scenarioID, translatedHydTimeStep, ((CSDResultDataConnectionBase)ResultDataConnection).DMWHydrographOutputReader(scenarioID), translatedTimeSteps);
@@ -291,7 +291,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
 
                ICatchmentOutputReader ppkReader = ((CSDResultDataConnectionBase)ResultDataConnection).DMWHydrographOutputReader(scenarioID);
-               if (((IPpkStormSewerOutputReader)ppkReader).HasResults(elementID, scenarioID))
+               if (ppkReader.HasResults(elementID, scenarioID))
                {
                   // Hydrologic step times are assumed evenly spaced and at least two long; indices
                   // 0 and 1 are read without a length check.
@@ -816,7 +816,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          simpleFilter.Add(outflowNodeField, ComparisonOperator.EqualTo, outflowNodeID);
          HmIDCollection catchments = null;
          HmIDCollection catchmentsCol = null;
-         catchmentsCol = (HmIDCollection)((ISelectableManager)catchmentMgr).SelectElementIDs(new SortContextCollection(), simpleFilter);
+         catchmentsCol = (HmIDCollection)catchmentMgr.SelectElementIDs(new SortContextCollection(), simpleFilter);
 
          catchments = new HmIDCollection(catchmentsCol);
 

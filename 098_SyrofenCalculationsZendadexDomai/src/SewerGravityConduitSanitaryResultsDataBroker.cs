@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
         {
             IGravityOutputReaderWrapper reader = (IGravityOutputReaderWrapper) base.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
-            GravityOutputReaderBase base3 = (GravityOutputReaderBase) reader.GetOutputReaderFor(scenarioID);
+            GravityOutputReaderBase base3 = reader.GetOutputReaderFor(scenarioID);
             if (base3.IsOpen())
             {
                 // Caller time steps are mapped to a hydraulic step index first; -1 means the
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
             IGravityOutputReaderWrapper reader = (IGravityOutputReaderWrapper) base.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
-            GravityOutputReaderBase base2 = (GravityOutputReaderBase) reader.GetOutputReaderFor(scenarioID);
+            GravityOutputReaderBase base2 = reader.GetOutputReaderFor(scenarioID);
             if (base2.IsOpen())
             {
                 // Non-EPS output yields a one-element series holding the value at step 0, while

@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
         {
             IGravityOutputReaderWrapper reader = (IGravityOutputReaderWrapper) base.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
-            GravityOutputReaderBase base2 = (GravityOutputReaderBase) reader.GetOutputReaderFor(scenarioID);
+            GravityOutputReaderBase base2 = reader.GetOutputReaderFor(scenarioID);
             if (base2.IsOpen())
             {
                 // Conduit is the fallback type. A boundary check runs after the gravity node

@@ -19,7 +19,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
         {
             IGravityOutputReaderWrapper reader = (IGravityOutputReaderWrapper) base.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
-            GravityOutputReaderBase base2 = (GravityOutputReaderBase) reader.GetOutputReaderFor(scenarioID);
+            GravityOutputReaderBase base2 = reader.GetOutputReaderFor(scenarioID);
             if (base2.IsOpen())
             {
                 if (base2.IsGravityNodeValid(elementID))
@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
             IGravityOutputReaderWrapper reader = (IGravityOutputReaderWrapper) base.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
-            GravityOutputReaderBase base2 = (GravityOutputReaderBase) reader.GetOutputReaderFor(scenarioID);
+            GravityOutputReaderBase base2 = reader.GetOutputReaderFor(scenarioID);
             if (base2.IsOpen())
             {
                 if (!(base2 is SewerGravityEPSOutputReader))

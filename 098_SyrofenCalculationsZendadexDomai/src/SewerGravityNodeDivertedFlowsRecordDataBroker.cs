@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
         {
             IGravityOutputReaderWrapper reader = (IGravityOutputReaderWrapper) base.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
-            GravityOutputReaderBase base2 = (GravityOutputReaderBase) reader.GetOutputReaderFor(scenarioID);
+            GravityOutputReaderBase base2 = reader.GetOutputReaderFor(scenarioID);
             if (base2.IsOpen())
             {
                 // The index is translated before the element checks, so an unmapped step gives NaN
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
             IGravityOutputReaderWrapper reader = (IGravityOutputReaderWrapper) base.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
-            GravityOutputReaderBase base2 = (GravityOutputReaderBase) reader.GetOutputReaderFor(scenarioID);
+            GravityOutputReaderBase base2 = reader.GetOutputReaderFor(scenarioID);
             // Unlike the other brokers, this one does not check whether the reader is open before
             // returning a single value.
             if (!(base2 is SewerGravityEPSOutputReader))

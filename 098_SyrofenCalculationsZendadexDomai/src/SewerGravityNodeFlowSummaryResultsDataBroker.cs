@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 }
                 // The output array follows the overall time-step list, not the hydrologic steps.
                 // The two are matched again, step by step, in the loop below.
-                double[] yrDurationTotalFlowSeriesUber = ((ZendadexResultDataConnection)((IResultDataConnection)this.ResultDataConnection)).UberTimeStepsInSeconds(scenarioID);
+                double[] yrDurationTotalFlowSeriesUber = ((ZendadexResultDataConnection)this.ResultDataConnection).UberTimeStepsInSeconds(scenarioID);
 
                 int UberTimeStepCount = yrDurationTotalFlowSeriesUber.Length;
 
@@ -367,7 +367,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         double GetHydrologicIncrementInSecs(int scenarioID)
         {
             var modelScenarioManager = ResultDataConnection.DomainDataSet.ScenarioManager;
-            var scenario = ((IModelingElementManager)modelScenarioManager).Element(scenarioID) as IScenario;
+            var scenario = modelScenarioManager.Element(scenarioID) as IScenario;
 
             int calcOptionID = scenario.CalculationOptionsID("IxsalioProductEngine");
 

@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             return double.NaN;
                         }
 
-                        return ((int)outputReader.GetInt32Result(timeStepIndex, ElementResultType.GravityNode, elementID, fieldTypeName) == 1);
+                        return (outputReader.GetInt32Result(timeStepIndex, ElementResultType.GravityNode, elementID, fieldTypeName) == 1);
 
                     case "BasicOverflowingResults_EverOverflowing":
                         int firstTimeStep = 0;
@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // steady-state has only step 0.
                             firstTimeStep = count - 1;
                         }
-                        return ((int)outputReader.GetInt32Result(firstTimeStep, ElementResultType.GravityNode, elementID, fieldTypeName) == 1);
+                        return (outputReader.GetInt32Result(firstTimeStep, ElementResultType.GravityNode, elementID, fieldTypeName) == 1);
 
                     default:
                         // Any field other than the two overflow flags is treated as a caller

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
 		{
 			IGravityOutputReaderWrapper outputReaderWrapper = this.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID) as IGravityOutputReaderWrapper;
-			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID) as GravityOutputReaderBase;
+			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID);
 			
 			if (!outputReader.IsOpen())
 			{
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
 		{
 			IGravityOutputReaderWrapper outputReaderWrapper = this.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID) as IGravityOutputReaderWrapper;
-			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID) as GravityOutputReaderBase;
+			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID);
 
 			if (!outputReader.IsOpen())
 			{

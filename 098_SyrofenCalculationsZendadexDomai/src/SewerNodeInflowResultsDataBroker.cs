@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
 		{
 			IGravityOutputReaderWrapper outputReaderWrapper = this.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID) as IGravityOutputReaderWrapper;
-			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID) as GravityOutputReaderBase;
+			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID);
 
 			if (!outputReader.IsOpen())
 			{
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
 		{
 			IGravityOutputReaderWrapper outputReaderWrapper = this.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID) as IGravityOutputReaderWrapper;
-			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID) as GravityOutputReaderBase;
+			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID);
 
 			if (!outputReader.IsOpen())
 			{
@@ -138,7 +138,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public override Array GetValuesOverHydrologicTime(int elementID, int scenarioID, string fieldTypeName)
 		{
 			IGravityOutputReaderWrapper outputReaderWrapper = this.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID) as IGravityOutputReaderWrapper;
-			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID) as GravityOutputReaderBase;
+			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID);
 
 			if (outputReader.IsOpen())
 			{
@@ -196,8 +196,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				Syrofen.Support.Support.IField boundaryField =
 					this.ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementTypeID).DomainElementField(
 					"BoundaryConditionType",
-					"BoundaryCondition")
-					as Syrofen.Support.Support.IField;
+					"BoundaryCondition");
 				if ((int)boundaryField.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.Outfall)
 				{
 					return true;

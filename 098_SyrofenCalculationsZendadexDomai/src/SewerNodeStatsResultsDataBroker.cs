@@ -25,7 +25,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
 		{
 			IGravityOutputReaderWrapper outputReaderWrapper = this.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID) as IGravityOutputReaderWrapper;
-			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID) as GravityOutputReaderBase;
+			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID);
 			int DomainElementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 			if (outputReader.IsOpen())
 			{

@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
 		{
 			IGravityOutputReaderWrapper outputReaderWrapper = ((GravityResultDataConnectionBase)ResultDataConnection).GetOutputReaderFor(scenarioID) as IGravityOutputReaderWrapper;
-			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID) as GravityOutputReaderBase;
+			GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID);
 			bool[] retVal = new bool[0];
 			if (outputReader.IsOpen())
 			{
@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					}
 					else
 					{
-						retVal[i] = (bool)tmpArray[timeStepIndex];
+						retVal[i] = tmpArray[timeStepIndex];
 					}
 				}
 			}

@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             // this to see if the element actually didn't have a result (ie: communication link)
             var reader = ((IPressureResultDataConnection)(ResultDataConnection)).OutputReader(scenarioID, elementID);
-            if ((reader != null) && reader.LinkIDExists(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture)))
+            if ((reader != null) && reader.LinkIDExists(elementID.ToString(CultureInfo.InvariantCulture)))
             {
                 // Gives -1 when this element's results have no step matching the requested overall
                 // time step; that case is reported as NaN.
@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     case "IdahoPipeResults_PipeFrictionHeadloss":
                         localTimeStepInSeconds = (int)((ResultDataConnectionBase)ResultDataConnection).TimeStepsInSeconds(scenarioID)[timeStep];
                         double length = GetLinkLength(elementID, scenarioID);
-                        double tempHeadloss = reader.GetHeadloss(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture), localTimeStepInSeconds);
+                        double tempHeadloss = reader.GetHeadloss(elementID.ToString(CultureInfo.InvariantCulture), localTimeStepInSeconds);
                         double localMinorHeadloss = GetLinkMinorHeadloss(elementID, scenarioID, reader, localTimeStepInSeconds);
                         // The reader's headloss is taken per 1000 length units and scaled by the
                         // link length; friction is total minus minor. Example: 2.0 × 500 / 1000 =
@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                     case "IdahoPipeResults_PipeTravelTime":
                         localTimeStepInSeconds = (int)((ResultDataConnectionBase)ResultDataConnection).TimeStepsInSeconds(scenarioID)[timeStep];
-                        double flow = Math.Abs(reader.GetFlow(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture), localTimeStepInSeconds));
+                        double flow = Math.Abs(reader.GetFlow(elementID.ToString(CultureInfo.InvariantCulture), localTimeStepInSeconds));
                         // Travel time is undefined at or below the zero-flow tolerance, so NaN is
                         // returned instead of dividing by a near-zero velocity.
                         if (flow <= ((ZendadexResultDataConnection)ResultDataConnection).ZeroFlowTolerance)
@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         else
                         {
                             double travelLength = GetLinkLength(elementID, scenarioID);
-                            double velocity = reader.GetVelocity(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture), localTimeStepInSeconds);
+                            double velocity = reader.GetVelocity(elementID.ToString(CultureInfo.InvariantCulture), localTimeStepInSeconds);
                             // Travel time is length divided by velocity, for example 300 / 1.5 =
                             // 200.
                             return travelLength / velocity;
@@ -131,16 +131,16 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 switch (fieldTypeName)
                 {
                     case "PressurePipeResults_Headloss":
-                        retrievedData = (double[])reader.GetHeadlossesForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        retrievedData = reader.GetHeadlossesForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                         break;
 
                     case "IdahoPipeResults_PipeDischarge":
                     case "BasicFlowResults_Flow":
-                        retrievedData = (double[])reader.GetFlowsForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        retrievedData = reader.GetFlowsForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                         break;
 
                     case "IdahoPipeResults_PipeAbsoluteFlow":
-                        retrievedData = (double[])reader.GetFlowsForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        retrievedData = reader.GetFlowsForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                         for (int flowInd = 0; retrievedData != null && flowInd < retrievedData.Length; flowInd++)
                         {
                             retrievedData[flowInd] = Math.Abs(retrievedData[flowInd]);
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         break;
 
                     case "IdahoPipeResults_PipeMinorHeadloss":
-                        retrievedData = (double[])reader.GetVelocitiesForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        retrievedData = reader.GetVelocitiesForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                         double minorLoss = GetMinorLoss(elementID, scenarioID);
                         for (int minorHLInd =0; retrievedData != null && minorHLInd < retrievedData.Length; minorHLInd++)
                         {
@@ -159,12 +159,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         break;
 
                     case "IdahoPipeResults_PipeHeadlossGradient":
-                        retrievedData = (double[])reader.GetHeadlossesForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        retrievedData = reader.GetHeadlossesForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                         break;
 
                     case "IdahoPipeResults_PipeTravelTime":
-                        retrievedData = (double[])reader.GetVelocitiesForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
-                        double[] flows = (double[])reader.GetFlowsForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        retrievedData = reader.GetVelocitiesForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
+                        double[] flows = reader.GetFlowsForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                         double length = GetLinkLength(elementID, scenarioID);
                         for (int travelTimeInd = 0; retrievedData != null && travelTimeInd < retrievedData.Length; travelTimeInd++)
                         {
@@ -183,10 +183,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                     case "IdahoPipeResults_PipeFrictionHeadloss":
                         double compLength = GetLinkLength(elementID, scenarioID);
-                        double[] tempHeadlosses = (double[])reader.GetHeadlossesForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        double[] tempHeadlosses = reader.GetHeadlossesForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                         retrievedData = new double[tempHeadlosses.Length];
                         double locMinorLoss = GetMinorLoss(elementID, scenarioID);
-                        double[] velos = (double[])reader.GetVelocitiesForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        double[] velos = reader.GetVelocitiesForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                         for (int frictionInd = 0; frictionInd < retrievedData.Length; frictionInd++)
                         {
                             double localMinorLoss1 = locMinorLoss * velos[frictionInd] * velos[frictionInd] / 64.348d;
@@ -344,7 +344,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private double GetLinkMinorHeadloss(int elementID, int scenarioID, PressureResultsReader reader, int localTimeStepInSeconds)
         {
             double minorLoss = GetMinorLoss(elementID, scenarioID);
-            double velocity = reader.GetVelocity(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture), localTimeStepInSeconds);
+            double velocity = reader.GetVelocity(elementID.ToString(CultureInfo.InvariantCulture), localTimeStepInSeconds);
             return minorLoss * velocity * velocity / 64.348d;
         }
 

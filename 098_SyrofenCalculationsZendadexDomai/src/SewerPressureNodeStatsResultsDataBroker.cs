@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             // this to see if the element actually didn't have a result (ie: communication link)
             var reader = ((Syrofen.Calculations.Pressure.NumericalEngine.IPressureResultDataConnection)(ResultDataConnection)).OutputReader(scenarioID, elementID);
-            string elemIDString = elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            string elemIDString = elementID.ToString(CultureInfo.InvariantCulture);
             if ((reader != null) && reader.NodeIDExists(elemIDString))
             {
                 switch (fieldTypeName)

@@ -120,7 +120,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     case "IdahoStorageResults_NetInflow":
                         // Both fields read the raw demand series here. Its sign is flipped below
                         // when the values are translated, and GetValue reads this series.
-                        retrievedData = (double[])reader.GetDemandsForAllTimeSteps(elementID.ToString());
+                        retrievedData = reader.GetDemandsForAllTimeSteps(elementID.ToString());
                         break;
                     default:
                         return NaNDoubleArray(scenarioID);

@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                                 String fieldTypeName)
         {
             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               ((GravityResultDataConnectionBase)
+                               (
                                 (ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 

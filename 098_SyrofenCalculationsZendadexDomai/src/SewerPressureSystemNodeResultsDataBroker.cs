@@ -130,7 +130,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                                 Int32 scenarioID, String fieldTypeName)
         {
             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               ((GravityResultDataConnectionBase)
+                               (
                                 (ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 

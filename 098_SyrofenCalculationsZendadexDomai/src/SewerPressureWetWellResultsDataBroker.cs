@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                 // Before any field is read, the requested step is translated to an index in the
                 // pressure results.
-                Int32 tianoTimeStep = ((GravityResultDataConnectionBase)(ZendadexResultDataConnection)ResultDataConnection).GetTranslatedTimeStepIndex(scenarioID, elementID, timeStep, false);
+                Int32 tianoTimeStep = ((ZendadexResultDataConnection)ResultDataConnection).GetTranslatedTimeStepIndex(scenarioID, elementID, timeStep, false);
 
                 // A negative translated step yields NaN for every field. This includes the Boolean
                 // alarm field.
@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // Total outflow is read from the gravity-side link results, not from
                             // the pressure file.
                             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               ((GravityResultDataConnectionBase)
+                               (
                                 (ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 
@@ -299,7 +299,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override Array GetValuesOverTime(Int32 elementID, Int32 scenarioID, String fieldTypeName)
         {
             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               ((GravityResultDataConnectionBase)
+                               (
                                 (ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 
@@ -431,7 +431,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public Array GetValuesOverHydrologicTime(Int32 elementID, Int32 scenarioID, String fieldTypeName)
         {
             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               ((GravityResultDataConnectionBase)(ZendadexResultDataConnection)ResultDataConnection)
+                               ((ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 
             GravityOutputReaderBase sewerGravityOutputReader =
@@ -447,7 +447,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 ((ZendadexResultDataConnection)ResultDataConnection).UseHydrologicTimeSteps = true;
                 ((ZendadexResultDataConnection)ResultDataConnection).UseReportingHydraulicTimeSteps = false;
 
-                Int32 numHTS = ((ResultDataConnectionBase)
+                Int32 numHTS = (
                                 (ZendadexResultDataConnection)ResultDataConnection).
                                 TimeStepsInSeconds(scenarioID).Length;
 
@@ -546,10 +546,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// </summary>
         protected Double GetBaseElevation(Int32 elementID, Int32 scenarioID)
         {
-            IScenario scenario = (IScenario)((IModelingElementManager)base.ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)base.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             Int32 calcAltID = scenario.AlternativeID(4);
 
-            IUnitizedField element = (IUnitizedField)((IResultDataConnection)base.WaterDataConnection).DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation",
+            IUnitizedField element = (IUnitizedField)base.WaterDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation",
                                                                                                                                                   4,
                                                                                                                                                   (Int32)DomainElementType.WetWellElementManager,
                                                                                                                                                   calcAltID);

@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       // The gravity reader only decides steady-state against extended-period; battery values
       // themselves come from the pressure file.
       Syrofen.Calculations.StormSewer.OutputReader.IGravityOutputReaderWrapper outputFileWrapper =
-        ((Syrofen.Calculations.StormSewer.Domain.GravityResultDataConnectionBase)(ZendadexResultDataConnection)
+        ((ZendadexResultDataConnection)
               ResultDataConnection).GetOutputReaderFor(scenarioID) as
               Syrofen.Calculations.StormSewer.OutputReader.IGravityOutputReaderWrapper;
 

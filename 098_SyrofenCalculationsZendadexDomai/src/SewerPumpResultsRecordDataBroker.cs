@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
     public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
     {
       Syrofen.Calculations.StormSewer.OutputReader.IGravityOutputReaderWrapper outputFileWrapper =
-        ((Syrofen.Calculations.StormSewer.Domain.GravityResultDataConnectionBase)(ZendadexResultDataConnection)
+        ((ZendadexResultDataConnection)
               ResultDataConnection).GetOutputReaderFor(scenarioID) as
               Syrofen.Calculations.StormSewer.OutputReader.IGravityOutputReaderWrapper;
 

@@ -115,10 +115,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
       if (gravityReader.IsOpen() && gravityReader.IsConduitValid(elementID))
       {
         // The inner test repeats this type check. Only the field name decides the branch.
-        if ((object)gravityReader is SewerGravityEPSOutputReader)
+        if (gravityReader is SewerGravityEPSOutputReader)
         {
           if ((fieldTypeName == "GVFPressureNodeResults_TotalPumpedFlow") &&
-              (object)gravityReader is SewerGravityEPSOutputReader)
+              gravityReader is SewerGravityEPSOutputReader)
           {
             return this.ZeroDoubleArray(scenarioID, elementID);
           }

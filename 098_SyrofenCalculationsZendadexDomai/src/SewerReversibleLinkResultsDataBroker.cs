@@ -53,12 +53,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
           case "ReversibleLinkResults_IsReversed":
             // The map holds only conduits that were handled; a missing entry is read as not
             // reversed.
-            IDictionary conversionMap = ((Syrofen.Calculations.StormSewer.Domain.GravityResultDataConnectionBase)(ZendadexResultDataConnection)
+            IDictionary conversionMap = ((ZendadexResultDataConnection)
               ResultDataConnection).ConduitIdToIsReversedMap(scenarioID);
             if (conversionMap != null &&
               conversionMap.Contains(elementID))
             {
-              object returnMe = ((Syrofen.Calculations.StormSewer.Domain.GravityResultDataConnectionBase)(ZendadexResultDataConnection)
+              object returnMe = ((ZendadexResultDataConnection)
               ResultDataConnection).ConduitIdToIsReversedMap(scenarioID)[elementID];
               // Stored values are turned into bool, so this field returns a boxed bool while other
               // fields return NaN doubles.

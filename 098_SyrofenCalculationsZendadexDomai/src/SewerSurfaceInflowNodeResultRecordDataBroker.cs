@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           {
             // Steady-state readers hold a single step, so index 0 is read, by element ID instead
             // of row index.
-            return ((StormSewer.OutputReader.GravityOutputReaderBase)(Calculations.Zendadex.OutputReader.SewerGravityOutputReader)reader).
+            return ((Calculations.Zendadex.OutputReader.SewerGravityOutputReader)reader).
               GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.GravityNode,
               elementID, fieldTypeName);
           }

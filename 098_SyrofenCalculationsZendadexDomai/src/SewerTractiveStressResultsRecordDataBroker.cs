@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     {
                         // Only conduits and diversion links carry tractive stress; any other
                         // element leaves results null and falls through to the NaN array.
-                        results = (double[])gravityOutputReader.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
+                        results = gravityOutputReader.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
                     }
 
                     if (results != null)

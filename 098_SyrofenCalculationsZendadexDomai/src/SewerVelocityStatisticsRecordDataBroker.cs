@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                               {
                                                    // The reader's time is divided by 3600 to give
                                                    // hours; for example, 5400 gives 1.5.
-                                                   return ( double )resultsReader.GetTimeOfMaxVelocity( currentElemID ) / 3600d;
+                                                   return resultsReader.GetTimeOfMaxVelocity( currentElemID ) / 3600d;
                                               }
                                          case "VelocityStatistics_Velocity":
                                          default:

@@ -419,7 +419,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     bool found = false;
                     for (var jj = 0; jj < nodes.Count; jj++)
                     {
-                        var id = (int)nodes[jj];
+                        var id = nodes[jj];
                         var calcItemType = m_domainDataSet.DomainElementTypeID(id);
                         if (calcItemType == (int)DomainElementType.PressureJunctionElementManager 
                             || calcItemType == (int)DomainElementType.PumpStationElementManager

@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             base.DMWHydrographOutputReaders.Add(
                scenarioID, new HandH.OutputReader.Hydrology.CatchmentOutputReader(base.DomainDataSet));
          }
-         return (ICatchmentOutputReader)base.DMWHydrographOutputReaders[scenarioID];
+         return base.DMWHydrographOutputReaders[scenarioID];
       }
 
       public override IEqtOutputReader DMWEQTOutputReader(int scenarioID)
@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             base.DMWEQTOutputReaders.Add(
                scenarioID, new HandH.OutputReader.Hydraulics.OutletStructures.CompositeStructureEqtOutputReader(base.DomainDataSet));
          }
-         return (IEqtOutputReader)base.DMWEQTOutputReaders[scenarioID];
+         return base.DMWEQTOutputReaders[scenarioID];
       }
 
       public override IEqtOutputReader CulvertEQTOutputReader(int scenarioID)
@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             base.CulvertEQTOutputReaders.Add(
                scenarioID, new HandH.OutputReader.Hydraulics.OutletStructures.CulvertEqtOutputReader(base.DomainDataSet));
          }
-         return (IEqtOutputReader)base.CulvertEQTOutputReaders[scenarioID];
+         return base.CulvertEQTOutputReaders[scenarioID];
       }
 
       public override void Open(int scenarioID)
@@ -565,7 +565,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   int nodeID = (int)nodeEntry.Key;
                   // The "ever overflowing" flag is read from the last hydraulic step, where it
                   // covers the whole run. Only nodes flagged 1 are scanned step by step.
-                  int isFloodedEver = ((SewerGravityEPSOutputReader)outputReader).GetInt32Result((int)(numOfHydraulicSteps - 1),
+                  int isFloodedEver = ((SewerGravityEPSOutputReader)outputReader).GetInt32Result((numOfHydraulicSteps - 1),
                      ElementResultType.GravityNode, nodeID, "BasicOverflowingResults_EverOverflowing");
                   nodeIdIsFloodedEverMap[nodeID] = isFloodedEver;
                }
@@ -631,7 +631,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                foreach (DictionaryEntry conduitEntry in conduitIds)
                {
                   int conduitID = (int)conduitEntry.Key;
-                  int isWeirSubmergedEver = ((SewerGravityEPSOutputReader)outputReader).GetInt32Result((int)(numOfHydraulicSteps - 1),
+                  int isWeirSubmergedEver = ((SewerGravityEPSOutputReader)outputReader).GetInt32Result((numOfHydraulicSteps - 1),
                      ElementResultType.Conduit, conduitID, "ControlStructureResults_IsControlEverSubmerged");
                   conduitIdIsWeirSubmergedEverMap[conduitID] = isWeirSubmergedEver;
                }
@@ -795,7 +795,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   {
                      // A subnet index past the end of the array leaves the reader null, and the
                      // pipe then reports NoFlow.
-                     PressureResultsReader[] outputReaders = (PressureResultsReader[])PressureOutputReaders[(object)scenarioID];
+                     PressureResultsReader[] outputReaders = (PressureResultsReader[])PressureOutputReaders[scenarioID];
                      if (pressureSubnetIndex < outputReaders.Length) pressureResultReader = outputReaders[pressureSubnetIndex];
                   }
                }
@@ -934,7 +934,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             return new Hashtable(0);
          }
          IDictionary outputReaders =
-            new Hashtable(((PressureResultsReader[])PressureOutputReaders[(object)scenarioID]).Length);
+            new Hashtable(((PressureResultsReader[])PressureOutputReaders[scenarioID]).Length);
 
          if (elementIDs != null && elementIDs.Count > 0)
          {
@@ -1028,7 +1028,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          if (!PressureOutputReaders.Contains(scenarioID))
             return 0;
 
-         return ((PressureResultsReader[])PressureOutputReaders[(object)scenarioID]).Length;
+         return ((PressureResultsReader[])PressureOutputReaders[scenarioID]).Length;
       }
 
       public override ILIDOutputReader GetLIDOutputReader(int scenarioID)
@@ -1329,8 +1329,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             }
             else
             {
-               int isFlooded =  outputReader.GetInt32Result((int)hydraulicTimeStepIndex,
-                  ElementResultType.GravityNode, (int)nodeId,
+               int isFlooded =  outputReader.GetInt32Result(hydraulicTimeStepIndex,
+                  ElementResultType.GravityNode, nodeId,
                   "BasicOverflowingResults_IsOverflowing");
 
                // add overflow notification messages
@@ -1341,7 +1341,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                      "Physical_IsBolted", (int)AlternativeType.PhysicalAlternative,
                      (int)DomainElementType.ManholeElementManager);
                   // A bolted cover changes the warning from flooding to a buckled cover.
-                  if ((bool)field.GetValue((int)nodeId))
+                  if ((bool)field.GetValue(nodeId))
                   {
                      messageKey = MessageKeys.MANHOLE_IS_BOLTED_COVER_IS_BUCKLED.ToString();
                   }
@@ -1349,7 +1349,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   IUserNotification newNotification = new CalculationUserNotification(0,
                      NotificationLevel.Warning, messageKey,
                      "HydraulicResults",
-                     (int)nodeId, string.Empty, scenarioId, new object[] { }, new Unit[] { }, new string[] { },
+                     nodeId, string.Empty, scenarioId, new object[] { }, new Unit[] { }, new string[] { },
                      globalTimeStepIndex);
                   userNotificationList.Add(newNotification);
                }
@@ -1379,7 +1379,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             if (isWeirSubmergedEver == 1)
             {
                int isSubmerged =
-                  outputReader.GetInt32Result((int)hydraulicTimeStepIndex,
+                  outputReader.GetInt32Result(hydraulicTimeStepIndex,
                   ElementResultType.GravityNode, conduitID,
                   "ControlStructureResults_IsControlSubmerged");
 
@@ -1458,7 +1458,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          if (PressureOutputReaders.Contains(scenarioID))
          {
             PressureResultsReader[] pressureOutputReaders =
-               (PressureResultsReader[])PressureOutputReaders[(object)scenarioID];
+               (PressureResultsReader[])PressureOutputReaders[scenarioID];
             foreach (PressureResultsReader output in pressureOutputReaders)
             {
                if (output != null)
@@ -1553,7 +1553,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             // Subtracting 1 clears ReadOnly only because ReadOnly is the lowest bit and the branch
             // runs only when that bit is set. Example: ReadOnly|Archive (1|32=33) becomes Archive
             // (32). Without the guard, subtracting 1 would corrupt the other attribute flags.
-            attributes = (FileAttributes)attributes - 1;
+            attributes = attributes - 1;
             File.SetAttributes(filePath, attributes);
          }
       }

@@ -1351,7 +1351,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         double[] interpolatedEPSWetWellRENDATIA = new double[HydrologyTimeSteps.Length];
                         for (int j = 0; j < HydrologyTimeSteps.Length; j++)
                         {
-                            double time = (double)HydrologyTimeSteps[j];
+                            double time = HydrologyTimeSteps[j];
                             interpolatedEPSWetWellRENDATIA[j] = Interpolation.GetInterpolationValue(time, wetWellRENDATIATimeList,
                                                            wetWellRENDATIAList, ref startIndex);
                         }
@@ -1456,20 +1456,20 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 for (int i = 0; i < flowList.Count; i++)
                 {
                     IList singleFlowList = (IList)flowList[i];
-                    IList singleFlowTimeList = (IList)(IList)flowTimeList[i];
+                    IList singleFlowTimeList = (IList)flowTimeList[i];
 
                     // startIndex is reset for each series and advanced by the averaging call
                     // across the time steps.
                     int startIndex = 0;
                     for (int j = 0; j < HydrologyTimeSteps.Length; j++)
                     {
-                        double beginTime = (double)HydrologyTimeSteps[j];
+                        double beginTime = HydrologyTimeSteps[j];
                         double endTime;
                         // The last hydrology step has no next point, so its interval has zero
                         // length: begin equals end.
                         if (j < HydrologyTimeSteps.Length - 1)
                         {
-                            endTime = (double)HydrologyTimeSteps[j + 1];
+                            endTime = HydrologyTimeSteps[j + 1];
                         }
                         else
                         {
