@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Melrevik
                                                     (List<IUserNotification>)tcValidater.Validate( catchmentId, alternativeId, "TcDataList" );
                         CatchmentValidation.CreateUserNotification( tcNotifications.ToArray(), isValidating );
 
-                        tcDataListDic.Add( catchmentId, TcDataListReader.Compute( catchmentId, EngineInput.DomainDataSet, (IIntensityRainfallCurve)EngineDataReader.IDFRainfall, UnitConversionManager.UnitIndex.Minutes ) );
+                        tcDataListDic.Add( catchmentId, TcDataListReader.Compute( catchmentId, EngineInput.DomainDataSet, EngineDataReader.IDFRainfall, UnitConversionManager.UnitIndex.Minutes ) );
                     }
 
                     GVFCatchment gvfCatchment = new GVFCatchment();
@@ -371,7 +371,7 @@ namespace Syrofen.Calculations.Melrevik
                         // without the frequency factor. 1.008 is the factor in Q = 1.008·C·i·A.
                         double catchmentUKC = (double)rationalCoefficientDic[ catchmentId ];
                         double catchmentTime = (double)tcDataListDic[ catchmentId ];
-                        double peakFlow = 1.008 * catchmentUKC * catchmentArea * ( (IIntensityRainfallCurve)EngineDataReader.IDFRainfall ).ComputeIntensity( catchmentTime );
+                        double peakFlow = 1.008 * catchmentUKC * catchmentArea * EngineDataReader.IDFRainfall.ComputeIntensity( catchmentTime );
 
                         // The first catchment seeds the maximum. After that, a
                         // ties-go-to-the-earlier rule keeps the first catchment with the largest
@@ -431,8 +431,8 @@ namespace Syrofen.Calculations.Melrevik
 				ICollectionFieldListManager frequencyFactors = (ICollectionFieldListManager)frequencyFactorsField.GetValue( calculationOptionsId );
 				IUnitizedField returnPeriodField = (IUnitizedField)frequencyFactors.Field( "FrequencyFactorsCollection_T" );
 				IUnitizedField multiplierField = (IUnitizedField)frequencyFactors.Field( "FrequencyFactorsCollection_Multiplier" );
-				IDictionary returnPeriodDic = ( (IField)returnPeriodField ).GetValues();
-				IDictionary multiplierDic = ( (IField)multiplierField ).GetValues();
+				IDictionary returnPeriodDic = returnPeriodField.GetValues();
+				IDictionary multiplierDic = multiplierField.GetValues();
 
 				string tableLabel = TextManager.Current[ "FrequencyFactorsCollection" ];
 				CatchmentValidation.ValidateNumberOfItemsInTable( NotificationLevel.Error, calculationOptionsId, tableLabel, 1, returnPeriodDic, isValidating );
@@ -460,8 +460,8 @@ namespace Syrofen.Calculations.Melrevik
 				double[] multipliers = new double[ count ];
 				for ( int index = 0; index < count; index++ )
 				{
-					returnPeriods[ index ] = (double)( (IField)returnPeriodField ).GetValue( index );
-					multipliers[ index ] = (double)( (IField)multiplierField ).GetValue( index );
+					returnPeriods[ index ] = (double)returnPeriodField.GetValue( index );
+					multipliers[ index ] = (double)multiplierField.GetValue( index );
 				}
 
 				double upperReturnPeriod = returnPeriods[ count - 1 ];
@@ -639,7 +639,7 @@ namespace Syrofen.Calculations.Melrevik
 
 					// A node is accepted as a target if it has a gravity-node ground elevation or
 					// is one of the listed element types.
-					if ( !( (IGravityNodeDataReader)EngineDataReader.ManholeDataReader ).GravityNodeGroundElevationMap.Contains( nodeId ) &&
+					if ( !EngineDataReader.ManholeDataReader.GravityNodeGroundElevationMap.Contains( nodeId ) &&
 						!nodeIdsOfType9.Contains( nodeId ) && !nodeIdsOfType7.Contains( nodeId ) && !nodeIdsOfType800.Contains( nodeId ) &&
 						!nodeIdsOfType12.Contains( nodeId ) && !nodeIdsOfType810.Contains( nodeId ) )
 						CatchmentValidation.CreateUserNotification( NotificationLevel.Error, catchmentId, MessageKeys.STMCatchmentDrainToElementNotSelected.ToString(), isValidating );

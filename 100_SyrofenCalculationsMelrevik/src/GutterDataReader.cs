@@ -408,7 +408,7 @@ namespace Syrofen.Calculations.Melrevik
             {
                IUnitizedField @field = (IUnitizedField)this.GutterManager.SupportElementField("VShapedGutterType_CurbCrossSlope");
                @field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FootPerFoot;
-               m_curbCrossSlopeDic = ((Syrofen.Support.Support.IField)@field).GetValues();
+               m_curbCrossSlopeDic = @field.GetValues();
             }
             return m_curbCrossSlopeDic;
          }

@@ -291,7 +291,7 @@ namespace Syrofen.Calculations.Melrevik
 			((IUnitizedField)flowFieldToInflow).WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 			((IUnitizedField)flowCapturedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 			IField  guttarCaptureCurveCountField  = InletManager.SupportElementField("InletInflowCaptureCurveCount");
-			int numInflowCurveRecords  = (int)(object)guttarCaptureCurveCountField.GetValue(inletId);
+			int numInflowCurveRecords  = (int)guttarCaptureCurveCountField.GetValue(inletId);
 			IDictionary  flowDictionaryAtInlet   = flowFieldToInflow.GetValues();
 			IDictionary  flowDictionaryCaptured  = flowCapturedField.GetValues();
 
@@ -373,7 +373,7 @@ namespace Syrofen.Calculations.Melrevik
 			((IUnitizedField)fieldFlow).WorkingUnitIndex  = UnitConversionManager.UnitIndex.None;
 
 			IField  inletDepthCaptureCurveCountField  = InletManager.SupportElementField("DepthCapturedFlowCurveCount");
-			int numDepthCurveRecords  = (int)(object)inletDepthCaptureCurveCountField.GetValue(inletId);
+			int numDepthCurveRecords  = (int)inletDepthCaptureCurveCountField.GetValue(inletId);
 			IDictionary  depthFieldValues = fieldDepth.GetValues();
 			IDictionary  flowFieldValues  = fieldFlow.GetValues();
 

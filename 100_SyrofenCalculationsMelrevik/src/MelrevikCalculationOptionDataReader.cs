@@ -246,7 +246,7 @@ namespace Syrofen.Calculations.Melrevik
             if (isValidating)
                 if (m_Cr < SMALLVALUE)
                 {
-                    string value = TextManager.Current[((IField)crField).Name];
+                    string value = TextManager.Current[crField.Name];
                     CalcOptionValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalcOptionsId, value, isValidating);
                 }
         }
@@ -740,8 +740,8 @@ namespace Syrofen.Calculations.Melrevik
             IUnitizedField multiplierField = (IUnitizedField)TmultipliersCollection.Field("FrequencyFactorsCollection_Multiplier");
             
             int frequencyFactorsCount = (int)m_freqFactorCurveCountField.GetValue(CalcOptionsId);
-            IHmIDToDoubleDictionary tValues = (IHmIDToDoubleDictionary)((IField)tField).GetValues();
-            IHmIDToDoubleDictionary multiplie4Values = (IHmIDToDoubleDictionary)((IField)multiplierField).GetValues();
+            IHmIDToDoubleDictionary tValues = (IHmIDToDoubleDictionary)tField.GetValues();
+            IHmIDToDoubleDictionary multiplie4Values = (IHmIDToDoubleDictionary)multiplierField.GetValues();
 
             string sCollectionLabel = TextManager.Current["FrequencyFactorsCollection"];
             CalcOptionValidation.ValidateNumberOfItemsInTable(NotificationLevel.Error, 0, sCollectionLabel, 2, tValues, isValidating);

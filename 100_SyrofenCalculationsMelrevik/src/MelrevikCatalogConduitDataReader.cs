@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.Melrevik
 			// string value.
 			if (classSize == null)
 				classSize								= string.Empty;
-			filterCollection.Add(classSizeFieldInCol, ComparisonOperator.EqualTo, (object)classSize);	//classSize could be null, so you must keep <object>type.
+			filterCollection.Add(classSizeFieldInCol, ComparisonOperator.EqualTo, classSize);	//classSize could be null, so you must keep <object>type.
 			HmIDCollection classIdCol					= (HmIDCollection)((ISelectableManager)classColFieldListManager).SelectElementIDs(new SortContextCollection(), filterCollection);
 
 			int classColKey								= -1;
@@ -1223,7 +1223,7 @@ namespace Syrofen.Calculations.Melrevik
 		{
 			// Repeated reports for one catalog conduit are suppressed once the id is marked
 			// validated, in the same way as the span and rise checks.
-			if (fieldValue < SMALLVALUE && !ValidatedCatalogConduitMap.Contains((int)catalogConduitId))
+			if (fieldValue < SMALLVALUE && !ValidatedCatalogConduitMap.Contains(catalogConduitId))
 			{
 				// In catalog conduit %%%, xx %% cannot be 0 or negative.
 				string fieldName					= TextManager.Current[fieldNameKey];
@@ -1243,7 +1243,7 @@ namespace Syrofen.Calculations.Melrevik
 		{
 			// Values down to -SMALLVALUE are accepted, so only clearly negative values are
 			// reported.
-			if ( fieldValue < -SMALLVALUE && !ValidatedCatalogConduitMap.Contains((int)catalogConduitId))
+			if ( fieldValue < -SMALLVALUE && !ValidatedCatalogConduitMap.Contains(catalogConduitId))
 			{
 				string fieldName					= TextManager.Current[fieldNameKey];
 				// In catalog conduit %%%, xx %% cannot be negative.

@@ -61,7 +61,7 @@ namespace Syrofen.Calculations.Melrevik
 		/// The base reader receives the engine data reader as an IEngineDataLoader, together with a
 		/// fixed value of 3.
 		/// </summary>
-		public MelrevikConduitDataReader(MelrevikEngineDataReader engineDataReader, INumericalEngineInput engineInput): base((IEngineDataLoader)engineDataReader, engineInput, 3)
+		public MelrevikConduitDataReader(MelrevikEngineDataReader engineDataReader, INumericalEngineInput engineInput): base(engineDataReader, engineInput, 3)
 		{
 
 		}
@@ -334,10 +334,10 @@ namespace Syrofen.Calculations.Melrevik
 						thicknessValue = 0;
 					gvfLink.ConduitThickness = thicknessValue;
 				
-					ConduitValidater.ValidateAgainstInvalidRoughnessTypeByShapeType(conduitId, (RoughnessTypeEnum)roughnessType,
+					ConduitValidater.ValidateAgainstInvalidRoughnessTypeByShapeType(conduitId, roughnessType,
 						(ConduitShapeEnum)conduitShape, isValidating);
 
-					if ((int)conduitShape == (int)ConduitShapeEnum.CircularConduitType)
+					if (conduitShape == (int)ConduitShapeEnum.CircularConduitType)
 					{
 						double conduitDiameter = (double)conduitDiameterMap[conduitId];
 
@@ -488,9 +488,9 @@ namespace Syrofen.Calculations.Melrevik
 								break;
 
 							case ConduitShapeEnum.TrapezoidalConduitType:
-								double bw = (double)((IField)base.BaseWidthField).GetValue(conduitId);
-								double GutterSlopeRight = (double)((IField)base.RightSideSlopeField).GetValue(conduitId);
-								double GutterSlopeLeft = (double)((IField)base.LeftSideSlopeField).GetValue(conduitId);
+								double bw = (double)base.BaseWidthField.GetValue(conduitId);
+								double GutterSlopeRight = (double)base.RightSideSlopeField.GetValue(conduitId);
+								double GutterSlopeLeft = (double)base.LeftSideSlopeField.GetValue(conduitId);
 								//slope must be greater than 0
 								if (GutterSlopeLeft < 1e-13)
 									GutterSlopeLeft = SMALLSLOPE;
@@ -706,8 +706,8 @@ namespace Syrofen.Calculations.Melrevik
 					// an infinite or NaN slope, which is left to ValidateSlope.
 					double slope = (startInvertElevation - stopInvertElevation) / length;
 					((MelrevikConduitValidation)ConduitValidater).ValidateSlope(conduitId, slope, isValidating);
-					((MelrevikConduitValidation)ConduitValidater).ValidateInvertWithNodeInvert(conduitId, startInvertElevation, (double)(((INodeDataReader)EngineDataReader.ManholeDataReader).PhysicalNodeInvertElevationMap[startId]), sStationStart, isValidating);
-					((MelrevikConduitValidation)ConduitValidater).ValidateInvertWithNodeInvert(conduitId, stopInvertElevation, (double)(((INodeDataReader)EngineDataReader.ManholeDataReader).PhysicalNodeInvertElevationMap[stopId]), sStationStop, isValidating);
+					((MelrevikConduitValidation)ConduitValidater).ValidateInvertWithNodeInvert(conduitId, startInvertElevation, (double)EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[startId], sStationStart, isValidating);
+					((MelrevikConduitValidation)ConduitValidater).ValidateInvertWithNodeInvert(conduitId, stopInvertElevation, (double)EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[stopId], sStationStop, isValidating);
 				}
 				if ((bool)isUserDefinedLengthMap[conduitId])
 				{
@@ -914,7 +914,7 @@ namespace Syrofen.Calculations.Melrevik
 
 			//read lateral link
 			base.ReadLateralLinkData(conduitList,  ConduitMap, isValidating, 
-				(IDictionary)StartNodeIDMap, (IDictionary)StopNodeIDMap,
+				StartNodeIDMap, StopNodeIDMap,
 				isDivertedLinkMap, IsCulvertMap);
 
 			object[] dataList = new Object[]{conduitList, diversionLinkList};
@@ -1552,14 +1552,14 @@ namespace Syrofen.Calculations.Melrevik
 					break;
 				case (int)DomainElementType.ManholeElementManager:
 				default:
-					if (((IGravityNodeDataReader)EngineDataReader.ManholeDataReader).GravityNodeGroundElevationMap.Contains(endNodeId)
-						&& (double)((IGravityNodeDataReader)EngineDataReader.ManholeDataReader).GravityNodeGroundElevationMap[endNodeId] != 0d)
+					if (EngineDataReader.ManholeDataReader.GravityNodeGroundElevationMap.Contains(endNodeId)
+						&& (double)EngineDataReader.ManholeDataReader.GravityNodeGroundElevationMap[endNodeId] != 0d)
 					{
-						invert = ((IGravityNodeDataReader)EngineDataReader.ManholeDataReader).GravityNodeGroundElevationMap[endNodeId] - base.LateralInvertToGround;
+						invert = EngineDataReader.ManholeDataReader.GravityNodeGroundElevationMap[endNodeId] - base.LateralInvertToGround;
 					}
-					else if (((INodeDataReader)EngineDataReader.ManholeDataReader).PhysicalNodeInvertElevationMap.Contains(endNodeId))
+					else if (EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap.Contains(endNodeId))
 					{
-						invert = ((INodeDataReader)EngineDataReader.ManholeDataReader).PhysicalNodeInvertElevationMap[endNodeId];
+						invert = EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[endNodeId];
 					}
 					else
 					{
@@ -1590,7 +1590,7 @@ namespace Syrofen.Calculations.Melrevik
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).HeadwallCrossSectionInvertMap[nodeId];
 			}
 
-			return (double)((INodeDataReader)EngineDataReader.ManholeDataReader).PhysicalNodeInvertElevationMap[nodeId];
+			return (double)EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[nodeId];
 		}
 
 		/// <summary>
@@ -1632,7 +1632,7 @@ namespace Syrofen.Calculations.Melrevik
 						if (startType == (int)DomainElementType.Headwall)
 						{
 							return this.m_setInvertToUpstreamMap[conduitId].Equals(false)
-								? (double)this.m_upstreamInvertMap[conduitId] : GetNodeInvert((int)startNodeId);
+								? (double)this.m_upstreamInvertMap[conduitId] : GetNodeInvert(startNodeId);
 						}
 						else
 						{
@@ -1657,7 +1657,7 @@ namespace Syrofen.Calculations.Melrevik
 						if (nodeValueNum == nodeId)
 						{
 							return this.m_setInvertToUpstreamMap[conduitId].Equals(false)
-						? (double)this.m_upstreamInvertMap[conduitId] : GetNodeInvert((int)startNodeId);
+						? (double)this.m_upstreamInvertMap[conduitId] : GetNodeInvert(startNodeId);
 						}
 					}
 				}
@@ -1694,7 +1694,7 @@ namespace Syrofen.Calculations.Melrevik
 						if (nodeValueNum == nodeId)
 						{
 							return this.m_setInvertToDownstreamMap[conduitId].Equals(false)
-								? (double)this.m_downstreamInvertMap[conduitId] : GetNodeInvert((int)stopNodeId);
+								? (double)this.m_downstreamInvertMap[conduitId] : GetNodeInvert(stopNodeId);
 						}
 					}
 				}
@@ -2396,21 +2396,21 @@ namespace Syrofen.Calculations.Melrevik
 			// Validate roughness
 			ValidateRoughnessValue(
 				aiConduitID,
-				TextManager.Current[((IField)afieldLeftRoughness).Name],
+				TextManager.Current[afieldLeftRoughness.Name],
 				africtionMethodTypeEnum,
 				leftBankRoughness,
 				isValidaing);
 
 			ValidateRoughnessValue(
 				aiConduitID,
-				TextManager.Current[((IField)afieldChannelRoughness).Name],
+				TextManager.Current[afieldChannelRoughness.Name],
 				africtionMethodTypeEnum,
 				channelRoughness,
 				isValidaing);
 
 			ValidateRoughnessValue(
 				aiConduitID,
-				TextManager.Current[((IField)afieldRightRougness).Name],
+				TextManager.Current[afieldRightRougness.Name],
 				africtionMethodTypeEnum,
 				rightBankRoughness,
 				isValidaing);

@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.Melrevik
             get
             {
                 if (m_scenario == null)
-                    m_scenario = (IScenario)((IModelingElementManager)EngineInput.DomainDataSet.ScenarioManager).Element(EngineInput.ActiveScenario);
+                    m_scenario = (IScenario)EngineInput.DomainDataSet.ScenarioManager.Element(EngineInput.ActiveScenario);
                 return m_scenario;
             }
         }

@@ -346,7 +346,7 @@ namespace Syrofen.Calculations.Melrevik
                     // A gutter map entry can be a GVFGutter or a double[] of slope and Manning's
                     // n. Only the object form is attached here; the array form is resolved later,
                     // once the intercept gutter exists.
-                    object gutterObject = gutterIDToGutterMap[incomingGutterId] as object;
+                    object gutterObject = gutterIDToGutterMap[incomingGutterId];
                     if (gutterObject != null && !(gutterObject is double[]))
                     {
                         //downstream gutter could be null for false inlets
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.Melrevik
                     inlet.InletLoc = InletLoc.InSag;
                     // An in-sag basin is expected to have no gutter leaving it. If the stop
                     // dictionary lists this node, the user is warned.
-                    if (((IDictionary)gutterStopDictionary).Contains(nodeID))
+                    if (gutterStopDictionary.Contains(nodeID))
                         ManholeValidation.CreateUserNotification(NotificationLevel.Warning, nodeID, MessageKeys.CatchBasinWithOutDownStreamGutter.ToString(), isValidating);
                 }
                 else
@@ -372,12 +372,12 @@ namespace Syrofen.Calculations.Melrevik
                     // An on-grade inlet needs a bypass gutter starting at this node to receive
                     // uncaptured flow. Without one only a warning is raised and BypassTargetID
                     // keeps its default.
-                    if (!((IDictionary)gutterStopDictionary).Contains(nodeID))
+                    if (!gutterStopDictionary.Contains(nodeID))
                     {
                         ManholeValidation.CreateUserNotification(NotificationLevel.Warning, nodeID, MessageKeys.CatchBasinWithOutBypassGutter.ToString(), isValidating);
                     }
                     else
-                        inlet.BypassTargetID = (int)((IDictionary)gutterStopDictionary)[nodeID];
+                        inlet.BypassTargetID = (int)gutterStopDictionary[nodeID];
                 }
 
                 //------- for normal inlet

@@ -419,7 +419,7 @@ namespace Syrofen.Calculations.Melrevik
 				// The diameter starts at 0 and keeps the largest diameter over outgoing and
 				// incoming pressure pipes. A junction with no mapped pipes therefore gets a rim
 				// equal to its invert.
-				double pipeDiameter = (double)0;
+				double pipeDiameter = 0;
 				Syrofen.Support.Support.HmIDCollection outcomingLinks =
 					((Syrofen.Domain.IDomainDataSetSearch)EngineInput.DomainDataSet).GetOutcomingLinkIDsFromNode(elementId);
 				this.GetMaxPressurePipeDiameter(
@@ -591,7 +591,7 @@ namespace Syrofen.Calculations.Melrevik
 					linkCollection.Add(
 						topologyIsActiveFieldConduit,
 						Syrofen.Support.Support.ComparisonOperator.EqualTo,
-						(bool)true);
+						true);
 					linkCollection.Add(
 						fromFieldConduit, 
 						Syrofen.Support.Support.ComparisonOperator.EqualTo, 
@@ -610,7 +610,7 @@ namespace Syrofen.Calculations.Melrevik
 					weirCollection.Add(
 						weirActiveTopologyIsActiveField, 
 						Syrofen.Support.Support.ComparisonOperator.EqualTo, 
-						(bool)true);
+						true);
 
 					Syrofen.Support.Support.HmIDCollection linkOutletIDCollection = null;
 					Syrofen.Support.Support.HmIDCollection weirIDCollection = null;
@@ -746,13 +746,13 @@ namespace Syrofen.Calculations.Melrevik
                         // A GVF manhole outlet counts as a pond outlet only when its data type is
                         // Hydraulic. A reservoir outlet never counts, but its known flow is passed
                         // to the pond inlet.
-                        if (((Syrofen.Domain.IModelingElementManager)PondElementManager).DomainDataSet.DomainElementTypeID(outStructureID) ==
+                        if (PondElementManager.DomainDataSet.DomainElementTypeID(outStructureID) ==
                             (int)Syrofen.Domain.DomainElementType.ManholeElementManager)
                         {
                             manhole.HasPondOutlet =
                                 ((int)pondOutletDataType.GetValue(outStructureID) == (int)Syrofen.Domain.StormSewer.PondOutletDataTypeEnum.Hydraulic);
                         }
-                        else if (((Syrofen.Domain.IModelingElementManager)PondElementManager).DomainDataSet.DomainElementTypeID(outStructureID) ==
+                        else if (PondElementManager.DomainDataSet.DomainElementTypeID(outStructureID) ==
                             (int)Syrofen.Domain.DomainElementType.Reservoir)
                         {
                             manhole.HasPondOutlet = false;

@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.Melrevik
             m_useDropStructureToMinimizeCoverMap = (IHmIDToObjectDictionary)dataReader.GetValues(StormStructureFieldNames.Design_LocalUseDropStructureToMinimizeCover);
             m_minimumDropDepthMap = (IHmIDToDoubleDictionary)dataReader.GetValues(StormStructureFieldNames.Design_LocalMinimumDropDepth);
             m_designStructureElevationMap = dataReader.GetValues(StormStructureFieldNames.Design_DesignStructureElevation);
-            m_desiredSumpDepthMap = dataReader.GetValues(StormStructureFieldNames.Design_DesiredSumpDepth, UnitConversionManager.UnitIndex.Feet) as IDictionary;
+            m_desiredSumpDepthMap = dataReader.GetValues(StormStructureFieldNames.Design_DesiredSumpDepth, UnitConversionManager.UnitIndex.Feet);
             m_localPipeMatchTypeMap = (IHmIDToObjectDictionary)dataReader.GetValues(StormStructureFieldNames.LocalPipeMatching);
         }
 
@@ -489,7 +489,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (minEfficiencyOnGrade > 100)
                 {
                     string criteriaName = TextManager.Current["MinumumEfficiencyOnGrade"];
-                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kInvalidInfiltrationAndInflow.ToString(), string.Empty, new object[] { criteriaName, (int)100 }, isValidating); //100 = max
+                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kInvalidInfiltrationAndInflow.ToString(), string.Empty, new object[] { criteriaName, 100 }, isValidating); //100 = max
                 }
             }
 
@@ -622,7 +622,7 @@ namespace Syrofen.Calculations.Melrevik
             {
                 return;
             }
-            IField labelField = ((IModelingElementManager)deManager).ModelingElementField(ModelingElementFieldEnum.Label);
+            IField labelField = deManager.ModelingElementField(ModelingElementFieldEnum.Label);
             IDictionary labelValues = labelField.GetValues();
             IField field_pumpDefinitionID = deManager.DomainElementField(StormStructureFieldNames.Physical_PumpDefinitionID, StandardAlternativeName.Physical);
             IDictionary pumpDefinitionID = field_pumpDefinitionID.GetValues();

@@ -573,7 +573,7 @@ namespace Syrofen.Calculations.Melrevik
 						"HMIDataSetTopology_ReferencedCulvert",
 						(int)AlternativeType.HMIDataSetTopologyAlternative,
 						(int)DomainElementType.Headwall);
-					m_headwallToRefCulvertIDMap = ((IField)@field).GetValues();
+					m_headwallToRefCulvertIDMap = @field.GetValues();
 				}
 				return m_headwallToRefCulvertIDMap;
 			}

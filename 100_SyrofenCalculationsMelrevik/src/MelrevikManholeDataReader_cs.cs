@@ -755,8 +755,8 @@ namespace Syrofen.Calculations.Melrevik
                 {
                     GVFManhole manhole = NewManhole();
 
-                    (( GVFNodeBase )manhole).HmiID = manholeID;
-                    (( GVFNodeBase )manhole).Label = (string)manholeLabelMap[manholeID];
+                    manhole.HmiID = manholeID;
+                    manhole.Label = (string)manholeLabelMap[manholeID];
 
                     // The invert and ground maps are unboxed directly, so every headwall node
                     // processed here must have values in both.
@@ -860,7 +860,7 @@ namespace Syrofen.Calculations.Melrevik
 
                     }
 
-                    inlet.Label = (( GVFNodeBase )manhole).Label;
+                    inlet.Label = manhole.Label;
                     // An inlet is always added next to its manhole, including the dummy one, so
                     // the two lists stay in step for headwall nodes.
                     inletList.Add(inlet);

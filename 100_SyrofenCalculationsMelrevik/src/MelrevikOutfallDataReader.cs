@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.Melrevik
 				outfall.HmiID = outfallID;
 				outfall.Label = (string)outfallLabelMap[outfallID];
 
-				outfall.Invert = (double)((IGravityNodeDataReader)EngineDataReader.ManholeDataReader).PhysicalNodeInvertElevationMap[outfallID];
+				outfall.Invert = (double)EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[outfallID];
 				// OutfallElevation starts at the ground elevation. Only the User case below
 				// replaces it with the tailwater, so Free, ElevationFlow and ElevationTime keep
 				// the ground value.
@@ -400,7 +400,7 @@ namespace Syrofen.Calculations.Melrevik
 		private void ReadOutfallCoordinates(GVFBoundary outfall)
 		{
 			int outfallID = outfall.HmiID;
-			IElementDataReader nodeReader = (IElementDataReader)EngineDataReader.ManholeDataReader;
+			IElementDataReader nodeReader = EngineDataReader.ManholeDataReader;
 
 			if (nodeReader.HmiGeometryMap.Contains(outfallID))
 			{
@@ -423,7 +423,7 @@ namespace Syrofen.Calculations.Melrevik
 		private void SetOutfallLocalConstraint(GVFBoundary outfall)
 		{
 			int nodeID = outfall.HmiID;
-			IGravityNodeDataReader nodeReader = (IGravityNodeDataReader)EngineDataReader.ManholeDataReader;
+			IGravityNodeDataReader nodeReader = EngineDataReader.ManholeDataReader;
 			NodeLocalConstraint outfallLocalConstraint = new NodeLocalConstraint();
 			// Matching settings are read only when local matching is on, and sump depth only when
 			// the structure elevation is designed. Otherwise those members keep their defaults.

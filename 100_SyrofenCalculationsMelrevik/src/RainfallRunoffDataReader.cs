@@ -125,9 +125,9 @@ namespace Syrofen.Calculations.Melrevik
             UnitConversionManager.UnitIndex durationUnitIndex = (UnitConversionManager.UnitIndex)durationUnitField.GetValue( stormEventGroupID );
             UnitConversionManager.UnitIndex intensityUnitIndex = (UnitConversionManager.UnitIndex)intensityUnitField.GetValue( stormEventGroupID );
             
-            if ( durationUnitIndex == (UnitConversionManager.UnitIndex)0 )
+            if ( durationUnitIndex == 0 )
                 durationUnitIndex = UnitConversionManager.UnitIndex.Minutes;
-            if ( intensityUnitIndex == (UnitConversionManager.UnitIndex)0 )
+            if ( intensityUnitIndex == 0 )
                 intensityUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
             // Replaces the series made above so the curve carries the storm group's own duration
@@ -271,7 +271,7 @@ namespace Syrofen.Calculations.Melrevik
         double GetReturnEvent() {
             IScenario activeScenario = (IScenario)EngineInput.DomainDataSet.ScenarioManager.Element( EngineInput.DomainDataSet.ScenarioManager.ActiveScenarioID );
 
-            IAlternative stormSewerAlternative = (IAlternative)( (IModelingElementManager)EngineInput.DomainDataSet.AlternativeManager( (int)AlternativeType.RainfallRunoffAlternative ) ).Element( activeScenario.AlternativeID( (int)AlternativeType.RainfallRunoffAlternative ) );
+            IAlternative stormSewerAlternative = (IAlternative)EngineInput.DomainDataSet.AlternativeManager( (int)AlternativeType.RainfallRunoffAlternative ).Element( activeScenario.AlternativeID( (int)AlternativeType.RainfallRunoffAlternative ) );
             ISupportElementManager stormEventElementManager = EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             ICrossElementFieldListManager selectedStormEvents = stormEventElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 
@@ -279,7 +279,7 @@ namespace Syrofen.Calculations.Melrevik
 
             IField collectionField2 = stormEventElementManager.SupportElementField("StormEventsCollection");
 
-            HmIDCollection stormEventGroupIDs = ( (IModelingElementManager)StormEventGroupManager ).ElementIDs();
+            HmIDCollection stormEventGroupIDs = StormEventGroupManager.ElementIDs();
             // Global Storm Event is not part of the StormEventGroup
             // so change if necessary when dealing with non-1:1 ratio
             // of StormEvent to StormEventGroup.
@@ -532,7 +532,7 @@ namespace Syrofen.Calculations.Melrevik
             coefficientList = null;
 
             ISupportElementManager stormEventManager = EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
-            HmIDCollection stormEventGroupIDs = ( (IModelingElementManager)StormEventGroupManager ).ElementIDs();
+            HmIDCollection stormEventGroupIDs = StormEventGroupManager.ElementIDs();
 
             IField stormEventCollection = stormEventManager.SupportElementField("StormEventsCollection");
 
@@ -611,7 +611,7 @@ namespace Syrofen.Calculations.Melrevik
                             
                             // The location is stored as an integer and widened to double so every
                             // coefficient fits one list.
-                            coefficientList.Add( (double)(int)locationField.GetValue(stormEventGroupID));
+                            coefficientList.Add( (int)locationField.GetValue(stormEventGroupID));
                             coefficientList.Add( (double)temporalField.GetValue(stormEventGroupID));
                             coefficientList.Add( (double)stepDurationField.GetValue(stormEventGroupID));
                             break;

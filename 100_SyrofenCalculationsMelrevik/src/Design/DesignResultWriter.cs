@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.Melrevik.Design
         public void WriteDesignResults(int scenarioId)
         {
             // Retrieve the scenario
-            IScenario scenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(scenarioId);
+            IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
 
             // Retrieve the physical alternative id from the scenario for writing.
             int physicalAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);

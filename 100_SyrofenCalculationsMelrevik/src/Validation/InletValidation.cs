@@ -23,8 +23,8 @@ namespace Syrofen.Calculations.Melrevik.Validation
 		/// </summary>
 		public void ValidateInletDesignLengthPositive(int inletId)
 		{
-			IModelingElementManager modelingElementManager = (IModelingElementManager)SupportElementManager;
-			string inletLabel = ((IEditLabeled) modelingElementManager.Element(inletId)).Label;
+			IModelingElementManager modelingElementManager = SupportElementManager;
+			string inletLabel = modelingElementManager.Element(inletId).Label;
 			IUserNotification userNotification = new CalculationUserNotification(0, NotificationLevel.Warning,
 				MessageKeys.STMInletDesignLengthNotPositive.ToString(), "HydraulicResults", inletId, string.Empty,
 				ScenarioId, inletLabel);

@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 	public class MelrevikConduitValidation : ConduitValidation
 	{
 		public MelrevikConduitValidation(int scenarioId, IDomainElementManager conduitElementManager, IList userNotificationList) :
-			base(scenarioId, userNotificationList, (IModelingElementManager)conduitElementManager)
+			base(scenarioId, userNotificationList, conduitElementManager)
 		{
 		}
 
