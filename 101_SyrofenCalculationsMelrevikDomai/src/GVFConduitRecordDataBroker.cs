@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		private string GetUpstreamNodeLabel(int upstreamNodeId)
 		{
 			// Create the upstream node label.
-			IModelingElementManager node = (IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GravityNodeElementManager);
+			IModelingElementManager node = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GravityNodeElementManager);
 			string upstreamNodeLabel = (string)node.ModelingElementField("Label").GetValue(upstreamNodeId);
 			return upstreamNodeLabel;
 		}

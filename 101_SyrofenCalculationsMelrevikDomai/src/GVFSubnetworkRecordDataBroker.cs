@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 				CatchmentElementTypeID)
 			{
 				IScenario scenario = (IScenario)
-					((IModelingElementManager)this.ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioId);
+					this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioId);
 
 				// The outflow node is read from the scenario's active hydrologic alternative, so
 				// the answer can differ from one scenario to another.

@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			}
 			finally
 			{
-				((IDisposable)engineInput).Dispose();
+				engineInput.Dispose();
 			}
 
 			// All scenarios are reported together, after OnCalculationFinished has been raised.
@@ -1038,7 +1038,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					// are reported as invalid.
 					if (tailCartime < LargeValue)
 					{
-						double tailIntens = ((IIntensityRainfallCurve)gvfNetwork.Rainfall).ComputeIntensity(tailCartime);
+						double tailIntens = gvfNetwork.Rainfall.ComputeIntensity(tailCartime);
 						if (tailIntens < 0.0001)
 							engineReader.CreateRationalIntensityInvalidNotification(tailOutfall.HmiID);
 					}

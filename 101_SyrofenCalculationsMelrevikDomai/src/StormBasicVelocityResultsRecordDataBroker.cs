@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 								return double.NaN;
 
 							// The bounding broker's result is returned as is, so it may be NaN.
-							IResultRecordDataBroker resultRecordDataBroker = ((ResultDataConnectionBase)this.StormSewerResultDataConnection).ResultRecordDataBroker("BoundingVelocityResults");
+							IResultRecordDataBroker resultRecordDataBroker = this.StormSewerResultDataConnection.ResultRecordDataBroker("BoundingVelocityResults");
 							return resultRecordDataBroker.GetValue(elementID, scenarioID, "BoundingVelocityResults_VelocityIn", timeStep);
 						}
 						return double.NaN; //Possible that node is not found in the output file. If the file contains errors, the count would be higher in header.

@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             if (reader.IsBoundaryValid(elementID)
               && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              IResultRecordDataBroker depthDataBroker = (IResultRecordDataBroker)ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
+              IResultRecordDataBroker depthDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
               return depthDataBroker.GetValue(elementID, scenarioID, "BasicDepthResults_Depth", timeStep);
             }
 
@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 int StopNodeID = 0;
                 double StartInvert;
                 double StopInvert;
-                int GravityPipeID = (int)LinkID[0];
+                int GravityPipeID = LinkID[0];
                 DataBrokerHelperLibrary.GetStartAndStopInvert(ResultDataConnection.DomainDataSet, GravityPipeID, scenarioID, out StartInvert, out StopInvert, out StartNodeID, out StopNodeID);
 
                 if (StartNodeID == elementID)
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             if (reader.IsBoundaryValid(elementID)
               && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              IResultRecordDataBroker depthDataBroker = (IResultRecordDataBroker)ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
+              IResultRecordDataBroker depthDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
               return depthDataBroker.GetValue(elementID, scenarioID, "BasicDepthResults_Depth", timeStep);
             }
 
@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 int StopNodeID = 0;
                 double StartInvert;
                 double StopInvert;
-                int GravityPipeID = (int)LinkID[0];
+                int GravityPipeID = LinkID[0];
                 DataBrokerHelperLibrary.GetStartAndStopInvert(ResultDataConnection.DomainDataSet, GravityPipeID, scenarioID, out StartInvert, out StopInvert, out StartNodeID, out StopNodeID);
                 if (StartNodeID == elementID)
                   return GetValue(GravityPipeID, scenarioID, StormSewerOutputConstants.BoundingDepthResults_DepthIn);

@@ -110,7 +110,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 int StopNodeID = 0;
                 double StartInvert;
                 double StopInvert;
-                int GravityPipeID = (int)LinkID[0];
+                int GravityPipeID = LinkID[0];
                 DataBrokerHelperLibrary.GetStartAndStopInvert(ResultDataConnection.DomainDataSet, GravityPipeID, scenarioID, out StartInvert, out StopInvert, out StartNodeID, out StopNodeID);
 
                 if (StartNodeID == elementID)
@@ -178,7 +178,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 int StopNodeID = 0;
                 double StartInvert;
                 double StopInvert;
-                int GravityPipeID = (int)LinkID[0];
+                int GravityPipeID = LinkID[0];
                 DataBrokerHelperLibrary.GetStartAndStopInvert(ResultDataConnection.DomainDataSet, GravityPipeID, scenarioID, out StartInvert, out StopInvert, out StartNodeID, out StopNodeID);
                 if (StartNodeID == elementID)
                   return GetValue(GravityPipeID, scenarioID, StormSewerOutputConstants.BoundingEnergyGradeLineResults_EnergyGradeLineIn);

@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                         case "RatConduitResults_WettedPerimeter":
                             return outputReader.GetDoubleResult(0, ElementResultType.Conduit, elementID, "GVFConduitResults_WettedPerimeter");
                         default:
-                            return (object)double.NaN;
+                            return double.NaN;
                     }
                 }
                 
@@ -159,7 +159,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
         /// </summary>
         private double GetUpstreamInletC(GVFOutputReader outputReader, int elementID, int scenarioID)
         {
-            int upstreamNodeId = ((GravityOutputHeaderReader)((GVFHeader)((GravityOutputReaderBase)outputReader).Header)).GetConduitUpstreamNodeId(elementID);
+            int upstreamNodeId = ((GVFHeader)outputReader.Header).GetConduitUpstreamNodeId(elementID);
 
             int altID = GetAltID(AlternativeType.HydrologicAlternative, scenarioID);
             int existingAltID = GetAltID(AlternativeType.HmiDataSetGeometryAlternative, scenarioID);
