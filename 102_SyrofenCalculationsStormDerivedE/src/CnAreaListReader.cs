@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IAlternativeManager hydrologyManager = DomainDataSet.AlternativeManager("Hydrologic");
             IField runoffMethodField = hydrologyManager.AlternativeField("RunoffMethodType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
             if (((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == RunoffMethodTypeEnum.Rational_STSW)
-                || ((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == (RunoffMethodTypeEnum)(RunoffMethodTypeEnum.Rational)))
+                || ((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == RunoffMethodTypeEnum.Rational))
             {
                 IField lossMethodField = hydrologyManager.AlternativeField("LossMethodType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
                 if ((LossMethodTypeEnum)lossMethodField.GetValue(elementID) == LossMethodTypeEnum.ScsCurveNumber)

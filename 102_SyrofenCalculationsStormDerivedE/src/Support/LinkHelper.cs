@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
 
             // The slope is positive when the start invert is higher. Example: inverts 101.0 and
             // 100.0 over a length of 50 give 0.02.
-            return ( double )IsReversed( elementID ) * ( startInvert - stopInvert ) / length;
+            return IsReversed( elementID ) * ( startInvert - stopInvert ) / length;
         }
 
         public virtual double GetUnifiedLength( int elementID, int geometryAlternativeID, int physicalAlternativeID,
@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
             // Convert.ToInt32 rounds half to even, so a length of 12.5 with a factor of 5 gives
             // 10, while 17.5 gives 20. Quotients beyond the Int32 range throw OverflowException.
             int roundedDivisionFactor = Convert.ToInt32( rawDivisionFactor );
-            return ( double )roundedDivisionFactor*roundingFactor;
+            return roundedDivisionFactor*roundingFactor;
         }
 
         /// <summary>

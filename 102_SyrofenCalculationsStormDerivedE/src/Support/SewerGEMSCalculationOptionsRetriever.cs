@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
             // The value is converted to the caller's working unit. The field keeps that unit
             // setting after the call returns.
             minimumTcField.WorkingUnitIndex = workingUnitIndex;
-            return minimumTcField.GetDoubleValue( ( int )scenarioOptionsID );
+            return minimumTcField.GetDoubleValue( scenarioOptionsID );
         }
 
         public override HmiProductBeta Product
