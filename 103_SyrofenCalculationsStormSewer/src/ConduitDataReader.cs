@@ -199,7 +199,7 @@ namespace Syrofen.Calculations.StormSewer
 						// A diversion needs another link leaving the same start node to divert
 						// flow from. Without one it is fatal.
 						bool hasParentPipe = ValidationLibrary.ValidateDiversionLinkHasParallelLink(
-                                ( (IModelingElement)Scenario ).Id, conduitId, (int)startNodeMap[conduitId], EngineInput.DomainDataSet );
+                                Scenario.Id, conduitId, (int)startNodeMap[conduitId], EngineInput.DomainDataSet );
 						if ( !hasParentPipe )
 						{
 							ConduitValidater.CreateUserNotification(
@@ -438,7 +438,7 @@ namespace Syrofen.Calculations.StormSewer
         {
             if (m_dataReaderConduitData != null)
             {
-                ((IDisposable)m_dataReaderConduitData).Dispose();
+                m_dataReaderConduitData.Dispose();
             }
 
             m_dataReaderConduitData = null;
@@ -552,7 +552,7 @@ namespace Syrofen.Calculations.StormSewer
 			// calculation options of the active scenario only once.
 			if ( m_DarcyFrictionFactorMethod == DarcyFrictionFactorMethodEnum.Dumb01 )
 			{
-                IScenario scenario = (IScenario)( (IModelingElementManager)EngineInput.DomainDataSet.ScenarioManager ).Element( EngineInput.DomainDataSet.ScenarioManager.ActiveScenarioID );
+                IScenario scenario = (IScenario)EngineInput.DomainDataSet.ScenarioManager.Element( EngineInput.DomainDataSet.ScenarioManager.ActiveScenarioID );
 				int scenarioId = scenario.CalculationOptionsID( "IxsalioProductEngine" );
 				ICalculationOptionsManager manager = EngineInput.DomainDataSet.ScenarioManager.CalculationOptionsManager( "IxsalioProductEngine" );
 				IField field = manager.CalculationOptionsField( "DarcyFrictionFactorMethod" );
@@ -681,7 +681,7 @@ namespace Syrofen.Calculations.StormSewer
 
 		protected int profileMethodCalOption()
 		{
-            IScenario scenario = (IScenario)( (IModelingElementManager)EngineInput.DomainDataSet.ScenarioManager ).Element( EngineInput.ActiveScenario );
+            IScenario scenario = (IScenario)EngineInput.DomainDataSet.ScenarioManager.Element( EngineInput.ActiveScenario );
 			int scenarioId = scenario.CalculationOptionsID( "IxsalioProductEngine" );
 			ICalculationOptionsManager manager = EngineInput.DomainDataSet.ScenarioManager.CalculationOptionsManager( "IxsalioProductEngine" );
 			IField field = manager.CalculationOptionsField( "FlowProfileMethod" );
@@ -2485,7 +2485,7 @@ namespace Syrofen.Calculations.StormSewer
 			IDictionary stopNodeMap = stopNodeField.GetValues();
 			IUnitizedField diameterField = (IUnitizedField)GetAlternativeField( "Physical_LateralDiameter", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.LateralLinkElementManager );
 			diameterField.WorkingUnitIndex = Unit.Feet.UnitIndex;
-			IDictionary diameterMap = ( (IField)diameterField ).GetValues();
+			IDictionary diameterMap = diameterField.GetValues();
 
 			for ( int index = 0; index < lateralIds.Count; index++ )
 			{
@@ -2599,13 +2599,13 @@ namespace Syrofen.Calculations.StormSewer
 			while ( startNodeEnum.MoveNext() )
 			{
 				object channelId = startNodeEnum.Key;
-				if ( !( (IDictionary)StartNodeIDMap ).Contains( channelId ) )
+				if ( !StartNodeIDMap.Contains( channelId ) )
 				{
-					( (IDictionary)StartNodeIDMap ).Add( channelId, startNodeEnum.Value );
+					StartNodeIDMap.Add( channelId, startNodeEnum.Value );
 				}
-				if ( !( (IDictionary)StopNodeIDMap ).Contains( channelId ) )
+				if ( !StopNodeIDMap.Contains( channelId ) )
 				{
-					( (IDictionary)StopNodeIDMap ).Add( channelId, channelStopNodeMa[channelId] );
+					StopNodeIDMap.Add( channelId, channelStopNodeMa[channelId] );
 				}
 			}
 		}

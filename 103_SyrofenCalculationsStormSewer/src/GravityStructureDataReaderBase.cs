@@ -261,7 +261,7 @@ namespace Syrofen.Calculations.StormSewer
     {
       IField domainElementField1 = this.EngineInput.DomainDataSet.DomainElementManager(21).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       FilterContextCollection filterContextCollection = new FilterContextCollection(1);
-      filterContextCollection.Add((IFilterContext) new FilterContext(domainElementField1, ComparisonOperator.EqualTo, (object) true));
+      filterContextCollection.Add(new FilterContext(domainElementField1, ComparisonOperator.EqualTo, true));
       IField domainElementField2 = this.EngineInput.DomainDataSet.DomainElementManager(3).DomainElementField("Physical_IsDivertedLink", "Physical");
       int num = 0;
       HmIDCollection linkIdsToNode = ((IDomainDataSetSearch) this.EngineInput.DomainDataSet).GetIncomingLinkIDsToNode(nodeID);

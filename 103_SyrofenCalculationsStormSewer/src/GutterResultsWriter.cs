@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.StormSewer
 
     private void InitializeWriter()
     {
-      Stream file = (Stream) File.Create(this.m_BinaryOutName);
+      Stream file = File.Create(this.m_BinaryOutName);
       this.m_BinaryWriter = new BinaryWriter(file);
       // Six section offsets: ids start, time-step count, dynamic results, statistics start,
       // statistics end, and footer start.
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.StormSewer
       if (this.m_BinaryWriter == null)
         return;
       this.m_BinaryWriter.Close();
-      this.m_BinaryWriter = (BinaryWriter) null;
+      this.m_BinaryWriter = null;
     }
 
     private void WriteFileStart(IGutterLinkDynamicResultRecord[] gutterResultRecords)

@@ -35,13 +35,13 @@ namespace Syrofen.Calculations.StormSewer
       ((IUnitizedField) alternativeField3).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       IHmIDToDoubleDictionary idToDoubleDictionary2 = (IHmIDToDoubleDictionary) alternativeField3.GetValues();
       HmIDCollection elementIds = this.EngineInput.GetElementIDs(ModelingElementType.DomainElement, this.ElementTypeId);
-      IList idCollection = (IList) new ArrayList(elementIds.Count);
+      IList idCollection = new ArrayList(elementIds.Count);
       for (int index = 0; index < elementIds.Count; ++index)
       {
         int id = elementIds[index];
         GVFManhole node = new GVFManhole();
-        ((GVFNodeBase) node).HmiID = id;
-        ((GVFNodeBase) node).Label = (string) idToObjectDictionary1[id];
+        node.HmiID = id;
+        node.Label = (string) idToObjectDictionary1[id];
         node.InvertElevation = this.PhysicalNodeInvertElevationMap[id];
         node.GroundElevation = this.GravityNodeGroundElevationMap[id];
         // When the set-to-ground flag is on, the rim follows the ground elevation and the top
@@ -54,18 +54,18 @@ namespace Syrofen.Calculations.StormSewer
         // Junction chambers are always treated as having bolted covers.
         node.BoltedCover = true;
         this.LoadHeadlossData(node, id, isValidating);
-        this.ReadCoordinates((GVFNodeBase) node);
+        this.ReadCoordinates(node);
         double num = idToDoubleDictionary2[id];
         // A negative transition length is reported as an error but still stored.
         if (num < 0.0)
           this.EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Error, id, TextManager.Current["Physical_TransitionLength"], isValidating);
         // The transition length is used as the node's diameter.
         node.Diameter = num;
-        this.SetNodeLocalConstraint((GVFNodeBase) node, isValidating);
-        idCollection.Add((object) node);
+        this.SetNodeLocalConstraint(node, isValidating);
+        idCollection.Add(node);
       }
-      IHmIDToObjectDictionary idToObjectDictionary2 = (IHmIDToObjectDictionary) new HmIDToObjectHashtable(1);
-      idToObjectDictionary2[this.ElementTypeId] = (object) idCollection;
+      IHmIDToObjectDictionary idToObjectDictionary2 = new HmIDToObjectHashtable(1);
+      idToObjectDictionary2[this.ElementTypeId] = idCollection;
       return idToObjectDictionary2;
     }
 

@@ -114,7 +114,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                 int materialId = combinedIntegerKey / MaterialShapeCombKeyMultiplier;
                 // This is the remainder of the combined key. For 3012 it gives 3012 - 3 * 1000 =
                 // 12.
-                int shapeIntId = combinedIntegerKey - ( (int)materialId * MaterialShapeCombKeyMultiplier );
+                int shapeIntId = combinedIntegerKey - ( materialId * MaterialShapeCombKeyMultiplier );
                 ReadCatalogPipesForOneMaterialAndShape(pipesForDesign, materialId, shapeIntId, classSize);                
             }            
             // The single entry is the whole two-dimensional array, not one list per id.

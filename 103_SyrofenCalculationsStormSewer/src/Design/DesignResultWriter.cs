@@ -85,8 +85,8 @@ namespace Syrofen.Calculations.StormSewer.Design
 
 			IEditField catalogPipeTypeCatalogPipeIDField = (IEditField)conduitElementMngr.DomainElementField("CatalogPipeType_CatalogPipeID", "Physical");
 			IEditField catalogPipeTypeCatalogPipeSizeField = (IEditField)conduitElementMngr.DomainElementField("CatalogPipeType_CatalogPipeSize", "Physical");
-            IEditField catalogPipeTypeClassSizeField = (IEditField)((Domain.IModelingElementManager)conduitElementMngr).DomainDataSet.FieldManager.SupportElementField("ClassSizeCollection", "CatalogConduit");
-			IField catalogConduitShapeField = (IEditField)((Domain.IModelingElementManager)conduitElementMngr).DomainDataSet.FieldManager.SupportElementField("CatalogConduitShape", CatalogConduitClassType);
+            IEditField catalogPipeTypeClassSizeField = (IEditField)conduitElementMngr.DomainDataSet.FieldManager.SupportElementField("ClassSizeCollection", "CatalogConduit");
+			IField catalogConduitShapeField = (IEditField)conduitElementMngr.DomainDataSet.FieldManager.SupportElementField("CatalogConduitShape", CatalogConduitClassType);
 
             foreach (GVFSolver.GVFConduit conduit in m_network.PipeList)
             {

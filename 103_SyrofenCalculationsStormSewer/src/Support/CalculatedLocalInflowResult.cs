@@ -267,9 +267,9 @@ namespace Syrofen.Calculations.StormSewer.Support
 		/// </summary>
 		private void InitializeCollectionFields()
 		{
-			m_inflowList = ((IField)this.FieldCache[INFLOW_COLLECTION_FLD]).GetValue(m_intElementID) as ICollectionFieldListManager;
+			m_inflowList = this.FieldCache[INFLOW_COLLECTION_FLD].GetValue(m_intElementID) as ICollectionFieldListManager;
 
-			m_intCount   = ((IListManager)m_inflowList).Count;
+			m_intCount   = m_inflowList.Count;
 
 			m_inflowFixedFlowField  = m_inflowList.Field("FixedLoadType_FixedLoad");
 			m_inflowTypeField        = m_inflowList.Field("InflowType");
@@ -547,7 +547,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 
 			for (int i = 0; i < lineCount; i ++)
 			{
-				times[i] = (double)((IField)hydrographTimes).GetValue(i);
+				times[i] = (double)hydrographTimes.GetValue(i);
 				flows[i] = (double)hydrographFlows.GetValue(i);
 			}
 		}

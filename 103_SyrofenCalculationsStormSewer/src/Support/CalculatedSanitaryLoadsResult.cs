@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.StormSewer.Support
                 scenarioId = DomainDataSet.ScenarioManager.ActiveScenarioID;
             }
 
-            IScenario scenario = ((IModelingElementManager)DomainDataSet.ScenarioManager).Element(scenarioId) as IScenario;
+            IScenario scenario = DomainDataSet.ScenarioManager.Element(scenarioId) as IScenario;
             // Pattern setup is read from the "IxsalioProductEngine" calculation options of that
             // scenario.
             int scenarioCalcOptionsId = scenario.CalculationOptionsID("IxsalioProductEngine");
@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.StormSewer.Support
             else
             {
                 ISupportElementManager sewerUnitLoadElementManager = DomainDataSet.SupportElementManager(13);
-                HmIDCollection unitLoadIDs = ((IModelingElementManager)sewerUnitLoadElementManager).ElementIDs();
+                HmIDCollection unitLoadIDs = sewerUnitLoadElementManager.ElementIDs();
                 for (int i = 0; i < unitLoadIDs.Count; i++)
                 {
                     unitLoadMap.Add(unitLoadIDs[i], 0);

@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.StormSewer.Validation
 
             for (int i = 0; i < columnCount; i++)
             {
-                currentValue = (double)valuesArray[i];
+                currentValue = valuesArray[i];
                 if (i != 0)
                 {
                     // A skipped duplicate leaves previousValue unchanged, which still holds the

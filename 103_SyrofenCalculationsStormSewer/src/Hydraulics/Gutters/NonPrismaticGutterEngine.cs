@@ -190,7 +190,7 @@ namespace Syrofen.Calculations.StormSewer.Hydraulics.Gutters
                     .ToArray();
             }
 
-            return (IGutterLinkStatsResultRecord[])gutterLinkStats;
+            return gutterLinkStats;
         }
 
         private void UpdateGutterStatsAtTime(IGutterLinkDynamicResultRecord[] computedGutterLinks,
