@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
         private bool IsLink(int elementID)
         {
             // Anything that is not a Link is treated as a node.
-            var elementType = (DomainElementType)CurrentDataSet.DomainElementTypeID((int)elementID);
+            var elementType = (DomainElementType)CurrentDataSet.DomainElementTypeID(elementID);
             return (elementType == DomainElementType.BaseLinkElementManager);
         }
 

@@ -50,20 +50,20 @@ namespace Syrofen.Calculations.StormSewer.Domain
             m_storageManager = new StorageManagerBase(StorageFile, 1);
 
             // A file missing the results element is reported as IndexOutOfRangeException.
-            if ((StorageFile.IsOpen) && !(StorageFile.Contains((IStorageElement)Results)))
+            if ((StorageFile.IsOpen) && !(StorageFile.Contains(Results)))
                throw new IndexOutOfRangeException();
 
-            StorageManager.Register((IStorageElement)Results);
-            StorageManager.Read((IStorageElement)Results);
+            StorageManager.Register(Results);
+            StorageManager.Read(Results);
          }
          else if (File.Exists(Filename) && !StorageFile.IsOpen)
          {
             StorageFile.OpenRead();
 
-            if (!StorageFile.Contains((IStorageElement)Results))
+            if (!StorageFile.Contains(Results))
                throw new IndexOutOfRangeException();
 
-            StorageManager.Read((IStorageElement)Results);
+            StorageManager.Read(Results);
          }
       }
       public void Close()

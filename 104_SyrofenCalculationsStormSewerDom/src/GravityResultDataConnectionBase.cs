@@ -414,9 +414,9 @@ namespace Syrofen.Calculations.StormSewer.Domain
 			// the three engines.
 			string numericalEngineName = StandardCalculationOptionFieldName.CivilStormDynamicEngine;
 
-			int civilStormDynamicEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.CivilStormDynamicEngine).Id;
-			int dlwhecEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFPressureEngine).Id;
-			int nlwhecEngineID = (int)DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFEngine).Id;
+			int civilStormDynamicEngineID = DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.CivilStormDynamicEngine).Id;
+			int dlwhecEngineID = DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFPressureEngine).Id;
+			int nlwhecEngineID = DomainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFEngine).Id;
 
 			if (hmiActiveSubNumericalEngineID == civilStormDynamicEngineID)
 			{
@@ -537,11 +537,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
 				IField activeSubNumericalEngine = calcOptionsManager.CalculationOptionsField("HmiActiveSubNumericalEngine");
 				int hmiActiveSubNumericalEngineID = (int)activeSubNumericalEngine.GetValue(engineTypeID);
 
-				int civilStormDynamicEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.CivilStormDynamicEngine).Id;
-				int dlwhecEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFPressureEngine).Id;
-				int nlwhecEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFEngine).Id;
+				int civilStormDynamicEngineID = domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.CivilStormDynamicEngine).Id;
+				int dlwhecEngineID = domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFPressureEngine).Id;
+				int nlwhecEngineID = domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.GVFEngine).Id;
 
-				int sewerGEMSEngineID = (int)domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.SwmmEngine).Id;
+				int sewerGEMSEngineID = domainDataSet.DomainDataSetType().NumericalEngineType(StandardCalculationOptionFieldName.SwmmEngine).Id;
 
 				
 				// Only the main result file gets an engine substring; "gutter" is passed through

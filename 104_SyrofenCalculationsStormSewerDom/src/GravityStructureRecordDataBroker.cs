@@ -110,7 +110,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
             }
 
             IDomainDataSet dataSet = ResultDataConnection.DomainDataSet;
-            IScenario scenario = (IScenario)((IModelingElementManager)ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 
             Pair connectivity = (Pair)(m_connectivityCache[scenarioID]);

@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 
                 try
                 {
-                    elementIDs = (HmIDCollection)((manager as ISelectableManager).SelectElementIDs(new SortContextCollection(), filter));
+                    elementIDs = (HmIDCollection)(manager.SelectElementIDs(new SortContextCollection(), filter));
                     return elementIDs.Count;
                 }
                 finally

@@ -100,7 +100,7 @@ namespace Syrofen.CivilStorm.Calculations
                 return;
             }
 
-            ( ( IDisposable )m_scadaDataReader ).Dispose(); 
+            m_scadaDataReader.Dispose(); 
             // Clearing the field makes repeated close calls do nothing and lets GetScadaDataReader
             // create a fresh reader.
             m_scadaDataReader = null;
@@ -129,7 +129,7 @@ namespace Syrofen.CivilStorm.Calculations
             if( DMWEQTOutputReaders.ContainsKey( scenarioID ) )
             {
                 DMWEQTOutputReader( scenarioID ).Close( scenarioID );
-                ( ( IDisposable )DMWEQTOutputReader( scenarioID ) ).Dispose();
+                DMWEQTOutputReader( scenarioID ).Dispose();
                 // The entry is removed only after the reader is closed and disposed, so the cache
                 // never keeps a disposed reader for this scenario.
                 DMWEQTOutputReaders.Remove( scenarioID );
@@ -139,7 +139,7 @@ namespace Syrofen.CivilStorm.Calculations
             if( DMWHydrographOutputReaders.ContainsKey( scenarioID ) )
             {
                 DMWHydrographOutputReader( scenarioID ).Close( scenarioID );
-                ( ( IDisposable )DMWHydrographOutputReader( scenarioID ) ).Dispose();
+                DMWHydrographOutputReader( scenarioID ).Dispose();
                 DMWHydrographOutputReaders.Remove( scenarioID );
             }
 
@@ -147,7 +147,7 @@ namespace Syrofen.CivilStorm.Calculations
             if( CulvertEQTOutputReaders.ContainsKey( scenarioID ) )
             {
                 CulvertEQTOutputReader( scenarioID ).Close( scenarioID );
-                ( ( IDisposable )CulvertEQTOutputReader( scenarioID ) ).Dispose();
+                CulvertEQTOutputReader( scenarioID ).Dispose();
                 CulvertEQTOutputReaders.Remove( scenarioID );
             }
 
