@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
         protected int ReadInt(long offset)
         {
             FileStream.Seek(offset, SeekOrigin.Begin);
-            return (int)BinaryReader.ReadInt32();
+            return BinaryReader.ReadInt32();
         }
 
         /// <summary>
