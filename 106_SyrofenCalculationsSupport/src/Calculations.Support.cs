@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.Support
               filterContext[filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true )].AlternativeID   = activeTopologyID;
             }
 
-            result = (HmIDCollection)((ISelectableManager) domainElementManager).SelectElementIDs(new SortContextCollection(), filterContext);
+            result = (HmIDCollection)domainElementManager.SelectElementIDs(new SortContextCollection(), filterContext);
 
             // The cache is keyed by element type ID only. It stays valid until the topology
             // changes or the caches are disposed.
@@ -249,7 +249,7 @@ namespace Syrofen.Calculations.Support
       IAlternative alternative = (IAlternative)alternativeManager.Element(alternativeID);
 
       int domainElementTypeId = m_dataSet.DomainDataSetType().DomainElementType(domainElementTypeName).Id;
-      return ((IAlternativeRecord)alternative.AlternativeRecord(domainElementTypeId)).GetDataReader(fieldNames);
+      return alternative.AlternativeRecord(domainElementTypeId).GetDataReader(fieldNames);
     }
     
     public virtual IFieldCollectionDataReader GetDomainElementDataReader(string queryName, string domainElementTypeName, string[] alternativeTypeNames, string[] fieldNames)
@@ -980,7 +980,7 @@ namespace Syrofen.Calculations.Support
 
         for (int j = 0; j < holdsSSIDs.Count; j++)
         {
-          int eleID = (int)holdsSSIDs[j];
+          int eleID = holdsSSIDs[j];
 
           if (GetDomainElementTypeID(eleID) == domainElementTypeID)
           {
@@ -1282,7 +1282,7 @@ namespace Syrofen.Calculations.Support
     {
       // The enum member name becomes the message key text, and the map ID becomes the resource ID
       // string.
-      string sMessageKey      = ((Enum)messageKey).ToString();
+      string sMessageKey      = messageKey.ToString();
       string sKnownMessageStringResourceID = messageKeyMapId.ToString();
 
       IUserNotification userNotification;
