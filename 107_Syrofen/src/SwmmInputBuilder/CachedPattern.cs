@@ -221,7 +221,7 @@ namespace Syrofen.SwmmInputBuilder
 
             // Points were gathered in descending time and must be reversed before being appended
             // in ascending order.
-            var flippedCurve = ((IEnumerable<ICurvePoint>)reversedCurve).Reverse();
+            var flippedCurve = reversedCurve.Reverse();
             updatedCurve.AddRange(flippedCurve);
         }
 

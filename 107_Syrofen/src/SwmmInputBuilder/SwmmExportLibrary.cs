@@ -97,11 +97,11 @@ namespace Syrofen.SwmmInputBuilder
                 // curve leave it blank.
                 if (i == 0) { row.SetValue("Type", curveType); }
 
-                double xVal = (double)((IField)xField).GetValue(i);
+                double xVal = (double)xField.GetValue(i);
                 // Every point feeds the statistics, so the caller gets the extremes in the chosen
                 // units.
                 stats.TestX(xVal);
-                double yVal = (double)((IField)yField).GetValue(i);
+                double yVal = (double)yField.GetValue(i);
                 stats.TestY(yVal);
 
                 row.SetValue("X-Value", xVal.ToString(System.Globalization.CultureInfo.InvariantCulture));

@@ -559,7 +559,7 @@ namespace Syrofen.SwmmInputBuilder
                             ICollectionFieldListManager stormIntensities = (ICollectionFieldListManager)field.GetValue(j);
                             IField fieldStormIntensity = stormIntensities.Field("StormEventIntensities_StormEventIntensity");
                             ((IUnitizedField)fieldStormIntensity).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
-                            IDictionary valuesIntensity = (IDictionary)fieldStormIntensity.GetValues();
+                            IDictionary valuesIntensity = fieldStormIntensity.GetValues();
                             int cnt = stormIntensities.Count;
 
                             times = new double[cnt];

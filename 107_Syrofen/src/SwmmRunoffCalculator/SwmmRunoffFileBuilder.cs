@@ -75,11 +75,11 @@ namespace Syrofen.SwmmRunoffCalculator
         int actualAlternativeID = Scenario.AlternativeID(RunoffAlternativeTypeID);
 
         EvaporationSwmmInputAdapter evapAdapter = new EvaporationSwmmInputAdapter(DynamicDomainDataSet, InputFile);
-        evapAdapter.Alternative = (IAlternative)((IModelingElementManager)(DynamicDomainDataSet.AlternativeManager(RunoffAlternativeTypeID))).Element(actualAlternativeID);
+        evapAdapter.Alternative = (IAlternative)DynamicDomainDataSet.AlternativeManager(RunoffAlternativeTypeID).Element(actualAlternativeID);
         evapAdapter.BuildSwmmInputSections();
 
         TemperatureSwmmInputAdapter tempAdapter = new TemperatureSwmmInputAdapter(DynamicDomainDataSet, InputFile);
-        tempAdapter.Alternative = (IAlternative)((IModelingElementManager)m_dataSet.AlternativeManager(RunoffAlternativeTypeID)).Element(actualAlternativeID);
+        tempAdapter.Alternative = (IAlternative)m_dataSet.AlternativeManager(RunoffAlternativeTypeID).Element(actualAlternativeID);
         tempAdapter.BuildSwmmInputSections();
         ((ArrayList)Notifications).AddRange(tempAdapter.Notifications);
 
@@ -487,7 +487,7 @@ namespace Syrofen.SwmmRunoffCalculator
               // second one.
               if (!m_stormEventUsedMap.Contains(text))
               {
-                m_stormEventUsedMap.Add((string)text,0);
+                m_stormEventUsedMap.Add(text,0);
               }
             }
           }
@@ -653,7 +653,7 @@ namespace Syrofen.SwmmRunoffCalculator
     /// </summary>
     private int ComputePercentage(int aintProgressValue, int aintTotal)
     {
-      double percentage = ((double)aintProgressValue / (double)aintTotal) * 100;
+      double percentage = (aintProgressValue / (double)aintTotal) * 100;
       int value = Convert.ToInt32(Math.Floor(percentage), System.Globalization.CultureInfo.InvariantCulture);
       if (value > 100)
       {

@@ -178,7 +178,7 @@ namespace Syrofen.SwmmRunoffCalculator
                     DynamicDomainDataSet.FieldManager.ResultField("HeadwallBoundaryType", "GravityDerivedEngine", "HeadwallNodeDerivedResults") as Syrofen.Domain.IResultNonTimeVariantField;
                 // For a headwall whose derived boundary type is 2, the upstream pond is returned,
                 // and the headwall's own boundary condition is never read.
-                if ((int)((Syrofen.Support.Support.IField)outletType).GetValue(outflowNodeID) == 2)
+                if ((int)outletType.GetValue(outflowNodeID) == 2)
                 {
                     DomainReferenceField upstreamPondIdField = new DomainReferenceField(DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", "Physical", "Headwall") as Syrofen.Support.Support.IEditField);
                     int? pondID = (int?)upstreamPondIdField.GetValue(outflowNodeID);

@@ -27,7 +27,7 @@ namespace Syrofen.Calculations.SWMM5.Output
         public void Close(int scenarioID)
         {
             ( ( ILIDOutputReaderIO )LIDOutputReader ).Close( scenarioID );
-            ( ( IPpkStormSewerOutputReader )CatchmentOutputReader ).Close( scenarioID );
+            CatchmentOutputReader.Close( scenarioID );
         }
 
         /// <summary>

@@ -50,12 +50,12 @@ namespace Syrofen.Calculations.SWMM5.Output
             if (LIDResults != null && LIDResults.Tables[0].Rows.Count > 0)
             {
                 int scenarioID = DomainDataSet.ScenarioManager.ActiveScenarioID;
-                Syrofen.Domain.IModelingElementManager scenarioManager = (Syrofen.Domain.IModelingElementManager)DomainDataSet.ScenarioManager;
+                Syrofen.Domain.IModelingElementManager scenarioManager = DomainDataSet.ScenarioManager;
 
                 // The header is keyed on the active scenario, so each scenario gets one header
                 // output and one graph output.
                 IDataHeader header = new DataHeader(DataType.FRMNONE, 2, 2, scenarioID, scenarioID);
-                ((IEditLabeled)header).Label = ((IEditLabeled)scenarioManager.Element(scenarioID)).Label;
+                header.Label = scenarioManager.Element(scenarioID).Label;
 
                 // The header must be fetched before the graph output, because the graph output is
                 // built around this header's time header.
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.SWMM5.Output
                     timeVariantHeader.EndTime = Convert.ToInt64(duration);
                     // The step count is derived from the same start, increment and end stored
                     // above, so the header stays consistent with itself.
-                    timeVariantHeader.NumberOfTimeSteps = (long)MathLibrary.GetRowCount(timeSteps[0], increment, duration, 0);
+                    timeVariantHeader.NumberOfTimeSteps = MathLibrary.GetRowCount(timeSteps[0], increment, duration, 0);
 
                     for (int tableIndex = 0; tableIndex < LIDResults.Tables.Count; tableIndex++)
                     {
@@ -337,17 +337,17 @@ namespace Syrofen.Calculations.SWMM5.Output
                 if (section == OutputSectionType.TimeVariantHeader)
                 {
                     output = new LIDTimeVariantHeaderOutput(header.GetKey(new object[0]), header.ModelingElementType,
-                        header.ElementTypeID, ((IHHElement)header).ID);
+                        header.ElementTypeID, header.ID);
                 }
                 else if (section == OutputSectionType.TimeVariantResults)
                 {
                     // Getting the graph output also creates the header output if needed, so the
                     // graph always shares its header's time header.
                     LIDTimeVariantHeaderOutput headerOutput = (LIDTimeVariantHeaderOutput)GetOutputElement(OutputSectionType.TimeVariantHeader, header);
-                    output = new LIDTimeVariantOutput(header.GetKey(new object[0]), ((IHHElement)header).ID,
+                    output = new LIDTimeVariantOutput(header.GetKey(new object[0]), header.ID,
                         headerOutput.TimeVariantHeader, DomainDataSet);
                 }
-                ((IEditLabeled)output).Label = ((IEditLabeled)header).Label;
+                output.Label = header.Label;
                 AddResults(output);
             }
             return output;

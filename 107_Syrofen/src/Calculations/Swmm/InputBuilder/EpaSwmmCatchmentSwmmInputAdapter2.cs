@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         public EpaSwmmCatchmentSwmmInputAdapter2(DynamicDomainDataSet proj, SwmmInputFile file,
             IHydrologyHydraulicsRunner hhRunner, GarvivikSwmmInputBuilder builder,
             SWMMRainfallDataMap rainfallMap, LossMethodTypeEnum globalLossMethod, ISwmmRunoffFileBuilder runoffFileBuilder)
-            : this(proj, file, hhRunner, builder, rainfallMap,globalLossMethod, (ILIDOutputManager)builder, runoffFileBuilder) {
+            : this(proj, file, hhRunner, builder, rainfallMap,globalLossMethod, builder, runoffFileBuilder) {
         }
 
         #endregion Constructors
@@ -570,12 +570,12 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                     double totalCatchmentLIDArea = 0;
                     double totalLIDPercentImers = 0;
 
-                    var lidElementManager = (IDomainElementManager)DynamicDomainDataSet.DomainElementManager((int)DomainElementTypeEnum.LIDElementManager);
+                    var lidElementManager = DynamicDomainDataSet.DomainElementManager((int)DomainElementTypeEnum.LIDElementManager);
 
                     string catchmentLabel = GetSwmmElementLabel();
 
                     for (int i = 0; i < lidElementIds.Count; i++) {
-                        int lidElementID = (int)lidElementIds[i];
+                        int lidElementID = lidElementIds[i];
                         // One LID adapter is reused for every unit: its element is swapped in
                         // first, and its notifications are copied out right after it is built and
                         // validated.

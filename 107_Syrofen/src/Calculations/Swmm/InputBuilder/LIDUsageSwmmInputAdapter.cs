@@ -84,17 +84,17 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         private void InitializeFields()
         {
             var dataManager = new SwmmDataHelper.DataManager();
-            dataManager.AddEntry("RunoffMethodType", (DomainElementType)DomainElementType.CatchmentElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Individual);
-            dataManager.AddEntry("Hydrologic_LIDControlID", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.LIDControlID);
-            dataManager.AddEntry("Hydrologic_LIDControlArea", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.LIDControlArea);
-            dataManager.AddEntry("Hydrologic_TopWidthOverlandFlow", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
-            dataManager.AddEntry("Hydrologic_PercentInitiallySaturated", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
-            dataManager.AddEntry("Hydrologic_PercentImpArea", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
-            dataManager.AddEntry("Hydrologic_SendOutflowToPervious", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("Hydrologic_LIDControlNumber", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
-            dataManager.AddEntry("Hydrologic_OccupiesFullSubcatchment", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("OutputOptionsType", (DomainElementType)DomainElementType.LIDElementManager, AlternativeType.OutputAlternative, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("Hydrologic_LIDUnderdrainOutflowElementID", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.UnderdrainInvalidObjectType);
+            dataManager.AddEntry("RunoffMethodType", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("Hydrologic_LIDControlID", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.LIDControlID);
+            dataManager.AddEntry("Hydrologic_LIDControlArea", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.LIDControlArea);
+            dataManager.AddEntry("Hydrologic_TopWidthOverlandFlow", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
+            dataManager.AddEntry("Hydrologic_PercentInitiallySaturated", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
+            dataManager.AddEntry("Hydrologic_PercentImpArea", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
+            dataManager.AddEntry("Hydrologic_SendOutflowToPervious", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Hydrologic_LIDControlNumber", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
+            dataManager.AddEntry("Hydrologic_OccupiesFullSubcatchment", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("OutputOptionsType", DomainElementType.LIDElementManager, AlternativeType.OutputAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Hydrologic_LIDUnderdrainOutflowElementID", DomainElementType.LIDElementManager, AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.UnderdrainInvalidObjectType);
 
             // The chunk is loaded in bulk for all LID objects, so each GetValue call later is a
             // lookup by element ID.

@@ -136,7 +136,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       if (pumpID != null)
       {
         UsedSupportElementManager.Instance.AddSupportElementID((int)pumpID);
-        string curveLabel = ((IEditLabeled)this.DynamicDomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager).Element((int)pumpID)).Label;
+        string curveLabel = this.DynamicDomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager).Element((int)pumpID).Label;
         // Spaces become underscores because SWMM input fields are separated by whitespace, so a
         // label like "Pump A" is written as "Pump_A".
         row.SetValue("PumpCurve", curveLabel.Replace(" ", "_"));       
@@ -197,7 +197,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       // empty.
       // A storm pump is a point node (137, 139) without HMITopologyDownstreamLinkID: its downstream link is the link it starts.
       HmIDCollection startedLinks = ((IDomainDataSetSearch)DynamicDomainDataSet).GetOutcomingLinkIDsFromNode(this.IDomainElement.Id);
-      int? downstreamLinkID = startedLinks.Count > 0 ? (int?)startedLinks[0] : null;
+      int? downstreamLinkID = startedLinks.Count > 0 ? startedLinks[0] : null;
       bool isValid = Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[
                       MessageKeys.SwmmPumpDownstreamLinkIDInvalid].Validate(this.IDomainElement.Id, this.IDomainElement.DomainElementTypeID, 
                                                                             downstreamLinkID, "domainTopologyDownstreamLinkIDLabel");
@@ -337,7 +337,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
       if (elementType == (int)DomainElementType.BaseNodeElementManager || elementType == (int)DomainElementType.ManholeElementManager)
       {
-        IField upstreamPondIDField = this.DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, (int)elementType);
+        IField upstreamPondIDField = this.DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, elementType);
         object o = upstreamPondIDField.GetValue(this.m_intStartID);
         if (o != null)
         {

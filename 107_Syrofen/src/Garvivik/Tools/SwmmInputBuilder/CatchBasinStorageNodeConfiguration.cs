@@ -155,13 +155,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			var constStorage = (Double)_StorageDataChunk.GetValueAndValidate("SurfaceConstantAreaType_SurfaceConstantArea", CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 
-			((IListManager)depthAreaCollection).Add();
+			depthAreaCollection.Add();
 			// The same area at depth 0 and at the max gutter depth gives a flat curve, a
 			// prism-shaped storage.
 			depthField.SetValue(0, 0.0);
 			areaField.SetValue(0, constStorage);
 
-			((IListManager)depthAreaCollection).Add();
+			depthAreaCollection.Add();
 			depthField.SetValue(1, CurrentInlet.InterceptGutter.MaxConstructedGutterDepth);
 			areaField.SetValue(1, constStorage);
 

@@ -748,7 +748,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // the caller passes an empty string here.
                 filters.Add(s, ComparisonOperator.EqualTo, classSize);
 
-                HmIDCollection Ids                = (HmIDCollection) temp.SelectElementIDs(new SortContextCollection(), filters);
+                HmIDCollection Ids                = temp.SelectElementIDs(new SortContextCollection(), filters);
                 IField          syrofenAreaCurve    = temp.Field("IrregClosedDepthWidthCurve");
 
                 // Only the first matching size row is used; if the filter finds no row, Ids[0] is

@@ -155,7 +155,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			if(curveData.Count > 0)
 			{
 				SwmmValidatorLibrary.Instance[MessageKeys.DividerRatingCurveIsInvalid].Validate(
-					new CurveValidatorArgs("DiversionRatingCurve", cID, 3, (ICollectionFieldListManager)curveData,
+					new CurveValidatorArgs("DiversionRatingCurve", cID, 3, curveData,
 										   "DiversionRatingCurve_SystemFlow", 
 										   new MessageKeys[] { MessageKeys.DividerCannotContainNegativeAndZeroValues, MessageKeys.FieldDescription_Flow }, 
 										   "DiversionRatingCurve_DivertedFlow", 

@@ -316,8 +316,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     SwmmInputRow row = timeSeriesSection.NewInputRow();
 
                     row.SetValue("Name", TimeSeriesLabel);
-                    row.SetValue("Time", Convert.ToString(((IField)timeField).GetValue(i), CultureInfo.InvariantCulture));
-                    row.SetValue("Value", (Convert.ToDouble(((IField)rateField).GetValue(i)) * 24.0).ToString(CultureInfo.InvariantCulture));                    
+                    row.SetValue("Time", Convert.ToString(timeField.GetValue(i), CultureInfo.InvariantCulture));
+                    row.SetValue("Value", (Convert.ToDouble(rateField.GetValue(i)) * 24.0).ToString(CultureInfo.InvariantCulture));                    
                 }
             }
             else

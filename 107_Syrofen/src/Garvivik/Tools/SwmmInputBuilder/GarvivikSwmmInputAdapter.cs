@@ -229,7 +229,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 if (m_NoUnit == null)
                 {
-                    m_NoUnit = new Syrofen.Support.Units.Unit("None", new Syrofen.Support.Units.Dimension("None", 0), new UnitSystem("None"), (IUnitConverter)null, 0);
+                    m_NoUnit = new Syrofen.Support.Units.Unit("None", new Syrofen.Support.Units.Dimension("None", 0), new UnitSystem("None"), null, 0);
                 }
 
                 return m_NoUnit;

@@ -500,7 +500,7 @@ using Syrofen.SwmmInputBuilder;
                                     // topology data, so only the label is tested.
                                     if (UpstreamDownstreamMap[jmID] == null)
                                     {
-                                        TestLabel((IDomainElement)conduit);
+                                        TestLabel(conduit);
                                     }
                                     else
                                     {
@@ -516,7 +516,7 @@ using Syrofen.SwmmInputBuilder;
                             }
                             else
                             {
-                                TestLabel((IDomainElement)conduit);
+                                TestLabel(conduit);
                             }
                         }
 
@@ -849,7 +849,7 @@ using Syrofen.SwmmInputBuilder;
 
                         _EpaCatchmentInputAdapter.BuildSwmmInputSection(el);
 
-                        this.TestLabel((IDomainElement)el);
+                        this.TestLabel(el);
                         CheckCancelled();
                         IncrementTask();
                     }

@@ -326,14 +326,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         public int GetPondOutletID()
         {
-            int startNodeID = (int)(object)this.IDomainElement.DomainElementField("HMITopologyStartNodeID",
+            int startNodeID = (int)this.IDomainElement.DomainElementField("HMITopologyStartNodeID",
                 "HMIDataSetTopology").GetValue(this.IDomainElement.Id);
             if (this.DynamicDomainDataSet.DomainElementTypeID(startNodeID) == (int)DomainElementType.PondElementManager)
             {
                 return startNodeID;
             }
 
-            int stopNodeID = (int)(object)this.IDomainElement.DomainElementField("HMITopologyStopNodeID",
+            int stopNodeID = (int)this.IDomainElement.DomainElementField("HMITopologyStopNodeID",
                 "HMIDataSetTopology").GetValue(this.IDomainElement.Id);
             if (this.DynamicDomainDataSet.DomainElementTypeID(stopNodeID) == (int)DomainElementType.PondElementManager)
             {

@@ -124,7 +124,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // Validation files get no runoff load builder.
                     RunoffLoadBuilder2 loadBuilder = (InputFile.IsValidateFile ? null :
                         new RunoffLoadBuilder2(CatchmentCalculator, Builder.NodeIDCatchmentMap,
-                                ((DomainDataSetBase) DynamicDomainDataSet).ScenarioManager.ActiveScenarioID));
+                                DynamicDomainDataSet.ScenarioManager.ActiveScenarioID));
                     _LoadAdapter = new LoadsNodeSwmmInputAdapter(InputFile,loadBuilder);
                 }
                 return _LoadAdapter;

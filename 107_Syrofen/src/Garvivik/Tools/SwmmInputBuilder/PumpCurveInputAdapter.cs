@@ -211,7 +211,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private void MapPump3CurveFieldManagerToCurve(ICollectionFieldListManager manager, string xFieldName, UnitConversionManager.UnitIndex xUnit, string yFieldName, UnitConversionManager.UnitIndex yUnit, SwmmInputFile file, string curveType, string curveName)
         {
-            int rowCount = ((IListManager)manager).Count;
+            int rowCount = manager.Count;
 
             var x = (IUnitizedField)manager.Field(xFieldName);
             // The working units must be set before GetDoubleValue, so that values are read in the

@@ -100,34 +100,34 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			#region Fields
 
 			SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
-			dataManager.AddEntry(@"HMIGeometry", (DomainElementType)ElementType, (AlternativeType)AlternativeType.Analysis, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("ElevationVolumeListItem", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("ElevationVolumeListItemCount", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE);
-			dataManager.AddEntry("ElevationAreaListItem", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("ElevationAreaListItemCount", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE);
-			dataManager.AddEntry("VolumeFunctionType_PondInvertElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeFunctionType_PondMaxDepth", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeFunctionType_PondCoeff", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeFunctionType_PondExponent", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeFunctionType_PondConstant", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("Physical_UseVoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("Physical_VoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("WaterQuality_H2SRrate", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("WaterQuality_H2SNodeTemperature", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("GreenAmptType_SuctionHead", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
-			dataManager.AddEntry("GreenAmptType_Conductivity", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
-			dataManager.AddEntry("GreenAmptType_InitialDeficit", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.CURVEINPUTSECTION_BLANKPONDINITIALDEFICIENT);
-			dataManager.AddEntry("RainfallRunoff_EvapFactor", (DomainElementType)ElementType, (AlternativeType)AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
-			dataManager.AddEntry("PondInfiltrationMethod", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("VolumeType_MaximumCurveDepth", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry(@"HMIGeometry", (DomainElementType)ElementType, AlternativeType.Analysis, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeType", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("ElevationVolumeListItem", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("ElevationVolumeListItemCount", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE);
+			dataManager.AddEntry("ElevationAreaListItem", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("ElevationAreaListItemCount", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE);
+			dataManager.AddEntry("VolumeFunctionType_PondInvertElevation", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeFunctionType_PondMaxDepth", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeFunctionType_PondCoeff", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeFunctionType_PondExponent", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeFunctionType_PondConstant", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("Physical_UseVoidSpace", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("Physical_VoidSpace", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("WaterQuality_H2SRrate", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("WaterQuality_H2SNodeTemperature", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("GreenAmptType_SuctionHead", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry("GreenAmptType_Conductivity", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry("GreenAmptType_InitialDeficit", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.CURVEINPUTSECTION_BLANKPONDINITIALDEFICIENT);
+			dataManager.AddEntry("RainfallRunoff_EvapFactor", (DomainElementType)ElementType, AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry("PondInfiltrationMethod", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("VolumeType_MaximumCurveDepth", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			// Starting water surface type is read as a bulk chunklet, while the other fields here
 			// are read individually.
-			dataManager.AddEntry("StartingWSType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.InitialSettingsAlternative, false, DataChunkletType.Bulk);
-			dataManager.AddEntry("UserDefinedWSElevationType_InitialElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.InitialSettingsAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("StartingWSType", (DomainElementType)ElementType, AlternativeType.InitialSettingsAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("UserDefinedWSElevationType_InitialElevation", (DomainElementType)ElementType, AlternativeType.InitialSettingsAlternative, false, DataChunkletType.Individual);
 
 			//Use the dataManager to hydrate the object with the necessary info
-			_PondPhysicalData = (SwmmDataHelper.DataChunk)SwmmDataHelper.Instance.GetDataChunk(dataManager);
+			_PondPhysicalData = SwmmDataHelper.Instance.GetDataChunk(dataManager);
 
 			// get water quality fields
 
@@ -221,7 +221,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 		private void MapPondInfiltration()
 		{
-			PondInfiltrationMethodEnum infilMethod = (PondInfiltrationMethodEnum)_PondPhysicalData.GetValue("PondInfiltrationMethod", ((IModelingElement)IDomainElement).Id);
+			PondInfiltrationMethodEnum infilMethod = (PondInfiltrationMethodEnum)_PondPhysicalData.GetValue("PondInfiltrationMethod", IDomainElement.Id);
 
 			switch(infilMethod)
 			{
@@ -307,7 +307,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					// reduction is not written to the curve.
 					if (!performanceAdjustmentWarning)
 					{
-						double localVoidSpaceCollection = (double)((IField)voidSpaceCollection).GetValue(i);
+						double localVoidSpaceCollection = (double)voidSpaceCollection.GetValue(i);
 						performanceAdjustmentWarning = localVoidSpaceCollection != 100d;
 					}
 				}
@@ -561,7 +561,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
 			// The pressure junction elevation is added to the node's shared data chunk so
 			// NodeDataChunk can supply it in BuildSwmmInputSections.
-			dataManager.AddEntry("Physical_PressureJunctionElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("Physical_PressureJunctionElevation", (DomainElementType)ElementType, AlternativeType.DesignAlternative, false, DataChunkletType.Bulk);
 
 			SwmmDataHelper.Instance.ApplyToDataChunk(dataManager, dataChunk);
 		}

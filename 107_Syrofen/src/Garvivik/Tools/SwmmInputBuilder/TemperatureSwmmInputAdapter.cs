@@ -213,7 +213,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // The start date for the climate file can be left blank.
             // Meaning all data should be used regardless of date.
-            if (SwmmValidatorLibrary.Instance[(MessageKeys)MessageKeys.CotsSwmmValidation_0000015]
+            if (SwmmValidatorLibrary.Instance[MessageKeys.CotsSwmmValidation_0000015]
                     .Validate(AltID, ElementType, climateFilePath, "RainfallRunoff_ClimateFile"))
             {
                 ClimateFileType fileType = (ClimateFileType)m_ClimateFileTypeField.GetValue(AltID);

@@ -318,15 +318,15 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          _InflowCaptureCurve = new Syrofen.Domain.StormSewer.Library.DataLoaders.Curve(default(UnitIndex), default(UnitIndex));
          for (int i = 0; i < _DepthHydrographCount; i++)
          {
-            double curFlow = (double)((Syrofen.Support.Support.IField)flowField).GetValue(i);
-            double curCapFlow = (double)((Syrofen.Support.Support.IField)capFlowField).GetValue(i);
+            double curFlow = (double)flowField.GetValue(i);
+            double curCapFlow = (double)capFlowField.GetValue(i);
             // When the first inflow is not zero, an origin point is put in front. Example: rows
             // (2,1),(5,3) become (0,0),(2,1),(5,3).
             if (i == 0 && curFlow != 0)
             {
                _InflowCaptureCurve.AddPoint(0.0, 0.0);
             }
-            _InflowCaptureCurve.AddPoint((double)((Syrofen.Support.Support.IField)flowField).GetValue(i), (double)((Syrofen.Support.Support.IField)capFlowField).GetValue(i));
+            _InflowCaptureCurve.AddPoint((double)flowField.GetValue(i), (double)capFlowField.GetValue(i));
          }
       }
       

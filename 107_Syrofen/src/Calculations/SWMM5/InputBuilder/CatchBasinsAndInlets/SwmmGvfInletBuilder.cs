@@ -133,15 +133,15 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			// in P, Q, R, S, T order. Any other count leaves them at their GVFCalOptions defaults.
 			if (gratingParamCount == 5)
 			{
-				double tempParamData = (double)gratingParamData[(object)0];
+				double tempParamData = (double)gratingParamData[0];
 				_CalcOptions.GratingTypePValue = tempParamData;
-				tempParamData = (double)gratingParamData[(object)1];
+				tempParamData = (double)gratingParamData[1];
 				_CalcOptions.GratingTypeQValue = tempParamData;
-				tempParamData = (double)gratingParamData[(object)2];
+				tempParamData = (double)gratingParamData[2];
 				_CalcOptions.GratingTypeRValue = tempParamData;
-				tempParamData = (double)gratingParamData[(object)3];
+				tempParamData = (double)gratingParamData[3];
 				_CalcOptions.GratingTypeSValue = tempParamData;
-				tempParamData = (double)gratingParamData[(object)4];
+				tempParamData = (double)gratingParamData[4];
 				_CalcOptions.GratingTypeTValue = tempParamData;
 			}
 
@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
 			if (catalogInletTypeID > 0)
 			{
-				_GutterBuilder._InletType = (InletType)((DomainDataSetBase)SwmmDataHelper.Instance.DataSet).SupportElementManager((int)SupportElementType.InletElementManager).SupportElementField("InletType").GetValue(catalogInletTypeID);
+				_GutterBuilder._InletType = (InletType)SwmmDataHelper.Instance.DataSet.SupportElementManager((int)SupportElementType.InletElementManager).SupportElementField("InletType").GetValue(catalogInletTypeID);
 			}
 			else //No Catalog Inlet ("Curb numeric")
 			{
