@@ -32,7 +32,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // The constructor prepares the shared SwmmDataHelper with this data set. Both data
             // chunks are later fetched from SwmmDataHelper.Instance, so that step has to come
             // before the first property read.
-            SwmmDataHelper.InitializeInstance(dataSet, (ISwmmNameManager)null);
+            SwmmDataHelper.InitializeInstance(dataSet, null);
         }
         #endregion
 

@@ -214,7 +214,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         protected virtual double[] LIDTimeStepsInSeconds( int scenarioID )
         {
-            return ( (IResultDataConnection)LIDResultDataConnection ).TimeStepsInSeconds( scenarioID );
+            return LIDResultDataConnection.TimeStepsInSeconds( scenarioID );
         }
        
         private double GetFuzzyTimeStepUnificationFactor( int elementID, int scenarioID, bool isRational )

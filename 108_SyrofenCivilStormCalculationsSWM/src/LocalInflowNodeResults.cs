@@ -129,7 +129,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     int nodeIndex = SWMMResultDataConnection.NodeIndex( elementID, scenarioID );
                     int linkIndex = SWMMResultDataConnection.LinkIndex( elementID, scenarioID );
 
-                    float[] lateralInflows = ( (ResultFacadeBase)reader.DynamicResults.NodeResult ).GetValueOverTime(
+                    float[] lateralInflows = reader.DynamicResults.NodeResult.GetValueOverTime(
                         nodeIndex, (int)NodeResultsType.LateralInflow );
 
                     float[] capturedInflows = reader.DynamicResults.LinkResult.GetFlowOverTime( linkIndex );

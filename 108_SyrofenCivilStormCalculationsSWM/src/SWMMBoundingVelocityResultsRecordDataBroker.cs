@@ -36,9 +36,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 int linkIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
                 if (fieldTypeName == "BoundingVelocityResults_VelocityIn")
-                    return (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, (int)linkIndex, SW2LinkResults.VelocityIn);
+                    return (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.VelocityIn);
                 if (fieldTypeName == "BoundingVelocityResults_VelocityOut")
-                    return (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, (int)linkIndex, SW2LinkResults.VelocityOut);                
+                    return (double)sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.VelocityOut);                
             }
             else if (SWMMResultDataConnection.IsMappedNode(elementID, scenarioID))
             {

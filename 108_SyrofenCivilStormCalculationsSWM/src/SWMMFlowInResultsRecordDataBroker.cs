@@ -23,7 +23,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
         {
-            SWMMResultReader reader = (SWMMResultReader)this.SWMMResultDataConnection.OutputReader(scenarioID);
+            SWMMResultReader reader = this.SWMMResultDataConnection.OutputReader(scenarioID);
             if (reader.IsOpen())
             {
                 // A catchment with no node mapping falls through to the calculated local inflow in
@@ -73,7 +73,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
-            SWMMResultReader reader = (SWMMResultReader)base.SWMMResultDataConnection.OutputReader(scenarioID);
+            SWMMResultReader reader = base.SWMMResultDataConnection.OutputReader(scenarioID);
             if (reader.IsOpen())
             {
                 if (SWMMResultDataConnection.IsMappedNode(elementID, scenarioID) ||

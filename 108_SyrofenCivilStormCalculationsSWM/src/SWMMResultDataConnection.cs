@@ -625,7 +625,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
          return new List<int>(0);
       }
       internal bool HasElementCode(int elementId, int scenarioID) {
-         return (GetElementCodeDictionary(scenarioID) as IDictionary).Contains(elementId);
+         return GetElementCodeDictionary(scenarioID).Contains(elementId);
       }
       internal int ElementCode(int elementId, int scenarioID) {
          // Throws when the element has no code; test HasElementCode first.
@@ -660,7 +660,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
             LIDOutputReaders.Add(scenarioID,  new CompositeLIDOutputReader(
                                                new LIDResultsFileReader(OutputFileLibrary.GetLIDFilename(DomainDataSet, scenarioID), 
                                                                         DomainDataSet), 
-                                                (Syrofen.Calculations.StormSewer.ILIDOutputReader)DMWHydrographOutputReader(scenarioID)));
+                                                DMWHydrographOutputReader(scenarioID)));
          }
          return LIDOutputReaders[scenarioID];
       }

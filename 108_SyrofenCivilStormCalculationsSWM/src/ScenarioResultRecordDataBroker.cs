@@ -465,13 +465,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         private string[] GetPollutantLabels()
         {
-            ModelingElementCollection pollutants = ((IModelingElementManager)ResultDataConnection.DomainDataSet
+            ModelingElementCollection pollutants = (ResultDataConnection.DomainDataSet
                 .SupportElementManager(4)).Elements();
             // Sized from the element count, so with no pollutants an empty array is returned.
             string[] labels = new string[pollutants.Count];
             for (int i = 0; i < labels.Length; i++)
             {
-                labels[i] = ((IEditLabeled)pollutants[i]).Label;
+                labels[i] = pollutants[i].Label;
             }
 
             return labels;

@@ -93,7 +93,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 		}
 
 		private double GetOutputIncrement(int scenarioID) {
-			IScenario scenario = ((IModelingElementManager) base.ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioID) as IScenario;
+			IScenario scenario = base.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
 			int simulationDurationOptionsID = scenario.CalculationOptionsID("IxsalioProductEngine");
 
 			ICalculationOptionsManager optionsMgr = base.ResultDataConnection.DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");

@@ -372,7 +372,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                                 return null;
                         }
                     case "PollutantsCollectionCount":
-                        return ((IListManager)ResultDataConnection.DomainDataSet.SupportElementManager(PollutantElementTypeID)).Count;
+                        return ResultDataConnection.DomainDataSet.SupportElementManager(PollutantElementTypeID).Count;
                     default:
                         return double.NaN;
                 }
@@ -496,7 +496,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private HmIDCollection GetPollutantIds()
         {
-            return ((IModelingElementManager)ResultDataConnection.DomainDataSet.SupportElementManager(PollutantElementTypeID)).ElementIDs();
+            return ResultDataConnection.DomainDataSet.SupportElementManager(PollutantElementTypeID).ElementIDs();
         }
 
         /// <summary>
