@@ -213,17 +213,17 @@ namespace Syrofen.Calculations.SWMMResultReader.SW2Results
         /// </summary>
         public double GetRoutingTimeStepSummaryResult(RoutingTimeStepSummaryResultsEnum result)
         {
-            return (double)_RoutingTimeStepSummary[(int)result];
+            return _RoutingTimeStepSummary[(int)result];
         }
 
         public double GetFlowContiuitySummaryResult(FlowRoutingContinuityResultsEnum result)
         {
-            return (double)_FlowRoutingContinuity[(int)result];
+            return _FlowRoutingContinuity[(int)result];
         }
 
         public double GetRunoffQuantitySummaryResult(RunoffQuanitiyContinuityResultsEnum result)
         {
-            return (double)_RunoffQuantityContinuity[(int)result];
+            return _RunoffQuantityContinuity[(int)result];
         }
 
         /// <summary>
