@@ -89,7 +89,7 @@ namespace Syrofen.CanvasLibrary.Drivers.GDI
 		public GeometryPoint TransformWindowToWorldDistance(Size windowDistance)
 		{
 			//Create a new windows point
-			PointF[] points = new PointF[] { new PointF(0f, 0f), new PointF((float)windowDistance.Width, (float)windowDistance.Height) };
+			PointF[] points = new PointF[] { new PointF(0f, 0f), new PointF(windowDistance.Width, windowDistance.Height) };
 
 			//Transform the points
 			GraphicsWrapper.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, points);
