@@ -52,7 +52,7 @@ namespace Syrofen.CanvasLibrary.Framework
 		/// </summary>
 		public CanvasAnnotationDefinition(FieldNameProperties[] freeFormFieldNameProperties, int elementTypeId,
 			string label, string freeFormText, double heightMultiplier, GeometryPoint initialOffset, bool isChecked)
-			: this((FieldNameProperties)null, elementTypeId, label, String.Empty, String.Empty, heightMultiplier, initialOffset, isChecked)
+			: this(null, elementTypeId, label, String.Empty, String.Empty, heightMultiplier, initialOffset, isChecked)
 		{
 			// Only the field's name, label and data type are kept, and they identify the
 			// annotation as free-form.

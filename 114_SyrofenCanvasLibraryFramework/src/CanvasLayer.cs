@@ -480,7 +480,7 @@ namespace Syrofen.CanvasLibrary.Framework
          for (int i = 0; i < m_canvasObjects.Count; i++)
          {
             storageBinaryWriteStream.Write((int) m_canvasObjects[i].Type);
-            ((IStorageAtom)m_canvasObjects[i]).Write(storageBinaryWriteStream);
+            m_canvasObjects[i].Write(storageBinaryWriteStream);
          }
 
          storageBinaryWriteStream.Write(m_label);
@@ -527,7 +527,7 @@ namespace Syrofen.CanvasLibrary.Framework
             // m_nextId is restored later from the stream rather than recomputed, so it is not
             // checked against the IDs just loaded.
             ICanvasObject canvasObject = CanvasObjectFactory.Current.CreateCanvasObject(canvasObjectType, 0, this);
-            ((IStorageAtom)canvasObject).Read(storageBinaryReadStream, version);
+            canvasObject.Read(storageBinaryReadStream, version);
             m_canvasObjects.Add(canvasObject);
          }
 
@@ -724,8 +724,8 @@ namespace Syrofen.CanvasLibrary.Framework
       private string m_label = string.Empty;
       private bool m_isVisible = true;
       private bool m_isAnnotationVisible = true;
-      private DrawingColor m_color = new DrawingColor((byte)0, (byte)0, (byte)0, (byte)255);
-      private DrawingColor m_selectionColor = new DrawingColor((byte)255, (byte)0, (byte)0, (byte)255);
+      private DrawingColor m_color = new DrawingColor(0, 0, 0, 255);
+      private DrawingColor m_selectionColor = new DrawingColor(255, 0, 0, 255);
       private double m_lineWidth;
       private bool m_antiAliasingEnabled;
       private Font m_font = new Font(FontFamily.GenericSansSerif, 12);

@@ -724,7 +724,7 @@ namespace Syrofen.CanvasLibrary.Framework
 		public override GeometryRectangle? GetVisibleBoundingBox(ICanvasDriver canvasDriver)
 		{
 			// A hidden layer contributes no visible bounds, so no text measurement happens for it.
-			return CanvasLayer.IsVisible ? CalculateBoundingBox(canvasDriver, IsTextVisible) : (GeometryRectangle?)null;
+			return CanvasLayer.IsVisible ? CalculateBoundingBox(canvasDriver, IsTextVisible) : null;
 		}
 
 		/// <summary> Gets the scale and offset data for fitting the grid to a box. </summary>
