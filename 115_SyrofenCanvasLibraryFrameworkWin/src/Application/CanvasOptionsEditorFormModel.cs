@@ -52,7 +52,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
 
             // The snapshot must be a clone. Holding the live object itself would make the later
             // CopyFrom calls copy an object onto itself, and Cancel would restore nothing.
-            CanvasOptionsMemento = (ICanvasOptions)((ICloneable)CanvasOptions).Clone();
+            CanvasOptionsMemento = (ICanvasOptions)CanvasOptions.Clone();
         }
 
         public override void Cancel()

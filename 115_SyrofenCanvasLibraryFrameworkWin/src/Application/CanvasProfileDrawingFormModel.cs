@@ -260,7 +260,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
         /// </summary>
         public bool HasSupportForExportToNative()
         {
-            return ((Syrofen.Framework.Support.IFeaturesSupportedByPlatform)this.FeatureManager).HasSupportForInsertingDXFInDrawing;
+            return this.FeatureManager.HasSupportForInsertingDXFInDrawing;
         }
 
         /// <summary>

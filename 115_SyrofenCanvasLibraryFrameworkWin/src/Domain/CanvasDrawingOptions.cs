@@ -172,7 +172,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
         /// <summary>
         /// Opaque white: all four channels 255.
         /// </summary>
-        private static readonly DrawingColor DEFAULT_BACKGROUND_COLOR = new DrawingColor((byte)255, (byte)255, (byte)255, (byte)255);
+        private static readonly DrawingColor DEFAULT_BACKGROUND_COLOR = new DrawingColor(255, 255, 255, 255);
 
         #endregion
     }

@@ -104,7 +104,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
         {
             if (CanvasOptionsMap.ContainsKey(id))
             {
-                ICanvasProfileSettings element = (ICanvasProfileSettings)CanvasOptionsMap[id];
+                ICanvasProfileSettings element = CanvasOptionsMap[id];
                 CanvasOptionsMap.Remove(id);
                 CanvasOptions.Remove(element);
             }

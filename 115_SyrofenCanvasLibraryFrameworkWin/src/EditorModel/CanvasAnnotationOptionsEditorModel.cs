@@ -67,14 +67,14 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
       //Retrieve the element
       ICanvasAnnotationTableFieldElementManager elementManager = (ICanvasAnnotationTableFieldElementManager)ElementManager;
       ICanvasAnnotationTableFieldElement element = (ICanvasAnnotationTableFieldElement)elementManager.Elements()[aindex];
-      return ((IEditLabeled)element).Label;
+      return element.Label;
     }
 
     public bool SetRowLabelAt( int aposition, string alabel ) {
       //Retrieve the element
       ICanvasAnnotationTableFieldElementManager elementManager = (ICanvasAnnotationTableFieldElementManager)ElementManager;
       ICanvasAnnotationTableFieldElement element = (ICanvasAnnotationTableFieldElement)elementManager.Elements()[aposition];
-      ((IEditLabeled)element).Label = alabel;
+      element.Label = alabel;
       return true;
     }
 
@@ -302,7 +302,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
       // TableFieldDescriptors is read as a single descriptor here, not a list; the choice value
       // stored by the field is the descriptor itself, per the "Value" member of the entries.
       element.FieldName = element.TableFieldDescriptors.FieldName;
-      ((IEditLabeled)element).Label = element.TableFieldDescriptors.Label;
+      element.Label = element.TableFieldDescriptors.Label;
     }
     #endregion
 

@@ -159,7 +159,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
         /// </summary>
         protected override void InitializeEvents()
         {
-            ((ElementEditorModelBase)CanvasOptionsEditorFormModel.AxisOptionsEditorModel).FormatChanged += AxisOptionsEditorModel_FormatChanged;
+            CanvasOptionsEditorFormModel.AxisOptionsEditorModel.FormatChanged += AxisOptionsEditorModel_FormatChanged;
             CanvasOptionsEditorFormModel.AxisOptionsEditorModel.DirtyChanged += Options_DirtyChanged;
             CanvasOptionsEditorFormModel.DrawingOptionsEditorModel.DirtyChanged += Options_DirtyChanged;
             CanvasOptionsEditorFormModel.LayersTableModel.DirtyChanged += Options_DirtyChanged;
@@ -170,7 +170,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
         /// </summary>
         protected override void DisposeEvents()
         {
-            ((ElementEditorModelBase)CanvasOptionsEditorFormModel.AxisOptionsEditorModel).FormatChanged -= AxisOptionsEditorModel_FormatChanged;
+            CanvasOptionsEditorFormModel.AxisOptionsEditorModel.FormatChanged -= AxisOptionsEditorModel_FormatChanged;
             CanvasOptionsEditorFormModel.AxisOptionsEditorModel.DirtyChanged -= Options_DirtyChanged;
             CanvasOptionsEditorFormModel.DrawingOptionsEditorModel.DirtyChanged -= Options_DirtyChanged;
             CanvasOptionsEditorFormModel.LayersTableModel.DirtyChanged -= Options_DirtyChanged;
