@@ -16,15 +16,15 @@ namespace Syrofen.DesignStandards.Calculations
             // Hack because these don't use the standard field names.
             if (targetFieldName == "DerivedLinkResults_UnifiedLength")
             {
-                return (IField)DomainDataSet.FieldManager.ResultField("DerivedLinkResults_UnifiedLength", "GravityDerivedEngine", "DerivedLinkResults"); ;
+                return DomainDataSet.FieldManager.ResultField("DerivedLinkResults_UnifiedLength", "GravityDerivedEngine", "DerivedLinkResults"); ;
             }
             else if (targetFieldName == "DerivedPhysicalLinkResults_UnifiedRise")
             {
-                return (IField)DomainDataSet.FieldManager.ResultField("DerivedPhysicalLinkResults_UnifiedRise", "GravityDerivedEngine", "DerivedPhysicalLinkResults");
+                return DomainDataSet.FieldManager.ResultField("DerivedPhysicalLinkResults_UnifiedRise", "GravityDerivedEngine", "DerivedPhysicalLinkResults");
             }
             else if (targetFieldName == "DerivedLinkResults_Slope")
             {
-                return (IField)DomainDataSet.FieldManager.ResultField("DerivedLinkResults_Slope", "GravityDerivedEngine", "DerivedLinkResults");
+                return DomainDataSet.FieldManager.ResultField("DerivedLinkResults_Slope", "GravityDerivedEngine", "DerivedLinkResults");
             }
 
             

@@ -57,7 +57,7 @@ namespace Syrofen.DesignStandards.Calculations
             // With Equal, the filter selects elements whose value differs from the enum value, and
             // those are reported. With Differ, SelectNOTElementIDs inverts the filter, so elements
             // equal to the value are reported.
-            filterContext.Add(new FilterContext(field, ComparisonOperator.NotEqualTo,(object)CriterionEnumValue));
+            filterContext.Add(new FilterContext(field, ComparisonOperator.NotEqualTo,CriterionEnumValue));
             if (CriterionComparisonOperator == (int)ComparisonOperator.NotEqualTo)
             {
                 filterContext.SelectNOTElementIDs = true;
