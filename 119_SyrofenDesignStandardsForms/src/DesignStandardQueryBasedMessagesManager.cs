@@ -94,7 +94,7 @@ namespace Syrofen.DesignStandards.Forms
 					Unit displayUnit = storageUnit;
 					if (((IDomainField)field).FieldType.NumericFormatterName != null)
 					{
-						displayUnit = ((IDomainDataSet)DomainDataSet as DomainDataSetBase).PresentationUnitManager.GetDisplayUnitFor(((IDomainField)field).FieldType.NumericFormatterName);
+						displayUnit = (DomainDataSet as DomainDataSetBase).PresentationUnitManager.GetDisplayUnitFor(((IDomainField)field).FieldType.NumericFormatterName);
 					}
 					// Converts only between units of the same dimension; for example 3.048 stored
 					// in m/s shows as 10 when the display unit is ft/s.

@@ -451,7 +451,7 @@ namespace Syrofen.DesignStandards.Forms
 		private Unit GetStorageUnit(int elementID, Unit unit)
 		{
 			// Assumes the domain field exists; a null field throws here.
-			UnitConversionManager.UnitIndex unitIndex = (DesignStandardsManager.GetDomainField(elementID) as IUnitizedField).StorageUnitIndex;
+			UnitConversionManager.UnitIndex unitIndex = DesignStandardsManager.GetDomainField(elementID).StorageUnitIndex;
 			if (unitIndex != UnitConversionManager.UnitIndex.None)
 			{
 				return UnitConversionManager.Current.UnitAt(unitIndex);

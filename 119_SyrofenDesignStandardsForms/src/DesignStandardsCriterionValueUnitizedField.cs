@@ -123,7 +123,7 @@ namespace Syrofen.DesignStandards.Forms {
         /// the domain field exists before calling.
         /// </summary>
         private Unit GetStorageUnit(int elementID, Unit unit) {
-            UnitConversionManager.UnitIndex index = ((Syrofen.Domain.IUnitizedField)DesignStandardsManager.GetDomainField(elementID)).StorageUnitIndex;
+            UnitConversionManager.UnitIndex index = DesignStandardsManager.GetDomainField(elementID).StorageUnitIndex;
             if (index != UnitConversionManager.UnitIndex.None) {
                 return UnitConversionManager.Current.UnitAt(index);
             } else {

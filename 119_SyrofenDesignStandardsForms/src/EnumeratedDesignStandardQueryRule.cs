@@ -73,7 +73,7 @@ namespace Syrofen.DesignStandards.Forms
             // other operator flags the elements that do match the value.
             FilterContext badElementsFilterContext =
                 new FilterContext(targetField,
-                                  (ComparisonOperator)ComparisonOperator.EqualTo,
+                                  ComparisonOperator.EqualTo,
                                   CriterionEnumValue);
             currentFilters.Add(badElementsFilterContext);
             if (this.CriterionComparisonOperator == (int)ComparisonOperator.EqualTo)

@@ -69,7 +69,7 @@ namespace Syrofen.DesignStandards.Forms
             for (int i = 0; i < CriterionValueArray.Length; i++)
             {
                 FilterContext badElementsFilterContext =
-                    new FilterContext(targetField, (ComparisonOperator)ComparisonOperator.EqualTo, CriterionValueArray[i]);
+                    new FilterContext(targetField, ComparisonOperator.EqualTo, CriterionValueArray[i]);
                 currentFilters.Add(badElementsFilterContext);
             }
             if (this.CriterionComparisonOperator == (int)ComparisonOperator.EqualTo)

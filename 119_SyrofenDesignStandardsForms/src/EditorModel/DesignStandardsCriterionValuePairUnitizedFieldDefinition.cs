@@ -70,7 +70,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
       {
         // Only Double fields are converted; integer or other numeric domain fields keep their
         // storage text, so unit conversion cannot alter them.
-        if (((IField)checkeddomainfield).FieldDataType == FieldDataType.Real)
+        if (checkeddomainfield.FieldDataType == FieldDataType.Real)
         {
           NumericFormatter checkednumformatter = NPM[(checkeddomainfield as IDomainField).FieldType.NumericFormatterName];
           

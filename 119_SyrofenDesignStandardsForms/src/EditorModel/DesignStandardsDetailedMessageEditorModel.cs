@@ -109,20 +109,20 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
       // Cleared first so a repeated initialization does not add duplicate columns.
       FieldDefinitions.Clear();
 
-      IField attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.StandardLabel, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.StandardLabel);
+      IField attribute = new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.StandardLabel, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.StandardLabel);
       // Every message field is read-only; messages come from running the check, not from the user.
       FieldDefinitions.Add(new FieldDefinition(this, attribute, attribute.Name));
       ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.DomainElementTypeIDString, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.DomainElementTypeIDString);
+      attribute = new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.DomainElementTypeIDString, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.DomainElementTypeIDString);
       FieldDefinitions.Add(new FieldDefinition(this, attribute, attribute.Name));
       ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.ElementID, typeof(int)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.ElementID);
+      attribute = new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.ElementID, typeof(int)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.ElementID);
       FieldDefinitions.Add(new FieldDefinition(this, attribute, attribute.Name));
       ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.ElementLabel, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.ElementLabel);
+      attribute = new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.ElementLabel, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.ElementLabel);
       FieldDefinitions.Add(new FieldDefinition(this, attribute, attribute.Name));
       ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 

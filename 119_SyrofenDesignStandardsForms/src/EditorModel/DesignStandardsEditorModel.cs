@@ -325,7 +325,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             // The choice value pairs the field name with the name of its element type. Later
             // lookups through DesignStandardLibrary.GetField need both parts.
             if (field is IDomainElementField)
-                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Key);
+                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, ((IDomainElementField)field).AlternativeType.Name), DictionaryEntryExStringType.Key);
 
             return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Key);
         }
@@ -335,7 +335,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             string label = GetLabelForFieldEntry(field, customLabel);
 
             if (field is IDomainElementField)
-                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Key);
+                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, ((IDomainElementField)field).AlternativeType.Name), DictionaryEntryExStringType.Key);
 
             return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Key);
         }
@@ -518,7 +518,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             if (elementTypeID > 0)
             {
                 //General fields
-                FieldCollection fieldCollection = ((IDomainElementManager)this.DesignStandardQueryBasedDefinitionsManager.DomainDataSet.DomainElementManager(elementTypeID)).SupportedFields();
+                FieldCollection fieldCollection = this.DesignStandardQueryBasedDefinitionsManager.DomainDataSet.DomainElementManager(elementTypeID).SupportedFields();
                 list = GetFieldNames(fieldCollection);
             }
             else if (elementTypeID == -1) //Node

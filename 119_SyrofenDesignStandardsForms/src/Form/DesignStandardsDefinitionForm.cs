@@ -452,7 +452,7 @@ namespace Syrofen.DesignStandards.Forms.Form
         void InitializeFlexGrid()
         {
             flexGridControlDesignStandards.AllowQueryBasedFiltering = false;
-            this.flexGridControlDesignStandards.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
+            this.flexGridControlDesignStandards.Anchor = ((((AnchorStyles.Top | AnchorStyles.Bottom)
                         | AnchorStyles.Left)
                         | AnchorStyles.Right));
             this.flexGridControlDesignStandards.IsDockingWindow = false;
