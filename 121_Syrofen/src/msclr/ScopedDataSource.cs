@@ -46,7 +46,7 @@ namespace msclr
             global::Syrofen.DgnPlatform.DgnDbDataSource handle = this.m_handle;
             // Passing the object already held does nothing. Without this check the object being
             // kept would be disposed. A null argument releases the current one.
-            if ((object)handle != (object)_new_ptr)
+            if (handle != _new_ptr)
             {
                 if (handle != null)
                 {
@@ -74,7 +74,7 @@ namespace msclr
         {
             this.Dispose(true);
             // Dispose has already run, so the GC is told to skip finalization for this wrapper.
-            global::System.GC.SuppressFinalize((object)this);
+            global::System.GC.SuppressFinalize(this);
         }
     }
 }

@@ -153,8 +153,8 @@ namespace Syrofen.DgnPlatform
                 Syrofen.DgnPlatform.Module1.getElementId((Syrofen.DgnPlatform.ElementData*)pointData),
                 Syrofen.DgnPlatform.Module1.getModelId((Syrofen.DgnPlatform.ElementData*)pointData),
                 Syrofen.DgnPlatform.Module1.getModelName((Syrofen.DgnPlatform.ElementData*)pointData),
-                (int)Syrofen.DgnPlatform.Module1.getPriority((Syrofen.DgnPlatform.ElementData*)pointData),
-                (int)Syrofen.DgnPlatform.Module1.getTransparency((Syrofen.DgnPlatform.ElementData*)pointData),
+                Syrofen.DgnPlatform.Module1.getPriority((Syrofen.DgnPlatform.ElementData*)pointData),
+                Syrofen.DgnPlatform.Module1.getTransparency((Syrofen.DgnPlatform.ElementData*)pointData),
                 Syrofen.DgnPlatform.Module1.getCategoryName((Syrofen.DgnPlatform.ElementData*)pointData))
 		{
             // new string(char*) copies the native null-terminated text into a managed string. The
@@ -349,8 +349,8 @@ namespace Syrofen.DgnPlatform
                 Syrofen.DgnPlatform.Module1.getElementId((Syrofen.DgnPlatform.ElementData*)polygonData),
                 Syrofen.DgnPlatform.Module1.getModelId((Syrofen.DgnPlatform.ElementData*)polygonData),
                 Syrofen.DgnPlatform.Module1.getModelName((Syrofen.DgnPlatform.ElementData*)polygonData),
-                (int)Syrofen.DgnPlatform.Module1.getPriority((Syrofen.DgnPlatform.ElementData*)polygonData),
-                (int)Syrofen.DgnPlatform.Module1.getTransparency((Syrofen.DgnPlatform.ElementData*)polygonData),
+                Syrofen.DgnPlatform.Module1.getPriority((Syrofen.DgnPlatform.ElementData*)polygonData),
+                Syrofen.DgnPlatform.Module1.getTransparency((Syrofen.DgnPlatform.ElementData*)polygonData),
                 Syrofen.DgnPlatform.Module1.getCategoryName((Syrofen.DgnPlatform.ElementData*)polygonData))
 		{
             // The extent always starts at 0.0, 0.0 and takes only the native maxima. For example,
@@ -589,8 +589,8 @@ namespace Syrofen.DgnPlatform
                 Syrofen.DgnPlatform.Module1.getElementId((Syrofen.DgnPlatform.ElementData*)polylineData),
                 Syrofen.DgnPlatform.Module1.getModelId((Syrofen.DgnPlatform.ElementData*)polylineData),
                 Syrofen.DgnPlatform.Module1.getModelName((Syrofen.DgnPlatform.ElementData*)polylineData),
-                (int)Syrofen.DgnPlatform.Module1.getPriority((Syrofen.DgnPlatform.ElementData*)polylineData),
-                (int)Syrofen.DgnPlatform.Module1.getTransparency((Syrofen.DgnPlatform.ElementData*)polylineData),
+                Syrofen.DgnPlatform.Module1.getPriority((Syrofen.DgnPlatform.ElementData*)polylineData),
+                Syrofen.DgnPlatform.Module1.getTransparency((Syrofen.DgnPlatform.ElementData*)polylineData),
                 Syrofen.DgnPlatform.Module1.getCategoryName((Syrofen.DgnPlatform.ElementData*)polylineData))
 		{
             // As with polygons, the extent is built from 0.0, 0.0 and the native maxX and maxY.
@@ -706,8 +706,8 @@ namespace Syrofen.DgnPlatform
                 Syrofen.DgnPlatform.Module1.getElementId((Syrofen.DgnPlatform.ElementData*)TextData),
                 Syrofen.DgnPlatform.Module1.getModelId((Syrofen.DgnPlatform.ElementData*)TextData),
                 Syrofen.DgnPlatform.Module1.getModelName((Syrofen.DgnPlatform.ElementData*)TextData),
-                (int)Syrofen.DgnPlatform.Module1.getPriority((Syrofen.DgnPlatform.ElementData*)TextData),
-                (int)Syrofen.DgnPlatform.Module1.getTransparency((Syrofen.DgnPlatform.ElementData*)TextData),
+                Syrofen.DgnPlatform.Module1.getPriority((Syrofen.DgnPlatform.ElementData*)TextData),
+                Syrofen.DgnPlatform.Module1.getTransparency((Syrofen.DgnPlatform.ElementData*)TextData),
                 Syrofen.DgnPlatform.Module1.getCategoryName((Syrofen.DgnPlatform.ElementData*)TextData))
 		{
             // The extent starts at 0.0, 0.0 and uses the text element's own maxima.
