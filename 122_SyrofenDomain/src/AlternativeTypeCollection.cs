@@ -527,7 +527,7 @@ namespace Syrofen.Domain
 				// With allowEqualEnd, valid range is 0..Count; otherwise 0..Count-1.
 				int max = (allowEqualEnd)?(m_count):(m_count-1);
 				if (i < 0 || i > max){
-					throw( new ArgumentOutOfRangeException(TextManager.Current["hd.error.ArgumentOutOfRangeExceptionIndexWasOutOfRangeMustBeNonNegativeAndLessThanSizeOfCollection"], (object)i, TextManager.Current["hd.error.ArgumentOutOfRangeExceptionSpecifiedArgumentWasOutOfRangeOfValidValues"] ) );}
+					throw( new ArgumentOutOfRangeException(TextManager.Current["hd.error.ArgumentOutOfRangeExceptionIndexWasOutOfRangeMustBeNonNegativeAndLessThanSizeOfCollection"], i, TextManager.Current["hd.error.ArgumentOutOfRangeExceptionSpecifiedArgumentWasOutOfRangeOfValidValues"] ) );}
 			}
 		
 			private void EnsureCapacity(int min)

@@ -47,7 +47,7 @@ namespace Syrofen.Domain
 
 		public int GetNumberOfBytes()
 		{
-			return ( int )( sizeof( GenericPoint ) );
+			return sizeof( GenericPoint );
 		}
 
 		public Double X

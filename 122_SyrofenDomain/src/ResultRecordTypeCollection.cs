@@ -363,7 +363,7 @@ namespace Syrofen.Domain
             // allowEqualEnd widens the upper bound from Count-1 to Count, for Insert.
             Int32 max = (allowEqualEnd) ? (m_count) : (m_count - 1);
             if (i < 0 || i > max)
-                throw new ArgumentOutOfRangeException(Support.Support.TextManager.Current[@"hd.error.ArgumentOutOfRangeExceptionIndexWasOutOfRangeMustBeNonNegativeAndLessThanSizeOfCollection"], (Object)i, Support.Support.TextManager.Current[@"hd.error.ArgumentOutOfRangeExceptionSpecifiedArgumentWasOutOfRangeOfValidValues"]);
+                throw new ArgumentOutOfRangeException(Support.Support.TextManager.Current[@"hd.error.ArgumentOutOfRangeExceptionIndexWasOutOfRangeMustBeNonNegativeAndLessThanSizeOfCollection"], i, Support.Support.TextManager.Current[@"hd.error.ArgumentOutOfRangeExceptionSpecifiedArgumentWasOutOfRangeOfValidValues"]);
         }
 
 		private void EnsureCapacity(Int32 min)

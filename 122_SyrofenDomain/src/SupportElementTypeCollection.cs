@@ -393,7 +393,7 @@ namespace Syrofen.Domain
 
 			int max = (allowEqualEnd) ? (m_count) : (m_count-1);
 			if (i < 0 || i>max)
-				throw new System.ArgumentOutOfRangeException(Syrofen.Support.Support.TextManager.Current["hd.error.ArgumentOutOfRangeExceptionIndexWasOutOfRangeMustBeNonNegativeAndLessThanSizeOfCollection"], (object)i, Syrofen.Support.Support.TextManager.Current["hd.error.ArgumentOutOfRangeExceptionSpecifiedArgumentWasOutOfRangeOfValidValues"]);
+				throw new System.ArgumentOutOfRangeException(Syrofen.Support.Support.TextManager.Current["hd.error.ArgumentOutOfRangeExceptionIndexWasOutOfRangeMustBeNonNegativeAndLessThanSizeOfCollection"], i, Syrofen.Support.Support.TextManager.Current["hd.error.ArgumentOutOfRangeExceptionSpecifiedArgumentWasOutOfRangeOfValidValues"]);
 		}
 
 		private void EnsureCapacity(int min)
@@ -823,24 +823,24 @@ namespace Syrofen.Domain
 		//
 		object System.Collections.IList.this[int i] 
 		{ 
-			get { return (object)this[i]; }
+			get { return this[i]; }
 			// A value of another type throws InvalidCastException at the cast.
 			set { this[i] = (ISupportElementType)value; }
 		}
 
 		int System.Collections.IList.Add(object x)
 		{
-			return (int)this.Add ((ISupportElementType)x);
+			return this.Add ((ISupportElementType)x);
 		}
 
 		bool System.Collections.IList.Contains(object x)
 		{
-			return (bool)this.Contains ((ISupportElementType)x);
+			return this.Contains ((ISupportElementType)x);
 		}
 
 		int System.Collections.IList.IndexOf(object x)
 		{
-			return (int)this.IndexOf ((ISupportElementType)x);
+			return this.IndexOf ((ISupportElementType)x);
 		}
 
 		void System.Collections.IList.Insert(int pos, object x)

@@ -91,7 +91,7 @@ namespace Syrofen.Domain.Log
 		IHmIDToObjectDictionary GetDomainElementLabelMap(int domainElementTypeID)
 		{
 			IDomainElementManager elementManager = DomainDataSet.DomainElementManager(domainElementTypeID);
-			IField labelField = ((IModelingElementManager)elementManager).ModelingElementField("Label");
+			IField labelField = elementManager.ModelingElementField("Label");
 			return (IHmIDToObjectDictionary)labelField.GetValues();
 		}
 
@@ -118,7 +118,7 @@ namespace Syrofen.Domain.Log
 		IHmIDToObjectDictionary GetScenarioLabelMap()
 		{
 			IScenarioManager scenarioManager = DomainDataSet.ScenarioManager;
-			IField scenarioLabelField = ((IModelingElementManager)scenarioManager).ModelingElementField("Label");
+			IField scenarioLabelField = scenarioManager.ModelingElementField("Label");
 			return (IHmIDToObjectDictionary)scenarioLabelField.GetValues();
 		}
 
