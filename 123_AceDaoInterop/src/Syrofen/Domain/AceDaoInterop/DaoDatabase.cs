@@ -34,7 +34,7 @@ namespace Syrofen.Domain.DaoInterop
 			}
 			if(pDatabase != null)
 			{
-				Module1.CloseDaoDatabase((CDaoDatabase*) pDatabase);
+				Module1.CloseDaoDatabase(pDatabase);
 				pDatabase = null;
 				// FileName is cleared only when a database was actually open.
 				fileName = null;
@@ -110,7 +110,7 @@ namespace Syrofen.Domain.DaoInterop
 			{
 				unsafe
 				{
-					bool result = Module1.IsDaoDatabaseReplicated((CDaoDatabase*) pDatabase);
+					bool result = Module1.IsDaoDatabaseReplicated(pDatabase);
 
 
 					return result;

@@ -27,7 +27,7 @@ namespace Syrofen.Domain.DaoInterop
 				CDaoParameter* temp = pParameter;
 				if (temp != null)
 				{
-					Module1.DeleteDaoParameter((CDaoParameter*) temp, 1u);
+					Module1.DeleteDaoParameter(temp, 1u);
 				}
 				pParameter = null;
 			}

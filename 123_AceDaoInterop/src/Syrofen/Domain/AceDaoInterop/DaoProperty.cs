@@ -23,7 +23,7 @@ namespace Syrofen.Domain.DaoInterop
 					CDaoProperty* temp = m_pProperty;
 					if (temp != null)
 					{
-						Module1.DeleteDaoProperty((CDaoProperty*) temp, 1u);
+						Module1.DeleteDaoProperty(temp, 1u);
 					}
 					m_pProperty = null;
 				}

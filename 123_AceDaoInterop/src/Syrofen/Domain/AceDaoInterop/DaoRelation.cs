@@ -37,7 +37,7 @@ namespace Syrofen.Domain.DaoInterop
 				CDaoRelation* temp = pRelation;
 				if (temp != null)
 				{
-					Module1.DeleteDaoRelation((CDaoRelation*) temp, 1u);
+					Module1.DeleteDaoRelation(temp, 1u);
 				}
 				pRelation = null;
 			}
@@ -65,7 +65,7 @@ namespace Syrofen.Domain.DaoInterop
 			{
 				unsafe
 				{
-					int result = Module1.GetDaoRelationAttributes((CDaoRelation*) pRelation);
+					int result = Module1.GetDaoRelationAttributes(pRelation);
 
 
 					return result;
@@ -77,7 +77,7 @@ namespace Syrofen.Domain.DaoInterop
 				{
 
 					
-					Module1.SetDaoRelationAttributes((CDaoRelation*) pRelation, value);
+					Module1.SetDaoRelationAttributes(pRelation, value);
 				}
 			}
 		}
