@@ -33,7 +33,7 @@ namespace Syrofen.Domain.DataExchange {
 
 			//Add
 			IList fieldList = (IList) m_fieldAttributes["fields"];
-			field=(IField)m_field;
+			field=m_field;
 			collectionField=(field as ICollectionField);
 			if (collectionField!=null)
 			{
@@ -45,7 +45,7 @@ namespace Syrofen.Domain.DataExchange {
 				colFldMgr=(ICollectionFieldListManager)field.GetValue( context.ElementID );
 			}
 
-			IListManager listManager=(ICollectionFieldListManager) colFldMgr;
+			IListManager listManager=colFldMgr;
 			
 			//fake row - because of inconsistency in extraction between collections and lookup fields.
 			System.Collections.IDictionary[] fakeRow=null;
@@ -77,7 +77,7 @@ namespace Syrofen.Domain.DataExchange {
 				fieldIDorName=pair.First;
 				collectionTargetField=(fieldIDorName as IField);
 				if (collectionTargetField==null){
-					collectionTargetField =(IField)colFldMgr.Field((string)fieldIDorName) ;
+					collectionTargetField =colFldMgr.Field((string)fieldIDorName) ;
 				}
 				collectionFieldAttributes=(IDictionary)pair.Second ;
 

@@ -213,19 +213,19 @@ namespace Syrofen.Domain.DataExchange
 
 		public void AddWarningUserNotification( int elementTypeID, int elementID, string messageKey, string[ ] @params, string sourceKey )
 		{
-			AddWarningUserNotificationBasic( new StandardUserNotification( elementTypeID, NotificationLevel.Warning, messageKey, sourceKey, elementID, string.Empty, (int)PropertyBagCollectionID.None, (object[])@params ) ) ;
+			AddWarningUserNotificationBasic( new StandardUserNotification( elementTypeID, NotificationLevel.Warning, messageKey, sourceKey, elementID, string.Empty, (int)PropertyBagCollectionID.None, @params ) ) ;
 		}
 
 		public void AddWarningUserNotification( int elementTypeID, int elementID, string messageKey, string sourceKey )
 		{
 			string[] parameters = new string [0] ;
-			AddWarningUserNotificationBasic( new StandardUserNotification( elementTypeID, NotificationLevel.Warning, messageKey, sourceKey, elementID, string.Empty, (int)PropertyBagCollectionID.None, (object[])parameters ) ) ;
+			AddWarningUserNotificationBasic( new StandardUserNotification( elementTypeID, NotificationLevel.Warning, messageKey, sourceKey, elementID, string.Empty, (int)PropertyBagCollectionID.None, parameters ) ) ;
 		}
 
 		public void AddWarningUserNotification( int elementID, string messageKey, string[ ] @params, string sourceKey )
 		{
 			int elementTypeID = GetElementTypeID( elementID ) ;
-			AddWarningUserNotificationBasic( new StandardUserNotification( elementTypeID, NotificationLevel.Warning, messageKey, sourceKey, elementID, string.Empty, (int)PropertyBagCollectionID.None, (object[])@params ) ) ;
+			AddWarningUserNotificationBasic( new StandardUserNotification( elementTypeID, NotificationLevel.Warning, messageKey, sourceKey, elementID, string.Empty, (int)PropertyBagCollectionID.None, @params ) ) ;
 		}
 
 		public void AddWarningUserNotification( int elementID, string messageKey, string sourceKey )
@@ -233,7 +233,7 @@ namespace Syrofen.Domain.DataExchange
 			int elementTypeID ;
 			string[] parameters = new string [0] ;
 			elementTypeID = GetElementTypeID( elementID ) ;
-			AddWarningUserNotificationBasic( new StandardUserNotification( elementTypeID, NotificationLevel.Warning, messageKey, sourceKey, elementID, string.Empty, (int)PropertyBagCollectionID.None, (object[])parameters ) ) ;
+			AddWarningUserNotificationBasic( new StandardUserNotification( elementTypeID, NotificationLevel.Warning, messageKey, sourceKey, elementID, string.Empty, (int)PropertyBagCollectionID.None, parameters ) ) ;
 		}
 
 		public void AddWarningUserNotification( int elementID, Exception ex, string sourceKey )
@@ -512,7 +512,7 @@ namespace Syrofen.Domain.DataExchange
 				// rounded down. For example, 2500 ms gives "2". The subtraction stays correct
 				// across a TickCount wraparound because int subtraction wraps too.
 				ticksAfterString[ 0 ] = ( ( ticksAfter - ticksBefore ) / 1000 ).ToString() ;
-				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Information, "hdd.info.OperationCompleted", "importer.info.EmptySourceKey", 0, string.Empty, (int)PropertyBagCollectionID.None, (object[])ticksAfterString ) ) ;
+				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Information, "hdd.info.OperationCompleted", "importer.info.EmptySourceKey", 0, string.Empty, (int)PropertyBagCollectionID.None, ticksAfterString ) ) ;
 			}
 		}
 
@@ -641,9 +641,9 @@ namespace Syrofen.Domain.DataExchange
 						// For engineeringlibrary managers and collection sub-fields the field is
 						// kept by name, because no domain field is looked up for them.
 						if( managerType.Equals( "engineeringlibrary" ) == false && fieldType.Equals( "collectionsubfields" ) == false ) 
-							fieldList.Add( (object)new Pair( GetField( domainDataSet, managerType, managerAttributes, fieldType, fieldTypeAttributes, fieldAttributes ), fieldAttributes ) ) ;
+							fieldList.Add( new Pair( GetField( domainDataSet, managerType, managerAttributes, fieldType, fieldTypeAttributes, fieldAttributes ), fieldAttributes ) ) ;
 						else
-							fieldList.Add( (object)new Pair( fieldAttributes[ "name" ], fieldAttributes ) ) ;
+							fieldList.Add( new Pair( fieldAttributes[ "name" ], fieldAttributes ) ) ;
 					}
 					else
 					{
@@ -697,7 +697,7 @@ namespace Syrofen.Domain.DataExchange
 
 						if( memberAttributes.Contains( "ignore" ) == false )
 						{
-							fields.Add( (object)new Pair( memberAttributes[ "name" ], memberAttributes ) ) ;
+							fields.Add( new Pair( memberAttributes[ "name" ], memberAttributes ) ) ;
 						}
 						
 						do{ xmlReader.Read() ; }while( xmlReader.Name.Equals( string.Empty ) ) ;
@@ -978,7 +978,7 @@ namespace Syrofen.Domain.DataExchange
 			{
 				string[] parameters = new string[ 1 ] ;
 				parameters[ 0 ] = MaxNotificationCount.ToString() ;
-				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Error, MessageKeys.MaximumUserNotificationCountReached.ToString(), string.Empty, (int)ElementType.NotElementDependent, string.Empty, (int)PropertyBagCollectionID.None, (object[])parameters ) ) ;
+				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Error, MessageKeys.MaximumUserNotificationCountReached.ToString(), string.Empty, (int)ElementType.NotElementDependent, string.Empty, (int)PropertyBagCollectionID.None, parameters ) ) ;
 			}
 		}
 

@@ -306,7 +306,7 @@ namespace Syrofen.Domain.DataExchange
 			m_dataSource.Open();
 			dataSrc = (IDataSource)m_dataSource;
 
-			m_domainDataSet = (IDomainDataSet)dataSrc.DomainDataSetManager.DomainDataSets(1)[0];
+			m_domainDataSet = dataSrc.DomainDataSetManager.DomainDataSets(1)[0];
 
 			ModelingObjects.GenericDataSource genericSrc = m_dataSource as ModelingObjects.GenericDataSource;
 

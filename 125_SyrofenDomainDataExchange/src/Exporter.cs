@@ -178,7 +178,7 @@ namespace Syrofen.Domain.DataExchange {
                             // values would come from whatever alternative was active before.
                             altField.ActiveAlternativeID = ImporterDataSource.GetAlternativeID(
                                 DomainDataSet.ScenarioManager.ActiveScenarioID,
-                                ((IDomainElementField)altField).AlternativeType.Name);
+                                altField.AlternativeType.Name);
                         }
 
                         IDictionary values = useCachedElementField ? field.GetValues() : new Hashtable(1); 
@@ -369,7 +369,7 @@ namespace Syrofen.Domain.DataExchange {
                             {
                                 altField.ActiveAlternativeID = ImporterDataSource.GetAlternativeID(
                                     DomainDataSet.ScenarioManager.ActiveScenarioID,
-                                    ((IDomainElementField)altField).AlternativeType.Name);
+                                    altField.AlternativeType.Name);
                             }
 
                             // this stops this method from consuming a boatload of memory
@@ -674,7 +674,7 @@ namespace Syrofen.Domain.DataExchange {
                             if (altField.ActiveAlternativeID == 0)
                             {
                                 IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(DomainDataSet.ScenarioManager.ActiveScenarioID);
-                                altField.ActiveAlternativeID = scenario.AlternativeID(((IDomainElementField)altField).AlternativeType.Id);
+                                altField.ActiveAlternativeID = scenario.AlternativeID(altField.AlternativeType.Id);
                             }
 
                             // Create a new value collection and cache it

@@ -283,7 +283,7 @@ namespace Syrofen.Domain.DataExchange {
 					if( shouldAdd ){
 						// The ID mapping must be recorded before ImportValue so lookups during the
 						// transform can find this element.
-						assignedElementID = ((IListManager)manager).Add();
+						assignedElementID = manager.Add();
 						//this is just updating the int to datamanager identification
 						SetAssignedIDForSourceID( sourceElementID, assignedElementID );
 					}
@@ -588,7 +588,7 @@ namespace Syrofen.Domain.DataExchange {
 		/// </summary>
 		private static void CleanUpModelingElementManager(IModelingElementManager manager){
 			HmIDCollection ids=	manager.ElementIDs();
-			IListManager list=(IListManager)manager;
+			IListManager list=manager;
 			for(int i=0;i<ids.Count;i++){
 				list.Delete(ids[i]);
 			}	

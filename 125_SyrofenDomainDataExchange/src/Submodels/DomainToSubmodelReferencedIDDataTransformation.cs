@@ -70,7 +70,7 @@ namespace Syrofen.Domain.DataExchange.Submodels
 			if (sourceValue == null || sourceValue == System.DBNull.Value)
 				return null;
 			int assignedID = importer.GetAssignedIDForSourceID(System.Convert.ToInt32(sourceValue));
-			return assignedID == 0 ? null : (object)assignedID;
+			return assignedID == 0 ? null : assignedID;
 		}
 	}
 }

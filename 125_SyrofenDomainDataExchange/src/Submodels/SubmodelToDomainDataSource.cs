@@ -47,7 +47,7 @@ namespace Syrofen.Domain.DataExchange.Submodels
                 !alternativeType.Equals( "HMIDataSetTopology" ))
                 return sourceIDs;
             
-            HmIDCollection targetIDs = ModelingElementToHmIDCollection( ( (ITreeElementManager)m_targetDomainDataSet.AlternativeManager( alternativeType ) ).BaseElements() );
+            HmIDCollection targetIDs = ModelingElementToHmIDCollection( m_targetDomainDataSet.AlternativeManager( alternativeType ).BaseElements() );
 
             for ( int i = 0; i < Math.Min( sourceIDs.Count, targetIDs.Count ); i++ )
             {
