@@ -69,7 +69,7 @@ namespace Syrofen.Domain.DataExchange.DesignSync.Application
                         var applicationUserInterfaceOwnerWindow = applicationModel.UserInterface.OwnerWindow as IWin32Window;
                         // calling process window handle
                         if (applicationUserInterfaceOwnerWindow != null) { writer.Write(applicationUserInterfaceOwnerWindow.Handle.ToInt32()); }
-                        else { writer.Write((int)0); }
+                        else { writer.Write(0); }
 
                         writer.Flush();
                     }
