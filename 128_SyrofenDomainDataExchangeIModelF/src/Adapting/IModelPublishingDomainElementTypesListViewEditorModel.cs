@@ -31,7 +31,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
          NumericPresentationManager numericPresentationManager,
          IProjectManager projectManager,
          IDomainDataSet domainDataSet, FlexTableManager sharedFlexTableManager, FlexTableManager projectFlexTableManager, FlexTableManager predefinedFlexTableManager)
-         : base(typeof(IModelPublishingDomainElementTypesListViewEditorModel).Name, (IDisconnectedElementManager)iModelPublishingElementTypeManager, numericPresentationManager)
+         : base(typeof(IModelPublishingDomainElementTypesListViewEditorModel).Name, iModelPublishingElementTypeManager, numericPresentationManager)
       {
          m_projectManager = projectManager;
          m_manager = iModelPublishingElementTypeManager;
@@ -628,7 +628,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
       int id = (int)((IPositioningFieldDefinition)FieldDefinitionNamed
         ("IModelPublishingElementTypeField")).GetValueAt(position);
 
-      return ((IElementType)m_domainDataSet.DomainDataSetType().DomainElementType(id)).Label;
+      return m_domainDataSet.DomainDataSetType().DomainElementType(id).Label;
     }
 
     public override bool SupportsColumnLabelEditing
@@ -753,13 +753,13 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
       ColumnDefinitions.Clear();
       if (FieldDefinitions.Count > 0)
       {
-         ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed
           ("IModelPublishingElementTypeField"), 10));
-         ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed
           ("IModelPublishingSelectedTableLabelField"), 13));
-         ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed
           ("IModelPublishingIsFilteredField"), 10));
-         ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed
           ("IModelPublishingTablePathField"), 13));
       }
     

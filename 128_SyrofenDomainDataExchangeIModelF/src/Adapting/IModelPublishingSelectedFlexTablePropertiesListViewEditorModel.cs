@@ -115,11 +115,11 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
         {
             // Order matters: the first supported field becomes the read-only label, the second the
             // editable searchable flag.
-            IField field = ((IListManager)ElementManager).SupportedFields()[0];
+            IField field = ElementManager.SupportedFields()[0];
             FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
             ((Syrofen.Framework.Adapting.FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-            field = ((IListManager)ElementManager).SupportedFields()[1];
+            field = ElementManager.SupportedFields()[1];
             FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
         }
 

@@ -899,11 +899,11 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
         private IProductContext GetProductContext()
         {
             IProductContext productContext = new IProductContext();
-            productContext.Label = ((IApplicationModel)m_applicationModel).Description.LabelTrademarked;
-            productContext.Name = ((IApplicationModel)m_applicationModel).Description.ApplicationName;
+            productContext.Label = m_applicationModel.Description.LabelTrademarked;
+            productContext.Name = m_applicationModel.Description.ApplicationName;
             productContext.PlatformName = (m_featuresSupportedByPlatform != null ? m_featuresSupportedByPlatform.PlatformType.ToString() : String.Empty);
             productContext.RunInProcess = false;
-            productContext.LicenseId = (int)((IApplicationModel)m_applicationModel).Description.ProductId;
+            productContext.LicenseId = (int)m_applicationModel.Description.ProductId;
             // The product version is fixed here rather than read from the application description.
             productContext.Version = new Version(8, 11, 7);
 

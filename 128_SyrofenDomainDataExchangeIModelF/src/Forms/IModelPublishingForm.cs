@@ -314,12 +314,12 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
          int i = e.ContextMenu.MenuItems.Count;
          // New entries are appended after the existing count. The menu was cleared just above, so
          // they end up at positions 0 and 1.
-         e.ContextMenu.MenuItems.Add((int)(i++), clearSelection);
+         e.ContextMenu.MenuItems.Add((i++), clearSelection);
          
          MenuItem selectAll = new MenuItem();
          selectAll.Text = TextManager.Current["selectAll"];
          selectAll.Click += new EventHandler(this.HandleSelectAll_Click);
-         e.ContextMenu.MenuItems.Add((int)(i++), selectAll);
+         e.ContextMenu.MenuItems.Add((i++), selectAll);
       }
 
       private void HandleClearSelection_Click(object sender, EventArgs e)
@@ -481,7 +481,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
         /* Use the unified call back signature of Func<string, object, SaveOptions, bool>. The bool
          * return indicates success/failure of the operation.
          */
-         if (fileDialog.ShowPrompt(this, new SaveDelegate(PublishIModel), (object)extraDgnsGenerated) == DialogResult.OK)
+         if (fileDialog.ShowPrompt(this, new SaveDelegate(PublishIModel), extraDgnsGenerated) == DialogResult.OK)
          {
             // Check if any extra refetnces (.idgn) were created
             if (extraDgnsGenerated.Count > 0)
@@ -760,7 +760,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
          // entry.
          if (IModelPublishingFormModel.Selections == Selections.SelectionSet && IModelPublishingFormModel.SelectionSetID <= 0 )
          {
-            MessageBox.Show(this, TextManager.Current["ifst.ChooseASelectionSetPrompt"], ((SyrofenContainerControlModel)FormModel).ApplicationDescription.Label);
+            MessageBox.Show(this, TextManager.Current["ifst.ChooseASelectionSetPrompt"], FormModel.ApplicationDescription.Label);
             m_comboBoxSelectionSets.Focus();
             validInput = false;
          }

@@ -144,7 +144,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
                 Feature.FlexTableProperties = new IModelPublishingSelectedFlexTablePropertyManager(Feature);
                 if (isNew)
                 {
-                    IField labelField = ((IModelingElementManager)this.IModelPublishingElementTypeManager.DomainDataSet.DomainElementManager(domainElementTypeName)).ModelingElementField("Label");
+                    IField labelField = this.IModelPublishingElementTypeManager.DomainDataSet.DomainElementManager(domainElementTypeName).ModelingElementField("Label");
 
                     // Set SearchSuggestion=true, Searchable=false
                     SearchableItem searchableItem = new SearchableItem(labelField, Feature, new FeatureProperty(labelField));
