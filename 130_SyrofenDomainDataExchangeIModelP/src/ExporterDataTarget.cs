@@ -342,7 +342,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 
 					m_currentBusinessDataWriter.WriteElementString( fieldName, enumerationValue.ToString() );
 					m_currentBusinessDataWriter.WriteElementString( fieldName + "_Label",
-						(String)pairValue.Value );
+						pairValue.Value );
 				}
 				else if ( value.GetType() != typeof( String ) ) {
 					// Invariant culture keeps decimal points and number formats the same whatever

@@ -126,12 +126,12 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 			// itself is pure black or pure white. Every other combination returns false.
 			if (
 				((*backgroundColor).rgbBlue == 0 && (*backgroundColor).rgbGreen == 0 && (*backgroundColor).rgbRed == 0)
-				|| ((*backgroundColor).rgbBlue == (byte)255 && (*backgroundColor).rgbGreen == (byte)255 && (*backgroundColor).rgbRed == (byte)255)
+				|| ((*backgroundColor).rgbBlue == 255 && (*backgroundColor).rgbGreen == 255 && (*backgroundColor).rgbRed == 255)
 				)
 			{
 				if (
 					((*color).rgbBlue == 0 && (*color).rgbGreen == 0 && (*color).rgbRed == 0)
-					|| ((*color).rgbBlue == (byte)255 && (*color).rgbGreen == (byte)255 && (*color).rgbRed == (byte)255)
+					|| ((*color).rgbBlue == 255 && (*color).rgbGreen == 255 && (*color).rgbRed == 255)
 					)
 				{
 					return true;

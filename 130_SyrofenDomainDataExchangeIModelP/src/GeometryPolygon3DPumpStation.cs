@@ -37,7 +37,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
         protected override double GetElevation(DataTransformationContext context)
         {
             m_pumpStationFilter[0].Value = context.OldElementID;
-            using (IHmIDDelayedCollection ids = ((ISelectableManager)m_importer.DomainDataSet.DomainElementManager(StandardDomainElementTypeName.BasePump))
+            using (IHmIDDelayedCollection ids = (m_importer.DomainDataSet.DomainElementManager(StandardDomainElementTypeName.BasePump))
                 .SelectElementIDs(new SortContextCollection(0), m_pumpStationFilter) )
             {
                 double? maxElevationFromPumps=null;

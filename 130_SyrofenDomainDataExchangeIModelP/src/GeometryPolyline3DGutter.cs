@@ -95,7 +95,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
                 case 2:
                     return 0;
                 case 3:
-                    m_equivalentSpan = (double?)m_catalogParabWidthField.GetDoubleValue(catalogId);
+                    m_equivalentSpan = m_catalogParabWidthField.GetDoubleValue(catalogId);
                     return 19;
                 case 4:
                     return 20;

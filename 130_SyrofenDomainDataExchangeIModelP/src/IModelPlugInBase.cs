@@ -160,7 +160,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
                 {
                     log.Flush();
                     this.m_syrofenLog.Close();
-                    IDisposable disposable = this.m_syrofenLog as IDisposable;
+                    IDisposable disposable = this.m_syrofenLog;
                     if (disposable != null)
                     {
                         disposable.Dispose();
