@@ -190,7 +190,7 @@ namespace Syrofen.Domain.DataObjects
       broker.SetNotes(taNumGis, "domainGISIDsCountFieldNotes");
       broker.SetCategory(taNumGis, "domainStandardFieldsCategory");
       broker.SetIsReadOnly(taNumGis, true);
-      broker.SetDefaultValue(taNumGis, (int)0);
+      broker.SetDefaultValue(taNumGis, 0);
 
       int taGisIdsDelimited = broker.Add("GISIDs", FieldDataType.Text, ModelingElementType.All, 0, false);
       broker.SetLabel(taGisIdsDelimited, "domainGISIDsDelimitedFieldLabel");

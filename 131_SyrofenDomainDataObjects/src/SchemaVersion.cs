@@ -689,7 +689,7 @@ namespace Syrofen.Domain.DataObjects
       {
           // The cast makes this call the overloaded == (a reference check on null) rather than
           // recurse into <.
-          if (v1 == (SchemaVersion)null)
+          if (v1 == null)
               throw new ArgumentNullException();
 
           return v1.CompareTo(v2) < 0;
@@ -705,7 +705,7 @@ namespace Syrofen.Domain.DataObjects
       {
           // The cast selects the overloaded == for the null check. A null v2 still works, because
           // CompareTo treats it as smaller.
-          if (v1 == (SchemaVersion)null)
+          if (v1 == null)
               throw new ArgumentNullException();
 
           return v1.CompareTo(v2) <= 0;
@@ -1227,7 +1227,7 @@ namespace Syrofen.Domain.DataObjects
       // The context row is the local SupportElementType that the new routed field is attached to.
       MetaDataCache.SupportElementTypeRow supportElementForProduct = (MetaDataCache.SupportElementTypeRow)extraContextRow;
 
-      MetaDataCache.FieldTypeRow newFieldRow = MergeFieldBasic((MetaDataCache.FieldTypeRow)routedFieldType.FieldTypeRow, oldFieldTypeIDsToNewIDsMap);
+      MetaDataCache.FieldTypeRow newFieldRow = MergeFieldBasic(routedFieldType.FieldTypeRow, oldFieldTypeIDsToNewIDsMap);
       
       MetaDataCache.SupportElementFieldTypeRow newRoutedFieldType = MetaDataCache.SupportElementFieldType.AddSupportElementFieldTypeRow(
         newFieldRow, supportElementForProduct, routedFieldType.Name);
@@ -1238,24 +1238,24 @@ namespace Syrofen.Domain.DataObjects
           MetaDataCache.FieldTypeRow countFieldTypeRow = GetCachedCountFieldType(fieldTypeRow);
           MetaDataCache.FieldTypeRow newCountFieldTypeRow = MergeFieldBasic(countFieldTypeRow, oldFieldTypeIDsToNewIDsMap);
           MetaDataCache.SupportElementFieldType.AddSupportElementFieldTypeRow(
-            newCountFieldTypeRow, supportElementForProduct, ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).Name + "Count");
-          MergeCollectionFields(newFieldRow, (MetaDataCache.FieldTypeRow[]) ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow.Table.Select(String.Format(CultureInfo.InvariantCulture, "CollectionFieldTypeID = {0}", ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeID)),
+            newCountFieldTypeRow, supportElementForProduct, routedFieldType.Name + "Count");
+          MergeCollectionFields(newFieldRow, (MetaDataCache.FieldTypeRow[]) routedFieldType.FieldTypeRow.Table.Select(String.Format(CultureInfo.InvariantCulture, "CollectionFieldTypeID = {0}", routedFieldType.FieldTypeID)),
             oldFieldTypeIDsToNewIDsMap, domainDataSetTypeID);
           break;
         case FieldDataType.Integer:
-          if (!((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow.IsNumericFormatterIDNull())
+          if (!routedFieldType.FieldTypeRow.IsNumericFormatterIDNull())
           {
-              MetaDataCache.NumericFormatterRow[] newNumericFormatterRow = (MetaDataCache.NumericFormatterRow[])this.MetaDataCache.NumericFormatter.Select(string.Format("Name = '{0}'", ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow.NumericFormatterRow.Name));
+              MetaDataCache.NumericFormatterRow[] newNumericFormatterRow = (MetaDataCache.NumericFormatterRow[])this.MetaDataCache.NumericFormatter.Select(string.Format("Name = '{0}'", routedFieldType.FieldTypeRow.NumericFormatterRow.Name));
               newFieldRow.NumericFormatterID = newNumericFormatterRow[0].NumericFormatterID;
           }
           break;
         case FieldDataType.Enumerated:
-          MergeEnumeratedTypes(((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow.GetEnumeratedTypeMemberRows(), FieldTypeDataBrokerPriv.GetSharedEnumeratedMemberFieldTypeRows((MetaDataCache)routedFieldType.Table.DataSet, ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeID), newFieldRow,
+          MergeEnumeratedTypes(routedFieldType.FieldTypeRow.GetEnumeratedTypeMemberRows(), FieldTypeDataBrokerPriv.GetSharedEnumeratedMemberFieldTypeRows((MetaDataCache)routedFieldType.Table.DataSet, routedFieldType.FieldTypeID), newFieldRow,
             MergeSupportElementFieldTypeRow, new MergeFieldTypeRowState(specificRow, extraContextRow, domainDataSetTypeID, oldFieldTypeIDsToNewIDsMap));
           break;
         case FieldDataType.Referenced:
             // Check for DomainElement references at all.
-            MergeReferencedType(newFieldRow, ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow, domainDataSetTypeID);
+            MergeReferencedType(newFieldRow, routedFieldType.FieldTypeRow, domainDataSetTypeID);
         
           break;
         default:
@@ -1365,14 +1365,14 @@ namespace Syrofen.Domain.DataObjects
         case FieldDataType.Integer:
           if (!fieldTypeRow.IsNumericFormatterIDNull())
           {
-              MetaDataCache.NumericFormatterRow[] newNumericFormatterRow = (MetaDataCache.NumericFormatterRow[])this.MetaDataCache.NumericFormatter.Select(string.Format("Name = '{0}'", ((MetaDataCache.DomainElementFieldTypeRow)routedFieldType).FieldTypeRow.NumericFormatterRow.Name));
+              MetaDataCache.NumericFormatterRow[] newNumericFormatterRow = (MetaDataCache.NumericFormatterRow[])this.MetaDataCache.NumericFormatter.Select(string.Format("Name = '{0}'", routedFieldType.FieldTypeRow.NumericFormatterRow.Name));
               newFieldRow.NumericFormatterID = newNumericFormatterRow[0].NumericFormatterID;
           }
           break;
         case FieldDataType.Enumerated:
           MergeEnumeratedTypes(fieldTypeRow.GetEnumeratedTypeMemberRows(), 
               FieldTypeDataBrokerPriv.GetSharedEnumeratedMemberFieldTypeRows((MetaDataCache)routedFieldType.Table.DataSet, 
-                                                                          ((MetaDataCache.DomainElementFieldTypeRow)routedFieldType).FieldTypeID), 
+                                                                          routedFieldType.FieldTypeID), 
               newFieldRow,
             MergeDomainElementFieldTypeRow, new MergeFieldTypeRowState(specificRow, extraContextRow, domainDataSetTypeID, oldFieldTypeIDsToNewIDsMap));
           break;
@@ -1531,7 +1531,7 @@ namespace Syrofen.Domain.DataObjects
           if(newNumericalEngineType != null)
           {
               MetaDataCache.SupportedNumericalEngineType.AddSupportedNumericalEngineTypeRow(newNumericalEngineType,
-                (MetaDataCache.ResultRecordFieldTypeRow)MetaDataCache.FieldType.FindByFieldTypeID(localNumericalEngineFieldTypeID).GetResultRecordFieldTypeRows()[0]);
+                MetaDataCache.FieldType.FindByFieldTypeID(localNumericalEngineFieldTypeID).GetResultRecordFieldTypeRows()[0]);
             
           }
           else

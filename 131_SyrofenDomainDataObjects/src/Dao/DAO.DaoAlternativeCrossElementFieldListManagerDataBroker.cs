@@ -381,7 +381,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         CheckForLazyInitializedRows(
           null,
           filterContextCollection,
-          new int[] { ( (IElementType)fieldType ).Id } );
+          new int[] { fieldType.Id } );
       }
 
       // Null is sent as DBNull.Value so that the query parameter stores a database NULL.

@@ -81,7 +81,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             AlternativeTable.SetFieldValue("AlternativeID", alternativeID);
             // DBNull, not 0, is stored for a base alternative, because the base-ID queries select
             // on ParentID Is NULL.
-            AlternativeTable.SetFieldValue("ParentID", (alternativeHasParent ? alternativeParentId : (object)DBNull.Value));
+            AlternativeTable.SetFieldValue("ParentID", (alternativeHasParent ? alternativeParentId : DBNull.Value));
             AlternativeTable.SetFieldValue("AlternativeTypeID", AlternativeTypeID);
             AlternativeTable.SetFieldValue("DomainDataSetID", domainDataSetID);
             AlternativeTable.Update();

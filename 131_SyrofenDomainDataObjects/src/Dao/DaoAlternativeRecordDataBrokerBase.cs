@@ -975,7 +975,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             int newID = baseRecordID;
             if( baseRecordID == 0 )
             {
-                newID = (int)DataRecordTable.GetFieldValue( (short)0 );
+                newID = (int)DataRecordTable.GetFieldValue( 0 );
             }
             else
             {
@@ -1483,7 +1483,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             var sortContextCollection = new SortContextCollection();
             sortContextCollection.UseSmartLabels = clonedFilterContext.UseSmartLabels;
 
-            var elementIDs = ((IModelingElementManagerDataBroker)DataConnection.DomainElementManagerDataBroker( domainElementTypeID)).ElementIDs( domainDataSetID, sortContextCollection, clonedFilterContext );
+            var elementIDs = DataConnection.DomainElementManagerDataBroker( domainElementTypeID).ElementIDs( domainDataSetID, sortContextCollection, clonedFilterContext );
             for( int i = 0; i < elementIDs.Count; i++ )
             {
                 int domainElementID = elementIDs[ i ];
@@ -1532,7 +1532,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                     var domainField = (IDomainField)filterContextCollection[ i ].Field;
                     if( domainField.FieldType.IsEnumeratedMemberField )
                     {
-                        fieldsToCheck[ ( (IField)domainField ).Id ] = true;
+                        fieldsToCheck[ domainField.Id ] = true;
                     }
                 }
             }

@@ -146,7 +146,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       {
         int domainDataSetID = supportedDomainDataSetTypeIDs[i];
 
-        HmIDCollection scenarioIDs = ((IModelingElementDataBroker)DataConnection.ScenarioManagerDataBroker).ElementIDs(domainDataSetID);
+        HmIDCollection scenarioIDs = DataConnection.ScenarioManagerDataBroker.ElementIDs(domainDataSetID);
         for (int j = 0; j < scenarioIDs.Count; j++)
         {
           int scenarioID = scenarioIDs[j];
@@ -325,7 +325,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         return 0;
       }
       
-      return (int) dataRow.OrderIndex;
+      return dataRow.OrderIndex;
     }
 
     /// <summary>

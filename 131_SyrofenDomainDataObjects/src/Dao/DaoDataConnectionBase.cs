@@ -1986,7 +1986,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					if ( !rs.NoMatch )
 					{
 						// A non-byte[] value, such as DBNull, leaves the default SchemaVersion.
-						object data = rs.GetFieldValue( (short)4 ); // Schema field (DaoBlob) column
+						object data = rs.GetFieldValue( 4 ); // Schema field (DaoBlob) column
 
 						if ( data is byte[] )
 						{

@@ -1746,7 +1746,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			DomainDataSetTable.Edit();
 			// 0 is stored as Null, so "no active scenario" round-trips through
 			// GetActiveScenarioID.
-			DomainDataSetTable.SetFieldValue("ActiveScenarioID", scenarioID == 0 ? DBNull.Value : (object)scenarioID);
+			DomainDataSetTable.SetFieldValue("ActiveScenarioID", scenarioID == 0 ? DBNull.Value : scenarioID);
 			DomainDataSetTable.Update();
 		}
 

@@ -170,7 +170,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       if (!DomainDataSetTypeTable.EOF)
       {
         // Make sure ActiveDataSetTypeID hasn't been deleted
-        DataConnection.ActiveDataSetTypeID = (int)DomainDataSetTypeTable.GetFieldValue((short)0);
+        DataConnection.ActiveDataSetTypeID = (int)DomainDataSetTypeTable.GetFieldValue(0);
       }
       else
       {
@@ -327,7 +327,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       DomainDataSetTypeTable.AddNew();
 
       DomainDataSetTypeTable.SetFieldValue("Name", name);
-      DomainDataSetTypeTable.SetFieldValue("ParentID", parentDataSetTypeID == 0 ? DBNull.Value : (object)parentDataSetTypeID);
+      DomainDataSetTypeTable.SetFieldValue("ParentID", parentDataSetTypeID == 0 ? DBNull.Value : parentDataSetTypeID);
       DomainDataSetTypeTable.SetFieldValue("CanBeHidden", false);
       
       // The new ID is read between AddNew and Update, while the current record is still the new

@@ -356,7 +356,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 		public HmIDCollection FieldTypeIDs(int alternativeTypeID)
 		{
-			return DomainElementFieldTypeDataBrokerPriv.FieldTypeIDs((IFieldTypeDataBroker)this, alternativeTypeID);
+			return DomainElementFieldTypeDataBrokerPriv.FieldTypeIDs(this, alternativeTypeID);
 		}
 
 		public int AddFieldTypeForCollection(string name, int alternativeTypeID, FieldDataType type, int collectionAttributeParentID)
@@ -371,7 +371,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 		public HmIDCollection FieldTypeIDs(int alternativeTypeID, int domainElementTypeID, bool ignoreProductFiltering)
 		{
-			return DomainElementFieldTypeDataBrokerPriv.FieldTypeIDs((IDomainElementFieldTypeDataBroker)this, alternativeTypeID, domainElementTypeID, ignoreProductFiltering);
+			return DomainElementFieldTypeDataBrokerPriv.FieldTypeIDs(this, alternativeTypeID, domainElementTypeID, ignoreProductFiltering);
 		}
 
 		public HmIDCollection FieldTypeIDsForDomainElementType(int domainElementTypeID)
@@ -612,8 +612,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 
                 for (int iDst = 0; iDst < domainDataSetIds.Count; iDst++)
                 {
-                    HmIDCollection doms = ((IModelingElementDataBroker) DataConnection.DomainElementManagerDataBroker(elementIds[iDom])).ElementIDs(domainDataSetIds[iDst]);
-                    HmIDCollection alts = ((IModelingElementDataBroker) DataConnection.AlternativeManagerDataBroker(alternativeTypeID)).ElementIDs(domainDataSetIds[iDst]);
+                    HmIDCollection doms = DataConnection.DomainElementManagerDataBroker(elementIds[iDom]).ElementIDs(domainDataSetIds[iDst]);
+                    HmIDCollection alts = DataConnection.AlternativeManagerDataBroker(alternativeTypeID).ElementIDs(domainDataSetIds[iDst]);
 
                     for (int iEl = 0; iEl < doms.Count; iEl++)
                     {
@@ -1064,8 +1064,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 						HmIDCollection domainDataSetIDs = DataConnection.DomainDataSetDataBroker.DomainDataSetIDs(DataConnection.ActiveDataSetTypeID);
 						foreach (int hmID in domainDataSetIDs)
 						{
-							HmIDCollection domainElementIDs = ((IModelingElementManagerDataBroker)DataConnection.DomainElementManagerDataBroker(childDomainElementTypeID)).ElementIDs(hmID, new SortContextCollection(), new FilterContextCollection());
-							HmIDCollection alternativeIDs = ((IModelingElementDataBroker)DataConnection.AlternativeManagerDataBroker(alternativeTypeID)).ElementIDs(hmID);
+							HmIDCollection domainElementIDs = DataConnection.DomainElementManagerDataBroker(childDomainElementTypeID).ElementIDs(hmID, new SortContextCollection(), new FilterContextCollection());
+							HmIDCollection alternativeIDs = DataConnection.AlternativeManagerDataBroker(alternativeTypeID).ElementIDs(hmID);
 							foreach (int alternativeID in alternativeIDs)
 							{
 								foreach (int elementID in domainElementIDs)
@@ -1593,10 +1593,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 			IAlternativeRecordDataBroker alternateBroker = DataConnection.AlternativeRecordDataBroker(alternativeTypeID, domainElementTypeID);
 			IAlternativeManagerDataBroker alternateMngr = DataConnection.AlternativeManagerDataBroker(alternativeTypeID);
 
-			HmIDCollection elIDs = ((IModelingElementDataBroker)DataConnection.DomainElementManagerDataBroker(domainElementTypeID)).ElementIDs(domainDataSetID);
+			HmIDCollection elIDs = DataConnection.DomainElementManagerDataBroker(domainElementTypeID).ElementIDs(domainDataSetID);
 			if (DataConnection.PrototypeDomainElementManagerDataBroker(domainElementTypeID) != null)
 			{
-				elIDs.AddRange(((IModelingElementDataBroker)DataConnection.PrototypeDomainElementManagerDataBroker(domainElementTypeID)).ElementIDs(domainDataSetID));
+				elIDs.AddRange(DataConnection.PrototypeDomainElementManagerDataBroker(domainElementTypeID).ElementIDs(domainDataSetID));
 			}
 			HmIDCollection altIDs = alternateMngr.BaseIDs(domainDataSetID);
             // Every recordset opened here is disposed in the finally block, and the relation

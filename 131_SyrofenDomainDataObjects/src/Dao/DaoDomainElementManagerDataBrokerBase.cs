@@ -460,7 +460,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
             if (field is IDomainElementField)
                 alternativeTypeId = ((IDomainElementField)field).AlternativeType.Id;
             else if (field is IAlternativeField)
-                alternativeTypeId = ((IDomainElementField)((IAlternativeField)field)).AlternativeType.Id;
+                alternativeTypeId = ((IAlternativeField)field).AlternativeType.Id;
             if (field is IDomainField)
             {
                 IFieldType fieldType = ((IDomainField)field).FieldType;
@@ -1064,7 +1064,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
                 if (alternativeID == 0 && field is IAlternativeField)
                     alternativeID = ((IAlternativeField)field).ActiveAlternativeID;
 
-                AddFromClauseDataTableText(tableSet, recordAlternativeTables, alternativeID, field.AlternativeType.Name, ((IDataField)field).TableName,
+                AddFromClauseDataTableText(tableSet, recordAlternativeTables, alternativeID, field.AlternativeType.Name, field.TableName,
                     field.OwnerDomainElementType.Name, domainElementTypeName, sb, mainInnerJoinPos);
             }
         }

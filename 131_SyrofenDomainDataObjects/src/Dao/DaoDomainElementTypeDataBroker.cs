@@ -196,9 +196,9 @@ namespace Syrofen.Domain.DataObjects.Dao
 				for (int i = 0; i < domainDataSetIDs.Count; i++)
 				{
 					HmIDCollection elementIDs = 
-						((IModelingElementDataBroker)this.DataConnection.DomainElementManagerDataBroker(elementTypeID)).ElementIDs(domainDataSetIDs[i]);
+						this.DataConnection.DomainElementManagerDataBroker(elementTypeID).ElementIDs(domainDataSetIDs[i]);
 					// include proto elements
-					elementIDs.AddRange(((IModelingElementDataBroker)this.DataConnection.PrototypeDomainElementManagerDataBroker(elementTypeID)).ElementIDs(domainDataSetIDs[i]));
+					elementIDs.AddRange(this.DataConnection.PrototypeDomainElementManagerDataBroker(elementTypeID).ElementIDs(domainDataSetIDs[i]));
 					elementIDs.Sort();
 					for (int j = 0; j < elementIDs.Count; j++)
 					{

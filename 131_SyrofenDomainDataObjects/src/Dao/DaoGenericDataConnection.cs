@@ -201,13 +201,13 @@ namespace Syrofen.Domain.DataObjects.Dao
 								{
 									// Column 0 of the query is CalculationOptionsID. Column 1 of
 									// the table holds the engine type value being remapped.
-									calcRecordset.Seek(result.GetInt32FieldValue((short)0));
-									int value = calcRecordset.GetInt32FieldValue((short)1);
+									calcRecordset.Seek(result.GetInt32FieldValue(0));
+									int value = calcRecordset.GetInt32FieldValue(1);
 									if (value > 0 && value < 5)
 									{
 										calcRecordset.Edit();
 										int newValue = value <= numericalEngineTypeTable.Count ? numericalEngineTypeTable[value - 1].NumericalEngineTypeID : numericalEngineTypeTable[0].NumericalEngineTypeID;
-										calcRecordset.SetFieldValue((short)1, newValue);
+										calcRecordset.SetFieldValue(1, newValue);
 										calcRecordset.Update();
 									}
 
@@ -396,7 +396,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 								{
 									intermediateRecordset.AddNew();
 									// Column 0 of the type table is taken as the SupportElementID.
-									intermediateRecordset.SetFieldValue((short)0, seTypeRecordset.GetInt32FieldValue((short)0));
+									intermediateRecordset.SetFieldValue(0, seTypeRecordset.GetInt32FieldValue(0));
 									intermediateRecordset.Update();
 
 									seTypeRecordset.MoveNext();

@@ -33,7 +33,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				{
 					fieldValue = prototypeBroker.GetValue(activePrototypeId, fieldIdsForTypes[i]);
 					// Null prototype values are stored as DBNull.
-					SupportElementTable.SetFieldValue(FieldTypeName(fieldIdsForTypes[i]), fieldValue == null ? (object)System.DBNull.Value : fieldValue);
+					SupportElementTable.SetFieldValue(FieldTypeName(fieldIdsForTypes[i]), fieldValue == null ? System.DBNull.Value : fieldValue);
 				}
 
 				SupportElementTable.Update();

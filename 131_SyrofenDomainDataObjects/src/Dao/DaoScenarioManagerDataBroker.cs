@@ -666,7 +666,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             ScenarioCalculationOptionTable.Seek(scenarioID, numericalEngineTypeID);
             ScenarioCalculationOptionTable.Edit();
-            ScenarioCalculationOptionTable.SetFieldValue("CalculationOptionsID", (calculationOptionsID == 0) ? DBNull.Value : (object)calculationOptionsID);
+            ScenarioCalculationOptionTable.SetFieldValue("CalculationOptionsID", (calculationOptionsID == 0) ? DBNull.Value : calculationOptionsID);
             ScenarioCalculationOptionTable.Update();
 
             UpdateChildCalculationOptionsIDs(scenarioID, numericalEngineTypeID, calculationOptionsID);

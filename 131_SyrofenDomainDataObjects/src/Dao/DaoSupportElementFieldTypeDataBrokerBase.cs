@@ -355,7 +355,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             columnName = name + "Count";
             type = FieldDataType.Integer;
 
-            initValue = (int)0;
+            initValue = 0;
 
             int newFieldID = BasicAdd( type, enumeratedTypeMemberID, collectionParentID, false );
             MetaDataCache.FieldTypeRow countFieldType = FieldTypeRowFor( newFieldID );

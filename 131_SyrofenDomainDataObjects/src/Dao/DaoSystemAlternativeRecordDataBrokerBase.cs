@@ -395,7 +395,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			SystemAlternativeDataTable.AddNew();
 			// Column 0 is read after AddNew, before Update, to get the new row's key.
 			// CopyRecordImpl skips that same column.
-			int id = (int)SystemAlternativeDataTable.GetFieldValue((short)0);
+			int id = (int)SystemAlternativeDataTable.GetFieldValue(0);
 			SystemAlternativeDataTable.Update();
 			return id;
 		}

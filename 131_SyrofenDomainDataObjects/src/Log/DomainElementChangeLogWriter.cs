@@ -79,7 +79,7 @@ namespace Syrofen.Domain.DataObjects.Log
 
     public void WriteCollectionValueDelete(int domainElementID, int alternativeID, int alternativeTypeID, IDomainElementFieldType domainElementCollectionFieldType)
     {
-      SQLWriteDomainElementEdit(domainElementID, ((IElementType)domainElementCollectionFieldType).Name, alternativeID, alternativeTypeID, null);
+      SQLWriteDomainElementEdit(domainElementID, domainElementCollectionFieldType.Name, alternativeID, alternativeTypeID, null);
     }
 
     public void WriteCollectionValueAdd(int domainElementID, int alternativeID, int alternativeTypeID, IDomainElementFieldType domainElementCollectionFieldType)
@@ -487,7 +487,7 @@ namespace Syrofen.Domain.DataObjects.Log
       }
       else if (value is IDomainElementFieldType)
       {
-        sqlString = CreateSQLString(((IElementType)(IDomainElementFieldType)value).Name);
+        sqlString = CreateSQLString(((IDomainElementFieldType)value).Name);
       }
       else if (value is FilterContextCollection)
       {

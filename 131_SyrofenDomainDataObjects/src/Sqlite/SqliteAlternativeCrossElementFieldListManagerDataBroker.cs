@@ -227,7 +227,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
                                 do
                                 {
-                                    param = (IDbDataParameter)insertCommand.Parameters["@ItemID"];
+                                    param = insertCommand.Parameters["@ItemID"];
                                     param.Value = reader.GetInt32(0);
                                     // Each insert must add exactly one row; any other count
                                     // throws.

@@ -118,7 +118,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
             using (SQLiteCommand command = NewCommand(String.Format(CultureInfo.InvariantCulture,
                 @"INSERT INTO HMIAlternative (AlternativeID, ParentID, AlternativeTypeID, DomainDataSetID, Level) " +
-                @"VALUES ({0}, {1}, {2}, {3}, {4})", id, hasParent ? alternativeParentId : (object)"NULL", AlternativeTypeID, domainDataSetID, level)))
+                @"VALUES ({0}, {1}, {2}, {3}, {4})", id, hasParent ? alternativeParentId : "NULL", AlternativeTypeID, domainDataSetID, level)))
             {
                 // Exactly one row has to be inserted. Any other count is raised as an error.
                 if (1 != command.ExecuteNonQuery())
@@ -536,7 +536,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
             DbParameter parentParameter = command.Parameters["@ParentID"];
             // An elementID of 0 is bound as DBNull to stand for a missing parent.
-            parentParameter.Value = elementID == 0 ? DBNull.Value : (object)elementID;
+            parentParameter.Value = elementID == 0 ? DBNull.Value : elementID;
 
             int? result = null;
             if (!command.ExecuteInt32(ref result)) { throw new ArgumentException(); }

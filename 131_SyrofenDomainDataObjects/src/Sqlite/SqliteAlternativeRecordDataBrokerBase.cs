@@ -1645,7 +1645,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       SortContextCollection sortContexts = new SortContextCollection();
       sortContexts.UseSmartLabels = newFilterContext.UseSmartLabels;
 
-      HmIDCollection filteredElementIDs = ((IModelingElementManagerDataBroker)DataConnection.DomainElementManagerDataBroker(domainElementTypeID)).ElementIDs(domainDataSetID, sortContexts, newFilterContext);
+      HmIDCollection filteredElementIDs = DataConnection.DomainElementManagerDataBroker(domainElementTypeID).ElementIDs(domainDataSetID, sortContexts, newFilterContext);
 
       // Each element not yet local is copied into this alternative through MakeRecordLocal, which
       // also logs the IsLocal change.

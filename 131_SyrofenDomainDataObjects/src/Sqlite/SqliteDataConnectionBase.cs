@@ -800,7 +800,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                     while (dataReader.Read())
                     {
                         int alternativeID = dataReader.GetInt32(0);
-                        int? parentID = (dataReader.IsDBNull(1)) ? (int?)null : dataReader.GetInt32(1);
+                        int? parentID = (dataReader.IsDBNull(1)) ? null : dataReader.GetInt32(1);
                         alternativeParents.Add(alternativeID, new GenericPair<int?, int>(parentID, (parentID.HasValue) ? 0 : 1));
                     }
                 }

@@ -1132,7 +1132,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			}
 
 			// 0 means no active scenario and is stored as NULL.
-			command.Parameters["@ActiveScenarioID"].Value = (scenarioID == 0 ? (object)DBNull.Value : (object)scenarioID);
+			command.Parameters["@ActiveScenarioID"].Value = (scenarioID == 0 ? DBNull.Value : scenarioID);
 			command.Parameters["@DomainDataSetID"].Value = id;
 
 			if (1 != command.ExecuteNonQuery())
@@ -1181,7 +1181,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			{
 				// The parameter's DbType follows the field's declared data type; null is stored as
 				// NULL.
-				AddParameter(command, "@FieldValue", SqliteLibrary.GetDbType(DataConnection.DomainDataSetFieldTypeDataBroker.GetFieldDataType(fieldTypeID)), (value == null ? (object)DBNull.Value : value));
+				AddParameter(command, "@FieldValue", SqliteLibrary.GetDbType(DataConnection.DomainDataSetFieldTypeDataBroker.GetFieldDataType(fieldTypeID)), (value == null ? DBNull.Value : value));
 
 				if (1 != command.ExecuteNonQuery())
 				{

@@ -387,7 +387,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 						throw new ArgumentException();
 
 					object id = isMainCollectionTable ?
-						(object)(int)SqliteConnection.GetLastInsertRowId() : dataRow[0];
+						(int)SqliteConnection.GetLastInsertRowId() : dataRow[0];
 
 					// When the stored key differs from the row's key, the row takes the stored
 					// one; another row already holding that key first moves to an unused random

@@ -180,7 +180,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 IField field = pair.Key;
                 if (field is IDomainElementField)
                 {
-                    int modelingElementTypeId = ((IElementType)((IDomainElementField)field).AlternativeType).Id;
+                    int modelingElementTypeId = ((IDomainElementField)field).AlternativeType.Id;
                     // Each alternative type contributes its alternative condition only once, from
                     // the first field met for it.
                     if (!added.ContainsKey(modelingElementTypeId))
@@ -349,9 +349,9 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             int domainElementTypeId = 0;
             int alternativeTypeId = 0;
             if (field is IDomainElementField)
-                alternativeTypeId = ((IElementType)((IDomainElementField)field).AlternativeType).Id;
+                alternativeTypeId = ((IDomainElementField)field).AlternativeType.Id;
             else if (field is IAlternativeField)
-                alternativeTypeId = ((IElementType)((IDomainElementField)((IAlternativeField)field)).AlternativeType).Id;
+                alternativeTypeId = ((IAlternativeField)field).AlternativeType.Id;
 
             if (field is IDomainField)
             {
@@ -359,7 +359,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 // Only enumerated member fields belong to a particular domain element type; all
                 // other domain fields stay at 0.
                 if (ft.IsEnumeratedMemberField)
-                    domainElementTypeId = ((IElementType)ft.ParentEnumeratedTypeMember).Id;
+                    domainElementTypeId = ft.ParentEnumeratedTypeMember.Id;
             }
 
             return new KeyValuePair<int, int>(alternativeTypeId, domainElementTypeId);

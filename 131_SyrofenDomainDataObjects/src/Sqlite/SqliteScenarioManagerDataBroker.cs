@@ -151,7 +151,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          {
             // A parentID of 0 is stored as NULL, which is how BaseIDs and ChildCount recognise
             // root scenarios.
-            AddParameter(command, "@ParentID", DbType.Int32, parentID == 0 ? (object)DBNull.Value : (object)parentID);
+            AddParameter(command, "@ParentID", DbType.Int32, parentID == 0 ? DBNull.Value : parentID);
 
             if (1 != command.ExecuteNonQuery())
             {
@@ -232,7 +232,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          }
          // 0 becomes NULL here, which the query matches with IS NULL, so passing 0 counts the root
          // scenarios.
-         command.Parameters["@ParentID"].Value = elementID == 0 ? (object)DBNull.Value : (object)elementID;
+         command.Parameters["@ParentID"].Value = elementID == 0 ? DBNull.Value : elementID;
          int? result = null;
          if (!command.ExecuteInt32(ref result))
          {
@@ -313,7 +313,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          command.Parameters["@ScenarioID"].Value = scenarioID;
          command.Parameters["@AlternativeTypeID"].Value = alternativeTypeID;
          // 0 means "no alternative" and is stored as NULL. GetAlternativeID maps it back to 0.
-         command.Parameters["@AlternativeID"].Value = alternativeID == 0 ? (object)DBNull.Value : (object)alternativeID;
+         command.Parameters["@AlternativeID"].Value = alternativeID == 0 ? DBNull.Value : alternativeID;
          command.Parameters["@IsLocal"].Value = isLocal;
 
          if (1 != command.ExecuteNonQuery())
@@ -346,7 +346,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          using (SQLiteCommand command = NewCommand(String.Format(
             CultureInfo.InvariantCulture,
             "INSERT INTO HMIScenarioCalculationOptions (ScenarioID, NumericalEngineTypeID, CalculationOptionsID, IsLocal) VALUES ({0}, {1}, {2}, {3});",
-            scenarioID, numericalEngineTypeID, calculationOptionsID == 0 ? "NULL" : (object)calculationOptionsID, isLocal ? SqliteLibrary.TrueKeyword : SqliteLibrary.FalseKeyword)))
+            scenarioID, numericalEngineTypeID, calculationOptionsID == 0 ? "NULL" : calculationOptionsID, isLocal ? SqliteLibrary.TrueKeyword : SqliteLibrary.FalseKeyword)))
          {
             if (1 != command.ExecuteNonQuery())
             {
@@ -598,7 +598,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          using (SQLiteCommand command = NewCommand(String.Format(
             CultureInfo.InvariantCulture,
             "UPDATE HMIScenarioCalculationOptions SET CalculationOptionsID = {0} WHERE ScenarioID = {1} AND NumericalEngineTypeID = {2};",
-            calculationOptionsID == 0 ? SqliteLibrary.NullKeyword : (object)calculationOptionsID, scenarioID, numericalEngineTypeID)))
+            calculationOptionsID == 0 ? SqliteLibrary.NullKeyword : calculationOptionsID, scenarioID, numericalEngineTypeID)))
          {
             if (1 != command.ExecuteNonQuery())
             {

@@ -116,7 +116,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
          for (int i = 0; i < domainDataSetIDs.Count; ++i)
          {
             int domainDataSetID = domainDataSetIDs[i];
-            HmIDCollection scenarioIDs = ((IModelingElementDataBroker)DataConnection.ScenarioManagerDataBroker).ElementIDs(domainDataSetID);
+            HmIDCollection scenarioIDs = DataConnection.ScenarioManagerDataBroker.ElementIDs(domainDataSetID);
             for (int j = 0; j < scenarioIDs.Count; ++j)
             {
                int scenarioID = scenarioIDs[j];
