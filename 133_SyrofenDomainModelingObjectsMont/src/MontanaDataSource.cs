@@ -267,7 +267,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
                     TcInputTypeMap.Add(id, new Dictionary<int, int>());
                     for (int j = 0; j < catchmentIDs.Count; j++)
                     {
-                        TcInputTypeMap[id].Add(catchmentIDs[j], (int)((IField)tcInputType).GetValue(catchmentIDs[j]));
+                        TcInputTypeMap[id].Add(catchmentIDs[j], (int)tcInputType.GetValue(catchmentIDs[j]));
                     }
                 }
             }
@@ -368,7 +368,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
                 const int rectangularTribshowPlateArch = (int)DesignBasedCatalogTypesType.RectangularTribtShowPlateArch;
                 const int rectangularClearSpacePlateArch = (int)DesignBasedCatalogTypesType.RectangularClearSpacePlateArch;
 
-                switch ((int)((IField)catalogConduitShapeField).GetValue(catalogConduitID))
+                switch ((int)catalogConduitShapeField.GetValue(catalogConduitID))
                 {
                     case rectangularTribshowPlateArch:
                         {
@@ -398,7 +398,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 
             foreach (int stormEventID in stormEventElements)
             {
-                ICollectionFieldListManager stormEventFLM = (ICollectionFieldListManager)((IField)stormEventsCollectionField).GetValue(stormEventID);
+                ICollectionFieldListManager stormEventFLM = (ICollectionFieldListManager)stormEventsCollectionField.GetValue(stormEventID);
                 IEditField startEditField = (IEditField)stormEventFLM.Field("StormEvent_StartTime");
                 IEditField endEditField = (IEditField)stormEventFLM.Field("StormEvent_EndTime");
                 IEditField incrementEditField = (IEditField)stormEventFLM.Field("StormEvent_Increment");
@@ -425,7 +425,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void ConvertToSeconds(int index, IEditField field)
         {
             // The cast requires a boxed double. A DBNull value in a row throws here.
-            double currentValue = (double)((IField)field).GetValue(index);
+            double currentValue = (double)field.GetValue(index);
             field.SetValue(index, currentValue * 3600.0);
         }
 
@@ -498,7 +498,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             while (elementIDField.GetValue(i) != DBNull.Value)
             {
                 int stormEventGroupType = (int)stormEventGroupField.GetValue((int)elementIDField.GetValue(i));
-                int stormEventType = (int)((IField)stormEventTypeField).GetValue(i);
+                int stormEventType = (int)stormEventTypeField.GetValue(i);
 
                 if (stormEventGroupType == (int)StormGroupType.Rainfall)
                 {
@@ -640,7 +640,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
                 int catchmentID = genericUnitHydrographs[i].CatchmentID;
                 int newElementID = elementManager.Add();
                 ((IEditField)convolutionTimeStepField).SetValue(newElementID, genericUnitHydrographs[i].ConvolutionTimeStep);
-                catchmentLabelList.SetValue(newElementID, ((IField)catchmentLabelList).GetValue(catchmentID));
+                catchmentLabelList.SetValue(newElementID, catchmentLabelList.GetValue(catchmentID));
 
                 // Links the catchment to the new shared record, taking the place of the inline
                 // curve read earlier.
@@ -753,7 +753,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
                 IDomainField pondMakerField = null;
                 try
                 {
-                    pondMakerField = (IDomainField)pondMakerManager.SupportElementField(((IField)pondField).Name);
+                    pondMakerField = (IDomainField)pondMakerManager.SupportElementField(pondField.Name);
                     CopyFieldData(pondId, pondField, pondMakerId, (IEditField)pondMakerField);
                 }
                 catch (Exception ex)

@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         {
             // Field lookups for this data set go through a Montana-specific field manager that
             // shares the data broker's connection.
-            return new Syrofen.Domain.ModelingObjects.Montana.MontanaFieldManager(this, ((Syrofen.Domain.DataObjects.IDataBroker)this.DomainDataSetDataBroker).Connection);
+            return new Syrofen.Domain.ModelingObjects.Montana.MontanaFieldManager(this, this.DomainDataSetDataBroker.Connection);
         }
     }
 }

@@ -375,7 +375,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
                     //Copy values from old to new column:
                     for (int j = 0; j < Count; j++)
                     {
-                        ((IEditField)newField).SetValue(j, ((IUnitizedField)oldField).GetDoubleValue(j));
+                        ((IEditField)newField).SetValue(j, oldField.GetDoubleValue(j));
                     }
                 }
 
@@ -423,7 +423,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
             // The row is added and ended before the headwater is set, so its auto-increment key
             // exists for the Rows.Find lookup in SetValue. The new row is at index Count - 1 of
             // the view.
-            DataRowView newRow = (DataRowView)MainDataView.AddNew();
+            DataRowView newRow = MainDataView.AddNew();
             newRow.EndEdit();
             IEditField hwCol = (IEditField)Field("PondElevationFlowCurve_PondElevation");
 
@@ -647,7 +647,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
                 for (int j = 0; j < Count; j++)
                 {
                     double headwater = ((IUnitizedField)hwField).GetDoubleValue(j);
-                    double tailwater = ((IUnitizedField)tw).GetDoubleValue(j);
+                    double tailwater = tw.GetDoubleValue(j);
 
                     int eqtwPEFCurveAddedID = eqtwPEFCurve.Add();
 
