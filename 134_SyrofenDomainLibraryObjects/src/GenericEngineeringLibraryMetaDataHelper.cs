@@ -135,7 +135,7 @@ namespace Syrofen.Domain.LibraryObjects
                     // member stays null and no error is raised.
                     for (int i = 0; i < enums.Length; i++)
                     {
-                        if (((IElementType)enums[i]).Id == enumeratedTypeMemberParentID)
+                        if (enums[i].Id == enumeratedTypeMemberParentID)
                         {
                             parentEnumeratedTypeMember = enums[i];
                             break;

@@ -409,7 +409,7 @@ namespace Syrofen.Domain.LibraryObjects
 		public void UpgradeExistingLibraries(string engineeringLibraryTypeName, HmiProductBeta product)
 		{
 			EngineeringLibraryTypeTable.Seek((int) product, engineeringLibraryTypeName, CurrentSchemaVersion.ToString());
-			int currentId = (int) EngineeringLibraryTypeTable.GetInt32FieldValue(0);
+			int currentId = EngineeringLibraryTypeTable.GetInt32FieldValue(0);
 
 			using (
 				DaoQueryDef qdef =

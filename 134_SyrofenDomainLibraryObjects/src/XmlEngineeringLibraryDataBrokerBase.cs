@@ -482,7 +482,7 @@ namespace Syrofen.Domain.LibraryObjects
             DataColumnCollection tableColumns = outputTable.Columns;
             outputTable.BeginLoadData();
 
-            DataView dataView = new DataView((DataTable)DataSet.Tables[outputTable.TableName]);
+            DataView dataView = new DataView(DataSet.Tables[outputTable.TableName]);
             // Only the collection rows that belong to this id are copied; the id is formatted
             // invariantly so the filter expression parses in any culture.
             dataView.RowFilter = string.Format(CultureInfo.InvariantCulture, "{0} = {1}", outputTable.Columns[1].ColumnName, id.ToString(CultureInfo.InvariantCulture));
@@ -1262,7 +1262,7 @@ namespace Syrofen.Domain.LibraryObjects
             
             if (supportElementFieldTypeRow == null)
             {
-                DataView collectionFieldTypeView = ((DataTable)MetaDataCache.CollectionFieldType).DefaultView;
+                DataView collectionFieldTypeView = MetaDataCache.CollectionFieldType.DefaultView;
                 collectionFieldTypeView.Sort = "Name";
                 
                 // A name found in neither field list gives index -1, and the indexer below then
