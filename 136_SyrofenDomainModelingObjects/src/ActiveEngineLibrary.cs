@@ -119,7 +119,7 @@ namespace Syrofen.Domain.ModelingObjects
             }
            
             string engineTypeName = domainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName();
-            IScenario scenario = (IScenario)((IModelingElementManager)domainDataSet.ScenarioManager).Element(scenarioId);
+            IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element(scenarioId);
             int calcOptionsId = scenario.CalculationOptionsID(engineTypeName);
             ICalculationOptionsManager calcOptionsMgr = domainDataSet.ScenarioManager.CalculationOptionsManager(engineTypeName);
 
@@ -232,7 +232,7 @@ namespace Syrofen.Domain.ModelingObjects
                 DateTime startTime = (DateTime)startDateObj;
                 // Zero ticks, i.e. DateTime.MinValue, is treated as "no results yet" so the caller
                 // falls back to the calculation options.
-                return (startTime.Ticks != 0) ? startTime : (DateTime?)null;
+                return (startTime.Ticks != 0) ? startTime : null;
             }
             else
             {

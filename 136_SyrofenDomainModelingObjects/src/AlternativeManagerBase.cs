@@ -162,7 +162,7 @@ namespace Syrofen.Domain.ModelingObjects
 			for (int i = 0; i < alternativeDomainElementTypeIDs.Count; i++)
 			{
 				IAlternativeRecordDataBroker alternativeRecordDataBroker = DataConnection.AlternativeRecordDataBroker(AlternativeTypeID, alternativeDomainElementTypeIDs[i]);
-				HmIDCollection domainElementIDs = ((IModelingElementDataBroker)DataConnection.DomainElementManagerDataBroker(alternativeDomainElementTypeIDs[i])).ElementIDs(DomainDataSetID);
+				HmIDCollection domainElementIDs = DataConnection.DomainElementManagerDataBroker(alternativeDomainElementTypeIDs[i]).ElementIDs(DomainDataSetID);
 				for (int j = 0; j < domainElementIDs.Count; j++)
 				{
 					//----------------------------------------------

@@ -186,7 +186,7 @@ namespace Syrofen.Domain.ModelingObjects
 		public IAlternativeRecordDataReader GetDataReader()
 		{
 			// A null name list means all non-geometry fields of this element type.
-			return (GetDataReader((string[])null));
+			return (GetDataReader(null));
 		}
 		//
 		//-----------------------------------------

@@ -191,7 +191,7 @@ namespace Syrofen.Domain.ModelingObjects
             fieldTypeIDs.AddRange(DomainElementFieldTypeDataBroker.FieldTypeIDs(Id, domainElementTypeID));
             // The cast assumes every domain element type of this data set type is a tree element
             // type; if it is not, an InvalidCastException is thrown.
-            int parentDomainElementTypeID = ((ITreeElementType)DomainDataSetType.DomainElementType(domainElementTypeID)).ParentID;
+            int parentDomainElementTypeID = DomainDataSetType.DomainElementType(domainElementTypeID).ParentID;
 
             // A ParentID of 0 marks the root of the type tree, so a root type or
             // excludeInherited=true gives only the type's own field types.
@@ -203,7 +203,7 @@ namespace Syrofen.Domain.ModelingObjects
                 do
                 {
                     fieldTypeIDs.AddRange(DomainElementFieldTypeDataBroker.FieldTypeIDs(Id, parentDomainElementTypeID));
-                    parentDomainElementTypeID = ((ITreeElementType)(DomainDataSetType.DomainElementType(parentDomainElementTypeID))).ParentID;
+                    parentDomainElementTypeID = DomainDataSetType.DomainElementType(parentDomainElementTypeID).ParentID;
                 } while (parentDomainElementTypeID != 0);
             }
 

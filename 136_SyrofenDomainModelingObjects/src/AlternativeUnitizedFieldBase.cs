@@ -30,8 +30,8 @@ namespace Syrofen.Domain.ModelingObjects
             // The manager is chosen by the alternative type, and the record by the domain element
             // type. The hard casts throw InvalidCastException if either object lacks the expected
             // interface.
-            IAlternative alt = (IAlternative)((IModelingElementManager)DomainDataSet.AlternativeManager(((IElementType)AlternativeType).Id)).Element(ActiveAlternativeID);
-            return alt.AlternativeRecord(((IElementType)DomainElementType).Id);
+            IAlternative alt = (IAlternative)DomainDataSet.AlternativeManager(AlternativeType.Id).Element(ActiveAlternativeID);
+            return alt.AlternativeRecord(DomainElementType.Id);
         }
         
         public AlternativeUnitizedFieldBase(

@@ -33,7 +33,7 @@ namespace Syrofen.Domain.ModelingObjects
         {
             // The incoming value is taken to be in working units and is converted to storage units
             // before it is written.
-            base.SetValue(elementID, (object) UnitLibrary.GetValueInStorageUnit(value, this));
+            base.SetValue(elementID, UnitLibrary.GetValueInStorageUnit(value, this));
         }
 
         public double GetDoubleValue(int id) { return (double)GetValue(id); }

@@ -45,7 +45,7 @@ namespace Syrofen.Domain.ModelingObjects
       {
          // The active sub-engine is resolved again on each call, so a scenario that changes its
          // active sub-engine is read from the new one without rebuilding this broker.
-         IResultRecordDataBroker activeResultRecordDataBroker = GetActiveResultRecordDataBroker(scenarioID) as IResultRecordDataBroker;
+         IResultRecordDataBroker activeResultRecordDataBroker = GetActiveResultRecordDataBroker(scenarioID);
 
          FieldDataType fieldDataType;
          // Support is judged by the active sub-engine's type. An unsupported field yields a typed

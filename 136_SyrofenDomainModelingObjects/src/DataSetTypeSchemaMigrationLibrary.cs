@@ -962,7 +962,7 @@ namespace Syrofen.Domain.ModelingObjects
             {
                 for (int i = 0; i < fieldsToRemove.Count; i++)
                 {
-                    IFieldType oldFieldType = ((IModelingElementType)domainElementType).FieldType(fieldsToRemove[i]);
+                    IFieldType oldFieldType = domainElementType.FieldType(fieldsToRemove[i]);
 
                     if (oldFieldType.IsStandardType)
                     {
@@ -978,7 +978,7 @@ namespace Syrofen.Domain.ModelingObjects
             {
                 foreach (KeyValuePair<string, string> pair in fieldsRenamed)
                 {
-                    IFieldType fieldType = ((IModelingElementType)domainElementType).FieldType(pair.Key);
+                    IFieldType fieldType = domainElementType.FieldType(pair.Key);
                     if (fieldType is IElementTypeUpdatable == false)
                     {
                         throw new IndexOutOfRangeException();
@@ -993,9 +993,9 @@ namespace Syrofen.Domain.ModelingObjects
                     // a sub-schema.
                     MetaDataCache.ModelingElementFieldTypeRow modelingElementFieldTypeRow = modelingElementFieldTypeTable.FindByModelingElementTypeElementTypeIDName(ModelingElementType.DomainElement.ToString(), domainElementType.Id, fieldsToUpdate[i]);
 
-                    IFieldType fieldType = ((IModelingElementType)domainElementType).FieldType(modelingElementFieldTypeRow.Name);
+                    IFieldType fieldType = domainElementType.FieldType(modelingElementFieldTypeRow.Name);
 
-                    UpdateFieldType(((IModelingElementType)domainElementType).DomainDataSetType, fieldType, modelingElementFieldTypeRow.FieldTypeRow, "ModelingElementFieldType", isSubSchema);
+                    UpdateFieldType(domainElementType.DomainDataSetType, fieldType, modelingElementFieldTypeRow.FieldTypeRow, "ModelingElementFieldType", isSubSchema);
                 }
             }
 
@@ -1030,7 +1030,7 @@ namespace Syrofen.Domain.ModelingObjects
 
                     FieldDataType dataType = newFieldType.FieldDataType();
 
-                    UpdateFieldType(((IModelingElementType)domainElementType).DomainDataSetType, newFieldType, modelingElementFieldTypeRow.FieldTypeRow, "ModelingElementFieldType", isSubSchema);
+                    UpdateFieldType(domainElementType.DomainDataSetType, newFieldType, modelingElementFieldTypeRow.FieldTypeRow, "ModelingElementFieldType", isSubSchema);
                 }
             }
 
@@ -1364,7 +1364,7 @@ namespace Syrofen.Domain.ModelingObjects
                     return;
                 }
 
-                IAlternativeType alternativeType = ((IModelingElementType)domainElementType).DomainDataSetType.AlternativeType(alternativeTypeId);
+                IAlternativeType alternativeType = domainElementType.DomainDataSetType.AlternativeType(alternativeTypeId);
 
                 progressIndicator.AddTask(TextManager.Current["domainAddNewDomainElementFieldTypes", string.IsNullOrEmpty(domainElementType.Label) ? TextManager.Current["domainTopologyFieldsCategory"] : TextManager.Current[domainElementType.Label], string.IsNullOrEmpty(alternativeType.Label) ? TextManager.Current["domainTopologyFieldsCategory"] : TextManager.Current[alternativeType.Label]]);
                 progressIndicator.IncrementTask();
@@ -1404,7 +1404,7 @@ namespace Syrofen.Domain.ModelingObjects
                     return;
                 }
 
-                IAlternativeType alternativeType = ((IModelingElementType)domainElementType).DomainDataSetType.AlternativeType(alternativeTypeId);
+                IAlternativeType alternativeType = domainElementType.DomainDataSetType.AlternativeType(alternativeTypeId);
 
                 // A standard alternative's label is a text key; a user-defined one is shown as
                 // stored.
@@ -1474,7 +1474,7 @@ namespace Syrofen.Domain.ModelingObjects
                                             {
                                                 if (oldFieldType.IsEnumeratedMemberField)
                                                 {
-                                                    IDomainElementType refactorDownType = ((IModelingElementType)domainElementType).DomainDataSetType.DomainElementType(row.DomainElementTypeID);
+                                                    IDomainElementType refactorDownType = domainElementType.DomainDataSetType.DomainElementType(row.DomainElementTypeID);
                                                     // An enumerated member field that the descendant
                                                     // already supports needs no move, and the loop stops
                                                     // without marking the field handled.
@@ -1669,7 +1669,7 @@ namespace Syrofen.Domain.ModelingObjects
                 IDictionary loadedNames = new Hashtable(expectedSchema.StoredQuery.Rows.Count);
                 foreach (MetaDataCache.StoredQueryRow row in expectedSchema.StoredQuery.Rows)
                 {
-                    loadedNames[(string)row.Name] = row;
+                    loadedNames[row.Name] = row;
                 }
 
                 StringCollection storedQueries = domainDataSetType.StoredQueryNames();
@@ -2461,7 +2461,7 @@ namespace Syrofen.Domain.ModelingObjects
                 {
                     // Find needs the Name sort set above. A name missing from the table makes Find
                     // return -1 and the indexer throw.
-                    DataRow dataRow = (DataRow)fieldRowView[fieldRowView.Find(fieldsToAdd[i])].Row;
+                    DataRow dataRow = fieldRowView[fieldRowView.Find(fieldsToAdd[i])].Row;
                     MetaDataCache.FieldTypeRow schemaFieldTypeRow = (MetaDataCache.FieldTypeRow)dataRow.GetParentRow("FieldType" + fieldTypeRowsTable.TableName);
 
                     IFieldType newFieldType = memberType.AddFieldType(fieldsToAdd[i], (FieldDataType)schemaFieldTypeRow.FieldDataType);
@@ -2507,7 +2507,7 @@ namespace Syrofen.Domain.ModelingObjects
 
                 for (int i = 0; i < fieldsToUpdate.Count; i++)
                 {
-                    DataRow dataRow = (DataRow)fieldRowView[fieldRowView.Find(fieldsToUpdate[i])].Row;
+                    DataRow dataRow = fieldRowView[fieldRowView.Find(fieldsToUpdate[i])].Row;
                     MetaDataCache.FieldTypeRow fieldTypeRow = (MetaDataCache.FieldTypeRow)dataRow.GetParentRow("FieldType" + fieldTypeRowsTable.TableName);
 
                     IFieldType fieldType = colFieldType.CollectionFieldType(fieldsToUpdate[i]);
@@ -2534,7 +2534,7 @@ namespace Syrofen.Domain.ModelingObjects
 
                 for (int i = 0; i < fieldsToUpdate.Count; i++)
                 {
-                    DataRow dataRow = (DataRow)fieldRowView[fieldRowView.Find(fieldsToUpdate[i])].Row;
+                    DataRow dataRow = fieldRowView[fieldRowView.Find(fieldsToUpdate[i])].Row;
                     MetaDataCache.FieldTypeRow fieldTypeRow = (MetaDataCache.FieldTypeRow)dataRow.GetParentRow("FieldType" + fieldTypeRowsTable.TableName);
                     IFieldType fieldType = memberType.GetFieldTypeNamed(fieldsToUpdate[i]);
                     UpdateFieldType(domainDataSetType, fieldType, fieldTypeRow, fieldTypeRowsTable.TableName, isSubSchema);
@@ -2631,7 +2631,7 @@ namespace Syrofen.Domain.ModelingObjects
                         enumCacheRows[i] = childView[i].Row.GetChildRows("FieldType" + fieldTypeRowTableName)[0];
                     }
 
-                    SynchronizeEnumeratedMemberFieldTypes(domainDataSetType, enumMember, enumFieldTypes, (DataRow[])enumCacheRows, (MetaDataCache)fieldTypeRow.Table.DataSet, fieldTypeRowTableName, isSubSchema);
+                    SynchronizeEnumeratedMemberFieldTypes(domainDataSetType, enumMember, enumFieldTypes, enumCacheRows, (MetaDataCache)fieldTypeRow.Table.DataSet, fieldTypeRowTableName, isSubSchema);
                 }
             }
 

@@ -108,7 +108,7 @@ namespace Syrofen.Domain.ModelingObjects
 
           // When the filters select no elements, nothing is written at all; the system collection
           // is not used as a fallback.
-          if(((ICollection)excludedElementIDs).Count > 0 )
+          if(excludedElementIDs.Count > 0 )
             {
             // If there are any elements that are excluded by the filters...
             FilterContextCollection excludedCollection = new FilterContextCollection();             

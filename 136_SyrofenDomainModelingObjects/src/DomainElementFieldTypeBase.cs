@@ -52,7 +52,7 @@ namespace Syrofen.Domain.ModelingObjects
     /// </summary>
     public override void  SetName(string newName)
       {
-      ((ITypeDataBroker)DomainElementFieldTypeDataBroker).SetName( Id, newName );
+      DomainElementFieldTypeDataBroker.SetName( Id, newName );
       }
 
     #region Implementation

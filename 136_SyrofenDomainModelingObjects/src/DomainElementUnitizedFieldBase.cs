@@ -92,7 +92,7 @@ namespace Syrofen.Domain.ModelingObjects
 			{
 				try
 				{
-					statValues = AlternativeRecordDataBroker.GetStatisticValues(AlternativeID(), Id, ((IElementType)DomainElementType).Id, statTypes, innerFilterContextCollection);
+					statValues = AlternativeRecordDataBroker.GetStatisticValues(AlternativeID(), Id, DomainElementType.Id, statTypes, innerFilterContextCollection);
 				}
 				catch
 				{
@@ -106,7 +106,7 @@ namespace Syrofen.Domain.ModelingObjects
 			}
 			if(statValues == null)
 			{
-				using(IHmIDDelayedCollection selectedIDs = DomainDataSet.DomainElementManager(((IElementType)DomainElementType).Id).SelectElementIDs(new SortContextCollection(), filterContexts))
+				using(IHmIDDelayedCollection selectedIDs = DomainDataSet.DomainElementManager(DomainElementType.Id).SelectElementIDs(new SortContextCollection(), filterContexts))
 				{
 					// With no selected elements every statistic is left as 0.
 					if(selectedIDs.Count > 0)
@@ -117,7 +117,7 @@ namespace Syrofen.Domain.ModelingObjects
 						newFilterContextCollection.IdsToFilter = (HmIDCollection)selectedIDs;
 						try
 						{
-							statValues = AlternativeRecordDataBroker.GetStatisticValues(AlternativeID(), Id, ((IElementType)DomainElementType).Id, statTypes, newFilterContextCollection);
+							statValues = AlternativeRecordDataBroker.GetStatisticValues(AlternativeID(), Id, DomainElementType.Id, statTypes, newFilterContextCollection);
 						}
 						catch
 						{

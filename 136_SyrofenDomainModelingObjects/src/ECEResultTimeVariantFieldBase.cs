@@ -23,7 +23,7 @@ namespace Syrofen.Domain.ModelingObjects
       public virtual Array GetValuesOverTime( int elementID, int scenarioID )
       {
          IScenario scenario = 
-            (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element( scenarioID );
+            (IScenario)DomainDataSet.ScenarioManager.Element( scenarioID );
 
          // The time step count comes from the scenario's active engine for the result record, not
          // from this field's own engine type.

@@ -28,7 +28,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 			for (int i = 0; i < fieldTypeCollection.Count; i++)
 			{
-				fieldCollection.Add(NewField(((IElementType)fieldTypeCollection[i]).Name));
+				fieldCollection.Add(NewField(fieldTypeCollection[i].Name));
 			}
 			return fieldCollection;
 		}
@@ -38,7 +38,7 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			get
 			{
-				return ((IElementType)EnumeratedTypeMember).Name;
+				return EnumeratedTypeMember.Name;
 			}
 		}
 
@@ -55,13 +55,13 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			get
 			{
-				return ((IElementType)EnumeratedTypeMember).Label;
+				return EnumeratedTypeMember.Label;
 			}
 			// Writes through to the underlying type member, so the new label is visible to every
 			// wrapper of that member.
 			set
 			{
-				((IElementType)EnumeratedTypeMember).Label = value;
+				EnumeratedTypeMember.Label = value;
 			}
 		}
 

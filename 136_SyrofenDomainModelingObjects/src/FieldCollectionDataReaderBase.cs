@@ -31,8 +31,8 @@ namespace Syrofen.Domain.ModelingObjects
 				// The enumerator is taken before values is replaced, so iteration reads the stored
 				// values while writing a new dictionary.
 				IHmIDToDoubleDictionaryEnumerator valuesEnumerator = values.GetEnumerator();
-				values = Syrofen.Support.Library.DictionaryLibrary.NewHmIDToDoubleDictionary(((ICollection)values).Count);
-				while (((IEnumerator)valuesEnumerator).MoveNext())
+				values = Syrofen.Support.Library.DictionaryLibrary.NewHmIDToDoubleDictionary(values.Count);
+				while (valuesEnumerator.MoveNext())
 				{
 					// E.g. a stored 1 metre requested in feet becomes about 3.28.
 					double convertedValue = outputUnit.ConvertFrom(valuesEnumerator.DoubleValue, storageUnit);

@@ -62,7 +62,7 @@ namespace Syrofen.Domain.ModelingObjects
 		/// </summary>
 		private static void SynchronizeField(int sourceId, IField sourceField, int targetId, IEditField targetField)
 		{
-			if (sourceField.FieldDataType != ((IField)targetField).FieldDataType)
+			if (sourceField.FieldDataType != targetField.FieldDataType)
 			{
 				throw new ApplicationException(TextManager.Current["ex_CannotSynchronizeFieldsWithDifferentFieldDataTypes"]);
 			}
@@ -80,7 +80,7 @@ namespace Syrofen.Domain.ModelingObjects
 				// no conversion, then restored.
 				Syrofen.Support.Units.UnitConversionManager.UnitIndex previousTargetUnitIndex = targetUnitizedField.WorkingUnitIndex;
 				targetUnitizedField.WorkingUnitIndex = sourceUnitizedField.WorkingUnitIndex;
-				targetField.SetValue(targetId, ((IField)sourceUnitizedField).GetValue(sourceId));
+				targetField.SetValue(targetId, sourceUnitizedField.GetValue(sourceId));
 				targetUnitizedField.WorkingUnitIndex = previousTargetUnitIndex;
 			}
 			else
@@ -105,7 +105,7 @@ namespace Syrofen.Domain.ModelingObjects
 			ICollectionFieldListManager sourceListManager = (ICollectionFieldListManager)sourceField.GetValue(sourceId);
 			FieldCollection sourceCollectionFields = sourceListManager.SupportedFields();
 
-			ICollectionFieldListManager targetListManager = (ICollectionFieldListManager)((IField)targetField).GetValue(targetId);
+			ICollectionFieldListManager targetListManager = (ICollectionFieldListManager)targetField.GetValue(targetId);
 			FieldCollection targetCollectionFields = targetListManager.SupportedFields();
 
 			// delete any existing collection members (should not be any)

@@ -38,7 +38,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 			// With no scenario there is no connection info, so true and false keywords are left as
 			// written.
-			IDataSource dataSource = scenario != null ? ((IModelingElement)scenario).Manager.DomainDataSet.DomainDataSetManager.DataSource : null;
+			IDataSource dataSource = scenario != null ? scenario.Manager.DomainDataSet.DomainDataSetManager.DataSource : null;
 			IDataConnectionInfo connectionInfo = null;
 			if (dataSource is DataSourceBase)
 			{
@@ -461,7 +461,7 @@ namespace Syrofen.Domain.ModelingObjects
 					else if (filterContext.AlternativeID == 0 && filterContext.Field is IDomainElementField && scenario != null)
 					{
 						IDomainElementField domainElementField = (IDomainElementField)filterContext.Field;
-						filterContext.AlternativeID = scenario.AlternativeID(((IElementType)domainElementField.AlternativeType).Id);
+						filterContext.AlternativeID = scenario.AlternativeID(domainElementField.AlternativeType.Id);
 					}
 				}
 				else
@@ -475,7 +475,7 @@ namespace Syrofen.Domain.ModelingObjects
 					else if (filterContext.AlternativeID == 0 && filterContext.Field is IDomainElementField && scenario != null)
 					{
 						IDomainElementField domainElementField = (IDomainElementField)filterContext.Field;
-						filterContext.AlternativeID = scenario.AlternativeID(((IElementType)domainElementField.AlternativeType).Id);
+						filterContext.AlternativeID = scenario.AlternativeID(domainElementField.AlternativeType.Id);
 					}
 				}
 			}

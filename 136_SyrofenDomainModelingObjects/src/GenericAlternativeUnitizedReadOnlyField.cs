@@ -60,7 +60,7 @@ namespace Syrofen.Domain.ModelingObjects
         {
             // Looks up the alternative by ActiveAlternativeID, not by any active alternative of
             // the data set.
-            var alternative = (IAlternative)((IModelingElementManager)DomainDataSet.AlternativeManager(AlternativeType.Id)).Element(ActiveAlternativeID);
+            var alternative = (IAlternative)DomainDataSet.AlternativeManager(AlternativeType.Id).Element(ActiveAlternativeID);
             return alternative.AlternativeRecord(DomainElementType.Id);
         }
 

@@ -55,10 +55,10 @@ namespace Syrofen.Domain.ModelingObjects
             // This finds the alternative manager for this field's alternative type, then the
             // active alternative by id. The casts throw InvalidCastException if the returned
             // objects do not implement IModelingElementManager or IAlternative.
-            IAlternative alternative = (IAlternative)((IModelingElementManager)DomainDataSet.AlternativeManager(((IElementType)AlternativeType).Id)).Element(ActiveAlternativeID);
+            IAlternative alternative = (IAlternative)DomainDataSet.AlternativeManager(AlternativeType.Id).Element(ActiveAlternativeID);
             // The record returned is the one for this field's element type within the active
             // alternative.
-            return alternative.AlternativeRecord(((IElementType)DomainElementType).Id);
+            return alternative.AlternativeRecord(DomainElementType.Id);
         }
 
         /// <summary>

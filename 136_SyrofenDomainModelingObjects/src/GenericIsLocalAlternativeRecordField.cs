@@ -143,7 +143,7 @@ namespace Syrofen.Domain.ModelingObjects
 			IAlternative alternative = (IAlternative)DomainDataSet.AlternativeManager(
 				AlternativeType.Id).Element(ActiveAlternativeID);
 
-			return (IAlternativeRecord)alternative.AlternativeRecord(DomainElementType.Id);
+			return alternative.AlternativeRecord(DomainElementType.Id);
 		}
 
 		#endregion

@@ -415,7 +415,7 @@ namespace Syrofen.Domain.ModelingObjects
 						pBytes += 4;
 						// The count comes from the buffer, so the length is checked as a long
 						// before allocating, so that a huge count throws instead of overflowing.
-						CheckRemainingLength(bytes, ptr, pBytes, (long)numPoints * sizeof(GeometryPoint));
+						CheckRemainingLength(bytes, ptr, pBytes, numPoints * sizeof(GeometryPoint));
 						GeometryPoint[] points = new GeometryPoint[numPoints];
 
 						// In order for these assignments to work, GeometryPoint must be a Sequential/Explicit struct
@@ -502,7 +502,7 @@ namespace Syrofen.Domain.ModelingObjects
 							CheckRemainingLength(bytes, ptr, pBytes, sizeof(uint));
 							uint numPoints = *(uint *)pBytes;
 							pBytes += 4;
-							CheckRemainingLength(bytes, ptr, pBytes, (long)numPoints * sizeof(GeometryPoint));
+							CheckRemainingLength(bytes, ptr, pBytes, numPoints * sizeof(GeometryPoint));
 
 							rings[iterator] = new GeometryPoint[numPoints];
 							for (int pointIterator = 0; pointIterator < numPoints; pointIterator++)
@@ -600,7 +600,7 @@ namespace Syrofen.Domain.ModelingObjects
 				if (domainElementTypeCollection[elementTypeIndex].DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
 				{
 					IField geometryRefNodeField = domainDataSet.FieldManager.AlternativeField("HMIGeometry", 1, domainElementTypeCollection[elementTypeIndex].Id, 0);
-					HmIDCollection scenarioIDs = ((IModelingElementManager)domainDataSet.AlternativeManager(1)).ElementIDs();
+					HmIDCollection scenarioIDs = domainDataSet.AlternativeManager(1).ElementIDs();
 					
 					for (int scenarioIndex = 0; scenarioIndex < scenarioIDs.Count; scenarioIndex++)
 					{

@@ -223,7 +223,7 @@ namespace Syrofen.Domain.ModelingObjects
          IHmIDToObjectDictionaryEnumerator dicEnum = valuesDic.GetEnumerator();
          while (dicEnum.MoveNext())
          {
-            RefreshScaledArea(dicEnum.Int32Key, (GeometryPoint[][])((IDictionaryEnumerator)dicEnum).Value);
+            RefreshScaledArea(dicEnum.Int32Key, (GeometryPoint[][])dicEnum.Value);
          }
       }
       #endregion IGeometryPolygonField members

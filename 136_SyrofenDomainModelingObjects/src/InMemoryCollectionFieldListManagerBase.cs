@@ -191,7 +191,7 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// The lookup is by element name, so the field type must be one whose column was cached
 			// when the manager was built; an unknown name gives null here.
-			return (DataColumn) dataColumns[((IElementType) fieldType).Name];
+			return (DataColumn) dataColumns[fieldType.Name];
 		}
 
     private IDictionary dataColumns = new Hashtable();

@@ -42,7 +42,7 @@ namespace Syrofen.Domain.ModelingObjects
 				// Binary storage keeps the row count in a separate companion field, written after
 				// the blob so both describe the same table.
 				base.SetValue( elementID, DataLibrary.SerializeCollectionValue( dataTable ) );
-				( ( IModelingElementDataBroker )ModelingElementManagerDataBroker ).SetValue( elementID, CountFieldTypeId, dataTable.Rows.Count );
+				ModelingElementManagerDataBroker.SetValue( elementID, CountFieldTypeId, dataTable.Rows.Count );
 				return;
 			}
 

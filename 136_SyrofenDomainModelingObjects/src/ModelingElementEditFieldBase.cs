@@ -18,7 +18,7 @@ namespace Syrofen.Domain.ModelingObjects
 		/// </summary>
 		public virtual void SetValue( int elementID, object value )
 		{
-			( ( DataObjects.IModelingElementDataBroker )ModelingElementManagerDataBroker ).SetValue( elementID, Id, value );
+			ModelingElementManagerDataBroker.SetValue( elementID, Id, value );
 		}
 
 		/// <summary>
@@ -27,7 +27,7 @@ namespace Syrofen.Domain.ModelingObjects
 		/// </summary>
 		public virtual void SetValues( SetValuesOperation operation, object value )
 		{
-			( ( DataObjects.IModelingElementDataBroker )ModelingElementManagerDataBroker
+			( ModelingElementManagerDataBroker
                 ).SetValues( DomainDataSet.Id, Id, operation, value, new FilterContextCollection() );
 		}
 

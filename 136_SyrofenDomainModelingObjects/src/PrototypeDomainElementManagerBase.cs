@@ -137,7 +137,7 @@ namespace Syrofen.Domain.ModelingObjects
 			for (int i = 0; i < alternativeTypeIDs.Count; i++)
 			{
 				int alternativeTypeID = alternativeTypeIDs[i];
-				ITreeElementManagerDataBroker alternativeManagerDataBroker = (ITreeElementManagerDataBroker)DataConnection.AlternativeManagerDataBroker(alternativeTypeID);
+				ITreeElementManagerDataBroker alternativeManagerDataBroker = DataConnection.AlternativeManagerDataBroker(alternativeTypeID);
 				prototypeAlternativeMap[alternativeTypeID] = alternativeManagerDataBroker.BaseIDs(DomainDataSet.Id)[0];
 			}
 			return prototypeAlternativeMap;

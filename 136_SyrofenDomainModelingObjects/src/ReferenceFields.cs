@@ -273,7 +273,7 @@ namespace Syrofen.Domain.ModelingObjects
 			get
 			{
 				if(this.Field is IDomainElementField)
-					return ((IDataField)(this.Field as IDomainElementField)).TableName;
+					return (this.Field as IDomainElementField).TableName;
 				else
 					return string.Empty;
 			}

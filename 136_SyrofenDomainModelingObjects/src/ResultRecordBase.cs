@@ -82,7 +82,7 @@ namespace Syrofen.Domain.ModelingObjects
 				{
 					for(int i = 0; i < values.Length; i++)
 					{
-						values[i] = UnitConversionManager.Current.UnitAt(unit).ConvertFrom((double)values[i],UnitConversionManager.Current.UnitAt(storageUnit));
+						values[i] = UnitConversionManager.Current.UnitAt(unit).ConvertFrom(values[i],UnitConversionManager.Current.UnitAt(storageUnit));
 					}
 				}
 			}

@@ -218,7 +218,7 @@ namespace Syrofen.Domain.ModelingObjects
                     {
                         // The filtered ID set is disposable; dictionaries built from it are added
                         // inside the using block, before it is released.
-                        using (IHmIDDelayedCollection ids = ((ISelectableManager)this.ResultDataConnection.DomainDataSet.
+                        using (IHmIDDelayedCollection ids = (this.ResultDataConnection.DomainDataSet.
                             DomainElementManager(concreteDomainElementTypeIDs[i])).SelectElementIDs(new SortContextCollection(), filterContexts))
                         {
                             for (int j = 0; j < timeStepIndices.Length; j++)
@@ -229,7 +229,7 @@ namespace Syrofen.Domain.ModelingObjects
                     }
                     else
                     {
-                        HmIDCollection ids = ((IModelingElementManager)this.ResultDataConnection.DomainDataSet.DomainElementManager(
+                        HmIDCollection ids = (this.ResultDataConnection.DomainDataSet.DomainElementManager(
                             concreteDomainElementTypeIDs[i])).ElementIDs();
 
                         for (int j = 0; j < timeStepIndices.Length; j++)

@@ -55,7 +55,7 @@ namespace Syrofen.Domain.ModelingObjects
 
         public void DeleteFieldType(int resultFieldTypeId)
         {
-            ((ITypeDataBroker)this.NumericalEngineFieldTypeDataBroker).Delete(resultFieldTypeId);
+            this.NumericalEngineFieldTypeDataBroker.Delete(resultFieldTypeId);
         }
 
         public IFieldType FieldType(int fieldTypeId)

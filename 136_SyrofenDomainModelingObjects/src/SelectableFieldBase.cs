@@ -20,7 +20,7 @@ namespace Syrofen.Domain.ModelingObjects
                 IScenario activeScenario = null;
                 // Without a data set, the split runs with no active scenario.
                 if (DomainDataSet != null)
-                    activeScenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(
+                    activeScenario = (IScenario)DomainDataSet.ScenarioManager.Element(
                         DomainDataSet.ScenarioManager.ActiveScenarioID);
                 FilterContextCollection fieldBasedFilterContexts;
                 FilterContextCollection otherFilterContexts;

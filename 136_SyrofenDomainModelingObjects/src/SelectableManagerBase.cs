@@ -229,7 +229,7 @@ namespace Syrofen.Domain.ModelingObjects
 				// Smart labels are fetched for the whole data set and looked up by ID, not fetched
 				// per ID.
 				IDictionary values = useSmartLabel && field.Name == "Label"
-					? ((IModelingElementDataBroker)dataConnection.DomainElementManagerDataBroker(elementTypeID)).GetValues(domainDataSetID, "SmartLabel")
+					? dataConnection.DomainElementManagerDataBroker(elementTypeID).GetValues(domainDataSetID, "SmartLabel")
 					: field.GetValues(ids);
 
 				for (int index = 0; index < ids.Count; ++index)

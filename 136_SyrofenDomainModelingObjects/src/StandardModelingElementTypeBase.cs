@@ -38,7 +38,7 @@ namespace Syrofen.Domain.ModelingObjects
 			// check for a generic field type.
 			if (id == 0)
 			{
-				id = ((IDataBroker)ModelingElementFieldTypeDataBroker).Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.All).GetId(fieldName, 0, ModelingElementType.All);
+				id = ModelingElementFieldTypeDataBroker.Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.All).GetId(fieldName, 0, ModelingElementType.All);
 			}
 			return FieldType(id);
 		}
@@ -52,7 +52,7 @@ namespace Syrofen.Domain.ModelingObjects
 			FieldTypeCollection returnArray = new FieldTypeCollection();
 
 			// Retrieve all generic field types
-			HmIDCollection fieldTypeIDs = ((IDataBroker)ModelingElementFieldTypeDataBroker).Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.All).FieldTypeIDs(ModelingElementType.All, 0);
+			HmIDCollection fieldTypeIDs = ModelingElementFieldTypeDataBroker.Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.All).FieldTypeIDs(ModelingElementType.All, 0);
 			foreach (int fieldTypeID in fieldTypeIDs)
 			{
 				returnArray.Add(FieldType(fieldTypeID));

@@ -215,7 +215,7 @@ namespace Syrofen.Domain.ModelingObjects
                 // run per concrete element type.
                 for (int i = 0; i < domainElementTypeIDs.Count; i++)
                 {
-                    HmIDCollection subElementTypeIDs = ((ITreeElementType)DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeIDs[i])).SubElementTypes();
+                    HmIDCollection subElementTypeIDs = DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeIDs[i]).SubElementTypes();
                     if (subElementTypeIDs.Count == 0)
                         topElementTypeIDs.Add(domainElementTypeIDs[i]);
                     else

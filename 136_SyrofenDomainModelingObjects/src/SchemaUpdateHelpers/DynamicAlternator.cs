@@ -235,8 +235,8 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 		{
 			// Throws if the element or alternative was never captured, because both lookups return
 			// null and are then dereferenced.
-			Hashtable elementHash = (Hashtable)m_ElementMap[(object)elementID];
-			Pair pair = (Pair)elementHash[(object)altID];
+			Hashtable elementHash = (Hashtable)m_ElementMap[elementID];
+			Pair pair = (Pair)elementHash[altID];
 			return pair.First;
 		}
 
@@ -250,7 +250,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 		{
 			// Elements with no local value in any alternative were never captured and are left
 			// untouched.
-			Hashtable altHash = (Hashtable)m_ElementMap[(object)fromElementID];
+			Hashtable altHash = (Hashtable)m_ElementMap[fromElementID];
 			if (altHash == null)
 			{
 				// This means this element did not have any values set to it previously
@@ -281,9 +281,9 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 					targetAlt.AlternativeRecord(toDomType).MakeLocal(toElementID);
 				}
 
-				if (altHash[(object)sourceAltID] != null)
+				if (altHash[sourceAltID] != null)
 				{
-					Pair pair = (Pair)altHash[(object)sourceAltID];
+					Pair pair = (Pair)altHash[sourceAltID];
 					// The working unit captured with the value is kept so SetValue can write in
 					// the same unit the value was read in.
 					_UnitData = (UnitConversionManager.UnitIndex)pair.Second;
@@ -323,12 +323,12 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 			Hashtable altHash;
 			if (m_ElementMap.Contains(elementID))
 			{
-				altHash = (Hashtable)m_ElementMap[(object)elementID];
+				altHash = (Hashtable)m_ElementMap[elementID];
 			}
 			else
 			{
 				altHash = new Hashtable();
-				m_ElementMap.Add((object)elementID, altHash);
+				m_ElementMap.Add(elementID, altHash);
 			}
 			Pair valueUnit = new Pair(data, workingUnitIndex);
 			// Each (element, alternative) pair can be stored only once; a second Add throws.

@@ -72,7 +72,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
             // it; each map writes only the row just added.
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                DataRow row = dt.Rows[i] as DataRow;
+                DataRow row = dt.Rows[i];
                 // One target row is appended per source row before the maps write into it, so rows
                 // already present in the target are kept and the copied rows follow them.
                 manager.Add();
