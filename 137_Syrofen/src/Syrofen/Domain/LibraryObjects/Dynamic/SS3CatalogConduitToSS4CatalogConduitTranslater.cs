@@ -143,7 +143,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                         // One new class is created for each distinct shape and material pair, and
                         // irregular channels get a further class for each additional old entry. Its
                         // label is the shape name, a dash, and the material.
-                        int newCatalogConduitId = ((IListManager)newLibrary).Add();
+                        int newCatalogConduitId = newLibrary.Add();
                         shapeField.SetValue(newCatalogConduitId, (int)shape);
                         materialField.SetValue(newCatalogConduitId, material);
                         labelField.SetValue(newCatalogConduitId, shapeNames[shape] + " - " + material); 
@@ -169,7 +169,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                                 // handle irregular channels differently
                                 if (i > 0)
                                 {
-                                    newCatalogConduitId = ((IListManager)newLibrary).Add();
+                                    newCatalogConduitId = newLibrary.Add();
                                     shapeField.SetValue(newCatalogConduitId, (int)shape);
                                     materialField.SetValue(newCatalogConduitId, material);
                                     labelField.SetValue(newCatalogConduitId, shapeNames[shape] + " - " + material);

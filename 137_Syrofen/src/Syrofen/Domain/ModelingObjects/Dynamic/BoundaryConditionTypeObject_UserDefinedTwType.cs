@@ -27,7 +27,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             }
             set
             {
-                userdefinedtwtype_userdefinedtailwaterfield.SetValue(this.Id, (object)value);
+                userdefinedtwtype_userdefinedtailwaterfield.SetValue(this.Id, value);
             }
         }
 

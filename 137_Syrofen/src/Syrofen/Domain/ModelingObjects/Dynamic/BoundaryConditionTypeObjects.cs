@@ -89,7 +89,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 // read twice per access.
                 if (boundaryelementtype_elementidfield.GetValue(Id) == null)
                 {
-                    return (int)0;
+                    return 0;
                 }
                 else
                 {
@@ -184,7 +184,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             //Cyclic Time Elevation Curve
             cyclictimeelevationcurvefield = (IEditField)((IDomainElementManager)Manager).DomainElementField("CyclicTimeElevationCurve", "BoundaryCondition");
-            cyclictimeelevationcurvecountfield = (IField)((IDomainElementManager)Manager).DomainElementField("CyclicTimeElevationCurveCount", "BoundaryCondition");
+            cyclictimeelevationcurvecountfield = ((IDomainElementManager)Manager).DomainElementField("CyclicTimeElevationCurveCount", "BoundaryCondition");
         }
         #endregion
     }
@@ -236,7 +236,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
             //Elevation Flow Curve List
             elevationflowcurvelistfield = (IEditField)((IDomainElementManager)Manager).DomainElementField("ElevationFlowCurveList", "BoundaryCondition");
-            elevationflowcurvelistcountfield = (IField)((IDomainElementManager)Manager).DomainElementField("ElevationFlowCurveListCount", "BoundaryCondition");
+            elevationflowcurvelistcountfield = ((IDomainElementManager)Manager).DomainElementField("ElevationFlowCurveListCount", "BoundaryCondition");
         }
         #endregion
     }
@@ -307,7 +307,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             //Time Elevation Curve
             timeelevationcurvefield = (IEditField)((IDomainElementManager)Manager).DomainElementField("TimeElevationCurve", "BoundaryCondition");
-            timeelevationcurvecountfield = (IField)((IDomainElementManager)Manager).DomainElementField("TimeElevationCurveCount", "BoundaryCondition");
+            timeelevationcurvecountfield = ((IDomainElementManager)Manager).DomainElementField("TimeElevationCurveCount", "BoundaryCondition");
         }
         #endregion
     }

@@ -415,7 +415,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			{
 				if (roughnessdepthcurvecountfield == null)
 				{
-					roughnessdepthcurvecountfield = (IField)SupportElementField("RoughnessDepthCurveCount");
+					roughnessdepthcurvecountfield = SupportElementField("RoughnessDepthCurveCount");
 				}
 				return this.roughnessdepthcurvecountfield;
 			}
@@ -443,7 +443,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			{
 				if (roughnessflowcurvecountfield == null)
 				{
-					roughnessflowcurvecountfield = (IField)SupportElementField("RoughnessFlowCurveCount");
+					roughnessflowcurvecountfield = SupportElementField("RoughnessFlowCurveCount");
 				}
 				return this.roughnessflowcurvecountfield;
 			}

@@ -32,15 +32,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			switch(CatalogPipe_RoughnessType)
 			{
 				case CatalogPipe_RoughnessTypeEnum.CatalogPipe_SingleNType:
-					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_SingleNType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[0] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_SingleNType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[0], Id);
 				case CatalogPipe_RoughnessTypeEnum.CatalogPipe_NdepthType:
-					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_NdepthType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[1] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_NdepthType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[1], Id);
 				case CatalogPipe_RoughnessTypeEnum.CatalogPipe_NflowType:
-					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_NflowType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[2] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_NflowType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[2], Id);
 				case CatalogPipe_RoughnessTypeEnum.CatalogPipe_HorizontalSegmentType:
-					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_HorizontalSegmentType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[3] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_HorizontalSegmentType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[3], Id);
 				case CatalogPipe_RoughnessTypeEnum.CatalogPipe_BankChannelType:
-					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_BankChannelType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[4] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CatalogPipe_RoughnessTypeObject_CatalogPipe_BankChannelType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CatalogPipe_RoughnessTypeField).GetEnumeratedMembers()[4], Id);
 			}
 
 			// Reached only for an enum value with no case, which gives null rather than an
@@ -57,21 +57,21 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			switch(CrossSectionType)
 			{
 				case CrossSectionTypeEnum.CircularCxType:
-					return new CrossSectionTypeObject_CircularCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[0] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CrossSectionTypeObject_CircularCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[0], Id);
 				case CrossSectionTypeEnum.ArchCxType:
-					return new CrossSectionTypeObject_ArchCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[1] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CrossSectionTypeObject_ArchCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[1], Id);
 				case CrossSectionTypeEnum.EllipseCxType:
-					return new CrossSectionTypeObject_EllipseCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[2] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CrossSectionTypeObject_EllipseCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[2], Id);
 				case CrossSectionTypeEnum.BoxCxType:
-					return new CrossSectionTypeObject_BoxCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[3] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CrossSectionTypeObject_BoxCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[3], Id);
 				case CrossSectionTypeEnum.BasketHandleCxType:
-					return new CrossSectionTypeObject_BasketHandleCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[4] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CrossSectionTypeObject_BasketHandleCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[4], Id);
 				case CrossSectionTypeEnum.HorseshoeCxType:
-					return new CrossSectionTypeObject_HorseshoeCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[5] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CrossSectionTypeObject_HorseshoeCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[5], Id);
 				case CrossSectionTypeEnum.EggCxType:
-					return new CrossSectionTypeObject_EggCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[6] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CrossSectionTypeObject_EggCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[6], Id);
 				case CrossSectionTypeEnum.SemiEllipseCxType:
-					return new CrossSectionTypeObject_SemiEllipseCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[7] as Syrofen.Domain.IEnumeratedMember, Id);
+					return new CrossSectionTypeObject_SemiEllipseCxType((ISupportElementManager)Manager, ((IEnumeratedField)CatalogPipeElementManager.CrossSectionTypeField).GetEnumeratedMembers()[7], Id);
 			}
 
 			// Reached only for an enum value with no case, which gives null.

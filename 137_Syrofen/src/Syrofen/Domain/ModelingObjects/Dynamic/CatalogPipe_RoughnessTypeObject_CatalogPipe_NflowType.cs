@@ -49,7 +49,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		protected override void AssignFields()
 		{
 			this.catalogpipe_manningsnflowlistfield = (IEditField)((ISupportElementManager)Manager).SupportElementField("CatalogPipe_ManningsNFlowList");
-			this.catalogpipe_manningsnflowlistcountfield = (IField)((ISupportElementManager)Manager).SupportElementField("CatalogPipe_ManningsNFlowListCount");
+			this.catalogpipe_manningsnflowlistcountfield = ((ISupportElementManager)Manager).SupportElementField("CatalogPipe_ManningsNFlowListCount");
 		}
 	}
 }

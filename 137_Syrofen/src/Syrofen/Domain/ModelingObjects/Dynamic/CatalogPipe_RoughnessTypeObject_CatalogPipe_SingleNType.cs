@@ -19,7 +19,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.catalogpipe_singlentype_catalogpipe_manningsnfield).GetValue(this.Id);
+				return (double) this.catalogpipe_singlentype_catalogpipe_manningsnfield.GetValue(this.Id);
 			}
 			set
 			{

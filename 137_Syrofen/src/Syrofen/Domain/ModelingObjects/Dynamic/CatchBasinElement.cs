@@ -27,15 +27,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             switch (HeadlossMethodType)
             {
                 case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
-                    return new HeadlossMethodTypeObject_AbsoluteHeadlossTypeType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                    return new HeadlossMethodTypeObject_AbsoluteHeadlossTypeType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[0], this.Id);
                 case HeadlossMethodTypeEnum.HEC22HeadlossTypeType:
-                    return new HeadlossMethodTypeObject_HEC22HeadlossTypeType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                    return new HeadlossMethodTypeObject_HEC22HeadlossTypeType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[1], this.Id);
                 case HeadlossMethodTypeEnum.GenericHeadlossTypeType:
-                    return new HeadlossMethodTypeObject_GenericHeadlossTypeType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                    return new HeadlossMethodTypeObject_GenericHeadlossTypeType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[2], this.Id);
                 case HeadlossMethodTypeEnum.StandardHeadlossType:
-                    return new HeadlossMethodTypeObject_StandardHeadlossType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[3], ((ModelingElementBase)this).Id);
+                    return new HeadlossMethodTypeObject_StandardHeadlossType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[3], this.Id);
             }
-            return (HeadlossMethodTypeObject)null;
+            return null;
         }
 
         /// <summary>
@@ -48,17 +48,17 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             switch (InletType)
             {
                 case InletTypeEnum.MaximumCapacityType:
-                    return new InletTypeObject_MaximumCapacityType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                    return new InletTypeObject_MaximumCapacityType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[0], this.Id);
                 case InletTypeEnum.HydrologicRatingCurveType:
-                    return new InletTypeObject_HydrologicRatingCurveType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                    return new InletTypeObject_HydrologicRatingCurveType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[1], this.Id);
                 case InletTypeEnum.FullCaptureType:
-                    return new InletTypeObject_FullCaptureType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                    return new InletTypeObject_FullCaptureType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[2], this.Id);
                 // This case reads member index 4, not 3, so the indices in this switch do not
                 // simply follow the case order.
                 case InletTypeEnum.PercentCapture:
-                    return new InletTypeObject_PercentCaptureType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[4], ((ModelingElementBase)this).Id);
+                    return new InletTypeObject_PercentCaptureType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[4], this.Id);
             }
-            return (InletTypeObject)null;
+            return null;
         }
 
         /// <summary>
@@ -70,13 +70,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             switch (GravityStructureType)
             {
                 case GravityStructureType.Circular:
-                    return new GravityStructureTypeObject_CircularStructureType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.GravityStructureTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                    return new GravityStructureTypeObject_CircularStructureType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.GravityStructureTypeField).GetEnumeratedMembers()[0], this.Id);
                 case GravityStructureType.Box:
-                    return new GravityStructureTypeObject_BoxStructureType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.GravityStructureTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                    return new GravityStructureTypeObject_BoxStructureType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.GravityStructureTypeField).GetEnumeratedMembers()[1], this.Id);
                 case GravityStructureType.UserDefinedType:
-                    return (GravityStructureTypeObject)null;
+                    return null;
             }
-            return (GravityStructureTypeObject)null;
+            return null;
         }
 
         /// <summary>
@@ -88,15 +88,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             switch (SurfaceStorageType)
             {
                 case SurfaceStorageTypeEnum.DefaultStorageEquationType:
-                    return new SurfaceStorageTypeObject_DefaultStorageEquationType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                    return new SurfaceStorageTypeObject_DefaultStorageEquationType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[0], this.Id);
                 case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
-                    return new SurfaceStorageTypeObject_SurfaceDepthAreaType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                    return new SurfaceStorageTypeObject_SurfaceDepthAreaType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[1], this.Id);
                 case SurfaceStorageTypeEnum.NoStorageType:
-                    return new SurfaceStorageTypeObject_NoStorageType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                    return new SurfaceStorageTypeObject_NoStorageType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[2], this.Id);
                 case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
-                    return new SurfaceStorageTypeObject_SurfaceConstantAreaType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[3], ((ModelingElementBase)this).Id);
+                    return new SurfaceStorageTypeObject_SurfaceConstantAreaType((IDomainElementManager)this.Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[3], this.Id);
             }
-            return (SurfaceStorageTypeObject)null;
+            return null;
         }
 
         /// <summary>
@@ -123,11 +123,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return CatchBasinElementManager.CatalogGutterType_CatalogGutterIDField.GetValue(((ModelingElementBase)this).Id);
+                return CatchBasinElementManager.CatalogGutterType_CatalogGutterIDField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.CatalogGutterType_CatalogGutterIDField.SetValue(((ModelingElementBase)this).Id, value);
+                CatchBasinElementManager.CatalogGutterType_CatalogGutterIDField.SetValue(this.Id, value);
             }
         }
 
@@ -135,11 +135,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (bool)CatchBasinElementManager.HMIActiveTopologyIsActiveField.GetValue(((ModelingElementBase)this).Id);
+                return (bool)CatchBasinElementManager.HMIActiveTopologyIsActiveField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.HMIActiveTopologyIsActiveField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.HMIActiveTopologyIsActiveField.SetValue(this.Id, value);
             }
         }
 
@@ -151,11 +151,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (ICollectionFieldListManager)CatchBasinElementManager.HydologicRatingCurveListItemField.GetValue(((ModelingElementBase)this).Id);
+                return (ICollectionFieldListManager)CatchBasinElementManager.HydologicRatingCurveListItemField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.HydologicRatingCurveListItemField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.HydologicRatingCurveListItemField.SetValue(this.Id, value);
             }
         }
 
@@ -163,11 +163,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (ICollectionFieldListManager)CatchBasinElementManager.InflowListField.GetValue(((ModelingElementBase)this).Id);
+                return (ICollectionFieldListManager)CatchBasinElementManager.InflowListField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.InflowListField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.InflowListField.SetValue(this.Id, value);
             }
         }
 
@@ -175,11 +175,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (InletTypeEnum)CatchBasinElementManager.InletTypeField.GetValue(((ModelingElementBase)this).Id);
+                return (InletTypeEnum)CatchBasinElementManager.InletTypeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.InletTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.InletTypeField.SetValue(this.Id, value);
             }
         }
 
@@ -187,11 +187,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (InletGutterTypeEnum)CatchBasinElementManager.InletGutterTypeField.GetValue(((ModelingElementBase)this).Id);
+                return (InletGutterTypeEnum)CatchBasinElementManager.InletGutterTypeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.InletGutterTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.InletGutterTypeField.SetValue(this.Id, value);
             }
         }
 
@@ -199,11 +199,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.Physical_GroundElevationField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.Physical_GroundElevationField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_GroundElevationField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_GroundElevationField.SetValue(this.Id, value);
             }
         }
 
@@ -211,11 +211,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.Physical_InvertElevationField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.Physical_InvertElevationField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_InvertElevationField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_InvertElevationField.SetValue(this.Id, value);
             }
         }
 
@@ -223,11 +223,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.Physical_RimElevationField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.Physical_RimElevationField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_RimElevationField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_RimElevationField.SetValue(this.Id, value);
             }
         }
 
@@ -235,11 +235,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.Physical_DitchBottomWidthField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.Physical_DitchBottomWidthField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_DitchBottomWidthField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_DitchBottomWidthField.SetValue(this.Id, value);
             }
         }
 
@@ -247,11 +247,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.Physical_RoadCrossSlopeField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.Physical_RoadCrossSlopeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_RoadCrossSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_RoadCrossSlopeField.SetValue(this.Id, value);
             }
         }
 
@@ -259,11 +259,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.Physical_GutterCrossSlopeField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.Physical_GutterCrossSlopeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_GutterCrossSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_GutterCrossSlopeField.SetValue(this.Id, value);
             }
         }
 
@@ -271,11 +271,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.Physical_GutterWidthField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.Physical_GutterWidthField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_GutterWidthField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_GutterWidthField.SetValue(this.Id, value);
             }
         }
 
@@ -283,11 +283,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.Physical_MaximumGutterDepthField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.Physical_MaximumGutterDepthField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_MaximumGutterDepthField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_MaximumGutterDepthField.SetValue(this.Id, value);
             }
         }
 
@@ -295,11 +295,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (bool)CatchBasinElementManager.Physical_DepressedGutterField.GetValue(((ModelingElementBase)this).Id);
+                return (bool)CatchBasinElementManager.Physical_DepressedGutterField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_DepressedGutterField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_DepressedGutterField.SetValue(this.Id, value);
             }
         }
 
@@ -307,11 +307,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.GutterShapeType_RightSideSlopeField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.GutterShapeType_RightSideSlopeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.GutterShapeType_RightSideSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.GutterShapeType_RightSideSlopeField.SetValue(this.Id, value);
             }
         }
 
@@ -319,11 +319,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.GutterShapeType_LeftSideSlopeField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.GutterShapeType_LeftSideSlopeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.GutterShapeType_LeftSideSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.GutterShapeType_LeftSideSlopeField.SetValue(this.Id, value);
             }
         }
 
@@ -331,11 +331,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (GutterShapeTypeEnum)CatchBasinElementManager.GutterShapeTypeField.GetValue(((ModelingElementBase)this).Id);
+                return (GutterShapeTypeEnum)CatchBasinElementManager.GutterShapeTypeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.GutterShapeTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.GutterShapeTypeField.SetValue(this.Id, value);
             }
         }
 
@@ -343,11 +343,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.ParabolicGutterType_WidthField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.ParabolicGutterType_WidthField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.ParabolicGutterType_WidthField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.ParabolicGutterType_WidthField.SetValue(this.Id, value);
             }
         }
 
@@ -355,11 +355,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.ParabolicGutterType_HeightField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.ParabolicGutterType_HeightField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.ParabolicGutterType_HeightField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.ParabolicGutterType_HeightField.SetValue(this.Id, value);
             }
         }
 
@@ -367,11 +367,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (double)CatchBasinElementManager.VShapedGutterType_CurbCrossSlopeField.GetValue(((ModelingElementBase)this).Id);
+                return (double)CatchBasinElementManager.VShapedGutterType_CurbCrossSlopeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.VShapedGutterType_CurbCrossSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.VShapedGutterType_CurbCrossSlopeField.SetValue(this.Id, value);
             }
         }
 
@@ -379,11 +379,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (bool)CatchBasinElementManager.Physical_SetRimToGroundElevationField.GetValue(((ModelingElementBase)this).Id);
+                return (bool)CatchBasinElementManager.Physical_SetRimToGroundElevationField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.Physical_SetRimToGroundElevationField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.Physical_SetRimToGroundElevationField.SetValue(this.Id, value);
             }
         }
 
@@ -391,11 +391,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (GravityStructureType)CatchBasinElementManager.GravityStructureTypeField.GetValue(((ModelingElementBase)this).Id);
+                return (GravityStructureType)CatchBasinElementManager.GravityStructureTypeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.GravityStructureTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.GravityStructureTypeField.SetValue(this.Id, value);
             }
         }
 
@@ -403,11 +403,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (ICollectionFieldListManager)CatchBasinElementManager.SurfaceDepthAreaListField.GetValue(((ModelingElementBase)this).Id);
+                return (ICollectionFieldListManager)CatchBasinElementManager.SurfaceDepthAreaListField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.SurfaceDepthAreaListField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.SurfaceDepthAreaListField.SetValue(this.Id, value);
             }
         }
 
@@ -415,11 +415,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (SurfaceStorageTypeEnum)CatchBasinElementManager.SurfaceStorageTypeField.GetValue(((ModelingElementBase)this).Id);
+                return (SurfaceStorageTypeEnum)CatchBasinElementManager.SurfaceStorageTypeField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.SurfaceStorageTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.SurfaceStorageTypeField.SetValue(this.Id, value);
             }
         }
 
@@ -427,11 +427,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (bool)CatchBasinElementManager.WaterQuality_ApplyTreatmentField.GetValue(((ModelingElementBase)this).Id);
+                return (bool)CatchBasinElementManager.WaterQuality_ApplyTreatmentField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.WaterQuality_ApplyTreatmentField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.WaterQuality_ApplyTreatmentField.SetValue(this.Id, value);
             }
         }
 
@@ -442,11 +442,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (string)CatchBasinElementManager.WaterQuality_TreatmentField.GetValue(((ModelingElementBase)this).Id);
+                return (string)CatchBasinElementManager.WaterQuality_TreatmentField.GetValue(this.Id);
             }
             set
             {
-                CatchBasinElementManager.WaterQuality_TreatmentField.SetValue(((ModelingElementBase)this).Id, (object)value);
+                CatchBasinElementManager.WaterQuality_TreatmentField.SetValue(this.Id, value);
             }
         }
 
@@ -459,13 +459,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return CatchBasinElementManager.GeometryField.GetPoint(((ModelingElementBase)this).Id).X;
+                return CatchBasinElementManager.GeometryField.GetPoint(this.Id).X;
             }
             set
             {
                 // Y is read from the store here before the write, so a concurrent change to Y
                 // between the read and SetPoint would be overwritten.
-                CatchBasinElementManager.GeometryField.SetPoint(((ModelingElementBase)this).Id, new GeometryPoint(value, Y));
+                CatchBasinElementManager.GeometryField.SetPoint(this.Id, new GeometryPoint(value, Y));
             }
         }
 
@@ -473,13 +473,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return CatchBasinElementManager.GeometryField.GetPoint(((ModelingElementBase)this).Id).Y;
+                return CatchBasinElementManager.GeometryField.GetPoint(this.Id).Y;
             }
             set
             {
                 // X is read first, so setting Y keeps the current X. For example, (5, 7) with Y
                 // set to 2 becomes (5, 2).
-                CatchBasinElementManager.GeometryField.SetPoint(((ModelingElementBase)this).Id, new GeometryPoint(X, value));
+                CatchBasinElementManager.GeometryField.SetPoint(this.Id, new GeometryPoint(X, value));
             }
         }
 
@@ -491,7 +491,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             get
             {
-                return (CatchBasinElementManager)((ModelingElementBase)this).Manager;
+                return (CatchBasinElementManager)this.Manager;
             }
         }
     }

@@ -127,7 +127,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             // The map is sized from the catch basin manager's supported field count, which
             // requires the data set to be a DynamicDomainDataSet; any other data set fails this
             // cast.
-            m_dictionaryNameToIEditField = new Hashtable(((ModelingElementManagerBase)((DynamicDomainDataSet)adomainDataSet).CatchBasinElementManager).SupportedFields().Count);
+            m_dictionaryNameToIEditField = new Hashtable(((DynamicDomainDataSet)adomainDataSet).CatchBasinElementManager.SupportedFields().Count);
             m_dictionaryAlternativeType = new Hashtable(150);
             m_dictionaryDataReaders = new Hashtable(alternativetypeids.Count);
             // One data reader is opened per supported alternative type, keyed by the alternative

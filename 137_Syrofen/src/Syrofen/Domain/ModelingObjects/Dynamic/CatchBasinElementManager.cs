@@ -90,59 +90,59 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
         public System.Collections.IDictionary HMIActiveTopologyIsActives()
         {
-            return ((IField)HMIActiveTopologyIsActiveField).GetValues();
+            return HMIActiveTopologyIsActiveField.GetValues();
         }
 
         public System.Collections.IDictionary Geometrys()
         {
             // The geometry values come through the same IField interface, even though the property
             // is typed as IGeometryPointField.
-            return ((IField)GeometryField).GetValues();
+            return GeometryField.GetValues();
         }
 
         public System.Collections.IDictionary InletTypes()
         {
-            return ((IField)InletTypeField).GetValues();
+            return InletTypeField.GetValues();
         }
 
         public System.Collections.IDictionary Physical_GroundElevations()
         {
-            return ((IField)Physical_GroundElevationField).GetValues();
+            return Physical_GroundElevationField.GetValues();
         }
 
         public System.Collections.IDictionary Physical_InvertElevations()
         {
-            return ((IField)Physical_InvertElevationField).GetValues();
+            return Physical_InvertElevationField.GetValues();
         }
 
         public System.Collections.IDictionary Physical_RimElevations()
         {
-            return ((IField)Physical_RimElevationField).GetValues();
+            return Physical_RimElevationField.GetValues();
         }
 
         public System.Collections.IDictionary Physical_SetRimToGroundElevations()
         {
-            return ((IField)Physical_SetRimToGroundElevationField).GetValues();
+            return Physical_SetRimToGroundElevationField.GetValues();
         }
 
         public System.Collections.IDictionary GravityStructureTypes()
         {
-            return ((IField)GravityStructureTypeField).GetValues();
+            return GravityStructureTypeField.GetValues();
         }
 
         public System.Collections.IDictionary SurfaceStorageTypes()
         {
-            return ((IField)SurfaceStorageTypeField).GetValues();
+            return SurfaceStorageTypeField.GetValues();
         }
 
         public System.Collections.IDictionary WaterQuality_ApplyTreatments()
         {
-            return ((IField)WaterQuality_ApplyTreatmentField).GetValues();
+            return WaterQuality_ApplyTreatmentField.GetValues();
         }
 
         public System.Collections.IDictionary WaterQuality_Treatments()
         {
-            return ((IField)WaterQuality_TreatmentField).GetValues();
+            return WaterQuality_TreatmentField.GetValues();
         }
         #endregion // Public Methods
 

@@ -99,7 +99,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
 			// Capacity is only a size hint taken from the manager's supported field count. The
 			// table grows if the alternative types declare more fields.
-			m_dictionaryNameToIEditField = new Hashtable( (( ModelingElementManagerBase )( ((DynamicDomainDataSet)adomainDataSet).CatchmentElementManager )).SupportedFields().Count ) ;
+			m_dictionaryNameToIEditField = new Hashtable( ((DynamicDomainDataSet)adomainDataSet).CatchmentElementManager.SupportedFields().Count ) ;
 
 			// The capacity of 150 is a size hint, not a limit.
 			m_dictionaryAlternativeType = new Hashtable( 150 ) ;

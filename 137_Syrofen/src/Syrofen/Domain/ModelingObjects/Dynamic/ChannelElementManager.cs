@@ -171,7 +171,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (hmigeometryscaledlengthfield == null)
                 {
-                    hmigeometryscaledlengthfield = (IField)DomainElementField("HMIGeometryScaledLength",
+                    hmigeometryscaledlengthfield = DomainElementField("HMIGeometryScaledLength",
                                                                                 "HmiDataSetGeometry");
                 }
                 return hmigeometryscaledlengthfield;

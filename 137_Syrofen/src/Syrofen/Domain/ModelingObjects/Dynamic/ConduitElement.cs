@@ -148,7 +148,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // The stored object is unboxed straight to the enum. A null value throws, and an
             // integer outside the enum's members passes through unchecked.
-            get { return (ArchDataTypeEnum)((IField)this.ConduitElementManager.ArchDataTypeField).GetValue(Id); }
+            get { return (ArchDataTypeEnum)this.ConduitElementManager.ArchDataTypeField.GetValue(Id); }
             set { this.ConduitElementManager.ArchDataTypeField.SetValue(Id, value); }
         }
 
@@ -156,79 +156,79 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // Unboxing needs the stored object to be a boxed double exactly. A null, an int or a
             // float throws instead of converting. The same holds for every double accessor below.
-            get { return (double)((IField)this.ConduitElementManager.ConduitDiameterField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.ConduitDiameterField.GetValue(Id); }
             set { this.ConduitElementManager.ConduitDiameterField.SetValue(Id, value); }
         }
 
         public double ConduitRise
         {
-            get { return (double)((IField)this.ConduitElementManager.ConduitRiseField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.ConduitRiseField.GetValue(Id); }
             set { this.ConduitElementManager.ConduitRiseField.SetValue(Id, value); }
         }
 
         public ConduitShapeEnum ConduitShape
         {
-            get { return (ConduitShapeEnum)((IField)this.ConduitElementManager.ConduitShapeField).GetValue(Id); }
+            get { return (ConduitShapeEnum)this.ConduitElementManager.ConduitShapeField.GetValue(Id); }
             set { this.ConduitElementManager.ConduitShapeField.SetValue(Id, value); }
         }
 
         public double ConduitSpan
         {
-            get { return (double)((IField)this.ConduitElementManager.ConduitSpanField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.ConduitSpanField.GetValue(Id); }
             set { this.ConduitElementManager.ConduitSpanField.SetValue(Id, value); }
         }
 
         public ConduitTypeEnum ConduitType
         {
-            get { return (ConduitTypeEnum)((IField)this.ConduitElementManager.ConduitTypeField).GetValue(Id); }
+            get { return (ConduitTypeEnum)this.ConduitElementManager.ConduitTypeField.GetValue(Id); }
             set { this.ConduitElementManager.ConduitTypeField.SetValue(Id, value); }
         }
 
         public double CulvertC
         {
-            get { return (double)((IField)this.ConduitElementManager.CulvertCField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.CulvertCField.GetValue(Id); }
             set { this.ConduitElementManager.CulvertCField.SetValue(Id, value); }
         }
 
         public CulvertEquationFormEnum CulvertEquationForm
         {
-            get { return (CulvertEquationFormEnum)((IField)this.ConduitElementManager.CulvertEquationFormField).GetValue(Id); }
+            get { return (CulvertEquationFormEnum)this.ConduitElementManager.CulvertEquationFormField.GetValue(Id); }
             set { this.ConduitElementManager.CulvertEquationFormField.SetValue(Id, value); }
         }
 
         public double CulvertK
         {
-            get { return (double)((IField)this.ConduitElementManager.CulvertKField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.CulvertKField.GetValue(Id); }
             set { this.ConduitElementManager.CulvertKField.SetValue(Id, value); }
         }
 
         public double CulvertKe
         {
-            get { return (double)((IField)this.ConduitElementManager.CulvertKeField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.CulvertKeField.GetValue(Id); }
             set { this.ConduitElementManager.CulvertKeField.SetValue(Id, value); }
         }
 
         public double CulvertKr
         {
-            get { return (double)((IField)this.ConduitElementManager.CulvertKrField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.CulvertKrField.GetValue(Id); }
             set { this.ConduitElementManager.CulvertKrField.SetValue(Id, value); }
         }
 
         public double CulvertM
         {
-            get { return (double)((IField)this.ConduitElementManager.CulvertMField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.CulvertMField.GetValue(Id); }
             set { this.ConduitElementManager.CulvertMField.SetValue(Id, value); }
         }
 
         public double CulvertSlopeCorrection
         {
-            get { return (double)((IField)this.ConduitElementManager.CulvertSlopeCorrectionField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.CulvertSlopeCorrectionField.GetValue(Id); }
             set { this.ConduitElementManager.CulvertSlopeCorrectionField.SetValue(Id, value); }
         }
 
         public double CulvertY
         {
-            get { return (double)((IField)this.ConduitElementManager.CulvertYField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.CulvertYField.GetValue(Id); }
             set { this.ConduitElementManager.CulvertYField.SetValue(Id, value); }
         }
 
@@ -236,7 +236,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // Returns whatever list manager the field holds. The cast is a reference cast, so a
             // null value comes back as null rather than throwing.
-            get { return (ICollectionFieldListManager)((IField)this.ConduitElementManager.ElevationWidthCurveField).GetValue(Id); }
+            get { return (ICollectionFieldListManager)this.ConduitElementManager.ElevationWidthCurveField.GetValue(Id); }
             set { this.ConduitElementManager.ElevationWidthCurveField.SetValue(Id, value); }
         }
 
@@ -250,7 +250,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
         public bool HMIActiveTopologyIsActive
         {
-            get { return (bool)((IField)this.ConduitElementManager.HMIActiveTopologyIsActiveField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.HMIActiveTopologyIsActiveField.GetValue(Id); }
             set { this.ConduitElementManager.HMIActiveTopologyIsActiveField.SetValue(Id, value); }
         }
 
@@ -273,7 +273,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             // A null stored value is read as 0, so 0 here means "no start node" as well as a
             // literal id of 0. The field is read twice, once for the null test and once for the
             // cast.
-            get { return ((IField)this.ConduitElementManager.HMITopologyStartNodeIDField).GetValue(Id) == null ? 0 : (int)((IField)this.ConduitElementManager.HMITopologyStartNodeIDField).GetValue(Id); }
+            get { return this.ConduitElementManager.HMITopologyStartNodeIDField.GetValue(Id) == null ? 0 : (int)this.ConduitElementManager.HMITopologyStartNodeIDField.GetValue(Id); }
             set { this.ConduitElementManager.HMITopologyStartNodeIDField.SetValue(Id, value); }
         }
 
@@ -281,13 +281,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // Same rule as the start node: a missing stop node reads as 0 instead of throwing on
             // the unboxing cast.
-            get { return ((IField)this.ConduitElementManager.HMITopologyStopNodeIDField).GetValue(Id) == null ? 0 : (int)((IField)this.ConduitElementManager.HMITopologyStopNodeIDField).GetValue(Id); }
+            get { return this.ConduitElementManager.HMITopologyStopNodeIDField.GetValue(Id) == null ? 0 : (int)this.ConduitElementManager.HMITopologyStopNodeIDField.GetValue(Id); }
             set { this.ConduitElementManager.HMITopologyStopNodeIDField.SetValue(Id, value); }
         }
 
         public string InletDescription
         {
-            get { return (string)((IField)this.ConduitElementManager.InletDescriptionField).GetValue(Id); }
+            get { return (string)this.ConduitElementManager.InletDescriptionField.GetValue(Id); }
             set { this.ConduitElementManager.InletDescriptionField.SetValue(Id, value); }
         }
 
@@ -295,7 +295,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // The irregular channel collection is returned as stored. It can be null, because a
             // reference cast does not reject null.
-            get { return (ICollectionFieldListManager)((IField)this.ConduitElementManager.IrregularChannelCollectionField).GetValue(Id); }
+            get { return (ICollectionFieldListManager)this.ConduitElementManager.IrregularChannelCollectionField.GetValue(Id); }
             set { this.ConduitElementManager.IrregularChannelCollectionField.SetValue(Id, value); }
         }
 
@@ -303,127 +303,127 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // A null stored flag throws on unboxing instead of reading as false. The same holds
             // for every bool accessor in this class.
-            get { return (bool)((IField)this.ConduitElementManager.isCulvertField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.isCulvertField.GetValue(Id); }
             set { this.ConduitElementManager.isCulvertField.SetValue(Id, value); }
         }
 
         public OutputOptionsTypeEnum OutputOptionsType
         {
-            get { return (OutputOptionsTypeEnum)((IField)this.ConduitElementManager.OutputOptionsTypeField).GetValue(Id); }
+            get { return (OutputOptionsTypeEnum)this.ConduitElementManager.OutputOptionsTypeField.GetValue(Id); }
             set { this.ConduitElementManager.OutputOptionsTypeField.SetValue(Id, value); }
         }
 
         public string Physical_ConduitShapeLabel
         {
-            get { return (string)((IField)this.ConduitElementManager.Physical_ConduitShapeLabelField).GetValue(Id); }
+            get { return (string)this.ConduitElementManager.Physical_ConduitShapeLabelField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_ConduitShapeLabelField.SetValue(Id, value); }
         }
 
         public double Headloss_ContractionLossCoefficient
         {
-            get { return (double)((IField)this.ConduitElementManager.Headloss_ContractionLossCoefficientField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Headloss_ContractionLossCoefficientField.GetValue(Id); }
             set { this.ConduitElementManager.Headloss_ContractionLossCoefficientField.SetValue(Id, value); }
         }
 
         public double Physical_CulvertDepthIncrement
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_CulvertDepthIncrementField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_CulvertDepthIncrementField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_CulvertDepthIncrementField.SetValue(Id, value); }
         }
 
         public double Physical_DarcyWeisbachE
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_DarcyWeisbachEField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_DarcyWeisbachEField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_DarcyWeisbachEField.SetValue(Id, value); }
         }
 
         public double Physical_DownstreamInvert
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_DownstreamInvertField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_DownstreamInvertField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_DownstreamInvertField.SetValue(Id, value); }
         }
 
         public double Headloss_EntranceLossCoefficient
         {
-            get { return (double)((IField)this.ConduitElementManager.Headloss_EntranceLossCoefficientField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Headloss_EntranceLossCoefficientField.GetValue(Id); }
             set { this.ConduitElementManager.Headloss_EntranceLossCoefficientField.SetValue(Id, value); }
         }
 
         public double Headloss_ExitLossCoefficient
         {
-            get { return (double)((IField)this.ConduitElementManager.Headloss_ExitLossCoefficientField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Headloss_ExitLossCoefficientField.GetValue(Id); }
             set { this.ConduitElementManager.Headloss_ExitLossCoefficientField.SetValue(Id, value); }
         }
 
         public double Headloss_ExpansionLossCoefficient
         {
-            get { return (double)((IField)this.ConduitElementManager.Headloss_ExpansionLossCoefficientField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Headloss_ExpansionLossCoefficientField.GetValue(Id); }
             set { this.ConduitElementManager.Headloss_ExpansionLossCoefficientField.SetValue(Id, value); }
         }
 
         public bool Physical_HasFlapGate
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_HasFlapGateField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_HasFlapGateField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_HasFlapGateField.SetValue(Id, value); }
         }
 
         public bool Physical_HasOvertoppingWeir
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_HasOvertoppingWeirField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_HasOvertoppingWeirField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_HasOvertoppingWeirField.SetValue(Id, value); }
         }
 
         public bool Physical_HasStartControlStructure
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_HasStartControlStructureField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_HasStartControlStructureField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_HasStartControlStructureField.SetValue(Id, value); }
         }
 
         public bool Physical_HasStopControlStructure
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_HasStopControlStructureField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_HasStopControlStructureField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_HasStopControlStructureField.SetValue(Id, value); }
         }
 
         public double Physical_HazenWilliamsC
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_HazenWilliamsCField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_HazenWilliamsCField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_HazenWilliamsCField.SetValue(Id, value); }
         }
 
         public bool Physical_IsUserDefinedLength
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_IsUserDefinedLengthField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_IsUserDefinedLengthField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_IsUserDefinedLengthField.SetValue(Id, value); }
         }
 
         public double Physical_KuttersN
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_KuttersNField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_KuttersNField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_KuttersNField.SetValue(Id, value); }
         }
 
         public double Physical_ManningsN
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_ManningsNField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_ManningsNField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_ManningsNField.SetValue(Id, value); }
         }
 
         public string Physical_Material
         {
-            get { return (string)((IField)this.ConduitElementManager.Physical_MaterialField).GetValue(Id); }
+            get { return (string)this.ConduitElementManager.Physical_MaterialField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_MaterialField.SetValue(Id, value); }
         }
 
         public double Physical_MaximumOvertoppingDepth
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_MaximumOvertoppingDepthField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_MaximumOvertoppingDepthField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_MaximumOvertoppingDepthField.SetValue(Id, value); }
         }
 
         public double Physical_MaximumTailwaterElevation
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_MaximumTailwaterElevationField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_MaximumTailwaterElevationField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_MaximumTailwaterElevationField.SetValue(Id, value); }
         }
 
@@ -431,37 +431,37 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // A null barrel count throws on the unboxing cast, because no null default is applied
             // here.
-            get { return (int)((IField)this.ConduitElementManager.Physical_NumberOfBarrelsField).GetValue(Id); }
+            get { return (int)this.ConduitElementManager.Physical_NumberOfBarrelsField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_NumberOfBarrelsField.SetValue(Id, value); }
         }
 
         public double Physical_RoadwayCrestElevation
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_RoadwayCrestElevationField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_RoadwayCrestElevationField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_RoadwayCrestElevationField.SetValue(Id, value); }
         }
 
         public double Physical_RoadwayCrossSectionLength
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_RoadwayCrossSectionLengthField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_RoadwayCrossSectionLengthField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_RoadwayCrossSectionLengthField.SetValue(Id, value); }
         }
 
         public double Physical_RoadwayWeirCoefficient
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_RoadwayWeirCoefficientField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_RoadwayWeirCoefficientField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_RoadwayWeirCoefficientField.SetValue(Id, value); }
         }
 
         public bool Physical_SetInvertToDownstream
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_SetInvertToDownstreamField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_SetInvertToDownstreamField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_SetInvertToDownstreamField.SetValue(Id, value); }
         }
 
         public bool Physical_SetInvertToUpstream
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_SetInvertToUpstreamField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_SetInvertToUpstreamField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_SetInvertToUpstreamField.SetValue(Id, value); }
         }
 
@@ -469,7 +469,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // A null start control structure id reads as 0, so callers cannot tell "none" from an
             // id of 0.
-            get { return ((IField)this.ConduitElementManager.Physical_StartControlStructureIDField).GetValue(Id) == null ? 0 : (int)((IField)this.ConduitElementManager.Physical_StartControlStructureIDField).GetValue(Id); }
+            get { return this.ConduitElementManager.Physical_StartControlStructureIDField.GetValue(Id) == null ? 0 : (int)this.ConduitElementManager.Physical_StartControlStructureIDField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_StartControlStructureIDField.SetValue(Id, value); }
         }
 
@@ -477,68 +477,68 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // A null stop control structure reads as 0, following the same rule as the start
             // control structure id.
-            get { return ((IField)this.ConduitElementManager.Physical_StopControlStructureField).GetValue(Id) == null ? 0 : (int)((IField)this.ConduitElementManager.Physical_StopControlStructureField).GetValue(Id); }
+            get { return this.ConduitElementManager.Physical_StopControlStructureField.GetValue(Id) == null ? 0 : (int)this.ConduitElementManager.Physical_StopControlStructureField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_StopControlStructureField.SetValue(Id, value); }
         }
 
         public double Physical_UpstreamInvert
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_UpstreamInvertField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_UpstreamInvertField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_UpstreamInvertField.SetValue(Id, value); }
         }
 
         public bool Physical_UseLocalConduitShapeLabel
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_UseLocalConduitShapeLabelField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_UseLocalConduitShapeLabelField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_UseLocalConduitShapeLabelField.SetValue(Id, value); }
         }
 
         public double Physical_UserDefinedLength
         {
-            get { return (double)((IField)this.ConduitElementManager.Physical_UserDefinedLengthField).GetValue(Id); }
+            get { return (double)this.ConduitElementManager.Physical_UserDefinedLengthField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_UserDefinedLengthField.SetValue(Id, value); }
         }
 
         public bool Physical_UserDefinedTailwater
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_UserDefinedTailwaterField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_UserDefinedTailwaterField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_UserDefinedTailwaterField.SetValue(Id, value); }
         }
 
         public bool Physical_UseWeirDepthTable
         {
-            get { return (bool)((IField)this.ConduitElementManager.Physical_UseWeirDepthTableField).GetValue(Id); }
+            get { return (bool)this.ConduitElementManager.Physical_UseWeirDepthTableField.GetValue(Id); }
             set { this.ConduitElementManager.Physical_UseWeirDepthTableField.SetValue(Id, value); }
         }
 
         public ICollectionFieldListManager RoughnessDepthCurve
         {
-            get { return (ICollectionFieldListManager)((IField)this.ConduitElementManager.RoughnessDepthCurveField).GetValue(Id); }
+            get { return (ICollectionFieldListManager)this.ConduitElementManager.RoughnessDepthCurveField.GetValue(Id); }
             set { this.ConduitElementManager.RoughnessDepthCurveField.SetValue(Id, value); }
         }
 
         public ICollectionFieldListManager RoughnessFlowCurve
         {
-            get { return (ICollectionFieldListManager)((IField)this.ConduitElementManager.RoughnessFlowCurveField).GetValue(Id); }
+            get { return (ICollectionFieldListManager)this.ConduitElementManager.RoughnessFlowCurveField.GetValue(Id); }
             set { this.ConduitElementManager.RoughnessFlowCurveField.SetValue(Id, value); }
         }
 
         public RoughnessTypeEnum RoughnessType
         {
-            get { return (RoughnessTypeEnum)((IField)this.ConduitElementManager.RoughnessTypeField).GetValue(Id); }
+            get { return (RoughnessTypeEnum)this.ConduitElementManager.RoughnessTypeField.GetValue(Id); }
             set { this.ConduitElementManager.RoughnessTypeField.SetValue(Id, value); }
         }
 
         public int StandardArchCodeType_ArchCode
         {
             // The arch code is unboxed to int with no null default, unlike the id accessors.
-            get { return (int)((IField)this.ConduitElementManager.StandardArchCodeType_ArchCodeField).GetValue(Id); }
+            get { return (int)this.ConduitElementManager.StandardArchCodeType_ArchCodeField.GetValue(Id); }
             set { this.ConduitElementManager.StandardArchCodeType_ArchCodeField.SetValue(Id, value); }
         }
 
         public ICollectionFieldListManager WeirCDepthTable
         {
-            get { return (ICollectionFieldListManager)((IField)this.ConduitElementManager.WeirCDepthTableField).GetValue(Id); }
+            get { return (ICollectionFieldListManager)this.ConduitElementManager.WeirCDepthTableField.GetValue(Id); }
             set { this.ConduitElementManager.WeirCDepthTableField.SetValue(Id, value); }
         }
 

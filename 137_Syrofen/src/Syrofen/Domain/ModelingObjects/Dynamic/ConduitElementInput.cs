@@ -291,7 +291,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 return (ConduitShapeEnum)ConduitShapeDictionary[aintId];
             };
-            return (ConduitShapeEnum)0;
+            return 0;
         }
 
         public void ConduitShapeDispose()
@@ -319,7 +319,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 return (ConduitTypeEnum)ConduitTypeDictionary[aintId];
             };
-            return (ConduitTypeEnum)0;
+            return 0;
         }
 
         public void ConduitTypeDispose()
@@ -1176,7 +1176,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 return (RoughnessTypeEnum)RoughnessTypeDictionary[aintId];
             };
-            return (RoughnessTypeEnum)0;
+            return 0;
         }
 
         public void RoughnessTypeDispose()

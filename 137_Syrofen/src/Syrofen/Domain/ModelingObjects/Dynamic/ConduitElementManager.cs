@@ -65,7 +65,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         /// the IField.GetValues implementation to return the per-element values.
         /// </summary>
         public System.Collections.IDictionary Geometrys()
-        { return ((IField)GeometryField).GetValues(); }
+        { return GeometryField.GetValues(); }
 
         public System.Collections.IDictionary HMIGeometryOpenNumberModifieds()
         { return HMIGeometryOpenNumberModifiedField.GetValues(); }

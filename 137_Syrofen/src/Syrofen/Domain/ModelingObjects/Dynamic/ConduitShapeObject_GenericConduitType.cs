@@ -26,7 +26,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (ICollectionFieldListManager) ((IField) this.genericconduitcurvefield).GetValue(this.Id);
+				return (ICollectionFieldListManager) this.genericconduitcurvefield.GetValue(this.Id);
 			}
 			set
 			{
@@ -49,7 +49,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.genericconduittype_elevationsmodifierfield).GetValue(this.Id);
+				return (double) this.genericconduittype_elevationsmodifierfield.GetValue(this.Id);
 			}
 			set
 			{
@@ -61,7 +61,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.genericconduittype_leftbankstationfield).GetValue(this.Id);
+				return (double) this.genericconduittype_leftbankstationfield.GetValue(this.Id);
 			}
 			set
 			{
@@ -73,7 +73,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.genericconduittype_rightbankstationfield).GetValue(this.Id);
+				return (double) this.genericconduittype_rightbankstationfield.GetValue(this.Id);
 			}
 			set
 			{
@@ -85,7 +85,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.genericconduittype_stationsmodifierfield).GetValue(this.Id);
+				return (double) this.genericconduittype_stationsmodifierfield.GetValue(this.Id);
 			}
 			set
 			{

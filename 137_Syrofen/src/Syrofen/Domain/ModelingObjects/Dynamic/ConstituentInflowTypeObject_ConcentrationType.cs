@@ -46,7 +46,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// Manager is declared as IModelingElementManager but is cast to
 			// ISupportElementManager. The constructor only accepts the latter, so the cast holds.
 			timeconcentrationcurvefield = (IEditField)((ISupportElementManager)Manager).SupportElementField("TimeConcentrationCurve");
-			timeconcentrationcurvecountfield = (IField)((ISupportElementManager)Manager).SupportElementField("TimeConcentrationCurveCount");
+			timeconcentrationcurvecountfield = ((ISupportElementManager)Manager).SupportElementField("TimeConcentrationCurveCount");
 		}
 		
 		private IField timeconcentrationcurvecountfield;

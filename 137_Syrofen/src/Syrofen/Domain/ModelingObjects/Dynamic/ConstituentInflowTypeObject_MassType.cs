@@ -57,7 +57,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			masstype_massunitsconversionfactorfield = (IEditField)((ISupportElementManager)Manager).SupportElementField("MassType_MassUnitsConversionFactor");
 			timemasscurvefield = (IEditField)((ISupportElementManager)Manager).SupportElementField("TimeMassCurve");
-			timemasscurvecountfield = (IField)((ISupportElementManager)Manager).SupportElementField("TimeMassCurveCount");
+			timemasscurvecountfield = ((ISupportElementManager)Manager).SupportElementField("TimeMassCurveCount");
 		}
 		
 		private IEditField masstype_massunitsconversionfactorfield;

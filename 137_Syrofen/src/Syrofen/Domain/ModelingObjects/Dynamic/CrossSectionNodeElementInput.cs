@@ -39,8 +39,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		private IHmIDToDoubleDictionary           m_dictionaryTrapizoidalCxType_CxLeftSideSlope;
 		private IHmIDToDoubleDictionary           m_dictionaryTrapizoidalCxType_CxRightSideSlope;
 		private IDictionary                       m_dictionaryUnits;
-		private IDictionary                       m_dictionaryAlternativeType  = (IDictionary)new Hashtable();
-		private IDictionary                       m_dictionaryDataReaders      = (IDictionary)new Hashtable();
+		private IDictionary                       m_dictionaryAlternativeType  = new Hashtable();
+		private IDictionary                       m_dictionaryDataReaders      = new Hashtable();
 		private IDictionary                       m_dictionaryNameToIEditField;
 		private Boolean                           m_boolIsDisposed;
 
@@ -253,7 +253,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			{
 				// The readers are copied into a list before being disposed, so the loop does not
 				// walk the hashtable's live value collection.
-				IList dataReaders = (IList)new ArrayList(this.DataReaders.Values);
+				IList dataReaders = new ArrayList(this.DataReaders.Values);
 				for (int i=0; i < dataReaders.Count; i++)
 				{
 					((IAlternativeRecordDataReader)dataReaders[i]).Dispose();
@@ -365,7 +365,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// The product filter is cleared while the field types are enumerated and restored in
 			// the finally block. If the saved filter was null it is not written back, so the
 			// filter stays null either way.
-			adomainDataSet.DomainDataSetType().ActiveProductFilter = (string)null;
+			adomainDataSet.DomainDataSetType().ActiveProductFilter = null;
 			try
 			{
 				this.m_boolIsDisposed = false;
@@ -377,11 +377,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 				IScenario           iscenario         = (IScenario)adomainDataSet.ScenarioManager.Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
 				HmIDCollection      hmIDCollection    = adomainDataSet.DomainDataSetType().DomainElementType(intCrossSectionId).SupportedAlternativeTypeIDs();			
 
-				this.m_dictionaryNameToIEditField = (IDictionary)new Hashtable(((DynamicDomainDataSet)adomainDataSet).CrossSectionNodeElementManager.SupportedFields().Count);
+				this.m_dictionaryNameToIEditField = new Hashtable(((DynamicDomainDataSet)adomainDataSet).CrossSectionNodeElementManager.SupportedFields().Count);
 				// The capacity of 150 only presizes the table. The number of fields is not limited
 				// by it.
-				this.m_dictionaryAlternativeType = (IDictionary)new Hashtable(150);
-				this.m_dictionaryDataReaders = (IDictionary)new Hashtable(hmIDCollection.Count);
+				this.m_dictionaryAlternativeType = new Hashtable(150);
+				this.m_dictionaryDataReaders = new Hashtable(hmIDCollection.Count);
 				for (int i=0; i < hmIDCollection.Count; i++)
 				{
 					IAlternativeType ialternativetype = adomainDataSet.DomainDataSetType().AlternativeType(hmIDCollection[i]);
@@ -409,7 +409,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 						}
 						else
 						{
-							this.NameToField[fieldtypecollection[j].Name] = (int)0;
+							this.NameToField[fieldtypecollection[j].Name] = 0;
 						}
 					}
 				}

@@ -21,7 +21,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.circularcxtype_diameterfield).GetValue(this.Id);
+				return (double) this.circularcxtype_diameterfield.GetValue(this.Id);
 			}
 			set
 			{

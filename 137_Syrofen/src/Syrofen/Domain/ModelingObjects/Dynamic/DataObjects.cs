@@ -156,7 +156,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             this.genericcxtype_cxelevationsmodifierfield = (IEditField) ((IDomainElementManager) Manager).DomainElementField("IrregularChannelType_ElevationsModifier", "Physical");
             // Same field name and group as GenericCxListField on the cross-section node manager.
             this.genericcxlistfield = (IEditField) ((IDomainElementManager) Manager).DomainElementField("IrregularChannelCollection", "Physical");
-            this.genericcxlistcountfield = (IField) ((IDomainElementManager) Manager).DomainElementField("IrregularChannelCollectionCount", "Physical");
+            this.genericcxlistcountfield = ((IDomainElementManager) Manager).DomainElementField("IrregularChannelCollectionCount", "Physical");
         }
     }
 
@@ -413,7 +413,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             // Same field as CxPhys_ManningsNDepthListField on the node manager.
             this.cxphys_manningsndepthlistfield = (IEditField) ((IDomainElementManager) Manager).DomainElementField("RoughnessDepthCurve", "Physical");
-            this.cxphys_manningsndepthlistcountfield = (IField) ((IDomainElementManager) Manager).DomainElementField("RoughnessDepthCurveCount", "Physical");
+            this.cxphys_manningsndepthlistcountfield = ((IDomainElementManager) Manager).DomainElementField("RoughnessDepthCurveCount", "Physical");
         }
     }
 
@@ -455,7 +455,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         protected override void AssignFields() 
         {
             this.cxphys_manningsnflowlistfield = (IEditField) ((IDomainElementManager) Manager).DomainElementField("RoughnessFlowCurve", "Physical");
-            this.cxphys_manningsnflowlistcountfield = (IField) ((IDomainElementManager) Manager).DomainElementField("RoughnessFlowCurveCount", "Physical");
+            this.cxphys_manningsnflowlistcountfield = ((IDomainElementManager) Manager).DomainElementField("RoughnessFlowCurveCount", "Physical");
         }
     }
 

@@ -342,7 +342,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           (IInflowListCollectionField)domainDataSet.FieldManager.DomainElementField("InflowList", "InfiltrationAndInflow", domainElementTypeName);
 
         IField inflowListCountField =
-          (IField)domainDataSet.FieldManager.DomainElementField("InflowListCount", "InfiltrationAndInflow", domainElementTypeName);
+          domainDataSet.FieldManager.DomainElementField("InflowListCount", "InfiltrationAndInflow", domainElementTypeName);
 
         FilterContextCollection filterContext = new FilterContextCollection();
         // Only elements whose inflow list has at least one row are visited.
@@ -362,7 +362,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         IAlternativeManager inflowAlternativeManager = domainDataSet.AlternativeManager("InfiltrationAndInflow");
         HmIDCollection inflowAlternativeIds = inflowAlternativeManager.ElementIDs();
 
-        IFieldType inflowListFieldType = domainDataSet.DomainDataSetType().FieldType(((IField)inflowListField).Name);
+        IFieldType inflowListFieldType = domainDataSet.DomainDataSetType().FieldType(inflowListField.Name);
         // The return ends the whole transfer, not just this element type. Types later in the list
         // are then left untouched.
         if (!inflowListFieldType.CollectionFieldTypeExists("HydrographLoadList"))
@@ -375,7 +375,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           for (int alternativeIdCount = 0; alternativeIdCount < inflowAlternativeIds.Count; alternativeIdCount++)
           {
             IField isLocalField =
-              (IField)domainDataSet.FieldManager.AlternativeField("IsLocal", "InfiltrationAndInflow", domainElementTypeName, inflowAlternativeIds[alternativeIdCount]);
+              domainDataSet.FieldManager.AlternativeField("IsLocal", "InfiltrationAndInflow", domainElementTypeName, inflowAlternativeIds[alternativeIdCount]);
 
             for (int elementIdCount = 0; elementIdCount < elementIdsForDomainElementType.Count; elementIdCount++)
             {
@@ -385,13 +385,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
               {
                 // Get the Inflow List Collection Field to get the number of "inflow line items".
                 ICollectionFieldListManager inflowListValues =
-                  (ICollectionFieldListManager)((IField)inflowListField).GetValue(elementIdsForDomainElementType[elementIdCount]);
+                  (ICollectionFieldListManager)inflowListField.GetValue(elementIdsForDomainElementType[elementIdCount]);
 
                 IField inflowTypeListField =
-                  (IField)inflowListValues.Field("InflowType");
+                  inflowListValues.Field("InflowType");
 
                 IField hydrographIndexListField =
-                  (IField)inflowListValues.Field("HydrographLoadType_HydrographIndex");
+                  inflowListValues.Field("HydrographLoadType_HydrographIndex");
 
                 for (int inflowTypeCount = 0; inflowTypeCount < inflowListValues.Count; inflowTypeCount++)
                 {
@@ -412,7 +412,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                       inflowListField.GetHydrographFieldFor(elementIdsForDomainElementType[elementIdCount], hydrographIndex);
 
                     ICollectionFieldListManager inflowHydrographListValues =
-                      (ICollectionFieldListManager)(inflowHydrographListFieldValues as IField).GetValue(elementIdsForDomainElementType[elementIdCount]);
+                      (ICollectionFieldListManager)inflowHydrographListFieldValues.GetValue(elementIdsForDomainElementType[elementIdCount]);
 
                     // Old and new time and flow fields are all set to seconds and cubic metres per
                     // second. The values are then copied in one unit and keep their physical
@@ -443,10 +443,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                       newHydrographFlowField.SetValue(rowToAdd, flow);
                     }
 
-                    (inflowHydrographListFieldValues as IEditField).SetValue(elementIdsForDomainElementType[elementIdCount], inflowHydrographListValues);
+                    inflowHydrographListFieldValues.SetValue(elementIdsForDomainElementType[elementIdCount], inflowHydrographListValues);
                   }
 
-                  (inflowListField as IEditField).SetValue(elementIdsForDomainElementType[elementIdCount], inflowListValues);
+                  inflowListField.SetValue(elementIdsForDomainElementType[elementIdCount], inflowListValues);
                 }
               }
             }
@@ -652,7 +652,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           // The alternative id saved from DryLoad is reused for InfiltrationAndInflow. This
           // assumes both alternative managers hold the same ids.
           IInflowListCollectionField inflowListField = (IInflowListCollectionField)domainDataSet.FieldManager.AlternativeField("InflowList", "InfiltrationAndInflow", domainElementTypeName, dryLoadAlternativeId);
-          var newElement = new InflowCollectionStorageElement(generatedObjectId, (IField)inflowListField);
+          var newElement = new InflowCollectionStorageElement(generatedObjectId, inflowListField);
           storageManagerInflowList.Register(newElement);
         }
         if (storageManagerInflowList.Count > 0)
@@ -986,7 +986,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         dataSet.SupportElementManager("Profile");
 
       IField profileSupportField =
-        (IField)profileSupportManager.SupportElementField("ProfileElements");
+        profileSupportManager.SupportElementField("ProfileElements");
 
       HmIDCollection profileIDs = profileSupportManager.ElementIDs();
       IEditField profileCollection =
@@ -994,7 +994,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
       for (int count = 0; count < profileIDs.Count; count++)
       {
-        int id = ((IListManager)dataSet.ProfileManager).Add();
+        int id = dataSet.ProfileManager.Add();
 
         ICollectionFieldListManager selectionSetValues = (ICollectionFieldListManager)profileSupportField.GetValue(profileIDs[count]);
 
@@ -1029,7 +1029,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       for (int count = 0; count < conduitIds.Count; count++)
       {
         int conduitId = conduitIds[count];
-        (geometryField as IEditField).SetValue(conduitId, ((IField)geometryField).GetValue(conduitId));
+        (geometryField as IEditField).SetValue(conduitId, geometryField.GetValue(conduitId));
       }
     }
 
@@ -1044,7 +1044,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       IScenarioManager scenarioManager = domainDataSet.ScenarioManager;
       IAlternativeManager waterQualityAlternativeManager = domainDataSet.AlternativeManager(domainDataSet.DomainDataSetType().AlternativeType("WaterQuality").Id);
 
-      ModelingElementCollection existingWaterQualityAlternatives = ((ITreeElementManager)waterQualityAlternativeManager).BaseElements();
+      ModelingElementCollection existingWaterQualityAlternatives = waterQualityAlternativeManager.BaseElements();
 
       ModelingElementCollection allScenarios = scenarioManager.Elements();
 
@@ -1116,7 +1116,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
         for (int i = 0; i < rainfallAlternativeIDs.Count; i++)
         {
-          object rainfallCurveID = ((IField)systemRainfallCurveField).GetValue(rainfallAlternativeIDs[i]);
+          object rainfallCurveID = systemRainfallCurveField.GetValue(rainfallAlternativeIDs[i]);
           // A non-int value, such as DBNull, means no curve was assigned. It is left unset.
           if (rainfallCurveID is Int32)
           {
@@ -1132,14 +1132,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           systemLabelField.ActiveAlternativeID = systemIncrementField.ActiveAlternativeID = systemNotesField.ActiveAlternativeID = rainfallAlternativeIDs[i];
           for (int j2 = 0; j2 < catchmentIDs.Count; j2++)
           {
-            object rainFallCurveId = ((IField)rainfallTypeField).GetValue(catchmentIDs[j2]);
+            object rainFallCurveId = rainfallTypeField.GetValue(catchmentIDs[j2]);
             if (rainFallCurveId is Int32)
             {
               int iRainFallCurveId = (int)rainFallCurveId;
               (stormEventTypeField as IEditField).SetValue(catchmentIDs[j2],
                 GetStormEventIDFromRainfallCurve(rainfallCurvesStormEventsMap, rainfallCurveManager, iRainFallCurveId,
                   stormEventTypeManager,
-                  (IField)systemLabelField, (IField)systemIncrementField, (IField)systemNotesField, catchmentIDs[j2]));
+                  systemLabelField, systemIncrementField, systemNotesField, catchmentIDs[j2]));
             }
           }
         }
@@ -1169,12 +1169,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
           invertElevationField.ActiveAlternativeID = alternativeIds[j];
           groundElevationField.ActiveAlternativeID = alternativeIds[j];
-          if (((IDomainElementField)invertElevationField).AlternativeRecord().IsLocal(id))
+          if (invertElevationField.AlternativeRecord().IsLocal(id))
           {
-            double oldFrictionFactor = (double)((IField)invertElevationField).GetValue(id);
+            double oldFrictionFactor = (double)invertElevationField.GetValue(id);
             if (oldFrictionFactor == 0.0)
             {
-              (invertElevationField as IEditField).SetValue(id, ((IField)groundElevationField).GetValue(id));
+              (invertElevationField as IEditField).SetValue(id, groundElevationField.GetValue(id));
             }
           }
         }
@@ -1191,13 +1191,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     {
       if (!rainfallCurvesStormEventsMap.Contains(rainfallCurveID))
       {
-        IField labelField = ((IModelingElementManager)rainfallCurveMgr).ModelingElementField("Label");
-        IField notesField = ((IModelingElementManager)rainfallCurveMgr).ModelingElementField("Notes");
+        IField labelField = rainfallCurveMgr.ModelingElementField("Label");
+        IField notesField = rainfallCurveMgr.ModelingElementField("Notes");
 
-        IEditField newLabelField = ((IEditField)((IModelingElementManager)stormEventTypeMgr).ModelingElementField("Label"));
-        IEditField newNotesField = ((IEditField)((IModelingElementManager)stormEventTypeMgr).ModelingElementField("Notes"));
+        IEditField newLabelField = ((IEditField)stormEventTypeMgr.ModelingElementField("Label"));
+        IEditField newNotesField = ((IEditField)stormEventTypeMgr.ModelingElementField("Notes"));
 
-        int newStormEventID = ((IListManager)stormEventTypeMgr).Add();
+        int newStormEventID = stormEventTypeMgr.Add();
         newLabelField.SetValue(newStormEventID, labelField.GetValue(rainfallCurveID));
         newNotesField.SetValue(newStormEventID, notesField.GetValue(rainfallCurveID));
 
@@ -1292,7 +1292,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         (numberField as IUnitizedField).WorkingUnitIndex = depthUnitIndex;
 
         IEditField newListField = (IEditField)stormEventTypeMgr.SupportElementField(depthListFieldIndex);
-        ICollectionFieldListManager newListValues = (ICollectionFieldListManager)((IField)newListField).GetValue(newStormEventID);
+        ICollectionFieldListManager newListValues = (ICollectionFieldListManager)newListField.GetValue(newStormEventID);
         IEditField newNumberField = ((IEditField)newListValues.Field(depthNumberFieldIndex));
         for (int count = 0; count < listValues.Count; count++)
         {
@@ -1676,7 +1676,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         int csCollectionCount = (int)controlStructureListCountField.GetValue(csId);
         if (csCollectionCount > 0)
         {
-          ICollectionFieldListManager ssFieldListManager = ((IField)controlStructureListField).GetValue(csId) as ICollectionFieldListManager;
+          ICollectionFieldListManager ssFieldListManager = controlStructureListField.GetValue(csId) as ICollectionFieldListManager;
           IField csControlStructureField = ssFieldListManager.Field("CsControlStructure");
           for (int csCount = 0; csCount < csCollectionCount; csCount++)
           {
@@ -1718,8 +1718,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         IUnitizedField rimElevationField =
           (IUnitizedField)elementManager.DomainElementField("Physical_RimElevation", "Physical");
         rimElevationField.WorkingUnitIndex = groundElevationField.WorkingUnitIndex;
-        IHmIDToDoubleDictionary storeGroundElevations = (IHmIDToDoubleDictionary)((IField)groundElevationField).GetValues(elementIds);
-        IHmIDToDoubleDictionary storeRimElevations = (IHmIDToDoubleDictionary)((IField)rimElevationField).GetValues(elementIds);
+        IHmIDToDoubleDictionary storeGroundElevations = (IHmIDToDoubleDictionary)groundElevationField.GetValues(elementIds);
+        IHmIDToDoubleDictionary storeRimElevations = (IHmIDToDoubleDictionary)rimElevationField.GetValues(elementIds);
         var enumerator = storeGroundElevations.GetEnumerator();
         while (enumerator.MoveNext())
         {
@@ -1755,8 +1755,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           (IUnitizedField)elementManager.DomainElementField("Physical_RimElevation", "Physical");
         rimElevationField.WorkingUnitIndex = groundElevationField.WorkingUnitIndex;
 
-        IHmIDToDoubleDictionary storeGroundElevations = (IHmIDToDoubleDictionary)((IField)groundElevationField).GetValues(elementIds);
-        IHmIDToDoubleDictionary storeRimElevations = (IHmIDToDoubleDictionary)((IField)rimElevationField).GetValues(elementIds);
+        IHmIDToDoubleDictionary storeGroundElevations = (IHmIDToDoubleDictionary)groundElevationField.GetValues(elementIds);
+        IHmIDToDoubleDictionary storeRimElevations = (IHmIDToDoubleDictionary)rimElevationField.GetValues(elementIds);
 
         var enumerator = storeGroundElevations.GetEnumerator();
         while (enumerator.MoveNext())
@@ -1791,7 +1791,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         for (int alternativeCount = 0; alternativeCount < alternativeIds.Count; alternativeCount++)
         {
 
-          ICrossElementFieldListManager TcDataList = (ICrossElementFieldListManager)domainElementCatchment.
+          ICrossElementFieldListManager TcDataList = domainElementCatchment.
         CrossElementFieldListManager("TcDataList", "Hydrologic",
                                      alternativeIds[alternativeCount], new SortContextCollection(),
         new FilterContextCollection());
@@ -1801,7 +1801,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           for (int count = 0; elementIdField.GetValue(count) != DBNull.Value; count++)
           {
             TcMethodTypeEnum newValue = 0;
-            switch ((int)((IField)tcMethodTypeField).GetValue(count))
+            switch ((int)tcMethodTypeField.GetValue(count))
             {
               case 3:
                 newValue = TcMethodTypeEnum.FAARunwayCoeffA;

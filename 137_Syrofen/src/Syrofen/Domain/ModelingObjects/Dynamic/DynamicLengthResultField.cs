@@ -144,7 +144,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 {
                     // Parent types are swapped for their subtypes, since filters select IDs per
                     // concrete type.
-                    HmIDCollection subElementTypes = ((ITreeElementType)DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeIDs[i])).SubElementTypes();
+                    HmIDCollection subElementTypes = DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeIDs[i]).SubElementTypes();
 
                     if (subElementTypes.Count == 0)
                         actualElementTypes.Add(domainElementTypeIDs[i]);
@@ -156,7 +156,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
                 for (int i = 0; i < actualElementTypes.Count; i++)
                 {
-                    using (IHmIDDelayedCollection elementIDs = ((ISelectableManager)DomainDataSet.DomainElementManager(actualElementTypes[i])).SelectElementIDs(new SortContextCollection(), filterContexts))
+                    using (IHmIDDelayedCollection elementIDs = DomainDataSet.DomainElementManager(actualElementTypes[i]).SelectElementIDs(new SortContextCollection(), filterContexts))
                     {
                         for (int j = 0; j < elementIDs.Count; j++)
                         {

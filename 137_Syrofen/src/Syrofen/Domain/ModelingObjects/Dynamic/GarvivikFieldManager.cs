@@ -27,7 +27,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// base class unchanged.
 			if( !IsSchemaUpdating )
 			{
-				switch( ( ( IFieldType )fieldType ).Name )
+				switch( fieldType.Name )
 				{
 					case "HMIGeometryScaledArea":
 						// The base class builds the field first. Only its numeric formatter is
@@ -52,7 +52,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if( !IsSchemaUpdating )
 			{
-				switch( ( ( IFieldType )attributeType ).Name )
+				switch( attributeType.Name )
 				{
 					case "HMIGeometryScaledArea":
 						IField oPossibleField = base.NewDomainElementField( attributeType, deType, alternativeRecordDataBroker );
@@ -73,7 +73,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			// Unlike the two methods above, result fields are substituted whatever the schema
 			// state.
-			switch ( ( ( IFieldType )fieldType ).Name )
+			switch ( fieldType.Name )
 			{
 				case "BaseLinkResults_UnifiedLength":
 					return new DynamicLengthResultField( DomainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType,

@@ -289,8 +289,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             }
             else
             {
-                top = (double)0;
-                bottom = (double)0;
+                top = 0;
+                bottom = 0;
             }
         }
 

@@ -138,10 +138,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// This dictionary is a plain IDictionary, so the id is boxed before lookup. A stored
 			// null counts as absent and falls back to the default, because unboxing null to double
 			// would throw.
-			if (AbsoluteType_AbsoluteHeadlossDictionary.Contains((object)aintId) && 
-				AbsoluteType_AbsoluteHeadlossDictionary[(object)aintId] != null)
+			if (AbsoluteType_AbsoluteHeadlossDictionary.Contains(aintId) && 
+				AbsoluteType_AbsoluteHeadlossDictionary[aintId] != null)
 			{
-				return (double)AbsoluteType_AbsoluteHeadlossDictionary[(object)aintId];
+				return (double)AbsoluteType_AbsoluteHeadlossDictionary[aintId];
 			}
 			return (double)NameToField["AbsoluteType_AbsoluteHeadloss"];
 		}

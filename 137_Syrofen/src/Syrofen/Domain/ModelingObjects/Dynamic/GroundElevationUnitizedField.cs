@@ -123,7 +123,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		/// </summary>
 		public override int Id
 		{
-			get { return (int)GroundElevationField.Id; }
+			get { return GroundElevationField.Id; }
 		}
 
 		public override string Notes

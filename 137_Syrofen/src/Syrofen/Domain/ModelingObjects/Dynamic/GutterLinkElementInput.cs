@@ -499,13 +499,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// Only the active scenario is read. For each alternative type it names the one
 			// alternative whose values this object exposes, so switching scenarios needs a new
 			// Initialize call.
-			IScenario scenarioActive = (IScenario)((IModelingElementManager)adomainDataSet.ScenarioManager).Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
+			IScenario scenarioActive = (IScenario)adomainDataSet.ScenarioManager.Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
 
 			HmIDCollection setIdAlternatives = adomainDataSet.DomainDataSetType().DomainElementType(intElementTypeId).SupportedAlternativeTypeIDs();
 
 			// This is sized to the gutter link manager's supported field count. The capacity is
 			// only a starting size, and later fields still fit.
-			m_dictionaryNameToIEditField = new Hashtable(((ModelingElementManagerBase) ((DynamicDomainDataSet) adomainDataSet).GutterLinkElementManager).SupportedFields().Count);
+			m_dictionaryNameToIEditField = new Hashtable(((DynamicDomainDataSet) adomainDataSet).GutterLinkElementManager.SupportedFields().Count);
 
 			// 150 is an initial capacity only. The table grows as needed.
 			m_dictionaryAlternativeType = new Hashtable(150);
@@ -526,7 +526,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
 				IAlternativeManager managerAlternative = adomainDataSet.AlternativeManager(typeAlternative.Id);
 
-				IAlternative alternative = (IAlternative)((IModelingElementManager)managerAlternative).Element(intOutputAlternativeId);
+				IAlternative alternative = (IAlternative)managerAlternative.Element(intOutputAlternativeId);
 
 
 				// Picks the gutter link record inside that alternative. Its data reader supplies

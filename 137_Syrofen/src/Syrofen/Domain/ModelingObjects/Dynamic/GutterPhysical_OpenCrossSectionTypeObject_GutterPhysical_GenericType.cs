@@ -44,7 +44,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// Domain element fields are looked up by name plus the "Physical" group, unlike
 			// support element fields, which need only the name.
 			this.gutterphysical_genericchannellistfield = (IEditField)((IDomainElementManager)Manager).DomainElementField("GutterPhysical_GenericChannelList", "Physical");
-			this.gutterphysical_genericchannellistcountfield = (IField)((IDomainElementManager)Manager).DomainElementField("GutterPhysical_GenericChannelListCount", "Physical");
+			this.gutterphysical_genericchannellistcountfield = ((IDomainElementManager)Manager).DomainElementField("GutterPhysical_GenericChannelListCount", "Physical");
 		}
 	}
 }

@@ -35,25 +35,25 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		
 		public Double GenericHortonType_fo
 		{
-			get { return (System.Double)(generichortontype_fofield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)generichortontype_fofield.GetValue(Id); }
 			set { generichortontype_fofield.SetValue(Id,value);}
 		}
 		
 		public Double GenericHortonType_InitialAbstraction
 		{
-			get { return (System.Double)(generichortontype_initialabstractionfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)generichortontype_initialabstractionfield.GetValue(Id); }
 			set { generichortontype_initialabstractionfield.SetValue(Id,value);}
 		}
 		
 		public Double GenericHortonType_K
 		{
-			get { return (System.Double)(generichortontype_kfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)generichortontype_kfield.GetValue(Id); }
 			set { generichortontype_kfield.SetValue(Id,value);}
 		}
 		
 		public Double GenericHortonType_MaxVolume
 		{
-			get { return (System.Double)(generichortontype_maxvolumefield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)generichortontype_maxvolumefield.GetValue(Id); }
 			set { generichortontype_maxvolumefield.SetValue(Id,value);}
 		}
 		

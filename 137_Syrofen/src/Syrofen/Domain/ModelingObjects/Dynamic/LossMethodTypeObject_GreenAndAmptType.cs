@@ -26,19 +26,19 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			// The value is unboxed directly to Double, so a null or wrongly typed stored value
 			// throws InvalidCastException or NullReferenceException.
-			get { return (System.Double)(greenandampttype_capillarysuctionfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)greenandampttype_capillarysuctionfield.GetValue(Id); }
 			set { greenandampttype_capillarysuctionfield.SetValue(Id,value);}
 		}
 		
 		public Double GreenAndAmptType_Ks
 		{
-			get { return (System.Double)(greenandampttype_ksfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)greenandampttype_ksfield.GetValue(Id); }
 			set { greenandampttype_ksfield.SetValue(Id,value);}
 		}
 		
 		public Double GreenAndAmptType_MoistureDeficit
 		{
-			get { return (System.Double)(greenandampttype_moisturedeficitfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)greenandampttype_moisturedeficitfield.GetValue(Id); }
 			set { greenandampttype_moisturedeficitfield.SetValue(Id,value);}
 		}
 		

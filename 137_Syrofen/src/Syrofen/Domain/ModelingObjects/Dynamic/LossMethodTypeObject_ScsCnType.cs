@@ -27,18 +27,18 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			// The list is returned as a collection manager object, not as a copied value. Changes
 			// made through it go to whatever that manager refers to.
-			get { return (Syrofen.Domain.ICollectionFieldListManager)(cnarealistfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (Syrofen.Domain.ICollectionFieldListManager)cnarealistfield.GetValue(Id); }
 			set { cnarealistfield.SetValue(Id,value);}
 		}
 		
 		public System.Int32 CnAreaListCount
 		{
-			get { return (System.Int32)(cnarealistcountfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Int32)cnarealistcountfield.GetValue(Id); }
 		}
 		
 		public Double ScsCnType_CN
 		{
-			get { return (System.Double)(scscntype_cnfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)scscntype_cnfield.GetValue(Id); }
 			set { scscntype_cnfield.SetValue(Id,value);}
 		}
 		

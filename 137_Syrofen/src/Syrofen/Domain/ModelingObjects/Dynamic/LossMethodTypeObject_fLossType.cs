@@ -20,7 +20,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			// The stored value is unboxed straight to Double, so a null or non-double value in the
 			// store throws instead of converting.
-			get { return (System.Double)(flosstype_flossfield as Syrofen.Support.Support.IField).GetValue(Id); }
+			get { return (System.Double)flosstype_flossfield.GetValue(Id); }
 			set { flosstype_flossfield.SetValue(Id,value);}
 		}
 		

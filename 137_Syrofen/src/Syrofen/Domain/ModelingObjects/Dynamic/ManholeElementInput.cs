@@ -85,14 +85,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             // method.
             int elementTypeId = 1;
 
-            IScenario oScenario = (IScenario)((IModelingElementManager)adomainDataSet.ScenarioManager).Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
+            IScenario oScenario = (IScenario)adomainDataSet.ScenarioManager.Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
 
             //Optimization
             HmIDCollection alternativeTypeIDsForElementType = GetAlternativeTypeIDsToRead(adomainDataSet, elementTypeId);
 
             // Sized from the manager's supported field count. It is filled below with the default
             // value of each field.
-            m_dictionaryNameToIEditField = new Hashtable(((ModelingElementManagerBase)((DynamicDomainDataSet)adomainDataSet).ManholeElementManager).SupportedFields().Count);
+            m_dictionaryNameToIEditField = new Hashtable(((DynamicDomainDataSet)adomainDataSet).ManholeElementManager.SupportedFields().Count);
 
             m_dictionaryAlternativeType = new Hashtable(150);
             m_dictionaryDataReaders = new Hashtable(alternativeTypeIDsForElementType.Count);

@@ -315,7 +315,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// the base default.
 			if(fieldTypeName=="InflowList") 
 			{
-				return new InflowListCrossElementFieldListManager(DomainDataSet,fieldType,(DomainDataSet.FieldManager.ModelingElementField("ElementID",(ModelingElementType)0,0) as IDomainField).FieldType,broker,ElementTypeID);
+				return new InflowListCrossElementFieldListManager(DomainDataSet,fieldType,(DomainDataSet.FieldManager.ModelingElementField("ElementID",0,0) as IDomainField).FieldType,broker,ElementTypeID);
 			}
 			else
 			{

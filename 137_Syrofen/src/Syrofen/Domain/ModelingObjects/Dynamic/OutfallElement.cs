@@ -66,7 +66,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.BoundaryCondition_HasTidalGateField.SetValue(this.Id, (bool)value);
+				this.OutfallElementManager.BoundaryCondition_HasTidalGateField.SetValue(this.Id, value);
 			}
 		}
 		public BoundaryConditionTypeEnum BoundaryConditionType
@@ -77,7 +77,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.BoundaryConditionTypeField.SetValue(this.Id, (BoundaryConditionTypeEnum)value);
+				this.OutfallElementManager.BoundaryConditionTypeField.SetValue(this.Id, value);
 			}
 		}
 		public Syrofen.Domain.ICollectionFieldListManager CyclicTimeElevationCurve
@@ -88,7 +88,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.CyclicTimeElevationCurveField.SetValue(this.Id, (Syrofen.Domain.ICollectionFieldListManager)value);
+				this.OutfallElementManager.CyclicTimeElevationCurveField.SetValue(this.Id, value);
 			}
 		}
 		public Syrofen.Domain.ICollectionFieldListManager ElevationFlowCurveList
@@ -99,7 +99,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.ElevationFlowCurveListField.SetValue(this.Id, (Syrofen.Domain.ICollectionFieldListManager)value);
+				this.OutfallElementManager.ElevationFlowCurveListField.SetValue(this.Id, value);
 			}
 		}
 		public bool HMIActiveTopologyIsActive
@@ -110,7 +110,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.HMIActiveTopologyIsActiveField.SetValue(this.Id, (bool)value);
+				this.OutfallElementManager.HMIActiveTopologyIsActiveField.SetValue(this.Id, value);
 			}
 		}
 		public Syrofen.Domain.ICollectionFieldListManager InflowList
@@ -121,7 +121,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.InflowListField.SetValue(this.Id, (Syrofen.Domain.ICollectionFieldListManager)value);
+				this.OutfallElementManager.InflowListField.SetValue(this.Id, value);
 			}
 		}
 		public double Physical_GroundElevation
@@ -132,7 +132,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.Physical_GroundElevationField.SetValue(this.Id, (double)value);
+				this.OutfallElementManager.Physical_GroundElevationField.SetValue(this.Id, value);
 			}
 		}
 		public double Physical_OutfallInvertElevation
@@ -143,7 +143,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.Physical_OutfallInvertElevationField.SetValue(this.Id, (double)value);
+				this.OutfallElementManager.Physical_OutfallInvertElevationField.SetValue(this.Id, value);
 			}
 		}
 		/// <summary>
@@ -158,7 +158,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.Physical_SetRimToGroundElevationField.SetValue(this.Id, (bool)value);
+				this.OutfallElementManager.Physical_SetRimToGroundElevationField.SetValue(this.Id, value);
 			}
 		}
 		public Syrofen.Domain.ICollectionFieldListManager TimeElevationCurve
@@ -169,7 +169,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.TimeElevationCurveField.SetValue(this.Id, (Syrofen.Domain.ICollectionFieldListManager)value);
+				this.OutfallElementManager.TimeElevationCurveField.SetValue(this.Id, value);
 			}
 		}
 		public bool WaterQuality_ApplyTreatment
@@ -180,7 +180,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.WaterQuality_ApplyTreatmentField.SetValue(this.Id, (bool)value);
+				this.OutfallElementManager.WaterQuality_ApplyTreatmentField.SetValue(this.Id, value);
 			}
 		}
 		public string WaterQuality_Treatment
@@ -191,7 +191,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.OutfallElementManager.WaterQuality_TreatmentField.SetValue(this.Id, (string)value);
+				this.OutfallElementManager.WaterQuality_TreatmentField.SetValue(this.Id, value);
 			}
 		}
 		/// <summary>

@@ -180,13 +180,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             // method.
             int elementTypeId = 5;
 
-            IScenario oScenario = (IScenario)((IModelingElementManager)adomainDataSet.ScenarioManager).Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
+            IScenario oScenario = (IScenario)adomainDataSet.ScenarioManager.Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
 
             // Unlike the manhole reader, this takes every supported alternative type rather than
             // an overridable subset.
             HmIDCollection alternativeTypeIDsForElementType = adomainDataSet.DomainDataSetType().DomainElementType(elementTypeId).SupportedAlternativeTypeIDs();
 
-            m_dictionaryNameToIEditField = new Hashtable(((ModelingElementManagerBase)((DynamicDomainDataSet)adomainDataSet).OutfallElementManager).SupportedFields().Count);
+            m_dictionaryNameToIEditField = new Hashtable(((DynamicDomainDataSet)adomainDataSet).OutfallElementManager.SupportedFields().Count);
 
             // If two alternative types declare the same field name, the type processed later
             // overwrites the earlier mapping.

@@ -13,7 +13,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         public double Pollutant_CoFraction {
             get {
                 // Unboxes directly, so a null stored value throws instead of defaulting.
-                return ((double)(((IField)(this.PollutantElementManager.Pollutant_CoFractionField)).GetValue(Id)));
+                return ((double)this.PollutantElementManager.Pollutant_CoFractionField.GetValue(Id));
             }
             set {
                 this.PollutantElementManager.Pollutant_CoFractionField.SetValue(Id, value);
@@ -24,10 +24,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
             get {
                 // A missing co-pollutant reference reads as 0 rather than failing the int
                 // unboxing.
-                if ((((IField)(this.PollutantElementManager.Pollutant_CoPollutantField)).GetValue(Id) == null)) {
+                if ((this.PollutantElementManager.Pollutant_CoPollutantField.GetValue(Id) == null)) {
                     return 0;
                 }
-                return ((int)(((IField)(this.PollutantElementManager.Pollutant_CoPollutantField)).GetValue(Id)));
+                return ((int)this.PollutantElementManager.Pollutant_CoPollutantField.GetValue(Id));
             }
             set {
                 this.PollutantElementManager.Pollutant_CoPollutantField.SetValue(Id, value);
@@ -36,7 +36,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
         public double Pollutant_GroundWaterConcentration {
             get {
-                return ((double)(((IField)(this.PollutantElementManager.Pollutant_GroundWaterConcentrationField)).GetValue(Id)));
+                return ((double)this.PollutantElementManager.Pollutant_GroundWaterConcentrationField.GetValue(Id));
             }
             set {
                 this.PollutantElementManager.Pollutant_GroundWaterConcentrationField.SetValue(Id, value);
@@ -45,7 +45,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
         public double Pollutant_PollutantDecayCoefficient {
             get {
-                return ((double)(((IField)(this.PollutantElementManager.Pollutant_PollutantDecayCoefficientField)).GetValue(Id)));
+                return ((double)this.PollutantElementManager.Pollutant_PollutantDecayCoefficientField.GetValue(Id));
             }
             set {
                 this.PollutantElementManager.Pollutant_PollutantDecayCoefficientField.SetValue(Id, value);
@@ -54,7 +54,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
         public double Pollutant_RainConcentration {
             get {
-                return ((double)(((IField)(this.PollutantElementManager.Pollutant_RainConcentrationField)).GetValue(Id)));
+                return ((double)this.PollutantElementManager.Pollutant_RainConcentrationField.GetValue(Id));
             }
             set {
                 this.PollutantElementManager.Pollutant_RainConcentrationField.SetValue(Id, value);

@@ -28,7 +28,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         public ConstituentInflowTypeEnum ConstituentInflowType {
             get {
                 // Unboxes the stored value directly to the enum, so a null value throws.
-                return ((ConstituentInflowTypeEnum)(((IField)(this.PollutographElementManager.ConstituentInflowTypeField)).GetValue(Id)));
+                return ((ConstituentInflowTypeEnum)this.PollutographElementManager.ConstituentInflowTypeField.GetValue(Id));
             }
             set {
                 this.PollutographElementManager.ConstituentInflowTypeField.SetValue(Id, value);
@@ -38,10 +38,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         public int Pollutograph_PollutantID {
             get {
                 // A missing pollutant reference reads as 0.
-                if ((((IField)(this.PollutographElementManager.Pollutograph_PollutantIDField)).GetValue(Id) == null)) {
+                if ((this.PollutographElementManager.Pollutograph_PollutantIDField.GetValue(Id) == null)) {
                     return 0;
                 }
-                return ((int)(((IField)(this.PollutographElementManager.Pollutograph_PollutantIDField)).GetValue(Id)));
+                return ((int)this.PollutographElementManager.Pollutograph_PollutantIDField.GetValue(Id));
             }
             set {
                 this.PollutographElementManager.Pollutograph_PollutantIDField.SetValue(Id, value);
@@ -53,7 +53,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         /// </summary>
         public ICollectionFieldListManager TimeConcentrationCurve {
             get {
-                return ((ICollectionFieldListManager)(((IField)(this.PollutographElementManager.TimeConcentrationCurveField)).GetValue(Id)));
+                return ((ICollectionFieldListManager)this.PollutographElementManager.TimeConcentrationCurveField.GetValue(Id));
             }
             set {
                 this.PollutographElementManager.TimeConcentrationCurveField.SetValue(Id, value);
@@ -62,7 +62,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
         public ICollectionFieldListManager TimeMassCurve {
             get {
-                return ((ICollectionFieldListManager)(((IField)(this.PollutographElementManager.TimeMassCurveField)).GetValue(Id)));
+                return ((ICollectionFieldListManager)this.PollutographElementManager.TimeMassCurveField.GetValue(Id));
             }
             set {
                 this.PollutographElementManager.TimeMassCurveField.SetValue(Id, value);

@@ -66,7 +66,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.ElevationAreaListItemField.SetValue(this.Id, (Syrofen.Domain.ICollectionFieldListManager)value);
+				this.PondElementManager.ElevationAreaListItemField.SetValue(this.Id, value);
 			}
 		}
 		public Syrofen.Domain.ICollectionFieldListManager ElevationVolumeListItem
@@ -77,7 +77,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.ElevationVolumeListItemField.SetValue(this.Id, (Syrofen.Domain.ICollectionFieldListManager)value);
+				this.PondElementManager.ElevationVolumeListItemField.SetValue(this.Id, value);
 			}
 		}
 		/// <summary>
@@ -92,7 +92,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.GeometryField.SetRings(this.Id, (Syrofen.Support.Support.GeometryPoint[][])value);
+				this.PondElementManager.GeometryField.SetRings(this.Id, value);
 			}
 		}
 		public bool HMIActiveTopologyIsActive
@@ -103,7 +103,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.HMIActiveTopologyIsActiveField.SetValue(this.Id, (bool)value);
+				this.PondElementManager.HMIActiveTopologyIsActiveField.SetValue(this.Id, value);
 			}
 		}
 		/// <summary>
@@ -125,7 +125,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.InflowListField.SetValue(this.Id, (Syrofen.Domain.ICollectionFieldListManager)value);
+				this.PondElementManager.InflowListField.SetValue(this.Id, value);
 			}
 		}
 		public double RainfallRunoff_EvapFactor
@@ -136,7 +136,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.RainfallRunoff_EvapFactorField.SetValue(this.Id, (double)value);
+				this.PondElementManager.RainfallRunoff_EvapFactorField.SetValue(this.Id, value);
 			}
 		}
 		/// <summary>
@@ -162,7 +162,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.VolumeTypeField.SetValue(this.Id, (VolumeTypeEnum)value);
+				this.PondElementManager.VolumeTypeField.SetValue(this.Id, value);
 			}
 		}
 		public bool WaterQuality_ApplyTreatment
@@ -173,7 +173,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.WaterQuality_ApplyTreatmentField.SetValue(this.Id, (bool)value);
+				this.PondElementManager.WaterQuality_ApplyTreatmentField.SetValue(this.Id, value);
 			}
 		}
 		public string WaterQuality_Treatment
@@ -184,7 +184,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			set
 			{
-				this.PondElementManager.WaterQuality_TreatmentField.SetValue(this.Id, (string)value);
+				this.PondElementManager.WaterQuality_TreatmentField.SetValue(this.Id, value);
 			}
 		}
 		/// <summary>

@@ -118,7 +118,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			IScenario ascenario = (IScenario)adomainDataSet.ScenarioManager.Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
 			HmIDCollection colAlternativeTypeIDs = adomainDataSet.DomainDataSetType().DomainElementType(aintModelElementTypeID).SupportedAlternativeTypeIDs();
 
-			m_dictionaryNameToIEditField = new Hashtable(((ModelingElementManagerBase)((DynamicDomainDataSet)adomainDataSet).PondOutletStructureElementManager).SupportedFields().Count);
+			m_dictionaryNameToIEditField = new Hashtable(((DynamicDomainDataSet)adomainDataSet).PondOutletStructureElementManager.SupportedFields().Count);
 			// Replaces the table each time, so fields from an earlier initialization do not
 			// survive a re-initialization.
 			m_dictionaryAlternativeType = new Hashtable(150);

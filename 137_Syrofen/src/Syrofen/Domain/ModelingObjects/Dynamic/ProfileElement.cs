@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
         public ICollectionFieldListManager ProfileElements {
             get {
-                return ((ICollectionFieldListManager)(((IField)(this.ProfileElementManager.ProfileElementsField)).GetValue(Id)));
+                return ((ICollectionFieldListManager)this.ProfileElementManager.ProfileElementsField.GetValue(Id));
             }
             set {
                 this.ProfileElementManager.ProfileElementsField.SetValue(Id, value);

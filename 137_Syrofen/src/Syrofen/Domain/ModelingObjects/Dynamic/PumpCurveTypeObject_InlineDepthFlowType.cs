@@ -22,7 +22,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (ICollectionFieldListManager) ((IField) this.depthflowcurvefield).GetValue(this.Id);
+				return (ICollectionFieldListManager) this.depthflowcurvefield.GetValue(this.Id);
 			}
 			set
 			{

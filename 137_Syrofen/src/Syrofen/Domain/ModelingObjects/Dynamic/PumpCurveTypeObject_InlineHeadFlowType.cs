@@ -43,7 +43,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			this.headflowcurvefield = (IEditField)((ISupportElementManager)Manager).SupportElementField("HeadFlowCurve");
 			// The count is bound as read-only IField because it is derived from the curve list.
-			this.headflowcurvecountfield = (IField)((ISupportElementManager)Manager).SupportElementField("HeadFlowCurveCount");
+			this.headflowcurvecountfield = ((ISupportElementManager)Manager).SupportElementField("HeadFlowCurveCount");
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			this.vsddepthflowcurvefield = (IEditField)((ISupportElementManager)Manager).SupportElementField("VSDDepthFlowCurve");
 			// The count is bound as read-only IField; it follows the curve list and cannot be set.
-			this.vsddepthflowcurvecountfield = (IField)((ISupportElementManager)Manager).SupportElementField("VSDDepthFlowCurveCount");
+			this.vsddepthflowcurvecountfield = ((ISupportElementManager)Manager).SupportElementField("VSDDepthFlowCurveCount");
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         /// </summary>
         public double ConstantPowerType_PumpPower {
             get {
-                return ((double)(((IField)(this.constantpowertype_pumppowerfield)).GetValue(Id)));
+                return ((double)this.constantpowertype_pumppowerfield.GetValue(Id));
             }
             set {
                 this.constantpowertype_pumppowerfield.SetValue(Id, value);

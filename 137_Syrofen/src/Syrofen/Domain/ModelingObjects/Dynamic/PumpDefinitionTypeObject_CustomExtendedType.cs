@@ -15,7 +15,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         /// </summary>
         public double CustomExtendedType_MaxExtendedDischarge {
             get {
-                return ((double)(((IField)(this.customextendedtype_maxextendeddischargefield)).GetValue(Id)));
+                return ((double)this.customextendedtype_maxextendeddischargefield.GetValue(Id));
             }
             set {
                 this.customextendedtype_maxextendeddischargefield.SetValue(Id, value);

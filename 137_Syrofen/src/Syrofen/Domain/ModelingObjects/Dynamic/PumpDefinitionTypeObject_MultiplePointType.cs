@@ -16,7 +16,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
         public ICollectionFieldListManager PumpCurve {
             get {
-                return ((ICollectionFieldListManager)(((IField)(this.pumpcurvefield)).GetValue(Id)));
+                return ((ICollectionFieldListManager)this.pumpcurvefield.GetValue(Id));
             }
             set {
                 this.pumpcurvefield.SetValue(Id, value);

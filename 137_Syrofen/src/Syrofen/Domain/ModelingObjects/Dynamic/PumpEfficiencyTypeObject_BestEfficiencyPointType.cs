@@ -18,7 +18,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         public double BestEfficiencyPointType_BEPEfficiency {
             get {
                 // Unboxed directly, so a null value throws.
-                return ((double)(((IField)(this.bestefficiencypointtype_bepefficiencyfield)).GetValue(Id)));
+                return ((double)this.bestefficiencypointtype_bepefficiencyfield.GetValue(Id));
             }
             set {
                 this.bestefficiencypointtype_bepefficiencyfield.SetValue(Id, value);
@@ -30,7 +30,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         /// </summary>
         public double BestEfficiencyPointType_BEPFlow {
             get {
-                return ((double)(((IField)(this.bestefficiencypointtype_bepflowfield)).GetValue(Id)));
+                return ((double)this.bestefficiencypointtype_bepflowfield.GetValue(Id));
             }
             set {
                 this.bestefficiencypointtype_bepflowfield.SetValue(Id, value);

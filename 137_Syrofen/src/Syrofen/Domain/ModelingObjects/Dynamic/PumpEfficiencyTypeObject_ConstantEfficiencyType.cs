@@ -13,7 +13,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
         public double ConstantEfficiencyType_PumpEfficiency {
             get {
                 // Unboxed directly, so a null stored efficiency throws.
-                return ((double)(((IField)(this.constantefficiencytype_pumpefficiencyfield)).GetValue(Id)));
+                return ((double)this.constantefficiencytype_pumpefficiencyfield.GetValue(Id));
             }
             set {
                 this.constantefficiencytype_pumpefficiencyfield.SetValue(Id, value);

@@ -17,7 +17,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
         public ICollectionFieldListManager DischargeEfficiencyCurve {
             get {
-                return ((ICollectionFieldListManager)(((IField)(this.dischargeefficiencycurvefield)).GetValue(Id)));
+                return ((ICollectionFieldListManager)this.dischargeefficiencycurvefield.GetValue(Id));
             }
             set {
                 this.dischargeefficiencycurvefield.SetValue(Id, value);

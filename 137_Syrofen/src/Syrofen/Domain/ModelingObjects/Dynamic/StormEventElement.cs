@@ -28,11 +28,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			switch (this.StormEventDataType) 
 			{
 				case StormEventDataTypeEnum.IntensityStormEventType:
-					return new StormEventDataTypeObject_IntensityStormEventType((ISupportElementManager) ((ModelingElementBase)this).Manager, ((IEnumeratedField) this.StormEventElementManager.StormEventDataTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+					return new StormEventDataTypeObject_IntensityStormEventType((ISupportElementManager) this.Manager, ((IEnumeratedField) this.StormEventElementManager.StormEventDataTypeField).GetEnumeratedMembers()[0], this.Id);
 				case StormEventDataTypeEnum.DepthStormEventType:
-					return new StormEventDataTypeObject_DepthStormEventType((ISupportElementManager) ((ModelingElementBase)this).Manager, ((IEnumeratedField) this.StormEventElementManager.StormEventDataTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+					return new StormEventDataTypeObject_DepthStormEventType((ISupportElementManager) this.Manager, ((IEnumeratedField) this.StormEventElementManager.StormEventDataTypeField).GetEnumeratedMembers()[1], this.Id);
 				case StormEventDataTypeEnum.IDFStormEventType:
-					return new StormEventDataTypeObject_IDFStormEventType((ISupportElementManager) ((ModelingElementBase)this).Manager, ((IEnumeratedField) this.StormEventElementManager.StormEventDataTypeField).GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+					return new StormEventDataTypeObject_IDFStormEventType((ISupportElementManager) this.Manager, ((IEnumeratedField) this.StormEventElementManager.StormEventDataTypeField).GetEnumeratedMembers()[2], this.Id);
 				// Any other data type value yields null, so callers must check before use.
 				default:
 					return null;
@@ -52,11 +52,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (ICollectionFieldListManager) ((IField) this.StormEventElementManager.IDFCurveField).GetValue(((ModelingElementBase)this).Id);
+				return (ICollectionFieldListManager) this.StormEventElementManager.IDFCurveField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.IDFCurveField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.IDFCurveField.SetValue(this.Id, value);
 			}
 		}
 
@@ -65,11 +65,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.StormEventElementManager.StormEvent_EndTimeField).GetValue(((ModelingElementBase)this).Id);
+				return (double) this.StormEventElementManager.StormEvent_EndTimeField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEvent_EndTimeField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEvent_EndTimeField.SetValue(this.Id, value);
 			}
 		}
 
@@ -78,11 +78,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.StormEventElementManager.StormEvent_IncrementField).GetValue(((ModelingElementBase)this).Id);
+				return (double) this.StormEventElementManager.StormEvent_IncrementField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEvent_IncrementField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEvent_IncrementField.SetValue(this.Id, value);
 			}
 		}
 
@@ -91,11 +91,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.StormEventElementManager.StormEvent_ReturnEventField).GetValue(((ModelingElementBase)this).Id);
+				return (double) this.StormEventElementManager.StormEvent_ReturnEventField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEvent_ReturnEventField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEvent_ReturnEventField.SetValue(this.Id, value);
 			}
 		}
 
@@ -104,11 +104,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (string) ((IField) this.StormEventElementManager.StormEvent_SourceField).GetValue(((ModelingElementBase)this).Id);
+				return (string) this.StormEventElementManager.StormEvent_SourceField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEvent_SourceField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEvent_SourceField.SetValue(this.Id, value);
 			}
 		}
 
@@ -117,11 +117,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.StormEventElementManager.StormEvent_StartTimeField).GetValue(((ModelingElementBase)this).Id);
+				return (double) this.StormEventElementManager.StormEvent_StartTimeField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEvent_StartTimeField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEvent_StartTimeField.SetValue(this.Id, value);
 			}
 		}
 
@@ -130,11 +130,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.StormEventElementManager.StormEvent_StormEventDepthField).GetValue(((ModelingElementBase)this).Id);
+				return (double) this.StormEventElementManager.StormEvent_StormEventDepthField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEvent_StormEventDepthField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEvent_StormEventDepthField.SetValue(this.Id, value);
 			}
 		}
 
@@ -143,11 +143,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double) ((IField) this.StormEventElementManager.StormEvent_StormEventDurationField).GetValue(((ModelingElementBase)this).Id);
+				return (double) this.StormEventElementManager.StormEvent_StormEventDurationField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEvent_StormEventDurationField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEvent_StormEventDurationField.SetValue(this.Id, value);
 			}
 		}
 
@@ -156,11 +156,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (bool) ((IField) this.StormEventElementManager.StormEvent_WasConstructedField).GetValue(((ModelingElementBase)this).Id);
+				return (bool) this.StormEventElementManager.StormEvent_WasConstructedField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEvent_WasConstructedField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEvent_WasConstructedField.SetValue(this.Id, value);
 			}
 		}
 
@@ -173,11 +173,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (StormEventDataTypeEnum) ((IField) this.StormEventElementManager.StormEventDataTypeField).GetValue(((ModelingElementBase)this).Id);
+				return (StormEventDataTypeEnum) this.StormEventElementManager.StormEventDataTypeField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEventDataTypeField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEventDataTypeField.SetValue(this.Id, value);
 			}
 		}
 
@@ -186,11 +186,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (ICollectionFieldListManager) ((IField) this.StormEventElementManager.StormEventDepthsField).GetValue(((ModelingElementBase)this).Id);
+				return (ICollectionFieldListManager) this.StormEventElementManager.StormEventDepthsField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEventDepthsField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEventDepthsField.SetValue(this.Id, value);
 			}
 		}
 
@@ -199,11 +199,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (StormEventDepthTypeEnum) ((IField) this.StormEventElementManager.StormEventDepthTypeField).GetValue(((ModelingElementBase)this).Id);
+				return (StormEventDepthTypeEnum) this.StormEventElementManager.StormEventDepthTypeField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEventDepthTypeField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEventDepthTypeField.SetValue(this.Id, value);
 			}
 		}
 
@@ -212,11 +212,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (ICollectionFieldListManager) ((IField) this.StormEventElementManager.StormEventIntensitiesField).GetValue(((ModelingElementBase)this).Id);
+				return (ICollectionFieldListManager) this.StormEventElementManager.StormEventIntensitiesField.GetValue(this.Id);
 			}
 			set
 			{
-				this.StormEventElementManager.StormEventIntensitiesField.SetValue(((ModelingElementBase)this).Id, value);
+				this.StormEventElementManager.StormEventIntensitiesField.SetValue(this.Id, value);
 			}
 		}
 		/// <summary>
@@ -227,7 +227,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (StormEventElementManager) ((ModelingElementBase)this).Manager;
+				return (StormEventElementManager) this.Manager;
 			}
 		}
 

@@ -27,19 +27,19 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		/// manager holds. Calling it again reads the field again, so hold the result if it is
 		/// needed several times in a loop.
 		/// </summary>
-		public IDictionary CircularTankSectionType_TankDiameters() { return ((IField)CircularTankSectionType_TankDiameterField).GetValues(); }
+		public IDictionary CircularTankSectionType_TankDiameters() { return CircularTankSectionType_TankDiameterField.GetValues(); }
 		/// <summary>
 		/// Where the field property is already typed IField, GetValues is called directly. Edit
 		/// fields are cast to IField first, so the two accessor forms return the same kind of
 		/// dictionary.
 		/// </summary>
 		public IDictionary DepthRatioVolumeRatioCurveCounts() { return DepthRatioVolumeRatioCurveCountField.GetValues(); }
-		public IDictionary HMIActiveTopologyIsActives() { return ((IField)HMIActiveTopologyIsActiveField).GetValues(); }
+		public IDictionary HMIActiveTopologyIsActives() { return HMIActiveTopologyIsActiveField.GetValues(); }
 		/// <summary>
 		/// The dictionary holds geometry values from the point geometry field rather than scalar
 		/// attributes.
 		/// </summary>
-		public IDictionary Geometrys() { return ((IField)GeometryField).GetValues(); }
+		public IDictionary Geometrys() { return GeometryField.GetValues(); }
 		public IDictionary HMIGeometryOpenNumberModifieds() { return HMIGeometryOpenNumberModifiedField.GetValues(); }
 		public IDictionary InflowHydrographListCounts() { return InflowHydrographListCountField.GetValues(); }
 		public IDictionary InflowListCounts() { return InflowListCountField.GetValues(); }
@@ -47,32 +47,32 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		/// The initial elevation and the initial level are separate fields. They are read
 		/// independently here, and neither value is derived from the other in this class.
 		/// </summary>
-		public IDictionary InitialSettings_TankInitialElevations() { return ((IField)InitialSettings_TankInitialElevationField).GetValues(); }
-		public IDictionary InitialSettings_TankInitialLevels() { return ((IField)InitialSettings_TankInitialLevelField).GetValues(); }
-		public IDictionary NonCircularTankSectionType_TankAverageAreas() { return ((IField)NonCircularTankSectionType_TankAverageAreaField).GetValues(); }
-		public IDictionary OperatingRangeTypes() { return ((IField)OperatingRangeTypeField).GetValues(); }
-		public IDictionary Physical_GroundElevations() { return ((IField)Physical_GroundElevationField).GetValues(); }
-		public IDictionary Physical_InactiveVolumes() { return ((IField)Physical_InactiveVolumeField).GetValues(); }
+		public IDictionary InitialSettings_TankInitialElevations() { return InitialSettings_TankInitialElevationField.GetValues(); }
+		public IDictionary InitialSettings_TankInitialLevels() { return InitialSettings_TankInitialLevelField.GetValues(); }
+		public IDictionary NonCircularTankSectionType_TankAverageAreas() { return NonCircularTankSectionType_TankAverageAreaField.GetValues(); }
+		public IDictionary OperatingRangeTypes() { return OperatingRangeTypeField.GetValues(); }
+		public IDictionary Physical_GroundElevations() { return Physical_GroundElevationField.GetValues(); }
+		public IDictionary Physical_InactiveVolumes() { return Physical_InactiveVolumeField.GetValues(); }
 		/// <summary>
 		/// Base, minimum and maximum are held both as elevations and as levels, each in its own
 		/// field in the "Physical" category. This manager does not keep the two forms in step.
 		/// </summary>
-		public IDictionary Physical_TankBaseElevations() { return ((IField)Physical_TankBaseElevationField).GetValues(); }
-		public IDictionary Physical_TankMaximumElevations() { return ((IField)Physical_TankMaximumElevationField).GetValues(); }
-		public IDictionary Physical_TankMaximumLevels() { return ((IField)Physical_TankMaximumLevelField).GetValues(); }
-		public IDictionary Physical_TankMinimumElevations() { return ((IField)Physical_TankMinimumElevationField).GetValues(); }
-		public IDictionary Physical_TankMinimumLevels() { return ((IField)Physical_TankMinimumLevelField).GetValues(); }
-		public IDictionary Physical_WetWellPondedAreas() { return ((IField)Physical_WetWellPondedAreaField).GetValues(); }
+		public IDictionary Physical_TankBaseElevations() { return Physical_TankBaseElevationField.GetValues(); }
+		public IDictionary Physical_TankMaximumElevations() { return Physical_TankMaximumElevationField.GetValues(); }
+		public IDictionary Physical_TankMaximumLevels() { return Physical_TankMaximumLevelField.GetValues(); }
+		public IDictionary Physical_TankMinimumElevations() { return Physical_TankMinimumElevationField.GetValues(); }
+		public IDictionary Physical_TankMinimumLevels() { return Physical_TankMinimumLevelField.GetValues(); }
+		public IDictionary Physical_WetWellPondedAreas() { return Physical_WetWellPondedAreaField.GetValues(); }
 		public IDictionary PollutographCollectionCounts() { return PollutographCollectionCountField.GetValues(); }
-		public IDictionary RainfallRunoff_EvapFactors() { return ((IField)RainfallRunoff_EvapFactorField).GetValues(); }
+		public IDictionary RainfallRunoff_EvapFactors() { return RainfallRunoff_EvapFactorField.GetValues(); }
 		/// <summary>
 		/// Returns the tank section value for each element. The circular diameter, the non-circular
 		/// average area and the variable-area total active volume are separate fields alongside it.
 		/// </summary>
-		public IDictionary TankSections() { return ((IField)TankSectionField).GetValues(); }
+		public IDictionary TankSections() { return TankSectionField.GetValues(); }
 		public IDictionary TreatmentCollectionCounts() { return TreatmentCollectionCountField.GetValues(); }
-		public IDictionary VariableAreaTankSectionType_TotalActiveVolumes() { return ((IField)VariableAreaTankSectionType_TotalActiveVolumeField).GetValues(); }
-		public IDictionary WaterQuality_ApplyTreatments() { return ((IField)WaterQuality_ApplyTreatmentField).GetValues(); }
+		public IDictionary VariableAreaTankSectionType_TotalActiveVolumes() { return VariableAreaTankSectionType_TotalActiveVolumeField.GetValues(); }
+		public IDictionary WaterQuality_ApplyTreatments() { return WaterQuality_ApplyTreatmentField.GetValues(); }
 		#endregion ReadWrite Fields
 			
 		#region ReadOnly Fields

@@ -1470,7 +1470,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 							"SanitaryLoading",
 							typeName, generationID);
 					SanitaryLoadsCollectionStorageElement storageElement =
-						new SanitaryLoadsCollectionStorageElement(storageID, (Syrofen.Support.Support.IField)sanCollField);
+						new SanitaryLoadsCollectionStorageElement(storageID, sanCollField);
 					storageManager.Register(storageElement);
 				}
 

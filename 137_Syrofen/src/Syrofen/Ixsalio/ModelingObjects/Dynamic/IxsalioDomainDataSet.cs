@@ -351,7 +351,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 case SupportElementType.IdahoControlElementManager:
                     // The explicit interface cast picks the constructor overload that takes an
                     // IDomainDataSet.
-                    return new IdahoControlElementManager((IDomainDataSet)this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
+                    return new IdahoControlElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                 case SupportElementType.IdahoControlConditionElementManager:
                     return new IdahoControlConditionElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                 case SupportElementType.IdahoControlActionElementManager:

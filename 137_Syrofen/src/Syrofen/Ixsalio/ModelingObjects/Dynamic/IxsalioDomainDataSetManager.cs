@@ -53,7 +53,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // throws an InvalidCastException here.
                 foreach (var domainDataSet in DomainDataSetCache)
                 {
-                    ((IDisposable)domainDataSet.Value).Dispose();
+                    domainDataSet.Value.Dispose();
                 }
 
                 DomainDataSetCache.Clear();

@@ -77,7 +77,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                                                                             "ElementID",
                                                                             ModelingElementType.All, 0)).
                                                                             FieldType,
-                                                                        broker, ((IxsalioManholeElementManager)(this)).ElementTypeID);
+                                                                        broker, this.ElementTypeID);
             }
             // Every other field type uses the base list manager.
             return base.NewCrossElementFieldListManager(fieldType, broker);

@@ -45,7 +45,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			// Setting the working unit pushes the storage unit into every elevation and geometry
 			// field, so horizontal length and elevation difference are combined in the same unit.
-			WorkingUnitIndex = (UnitConversionManager.UnitIndex)StorageUnitIndex;
+			WorkingUnitIndex = StorageUnitIndex;
 		}
 
 		#endregion

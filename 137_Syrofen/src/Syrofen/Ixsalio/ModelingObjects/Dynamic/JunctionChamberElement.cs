@@ -54,7 +54,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (HeadlossMethodTypeEnum)((IField)(this.JunctionChamberElementManager.HeadlossMethodTypeField)).GetValue(base.Id);
+				return (HeadlossMethodTypeEnum)this.JunctionChamberElementManager.HeadlossMethodTypeField.GetValue(base.Id);
 			}
 			set
 			{
@@ -65,7 +65,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (bool)((IField)(this.JunctionChamberElementManager.HmiActiveTopologyIsActiveField)).GetValue(base.Id);
+				return (bool)this.JunctionChamberElementManager.HmiActiveTopologyIsActiveField.GetValue(base.Id);
 			}
 			set
 			{
@@ -76,7 +76,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double)((IField)(this.JunctionChamberElementManager.Physical_GroundElevationField)).GetValue(base.Id);
+				return (double)this.JunctionChamberElementManager.Physical_GroundElevationField.GetValue(base.Id);
 			}
 			set
 			{
@@ -87,7 +87,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double)((IField)(this.JunctionChamberElementManager.Physical_InvertElevationField)).GetValue(base.Id);
+				return (double)this.JunctionChamberElementManager.Physical_InvertElevationField.GetValue(base.Id);
 			}
 			set
 			{
@@ -98,7 +98,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double)((IField)(this.JunctionChamberElementManager.Physical_TransitionLengthField)).GetValue(base.Id);
+				return (double)this.JunctionChamberElementManager.Physical_TransitionLengthField.GetValue(base.Id);
 			}
 			set
 			{
@@ -109,7 +109,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double)((IField)(this.JunctionChamberElementManager.Physical_TopElevationField)).GetValue(base.Id);
+				return (double)this.JunctionChamberElementManager.Physical_TopElevationField.GetValue(base.Id);
 			}
 			set
 			{

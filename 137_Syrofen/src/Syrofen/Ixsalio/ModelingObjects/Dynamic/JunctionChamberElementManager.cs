@@ -26,31 +26,31 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// </summary>
 		public IDictionary HeadlossMethodTypes()
 		{
-			return ((IField)(this.HeadlossMethodTypeField)).GetValues();
+			return this.HeadlossMethodTypeField.GetValues();
 		}
 		public IDictionary HmiActiveTopologyIsActives()
 		{
-			return ((IField)(this.HmiActiveTopologyIsActiveField)).GetValues();
+			return this.HmiActiveTopologyIsActiveField.GetValues();
 		}
 		public IDictionary Geometrys()
 		{
-			return ((IField)(this.GeometryField)).GetValues();
+			return this.GeometryField.GetValues();
 		}
 		public IDictionary Physical_GroundElevations()
 		{
-			return ((IField)(this.Physical_GroundElevationField)).GetValues();
+			return this.Physical_GroundElevationField.GetValues();
 		}
 		public IDictionary Physical_InvertElevations()
 		{
-			return ((IField)(this.Physical_InvertElevationField)).GetValues();
+			return this.Physical_InvertElevationField.GetValues();
 		}
 		public IDictionary Physical_TransitionLength()
 		{
-			return ((IField)(this.Physical_TransitionLengthField)).GetValues();
+			return this.Physical_TransitionLengthField.GetValues();
 		}
 		public IDictionary Physical_TopElevations()
 		{
-			return ((IField)(this.Physical_TopElevationField)).GetValues();
+			return this.Physical_TopElevationField.GetValues();
 		}
 		#endregion
 		#region Properties

@@ -87,7 +87,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double)((IField)(this.m_CountBasedType_InfiltrationUnitCountField)).GetValue(this.Id);
+				return (double)this.m_CountBasedType_InfiltrationUnitCountField.GetValue(this.Id);
 			}
 			set
 			{
@@ -132,7 +132,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (ICollectionFieldListManager)((IField)(this.m_InfiltrationHydrographCurve)).GetValue(base.Id);
+				return (ICollectionFieldListManager)this.m_InfiltrationHydrographCurve.GetValue(base.Id);
 			}
 			set
 			{
@@ -199,7 +199,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double)((IField)(this.m_PatternType_InfiltrationBaseFlowField)).GetValue(this.Id);
+				return (double)this.m_PatternType_InfiltrationBaseFlowField.GetValue(this.Id);
 			}
 			set
 			{
@@ -215,7 +215,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			get
 			{
-				return (double)((IField)(this.m_PatternType_InfiltrationPatternField)).GetValue(this.Id);
+				return (double)this.m_PatternType_InfiltrationPatternField.GetValue(this.Id);
 			}
 			set
 			{

@@ -28,7 +28,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         {
             // Polyline vertices in stored order, presumably running from the start node to the
             // stop node.
-            get { return (GeometryPoint[])(PressurePipeElementManager.GeometryField.GetPoints(Id)); }
+            get { return PressurePipeElementManager.GeometryField.GetPoints(Id); }
             set { PressurePipeElementManager.GeometryField.SetPoints(Id, value); }
         }
 

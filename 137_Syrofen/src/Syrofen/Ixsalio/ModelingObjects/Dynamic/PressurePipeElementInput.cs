@@ -152,7 +152,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				int elementTypeID = 14;
 				// The active scenario decides which alternative of each alternative type is read.
-				IScenario scenario = (IScenario)((IModelingElementManager)(adomainDataSet.ScenarioManager)).Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
+				IScenario scenario = (IScenario)adomainDataSet.ScenarioManager.Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
 				HmIDCollection hmis = GetAlternativeTypeIDsToRead(adomainDataSet, elementTypeID);
 				
 				this.m_dictionaryNameToIEditField = new Hashtable(((IxsalioDomainDataSet)adomainDataSet).PressurePipeElementManager.SupportedFields().Count);
@@ -165,7 +165,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 					// type ID.
 					int alternativeTypeId = scenario.AlternativeID(alternativeType.Id);
 					IAlternativeManager alternativeManager = adomainDataSet.AlternativeManager(alternativeType.Id);
-					IAlternative alternative = (IAlternative)((IModelingElementManager)alternativeManager).Element(alternativeTypeId);
+					IAlternative alternative = (IAlternative)alternativeManager.Element(alternativeTypeId);
 					IAlternativeRecord alternativeRecord = alternative.AlternativeRecord(elementTypeID);
 				
 					string[] fieldNames = GetFieldNamesToReadForAlternativeType(adomainDataSet, elementTypeID, hmis[h]);

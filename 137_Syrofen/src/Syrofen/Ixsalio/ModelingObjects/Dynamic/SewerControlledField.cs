@@ -70,13 +70,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 {
                     _dictionary.Add("[@DomainElementTypeID" + (i + 1) + "]", DBNull.Value);
                 }
-                thenActionReader = ((ISelectableManager)_manager).GetDataReader("HMIIdahoControl_ThenActionElementIDsQueryDef", fieldCol, _dictionary);
+                thenActionReader = _manager.GetDataReader("HMIIdahoControl_ThenActionElementIDsQueryDef", fieldCol, _dictionary);
                 // The same parameter dictionary is reused for the else query, so both queries see
                 // identical filters.
-                ThenDictionary = (IDictionary)thenActionReader.GetValues("ElementID");
+                ThenDictionary = thenActionReader.GetValues("ElementID");
 
-                elseActionReader = ((ISelectableManager)_manager).GetDataReader("HMIIdahoControl_ElseActionElementIDsQueryDef", fieldCol, _dictionary);
-                ElseDictionary = (IDictionary)elseActionReader.GetValues("ElementID");
+                elseActionReader = _manager.GetDataReader("HMIIdahoControl_ElseActionElementIDsQueryDef", fieldCol, _dictionary);
+                ElseDictionary = elseActionReader.GetValues("ElementID");
             }
             catch (Exception exp)
             {

@@ -361,8 +361,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                             }
                             else if (pump.DownstreamID != null)
                             {
-                                points = new GeometryPoint[] { GetNodeGeometry((int)suctionElementID), pump.Geometry };
-                                pump.InomingLinkID = CloneLink((int)pump.DownstreamID, "-in", (int)suctionElementID, pump.ID, points);
+                                points = new GeometryPoint[] { GetNodeGeometry(suctionElementID), pump.Geometry };
+                                pump.InomingLinkID = CloneLink((int)pump.DownstreamID, "-in", suctionElementID, pump.ID, points);
                                 AddPumpConnectivityData(pump.ID, PumpConnectivityObject.PumpConnectivityElementEnum.IncomingLink, pump.InomingLinkID, group.SourceStation.DownstreamID);
                             }
                         }
@@ -549,7 +549,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                                 }
                                 else
                                 {
-                                    bridgePoints = new GeometryPoint[] { GetNodeGeometry((int)startID), pump.Geometry };
+                                    bridgePoints = new GeometryPoint[] { GetNodeGeometry(startID), pump.Geometry };
                                 }
 
                                 int bridgeSourceLinkID = CloneLink((int)group.SourceStation.DownstreamID, dynamicModelsNameExtender.ToString() + "-in",

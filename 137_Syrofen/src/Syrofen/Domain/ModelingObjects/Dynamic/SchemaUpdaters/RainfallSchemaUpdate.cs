@@ -65,7 +65,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
         {
             var altMgr = dataSet.AlternativeManager((int)AlternativeType.RainfallRunoffAlternative);
             var sysRec = altMgr.SystemAlternativeRecord();
-            var altIDs = (altMgr as IModelingElementManager).ElementIDs();
+            var altIDs = altMgr.ElementIDs();
             IField sysField = altMgr.SystemRecordField("RainfallRunoff_SystemStormEventID");
 
             foreach(int id in altIDs)

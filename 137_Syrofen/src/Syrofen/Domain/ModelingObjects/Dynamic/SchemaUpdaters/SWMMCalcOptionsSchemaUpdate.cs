@@ -30,7 +30,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
         private void CacheSwmmDefaultInfiltrationData()
         {
             _IDToDefaultInfiltrationValueMap = new Dictionary<int, int>();
-            var ids = (GetCalcOptionsManager("CivilStormDynamicEngine") as IModelingElementManager).ElementIDs();
+            var ids = GetCalcOptionsManager("CivilStormDynamicEngine").ElementIDs();
             var field = GetCalcOptionsField("SwmmDefaultInfiltration", "CivilStormDynamicEngine");
             
             foreach(int id in ids)
@@ -69,7 +69,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
         {
             // Each ID here must also have been present in the cached engine's options. An ID that
             // was not cached throws KeyNotFoundException on lookup.
-            var ids = (GetCalcOptionsManager("IxsalioProductEngine") as IModelingElementManager).ElementIDs();
+            var ids = GetCalcOptionsManager("IxsalioProductEngine").ElementIDs();
             var field = GetCalcOptionsField("SwmmDefaultInfiltration", DynamicDomainHelper.GetCalcOptionEngineName(_DataSet)) as IEditField;
 
             foreach (int id in ids)

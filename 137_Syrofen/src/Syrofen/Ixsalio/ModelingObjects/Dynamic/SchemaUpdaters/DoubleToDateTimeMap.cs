@@ -17,7 +17,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         protected override void SetValue(int id, object val)
         {
             double tod = (double)val;
-            long ticksInOneHour = (long)Convert.ToInt64(3600000.0 * 10000 * tod);
+            long ticksInOneHour = Convert.ToInt64(3600000.0 * 10000 * tod);
             DateTime dt = new DateTime(ticksInOneHour);
             Field.SetValue(id, dt);
         }

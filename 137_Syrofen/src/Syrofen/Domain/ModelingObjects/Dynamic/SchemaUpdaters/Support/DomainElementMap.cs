@@ -93,7 +93,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
     {
       // Reads the property that was set, not the parameter; RunPreUpdate sets both to the same
       // value.
-      SourceIDs = ((IModelingElementManager)(DataSet.DomainElementManager(SourceElementType))).ElementIDs();
+      SourceIDs = DataSet.DomainElementManager(SourceElementType).ElementIDs();
     }
 
     protected List<DomainElementFieldRenamer> FieldRenamers

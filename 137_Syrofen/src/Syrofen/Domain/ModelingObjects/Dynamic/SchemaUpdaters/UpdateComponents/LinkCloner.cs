@@ -177,7 +177,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 			string newLabel = string.Format("{0}.{1}", oldLabel, extender);
 			
 			// create new link
-			_currentID = ((IListManager)_LinkManager).Add();
+			_currentID = _LinkManager.Add();
 
 			// Update label
 			_LabelField.SetValue(_currentID, newLabel);

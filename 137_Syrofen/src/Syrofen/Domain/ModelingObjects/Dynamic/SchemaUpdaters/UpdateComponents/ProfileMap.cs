@@ -19,7 +19,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 			IField labelField = dataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SelectionSet, (int)SupportElementType.ProfileElementManager);
 			IField profileElementsField = dataSet.FieldManager.SupportElementField("ProfileElements", (int)SupportElementType.ProfileElementManager);
 
-			HmIDCollection profileElementIds = ((IModelingElementManager)dataSet.SupportElementManager((int)SupportElementType.ProfileElementManager)).ElementIDs();
+			HmIDCollection profileElementIds = dataSet.SupportElementManager((int)SupportElementType.ProfileElementManager).ElementIDs();
 			foreach(int id in profileElementIds)
 			{
 				string label = (string)labelField.GetValue(id);
@@ -36,7 +36,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		public void RunPostUpdate(IDomainDataSet dataSet, IDictionary<int,int> domainElementIDMap, IDictionary<int,PumpConnectivityObject> newPumpIDToPumpConnectivity)
 		{
 			IEditField selectionSetElementIDsField = (IEditField)dataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs");
-			IEditField stationingDataField = (IEditField)((IModelingElementManager)dataSet.ProfileManager).ModelingElementField("StationingData");
+			IEditField stationingDataField = (IEditField)dataSet.ProfileManager.ModelingElementField("StationingData");
 
 			SetMaps(domainElementIDMap, newPumpIDToPumpConnectivity);
 
@@ -44,7 +44,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 			{
 				int id = dataSet.ProfileManager.Add();
 
-				ISelectionSet profileSelSet = (ISelectionSet)((IModelingElementManager)dataSet.ProfileManager).Element(id);
+				ISelectionSet profileSelSet = (ISelectionSet)dataSet.ProfileManager.Element(id);
 
 				profileSelSet.Label = memento.Label;
 

@@ -140,7 +140,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
                     _intCurrentIndex = i;
                     _currentTcDataMemento = _fromTcData[i];
                     global::TcMethodTypeEnum_Old tcType = (global::TcMethodTypeEnum_Old)_currentTcDataMemento.GetValue("TcMethodType");
-                    ((Syrofen.Support.Support.IListManager)_toCollection).Add();
+                    _toCollection.Add();
                     // The old enum is written as its integer value into the new TcMethodType
                     // field.
                     this.SetValue("TcMethodType", (int)tcType);

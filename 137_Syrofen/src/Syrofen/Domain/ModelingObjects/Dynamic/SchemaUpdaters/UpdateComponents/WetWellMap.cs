@@ -163,8 +163,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         initialLevelField.ActiveAlternativeID = geomAltID;
         invertElevField.ActiveAlternativeID = altID;
 
-        IAlternativeRecord invertRec = ((IDomainElementField)invertElevField).AlternativeRecord();
-        IAlternativeRecord initialRec = ((IDomainElementField)initialElevationField).AlternativeRecord();
+        IAlternativeRecord invertRec = invertElevField.AlternativeRecord();
+        IAlternativeRecord initialRec = initialElevationField.AlternativeRecord();
 
         foreach (int id in ids)
         {
@@ -173,8 +173,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
           if (initialRec.IsLocal(id))
           {
 
-            double invertElev = (double)((IField)invertElevField).GetValue(id);
-            double initialElev = (double)((IField)initialElevationField).GetValue(id);
+            double invertElev = (double)invertElevField.GetValue(id);
+            double initialElev = (double)initialElevationField.GetValue(id);
             // Reads the type cached in RememberInitialConditionType, so that must have run during
             // the pre-update.
             int conditionType = (int)_InitialConditionTypeMap.GetValue(id, geomAltID);

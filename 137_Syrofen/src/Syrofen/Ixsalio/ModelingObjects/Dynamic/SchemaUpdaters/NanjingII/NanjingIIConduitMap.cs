@@ -36,8 +36,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 			IAlternativeField catalogTypeField = ( IAlternativeField )dataSet.FieldManager.AlternativeField( "CatalogPipeType_CatalogPipeID", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.ConduitElementManager, 0 );
 			IField catalogConduitShapeField = dataSet.FieldManager.SupportElementField("CatalogConduitShape", (int)SupportElementType.CatalogConduitElementManager);
 
-			HmIDCollection conduitIDs = ( ( IModelingElementManager )dataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager ) ).ElementIDs();
-			HmIDCollection alternativeManagerIDs = ( ( IModelingElementManager )dataSet.AlternativeManager( (int) AlternativeType.PhysicalAlternative ) ).ElementIDs();
+			HmIDCollection conduitIDs = dataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager ).ElementIDs();
+			HmIDCollection alternativeManagerIDs = dataSet.AlternativeManager( (int) AlternativeType.PhysicalAlternative ).ElementIDs();
 
 			// Outer loop is per alternative because shape, type and catalog ID can differ between
 			// alternatives for the same conduit.

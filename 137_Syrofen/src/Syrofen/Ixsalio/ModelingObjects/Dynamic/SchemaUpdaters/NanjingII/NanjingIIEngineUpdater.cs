@@ -37,7 +37,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 			int swmmEngineID = swmmEngineType.Id;
 
 			ICalculationOptionsManager calcOptionsManager = dataSet.ScenarioManager.CalculationOptionsManager( "IxsalioProductEngine" );
-			HmIDCollection calcOptionsIDs = ( ( IModelingElementManager )calcOptionsManager ).ElementIDs();
+			HmIDCollection calcOptionsIDs = calcOptionsManager.ElementIDs();
 
 			IEditField engineTypeField = ( IEditField )calcOptionsManager.CalculationOptionsField( "HmiActiveSubNumericalEngine" );
 			IEditField epsDurationField = ( IEditField )calcOptionsManager.CalculationOptionsField( "EpsType_Duration" );
@@ -114,7 +114,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 		/// </summary>
 		private void CacheOldEngineTypes( IDomainDataSet dataSet )
 		{
-			HmIDCollection calcOptionsIDs = ( ( IModelingElementManager )dataSet.ScenarioManager.CalculationOptionsManager( "CivilStormDynamicEngine" ) ).ElementIDs();
+			HmIDCollection calcOptionsIDs = dataSet.ScenarioManager.CalculationOptionsManager( "CivilStormDynamicEngine" ).ElementIDs();
 
 			ICalculationOptionsManager cosManager = dataSet.ScenarioManager.CalculationOptionsManager( "CivilStormDynamicEngine" );
 			IField engineTypeField = cosManager.CalculationOptionsField( "EngineType" );				// Could be CSD Engine or SWMM Engine

@@ -47,7 +47,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 			INumericalEngineType GVFPressureEngine = DataSetType.NumericalEngineType( "GVFPressureEngine" );
 
 			// True only when the active sub engine ID equals the GVFPressureEngine type ID.
-			return ( ( ( IElementType )GVFPressureEngine ).Id == activeEngineInIxsalio );
+			return ( GVFPressureEngine.Id == activeEngineInIxsalio );
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
 			// The option is read from the named engine's calculation options manager.
 			ICalculationOptionsManager calculationOptionsManager = dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
 			IEditField includeTravelTime = calculationOptionsManager.CalculationOptionsField("GVFEngine_IncludeConduitFlowTravelTimeInDesign") as IEditField;
-			HmIDCollection idColl = ((IModelingElementManager)calculationOptionsManager).ElementIDs();
+			HmIDCollection idColl = calculationOptionsManager.ElementIDs();
 			// Every option element is written, whatever value it held before.
 			foreach (int id in idColl)
 			{

@@ -37,7 +37,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
         {
             IDomainElementManager catchmentManager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
-            IField runoffMethod = domainDataSet.FieldManager.AlternativeField("RunoffMethodType", "Hydrologic", "Catchment") as IField;
+            IField runoffMethod = domainDataSet.FieldManager.AlternativeField("RunoffMethodType", "Hydrologic", "Catchment");
             IEditField computeTypeField = domainDataSet.FieldManager.AlternativeField("TcComputeType", "Hydrologic", "Catchment") as IEditField;
 
             ModelingElementCollection hydAlts = domainDataSet.AlternativeManager("Hydrologic").Elements();

@@ -139,8 +139,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
 			choiceToChoiceMap.AddChoiceForSourceChoice((int)Rainfall.SoilConservationServiceMethodType.ScsDeveloped, ScsMethodType.None);
 			choiceToChoiceMap.AddChoiceForSourceChoice((int)Rainfall.SoilConservationServiceMethodType.ScsNaturalWatershed, ScsMethodType.NaturalWatershed);
 			// Lists values already in the target enumeration so they pass through unchanged.
-			choiceToChoiceMap.AddChoiceForSourceChoice((int)ScsMethodType.NaturalWatershed, ScsMethodType.NaturalWatershed);
-			choiceToChoiceMap.AddChoiceForSourceChoice((int)ScsMethodType.None, ScsMethodType.None);
+			choiceToChoiceMap.AddChoiceForSourceChoice(ScsMethodType.NaturalWatershed, ScsMethodType.NaturalWatershed);
+			choiceToChoiceMap.AddChoiceForSourceChoice(ScsMethodType.None, ScsMethodType.None);
 
             DynamicAlternatorEnumeratedFieldMap ret = new DynamicAlternatorEnumeratedFieldMap("RunoffMethodType", "RunoffMethodType", choiceToChoiceMap);
             return ret;
@@ -354,7 +354,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
 
             if (numOldGratingTypes > 0)
             {
-                var newGratingTypeCollection = (ICollectionFieldListManager)((IField)newGratingTypes).GetValue(id);
+                var newGratingTypeCollection = (ICollectionFieldListManager)newGratingTypes.GetValue(id);
 
                 var oldGratingParams = oldGratingTypeCollection.Field("GratingParametersUK_GratingParameter");
                 var oldGratingType = oldGratingTypeCollection.Field("GratingParametersUK_GratingType");
@@ -371,7 +371,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
                     newGratingParams.SetValue(newIndex, oldGratingParams.GetValue(i));
                     newGratingType.SetValue(newIndex, oldGratingType.GetValue(i));
                 }
-                ((IEditField) newGratingTypes).SetValue(id, newGratingTypeCollection);
+                newGratingTypes.SetValue(id, newGratingTypeCollection);
             }
         }
         #endregion

@@ -99,9 +99,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
             bool result = true;
             try
             {
-                ((DataSourceBase)_OldUKFacade.DataSource).BeginSchemaEdit();
-                ((DataSourceBase)_OldUKFacade.DataSource).DomainDataSetType("UKStormCAD").CanBeHidden = false;
-                ((DataSourceBase)_OldUKFacade.DataSource).EndSchemaEdit();
+                _OldUKFacade.DataSource.BeginSchemaEdit();
+                _OldUKFacade.DataSource.DomainDataSetType("UKStormCAD").CanBeHidden = false;
+                _OldUKFacade.DataSource.EndSchemaEdit();
             }
             catch
             {
