@@ -45,7 +45,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
             if(unitizedField != null)
             {
-                Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor(((unitizedField as IDomainField).FieldType as IFieldType).NumericFormatterName);
+                Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor((unitizedField as IDomainField).FieldType.NumericFormatterName);
                 Unit userStorageUnit = GetStorageUnit(elementID, UnitConversionManager.Current.UnitAt(unitizedField.StorageUnitIndex));
 
                 if (engineStorageUnit.Dimension == userStorageUnit.Dimension)
@@ -70,7 +70,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
             if (unitizedField != null)
             {
-                Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor(((unitizedField as IDomainField).FieldType as IFieldType).NumericFormatterName);
+                Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor((unitizedField as IDomainField).FieldType.NumericFormatterName);
                 Unit userStorageUnit = GetStorageUnit(elementID, UnitConversionManager.Current.UnitAt(unitizedField.StorageUnitIndex));
 
                 if (engineStorageUnit.Dimension == userStorageUnit.Dimension)
@@ -97,7 +97,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
                 if (unitizedField != null)
                 {
-                    Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor(((unitizedField as IDomainField).FieldType as IFieldType).NumericFormatterName);
+                    Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor((unitizedField as IDomainField).FieldType.NumericFormatterName);
                     Unit userStorageUnit = GetStorageUnit(enumerator.Int32Key, UnitConversionManager.Current.UnitAt(unitizedField.StorageUnitIndex));
 
                     // An element whose units differ in dimension keeps its raw value here, as
@@ -140,7 +140,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
                 if (unitizedField != null)
                 {
-                    Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor(((unitizedField as IDomainField).FieldType as IFieldType).NumericFormatterName);
+                    Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor((unitizedField as IDomainField).FieldType.NumericFormatterName);
                     Unit userStorageUnit = GetStorageUnit(enumerator.Int32Key, UnitConversionManager.Current.UnitAt(unitizedField.StorageUnitIndex));
 
                     hashValues[enumerator.Int32Key] = enumerator.DoubleValue;

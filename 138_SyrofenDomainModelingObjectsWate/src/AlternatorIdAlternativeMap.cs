@@ -35,12 +35,12 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			}
 			// Keys are copied into a list first because the body writes through the field and
 			// alternative objects while the table is read.
-			IList altKeys = (ArrayList)new ArrayList(idAltMap.Keys);
+			IList altKeys = new ArrayList(idAltMap.Keys);
 			for (int i = 0; i < altKeys.Count; i++)
 			{
 				int altID = (int)altKeys[i];
 				field.ActiveAlternativeID = altID;
-				IAlternative alt = (IAlternative)((IModelingElementManager)altMan).Element(altID);
+				IAlternative alt = (IAlternative)altMan.Element(altID);
 				// The record is made local before the write, so the value lands in this
 				// alternative rather than being inherited.
 				alt.AlternativeRecord(toDomType).MakeLocal(toElementID);

@@ -28,7 +28,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             // The manager is read, a row is added to it, and the manager is then written back at
             // the end. Without that final SetValue the new row may never be persisted.
-            ICollectionFieldListManager collectionFieldListManager = ((IField)CollectionField).GetValue(calibrationProjectSnapshotId) as ICollectionFieldListManager;
+            ICollectionFieldListManager collectionFieldListManager = CollectionField.GetValue(calibrationProjectSnapshotId) as ICollectionFieldListManager;
 
             // Every call appends a new row, so calling twice for the same element gives two rows.
             int rowId = collectionFieldListManager.Add();
@@ -68,7 +68,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
         public UnitConversionManager.UnitIndex GetCalibratorTargetFieldUnitIndex(int calibrationProjectSnapshotId)
         {
-            ICollectionFieldListManager collectionFieldListManager = ((IField)CollectionField).GetValue(calibrationProjectSnapshotId) as ICollectionFieldListManager;
+            ICollectionFieldListManager collectionFieldListManager = CollectionField.GetValue(calibrationProjectSnapshotId) as ICollectionFieldListManager;
 
             IEditField targetField = GetCalibratorTargetField(collectionFieldListManager);
 
@@ -92,7 +92,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             // The element ID column is named after the collection field followed by
             // "_DomainElementID".
-            return collectionFieldListManager.Field(((IField)CollectionField).Name + "_DomainElementID") as IEditField;
+            return collectionFieldListManager.Field(CollectionField.Name + "_DomainElementID") as IEditField;
         }
 
         public IEditField GetAssociatedEnumerationField_1(ICollectionFieldListManager collectionFieldListManager)

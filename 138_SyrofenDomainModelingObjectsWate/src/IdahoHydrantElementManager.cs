@@ -45,7 +45,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     {
       set
       {
-        this.fireflow_haslocalfireflowconstraintsfield = (IEditField)value;
+        this.fireflow_haslocalfireflowconstraintsfield = value;
       }
 
       get
@@ -61,7 +61,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     {
       set
       {
-        this.fireflow_minimumsystempressurefield = (IEditField)value;
+        this.fireflow_minimumsystempressurefield = value;
       }
 
       get
@@ -78,7 +78,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     {
       set
       {
-        this.fireflow_minimumzonepressurefield = (IEditField)value;
+        this.fireflow_minimumzonepressurefield = value;
       }
 
       get
@@ -95,7 +95,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     {
       set
       {
-        this.fireflow_neededfireflowfield = (IEditField)value;
+        this.fireflow_neededfireflowfield = value;
       }
 
       get
@@ -112,7 +112,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     {
       set
       {
-        this.fireflow_residualpressurefield = (IEditField)value;
+        this.fireflow_residualpressurefield = value;
       }
 
       get

@@ -85,11 +85,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
       ScaledLengthField.ActiveAlternativeID = scaleAltID;
       ReferencePipeField.ActiveAlternativeID = topoAltID;
 
-      IHmIDToDoubleDictionary scaledDistances = (IHmIDToDoubleDictionary)((IField)ScaledDistanceFromEndPointField).GetValues(ids);
-      IHmIDToObjectDictionary refPipeIDs = (IHmIDToObjectDictionary)((IField)ReferencePipeField).GetValues(ids);
+      IHmIDToDoubleDictionary scaledDistances = (IHmIDToDoubleDictionary)ScaledDistanceFromEndPointField.GetValues(ids);
+      IHmIDToObjectDictionary refPipeIDs = (IHmIDToObjectDictionary)ReferencePipeField.GetValues(ids);
       // All scaled pipe lengths are fetched without an ID filter, because reference pipe IDs are
       // not among the valve IDs passed in.
-      IHmIDToDoubleDictionary scaledPipeDictionary = (IHmIDToDoubleDictionary)((IField)ScaledLengthField).GetValues();
+      IHmIDToDoubleDictionary scaledPipeDictionary = (IHmIDToDoubleDictionary)ScaledLengthField.GetValues();
       IHmIDToDoubleDictionary distanceIsoValveDictionary =
         DictionaryLibrary.NewHmIDToDoubleDictionary(ids.Count);
       bool dummyBool; 

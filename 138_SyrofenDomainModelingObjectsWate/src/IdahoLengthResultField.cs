@@ -151,7 +151,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         /// </summary>
         protected double GetValueBasic(int elementID, int scenarioID, out bool isUserDefined)
         {
-            IScenario scenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
 
             int physicalAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Physical);
             int geometryAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Geometry);
@@ -211,7 +211,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         /// </summary>
         protected virtual IDictionary GetValuesBasic(HmIDCollection ids, int scenarioID, double roundToNearest)
         {
-            IScenario scenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
 
             int physicalAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Physical);
             int geometryAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Geometry);

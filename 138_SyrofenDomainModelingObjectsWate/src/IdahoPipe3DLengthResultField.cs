@@ -101,7 +101,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
         protected override object GetValueImpl(int elementID, int scenarioID)
         {
-            IScenario scenario = (IScenario)((IModelingElementManager)this.DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)this.DomainDataSet.ScenarioManager.Element(scenarioID);
 
             int physicalAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Physical);
             int geometryAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Geometry);
@@ -114,7 +114,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             IHmIDToDoubleDictionary result = DictionaryLibrary.NewHmIDToDoubleDictionary(ids.Count);
 
-            IScenario scenario = (IScenario)((IModelingElementManager)this.DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)this.DomainDataSet.ScenarioManager.Element(scenarioID);
 
             int physicalAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Physical);
             int geometryAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Geometry);
@@ -122,7 +122,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
             for (int i = 0; i < ids.Count; ++i)
             {
-                ((IDictionary)result).Add(ids[i], GetValueImplBasic(ids[i], physicalAlternativeID, geometryAlternativeID, topologyAlternativeID));
+                result.Add(ids[i], GetValueImplBasic(ids[i], physicalAlternativeID, geometryAlternativeID, topologyAlternativeID));
             }
 
             return result;
@@ -172,7 +172,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
         private IDictionary GetValuesBasic(HmIDCollection ids, int scenarioID)
         {
-            IScenario scenario = (IScenario)((IModelingElementManager)this.DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)this.DomainDataSet.ScenarioManager.Element(scenarioID);
 
             int physicalAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Physical);
             int geometryAlternativeID = scenario.AlternativeID((int)StandardAlternativeType.Geometry);

@@ -133,7 +133,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			
 			int alternativeID = ((IScenario)ScenarioManager.Element(scenarioID)).AlternativeID(PhysicalAlternativeTypeID);
 
-			DataSourceBase dmDataBroker = ((IModelingElementManager)ScenarioManager).
+			DataSourceBase dmDataBroker = ScenarioManager.
 					DomainDataSet.DomainDataSetManager.DataSource as DataSourceBase;
 			
 			IDataConnection dcnActive = null;

@@ -103,7 +103,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             // The alternative is taken from the given scenario, and the cache is keyed by type and
             // alternative.
-            IScenario scenario = (IScenario)((IModelingElementManager)base.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)base.ScenarioManager.Element(scenarioID);
             int num = scenario.AlternativeID(21);
             string key = ((int)domType).ToString() + "_" + num.ToString();
             if (m_FieldTable.Contains(key))

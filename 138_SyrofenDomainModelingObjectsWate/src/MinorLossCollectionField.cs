@@ -147,7 +147,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 				// result is reused.
 				if (m_intCalculatedMinorLossFieldTypeID == 0)
 				{
-					m_intCalculatedMinorLossFieldTypeID = (int)AlternativeType.FieldType(
+					m_intCalculatedMinorLossFieldTypeID = AlternativeType.FieldType(
 						"Physical_CalculatedMinorLossCoefficient").Id;
 				}
 

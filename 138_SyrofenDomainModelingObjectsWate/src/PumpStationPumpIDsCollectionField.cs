@@ -19,7 +19,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         public override object GetValue(int elementID)
         {
             // A station with no pumps yields this empty list rather than null.
-            var listManager = (ICollectionFieldListManager)GetEmptyCollectionFieldListManager();
+            var listManager = GetEmptyCollectionFieldListManager();
             var pumpField = listManager.Field("PumpStationPumpIDs_PumpId") as IEditField;
             var pumpDefinitionField = listManager.Field("PumpStationPumpIDs_PumpDefinitionID") as IEditField; 
 

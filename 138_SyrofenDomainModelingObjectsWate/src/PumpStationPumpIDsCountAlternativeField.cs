@@ -29,7 +29,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
         public override IAlternativeRecord AlternativeRecord()
         {
-            IAlternative alternative = (IAlternative)((IModelingElementManager)DomainDataSet.AlternativeManager(AlternativeType.Id)).Element(this.ActiveAlternativeID);
+            IAlternative alternative = (IAlternative)DomainDataSet.AlternativeManager(AlternativeType.Id).Element(this.ActiveAlternativeID);
             return alternative.AlternativeRecord(DomainElementType.Id);
         }
 

@@ -261,7 +261,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         /// </summary>
         private void SetAlternativeID(IField field)
         {
-            if ((field is IAlternativeField) && ((IElementType)(field as IAlternativeField).AlternativeType).Name == ((IElementType)this.AlternativeType).Name)
+            if ((field is IAlternativeField) && (field as IAlternativeField).AlternativeType.Name == this.AlternativeType.Name)
                 ((IAlternativeField)field).ActiveAlternativeID = AlternativeID();
         }
     }

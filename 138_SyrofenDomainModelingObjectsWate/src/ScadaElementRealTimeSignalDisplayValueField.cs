@@ -307,7 +307,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
                 {
                     returnVal = attributeData.ResultFieldFor(targetDomainElementTypeID);
                 }
-                retDictionary.Add(elementID, (IField)returnVal);
+                retDictionary.Add(elementID, returnVal);
             }
 
             return retDictionary;
@@ -324,7 +324,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             double value = (double)ResultRecordDataBroker.GetValue(elementID, scenarioID, "ScadaElementData_SignalValueRealtime", 0);
             if (double.IsNaN(value))
             {
-                return (string)TextManager.Current["notApplicable"];
+                return TextManager.Current["notApplicable"];
             }
             // Convert.ToInt32 rounds half to even, so a reading of 2.5 matches member 2 and 3.5
             // matches member 4.

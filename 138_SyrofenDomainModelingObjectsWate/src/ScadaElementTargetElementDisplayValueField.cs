@@ -390,7 +390,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			if(field is IAlternativeField)
 			{
 				IScenario scenario = DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
-				int alternativeID = scenario.AlternativeID((((field as IAlternativeField).AlternativeType) as IElementType).Name);
+				int alternativeID = scenario.AlternativeID((((field as IAlternativeField).AlternativeType)).Name);
 
 				(field as IAlternativeField).ActiveAlternativeID = alternativeID;
 			}

@@ -288,7 +288,7 @@ namespace Syrofen.Domain.ModelingObjects.Water {
     private void SetAlternativeID(IField field, int scenarioID) {
       if (field is IAlternativeField) {
         IScenario scenario = DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
-        int alternativeID = scenario.AlternativeID(((IDomainElementField)(field as IAlternativeField)).AlternativeType.Name);
+        int alternativeID = scenario.AlternativeID((field as IAlternativeField).AlternativeType.Name);
         ((IAlternativeField)field).ActiveAlternativeID = alternativeID;
       }
     }

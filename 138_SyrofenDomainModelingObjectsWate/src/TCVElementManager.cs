@@ -23,17 +23,17 @@ namespace Syrofen.Domain.ModelingObjects.Water
 		/// </summary>
 		public IDictionary InitialSettings_HeadlossCoefficients()
 		{
-			return ((IField)InitialSettings_HeadlossCoefficientField).GetValues();
+			return InitialSettings_HeadlossCoefficientField.GetValues();
 		}
 
 		public IDictionary Physical_CompositeMinorLosss()
 		{
-			return ((IField)Physical_CompositeMinorLossField).GetValues();
+			return Physical_CompositeMinorLossField.GetValues();
 		}
 
 		public IDictionary ValveSettings()
 		{
-			return ((IField)ValveSettingField).GetValues();
+			return ValveSettingField.GetValues();
 		}
 
 		private IEditField initialsettings_headlosscoefficientfield;

@@ -146,7 +146,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			{
 				if(loadIdField==null)
 				{
-					loadIdField = (IField)CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandLoadID");
+					loadIdField = CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandLoadID");
 				}
 				return loadIdField;
 			}
@@ -224,7 +224,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			// Only double arrays are converted; other element types are returned unchanged.
 			if( arr is double[] )
 			{
-				double[] dArr = (double[])(Array)arr;
+				double[] dArr = (double[])arr;
 				arr = UnitLibrary.GetValuesInWorkingUnit(dArr,this);
 			}
 			return arr;
@@ -298,7 +298,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			{
 				if(loadIdField==null)
 				{
-					loadIdField = (IField)CrossElementFieldListManager.Field("UnitDemandLoadCollection_UnitDemandLoadID");
+					loadIdField = CrossElementFieldListManager.Field("UnitDemandLoadCollection_UnitDemandLoadID");
 				}
 				return loadIdField;
 			}
@@ -378,7 +378,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			Array arr = base.GetUniqueValues();
 			if( arr is double[] )
 			{
-				double[] dArr = (double[])(Array)arr;
+				double[] dArr = (double[])arr;
 				arr = UnitLibrary.GetValuesInWorkingUnit(dArr,this);
 			}
 			return arr;
@@ -394,7 +394,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 		public double[] GetStatistics( StatisticType[] statTypes )
 		{
 			// Statistics come straight from the broker and are not converted to the working unit.
-			return CrossElementFieldListManagerDataBroker.GetStatisticValues( (int)FieldType.Id, FieldType.Name,statTypes);
+			return CrossElementFieldListManagerDataBroker.GetStatisticValues( FieldType.Id, FieldType.Name,statTypes);
 		}
 
 		#endregion

@@ -56,9 +56,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
 						// values are not copied.
 						if(field.AlternativeRecord().IsLocal(fromId))
 						{
-							((AlternatorIdAlternativeMap)m_FromFieldData[((IField)field).Name]).AddAlternativeData(fromId, 
+							((AlternatorIdAlternativeMap)m_FromFieldData[field.Name]).AddAlternativeData(fromId, 
 								alternativeId, 
-								((IField)field).GetValue(fromId));
+								field.GetValue(fromId));
 						}
 					}
 				}

@@ -99,7 +99,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support
 				// every other root gets a new one.
 				if (i == 0 && dataSet.AlternativeManager(HammerAlternativeTypeName).Count > 0)
 				{
-					hammerAltId = ((IModelingElementManager)dataSet.AlternativeManager(HammerAlternativeTypeName)).ElementIDs()[0];
+					hammerAltId = dataSet.AlternativeManager(HammerAlternativeTypeName).ElementIDs()[0];
 				}
 				else
 				{
@@ -111,7 +111,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support
 
 			// Scenarios run only after all alternatives are mapped, since each scenario looks up
 			// its UDX alternative in the map.
-			HmIDCollection scenarioIds = ((IModelingElementManager)dataSet.ScenarioManager).ElementIDs();
+			HmIDCollection scenarioIds = dataSet.ScenarioManager.ElementIDs();
 			for (int i = 0; i < scenarioIds.Count; i++)
 			{
 				ProcessScenario(dataSet, scenarioIds[i]);
@@ -161,7 +161,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support
 			// before we create the report points.
 			CreateReportPoints(dataSet, scenarioId);
 
-			IScenario scenario = (IScenario)((IModelingElementManager)dataSet.ScenarioManager).Element(scenarioId);
+			IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(scenarioId);
 			int oldAlternativeId = scenario.AlternativeID(UDXAlternativeTypeName);
 
 			// A scenario whose UDX alternative was never mapped stops the upgrade with an
@@ -289,7 +289,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support
 				return;
 			}
 
-			IScenario scenario = (IScenario)((IModelingElementManager)dataSet.ScenarioManager).Element(scenarioId);
+			IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(scenarioId);
 			int calcOptionsId = scenario.CalculationOptionsID(HammerNumericalEngineTypeName);
 
 			ICalculationOptionsManager calcOptManager = dataSet.ScenarioManager.CalculationOptionsManager(HammerNumericalEngineTypeName);
@@ -617,7 +617,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support
 			IDictionary pipeIdToNodeIdListMap = new Hashtable();
 
 			IDomainElementManager pipeManager = dataSet.DomainElementManager(PipeElementType);
-			m_UDXAlternativeId = ((IScenario)((IModelingElementManager)dataSet.ScenarioManager).Element(scenarioId)).AlternativeID(UDXAlternativeTypeName);
+			m_UDXAlternativeId = ((IScenario)dataSet.ScenarioManager.Element(scenarioId)).AlternativeID(UDXAlternativeTypeName);
 			IField includeStartNodeField = GetUDXField(pipeManager, ReportPointIncludeStartNode);
 			if (null != includeStartNodeField)
 			{
@@ -643,7 +643,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support
 		{
 			ArrayList rootAlternatives = new ArrayList();
 
-			ModelingElementCollection alternatives = ((IModelingElementManager)dataSet.AlternativeManager(UDXAlternativeTypeName)).Elements();
+			ModelingElementCollection alternatives = dataSet.AlternativeManager(UDXAlternativeTypeName).Elements();
 			for (int i = 0; i < alternatives.Count; i++)
 			{
 				IAlternative alternative = (IAlternative)alternatives[i];
@@ -670,12 +670,12 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support
 			}
 
 			IAlternativeManager altManager = dataSet.AlternativeManager(HammerAlternativeTypeName);
-			IAlternative alternative = (IAlternative)((IModelingElementManager)altManager).Element(altId);
+			IAlternative alternative = (IAlternative)altManager.Element(altId);
 			// Gives the new alternative the next untitled label for its type.
 			string label = UntitledNameLibrary.NewElementLabel(
 				TextManager.Current[alternative.AlternativeType().Name],
 				alternative.Manager);
-			IEditField labelField = (IEditField)((IModelingElementManager)altManager).ModelingElementField("Label");
+			IEditField labelField = (IEditField)altManager.ModelingElementField("Label");
 			labelField.SetValue(altId, label);
 
 			return altId;

@@ -82,7 +82,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.Controls
         UpdateCache(elementID, elementValue);
       }
 
-      return UnitLibrary.GetValueInWorkingUnit(Cache[elementID], (IUnitizedField)this);
+      return UnitLibrary.GetValueInWorkingUnit(Cache[elementID], this);
     }
 
     public override void SetValue(int elementID, object value)
@@ -117,7 +117,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.Controls
         Cache.Add(elementID, (double)DefaultValue);
       }
 
-      Cache[elementID] = (double)UnitLibrary.GetValueInStorageUnit(value, (IUnitizedField)this);
+      Cache[elementID] = (double)UnitLibrary.GetValueInStorageUnit(value, this);
     }
 
     

@@ -92,11 +92,11 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 			DischargeEfficiencyCurveEfficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 			
 			// Room for two extra entries: the zero-flow point and the maxFlow point.
-			flowCollection = new DoubleCollection((consolidatedDischargeEfficiencyCurveGroup as IListManager).Count+2);
+			flowCollection = new DoubleCollection(consolidatedDischargeEfficiencyCurveGroup.Count+2);
 
-			efficiencyCollection = new DoubleCollection((consolidatedDischargeEfficiencyCurveGroup as IListManager).Count+2);
+			efficiencyCollection = new DoubleCollection(consolidatedDischargeEfficiencyCurveGroup.Count+2);
 
-			for (int i = 0; i < (consolidatedDischargeEfficiencyCurveGroup as IListManager).Count; i++) 
+			for (int i = 0; i < consolidatedDischargeEfficiencyCurveGroup.Count; i++) 
 			{
 				flowCollection.Add(DischargeEfficiencyCurveFlow.GetDoubleValue(i));
 				efficiencyCollection.Add(DischargeEfficiencyCurveEfficiency.GetDoubleValue(i));

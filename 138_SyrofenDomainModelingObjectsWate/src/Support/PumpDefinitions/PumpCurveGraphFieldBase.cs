@@ -38,7 +38,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		/// </summary>
 		public double GetDoubleValue(int id)
 		{
-			return (double) 0;
+			return 0;
 		}
 
 		public object GetValue(int id)

@@ -151,10 +151,10 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
         protected override bool Validate( int id )
         {
-            IScenario current = ( (IModelingElementManager)( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager ).Element( ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager.ActiveScenarioID ) as IScenario;
+            IScenario current = PumpDefinitionManager.DomainDataSet.ScenarioManager.Element( PumpDefinitionManager.DomainDataSet.ScenarioManager.ActiveScenarioID ) as IScenario;
             Int32 calcId = current.CalculationOptionsID( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
-            ICalculationOptionsManager calcManager = ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager.CalculationOptionsManager( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
-            INumericalEngineType engine = ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.DomainDataSetType().NumericalEngineType( calcManager.NumericalEngineTypeName );
+            ICalculationOptionsManager calcManager = PumpDefinitionManager.DomainDataSet.ScenarioManager.CalculationOptionsManager( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
+            INumericalEngineType engine = PumpDefinitionManager.DomainDataSet.DomainDataSetType().NumericalEngineType( calcManager.NumericalEngineTypeName );
             IField usesMultiPointInterpolationField = null;
             if ( engine.CalculationOptionsFieldTypeExists( "PressureEngine_UseMultiPointPumpInterpolation" ) )
             {
@@ -199,13 +199,13 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
         protected override bool ComputePumpCurveImpl( int id, bool invert, ICollectionFieldListManager cflm )
         {
-            Int32 eleId = ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager.ActiveScenarioID;
-            IScenario current = (IScenario)( (IModelingElementManager)( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager ).Element( eleId );
+            Int32 eleId = PumpDefinitionManager.DomainDataSet.ScenarioManager.ActiveScenarioID;
+            IScenario current = (IScenario)PumpDefinitionManager.DomainDataSet.ScenarioManager.Element( eleId );
             Int32 calcId = current.CalculationOptionsID( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
-            ICalculationOptionsManager calcManager = ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager.CalculationOptionsManager( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
-            if ( ( (IModelingElementManager)calcManager ).Exists( calcId ) )
+            ICalculationOptionsManager calcManager = PumpDefinitionManager.DomainDataSet.ScenarioManager.CalculationOptionsManager( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
+            if ( calcManager.Exists( calcId ) )
             {
-                ICalculationOptions calculationOptions = (ICalculationOptions)( (IModelingElementManager)calcManager ).Element( calcId );
+                ICalculationOptions calculationOptions = (ICalculationOptions)calcManager.Element( calcId );
                 // Fitting is tried only with more than two points. With exactly two points this
                 // method falls through to the final return and reports failure.
                 if ( GetShouldCurveFit( id, calculationOptions ) && ( Heads.Length > 2 ) ) 
@@ -261,13 +261,13 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
         protected override bool ComputePumpCurveImpl( int id, bool invert, double minHead, double maxHead, ICollectionFieldListManager cflm )
         {
-            Int32 eleId = ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager.ActiveScenarioID;
-            IScenario current = (IScenario)( (IModelingElementManager)( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager ).Element( eleId );
+            Int32 eleId = PumpDefinitionManager.DomainDataSet.ScenarioManager.ActiveScenarioID;
+            IScenario current = (IScenario)PumpDefinitionManager.DomainDataSet.ScenarioManager.Element( eleId );
             Int32 calcId = current.CalculationOptionsID( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
-            ICalculationOptionsManager calcManager = ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager.CalculationOptionsManager( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
-            if ( ( (IModelingElementManager)calcManager ).Exists( calcId ) )
+            ICalculationOptionsManager calcManager = PumpDefinitionManager.DomainDataSet.ScenarioManager.CalculationOptionsManager( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
+            if ( calcManager.Exists( calcId ) )
             {
-                ICalculationOptions calculationOptions = (ICalculationOptions)( (IModelingElementManager)calcManager ).Element( calcId );
+                ICalculationOptions calculationOptions = (ICalculationOptions)calcManager.Element( calcId );
                 if ( GetShouldCurveFit( id, calculationOptions ) )
                 {
                     if ( CurveFitMultiplePointCurve() )
@@ -395,10 +395,10 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
                 return 0.0;
             }
 
-            Int32 eleId = ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager.ActiveScenarioID;
-            IScenario current = (IScenario)( (IModelingElementManager)( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager ).Element( eleId );
+            Int32 eleId = PumpDefinitionManager.DomainDataSet.ScenarioManager.ActiveScenarioID;
+            IScenario current = (IScenario)PumpDefinitionManager.DomainDataSet.ScenarioManager.Element( eleId );
             Int32 calcId = current.CalculationOptionsID( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
-            ICalculationOptionsManager calcManager = ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.ScenarioManager.CalculationOptionsManager( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
+            ICalculationOptionsManager calcManager = PumpDefinitionManager.DomainDataSet.ScenarioManager.CalculationOptionsManager( current.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" ) );
             IField pumpGraphMethod = PumpDefinitionManager.SupportElementField( "PumpEfficiencyType" );
 
             PumpEfficiencyTypeEnum pumpGraphMethodValue = (PumpEfficiencyTypeEnum)pumpGraphMethod.GetValue( id );
@@ -413,9 +413,9 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
                 isBEPComputed = false;
             }
 
-            if ( ( (IModelingElementManager)calcManager ).Exists( calcId ) )
+            if ( calcManager.Exists( calcId ) )
             {
-                ICalculationOptions calculationOptions = (ICalculationOptions)( (IModelingElementManager)calcManager ).Element( calcId );
+                ICalculationOptions calculationOptions = (ICalculationOptions)calcManager.Element( calcId );
                 if ( GetShouldCurveFit( id, calculationOptions ) )
                 {
                     if ( ( !isBEPComputed ) || ( isBEPComputed && !(bool) hasUserDefinedMaxFlowField.GetValue( id ) ) )
@@ -458,7 +458,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
             if ( GetIsIdaho() )
             {
                 IField idahoMultipointInterpolationField = calculationOptions.CalculationOptionsField( "EpaNetEngine_UseMultiPointPumpInterpolation" );
-                bool usesMultiPointInterpolation = (bool)idahoMultipointInterpolationField.GetValue( ( (IModelingElement)calculationOptions ).Id );
+                bool usesMultiPointInterpolation = (bool)idahoMultipointInterpolationField.GetValue( calculationOptions.Id );
 
                 if ( IsInEpanetCompatibleMode( pumpDefinitionId, calculationOptions ) )
                 {
@@ -482,7 +482,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
             else
             {
                 IField interpolationChoiceField = calculationOptions.CalculationOptionsField( "PressureEngine_UseMultiPointPumpInterpolation" );
-                shouldCurveFit = !(bool)interpolationChoiceField.GetValue( ( (IModelingElement)calculationOptions ).Id );
+                shouldCurveFit = !(bool)interpolationChoiceField.GetValue( calculationOptions.Id );
             }
             return shouldCurveFit;
         }
@@ -492,7 +492,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
             if ( GetIsIdaho() )
             {
                 IField engineCompatibilityField = calculationOptions.CalculationOptionsField( "EngineCompatibility" );
-                EpaNetEngine_EngineCompatibilityEnum engineCompatibility = (EpaNetEngine_EngineCompatibilityEnum)engineCompatibilityField.GetValue( ( (IModelingElement)calculationOptions ).Id );
+                EpaNetEngine_EngineCompatibilityEnum engineCompatibility = (EpaNetEngine_EngineCompatibilityEnum)engineCompatibilityField.GetValue( calculationOptions.Id );
                 switch ( engineCompatibility )
                 {
                     // Data-type modes named EpanetCompatible return false here, and the advanced
@@ -509,7 +509,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         }
         private bool GetIsIdaho()
         {
-            return ( (IModelingElementManager)PumpDefinitionManager ).DomainDataSet.DomainDataSetType().Name.Contains( "Idaho" );
+            return PumpDefinitionManager.DomainDataSet.DomainDataSetType().Name.Contains( "Idaho" );
         }
 
         private Boolean CheckResults( Int32 id )
