@@ -69,7 +69,7 @@ namespace Syrofen.Domain.StormSewer
 			IHmIDToObjectDictionary additionalConstraints = (IHmIDToObjectDictionary)AdditionalConstraintField.GetValues();
 			IHmIDToDoubleDictionary localConstraints = (IHmIDToDoubleDictionary)base.GetValues();
 
-			IHmIDToDoubleDictionary returnValueHashTable = new HmIDToDoubleHashtable((int)specifyLocalConstraints.Count);
+			IHmIDToDoubleDictionary returnValueHashTable = new HmIDToDoubleHashtable(specifyLocalConstraints.Count);
 			{
 				IHmIDToObjectDictionaryEnumerator e1 = specifyLocalConstraints.GetEnumerator();
 				while (e1.MoveNext())
@@ -101,7 +101,7 @@ namespace Syrofen.Domain.StormSewer
 			IHmIDToObjectDictionary additionalConstraints = (IHmIDToObjectDictionary)AdditionalConstraintField.GetValues(ids);
 			IHmIDToDoubleDictionary localConstraints = (IHmIDToDoubleDictionary)base.GetValues(ids);
 
-			IHmIDToDoubleDictionary returnValueHashTable = new HmIDToDoubleHashtable((int)specifyLocalConstraints.Count);
+			IHmIDToDoubleDictionary returnValueHashTable = new HmIDToDoubleHashtable(specifyLocalConstraints.Count);
 
 			{
 				IHmIDToObjectDictionaryEnumerator e1 = specifyLocalConstraints.GetEnumerator();

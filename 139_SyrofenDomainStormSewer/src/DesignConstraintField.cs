@@ -52,7 +52,7 @@ namespace Syrofen.Domain.StormSewer
 			IHmIDToDoubleDictionary localConstraints = (IHmIDToDoubleDictionary)base.GetValues();
 
 			// Sized from the switch count, since every switch entry adds exactly one value.
-			IHmIDToDoubleDictionary returnValueHashTable = SupportLib.DictionaryLibrary.NewHmIDToDoubleDictionary((int)specifyLocalConstraints.Count);
+			IHmIDToDoubleDictionary returnValueHashTable = SupportLib.DictionaryLibrary.NewHmIDToDoubleDictionary(specifyLocalConstraints.Count);
 
 			{
 				IHmIDToObjectDictionaryEnumerator e1 = specifyLocalConstraints.GetEnumerator();
@@ -82,7 +82,7 @@ namespace Syrofen.Domain.StormSewer
 			IHmIDToObjectDictionary specifyLocalConstraints = (IHmIDToObjectDictionary)SpecifyLocalConstraintsField.GetValues(ids);
 			IHmIDToDoubleDictionary localConstraints = (IHmIDToDoubleDictionary)base.GetValues(ids);
 
-			IHmIDToDoubleDictionary returnValueHashTable = SupportLib.DictionaryLibrary.NewHmIDToDoubleDictionary((int)specifyLocalConstraints.Count);
+			IHmIDToDoubleDictionary returnValueHashTable = SupportLib.DictionaryLibrary.NewHmIDToDoubleDictionary(specifyLocalConstraints.Count);
 
 			{
 				IHmIDToObjectDictionaryEnumerator e1 = specifyLocalConstraints.GetEnumerator();

@@ -52,7 +52,7 @@ namespace Syrofen.Domain.StormSewer
 			IHmIDToObjectDictionary additionalConstraints = (IHmIDToObjectDictionary)AdditionalConstraintField.GetValues();
 			IHmIDToObjectDictionary localConstraints = (IHmIDToObjectDictionary)base.GetValues();
 
-			IHmIDToObjectDictionary returnValueHashTable = new HmIDToObjectHashtable((int)specifyLocalConstraints.Count);
+			IHmIDToObjectDictionary returnValueHashTable = new HmIDToObjectHashtable(specifyLocalConstraints.Count);
 
 			{
 				IHmIDToObjectDictionaryEnumerator e1 = specifyLocalConstraints.GetEnumerator();
@@ -83,7 +83,7 @@ namespace Syrofen.Domain.StormSewer
 			// key.
 			IHmIDToObjectDictionary localConstraints = (IHmIDToObjectDictionary)base.GetValues();
 
-			IHmIDToObjectDictionary returnValueHashTable = new HmIDToObjectHashtable((int)specifyLocalConstraints.Count);
+			IHmIDToObjectDictionary returnValueHashTable = new HmIDToObjectHashtable(specifyLocalConstraints.Count);
 
 			{
 				IHmIDToObjectDictionaryEnumerator e1 = specifyLocalConstraints.GetEnumerator();

@@ -43,7 +43,7 @@ namespace Syrofen.Domain.StormSewer
 			IHmIDToObjectDictionary specifyLocalConstraints = (IHmIDToObjectDictionary)SpecifyLocalPipeConstraintsField.GetValues();
 			IHmIDToObjectDictionary localConstraints = (IHmIDToObjectDictionary)base.GetValues();
 
-			IHmIDToObjectDictionary returnValueHashTable = new HmIDToObjectHashtable((int)specifyLocalConstraints.Count);
+			IHmIDToObjectDictionary returnValueHashTable = new HmIDToObjectHashtable(specifyLocalConstraints.Count);
 
 			{
 				IHmIDToObjectDictionaryEnumerator e1 = specifyLocalConstraints.GetEnumerator();
@@ -70,7 +70,7 @@ namespace Syrofen.Domain.StormSewer
 			IHmIDToObjectDictionary specifyLocalConstraints = (IHmIDToObjectDictionary)SpecifyLocalPipeConstraintsField.GetValues(ids);
 			IHmIDToObjectDictionary localConstraints = (IHmIDToObjectDictionary)base.GetValues(ids);
 
-			IHmIDToObjectDictionary returnValueHashTable = new HmIDToObjectHashtable((int)specifyLocalConstraints.Count);
+			IHmIDToObjectDictionary returnValueHashTable = new HmIDToObjectHashtable(specifyLocalConstraints.Count);
 
 			{
 				IHmIDToObjectDictionaryEnumerator e1 = specifyLocalConstraints.GetEnumerator();

@@ -92,7 +92,7 @@ namespace Syrofen.Domain.StormSewer
 					{
 						var sourceCrossSectionData = field.GetGutterCrossSectionDataFor(sourceID, (int)sourceCrossSectionIndexField.GetValue(item));
 						var targetCrossSectionData = GetGutterCrossSectionDataFor(targetID, (int)targetCrossSectionIndexField.GetValue(item));
-						((IEditField)targetCrossSectionData).SetValue(targetID, sourceCrossSectionData.GetValue(sourceID));
+						targetCrossSectionData.SetValue(targetID, sourceCrossSectionData.GetValue(sourceID));
 					}
 
 				}

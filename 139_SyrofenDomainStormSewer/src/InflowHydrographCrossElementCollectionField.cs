@@ -125,7 +125,7 @@ namespace Syrofen.Domain.StormSewer
 		public ICollectionFieldListManager GetEmptyCollectionFieldListManager()
 		{
 			IInflowListCollectionField inflowListCollectionField = GetInflowListCollectionFieldFor(ElementTypeID);
-			return ((ICollectionField)inflowListCollectionField.GetHydrographFieldFor(-1, -1)).GetEmptyCollectionFieldListManager();
+			return inflowListCollectionField.GetHydrographFieldFor(-1, -1).GetEmptyCollectionFieldListManager();
 		}
 
 		#endregion

@@ -42,7 +42,7 @@ namespace Syrofen.Domain.StormSewer
 		/// </summary>
 		public override object GetValue(int elementID)
 		{
-			IField field = ((IField)HydrographCollectionField);
+			IField field = HydrographCollectionField;
 			return ((ICollectionFieldListManager)field.GetValue(ElementID)).Count;
 		}
 

@@ -47,7 +47,7 @@ namespace Syrofen.Domain.StormSewer
 		#region Protected/Overriden Methods
 		protected override IField NewField(IFieldType attributeType)
 		{
-			string attributeTypeName = ((IElementType)attributeType).Name;
+			string attributeTypeName = attributeType.Name;
 			switch (attributeTypeName)
 			{
 				case "InflowType":

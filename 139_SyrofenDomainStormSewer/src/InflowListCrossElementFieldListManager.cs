@@ -57,7 +57,7 @@ namespace Syrofen.Domain.StormSewer
 			if (inflowType == InflowTypeEnum.HydrographLoadType)
 			{
 				IEditField inflowHydrographListField = (IEditField)Field("InflowHydrographList");
-				ICollectionFieldListManager inflowHydrographList = (ICollectionFieldListManager)((IField)inflowHydrographListField).GetValue(index);
+				ICollectionFieldListManager inflowHydrographList = (ICollectionFieldListManager)inflowHydrographListField.GetValue(index);
 				// Deletes from the last index down to the first, so the positions of the items
 				// still to be removed do not shift.
 				for (int hydrographIndex = inflowHydrographList.Count - 1; hydrographIndex >= 0; hydrographIndex--)
@@ -109,7 +109,7 @@ namespace Syrofen.Domain.StormSewer
 				// Integer field goes to the base class.
 				case Syrofen.Support.Support.FieldDataType.Integer:
 				{
-					string hydrographListCountName = ((IElementType)fieldType).Name;
+					string hydrographListCountName = fieldType.Name;
 					if (hydrographListCountName == "InflowHydrographListCount")
 					{
 						idField = Field("ElementID");

@@ -63,7 +63,7 @@ namespace Syrofen.Domain.StormSewer
         /// </summary>
         private void SetItemID(int index)
         {
-            IField id = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("ItemID");
+            IField id = CrossElementFieldListManager.Field("ItemID");
             SetItemID(index, (int)id.GetValue(index));
         }
 
@@ -72,7 +72,7 @@ namespace Syrofen.Domain.StormSewer
         /// </summary>
         private void SetItemID(int index, int value)
         {
-            IField itemIDField = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("HydrographLoadType_HydrographIndex");
+            IField itemIDField = CrossElementFieldListManager.Field("HydrographLoadType_HydrographIndex");
             ((IEditField)itemIDField).SetValue(index, value);
         }
 
@@ -83,7 +83,7 @@ namespace Syrofen.Domain.StormSewer
         {
             get
             {
-                if (m_fieldID == null) m_fieldID = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("ElementID");
+                if (m_fieldID == null) m_fieldID = CrossElementFieldListManager.Field("ElementID");
                 return m_fieldID;
             }
         }
@@ -92,7 +92,7 @@ namespace Syrofen.Domain.StormSewer
         {
             get
             {
-                if (m_fieldItemID == null) m_fieldItemID = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("HydrographLoadType_HydrographIndex");
+                if (m_fieldItemID == null) m_fieldItemID = CrossElementFieldListManager.Field("HydrographLoadType_HydrographIndex");
                 return m_fieldItemID;
             }
         }

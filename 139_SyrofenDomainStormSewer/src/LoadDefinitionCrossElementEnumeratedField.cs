@@ -61,13 +61,13 @@ namespace Syrofen.Domain.StormSewer
         /// </summary>
         private void SetItemID(int index)
         {
-            IField id = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("ItemID");
+            IField id = CrossElementFieldListManager.Field("ItemID");
             SetItemID(index, (int)id.GetValue(index));
         }
 
         private void SetItemID(int index, int value)
         {
-            IField itemIDField = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("SanitaryHydrographType_HydrographIndex");
+            IField itemIDField = CrossElementFieldListManager.Field("SanitaryHydrographType_HydrographIndex");
             ((IEditField)itemIDField).SetValue(index, value);
         }
 
@@ -78,7 +78,7 @@ namespace Syrofen.Domain.StormSewer
         {
             get
             {
-                if (m_fieldID == null) m_fieldID = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("ElementID");
+                if (m_fieldID == null) m_fieldID = CrossElementFieldListManager.Field("ElementID");
                 return m_fieldID;
             }
         }
@@ -87,7 +87,7 @@ namespace Syrofen.Domain.StormSewer
         {
             get
             {
-                if (m_fieldItemID == null) m_fieldItemID = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("SanitaryHydrographType_HydrographIndex");
+                if (m_fieldItemID == null) m_fieldItemID = CrossElementFieldListManager.Field("SanitaryHydrographType_HydrographIndex");
                 return m_fieldItemID;
             }
         }

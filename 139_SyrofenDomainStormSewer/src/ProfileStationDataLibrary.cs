@@ -28,7 +28,7 @@ namespace Syrofen.Domain.StormSewer
             HmIDCollection validIDs = profileBuilder.ValidElementIDs;
 
             // Check for StationingData field.
-            if (!((IModelingElementManager)pssm).DomainDataSet
+            if (!pssm.DomainDataSet
                 .DomainDataSetType()
                 .ModelingElementType(Syrofen.Domain.ModelingElementType.Profile)
                 .ModelingElementFieldTypeExists("StationingData", 0))
@@ -50,7 +50,7 @@ namespace Syrofen.Domain.StormSewer
             }
 
             int scenarioID = domainDataSet.ScenarioManager.ActiveScenarioID;
-            IScenario scenario = ((IModelingElementManager)(domainDataSet.ScenarioManager)).Element(scenarioID) as IScenario;
+            IScenario scenario = domainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
             string stormScenarioResultRecordString = scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord");
             IDictionary<int, IUnitizedField> unitizedFieldsDictionary = new Dictionary<int, IUnitizedField>();
 
@@ -94,7 +94,7 @@ namespace Syrofen.Domain.StormSewer
             IEditField f_stationingData_Station = cflm.Field("StationingData_Station") as IEditField;
 
             int scenarioID = domainDataSet.ScenarioManager.ActiveScenarioID;
-            IScenario scenario = ((IModelingElementManager)(domainDataSet.ScenarioManager)).Element(scenarioID) as IScenario;
+            IScenario scenario = domainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
             string stormScenarioResultRecordString = scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord");
             IDictionary<int, IUnitizedField> unitizedFieldsDictionary = new Dictionary<int, IUnitizedField>();
 

@@ -52,7 +52,7 @@ namespace Syrofen.Domain.StormSewer
                 DomainDataSet,
                 FieldType,
                 dataTable,
-                ((IDataBroker)AlternativeRecordDataBroker).Connection.DomainElementFieldTypeDataBroker,
+                AlternativeRecordDataBroker.Connection.DomainElementFieldTypeDataBroker,
                 ((IDomainElementFieldType)FieldType).AlternativeType,
                 ElementID,
                 ItemID);

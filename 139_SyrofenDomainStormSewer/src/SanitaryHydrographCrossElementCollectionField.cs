@@ -184,7 +184,7 @@ namespace Syrofen.Domain.StormSewer
             ISanitaryLoadsCollectionField sanitaryLoadsCollectionField = GetSanitaryLoadsCollectionFieldFor(ElementTypeID);
             // Element -1 and index -1 are used only to obtain a field that can create an empty
             // list manager.
-            return ((ICollectionField)sanitaryLoadsCollectionField.GetHydrographFieldFor(-1, -1)).GetEmptyCollectionFieldListManager();
+            return sanitaryLoadsCollectionField.GetHydrographFieldFor(-1, -1).GetEmptyCollectionFieldListManager();
         }
 
         #endregion

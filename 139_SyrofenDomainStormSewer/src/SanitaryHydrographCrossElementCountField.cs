@@ -132,7 +132,7 @@ namespace Syrofen.Domain.StormSewer
                 }
                 // Each hydrograph row is one list item, so a curve with 12 time/flow points
                 // returns 12.
-                return ((IListManager)((ICollectionFieldListManager)((IField)HydrographListMap[mapKey]).GetValue(idItem))).Count;
+                return ((ICollectionFieldListManager)((IField)HydrographListMap[mapKey]).GetValue(idItem)).Count;
             }
             else
             {

@@ -93,7 +93,7 @@ namespace Syrofen.Domain.StormSewer
             // The name check is needed because other integer fields must still reach the base
             // factory.
             if ((fieldType.FieldDataType() == FieldDataType.Integer) &&
-                ((IElementType)fieldType).Name == "SanitaryInflowHydrographCurveCount")
+                fieldType.Name == "SanitaryInflowHydrographCurveCount")
             {
                 return new SanitaryHydrographCrossElementCountField(DomainDataSet
                                                               , Field("ElementID")

@@ -36,7 +36,7 @@ namespace Syrofen.Domain.StormSewer
         {
             // Only the "InflowList" and "SanitaryLoads" names get specialized managers; any other
             // list field uses the base manager.
-            switch (((IElementType) fieldType).Name)
+            switch (fieldType.Name)
             {
                 case "InflowList":
                     return NewInflowListCrossElementFieldListManager(fieldType, broker);

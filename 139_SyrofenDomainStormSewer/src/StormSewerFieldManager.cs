@@ -215,10 +215,10 @@ namespace Syrofen.Domain.StormSewer
 					// The broker comes from the engine and record type named by the result field
 					// itself, so the facade reads the same result records as that field. This one
 					// is unitized, while the catalog pipe size below uses the plain facade.
-					IResultDataConnection conn = this.DomainDataSet.NumericalEngine((uprn as IResultField).NumericalEngineType.Name).ResultDataConnection;
-					IResultRecordDataBroker recordBroker = conn.ResultRecordDataBroker( (uprn as IResultField).ResultRecordType.Name );
+					IResultDataConnection conn = this.DomainDataSet.NumericalEngine(uprn.NumericalEngineType.Name).ResultDataConnection;
+					IResultRecordDataBroker recordBroker = conn.ResultRecordDataBroker( uprn.ResultRecordType.Name );
 					return new ResultNonTimeVariantUnitizedFieldFacade( this.DomainDataSet, (uprn as IDomainField).FieldType, this.DomainDataSet.ScenarioManager,
-						(uprn as IResultField).NumericalEngineType, (uprn as IResultField).ResultRecordType, recordBroker, 
+						uprn.NumericalEngineType, uprn.ResultRecordType, recordBroker, 
 						"NodeConnectedPipeFieldLabel_UnifiedRise");
 				case "Physical_ConduitShapeLabel" :
 					IDomainElementField shape = DomainElementField("Physical_ConduitShapeLabel", "Physical", "Conduit" ) as IDomainElementField;

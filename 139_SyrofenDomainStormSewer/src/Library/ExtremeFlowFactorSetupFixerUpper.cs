@@ -125,7 +125,7 @@ namespace Syrofen.Domain.StormSewer.Library
         {
             _EffCollection = effCollection;
 
-            int count = ((IListManager)_EffCollection).Count;
+            int count = _EffCollection.Count;
 
             // Rows with no unit load, or one not in unitLoadIDs, are dropped here and so vanish
             // when the collection is rewritten.
@@ -169,7 +169,7 @@ namespace Syrofen.Domain.StormSewer.Library
             // Rows are written back sorted by unit load id; the original order is lost.
             foreach (ExtremeFlowSetupRow row in rewriteRows.OrderBy(row => row.UnitLoadID))
             {
-                ApplyRowData(((IListManager)_EffCollection).Add(), row);
+                ApplyRowData(_EffCollection.Add(), row);
             }
         }
 

@@ -176,7 +176,7 @@ namespace Syrofen.Domain.StormSewer.Library
             // Only active property connections are kept. The SQL then keeps one when any of its
             // three load values is above zero.
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(activeField, ComparisonOperator.EqualTo, (object)true);
+            filters.Add(activeField, ComparisonOperator.EqualTo, true);
 
             filters.AdditionalFilterStringToFieldsMap = hashTable;
             filters.AdditionalFilterSQL =
@@ -198,7 +198,7 @@ namespace Syrofen.Domain.StormSewer.Library
             var mgr = dataSet.DomainElementManager((int)domType);
             // Both filters must hold: the element is active and has at least one sanitary load.
             FilterContextCollection filters = new FilterContextCollection(2);
-            filters.Add(activeField, ComparisonOperator.EqualTo, (object)true);
+            filters.Add(activeField, ComparisonOperator.EqualTo, true);
             filters.Add(loadCount, ComparisonOperator.GreaterThan, 0);
             return GetSelectedItems(dataSet, domType, filters);
         }

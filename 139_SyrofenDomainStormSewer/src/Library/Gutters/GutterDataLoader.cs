@@ -39,7 +39,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
                 List<IGutter> results = new List<IGutter>();
                 // The count is read through the non-generic ICollection interface the delayed
                 // collection implements.
-                for (int i = 0; i < ((System.Collections.ICollection)delayedCollection).Count; i++)
+                for (int i = 0; i < delayedCollection.Count; i++)
                     results.Add(GetElement(delayedCollection[i]));
                 return results;
             }

@@ -146,7 +146,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 				((IEditField)gcscManager.Field("GutterCrossSectionData_Elevation")).SetValue(i, pnt.Y);
 			}
 
-			((IEditField)gcscField).SetValue(gutterId, gcscManager);
+			gcscField.SetValue(gutterId, gcscManager);
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
 
         public int? GetPatternForUnitLoad(int unitLoadID)
         {
-            return _UnitLoadToPatternMap.ContainsKey(unitLoadID) ? (int?)_UnitLoadToPatternMap[unitLoadID] : null;
+            return _UnitLoadToPatternMap.ContainsKey(unitLoadID) ? _UnitLoadToPatternMap[unitLoadID] : null;
         }
 
         public int ElementID
