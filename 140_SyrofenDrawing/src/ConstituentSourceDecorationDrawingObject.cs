@@ -150,7 +150,7 @@ namespace Syrofen.Drawing
             return false;
          }
 
-         return (PointDrawingObject) lhs == (PointDrawingObject) rhs;
+         return lhs == (PointDrawingObject) rhs;
       }
 
       public static bool operator !=(ConstituentSourceDecorationDrawingObject lhs, ConstituentSourceDecorationDrawingObject rhs)

@@ -131,7 +131,7 @@ namespace Syrofen.Drawing
             return false;
          }
 
-         return (PointDrawingObject) lhs == (PointDrawingObject) rhs;
+         return lhs == (PointDrawingObject) rhs;
       }
 
       public static bool operator !=(ControlledElementDecorationDrawingObject lhs, ControlledElementDecorationDrawingObject rhs)

@@ -332,7 +332,7 @@ namespace Syrofen.Drawing
             }
             // Equality is decided by the point comparison. The link lists and the current ID are
             // not compared.
-            return (PointDrawingObject)lhs == (PointDrawingObject)rhs;
+            return lhs == (PointDrawingObject)rhs;
         }
         static public bool operator !=(DirectedNodeDrawingObject lhs, DirectedNodeDrawingObject rhs)
         {

@@ -132,7 +132,7 @@ namespace Syrofen.Drawing
                 return false;
             }
             // Equality is decided by the point comparison. The active flag is not compared.
-            return ((PointDrawingObject)lhs == (PointDrawingObject)rhs);
+            return (lhs == (PointDrawingObject)rhs);
         }
         static public bool operator !=(DiversionLinkDecorationDrawingObject lhs, DiversionLinkDecorationDrawingObject rhs)
         {

@@ -1481,7 +1481,7 @@ namespace Syrofen.Drawing
 								// Only active links are counted. A count of 1 finds node ends with
 								// one active link, and a count of 0 finds nodes with no active
 								// link.
-								ILinkDrawingObject[] attachedLinks = ( ( ILinkEndDrawingObject ) nodeDrawingObject ).GetAttachedLinks();
+								ILinkDrawingObject[] attachedLinks = nodeDrawingObject.GetAttachedLinks();
 								int activeAttachedLinks = 0;
 								for( int j = 0; j < attachedLinks.Length; j++ )
 								{
@@ -1604,7 +1604,7 @@ namespace Syrofen.Drawing
 						INodeDrawingObject nodeDrawingObject = drawingObjects[ i ] as INodeDrawingObject;
 						if( nodeDrawingObject != null )
 						{
-							ILinkDrawingObject[] attachedLinkDrawingObjects = ( ( ILinkEndDrawingObject ) nodeDrawingObject ).GetAttachedLinks();
+							ILinkDrawingObject[] attachedLinkDrawingObjects = nodeDrawingObject.GetAttachedLinks();
 							if( attachedLinkDrawingObjects != null )
 							{
 								int nodeId = nodeDrawingObject.ID;

@@ -150,7 +150,7 @@ namespace Syrofen.Drawing
 
 						for (int j = 0 ; j < links.Length ; ++j)
 						{
-							ILinkDrawingObject link = (ILinkDrawingObject)links[j] ;
+							ILinkDrawingObject link = links[j] ;
 							if (endDrawingObjectIsSelected)
 							{
 								// The IsSelected check keeps Hashtable.Add from throwing on a link
@@ -295,7 +295,7 @@ namespace Syrofen.Drawing
 
 						for (int j = 0 ; j < links.Length ; ++j)
 						{
-							ILinkDrawingObject link = (ILinkDrawingObject)links[j] ;
+							ILinkDrawingObject link = links[j] ;
 
 							if (!link.IsSelected)
 							{
@@ -394,11 +394,11 @@ namespace Syrofen.Drawing
 						INodeDrawingObject nodeDrawingObject = drawingObject as INodeDrawingObject;
 						// Every INodeDrawingObject is assumed to also be an ILinkEndDrawingObject
 						// here. The cast throws if a node type is not one.
-						ILinkDrawingObject[] links = ((ILinkEndDrawingObject)nodeDrawingObject).GetAttachedLinks() ;
+						ILinkDrawingObject[] links = nodeDrawingObject.GetAttachedLinks() ;
 						
 						for (int j = 0 ; j < links.Length ; ++j)
 						{
-							ILinkDrawingObject link = (ILinkDrawingObject)links[j] ;
+							ILinkDrawingObject link = links[j] ;
 							if (this.Selection.Contains(link))
 							{
 								// The comparison is made after casting both sides to the concrete

@@ -137,7 +137,7 @@ namespace Syrofen.Drawing
             }
             // Only the point data is compared; direction and the parent flag don't affect
             // equality.
-            return (PointDrawingObject)lhs == (PointDrawingObject)rhs;
+            return lhs == (PointDrawingObject)rhs;
         }
 
         public static bool operator !=(FlowArrowDrawingObject lhs, FlowArrowDrawingObject rhs)

@@ -315,7 +315,7 @@ namespace Syrofen.Drawing
             while (curBytes != terminateByte)
             {
                 curBytes = (byte)fs.ReadByte();
-                bytes[i] = (byte)curBytes;
+                bytes[i] = curBytes;
                 i++;
             }
             

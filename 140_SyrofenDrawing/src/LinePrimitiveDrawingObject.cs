@@ -94,7 +94,7 @@ namespace Syrofen.Drawing
 
       public override IDrawingObjectHandle[] GetHandles()
       {
-         IndexGroup currentGroup = (IndexGroup)this.CurrentIndexGroup;
+         IndexGroup currentGroup = this.CurrentIndexGroup;
          if ( currentGroup == IndexGroup.None )
          { 
             // Nothing to return

@@ -261,13 +261,13 @@ namespace Syrofen.Drawing
             return false;
          }
 
-         return ((PolylineDrawingObject)lhs) == ((PolylineDrawingObject)rhs);
+         return lhs == ((PolylineDrawingObject)rhs);
 
       }
 
       public static bool operator !=(LinkDrawingObject lhs, LinkDrawingObject rhs)
       {
-         return ((PolylineDrawingObject)lhs) != ((PolylineDrawingObject)rhs);
+         return lhs != ((PolylineDrawingObject)rhs);
       }
       #endregion
       #region IStorageAtom Members

@@ -486,7 +486,7 @@ namespace Syrofen.Drawing
 				return false;
 			}
 
-			bool sameObj = (PointDrawingObject) lhs == (PointDrawingObject) rhs;
+			bool sameObj = lhs == (PointDrawingObject) rhs;
 			sameObj = sameObj && lhs.AnnotationID == rhs.AnnotationID;
 
 			return sameObj;

@@ -394,8 +394,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(newVal.Length);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1, 1));
-                SelectedCollection.Add((byte)0);
-                IndexGroupCollection.Add((byte)0);
+                SelectedCollection.Add(0);
+                IndexGroupCollection.Add(0);
 
                 IDToIndexMap.Add(id, indexAt);
                 // The new item's offset is the previous item's offset plus its length, or 0 for
@@ -465,8 +465,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(newVal.Length);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1, 1));
-                SelectedCollection.Add((byte)0);
-                IndexGroupCollection.Add((byte)0);
+                SelectedCollection.Add(0);
+                IndexGroupCollection.Add(0);
 
                 IDToIndexMap.Add(id, indexAt);
                 IndexToRelativeIndexMap.Add(indexAt > 0 ? IndexToRelativeIndexMap[indexAt - 1] + LengthCollection[indexAt - 1] : 0);
@@ -530,8 +530,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(newVal.Length);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1, 1));
-                SelectedCollection.Add((byte)0);
-                IndexGroupCollection.Add((byte)0);
+                SelectedCollection.Add(0);
+                IndexGroupCollection.Add(0);
 
                 IDToIndexMap.Add(id, indexAt);
                 IndexToRelativeIndexMap.Add(indexAt > 0 ? IndexToRelativeIndexMap[indexAt - 1] + LengthCollection[indexAt - 1] : 0);
@@ -568,8 +568,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(1);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(newVal);
-                SelectedCollection.Add((byte)0);
-                IndexGroupCollection.Add((byte)0);
+                SelectedCollection.Add(0);
+                IndexGroupCollection.Add(0);
 
                 IDToIndexMap.Add(id, indexAt);
                 IndexToRelativeIndexMap.Add(indexAt > 0 ? IndexToRelativeIndexMap[indexAt - 1] + LengthCollection[indexAt - 1] : 0);
@@ -618,8 +618,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(1);
                 IsActiveCollection.Add(newVal);
                 ScaleCollection.Add(new GeometryPoint(1, 1));
-                SelectedCollection.Add((byte)0);
-                IndexGroupCollection.Add((byte)0);
+                SelectedCollection.Add(0);
+                IndexGroupCollection.Add(0);
 
                 IDToIndexMap.Add(id, indexAt);
                 IndexToRelativeIndexMap.Add(indexAt > 0 ? IndexToRelativeIndexMap[indexAt - 1] + LengthCollection[indexAt - 1] : 0);
@@ -741,8 +741,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(newVal.Length);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1, 1));
-                SelectedCollection.Add((byte)0);
-                IndexGroupCollection.Add((byte)0);
+                SelectedCollection.Add(0);
+                IndexGroupCollection.Add(0);
 
                 IDToIndexMap.Add(id, indexAt);
                 IndexToRelativeIndexMap.Add(indexAt > 0 ? IndexToRelativeIndexMap[indexAt - 1] + LengthCollection[indexAt - 1] : 0);
@@ -998,8 +998,8 @@ namespace Syrofen.Drawing
             IDToScaleMap.Remove(id);
 
             // Selection and index group were not saved on removal, so they come back as 0.
-            SelectedCollection.Add((byte)0);
-            IndexGroupCollection.Add((byte)0);
+            SelectedCollection.Add(0);
+            IndexGroupCollection.Add(0);
 
             // The offset is computed after LengthCollection.Add, so the entry at indexAt - 1 is
             // the previous item.
@@ -1010,8 +1010,8 @@ namespace Syrofen.Drawing
         public override void ClearRestorableDrawingObjectData()
         {
             base.ClearRestorableDrawingObjectData();
-            ((IDictionary)IDToStyleMap).Clear();
-            ((IDictionary)IDToRotationMap).Clear();
+            IDToStyleMap.Clear();
+            IDToRotationMap.Clear();
         }
 
         #endregion
@@ -1134,8 +1134,8 @@ namespace Syrofen.Drawing
             }
 
 
-            SelectedCollection.AddRange((byte)0, idsLength);
-            IndexGroupCollection.AddRange((byte)0, idsLength);
+            SelectedCollection.AddRange(0, idsLength);
+            IndexGroupCollection.AddRange(0, idsLength);
 
             // finally, initialize the idmap
             for (int i = 0; i < idsLength; i++)

@@ -201,11 +201,11 @@ namespace Syrofen.Drawing
 						// the PointDrawingObject operator once both sides are non-null.
 						if( link.StartNode is NodeDrawingObject && (NodeDrawingObject)link.StartNode == this )
 						{
-							( (IDrawingObject)link ).MoveTo( value.X, value.Y, 0 );
+							link.MoveTo( value.X, value.Y, 0 );
 						}
 						else if( link.StopNode is NodeDrawingObject && (NodeDrawingObject)link.StopNode == this )
 						{
-							( (IDrawingObject)link ).MoveTo( value.X, value.Y, link.Points.Length - 1 );
+							link.MoveTo( value.X, value.Y, link.Points.Length - 1 );
 						}
 					}
 				}
@@ -315,7 +315,7 @@ namespace Syrofen.Drawing
 				}
 			}
 
-			return (PointDrawingObject)lhs == (PointDrawingObject)rhs;
+			return lhs == (PointDrawingObject)rhs;
 		}
 
 
@@ -345,7 +345,7 @@ namespace Syrofen.Drawing
 			// The stream's Tag must be a LinkNodeResolver, or the cast throws. The node registers
 			// itself as a link end element only after the base data has been read.
 			base.Read( astream, aiVersion );
-			( (LinkNodeResolver)( (IStorageStream)astream ).Tag ).AddEndElement( this );
+			( (LinkNodeResolver)astream.Tag ).AddEndElement( this );
 		}
 
 
@@ -381,7 +381,7 @@ namespace Syrofen.Drawing
 				ILinkDrawingObject link = linksToMove[i];
 				int index = indices[i];
 
-				( (IDrawingObject)link ).MoveTo( Location.X, Location.Y, index );
+				link.MoveTo( Location.X, Location.Y, index );
 			}
 		}
 

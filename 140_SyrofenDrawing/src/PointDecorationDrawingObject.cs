@@ -369,7 +369,7 @@ namespace Syrofen.Drawing
 				}
 			}
 
-			return (PointDrawingObject)lhs == (PointDrawingObject)rhs;
+			return lhs == (PointDrawingObject)rhs;
 		}
 
 

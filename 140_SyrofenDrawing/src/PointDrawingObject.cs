@@ -233,9 +233,9 @@ namespace Syrofen.Drawing
 						// A connection moves only its end that is attached here: vertex 0 if this
 						// object is its start, vertex 1 if it is its stop.
 						if (temp.StartDrawingObject.ID == ID)
-							((IDrawingObject)temp).MoveBy(diffX, diffY, 0);
+							temp.MoveBy(diffX, diffY, 0);
 						else if (temp.StopDrawingObject.ID == ID)
-							((IDrawingObject)temp).MoveBy(diffX, diffY, 1);
+							temp.MoveBy(diffX, diffY, 1);
 					}
 					else
 						((IDrawingObject)DrawingObjects[j]).MoveBy(diffX, diffY);

@@ -522,7 +522,7 @@ namespace Syrofen.Drawing
         {
             base.ClearRestorableDrawingObjectData();
 
-            ((System.Collections.IDictionary)IDToRotationMap).Clear();
+            IDToRotationMap.Clear();
         }
 
         #endregion

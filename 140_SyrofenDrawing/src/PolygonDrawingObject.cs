@@ -337,7 +337,7 @@ namespace Syrofen.Drawing
                 handles[i] = new DrawingObjectHandle(this, positiveDisplayPoints[i], i);
             }
 
-            return (IDrawingObjectHandle[])handles;
+            return handles;
         }
 
         public override bool GetHandleIndexInfo(out int startingIndex, out int length)
@@ -755,7 +755,7 @@ namespace Syrofen.Drawing
             {
                 handles[i] = new DrawingObjectHandle(this, positiveDisplayPoints[i], i);
             }
-            return (IDrawingObjectHandle[])handles;
+            return handles;
         }
 
         private LinkEndElementData DuplicateLinkEndData(LinkEndElementData source)

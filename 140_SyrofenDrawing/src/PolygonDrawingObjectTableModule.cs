@@ -194,7 +194,7 @@ namespace Syrofen.Drawing
 				IsActiveCollection.Add(true);
 				ScaleCollection.Add(new GeometryPoint(1, 1));
 				SelectedCollection.Add((byte)DrawingSelectionType.None);
-				IndexGroupCollection.Add((byte)0);
+				IndexGroupCollection.Add(0);
 				IDToIndexMap.Add(id, relPosition);
 				// The new offset is the previous shape's offset plus its length, or 0 for the
 				// first shape.
@@ -267,7 +267,7 @@ namespace Syrofen.Drawing
 				IsActiveCollection.Add(true);
 				ScaleCollection.Add(new GeometryPoint(1, 1));
 				SelectedCollection.Add((byte)DrawingSelectionType.None);
-				IndexGroupCollection.Add((byte)0);
+				IndexGroupCollection.Add(0);
 				IDToIndexMap.Add(id, relPosition);
 				RelativeIndexList.Add(relPosition > 0 ? RelativeIndexList[relPosition - 1] + LengthCollection[relPosition - 1] : 0);
 			}
@@ -306,7 +306,7 @@ namespace Syrofen.Drawing
 				IsActiveCollection.Add(true);
 				ScaleCollection.Add(newVal);
 				SelectedCollection.Add((byte)DrawingSelectionType.None);
-				IndexGroupCollection.Add((byte)0);
+				IndexGroupCollection.Add(0);
 				IDToIndexMap.Add(id, relPosition);
 				RelativeIndexList.Add(relPosition > 0 ? RelativeIndexList[relPosition - 1] + LengthCollection[relPosition - 1] : 0);
 			}
@@ -515,7 +515,7 @@ namespace Syrofen.Drawing
 			ScaleCollection.Add((GeometryPoint)IDToScaleMap[id]);
 			IDToScaleMap.Remove(id);
 			SelectedCollection.Add((byte)DrawingSelectionType.None);
-			IndexGroupCollection.Add((byte)0);
+			IndexGroupCollection.Add(0);
 			RelativeIndexList.Add(index > 0 ? RelativeIndexList[index - 1] + LengthCollection[index - 1] : 0);
 		}
 
@@ -613,7 +613,7 @@ namespace Syrofen.Drawing
 
 			SelectedCollection.AddRange((byte)DrawingSelectionType.None, totalLength);
 
-			IndexGroupCollection.AddRange((byte)0, totalLength);
+			IndexGroupCollection.AddRange(0, totalLength);
 
 			for (int i = 0; i < totalLength; i++)
 			{

@@ -174,7 +174,7 @@ namespace Syrofen.Drawing
         /// <returns></returns>
         public static bool operator !=( PolylineDecorationDrawingObject lhs, PolylineDecorationDrawingObject rhs )
         {
-            return !((PolylineDecorationDrawingObject)lhs == (PolylineDecorationDrawingObject)rhs);
+            return !(lhs == rhs);
         }
 
 		#endregion //Operators

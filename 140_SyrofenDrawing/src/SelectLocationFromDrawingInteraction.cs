@@ -112,7 +112,7 @@ namespace Syrofen.Drawing
                 {
                     // e.X and e.Y are window pixels despite the variable name; DeviceToWorld turns
                     // them into world units.
-                    GeometryPoint physicalPoint = new GeometryPoint((double)e.X, (double)e.Y);
+                    GeometryPoint physicalPoint = new GeometryPoint(e.X, e.Y);
                     GeometryPoint worldPoint = drawingControl.DeviceToWorld(physicalPoint);
                     if (ResultCallback != null)
                     {

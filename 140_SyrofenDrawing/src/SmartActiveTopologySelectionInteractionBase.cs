@@ -290,7 +290,7 @@ namespace Syrofen.Drawing
 
             // Device pixels go to world units for the shape tests, while SelectOnLayer works on
             // the raw pixel X and Y.
-            GeometryPoint devicePoint = new GeometryPoint((double)e.X, (double)e.Y);
+            GeometryPoint devicePoint = new GeometryPoint(e.X, e.Y);
             GeometryPoint wp = drawingControl.DeviceToWorld(devicePoint);
             ArrayList selectionFilter = new ArrayList();
 

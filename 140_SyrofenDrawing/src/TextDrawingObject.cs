@@ -711,7 +711,7 @@ namespace Syrofen.Drawing
             return false;
          }
 
-         bool isEqual = (PointDrawingObject)lhs == (PointDrawingObject)rhs;
+         bool isEqual = lhs == (PointDrawingObject)rhs;
          isEqual &= lhs.AnnotationID == rhs.AnnotationID;
 
          return isEqual;

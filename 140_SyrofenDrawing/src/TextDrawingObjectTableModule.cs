@@ -1311,10 +1311,10 @@ namespace Syrofen.Drawing
         {
             base.ClearRestorableDrawingObjectData();
 
-            ((IDictionary)IDToCharacterMap).Clear();
+            IDToCharacterMap.Clear();
 
-            ((IDictionary)IDToTranslationMap).Clear();
-            ((IDictionary)IDToOffsetMap).Clear();
+            IDToTranslationMap.Clear();
+            IDToOffsetMap.Clear();
         }
 
         /// <summary>

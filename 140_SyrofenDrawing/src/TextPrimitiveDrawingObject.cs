@@ -572,7 +572,7 @@ namespace Syrofen.Drawing
       }
 
       // The cast selects the base class's operator; comparing as this type would recurse.
-      bool equals = ((PointDrawingObject)lhs == (PointDrawingObject)rhs);
+      bool equals = (lhs == (PointDrawingObject)rhs);
       return equals;
     }
 

@@ -2019,14 +2019,14 @@ namespace Syrofen.Drawing.Tools
                         {
                             if (selectObjectsIntersecting)
                             {
-                                if (((IDrawingObject)cclObject).IntersectsWith(worldRectangle, e.DrawingControl))
+                                if (cclObject.IntersectsWith(worldRectangle, e.DrawingControl))
                                 {
                                     objects.Add(cclObject);
                                 }
                             }
                             else
                             {
-                                if (((IDrawingObject)cclObject).IsContainedBy(worldRectangle, e.DrawingControl))
+                                if (cclObject.IsContainedBy(worldRectangle, e.DrawingControl))
                                 {
                                     objects.Add(cclObject);
                                 }
