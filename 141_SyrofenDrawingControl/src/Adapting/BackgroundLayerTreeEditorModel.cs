@@ -102,7 +102,7 @@ namespace Syrofen.Drawing.Control.Adapting
 					return new BackgroundLayerInputImageEditorModel(m_stringName, m_treeUserControlModel.BackgroundLayerDefinitionManager, m_npm, m_backgroundLayerUnit, m_applicationModel);
 				case BackgroundLayerType.BingMap:
 					return new BackGroundLayerInputBingMapEditorModel(m_treeUserControlModel.BingMapsBackgroundDefinition, m_npm,
-						m_treeUserControlModel.LazyGlobalUserOptions, ApplicationModel.LicensedFeatureSet, ((IApplicationHelpInformation)ApplicationModel.Description).HelpFile);
+						m_treeUserControlModel.LazyGlobalUserOptions, ApplicationModel.LicensedFeatureSet, ApplicationModel.Description.HelpFile);
 				// Unrecognised layer types fall back to the DXF editor.
 				default:
 					return new BackgroundLayerInputDXFEditorModel(m_stringName, m_treeUserControlModel.BackgroundLayerDefinitionManager, m_npm, m_backgroundLayerUnit, m_applicationModel);
@@ -136,7 +136,7 @@ namespace Syrofen.Drawing.Control.Adapting
 
         public void AddFolder(BackgroundLayerTreeNodeModel parentNode, int backgroundLayerTreeNodeType)
         {
-            AddElement(parentNode, (int)backgroundLayerTreeNodeType);
+            AddElement(parentNode, backgroundLayerTreeNodeType);
             ((BackgroundLayerFolderData)BackgroundLayerFolderDefinitionManager.Elements()[BackgroundLayerFolderDefinitionManager.Count - 1]).Label =
                 BackgroundLayerFolderDefinitionManager.CalcNextUntitledName(TextManager.Current["hdca.BackgroundLayerTreeEditorModelAddFolderNextUntitledNameFolderWithTrailingSpace"]);
             RefreshSelectedTreeNodeModel();
@@ -1412,7 +1412,7 @@ namespace Syrofen.Drawing.Control.Adapting
 		ITreeNodeModel NewBingMapTreeNodeModel()
 		{
 			return new BackgroundLayerBingMapTreeNodeModel(BingMapsBackgroundDefinition, 
-				((IEditLabeled)BingMapsBackgroundDefinition).Label, m_treeUserControlModel.BackgroundLayerDefinitionManager);
+				BingMapsBackgroundDefinition.Label, m_treeUserControlModel.BackgroundLayerDefinitionManager);
 		}
 
 		ITreeNodeModel CreateNodeModelForBingMap(ITreeNodeModel aparentNodeModel, bool isAdding)

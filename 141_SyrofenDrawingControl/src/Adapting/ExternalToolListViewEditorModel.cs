@@ -45,7 +45,7 @@ namespace Syrofen.Drawing.Control.Adapting
     {
         // The row position is used directly as the manager index, so row order must match the
         // manager's element order.
-        IEditLabeled ie = (IEditLabeled)(((ExternalToolElementManager)ElementManager).ElementAt(aposition));
+        IEditLabeled ie = ((ExternalToolElementManager)ElementManager).ElementAt(aposition);
         ie.Label = alabel;
         // Always reports success. An out-of-range position throws instead of returning false.
         return true;
@@ -121,7 +121,7 @@ namespace Syrofen.Drawing.Control.Adapting
     /// <summary>Gets the Label at the row.</summary>
     public string GetRowLabelAt(int aposition)
     {
-        return ((IEditLabeled)((ExternalToolElementManager)ElementManager).ElementAt(aposition)).Label;
+        return ((ExternalToolElementManager)ElementManager).ElementAt(aposition).Label;
     }
 
     //---[ Column Definitions ]---------------------------------------------

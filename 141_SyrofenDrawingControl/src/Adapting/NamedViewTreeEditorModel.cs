@@ -261,7 +261,7 @@ namespace Syrofen.Drawing.Control.Adapting
             // left hidden inside a closed folder. The selection must not be null here.
             while (((NamedViewTreeNodeModelBase)SelectedNodeModel).Parent != null)
             {
-                SelectedNodeModel = (ITreeNodeModel)((NamedViewTreeNodeModelBase)SelectedNodeModel).Parent;
+                SelectedNodeModel = ((NamedViewTreeNodeModelBase)SelectedNodeModel).Parent;
             }
 
             SetExpanded(ProjectNamedViewManager, false);
@@ -365,7 +365,7 @@ namespace Syrofen.Drawing.Control.Adapting
             {
                 // Reports a change on the parent's path so the selected node and its siblings are
                 // read again, then selects the same node again.
-                OnTreeNodeChanged(GetNodeModelPath((ITreeNodeModel)((NamedViewTreeNodeModelBase)SelectedNodeModel).Parent), TreeNodeChangedType.Reset);
+                OnTreeNodeChanged(GetNodeModelPath(((NamedViewTreeNodeModelBase)SelectedNodeModel).Parent), TreeNodeChangedType.Reset);
                 OnTreeNodeSelectionChanged(SelectedNodeModel);
 
             }
@@ -457,12 +457,12 @@ namespace Syrofen.Drawing.Control.Adapting
             // The root stores its Identifier as the parent id and a folder stores its element Id.
             asource.Parent = atarget;
             if (atarget is NamedViewRootTreeNodeModel) asource.NamedViewElement.ParentId = (int)atarget.Identifier;
-            else asource.NamedViewElement.ParentId = (int)atarget.NamedViewElement.Id;
+            else asource.NamedViewElement.ParentId = atarget.NamedViewElement.Id;
         }
 
         protected override ITreeNodeModel[] GetParentNodeModelPath(ITreeNodeModel anodeModel)
         {
-            return GetNodeModelPath((ITreeNodeModel)((NamedViewTreeNodeModelBase)anodeModel).Parent);
+            return GetNodeModelPath(((NamedViewTreeNodeModelBase)anodeModel).Parent);
         }
 
 
@@ -590,7 +590,7 @@ namespace Syrofen.Drawing.Control.Adapting
                     AddElement(SelectedNodeModel, (int)NamedViewNodeType.View);
                     break;
                 case NamedViewNodeType.View :
-                    AddElement((ITreeNodeModel)anamednode.Parent, (int)NamedViewNodeType.View);
+                    AddElement(anamednode.Parent, (int)NamedViewNodeType.View);
                     break;
             }
            
@@ -611,7 +611,7 @@ namespace Syrofen.Drawing.Control.Adapting
                     AddElement(SelectedNodeModel, (int)NamedViewNodeType.Folder);
                     break;
                 case NamedViewNodeType.View:
-                    AddElement((ITreeNodeModel)anamednode.Parent, (int)NamedViewNodeType.Folder);
+                    AddElement(anamednode.Parent, (int)NamedViewNodeType.Folder);
                     break;
             }
         }
@@ -681,7 +681,7 @@ namespace Syrofen.Drawing.Control.Adapting
                         {
                             NamedViewTreeNodeModelBase.IsOpen = apea.Project.IsOpen;
                             DomainProjectBase aproject = (DomainProjectBase)apea.Project;
-                            m_managerNamedViewProject = (NamedViewsElementManager)(aproject).ProjectNamedViewManager;
+                            m_managerNamedViewProject = aproject.ProjectNamedViewManager;
                             m_treeExpandedStateManager = ((DomainProjectBase)apea.Project).NamedViewTreeExpandedState;
                             OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
                         }

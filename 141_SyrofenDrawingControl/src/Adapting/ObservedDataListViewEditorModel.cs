@@ -42,7 +42,7 @@ namespace Syrofen.Drawing.Control.Adapting
         public int Add( ObservedDataElement element )
         {
             int position = this.ObservedDataElementManager.Add( element );
-            if ( (object) this.ObservedDataElementManager == (object) this.ElementManager )
+            if ( this.ObservedDataElementManager == this.ElementManager )
             {
                 // The event carries the list of affected positions, here just the one added.
                 ArrayList list = new ArrayList(new int[] { position});
@@ -78,7 +78,7 @@ namespace Syrofen.Drawing.Control.Adapting
 		/// </summary>
 		public bool SetRowLabelAt( int aposition, string alabel )
 		{
-			( (IEditLabeled) this.ObservedDataElementManager.ElementAt( aposition ) ).Label = alabel;
+			this.ObservedDataElementManager.ElementAt( aposition ).Label = alabel;
 			m_LastRenamedPosition = aposition;
 			return true;
 		}
@@ -177,7 +177,7 @@ namespace Syrofen.Drawing.Control.Adapting
 
 		public string GetRowLabelAt( int aposition )
 		{
-			return ( (IEditLabeled) this.ObservedDataElementManager.ElementAt( aposition ) ).Label;
+			return this.ObservedDataElementManager.ElementAt( aposition ).Label;
 		}
 
 		#endregion

@@ -51,7 +51,7 @@ namespace Syrofen.Drawing.Control.Adapting
 			NumericFormatter nfElev = this.NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.UnitlessNumberDefault ) ];
 
 			graphModel.GraphFieldDefinitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis, graphModel, ObservedDataTableElementManager.ObservedDataTableTimeField, nfTime );
-			graphModel.GraphFieldDefinitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.BottomAxis, graphModel, (IUnitizedField) ObservedDataTableElementManager.ObservedDataTableYField, nfElev );
+			graphModel.GraphFieldDefinitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.BottomAxis, graphModel, ObservedDataTableElementManager.ObservedDataTableYField, nfElev );
 
 			// A single series at index 0 with an empty name draws both field definitions.
 			graphModel.GraphSeriesModels.Add( new GraphSeriesModel( 0, string.Empty, ChartType.Scatter,

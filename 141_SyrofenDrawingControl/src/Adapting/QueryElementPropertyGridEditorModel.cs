@@ -26,7 +26,7 @@ namespace Syrofen.Drawing.Control.Adapting
             Position = -1;
             for (int i = 0; i < this.Count; i++)
             {
-                if (((IQueryElement) ((QueryElementManager) ElementManager).ElementAt(i)).Id == aintPosition)
+                if (((QueryElementManager) ElementManager).ElementAt(i).Id == aintPosition)
                 {
                     Position = i;
                     return;
@@ -51,8 +51,8 @@ namespace Syrofen.Drawing.Control.Adapting
             newList.Remove(FieldDefinitionNamed("DomainElementTypeIdField"));
             // Independent and workspace queries hide notes; all others hide the element type
             // label.
-            if (((IQueryElement) ((QueryElementManager) ElementManager).ElementAt(Position)).QueryElementManagerType == QueryElementManagerType.Independent
-                || ((IQueryElement) ((QueryElementManager) ElementManager).ElementAt(Position)).QueryElementManagerType == QueryElementManagerType.Workspace)
+            if (((QueryElementManager) ElementManager).ElementAt(Position).QueryElementManagerType == QueryElementManagerType.Independent
+                || ((QueryElementManager) ElementManager).ElementAt(Position).QueryElementManagerType == QueryElementManagerType.Workspace)
                 newList.Remove(FieldDefinitionNamed("NotesField"));
             else newList.Remove(FieldDefinitionNamed("DomainElementTypeLabelField"));
             return newList;

@@ -19,7 +19,7 @@ namespace Syrofen.Drawing.Control.Adapting
 
         public TablePositioningFieldDefinition(ITableEditorModel amodel, IField afield, bool areadOnly)
             :
-            base((IEditorModel)amodel)
+            base(amodel)
         {
             m_field = afield;
             m_readOnly = areadOnly;

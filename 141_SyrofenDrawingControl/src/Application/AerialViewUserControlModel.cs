@@ -29,7 +29,7 @@ namespace Syrofen.Drawing.Control.Application
             m_helpId = "9001";
             m_drawingToolManager = drawingToolManager;
             // The result is null if the current project is not graphical.
-            m_currentProject = ((IProjectApplicationModel)applicationModel).ProjectManager.CurrentProject as IGraphicalProject;
+            m_currentProject = applicationModel.ProjectManager.CurrentProject as IGraphicalProject;
         }
 
         public string HelpID

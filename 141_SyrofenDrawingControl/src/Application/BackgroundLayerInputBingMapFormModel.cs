@@ -74,7 +74,7 @@ namespace Syrofen.Drawing.Control.Application
             // The control points must exist before ApplyChanges runs, because the user may confirm
             // without ever visiting the tab that initializes them.
             InitializeVirtualMaps();
-            ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ApplyChanges();
+            BackgroundLayerDefinition.ApplyChanges();
             base.Ok(); 
         }
 
@@ -103,7 +103,7 @@ namespace Syrofen.Drawing.Control.Application
         #region Control points
         public void ResetControlPoints()
         {
-            ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ControlPointManager.ResetControlPoints();            
+            BackgroundLayerDefinition.ControlPointManager.ResetControlPoints();            
             // Refresh the grid so it drops the rows for the control points that were just reset.
             ControlPointTableModel.FullRefresh();
         }
@@ -117,7 +117,7 @@ namespace Syrofen.Drawing.Control.Application
                 if (_controlPointTableModel == null)
                 {
                     IStandAloneFeatureManager featureManager = ((IMappingApplicationModel)DomainApplicationModel).FeatureManager as IStandAloneFeatureManager;
-                    _controlPointTableModel = new VirtualMapControlPointManagerTableModel("ControlPointTableModel", ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ControlPointManager, CurrentNumericPresentationManager,BackgroundLayerDefinition, featureManager);
+                    _controlPointTableModel = new VirtualMapControlPointManagerTableModel("ControlPointTableModel", BackgroundLayerDefinition.ControlPointManager, CurrentNumericPresentationManager,BackgroundLayerDefinition, featureManager);
                 }
                 return _controlPointTableModel;
             }
@@ -128,8 +128,8 @@ namespace Syrofen.Drawing.Control.Application
         //When coming from another tab, this ensures that the VirtualMaps control points are initialzed.
         private void InitializeVirtualMaps()
         {
-            if (!((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.IsInitialized)
-                ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.Initialize();
+            if (!BackgroundLayerDefinition.VirtualMaps.IsInitialized)
+                BackgroundLayerDefinition.VirtualMaps.Initialize();
         }
 
         #region VirtualMap Memento        
@@ -148,16 +148,16 @@ namespace Syrofen.Drawing.Control.Application
         {
             // Querying this has a side effect: it initializes the maps and applies the changes
             // when they are not yet ready. Only after that can the provider's state be checked.
-            if (!((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.IsInitialized)
+            if (!BackgroundLayerDefinition.VirtualMaps.IsInitialized)
             {
-                ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.Initialize();
-                ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ApplyChanges();
+                BackgroundLayerDefinition.VirtualMaps.Initialize();
+                BackgroundLayerDefinition.ApplyChanges();
             }
             // The null check runs after the casts above have already dereferenced the definition,
             // so it never guards them.
             return BackgroundLayerDefinition != null
-                && ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.IsInitialized
-                && ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.VirtualMapsProvider.IsInitialized;
+                && BackgroundLayerDefinition.VirtualMaps.IsInitialized
+                && BackgroundLayerDefinition.VirtualMaps.VirtualMapsProvider.IsInitialized;
         }
 
         /// <summary>
@@ -166,13 +166,13 @@ namespace Syrofen.Drawing.Control.Application
         /// </summary>
         public void BeginSelection()
         {              
-            if (!((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.IsInitialized)
+            if (!BackgroundLayerDefinition.VirtualMaps.IsInitialized)
             { 
-                ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.Initialize();
-                ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ApplyChanges();
+                BackgroundLayerDefinition.VirtualMaps.Initialize();
+                BackgroundLayerDefinition.ApplyChanges();
             } 
-            ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.SetNumberOfControlPoints(1);
-            ((IGraphicalProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).Drawing.NotifyDrawingChanged(true);
+            BackgroundLayerDefinition.VirtualMaps.SetNumberOfControlPoints(1);
+            ((IGraphicalProject)DomainApplicationModel.ProjectManager.CurrentProject).Drawing.NotifyDrawingChanged(true);
             FormLibrary.EnableOwnerWindow(ApplicationModel.UserInterface.OwnerWindow);
             ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(null, ApplicationChangeType.CheckTools);
         }
@@ -192,20 +192,20 @@ namespace Syrofen.Drawing.Control.Application
                     if (isLatitudeLongitude)
                     {
                         double latitude, longitude;
-                        ((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).VirtualMaps.VirtualMapsProvider.GetLatLongFromWorldCoordinate(location, out latitude,out longitude);
-                        ((VirtualMapControlPointElement)((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ControlPointManager.Elements()[ControlPointTableModel.Position]).Latitude = latitude;
-                        ((VirtualMapControlPointElement)((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ControlPointManager.Elements()[ControlPointTableModel.Position]).Longitude = longitude;
+                        BackgroundLayerDefinition.VirtualMaps.VirtualMapsProvider.GetLatLongFromWorldCoordinate(location, out latitude,out longitude);
+                        ((VirtualMapControlPointElement)BackgroundLayerDefinition.ControlPointManager.Elements()[ControlPointTableModel.Position]).Latitude = latitude;
+                        ((VirtualMapControlPointElement)BackgroundLayerDefinition.ControlPointManager.Elements()[ControlPointTableModel.Position]).Longitude = longitude;
                     }
                     else
                     {
-                        IGraphicalProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IGraphicalProject;
+                        IGraphicalProject project = DomainApplicationModel.ProjectManager.CurrentProject as IGraphicalProject;
                         // Otherwise the point is stored in physical drawing coordinates, not world
                         // coordinates.
                         GeometryPoint physicalLocation = project.Drawing.ConvertWorldToPhysicalCoordinate(location);
-                        ((VirtualMapControlPointElement)((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ControlPointManager.Elements()[ControlPointTableModel.Position]).X = physicalLocation.X;
-                        ((VirtualMapControlPointElement)((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ControlPointManager.Elements()[ControlPointTableModel.Position]).Y = physicalLocation.Y;
+                        ((VirtualMapControlPointElement)BackgroundLayerDefinition.ControlPointManager.Elements()[ControlPointTableModel.Position]).X = physicalLocation.X;
+                        ((VirtualMapControlPointElement)BackgroundLayerDefinition.ControlPointManager.Elements()[ControlPointTableModel.Position]).Y = physicalLocation.Y;
                     }
-                    ((VirtualMapControlPointElement)((IBackgroundLayerVirtualMapsDefinitionData)BackgroundLayerDefinition).ControlPointManager.Elements()[ControlPointTableModel.Position]).Update();
+                    ((VirtualMapControlPointElement)BackgroundLayerDefinition.ControlPointManager.Elements()[ControlPointTableModel.Position]).Update();
                     ControlPointTableModel.FullRefresh();
                 }
                 ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(null, ApplicationChangeType.MapsZoomPan);

@@ -117,12 +117,12 @@ namespace Syrofen.Drawing.Control.Application
 		{
 			if (this.Project != null)
 			{
-				m_backgroundLayerTreeEditorModel = new BackgroundLayerTreeEditorModel("backgroundLayers", this, this.Project.NumericPresentationManager, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager, BackgroundLayerFormatter, DomainApplicationModel);
+				m_backgroundLayerTreeEditorModel = new BackgroundLayerTreeEditorModel("backgroundLayers", this, this.Project.NumericPresentationManager, DomainApplicationModel.ProjectManager, BackgroundLayerFormatter, DomainApplicationModel);
 				return m_backgroundLayerTreeEditorModel;
 			}
 			else
 			{
-				m_backgroundLayerTreeEditorModel = new BackgroundLayerTreeEditorModel("backgroundLayers", this, null, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager, BackgroundLayerFormatter, DomainApplicationModel);
+				m_backgroundLayerTreeEditorModel = new BackgroundLayerTreeEditorModel("backgroundLayers", this, null, DomainApplicationModel.ProjectManager, BackgroundLayerFormatter, DomainApplicationModel);
 
 				return m_backgroundLayerTreeEditorModel;
 			}
@@ -512,7 +512,7 @@ namespace Syrofen.Drawing.Control.Application
 
 			// Here definition is the manager entry equal to backgroundLayer. If none matched,
 			// definition is null and this cast fails.
-			m_strSelectedFileName = ((IBackgroundLayerShapefileDefinitionData)definition).Filename;
+			m_strSelectedFileName = definition.Filename;
 
 			if (layerType == BackgroundLayerType.Image)
 			{
@@ -527,7 +527,7 @@ namespace Syrofen.Drawing.Control.Application
 				}
 				else
 				{
-					LoadBackgroundFile(((IBackgroundLayerShapefileDefinitionData)definition).Filename, new ImageSize(0, 0), out image, false);
+					LoadBackgroundFile(definition.Filename, new ImageSize(0, 0), out image, false);
 					definition.Image = image;
 				}
 
@@ -539,7 +539,7 @@ namespace Syrofen.Drawing.Control.Application
 			{
 				IVectorFileDataSet[] vectorFileDataSets;
 				LoadBackgroundFile(m_strSelectedFileName, out vectorFileDataSets);
-				((IBackgroundLayerShapefileDefinitionData)definition).DataSets = vectorFileDataSets;
+				definition.DataSets = vectorFileDataSets;
 			}
 		}
 
@@ -563,7 +563,7 @@ namespace Syrofen.Drawing.Control.Application
 				IBackgroundLayerFileDefinitionData shapefileDefinition = null;
 				for (int index = 0; index < BackgroundLayerDefinitionManager.Count; index++)
 				{
-					if (BackgroundLayerDefinitionManager.ElementAt(index).Equals((IBackgroundLayerFileDefinitionData)definition))
+					if (BackgroundLayerDefinitionManager.ElementAt(index).Equals(definition))
 					{
 						shapefileDefinition = (IBackgroundLayerFileDefinitionData)BackgroundLayerDefinitionManager.ElementAt(index);
 						backgroundLayerInputEditorModel.Position = index;
@@ -631,8 +631,8 @@ namespace Syrofen.Drawing.Control.Application
 
 						// The comparison runs before the field is overwritten. The size warning is
 						// shown only when the user picked a different file.
-						bool bitmapFilenameWasModified = m_strSelectedFileName != ((IBackgroundLayerShapefileDefinitionData)shapefileDefinition).Filename;
-						m_strSelectedFileName = ((IBackgroundLayerShapefileDefinitionData)shapefileDefinition).Filename;
+						bool bitmapFilenameWasModified = m_strSelectedFileName != shapefileDefinition.Filename;
+						m_strSelectedFileName = shapefileDefinition.Filename;
 
 						// resize the bitmap after the user input the dimensions in world coordinates
 						if (layerType == BackgroundLayerType.Image)
@@ -649,7 +649,7 @@ namespace Syrofen.Drawing.Control.Application
 							else
 							{
 								image = null;
-								LoadBackgroundFile(((IBackgroundLayerShapefileDefinitionData)shapefileDefinition).Filename, new ImageSize(0, 0), out image, false);
+								LoadBackgroundFile(shapefileDefinition.Filename, new ImageSize(0, 0), out image, false);
 								shapefileDefinition.Image = image;
 							}
 
@@ -668,7 +668,7 @@ namespace Syrofen.Drawing.Control.Application
 						{
 							IVectorFileDataSet[] vectorFileDataSets;
 							LoadBackgroundFile(m_strSelectedFileName, out vectorFileDataSets);
-							((IBackgroundLayerShapefileDefinitionData)shapefileDefinition).DataSets = vectorFileDataSets;
+							shapefileDefinition.DataSets = vectorFileDataSets;
 						}
 						MakeCurrentProjectDirty();
 						// This flags the visibility state as changed so that the tree refresh
@@ -726,7 +726,7 @@ namespace Syrofen.Drawing.Control.Application
 				bingModel.BingMapSettingsChanged += (object se, EventArgs e) =>
 				{
 					m_backgroundLayerTreeEditorModel.NotifyVirtualMapReset(BingMapsBackgroundDefinition.VirtualMaps);
-					((IGraphicalProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).Drawing.NotifyDrawingChanged(true);
+					((IGraphicalProject)DomainApplicationModel.ProjectManager.CurrentProject).Drawing.NotifyDrawingChanged(true);
 				};
 				Syrofen.Drawing.Control.Forms.BackgroundLayerInputBingMapForm aForm = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputBingMapForm(bingModel);
 				aForm.FormClosed += (object s, FormClosedEventArgs a) =>
@@ -1259,7 +1259,7 @@ namespace Syrofen.Drawing.Control.Application
 			IBackgroundLayerDefinitionData element = BackgroundLayerDefinitionManager.ElementAt(index);
 			if (element.LayerDefinitionDataType == EnumBackgoundLayerDefinitionDataType.File)
 			{
-				string s = ((IBackgroundLayerShapefileDefinitionData)(IBackgroundLayerFileDefinitionData)element).Filename;
+				string s = ((IBackgroundLayerFileDefinitionData)element).Filename;
 				GraphicalDomainProjectBase project = (GraphicalDomainProjectBase)Project;
 				// A shapefile's companion .shx and .dbf files are reported as deleted references
 				// together with the .shp file.
@@ -1533,7 +1533,7 @@ namespace Syrofen.Drawing.Control.Application
 				openFileDialog.Filter = filterBuilder.ToString();
 				// The filter index is set to the builder's count, which selects the last filter
 				// entry.
-				openFileDialog.FilterIndex = (int)filterBuilder.Count;
+				openFileDialog.FilterIndex = filterBuilder.Count;
 				openFileDialog.RestoreDirectory = true;
 				openFileDialog.ShowReadOnly = false;
 				openFileDialog.ShowHelp = false;
@@ -1638,8 +1638,8 @@ namespace Syrofen.Drawing.Control.Application
 			{
 				// The open project's length formatter is preferred. The formatter passed to the
 				// constructor is the fallback when no project is open.
-				if (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject != null && ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.IsOpen)
-					return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)];
+				if (DomainApplicationModel.ProjectManager.CurrentProject != null && DomainApplicationModel.ProjectManager.CurrentProject.IsOpen)
+					return DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)];
 				else return m_backgroundLayerUnit;
 			}
 		}
@@ -1648,7 +1648,7 @@ namespace Syrofen.Drawing.Control.Application
 
         private IProject Project
         {
-            get { return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject; }
+            get { return DomainApplicationModel.ProjectManager.CurrentProject; }
         }
 
 		public event BackgroundLayerEventHandler ElementsChanged;

@@ -89,7 +89,7 @@ namespace Syrofen.Drawing.Control.Application
 						selectablecollectioneditormodel.FilterContext = filterContexts;
 						selectablecollectioneditormodel.ApplySortFilter();
 					}
-					table = new XtraReportCollectionSection(CollectionFieldDefinition.Name, CollectionFieldDefinition.Label, reportgenerator, (ITableEditorModel)model);
+					table = new XtraReportCollectionSection(CollectionFieldDefinition.Name, CollectionFieldDefinition.Label, reportgenerator, model);
 
 					break;
 				case CollectionType.Enumerated:

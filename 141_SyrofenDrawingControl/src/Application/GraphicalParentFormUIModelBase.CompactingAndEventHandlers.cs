@@ -264,7 +264,7 @@ namespace Syrofen.Drawing.Control.Application
 		/// </summary>
 		private void ReportBySelection_SelectionEnded(object sender, MultiSelectExSelectionEndedEventArgs e)
 		{
-			((IApplicationModel) this.ApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this,
+			this.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,
 			                                                          ApplicationChangeType.InteractiveModeEnded);
 			if (e.Cancelled == false && e.Ids.Count > 0)
 			{
@@ -334,7 +334,7 @@ namespace Syrofen.Drawing.Control.Application
 					if (((SyrofenDockingUserControl)userControl).SupportsActiveSelectionChanged)
 					{
 						this.PropertyGridControl.ElementEditorModel = 
-							(IElementEditorModel)((SyrofenDockingUserControl)userControl).GetActiveSelectionEditorModel();
+							((SyrofenDockingUserControl)userControl).GetActiveSelectionEditorModel();
 					}
 				}
 			}
@@ -366,7 +366,7 @@ namespace Syrofen.Drawing.Control.Application
 							IDomainElementManager manager = dds.DomainElementManager(intDomainElementTypeID);
 							// Checks the element again against its own type manager before
 							// selecting and centering on it, keeping the current zoom.
-							if (manager != null && ((IModelingElementManager)manager).Exists(aintElementId))
+							if (manager != null && manager.Exists(aintElementId))
 							{
 								SelectionSetItemCollection commandSelection = new SelectionSetItemCollection();
 								commandSelection.Add(new SelectionSetItem(intDomainElementTypeID, new HmIDCollection(new int[] { aintElementId })));
@@ -476,9 +476,9 @@ namespace Syrofen.Drawing.Control.Application
 								euType = euTypes[i];
 								ICalculationOptionsManager calculationOptionsManager =
 									this.CurrentGraphicalProject.DomainDataSet.ScenarioManager.CalculationOptionsManager(euType.Name);
-								if(((IListManager)calculationOptionsManager).SupportedFields().Count > 3 )
+								if(calculationOptionsManager.SupportedFields().Count > 3 )
 								{
-									if(((IModelingElementManager)calculationOptionsManager).Exists(aintElementId))
+									if(calculationOptionsManager.Exists(aintElementId))
 									{
 										break;
 									}
@@ -519,7 +519,7 @@ namespace Syrofen.Drawing.Control.Application
 		private void DisplayExistingGraph(GraphElement graphelement, bool forceUpdate)
 		{
 			GraphViewerForm graphviewerForm = 
-				(GraphViewerForm)((GraphListViewUserControl)m_graphListViewUserControlProxy.WrappedControl).GetForm(graphelement);
+				(GraphViewerForm)m_graphListViewUserControlProxy.WrappedControl.GetForm(graphelement);
 			if (graphviewerForm != null)
 			{
 				// Refreshes an already open viewer only on request. Otherwise the existing form is
@@ -536,7 +536,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			else
 			{
-				object ownerObject = ((GraphListViewUserControl)m_graphListViewUserControlProxy.WrappedControl).GraphListViewUserControlModel.OwnerWindow;
+				object ownerObject = m_graphListViewUserControlProxy.WrappedControl.GraphListViewUserControlModel.OwnerWindow;
 				graphviewerForm = NewGraphViewerForm(
 					NewGraphViewerFormModel(graphelement, new GraphRequestedEventArgs(graphelement.SelectedElementIDsElementTypeIDs)),
 					graphelement,
@@ -549,7 +549,7 @@ namespace Syrofen.Drawing.Control.Application
 				graphviewerForm.AddToElementRequested += new AddToElementRequestedEventHandler(graphForm_AddToElementRequested);
 				graphviewerForm.AddElementRequested -= new AddElementRequestedEventHandler(graphForm_AddElementRequested);
 				graphviewerForm.AddElementRequested += new AddElementRequestedEventHandler(graphForm_AddElementRequested);
-				((GraphListViewUserControl)m_graphListViewUserControlProxy.WrappedControl).RegisterGraphForm(graphviewerForm, graphelement);
+				m_graphListViewUserControlProxy.WrappedControl.RegisterGraphForm(graphviewerForm, graphelement);
 				FormLibrary.Show(graphviewerForm, ownerObject);
 			}
 		}
@@ -557,7 +557,7 @@ namespace Syrofen.Drawing.Control.Application
 		protected virtual void ParentFormUIModel_NewGraphRequested(object sender, GraphRequestedEventArgs e)
 		{
 
-			((ActionBase<bool, IQueryGraphicalApplicationState>)ApplicationModel.GetActionFactory<GraphicalActionFactory>()
+			(ApplicationModel.GetActionFactory<GraphicalActionFactory>()
 				.GetDisplayGraphAction(e, DomainElementTypeIds, NewScenarioAnimationOptionsControlModel, NewGraphViewerFormModel)).Execute();
 		}
 
@@ -572,15 +572,15 @@ namespace Syrofen.Drawing.Control.Application
 			multipleSelect.SelectionEnded += new MultiSelectExSelectionEndedEventHandler(AddToElement_SelectionEnded);
 			MultiPickAssistWithQueriesFormModel formModel = new MultiPickAssistWithQueriesFormModel(this.LayoutController.FeatureManager, multipleSelect, validElementTypeIds);
 			MultiPickAssistWithQueriesForm pickForm = new MultiPickAssistWithQueriesForm(formModel);
-			FormLibrary.Show(pickForm, ((IApplicationModel) ApplicationModel).UserInterface.OwnerWindow);
-			((IApplicationModel) ApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this,
+			FormLibrary.Show(pickForm, ApplicationModel.UserInterface.OwnerWindow);
+			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,
 			                                                          ApplicationChangeType.InteractiveModeStarted);
 			m_graphElementAddTo = e.GraphElement;
-			m_graphViewerFormAddTo = (GraphViewerForm)((GraphListViewUserControl)m_graphListViewUserControlProxy.WrappedControl).GetForm(e.GraphElement);
+			m_graphViewerFormAddTo = (GraphViewerForm)m_graphListViewUserControlProxy.WrappedControl.GetForm(e.GraphElement);
 			// The viewer is hidden while the user picks elements on the drawing.
 			if (m_graphViewerFormAddTo != null)
 				m_graphViewerFormAddTo.Hide();
-			this.LayoutController.FeatureManager.DoMultipleSelect((IMultipleSelect)multipleSelect, false, string.Empty);
+			this.LayoutController.FeatureManager.DoMultipleSelect(multipleSelect, false, string.Empty);
 		}
 
 		protected void ParentFormUIModel_DeleteGraphRequested(object sender, ItemsChangedEventArgs e)
@@ -588,7 +588,7 @@ namespace Syrofen.Drawing.Control.Application
 			GraphViewerForm graphviewerForm = null;
 			if (sender is GraphElement)
 			{
-				graphviewerForm = (GraphViewerForm)((GraphListViewUserControl)m_graphListViewUserControlProxy.WrappedControl).GetForm((GraphElement)sender);
+				graphviewerForm = (GraphViewerForm)m_graphListViewUserControlProxy.WrappedControl.GetForm((GraphElement)sender);
 			}
 			else
 			{
@@ -599,7 +599,7 @@ namespace Syrofen.Drawing.Control.Application
 				if (intPosition > -1 && intPosition < graphElementManager.Count)
 				{
 					GraphElement graphElement = (GraphElement)graphElementManager.ElementAt(intPosition);
-					graphviewerForm = (GraphViewerForm)((GraphListViewUserControl)m_graphListViewUserControlProxy.WrappedControl).GetForm(graphElement);
+					graphviewerForm = (GraphViewerForm)m_graphListViewUserControlProxy.WrappedControl.GetForm(graphElement);
 				}
 			}
 			if (graphviewerForm != null)
@@ -654,7 +654,7 @@ namespace Syrofen.Drawing.Control.Application
 					this.DisplayGraph(ref eventArgs, ids, m_openGraphChartType);
 				}
 			}
-			((IApplicationModel) ApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this,
+			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,
 			                                                          ApplicationChangeType.InteractiveModeEnded);
 		}
 

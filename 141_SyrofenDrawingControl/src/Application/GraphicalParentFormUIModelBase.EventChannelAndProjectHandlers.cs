@@ -526,7 +526,7 @@ namespace Syrofen.Drawing.Control.Application
                         // The owner window must be an IWin32Window here, since its handle is read
                         // without a null check.
                         var handle = iWin32.Handle;
-                        hasAssociatedCONNECTEDProject = (bool)ApplicationModel.GetActionFactory<ActionFactory>().GetAssociateProjectAction(handle, this).Execute();
+                        hasAssociatedCONNECTEDProject = ApplicationModel.GetActionFactory<ActionFactory>().GetAssociateProjectAction(handle, this).Execute();
                     }
                 }
             }

@@ -591,7 +591,7 @@ namespace Syrofen.Drawing.Control.Application
 				// Makes one SelectionSetItem per element type. For example, given pipes 5 and 7
 				// with junction 3 already selected, the result is two items: pipe {5,7} and
 				// junction {3}.
-				IHmIDToObjectDictionaryEnumerator typeEnumerator = ((IHmIDToObjectDictionary)referenceDictionary).GetEnumerator();
+				IHmIDToObjectDictionaryEnumerator typeEnumerator = referenceDictionary.GetEnumerator();
 				while (typeEnumerator.MoveNext())
 				{
 					IHmIDToObjectDictionary idList = (IHmIDToObjectDictionary)typeEnumerator.Value;

@@ -314,7 +314,7 @@ namespace Syrofen.Drawing.Control.Application
                 //NetworkNavigator
                 NetworkNavigatorProxy.DoLazyInitialization();
                 ((DrawingNavigatorUserControl)NetworkNavigatorProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.DrawingNavigator));
+                    NewDockingUserControlModel(DockingManagerType.DrawingNavigator));
                 // Each panel follows the same order. The proxy creates the control, the control is
                 // loaded with its model, and only then is PostInitialization called on the proxy.
                 NetworkNavigatorProxy.PostInitialization();
@@ -350,7 +350,7 @@ namespace Syrofen.Drawing.Control.Application
                 //calculation options manager
                 CalculationOptionsManagerProxy.DoLazyInitialization();
                 ((CalculationOptionsManagerTreeViewControl)CalculationOptionsManagerProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.CalculationOptions));
+                    NewDockingUserControlModel(DockingManagerType.CalculationOptions));
                 CalculationOptionsManagerProxy.PostInitialization();
 
                 //statistics
@@ -369,14 +369,14 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     ProfilesProxy.DoLazyInitialization();
                     ((ProfileUserControl)ProfilesProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Profiles));
+                        NewDockingUserControlModel(DockingManagerType.Profiles));
                     ProfilesProxy.PostInitialization();
                 }
 
                 //element symbology
                 ElementSymbologyProxy.DoLazyInitialization();
                 ((ElementSymbologyUserControl)ElementSymbologyProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ElementSymbology));
+                    NewDockingUserControlModel(DockingManagerType.ElementSymbology));
                 ((ElementSymbologyUserControl)ElementSymbologyProxy.WrappedControl).AnnotationPropertiesFormHelpID =
                     "35070";
                 ((ElementSymbologyUserControl)ElementSymbologyProxy.WrappedControl).ColorCodingPropertiesFormHelpID =
@@ -389,8 +389,8 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     //GraphsProxy
                     GraphsProxy.DoLazyInitialization();
-                    ((GraphListViewUserControl) GraphsProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Graphs));
+                    GraphsProxy.WrappedControl.LoadUserControl(
+                        NewDockingUserControlModel(DockingManagerType.Graphs));
                     // The graph list control created here is later cast and subscribed to under
                     // the same flag. Building it under a different condition would make that cast
                     // fail.
@@ -400,7 +400,7 @@ namespace Syrofen.Drawing.Control.Application
                 //selection sets tree view
                 SelectionSetProxy.DoLazyInitialization();
                 ((SelectionSetManagerUserControl) SelectionSetProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.SelectionSets));
+                    NewDockingUserControlModel(DockingManagerType.SelectionSets));
                 SelectionSetProxy.PostInitialization();
 
                 // This condition must stay equal to the one in CloseParentFormUIModel.
@@ -409,7 +409,7 @@ namespace Syrofen.Drawing.Control.Application
                     //Background Layer
                     BackgroundLayerProxy.DoLazyInitialization();
                     ((BackgroundLayerTreeControl)BackgroundLayerProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.BackgroundLayers));
+                        NewDockingUserControlModel(DockingManagerType.BackgroundLayers));
                     BackgroundLayerProxy.PostInitialization();
 
                     // The aerial view is not created during test runs. Detaching its handler on
@@ -426,13 +426,13 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     ComputeCenterProxy.DoLazyInitialization();
                     ((ComputeCenterControl)ComputeCenterProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ComputeCenter));
+                        NewDockingUserControlModel(DockingManagerType.ComputeCenter));
                     ComputeCenterProxy.PostInitialization();
                 }
                 //PropertyGrid
                 PropertyGridProxy.DoLazyInitialization();
                 ((PropertyGridUserControl)PropertyGridProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Properties));
+                    NewDockingUserControlModel(DockingManagerType.Properties));
                 ((PropertyGridUserControl)PropertyGridProxy.WrappedControl).PropertyGridControl.LoadSearchHistory(DomainApplicationModel);
                 ((PropertyGridUserControl)PropertyGridProxy.WrappedControl).PropertyGridControl.SetFilterPropertyGridRequestedEventChannel(
                     DomainApplicationModel.PropertyGridFieldsRequestedEventChannel);
@@ -453,7 +453,7 @@ namespace Syrofen.Drawing.Control.Application
                     //Quick Graph
                     QuickGraphProxy.DoLazyInitialization();
                     ((QuickGraphViewerDockingControl) QuickGraphProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.QuickGraph));
+                        NewDockingUserControlModel(DockingManagerType.QuickGraph));
                     QuickGraphProxy.PostInitialization();
                 }
 
@@ -476,7 +476,7 @@ namespace Syrofen.Drawing.Control.Application
                 // The help IDs, editor type, factories and zoom handler are all assigned before
                 // LoadUserControl.
                 flexTableControl.LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.FlexTables));
+                    NewDockingUserControlModel(DockingManagerType.FlexTables));
                 // The element type is assigned only after the control has loaded.
                 flexTableControl.ElementType = typeof(DomainElementType);
                 FlexTableProxy.PostInitialization();
@@ -488,7 +488,7 @@ namespace Syrofen.Drawing.Control.Application
                 // flag above.
                 if (SupportExtendedPeriodSimulation)
                 {
-                    GraphListViewUserControl graphListControl = (GraphListViewUserControl)GraphsProxy.WrappedControl;
+                    GraphListViewUserControl graphListControl = GraphsProxy.WrappedControl;
                     graphListControl.SelectionEdited +=
                         new SelectionEditedEventHandler(ParentFormUIModel_SelectionEdited);
                     graphListControl.NewGraphRequested +=
@@ -503,7 +503,7 @@ namespace Syrofen.Drawing.Control.Application
                 //Queries
                 QueriesProxy.DoLazyInitialization();
                 ((QueryTreeViewControl)QueriesProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Queries));
+                    NewDockingUserControlModel(DockingManagerType.Queries));
                 ((QueryTreeViewControl) QueriesProxy.WrappedControl).FeatureManager = LayoutController.FeatureManager;
                 // The query control is given the layout's feature manager after it has loaded.
                 QueriesProxy.PostInitialization();
@@ -511,13 +511,13 @@ namespace Syrofen.Drawing.Control.Application
                 //Prototypes
                 PrototypeProxy.DoLazyInitialization();
                 ((PrototypeControl)PrototypeProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Prototypes));
+                    NewDockingUserControlModel(DockingManagerType.Prototypes));
                 PrototypeProxy.PostInitialization();
 
                 //NamedViews
                 NamedViewProxy.DoLazyInitialization();
                 ((NamedViewControl)NamedViewProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.NamedViews));
+                    NewDockingUserControlModel(DockingManagerType.NamedViews));
                 NamedViewProxy.PostInitialization();
 
                 // Tooltips
@@ -525,15 +525,15 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     TooltipsManagerProxy.DoLazyInitialization();
                     ((TooltipCustomizationTreeViewControl)TooltipsManagerProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ToolTipCustomization));
+                        NewDockingUserControlModel(DockingManagerType.ToolTipCustomization));
                     TooltipsManagerProxy.PostInitialization();
                 }
 
                 //Contours
                 ContoursProxy.DoLazyInitialization();
-                ((ContourUserControl)ContoursProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Contour));
-                ((ContourUserControl)ContoursProxy.WrappedControl).ContourEdited += new ContourEditedDelegate(HandleContourEdited);
+                ContoursProxy.WrappedControl.LoadUserControl(
+                    NewDockingUserControlModel(DockingManagerType.Contour));
+                ContoursProxy.WrappedControl.ContourEdited += new ContourEditedDelegate(HandleContourEdited);
 
                 // The ContourEdited handler is attached before PostInitialization, as is done for
                 // the alternatives panel.
@@ -544,7 +544,7 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     WorkspaceManagerProxy.DoLazyInitialization();
                     ((WorkspaceManagerUserControl)WorkspaceManagerProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.WorkspaceManager));
+                        NewDockingUserControlModel(DockingManagerType.WorkspaceManager));
                     WorkspaceManagerProxy.PostInitialization();
                 }
 
@@ -561,7 +561,7 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     ViewAssociationsManagerProxy.DoLazyInitialization();
                     ((ViewAssociationsDockingUserControl)ViewAssociationsManagerProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ViewAssociations));
+                        NewDockingUserControlModel(DockingManagerType.ViewAssociations));
                     ViewAssociationsManagerProxy.PostInitialization();
                 }
 
@@ -570,7 +570,7 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     RssReaderProxy.DoLazyInitialization();
                     ((RssReaderDockingControl)RssReaderProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.RssFeeds));
+                        NewDockingUserControlModel(DockingManagerType.RssFeeds));
                     RssReaderProxy.PostInitialization();
                 }
 
@@ -594,7 +594,7 @@ namespace Syrofen.Drawing.Control.Application
             // The same order as the other panels: create, load, then post-initialize.
             AerialViewProxy.DoLazyInitialization();
             ((AerialViewControl) AerialViewProxy.WrappedControl).LoadUserControl(
-                (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.AerialView));
+                NewDockingUserControlModel(DockingManagerType.AerialView));
             AerialViewProxy.PostInitialization();
         }
 
@@ -607,7 +607,7 @@ namespace Syrofen.Drawing.Control.Application
             // zoom-to-element handler.
             UserNotificationProxy.DoLazyInitialization();
             ((UserNotificationDockingListViewControl)UserNotificationProxy.WrappedControl).LoadUserControl(
-                (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.UserNotifications));
+                NewDockingUserControlModel(DockingManagerType.UserNotifications));
             ((UserNotificationDockingListViewControl)UserNotificationProxy.WrappedControl).
                 UserNotificationDoubleClicked += new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked);
             ((UserNotificationDockingListViewControl)UserNotificationProxy.WrappedControl).

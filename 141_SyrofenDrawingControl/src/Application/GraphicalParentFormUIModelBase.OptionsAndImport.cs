@@ -87,11 +87,11 @@ namespace Syrofen.Drawing.Control.Application
             {
                 if (GraphsProxy != null && GraphsProxy.WrappedControl != null)
                 {
-                    ((GraphListViewUserControl)GraphsProxy.WrappedControl).SelectionEdited -= ParentFormUIModel_SelectionEdited;
-                    ((GraphListViewUserControl)GraphsProxy.WrappedControl).NewGraphRequested -= ParentFormUIModel_NewGraphRequested;
-                    ((GraphListViewUserControl)GraphsProxy.WrappedControl).DeleteGraphRequested -= ParentFormUIModel_DeleteGraphRequested;
-                    ((GraphListViewUserControl)GraphsProxy.WrappedControl).UnloadUserControl();
-                    ((GraphListViewUserControl)GraphsProxy.WrappedControl).Dispose();
+                    GraphsProxy.WrappedControl.SelectionEdited -= ParentFormUIModel_SelectionEdited;
+                    GraphsProxy.WrappedControl.NewGraphRequested -= ParentFormUIModel_NewGraphRequested;
+                    GraphsProxy.WrappedControl.DeleteGraphRequested -= ParentFormUIModel_DeleteGraphRequested;
+                    GraphsProxy.WrappedControl.UnloadUserControl();
+                    GraphsProxy.WrappedControl.Dispose();
                 }
             }
 

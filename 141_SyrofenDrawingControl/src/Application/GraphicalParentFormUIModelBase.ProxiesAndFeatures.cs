@@ -678,7 +678,7 @@ namespace Syrofen.Drawing.Control.Application
         ContourUserControlModel IParentFormHelper.ContourUserControlModel
         {
             // Yields null until the contours proxy and its wrapped control exist.
-            get { return (ContoursProxy != null && ContoursProxy.WrappedControl != null) ? (ContoursProxy.WrappedControl as ContourUserControl).ContourUserControlModel : null; }
+            get { return (ContoursProxy != null && ContoursProxy.WrappedControl != null) ? ContoursProxy.WrappedControl.ContourUserControlModel : null; }
         }
 
         void IParentFormHelper.ReloadLayoutController(IProgressIndicator progressIndicator)

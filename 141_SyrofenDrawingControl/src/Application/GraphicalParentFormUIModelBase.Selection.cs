@@ -509,7 +509,7 @@ namespace Syrofen.Drawing.Control.Application
         private void DisplayHelpItem(int aintHelpType)
         {
             if (this.HtmlHelp == null)
-                this.HtmlHelp = new HtmlHelp(((IApplicationHelpInformation)ApplicationModel.Description).HelpFile);
+                this.HtmlHelp = new HtmlHelp(ApplicationModel.Description.HelpFile);
             // Types not listed keep Guid.Empty, and nothing is opened for them.
             Guid featureGuid = Guid.Empty;
             switch ((GraphicalHelpType)aintHelpType)
@@ -591,7 +591,7 @@ namespace Syrofen.Drawing.Control.Application
                 wrapper.ForceSpecificOpenType(fromLocalFile);
 
                 // A null owner window is passed to the prompt.
-                RetVal = wrapper.ShowPrompt((IWin32Window)null, false);
+                RetVal = wrapper.ShowPrompt(null, false);
                 if (RetVal == DialogResult.OK)
                 {
                     // Get the file name

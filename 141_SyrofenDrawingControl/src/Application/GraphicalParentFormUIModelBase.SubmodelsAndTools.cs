@@ -621,7 +621,7 @@ namespace Syrofen.Drawing.Control.Application
         protected virtual void RunBatchSplitPipeTool()
         {
             IDomainProject domainProject = (IDomainProject)ParentFormModel.CurrentProject;
-            IFeatureManager manager = (IFeatureManager)LayoutController.FeatureManager;
+            IFeatureManager manager = LayoutController.FeatureManager;
 
             BatchPipeSplitToolFormModel model = new BatchPipeSplitToolFormModel(domainProject, manager, domainProject.ProjectManager.ApplicationModel);
             BatchPipeSplitToolForm form = new BatchPipeSplitToolForm(model);

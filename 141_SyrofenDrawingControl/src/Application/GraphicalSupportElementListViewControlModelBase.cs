@@ -50,7 +50,7 @@ namespace Syrofen.Drawing.Control.Application
 
       public override void BrowseEngineeringLibrary()
       {
-         EngineeringLibraryEditorFormModel formmodel = new EngineeringLibraryEditorFormModel((IApplicationModel)DomainApplicationModel,
+         EngineeringLibraryEditorFormModel formmodel = new EngineeringLibraryEditorFormModel(DomainApplicationModel,
                                                                                 false,
                                                                                 StandardEngineeringLibraryTypes,
                                                                                 new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Library });

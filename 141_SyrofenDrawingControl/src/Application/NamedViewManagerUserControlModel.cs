@@ -39,9 +39,9 @@ namespace Syrofen.Drawing.Control.Application
 
 		public void MakeDirty()
 		{
-			if (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject != null)
+			if (DomainApplicationModel.ProjectManager.CurrentProject != null)
 			{
-				((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+				((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace Syrofen.Drawing.Control.Application
 		/// </summary>
 		public NamedViewElementPropertyGridEditorModel NewNamedViewElementPropertyGridEditorModel(NamedViewTreeNodeModelBase nodeModel)
 		{
-            if (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject == null)
+            if (DomainApplicationModel.ProjectManager.CurrentProject == null)
                 return null;
 
             if (CurrentNumericPresentationManager == null)
@@ -105,14 +105,14 @@ namespace Syrofen.Drawing.Control.Application
                 // The tree editor is created on first use with a null first argument and the
                 // project manager.
                 if (m_treeEditorModelNamedView == null)
-                    m_treeEditorModelNamedView = new NamedViewTreeEditorModel(null, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+                    m_treeEditorModelNamedView = new NamedViewTreeEditorModel(null, DomainApplicationModel.ProjectManager);
                 return m_treeEditorModelNamedView;
             }
         }
 
         public IDomainProject DomainProject
         {
-            get { return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject; }
+            get { return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject; }
         }
 
         public object OwnerWindow

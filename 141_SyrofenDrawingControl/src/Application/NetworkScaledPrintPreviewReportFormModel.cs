@@ -57,7 +57,7 @@ namespace Syrofen.Drawing.Control.Application
                 ((ReportModelBase)printModel).MeasureStringDelegate = new MeasureStringDelegate(agraphics.MeasureString);
                 ((ReportModelBase)printModel).PageSettings = Syrofen.Framework.Windows.Forms.XtraReports.Library.XtraReportsPageSetupLibrary.Current.PageSettings;
                 EyeCandyProgressForm _form = new EyeCandyProgressForm(
-                    (IProcessInProgress)printModel,
+                    printModel,
                     ApplicationModel.UserInterface.OwnerWindow);
                 try
                 {
@@ -102,7 +102,7 @@ namespace Syrofen.Drawing.Control.Application
         protected IReportModel NewNetworkPrintPreviewReportModel()
         {
             return new NetworkScaledPrintPreviewReportModel(
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, 
+                DomainApplicationModel.ProjectManager.CurrentProject, 
                 new GetNetworkImagesCallback(GetNetworkImages),
                 FitToPage);
         }

@@ -25,7 +25,7 @@ namespace Syrofen.Drawing.Control.Application
 		protected override IListViewEditorModel NewProfileListViewEditorModel()
         {
             return new ProfileAttributeListViewEditorModel(new FieldDelegate(GetField), null, null,
-                (DomainElementEventChannel)this.DomainApplicationModel.ModelingElementEventChannel, null,
+                this.DomainApplicationModel.ModelingElementEventChannel, null,
                 DomainApplicationModel.ProjectManager, DomainApplicationModel,FeatureManager);
 		}
 

@@ -136,7 +136,7 @@ namespace Syrofen.Drawing.Control.Application
         protected override IListViewEditorModel NewProfileListViewEditorModel()
         {
             ProfileListViewEditorModel model = new ProfileListViewEditorModel(new FieldDelegate(GetField), null,
-                null, (DomainElementEventChannel)DomainApplicationModel.ModelingElementEventChannel, null,
+                null, DomainApplicationModel.ModelingElementEventChannel, null,
                  DomainApplicationModel.ProjectManager, DomainApplicationModel, FeatureManager);
             return model;
         }

@@ -73,7 +73,7 @@ namespace Syrofen.Drawing.Control.Application
         /// </summary>
         public bool IsSteadyState()
         {
-            IDomainProject domainProject = (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+            IDomainProject domainProject = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
             IDomainDataSet domainDataSet = domainProject.DomainDataSet;
             IScenario scenario = domainDataSet.ScenarioManager.Element(domainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
             IResultManager resultManager = scenario.ResultManager(domainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
@@ -138,7 +138,7 @@ namespace Syrofen.Drawing.Control.Application
 
         public GraphElement NewGraphElement()
         {
-            GraphicalDomainProjectBase currentProject = (GraphicalDomainProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+            GraphicalDomainProjectBase currentProject = (GraphicalDomainProjectBase)DomainApplicationModel.ProjectManager.CurrentProject;
             return new GraphElement(0, currentProject.GraphElementManager, currentProject.NumericPresentationManager, currentProject.DomainDataSet);
         }
 

@@ -65,12 +65,12 @@ namespace Syrofen.Drawing.Control.Application
 
         public IUserInterface UserInterface
         {
-            get { return ((IApplicationModel)DomainApplicationModel).UserInterface; }
+            get { return DomainApplicationModel.UserInterface; }
         }
 
         public ILicense License
         {
-            get { return ((IApplicationModel)DomainApplicationModel).LicensedFeatureSet.GetActiveLicense(); }
+            get { return DomainApplicationModel.LicensedFeatureSet.GetActiveLicense(); }
         }
 
         private Version GetVersion(string ver)

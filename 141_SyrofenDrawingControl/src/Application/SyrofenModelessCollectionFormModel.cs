@@ -70,7 +70,7 @@ namespace Syrofen.Drawing.Control.Application
     {
       get
       {
-        return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager;
+        return DomainApplicationModel.ProjectManager;
       }
     }
 
@@ -86,7 +86,7 @@ namespace Syrofen.Drawing.Control.Application
     {
       get
       {
-        return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager;
+        return DomainApplicationModel.ProjectManager.CurrentProject.UndoManager;
       }
     }
 
@@ -201,7 +201,7 @@ namespace Syrofen.Drawing.Control.Application
 
     public IDomainElementEditorModel NewDomainElementEditorModel(int domainElementTypeId)
     {
-      IDomainElementEditorModel editorModel = (IDomainElementEditorModel)((DomainApplicationModel)(GraphicalApplicationModel)ApplicationModel).EditorModelFactory.GetTableEditorModel(domainElementTypeId);
+      IDomainElementEditorModel editorModel = (IDomainElementEditorModel)((GraphicalApplicationModel)ApplicationModel).EditorModelFactory.GetTableEditorModel(domainElementTypeId);
       InitializeEditorModel((ISelectableTableEditorModel)editorModel);
       return editorModel;
     }
@@ -233,10 +233,10 @@ namespace Syrofen.Drawing.Control.Application
     /// </summary>
     private IDomainElementEditorModel GetEditorModel(int domainElementTypeId)
     {
-      if (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject == null)
+      if (DomainApplicationModel.ProjectManager.CurrentProject == null)
         return null;
 
-      if (EditorModelCache[((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject] == null)
+      if (EditorModelCache[DomainApplicationModel.ProjectManager.CurrentProject] == null)
       {
         // Array size equals the supported id count and is filled in enumeration order, which must
         // match IndexOf used below for the lookup to hit the right editor.
@@ -249,7 +249,7 @@ namespace Syrofen.Drawing.Control.Application
           editorModelArray[index++] = NewDomainElementEditorModel(idEnumerator.Current);
         }
 
-        EditorModelCache[((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject] = editorModelArray;
+        EditorModelCache[DomainApplicationModel.ProjectManager.CurrentProject] = editorModelArray;
       }
 
       // Checked after the cache is filled, so an unsupported id still triggers building the
@@ -259,7 +259,7 @@ namespace Syrofen.Drawing.Control.Application
 
       int index1 = SupportedDomainElementTypeIds.IndexOf(domainElementTypeId);
 
-      return ((IDomainElementEditorModel[])EditorModelCache[((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject])[index1];
+      return ((IDomainElementEditorModel[])EditorModelCache[DomainApplicationModel.ProjectManager.CurrentProject])[index1];
     }
 
 

@@ -97,10 +97,10 @@ namespace Syrofen.Drawing.Control.Components
 
 	    protected override void InitializeBindings()
 		{
-            fdcFileName.FieldDefinition = ((ElementEditorModelBase)ControlModel.BackgroundLayerEditorModel).BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Filename");
-            fdcLabel.FieldDefinition = ((ElementEditorModelBase)ControlModel.BackgroundLayerEditorModel).BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Label");
-            fdcLengthUnit.FieldDefinition = ((ElementEditorModelBase)ControlModel.BackgroundLayerEditorModel).BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.LengthUnit");
-		    fdcTransparency.FieldDefinition = ((ElementEditorModelBase)ControlModel.BackgroundLayerEditorModel).BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Transparency");
+            fdcFileName.FieldDefinition = ControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Filename");
+            fdcLabel.FieldDefinition = ControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Label");
+            fdcLengthUnit.FieldDefinition = ControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.LengthUnit");
+		    fdcTransparency.FieldDefinition = ControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Transparency");
             // LineColor is stored as a packed ARGB int, so Color.FromArgb restores the exact
             // colour saved by ToArgb in ColorDialogButton_Click.
             LineColorPictureBox.BackColor = Color.FromArgb(LayerFileDefinitionData.LineColor);

@@ -447,7 +447,7 @@ namespace Syrofen.Drawing.Control.Components
             // The online map can be added only while its definition is inactive. When no
             // definition exists, the menu item keeps its current state.
             if (this.BackgroundLayerTreeControlModel.BingMapsBackgroundDefinition != null)
-                toolStripMenuItemNewBingMap.Enabled = !((IBackgoundLayer)this.BackgroundLayerTreeControlModel.BingMapsBackgroundDefinition).Active;
+                toolStripMenuItemNewBingMap.Enabled = !this.BackgroundLayerTreeControlModel.BingMapsBackgroundDefinition.Active;
 
 			base.RefreshControls(enabled);
 		}

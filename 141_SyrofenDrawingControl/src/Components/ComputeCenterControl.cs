@@ -504,7 +504,7 @@ namespace Syrofen.Drawing.Control.Components
       // These handlers must match the ones removed in DisposeEvents. The element channel is cast
       // to DomainElementEventChannel, which throws if it is another type.
       ComputeCenterControlModel.ScenarioEventChannel.ScenarioChanged += new ScenarioManagerChangeHandler(ScenarioEventChannel_ScenarioChanged);
-      ((DomainElementEventChannel)ComputeCenterControlModel.ModelingElementEventChannel).ElementsChanged += new DomainElementsChangeHandler(ModelingElementEventChannel_ElementsChanged);
+      ComputeCenterControlModel.ModelingElementEventChannel.ElementsChanged += new DomainElementsChangeHandler(ModelingElementEventChannel_ElementsChanged);
 
       comboBoxScenarios.SelectionChangeCommitted += new EventHandler(ComboBox_SelectionChangeCommitted);
     }
@@ -516,7 +516,7 @@ namespace Syrofen.Drawing.Control.Components
       // Removing a newly created delegate works because delegates compare equal by target and
       // method.
       ComputeCenterControlModel.ScenarioEventChannel.ScenarioChanged -= new ScenarioManagerChangeHandler(ScenarioEventChannel_ScenarioChanged);
-      ((DomainElementEventChannel)ComputeCenterControlModel.ModelingElementEventChannel).ElementsChanged -= new DomainElementsChangeHandler(ModelingElementEventChannel_ElementsChanged);
+      ComputeCenterControlModel.ModelingElementEventChannel.ElementsChanged -= new DomainElementsChangeHandler(ModelingElementEventChannel_ElementsChanged);
 
       if (comboBoxScenarios != null)
         comboBoxScenarios.SelectionChangeCommitted -= new EventHandler(ComboBox_SelectionChangeCommitted);

@@ -18,7 +18,7 @@ namespace Syrofen.Drawing.Control.Components
         /// </summary>
         override public void PostInitialization()
         {
-            (WrappedControl as GraphListViewUserControl).DoLazyInitialization();
+            WrappedControl.DoLazyInitialization();
         }
 
         /// <summary>The wrapped GraphListViewUserControl, made on first use.</summary>

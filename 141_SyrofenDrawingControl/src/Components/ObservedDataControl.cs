@@ -527,7 +527,7 @@ namespace Syrofen.Drawing.Control.Components
         /// </summary>
         private void MakeDirty()
         {
-            ProjectBase projectBase = ( ProjectBase ) (( IProjectApplicationModel ) (( ObservedDataListViewUserControlModel ) UserControlModel).AppModel).ProjectManager.CurrentProject;
+            ProjectBase projectBase = ( ProjectBase ) (( ObservedDataListViewUserControlModel ) UserControlModel).AppModel.ProjectManager.CurrentProject;
             projectBase.MakeDirty();
         }
         private void RefreshListViewToolbarButtonStates()
@@ -569,7 +569,7 @@ namespace Syrofen.Drawing.Control.Components
 
         private void ObservedDataListViewUserControl_ItemsChanged( object aobject, ItemsChangedEventArgs e )
         {
-            ((System.Windows.Forms.Control)this.listViewObservedDataElements).Refresh(); // Required so that the label is updated properly
+            this.listViewObservedDataElements.Refresh(); // Required so that the label is updated properly
             RefreshListViewToolbarButtonStates();
             // Change and Reorder only repaint the list and the buttons. Add, removal and any other
             // kind also re-read the bound field controls.

@@ -97,7 +97,7 @@ namespace Syrofen.Drawing.Control.Components
 
 			toolStripButtonProfile.ImageIndex = 6;
 
-			ImageList items = ((ListViewControl)listViewControlProfileElementManager).ListViewSmallImageList;
+			ImageList items = listViewControlProfileElementManager.ListViewSmallImageList;
 			// Slot 0 is replaced in place while the hammer icon is appended, so existing image
 			// indices keep their meaning.
 			items.Images[0] = ((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["profilepressure"]).ToBitmap();
@@ -200,7 +200,7 @@ namespace Syrofen.Drawing.Control.Components
 
 
 				// Insert the Report menu items only if the data exists.
-				ProfileElementEditorModel appmodel = (ProfileElementEditorModel)((ListViewControl)this.listViewControlProfileElementManager).ListViewModel;
+				ProfileElementEditorModel appmodel = (ProfileElementEditorModel)this.listViewControlProfileElementManager.ListViewModel;
 				if (appmodel.HasProfileReportPath())
 				{
 					
@@ -230,7 +230,7 @@ namespace Syrofen.Drawing.Control.Components
 			// The menu item is rebuilt on every right-click, so its Checked state is the only
 			// record of the old value.
 			bool oldvalue = ((System.Windows.Forms.MenuItem)sender).Checked;
-			ProfileElementEditorModel appmodel = (ProfileElementEditorModel)((ListViewControl)this.listViewControlProfileElementManager).ListViewModel;
+			ProfileElementEditorModel appmodel = (ProfileElementEditorModel)this.listViewControlProfileElementManager.ListViewModel;
 			appmodel.SetProfileReportPath(!oldvalue);
 			((System.Windows.Forms.MenuItem)sender).Checked = !oldvalue;
 		}

@@ -627,7 +627,7 @@ namespace Syrofen.Drawing.Control.Components
       IsAddingNode = true;
       // The dirty state is captured before anything changes so that a cancelled add can restore
       // it.
-      bool wasDirty = ((ICommitModel) treeViewControlQuery.TreeModel).IsDirty;
+      bool wasDirty = treeViewControlQuery.TreeModel.IsDirty;
 
       QueryTreeNodeModelBase aqueryTreeNodeModel = (QueryTreeNodeModelBase) e.NewNodeModel;
 

@@ -367,7 +367,7 @@ namespace Syrofen.Drawing.Control.Forms
 		protected override void InitializeText()
 		{
 			// This title replaces the one set in InitializeComponent, including the project label.
-			this.Text = Syrofen.Support.Support.TextManager.Current["hdwf.custTable"] + " (" + ((ILabeled)m_applicationModel.ProjectManager.CurrentProject).Label + ")";
+			this.Text = Syrofen.Support.Support.TextManager.Current["hdwf.custTable"] + " (" + m_applicationModel.ProjectManager.CurrentProject.Label + ")";
 			this.toolBarButtonCopy.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonCopy"];
 			this.toolBarButtonEdit.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonEdit"];
 			this.toolBarButtonRefresh.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonRefresh"];
@@ -400,7 +400,7 @@ namespace Syrofen.Drawing.Control.Forms
 						IFeatureManager featureManager = ((IMappingApplicationModel)m_applicationModel).FeatureManager;
 						// Without a feature manager the flag defaults to false rather than
 						// failing.
-						bool shouldManuallyLoadDlls = featureManager != null ? ((IFeaturesSupportedByPlatform)featureManager).ShouldManuallyLoadBentleyDlls : false;
+						bool shouldManuallyLoadDlls = featureManager != null ? featureManager.ShouldManuallyLoadBentleyDlls : false;
 						IShowCustomerExtDForm showDForm = new ShowCustomerExtDTable();
 						CustomerExtSetupForm setupForm = new CustomerExtSetupForm(m_applicationModel.ProjectManager, showDForm, m_arcGisHelper, shouldManuallyLoadDlls);
 						bool result = setupForm.ShowSetupDialog();
@@ -471,7 +471,7 @@ namespace Syrofen.Drawing.Control.Forms
 		{
 			IProjectApplicationModel projectApplicationModel = appModel;
 			ElementIdentifier[] selectedElements;
-			( (ISelectedElementsProvider)( (IMappingApplicationModel)projectApplicationModel ).FeatureManager ).GetSelectedElementIdentifiers(
+			( (IMappingApplicationModel)projectApplicationModel ).FeatureManager.GetSelectedElementIdentifiers(
 				(IDomainProject)projectApplicationModel.ProjectManager.CurrentProject, out selectedElements );
 
 			// The capacity is a hint only; mixed selections are filtered below, so the list can

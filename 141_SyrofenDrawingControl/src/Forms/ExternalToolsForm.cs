@@ -381,7 +381,7 @@ namespace Syrofen.Drawing.Control.Forms
 			// The placeholder handlers write into whichever field this names, so it must be set
 			// before the menu is shown; every handler assumes it is non-null and that its active
 			// input control is a TextBox.
-			currentFdcControl = (FieldDefinitionControl)this.fdcArguments;
+			currentFdcControl = this.fdcArguments;
 
 			int xPos = this.fdcArguments.ExtraEditButton.Left;
 			int yPos = this.fdcArguments.ExtraEditButton.Top;
@@ -408,7 +408,7 @@ namespace Syrofen.Drawing.Control.Forms
 			lContextMenu.MenuItems.Add(pwlMenuItem);
 			lContextMenu.MenuItems.Add(pMenuItem);
 
-			currentFdcControl = (FieldDefinitionControl)this.fdcInitialDirectory;
+			currentFdcControl = this.fdcInitialDirectory;
 
 			int xPos = this.fdcInitialDirectory.ExtraEditButton.Left;
 			int yPos = this.fdcInitialDirectory.ExtraEditButton.Top;

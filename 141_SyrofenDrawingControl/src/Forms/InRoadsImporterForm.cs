@@ -560,7 +560,7 @@ namespace Syrofen.Drawing.Control.Forms
                     success = true;
                 else
                 {
-                    MessageBox.Show(TextManager.Current["IncorrectFileTypeChosenFromProjectwise", expectedExtension], ((ILabeled)ParentFormModel.ApplicationDescription).Label, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(TextManager.Current["IncorrectFileTypeChosenFromProjectwise", expectedExtension], ParentFormModel.ApplicationDescription.Label, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
 
@@ -590,7 +590,7 @@ namespace Syrofen.Drawing.Control.Forms
             // The information box is shown on every failed check, so each caller gets the message
             // without showing its own.
             if (!isAvailable)
-                Syrofen.Framework.Windows.Forms.Library.MessageBoxLibrary.ShowProjectWiseInformation(this, ((ILabeled)ParentFormModel.ApplicationDescription).Label);
+                Syrofen.Framework.Windows.Forms.Library.MessageBoxLibrary.ShowProjectWiseInformation(this, ParentFormModel.ApplicationDescription.Label);
 
             return isAvailable;
         }

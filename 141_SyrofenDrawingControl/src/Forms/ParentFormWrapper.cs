@@ -190,7 +190,7 @@ namespace Syrofen.Drawing.Control.Forms
 					// reports failure.
 					fieldDef.SetValue( elementID, val );
 
-					( (ICommitModel)editor ).Commit();
+					editor.Commit();
 
 					result = true;
 				}

@@ -66,7 +66,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			IGraphicalParentFormUIModel parentFormUIModel )
 			: base( aname, elementTypeID, amanager, anpm, achannel, aundomanager, aprojectDomain )
 		{
-			m_applicationModel = (IApplicationModel)aapplicationmodel;
+			m_applicationModel = aapplicationmodel;
 			m_parentFormUIModel = parentFormUIModel;
 		}
 
@@ -462,7 +462,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 				if ( shapeType == DomainElementShapeType.Polygon )
 				{
                     //Scaled Area
-                    IField scaledAreaField = (IField)DomainElementField("HMIGeometryScaledArea", "HmiDataSetGeometry");
+                    IField scaledAreaField = DomainElementField("HMIGeometryScaledArea", "HmiDataSetGeometry");
                     IUnitizedFieldDefinition scaledAreaFieldDefinition = new UnitizedDomainFieldDefinition(this, scaledAreaField, scaledAreaField.Name, 0.0, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ModeledArea)]);
                     ((FieldDefinitionBase)scaledAreaFieldDefinition).ReadOnly = true;
                     FieldDefinitions.Add(scaledAreaFieldDefinition);
@@ -755,7 +755,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 		protected IApplicationModel ApplicationModel
 		{
-			get { return (IApplicationModel)m_applicationModel; }
+			get { return m_applicationModel; }
 		}
 
 		protected IDomainElementManager DomainElementManager
@@ -998,7 +998,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 				"HMIModelingElementGISIDs",
 				this,
 				(CollectionDomainFieldDefinition)FieldDefinitionNamed( "HMIModelingElementGISIDs" ),
-				(CollectionDomainFieldDefinition)null );
+				null );
 			modelFormModel.DomainElementId = ElementId;
 			modelFormModel.DomainElementTypeId = ElementTypeID;
 			modelFormModel.SetHelpId( "9107" );

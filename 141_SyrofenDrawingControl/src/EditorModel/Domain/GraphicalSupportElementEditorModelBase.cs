@@ -328,7 +328,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 		protected IField IdAttribute()
 		{
-			return (IField)Manager.ModelingElementField("ElementID");
+			return Manager.ModelingElementField("ElementID");
 		}
 
 		protected IEditField AttributeNamed(string name)
@@ -417,7 +417,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 		/// </summary>
 		private void EditNotes()
 		{
-			NotesFieldEditorFormModel formmodel = new NotesFieldEditorFormModel(ApplicationModel, (IElementEditorModel)this);
+			NotesFieldEditorFormModel formmodel = new NotesFieldEditorFormModel(ApplicationModel, this);
 			NotesFieldEditorForm form = new NotesFieldEditorForm(formmodel);
 			form.StartPosition = WinForm.FormStartPosition.CenterParent;
 			form.Disposed += new EventHandler(notesEditorForm_Disposed);
@@ -730,7 +730,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 		#region GetSynchronizationDetails
 		private IListViewEditorModel GetSynchronizationDetails()
 		{
-			return new SynchronizationDetailListViewEditorModel((ISupportElementManager)Manager, (IDomainElementEditorModel)this, ApplicationModel);
+			return new SynchronizationDetailListViewEditorModel((ISupportElementManager)Manager, this, ApplicationModel);
 
 		}
 		#endregion

@@ -88,7 +88,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
             // project passed in must also be an IProject.
             return new TimeSeriesCollectionTableEditorModel(m_AssociatedAttributeName, m_AssociatedResultRecord, m_dataUnitEncoder, m_Project.DomainDataSet,
                 m_DomainElementType,
-            (ICollectionFieldListManager)acollection, Name, ((IProject)m_Project).NumericPresentationManager );
+            (ICollectionFieldListManager)acollection, Name, m_Project.NumericPresentationManager );
         }
     }
 }

@@ -309,7 +309,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 			FieldDefinitions.Add(iefd);
 
 			// make Notes Field
-			iefField = ((IModelingElementManager)selementManager).ModelingElementField("Notes");
+			iefField = selementManager.ModelingElementField("Notes");
 			FieldDefinitions.Add(new DomainFieldDefinition(this, iefField, iefField.Name, ((IEditField)iefField).DefaultValue));
 		}
 
@@ -368,7 +368,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 			IField iefResultField = dem.ResultField(attributeFieldName, attributeResultRecord);
 			string newLabelBase = iefResultField.Label;
 
-			ISupportElementManager selementManager = (ISupportElementManager)Project.DomainDataSet.SupportElementManager(102);
+			ISupportElementManager selementManager = Project.DomainDataSet.SupportElementManager(102);
 			IField iefTS = m_manager.ModelingElementField("Label");
 			IDictionary dictionaryOfLabels = iefTS.GetValues();
 			string unqiueLabel;
@@ -494,7 +494,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 					int iReferenceDomainElementTypeId = Manager.DomainDataSet.DomainElementTypeID(iReferenceDomainElementId);
 					IModelingElementManager ieme = Manager.DomainDataSet.DomainElementManager(iReferenceDomainElementTypeId);
 					ModelingElementManagerWrapper mimw = new ModelingElementManagerWrapper(new HmIDCollection(iReferenceDomainElementId),
-						ieme, true, (DictionaryEntryEx)null, Project.Options.ElementIdentifierFormat);
+						ieme, true, null, Project.Options.ElementIdentifierFormat);
 					return mimw.AvailableChoices(fd, id);
 				}
 			}

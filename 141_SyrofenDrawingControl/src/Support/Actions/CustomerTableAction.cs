@@ -116,7 +116,7 @@ namespace Syrofen.Drawing.Control.Support.Actions
                         // Built before the question is asked, but shown only when the user answers
                         // Yes.
                         CustomerExtSetupForm customerExtSetupForm = new CustomerExtSetupForm(
-                            (project.ProjectManager as IProjectManager), showCustomerExtDForm, ArcGISHelper, shouldManuallyLoadBentleyDlls);
+                            project.ProjectManager, showCustomerExtDForm, ArcGISHelper, shouldManuallyLoadBentleyDlls);
 
                         if (MessageBoxLibrary.ShowQuestion(model.UserInterface.OwnerWindow,
                             TextManager.Current["hdwf.setupCustomerTable"], model.Description.Label) == DialogResult.Yes)
@@ -131,7 +131,7 @@ namespace Syrofen.Drawing.Control.Support.Actions
                     IShowCustomerExtDForm showCustomerExtDForm = new ShowCustomerExtDTable();
 
                     CustomerExtSetupForm customerExtSetupForm = new CustomerExtSetupForm(
-                        (project.ProjectManager as IProjectManager), showCustomerExtDForm, ArcGISHelper, shouldManuallyLoadBentleyDlls);
+                        project.ProjectManager, showCustomerExtDForm, ArcGISHelper, shouldManuallyLoadBentleyDlls);
 
                     if (MessageBoxLibrary.ShowQuestion(model.UserInterface.OwnerWindow,
                             TextManager.Current["hdwf.setupCustomerTable"], model.Description.Label) == DialogResult.Yes)

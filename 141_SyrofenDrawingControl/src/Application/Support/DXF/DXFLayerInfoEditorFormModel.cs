@@ -271,7 +271,7 @@ namespace Syrofen.Drawing.Control.Application.Support.DXF
             {
                 // Assumes the current project is an IDomainProject; otherwise the as cast gives
                 // null and reading DomainDataSet throws a NullReferenceException.
-                return (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
+                return (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
             }
         }
         #endregion

@@ -423,7 +423,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
                    pair.Key, ElementChangeType.ElementsRemoved, pair.Value.Ids, new HmIDCollection(), Project));
 
                 IDomainElementManager de = Project.DomainDataSet.DomainElementManager(pair.Key);
-                UndoableDomainElementRemoveAction undoableNewElementAction = new UndoableDomainElementRemoveAction(pair.Key, (IModelingElementManager)de,
+                UndoableDomainElementRemoveAction undoableNewElementAction = new UndoableDomainElementRemoveAction(pair.Key, de,
                     ((IDomainApplicationModel)ApplicationModel).DomainElementEventChannel, Project, pair.Value.Ids);
 
                 restoreGroupAction.AddAction(undoableNewElementAction); 
@@ -575,7 +575,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
                 IDomainElementManager newNodeManager = Project.DomainDataSet.DomainElementManager((int)elementType);
 
                 int id = newNodeManager.Add();
-                IEditField newLabelField = ((IModelingElementManager)newNodeManager).ModelingElementField("Label") as IEditField;
+                IEditField newLabelField = newNodeManager.ModelingElementField("Label") as IEditField;
                 newLabelField.SetValue(id, nextLabel);
                 IGeometryPointField geom =   newNodeManager.DomainElementField
                 ("HMIGeometry", "HmiDataSetGeometry")

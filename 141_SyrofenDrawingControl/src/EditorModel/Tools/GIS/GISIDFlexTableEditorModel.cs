@@ -34,7 +34,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
           flexTable,
           scenarioEventChannel,
           flexTableDefinitionEventChannel,
-          (IModelingElementManager)null,
+          null,
           formTitle,
           numericPresentationManager,
           undoManager,

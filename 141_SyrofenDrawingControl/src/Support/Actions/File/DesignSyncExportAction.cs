@@ -310,7 +310,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
             {
                IGeometryPointField geometryPointField = (IGeometryPointField)project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", 1, nodeIDs[index]);
 
-               IHmIDToObjectDictionary pointDict = (IHmIDToObjectDictionary)((IField)geometryPointField).GetValues();
+               IHmIDToObjectDictionary pointDict = (IHmIDToObjectDictionary)geometryPointField.GetValues();
                IHmIDToObjectDictionaryEnumerator pointEnumerator = pointDict.GetEnumerator();
 
                while(pointEnumerator.MoveNext())
@@ -328,7 +328,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
             {
                IGeometryPolylineField geometryPolylineField = (IGeometryPolylineField)project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", 1, linkIDs[index]);
 
-               IHmIDToObjectDictionary polylineDict = (IHmIDToObjectDictionary)((IField)geometryPolylineField).GetValues();
+               IHmIDToObjectDictionary polylineDict = (IHmIDToObjectDictionary)geometryPolylineField.GetValues();
                IHmIDToObjectDictionaryEnumerator polylineEnumerator = polylineDict.GetEnumerator();
 
                while (polylineEnumerator.MoveNext())
@@ -355,7 +355,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
             {
                IGeometryPolygonField geometryPolygonField = (IGeometryPolygonField)project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", 1, polygonIDs[index]);
 
-               IHmIDToObjectDictionary polygonDict = (IHmIDToObjectDictionary)((IField)geometryPolygonField).GetValues();
+               IHmIDToObjectDictionary polygonDict = (IHmIDToObjectDictionary)geometryPolygonField.GetValues();
                IHmIDToObjectDictionaryEnumerator polygonEnumerator = polygonDict.GetEnumerator();
 
                while (polygonEnumerator.MoveNext())

@@ -37,7 +37,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Graphing
       {
          GraphicalParentFormUIModelBase parentFormUIModel = queryApplicationState.QueryUIAdapter<GraphicalParentFormUIModelBase>();
 
-         GraphControlProxy = (GraphListViewUserControlProxy)parentFormUIModel.GraphsProxy;
+         GraphControlProxy = parentFormUIModel.GraphsProxy;
          GraphicalApplicationModel applicationModel = (GraphicalApplicationModel)parentFormUIModel.ApplicationModel;
 
          ValidGraphElementTypeIDs = parentFormUIModel.GetValidGraphElementTypeIDs();

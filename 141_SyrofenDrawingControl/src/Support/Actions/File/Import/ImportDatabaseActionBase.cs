@@ -132,7 +132,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 			IDomainApplicationModel appModel = queryApplicationState.QueryApplicationModel<IDomainApplicationModel>();
 
 			//If ProjectWise is connected, always prompt for import database
-			if (((IProjectWiseAwareProjectManager)((IProjectApplicationModel)appModel).ProjectManager).IsProjectWiseAvailable && ProjectWiseManager.ShouldShowProjectWisePrompt(false))
+			if (((IProjectWiseAwareProjectManager)appModel.ProjectManager).IsProjectWiseAvailable && ProjectWiseManager.ShouldShowProjectWisePrompt(false))
 			{
 				m_fromLocalFile = false;
 			}
@@ -193,7 +193,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 						// the same dummy file name to both sides compares directories regardless
 						// of trailing separators. A file given directly outside that directory is
 						// never deleted.
-						if (Path.Combine(tempDirectory, "x.txt") == Path.Combine(((IApplicationModel)appModel).Description.LocalUserTemporaryDirectory, "x.txt"))
+						if (Path.Combine(tempDirectory, "x.txt") == Path.Combine(appModel.Description.LocalUserTemporaryDirectory, "x.txt"))
 						{
 							try
 							{
@@ -212,7 +212,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 
 					if (projectManager.CurrentProject == null)
 					{
-						((IApplicationModel)appModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectOpenStatusChanging);
+						appModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectOpenStatusChanging);
 					}
 				}
 			}
@@ -223,7 +223,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 			}
 			finally
 			{
-				((IApplicationModel)appModel).LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileImportDatabase);
+				appModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileImportDatabase);
 			}
 
 			// Post-import work runs only after the whole import succeeded, and its result becomes
@@ -635,12 +635,12 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 				// synchronized only if that import reports success.
 				fileName = filePath + @"\" + Path.GetFileNameWithoutExtension(fileName) + PresentationSettingsFileInfo.FileExtension;
 
-				if (((ActionBase<bool, IQueryGraphicalApplicationState>)appModel
+				if ((appModel
 					.GetActionFactory<GraphicalActionFactory>()
 					.GetImportPresentationSettingsAction(PresentationSettingsFileInfo.AnimationFormTaskText, fileName))
 					.Execute())
 				{
-					((ActionBase<bool, IQueryGraphicalApplicationState>)appModel.GetActionFactory<GraphicalActionFactory>().GetSynchronizeDrawingAction()).Execute();
+					appModel.GetActionFactory<GraphicalActionFactory>().GetSynchronizeDrawingAction().Execute();
 				}
 			}
 		}

@@ -80,7 +80,7 @@ namespace Syrofen.Drawing.Options.Application
       {
          get
          {
-            return ( ( ( IProjectApplicationModel )DomainApplicationModel ).ProjectManager.CurrentProject as IDomainProject ).DomainDataSet.DomainDataSetType().Name;
+            return ( DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject ).DomainDataSet.DomainDataSetType().Name;
          }
       }
 
@@ -96,7 +96,7 @@ namespace Syrofen.Drawing.Options.Application
             {
                DrawingOptionsManager dom = new DrawingOptionsManager( ( ( GraphicalDomainProjectBase )( ( DomainApplicationModel )ApplicationModel ).ProjectManager.CurrentProject ).DrawingOptions );
 
-               m_drawingOptionsEditorModel = new DrawingOptionsEditorModel( "DrawingOptions", dom, NumericPresentationManager, ( ( IApplicationModel )DomainApplicationModel ).ApplicationEventChannel );
+               m_drawingOptionsEditorModel = new DrawingOptionsEditorModel( "DrawingOptions", dom, NumericPresentationManager, DomainApplicationModel.ApplicationEventChannel );
                m_drawingOptionsEditorModel.UndoManager = UndoManager;
             }
             return m_drawingOptionsEditorModel;

@@ -117,7 +117,7 @@ namespace Syrofen.Drawing.Windows.Forms
 				{
 					// GetValue must return a SelectMultipleElementsCollectionTableEditorModel for
 					// this element. Otherwise the 'as' yields null and the next line throws.
-					m_selectMultipleElementsCollectionTableEditorModel = ((DomainFieldDefinitionBase)CollectionDomainFieldDefinition).GetValue( ElementId ) as SelectMultipleElementsCollectionTableEditorModel;
+					m_selectMultipleElementsCollectionTableEditorModel = CollectionDomainFieldDefinition.GetValue( ElementId ) as SelectMultipleElementsCollectionTableEditorModel;
 					// This is recorded only on the first access, so it holds the collection as it
 					// was before any selection in this form. Cancel restores exactly this value.
 					m_oldElementIdCollection = m_selectMultipleElementsCollectionTableEditorModel.CurrentIDCollection;

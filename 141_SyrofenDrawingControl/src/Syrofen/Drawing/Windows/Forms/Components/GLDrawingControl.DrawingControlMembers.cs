@@ -140,7 +140,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			if (Drawing == null || DrawingObjectSelection == null) return;
 
             // Prevents the selection occurring through the shadow drawing, which is used to drive highlight efficiency.
-            if ((object)this.GraphicalProject != ((IProject)this.GraphicalProject).ProjectManager.CurrentProject)
+            if (this.GraphicalProject != this.GraphicalProject.ProjectManager.CurrentProject)
 			    return;
 
 			if (clearSelection) DrawingObjectSelection.ClearSelection(false);

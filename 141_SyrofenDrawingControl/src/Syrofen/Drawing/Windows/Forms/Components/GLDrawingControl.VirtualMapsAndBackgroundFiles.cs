@@ -269,7 +269,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			if (device is IGDIDevice) return;
 
 			// Get the control from the drawing file
-			IBackgroundLayerVirtualMapsLogo bingMapsLogo = ((IBackgroundLayerVirtualMapsDefinitionData)GetBackgroundLayerBingMapsDefinitionData()).VirtualMapLogo;
+			IBackgroundLayerVirtualMapsLogo bingMapsLogo = GetBackgroundLayerBingMapsDefinitionData().VirtualMapLogo;
 			Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap bitmap = bingMapsLogo.Bitmap;
 
 			// I am not sure if we can get here without the bitmap but 
@@ -363,8 +363,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			IBackgroundLayerVirtualMapsDefinitionData backgroundDefinition = GetBackgroundLayerBingMapsDefinitionData();
 
 			if (backgroundDefinition == null ||
-				!((IBackgoundLayer)backgroundDefinition).Visible ||
-				!((IBackgoundLayer)backgroundDefinition).Active ||
+				!backgroundDefinition.Visible ||
+				!backgroundDefinition.Active ||
 				backgroundDefinition.VirtualMaps == null ||
 				!backgroundDefinition.VirtualMaps.IsInitialized ||
 				!backgroundDefinition.VirtualMaps.VirtualMapsProvider.IsInitialized)
@@ -490,8 +490,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 		{
 			GeometryRectangle currentExtents = GLDevice.Camera.Extents;
 
-			double widthRatio = (double)sizeInPixels.Width / (double)ClientRectangle.Width;
-			double heightRatio = (double)sizeInPixels.Height / (double)ClientRectangle.Height;
+			double widthRatio = sizeInPixels.Width / (double)ClientRectangle.Width;
+			double heightRatio = sizeInPixels.Height / (double)ClientRectangle.Height;
 
 			double left = currentExtents.Left;
 			double right = currentExtents.Right - (currentExtents.Width - (currentExtents.Width * widthRatio));
@@ -944,7 +944,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 			var fontInfo = CreateAndInitializeFontInfo(fontDialog.Font);
 
-			Drawing.FontInfo = (IFontInfo)fontInfo;
+			Drawing.FontInfo = fontInfo;
 		}
 	}
 }
