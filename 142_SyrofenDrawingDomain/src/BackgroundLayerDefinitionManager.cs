@@ -106,7 +106,7 @@ namespace Syrofen.Drawing.Domain
         {
             for (int i = 0; i < Elements().Count; i++)
             {
-                ((IDisposable)(IBackgroundLayerDefinitionData)(Elements()[i])).Dispose();
+                ((IBackgroundLayerDefinitionData)(Elements()[i])).Dispose();
             }
         }
 
@@ -512,7 +512,7 @@ namespace Syrofen.Drawing.Domain
             else
             {
                 layerType = BackgroundLayerType.DXF;
-                imageFilter = (ImageFilter)0;
+                imageFilter = 0;
             }
 
             ImageSize[] imageResolutions = null;

@@ -176,7 +176,7 @@ namespace Syrofen.Drawing.Domain
 
             for (int i = 0; i < this.Count; i++)
             {
-                IImagePointMap pt = (IImagePointMap)ElementAt(i);
+                IImagePointMap pt = ElementAt(i);
 
                 ((IStorageBinaryWriteStream)astream).Write(pt.ImageX);
                 ((IStorageBinaryWriteStream)astream).Write(pt.ImageY);

@@ -44,7 +44,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			// Active flags are built over every element of the type, not just the ones being
 			// created, so their array is indexed by that full list.
-			HmIDCollection hmidcAll = ((IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+			HmIDCollection hmidcAll = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
 
 			int[] arrayOfLengths;
 			GeometryPoint[] arrayOfGeometryPoints;
@@ -61,7 +61,7 @@ namespace Syrofen.Drawing.Domain
 
 		protected override void CreateNodeDrawingObjects(IDomainProject project, int scenarioId, int aiElementTypeId, HmIDCollection ahidc, IHmIDToObjectDictionary aidGeometryPoint, IHmIDToObjectDictionary aidIsActive)
 		{
-			HmIDCollection hmidcAll = ((IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+			HmIDCollection hmidcAll = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
 
 			GeometryPoint[] arrayOfGeometryPoints;
 			bool[] arrayOfIsActive;
@@ -74,7 +74,7 @@ namespace Syrofen.Drawing.Domain
 
 		protected override void CreatePolygonDrawingObjects(IDomainProject project, int scenarioId, int aiElementTypeId, HmIDCollection ahidc, IHmIDToObjectDictionary aidGeometryPoints, IHmIDToObjectDictionary aidIsActive)
 		{
-			HmIDCollection hmidcAll = ((IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+			HmIDCollection hmidcAll = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
 
 			int[] arrayOfLengths;
 			GeometryPoint[][] arrayOfRings;
@@ -98,7 +98,7 @@ namespace Syrofen.Drawing.Domain
 
 		protected override HmIDCollection SynchronizeLinkDrawingObjects(IDomainProject project, int scenarioId, int aiElementTypeId, HmIDCollection ahidc, IHmIDToObjectDictionary aidGeometryPoint, IHmIDToObjectDictionary aidIsActive, IHmIDToObjectDictionary aidStartNodeId, IHmIDToObjectDictionary aidStopNodeId)
 		{
-			HmIDCollection hmidcAll = ((IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+			HmIDCollection hmidcAll = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
 
 			int[] arrayOfLengths;
 			GeometryPoint[] arrayOfGeometryPoints;
@@ -128,7 +128,7 @@ namespace Syrofen.Drawing.Domain
 
 		protected override HmIDCollection SynchronizeNodeDrawingObjects(IDomainProject project, int scenarioId, int aiElementTypeId, HmIDCollection ahidc, IHmIDToObjectDictionary aidGeometryPoint, IHmIDToObjectDictionary aidIsActive)
 		{
-			HmIDCollection hmidcAll = ((IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+			HmIDCollection hmidcAll = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
 
 			GeometryPoint[] arrayOfGeometryPoints;
 			bool[] arrayOfIsActive;
@@ -153,7 +153,7 @@ namespace Syrofen.Drawing.Domain
 
 		protected override HmIDCollection SynchronizePolygonDrawingObjects(IDomainProject project, int scenarioId, int aiElementTypeId, HmIDCollection ahidc, IHmIDToObjectDictionary aidGeometryPoints, IHmIDToObjectDictionary aidIsActive)
 		{
-			HmIDCollection hmidcAll = ((IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+			HmIDCollection hmidcAll = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
 
 			int[] arrayOfLengths;
 			GeometryPoint[][] arrayOfRings;

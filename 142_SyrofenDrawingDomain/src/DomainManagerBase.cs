@@ -58,7 +58,7 @@ namespace Syrofen.Drawing.Domain
 
     public int CreateNode(int elementTypeID, GeometryPoint point, ILabeledElementDomainProject project)
     {
-      return CreateNode(elementTypeID, point, project, (IUndoableActionManager)project.UndoManager);
+      return CreateNode(elementTypeID, point, project, project.UndoManager);
     }
 
     public int CreateNode(int elementTypeID, GeometryPoint point, ILabeledElementDomainProject project, IUndoableActionManager undoManager)
@@ -329,7 +329,7 @@ namespace Syrofen.Drawing.Domain
         {
           FilterContextCollection filterContexts = new FilterContextCollection();
           Syrofen.Support.Support.IField outflowNodeField = project.DomainDataSet.FieldManager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic", "Catchment");
-          HmIDCollection activeSchemaIds = ((IModelingElementManager)project.DomainDataSet.AlternativeManager("Hydrologic")).ElementIDs();
+          HmIDCollection activeSchemaIds = project.DomainDataSet.AlternativeManager("Hydrologic").ElementIDs();
 
           foreach (ElementIdentifier idToMerge in nodeIdentifiersToMerge)
           {
@@ -346,7 +346,7 @@ namespace Syrofen.Drawing.Domain
             {
               filterContexts[0].AlternativeID = schemaId;
 
-              using (IHmIDDelayedCollection catchmentsWithNodeAsOutflow = ((ISelectableManager)project.DomainDataSet.DomainElementManager("Catchment")).SelectElementIDs(new SortContextCollection(), filterContexts))
+              using (IHmIDDelayedCollection catchmentsWithNodeAsOutflow = project.DomainDataSet.DomainElementManager("Catchment").SelectElementIDs(new SortContextCollection(), filterContexts))
               {
                 for (int catchmentIdIndex = 0; catchmentIdIndex < catchmentsWithNodeAsOutflow.Count; catchmentIdIndex++)
                 {
@@ -471,7 +471,7 @@ namespace Syrofen.Drawing.Domain
       else
       {
         previousNodeManager = GetManager(previousNodeIdentifier.ElementTypeID, project);
-        previousNodeLabel = ((IEditLabeled)previousNodeManager.Element(previousNodeIdentifier.ID)).Label;
+        previousNodeLabel = previousNodeManager.Element(previousNodeIdentifier.ID).Label;
         newNodeManager = GetManager(nodeElementTypeID, project);
 
         if (messageHandler != null)
@@ -636,7 +636,7 @@ namespace Syrofen.Drawing.Domain
       }
 
       IDomainElementManager previousLinkManager = this.GetManager(previousLinkIdentifier.ElementTypeID, project);
-      string previousElementLabel = ((IEditLabeled)previousLinkManager.Element(previousLinkIdentifier.ID)).Label;
+      string previousElementLabel = previousLinkManager.Element(previousLinkIdentifier.ID).Label;
 
       IDomainElementManager newLinkManager = GetManager(linkElementTypeID, project);
 
@@ -728,18 +728,18 @@ namespace Syrofen.Drawing.Domain
 
     public int MorphLink(int linkElementTypeID, ElementIdentifier previousLinkIdentifier, IMessageQuestionHandler messageHandler, ILabeledElementDomainProject project)
     {
-      return MorphLink(linkElementTypeID, previousLinkIdentifier, messageHandler, project, (IUndoableActionManager)project.UndoManager);
+      return MorphLink(linkElementTypeID, previousLinkIdentifier, messageHandler, project, project.UndoManager);
     }
 
     public int MorphNode(int nodeElementTypeID, ElementIdentifier previousNodeIdentifier, GeometryPoint point, IMessageQuestionHandler messageHandler, ILabeledElementDomainProject project)
     {
-      return MorphNode(nodeElementTypeID, previousNodeIdentifier, point, messageHandler, project, (IUndoableActionManager)project.UndoManager, false);
+      return MorphNode(nodeElementTypeID, previousNodeIdentifier, point, messageHandler, project, project.UndoManager, false);
     }
 
 
     public int CreateLink(int linkElementTypeID, GeometryPoint[] points, ElementIdentifier startIdentifier, ElementIdentifier stopIdentifier, ILabeledElementDomainProject project)
     {
-      return this.CreateLink(linkElementTypeID, points, startIdentifier, stopIdentifier, project, (IUndoableActionManager)project.UndoManager);
+      return this.CreateLink(linkElementTypeID, points, startIdentifier, stopIdentifier, project, project.UndoManager);
     }
 
     public int CreateLink(int linkElementTypeID, GeometryPoint[] points, ElementIdentifier startIdentifier, ElementIdentifier stopIdentifier, ILabeledElementDomainProject project, IUndoableActionManager undoManager)
@@ -922,7 +922,7 @@ namespace Syrofen.Drawing.Domain
 
       IDomainElementManager manager = GetManager(elementTypeID, project);
       IUndoableAction undoableMove = new UndoableDomainElementUpdateNodeGeometryAction(elementTypeID, id, manager, m_applicationModel.DomainElementEventChannel, project, point);
-      undoableMove.DoAction((IUndoableActionManager)project.UndoManager);
+      undoableMove.DoAction(project.UndoManager);
       project.UndoManager.AddAction(undoableMove);
     }
 
@@ -931,7 +931,7 @@ namespace Syrofen.Drawing.Domain
       points = ConvertWorldToPhysicalCoordinates(points);
       IDomainElementManager manager = GetManager(elementTypeID, project);
       IUndoableAction undoableMove = new UndoableDomainElementUpdateLinkGeometryAction(elementTypeID, id, manager, m_applicationModel.DomainElementEventChannel, project, points);
-      undoableMove.DoAction((IUndoableActionManager)project.UndoManager);
+      undoableMove.DoAction(project.UndoManager);
       project.UndoManager.AddAction(undoableMove);
     }
 
@@ -940,7 +940,7 @@ namespace Syrofen.Drawing.Domain
       rings = ConvertWorldToPhysicalCoordinates(rings);
       IDomainElementManager manager = GetManager(elementTypeID, project);
       IUndoableAction undoableMove = new UndoableDomainElementUpdatePolygonGeometryAction(elementTypeID, id, manager, m_applicationModel.DomainElementEventChannel, project, rings);
-      undoableMove.DoAction((IUndoableActionManager)project.UndoManager);
+      undoableMove.DoAction(project.UndoManager);
       project.UndoManager.AddAction(undoableMove);
     }
 
@@ -975,7 +975,7 @@ namespace Syrofen.Drawing.Domain
       TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Link: " + linkIdentifier.ID.ToString() + " OldStart: " + oldStartIdentifier.ID.ToString() + " NewStart: " + newStartIdentifier.ID.ToString());
 
       UndoableDomainElementReconnectStartAction undoableReconnect = NewUndoableReconnectStartAction(linkIdentifier, oldStartIdentifier, newStartIdentifier, project, newPoint, oldPoint);
-      undoableReconnect.DoAction((IUndoableActionManager)project.UndoManager);
+      undoableReconnect.DoAction(project.UndoManager);
     }
 
     public void ReconnectStop(ElementIdentifier linkIdentifier, ElementIdentifier oldStopIdentifier, ElementIdentifier newStopIdentifier, ElementIdentifier existingStartIdentifier, ILabeledElementDomainProject project)
@@ -1003,7 +1003,7 @@ namespace Syrofen.Drawing.Domain
       TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Link: " + linkIdentifier.ID.ToString() + " OldStop: " + oldStopIdentifier.ID.ToString() + " NewStop: " + newStopIdentifier.ID.ToString());
 
       UndoableDomainElementReconnectStopAction undoableReconnect = NewUndoableReconnectStopAction(linkIdentifier, oldStopIdentifier, newStopIdentifier, project, newPoint, oldPoint);
-      undoableReconnect.DoAction((IUndoableActionManager)project.UndoManager);
+      undoableReconnect.DoAction(project.UndoManager);
     }
 
     /// <summary>
@@ -1064,7 +1064,7 @@ namespace Syrofen.Drawing.Domain
 
       // diversions keep their upstream element in the Physical_SuctionElementID field
       if (nodeIdentifier.ElementTypeID == (int)DomainElementType.Diversion
-        && ((IModelingElementType)project.DomainDataSet.DomainDataSetType().AlternativeType("Physical")).FieldTypeExists("Physical_SuctionElementID"))
+        && project.DomainDataSet.DomainDataSetType().AlternativeType("Physical").FieldTypeExists("Physical_SuctionElementID"))
       {
         Syrofen.Support.Support.IField downstreamLinkIdField = domainElementManager.DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
         Syrofen.Support.Support.IField suctionElementIdField = domainElementManager.DomainElementField("Physical_SuctionElementID", "Physical");
@@ -2041,7 +2041,7 @@ namespace Syrofen.Drawing.Domain
 
       if (notifications.Count > 0)
       {
-        ((IProject)project).UserNotificationManager.AddRange(notifications);
+        project.UserNotificationManager.AddRange(notifications);
       }
     }
 
@@ -2115,7 +2115,7 @@ namespace Syrofen.Drawing.Domain
       }
 
       IDomainElementManager manager = GetManager(linkIdentifier.ElementTypeID, project);
-      string linkLabel = ((IEditLabeled)manager.Element(linkIdentifier.ID)).Label;
+      string linkLabel = manager.Element(linkIdentifier.ID).Label;
 
       // The split question is asked only when a new node is being created, the override prompt has
       // not already been answered, and a handler exists. Cancel returns 0, meaning nothing was
@@ -2410,7 +2410,7 @@ namespace Syrofen.Drawing.Domain
     private int AttachToLinkCore(ElementIdentifier nodeIdentifier, GeometryPoint worldPoint, ElementIdentifier targetLinkIdentifier, int connectingLinkTypeID, IMessageQuestionHandler messageHandler, ILabeledElementDomainProject project)
     {
       IDomainElementManager linkManger = GetManager(targetLinkIdentifier.ElementTypeID, project);
-      string linkLabel = ((IEditLabeled)linkManger.Element(targetLinkIdentifier.ID)).Label;
+      string linkLabel = linkManger.Element(targetLinkIdentifier.ID).Label;
       
       if (nodeIdentifier.ID == 0 && messageHandler != null)
       {
@@ -2484,7 +2484,7 @@ namespace Syrofen.Drawing.Domain
     private string GetLinkTypeIDOrName(ElementIdentifier linkID, ILabeledElementDomainProject project)
     {
       IDomainElementManager domainElementManager = GetManager(linkID.ElementTypeID, project);
-      string linkLabel = ((IEditLabeled)domainElementManager.Element(linkID.ID)).Label;
+      string linkLabel = domainElementManager.Element(linkID.ID).Label;
 
       if (linkLabel == string.Empty)
       {

@@ -29,7 +29,7 @@ namespace Syrofen.Drawing.Domain {
 			SelectionSetItemCollection selectionSetItems = GetSelectionSetItems(selection);
 
 			// Setup the undoable composite action for the entire remove currentOperation, all projects share this undo stack
-			CompositeUndoableAction compositeUndoableAction = ((IProject)domainManager.CurrentProject).UndoManager.NewCompositeUndoableAction(TextManager.Current["removeElements", selectionSetItems.CountIds().ToString(CultureInfo.InvariantCulture)]);
+			CompositeUndoableAction compositeUndoableAction = domainManager.CurrentProject.UndoManager.NewCompositeUndoableAction(TextManager.Current["removeElements", selectionSetItems.CountIds().ToString(CultureInfo.InvariantCulture)]);
 
 			// First remove all non-domain elements as they are currently not handled inside of IDomainManager
 			int numElementsRemoved = 0;

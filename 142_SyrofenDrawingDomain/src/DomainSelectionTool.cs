@@ -220,13 +220,13 @@ namespace Syrofen.Drawing.Domain
 
         protected override void SetTextObjectScale(IDrawingControl drawingControl, ITextDrawingObject textDrawingObject, GeometryPoint scale)
         {
-            UndoablePointElementUpdateScaleAction action = new UndoablePointElementUpdateScaleAction(drawingControl.Project, (IPointDrawingObject)textDrawingObject, scale);
+            UndoablePointElementUpdateScaleAction action = new UndoablePointElementUpdateScaleAction(drawingControl.Project, textDrawingObject, scale);
             action.DoAction(drawingControl.Project.UndoManager);
         }
 
         protected override void SetLegendObjectScale(IDrawingControl drawingControl, IColorCodingLegendDrawingObject legendDrawingObject, GeometryPoint scale)
         {
-            UndoablePointElementUpdateScaleAction action = new UndoablePointElementUpdateScaleAction(drawingControl.Project, (IPointDrawingObject)legendDrawingObject, scale);
+            UndoablePointElementUpdateScaleAction action = new UndoablePointElementUpdateScaleAction(drawingControl.Project, legendDrawingObject, scale);
             action.DoAction(drawingControl.Project.UndoManager);
         }
 

@@ -203,7 +203,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			if (BingMapsBackgroundDefinition != null)
 			{
-				((IDisposable)BingMapsBackgroundDefinition).Dispose();
+				BingMapsBackgroundDefinition.Dispose();
 			}
 
 			if (Drawing != null)

@@ -143,7 +143,7 @@ namespace Syrofen.Drawing.Domain
 			get { return m_Scale; }
 			// An out-of-range value is replaced by the validator's fallback, passed in by
 			// ValidScale, instead of being stored.
-			set { m_Scale = (double) ValidScale(value); }
+			set { m_Scale = ValidScale(value); }
 		}
 
         public double ScaleSI
@@ -151,19 +151,19 @@ namespace Syrofen.Drawing.Domain
             get { return m_ScaleSI; }
             // ScaleSI is checked by ValidScale, whose fallback is m_Scale, not m_ScaleSI, so a
             // rejected SI value becomes the current imperial scale.
-            set { m_ScaleSI = (double) ValidScale(value); }
+            set { m_ScaleSI = ValidScale(value); }
         }
 
 		public double SymbolSizeMultiplier
 		{
 			get { return m_SymbolSizeMultiplier; }
-			set { m_SymbolSizeMultiplier = (double) ValidSymbolSizeMultiplier(value); }
+			set { m_SymbolSizeMultiplier = ValidSymbolSizeMultiplier(value); }
 		}
 
 		public double TextHeightMultiplier
 		{
 			get { return m_TextHeightMultiplier; }
-			set { m_TextHeightMultiplier = (double) ValidTextHeightMultiplier(value); }
+			set { m_TextHeightMultiplier = ValidTextHeightMultiplier(value); }
 		}
 
 		public bool AlignTextWithPipes

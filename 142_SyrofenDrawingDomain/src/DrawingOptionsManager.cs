@@ -69,7 +69,7 @@ namespace Syrofen.Drawing.Domain
 				"scaled",
 				null,
 				null,
-				(object)null), this, "Scaled");
+				null), this, "Scaled");
 		}
 
 		private IField NewScale()
@@ -85,7 +85,7 @@ namespace Syrofen.Drawing.Domain
 				"scaleus",
 				null,
 				null,
-				(object)((double)0)), this, "Scale");
+				((double)0)), this, "Scale");
 
 		}
 
@@ -104,7 +104,7 @@ namespace Syrofen.Drawing.Domain
                 "scalesi",
                 null,
                 null,
-                (object)((double)0)), this, "ScaleSI");
+                ((double)0)), this, "ScaleSI");
 
         }
 
@@ -119,7 +119,7 @@ namespace Syrofen.Drawing.Domain
 				"symbolsizemultiplier",
 				null,
 				null,
-				(object)((double)0)), this, "SymbolSizeMultiplier");
+				((double)0)), this, "SymbolSizeMultiplier");
 			
 		}
 
@@ -134,7 +134,7 @@ namespace Syrofen.Drawing.Domain
 				"textheightmultiplier",
 				null,
 				null,
-				(object)((double)0)), this, "TextHeightMultiplier");
+				((double)0)), this, "TextHeightMultiplier");
 			
 		}
 

@@ -23,7 +23,7 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         protected override void BeginTransaction(Framework.Application.IDomainProject project, BatchFeatureTransactionType atransactiontype)
         {
-            ((Syrofen.Framework.Support.IFeatureTransactionManager)FeatureManager).BeginUpdateFeatures(project);
+            FeatureManager.BeginUpdateFeatures(project);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Syrofen.Drawing.Domain
             Syrofen.Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
             // Every element the manager holds, unfiltered. ahidc may be a subset; this full list
             // drives the is-active refresh and protects elements outside ahidc from removal.
-            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
 
             // Is-active is refreshed for every drawn element the manager still knows, not only
             // those in ahidc, so aidIsActive must hold an entry for each of them or the unboxing
@@ -120,7 +120,7 @@ namespace Syrofen.Drawing.Domain
             // Same snapshot-then-remove scheme as the link pass; the set is consumed by
             // RemoveElements at the end.
             Syrofen.Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
-            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
             
             // Covers every manager element already drawn, so aidIsActive needs a value for each,
             // not just for those in ahidc.
@@ -161,7 +161,7 @@ namespace Syrofen.Drawing.Domain
         protected override Syrofen.Support.Support.HmIDCollection SynchronizePolygonDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.HmIDCollection ahidc, Syrofen.Support.Support.IHmIDToObjectDictionary aidGeometryPoints, Syrofen.Support.Support.IHmIDToObjectDictionary aidIsActive)
         {
             Syrofen.Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
-            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = project.DomainDataSet.DomainElementManager(aiElementTypeId).ElementIDs();
             
             // Covers every manager element already drawn, so aidIsActive needs a value for each,
             // not just for those in ahidc.
@@ -318,7 +318,7 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         protected override void EndTransaction(Framework.Application.IDomainProject project, bool aboolChanges)
         {
-            ((Syrofen.Framework.Support.IFeatureTransactionManager)FeatureManager).EndUpdateFeatures(project, aboolChanges);
+            FeatureManager.EndUpdateFeatures(project, aboolChanges);
         }
 
         /// <summary>

@@ -959,7 +959,7 @@ namespace Syrofen.Drawing.Domain
 
                 // Loop through elementsForEachTypeID and create the SelectionSet from that semi-wacky structure.
                 SelectionSetItemCollection itemsToSelect = new SelectionSetItemCollection();
-                IHmIDToObjectDictionaryEnumerator enumerator = (IHmIDToObjectDictionaryEnumerator)elementsForEachTypeID.GetEnumerator();
+                IHmIDToObjectDictionaryEnumerator enumerator = elementsForEachTypeID.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     itemsToSelect.Add((SelectionSetItem)enumerator.Value);
@@ -996,7 +996,7 @@ namespace Syrofen.Drawing.Domain
            
             // Loop through elementsForEachTypeID and create the SelectionSet from that semi-wacky structure.
             SelectionSetItemCollection newItemsToSelect = new SelectionSetItemCollection();
-            IHmIDToObjectDictionaryEnumerator newEnumerator = (IHmIDToObjectDictionaryEnumerator)newElementsForEachTypeID.GetEnumerator();
+            IHmIDToObjectDictionaryEnumerator newEnumerator = newElementsForEachTypeID.GetEnumerator();
             while (newEnumerator.MoveNext())
             {
                 newItemsToSelect.Add((SelectionSetItem)newEnumerator.Value);
@@ -1138,7 +1138,7 @@ namespace Syrofen.Drawing.Domain
 
         public virtual void GetScenarioSymbologyDefinitionPairsInUse(IMappingProject project, out GenericPair<int, int>[] scenarioSymbologyDefinitionPairs)
         {
-            scenarioSymbologyDefinitionPairs = new GenericPair<int, int>[] { new GenericPair<int,int>(((IDomainProject)project).ScenarioManager.ActiveScenarioID, project.ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID) };
+            scenarioSymbologyDefinitionPairs = new GenericPair<int, int>[] { new GenericPair<int,int>(project.ScenarioManager.ActiveScenarioID, project.ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID) };
         }
 
         public virtual bool IsSwitchingViews
@@ -2480,7 +2480,7 @@ namespace Syrofen.Drawing.Domain
 
             // The link type ids are appended to the node type collection, so the loop covers both
             // kinds.
-            nodeElementTypeIds.AddRange((HmIDCollection)linkElementTypeIds);
+            nodeElementTypeIds.AddRange(linkElementTypeIds);
                
             foreach (int curElementTypeId in nodeElementTypeIds)
             {
@@ -2492,7 +2492,7 @@ namespace Syrofen.Drawing.Domain
 
                 if (delayedCollection != null)
                 {
-                    IEnumerator enumerator = ((IEnumerable)delayedCollection).GetEnumerator();
+                    IEnumerator enumerator = delayedCollection.GetEnumerator();
                     while (enumerator.MoveNext())
                     {
                         idsWithCalcMessages.Add((int)enumerator.Current);
@@ -3203,7 +3203,7 @@ namespace Syrofen.Drawing.Domain
                 }
             }
 
-            IHmIDToObjectDictionaryEnumerator enumerator = (IHmIDToObjectDictionaryEnumerator) remainingSelections.GetEnumerator();
+            IHmIDToObjectDictionaryEnumerator enumerator = remainingSelections.GetEnumerator();
             SelectionSetItemCollection set = new SelectionSetItemCollection();
 
             while(enumerator.MoveNext())
@@ -3256,7 +3256,7 @@ namespace Syrofen.Drawing.Domain
                 }
             }
 
-            IHmIDToObjectDictionaryEnumerator enumerator = (IHmIDToObjectDictionaryEnumerator)remainingSelections.GetEnumerator();
+            IHmIDToObjectDictionaryEnumerator enumerator = remainingSelections.GetEnumerator();
             SelectionSetItemCollection set = new SelectionSetItemCollection();
 
             while (enumerator.MoveNext())

@@ -911,8 +911,8 @@ namespace Syrofen.Drawing.Domain
                 {
                     //No supporting file should be appended to the backgroundlayer manager
                     IBackgroundLayerFileDefinitionData blayer = (IBackgroundLayerFileDefinitionData)BackgroundLayerManager.ElementAt(backgroundLayerListIndex);
-                    ((IBackgroundLayerShapefileDefinitionData)blayer).Filename = backgroundLayerFileName;
-                    ((IBackgroundLayerShapefileDefinitionData)blayer).RelativePath = RelativePathLocator.RelativePath(backgroundLayerFileName, FullPath);
+                    blayer.Filename = backgroundLayerFileName;
+                    blayer.RelativePath = RelativePathLocator.RelativePath(backgroundLayerFileName, FullPath);
                     backgroundLayerListIndex++;
                 }
             }

@@ -334,7 +334,7 @@ namespace Syrofen.Drawing.Domain
          int id = 0;
          // The symbol style is read once from the user options and is shared by every entry added
          // in the loop.
-         SymbolStyle drawingStyle = MappingLibrary.GetDrawingStyleFromUserOptions( ( (IProject)MappingProject ).ProjectManager.ApplicationModel );
+         SymbolStyle drawingStyle = MappingLibrary.GetDrawingStyleFromUserOptions( MappingProject.ProjectManager.ApplicationModel );
          // A new entry is added for every root node without checking what is already present.
          // Calling this method on a collection that is not empty would therefore add duplicate
          // entries.
@@ -374,7 +374,7 @@ namespace Syrofen.Drawing.Domain
 
          int index = 0;
          int id = 0;
-         SymbolStyle drawingStyle = MappingLibrary.GetDrawingStyleFromUserOptions( ( (IProject)MappingProject ).ProjectManager.ApplicationModel );
+         SymbolStyle drawingStyle = MappingLibrary.GetDrawingStyleFromUserOptions( MappingProject.ProjectManager.ApplicationModel );
          // The check by ID keeps existing entries and their user edits untouched. Only types
          // missing from the saved file receive a new entry, and only those receive a default label
          // annotation. InitializeElementSymbologyRootElements adds no annotations itself; on

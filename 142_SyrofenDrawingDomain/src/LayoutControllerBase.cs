@@ -893,7 +893,7 @@ namespace Syrofen.Drawing.Domain
                 if (linkTypes.Count > 0)
                 {
                     IDictionary directions =
-                        (IDictionary)trf.GetValues(linkTypes, scenarioId, timeStep);
+                        trf.GetValues(linkTypes, scenarioId, timeStep);
 
                     if (directions != null)
                     {
@@ -958,7 +958,7 @@ namespace Syrofen.Drawing.Domain
             // collection. This cast fails for models that are not the concrete
             // DomainApplicationModel.
             HmIDCollection relevantDomainElementTypes = ((DomainApplicationModel)DomainApplicationModel).DomainElementTypeIds;
-            return (HmIDCollection)((HmIDCollection)relevantDomainElementTypes).Clone();
+            return (HmIDCollection)relevantDomainElementTypes.Clone();
         }        
         #endregion
 

@@ -667,7 +667,7 @@ namespace Syrofen.Drawing.Domain
 					{
 						// Each time series is mapped to its linked domain element, and the element
 						// is added only if it still exists.
-						object relatedElementId = (int)0;
+						object relatedElementId = 0;
 
                         //catch for situations where the linked element has been deleted out from under it. (when this happens, some sort of corruption occurs
 						try

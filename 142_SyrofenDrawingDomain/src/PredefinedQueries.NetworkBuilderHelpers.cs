@@ -27,7 +27,7 @@ namespace Syrofen.Drawing.Domain
         private const int GasPipeElementTypeId = 603;
         private const int BooleanFieldDataType = 3;
         private const UnitConversionManager.UnitIndex PipeFlowUnitIndex = (UnitConversionManager.UnitIndex)27;
-        private const DomainElementShapeType PointShapeType = (DomainElementShapeType)0;
+        private const DomainElementShapeType PointShapeType = 0;
         private const DomainElementShapeType LineShapeType = (DomainElementShapeType)1;
         private const DomainElementShapeType PolygonShapeType = (DomainElementShapeType)2;
         private const DomainElementShapeType NoneShapeType = (DomainElementShapeType)3;

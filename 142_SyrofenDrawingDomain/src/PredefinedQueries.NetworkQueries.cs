@@ -45,7 +45,7 @@ namespace Syrofen.Drawing.Domain
               // Only the type being checked changes from one pass to the next.
               while (enu.MoveNext())
               {
-                  int typeId= ((IElementType)enu.Current).Id;
+                  int typeId= enu.Current.Id;
                   IDomainElementManager manager = project.DomainDataSet.DomainElementManager(typeId);
                   IAlternativeType alternativeType = project.DomainDataSet.DomainDataSetType().AlternativeType(ModelingDateSetConstants.AlternativeType.HMIActiveTopology);
                   IFieldType fieldType = alternativeType.FieldType(ModelingDateSetConstants.FieldType.HMIActiveTopologyIsActive);
@@ -53,7 +53,7 @@ namespace Syrofen.Drawing.Domain
                   // SupportsFieldType filters out types such as labels or annotations that have no
                   // active-topology field. Calling DomainElementField for those types would have
                   // nothing to resolve.
-                  if (manager.DomainElementType().SupportsFieldType(((IElementType)fieldType).Id, true))
+                  if (manager.DomainElementType().SupportsFieldType(fieldType.Id, true))
                   {
                       // The same filter collection is reused for each type. It has to be cleared
                       // first, or the field filter from the previous type would be combined with
@@ -120,7 +120,7 @@ namespace Syrofen.Drawing.Domain
                   IAlternativeType alternativeType = dataSet.DomainDataSetType().AlternativeType(ModelingDateSetConstants.AlternativeType.HMIActiveTopology);
                   IFieldType fieldType = alternativeType.FieldType(ModelingDateSetConstants.FieldType.HMIActiveTopologyIsActive);
                   
-                  if (manager.DomainElementType().SupportsFieldType(((IElementType)fieldType).Id, true))
+                  if (manager.DomainElementType().SupportsFieldType(fieldType.Id, true))
                   {
                       IField activeTopologyField = dataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, typeId);
                       

@@ -70,7 +70,7 @@ namespace Syrofen.Drawing.Domain
 					// The active time step is used as an index into timeSteps, so it must lie
 					// within the array bounds; otherwise the caught exception leaves the
 					// collection empty and sets errorMessage.
-					int activeTimeStepIndex = ((IScenario)((IModelingElementManager)project.DomainDataSet.ScenarioManager).Element(activeScenarioID)).ActiveTimeStep;
+					int activeTimeStepIndex = ((IScenario)project.DomainDataSet.ScenarioManager.Element(activeScenarioID)).ActiveTimeStep;
 					// Time steps are stored in seconds and time to peak in hours, so the step is
 					// divided by 3600; a step at 5400 s gives 1.5 h.
 					double currentTimeInHours = timeSteps[activeTimeStepIndex] / 3600;
@@ -87,7 +87,7 @@ namespace Syrofen.Drawing.Domain
                         timeToPeakContext.Add(timeToPeakField, ComparisonOperator.GreaterThan, currentTimeInHours);
 					}
 					
-					useCollection = ((ISelectableManager) drainageDomainElementManager).SelectElementIDs(new SortContextCollection(), timeToPeakContext);
+					useCollection = drainageDomainElementManager.SelectElementIDs(new SortContextCollection(), timeToPeakContext);
 					if (useCollection != null)
 					{
 						// The selected ids are copied into the collection being returned before
@@ -554,7 +554,7 @@ namespace Syrofen.Drawing.Domain
 				object childConditionId = chlidControlFld.GetValue(controlId);
 				// controlChildHash records root conditions already visited, so a condition shared
 				// by several controls is walked only once.
-				if ((childConditionId is int) && !((System.Collections.IDictionary)controlChildHash).Contains(childConditionId))
+				if ((childConditionId is int) && !controlChildHash.Contains(childConditionId))
 				{
 					((System.Collections.IDictionary)controlChildHash)[childConditionId] = controlChildHash;
 					// controllingIdsDic is shared across the whole walk, so each controlling
@@ -702,7 +702,7 @@ namespace Syrofen.Drawing.Domain
 				object childActionId = childControlFld.GetValue(controlId);
 				// THEN actions and ELSE actions share controlChildHash, so an action reached from
 				// both is counted once.
-				if ((childActionId is int) && !((System.Collections.IDictionary)controlChildHash).Contains(childActionId))
+				if ((childActionId is int) && !controlChildHash.Contains(childActionId))
 				{
 					((System.Collections.IDictionary)controlChildHash)[childActionId] = controlChildHash;
 					HmIDCollection foundIds = GetChildControlledElements((int)childActionId, actionCollFld, actionTypeValues, controlledElementValues, controlledIdsDic, domainElementTypeIDs, domainDataSet);
@@ -721,7 +721,7 @@ namespace Syrofen.Drawing.Domain
 						{
 							// -- IF/THEN/ELSE control with ELSE action
 							object elseActionId = elseActionField.GetValue(controlId);
-							if (elseActionId is int && !((System.Collections.IDictionary)controlChildHash).Contains(elseActionId))
+							if (elseActionId is int && !controlChildHash.Contains(elseActionId))
 							{
 								((System.Collections.IDictionary)controlChildHash)[elseActionId] = controlChildHash;
 								foundIds = GetChildControlledElements((int)elseActionId, actionCollFld, actionTypeValues, controlledElementValues, controlledIdsDic, domainElementTypeIDs, domainDataSet);

@@ -84,7 +84,7 @@ namespace Syrofen.Drawing.Domain
         private HmIDCollection GetTraceUpstreamDownstreamIDs(IDomainProject project, DrawingQueryType drawingQueryType, int elementId)
         {
             IMappingApplicationModel applicationModel = (IMappingApplicationModel)(project.ProjectManager.ApplicationModel);
-            IQueryParameter parameter = new QueryParameter(String.Empty, String.Empty, typeof(int), (Unit)null, String.Empty, String.Empty, elementId);
+            IQueryParameter parameter = new QueryParameter(String.Empty, String.Empty, typeof(int), null, String.Empty, String.Empty, elementId);
             IQueryParameter[] parameters = new IQueryParameter[] { parameter };
             IPredefinedQueries predefinedQueries = applicationModel.FactoryModel.PredefinedQueryWrapper;
             string queryResults = null;

@@ -218,7 +218,7 @@ namespace Syrofen.Drawing.Domain
                     // Loop until we get to the top level parent
                     while(true)
                     {
-                        int parentTypeId = ((ITreeElementType)project.DomainDataSet.DomainDataSetType().DomainElementType(linkTypeId)).ParentID;
+                        int parentTypeId = project.DomainDataSet.DomainDataSetType().DomainElementType(linkTypeId).ParentID;
                         // A parent ID of 0 marks a top-level type and ends the climb.
                         if(parentTypeId == 0)
                         {

@@ -59,7 +59,7 @@ namespace Syrofen.Drawing.Domain
         {
             if (e.Button == MouseButtons.Left)
             {
-                GeometryPoint hitPoint = new GeometryPoint((double)e.X, (double)e.Y);
+                GeometryPoint hitPoint = new GeometryPoint(e.X, e.Y);
                 hitPoint = drawingControl.DeviceToWorld(hitPoint);
 
                 // This end is not used below; the event args carry the link itself.

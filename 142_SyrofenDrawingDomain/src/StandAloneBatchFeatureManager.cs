@@ -65,7 +65,7 @@ namespace Syrofen.Drawing.Domain
 			geopoints = ConvertPhysicalToWorldCoordinates(geopoints);
 
 			// We need to use drawing API for performance reasons.
-			ILayerDefinition layer = FindLayerDefinition(elementTypeID, (IDrawing)((IGraphicalProject)project).Drawing);
+			ILayerDefinition layer = FindLayerDefinition(elementTypeID, ((IGraphicalProject)project).Drawing);
 
 			bool sucess = false;
 			// The bulk call is attempted only on an empty layer; if it returns false, or the layer
@@ -107,7 +107,7 @@ namespace Syrofen.Drawing.Domain
 			geopoints = ConvertPhysicalToWorldCoordinates(geopoints);
 
 			// We need to use drawing API for performance reasons.
-			ILayerDefinition layer = FindLayerDefinition(elementTypeID, (IDrawing)((IGraphicalProject)project).Drawing);
+			ILayerDefinition layer = FindLayerDefinition(elementTypeID, ((IGraphicalProject)project).Drawing);
 
 			bool sucess = false;
 			if (layer.DrawingObjects.Count == 0)
@@ -137,7 +137,7 @@ namespace Syrofen.Drawing.Domain
 			rings = ConvertPhysicalToWorldCoordinates(rings);
 
 			// We need to use drawing API for performance reasons.
-			ILayerDefinition layer = FindLayerDefinition(elementTypeID, (IDrawing)((IGraphicalProject)project).Drawing);
+			ILayerDefinition layer = FindLayerDefinition(elementTypeID, ((IGraphicalProject)project).Drawing);
 
 			bool sucess = false;
 			if (layer.DrawingObjects.Count == 0)
@@ -200,7 +200,7 @@ namespace Syrofen.Drawing.Domain
 			// Offset into the flat geopoints array; lengths[i] points belong to filteredIds[i].
 			// For lengths {2,3}, link 0 takes points 0-1 and link 1 takes points 2-4.
 			int startIndex = 0;
-			ILayerDefinition layer = FindLayerDefinition(elementTypeID, (IDrawing)((IGraphicalProject)project).Drawing);
+			ILayerDefinition layer = FindLayerDefinition(elementTypeID, ((IGraphicalProject)project).Drawing);
 
 			// Synchronize existing active status
 			for (int i = 0; i < ids.Length; i++)
@@ -281,7 +281,7 @@ namespace Syrofen.Drawing.Domain
 			// We need to use drawing API for performance reasons.
 			HmIDCollection newIDs = new HmIDCollection();
 			ISet currentIDs = ExistingElementIDs(project, elementTypeID);
-			ILayerDefinition layer = FindLayerDefinition(elementTypeID, (IDrawing)((IGraphicalProject)project).Drawing);
+			ILayerDefinition layer = FindLayerDefinition(elementTypeID, ((IGraphicalProject)project).Drawing);
 
 			// Synchronize existing active status
 			for (int i = 0; i < ids.Length; i++)
@@ -336,7 +336,7 @@ namespace Syrofen.Drawing.Domain
 			// We need to use drawing API for performance reasons.
 			HmIDCollection newIDs = new HmIDCollection();
 			ISet currentIDs = ExistingElementIDs(project, elementTypeID);
-			ILayerDefinition layer = FindLayerDefinition(elementTypeID, (IDrawing)((IGraphicalProject)project).Drawing);
+			ILayerDefinition layer = FindLayerDefinition(elementTypeID, ((IGraphicalProject)project).Drawing);
 
 			// Synchronize existing active status
 			for (int i = 0; i < ids.Length; i++)
@@ -568,7 +568,7 @@ namespace Syrofen.Drawing.Domain
 
 		protected ILayerDefinition FindLayerDefinition(Framework.Application.IDomainProject project, int elementTypeID)
 		{
-			return FindLayerDefinition(elementTypeID, (IDrawing)((IGraphicalProject)project).Drawing);
+			return FindLayerDefinition(elementTypeID, ((IGraphicalProject)project).Drawing);
 		}
 
 		protected ILayerDefinition FindLayerDefinition(int elementTypeID, IDrawing drawing)

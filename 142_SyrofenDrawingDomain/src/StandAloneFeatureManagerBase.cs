@@ -1888,7 +1888,7 @@ namespace Syrofen.Drawing.Domain
 
         public void InitializeLayerColors(IGraphicalProject graphicalProject)
         {
-            IMappingProject mappingProject = graphicalProject as IMappingProject;
+            IMappingProject mappingProject = graphicalProject;
 
             if (mappingProject != null)
 	        {
@@ -1946,9 +1946,9 @@ namespace Syrofen.Drawing.Domain
 			{
 				// Node layers are updated first, then link layers, then polygon layers. Only
 				// element types that already have a layer in the drawing are touched.
-				UpdateNodeLayerOptions(domainProject, project.Drawing, ((IMappingProject)project).ElementSymbologyManagerCollection.ElementSymbologyNodeElementTypeManager);
-				UpdateLinkLayerOptions(domainProject, project.Drawing, ((IMappingProject)project).ElementSymbologyManagerCollection.ElementSymbologyLinkElementTypeManager);
-				UpdatePolygonLayerOptions(domainProject, project.Drawing, ((IMappingProject)project).ElementSymbologyManagerCollection.ElementSymbologyPolygonElementTypeManager);
+				UpdateNodeLayerOptions(domainProject, project.Drawing, project.ElementSymbologyManagerCollection.ElementSymbologyNodeElementTypeManager);
+				UpdateLinkLayerOptions(domainProject, project.Drawing, project.ElementSymbologyManagerCollection.ElementSymbologyLinkElementTypeManager);
+				UpdatePolygonLayerOptions(domainProject, project.Drawing, project.ElementSymbologyManagerCollection.ElementSymbologyPolygonElementTypeManager);
 			}
 			finally
 			{
@@ -2447,7 +2447,7 @@ namespace Syrofen.Drawing.Domain
 			}
 
             string importSaveName;
-			importSaveName = Path.Combine(Path.GetDirectoryName(((IProject)project).FullPath), filename);
+			importSaveName = Path.Combine(Path.GetDirectoryName(project.FullPath), filename);
 			// The project's folder is used when a file can be created there. Otherwise the temp
 			// folder is used.
 			if (!CouldWeCreateFile(importSaveName))

@@ -46,8 +46,8 @@ namespace Syrofen.Drawing.Domain
          m_manager = manager;
          // Ids of zero or less are kept as null so the field is cleared rather than set to a
          // non-positive id.
-         m_upstreamId = upstreamId > 0 ? upstreamId : null as object;
-         m_downstreamId = downstreamId > 0 ? downstreamId : null as object;
+         m_upstreamId = upstreamId > 0 ? upstreamId : null;
+         m_downstreamId = downstreamId > 0 ? downstreamId : null;
          // The pump check reads m_manager, so it must run after the manager is assigned.
          m_isPump = CheckIfElementIsPumpThatSupportsSuctionLink( elementTypeId );
       }

@@ -55,7 +55,7 @@ namespace Syrofen.Drawing.Domain
       {
          get
          {
-            return TextManager.Current[ "hdd.UndoabelDomainElementReconnectActionLabel", ( ( IModelingElementManager ) m_linkManager ).Element( m_linkId ).Label ];
+            return TextManager.Current[ "hdd.UndoabelDomainElementReconnectActionLabel", m_linkManager.Element( m_linkId ).Label ];
          }
       }
 
@@ -201,7 +201,7 @@ namespace Syrofen.Drawing.Domain
 
          // The downstream update must follow the reconnect so that the incoming-link search sees
          // the new connection.
-         UpdateDownstream( m_newNodeManager, m_newNodeId, m_linkId as object );
+         UpdateDownstream( m_newNodeManager, m_newNodeId, m_linkId );
       }
 
       protected override void DoActionComplete()
@@ -237,7 +237,7 @@ namespace Syrofen.Drawing.Domain
       {
          TraceLibrary.WriteLine( HmTraceLevel.Debug2, "Redoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
          ReconnectToNode( m_newNodeManager, m_newNodeId, this.NewPoint );
-         UpdateDownstream( m_newNodeManager, m_newNodeId, m_linkId as object );
+         UpdateDownstream( m_newNodeManager, m_newNodeId, m_linkId );
       }
 
       protected override void UndoActionBasic()

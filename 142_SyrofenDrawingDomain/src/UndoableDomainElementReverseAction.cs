@@ -90,6 +90,6 @@ namespace Syrofen.Drawing.Domain
         { get { return ((IGeometryPolylineField)LinkElementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry")); } }
 
         IField LinkLabelField
-        { get { return ((IModelingElementManager)LinkElementManager).ModelingElementField("Label"); } }
+        { get { return LinkElementManager.ModelingElementField("Label"); } }
     }
 }
