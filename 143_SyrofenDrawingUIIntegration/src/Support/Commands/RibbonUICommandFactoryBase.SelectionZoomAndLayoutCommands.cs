@@ -191,7 +191,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 			// The tool key stays "PalettePressurePipe" for every product; only the label, tooltip
 			// and description resource names change with the product, so hotkeys, tracking and
 			// tool lookup are unaffected by this switch.
-			int hmiProduct = ((IApplicationModel)ParentFormUIModel.ApplicationModel).Description.HmiProduct;
+			int hmiProduct = ParentFormUIModel.ApplicationModel.Description.HmiProduct;
 			string name = string.Empty;
 			// SewerGEMS and both WaterGEMSV8i entries share the "IdahoPipe" resources; any other
 			// product, including ones added to HmiProduct later, falls to the default and gets
@@ -275,7 +275,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 		{
 			// Same product switch as the pressure pipe command; keep the two lists of products in
 			// step so a pipe and its junction never show labels from different resource sets.
-			int hmiProduct = ((IApplicationModel)ParentFormUIModel.ApplicationModel).Description.HmiProduct;
+			int hmiProduct = ParentFormUIModel.ApplicationModel.Description.HmiProduct;
 			string name = string.Empty;
 			switch (hmiProduct)
 			{

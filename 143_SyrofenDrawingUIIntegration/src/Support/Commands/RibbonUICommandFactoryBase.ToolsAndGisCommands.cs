@@ -453,7 +453,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // IRibbonUICommand. It runs before the return, so callers never receive this command
             // without RibbonServices.DispatcherElement.
             command.SetDispatcherElement(RibbonServices.DispatcherElement);
-            return command as IRibbonUICommand;
+            return command;
         }
 
         private IRibbonUICommand CreateSynchronizeDrawingCommand()
@@ -468,7 +468,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 string.Empty);
                 
             command.SetDispatcherElement(RibbonServices.DispatcherElement);
-            return command as IRibbonUICommand;
+            return command;
         }
 
         private IRibbonUICommand CreateUpdateDatabaseCacheCommand()
@@ -491,7 +491,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 string.Empty);
 
             command.SetDispatcherElement(RibbonServices.DispatcherElement);
-            return command as IRibbonUICommand;
+            return command;
         }
 
         /// <summary>
@@ -515,7 +515,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 "resultfilein",
                 string.Empty);
             command.SetDispatcherElement(RibbonServices.DispatcherElement);
-            return command as IRibbonUICommand;
+            return command;
         }
 
         private IRibbonUICommand CreateCopyCalculationFilesToDirectoryCommand()
@@ -535,7 +535,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
                 "resultfileout",
                 string.Empty);
             command.SetDispatcherElement(RibbonServices.DispatcherElement);
-            return command as IRibbonUICommand;
+            return command;
         }
 
         #region Gis command creators
@@ -589,7 +589,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // The change log gets the dispatcher element just as the database commands do. The
             // three track-changes creators below do not set one.
             command.SetDispatcherElement(RibbonServices.DispatcherElement);
-            return command as IRibbonUICommand;
+            return command;
         }
 
         private IRibbonUICommand CreateTrackChangesCommand()

@@ -16,7 +16,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.File
     /// </summary>
     public override void Execute(object parameter)
       {
-          ((IParentForm)ParentForm).FileNew();
+          ParentForm.FileNew();
       }
 
       public override bool CanExecute(object parameter)
