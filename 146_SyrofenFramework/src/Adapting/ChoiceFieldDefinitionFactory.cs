@@ -67,7 +67,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			// The cast selects the overload that takes a solver name instead of a choices
 			// delegate.
-			return New(asName, aeditormodel, aienumeratedfield, (string) null);
+			return New(asName, aeditormodel, aienumeratedfield, null);
 		}
 
 		public static IChoiceFieldDefinition New(string asName, IDomainElementEditorModel aeditormodel,

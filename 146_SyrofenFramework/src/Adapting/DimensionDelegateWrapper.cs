@@ -36,7 +36,7 @@ namespace Syrofen.Framework.Adapting
             // arrays are null rather than empty.
             if (ldim == Dimension.None || ldim == Dimension.Unitless)
             {
-                return new ChoiceMapping((object[])null, (object[])null);
+                return new ChoiceMapping(null, null);
             }
 
             IList lilistUnits = ldim.AvailableUnitsSorted;

@@ -19,7 +19,7 @@ namespace Syrofen.Framework.Adapting
         #region Construction and Finalization
         
         public DisconnectedDataEditorModelBase(string astringName, IDataTableManager amanager, NumericPresentationManager anpm) :
-			base(astringName, (IDisconnectedElementManager) amanager, anpm, new DataView(amanager.DataTable))
+			base(astringName, amanager, anpm, new DataView(amanager.DataTable))
 		{}
 
         #endregion

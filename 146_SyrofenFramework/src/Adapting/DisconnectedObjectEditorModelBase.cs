@@ -12,7 +12,7 @@ namespace Syrofen.Framework.Adapting
         #region Construction and Finalization
 
         public DisconnectedObjectEditorModelBase(string astringName, IObjectListManager amanager, NumericPresentationManager anpm) :
-            base(astringName, (IDisconnectedElementManager) amanager, anpm)
+            base(astringName, amanager, anpm)
         {}
         #endregion
         #endregion

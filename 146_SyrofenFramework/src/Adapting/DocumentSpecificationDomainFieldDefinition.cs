@@ -75,7 +75,7 @@ namespace Syrofen.Framework.Adapting
                 //User selected file for download from a connectproject
                 //this is a bit redundant, but no way to avoid it I think. So when reading, now have to remember to read from this file proxy too.
                 var fileProxy = (IFileProxy)value;
-                sourceUri = ((IDocumentSpecification)fileProxy).Serialize();
+                sourceUri = fileProxy.Serialize();
                 localFileName = fileProxy.LocalFileName;
             }
             else if (value is string s) //allows user to enter either local filename or projectwise document specification, or other file (like website) string.

@@ -445,14 +445,14 @@ namespace Syrofen.Framework.Adapting
 		protected virtual IGraphSeriesModel NewScatterGraphSeriesModelForHorizontal(IScenario scenario, IModelingElement modelingElement, IUnitizedField horizontalField, IUnitizedField verticalField, IGraphFieldDefinition[] fieldDefs)
 		{
 			IGraphSeriesModel model = NewGraphSeriesModel(scenario, modelingElement, horizontalField, fieldDefs);
-			model.SetLabel(GetGraphSeriesLabel(((IEditLabeled)modelingElement).Label, ((IEditLabeled)scenario).Label, horizontalField.Label + " - " + verticalField.Label));
+			model.SetLabel(GetGraphSeriesLabel(modelingElement.Label, scenario.Label, horizontalField.Label + " - " + verticalField.Label));
 			return model;
 		}
 
 		protected virtual IGraphSeriesModel NewScatterGraphSeriesModelForVertical(IScenario scenario, IModelingElement modelingElement, IUnitizedField horizontalField, IUnitizedField verticalField, IGraphFieldDefinition[] fieldDefs)
 		{
 			IGraphSeriesModel model = NewGraphSeriesModel(scenario, modelingElement, verticalField, fieldDefs);
-			model.SetLabel(GetGraphSeriesLabel(((IEditLabeled)modelingElement).Label, ((IEditLabeled)scenario).Label, horizontalField.Label + " - " + verticalField.Label));
+			model.SetLabel(GetGraphSeriesLabel(modelingElement.Label, scenario.Label, horizontalField.Label + " - " + verticalField.Label));
 			return model;
 		}
 
@@ -541,12 +541,12 @@ namespace Syrofen.Framework.Adapting
 		
 		protected virtual IGraphFieldDefinition NewObservedDataGraphFieldDefinition(AxisType axisType, IUnitizedField field, NumericFormatter numericFormatter, ObservedDataElement observedDataElement, IUnitizedField pairedValueField)
 		{
-			return new ObservedDataGraphFieldDefinition(axisType, (IGraphModel) this, field, numericFormatter, observedDataElement, pairedValueField);
+			return new ObservedDataGraphFieldDefinition(axisType, this, field, numericFormatter, observedDataElement, pairedValueField);
 		}
 
 		protected virtual IGraphFieldDefinition NewObservedDataGraphFieldDefinition(AxisType axisType, IUnitizedField field, NumericFormatter numericFormatter, ObservedDataElement observedDataElement)
 		{
-			return new ObservedDataGraphFieldDefinition(axisType, (IGraphModel) this, field, numericFormatter, observedDataElement);
+			return new ObservedDataGraphFieldDefinition(axisType, this, field, numericFormatter, observedDataElement);
 		}
 
 		#endregion 
@@ -963,7 +963,7 @@ namespace Syrofen.Framework.Adapting
 
 						int timeSeriesId = field.TimeSeriesId;
 						ICollectionFieldListManager timeField = ( ICollectionFieldListManager )dataTimeSeriesField.GetValue( timeSeriesId );
-						NumericFormatter numericFormatter = NumericFormatterFor( ( IUnitizedField )field );
+						NumericFormatter numericFormatter = NumericFormatterFor( field );
 
 						if( numericFormatter != null && fieldDefinitions[ numericFormatter.Name ] == null && numericFormatterAxis[ numericFormatter.Name ] == null )
 						{
@@ -1329,7 +1329,7 @@ namespace Syrofen.Framework.Adapting
 
 						ICollectionFieldListManager timeField = ( ICollectionFieldListManager )dataTimeSeriesField.GetValue( timeSeriesId );
 						IUnitizedField timeFromStartField = ( IUnitizedField )timeField.Field( "DataTimeSeries_TimeFromStart" );
-						NumericFormatter numericFormatter = NumericFormatterFor( ( IUnitizedField )field );
+						NumericFormatter numericFormatter = NumericFormatterFor( field );
 
 						if( numericFormatterAxis[ numericFormatter.Name ] == null )
 						{

@@ -268,7 +268,7 @@ namespace Syrofen.Framework.Adapting
             IFieldDefinition ifieldDefinition = null;
             // Each supported data type gets its own kind of definition. Any other type returns
             // null, and no column is created.
-            FieldDataType fieldType = ((IField)afieldEdit).FieldDataType;
+            FieldDataType fieldType = afieldEdit.FieldDataType;
 
             switch(fieldType)
             {
@@ -276,17 +276,17 @@ namespace Syrofen.Framework.Adapting
                 case FieldDataType.TypeDouble:
                 case FieldDataType.Integer:
                 case FieldDataType.Text:
-                    ifieldDefinition = NewDomainFieldDefinition(this, afieldEdit, ((IField)afieldEdit).Name, afieldEdit.DefaultValue);
+                    ifieldDefinition = NewDomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
                 case FieldDataType.Real:
                     IFieldType ifieldtype = ((IDomainField)afieldEdit).FieldType;
                     ifieldDefinition = NewUnitizedDomainFieldDefinition(this, afieldEdit,
-                        ((IField)afieldEdit).Name, afieldEdit.DefaultValue,
+                        afieldEdit.Name, afieldEdit.DefaultValue,
                         NumericPresentationManager[ifieldtype.NumericFormatterName]);
                     break;
                 case FieldDataType.TypeEnum:
                     ifieldDefinition = new ChoiceDomainFieldDefinition(this,
-                        (IField)afieldEdit, ((IField)afieldEdit).Name, afieldEdit.DefaultValue);
+                        afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     ((ChoiceDomainFieldDefinition)ifieldDefinition).ChoiceDisplayMember = "Key";
                     ((ChoiceDomainFieldDefinition)ifieldDefinition).ChoiceValueMember = "Value";
                     ((ChoiceDomainFieldDefinition)ifieldDefinition).PickOnly = true;
@@ -295,20 +295,20 @@ namespace Syrofen.Framework.Adapting
                     break;
                 case FieldDataType.Enumerated:
                     ifieldDefinition = ChoiceFieldDefinitionFactory.New(
-                        ((IField)afieldEdit).Name, this, 
+                        afieldEdit.Name, this, 
                         (IEnumeratedField)afieldEdit);
                     break;
                 case FieldDataType.DateTime:
-                    ifieldDefinition = new DomainDateTimeFieldDefinition(this, (IField)afieldEdit,
-                        ((IField)afieldEdit).Name, afieldEdit.DefaultValue);
+                    ifieldDefinition = new DomainDateTimeFieldDefinition(this, afieldEdit,
+                        afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
                 case FieldDataType.Collection:
                     ifieldDefinition = new CollectionDomainFieldDefinition(
-                        ((IField)afieldEdit).Name,
+                        afieldEdit.Name,
                         typeof(EmptyCollectionElementTableEditorModel),
                         this,
                         NumericPresentationManager,
-                        (IField)afieldEdit
+                        afieldEdit
                         );
                     break;
                 default:
@@ -344,7 +344,7 @@ namespace Syrofen.Framework.Adapting
                          double.NaN, this, Project.DomainDataSet);
                 case FieldDataType.TypeEnum:
                     ChoiceDomainFieldDefinition cdfd = new ChoiceDomainFieldDefinition(this,
-                        (IField)aresultField, ((IField)aresultField).Name, DBNull.Value);
+                        aresultField, aresultField.Name, DBNull.Value);
                     cdfd.ChoiceDisplayMember = "Key";
                     cdfd.ChoiceValueMember = "Value";
                     cdfd.PickOnly = true;
@@ -352,12 +352,12 @@ namespace Syrofen.Framework.Adapting
                     return cdfd;
                 case FieldDataType.Collection:
                     return new CollectionDomainFieldDefinition(
-                        ((IField)aresultField).Name,
+                        aresultField.Name,
                         typeof(EmptyCollectionElementTableEditorModel),
                         this,
                         NumericPresentationManager,
-                        (IField)aresultField,
-                        ((IField)aresultField).Name,
+                        aresultField,
+                        aresultField.Name,
                         (aresultField as ICollectionField).GetEmptyCollectionFieldListManager()
                         );
                 default:
@@ -441,7 +441,7 @@ namespace Syrofen.Framework.Adapting
                 if (enumerator.Current.Id != 6 && enumerator.Current.Id != 10)
                 {
                     IDomainElementManager idomainelementmanager = Project.DomainDataSet.DomainElementManager(enumerator.Current.Id);
-                    hmiidcollection.AddRange(((IModelingElementManager)idomainelementmanager).ElementIDs());
+                    hmiidcollection.AddRange(idomainelementmanager.ElementIDs());
                 }
             }
 
@@ -623,7 +623,7 @@ namespace Syrofen.Framework.Adapting
                     IDomainElementManager idomainelementmanager = Project.DomainDataSet.DomainElementManager(enumerator.Current.Id);
 
                     // > Merge the result fields, store them within temporary collection.
-                    FieldCollection fieldcollectionTemporary = ((IListManager)idomainelementmanager).SupportedFields();
+                    FieldCollection fieldcollectionTemporary = idomainelementmanager.SupportedFields();
                     fieldcollectionTemporary.AddRange(idomainelementmanager.SupportedResultFields());
 
                     // Each element type gets its own name-to-field map before its fields are
@@ -680,9 +680,9 @@ namespace Syrofen.Framework.Adapting
             {
                 int elementTypeid = Project.DomainDataSet.DomainElementTypeID(aintIdOrPosition);
                 if (FieldMap.ContainsKey(elementTypeid) &&
-                    FieldMap[elementTypeid].ContainsKey(((INamable)aifd).Name))
+                    FieldMap[elementTypeid].ContainsKey(aifd.Name))
                 {
-                    return FieldMap[elementTypeid][((INamable)aifd).Name].GetValue(aintIdOrPosition);
+                    return FieldMap[elementTypeid][aifd.Name].GetValue(aintIdOrPosition);
                 }
             }
             return null;

@@ -152,7 +152,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			get
 			{
-				return m_stringName == null ? ((INamable) AttributeDefinition).Name : m_stringName;
+				return m_stringName == null ? AttributeDefinition.Name : m_stringName;
 			}
 		}
 		
@@ -191,7 +191,7 @@ namespace Syrofen.Framework.Adapting
 			if (FieldDataType == FieldDataType.Boolean)
 			{
 				return ChoiceFieldDefinitionFactory.New(
-                    ((INamable) AttributeDefinition).Name, 
+                    AttributeDefinition.Name, 
                     (IElementEditorModel)EditorModel, 
                     AttributeModel, 
                     new ChoicesDelegate(HandleBooleanChoices), 
@@ -250,7 +250,7 @@ namespace Syrofen.Framework.Adapting
 		/// <summary>
 		/// Memo fields are text fields whose attribute name ends with "notes" or "Notes".
 		/// </summary>
-		public bool IsMemo() => IsText() && (((INamable)AttributeDefinition).Name.EndsWith("notes") || ((INamable)AttributeDefinition).Name.EndsWith("Notes"));
+		public bool IsMemo() => IsText() && (AttributeDefinition.Name.EndsWith("notes") || AttributeDefinition.Name.EndsWith("Notes"));
 
 		public bool IsSelectionSet() => AttributeDefinition.Type == typeof(ISelectionSet);
 
@@ -324,7 +324,7 @@ namespace Syrofen.Framework.Adapting
 
         protected override string DefaultLabel
         {
-            get	{return ((IEditLabeled)AttributeDefinition).Label;}
+            get	{return AttributeDefinition.Label;}
         }
 
         internal IDisconnectedElementEditorModelInternal DisconnectedElementEditorModel =>

@@ -216,7 +216,7 @@ namespace Syrofen.Framework.Adapting
 			// This assumes the domain manager also implements IModelingElementManager and that the
 			// returned field is editable.
 			IEditField field =
-				(IEditField)((IModelingElementManager)amanagerDomain).DomainDataSet.FieldManager.AlternativeField(
+				(IEditField)amanagerDomain.DomainDataSet.FieldManager.AlternativeField(
 							"HMIActiveTopologyIsActive", 3,
 							amanagerDomain.DomainElementType().Id, 0);
 
@@ -248,7 +248,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			// This overload resolves the domain data set from the manager and delegates, so every
 			// route ends in the data-set overload.
-			return NewResultsFieldDefinition(afieldResult, aformatterNumeric, aobjectDefaultValue, aeditorModelDomain, ((IModelingElementManager)amanagerDomain).DomainDataSet);
+			return NewResultsFieldDefinition(afieldResult, aformatterNumeric, aobjectDefaultValue, aeditorModelDomain, amanagerDomain.DomainDataSet);
 		}
 
 		public static IFieldDefinition NewResultsFieldDefinition(IResultField afieldResult, NumericFormatter aformatterNumeric, object aobjectDefaultValue, IDomainElementEditorModel aeditorModelDomain, IDomainDataSet domainDataSet)

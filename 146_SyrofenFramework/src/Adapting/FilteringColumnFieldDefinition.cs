@@ -57,7 +57,7 @@ namespace Syrofen.Framework.Adapting
 							// hash-to-column table maps the chosen value back to the
 							// ColumnDefinition.
 							int columnDefHashCode = vColumnDef.GetHashCode();
-							choices.Add(new DictionaryEntry(((ILabeled)vColumnDef.FieldDefinition).Label, columnDefHashCode));
+							choices.Add(new DictionaryEntry(vColumnDef.FieldDefinition.Label, columnDefHashCode));
 							columnDefNames.Add(columnDefHashCode, vColumnDef);
 						}
 					}
@@ -74,7 +74,7 @@ namespace Syrofen.Framework.Adapting
 							int columnDefHashCode = vColumnDef.GetHashCode();
 							if (!columnDefNames.Contains(columnDefHashCode))
 							{
-								choices.Add(new DictionaryEntry(((ILabeled)vColumnDef.FieldDefinition).Label, columnDefHashCode));
+								choices.Add(new DictionaryEntry(vColumnDef.FieldDefinition.Label, columnDefHashCode));
 								columnDefNames.Add(columnDefHashCode, vColumnDef);
 							}
 						}

@@ -308,7 +308,7 @@ namespace Syrofen.Framework.Adapting
                 return ResultTimeVariantField.GetValuesOverTime(liItemID, scenarioID);
             }
 
-            if (((IField)ResultTimeVariantField).Name == "Time")
+            if (ResultTimeVariantField.Name == "Time")
             {
                 return new double[] { 0, m_largestTimeStep};   
             }
@@ -316,7 +316,7 @@ namespace Syrofen.Framework.Adapting
             {
                 try
                 {
-                    double ldblvalue = (double)((IField)ResultTimeVariantField).GetValue(liItemID);
+                    double ldblvalue = (double)ResultTimeVariantField.GetValue(liItemID);
                     return new double[] { ldblvalue, ldblvalue };
                 }
                 catch
@@ -362,7 +362,7 @@ namespace Syrofen.Framework.Adapting
             IResultTimeVariantField field,
 			NumericFormatter numericFormatter,
             double largestTimeStep)
-			: base(axisType, graphModel, (IResultTimeVariantField) field, numericFormatter, largestTimeStep)
+			: base(axisType, graphModel, field, numericFormatter, largestTimeStep)
 		{
 		}
 	}
@@ -375,7 +375,7 @@ namespace Syrofen.Framework.Adapting
             IResultTimeVariantField field,
 			NumericFormatter numericFormatter,
             double largestTimeStep)
-			: base(axisType, graphModel, (IResultTimeVariantField) field, numericFormatter, largestTimeStep)
+			: base(axisType, graphModel, field, numericFormatter, largestTimeStep)
 		{
 		}
 		public double GetTimeValueAt(int timeStep, IGraphSeriesModel graphSeriesModel)

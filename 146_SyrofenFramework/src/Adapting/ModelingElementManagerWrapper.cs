@@ -248,7 +248,7 @@ namespace Syrofen.Framework.Adapting
 
 				// Any other format combines id and label through the localized text resource.
 				default:
-					return (string)TextManager.Current["hfa.ModelingElementManagerWrapperAvailableChoicesKeyValue", 
+					return TextManager.Current["hfa.ModelingElementManagerWrapperAvailableChoicesKeyValue", 
 							id.ToString(System.Globalization.CultureInfo.InvariantCulture), label];
 			}
 		}

@@ -19,7 +19,7 @@ namespace Syrofen.Framework.Adapting
         #region Construction and Finalization
         
         public SingleElementEditorModelBase(string asName, object aoElement) :
-            this(asName, (NumericPresentationManager)null, aoElement)
+            this(asName, null, aoElement)
         {}
         
         public SingleElementEditorModelBase(string asName, NumericPresentationManager anpm, object aoElement) :

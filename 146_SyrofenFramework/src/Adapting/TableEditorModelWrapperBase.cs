@@ -354,7 +354,7 @@ namespace Syrofen.Framework.Adapting
 
         public virtual bool AllowEdit
         {
-            get { return ((IEditorModel)this.TableEditorModel).AllowEdit; }
+            get { return this.TableEditorModel.AllowEdit; }
         }
 
         /// <summary>
@@ -367,13 +367,13 @@ namespace Syrofen.Framework.Adapting
 
         public int Count
         {
-            get { return ((IEditorModel)this.TableEditorModel).Count; }
+            get { return this.TableEditorModel.Count; }
         }
 
         public int Position
         {
-            get { return ((IEditorModel)this.TableEditorModel).Position; }
-            set { ((IEditorModel)this.TableEditorModel).Position = value; }
+            get { return this.TableEditorModel.Position; }
+            set { this.TableEditorModel.Position = value; }
         }
 
         /// <summary>
@@ -421,12 +421,12 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         public virtual int Commit()
         {
-            return ((ICommitModel)TableEditorModel).Commit();
+            return TableEditorModel.Commit();
         }
 
         public bool IsDirty
         {
-            get { return ((ICommitModel)TableEditorModel).IsDirty; }
+            get { return TableEditorModel.IsDirty; }
         }
         #endregion
 

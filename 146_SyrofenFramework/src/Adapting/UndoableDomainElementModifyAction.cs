@@ -499,7 +499,7 @@ namespace Syrofen.Framework.Adapting
             // write elements
             for(int j=0; j<acollection.Count; ++j)
             {
-                SerializeValue(awriter, FieldDataType.Integer, (int)acollection[j]);
+                SerializeValue(awriter, FieldDataType.Integer, acollection[j]);
             }
         }
 

@@ -89,7 +89,7 @@ namespace Syrofen.Framework.Adapting
             if (this.DomainFieldDefinition is UnitizedDomainFieldDefinition)
             {
                 UnitizedDomainFieldDefinition unitizedDomainFieldDefinition = (UnitizedDomainFieldDefinition)fieldDefinition;
-                value = (double)unitizedDomainFieldDefinition.StorageUnit.ConvertFrom((double)value, unitizedDomainFieldDefinition.DisplayUnit);
+                value = unitizedDomainFieldDefinition.StorageUnit.ConvertFrom((double)value, unitizedDomainFieldDefinition.DisplayUnit);
             }
             HmIDCollection elementIds = ReadElementIDs(reader);
 

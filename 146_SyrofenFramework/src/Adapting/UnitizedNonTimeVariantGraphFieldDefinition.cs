@@ -101,7 +101,7 @@ namespace Syrofen.Framework.Adapting
             IGraphFieldDefinition timeField = null;
             for (int i = 0; i < gfd.Length; ++i)
             {
-                if (((INamable)gfd[i]).Name == "Time")
+                if (gfd[i].Name == "Time")
                 {
                     timeField = gfd[i];
                     break;

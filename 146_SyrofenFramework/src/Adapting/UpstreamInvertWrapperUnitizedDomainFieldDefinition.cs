@@ -116,7 +116,7 @@ namespace Syrofen.Framework.Adapting
                 case DomainElementType.HydropneumaticTankElementManager:
                     IDomainElementManager pressureTankManager = this.GetDomainElementManager(upstreamNodeId);
                     // Pressure tanks without a base elevation field fall back to ground elevation.
-                    if (((IModelingElementType)pressureTankManager.DomainElementType()).FieldTypeExists("Physical_TankBaseElevation"))
+                    if (pressureTankManager.DomainElementType().FieldTypeExists("Physical_TankBaseElevation"))
                     {
                         return this.GetDomainElementManager(upstreamNodeId).DomainElementField("Physical_TankBaseElevation", "Physical").GetValue(upstreamNodeId);
                     }

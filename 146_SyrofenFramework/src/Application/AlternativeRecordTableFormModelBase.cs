@@ -40,7 +40,7 @@ namespace Syrofen.Framework.Application
 			domainElementTypes = DomainDataSet.DomainDataSetType().DomainElementTypes();
 			// The tree node identifier is the alternative id within the alternative manager of the
 			// tree's data set.
-			alternative = (IAlternative)((IModelingElementManager)treeEditorModel.AlternativeManager).Element((int)((ITreeNodeModel)treeNodeModel).Identifier);
+			alternative = (IAlternative)treeEditorModel.AlternativeManager.Element((int)treeNodeModel.Identifier);
 			m_selectionSetInteraction = selectionSetInteraction;
 			m_selectionInteraction = selectionInteraction;
 		}

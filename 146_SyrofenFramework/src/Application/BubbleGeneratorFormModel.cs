@@ -128,7 +128,7 @@ namespace Syrofen.Framework.Application
             int lactivescenarioid = m_dataSet.ScenarioManager.ActiveScenarioID;
             // Assumes the active scenario ID always resolves to a scenario that implements
             // IScenario; otherwise the cast or the member access throws.
-            IScenario liscenario = (IScenario)((IModelingElementManager)(m_project as IDomainProject).ScenarioManager).Element(lactivescenarioid);
+            IScenario liscenario = (IScenario)(m_project as IDomainProject).ScenarioManager.Element(lactivescenarioid);
             int timestepvalue = liscenario.ActiveTimeStep;
             return timestepvalue;
         }

@@ -21,7 +21,7 @@ namespace Syrofen.Framework.Application
         /// </summary>
         public IDomainDataSet CurrentDomainDataSet()
         {
-            IProject domainProject = (IProject)m_domainApplicationModel.ProjectManager.CurrentProject;
+            IProject domainProject = m_domainApplicationModel.ProjectManager.CurrentProject;
             if (domainProject == null)
             {
                 return null;

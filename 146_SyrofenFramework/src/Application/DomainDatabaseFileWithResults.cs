@@ -377,7 +377,7 @@ namespace Syrofen.Framework.Application
             for (int j=0; j<=sarrayTemp.GetUpperBound(0); j++)
             {
               String src = 
-                (String)sarrayTemp[j];
+                sarrayTemp[j];
               if (File.Exists(src))
               {
                 if (newDatabasePathAndFileName != null)

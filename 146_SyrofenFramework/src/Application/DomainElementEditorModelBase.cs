@@ -445,7 +445,7 @@ namespace Syrofen.Framework.Application
             {
             get
             {
-                return m_batchmode ? (IUndoableActionManager) m_batchUndomanager : m_undomanager;
+                return m_batchmode ? m_batchUndomanager : m_undomanager;
             }
             }
 

@@ -640,7 +640,7 @@ public abstract class DomainProjectBase : ProjectBase, IDomainProject, IProject,
                 // only written to the trace log.
                 if (aproperties.MessageQuestionHandler != null)
                 {
-                    ((IMessageHandler)aproperties.MessageQuestionHandler).ShowWarning(errorMessageFormat);
+                    aproperties.MessageQuestionHandler.ShowWarning(errorMessageFormat);
                 }
                 else
                 {
@@ -864,7 +864,7 @@ public abstract class DomainProjectBase : ProjectBase, IDomainProject, IProject,
             // open so PreClose stops the same feature.
             var hmiProduct = (HmiProductBeta)ProjectManager.ApplicationModel.Description.HmiProduct;
             ModelSizeFeatureID = FeatureTrackingLibrary.GetModelSizeFeatureTrackingGUID(hmiProduct, DomainDataSet);
-            ProjectManager.ApplicationModel.LicensedFeatureSet.StartFeatureTracking((IProject)this, ModelSizeFeatureID);
+            ProjectManager.ApplicationModel.LicensedFeatureSet.StartFeatureTracking(this, ModelSizeFeatureID);
         }
     }
 

@@ -247,7 +247,7 @@ namespace Syrofen.Framework.Application
                 IDomainElementManager demFieldManager = 
                     domainDataSet.DomainElementManager(ElementTypeId);
 
-                IField fieldLabel = ((IModelingElementManager)demFieldManager).ModelingElementField("Label");
+                IField fieldLabel = demFieldManager.ModelingElementField("Label");
 
                 ISortContext sorter = new SortContext(fieldLabel, SortOrder.Ascending);
                 SortContextCollection sortInfo = new SortContextCollection(new ISortContext[] { sorter });
@@ -443,7 +443,7 @@ namespace Syrofen.Framework.Application
 
         public System.Collections.ICollection ElementTypeIds()
         {
-            return (System.Collections.ICollection) ElementLabelGeneratorIndex.Keys;
+            return ElementLabelGeneratorIndex.Keys;
         }
 
         /// <summary>

@@ -344,7 +344,7 @@ namespace Syrofen.Framework.Application
             OwnerTypeField.SetValue(stickyObject.Id, ownerType);
             // An owner id of 0 is stored as null, meaning no owner. Any other id is boxed and
             // stored as is.
-            OwnerField.SetValue(stickyObject.Id, owner == 0 ? null : (object)owner);
+            OwnerField.SetValue(stickyObject.Id, owner == 0 ? null : owner);
             // A null proxy clears the serialized form to null but the full path to an empty
             // string. Readers must treat both null and empty as absent; ViewExternalReference does
             // this.
@@ -409,7 +409,7 @@ namespace Syrofen.Framework.Application
             // The owner type is always written. The owner id follows the same 0-means-null rule as
             // the full overload.
             OwnerTypeField.SetValue(stickyObject.Id, ownerType);
-            OwnerField.SetValue(stickyObject.Id, owner == 0 ? null : (object)owner);
+            OwnerField.SetValue(stickyObject.Id, owner == 0 ? null : owner);
         }
         /// <summary>
         /// Create a new editor model to use when adding a new external reference.

@@ -206,7 +206,7 @@ namespace Syrofen.Framework.Application
         {
             // Each call builds a new form model that shares this control's channels and selection
             // objects and passes on the duration field and pipe/node setting.
-            return new FlexTableFormModel((IApplicationModel)this.DomainApplicationModel,
+            return new FlexTableFormModel(this.DomainApplicationModel,
                 tablemodel, FlexTableDefinitionEventChannel,
                 SelectionSetInteraction, ahelpId, SelectionInteraction, this.DurationFieldName, this.SupportsPipeNodeFlexTable);
         }

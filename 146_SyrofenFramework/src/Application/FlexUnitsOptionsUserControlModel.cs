@@ -16,7 +16,7 @@ namespace Syrofen.Framework.Application
 			:
 			this(
 			amodel,
-			(IUndoableActionManager) ((IProjectApplicationModel) amodel).ProjectManager.CurrentProject.UndoManager)
+			((IProjectApplicationModel) amodel).ProjectManager.CurrentProject.UndoManager)
 		{}
 
 		public FlexUnitsOptionsUserControlModel(IApplicationModel amodel, IUndoableActionManager aundomanager)

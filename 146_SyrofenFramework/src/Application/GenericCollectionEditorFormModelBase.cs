@@ -210,7 +210,7 @@ namespace Syrofen.Framework.Application {
 			// A null table model is ignored. Any non-null model must also implement ICommitModel,
 			// or the cast throws InvalidCastException.
 			if ( tableModel != null ) {
-				((ICommitModel)tableModel).Commit();
+				tableModel.Commit();
 			}
 		}
 
@@ -307,7 +307,7 @@ namespace Syrofen.Framework.Application {
 					// cached. DomainElementId and DomainElementTypeId must therefore be set before
 					// the first read. Changing them afterwards does not refresh the cached label;
 					// assign null to this property to force a new lookup.
-					m_stringDomainElementLabel = ((IEditLabeled)((IModelingElementManager)((IDomainProject)((DomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject).DomainDataSet.DomainElementManager( this.DomainElementTypeId )).Element( this.DomainElementId )).Label;
+					m_stringDomainElementLabel = ((IDomainProject)((DomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject).DomainDataSet.DomainElementManager( this.DomainElementTypeId ).Element( this.DomainElementId ).Label;
 				}
 				return m_stringDomainElementLabel;
 			}

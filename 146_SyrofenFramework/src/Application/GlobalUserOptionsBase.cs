@@ -926,7 +926,7 @@ namespace Syrofen.Framework.Application
         /// A single shared instance that DefaultReadOnlyBack returns. It is public so that other
         /// code can use the same value.
         /// </summary>
-        public static readonly DrawingColor _DefaultReadOnlyBack = new DrawingColor( (byte)255, (byte)255, (byte)192, (byte)255 );
+        public static readonly DrawingColor _DefaultReadOnlyBack = new DrawingColor( 255, 255, 192, 255 );
 
         protected virtual DrawingColor DefaultReadOnlyBack
         {
@@ -936,7 +936,7 @@ namespace Syrofen.Framework.Application
             }
         }
 
-        public static readonly DrawingColor _DefaultReadOnlyFore = new DrawingColor( (byte)0, (byte)0, (byte)0, (byte)255 );
+        public static readonly DrawingColor _DefaultReadOnlyFore = new DrawingColor( 0, 0, 0, 255 );
 
         protected virtual DrawingColor DefaultReadOnlyFore
         {
@@ -1018,7 +1018,7 @@ namespace Syrofen.Framework.Application
 		{
 			get
 			{
-				return new DrawingColor( (byte)255, (byte)255, (byte)255, (byte)255 );
+				return new DrawingColor( 255, 255, 255, 255 );
 			}
 		}
 
@@ -1026,7 +1026,7 @@ namespace Syrofen.Framework.Application
 		{
 			get
 			{
-				return new DrawingColor( (byte)0, (byte)0, (byte)0, (byte)255 );
+				return new DrawingColor( 0, 0, 0, 255 );
 			}
 		}
 
@@ -1034,7 +1034,7 @@ namespace Syrofen.Framework.Application
 		{
 			get
 			{
-				return new DrawingColor( (byte)255, (byte)182, (byte)193, (byte)255 );
+				return new DrawingColor( 255, 182, 193, 255 );
 			}
 		}
 
@@ -1043,7 +1043,7 @@ namespace Syrofen.Framework.Application
         {
             get
             {
-                return new DrawingColor((byte)38, (byte)142, (byte)59, (byte)255);
+                return new DrawingColor(38, 142, 59, 255);
             }
         }
 
@@ -1052,57 +1052,57 @@ namespace Syrofen.Framework.Application
         {
             get
             {
-                return new DrawingColor((byte)155, (byte)0, (byte)0, (byte)255);
+                return new DrawingColor(155, 0, 0, 255);
             }
         }
 
         /// <summary> Flushing pipeRun color default value</summary>
         public static DrawingColor DefaultFlushingPipeRun
         {
-            get { return new DrawingColor((byte)255, (byte)128, (byte)0, (byte)255); }
+            get { return new DrawingColor(255, 128, 0, 255); }
         }
 
 		/// <summary> Flushing to target satisfied default color</summary>
 		public static DrawingColor DefaultSatisfiesFlushingTarget
 		{
-			get { return new DrawingColor((byte)110, (byte)225, (byte)83, (byte)255); }
+			get { return new DrawingColor(110, 225, 83, 255); }
 		}
 
 		/// <summary> Flushing to target failed default color</summary>
 		public static DrawingColor DefaultFailsFlushingTarget
 		{
-			get { return new DrawingColor((byte)232, (byte)30, (byte)47, (byte)255); }
+			get { return new DrawingColor(232, 30, 47, 255); }
 		}
 
 		/// <summary> Flushing Report View default color</summary>
 		public static DrawingColor DefaultFlushingReportView
 		{
-			get { return new DrawingColor((byte)128, (byte)128, (byte)128, (byte)255); }
+			get { return new DrawingColor(128, 128, 128, 255); }
 		}
 
 		public static DrawingColor DefaultCriticalStormStatusUnknownColor
 		{
-			get { return new DrawingColor((byte)245, (byte)245, (byte)245, (byte)255); }
+			get { return new DrawingColor(245, 245, 245, 255); }
 		}
 
 		public static DrawingColor DefaultCriticalStormStatusOKColor
 		{
-			get { return new DrawingColor((byte)0, (byte)128, (byte)0, (byte)255); }
+			get { return new DrawingColor(0, 128, 0, 255); }
 		}
 
 		public static DrawingColor DefaultCriticalStormStatusSurchargedColor
 		{
-			get { return new DrawingColor((byte)0, (byte)0, (byte)255, (byte)255); }
+			get { return new DrawingColor(0, 0, 255, 255); }
 		}
 
 		public static DrawingColor DefaultCriticalStormStatusOverflowRiskColor
 		{
-			get { return new DrawingColor((byte)255, (byte)255, (byte)0, (byte)255); }
+			get { return new DrawingColor(255, 255, 0, 255); }
 		}
 
 		public static DrawingColor DefaultCriticalStormStatusOverflowColor
 		{
-			get { return new DrawingColor((byte)255, (byte)0, (byte)0, (byte)255); }
+			get { return new DrawingColor(255, 0, 0, 255); }
 		}
 
 		public static double DefaultCriticalStormConduitFreeboard
@@ -1112,7 +1112,7 @@ namespace Syrofen.Framework.Application
 
 		public static DrawingColor DefaultSnapshotModifiedColor
 		{
-			get { return new DrawingColor((byte)255, (byte)182, (byte)193, (byte)255); }
+			get { return new DrawingColor(255, 182, 193, 255); }
 		}
 
         public static string DefaultBingMapKey
@@ -1179,13 +1179,13 @@ namespace Syrofen.Framework.Application
         /// <summary> Default min color of sparkline </summary>
         public static DrawingColor DefaultSparklineMin
 		{
-			get { return new DrawingColor((byte)0, (byte)255, (byte)0, (byte)255); }
+			get { return new DrawingColor(0, 255, 0, 255); }
 		}
 
 		/// <summary> Default max color of sparkline </summary>
 		public static DrawingColor DefaultSparklineMax
 		{
-			get { return new DrawingColor((byte)255, (byte)0, (byte)0, (byte)255); }
+			get { return new DrawingColor(255, 0, 0, 255); }
 		}
 
 		/// <summary> Default flushing report facing page layout </summary>

@@ -111,7 +111,7 @@ namespace Syrofen.Framework.Application
 
         public virtual string GetNumericalEngineTypeName(IDomainProject Project, int scenarioID)
         {
-            IDomainProject scln = (IDomainProject)Project;
+            IDomainProject scln = Project;
             IScenario scen = (IScenario)scln.ScenarioManager.Element(scenarioID);
             String numericalEngine;
 

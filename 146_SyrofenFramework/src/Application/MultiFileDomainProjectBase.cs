@@ -42,7 +42,7 @@ namespace Syrofen.Framework.Application
 			ProjectFileProperties pfp = NewProjectFileProperties(aprojectmode, aunitsystem);
 
 			// We can only get the default formatters after the project manager is assigned
-			IDomainDatabaseProjectFile dbpf = (IDomainDatabaseProjectFile)NewDatabaseProjectFile(pfp);
+			IDomainDatabaseProjectFile dbpf = NewDatabaseProjectFile(pfp);
 			dbpf.DomainGlobalUserOptions = (IDomainGlobalUserOptions)ProjectManager.ApplicationModel.UserOptions;
 
 			// Must stay the second entry in ProjectFiles, because DatabaseProjectFile reads it
@@ -89,7 +89,7 @@ namespace Syrofen.Framework.Application
 					object value = DateTime.Now;
 					if (field.HasResults(scenarioId))
 					{
-						value = ((IField)field).GetValue(scenarioId);
+						value = field.GetValue(scenarioId);
 					}
 
 					DateTime simStart = DateTime.Now;
@@ -323,7 +323,7 @@ namespace Syrofen.Framework.Application
 
 			//If the active scenario ID is valid, make the active scenario the saved active scenario as the scenario unadjusts itself when changing
 			// units
-			if (((DomainProjectOptions)Options).ActiveScenarioId > 0 && ((IModelingElementManager)ScenarioManager).Exists(((DomainProjectOptions)Options).ActiveScenarioId))
+			if (((DomainProjectOptions)Options).ActiveScenarioId > 0 && ScenarioManager.Exists(((DomainProjectOptions)Options).ActiveScenarioId))
 			{
 				ScenarioManager.ActiveScenarioID = ((DomainProjectOptions)Options).ActiveScenarioId;
 			}
@@ -348,7 +348,7 @@ namespace Syrofen.Framework.Application
 						((DomainProjectOptions)Options).ActiveScenarioId = ScenarioManager.ActiveScenarioID;
 
 						// save the simulation time stamps of all scenarios in the project before saving
-						HmIDCollection idCollection = ((IModelingElementManager)DomainDataSet.ScenarioManager).ElementIDs();
+						HmIDCollection idCollection = DomainDataSet.ScenarioManager.ElementIDs();
 						IField field = DomainDataSet.ScenarioManager.ResultField(ComputeStatusResultFieldName, NumericalEngineTypeName);
 
 						// Only scenarios whose result value is a DateTime get a time stamp; others

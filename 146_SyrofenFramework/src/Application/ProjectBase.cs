@@ -245,7 +245,7 @@ namespace Syrofen.Framework.Application
 
 					// Marked clean only after NotifyProjectClosed has run.
 					MakeClean();
-					((IDisposable)this.UserNotificationManager).Dispose();
+					this.UserNotificationManager.Dispose();
 					this.m_usernotificationmanager = null;
 				}
 			}

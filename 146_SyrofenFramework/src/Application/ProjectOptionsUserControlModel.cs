@@ -9,7 +9,7 @@ namespace Syrofen.Framework.Application
         /// Undo goes to the current project's undo manager; the project manager must already have a
         /// current project.
         /// </summary>
-        public ProjectOptionsUserControlModel(IApplicationModel amodel):this(amodel, (IUndoableActionManager)((IProjectApplicationModel)amodel).ProjectManager.CurrentProject.UndoManager) {
+        public ProjectOptionsUserControlModel(IApplicationModel amodel):this(amodel, ((IProjectApplicationModel)amodel).ProjectManager.CurrentProject.UndoManager) {
         }
 
         public ProjectOptionsUserControlModel(IApplicationModel aapplicationModel, IUndoableActionManager aundomanager) : base("ProjectOptionsUserControlModel", aapplicationModel) {
@@ -26,14 +26,14 @@ namespace Syrofen.Framework.Application
 
         public string DomainDataSetTypeName {
             get {
-                return ((Syrofen.Domain.IElementType)((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType()).Name;
+                return ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType().Name;
             }
         }
 
         public ProjectOptionsEditorModel ProjectOptionsEditorModel {
             get {
                 // Created only when the data set type Id is positive, so this may return null.
-                if ((m_editorModelProjectOptions == null) && (((Syrofen.Domain.IElementType)((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType()).Id > 0)) {
+                if ((m_editorModelProjectOptions == null) && (((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType().Id > 0)) {
                     m_editorModelProjectOptions = new ProjectOptionsEditorModel("ProjectOptionsEditorModel", DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet, DomainApplicationModel.ProjectManager.CurrentProject.Options);
                     // Collects all the edits from this tab into one undo step.
                     m_compositeundoableaction = new CompositeUndoableAction(Syrofen.Support.Support.TextManager.Current["hfa.ProjectOptionsTabEdit"]);

@@ -72,7 +72,7 @@ namespace Syrofen.Framework.Application
 
             // A missing font attribute falls back to the global user option value, or to the
             // current value when there are none.
-            IReportOptions fontDefaults = m_reportableGlobalUserOptions != null ? (IReportOptions)m_reportableGlobalUserOptions : this;
+            IReportOptions fontDefaults = m_reportableGlobalUserOptions != null ? m_reportableGlobalUserOptions : this;
             this.HeaderFontFamilyName = xmlStream.ReadStringAttribute("HeaderFontFamilyName", fontDefaults.HeaderFontFamilyName);
             this.HeaderFontSize = (float)xmlStream.ReadDoubleAttribute("HeaderFontSize", fontDefaults.HeaderFontSize);
             this.HeaderFontStyle = xmlStream.ReadIntAttribute("HeaderFontStyle", fontDefaults.HeaderFontStyle);
@@ -105,13 +105,13 @@ namespace Syrofen.Framework.Application
 
             astream.WriteAttribute("HeaderFontFamilyName", this.HeaderFontFamilyName);
             astream.WriteAttribute("HeaderFontSize", (double)this.HeaderFontSize);
-            astream.WriteAttribute("HeaderFontStyle", (int)this.HeaderFontStyle);
+            astream.WriteAttribute("HeaderFontStyle", this.HeaderFontStyle);
 
             this.FooterTableElementManager.Write(astream);
 
             astream.WriteAttribute("FooterFontFamilyName", this.FooterFontFamilyName);
             astream.WriteAttribute("FooterFontSize", (double)this.FooterFontSize);
-            astream.WriteAttribute("FooterFontStyle", (int)this.FooterFontStyle);
+            astream.WriteAttribute("FooterFontStyle", this.FooterFontStyle);
             
             astream.WriteAttribute("LeftMargin", this.LeftMargin);
             astream.WriteAttribute("RightMargin", this.RightMargin);

@@ -141,7 +141,7 @@ namespace Syrofen.Framework.Application
 		/// </summary>
 		protected virtual IUserNotificationManager GetNewUserNotificationManager()
 		{
-			return new Syrofen.Framework.Manager.UserNotificationManager( this.DomainApplicationModel.ProjectManager, (IProject)(IDomainProject)this.DomainApplicationModel.ProjectManager.CurrentProject );
+			return new Syrofen.Framework.Manager.UserNotificationManager( this.DomainApplicationModel.ProjectManager, (IDomainProject)this.DomainApplicationModel.ProjectManager.CurrentProject );
 		}
 
 		private void InitializeControlModel()

@@ -368,7 +368,7 @@ namespace Syrofen.Framework.Application
             IDomainProject domainProject = (IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject;
 
             UserNotificationListViewEditorModel listviewmodelEditor = new UserNotificationListViewEditorModel(
-				(IDisconnectedElementManager)domainProject.UserNotificationManager,
+				domainProject.UserNotificationManager,
 				domainProject.NumericPresentationManager,
 				ProjectApplicationModel.ProjectManager,
 				domainProject.DomainDataSet, IsTimeBased);
@@ -491,7 +491,7 @@ namespace Syrofen.Framework.Application
 		protected virtual void InitializeListViewModel()
 		{
 			m_modelListView = new UserNotificationEditorModel("UserNotificationEditorModel",
-				(IDisconnectedElementManager)UserNotificationManager,
+				UserNotificationManager,
                 ProjectApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 				null,
                 ((IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject).DomainDataSet, IsTimeBased);

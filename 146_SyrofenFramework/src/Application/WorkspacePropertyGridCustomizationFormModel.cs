@@ -255,7 +255,7 @@ namespace Syrofen.Framework.Application
                     return null;
                 }
 
-                return this.DomainApplicationModel as IDomainApplicationModel;
+                return this.DomainApplicationModel;
             }
         }
 

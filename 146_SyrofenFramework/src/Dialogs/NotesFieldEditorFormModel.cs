@@ -36,7 +36,7 @@ namespace Syrofen.Framework.Dialogs
 		/// </summary>
 		public override void Cancel()
 		{
-			((IEditableObject)ElementEditorModel).CancelEdit();
+			ElementEditorModel.CancelEdit();
 			base.Cancel ();
 		}
 

@@ -203,7 +203,7 @@ namespace Syrofen.Framework.EditorModel
          }   
          else
          {
-            IField labelField = ((IModelingElementManager)DomainDataSet.DomainElementManager(find.OwnerType)).ModelingElementField("Label");
+            IField labelField = DomainDataSet.DomainElementManager(find.OwnerType).ModelingElementField("Label");
 
             ownerList.Add(new DictionaryEntry(find.Owner, labelField.GetValue(find.Owner)));
          }

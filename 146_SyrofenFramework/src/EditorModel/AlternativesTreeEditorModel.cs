@@ -147,7 +147,7 @@ namespace Syrofen.Framework.EditorModel
 			{
 				try
 				{
-					((Syrofen.Framework.Support.ScenarioEventChannel)this.ScenarioEventChannel).NotifyAlternativeChanged(this, Scenario.Id, (int)currentNode.Identifier,((IElementType)manager.AlternativeType()).Id);
+					((Syrofen.Framework.Support.ScenarioEventChannel)this.ScenarioEventChannel).NotifyAlternativeChanged(this, Scenario.Id, (int)currentNode.Identifier,manager.AlternativeType().Id);
 				}
 				finally
 				{
@@ -342,7 +342,7 @@ namespace Syrofen.Framework.EditorModel
 				case AlternativesNodeType.AlternativeType:
 				{
 					this.AlternativeManager = Scenario.Manager.DomainDataSet.AlternativeManager((int)anodeModel.Identifier);
-					return ((IAlternativeType)this.AlternativeTypes[((AlternativeTypeTreeNodeModel)anodeModel).Index]).Label;
+					return this.AlternativeTypes[((AlternativeTypeTreeNodeModel)anodeModel).Index].Label;
 				}
 				case AlternativesNodeType.Alternative:
 				{
@@ -1326,10 +1326,10 @@ namespace Syrofen.Framework.EditorModel
 			status = ProjectStatus.Opening;
 			this.Scenario = (IScenario)((IDomainProject)e.Project).ScenarioManager.Element(((IDomainProject)e.Project).ScenarioManager.ActiveScenarioID);
 			this.project = e.Project as IDomainProject;
-			scenarioid = (int)Scenario.Id;
-			this.AlternativeTypes = (AlternativeTypeCollection)Scenario.Manager.DomainDataSet.DomainDataSetType().AlternativeTypes();
+			scenarioid = Scenario.Id;
+			this.AlternativeTypes = Scenario.Manager.DomainDataSet.DomainDataSetType().AlternativeTypes();
 			this.treeExpandedStateManager = ((DomainProjectBase)e.Project).AlternativeTreeExpandedState;
-			this.dataset = (IDomainDataSet)Scenario.Manager.DomainDataSet;
+			this.dataset = Scenario.Manager.DomainDataSet;
 
 			this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
 
@@ -1352,11 +1352,11 @@ namespace Syrofen.Framework.EditorModel
 
 			if (status == ProjectStatus.Switching && e.Project != null && e.Project.IsOpen)
 			{
-				this.dataset = (IDomainDataSet)((IDomainProject)(e.Project)).ScenarioManager.DomainDataSet;
+				this.dataset = ((IDomainProject)(e.Project)).ScenarioManager.DomainDataSet;
 				this.project = e.Project as IDomainProject;
 				this.Scenario = (IScenario)this.dataset.ScenarioManager.Element(this.dataset.ScenarioManager.ActiveScenarioID);
 				this.treeExpandedStateManager = ((DomainProjectBase)e.Project).AlternativeTreeExpandedState;
-				this.AlternativeTypes = (AlternativeTypeCollection)this.dataset.DomainDataSetType().AlternativeTypes();
+				this.AlternativeTypes = this.dataset.DomainDataSetType().AlternativeTypes();
 				this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
 			}
 

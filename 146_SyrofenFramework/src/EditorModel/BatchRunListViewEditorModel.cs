@@ -242,7 +242,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			IEditField m_modelingelementfield=null;
 			m_modelingelementfield = (IEditField)this.Manager.ModelingElementField("Label");
-			FieldDefinitions.Add(new DomainFieldDefinition(this,m_modelingelementfield,((IField)m_modelingelementfield).Name, 
+			FieldDefinitions.Add(new DomainFieldDefinition(this,m_modelingelementfield,m_modelingelementfield.Name, 
 				m_modelingelementfield.DefaultValue));
 		}
 
@@ -255,7 +255,7 @@ namespace Syrofen.Framework.EditorModel
 			}
 			// This sizing is replaced below when a hierarchy is built. For All, the manager's id
 			// collection is used directly.
-			ElementIds = new HmIDCollection(((IListManager)this.Manager).Count);
+			ElementIds = new HmIDCollection(this.Manager.Count);
 			ModelingElementCollection hierarchy = null;
 			switch(BatchRunType)
 			{

@@ -48,7 +48,7 @@ namespace Syrofen.Framework.EditorModel
 			// A position outside the element list returns null instead of throwing.
 			if(aiPosition>-1 && aiPosition<(EditorModel.Elements.Count))
 			{
-				return ((IEditLabeled)(ICalculationOptions)EditorModel.Elements[aiPosition]).Label;
+				return ((ICalculationOptions)EditorModel.Elements[aiPosition]).Label;
 			}
 			else
 				return null;

@@ -477,7 +477,7 @@ namespace Syrofen.Framework.EditorModel
             {
                 m_manager = project.ScenarioManager.CalculationOptionsManager(EngineTypeName);
             }
-            m_undomanager = ((IProject)project).UndoManager;
+            m_undomanager = project.UndoManager;
             // Field definitions are cleared on unload and rebuilt on the next load; they are never
             // added twice.
             if (FieldDefinitions.Count == 0)

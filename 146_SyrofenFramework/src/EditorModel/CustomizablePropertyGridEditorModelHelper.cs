@@ -51,7 +51,7 @@ namespace Syrofen.Framework.EditorModel
          // among the filtered fields are ignored.
          for (int categoryID = 0; categoryID < categoryIDs.Count; ++categoryID)
          {
-            IWorkspaceCategory workspaceCategory = (IWorkspaceCategory)workspacePropertyGridCustomization.CategoryManager.Element((Int32)categoryIDs[categoryID]);
+            IWorkspaceCategory workspaceCategory = (IWorkspaceCategory)workspacePropertyGridCustomization.CategoryManager.Element(categoryIDs[categoryID]);
             for (int fieldIndex = 0; fieldIndex < workspaceCategory.Fields.Count; ++fieldIndex)
             {
                IWorkspaceField workspaceField = (IWorkspaceField)workspaceCategory.Fields[fieldIndex];
@@ -150,7 +150,7 @@ namespace Syrofen.Framework.EditorModel
          HmIDCollection categoryIDs = workspacePropertyGridCustomization.CategoryManager.ElementIDs();
          for (int categoryID = 0; categoryID < categoryIDs.Count; ++categoryID)
          {
-            IWorkspaceCategory workspaceCategory = (IWorkspaceCategory)workspacePropertyGridCustomization.CategoryManager.Element((Int32)categoryIDs[categoryID]);
+            IWorkspaceCategory workspaceCategory = (IWorkspaceCategory)workspacePropertyGridCustomization.CategoryManager.Element(categoryIDs[categoryID]);
             for (int fieldIndex = 0; fieldIndex < workspaceCategory.Fields.Count; ++fieldIndex)
             {
                IWorkspaceField workspaceField = (IWorkspaceField)workspaceCategory.Fields[fieldIndex];

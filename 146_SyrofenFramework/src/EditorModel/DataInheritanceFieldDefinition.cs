@@ -17,7 +17,7 @@ namespace Syrofen.Framework.EditorModel
 		/// a new row reads as local until the record says otherwise.
 		/// </summary>
 		public DataInheritanceFieldDefinition(IElementEditorModel editorModel, IAlternativeRecord alternativeRecord, bool readOnly, IAlternativeField isLocalField) : 
-            base(editorModel, (IField)isLocalField, "IsLocal", true)
+            base(editorModel, isLocalField, "IsLocal", true)
 		{
             m_alternativeRecord = alternativeRecord;
             

@@ -29,7 +29,7 @@ namespace Syrofen.Framework.EditorModel
             // result.
             for (int i = 0; i < sortedIds.Count; i++)
             {
-                int id = (int)sortedIds[i];
+                int id = sortedIds[i];
                 String stringOriginal = (String)astring[id];
 
                 if (stringOriginal == null)
@@ -122,7 +122,7 @@ namespace Syrofen.Framework.EditorModel
 
             for (int i = 0; i < sortedIds.Count; i++)
             {
-                int id = (int)sortedIds[i];
+                int id = sortedIds[i];
                 String stringToReturn = (String)oldLabels[id];
 
                 // Set new, relabeled value

@@ -39,7 +39,7 @@ namespace Syrofen.Framework.EditorModel
 			IAttributeDefinition attributeDefinition = new DisconnectedAttributeDefinition(
 				"ParallelFireFlowCalculations", typeof(int), string.Empty,
 				Unit.None, ChoiceValidaterFactory.Current.None(), "ParallelFireFlowCalculationsLabel",
-                String.Empty, String.Empty, (object)(-1));
+                String.Empty, String.Empty, (-1));
 
 			IField field = new ObjectAttributeModel(attributeDefinition, Element, "ParallelFireFlowCalculations");
 			ChoiceFieldDefinition choiceFieldDef = new ChoiceFieldDefinition(this, field, field.Name);

@@ -351,7 +351,7 @@ namespace Syrofen.Framework.EditorModel
             IDictionary map = new Hashtable(typeCollection.Count);
             for (int i = 0; i < typeCollection.Count; ++i)
             {
-                IDomainElementType element = (IDomainElementType)typeCollection[i];
+                IDomainElementType element = typeCollection[i];
                 // Hashtable.Add throws if two element types share an id.
                 map.Add(element.Id, element.Label);
             }

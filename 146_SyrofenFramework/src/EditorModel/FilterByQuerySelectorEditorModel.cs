@@ -214,7 +214,7 @@ namespace Syrofen.Framework.EditorModel
             foreach (IQueryElementNodeModel element in availableQueries)
             {
                 // The label is shown and the query id is stored as the value.
-                queryLabelToIDMap.Add(new DictionaryEntryEx(((IEditLabeled)element).Label, ((IQueryElement)element).Id, DictionaryEntryExStringType.Key));
+                queryLabelToIDMap.Add(new DictionaryEntryEx(element.Label, element.Id, DictionaryEntryExStringType.Key));
             }
             return queryLabelToIDMap;
         }

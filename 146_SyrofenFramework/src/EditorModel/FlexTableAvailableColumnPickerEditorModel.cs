@@ -198,7 +198,7 @@ namespace Syrofen.Framework.EditorModel
             for (int i = 0; i < availableFields.Length; i++)
             {
                 availableFields[i] =
-                    ((IEditLabeled) ((FlexTableColumnPickerElementManager) this.ListManager).ElementAt(i)).Label;
+                    ((FlexTableColumnPickerElementManager) this.ListManager).ElementAt(i).Label;
             }
 
             return availableFields;

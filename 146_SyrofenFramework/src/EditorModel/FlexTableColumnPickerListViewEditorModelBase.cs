@@ -179,7 +179,7 @@ namespace Syrofen.Framework.EditorModel
                 i < ((FlexTableColumnPickerElementManager) ListManager).Count;
                 i++)
             {
-                if (((IEditLabeled) ((FlexTableColumnPickerElementManager) ListManager).ElementAt(i))
+                if ((((FlexTableColumnPickerElementManager) ListManager).ElementAt(i))
                         .Label == @field.Label)
                 {
                     return i;
@@ -212,7 +212,7 @@ namespace Syrofen.Framework.EditorModel
             // The manager must support a field named "Label". Otherwise FieldNamed returns null
             // and field.Name throws.
             IField field = this.FieldNamed("Label");
-            return new DomainFieldDefinition(this, field, field.Name, (object) string.Empty);
+            return new DomainFieldDefinition(this, field, field.Name, string.Empty);
         }
 
         #endregion
@@ -321,7 +321,7 @@ namespace Syrofen.Framework.EditorModel
                 (FlexTableColumnPickerElement) FlexTableColumnPickerElementManager.ElementAt(aindex);
 
             if (this.FlexTableColumnPickerElementManager.AllAvailableFields[element.ElementPosition].Label !=
-                ((IEditLabeled) ((FlexTableColumnPickerElementManager) ListManager).ElementAt(aindex)).Label)
+                ((FlexTableColumnPickerElementManager) ListManager).ElementAt(aindex).Label)
             {
                 throw new InvalidOperationException();
             }

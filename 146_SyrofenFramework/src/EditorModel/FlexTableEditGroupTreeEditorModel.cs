@@ -48,7 +48,7 @@ namespace Syrofen.Framework.EditorModel
 			flexTableDefinitionEventChannel,
 			aimessagehandler,
 			tableEditorModelProvider,
-			(DomainElementAvailabilityContext)null)
+			null)
 		{
 			m_elementTypeId = currentElementTypeId;
 		}

@@ -288,7 +288,7 @@ namespace Syrofen.Framework.EditorModel
 		public string GetFirstLabel()
 		{
 			// This reads the label of row 0, so the table must hold at least one row.
-			string strLabel = (string)((IField)this.Manager.ModelingElementField("Label")).GetValue(ElementIdAt(0));
+			string strLabel = (string)this.Manager.ModelingElementField("Label").GetValue(ElementIdAt(0));
 			return strLabel;
 		}
 		#endregion

@@ -449,11 +449,11 @@ namespace Syrofen.Framework.EditorModel
         IList<ITreeNodeModel> rootNodesList = new List<ITreeNodeModel>(5);
         // The project's FlexTableManager property is read by reflection, so any project type used
         // here must expose a public property with that name.
-        rootNodesList.Add((ITreeNodeModel)NewFlexTableRootTreeNodeModel(FlexTableType.Project, TextManager.Current["frameworkFlexTableManagerProject"], (FlexTableManager)project.GetType().GetProperty("FlexTableManager").GetValue(project, new object[0])));
+        rootNodesList.Add(NewFlexTableRootTreeNodeModel(FlexTableType.Project, TextManager.Current["frameworkFlexTableManagerProject"], (FlexTableManager)project.GetType().GetProperty("FlexTableManager").GetValue(project, new object[0])));
 
         if (!this.ShowProjectOnlyFlexTables)
         {
-           rootNodesList.Add(NewFlexTableRootTreeNodeModel( FlexTableType.Shared, TextManager.Current["frameworkFlexTableManagerShared"], SharedFlexTableManager.Current( (IApplicationModel)DomainApplicationModel, domainDataSet ) ));
+           rootNodesList.Add(NewFlexTableRootTreeNodeModel( FlexTableType.Shared, TextManager.Current["frameworkFlexTableManagerShared"], SharedFlexTableManager.Current( DomainApplicationModel, domainDataSet ) ));
            rootNodesList.Add(NewFlexTableRootTreeNodeModel(FlexTableType.FactoryDefined, TextManager.Current["frameworkFlexTableManagerFactoryDefined"], SharedFlexTableManager.CurrentPredefined( DomainApplicationModel, domainDataSet ) ));
 
            ITreeNodeModel attributeTable = NewFlexTableRootTreeNodeModel(FlexTableType.Attribute, TextManager.Current["frameworkFlexTableManagerAttribute"], SharedFlexTableManager.CurrentAttribute(DomainApplicationModel, domainDataSet));
@@ -882,7 +882,7 @@ namespace Syrofen.Framework.EditorModel
       try
       {
         ((IEditLabeled)anodeModel).Label = alabel;
-        ((IEditLabeled)((FlexTableTreeNodeModelBase)anodeModel).FlexTableManagerElement).Label = alabel;        
+        ((FlexTableTreeNodeModelBase)anodeModel).FlexTableManagerElement.Label = alabel;        
       }
       catch
       {

@@ -104,7 +104,7 @@ namespace Syrofen.Framework.EditorModel
 
 				// Branch ID
 				lfieldResult = ResultAttributeNamed("FloodwaveElementResults_BranchID", this.EngineTypeName, "FloodwaveElementResults");
-				FieldDefinitions.Add(new DomainFieldDefinition(this, lfieldResult, ((IField)lfieldResult).Name, 0));				
+				FieldDefinitions.Add(new DomainFieldDefinition(this, lfieldResult, lfieldResult.Name, 0));				
 
 				// Peak Flow
 				lfieldResult = ResultAttributeNamed("StandardLinkStatistics_LinkMaxFlow", this.EngineTypeName, "StandardLinkStatistics");

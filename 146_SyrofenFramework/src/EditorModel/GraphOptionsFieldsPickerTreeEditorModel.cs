@@ -271,7 +271,7 @@ namespace Syrofen.Framework.EditorModel
 
                 if (imanager is IDomainElementManager)
                 {
-                    IDomainDataSetType domainDataSetType = ((IModelingElementManager)(IDomainElementManager)imanager).DomainDataSet.DomainDataSetType();
+                    IDomainDataSetType domainDataSetType = ((IDomainElementManager)imanager).DomainDataSet.DomainDataSetType();
                     nodeModelLabel = domainDataSetType.DomainElementType(elementTypeId).Label;
                 }
 
@@ -614,13 +614,13 @@ namespace Syrofen.Framework.EditorModel
 			{
 				return new IField[0];
 			}
-			var  timeseriesManager = ((IModelingElementManager)domainElementManager).DomainDataSet.SupportElementManager((int)SupportElementTypeEnum.TimeSeriesElementManager);
+			var  timeseriesManager = domainElementManager.DomainDataSet.SupportElementManager((int)SupportElementTypeEnum.TimeSeriesElementManager);
 
 			IField timeSeriesDomainElementTypeIDField = timeseriesManager.SupportElementField("TimeSeries_DomainElementType");
 			FilterContextCollection filterContextCollection = new FilterContextCollection();
 			filterContextCollection.Add(timeSeriesDomainElementTypeIDField, ComparisonOperator.EqualTo, domainElementTypeId);
 
-			using (var elementIDCollection = ((Syrofen.Domain.ISelectableManager)timeseriesManager).SelectElementIDs(new SortContextCollection(), filterContextCollection))
+			using (var elementIDCollection = timeseriesManager.SelectElementIDs(new SortContextCollection(), filterContextCollection))
 			{
 				var dataTimeSeriesCollectionField = (ICollectionField)timeseriesManager.SupportElementField("DataTimeSeries");
 				IField associatedFieldField = timeseriesManager.SupportElementField("TimeSeries_AssociatedField");
@@ -643,7 +643,7 @@ namespace Syrofen.Framework.EditorModel
 						// skipped, so one bad series does not stop the others.
 						try
 						{
-							var listCollectionManager = (ICollectionFieldListManager)((IField)dataTimeSeriesCollectionField).GetValue(thisElementID);
+							var listCollectionManager = (ICollectionFieldListManager)dataTimeSeriesCollectionField.GetValue(thisElementID);
 
 							IField dataTimeSeriesListField = listCollectionManager.Field("DataTimeSeries_Data");
 							string associatedField = (string)associatedFieldField.GetValue(thisElementID);
@@ -655,7 +655,7 @@ namespace Syrofen.Framework.EditorModel
 						catch (Exception ex)
 						{
 							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetAssociatedTimeSeriesDataFields", ex);
-							IField labelField = ((Syrofen.Domain.IModelingElementManager)timeseriesManager).ModelingElementField("Label");
+							IField labelField = timeseriesManager.ModelingElementField("Label");
 							ShowWarning(TextManager.Current["TimeSeriesInvalid", (string)labelField.GetValue(thisElementID)]);
 						}
 					}
@@ -758,7 +758,7 @@ namespace Syrofen.Framework.EditorModel
             for (int i = 0; i < fieldsCount; i++)
             {
                 IField newField = fields[i];
-                newFieldsNodes[i] = new GraphOptionsTreeNodeModel((int)TreeNodeType.Field, (IField)newField, newField.Label, parentNodeModel);
+                newFieldsNodes[i] = new GraphOptionsTreeNodeModel((int)TreeNodeType.Field, newField, newField.Label, parentNodeModel);
             }
             return newFieldsNodes;
         }
@@ -994,7 +994,7 @@ namespace Syrofen.Framework.EditorModel
 		}
 		private bool IsTimeSeriesSupported(IDomainElementManager domainElementManager)
 		{
-			var domainDataSetType = ((IModelingElementManager) domainElementManager).DomainDataSet.DomainDataSetType();
+			var domainDataSetType = domainElementManager.DomainDataSet.DomainDataSetType();
 			return domainDataSetType.SupportElementTypeExists((int)SupportElementTypeEnum.TimeSeriesElementManager);
 		}
 

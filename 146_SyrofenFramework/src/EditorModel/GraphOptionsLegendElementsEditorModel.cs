@@ -32,7 +32,7 @@ namespace Syrofen.Framework.EditorModel
             {
                 int currentKey = (int)availableElementsEnumerator.Key;
                 IDomainElementManager currentEM = (IDomainElementManager)availableElementsEnumerator.Value;
-                domainDataSetType = ((IModelingElementManager)currentEM).DomainDataSet.DomainDataSetType();
+                domainDataSetType = currentEM.DomainDataSet.DomainDataSetType();
 
                 string elementLabel = domainDataSetType.DomainElementType(currentKey).Label;
 
@@ -67,7 +67,7 @@ namespace Syrofen.Framework.EditorModel
             {
                 int currentKey = (int)availableElementsEnumerator.Key;
                 IDomainElementManager currentEM = (IDomainElementManager)availableElementsEnumerator.Value;
-                domainDataSetType = ((IModelingElementManager)currentEM).DomainDataSet.DomainDataSetType();
+                domainDataSetType = currentEM.DomainDataSet.DomainDataSetType();
 
                 int elementID = domainDataSetType.DomainElementType(currentKey).Id;
 
@@ -189,7 +189,7 @@ namespace Syrofen.Framework.EditorModel
                         IDomainElement element = (IDomainElement)children[childIndex];
                         // Child nodes are built anew on every call, so node instances are not kept
                         // between calls.
-                        childTreeNodeModels[childIndex] = new GraphOptionsTreeNodeModel((int)TreeNodeType.Element, element, ((IEditLabeled)element).Label, aparentNodeModel);
+                        childTreeNodeModels[childIndex] = new GraphOptionsTreeNodeModel((int)TreeNodeType.Element, element, element.Label, aparentNodeModel);
                     }
                     break;
                 default:
@@ -220,7 +220,7 @@ namespace Syrofen.Framework.EditorModel
                 {
                     elementTypes.Add(currentKey);
                     IDomainElementManager currentEM = (IDomainElementManager)GraphElement.ElementManagers[currentKey];
-                    domainDataSetType = ((IModelingElementManager)currentEM).DomainDataSet.DomainDataSetType();
+                    domainDataSetType = currentEM.DomainDataSet.DomainDataSetType();
 
                     // The folder label comes from the element manager registered under the same
                     // key in ElementManagers.

@@ -119,7 +119,7 @@ namespace Syrofen.Framework.EditorModel
 
 		private void ApplyFilterContext(TableEditorFilterContext filterContext)
 		{
-			IPositioningFieldDefinition fieldDefinition = (IPositioningFieldDefinition)filterContext.ColumnDefinition.FieldDefinition;
+			IPositioningFieldDefinition fieldDefinition = filterContext.ColumnDefinition.FieldDefinition;
 			int elementCount = m_positionMap.Count;
 			ArrayList valuesList = new ArrayList(elementCount);
 			ArrayList positionList = new ArrayList(elementCount);
@@ -175,7 +175,7 @@ namespace Syrofen.Framework.EditorModel
 
 		private void ApplySortContext(TableEditorSortContext sortContext)
 		{
-			IPositioningFieldDefinition fieldDefinition = (IPositioningFieldDefinition)sortContext.ColumnDefinition.FieldDefinition;
+			IPositioningFieldDefinition fieldDefinition = sortContext.ColumnDefinition.FieldDefinition;
 			// Count is the current, possibly filtered, length of the position map.
 			int elementCount = Count;
 			ArrayList valuesList = new ArrayList(elementCount);
@@ -205,7 +205,7 @@ namespace Syrofen.Framework.EditorModel
 				for (int i = 0; i < valuesList.Count; i++)
 				{
 					// turn the SortOrder into a ComparisonOperator
-					inserted = ComparisonMatch((ComparisonOperator)(sortContext.SortOrder == SortOrder.Ascending ? ComparisonOperator.LessThan : ComparisonOperator.GreaterThan), currentValue, (double)valuesList[i]);
+					inserted = ComparisonMatch((sortContext.SortOrder == SortOrder.Ascending ? ComparisonOperator.LessThan : ComparisonOperator.GreaterThan), currentValue, (double)valuesList[i]);
 					if (inserted)
 					{
 						valuesList.Insert(i, currentValue);

@@ -67,7 +67,7 @@ namespace Syrofen.Framework.EditorModel
                 IDictionaryEnumerator enumerator = GraphElement.ElementManagers.GetEnumerator();
                 enumerator.MoveNext();
                 IDomainElementManager objmanager = (IDomainElementManager)enumerator.Value;
-                IDomainDataSet domaindataset = ((IModelingElementManager)objmanager).DomainDataSet;
+                IDomainDataSet domaindataset = objmanager.DomainDataSet;
                 // Duplicate types are skipped, so a path of three pipes and two junctions gives
                 // two type IDs.
                 for (int i = 0; i < hmiListOfIDs.Count; i++)
@@ -92,7 +92,7 @@ namespace Syrofen.Framework.EditorModel
             IDictionaryEnumerator enumerator = GraphElement.ElementManagers.GetEnumerator();
             enumerator.MoveNext();
             IDomainElementManager objmanager = (IDomainElementManager)enumerator.Value;
-            IDomainDataSet domaindataset = ((IModelingElementManager)objmanager).DomainDataSet;
+            IDomainDataSet domaindataset = objmanager.DomainDataSet;
             ITreeNodeModel[] data = new ITreeNodeModel[hmiListOfIDs.Count];
             
             for (int i = 0; i < hmiListOfIDs.Count; i++)
@@ -101,13 +101,13 @@ namespace Syrofen.Framework.EditorModel
                 IDomainElementManager manager = domaindataset.DomainElementManager(i_type);
                 // Each ID is resolved through the manager for its own type, since a path mixes
                 // element types.
-                IDomainElement element = ((IModelingElementManager)manager).Element(hmiListOfIDs[i]) as IDomainElement;
-                int elementType = domaindataset.DomainElementTypeID(((IModelingElement)element).Id);
+                IDomainElement element = manager.Element(hmiListOfIDs[i]) as IDomainElement;
+                int elementType = domaindataset.DomainElementTypeID(element.Id);
                 if (!m_domainElementTypeCollection.Contains(elementType))
                 {
                     m_domainElementTypeCollection.Add(elementType);
                 }
-                data[i] = new GraphOptionsTreeNodeModel(1,element,((IEditLabeled)element).Label,null);
+                data[i] = new GraphOptionsTreeNodeModel(1,element,element.Label,null);
             }
             return data;
         }

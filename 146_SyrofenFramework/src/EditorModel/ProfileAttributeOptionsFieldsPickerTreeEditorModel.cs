@@ -25,7 +25,7 @@ namespace Syrofen.Framework.EditorModel
             // ElementManagers is indexed by element type ID; the default node type must be
             // registered there, or the cast gets null and the next line throws.
             IDomainElementManager manager = (IDomainElementManager)GraphElement.ElementManagers[DefaultNodeElementTypeId];
-            IDomainDataSetType selectiontype = ((IModelingElementManager)manager).DomainDataSet.DomainDataSetType();
+            IDomainDataSetType selectiontype = manager.DomainDataSet.DomainDataSetType();
             ITreeNodeModel linkRoot = new GraphOptionsTreeNodeModel(0, manager, TextManager.Current["fields"], null);
             linkForRoot.Add(linkRoot);
             return (ITreeNodeModel[])linkForRoot.ToArray(typeof(ITreeNodeModel));

@@ -96,7 +96,7 @@ namespace Syrofen.Framework.EditorModel
 			{
 				// The type-prefixed and plain 3D-length fields are each added if present, so both
 				// can appear together.
-				string fieldName = ((IElementType)this.DomainDataSet.DomainDataSetType()).Name + "_HmUse3DLength";
+				string fieldName = this.DomainDataSet.DomainDataSetType().Name + "_HmUse3DLength";
 				if ( this.DomainDataSet.DomainDataSetType().FieldTypeExists( fieldName ) )
 				{
 					editField = (IEditField)this.DomainDataSet.FieldManager.DomainDataSetField( fieldName );
@@ -127,7 +127,7 @@ namespace Syrofen.Framework.EditorModel
 				}
 				else
 				{
-					fieldName = ((IElementType)this.DomainDataSet.DomainDataSetType()).Name + "_HmRoundToNearest";
+					fieldName = this.DomainDataSet.DomainDataSetType().Name + "_HmRoundToNearest";
 					if( this.DomainDataSet.DomainDataSetType().FieldTypeExists( fieldName ) )
 					{
 						editField = (IEditField)this.DomainDataSet.FieldManager.DomainDataSetField( fieldName );

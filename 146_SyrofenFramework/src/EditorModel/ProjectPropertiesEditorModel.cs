@@ -30,19 +30,19 @@ namespace Syrofen.Framework.EditorModel
             IField titleField;
             FieldDefinition titleFieldDefinition;
             attributeDefinition = new DisconnectedAttributeDefinition("Title", typeof (string), null, Syrofen.Support.Units.Unit.None,
-                                                                      (IChoiceValidater) null, "title", null, null, "");
+                                                                      null, "title", null, null, "");
             titleField = new ObjectAttributeModel(attributeDefinition, Element, "Title");
             titleFieldDefinition = FieldDefinition.NewFieldDefinition(this, titleField);
             FieldDefinitions.Add(titleFieldDefinition);
 
             attributeDefinition = new DisconnectedAttributeDefinition("Engineer", typeof(string), null, Syrofen.Support.Units.Unit.None,
-                                                                (IChoiceValidater)null, "engineer", null, null, "");
+                                                                null, "engineer", null, null, "");
             titleField = new ObjectAttributeModel(attributeDefinition, Element, "Engineer");
             titleFieldDefinition = FieldDefinition.NewFieldDefinition(this, titleField);
             FieldDefinitions.Add(titleFieldDefinition);
 
             attributeDefinition = new DisconnectedAttributeDefinition("Company", typeof(string), null, Syrofen.Support.Units.Unit.None,
-                                                                (IChoiceValidater)null, "company", null, null, "");
+                                                                null, "company", null, null, "");
             titleField = new ObjectAttributeModel(attributeDefinition, Element, "Company");
             titleFieldDefinition = FieldDefinition.NewFieldDefinition(this, titleField);
             FieldDefinitions.Add(titleFieldDefinition);
@@ -50,13 +50,13 @@ namespace Syrofen.Framework.EditorModel
             // The Date default is DateTime.Now, taken each time the field definitions are
             // initialized rather than fixed once.
             attributeDefinition = new DisconnectedAttributeDefinition("Date", typeof(DateTime), null, Syrofen.Support.Units.Unit.None,
-                                                                (IChoiceValidater)null, "date", null, null, DateTime.Now);
+                                                                null, "date", null, null, DateTime.Now);
             titleField = new ObjectAttributeModel(attributeDefinition, Element, "Date");
             titleFieldDefinition = FieldDefinition.NewFieldDefinition(this, titleField);
             FieldDefinitions.Add(titleFieldDefinition);
 
             attributeDefinition = new DisconnectedAttributeDefinition("Notes", typeof(string), null, Syrofen.Support.Units.Unit.None,
-                                                                (IChoiceValidater)null, "notes", null, null, "");
+                                                                null, "notes", null, null, "");
             titleField = new ObjectAttributeModel(attributeDefinition, Element, "Notes");
             titleFieldDefinition = FieldDefinition.NewFieldDefinition(this, titleField);
             FieldDefinitions.Add(titleFieldDefinition);

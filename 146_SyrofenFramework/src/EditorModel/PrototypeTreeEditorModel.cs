@@ -336,7 +336,7 @@ namespace Syrofen.Framework.EditorModel
         if (m_DomainElementTypeIdToImageIndexDictionary == null)
         {
           // The capacity is the number of element types plus UnavailableImageIndex, which is 2.
-          m_DomainElementTypeIdToImageIndexDictionary = new HmIDToObjectHashtable(((IDomainDataSetType)this.DomainDataSet.DomainDataSetType()).DomainElementTypes(false).Count +  UnavailableImageIndex);
+          m_DomainElementTypeIdToImageIndexDictionary = new HmIDToObjectHashtable(this.DomainDataSet.DomainDataSetType().DomainElementTypes(false).Count +  UnavailableImageIndex);
         }
 
         return m_DomainElementTypeIdToImageIndexDictionary;

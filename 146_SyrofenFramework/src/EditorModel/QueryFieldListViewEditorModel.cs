@@ -18,10 +18,10 @@ namespace Syrofen.Framework.EditorModel
         #region Constructors
 
         public QueryFieldListViewEditorModel(IDomainElementManager amanager, NumericPresentationManager anpm) : 
-            this(((IListManager)amanager).SupportedFields(), amanager.SupportedResultFields(), anpm) { }
+            this(amanager.SupportedFields(), amanager.SupportedResultFields(), anpm) { }
 
         public QueryFieldListViewEditorModel(ISupportElementManager amanager, NumericPresentationManager anpm) :
-            this(((IListManager)amanager).SupportedFields(), new FieldCollection(), anpm) { }
+            this(amanager.SupportedFields(), new FieldCollection(), anpm) { }
 
         public QueryFieldListViewEditorModel(FieldCollection afields, FieldCollection afieldsResults, NumericPresentationManager anpm) 
             : base("QueryFieldListViewEditorModel", anpm)

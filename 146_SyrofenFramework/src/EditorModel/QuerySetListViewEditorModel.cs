@@ -152,7 +152,7 @@ namespace Syrofen.Framework.EditorModel
       /// <param name="aindex">Index of the row whose label to retrive.</param>
       public string GetRowLabelAt(int aindex)
       {
-			return ((IEditLabeled)QueryElementManager.ElementAt(aindex)).Label;
+			return QueryElementManager.ElementAt(aindex).Label;
       }
 
       /// <summary>

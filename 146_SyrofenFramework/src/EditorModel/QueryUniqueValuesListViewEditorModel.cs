@@ -61,7 +61,7 @@ namespace Syrofen.Framework.EditorModel
 			FormatChanged += this.QueryUniqueValuesListViewEditorModel_FormatChanged;
 			// Runs after the field definitions are built. The original caption is kept so that
 			// SetColumnLabel(null) can restore it.
-			m_stringDefaultCaption = ((ILabeled)FieldDefinitionNamed("UniqueValues")).Label;
+			m_stringDefaultCaption = FieldDefinitionNamed("UniqueValues").Label;
 
 		}
 		#endregion //Constructors

@@ -357,7 +357,7 @@ namespace Syrofen.Framework.EditorModel
             {
                 // Increment labels use the extended time formatter, with seconds as the stored
                 // unit.
-                NumericFormatter formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)] as NumericFormatter;
+                NumericFormatter formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
                 NumericConversionHandler converter = new NumericConversionHandler(Unit.Seconds, formatter);
                 for (int i = 0; i < Factors.Length; i++)
                 {
@@ -471,7 +471,7 @@ namespace Syrofen.Framework.EditorModel
                 // after the project is closed.
                 if (Manager.CurrentElement.TimeSteps != null && NumericPresentationManager != null)
                 {
-                    NumericFormatter formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DateTime)] as NumericFormatter;
+                    NumericFormatter formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DateTime)];
                     // TimePosition must be a valid index into TimeSteps. The value in seconds is
                     // shown as a date and time.
                     return formatter.StringFromDoubleUnit(Manager.CurrentElement.TimeSteps[TimePosition], Unit.Seconds);

@@ -93,7 +93,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 			choices.ValueSet += (sender, e) =>
 			                    {
 				                    IBindingFieldDefinition fieldDefinition = choices;
-				                    int attributeId = ((DomainFieldDefinition)choices).AttributeId;
+				                    int attributeId = choices.AttributeId;
 				                    if ((int)fieldDefinition.Value != -1)
 				                    {
 					                    bool isLocal;
@@ -108,7 +108,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 					                    // This lookup only finds the flag when the IsLocal field's
 					                    // name is the choice name followed by "IsLocal"; if either
 					                    // naming changes, the lookup breaks.
-					                    IBindingFieldDefinition isLocal2 = BindingFieldDefinitionNamed(((DomainFieldDefinition)choices).Name + "IsLocal");
+					                    IBindingFieldDefinition isLocal2 = BindingFieldDefinitionNamed(choices.Name + "IsLocal");
 					                    isLocal2.Value = isLocal;
 				                    }
 			                    };

@@ -415,7 +415,7 @@ namespace Syrofen.Framework.EditorModel
 					// columns carry their field directly.
 					if(! (editorSortContext.ColumnDefinition is FlexTableUIColumnDefinition))
 					{
-                        object o = FieldIDToFieldMap[((INamable)editorSortContext.ColumnDefinition.FieldDefinition).Name];
+                        object o = FieldIDToFieldMap[editorSortContext.ColumnDefinition.FieldDefinition.Name];
 						if(o is IField)
 						{
 							field = (IField)o;
@@ -468,7 +468,7 @@ namespace Syrofen.Framework.EditorModel
 					{
 						if(editorFilterContext.IsQueryBased == false)
 						{
-                            IField field = (IField)FieldIDToFieldMap[((INamable)editorFilterContext.ColumnDefinition.FieldDefinition).Name];
+                            IField field = (IField)FieldIDToFieldMap[editorFilterContext.ColumnDefinition.FieldDefinition.Name];
 							object val = editorFilterContext.Value;
 
 							// Filter values are entered in display units and converted to the

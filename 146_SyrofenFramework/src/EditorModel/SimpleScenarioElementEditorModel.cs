@@ -51,7 +51,7 @@ namespace Syrofen.Framework.EditorModel
 			// label field
 			IEditField tempField = (IEditField) Manager.ModelingElementField("Label");
 			// Field name is prefixed, so a "Label" field becomes "ScenarioLabel".
-			FieldDefinitions.Add(new DomainLabelFieldDefinition(this, tempField, "Scenario" + ((IField)tempField).Name, tempField.DefaultValue, "ActiveScenarioLabel"));
+			FieldDefinitions.Add(new DomainLabelFieldDefinition(this, tempField, "Scenario" + tempField.Name, tempField.DefaultValue, "ActiveScenarioLabel"));
 		}
 
     }

@@ -187,7 +187,7 @@ namespace Syrofen.Framework.EditorModel
             IScenarioManager scenarioManager,
             int aintActiveScenariOId)
             : base(amodel, resultField,
-            scenarioManager, aintActiveScenariOId, (int[])null)
+            scenarioManager, aintActiveScenariOId, null)
         {
         }
         #endregion

@@ -469,7 +469,7 @@ namespace Syrofen.Framework.EditorModel
 
                     try
                     {
-                        ((Syrofen.Framework.Adapting.ICommitModel)EditorModel).Commit();
+                        EditorModel.Commit();
 
                         IList alistint = new System.Collections.ArrayList(Count);
 

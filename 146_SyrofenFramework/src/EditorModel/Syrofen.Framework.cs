@@ -42,12 +42,12 @@ namespace Syrofen.Framework.EditorModel
 		}
 		public override bool GetHasChildren()
 		{
-			ModelingElementCollection elts = ((Syrofen.Domain.ITreeElementManager)WorkspaceManager).BaseElements();
+			ModelingElementCollection elts = WorkspaceManager.BaseElements();
 			return elts.Count > 0;
 		}
 		public override ITreeNodeModel[] GetChildTreeNodeModels()
 		{
-			ModelingElementCollection mArray = ((Syrofen.Domain.ITreeElementManager)WorkspaceManager).BaseElements();
+			ModelingElementCollection mArray = WorkspaceManager.BaseElements();
 
 			// The array is sized to every base element, and elements that are neither workspaces
 			// nor folders leave a null entry in their slot.
@@ -284,7 +284,7 @@ namespace Syrofen.Framework.EditorModel
 			// The element is deep-cloned, then rebound to the target manager, re-parented under
 			// the target node and given a fresh ID before it is added, so the copy never shares an
 			// ID or a manager with its source.
-			Syrofen.Framework.Manager.IWorkspaceElement clonedWorkspaceMgrElement = (Syrofen.Framework.Manager.IWorkspaceElement)((Syrofen.Framework.Manager.ICloneableEx)workspaceMgrElement).Clone(true);
+			Syrofen.Framework.Manager.IWorkspaceElement clonedWorkspaceMgrElement = (Syrofen.Framework.Manager.IWorkspaceElement)workspaceMgrElement.Clone(true);
 			((Syrofen.Framework.Manager.Workspace)clonedWorkspaceMgrElement).ResetManager(targetWorkspaceManager);
 			clonedWorkspaceMgrElement.ParentID = (int)targetNodeModel.Identifier;
 			((Syrofen.Framework.Manager.Workspace)clonedWorkspaceMgrElement).SetNewID();
@@ -358,7 +358,7 @@ namespace Syrofen.Framework.EditorModel
 			{
 				return new ITreeNodeModel[0];
 			}
-			return (ITreeNodeModel[])((WorkspaceManagerTreeNodeModelBase)anodeModel).GetNodeModelPath();
+			return ((WorkspaceManagerTreeNodeModelBase)anodeModel).GetNodeModelPath();
 		}
 
 		public override Syrofen.Framework.Support.ICommandItem CommandItemForAdd(ITreeNodeModel aparentNodeModelOrNull)
@@ -506,7 +506,7 @@ namespace Syrofen.Framework.EditorModel
 			}
 			// The int is cast straight to the node type enum, so it must match the
 			// WorkspaceManagerNodeType values used by AddFolder and AddWorkspace.
-			return (ITreeNodeModel)((WorkspaceManagerTreeNodeModelBase)aparentNodeModel).Add((Syrofen.Framework.Manager.WorkspaceManagerNodeType)atype);
+			return ((WorkspaceManagerTreeNodeModelBase)aparentNodeModel).Add((Syrofen.Framework.Manager.WorkspaceManagerNodeType)atype);
 		}
 
 		protected override ITreeNodeModel[] GetParentNodeModelPath(ITreeNodeModel anodeModel)
@@ -515,7 +515,7 @@ namespace Syrofen.Framework.EditorModel
 			{
 				return new ITreeNodeModel[0];
 			}
-			return (ITreeNodeModel[])((WorkspaceManagerTreeNodeModelBase)anodeModel).GetParentNodeModelPath();
+			return ((WorkspaceManagerTreeNodeModelBase)anodeModel).GetParentNodeModelPath();
 		}
 
 		protected override bool RemoveElementBasic(ITreeNodeModel anodeModel)
@@ -652,9 +652,9 @@ namespace Syrofen.Framework.EditorModel
 			string defAvailableLabel = UntitledNameLibrary.NewElementLabel(defLabel, WorkspaceManager);
 			int nid = WorkspaceManager.Add(parentID, wsType, defAvailableLabel); 
 			if (type == Syrofen.Framework.Manager.WorkspaceManagerNodeType.Folder)
-				tret = (ITreeNodeModel)(new WorkspaceManagerFolderTreeNodeModel(nid, WorkspaceManager, this));
+				tret = (new WorkspaceManagerFolderTreeNodeModel(nid, WorkspaceManager, this));
 			else if (type == Syrofen.Framework.Manager.WorkspaceManagerNodeType.Workspace)
-				tret = (ITreeNodeModel)(new WorkspaceManagerWorkspaceTreeNodeModel(nid, WorkspaceManager, this));
+				tret = (new WorkspaceManagerWorkspaceTreeNodeModel(nid, WorkspaceManager, this));
 			return (tret);
 		}
 		#endregion
@@ -800,8 +800,8 @@ namespace Syrofen.Framework.EditorModel
 		}
 		public override string Label
 		{
-			get { return ((Syrofen.Support.Support.IEditLabeled)Workspace).Label; }
-			set { ((Syrofen.Support.Support.IEditLabeled)Workspace).Label = value; }
+			get { return Workspace.Label; }
+			set { Workspace.Label = value; }
 		}
 		public override bool Expanded
 		{

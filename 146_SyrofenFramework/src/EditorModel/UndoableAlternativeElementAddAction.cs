@@ -53,7 +53,7 @@ namespace Syrofen.Framework.EditorModel
 			if(ParentID > 0) 
 				this.m_elementid=((IAlternativeManager)this.m_manager).Add(this.ParentID);
 			else
-				this.m_elementid=((IListManager)(IAlternativeManager)this.m_manager).Add();
+				this.m_elementid=((IAlternativeManager)this.m_manager).Add();
 			
 			((IEditField)this.m_manager.ModelingElementField("Label")).SetValue(this.m_elementid,this.AlternativeLabel);
 		}

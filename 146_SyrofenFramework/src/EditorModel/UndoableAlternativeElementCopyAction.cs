@@ -25,10 +25,10 @@ namespace Syrofen.Framework.EditorModel
 			{
 				string type = string.Empty;
 				if (m_manager is IDomainElementManager)
-					type = ((IElementType)((IDomainElementManager)m_manager).DomainElementType()).Label + " ";
+					type = ((IDomainElementManager)m_manager).DomainElementType().Label + " ";
 				// For example, the text reads as the manager's element type label, the new id, a
 				// colon and the copy's label, passed to the "duplicateElement" text.
-				return TextManager.Current["duplicateElement", type + m_elementid + ":" + ((IEditLabeled)m_manager.Element(m_elementid)).Label];
+				return TextManager.Current["duplicateElement", type + m_elementid + ":" + m_manager.Element(m_elementid).Label];
 			}
 		}
 
@@ -39,7 +39,7 @@ namespace Syrofen.Framework.EditorModel
 			if(this.CopyID == 0)
 				throw new IndexOutOfRangeException();
 
-			this.m_elementid=((IModelingElementManager)(IAlternativeManager)this.m_manager).Copy(this.CopyID);
+			this.m_elementid=((IAlternativeManager)this.m_manager).Copy(this.CopyID);
 			((IEditField)this.m_manager.ModelingElementField("Label")).SetValue(this.m_elementid,this.AlternativeLabel);
 		}
 

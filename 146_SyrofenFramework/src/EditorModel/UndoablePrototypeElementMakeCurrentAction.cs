@@ -42,7 +42,7 @@ namespace Syrofen.Framework.EditorModel
                 {
                     if (m_element == null)
                     {
-                        m_element = ((IModelingElementManager)m_manager).Element(m_currentElementId);
+                        m_element = m_manager.Element(m_currentElementId);
                     }
                     return m_element;
                 }
@@ -58,7 +58,7 @@ namespace Syrofen.Framework.EditorModel
             {
                 string aslabel = string.Empty;
 
-                aslabel = ((IModelingElementManager)this.m_manager).DomainDataSet.DomainDataSetType().DomainElementType(m_manager.DomainElementTypeID).Label + " ";
+                aslabel = this.m_manager.DomainDataSet.DomainDataSetType().DomainElementType(m_manager.DomainElementTypeID).Label + " ";
 
                 return TextManager.Current["makeScenarioCurrentAction",
                     aslabel + TextManager.Current["prototype"]

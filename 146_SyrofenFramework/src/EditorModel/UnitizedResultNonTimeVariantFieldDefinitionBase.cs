@@ -100,7 +100,7 @@ namespace Syrofen.Framework.EditorModel
                 // stored flag wins even if the field cannot supply statistics.
                 if (m_objectSupportsStatistics == null)
                 {
-                    return (object)ResultField is IResultFieldStatistics;
+                    return ResultField is IResultFieldStatistics;
                 }
                 else
                 {

@@ -65,7 +65,7 @@ namespace Syrofen.Framework.EditorModel
                 // Statistics are taken for the active scenario at that scenario's active time
                 // step. Changing the time step changes what comes back without any other input
                 // changing.
-                IScenario scenario = (IScenario)((IModelingElementManager)ScenarioManager).Element(ScenarioManager.ActiveScenarioID);
+                IScenario scenario = (IScenario)ScenarioManager.Element(ScenarioManager.ActiveScenarioID);
                 int timeStepIndex = scenario.ActiveTimeStep;
 
                 // The cast uses "as", so this is null when the field lacks statistics support.
@@ -98,7 +98,7 @@ namespace Syrofen.Framework.EditorModel
                 // null, support follows whether the field implements the time-variant statistics
                 // interface.
                 if (m_objectSupportsStatistics == null)
-                    return (object)ResultField is IResultTimeVariantFieldStatistics;
+                    return ResultField is IResultTimeVariantFieldStatistics;
                 else
                     return (bool)m_objectSupportsStatistics;
             }

@@ -140,7 +140,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			// Root nodes are one per element type from the customization manager; the manager must
 			// also be an IModelingElementManager.
-			HmIDCollection ids = ((IModelingElementManager)CustomizationManager).ElementIDs();
+			HmIDCollection ids = CustomizationManager.ElementIDs();
 			ITreeNodeModel[] children = new ITreeNodeModel[ids.Count];
 			int[] sortOrderKeys = new int[ids.Count];
 			for (int ik = 0; ik < ids.Count; ik++) 

@@ -462,7 +462,7 @@ namespace Syrofen.Framework.EditorModel
                         
             for (int i = 0 ; i < catIds.Count ; i++)
             {
-                IWorkspaceCategory currentCat = (IWorkspaceCategory)((IModelingElementManager)Customization.CategoryManager).Element(catIds[i]);
+                IWorkspaceCategory currentCat = (IWorkspaceCategory)Customization.CategoryManager.Element(catIds[i]);
                                 
                 // Each call builds new node objects, so the same category never keeps the same
                 // instance across calls. This is why FindChildIndex matches on Identifier instead
@@ -558,7 +558,7 @@ namespace Syrofen.Framework.EditorModel
                 int id = Customization.CategoryManager.AddCategory(
                             UntitledNameLibrary.NewElementLabel(
                             TextManager.Current["workspaceCategory", new string[0]],
-                            (IModelingElementManager)Customization.CategoryManager)
+                            Customization.CategoryManager)
                             );
 
                 WorkspaceCustomizationCategoryTreeNodeModel newNode = null;

@@ -57,7 +57,7 @@ namespace Syrofen.Framework.Library
       FlexTableColumnDefinitionCollection filteredList = new FlexTableColumnDefinitionCollection(fields.Count);
 
       // The cast picks the non-generic overload.
-      foreach (FlexTableColumnDefinition flexColumnDefinition in FilterFields((IEnumerable)fields,
+      foreach (FlexTableColumnDefinition flexColumnDefinition in FilterFields(fields,
         field =>
         {
           IDomainField domainField = field as IDomainField;

@@ -90,7 +90,7 @@ namespace Syrofen.Framework.Manager
         {
             // The id must name an element of the scenario manager that is an IScenario, otherwise
             // the cast throws InvalidCastException.
-            return (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(aintId);
+            return (IScenario)DomainDataSet.ScenarioManager.Element(aintId);
         }
     } 
 }

@@ -77,7 +77,7 @@ namespace Syrofen.Framework.Manager
         {
             // The default owner type is the Id of the first domain element type, so the data set
             // must have at least one.
-            return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("AddExternalReferenceData.OwnerType", typeof(int), "ownerType", Unit.None, ChoiceValidaterFactory.Current.FromChoiceDelegate(null), "ownerType", "OwnerType", null, ((IElementType)DomainDataSet.DomainDataSetType().DomainElementTypes()[0]).Id), this, "OwnerType");
+            return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("AddExternalReferenceData.OwnerType", typeof(int), "ownerType", Unit.None, ChoiceValidaterFactory.Current.FromChoiceDelegate(null), "ownerType", "OwnerType", null, DomainDataSet.DomainDataSetType().DomainElementTypes()[0].Id), this, "OwnerType");
         }
 
         private IField NewOwnerAttributeModel()

@@ -41,7 +41,7 @@ namespace Syrofen.Framework.Manager
 
     public override int     Id
     {
-      get {return ((Syrofen.Domain.IElementType)NumericalEngineType).Id;}
+      get {return NumericalEngineType.Id;}
     }
 
     public override string      Label
@@ -53,12 +53,12 @@ namespace Syrofen.Framework.Manager
 
     public override string      Name
     {
-      get { return ((Syrofen.Domain.IElementType)NumericalEngineType).Name;}
+      get { return NumericalEngineType.Name;}
     }
 
     public override string      Notes
     {
-      get { return TextManager.Current[((Syrofen.Domain.IElementType)NumericalEngineType).Name + "_def"];}
+      get { return TextManager.Current[NumericalEngineType.Name + "_def"];}
       set { base.Notes = value;}
     }
 
@@ -66,7 +66,7 @@ namespace Syrofen.Framework.Manager
     {
       // A value of 0 means the scenario has no local options for this engine type.
       if(((IScenario)DomainDataSet.ScenarioManager.Element(elementID)).
-        IsCalculationOptionsLocal(((Syrofen.Domain.IElementType)NumericalEngineType).Name))
+        IsCalculationOptionsLocal(NumericalEngineType.Name))
       {
         return ((IScenario)DomainDataSet.ScenarioManager.Element(elementID)).
           CalculationOptionsID(Name);

@@ -477,7 +477,7 @@ namespace Syrofen.Framework.Manager
             // IListManager.
             if (this.AlternativeTypeId < 0 && this.AlternativeId < 0)
             {
-                fields = ((IListManager)(IModelingElementManager)amanager).SupportedFields();
+                fields = ((IModelingElementManager)amanager).SupportedFields();
             }
             else
             {

@@ -77,7 +77,7 @@ namespace Syrofen.Framework.Manager
             {
                 return null;
             }
-            return (IElementListManagerElement)Elements()[position];
+            return Elements()[position];
         }
 
         #endregion

@@ -274,7 +274,7 @@ namespace Syrofen.Framework.Manager
         {
             int max = (allowEqualEnd) ? (m_count) : (m_count-1);
             if( i < 0 || i > max)
-                throw new ArgumentOutOfRangeException("Index was out of range.  Must be non-negative and less than the size of the collection.", (object)i, "Specified argument was out of the range of valid values.");
+                throw new ArgumentOutOfRangeException("Index was out of range.  Must be non-negative and less than the size of the collection.", i, "Specified argument was out of the range of valid values.");
         }
 
         private void EnsureCapacity(int min)

@@ -72,11 +72,11 @@ namespace Syrofen.Framework.Manager
             // With nothing cached, the new element gets the next free untitled name.
             if (m_cachedNewLabel == string.Empty)
             {
-                ((IEditLabeled)ElementAt(position)).Label = CalcNextUntitledName();
+                ElementAt(position).Label = CalcNextUntitledName();
             }
             else
             {
-                ((IEditLabeled)ElementAt(position)).Label = m_cachedNewLabel;
+                ElementAt(position).Label = m_cachedNewLabel;
                 // Cleared so that only one new element takes the cached label.
                 m_cachedNewLabel = string.Empty;
             }
@@ -227,7 +227,7 @@ namespace Syrofen.Framework.Manager
             int ilEnd = Count;
             for (; ilElementCount < ilEnd; ++ilElementCount)
             {
-                if (((IEditLabeled)ElementAt(ilElementCount)).Label == aName)
+                if (ElementAt(ilElementCount).Label == aName)
                 {
                     return true;
                 }

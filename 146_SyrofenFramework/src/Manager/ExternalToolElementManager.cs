@@ -105,11 +105,11 @@ namespace Syrofen.Framework.Manager
       // generated untitled name is used.
       if (m_cachedNewLabel == string.Empty)
         {
-        ((IEditLabeled)ElementAt(position)).Label = CalcNextUntitledName();
+        ElementAt(position).Label = CalcNextUntitledName();
         }
       else
         {
-        ((IEditLabeled)ElementAt(position)).Label = m_cachedNewLabel;
+        ElementAt(position).Label = m_cachedNewLabel;
         m_cachedNewLabel = string.Empty;
         }
       }
@@ -141,7 +141,7 @@ namespace Syrofen.Framework.Manager
       while (index < count)
         {
         // Comparison is exact and case-sensitive.
-        if (((IEditLabeled)ElementAt(index++)).Label == aName)
+        if (ElementAt(index++).Label == aName)
           {
           boolReturn = true;
           break;

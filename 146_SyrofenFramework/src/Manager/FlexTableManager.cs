@@ -322,7 +322,7 @@ namespace Syrofen.Framework.Manager
             }
             else
             {
-                ((IEditLabeled)element).Label = this.CalcNextUntitledName(TextManager.Current["hfm.FlexTableManagerNexUntitledFolderName"]);
+                element.Label = this.CalcNextUntitledName(TextManager.Current["hfm.FlexTableManagerNexUntitledFolderName"]);
             }
         }
 
@@ -337,11 +337,11 @@ namespace Syrofen.Framework.Manager
             bool found = false;
             for (int count = base.Count; ((count > index) && !found) && (index < count); index++)
             {
-                if (((IEditLabeled)aElementCollection[index]).Label == aName)
+                if (aElementCollection[index].Label == aName)
                 {
                     found = true;
                 }
-                else if (((IEditLabeled)aElementCollection[index]).Label == string.Empty)
+                else if (aElementCollection[index].Label == string.Empty)
                 {
                     return found;
                 }

@@ -175,7 +175,7 @@ namespace Syrofen.Framework.Manager
                         allFields = ((IFieldManagerEx)domainDataSet.FieldManager).SupportedFlexTableFields(tableTypeID, false);
                 }
 
-                allFields.AddRange(((IListManager)domainElementManager).SupportedFields());
+                allFields.AddRange(domainElementManager.SupportedFields());
                 allFields.AddRange(domainElementManager.SupportedResultFields());
             }
             else
@@ -749,7 +749,7 @@ namespace Syrofen.Framework.Manager
 					continue;
 
 				IDomainElementManager elemMgr = DomainDataSet.DomainElementManager(type.Id);
-				FieldCollection fields = ((IListManager)elemMgr).SupportedFields();
+				FieldCollection fields = elemMgr.SupportedFields();
 				FieldCollection resultsFields = elemMgr.SupportedResultFields();
 
 				foreach (IField fld in fields)

@@ -256,7 +256,7 @@ namespace Syrofen.Framework.Manager
         protected override void InitializeNewElement(int position)
         {
             IElementListManagerElement element = this.ElementAt(position);
-            IEditLabeled editLabelled = (IEditLabeled)element;
+            IEditLabeled editLabelled = element;
             // Label is the localized base name plus the first unused number. For example, if base1
             // and base2 exist, the result is base3.
             editLabelled.Label = this.CalcNextUntitledName(TextManager.Current["hfm.FlexTableSharedNextUntitledSharedFlexTableName", new string[0]]);
@@ -277,11 +277,11 @@ namespace Syrofen.Framework.Manager
 
             for (int n = Count; i < n && !found; i++)
             {
-                if (((IEditLabeled)aElementCollection[i]).Label == aName)
+                if (aElementCollection[i].Label == aName)
                 {
                     found = true;
                 }
-                else if (((IEditLabeled)aElementCollection[i]).Label == String.Empty)
+                else if (aElementCollection[i].Label == String.Empty)
                 {
                     return found;
                 }

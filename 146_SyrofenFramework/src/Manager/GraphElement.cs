@@ -185,7 +185,7 @@ namespace Syrofen.Framework.Manager
 					}
 					else 
 					{
-						IModelingElementManager eltMgr = (IModelingElementManager) aModelingElement.Manager.DomainDataSet.ScenarioManager;
+						IModelingElementManager eltMgr = aModelingElement.Manager.DomainDataSet.ScenarioManager;
 
 						if(eltMgr.Exists(aModelingElement.Id))
 						{
@@ -852,7 +852,7 @@ namespace Syrofen.Framework.Manager
 				foreach(IFieldType it in fieldTypes)
 				{
 					IResultFieldType rit = (IResultFieldType) it;
-					if(((IElementType)rit).Id == field.Id)
+					if(rit.Id == field.Id)
 					{
 						return true;
 					}

@@ -376,11 +376,11 @@ namespace Syrofen.Framework.Manager
         {
             if (m_cachedNewLabel == string.Empty)
             {
-                ((IEditLabeled)this.ElementAt(position)).Label = this.CalcNextUntitledName();
+                this.ElementAt(position).Label = this.CalcNextUntitledName();
             }
             else
             {
-                ((IEditLabeled)this.ElementAt(position)).Label = m_cachedNewLabel;
+                this.ElementAt(position).Label = m_cachedNewLabel;
                 // Cleared so that only the next element gets the cached label.
                 m_cachedNewLabel = string.Empty;
             }
@@ -418,7 +418,7 @@ namespace Syrofen.Framework.Manager
             int icount = this.Count;
             while (i < icount)
             {
-                if (((IEditLabeled)this.ElementAt(i++)).Label == aName)
+                if (this.ElementAt(i++).Label == aName)
                 {
                     exists = true;
                     break;

@@ -43,7 +43,7 @@ namespace Syrofen.Framework.Manager
         {
             // Position indexes the manager's current element order, so it must be within the
             // list's bounds.
-            return ((IEditLabeled)Manager.ElementAt(position)).Label;
+            return Manager.ElementAt(position).Label;
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Syrofen.Framework.Manager
         /// </summary>
         public override void SetValue(int position, object value)
         {
-            ((IEditLabeled)Manager.ElementAt(position)).Label = value.ToString();
+            Manager.ElementAt(position).Label = value.ToString();
         }
 
         /// <summary>

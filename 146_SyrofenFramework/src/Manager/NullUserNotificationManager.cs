@@ -133,7 +133,7 @@ namespace Syrofen.Framework.Manager
             // The stream must be an XML write stream, or this cast throws; only a HasMessages flag
             // is stored, never the messages.
             IStorageXmlWriteStream stream = (IStorageXmlWriteStream)astream;
-            ((IStorageWriteStream)stream).WriteAttribute("HasMessages", Count > 0);
+            stream.WriteAttribute("HasMessages", Count > 0);
         }
 
         public void Read(IStorageReadStream astream, int aiVersion)

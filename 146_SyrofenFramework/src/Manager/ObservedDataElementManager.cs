@@ -112,11 +112,11 @@ namespace Syrofen.Framework.Manager
             // same effect as clearing the cache.
             if (m_cachedNewLabel == String.Empty)
             {
-                ((IEditLabeled)ElementAt(position)).Label = CalcNextUntitledName();
+                ElementAt(position).Label = CalcNextUntitledName();
             }
             else // cached a label to use
             {
-                ((IEditLabeled)ElementAt(position)).Label = m_cachedNewLabel;
+                ElementAt(position).Label = m_cachedNewLabel;
                 // Cleared after one use, so only the next element added takes the cached label;
                 // later ones get generated names again.
                 m_cachedNewLabel = String.Empty;
@@ -128,7 +128,7 @@ namespace Syrofen.Framework.Manager
         {
             // Uses the manager held at creation time; later changes reach existing elements only
             // through SetNumericPresentationManager.
-            return (IElementListManagerElement)new ObservedDataElement(GetNextID(), this, NumericPresentationManager);
+            return new ObservedDataElement(GetNextID(), this, NumericPresentationManager);
         }
 
         // Set the supported fields.
@@ -149,7 +149,7 @@ namespace Syrofen.Framework.Manager
             {
                 // The == operator is an ordinal, case-sensitive comparison, so labels differing
                 // only in case do not count as a match.
-                if (((IEditLabeled)ElementAt(elementCount++)).Label == aName)
+                if (ElementAt(elementCount++).Label == aName)
                 {
                     foundMatch = true;
                     break;

@@ -82,12 +82,12 @@ namespace Syrofen.Framework.Manager
 
         private void WriteTimeValue(IStorageXmlWriteStream astream)
         {
-            ((IStorageWriteStream) astream).WriteAttribute("Time", Time);
+            astream.WriteAttribute("Time", Time);
         }
 
         private void WriteYValue(IStorageXmlWriteStream astream)
         {
-            ((IStorageWriteStream) astream).WriteAttribute("Y", Y);
+            astream.WriteAttribute("Y", Y);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Syrofen.Framework.Manager
             }
             // The stored count, not the number of child nodes, decides how many rows are read;
             // fewer children than the count raises a StorageException.
-            int num = ((IStorageReadStream) xmlStream).ReadIntAttribute("CountOfObservedDataTableElements");
+            int num = xmlStream.ReadIntAttribute("CountOfObservedDataTableElements");
             for (int i = 0; i < num; i++)
             {
                 // The row is added before its node is checked, so a failure leaves a partly filled
@@ -67,7 +67,7 @@ namespace Syrofen.Framework.Manager
         {
             var xmlStream = (IStorageXmlWriteStream) astream;
             xmlStream.WriteStartElement("ObservedDataTableElementManager");
-            ((IStorageWriteStream) xmlStream).WriteAttribute("CountOfObservedDataTableElements", Count);
+            xmlStream.WriteAttribute("CountOfObservedDataTableElements", Count);
             foreach (IElementListManagerElement element in Elements())
             {
                 var observedDataTableElement = (ObservedDataTableElement) element;

@@ -20,7 +20,7 @@ namespace Syrofen.Framework.Manager
             m_elementCollection.Add(null);
             for (int i = m_elementCollection.Count - 1; i > position; i --)
             {
-                m_elementCollection[i] = (IElementListManagerElement)m_elementCollection[i - 1];
+                m_elementCollection[i] = m_elementCollection[i - 1];
             }
             m_elementCollection[position] = newElement;
             InitializeNewElement(position);

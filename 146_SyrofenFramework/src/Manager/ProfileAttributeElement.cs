@@ -166,7 +166,7 @@ namespace Syrofen.Framework.Manager
 
             aisxws.WriteAttribute("ProfileWaypointIDs_Count", iCount);
 
-            for (int i = 0; i < (int)iCount; ++i)
+            for (int i = 0; i < iCount; ++i)
             {
                 // Each waypoint is stored as its own numbered attribute, e.g. ProfileWaypointID_0,
                 // ProfileWaypointID_1 for two ids.

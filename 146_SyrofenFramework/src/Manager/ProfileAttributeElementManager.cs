@@ -54,7 +54,7 @@ namespace Syrofen.Framework.Manager
 				{
 					using (BinaryReader binaryReader = new BinaryReader(fileStream))
 					{
-						int cb = (int)binaryReader.ReadInt32();
+						int cb = binaryReader.ReadInt32();
 						DefaultSettings = new byte[cb];
 						// ReadBytes may return fewer bytes than the prefix if the file is short.
 						DefaultSettings = binaryReader.ReadBytes(cb);

@@ -30,7 +30,7 @@ namespace Syrofen.Framework.Manager
 				m_fields.Add(new ObjectListAttributeModel(new DisconnectedAttributeDefinition(
 					"Time", typeof(double), GetTimeFormatter(),
 					Unit.Seconds, ChoiceValidaterFactory.Current.None(), "TimeLabel",
-					String.Empty, String.Empty, (double)0.0), this, "Time"));
+					String.Empty, String.Empty, 0.0), this, "Time"));
 
 				m_fields.Add(new ObjectListAttributeModel(new DisconnectedAttributeDefinition(
 					"TimeStepIndex", typeof(int), String.Empty,
@@ -45,7 +45,7 @@ namespace Syrofen.Framework.Manager
 				m_fields.Add(new ObjectListAttributeModel(new DisconnectedAttributeDefinition(
 					"DateTime", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DateTime),
 					Unit.Seconds, ChoiceValidaterFactory.Current.None(), "DateTimeLabel",
-					String.Empty, String.Empty, (double)0.0), this, "DateTime"));
+					String.Empty, String.Empty, 0.0), this, "DateTime"));
 			}
 			return m_fields;
 		}

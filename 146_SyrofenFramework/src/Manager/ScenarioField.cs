@@ -54,7 +54,7 @@ namespace Syrofen.Framework.Manager
         {
             // 0 is the value returned when the scenario inherits this alternative rather than
             // holding it locally.
-            get { return (int)0; }
+            get { return 0; }
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace Syrofen.Framework.Manager
             }
             else
             {
-                ((IEditLabeled)newFlexTable).Label = CalcNextUntitledName(TextManager.Current["hfm.FlexTableManagerNexUntitledFolderName"]);
+                newFlexTable.Label = CalcNextUntitledName(TextManager.Current["hfm.FlexTableManagerNexUntitledFolderName"]);
             }
         }
 

@@ -365,7 +365,7 @@ namespace Syrofen.Framework.Manager
 			{
 				// HMIGeometry is dropped only for track, track point and null shapes.
 				// HMIGeometryOpenNumberModified is always dropped.
-				IField currentField = fieldsDesired[i] as IField;
+				IField currentField = fieldsDesired[i];
 
 				switch (currentField.Name)
 				{
@@ -459,7 +459,7 @@ namespace Syrofen.Framework.Manager
 			}
 
 			//Now sort the categoriesInUse list in alphabetical order, so we can add them in 
-			((ArrayList)categoriesInUse).Sort();
+			categoriesInUse.Sort();
 
 			//Now loop through the sorted categories in use
 			for (int i = 0; i < categoriesInUse.Count; i++)

@@ -429,7 +429,7 @@ namespace Syrofen.Framework.Manager
 				}
 			}
 			
-			((IStorageWriteStream)storestreamXml).WriteAttribute( "HasMessages", atLeastOneMessageCanBeWritten );
+			storestreamXml.WriteAttribute( "HasMessages", atLeastOneMessageCanBeWritten );
 		}
 
 		public void Read(IStorageReadStream astream, int aiVersion)
@@ -829,7 +829,7 @@ namespace Syrofen.Framework.Manager
 
 		private IProjectEventChannel ProjectEventChannel
 		{
-			get { return (IProjectEventChannel)ProjectManager; }
+			get { return ProjectManager; }
 		}
 
 		private IProjectManager ProjectManager

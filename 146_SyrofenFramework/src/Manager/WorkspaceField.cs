@@ -192,11 +192,11 @@ namespace Syrofen.Framework.Manager
             m_stringName = newFieldInfo.NewFieldName;
             if (this.IsResultField)
             {
-                m_stringResultRecordTypeName = (string) newFieldInfo.NewSource;
+                m_stringResultRecordTypeName = newFieldInfo.NewSource;
             }
             else
             {
-                m_stringAlternativeTypeName = (string) newFieldInfo.NewSource;
+                m_stringAlternativeTypeName = newFieldInfo.NewSource;
             }
         }
 
@@ -1021,7 +1021,7 @@ namespace Syrofen.Framework.Manager
             int max = (allowEqualEnd) ? (m_count) : (m_count - 1);
             if (i < 0 || i > max)
             {
-                throw new System.ArgumentOutOfRangeException(TextManager.Current["supportExceptionIndexOutOfRange"], (object)i, TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]);
+                throw new System.ArgumentOutOfRangeException(TextManager.Current["supportExceptionIndexOutOfRange"], i, TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]);
             }
         }
 

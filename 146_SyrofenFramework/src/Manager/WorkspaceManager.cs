@@ -201,7 +201,7 @@ namespace Syrofen.Framework.Manager
             IWorkspaceElement workspace = (IWorkspaceElement)Element(id);
             // The clone supplies its own ID. Adding a clone whose ID is already present replaces
             // the map entry but appends a duplicate to ElementIds.
-            IWorkspaceElement workspaceCopy = (IWorkspaceElement)((ICloneable)workspace).Clone();
+            IWorkspaceElement workspaceCopy = (IWorkspaceElement)workspace.Clone();
 
             ElementIdMap[workspaceCopy.Id] = workspaceCopy;
             ElementIds.Add(workspaceCopy.Id);
@@ -285,7 +285,7 @@ namespace Syrofen.Framework.Manager
                 // Assumes every managed element implements ITreeElement. A non-tree element throws
                 // InvalidCastException.
                 ITreeElement workspace = (ITreeElement)Element(ElementIds[i]);
-                if (workspace.ParentID == parentID) children.Add((IModelingElement)workspace);
+                if (workspace.ParentID == parentID) children.Add(workspace);
             }
 
             return children;
@@ -428,7 +428,7 @@ namespace Syrofen.Framework.Manager
                                     for (Int32 o = 0; o < workspaceField.FieldVisibilityRules.Count; o++)
                                     {
                                         stream.WriteStartElement("VisibilityRule_" + o.ToString(CultureInfo.InvariantCulture));
-                                        IWorkspaceFieldVisiblityRule workspaceFieldVisiblityRule = (IWorkspaceFieldVisiblityRule)workspaceField.FieldVisibilityRules[o];
+                                        IWorkspaceFieldVisiblityRule workspaceFieldVisiblityRule = workspaceField.FieldVisibilityRules[o];
                                         // Null names are written as the literal text "null". Read
                                         // turns that text back into null, so a real name equal to
                                         // "null" would not survive a round trip.
@@ -546,7 +546,7 @@ namespace Syrofen.Framework.Manager
                         
                         Int32 liLocalID1 = lobjWorkspace.PropertyGridCustomizations.AddPropertyGridCustomization(liElementTypeID, false);
 
-                        IWorkspacePropertyGridCustomization lobjPropertyGridCustomization = (IWorkspacePropertyGridCustomization)lobjWorkspace.PropertyGridCustomizations.CustomizationFor(liLocalID1);
+                        IWorkspacePropertyGridCustomization lobjPropertyGridCustomization = lobjWorkspace.PropertyGridCustomizations.CustomizationFor(liLocalID1);
                         lobjPropertyGridCustomization.Expanded = lboolExpanded1;
                         lobjPropertyGridCustomization.On = lboolOn;
 

@@ -108,7 +108,7 @@ namespace Syrofen.Framework.Support
 
         public FieldDataType FieldDataType
         {
-            get { return ((IField)m_AssociatedModelingField).FieldDataType; }
+            get { return m_AssociatedModelingField.FieldDataType; }
         }
 
 
@@ -116,7 +116,7 @@ namespace Syrofen.Framework.Support
         {
             get
             {
-                return ((IField)m_AssociatedModelingField).Category;
+                return m_AssociatedModelingField.Category;
             }
             set
             {
@@ -138,7 +138,7 @@ namespace Syrofen.Framework.Support
             {
                 // Display metadata comes from the associated field, but Name comes from the
                 // wrapped field.
-                return ((IField)this.AssociatedField).Label;
+                return this.AssociatedField.Label;
             }
             set
             {
@@ -158,7 +158,7 @@ namespace Syrofen.Framework.Support
         {
             get
             {
-                return ((IField)m_AssociatedModelingField).Notes;
+                return m_AssociatedModelingField.Notes;
             }
             set
             {

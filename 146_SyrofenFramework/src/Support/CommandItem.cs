@@ -44,7 +44,7 @@ namespace Syrofen.Framework.Support
             {
                // The cast assumes any delegate stored here is a SimpleBooleanDelegate, which only
                // CheckedDelegate assigns.
-               return (bool) ((SimpleBooleanDelegate) m_objectChecked)();
+               return ((SimpleBooleanDelegate) m_objectChecked)();
             }
             else
             {
@@ -93,7 +93,7 @@ namespace Syrofen.Framework.Support
          {
             if (m_objectEnabled is Delegate)
             {
-               return (bool) ((SimpleBooleanDelegate) m_objectEnabled)();
+               return ((SimpleBooleanDelegate) m_objectEnabled)();
             }
             else
             {

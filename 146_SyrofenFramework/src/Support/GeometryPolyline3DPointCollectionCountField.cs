@@ -19,7 +19,7 @@ namespace Syrofen.Framework.Support
       {
          // Requires the wrapped field to return a list manager; any other value throws an invalid
          // cast.
-         return ((IListManager)(ICollectionFieldListManager)CollectionField.GetValue(id)).Count;
+         return ((ICollectionFieldListManager)CollectionField.GetValue(id)).Count;
       }
 
       public int Id

@@ -18,15 +18,15 @@ namespace Syrofen.Framework.Support
       /// </summary>
       public object GetValue(int id)
       {
-         GeometryPoint3D[] points3D = (GeometryPoint3D[])((IField)Polyline3DField).GetValue(id);
-         return new GeometryPolyline3DPointCollection(points3D, ((IUnitizedField)Polyline3DField).StorageUnitIndex, ((IUnitizedField)Polyline3DField).WorkingUnitIndex);
+         GeometryPoint3D[] points3D = (GeometryPoint3D[])Polyline3DField.GetValue(id);
+         return new GeometryPolyline3DPointCollection(points3D, Polyline3DField.StorageUnitIndex, Polyline3DField.WorkingUnitIndex);
       }
 
       public int Id
       {
          get
          {
-            return ((IField)Polyline3DField).Id;
+            return Polyline3DField.Id;
          }
       }
 
@@ -34,12 +34,12 @@ namespace Syrofen.Framework.Support
       {
          get
          {
-            return ((IField)Polyline3DField).Notes;
+            return Polyline3DField.Notes;
          }
 
          set
          {
-            ((IField)Polyline3DField).Notes = value;
+            Polyline3DField.Notes = value;
          }
       }
 
@@ -57,7 +57,7 @@ namespace Syrofen.Framework.Support
       {
          get
          {
-            return ((IField)Polyline3DField).Name;
+            return Polyline3DField.Name;
          }
       }
 
@@ -85,7 +85,7 @@ namespace Syrofen.Framework.Support
       {
          get
          {
-            return ((IField)Polyline3DField).Category;
+            return Polyline3DField.Category;
          }
 
          set

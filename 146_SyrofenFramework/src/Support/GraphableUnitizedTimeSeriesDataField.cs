@@ -102,7 +102,7 @@ namespace Syrofen.Framework.Support
                 // Cached on first read; later changes to the series label are not picked up.
                 if ( m_Label == null )
                 {
-                    m_Label = (string)((IModelingElementManager)TimeSeriesManager).ModelingElementField("Label").GetValue((TimeSeriesId));
+                    m_Label = (string)TimeSeriesManager.ModelingElementField("Label").GetValue((TimeSeriesId));
                 }
 
                 return m_Label;

@@ -44,7 +44,7 @@ namespace Syrofen.Framework.Support
         {
             string stringFileName = GetProjectWiseLocalOptionsFileName(appmodel);
             ProjectWiseIntegrationLocalOptionsSettingsFile file = new ProjectWiseIntegrationLocalOptionsSettingsFile(stringFileName);
-            return (ProjectWiseIntegrationLocalOptions) file.Instantiate((object[])null);
+            return (ProjectWiseIntegrationLocalOptions) file.Instantiate(null);
         }
 
 

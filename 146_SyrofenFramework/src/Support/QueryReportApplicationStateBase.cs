@@ -122,8 +122,8 @@ namespace Syrofen.Framework.Support
                 DomainElementTypeCollection domElemTypes = domainDataSet.DomainDataSetType().DomainElementTypes(false);
                 for ( int i = 0; i < domElemTypes.Count; i++ )
                 {
-                    IDomainElementManager listMgr = domainDataSet.DomainElementManager(((IElementType)domElemTypes[i]).Id);
-                    FieldCollection fields = ((IListManager)listMgr).SupportedFields();
+                    IDomainElementManager listMgr = domainDataSet.DomainElementManager(domElemTypes[i].Id);
+                    FieldCollection fields = listMgr.SupportedFields();
                     // Result fields are merged into the same collection, so a graph may name
                     // either kind.
                     fields.AddRange(listMgr.SupportedResultFields());

@@ -317,7 +317,7 @@ namespace Syrofen.Framework.Support
         {
             for (int i = 0; i < Count; i++)
             {
-                ((IDisposable)this[i]).Dispose();
+                this[i].Dispose();
             }
         }
 
@@ -333,7 +333,7 @@ namespace Syrofen.Framework.Support
             // index except 0 for insert.
             int max = (allowEqualEnd) ? (m_count) : (m_count - 1);
             if (i < 0 || i > max)
-                throw new ArgumentOutOfRangeException(TextManager.Current["supportExceptionIndexOutOfRange"], (object)i, TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]);
+                throw new ArgumentOutOfRangeException(TextManager.Current["supportExceptionIndexOutOfRange"], i, TextManager.Current["supportExceptionSpecifiedArgument_OutOfValidValuesRange"]);
         }
 
         private void EnsureCapacity(int min)
@@ -358,7 +358,7 @@ namespace Syrofen.Framework.Support
 
         object IList.this[int i]
         {
-            get { return (object)this[i]; }
+            get { return this[i]; }
             set { this[i] = (Support.IReportSection)value; }
         }
 
@@ -419,7 +419,7 @@ namespace Syrofen.Framework.Support
 
             public Support.IReportSection Current
             {
-                get { return (Support.IReportSection)(m_collection[m_index]); }
+                get { return m_collection[m_index]; }
             }
 
             public bool MoveNext()
@@ -437,7 +437,7 @@ namespace Syrofen.Framework.Support
             }
             object IEnumerator.Current
             {
-                get { return (Support.IReportSection)(Current); }
+                get { return Current; }
             }
 
         }

@@ -804,7 +804,7 @@ namespace Syrofen.Framework.Support
 			if (conduitShape > -1)
 				fcc.Add(conduitShapeField, ComparisonOperator.EqualTo, conduitShape);
 			
-			using(IHmIDDelayedCollection delayedIds = ((ISelectableManager)m_pipeManager).SelectElementIDs(new SortContextCollection(), fcc)) { HmIDCollection idc = (HmIDCollection)delayedIds;
+			using(IHmIDDelayedCollection delayedIds = m_pipeManager.SelectElementIDs(new SortContextCollection(), fcc)) { HmIDCollection idc = (HmIDCollection)delayedIds;
             
 				m_pipeActiveDic = (IHmIDToObjectDictionary)pipeActiveField.GetValues(idc);
 
@@ -819,7 +819,7 @@ namespace Syrofen.Framework.Support
             
 				IUnitizedField lengthField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.ConduitElementManager, m_domainDataSet);
 				lengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-				m_lengthDic = (IHmIDToDoubleDictionary)((IField)lengthField).GetValues(idc);
+				m_lengthDic = (IHmIDToDoubleDictionary)lengthField.GetValues(idc);
 
 				// Materials and shape labels must be gathered and sorted before the table is sized
 				// and filled, because the table indices come from their sorted positions.

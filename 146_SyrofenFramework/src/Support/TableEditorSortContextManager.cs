@@ -121,7 +121,7 @@ namespace Syrofen.Framework.Support {
             }
             for (int i = 0; i < tableEditorModel.ColumnDefinitions.Count; i++) {
                 ColumnDefinition columnDefinition = (ColumnDefinition)tableEditorModel.ColumnDefinitions[i];
-                if (columnDefinition.FieldDefinition != null && ((INamable)columnDefinition.FieldDefinition).Name == name) {
+                if (columnDefinition.FieldDefinition != null && columnDefinition.FieldDefinition.Name == name) {
                     return columnDefinition;
                 }
             }

@@ -73,7 +73,7 @@ namespace Syrofen.Framework.Support {
 				string label = numericalEngineType.Label;
 
 				return TextManager.Current[ "editElement2", ElementId.ToString( CultureInfo.CurrentCulture ),
-											( ( IEditLabeled )calculationOptionsManager.Element( ElementId ) ).Label ];
+											calculationOptionsManager.Element( ElementId ).Label ];
 			}
 		}
 

@@ -104,7 +104,7 @@ namespace Syrofen.Framework.Adapting.Domain
 				// Cross sections and tanks share this branch. The base elevation is used only
 				// where the element type defines that field; otherwise the node elevation is used.
 				IDomainElementManager m = GetDomainElementManager(downstreamNodeId);
-				if (((IModelingElementType)m.DomainElementType()).FieldTypeExists("Physical_TankBaseElevation"))
+				if (m.DomainElementType().FieldTypeExists("Physical_TankBaseElevation"))
 				{
 					return (GetDomainElementManager(downstreamNodeId).DomainElementField("Physical_TankBaseElevation", "Physical").GetValue(downstreamNodeId));
 				}

@@ -215,7 +215,7 @@ namespace Syrofen.Frameworks
       {
          if (Task == null || Task.Steps == 0)
             return 0;
-         return (int)((((double)TaskStep) / ((double)Task.Steps)) * 100);
+         return (int)((TaskStep / ((double)Task.Steps)) * 100);
       }
 
       private int TaskIndex { get; set; }
