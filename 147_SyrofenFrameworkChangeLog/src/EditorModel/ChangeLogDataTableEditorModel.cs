@@ -23,7 +23,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
    public class ChangeLogDataTableEditorModel : SelectableDisconnectedElementEditorModelBase, IChangeLogTableEditorModel, ITableEditorModel, IDomainElementEditorModel
     {
         public ChangeLogDataTableEditorModel(IDataTableManager amanager, IProject project, NumericPresentationManager anpm)
-            : base("ChangeLogDataTableEditorModel", (IDisconnectedElementManager)amanager, anpm)
+            : base("ChangeLogDataTableEditorModel", amanager, anpm)
         {
             AllowNew = false;
             AllowEdit = false;
@@ -43,7 +43,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
          /// </summary>
          public ChangeLogDataTableEditorModel(IDataTableManager amanager, IDomainDataSet domainDataSet,
                                               NumericPresentationManager npm)
-            : base("ChangeLogDataTableEditorModel", (IDisconnectedElementManager)amanager, npm)
+            : base("ChangeLogDataTableEditorModel", amanager, npm)
         {
             AllowNew = false;
             AllowEdit = false;
@@ -174,7 +174,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
             // supported field, so names in the clause can be resolved.
             if (!String.IsNullOrEmpty(WhereClause))
             {
-                FieldCollection fields = ((IListManager)ElementManager).SupportedFields();
+                FieldCollection fields = ElementManager.SupportedFields();
                 for (int i = 0; i < fields.Count; i++)
                 {
                     contextCollection.AdditionalFilterStringToFieldsMap[fields[i].Name] = fields[i];
@@ -194,7 +194,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
             }
 
             FieldDefinitions.Clear();
-            FieldCollection fields = ((IListManager)ElementManager).SupportedFields();
+            FieldCollection fields = ElementManager.SupportedFields();
 
             for (int i = 0; i < fields.Count; i++)
             {

@@ -191,7 +191,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
       protected override void InitializeFieldDefinitions()
       {
-         FieldCollection fields = ((IListManager)ElementManager).SupportedFields();
+         FieldCollection fields = ElementManager.SupportedFields();
 
          for (int i = 0; i < fields.Count; i++)
          {

@@ -287,7 +287,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
     protected override void InitializeFieldDefinitions()
     {
-        FieldCollection flds = ((IListManager)ElementManager).SupportedFields();
+        FieldCollection flds = ElementManager.SupportedFields();
 
         for(int i = 0; i < flds.Count; i++)
         {

@@ -265,7 +265,7 @@ namespace Syrofen.Framework.ChangeLog.Manager
                     ChangeLogDataTableAttributeModel attributeModel = null;
 
                     attributeDefinition = new DisconnectedAttributeDefinition(dataColumn.ColumnName, dataColumn.DataType, string.Empty, Unit.None, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None());
-                    ((IEditLabeled)attributeDefinition).Label = !string.IsNullOrEmpty(dataColumn.Caption) ? dataColumn.Caption : dataColumn.ColumnName;
+                    attributeDefinition.Label = !string.IsNullOrEmpty(dataColumn.Caption) ? dataColumn.Caption : dataColumn.ColumnName;
                     attributeModel = new ChangeLogDataTableAttributeModel(attributeDefinition, this, dataColumn.ColumnName);
 
                     Fields.Add(attributeModel);

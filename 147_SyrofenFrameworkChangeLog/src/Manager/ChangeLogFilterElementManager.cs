@@ -80,8 +80,8 @@ namespace Syrofen.Framework.ChangeLog.Manager
 
         // Element and element-ID lists depend on the element-type selection, so their rows are
         // dropped outright and reloaded later.
-        if (((IChangeLogFilterElement)filter).FilterType == FilterType.Element ||
-              ((IChangeLogFilterElement)filter).FilterType == FilterType.ElementID)
+        if (filter.FilterType == FilterType.Element ||
+              filter.FilterType == FilterType.ElementID)
         {
           filter.UniqueValues.BeginLoadData();
           try
