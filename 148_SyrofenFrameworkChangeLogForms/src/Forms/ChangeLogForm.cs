@@ -650,7 +650,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       {
 
          ( (ISelectableTableEditorModel)flexGridControlChangeLog.TableModel ).SortContext =
-             new TableEditorSortContext[] { new TableEditorSortContext( ( (ColumnDefinition)( (ITableEditorModel)TableModel ).ColumnDefinitions[colIndex] ), sortOrder ) };
+             new TableEditorSortContext[] { new TableEditorSortContext( ( (ColumnDefinition)TableModel.ColumnDefinitions[colIndex] ), sortOrder ) };
          
          Cursor.Current = Cursors.WaitCursor;
 
