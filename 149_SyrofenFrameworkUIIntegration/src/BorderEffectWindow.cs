@@ -172,7 +172,7 @@ namespace Syrofen.Framework.UI.Integration
                 ParentForm.Top - EnvironmentLibrary.NonClientAreaBorderWidth,
                 ParentForm.Width + 2 * EnvironmentLibrary.NonClientAreaBorderWidth, 
                 ParentForm.Height + 2 * EnvironmentLibrary.NonClientAreaBorderWidth,
-                (uint)(SWP_NOACTIVATE));
+                SWP_NOACTIVATE);
         }
         
         /// <summary>

@@ -29,7 +29,7 @@ namespace Syrofen.Framework.UI.Integration
       }
 
       // Bare function keys print only the key name, for example "F5".
-      if ((Int32)modifierKey == 0) {
+      if (modifierKey == 0) {
         return KeyToString(triggerKey);
       }
 
@@ -42,12 +42,12 @@ namespace Syrofen.Framework.UI.Integration
     internal static Boolean GetIsValidShortCut(ModifierKeys modifierKey, Key triggerKey)
     {
       // A key value of 0 is Key.None and is never valid, whatever the modifier.
-      if ((Int32)triggerKey == 0) {
+      if (triggerKey == 0) {
         return false;
       }
 
       // Unmodified keys are valid only from F1 to F24, so a bare letter such as A returns false.
-      if ((Int32)modifierKey == 0 && (Int32)triggerKey >= (Int32)Key.F1 && (Int32)triggerKey <= (Int32)Key.F24) {
+      if (modifierKey == 0 && (Int32)triggerKey >= (Int32)Key.F1 && (Int32)triggerKey <= (Int32)Key.F24) {
         return true;
       }
 
@@ -85,7 +85,7 @@ namespace Syrofen.Framework.UI.Integration
 
     private static Boolean GetIsNoneHotKey(ModifierKeys modifierKey, Key triggerKey)
     {
-      return (Int32)modifierKey == 0 && triggerKey == Key.None;
+      return modifierKey == 0 && triggerKey == Key.None;
     }
 
 
