@@ -55,7 +55,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 		{
 			// The lookup goes through the library cast to a manager, so ElementId must name an
 			// entry held by this library or the cast to a reference fails.
-			return (IEngineeringReference)((IModelingElementManager)EngineeringLibrary).Element(ElementId);
+			return (IEngineeringReference)EngineeringLibrary.Element(ElementId);
 		}
 
 		private IEngineeringLibrary EngineeringLibrary => (IEngineeringLibrary)Manager;

@@ -269,8 +269,8 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
             return new LibraryFolderNodeModel(parent
                                     , aFolder
                                     , library
-                                    , ((IEditLabeled)aFolder).Label
-                                    , ((IModelingElement)aFolder).Id);
+                                    , aFolder.Label
+                                    , aFolder.Id);
         }
 
         private ITreeNodeModel[] NewReferenceNodeModels(ModelingElementCollection aReferenceCollection
@@ -1109,11 +1109,11 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 
                 // Maps source id to new id, for example source 42 to new 5, so the second pass can
                 // turn source parent ids into target ids.
-                idMap[((IModelingElement)sourceElement).Id] = newId;
+                idMap[sourceElement.Id] = newId;
 
                 ITreeElement targetElement = (ITreeElement)library.Element(newId);
-                ((IEditLabeled)targetElement).Label = ((IEditLabeled)sourceElement).Label;
-                ((IModelingElement)targetElement).Notes = ((IModelingElement)sourceElement).Notes;
+                targetElement.Label = sourceElement.Label;
+                targetElement.Notes = sourceElement.Notes;
 
                 if (sourceElement is IEngineeringReference)
                 {
@@ -1140,10 +1140,10 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                         // Collection fields are copied row by row into the target's own collection
                         // manager, and only editable columns are copied. The target collection is
                         // then written back as the value.
-                        if (((IField)targetEditField).FieldDataType == FieldDataType.Collection)
+                        if (targetEditField.FieldDataType == FieldDataType.Collection)
                         {
                             ICollectionFieldListManager sourceCollection = (ICollectionFieldListManager)value;
-                            ICollectionFieldListManager targetCollection = (ICollectionFieldListManager)((IField)targetEditField).GetValue(newId);
+                            ICollectionFieldListManager targetCollection = (ICollectionFieldListManager)targetEditField.GetValue(newId);
                             FieldCollection collectionFields = sourceCollection.SupportedFields();
 
                             for (int row = 0; row < sourceCollection.Count; row++)
@@ -1172,7 +1172,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
             for (int i = 0; i < engineeringReferences.Count; i++)
             {
                 ITreeElement sourceElement = (ITreeElement)engineeringReferences[i];
-                ITreeElement targetElement = (ITreeElement)library.Element((int)idMap[((IModelingElement)sourceElement).Id]);
+                ITreeElement targetElement = (ITreeElement)library.Element((int)idMap[sourceElement.Id]);
 
                 if (sourceElement.ParentID != 0 && idMap.Contains(sourceElement.ParentID))
                 {

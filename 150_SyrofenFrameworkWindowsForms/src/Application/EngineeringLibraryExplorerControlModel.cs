@@ -67,7 +67,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
         {
             // The editor gets its own undo manager built with 1, so its edits stay out of the
             // current project's undo history.
-            return new EngineeringLibraryPropertyGridEditorModel(0, 0, library, CurrentNumericPresentationManager, base.DomainApplicationModel.ModelingElementEventChannel, new Syrofen.Framework.Support.UndoManager(1), ((Framework.Application.IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject as Framework.Application.IDomainProject);
+            return new EngineeringLibraryPropertyGridEditorModel(0, 0, library, CurrentNumericPresentationManager, base.DomainApplicationModel.ModelingElementEventChannel, new Syrofen.Framework.Support.UndoManager(1), base.DomainApplicationModel.ProjectManager.CurrentProject as Framework.Application.IDomainProject);
         }
 
         /// <summary>
@@ -81,11 +81,11 @@ namespace Syrofen.Framework.Windows.Forms.Application
 				// These names are compared exactly and case-sensitively against
 				// EngineeringLibraryTypeName.
 				case "MaterialLibrary":				
-					return new Syrofen.Framework.Windows.Forms.Adapting.MaterialReferencePropertyEditorModel("Material Reference", 3, aReference.EngineeringLibrary, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject as Syrofen.Framework.Application.IDomainProject, aReference.Id, isPropertiesReadOnly);						
+					return new Syrofen.Framework.Windows.Forms.Adapting.MaterialReferencePropertyEditorModel("Material Reference", 3, aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, AppModel.ProjectManager.CurrentProject as Syrofen.Framework.Application.IDomainProject, aReference.Id, isPropertiesReadOnly);						
 				case "CnLibrary":							
-					return new Syrofen.Framework.Windows.Forms.Adapting.CurveNumberReferencePropertyGridEditorModel(3, aReference.EngineeringLibrary, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject as Syrofen.Framework.Application.IDomainProject, aReference.Id, isPropertiesReadOnly);                    
+					return new Syrofen.Framework.Windows.Forms.Adapting.CurveNumberReferencePropertyGridEditorModel(3, aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, AppModel.ProjectManager.CurrentProject as Syrofen.Framework.Application.IDomainProject, aReference.Id, isPropertiesReadOnly);                    
                 case "MinorLossDictionary":                    
-					return new Syrofen.Framework.Windows.Forms.Adapting.MinorLossReferencePropertyEditorModel("MinorLoss Reference", 3, aReference.EngineeringLibrary, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, ((Syrofen.Framework.Application.IProjectApplicationModel)AppModel).ProjectManager.CurrentProject as Syrofen.Framework.Application.IDomainProject, aReference.Id, isPropertiesReadOnly);					
+					return new Syrofen.Framework.Windows.Forms.Adapting.MinorLossReferencePropertyEditorModel("MinorLoss Reference", 3, aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, AppModel.ProjectManager.CurrentProject as Syrofen.Framework.Application.IDomainProject, aReference.Id, isPropertiesReadOnly);					
 				default:
 					return null;
 			}
@@ -255,7 +255,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
             {
                 // The project manager is cast to the ProjectWise-aware interface; a manager that
                 // lacks it throws InvalidCastException.
-                return (Syrofen.Framework.Application.IProjectWiseAwareProjectManager)((Syrofen.Framework.Application.IProjectApplicationModel)base.DomainApplicationModel).ProjectManager;
+                return (Syrofen.Framework.Application.IProjectWiseAwareProjectManager)base.DomainApplicationModel.ProjectManager;
             }
         }
 	}

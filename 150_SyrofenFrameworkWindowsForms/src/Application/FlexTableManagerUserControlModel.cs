@@ -115,7 +115,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
 					new FlexTableManagerTreeEditorModel(DomainApplicationModel, ProjectEventChannel, FlexTableDefinitionEventChannel, 
 					this, tableEditorModelProvider,
 					SupportsPipeNodeFlexTable, SupportsMultipleElementsFlexTable, SupportsNodeConnectedPipeFlexTable, 
-					new DomainElementAvailabilityContext((IDomainProjectManager)((IProjectApplicationModel)DomainApplicationModel).ProjectManager));
+					new DomainElementAvailabilityContext((IDomainProjectManager)DomainApplicationModel.ProjectManager));
 			}
 
 			return m_treeModelFlexTableManager;
@@ -156,7 +156,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
 		{
 			// Returns null when no project is open, so callers of GetActiveSelectionEditorModel
 			// must handle null.
-			if (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject == null)
+			if (DomainApplicationModel.ProjectManager.CurrentProject == null)
 				return null;
 
 			FlexTableTreeNodePropertyGridEditorModel  pgModel = 

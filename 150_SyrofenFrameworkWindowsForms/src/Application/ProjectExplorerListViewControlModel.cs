@@ -310,7 +310,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
 			ProjectProperties propsProjectProperties = ProjectProperties.Default;
 			propsProjectProperties.MessageQuestionHandler = new WinFormMessageHandler(DomainApplicationModel.UserInterface != null ? DomainApplicationModel.UserInterface.OwnerWindow as IWin32Window : null);
 			((WinFormMessageHandler) propsProjectProperties.MessageQuestionHandler).ApplicationLabel = DomainApplicationModel.Description.Label;
-			propsProjectProperties.ProjectCloseQuestionHandler = new WinFormProjectCloseQuestionHandler(DomainApplicationModel.UserInterface != null ? (object) DomainApplicationModel.UserInterface.OwnerWindow : null);
+			propsProjectProperties.ProjectCloseQuestionHandler = new WinFormProjectCloseQuestionHandler(DomainApplicationModel.UserInterface != null ? DomainApplicationModel.UserInterface.OwnerWindow : null);
 			
 			if (aprojectBase.IsOpen)
 			{

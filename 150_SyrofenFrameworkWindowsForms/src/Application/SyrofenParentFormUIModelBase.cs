@@ -69,7 +69,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
     /// </summary>
     public virtual void InitializeOnStartUp()
     {
-        ((IApplicationModel)ApplicationModel).SetActionFactory(NewActionFactory());
+        ApplicationModel.SetActionFactory(NewActionFactory());
         ModelessFormRegistry.Current.Initialize(ApplicationModel.ProjectManager);
     }
 

@@ -41,7 +41,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
 		{
             get
             {
-                return TextManager.Current["hfwfa.error.ApplicationDescriptionInternalError", new string[] { ((ILabeled)m_iapplicationdescription).Label }];
+                return TextManager.Current["hfwfa.error.ApplicationDescriptionInternalError", new string[] { m_iapplicationdescription.Label }];
             }
 		}
 		

@@ -128,10 +128,10 @@ namespace Syrofen.Framework.Windows.Forms.Components {
             // FromArgb takes alpha first. For example, Alpha 255, Red 0, Green 128, Blue 255 gives
             // an opaque blue-green. A component outside 0 to 255 makes FromArgb throw.
             cevent.Value = System.Drawing.Color.FromArgb(
-                            (int)drawingColor.Alpha,
-                            (int)drawingColor.Red,
-                            (int)drawingColor.Green,
-                            (int)drawingColor.Blue);
+                            drawingColor.Alpha,
+                            drawingColor.Red,
+                            drawingColor.Green,
+                            drawingColor.Blue);
         }
 
         /// <summary>

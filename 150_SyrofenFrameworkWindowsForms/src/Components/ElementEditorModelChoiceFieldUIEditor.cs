@@ -83,7 +83,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 case 0: 
                     break;
                 case 1:
-                    strName = ((IEditLabeled)icfd.ExtraEditCommands[0]).Label;
+                    strName = icfd.ExtraEditCommands[0].Label;
                     listAllEditCommands.Add(strName);
                     if(icfd.ExtraEditCommands[0].Enabled)
                     {
@@ -93,7 +93,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 case 2:
                     for(int i=0; i<2; i++)
                     {
-                        strName = ((IEditLabeled)icfd.ExtraEditCommands[i]).Label;
+                        strName = icfd.ExtraEditCommands[i].Label;
                         // Every label is recorded, enabled or not, so that an index in
                         // listAllEditCommands matches the position in ExtraEditCommands.
                         listAllEditCommands.Add(strName);

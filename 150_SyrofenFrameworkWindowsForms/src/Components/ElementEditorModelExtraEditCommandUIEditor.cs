@@ -33,7 +33,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             if (icfd.ExtraEditCommands.Count > 0)
             {
                 //assume that there is only 1
-                ((ICommand)icfd.ExtraEditCommands[0]).Execute();
+                icfd.ExtraEditCommands[0].Execute();
             }
 			return value;
 		}

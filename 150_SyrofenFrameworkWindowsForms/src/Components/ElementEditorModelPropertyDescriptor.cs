@@ -240,9 +240,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						if(!(avalue is bool))
 						{
 							if((string)avalue == TextManager.Current["True"])
-								((IBindingFieldDefinition)FieldDefinition).Value = (bool)true;
+								((IBindingFieldDefinition)FieldDefinition).Value = true;
 							else if((string)avalue == TextManager.Current["False"])
-								((IBindingFieldDefinition)FieldDefinition).Value = (bool)false;
+								((IBindingFieldDefinition)FieldDefinition).Value = false;
 						}
 						else
 						{

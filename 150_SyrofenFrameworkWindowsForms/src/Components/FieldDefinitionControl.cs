@@ -639,7 +639,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				ctl = new ComboBoxHfwf
 						  {
 							  Anchor =
-								  ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Right))),
+								  ((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Right),
 							  Location = textBoxValue.Location,
 							  Name = "comboboxDynamic",
 							  Size = textBoxValue.Size,
@@ -671,7 +671,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						  {
 							  Format = DateTimePickerFormat.Short,
 							  Anchor =
-								  ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Right)))
+								  ((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Right)
 						  };
 				if (this.FieldDefinition is IDateTimeFieldDefinition)
 				{

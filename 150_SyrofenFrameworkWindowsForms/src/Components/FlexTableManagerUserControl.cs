@@ -671,7 +671,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 // to drop the new node. Cancelling an edit of an existing table changes nothing. A
                 // confirmed addition opens the new table straight away.
                 if( flexTableEditorForm.ShowDialog( this ) == DialogResult.Cancel && isTableAdded ){
-                    ( ( FlexTableManagerTreeEditorModel ) treeViewControl.TreeModel ).SetCancelNewFlexTable( true, ( ITreeNodeModel ) nodeModel );
+                    ( ( FlexTableManagerTreeEditorModel ) treeViewControl.TreeModel ).SetCancelNewFlexTable( true, nodeModel );
                     return;
 				}
                 if( isTableAdded ){
@@ -1091,12 +1091,12 @@ namespace Syrofen.Framework.Windows.Forms.Components
             {
                 elementTypeIDs.Add( domainElementTypeID );
 
-                HmIDCollection derivedTypes = ( ( ITreeElementType )domainProject.DomainDataSet.DomainDataSetType().DomainElementType( domainElementTypeID ) ).SubElementTypes();
+                HmIDCollection derivedTypes = domainProject.DomainDataSet.DomainDataSetType().DomainElementType( domainElementTypeID ).SubElementTypes();
                 if ( ( derivedTypes != null ) && ( derivedTypes.Count > 0 ) )
                 {
                     for ( int i = 0; i < derivedTypes.Count; i++ )
                     {
-                        GetApplicableDomainElementTypeIDs( ( int )( derivedTypes[i] ), domainProject, ref elementTypeIDs );
+                        GetApplicableDomainElementTypeIDs( derivedTypes[i], domainProject, ref elementTypeIDs );
                     }
                 }
             }

@@ -632,7 +632,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
         {
             // The remove confirmation uses the application's label as the caption, with Yes as the
             // default button. RemoveProjectAtPosition takes no position argument here.
-            if (DialogResult.Yes == MessageBoxLibrary.ShowQuestion(this, TextManager.Current["projectManagerRemoveConfirmationMessage"], ((ILabeled)((SyrofenContainerControlModel)this.ProjectExplorerListViewControlModel).ApplicationDescription).Label, MessageBoxDefaultButton.Button1))
+            if (DialogResult.Yes == MessageBoxLibrary.ShowQuestion(this, TextManager.Current["projectManagerRemoveConfirmationMessage"], this.ProjectExplorerListViewControlModel.ApplicationDescription.Label, MessageBoxDefaultButton.Button1))
             {
                 this.ProjectExplorerListViewControlModel.RemoveProjectAtPosition();
             }

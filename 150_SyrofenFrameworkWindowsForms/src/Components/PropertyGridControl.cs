@@ -939,7 +939,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				IDomainElementEditorModel deeditormodel = (IDomainElementEditorModel)ElementEditorModel;
 				int toolTypeID = deeditormodel.ElementTypeID;
 
-				WorkspacePropertyGridCustomizationFormModel customForm = new WorkspacePropertyGridCustomizationFormModel((IWorkspaceElement)null, new HmIDCollection(toolTypeID), true);
+				WorkspacePropertyGridCustomizationFormModel customForm = new WorkspacePropertyGridCustomizationFormModel(null, new HmIDCollection(toolTypeID), true);
 				if (customForm.Workspace == null)
 				{
 					MessageBoxLibrary.ShowInfo(this, TextManager.Current["NoActiveCustomizationDefined"], customForm.ApplicationDescription.Label);
@@ -1013,7 +1013,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						if (CustomizationChanged != null)
 							CustomizationChanged(this, new CustomizationChangedArgs((IList)comboBoxCustomizations.DataSource, comboBoxCustomizations.SelectedIndex));
 
-						WorkspacePropertyGridCustomizationFormModel model = new WorkspacePropertyGridCustomizationFormModel((IWorkspaceElement)null, new HmIDCollection(toolTypeID), true);
+						WorkspacePropertyGridCustomizationFormModel model = new WorkspacePropertyGridCustomizationFormModel(null, new HmIDCollection(toolTypeID), true);
 						model.SetActiveWorkspace(customizosationId);
 
 						// The field definitions need to be reinitialized after the customization has been changed,

@@ -728,7 +728,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             {
                 if (selectedListViewItemCollection[i].Selected)
                 {
-                    indices.Add((int)selectedListViewItemCollection[i].Index);
+                    indices.Add(selectedListViewItemCollection[i].Index);
                 }
             }
 
@@ -1154,7 +1154,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		                if (this.ListViewControl.ListView.SelectedItems.Count == 1)
 		                {
 		                    this.ListViewControl.ListView.SelectedItems[0].Selected = true;
-		                    this.ListViewControl.ListViewModel.Position = (int) this.ListViewControl.ListView.SelectedItems[0].Index;
+		                    this.ListViewControl.ListViewModel.Position = this.ListViewControl.ListView.SelectedItems[0].Index;
 		                }
 		            }
 		        }

@@ -1053,7 +1053,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 					if( mightbecommanditem is ICompositeCommandItem )
 					{
-						commandmenuitems[index] = new CommandMenuItem( ((IEditLabeled)mightbecommanditem).Label );
+						commandmenuitems[index] = new CommandMenuItem( mightbecommanditem.Label );
 
 						ICompositeCommandItem icompositecommanditem
 							= (ICompositeCommandItem)mightbecommanditem;
@@ -1062,7 +1062,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						{
 							ICommandItem anothercommanditem = icompositecommanditem.CommandItems[index2];
 							CommandMenuItem innercommandmenuitem
-								= new CommandMenuItem( ((IEditLabeled)anothercommanditem).Label
+								= new CommandMenuItem( anothercommanditem.Label
 									, new System.EventHandler(HandleClickAddMenuItem));
 							innercommandmenuitem.CommandItem = anothercommanditem;
 							commandmenuitems[index].MenuItems.Add( innercommandmenuitem );
@@ -1070,16 +1070,16 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					}
 					else
 					{
-						commandmenuitems[index] = new CommandMenuItem(((IEditLabeled)mightbecommanditem).Label, new System.EventHandler(HandleClickAddMenuItem));
+						commandmenuitems[index] = new CommandMenuItem(mightbecommanditem.Label, new System.EventHandler(HandleClickAddMenuItem));
 						commandmenuitems[index].CommandItem = mightbecommanditem;
 					}
 				}
 
-				acontextmenu.MenuItems.Add(((IEditLabeled)acommandItem).Label, commandmenuitems);
+				acontextmenu.MenuItems.Add(acommandItem.Label, commandmenuitems);
 			}
 			else
 			{
-				CommandMenuItem newmenuitem = new CommandMenuItem(((IEditLabeled)acommandItem).Label, new System.EventHandler(HandleClickAddMenuItem));
+				CommandMenuItem newmenuitem = new CommandMenuItem(acommandItem.Label, new System.EventHandler(HandleClickAddMenuItem));
 				newmenuitem.CommandItem		= acommandItem;
 				acontextmenu.MenuItems.Add(newmenuitem);
 			}

@@ -45,9 +45,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
             if (Clearing) return;
 
-            if (((ILabeled)TreeModel).Label != null)
+            if (TreeModel.Label != null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "m_treeView_AfterSelect", ((ILabeled)TreeModel).Label.ToString(CultureInfo.InvariantCulture));
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "m_treeView_AfterSelect", TreeModel.Label.ToString(CultureInfo.InvariantCulture));
             }
             else
             {

@@ -560,10 +560,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				case "MakeActive":
 					// AllowEdit is checked again here because the button state can lag behind the
 					// selection.
-					if (((TreeEditorModelBase)this.WorkspaceManagerUserControlModel.WorkspaceManagerTreeEditorModel).AllowEdit(((TreeEditorModelBase)this.WorkspaceManagerUserControlModel.WorkspaceManagerTreeEditorModel).SelectedNodeModel))
+					if (this.WorkspaceManagerUserControlModel.WorkspaceManagerTreeEditorModel.AllowEdit(this.WorkspaceManagerUserControlModel.WorkspaceManagerTreeEditorModel.SelectedNodeModel))
 					{
 						this.WorkspaceManagerUserControlModel.WorkspaceManagerTreeEditorModel.SetActiveWorkspace(
-							((TreeEditorModelBase)this.WorkspaceManagerUserControlModel.WorkspaceManagerTreeEditorModel).SelectedNodeModel);					
+							this.WorkspaceManagerUserControlModel.WorkspaceManagerTreeEditorModel.SelectedNodeModel);					
 					}
 					break;
 				case "Edit":

@@ -350,7 +350,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             using (Graphics g = Graphics.FromHwnd(this.Handle))
             {
                 // Measuring at the label's width makes the height reflect word wrapping.
-                SizeF textSize = g.MeasureString(text, this.Font, (int)m_PromptLabel.Size.Width);
+                SizeF textSize = g.MeasureString(text, this.Font, m_PromptLabel.Size.Width);
 
                 // Divides out the DPI scale so the height is compared in 96-DPI units. At 144 DPI
                 // a measured 60 becomes 40. The label never shrinks below its designer height.

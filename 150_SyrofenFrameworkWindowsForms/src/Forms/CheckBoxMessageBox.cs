@@ -270,7 +270,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
                 SizeF size = graphics.MeasureString(text, this.Font, m_PromptLabel.Size.Width);
                 
                 // graphics.DpiY divided by 96 is used to get the actual size of the text since the font is specified in the designer using pixels as the units (96 dpi)
-                size.Height = Math.Max(m_PromptLabel.Size.Height, size.Height / (graphics.DpiY / (float)96));
+                size.Height = Math.Max(m_PromptLabel.Size.Height, size.Height / (graphics.DpiY / 96));
 
                 // This is the growth in label height. For example, a 52.3 px text height on a 40
                 // px label gives ceil(52.3) - 40 = 13. The form and everything below the label

@@ -177,7 +177,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		{
 			if (disposing)
 			{
-				((NumericFormatterEditorModel)NumericFormatterEditorModel).Dispose();
+				NumericFormatterEditorModel.Dispose();
 
 				if (components != null)
 				{
@@ -190,9 +190,9 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		protected override void DisposeEvents()
 		{
-			((NumericFormatterEditorModel)NumericFormatterEditorModel).PositionChanged -= HandlePositionChanged;
-			((NumericFormatterEditorModel)NumericFormatterEditorModel).FormatChanged -= HandleFormatChanged;
-			((NumericFormatterEditorModel)NumericFormatterEditorModel).ItemsChanged -= HandleItemsChanged;
+			NumericFormatterEditorModel.PositionChanged -= HandlePositionChanged;
+			NumericFormatterEditorModel.FormatChanged -= HandleFormatChanged;
+			NumericFormatterEditorModel.ItemsChanged -= HandleItemsChanged;
 		}
 
 		protected override void SyrofenForm_Closed(object sender, EventArgs e)
@@ -217,23 +217,23 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			Cursor.Current = Cursors.WaitCursor;
 
 			//fieldDefinitionControlPreview
-			IBindingFieldDefinition loBindingPreview = ((IBindingFieldDefinition)(((ElementEditorModelBase)NumericFormatterEditorModel).FieldDefinitionNamed("NumericFormatter.Preview")));
+			IBindingFieldDefinition loBindingPreview = ((IBindingFieldDefinition)NumericFormatterEditorModel.FieldDefinitionNamed("NumericFormatter.Preview"));
 			fieldDefinitionControlPreview.FieldDefinition = loBindingPreview;
 
 			//fieldDefinitionControlDateTimeFormat
-			IBindingFieldDefinition loBindingDateTimeFormat = ((IBindingFieldDefinition)(((ElementEditorModelBase)NumericFormatterEditorModel).FieldDefinitionNamed("DateTimeNumericFormatter.DateTimeFormatForBinding")));
+			IBindingFieldDefinition loBindingDateTimeFormat = ((IBindingFieldDefinition)NumericFormatterEditorModel.FieldDefinitionNamed("DateTimeNumericFormatter.DateTimeFormatForBinding"));
 			fieldDefinitionControlDateTimeFormat.FieldDefinition = loBindingDateTimeFormat;
 
 			//fieldDefinitionControlDisplayUnit
-			IBindingFieldDefinition loBindingDisplayUnit = ((IBindingFieldDefinition)(((ElementEditorModelBase)NumericFormatterEditorModel).FieldDefinitionNamed("NumericFormatter.DisplayUnit")));
+			IBindingFieldDefinition loBindingDisplayUnit = ((IBindingFieldDefinition)NumericFormatterEditorModel.FieldDefinitionNamed("NumericFormatter.DisplayUnit"));
 			fieldDefinitionControlDisplayUnit.FieldDefinition = loBindingDisplayUnit;
 
 			//fieldDefinitionControlDecimalDigits
-			IBindingFieldDefinition loBindingDecimalDigits = ((IBindingFieldDefinition)(((ElementEditorModelBase)NumericFormatterEditorModel).FieldDefinitionNamed("NumericFormatter.DecimalDigits")));
+			IBindingFieldDefinition loBindingDecimalDigits = ((IBindingFieldDefinition)NumericFormatterEditorModel.FieldDefinitionNamed("NumericFormatter.DecimalDigits"));
 			fieldDefinitionControlDecimalDigits.FieldDefinition = loBindingDecimalDigits;
 
 			//fieldDefinitionControlFormatCode
-			IBindingFieldDefinition loBindingFormatCode = ((IBindingFieldDefinition)(((ElementEditorModelBase)NumericFormatterEditorModel).FieldDefinitionNamed("NumericFormatter.FormatCode")));
+			IBindingFieldDefinition loBindingFormatCode = ((IBindingFieldDefinition)NumericFormatterEditorModel.FieldDefinitionNamed("NumericFormatter.FormatCode"));
 			fieldDefinitionControlFormatCode.FieldDefinition = loBindingFormatCode;
 
 			// Visibility is adjusted again once the preview has its field definition bound.
@@ -244,9 +244,9 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		protected override void InitializeEvents()
 		{
-			((NumericFormatterEditorModel)NumericFormatterEditorModel).ItemsChanged += HandleItemsChanged;
-			((NumericFormatterEditorModel)NumericFormatterEditorModel).FormatChanged += HandleFormatChanged;
-			((NumericFormatterEditorModel)NumericFormatterEditorModel).PositionChanged += HandlePositionChanged;
+			NumericFormatterEditorModel.ItemsChanged += HandleItemsChanged;
+			NumericFormatterEditorModel.FormatChanged += HandleFormatChanged;
+			NumericFormatterEditorModel.PositionChanged += HandlePositionChanged;
 		}
 
 		protected override void InitializeText()

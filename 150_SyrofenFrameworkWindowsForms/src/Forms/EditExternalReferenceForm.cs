@@ -158,7 +158,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			{
 				// Assumes the object at the current position is EditExternalReferenceData;
 				// otherwise data is null and the assignment throws.
-				EditExternalReferenceData data = EditExternalReferenceFormModel.EditExternalReferenceEditorModel.GetObjectAt( EditExternalReferenceFormModel.EditExternalReferenceEditorModel.Position ) as EditExternalReferenceData;
+				EditExternalReferenceData data = EditExternalReferenceFormModel.EditExternalReferenceEditorModel.GetObjectAt( EditExternalReferenceFormModel.EditExternalReferenceEditorModel.Position );
 				// Stores the chosen file's proxy on the data object directly, so only the
 				// reference control needs a refresh.
 				data.FileProxy = ofw.FileProxy;

@@ -571,7 +571,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
          {
             return;
          } 
-         IBindingFieldDefinition relabelOperationFieldDef = (IBindingFieldDefinition)ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation");
+         IBindingFieldDefinition relabelOperationFieldDef = ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation");
 
          // All panels are hidden first so that exactly one is visible after the switch.
          groupBoxAppend.Visible = false;
@@ -690,7 +690,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
       {
          // Switching operation clears any old message, and re-checks the renumber fields when
          // Renumber is chosen, before the preview is rebuilt for the new operation.
-         object newOperation = ((IBindingFieldDefinition)ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation")).Value;
+         object newOperation = ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation").Value;
          if (newOperation != null && (RelabelOperationType)newOperation == RelabelOperationType.Renumber)
          {
             ValidateInput();
@@ -752,7 +752,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
           {
               double forCurrentLabels;
               IHmIDToObjectDictionary newLabelsDictionary =null;
-              IBindingFieldDefinition relabelOperationFieldDef = (IBindingFieldDefinition)ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation");
+              IBindingFieldDefinition relabelOperationFieldDef = ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation");
 
               IHmIDToObjectDictionary currentLabels = aTableModel.GetLabels();
               // These timings are in milliseconds and are written only to the console.
@@ -824,7 +824,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
           {
               return;
           }
-          IBindingFieldDefinition relabelOperationFieldDef = (IBindingFieldDefinition)ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation");
+          IBindingFieldDefinition relabelOperationFieldDef = ElementRelabelingEditorModel.BindingFieldDefinitionNamed("RelabelOperation");
          RelabelOperationType relabelType = (RelabelOperationType)relabelOperationFieldDef.Value;
          switch (relabelType)
          {

@@ -485,8 +485,8 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			// is still disposed.
 			if( l_position >= 0 )
 			{
-				IFileProxy fileProxy = ( (ExternalReferenceTableEditorModel)ExternalReferencesFormModel.ExternalReferenceListViewEditorModel).GetFileProxyAt(l_position);
-				string description = ((ExternalReferenceTableEditorModel)ExternalReferencesFormModel.ExternalReferenceListViewEditorModel).GetDescriptionAt(	l_position);
+				IFileProxy fileProxy = ExternalReferencesFormModel.ExternalReferenceListViewEditorModel.GetFileProxyAt(l_position);
+				string description = ExternalReferencesFormModel.ExternalReferenceListViewEditorModel.GetDescriptionAt(	l_position);
 
 				formModel.UpdateEditExternalReferenceEditorModel( fileProxy, description );
         if( FormLibrary.ShowDialog( editForm, this, false ) == DialogResult.OK )
@@ -555,7 +555,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private void RefreshToolbarButtonStates()
 		{
 			// An empty list disables Delete, Edit and View; Add always stays enabled.
-			bool hasItems = ((IEditorModel)listViewControlExternalReferences.ListViewModel).Count > 0;
+			bool hasItems = listViewControlExternalReferences.ListViewModel.Count > 0;
 			toolBarButtonDelete.Enabled = hasItems;
 			toolBarButtonEdit.Enabled = hasItems;
 			toolBarButtonView.Enabled = hasItems;

@@ -245,14 +245,14 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private void buttonOk_Click(object sender, EventArgs e)
 		{
 			DialogResult = DialogResult.OK;
-			((SyrofenContainerControlModel)FormModel).Ok();
+			FormModel.Ok();
 			Close();
 		}
 
 		private void buttonCancel_Click(object sender, EventArgs e)
 		{
 			DialogResult = DialogResult.Cancel;
-			((SyrofenContainerControlModel)FormModel).Cancel();
+			FormModel.Cancel();
 			Close();
 		}
 

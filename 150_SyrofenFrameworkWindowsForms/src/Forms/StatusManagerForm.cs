@@ -647,7 +647,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			int count=0;
 			foreach ( StatusMessageItem messageItem in MessageManager.Messages )
 			{
-				itemText[0] = (string)messageItem.Message;
+				itemText[0] = messageItem.Message;
 
 				item = new ListViewItem ( itemText );
 				item.ImageIndex = (int)messageItem.MessageType;

@@ -168,7 +168,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
         loOpenDialog.Title = TextManager.Current["WebBrowerReportViewer_OpenXSLFile_Title"];
         loOpenDialog.InitialDirectory = WebBrowserReportViewerFormModel.InitialDefaultXSLTDirectory;
 
-        loDialogResult = loOpenDialog.ShowPrompt((IWin32Window)null, false);
+        loDialogResult = loOpenDialog.ShowPrompt(null, false);
 
         // Cancelling leaves the current stylesheet unchanged.
         if (loDialogResult == DialogResult.OK)

@@ -338,7 +338,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			// Set before the model commits, so the result is OK even if Close is reached by
 			// another path.
 			this.DialogResult = DialogResult.OK;
-			((SyrofenContainerControlModel)this.FormModel).Ok();
+			this.FormModel.Ok();
 			this.Close();
 		}
 
@@ -347,7 +347,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			// Cancel also closes through the form's CancelButton binding; this handler makes the
 			// model discard changes either way.
 			this.DialogResult = DialogResult.Cancel;
-			((SyrofenContainerControlModel)this.FormModel).Cancel();
+			this.FormModel.Cancel();
 			this.Close();
 		}
 

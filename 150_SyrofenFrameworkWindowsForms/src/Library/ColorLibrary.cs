@@ -142,7 +142,7 @@ namespace Syrofen.Framework.Windows.Forms.Library {
 
             int colorValue = acolor.ToArgb();
             object knownColor = KnownColors[colorValue];
-            return knownColor != null ? (KnownColor)knownColor : (KnownColor)0;
+            return knownColor != null ? (KnownColor)knownColor : 0;
         }
 
         /// <summary>

@@ -343,7 +343,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
             int groupId = GetGroupID(lvgroup);
             // The second field carries LVGGR_HEADER into the message; the control overwrites the
             // structure with the group's rectangle.
-            RECT rect = new RECT(0, (int)LVGGR_HEADER, 0, 0);
+            RECT rect = new RECT(0, LVGGR_HEADER, 0, 0);
             SendMessage(listview.Handle, (Int32)ControlLibrary.LVM.LVM_GETGROUPRECT, new IntPtr(groupId), ref rect);
             return new Rectangle(rect.Location, rect.Size);
         }

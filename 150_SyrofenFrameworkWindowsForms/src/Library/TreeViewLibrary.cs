@@ -37,7 +37,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
                     foreach (TreeNode child in nodes)
                     {
                         // A node without a Tag yields null here, which is passed to CompareTo.
-                        if (((IComparable)nodeModelFromTree).CompareTo(GetTreeNodeModel(child)) == 0)
+                        if (nodeModelFromTree.CompareTo(GetTreeNodeModel(child)) == 0)
                         {
                             if (i == anodeModels.Length - 1)
                             {
@@ -82,7 +82,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
 
                     foreach (TreeNode child in nodes)
                     {
-                        if (((IComparable)nodeModelFromTree).CompareTo(GetTreeNodeModel(child)) == 0)
+                        if (nodeModelFromTree.CompareTo(GetTreeNodeModel(child)) == 0)
                         {
                             if (i == anodeModels.Length - 1)
                             {

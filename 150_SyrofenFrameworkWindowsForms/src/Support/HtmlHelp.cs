@@ -435,9 +435,9 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			if (ahostControl is SyrofenParentFormUIModelBase)
 			{
 				SyrofenParentFormUIModelBase baseform = (SyrofenParentFormUIModelBase)ahostControl;
-				if (((IApplicationModel)baseform.ApplicationModel).UserInterface.OwnerWindow is Form)
+				if (baseform.ApplicationModel.UserInterface.OwnerWindow is Form)
 				{
-					htmlHelpHandle = ((Form)((IApplicationModel)baseform.ApplicationModel).UserInterface.OwnerWindow).Handle;
+					htmlHelpHandle = ((Form)baseform.ApplicationModel.UserInterface.OwnerWindow).Handle;
 				}
 			}
 

@@ -340,7 +340,7 @@ namespace Syrofen.Framework.Windows.Forms.Support
           // this path casts the event channel to ProjectManagerBase, so Initialize must have been
           // called with one.
           FormLibrary.DisableOwnerWindow(ownerWindow);
-          ((IApplicationModel)((ProjectManagerBase)ProjectEventChannel).ApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(formForm, applicationChangeTypeOnOpen, dataOnOpen);
+          ((ProjectManagerBase)ProjectEventChannel).ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(formForm, applicationChangeTypeOnOpen, dataOnOpen);
 
           formForm.FakeModalRegistryKey = new KeyValuePair<IProject, KeyValuePair<object, ApplicationChangeType>>(project,
             new KeyValuePair<object, ApplicationChangeType>(ownerWindow, applicationChangeTypeOnClose));
@@ -400,7 +400,7 @@ namespace Syrofen.Framework.Windows.Forms.Support
         }
       }
 
-      ((IApplicationModel)((ProjectManagerBase)ProjectEventChannel).ApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(hForm, projectOwnerWindowAndChange.Value.Value);
+      ((ProjectManagerBase)ProjectEventChannel).ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(hForm, projectOwnerWindowAndChange.Value.Value);
       // Re-enables the owner disabled when the form was shown, after the close notification has
       // gone out.
       FormLibrary.EnableOwnerWindow(projectOwnerWindowAndChange.Value.Key);
