@@ -1043,7 +1043,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                     // is removed.
                     if (indexes.Contains(TableModel.Position))
                     {
-                        ((IEditableObject)TableModel).CancelEdit();
+                        TableModel.CancelEdit();
                     }
 
                     if (indexes.Count > 0)
@@ -3284,7 +3284,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                     ((IShowFormCommandItem)commandItem).ParentForm = FindForm();
                 }
 
-                ((ICommand)commandItem).Execute();
+                commandItem.Execute();
                 Grid.RefreshEdit();
 
                 if (FindForm() == Form.ActiveForm)
@@ -3325,7 +3325,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                     whereClause = ctx[0].SQLString;
                 }
 
-                GlobalEditEditorModel globalEditEditorModel = ((IGlobalEditTableEditorModel)TableModel).NewGlobalEditEditorModel((IFieldDefinition)colDef.FieldDefinition);
+                GlobalEditEditorModel globalEditEditorModel = ((IGlobalEditTableEditorModel)TableModel).NewGlobalEditEditorModel(colDef.FieldDefinition);
 
 
 
@@ -3343,7 +3343,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                 object caller = this;
                 if (this.TableModel is FlexTableEditorModel)
                 {
-                    caller = ((((FlexTableEditorModel)TableModel).ContextProject as IProject).ProjectManager.ApplicationModel as IApplicationModel).UserInterface.OwnerWindow;
+                    caller = (((FlexTableEditorModel)TableModel).ContextProject as IProject).ProjectManager.ApplicationModel.UserInterface.OwnerWindow;
                 }
 
 
@@ -3710,7 +3710,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             maxWidth = Math.Max(maxWidth, column.HeaderCell.PreferredSize.Width);
             
             // Column shouldn't be any larger than the visible grid
-            maxWidth = Math.Min(maxWidth, (float)this.Width);
+            maxWidth = Math.Min(maxWidth, this.Width);
             column.Width = (int)maxWidth;
         }
 
@@ -3960,7 +3960,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             }
             else if (cd.FieldDataType == FieldDataType.Integer)
             {
-                obj = (int)0;
+                obj = 0;
             }
             else if(cd.FieldDataType == FieldDataType.Boolean)
             {
@@ -4402,12 +4402,12 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             if (manager is ListViewSelectionManager)
             {
                 // Assumes the selection manager always has at least one range.
-                SelectionRange listSelection = manager.GetSelectedRanges()[0] as SelectionRange;
+                SelectionRange listSelection = manager.GetSelectedRanges()[0];
                 return listSelection.CellCount;
             }
             if (manager is CellSelectionManager)
             {
-                SelectionRange cellSelection = manager.GetSelectedRanges()[0] as SelectionRange;
+                SelectionRange cellSelection = manager.GetSelectedRanges()[0];
                 return cellSelection.CellCount;
             }
             else if (manager is RowSelectionManager)

@@ -255,7 +255,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
          this.Grid.Invalidate();
 
          //This is to avoid getting an extra position changed even notifaction from TabularGridControl.RowIndexChanged
-         if (((Syrofen.Framework.Adapting.IEditorModel)this.TableModel).Position != e.RowIndex)
+         if (this.TableModel.Position != e.RowIndex)
          {
             OnPositionChanged(sender, new Syrofen.Framework.Adapting.PositionEventArgs(e.RowIndex));
          }
