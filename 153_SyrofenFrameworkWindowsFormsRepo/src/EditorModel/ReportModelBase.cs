@@ -377,7 +377,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
 		{
 			string str = TextManager.Current["hfwfda.ReportModelSampleStringForDeterminingAverageLength"];
 			System.Drawing.SizeF sz = MeasureStringDelegate(str, afont);
-			float width = sz.Width / (float)(str.Length);
+			float width = sz.Width / str.Length;
 			return (awidthInCharacters) * width;
 		}
 

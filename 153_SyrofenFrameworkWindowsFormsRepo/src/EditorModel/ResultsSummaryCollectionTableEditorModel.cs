@@ -135,7 +135,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
                 {
                     stringLabel = iem.Label;
                 }
-                 il.Add(NewFactoryChoiceListElement((object)stringLabel, (object)iem.EnumerationValue));
+                 il.Add(NewFactoryChoiceListElement(stringLabel, iem.EnumerationValue));
             }
             return il;
         }

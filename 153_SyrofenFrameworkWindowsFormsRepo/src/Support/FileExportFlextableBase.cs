@@ -270,7 +270,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 				if (Project.DomainDataSet.FieldManager is IFieldManagerEx)
 				{
 					fields.AddRange(((IFieldManagerEx)Project.DomainDataSet.FieldManager).SupportedFlexTableFields(elementType, false));
-					fields.AddRange(((IFieldManager)Project.DomainDataSet.FieldManager).ModelingElementFields(ModelingElementType.DomainElement, elementType));
+					fields.AddRange(Project.DomainDataSet.FieldManager.ModelingElementFields(ModelingElementType.DomainElement, elementType));
 				}
 
 				for (int i=0; i<fields.Count; i++)
