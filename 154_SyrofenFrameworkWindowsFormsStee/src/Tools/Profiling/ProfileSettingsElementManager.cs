@@ -72,7 +72,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 				}
 			}
 			
-			int count = ((IStorageReadStream)rs).ReadIntAttribute("CountOfProfileSettingsElements");
+			int count = rs.ReadIntAttribute("CountOfProfileSettingsElements");
 			for (int iElement = 0; iElement < count; iElement++)
 			{
 				// Add() must come before ElementAt(iElement), so that the new element sits at
@@ -92,7 +92,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 			IStorageXmlWriteStream ws = (IStorageXmlWriteStream)astream;
 			ws.WriteStartElement("ProfileSettingsElementManager");
 
-			((IStorageWriteStream)ws).WriteAttribute("CountOfProfileSettingsElements", Count);
+			ws.WriteAttribute("CountOfProfileSettingsElements", Count);
 
 			foreach(IElementListManagerElement aelement in Elements())
             {

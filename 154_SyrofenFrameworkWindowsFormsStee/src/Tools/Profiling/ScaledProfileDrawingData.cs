@@ -573,13 +573,13 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
         /// </summary>
         private GeometryPoint ConvertGeometryToStorageUnit(GeometryPoint point)
         {
-            if (StorageUnit != (Unit)(null))
+            if (StorageUnit != null)
             {
-                if (OriginalHorizontalAxisUnit != (Unit)(null))
+                if (OriginalHorizontalAxisUnit != null)
                 {
                     point.X = StorageUnit.ConvertFrom(point.X, OriginalHorizontalAxisUnit);
                 }
-                if (OriginalVerticalAxisUnit != (Unit)(null))
+                if (OriginalVerticalAxisUnit != null)
                 {
                     point.Y = StorageUnit.ConvertFrom(point.Y, OriginalVerticalAxisUnit);
                 }
@@ -593,7 +593,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
         /// </summary>
         private GeometryPoint[] ConvertGeometryToStorageUnit(GeometryPoint[] points)
         {
-            if ((points == null) || (points.Length == 0) || (StorageUnit == (Unit)(null)))
+            if ((points == null) || (points.Length == 0) || (StorageUnit == null))
             {
                 return points;
             }
@@ -603,12 +603,12 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
             for (int i = 0; i < points.Length; i++)
             {
                 geometryPointArray[i] = points[i];
-                if (OriginalHorizontalAxisUnit != (Unit)(null))
+                if (OriginalHorizontalAxisUnit != null)
                 {
                     geometryPointArray[i].X = StorageUnit.ConvertFrom(points[i].X, OriginalHorizontalAxisUnit);
                 }
                 
-                if (OriginalVerticalAxisUnit != (Unit)(null))
+                if (OriginalVerticalAxisUnit != null)
                 {
                     geometryPointArray[i].Y = StorageUnit.ConvertFrom(points[i].Y, OriginalVerticalAxisUnit);
                 }
