@@ -49,10 +49,10 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
     /// </summary>
     public void SaveCurrentTimeStep()
     {
-      IDomainProject project = (IDomainProject)( ( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject );
+      IDomainProject project = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
       IDomainDataSet domainDataSet = project.DomainDataSet;
       int scenarioID = domainDataSet.ScenarioManager.ActiveScenarioID;
-      IScenario scenario = (IScenario)( ( (IModelingElementManager)domainDataSet.ScenarioManager ).Element( scenarioID ) );
+      IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element( scenarioID );
       m_intCurrentTimestep = scenario.ActiveTimeStep;
     }
 
@@ -62,10 +62,10 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
     /// </summary>
     public void RestoreActiveTimeStep()
     {
-      IDomainProject project = (IDomainProject)( ( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject );
+      IDomainProject project = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
       IDomainDataSet domainDataSet = project.DomainDataSet;
       int scenarioID = domainDataSet.ScenarioManager.ActiveScenarioID;
-      IScenario scenario = (IScenario)( ( (IModelingElementManager)domainDataSet.ScenarioManager ).Element( scenarioID ) );
+      IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element( scenarioID );
       scenario.ActiveTimeStep = m_intCurrentTimestep;
     }
 
@@ -76,10 +76,10 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
     /// </summary>
     public bool HasResults()
     {
-      IDomainProject project = (IDomainProject)( ( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject );
+      IDomainProject project = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
       IDomainDataSet domainDataSet = project.DomainDataSet;
       int scenarioID = domainDataSet.ScenarioManager.ActiveScenarioID;
-      IScenario scenario = (IScenario)( ( (IModelingElementManager)domainDataSet.ScenarioManager ).Element( scenarioID ) );
+      IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element( scenarioID );
       if( domainDataSet.DomainDataSetType().NumericalEngineTypes().Count > 0 )
       {
         string engineName = scenario.GetActiveNumericalEngineTypeName( "HMIStandardResultRecord" );
@@ -109,14 +109,14 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
     {
 
 
-      IDomainProject project = (IDomainProject)( ( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject );
+      IDomainProject project = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
       IDomainDataSet domainDataSet = project.DomainDataSet;
       int scenarioID = domainDataSet.ScenarioManager.ActiveScenarioID;
-      IScenario scenario = (IScenario)( ( (IModelingElementManager)domainDataSet.ScenarioManager ).Element( scenarioID ) );
+      IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element( scenarioID );
 
       // The report title always follows the table editor model's label, overwriting the title
       // given to the constructor.
-      m_stringReportTitle = ( (ILabeled)TableEditorModel ).Label;
+      m_stringReportTitle = TableEditorModel.Label;
       IReportGenerator reportGenerator = new XtraReportGenerator( Name, ReportTitle, scenario.Id, 0 );
       if( HasResults() )
       {
@@ -184,12 +184,12 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
     /// </summary>
     public IReportModel NewCurrentTimeStepReportModel()
     {
-      IDomainProject project = (IDomainProject)( ( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject );
+      IDomainProject project = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
       IDomainDataSet domainDataSet = project.DomainDataSet;
       int scenarioID = domainDataSet.ScenarioManager.ActiveScenarioID;
-      IScenario scenario = (IScenario)( ( (IModelingElementManager)domainDataSet.ScenarioManager ).Element( scenarioID ) );
+      IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element( scenarioID );
 
-      m_stringReportTitle = ( (ILabeled)TableEditorModel ).Label;
+      m_stringReportTitle = TableEditorModel.Label;
       IReportGenerator reportGenerator = new XtraReportGenerator( Name, ReportTitle, 0, 0 );
       string caption = string.Empty;
       if( HasResults() )
@@ -234,7 +234,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
 
       ReportGeneratorCollection collection = new ReportGeneratorCollection();
       collection.Add( reportGenerator );
-      XtraGenericReportModel model = new XtraGenericReportModel( ( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject, collection );
+      XtraGenericReportModel model = new XtraGenericReportModel( DomainApplicationModel.ProjectManager.CurrentProject, collection );
       model.MeasureStringDelegate = MeasureStringDelegate;
       return model;
     }
@@ -272,8 +272,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
     {
       get
       {
-        int scenarioId = ( (IDomainProject)( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject ).DomainDataSet.ScenarioManager.ActiveScenarioID;
-        return (IScenario)( (IModelingElementManager)( (IDomainProject)( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject ).DomainDataSet.ScenarioManager ).Element( scenarioId );
+        int scenarioId = ( (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject ).DomainDataSet.ScenarioManager.ActiveScenarioID;
+        return (IScenario)( (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject ).DomainDataSet.ScenarioManager.Element( scenarioId );
 
       }
     }

@@ -185,7 +185,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
 
 			if( !IsCancelled)
 			{
-				model = new XtraGenericReportModel( ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGenCollection );
+				model = new XtraGenericReportModel( DomainApplicationModel.ProjectManager.CurrentProject, reportGenCollection );
         model.MeasureStringDelegate = MeasureStringDelegate;
         model.UsePageBreak = true;
 			}
@@ -225,7 +225,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
             // model.
             if (!EditorModelMap.Contains(identifier.ID))
             {
-              EditorModelMap[identifier.ID] = ((IReportEditorModelEx)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory.GetDomainReportEditorModelFor(identifier.ElementTypeID, identifier.ID));
+              EditorModelMap[identifier.ID] = ((DomainApplicationModel)DomainApplicationModel).EditorModelFactory.GetDomainReportEditorModelFor(identifier.ElementTypeID, identifier.ID);
             }
             IReportEditorModelEx editorModel = (IReportEditorModelEx)EditorModelMap[identifier.ID];
             reportGenCollection.Add(editorModel.NewReportGenerator(identifier.ID));

@@ -153,7 +153,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
 
       if ( !IsCancelled )
       {
-        model = new XtraGenericReportModel( ( (IProjectApplicationModel)DomainApplicationModel ).ProjectManager.CurrentProject, reportGenCollection );
+        model = new XtraGenericReportModel( DomainApplicationModel.ProjectManager.CurrentProject, reportGenCollection );
         model.MeasureStringDelegate = MeasureStringDelegate;
         model.UsePageBreak = true;
       }
@@ -188,7 +188,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
           // different id of the same type still gets its own generator.
           if ( !EditorModelMap.Contains( identifier.ElementTypeID ) )
           {
-            EditorModelMap[identifier.ElementTypeID] = ( (IReportEditorModelEx)( (DomainApplicationModel)DomainApplicationModel ).EditorModelFactory.GetSupportReportEditorModelFor( identifier.ElementTypeID, identifier.ID ) );
+            EditorModelMap[identifier.ElementTypeID] = ( (DomainApplicationModel)DomainApplicationModel ).EditorModelFactory.GetSupportReportEditorModelFor( identifier.ElementTypeID, identifier.ID );
           }
           IReportEditorModelEx editorModel = (IReportEditorModelEx)EditorModelMap[identifier.ElementTypeID];
           reportGenCollection.Add( editorModel.NewReportGenerator( identifier.ID ) );

@@ -145,7 +145,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
             {
                 ColumnDefinition labelColumnDef = (ColumnDefinition)FlexGridControl.TableModel.ColumnDefinitions[labelColumn];
 
-                ((ICommitModel)FlexGridControl.TableModel).Commit();
+                FlexGridControl.TableModel.Commit();
                 ElementRelabelingEditorForm relabelForm = new ElementRelabelingEditorForm((FlexTableEditorModel)FlexGridControl.TableModel, FormModel, (DomainFieldDefinition)labelColumnDef.FieldDefinition);
 
                 if (relabelForm.ShowDialog() == DialogResult.OK)

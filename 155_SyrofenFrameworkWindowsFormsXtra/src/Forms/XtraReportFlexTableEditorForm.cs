@@ -1340,7 +1340,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                 {
                     MessageBoxLibrary.ShowWarning(
                         TextManager.Current["ExportToFile_NothingToExport"],
-                        ((SyrofenContainerControlModel)FormModel).ApplicationDescription.Label);
+                        FormModel.ApplicationDescription.Label);
                 }
                 return;
             }
@@ -1473,7 +1473,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                     {
                         MessageBoxLibrary.ShowWarning(
                             TextManager.Current["ExportToFile_ShapefileError"],
-                            ((SyrofenContainerControlModel)FormModel).ApplicationDescription.Label);
+                            FormModel.ApplicationDescription.Label);
                     }
 
                     break;
@@ -2654,7 +2654,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         private void menuItemCopy_Click(object sender, EventArgs e)
         {
             // Copying is allowed only when the licensed feature set permits it for this window.
-            if (!((SyrofenContainerControlModel) (FormModel)).LicensedFeatureSet.AllowCopyToClipboard(this))
+            if (!FormModel.LicensedFeatureSet.AllowCopyToClipboard(this))
             {
                 return;
             }
@@ -2663,7 +2663,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
 
         private void menuItemCopyWithHeaders_Click(object sender, EventArgs e)
         {
-            if (!((SyrofenContainerControlModel)(FormModel)).LicensedFeatureSet.AllowCopyToClipboard(this))
+            if (!FormModel.LicensedFeatureSet.AllowCopyToClipboard(this))
             {
                 return;
             }
