@@ -36,10 +36,10 @@ namespace Zalveria.MicroStation.Telremex
 			// Geometry and scaled area fields come from the existing alternative and are given
 			// length and area units.
 			m_linkGeometryField = ProjectData.DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, DomainElementRefType(), areaAltId);
-			SetUnits(m_linkGeometryField, (UnitConversionManager.UnitIndex)ProjectData.Units.LengthUnit);
+			SetUnits(m_linkGeometryField, ProjectData.Units.LengthUnit);
 
 			m_ScaledAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", (int)AlternativeType.HmiDataSetGeometryAlternative, DomainElementRefType(), areaAltId);
-			SetUnits(m_ScaledAreaField, (UnitConversionManager.UnitIndex)ProjectData.Units.AreaUnit);
+			SetUnits(m_ScaledAreaField, ProjectData.Units.AreaUnit);
 
 			// Outflow node, area, runoff method, C value, time of concentration and the subarea
 			// collection all come from the active hydrology alternative.
@@ -48,7 +48,7 @@ namespace Zalveria.MicroStation.Telremex
 			m_OutflowNodeField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 			m_UseScaledAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 			m_UserDefinedAreaField = ProjectData.DomainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
-			SetUnits(m_UserDefinedAreaField, (UnitConversionManager.UnitIndex)ProjectData.Units.AreaUnit);
+			SetUnits(m_UserDefinedAreaField, ProjectData.Units.AreaUnit);
 
 			m_RunoffMethodField = ProjectData.DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", (int)AlternativeType.HydrologicAlternative, DomainElementRefType(), tstAlt);
 

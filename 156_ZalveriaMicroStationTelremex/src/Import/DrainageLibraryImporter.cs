@@ -130,7 +130,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 
             // StormLibraryMap is keyed by the library item name. It maps each row index to the
             // Guid of that row. A later item with the same name replaces the earlier map.
-            var packedString = new string((sbyte*)pLibraryItem->name);
+            var packedString = new string(pLibraryItem->name);
             StormLibraryMap[packedString] = stdStormEventMap;
 
             #endregion
@@ -216,7 +216,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 
             setLookupTable.SetValue(recordId, stormIdf);
 
-            var packedString = new string((sbyte*)pLibraryItem->name);
+            var packedString = new string(pLibraryItem->name);
             StormLibraryMap[packedString] = stdStormEventMap;
 
             #endregion
@@ -294,7 +294,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 
             setLookupTable.SetValue(recordId, stormIdf);
 
-            var packedString = new string((sbyte*)pLibraryItem->name);
+            var packedString = new string(pLibraryItem->name);
             StormLibraryMap[packedString] = stdStormEventMap;
 
             #endregion
@@ -374,7 +374,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 
             setLookupTable.SetValue(recordId, stormIdf);
 
-            var packedString = new string((sbyte*)pLibraryItem->name);
+            var packedString = new string(pLibraryItem->name);
             StormLibraryMap[packedString] = stdStormEventMap;
 
             #endregion

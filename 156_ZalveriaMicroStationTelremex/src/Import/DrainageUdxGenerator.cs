@@ -42,9 +42,9 @@ namespace Zalveria.MicroStation.Telremex.Import
 				udxField = pProj.Udx.FieldDefs( i  );
 				// Fields that already exist are skipped, so re-importing does not duplicate them.
 				// Those entries keep whatever Id they had and are not reattached to element types.
-				if( !( pAlt as IModelingElementType).FieldTypeExists( udxField.Name ) )
+				if( !pAlt.FieldTypeExists( udxField.Name ) )
 				{
-					udxField.Id = ( pAlt.AddFieldType( udxField.Name, udxField.FieldType ) as IElementType ).Id;
+					udxField.Id = ( pAlt.AddFieldType( udxField.Name, udxField.FieldType ) ).Id;
 					pField = ( pAlt.FieldType( udxField.Id ) );
           pField.Category = udxField.Category;
           pField.Label = udxField.DisplayName;
