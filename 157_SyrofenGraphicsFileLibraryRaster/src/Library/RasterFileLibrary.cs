@@ -41,7 +41,7 @@ namespace Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library
                 // GetLastError reflects only the most recent call.
                 m_PreviousError = imgFromMemory.LastError;
 
-                img = imgFromMemory as IBitmap;
+                img = imgFromMemory;
             }
             else
             {
@@ -89,7 +89,7 @@ namespace Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library
                 if (bitmap.LoadFromFile(fileName, width, height))
                 {
                     m_PreviousError = bitmap.LastError;
-                    img = bitmap as IBitmap;
+                    img = bitmap;
                 }
                 else
                 {
@@ -126,7 +126,7 @@ namespace Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library
                 if (bitmap.LoadFromFile(fileName))
                 {
                     m_PreviousError = bitmap.LastError;
-                    img = bitmap as IBitmap;
+                    img = bitmap;
                 }
                 else
                 {
@@ -166,7 +166,7 @@ namespace Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library
             if (bitmap.LazyLoadFromFile(fileName, width, height))
             {
                 m_PreviousError = bitmap.LastError;
-                img = bitmap as IBitmap;
+                img = bitmap;
             }
             else
             {
