@@ -143,7 +143,7 @@ namespace Syrofen.GraphicsLibrary.GDI
 			if (m_deviceStatistics != null)
 			{
 				if (m_deviceStatistics is IDisposable)
-					((IDisposable) m_deviceStatistics).Dispose();
+					m_deviceStatistics.Dispose();
 				m_deviceStatistics = null;
 			}
 
@@ -234,7 +234,7 @@ namespace Syrofen.GraphicsLibrary.GDI
 			if (m_drawingResourceManager != null)
 			{
 				if (m_drawingResourceManager is IDisposable)
-					((IDisposable) m_drawingResourceManager).Dispose();
+					m_drawingResourceManager.Dispose();
 				m_drawingResourceManager = null;
 			}
 

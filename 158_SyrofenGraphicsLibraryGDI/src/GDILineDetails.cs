@@ -227,10 +227,10 @@ namespace Syrofen.GraphicsLibrary.GDI
 				{
 					// Each run scales by factor and 0.4, so a 4-bit run with factor 2 becomes a
 					// dash of 3.2.
-					m_dashPattern[(i * 2)] = (float)((float)onSegmentLengths[i] * factor * dotSpace);
+					m_dashPattern[(i * 2)] = ((float)onSegmentLengths[i] * factor * dotSpace);
 					if(((i * 2) + 1 < customDashArrayCount))
 					{
-						m_dashPattern[(i * 2) + 1] = (float)((float)offSegmentLengths[i] * factor * dotSpace);
+						m_dashPattern[(i * 2) + 1] = ((float)offSegmentLengths[i] * factor * dotSpace);
 					}
 				}
 			}
@@ -244,10 +244,10 @@ namespace Syrofen.GraphicsLibrary.GDI
 				m_dashPattern[0] = 1f;
 				for(int i = 0; i < offSegmentLengths.Count; i++)
 				{
-					m_dashPattern[(i * 2) + 1] = (float)((float)offSegmentLengths[i] * factor * dotSpace);
+					m_dashPattern[(i * 2) + 1] = ((float)offSegmentLengths[i] * factor * dotSpace);
 					if(((i * 2) + 2 < customDashArrayCount))
 					{
-						m_dashPattern[(i * 2) + 2] = (float)((float)onSegmentLengths[i] * factor * dotSpace);
+						m_dashPattern[(i * 2) + 2] = ((float)onSegmentLengths[i] * factor * dotSpace);
 					}
 				}
 			}
