@@ -922,7 +922,7 @@ internal partial class Module1
             {
                 ReleaseAppExitReference(self, null);
             }
-            ThrowModuleLoadException(GetGcHandleTarget((GcHandleSlot*)self), (Exception)null);
+            ThrowModuleLoadException(GetGcHandleTarget((GcHandleSlot*)self), null);
         }
     }
 
@@ -1046,9 +1046,9 @@ internal partial class Module1
         DestroyFacetNode(node);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)node);
+            delete(node);
         }
-        return (void*)node;
+        return node;
     }
 
     [SpecialName]
@@ -1065,7 +1065,7 @@ internal partial class Module1
         if (ManagedHandleCookie != null)
         {
             nint handlePointer = new System.IntPtr(ManagedHandleCookie);
-            return (System.ValueType)System.Runtime.InteropServices.GCHandle.FromIntPtr(handlePointer);
+            return System.Runtime.InteropServices.GCHandle.FromIntPtr(handlePointer);
         }
         return null;
     }
@@ -1195,7 +1195,7 @@ internal partial class Module1
         // Returns 0 without allocating when the at-exit lock could not be established.
         if (AcquireAtExitLock() == expected)
         {
-            System.IntPtr memory = Marshal.AllocHGlobal((int)256);
+            System.IntPtr memory = Marshal.AllocHGlobal(256);
             AtExitListBegin = (delegate*<void>*)_encode_pointer(memory.ToPointer());
             AtExitListEnd = AtExitListBegin;
             AtExitListSize = 32ul;
@@ -1214,7 +1214,7 @@ internal partial class Module1
         bool expected = true;
         if (AcquireAtExitLock() == expected)
         {
-            System.IntPtr memory = Marshal.AllocHGlobal((int)256);
+            System.IntPtr memory = Marshal.AllocHGlobal(256);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(memory.ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32ul;
@@ -1270,12 +1270,12 @@ internal partial class Module1
         // shrink it, so an earlier large request keeps its size.
         if (geometry_buffer == null)
         {
-            geometry_buffer = (double*)calloc((ulong)byteCount, (ulong)1);
+            geometry_buffer = (double*)calloc((ulong)byteCount, 1);
             geometry_buffer_size = byteCount;
         }
         else if (byteCount > geometry_buffer_size)
         {
-            resized = (double*)realloc((void*)geometry_buffer, (ulong)byteCount);
+            resized = (double*)realloc(geometry_buffer, (ulong)byteCount);
             // If realloc fails, the old buffer and its old size are kept. The caller then gets
             // fewer points than requested and must read actualNumPoints instead of assuming
             // minimumNumPoints.
@@ -1305,7 +1305,7 @@ internal partial class Module1
     {
         if (geometry_buffer != null)
         {
-            free((void*)geometry_buffer);
+            free(geometry_buffer);
             geometry_buffer = null;
         }
         geometry_buffer_size = 0;
@@ -1636,9 +1636,9 @@ internal partial class Module1
         ReleasePolygonTesselator(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -1711,12 +1711,12 @@ internal partial class Module1
 
     internal static unsafe void DeallocateAuxContainer(StandardNative.NativeAuxAllocator* self, StandardNative._Aux_cont* _Ptr, ulong count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe void DeallocateListNode(StandardNative.NativeNodeAllocator* self, StandardNative.NativeListNodeBase._Node* _Ptr, ulong count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe StandardNative.NativeListNodeBase._Node* AllocateListNode(StandardNative.NativeNodeAllocator* self, ulong _Count)
@@ -1790,7 +1790,7 @@ internal partial class Module1
     internal static unsafe void PlaceNodePointer(StandardNative.NativeListNodeBase._Node** _Ptr, StandardNative.NativeListNodeBase._Node** _Val)
     {
         StandardNative.NativeListNodeBase._Node** target;
-        void* where = (void*)_Ptr;
+        void* where = _Ptr;
         target = (StandardNative.NativeListNodeBase._Node**)@new(8ul, where);
         if (target != null)
         {
@@ -1810,7 +1810,7 @@ internal partial class Module1
     internal static unsafe void PlacePointerValue(double** _Ptr, double** _Val)
     {
         double** target;
-        void* where = (void*)_Ptr;
+        void* where = _Ptr;
         target = (double**)@new(8ul, where);
         if (target != null)
         {
@@ -1950,7 +1950,7 @@ internal partial class Module1
         {
             // numFloats counts floats, so the byte count is numFloats * 4. For example, 100 floats
             // copy 400 bytes. The destination must hold at least that many.
-            memcpy((void*)buffer, *(void**)self, (ulong)numFloats * 4ul);
+            memcpy(buffer, *(void**)self, (ulong)numFloats * 4ul);
         }
     }
 
@@ -1992,7 +1992,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool TryGetFontCharacter(CFontInfo* self, [MarshalAs(UnmanagedType.U2)] char character)
     {
-        bool result = TestCharacterBit((StandardNative.NativeBitSet*)self, (uint)character);
+        bool result = TestCharacterBit((StandardNative.NativeBitSet*)self, character);
         return result;
     }
 
@@ -2038,7 +2038,7 @@ internal partial class Module1
     {
         HDC__* deviceContext = wglGetCurrentDC();
         bool created, result, outcome;
-        void* previousObject = SelectObject(deviceContext, (void*)trueTypeFont);
+        void* previousObject = SelectObject(deviceContext, trueTypeFont);
         // A nonzero return from wglUseFontOutlinesW means the lists were built.
         if (wglUseFontOutlinesW(deviceContext, first, count, listBaseId, deviation, extrusion, format, gmf) != 0)
         {
@@ -2221,7 +2221,7 @@ internal partial class Module1
         glScaled(widthMultiplier, 1d, 1d);
         // All four RGBA bytes must match the key for colorValue to replace the symbol's own
         // colour.
-        if (memcmp((void*)color, (void*)colorKey, (ulong)4) == 0)
+        if (memcmp(color, colorKey, 4) == 0)
         {
             glColor4ubv(colorValue);
         }
@@ -2418,7 +2418,7 @@ internal partial class Module1
         glVertexPointer(vertexSize, (uint)numberType, 0, coords);
         // Colours are packed 4 unsigned bytes (5121) per point, so colors needs 4 * numPoints
         // bytes.
-        glColorPointer(4, 5121u, 0, (void*)colors);
+        glColorPointer(4, 5121u, 0, colors);
         glDrawArrays(0u, 0, numPoints);
         // Both client states are switched off again so later glDrawArrays calls do not read these
         // arrays.
@@ -2923,7 +2923,7 @@ internal partial class Module1
 
     internal static unsafe void DeallocateInts(StandardNative.NativeCompareOperator* self, int* _Ptr, ulong count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe int* AllocateInts(StandardNative.NativeCompareOperator* self, ulong _Count)
@@ -3067,7 +3067,7 @@ internal partial class Module1
         }
         // The defaults are GL_CLAMP (10496) on both axes, a GL_NEAREST magnifying filter, and a
         // GL_REPLACE (7681) environment. The colour key is unused.
-        uint textureId = CreateTexture(self, imageData, width, height, pixelFormat, genMipmaps, 10496, 10496, 9728, minFilter, 7681, (byte)0, (byte)0, (byte)0, false);
+        uint textureId = CreateTexture(self, imageData, width, height, pixelFormat, genMipmaps, 10496, 10496, 9728, minFilter, 7681, 0, 0, 0, false);
         return textureId;
     }
 
@@ -3244,9 +3244,9 @@ internal partial class Module1
         ReleaseCamera(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3255,9 +3255,9 @@ internal partial class Module1
         ReleaseColorStateManager(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3266,9 +3266,9 @@ internal partial class Module1
         ReleaseCoordinateHelper(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3277,9 +3277,9 @@ internal partial class Module1
         ReleaseDeviceStatistics(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3288,9 +3288,9 @@ internal partial class Module1
         ReleaseDisplayListManager(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3299,9 +3299,9 @@ internal partial class Module1
         ReleaseTransform(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3310,9 +3310,9 @@ internal partial class Module1
         ReleaseDrawingRecorder(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3321,9 +3321,9 @@ internal partial class Module1
         ReleaseFeedback(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3332,9 +3332,9 @@ internal partial class Module1
         ReleaseFontInfo(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3345,9 +3345,9 @@ internal partial class Module1
         DestroyFontManager(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3356,9 +3356,9 @@ internal partial class Module1
         ReleaseFragmentTests(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3367,9 +3367,9 @@ internal partial class Module1
         ReleaseFramebufferManager(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3378,9 +3378,9 @@ internal partial class Module1
         ReleaseGlDevice(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3389,9 +3389,9 @@ internal partial class Module1
         ReleaseTextureManager(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3400,9 +3400,9 @@ internal partial class Module1
         ReleasePrimitiveTesselator(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3411,9 +3411,9 @@ internal partial class Module1
         ReleaseLegendDrawingHelper(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3422,9 +3422,9 @@ internal partial class Module1
         ReleaseLineDetails(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3433,9 +3433,9 @@ internal partial class Module1
         ReleasePointDetails(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3444,9 +3444,9 @@ internal partial class Module1
         ReleasePolygonDetails(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3505,9 +3505,9 @@ internal partial class Module1
         ReleasePrinterHelper(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 
@@ -3516,9 +3516,9 @@ internal partial class Module1
         ReleaseViewport(self);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)self);
+            delete(self);
         }
-        void* result = (void*)self;
+        void* result = self;
         return result;
     }
 }

@@ -62,7 +62,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
         public virtual bool IsGenericCompressionFormat(int format)
         {
             bool result = false;
-            int compID = (int)format;
+            int compID = format;
 
             if ((compID >= 0x84E9) &&
                 (compID <= 0x84EE))

@@ -94,7 +94,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_worldTransform as ITransform;
+				return this.m_worldTransform;
 			}
 		}
 
@@ -107,7 +107,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_worldTransform as IAdvancedTransform;
+				return this.m_worldTransform;
 			}
 		}
 
@@ -119,7 +119,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_camera as ICamera;
+				return this.m_camera;
 			}
 		}
 
@@ -131,7 +131,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_camera as I3DCamera;
+				return this.m_camera;
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_colorStateManager as IColorStateManager;
+				return this.m_colorStateManager;
 			}
 		}
 
@@ -157,7 +157,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 			{
 				// The colour state manager also serves the draw style and shade model interfaces,
 				// so all three properties share one object.
-				return this.m_colorStateManager as IDrawStyleManager;
+				return this.m_colorStateManager;
 			}
 		}
 
@@ -169,7 +169,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_colorStateManager as IShadeModelManager;
+				return this.m_colorStateManager;
 			}
 		}
 
@@ -181,7 +181,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_deviceStatistics as IDeviceStatistics;
+				return this.m_deviceStatistics;
 			}
 		}
 
@@ -193,7 +193,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_deviceStatistics as IGLDeviceStatistics;
+				return this.m_deviceStatistics;
 			}
 		}
 
@@ -217,7 +217,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_lineDetails as ILineDetails;
+				return this.m_lineDetails;
 			}
 		}
 
@@ -241,7 +241,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_lineDetails as IAdvancedLineDetails;
+				return this.m_lineDetails;
 			}
 		}
 
@@ -253,7 +253,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return m_viewport as IViewport;
+				return m_viewport;
 			}
 		}
 
@@ -264,7 +264,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_coordinateSystem as ICoordinateSystem;
+				return this.m_coordinateSystem;
 			}
 		}
 
@@ -287,7 +287,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_symbologyGroupManager as ISymbologyGroupManager;
+				return this.m_symbologyGroupManager;
 			}
 		}
 
@@ -299,7 +299,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_texturedElementHelper as ITexturedElementHelper;
+				return this.m_texturedElementHelper;
 			}
 		}
 
@@ -311,7 +311,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_fragmentTests as IFragmentTests;
+				return this.m_fragmentTests;
 			}
 		}
 
@@ -324,7 +324,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return m_fontManager as IOutlineFontManager;
+				return m_fontManager;
 			}
 		}
 
@@ -335,7 +335,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return m_primitiveDrawing as IPrimitiveDrawing;
+				return m_primitiveDrawing;
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return m_primitiveDrawing as IAdvancedPrimitiveDrawing;
+				return m_primitiveDrawing;
 			}
 		}
 
@@ -357,7 +357,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return m_legendDrawingHelper as ILegendDrawingHelper;
+				return m_legendDrawingHelper;
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return m_rasterFileDrawingHelper as IRasterFileDrawingHelper;
+				return m_rasterFileDrawingHelper;
 			}
 		}
 
@@ -401,7 +401,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return m_rasterFileDrawingHelper as IAdvancedRasterFileDrawingHelper;
+				return m_rasterFileDrawingHelper;
 			}
 		}
 
@@ -415,7 +415,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_feedback as IFeedback;
+				return this.m_feedback;
 			}
 		}
 
@@ -450,7 +450,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		{
 			get
 			{
-				return this.m_framebufferManager as IFramebufferManager;
+				return this.m_framebufferManager;
 			}
 		}
 
@@ -509,7 +509,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 
 			this.m_imageNodeManager.AddDrawableNode(
 							nodeType,
-							drawableImageNode as IDrawableNode );
+							drawableImageNode );
 		}
 
 		#endregion IGLDevice Methods

@@ -160,7 +160,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
             {
                 Module1.DeleteDisplayList(m_displayListManager, m_displayListId);
                 // Reset so the stale ID is not handed on to awt as a live list.
-                m_displayListId = (uint)0;
+                m_displayListId = 0;
             }
 
             m_displayListId = Module1.awt(m_displayListManager, m_displayListId, m_size.Width, m_size.Height, ImageID);

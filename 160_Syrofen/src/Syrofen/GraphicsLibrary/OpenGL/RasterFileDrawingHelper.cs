@@ -132,7 +132,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 
             // The key is the boxed uint, so it only matches entries that were added under a uint
             // key; a boxed int with the same value is a different Hashtable key.
-            key = (object)drawingId;
+            key = drawingId;
 
 			// get the corresponding BackgroundBitmapDrawingData for the drawing 
 			foundDrawing = m_idToBitmapDrawingDataMap.Contains( key );
@@ -211,7 +211,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 				// The colour is white, so only the alpha changes the image and its colour channels
 				// pass through unchanged.
 				color = new DrawingColor(
-					(byte) 255, (byte) 255, (byte) 255, alpha );
+					255, 255, 255, alpha );
 			}
 
 			// An unknown id gives null here, and the assignment below then throws a

@@ -129,9 +129,9 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 					GL_LINEAR,
 					minFilter,
 					GL_MODULATE,
-					(byte) 0,
-					(byte) 0,
-					(byte) 0,
+					0,
+					0,
+					0,
 					false );
 			}
 
@@ -154,9 +154,9 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 						bitmapLevels[ mipmapLevel ].Width,
 						bitmapLevels[ mipmapLevel ].Height,
 						pixelFormat,
-						(byte) 0,
-						(byte) 0,
-						(byte) 0,
+						0,
+						0,
+						0,
 						false );
 				}
 			}
@@ -204,9 +204,9 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 					GL_LINEAR,
 					GL_LINEAR_MIPMAP_LINEAR,
 					GL_MODULATE,
-					(byte) 0,
-					(byte) 0,
-					(byte) 0,
+					0,
+					0,
+					0,
 					false );
 			}			
 			
