@@ -28,7 +28,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			m_isTextured = isTextureId;
 			// The single fill colour is fixed to opaque black here; per-point colours come from
 			// the colors buffer instead.
-			m_color = new Syrofen.Support.Support.DrawingColor((byte)0, (byte)0, (byte)0, (byte)255);
+			m_color = new Syrofen.Support.Support.DrawingColor(0, 0, 0, 255);
 			m_scaleMultiplier = scaleMultiplier;
 			m_coordinates = coordinates;
 			m_pointCount = pointCount;
@@ -66,7 +66,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			m_isTextured = false;
 			// An empty instance has no buffers, a scale of 1.0 and fully transparent colours until
 			// its properties are set.
-			m_color = new Syrofen.Support.Support.DrawingColor((byte)0, (byte)0, (byte)0, (byte)0);
+			m_color = new Syrofen.Support.Support.DrawingColor(0, 0, 0, 0);
 			m_scaleMultiplier = 1.0;
 			m_coordinates = IntPtr.Zero;
 			m_pointCount = 0;
@@ -75,7 +75,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			m_colorCount = 0;
 			m_isACI7s = IntPtr.Zero;
 			m_opacity = 255;
-			m_aci7Color = new Syrofen.Support.Support.DrawingColor((byte)0, (byte)0, (byte)0, (byte)0);
+			m_aci7Color = new Syrofen.Support.Support.DrawingColor(0, 0, 0, 0);
 			m_symbologyManager = null;
 		}
 

@@ -424,7 +424,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			IntPtr boundingBoxes = IntPtr.Zero;
 			// The data set's full extent is stored with each record, independently of the per-part
 			// boxes.
-			GeometryRectangle recordBox = ((IVectorFileDataSet)shapeFileDataSet).Extent;
+			GeometryRectangle recordBox = shapeFileDataSet.Extent;
 			int shapeRecordNumber = 0;
 
 			// get the coordinates
@@ -464,7 +464,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			uint id = 0;
 			IntPtr lengths = IntPtr.Zero;
 			IntPtr boundingBoxes = IntPtr.Zero;
-			GeometryRectangle recordBox = ((IVectorFileDataSet)shapeFileDataSet).Extent;
+			GeometryRectangle recordBox = shapeFileDataSet.Extent;
 			int shapeRecordNumber = 0;
 
 			// get the coordinates
@@ -1110,7 +1110,7 @@ namespace Syrofen.GraphicsLibrary.Support
 				// again after it.
 				cadFileDataSet.MoveFirst();
 
-				int count = (cadFileDataSet as IVectorFileDataSet).Count;
+				int count = cadFileDataSet.Count;
 				for (int i = 0; i < count; ++i)
 				{
 					textData = cadFileDataSet.GeometryData as ICADTextData;
