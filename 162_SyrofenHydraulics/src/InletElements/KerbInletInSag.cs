@@ -64,7 +64,7 @@ namespace Syrofen.Hydraulics.InletElements
 		{
 			// This is the weir depth d = (Q / (1.6 L))^(2/3). For example, Q = 0.3 and L = 1 give
 			// 0.1875^(2/3), which is about 0.328 m.
-			double weirDepth = Math.Pow(gutterFlowInCMS / (1.6 * kerbLengthInMeters), (double)2 / (double)3);
+			double weirDepth = Math.Pow(gutterFlowInCMS / (1.6 * kerbLengthInMeters), 2 / (double)3);
 			return weirDepth;
 		}
 		private ZeroBracket BracketKerbLengthInMeters(double spread, double gutterFlowInCMS, double gutterCrossSlope, double roadCrossSlope, double gutterWidth, double kerbAngleAlphaInRadians, double kerbAngleBetaInRadians)

@@ -32,7 +32,7 @@ namespace Syrofen.Hydraulics.InletElements
 			double weirCoefficient = 2.48;
 			// This is the weir depth for the 2.48 coefficient, less the local depression. The
 			// result can be negative, and CalculateDepth clamps it to 0.
-			return Math.Pow((discharge / (weirCoefficient * openingLength)), (double)2 / (double)3) - localDepression;
+			return Math.Pow((discharge / (weirCoefficient * openingLength)), 2 / (double)3) - localDepression;
 		}
 
 		public override double CalculateWeirDischarge(double depth, double openingLength, double openingWettedPerimeter, double localDepression, double heightAcrossGrate)
@@ -42,7 +42,7 @@ namespace Syrofen.Hydraulics.InletElements
 			double totalDepth = depth + localDepression;
 
 			// The weir acts on the total head, which includes the local depression.
-			double discharge = weirCoefficient * openingWettedPerimeter * Math.Pow(totalDepth, (double)3 / (double)2);
+			double discharge = weirCoefficient * openingWettedPerimeter * Math.Pow(totalDepth, 3 / (double)2);
 
 			return discharge;
 		}

@@ -24,7 +24,7 @@ namespace Syrofen.Hydraulics.InletElements
 		public override double CalculateWeirDepth(double discharge, double localDepression, double wettedPerimeter, double openingLength, double heightAcrossGrate)
 		{
 			// Weir depth
-			return Math.Pow((discharge / 3.0 / wettedPerimeter), (double)2 / (double)3) - localDepression;
+			return Math.Pow((discharge / 3.0 / wettedPerimeter), 2 / (double)3) - localDepression;
 		}
 
 		public double CalculateSpread(double localDepression, double localDepressionWidth, double depth, double bottomWidth, double rightSideSlope, double leftSideSlope)

@@ -17,7 +17,7 @@ namespace Syrofen.Hydraulics.InletElements
 			// "check if the degree of similarity between given bottomwidth and calculated active channel bottom width is less than Epsilon" 
 			if (Math.Abs(bottomWidth - grateWidth)/Math.Max(bottomWidth,grateWidth) <= 0.01)
 			{
-				return ((double)1 / ((leftSideSlope + rightSideSlope) / 2.0));
+				return (1 / ((leftSideSlope + rightSideSlope) / 2.0));
 			}
 			
 			// Otherwise a fixed cross slope of 0.01 is used.

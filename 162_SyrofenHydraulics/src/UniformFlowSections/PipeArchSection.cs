@@ -884,7 +884,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
             {
                 // The depth runs from 1% to 100% of the rise in feet. Example: a 36 in rise and i
                 // = 50 give 1.5 ft. Index 0 is the empty pipe, so it is set to zero.
-                double depthInFeet = ((double)i) / 100.0 * (this.RiseInInches / 12.0);
+                double depthInFeet = i / 100.0 * (this.RiseInInches / 12.0);
                 // The normal-discharge and area calls both read the stored depth, so the property
                 // must be set before them.
                 this.FlowDepth = depthInFeet;

@@ -27,7 +27,7 @@ namespace Syrofen.Hydraulics.VolumeElements
         public override Curve GetStorageDepthWidthCurve()
         {
             int points = 100;
-            double deltaH = RiseInFeet / (double)points;
+            double deltaH = RiseInFeet / points;
 
             Curve curve = new Curve();
             curve.AddPoint(0, 0);

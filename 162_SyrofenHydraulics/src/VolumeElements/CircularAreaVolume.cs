@@ -18,7 +18,7 @@ namespace Syrofen.Hydraulics.VolumeElements
         public override Curve GetStorageDepthWidthCurve()
         {
             int points = 100;
-            double deltaH = DiameterInFeet / (double)points;
+            double deltaH = DiameterInFeet / points;
 
             Curve curve = new Curve();
             // Depths in this curve are offset by the wall thickness so they are measured from the
@@ -42,7 +42,7 @@ namespace Syrofen.Hydraulics.VolumeElements
         {
             double diameter = DiameterInFeet + (2.0 * ThicknessInFeet);
             int points = 100;
-            double deltaH = diameter / (double)points;
+            double deltaH = diameter / points;
 
             Curve curve = new Curve();
             curve.AddPoint(0, 0);
