@@ -403,7 +403,7 @@ namespace Syrofen.InRoads.Export
 			int tempID;
 			// If there are no pipes, or the cast gives null, all three sets stay empty rather than
 			// null.
-			HmIDCollection elementIds = DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs() as HmIDCollection;
+			HmIDCollection elementIds = DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 			if (elementIds != null && elementIds.Count > 0)
 			{
 
@@ -591,7 +591,7 @@ namespace Syrofen.InRoads.Export
 
 		protected virtual void GenerateWarningsForUnsupportedForDomType(DomainElementType domType, string warningMessage, bool forEachElement)
 		{
-			HmIDCollection elementIds = DataSet.DomainElementManager((int)domType).ElementIDs() as HmIDCollection;
+			HmIDCollection elementIds = DataSet.DomainElementManager((int)domType).ElementIDs();
 
 			// With forEachElement, one notification is added per element. Otherwise a single
 			// notification with element id -1 is added when at least one element exists, and none
@@ -939,7 +939,7 @@ namespace Syrofen.InRoads.Export
 
 					// Channel transitions are not classified: every ChannelTransition element is
 					// passed to the exporter.
-					HmIDCollection allChannelChannelIDs = this.DataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).ElementIDs() as HmIDCollection;
+					HmIDCollection allChannelChannelIDs = this.DataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).ElementIDs();
 					_channelChannelExporter.SetElementIds(allChannelChannelIDs);
 				}
 				return _channelChannelExporter;
@@ -972,7 +972,7 @@ namespace Syrofen.InRoads.Export
 
 					// Laterals are not classified either: every LateralLink element is passed to
 					// the exporter.
-					HmIDCollection lateralIds = DataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager).ElementIDs() as HmIDCollection;
+					HmIDCollection lateralIds = DataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager).ElementIDs();
 					_lateralExporter.SetElementIds(lateralIds);
 
 				}

@@ -59,7 +59,7 @@ namespace Syrofen.InRoads.Export
 
             if (count > 0)
             {
-                ICollectionFieldListManager inflowList = ((IField)inflowListField).GetValue(CurrentId) as ICollectionFieldListManager;
+                ICollectionFieldListManager inflowList = inflowListField.GetValue(CurrentId) as ICollectionFieldListManager;
 
                 typeField = inflowList.Field("InflowType") as IEditField;
                 valueField = inflowList.Field("FixedLoadType_FixedLoad") as IEditField;
@@ -67,9 +67,9 @@ namespace Syrofen.InRoads.Export
 
                 for (int i = 0; i < count; i++)
                 {
-                    if ((int)((IField)typeField).GetValue(i) == 0)
+                    if ((int)typeField.GetValue(i) == 0)
                     {
-                        data = (double)((IField)valueField).GetValue(i);
+                        data = (double)valueField.GetValue(i);
                         runOnSum += data;
                     }
                 }
@@ -508,11 +508,11 @@ namespace Syrofen.InRoads.Export
             #region Gutters
             // After the base population, each active gutter links its start inlet to its end inlet
             // and passes its Manning's n to the start inlet.
-            int gutterCount = (DataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager) as IModelingElementManager).ElementIDs().Count; 
+            int gutterCount = DataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).ElementIDs().Count; 
             int gutterId;
             for (int i = 0; i < gutterCount; i++)
             {
-                gutterId = (DataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager) as IModelingElementManager).ElementIDs()[i];
+                gutterId = DataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).ElementIDs()[i];
                 if ((bool)this._gutterProcessor.GetValue("HMIActiveTopologyIsActive", gutterId))
                 {
                     IModelingElement startElement, endElement;
@@ -521,8 +521,8 @@ namespace Syrofen.InRoads.Export
                     startId = (int)_gutterProcessor.GetValue("HMITopologyStartNodeID", gutterId);
                     endId = (int)_gutterProcessor.GetValue("HMITopologyStopNodeID", gutterId);
 
-                    startElement = (DataSet.DomainElementManager((int)this.GetDomainElementType()) as IModelingElementManager).Element(startId);
-                    endElement = (DataSet.DomainElementManager((int)this.GetDomainElementType()) as IModelingElementManager).Element(endId);
+                    startElement = DataSet.DomainElementManager((int)this.GetDomainElementType()).Element(startId);
+                    endElement = DataSet.DomainElementManager((int)this.GetDomainElementType()).Element(endId);
                     // Both gutter ends must be exported inlets; otherwise the gutter is skipped
                     // with a warning.
                     if (this.ProjectData.InletMap.ContainsKey((startElement as ILabeled).Label) && this.ProjectData.InletMap.ContainsKey((endElement as ILabeled).Label))

@@ -132,12 +132,12 @@ namespace Syrofen.StormSewer.Support.InRoads {
 		/// calls that pass no unit.
 		/// </summary>
 		public virtual void SetValue(string fieldLabel, int id, object value, UnitConversionManager.UnitIndex unitIndex) {
-			IField field = (IField)m_FieldMap[fieldLabel];
+			IField field = m_FieldMap[fieldLabel];
 			SetUnits(field, unitIndex);
 			SetFieldValue(field, id, value);
 		}
 		public virtual void SetValue(string fieldLabel, int id, object value) {
-			IField field = (IField)m_FieldMap[fieldLabel];
+			IField field = m_FieldMap[fieldLabel];
 			SetFieldValue(field, id, value);
 		}
 		/// <summary>

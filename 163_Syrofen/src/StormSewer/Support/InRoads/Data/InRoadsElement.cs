@@ -293,7 +293,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                    udxAlternativeType.Label = udxLabel;
 
                    //set the alternateType
-                   udxAlternativeId = (domainDataSet.AlternativeManager(udxAlternativeType.Id) as IListManager).Add();
+                   udxAlternativeId = domainDataSet.AlternativeManager(udxAlternativeType.Id).Add();
                }
                finally {
                    if (pGDB.IsSchemaEditing) {

@@ -218,12 +218,12 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
             double upLength;
             double dnLength;
             if (UpstreamElement != null)
-                upLength = ((InRoadsElement)UpstreamElement).GetElementLength();
+                upLength = UpstreamElement.GetElementLength();
             else
                 upLength = 0.0;
 
             if (DownstreamElement != null)
-                dnLength = ((InRoadsElement)DownstreamElement).GetElementLength();
+                dnLength = DownstreamElement.GetElementLength();
             else
                 dnLength = 0.0;
 

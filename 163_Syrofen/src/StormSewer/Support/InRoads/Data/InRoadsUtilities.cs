@@ -52,7 +52,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Data
                 // The blob holds packed doubles in x, y, z triples of 24 bytes each. For example,
                 // 72 bytes give 3 points, and trailing bytes beyond a whole triple are ignored.
                 BinaryReader reader = new BinaryReader(new MemoryStream(locationBytes, false));
-                GeometryPoint3D[] pointsd2 = new GeometryPoint3D[(((int) locationBytes.Length) / 8) / 3];
+                GeometryPoint3D[] pointsd2 = new GeometryPoint3D[(locationBytes.Length / 8) / 3];
                 this.m_pPoints3d = pointsd2;
                 for (int i = 0; i < this.m_pPoints3d.Length; i++)
                 {

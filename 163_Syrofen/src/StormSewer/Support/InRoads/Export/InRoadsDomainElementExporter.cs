@@ -59,7 +59,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
         if (string.Equals(NumericalEngineName, "GVFPressureEngine"))
         {
           // check to see if is EPS type
-          IModelingElementManager  modelingElemenManager = (IModelingElementManager)_dataSet.ScenarioManager;
+          IModelingElementManager  modelingElemenManager = _dataSet.ScenarioManager;
           IScenario scenario = (IScenario)modelingElemenManager.Element(_dataSet.ScenarioManager.ActiveScenarioID);
           int calcOptionsId = scenario.CalculationOptionsID("IxsalioProductEngine");
           int timeAnlysisType = (int)_dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("TimeAnalysisType").GetValue(calcOptionsId);

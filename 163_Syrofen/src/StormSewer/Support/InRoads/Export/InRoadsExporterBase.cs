@@ -504,7 +504,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 			// upstream element; links with no upstream element are left as they are.
 			for (int i = 0; i < ProjectData.BoundaryLinks.Count; ++i)
 			{
-				InRoadsLink currLink = ProjectData.BoundaryLinks[i] as InRoadsLink;
+				InRoadsLink currLink = ProjectData.BoundaryLinks[i];
 				if (currLink.UpstreamElement != null)
 				{
 					currLink.UpstreamElement.OrientElement(currLink);

@@ -374,8 +374,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
                 recordset.SetFieldValue("FlowStatus", "Partial");
             }
 
-            IField depthInField = (IField)ResultsFields["DepthIn"];
-            IField depthOutField = (IField)ResultsFields["DepthOut"];
+            IField depthInField = ResultsFields["DepthIn"];
+            IField depthOutField = ResultsFields["DepthOut"];
 
             double sizedDepth = (double)depthInField.GetValue(CurrentInRoadsElement.HMId);
             double downstreamDepth = (double)depthOutField.GetValue(CurrentInRoadsElement.HMId);

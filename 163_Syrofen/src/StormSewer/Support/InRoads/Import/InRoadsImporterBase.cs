@@ -137,7 +137,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             if (IsDatabaseLocked())
             {
                 string[] strArray = new string[1]{prjData.SDBFileName};
-                throw new IOException(Syrofen.Support.Support.TextManager.Current["InRoadsDrainage_FileLocked", (object[])strArray]);
+                throw new IOException(Syrofen.Support.Support.TextManager.Current["InRoadsDrainage_FileLocked", strArray]);
             }
             
             InRoadsStatusManager pStatusManager;
@@ -221,7 +221,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             if (!File.Exists(filename))
             {
                 string[] strArray = new string[] { filename };
-                throw new IOException(Syrofen.Support.Support.TextManager.Current["InRoadsDrainage_FileNotExists", (object[])strArray]);
+                throw new IOException(Syrofen.Support.Support.TextManager.Current["InRoadsDrainage_FileNotExists", strArray]);
             }
 
             InRoadsStatusManager pStatusManager;
@@ -727,8 +727,8 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 // Button2, which is No, is the default, so pressing Enter keeps international
                 // feet.
                 if (System.Windows.Forms.MessageBox.Show(
-                    Syrofen.Support.Support.TextManager.Current["AreCoordinatesInUSSurveyFeet", (object[])strArray],
-                    Syrofen.Support.Support.TextManager.Current["InRoads", (object[])strArray1],
+                    Syrofen.Support.Support.TextManager.Current["AreCoordinatesInUSSurveyFeet", strArray],
+                    Syrofen.Support.Support.TextManager.Current["InRoads", strArray1],
                     System.Windows.Forms.MessageBoxButtons.YesNo,
                     System.Windows.Forms.MessageBoxIcon.Question,
                     System.Windows.Forms.MessageBoxDefaultButton.Button2)
@@ -917,7 +917,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 if (m_pPrjData.HasDATFile())
                 {
                     string[] strArray = new string[0];
-                    m_pStatusManager.AddTask(Syrofen.Support.Support.TextManager.Current["ReadingStructuresFile", (object[])strArray]);
+                    m_pStatusManager.AddTask(Syrofen.Support.Support.TextManager.Current["ReadingStructuresFile", strArray]);
                     m_pStatusManager.IncrementTaskStep();
                     Syrofen.StormSewer.Support.InRoads.Data.InRoadsProjectData prjData2;
                     prjData2 = m_pPrjData;
@@ -937,7 +937,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 if (m_pPrjData.HasIDFFile())
                 {
                     string[] strArray = new string[0];
-                    m_pStatusManager.AddTask(Syrofen.Support.Support.TextManager.Current["ReadingRainfallData", (object[])strArray]);
+                    m_pStatusManager.AddTask(Syrofen.Support.Support.TextManager.Current["ReadingRainfallData", strArray]);
                     m_pStatusManager.IncrementTaskStep();
                     Syrofen.StormSewer.Support.InRoads.Data.InRoadsProjectData prjData3;
                     prjData3 = m_pPrjData;
@@ -1087,7 +1087,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         protected virtual void PopulateAreas(Syrofen.Domain.DaoInterop.DaoDatabase db)
         {
             string[] strArray = new string[0];
-            m_pStatusManager.AddTask(Syrofen.Support.Support.TextManager.Current["ReadingAreas", (object[])strArray], 1);
+            m_pStatusManager.AddTask(Syrofen.Support.Support.TextManager.Current["ReadingAreas", strArray], 1);
             m_pStatusManager.IncrementTaskStep();
             DaoRecordset pRs = db.OpenTable("Areas");
             Syrofen.Support.Support.Hashset setOfFieldNames = BuildFieldSet(pRs);
@@ -1124,7 +1124,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             Syrofen.Domain.DaoInterop.DaoRecordset pRs;
             string[] strArray = new string[0];
             
-            m_pStatusManager.AddTask(Syrofen.Support.Support.TextManager.Current["ReadingInlets", (object[])strArray], 1);
+            m_pStatusManager.AddTask(Syrofen.Support.Support.TextManager.Current["ReadingInlets", strArray], 1);
             m_pStatusManager.IncrementTaskStep();
 
             pRs = db.OpenTable("Inlets");
@@ -1208,7 +1208,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         {
             string description;
             string[] strArray = new string[0];
-            description = Syrofen.Support.Support.TextManager.Current["ReadingManholes", (object[])strArray];
+            description = Syrofen.Support.Support.TextManager.Current["ReadingManholes", strArray];
             m_pStatusManager.AddTask(description, 1);
             m_pStatusManager.IncrementTaskStep();
             DaoRecordset pStructsRs;
@@ -1284,7 +1284,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         {
             String description;
             string[] strArray = new string[0];
-            description = Syrofen.Support.Support.TextManager.Current["ReadingPumps", (object[])strArray];
+            description = Syrofen.Support.Support.TextManager.Current["ReadingPumps", strArray];
             m_pStatusManager.AddTask(description, 1);
             m_pStatusManager.IncrementTaskStep();
             DaoRecordset pStructsRs;
@@ -1349,7 +1349,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         {
             string description;
             string[] strArray = new string[0];
-            description = Syrofen.Support.Support.TextManager.Current["ReadingChannels", (object[])strArray];
+            description = Syrofen.Support.Support.TextManager.Current["ReadingChannels", strArray];
             m_pStatusManager.AddTask(description, 1);
             m_pStatusManager.IncrementTaskStep();
             DaoRecordset pStructsRs;
@@ -1407,7 +1407,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         {
             string description;
             string[] strArray = new string[0];
-            description = Syrofen.Support.Support.TextManager.Current["ReadingPipes", (object[])strArray];
+            description = Syrofen.Support.Support.TextManager.Current["ReadingPipes", strArray];
             m_pStatusManager.AddTask(description, 1);
             m_pStatusManager.IncrementTaskStep();
             Syrofen.Domain.DaoInterop.DaoRecordset pStructsRs;
@@ -1473,7 +1473,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         {
             string description;
             string[] strArray = new string[0];
-            description = Syrofen.Support.Support.TextManager.Current["ReadingCulverts", (object[])strArray];
+            description = Syrofen.Support.Support.TextManager.Current["ReadingCulverts", strArray];
             m_pStatusManager.AddTask(description, 1);
             m_pStatusManager.IncrementTaskStep();
             Syrofen.Domain.DaoInterop.DaoRecordset pStructsRs;
@@ -1529,7 +1529,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         {
             string description;
             string[] strArray = new string[0];
-            description = Syrofen.Support.Support.TextManager.Current["ReadingUtilities", (object[])strArray];
+            description = Syrofen.Support.Support.TextManager.Current["ReadingUtilities", strArray];
             m_pStatusManager.AddTask(description, 1);
             m_pStatusManager.IncrementTaskStep();
             DaoRecordset pRs = db.OpenTable("Utilities");

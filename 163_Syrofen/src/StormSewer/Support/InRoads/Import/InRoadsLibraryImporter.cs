@@ -269,7 +269,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
             ((IEditField)fieldCollection[3]).SetValue(id_Size, sizeData.hazen);
 
             IEditField field = xcflm.Field("ClassSizeCollection_WallWidth") as IEditField;
-            setUnitsAndValue((IEditField)field, id_Size, sizeData.thickness, isMetric, isSurveyFeet, true);
+            setUnitsAndValue(field, id_Size, sizeData.thickness, isMetric, isSurveyFeet, true);
 
             // Shapes without a case here get only roughness, wall width, label and the design
             // flag.
@@ -396,7 +396,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                     m_materialsLibrary = materialsLibraries[materialsLibraries.Count - 1];
 
                     IField field = m_materialsLibrary.EngineeringLibraryField("Label");
-                    HmIDCollection ids = ((IModelingElementManager)m_materialsLibrary).ElementIDs();
+                    HmIDCollection ids = m_materialsLibrary.ElementIDs();
                     m_materialsMap = new Hashtable(ids.Count);
                     for (int i = 0; i < ids.Count; i++)
                     {
@@ -437,24 +437,24 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
                 // These casts require the library fields to hold boxed doubles, otherwise they
                 // throw InvalidCastException.
-                double manningsValue  = (double)((IField)m_materialManningsField).GetValue(materialId);
-                double kuttersnValue  = (double)((IField)m_materialKuttersnField).GetValue(materialId);
-                double darcyValue     = (double)((IField)m_materialDarcyField).GetValue(materialId);
-                double hazenValue     = (double)((IField)m_materialHazenField).GetValue(materialId);
+                double manningsValue  = (double)m_materialManningsField.GetValue(materialId);
+                double kuttersnValue  = (double)m_materialKuttersnField.GetValue(materialId);
+                double darcyValue     = (double)m_materialDarcyField.GetValue(materialId);
+                double hazenValue     = (double)m_materialHazenField.GetValue(materialId);
 
-                sortKeyValue = (object)manningsValue;
+                sortKeyValue = manningsValue;
                 fieldName = "ConstantRoughnessType_ManningsN";
                 ((IEditField)pPipeGroupManager.SupportElementField(fieldName)).SetValue(id, sortKeyValue);
 
-                sortKeyValue = (object)kuttersnValue;
+                sortKeyValue = kuttersnValue;
                 fieldName = "ConstantRoughnessType_KuttersN";
                 ((IEditField)pPipeGroupManager.SupportElementField(fieldName)).SetValue(id, sortKeyValue);
                 
-                sortKeyValue = (object)darcyValue;
+                sortKeyValue = darcyValue;
                 fieldName = "ConstantRoughnessType_DarcyWeisbachE";
                 ((IEditField)pPipeGroupManager.SupportElementField(fieldName)).SetValue(id, sortKeyValue);
 
-                sortKeyValue = (object)hazenValue;
+                sortKeyValue = hazenValue;
                 fieldName = "ConstantRoughnessType_HazenWilliamsC";
                 ((IEditField)pPipeGroupManager.SupportElementField(fieldName)).SetValue(id, sortKeyValue);
             }

@@ -223,7 +223,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
                 SetValue("HMIGeometry", CurrentId, boundryPts);
                 SetValue("Physical_Material", CurrentId, pLink.Material);                
             }
-            ImportUDXFields(pLink as InRoadsLink);
+            ImportUDXFields(pLink);
         }
 
         #endregion Protected Methods

@@ -46,7 +46,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
 
             // Any shape matching none of the constants keeps the circular type but gets no
             // diameter set.
-            SetValue("GravityStructureType", CurrentId, (int)structureType);
+            SetValue("GravityStructureType", CurrentId, structureType);
 
             SetValue("Physical_GroundElevation", CurrentId, pMHole.RimElevation);
 
