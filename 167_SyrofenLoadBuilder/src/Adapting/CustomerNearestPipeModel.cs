@@ -26,7 +26,7 @@ namespace Syrofen.LoadBuilder.Adapting
 			NumericPresentationManager	anpm,
 			InputDataContext			acontext)
 			:
-			this((CustomerNearestPipe)null, amanager, anpm, acontext)
+			this(null, amanager, anpm, acontext)
 		{
 		}
 

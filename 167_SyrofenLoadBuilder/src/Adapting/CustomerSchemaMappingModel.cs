@@ -30,7 +30,7 @@ namespace Syrofen.LoadBuilder.Adapting
 			NumericPresentationManager	anpm, 
 			InputDataContext acontext)
 			:
-			this((LoadBuildMeterMethodBase)null, amanager, anpm, acontext)
+			this(null, amanager, anpm, acontext)
 		{
 		}
 		

@@ -79,7 +79,7 @@ namespace Syrofen.LoadBuilder.Adapting
 				throw new ArgumentException();
 			}
 
-			FieldCollection fieldsall = ((IListManager)customermanager).SupportedFields();
+			FieldCollection fieldsall = customermanager.SupportedFields();
 			// Only editable fields are kept, indexed by name, so that mapped values can be written
 			// by field name.
 			Dictionary<string, IEditField> fieldsDictionary = new Dictionary<string, IEditField>(fieldsall.Count);
@@ -179,7 +179,7 @@ namespace Syrofen.LoadBuilder.Adapting
 								// and the next run updates it instead of creating another.
 								if (intCustomerID == 0)
 								{
-									intCustomerID = ((IListManager)customermanager).Add();
+									intCustomerID = customermanager.Add();
 									intaddedCount++;
 									System.Collections.Specialized.StringCollection collectionidstrings = new System.Collections.Specialized.StringCollection();
 									collectionidstrings.Add(stringCustomerGISID);
@@ -195,7 +195,7 @@ namespace Syrofen.LoadBuilder.Adapting
 							{
 								// Without a GIS ID the customer cannot be linked, so a new one is
 								// created every time.
-								intCustomerID = ((IListManager)customermanager).Add();
+								intCustomerID = customermanager.Add();
 								intaddedCount++;
 							}
 
@@ -216,7 +216,7 @@ namespace Syrofen.LoadBuilder.Adapting
 							{
 								// Throws KeyNotFoundException if the node-id field type is not an
 								// editable field of the customer manager.
-								fieldParentNodeID = (IEditField)fieldsDictionary[((IElementType)Context.CustomerAssociatedNodeIDFieldType).Name];
+								fieldParentNodeID = fieldsDictionary[Context.CustomerAssociatedNodeIDFieldType.Name];
 								// It may have been deleted
 								if (!Context.ActiveDomainDataSet.Exists(intMeterID) || Context.ActiveDomainDataSet.ModelingElementType(intMeterID) != ModelingElementType.DomainElement)
 								{

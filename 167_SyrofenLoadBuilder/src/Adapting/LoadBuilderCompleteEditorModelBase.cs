@@ -198,7 +198,7 @@ namespace Syrofen.LoadBuilder.Adapting
 			int intTypeID = GetAlternativeTypeID();
 
 			IAlternativeManager alternativemanager = Context.ActiveDomainDataSet.AlternativeManager(intTypeID);
-			IModelingElementManager elementManager = (IModelingElementManager)alternativemanager;
+			IModelingElementManager elementManager = alternativemanager;
 			
 			IField labelfield = elementManager.ModelingElementField("Label");
 			string stringTitle = String.Empty;

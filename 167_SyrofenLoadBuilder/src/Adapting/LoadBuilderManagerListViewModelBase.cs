@@ -183,7 +183,7 @@ namespace Syrofen.LoadBuilder.Adapting
 		public bool SetRowLabelAt(int aposition, string alabel)
 		{
 			// this puts the responsibility of commiting back to the AdaptsManager
-            ((IEditLabeled)this.LoadBuilderManager.ElementAt(aposition)).Label = alabel;
+            this.LoadBuilderManager.ElementAt(aposition).Label = alabel;
 			return true;
 		}
 
@@ -214,7 +214,7 @@ namespace Syrofen.LoadBuilder.Adapting
 
 		public string GetRowLabelAt(int aindex)
 		{
-            return ((IEditLabeled)this.LoadBuilderManager.ElementAt(aindex)).Label;
+            return this.LoadBuilderManager.ElementAt(aindex).Label;
 		}
 		
 		public bool SupportsSorting

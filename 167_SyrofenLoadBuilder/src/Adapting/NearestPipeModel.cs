@@ -37,7 +37,7 @@ namespace Syrofen.LoadBuilder.Adapting
         //---------------------------------------------------------------------------
 
         public NearestPipeModel(IDisconnectedElementManager amanager, Syrofen.Framework.Manager.NumericPresentationManager anpm,
-            Syrofen.LoadBuilder.Support.InputDataContext acontext) : this((Domain.NearestPipe)null, amanager, anpm, acontext) 
+            Syrofen.LoadBuilder.Support.InputDataContext acontext) : this(null, amanager, anpm, acontext) 
         { 
 
         }

@@ -130,19 +130,19 @@ namespace Syrofen.LoadBuilder.Adapting
          ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
          ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate
             = new ChoicesDelegate(GetNodeIDLabel);
-         ((IBindingFieldDefinition)((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+         ((IBindingFieldDefinition)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          // demand
          IField idDemand = (IField)FieldList[NodeResultsManagerFieldNames.Demand];
          FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, idDemand));
-         ((IBindingFieldDefinition)((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+         ((IBindingFieldDefinition)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          // demand type
          IField fieldDemandTypeLabel = (IField)FieldList[NodeResultsManagerFieldNames.DemandTypeIndex];
          // Wraps the stored demand-type index so the cell shows a label taken from m_demandtypes.
          IField fieldForDemandTypeDisplay = new DemandTypeLabelField(fieldDemandTypeLabel, m_demandtypes);
          FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, fieldForDemandTypeDisplay));
-         ((IBindingFieldDefinition)((ElementEditorModelBase)this).FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+         ((IBindingFieldDefinition)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          // pattern
          IField fieldPatternId = (IField)FieldList[NodeResultsManagerFieldNames.PatternID];

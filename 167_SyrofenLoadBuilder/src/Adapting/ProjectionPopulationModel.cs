@@ -365,7 +365,7 @@ namespace Syrofen.LoadBuilder.Adapting
         , this, LoadBuilderFieldNames.PopulationDensityUnit);
       // The unit choice field is limited to population-per-area units. Its initial value is the
       // current PopulationDensityUnit.
-      FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(((INamable)iad).Name, this, iad, Dimension.PopulationDensityPerArea));
+      FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(iad.Name, this, iad, Dimension.PopulationDensityPerArea));
     }
 
     #endregion

@@ -101,8 +101,8 @@ namespace Syrofen.LoadBuilder.Application
             // to string and throw if the value is not a string.
             NearestNodeAggregation.NodesLayerField = CustomerNearestNodeModel.NodesLayerField;
             NearestNodeAggregation.NodesIDField = CustomerNearestNodeModel.NodesIDField;
-            NearestNodeAggregation.CustomerNodeLayerField = (string)CustomerNearestNodeModel.CustomerNodeLayerField;
-            NearestNodeAggregation.CustomerNodeIDField = (string)CustomerNearestNodeModel.CustomerNodeIDField;
+            NearestNodeAggregation.CustomerNodeLayerField = CustomerNearestNodeModel.CustomerNodeLayerField;
+            NearestNodeAggregation.CustomerNodeIDField = CustomerNearestNodeModel.CustomerNodeIDField;
             NearestNodeAggregation.ProcessUnassignedCustomerOnly = CustomerNearestNodeModel.ProcessUnassignedCustomerOnly;
         }
 

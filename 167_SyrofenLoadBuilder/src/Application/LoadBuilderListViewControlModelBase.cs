@@ -137,7 +137,7 @@ namespace Syrofen.LoadBuilder.Application
 			{
 				// Read fresh on every access, so it follows the current project. The list view
 				// model keeps the instance it was created with.
-				return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager;
+				return DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager;
 			}
 		}
 		#endregion NumericPresentationManager
@@ -158,7 +158,7 @@ namespace Syrofen.LoadBuilder.Application
 
 		protected virtual NumericPresentationManager NewNumericPresentationManager()
 		{
-			return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager;
+			return DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager;
 		}
 		#endregion Protected Interface
 	}

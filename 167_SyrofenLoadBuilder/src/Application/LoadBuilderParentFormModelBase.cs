@@ -73,7 +73,7 @@ namespace Syrofen.LoadBuilder.Application
 				// lists must be in the same order.
 				for (int i = 0; i < LoadBuilderManager.Count; i++)
 				{
-					((IEditLabeled)LoadBuilderManager.ElementAt(i)).Label = LoadBuilderListViewControlModel.LoadBuilderListViewModel.GetRowLabelAt(i);
+					LoadBuilderManager.ElementAt(i).Label = LoadBuilderListViewControlModel.LoadBuilderListViewModel.GetRowLabelAt(i);
 				}
 
 
@@ -122,7 +122,7 @@ namespace Syrofen.LoadBuilder.Application
 					// If the file cannot be written, warn the user.
 				catch
 				{
-                    MessageBoxLibrary.ShowWarning(TextManager.Current["FailedToSave"], ((ILabeled) this.ApplicationDescription).Label);
+                    MessageBoxLibrary.ShowWarning(TextManager.Current["FailedToSave"], this.ApplicationDescription.Label);
 				}
 				#endregion
 
@@ -219,7 +219,7 @@ namespace Syrofen.LoadBuilder.Application
 
 		protected virtual LoadBuilderManagerBase NewLoadBuilderManager()
 		{
-			IProject proj = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+			IProject proj = DomainApplicationModel.ProjectManager.CurrentProject;
 			LoadBuilderManagerBase manager;
 			
 			#region Project exists, check for file.
@@ -242,7 +242,7 @@ namespace Syrofen.LoadBuilder.Application
 					catch (Exception ex)
 					{
 						m_loadFailed = true;
-						MessageBoxLibrary.ShowWarning(ex.Message, ((ILabeled) this.ApplicationDescription).Label);
+						MessageBoxLibrary.ShowWarning(ex.Message, this.ApplicationDescription.Label);
 						// An unreadable file gives an empty manager of capacity 16 instead of
 						// failing.
 						manager = GetNewLoadBuilderManager(16, this.ApplicationModel.Description.HmiProduct);
@@ -281,7 +281,7 @@ namespace Syrofen.LoadBuilder.Application
 						catch (Exception ex)
 						{
 							m_loadFailed = true;
-							MessageBoxLibrary.ShowWarning(ex.Message, ((ILabeled) this.ApplicationDescription).Label);
+							MessageBoxLibrary.ShowWarning(ex.Message, this.ApplicationDescription.Label);
 							manager = GetNewLoadBuilderManager(16, this.ApplicationModel.Description.HmiProduct);
 						}
 					}

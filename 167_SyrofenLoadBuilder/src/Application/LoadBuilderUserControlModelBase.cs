@@ -80,7 +80,7 @@ namespace Syrofen.LoadBuilder.Application
 		{
 			if (m_modelLoadBuilder != null)
 			{
-				((IDisposable)m_modelLoadBuilder).Dispose();
+				m_modelLoadBuilder.Dispose();
 			}
 
 			base.Dispose();

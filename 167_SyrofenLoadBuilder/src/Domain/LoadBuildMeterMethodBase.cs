@@ -104,11 +104,11 @@ namespace Syrofen.LoadBuilder.Domain
             FieldCollection destinationFields;
             if (context.CustomerType is ISupportElementType)
             {
-                destinationFields = ((IListManager)context.ActiveDomainDataSet.SupportElementManager(context.CustomerType.Name)).SupportedFields();
+                destinationFields = context.ActiveDomainDataSet.SupportElementManager(context.CustomerType.Name).SupportedFields();
             }
             else if (context.CustomerType is IDomainElementType)
             {
-                destinationFields = ((IListManager)context.ActiveDomainDataSet.DomainElementManager(context.CustomerType.Name)).SupportedFields();
+                destinationFields = context.ActiveDomainDataSet.DomainElementManager(context.CustomerType.Name).SupportedFields();
             }
             else
             {

@@ -30,7 +30,7 @@ namespace Syrofen.LoadBuilder.Forms
             // The model is disposed but base.Dispose is not called here.
             if (WizardPageModel != null)
             {
-                ((IDisposable)WizardPageModel).Dispose();
+                WizardPageModel.Dispose();
             }
             m_control = null;
         }

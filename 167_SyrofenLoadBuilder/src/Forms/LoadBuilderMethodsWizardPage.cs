@@ -21,7 +21,7 @@ namespace Syrofen.LoadBuilder.Forms
             TraceLibrary.WriteLine(TraceLibrary.CurrentTraceLevel, this, "Dispose");
             if (WizardPageModel != null)
             {
-                ((IDisposable)WizardPageModel).Dispose();
+                WizardPageModel.Dispose();
             }
             base.Dispose();
         }

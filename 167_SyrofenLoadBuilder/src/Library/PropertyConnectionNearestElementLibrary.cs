@@ -504,7 +504,7 @@ namespace Syrofen.LoadBuilder.Library
             IDomainElementManager elementManager = domainDataSet.DomainElementManager(LateralElementTypeID);
             // The new element exists before its fields are set, so a failure part way leaves a
             // lateral with only some fields filled.
-            int newElementID = ((IListManager)elementManager).Add();
+            int newElementID = elementManager.Add();
             // set start node topology field.
             IEditField fieldTopologyStartNodeID = (IEditField)elementManager.DomainElementField(
                 fieldName: "HMITopologyStartNodeID",
@@ -529,7 +529,7 @@ namespace Syrofen.LoadBuilder.Library
             fieldGeometry.SetValue(newElementID, geometryPointArray);
 
             // set label
-            IEditField fieldLabel = (IEditField)((IModelingElementManager)elementManager).ModelingElementField(
+            IEditField fieldLabel = (IEditField)elementManager.ModelingElementField(
                 fieldName: "Label"
                 );
             ILabeledElementDomainProject labelProject = (ILabeledElementDomainProject)project;
@@ -554,7 +554,7 @@ namespace Syrofen.LoadBuilder.Library
         {
 
             IDomainElementManager elementManager = domainDataSet.DomainElementManager(TapElementTypeID);
-            int newElementId = ((IListManager)elementManager).Add();
+            int newElementId = elementManager.Add();
 
             // set geometry
             IEditField fieldGeometry = (IEditField)elementManager.DomainElementField(
@@ -565,7 +565,7 @@ namespace Syrofen.LoadBuilder.Library
 
             // set label
             ILabeledElementDomainProject labelProject = (ILabeledElementDomainProject)project;
-            IEditField fieldLabel = (IEditField)((IModelingElementManager)elementManager).ModelingElementField(
+            IEditField fieldLabel = (IEditField)elementManager.ModelingElementField(
                 fieldName: "Label");
 
             fieldLabel.SetValue(newElementId,
@@ -657,17 +657,17 @@ namespace Syrofen.LoadBuilder.Library
 
             // The selection is a delayed collection; its IDs are copied into memory and it is
             // disposed, so the returned collection no longer depends on it.
-            IHmIDDelayedCollection linkIDs = ((ISelectableManager)elemManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
-            int totalInActiveElements = ((System.Collections.ICollection)linkIDs).Count;
+            IHmIDDelayedCollection linkIDs = elemManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
+            int totalInActiveElements = linkIDs.Count;
             // create a normal collection with element count.
             HmIDCollection LinkIDCollection = new HmIDCollection(totalInActiveElements);
 
             // add delayed collection to memory
-            for (int index = 0; index < ((System.Collections.ICollection)linkIDs).Count; index++)
+            for (int index = 0; index < linkIDs.Count; index++)
             {
                 LinkIDCollection.Add(linkIDs[index]);
             }
-            ((System.IDisposable)linkIDs).Dispose();
+            linkIDs.Dispose();
             return LinkIDCollection;
         }
         #endregion

@@ -38,7 +38,7 @@ namespace Syrofen.LoadBuilder.Forms.Components
                                         "...",
                                         NearestNode.NearestNodeModel.BillingMeterLayerProxy == null ? String.Empty : NearestNode.NearestNodeModel.BillingMeterLayerProxy.ToString(),
                                         new[] { DomainElementShapeType.Undefined, DomainElementShapeType.Point },
-                                        (IDomainElementManager[])null);
+                                        null);
 
             IBindingFieldDefinition fieldDefinition = null;
             // A direct cast throws if the named definition is not an IBindingFieldDefinition.

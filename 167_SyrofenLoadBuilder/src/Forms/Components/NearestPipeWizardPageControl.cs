@@ -327,15 +327,15 @@ namespace Syrofen.LoadBuilder.Forms.Components
         {
             // Only polyline layers are offered as pipe layers, and only point layers as node
             // layers.
-            featureClassBrowserPipeLayer.InitializeInstance((IWin32Window)this, "...", NearestPipe.NearestPipeModel.PipesLayer,
+            featureClassBrowserPipeLayer.InitializeInstance(this, "...", NearestPipe.NearestPipeModel.PipesLayer,
                 new DomainElementShapeType[] { DomainElementShapeType.Polyline }, NearestPipe.Context.LinkDomainElementManagers());
 
-            featureClassBrowserManholeLayer.InitializeInstance((IWin32Window)this, "...", NearestPipe.NearestPipeModel.NodesLayer,
+            featureClassBrowserManholeLayer.InitializeInstance(this, "...", NearestPipe.NearestPipeModel.NodesLayer,
                 new DomainElementShapeType[] { DomainElementShapeType.Point }, NearestPipe.Context.NodeDomainElementManagers());
 
             // When there is no stored proxy, the browser starts with an empty string rather than
             // with the text of a null proxy.
-            featureClassBrowserBillingMeterLayer.InitializeInstance((IWin32Window)this, "...", 
+            featureClassBrowserBillingMeterLayer.InitializeInstance(this, "...", 
                 NearestPipe.NearestPipeModel.BillingMeterLayerProxy == null ? string.Empty : NearestPipe.NearestPipeModel.BillingMeterLayerProxy.ToString(),                
                 new DomainElementShapeType[] { DomainElementShapeType.Point, DomainElementShapeType.Polyline, DomainElementShapeType.Polygon }, null);
             
