@@ -94,7 +94,7 @@ namespace Syrofen.LoadBuilder.Calculations
 							if ( MeterIsValid(m_billingMeterLayer) == false )
 								continue;
 							
-							object meterIDObj = m_meterIDField != null ? (object)m_billingMeterLayer.GetInt32Value( m_meterIDField ) : null;
+							object meterIDObj = m_meterIDField != null ? m_billingMeterLayer.GetInt32Value( m_meterIDField ) : null;
 							if ( meterIDObj != null )
 							{
 								// If a meter lies in more than one area, the node seen last wins.

@@ -690,7 +690,7 @@ namespace Syrofen.LoadBuilder.Calculations
                 int domainElementSubTypeID = m_DomainDataSet.DomainElementTypeID(linkID);
                 IAlternativeType alternativeType = m_DomainDataSet.DomainDataSetType().AlternativeType("HmiDataSetGeometry");
                 int alterdatasetID =
-                    ((IModelingElementManager) m_DomainDataSet.AlternativeManager(alternativeType.Id)).ElementIDs()[0];
+                    m_DomainDataSet.AlternativeManager(alternativeType.Id).ElementIDs()[0];
                 m_geometryPipeField =
                     (IGeometryPolylineField)
                     m_DomainDataSet.FieldManager.AlternativeField("HMIGeometry", alternativeType.Id, domainElementSubTypeID,
