@@ -416,7 +416,7 @@ namespace Syrofen.LoadBuilder.Calculations
 				int demandTypeIndex = nodeResult.DemandResults[i].DemandTypeIndex;
 				// Boxed so the Hashtable lookup matches keys added as ints, since Hashtable
 				// compares keys by Equals.
-				object demandTypeIndexObject = ((int)(demandTypeIndex));
+				object demandTypeIndexObject = demandTypeIndex;
 				if ((demandTypeIndexToTotalDemandFlow.Contains(demandTypeIndexObject) == true))
 				{
 					double totalFlowToMinus = ((double)(demandTypeIndexToTotalDemandFlow[demandTypeIndexObject]));
@@ -437,11 +437,11 @@ namespace Syrofen.LoadBuilder.Calculations
 				LoadBuildDemandResultPair[] newPairs = new LoadBuildDemandResultPair[resultsCount];
 				for (int n = 0;(n < resultsCount);n = (n + 1))
 				{
-					newPairs[n] = new LoadBuildDemandResultPair(dividedFlowAmount[n], demandTypeIndices[n], currentNodeID, ((LoadBuildResult)(pResult)));
+					newPairs[n] = new LoadBuildDemandResultPair(dividedFlowAmount[n], demandTypeIndices[n], currentNodeID, pResult);
 				}
 				// Each valid tributary node gets one result with one pair per demand type of the
 				// meter.
-				pResult.AddNodeResult(new LoadBuildNodeResult(currentNodeID, newPairs, ((LoadBuildResult)(pResult))));
+				pResult.AddNodeResult(new LoadBuildNodeResult(currentNodeID, newPairs, pResult));
 			}
 		}
 		
