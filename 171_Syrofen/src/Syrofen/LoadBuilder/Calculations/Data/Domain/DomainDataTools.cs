@@ -98,7 +98,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 			// type match.
 			if (!pathElements[pathElements.Length - 1].Equals(TextManager.Current["hlcdd.info.AllElements"]))
 			{
-				string selectionSetLabel = pathElements[pathElements.Length - 1] as string;
+				string selectionSetLabel = pathElements[pathElements.Length - 1];
 				ModelingElementCollection selectionSets = dataSet.SelectionSetManager.Elements();
 				for (indexList1 = 0; indexList1 < selectionSets.Count; indexList1++)
 				{

@@ -404,7 +404,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 
 			var elementTypeID = m_dicElementIDToElementTypeIDMap[elementID];
 
-			var field = ((IModelingElementManager)(m_dataSet.DomainElementManager(elementTypeID)))
+			var field = (m_dataSet.DomainElementManager(elementTypeID))
 				.ModelingElementField(fieldName);
 
 			return field.GetValue(elementID);

@@ -527,7 +527,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
                 case ShapefileShapeTypeEnum.PolygonZ:
                 case ShapefileShapeTypeEnum.PolygonM:
                     {
-                        IList listGeometryShape = m_targetReader.GetPolygonGeometry() as IList;
+                        IList listGeometryShape = m_targetReader.GetPolygonGeometry();
                         if (listGeometryShape != null)
                         {
                             return MapObjectsLTDataTools.GetGeometryNative(listGeometryShape);
