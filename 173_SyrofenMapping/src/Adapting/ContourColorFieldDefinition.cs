@@ -67,7 +67,7 @@ namespace Syrofen.Mapping.Adapting
 			// component string rather than a name.
 			int intColor = (int)AttributeModel.GetValue(aposition);
 			Color color = System.Drawing.Color.FromArgb(intColor);
-			string name = (string) TypeDescriptor.GetConverter(typeof(Color)).ConvertToString(color);
+			string name = TypeDescriptor.GetConverter(typeof(Color)).ConvertToString(color);
 			return name;
 		}
 	}

@@ -142,12 +142,12 @@ namespace Syrofen.Mapping.Adapting
 			IField field = null;
 
 			// Value.
-			field = ((IListManager)ElementManager).SupportedFields()[0];
+			field = ElementManager.SupportedFields()[0];
 			ValueFieldDefinition = new UnitChangingFieldDefinition(this, field, field.Name);
 			this.FieldDefinitions.Add(ValueFieldDefinition);
 			
 			// Color.
-			field = ((IListManager)ElementManager).SupportedFields()[1];
+			field = ElementManager.SupportedFields()[1];
             // The ColorDisplayFormat argument is accepted by this constructor but not kept.
             this.FieldDefinitions.Add(new ContourColorFieldDefinition(ColorDisplayFormat.Argb, this, field, field.Name));
 		}

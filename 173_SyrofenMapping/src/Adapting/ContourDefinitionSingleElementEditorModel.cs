@@ -584,7 +584,7 @@ namespace Syrofen.Mapping.Adapting
 			if (FieldsInitializingDelegate == null)
 			{
 				DomainElementTypeCollection dtc = DomainDataSet.DomainDataSetType().DomainElementTypes(false);
-				IList gettableElementTypeIDs = (IList)(new ArrayList(dtc.Count));
+				IList gettableElementTypeIDs = (new ArrayList(dtc.Count));
 
 				for (int i = 0; i < dtc.Count; i++)
 				{

@@ -54,7 +54,7 @@ namespace Syrofen.Mapping.Adapting
         /// </summary>
         public bool IsProfile(int id)
         {
-            IDomainDataSet dataSet = ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
+            IDomainDataSet dataSet = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet;
             if (dataSet.Exists(id) && dataSet.ModelingElementType(id) == ModelingElementType.Profile)
                 return true;
 
@@ -455,7 +455,7 @@ namespace Syrofen.Mapping.Adapting
             if (FlexTableLibrary.SupportsFieldFiltering(CurrentProject.DomainDataSet) 
                 && FilterFieldsByActiveSolver && FieldDefinitionNamed("FieldName") != null)
             {
-                IDomainDataSet dataSet = (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
+                IDomainDataSet dataSet = (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
                 string solverType = FlexTableLibrary.GetActiveNumericalEngineName(dataSet, dataSet.ScenarioManager.ActiveScenarioID);
                 filteredFields = FieldLibrary.FilterFieldsByNumericalEngineType(filteredFields, solverType);
                 

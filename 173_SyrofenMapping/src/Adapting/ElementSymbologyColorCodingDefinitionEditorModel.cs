@@ -246,7 +246,7 @@ namespace Syrofen.Mapping.Adapting
 			// Fills runs of equal colors by blending from each run's first color toward the next
 			// different color. The outer loop advances to the index where that next color was
 			// found, so each run is handled once.
-			for (i = 0; i < (int)(ColorMappingManager.Count-1); i = second_index)
+			for (i = 0; i < (ColorMappingManager.Count-1); i = second_index)
 			{
                 for (int j = second_index + 1; j < ColorMappingManager.Count; j++) 
                 {
@@ -260,7 +260,7 @@ namespace Syrofen.Mapping.Adapting
 				}
 				// The number of entries from the run's start to the next distinct color. When it
 				// is 1, the two neighbours already differ and there is nothing to fill.
-				int steps = (int)(second_index - i);
+				int steps = (second_index - i);
 				if (steps > 1)
 				{
 					Color first_col = Color.FromArgb(first_color);
@@ -268,9 +268,9 @@ namespace Syrofen.Mapping.Adapting
 					// Integer division truncates toward zero, so the channel deltas round down in
 					// size. Example: red from 0 to 255 over 4 steps gives a delta of 63, so the
 					// last filled entry has red 189 and not 191.
-					int deltaR = (int)((second_col.R - first_col.R)/steps);
-					int deltaG = (int)((second_col.G - first_col.G)/steps);
-					int deltaB = (int)((second_col.B - first_col.B)/steps);
+					int deltaR = ((second_col.R - first_col.R)/steps);
+					int deltaG = ((second_col.G - first_col.G)/steps);
+					int deltaB = ((second_col.B - first_col.B)/steps);
 					// Only the entries strictly between the two anchors are rewritten; both
 					// anchors keep their colors. Alpha is not carried over, so filled entries come
 					// out fully opaque.
@@ -320,9 +320,9 @@ namespace Syrofen.Mapping.Adapting
 				// Blends every entry linearly between the first and last colors. Example: with 5
 				// entries, red 0 to 200 gives a delta of 50, so red runs 0, 50, 100, 150, 200.
 				// Values are truncated to int, and any middle colors the user set are overwritten.
-				double deltaR = (double)(last_col.R - first_col.R)/(double)(count - 1);
-				double deltaG = (double)(last_col.G - first_col.G)/(double)(count - 1);
-				double deltaB = (double)(last_col.B - first_col.B)/(double)(count - 1);
+				double deltaR = (last_col.R - first_col.R) / (double)(count - 1);
+				double deltaG = (last_col.G - first_col.G) / (double)(count - 1);
+				double deltaB = (last_col.B - first_col.B) / (double)(count - 1);
 				for (int i = 0; i < count; i++)
 				{
 					Color col = Color.FromArgb((int)(first_col.R + i * deltaR),
@@ -623,7 +623,7 @@ namespace Syrofen.Mapping.Adapting
                     // steps give 1.0, so each step takes a palette color in turn. With 9 steps it
                     // gives 0.5, and the truncated index repeats colors, which RampDuplicateColors
                     // blends afterwards.
-                    double colorLength = ((double)DefaultInitializedColors.Count - 1.0) / ((double)steps - 1.0);
+                    double colorLength = (DefaultInitializedColors.Count - 1.0) / ((double)steps - 1.0);
 
                     for (int i = 0; i < steps; i++)
                     {
@@ -631,11 +631,11 @@ namespace Syrofen.Mapping.Adapting
                         ColorMapping colorMapping = (ColorMapping)ColorMappingManager.ElementAt(i);
                         // Min and max are read in view units, so each value is converted to
                         // storage units before it is stored.
-                        colorMapping.CompareValue = minFieldDef.NumericConversionHandler.StorageDoubleFromViewDouble(min + ((double)i + 1.0) * delta);
-                        colorMapping.Color = ((Color)DefaultInitializedColors[(int)(((double)i) * colorLength)]).ToArgb();
+                        colorMapping.CompareValue = minFieldDef.NumericConversionHandler.StorageDoubleFromViewDouble(min + (i + 1.0) * delta);
+                        colorMapping.Color = ((Color)DefaultInitializedColors[(int)(i * colorLength)]).ToArgb();
                         // Symbol sizes run 1..steps, and the above-range size is then taken from
                         // the last one.
-                        colorMapping.SymbolSize = (double)i + 1.0;
+                        colorMapping.SymbolSize = i + 1.0;
                     }
 
                     (FieldDefinitionNamed("AboveRangeSize") as DomainFieldDefinition).Value =
@@ -680,14 +680,14 @@ namespace Syrofen.Mapping.Adapting
             }
             else
             {
-                colorLength = ((double)DefaultInitializedColors.Count - 1.0) / ((double)count - 1.0);
+                colorLength = (DefaultInitializedColors.Count - 1.0) / (count - 1.0);
             }
 
             for (int i = 0; i < count; i++)
             {
                 ColorMappingManager.Add();
                 (ColorMappingManager.ElementAt(i) as ColorMapping).CompareValue = values[i];
-                (ColorMappingManager.ElementAt(i) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(((double)i) * colorLength)]).ToArgb();
+                (ColorMappingManager.ElementAt(i) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(i * colorLength)]).ToArgb();
             }
 
             if (DefaultInitializedColors.Count < count)
@@ -710,14 +710,14 @@ namespace Syrofen.Mapping.Adapting
             double colorLength = 1.0;
             if (m.Length > 1)
             {
-                colorLength = ((double)DefaultInitializedColors.Count - 1.0) / ((double)m.Length - 1.0);
+                colorLength = (DefaultInitializedColors.Count - 1.0) / (m.Length - 1.0);
             }
 
             for (int i = 0; i < m.Length; i++)
             {
                 ColorMappingManager.Add();
                 (ColorMappingManager.ElementAt(i) as ColorMapping).CompareValue = m[i].EnumerationValue;
-                (ColorMappingManager.ElementAt(i) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(((double)i) * colorLength)]).ToArgb();
+                (ColorMappingManager.ElementAt(i) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(i * colorLength)]).ToArgb();
             }
 
             if (DefaultInitializedColors.Count < m.Length)
@@ -749,7 +749,7 @@ namespace Syrofen.Mapping.Adapting
             double colorLength = 1.0;
             if (count > 1)
             {
-                colorLength = ((double)DefaultInitializedColors.Count - 1.0) / ((double)count - 1.0);
+                colorLength = (DefaultInitializedColors.Count - 1.0) / (count - 1.0);
             }
 
             for (int i = 0; i < count; i++)
@@ -760,7 +760,7 @@ namespace Syrofen.Mapping.Adapting
                 {
                     int index = ColorMappingManager.Add();
                     (ColorMappingManager.ElementAt(index) as ColorMapping).CompareValue = values[i];
-                    (ColorMappingManager.ElementAt(index) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(((double)i) * colorLength)]).ToArgb();
+                    (ColorMappingManager.ElementAt(index) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(i * colorLength)]).ToArgb();
                 }
             }
 
@@ -784,7 +784,7 @@ namespace Syrofen.Mapping.Adapting
             double colorLength = 1.0;
             if (keyLabelMap.Count > 1)
             {
-                colorLength = ((double)DefaultInitializedColors.Count - 1.0) / ((double)keyLabelMap.Count - 1.0);
+                colorLength = (DefaultInitializedColors.Count - 1.0) / (keyLabelMap.Count - 1.0);
             }
             int index = 0;
 
@@ -796,7 +796,7 @@ namespace Syrofen.Mapping.Adapting
             {
                 ColorMappingManager.Add();
                 (ColorMappingManager.ElementAt(index) as ColorMapping).CompareValue = referencedId;
-                (ColorMappingManager.ElementAt(index) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(((double)index) * colorLength)]).ToArgb();
+                (ColorMappingManager.ElementAt(index) as ColorMapping).Color = ((Color)DefaultInitializedColors[(int)(index * colorLength)]).ToArgb();
                 index++;
             }
             // With more keys than palette colors, the last entry is pinned to the final palette

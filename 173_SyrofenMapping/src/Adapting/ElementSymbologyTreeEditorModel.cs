@@ -1003,7 +1003,7 @@ namespace Syrofen.Mapping.Adapting
 		{
 			string warningMessage = Syrofen.Support.Support.TextManager.Current["hma.ElementSymbologyTreeEditorModelShowWarningBeforeDeleteLabel", ((ElementSymbologyTreeNodeModel)this.SelectedNodeModel).Label];
 
-			if (MessageBoxLibrary.ShowQuestion(null, warningMessage, ((ILabeled)m_UserControlModel.ApplicationDescription).Label) == DialogResult.Yes)
+			if (MessageBoxLibrary.ShowQuestion(null, warningMessage, m_UserControlModel.ApplicationDescription.Label) == DialogResult.Yes)
 			{
 				return true;
 			}

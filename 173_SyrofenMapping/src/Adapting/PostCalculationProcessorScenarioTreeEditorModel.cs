@@ -19,7 +19,7 @@ namespace Syrofen.Mapping.Adapting
 		/// collection. A null selectedScenarios throws here.
 		/// </summary>
 		public PostCalculationProcessorScenarioTreeEditorModel( IDomainDataSet domainDataSet, HmIDCollection selectedScenarios )
-			: base( (IMessageHandler)null )
+			: base( null )
 		{
 			this.DomainDataSet = domainDataSet;
 			this.CheckedScenarioIDs = new List<int>( selectedScenarios.ToArray() );

@@ -153,7 +153,7 @@ namespace Syrofen.Mapping.Adapting
                   {
                      // The field label is lower-cased so that it reads naturally inside the
                      // message sentence.
-                     return TextManager.Current["InvalidSelectedElement", ((ILabeled)fielddefition).Label.ToLowerInvariant()];
+                     return TextManager.Current["InvalidSelectedElement", fielddefition.Label.ToLowerInvariant()];
                   }
                }
             }
@@ -1065,7 +1065,7 @@ namespace Syrofen.Mapping.Adapting
       /// </summary>
       private int[] GetAvailableElementTypeIds(DrawingQueryType queryType)
       {
-         IDomainDataSet domainDataSet = ((IDomainProject)Project).DomainDataSet;
+         IDomainDataSet domainDataSet = Project.DomainDataSet;
          DomainElementTypeCollection domainElementTypeCollection = domainDataSet.DomainDataSetType().DomainElementTypes();
          ArrayList availableElementTypeIds = new ArrayList(domainElementTypeCollection.Count);
          foreach (IDomainElementType domainElementType in domainElementTypeCollection)
@@ -1104,7 +1104,7 @@ namespace Syrofen.Mapping.Adapting
       {
          get
          {
-            IDomainDataSet domainDataSet = ((IDomainProject)Project).DomainDataSet;
+            IDomainDataSet domainDataSet = Project.DomainDataSet;
             DomainElementTypeCollection domainTypes = domainDataSet.DomainDataSetType().DomainElementTypes();
             ArrayList availableElementTypeIds = new ArrayList(domainTypes.Count);
 

@@ -34,8 +34,8 @@ namespace Syrofen.Mapping.Adapting
 
         public override string Label
         {
-            get { return ((IEditLabeled)TooltipsWorkspace).Label; }
-            set { ((IEditLabeled)TooltipsWorkspace).Label = value; }
+            get { return TooltipsWorkspace.Label; }
+            set { TooltipsWorkspace.Label = value; }
         }
 
         public override bool Expanded

@@ -53,7 +53,7 @@ namespace Syrofen.Mapping.Adapting
         public override string GetRowLabelAt(int index)
         {
             int elementTypeID = ElementTypeIdAt(index);
-            return ((IEditLabeled)((TooltipsDefinitionManager)ElementManager).CustomizationFor(elementTypeID)).Label;
+            return ((TooltipsDefinitionManager)ElementManager).CustomizationFor(elementTypeID).Label;
         }
 
         /// <summary>

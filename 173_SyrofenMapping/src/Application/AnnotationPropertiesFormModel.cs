@@ -113,7 +113,7 @@ namespace Syrofen.Mapping.Application
 
             // Requires a current project; the UndoManager comes from the project open at call
             // time.
-            actionRemove.DoAction(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);
+            actionRemove.DoAction(DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
          }
       }
 
@@ -124,7 +124,7 @@ namespace Syrofen.Mapping.Application
             element,
             elementSymbologyUserControlModel);
 
-         actionAdd.DoAction(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);
+         actionAdd.DoAction(DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
       }
 
       /// <summary>
@@ -138,7 +138,7 @@ namespace Syrofen.Mapping.Application
             element,
             elementSymbologyUserControlModel,
             beforeMemento);
-         actionEdit.DoAction(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);
+         actionEdit.DoAction(DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
       }
 	}
 }

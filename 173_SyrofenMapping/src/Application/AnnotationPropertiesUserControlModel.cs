@@ -75,7 +75,7 @@ namespace Syrofen.Mapping.Application
         /// </summary>
         public bool SupportsFieldFiltering()
         {
-            return FlexTableLibrary.SupportsFieldFiltering((((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
+            return FlexTableLibrary.SupportsFieldFiltering((DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
         }
 
 		public ElementSymbologyAnnotationDefinitionEditorModel ElementSymbologyAnnotationDefinitionEditorModel
@@ -162,11 +162,11 @@ namespace Syrofen.Mapping.Application
         {
             get
             {
-                return ((IProjectApplicationModel)DomainApplicationModel).UserOptions.FilterFieldsByActiveSolver;
+                return DomainApplicationModel.UserOptions.FilterFieldsByActiveSolver;
             }
             set
             {
-                ((IProjectApplicationModel)DomainApplicationModel).UserOptions.FilterFieldsByActiveSolver = value;
+                DomainApplicationModel.UserOptions.FilterFieldsByActiveSolver = value;
             }
         }
     }

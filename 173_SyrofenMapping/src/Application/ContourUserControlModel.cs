@@ -112,8 +112,8 @@ namespace Syrofen.Mapping.Application
 			{
 				return new ContourDefinitionSingleElementPropertyGridEditorModel(
 					ContourDefinitionListViewEditorModel.CurrentElement,
-					((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
-					((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet,
+					DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+					((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet,
 					m_fieldsInitializingDelegate,
 					m_initializeFieldsList);
 			}
@@ -176,7 +176,7 @@ namespace Syrofen.Mapping.Application
 		{
 			get
 			{
-				return ((IGraphicalGlobalUserOptions)(((IProjectApplicationModel)DomainApplicationModel)).UserOptions).AutoRefresh;
+				return ((IGraphicalGlobalUserOptions)DomainApplicationModel.UserOptions).AutoRefresh;
 			}
 		}
 		private GetContourElementTypesDelegate GetContourElementTypes
@@ -200,7 +200,7 @@ namespace Syrofen.Mapping.Application
 				int otherElementId = otherElement.ContourID;
 
 				// The drawn contour line order is swapped to match the list order.
-				FeatureManager.SwapContourLinesOrder((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, currentElementId, otherElementId);
+				FeatureManager.SwapContourLinesOrder((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, currentElementId, otherElementId);
 
 				return position;
 			}
@@ -220,7 +220,7 @@ namespace Syrofen.Mapping.Application
 				ContourDefinition otherElement = (ContourDefinition)(ContourDefinitionListViewEditorModel.Elements[position - 1]);
 				int otherElementId = otherElement.ContourID;
 
-				FeatureManager.SwapContourLinesOrder((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, currentElementId, otherElementId);
+				FeatureManager.SwapContourLinesOrder((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, currentElementId, otherElementId);
 
 				return position;
 			}
@@ -264,14 +264,14 @@ namespace Syrofen.Mapping.Application
 				return;
 			}
 
-			FeatureManager.RemoveContourLegend((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, contourDefinition.ContourID);
+			FeatureManager.RemoveContourLegend((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, contourDefinition.ContourID);
 			// The flag is cleared so the legend is not recreated on the next project open.
 			contourDefinition.CreatedContourLegend = false;
 		}
 
 		public void                          CreateContourTipWindow()
 		{
-			CreateContourTipWindow(((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID);
+			CreateContourTipWindow(((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID);
 		}
 
 		public void                          CreateContourTipWindow(int scenarioId)
@@ -308,7 +308,7 @@ namespace Syrofen.Mapping.Application
 		public void                          RefreshContours()
 		{
 			int[] scenarioIds;
-			FeatureManager.GetScenariosInUse((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, out scenarioIds);
+			FeatureManager.GetScenariosInUse((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, out scenarioIds);
 
 			RefreshContours(scenarioIds);
 		}
@@ -332,7 +332,7 @@ namespace Syrofen.Mapping.Application
 		public void                          RefreshAllContours(bool includeInvisible)
 		{
 			int[] scenarioIds;
-			FeatureManager.GetScenariosInUse((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, out scenarioIds);
+			FeatureManager.GetScenariosInUse((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, out scenarioIds);
 			RefreshAllContours(includeInvisible, scenarioIds);
 		}
 
@@ -375,11 +375,11 @@ namespace Syrofen.Mapping.Application
 
 		public void ExportContourToShapefile(string fileName)
 		{
-			int scenarioId = ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).ScenarioManager.ActiveScenarioID;
+			int scenarioId = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).ScenarioManager.ActiveScenarioID;
 			ContourDefinition contourDefinition = ContourDefinitionListViewEditorModel.CurrentElement;
 
-			NumericFormatter zNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
-			NumericFormatter nfoNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
+			NumericFormatter zNumericFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
+			NumericFormatter nfoNumericFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
 			Unit workingUnit = (contourDefinition.ContourField is IUnitizedField) ? Unit.FromIndex(((IUnitizedField)contourDefinition.ContourField).WorkingUnitIndex) : nfoNumericFormatter.DisplayUnit;
 
 			DelayIndicatorForm progressForm = null;
@@ -412,11 +412,11 @@ namespace Syrofen.Mapping.Application
 
 		public void ExportContourToDXF(string fileName)
 		{
-			int scenarioId = ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).ScenarioManager.ActiveScenarioID;
+			int scenarioId = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).ScenarioManager.ActiveScenarioID;
 			ContourDefinition contourDefinition = ContourDefinitionListViewEditorModel.CurrentElement;
 
-			NumericFormatter zNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
-			NumericFormatter nfoNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
+			NumericFormatter zNumericFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
+			NumericFormatter nfoNumericFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
 			Unit workingUnit = (contourDefinition.ContourField is IUnitizedField) ? Unit.FromIndex(((IUnitizedField)contourDefinition.ContourField).WorkingUnitIndex) : nfoNumericFormatter.DisplayUnit;
 
 			DelayIndicatorForm progressForm = null;
@@ -459,11 +459,11 @@ namespace Syrofen.Mapping.Application
 
 		public void ExportContourToNativeFormat()
 		{
-			int scenarioId = ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).ScenarioManager.ActiveScenarioID;
+			int scenarioId = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).ScenarioManager.ActiveScenarioID;
 			ContourDefinition contourDefinition = ContourDefinitionListViewEditorModel.CurrentElement;
 
-			NumericFormatter zNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
-			NumericFormatter nfoNumericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
+			NumericFormatter zNumericFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
+			NumericFormatter nfoNumericFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
 			Unit workingUnit = (contourDefinition.ContourField is IUnitizedField) ? Unit.FromIndex(((IUnitizedField)contourDefinition.ContourField).WorkingUnitIndex) : nfoNumericFormatter.DisplayUnit;
 
 			DelayIndicatorForm progressForm = null;
@@ -510,7 +510,7 @@ namespace Syrofen.Mapping.Application
 
 				// A native export targets the current project and the definition's ContourID,
 				// instead of a file.
-				FeatureManager.ExportContourLines((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, contourDefinition.ContourID, drawingData, zValueArray, zNumericFormatter, nfoNumericFormatter);
+				FeatureManager.ExportContourLines((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, contourDefinition.ContourID, drawingData, zValueArray, zNumericFormatter, nfoNumericFormatter);
 			}
 		}
 
@@ -597,7 +597,7 @@ namespace Syrofen.Mapping.Application
 					// is 5, so levels 5, 10, -5 are index lines and level 7 (remainder 2) is not.
 					// IEEERemainder can return a negative value, so Abs is taken before the value
 					// is compared with the tolerance.
-					double remainder = Math.Abs(Math.IEEERemainder((double)contourLevel, indexIncrementRatio));
+					double remainder = Math.Abs(Math.IEEERemainder(contourLevel, indexIncrementRatio));
 					if (remainder <= INDEX_INCREMENT_REMAINDER_TOLERANCE)
 					{
 						drawingColorArray[i] = contourDefinition.IndexColor;
@@ -662,7 +662,7 @@ namespace Syrofen.Mapping.Application
 				{
 					// This must use the same rule as GetContourLineColorsByIndex. Otherwise labels
 					// would land on lines that are not drawn in the index colour.
-					double remainder = Math.Abs(Math.IEEERemainder((double)contourLevel, indexIncrementRatio));
+					double remainder = Math.Abs(Math.IEEERemainder(contourLevel, indexIncrementRatio));
 					if (remainder <= INDEX_INCREMENT_REMAINDER_TOLERANCE)
 					{
 						indexedLineIndexList.Add(i);
@@ -710,7 +710,7 @@ namespace Syrofen.Mapping.Application
 
 			#endregion
 
-			IDomainDataSet domainDataSet = ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
+			IDomainDataSet domainDataSet = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet;
 
 			if (domainField is IDomainElementField)
 			{
@@ -760,7 +760,7 @@ namespace Syrofen.Mapping.Application
 			}
 
 			IList tinPointList = new ArrayList();
-			object supportData = GetContourElementTypeSupportData((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+			object supportData = GetContourElementTypeSupportData((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
 
 			IContourElementType[] contourElementTypeArray = GetContourElementTypes();
 			for (int i = 0; i < contourElementTypeArray.Length; ++i)
@@ -867,7 +867,7 @@ namespace Syrofen.Mapping.Application
 
 		private void                         GetContourLabelData(ContourDefinition contourDefinition, int[] contourLevels, GeometryPoint[] contourGeometry, int[] contourLengths, DrawingColor[] contourColors, out GeometryPoint[] labelLocations, out char[] labelCharacters, out int[] labelLengths, out DrawingColor[] labelColors)
 		{
-			NumericFormatter numericFormatter = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
+			NumericFormatter numericFormatter = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[contourDefinition.ContourField.FieldType.NumericFormatterName];
 			Unit workingUnit = (contourDefinition.ContourField is IUnitizedField) ? Unit.FromIndex(((IUnitizedField)contourDefinition.ContourField).WorkingUnitIndex) : numericFormatter.DisplayUnit;
 			double[] zValueArray = GetZValuesOfContourLines(contourDefinition, contourLevels, numericFormatter.DisplayUnit, workingUnit);
 			int[] indexedLineIndexArray = GetContourIndexLineIndices(contourDefinition, contourLevels);
@@ -954,7 +954,7 @@ namespace Syrofen.Mapping.Application
 
 			#endregion
 
-			IDomainDataSet domainDataSet = ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
+			IDomainDataSet domainDataSet = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet;
 
 			int contourSelectionSetId = contourDefinition.ContourSelectionSet;
 			IHmIDToObjectDictionary originalIdHashtable = null;
@@ -989,7 +989,7 @@ namespace Syrofen.Mapping.Application
 			IHmIDToDoubleDictionary idToValueHashtable = (IHmIDToDoubleDictionary)domainField.GetValues();
 
 			IList tinPointList = new ArrayList();
-			object supportData = GetContourElementTypeSupportData((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+			object supportData = GetContourElementTypeSupportData((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
 
 			IContourElementType[] contourElementTypeArray = GetContourElementTypes();
 			for (int i = 0; i < contourElementTypeArray.Length; ++i)
@@ -1074,7 +1074,7 @@ namespace Syrofen.Mapping.Application
 				}
 				else
 				{
-					project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+					project = DomainApplicationModel.ProjectManager.CurrentProject;
 				}
 
 				FeatureManager.UpdateContourLines((IDomainProject)project, scenarioId, contourDefinition.ContourID, contourDefinitionDrawingData);
@@ -1147,7 +1147,7 @@ namespace Syrofen.Mapping.Application
 						// legends.
 						if (startedUpdate == false)
 						{
-							((IFeatureTransactionManager)FeatureManager).BeginUpdateFeatures(domainProject);
+							FeatureManager.BeginUpdateFeatures(domainProject);
 							startedUpdate = true;
 						}
 
@@ -1157,7 +1157,7 @@ namespace Syrofen.Mapping.Application
 
 				if (startedUpdate == true)
 				{
-					((IFeatureTransactionManager)FeatureManager).EndUpdateFeatures(domainProject, false);
+					FeatureManager.EndUpdateFeatures(domainProject, false);
 				}
 			}
 		}
@@ -1170,7 +1170,7 @@ namespace Syrofen.Mapping.Application
 			}
 
 			IDomainField contourField = contourDefinition.ContourField;
-			IProject legendProject = (domainProject != null) ? (IProject)domainProject : ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject;
+			IProject legendProject = (domainProject != null) ? domainProject : ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject;
 			NumericFormatter nfoNumericFormatter = legendProject.NumericPresentationManager[contourField.FieldType.NumericFormatterName];
 
 			/* Label */
@@ -1255,7 +1255,7 @@ namespace Syrofen.Mapping.Application
 
 		private void                         SetAlternativeFieldToScenario(IAlternativeField alternativeField, int scenarioId)
 		{
-			IDomainDataSet domainDataSet = ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
+			IDomainDataSet domainDataSet = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet;
 			IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element(scenarioId);
 
 			int alternativeTypeId = alternativeField.AlternativeType.Id;

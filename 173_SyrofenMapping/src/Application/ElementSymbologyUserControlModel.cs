@@ -874,7 +874,7 @@ namespace Syrofen.Mapping.Application
         public void RefreshColorCodingToDefault(IDomainProject project, int elementTypeId, int scenarioId, int symbologyDefinitionId)
         {
             IDomainElementManager manager = DomainElementManager(elementTypeId);
-            HmIDCollection elementIds = ((IModelingElementManager)manager).ElementIDs();
+            HmIDCollection elementIds = manager.ElementIDs();
 
             int defaultColor = this.ElementSymbologyManagerCollection.GetDefaultColor(elementTypeId, symbologyDefinitionId);
 
@@ -1580,7 +1580,7 @@ namespace Syrofen.Mapping.Application
 
                             int elementTypeId = ((ElementSymbologyElementTypeTreeNodeModel)e.Node).DomainElementTypeId;
                             IDomainElementManager manager = CurrentProject.DomainDataSet.DomainElementManager(elementTypeId);
-                            HmIDCollection ids = ((IModelingElementManager)manager).ElementIDs();
+                            HmIDCollection ids = manager.ElementIDs();
 
                             SelectionSetItemCollection items = new SelectionSetItemCollection();
                             items.Add(new SelectionSetItem(elementTypeId, ids));
@@ -2262,7 +2262,7 @@ namespace Syrofen.Mapping.Application
 
         private HmIDCollection GetElementIDsFromTypeID(int elementTypeId)
         {
-            IModelingElementManager elementManager = (IModelingElementManager)this.CurrentProject.DomainDataSet.DomainElementManager(elementTypeId);
+            IModelingElementManager elementManager = this.CurrentProject.DomainDataSet.DomainElementManager(elementTypeId);
             return elementManager.ElementIDs();
         }
 

@@ -318,7 +318,7 @@ namespace Syrofen.Mapping.Application
 		{
 			EndSelectionCallback = callback;
 			ElementIdentifier[] elementIdentifiers;
-			((ISelectedElementsProvider)MappingApplicationModel.FeatureManager).GetSelectedElementIdentifiers(DomainProject, out elementIdentifiers);
+			MappingApplicationModel.FeatureManager.GetSelectedElementIdentifiers(DomainProject, out elementIdentifiers);
 			// If elements are already selected in the view, they are taken directly and the
 			// pick-assist form is never shown.
 			if ((elementIdentifiers != null) && (elementIdentifiers.Length != 0))

@@ -105,7 +105,7 @@ namespace Syrofen.Mapping.Application
 		public int GetSelectionCount()
 		{
 			ElementIdentifier[] ids;
-			int selectionCount = ((ISelectedElementsProvider)MappingApplicationModel.FeatureManager).GetSelectedElementIdentifiers((IDomainProject)(DomainApplicationModel.ProjectManager.CurrentProject), out ids);
+			int selectionCount = MappingApplicationModel.FeatureManager.GetSelectedElementIdentifiers((IDomainProject)(DomainApplicationModel.ProjectManager.CurrentProject), out ids);
 			return selectionCount;
 		}
 		#endregion
@@ -691,7 +691,7 @@ namespace Syrofen.Mapping.Application
 		private void SelectElements(SelectionSetItemCollection items)
 		{
 			ElementIdentifier[] elementIds;
-			int count = ((ISelectedElementsProvider)MappingApplicationModel.FeatureManager).GetSelectedElementIdentifiers((DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject), out elementIds);
+			int count = MappingApplicationModel.FeatureManager.GetSelectedElementIdentifiers((DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject), out elementIds);
 			
 			//Sort out the selected elements, and merge with items collection.
 			IHmIDToObjectDictionary objTableNewSelection = new HmIDToObjectHashtable(elementIds.Length);

@@ -44,10 +44,10 @@ namespace Syrofen.Mapping.Application
 		/// </summary>
 		public void NotifyDrawingNavigator(int[] ids)
 		{
-			((DomainElementEventChannel)DomainApplicationModel.ModelingElementEventChannel).NotifyElementsModified(7, 
+			DomainApplicationModel.ModelingElementEventChannel.NotifyElementsModified(7, 
 			                                                                                               new HmIDCollection(ids), 
 			                                                                                               new HmIDCollection(), 
-			                                                                                               (IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject);
+			                                                                                               (IDomainProject)this.DomainApplicationModel.ProjectManager.CurrentProject);
 		}
 
 		/// <summary>
@@ -94,7 +94,7 @@ namespace Syrofen.Mapping.Application
 		/// <returns>a selection set or null if the specified id does not represented a selectionset</returns>
 		public QuerySetElement QuerySetElementFor(int aintSelectionSetId)
 		{
-			QuerySetElementManager qsem = ((DomainProjectBase)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).QuerySetElementManager;
+			QuerySetElementManager qsem = ((DomainProjectBase)this.DomainApplicationModel.ProjectManager.CurrentProject).QuerySetElementManager;
 			
 			// Ids that are not query selection sets yield null instead of an element.
 			if (qsem.IsQuerySelectionSet(aintSelectionSetId))
@@ -107,7 +107,7 @@ namespace Syrofen.Mapping.Application
 					// Same three project, shared and predefined query managers as NewQuerySet
 					// builds; keep the two in step when adding a manager type.
 					IHmIDToObjectDictionary querymanagerdictionary = new HmIDToObjectHashtable(3);
-					querymanagerdictionary[QueryElementManagerType.Project] = ((IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).ProjectQueryManager;
+					querymanagerdictionary[QueryElementManagerType.Project] = ((IDomainProject)this.DomainApplicationModel.ProjectManager.CurrentProject).ProjectQueryManager;
 					querymanagerdictionary[QueryElementManagerType.Shared] = this.DomainApplicationModel.SharedQueryManager;
 					querymanagerdictionary[QueryElementManagerType.Predefined] = this.DomainApplicationModel.PredefinedQueryManager;
 					
@@ -122,13 +122,13 @@ namespace Syrofen.Mapping.Application
 		
 		public void RemoveQuerySetFor(int aintSelectionSetId)
 		{
-			QuerySetElementManager qsem = ((DomainProjectBase)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).QuerySetElementManager;
+			QuerySetElementManager qsem = ((DomainProjectBase)this.DomainApplicationModel.ProjectManager.CurrentProject).QuerySetElementManager;
 			qsem.DeleteQuerySetFor(aintSelectionSetId);
 		}
 		
 		public QuerySetElement NewQuerySet(int aintSelectionSetId)
 		{
-			QuerySetElementManager querySetElementManager = ((DomainProjectBase)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).QuerySetElementManager;
+			QuerySetElementManager querySetElementManager = ((DomainProjectBase)this.DomainApplicationModel.ProjectManager.CurrentProject).QuerySetElementManager;
 			
 			// The new query set is added to the current project's manager before being linked to
 			// the selection set id.
@@ -136,7 +136,7 @@ namespace Syrofen.Mapping.Application
 			element.SelectionSetId = aintSelectionSetId;
 			
 			IHmIDToObjectDictionary querymanagerdictionary = new HmIDToObjectHashtable(3);
-			querymanagerdictionary[QueryElementManagerType.Project] = ((IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).ProjectQueryManager;
+			querymanagerdictionary[QueryElementManagerType.Project] = ((IDomainProject)this.DomainApplicationModel.ProjectManager.CurrentProject).ProjectQueryManager;
 			querymanagerdictionary[QueryElementManagerType.Shared] = this.DomainApplicationModel.SharedQueryManager;
 			querymanagerdictionary[QueryElementManagerType.Predefined] = this.DomainApplicationModel.PredefinedQueryManager;
 			
@@ -191,7 +191,7 @@ namespace Syrofen.Mapping.Application
 							null,
 							DomainApplicationModel.ModelingElementEventChannel, 
 							null,
-							((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager,
+							this.DomainApplicationModel.ProjectManager,
 							this.DomainApplicationModel,
 							FeatureManager
 							);
@@ -216,11 +216,11 @@ namespace Syrofen.Mapping.Application
 					(
 						this.SelectionSetListViewModel.ElementId,
 						GetField,
-						((IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).SelectionSetManager,
-						((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+						((IDomainProject)this.DomainApplicationModel.ProjectManager.CurrentProject).SelectionSetManager,
+						this.DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 						DomainApplicationModel.SupportElementEventChannel,
-						((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager,
+						this.DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+						this.DomainApplicationModel.ProjectManager,
 						DomainApplicationModel
 					);
 			}
@@ -237,14 +237,14 @@ namespace Syrofen.Mapping.Application
 			
 			// Fields are resolved by name against the selection set manager of the current data
 			// set.
-			IField t = ((IModelingElementManager)this.CurrentDomainDataSet.SelectionSetManager).ModelingElementField(aname);
+			IField t = this.CurrentDomainDataSet.SelectionSetManager.ModelingElementField(aname);
 
 			return t;
 		}
 		
 		private IDomainDataSet CurrentDomainDataSet 
 		{ 
-			get { return ((IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet; } 
+			get { return ((IDomainProject)this.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet; } 
 		}
 		
 		private IFeatureManager FeatureManager { get{return m_featureManager;} }

@@ -52,7 +52,7 @@ namespace Syrofen.Mapping.Application
 					m_symbologyDefinitionsElementSymbologyTreeEditorModel = new SymbologyDefinitionsElementSymbologyTreeEditorModel(new NullMessageHandler(), ElementSymbologyUserControlModel);
 					// Availability is judged against the project manager, and unavailable tree
 					// items use the element symbology control's image index.
-					m_symbologyDefinitionsElementSymbologyTreeEditorModel.DomainElementAvailabilityContext = new DomainElementAvailabilityContext((IDomainProjectManager)((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+					m_symbologyDefinitionsElementSymbologyTreeEditorModel.DomainElementAvailabilityContext = new DomainElementAvailabilityContext((IDomainProjectManager)DomainApplicationModel.ProjectManager);
 					m_symbologyDefinitionsElementSymbologyTreeEditorModel.UnavailableImageIndex = this.ElementSymbologyUserControlModel.UnavailableImageIndex;
 				}
 				return m_symbologyDefinitionsElementSymbologyTreeEditorModel;
@@ -298,7 +298,7 @@ namespace Syrofen.Mapping.Application
 		{
 			// Metric drawing style selects the metric mapping style; any other drawing style falls
 			// back to imperial.
-			if (((GraphicalDomainGlobalUserOptions)((IProjectApplicationModel)this.DomainApplicationModel).UserOptions).DrawingStyle == (int)DrawingStyleEnum.ACAD)
+			if (((GraphicalDomainGlobalUserOptions)this.DomainApplicationModel.UserOptions).DrawingStyle == (int)DrawingStyleEnum.ACAD)
 			{
 				return SymbolStyle.CAD;
 			}

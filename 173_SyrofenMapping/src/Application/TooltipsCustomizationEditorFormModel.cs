@@ -65,7 +65,7 @@ namespace Syrofen.Mapping.Application
     {
       get
       {
-        return (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+        return (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
       }
     }
 
@@ -94,7 +94,7 @@ namespace Syrofen.Mapping.Application
      {
        Workspace.Commit();
 
-      ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+      ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 
        base.Ok();
      }
@@ -117,7 +117,7 @@ namespace Syrofen.Mapping.Application
       Workspace.Commit();
 
       // Dirty the file
-      ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+      ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 
       base.Cancel();
     }
@@ -142,10 +142,10 @@ namespace Syrofen.Mapping.Application
       if (!(ApplicationModel is IDomainApplicationModel))
         return null;
 
-      if (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject == null)
+      if (DomainApplicationModel.ProjectManager.CurrentProject == null)
         return null;
 
-      IDomainProject domainProject = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+      IDomainProject domainProject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 
       IWorkspaceTooltipsManager workspaceTooltipsManager = ((Support.IMappingProject)(domainProject)).TooltipsProjectWorkspaceManager;
 
@@ -156,13 +156,13 @@ namespace Syrofen.Mapping.Application
         switch (workspaceTooltipsManager.LocalActiveWorkspaceManagerType)
         {
           case Framework.Manager.WorkspaceManagerType.Project:
-            workspace = (IWorkspaceTooltipsElement)((IModelingElementManager)workspaceTooltipsManager).Element(workspaceID);
+            workspace = (IWorkspaceTooltipsElement)workspaceTooltipsManager.Element(workspaceID);
             break;
           case Framework.Manager.WorkspaceManagerType.Shared:
-            workspace = (IWorkspaceTooltipsElement)((IModelingElementManager)DomainApplicationModel.SharedWorkspaceManager).Element(workspaceID);
+            workspace = (IWorkspaceTooltipsElement)DomainApplicationModel.SharedWorkspaceManager.Element(workspaceID);
             break;
           case Framework.Manager.WorkspaceManagerType.FactoryDefined:
-            workspace = (IWorkspaceTooltipsElement)((IModelingElementManager)DomainApplicationModel.PredefinedWorkspaceManager).Element(workspaceID);
+            workspace = (IWorkspaceTooltipsElement)DomainApplicationModel.PredefinedWorkspaceManager.Element(workspaceID);
             break;
         }
       }
@@ -175,7 +175,7 @@ namespace Syrofen.Mapping.Application
     public bool IsEditable(int customizationId)
     {
       //Get the workspace for active workspace
-      return ((IModelingElementManager)(DomainApplicationModel.PredefinedWorkspaceManager)).Exists(customizationId) ? false : true;
+      return DomainApplicationModel.PredefinedWorkspaceManager.Exists(customizationId) ? false : true;
     }
 
     public IWorkspaceTooltipsElement Workspace
@@ -241,7 +241,7 @@ namespace Syrofen.Mapping.Application
       {
         if (m_listViewEditorModel == null)
           m_listViewEditorModel =
-            new TooltipsDefinitionListViewEditorModel(DefinitionManager, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager);
+            new TooltipsDefinitionListViewEditorModel(DefinitionManager, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
 
         return m_listViewEditorModel;
       }

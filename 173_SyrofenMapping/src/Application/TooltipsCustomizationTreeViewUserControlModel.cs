@@ -86,7 +86,7 @@ namespace Syrofen.Mapping.Application
 		{
 			TooltipsCustomizationTreeNodeModelBase treeNodeModel = (TooltipsCustomizationTreeNodeModelBase)TooltipsCustomizationTreeEditorModel.SelectedNodeModel;
 
-      IWorkspaceTooltipsElement tooltipCustomization = ((IWorkspaceTooltipsElement)(((IModelingElementManager)(treeNodeModel.TooltipsWorkspaceManager)).Element((int)treeNodeModel.Identifier)));
+      IWorkspaceTooltipsElement tooltipCustomization = ((IWorkspaceTooltipsElement)treeNodeModel.TooltipsWorkspaceManager.Element((int)treeNodeModel.Identifier));
 
 			return new TooltipsCustomizationEditorFormModel(tooltipCustomization);
 		}
@@ -103,7 +103,7 @@ namespace Syrofen.Mapping.Application
 			get
 			{
 				if (m_treeEditorModelTooltips == null)
-					m_treeEditorModelTooltips = new TooltipsCustomizationTreeEditorModel(null, DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+					m_treeEditorModelTooltips = new TooltipsCustomizationTreeEditorModel(null, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 
 				return m_treeEditorModelTooltips;
 			}
@@ -118,7 +118,7 @@ namespace Syrofen.Mapping.Application
       // order. This requires an open project.
       get
       {
-        DomainElementTypeCollection domainTypes = ((IDomainProject)(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject)).DomainDataSet.DomainDataSetType().DomainElementTypes();
+        DomainElementTypeCollection domainTypes = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType().DomainElementTypes();
         HmIDCollection ret = new HmIDCollection(domainTypes.Count);
         foreach (IDomainElementType source in domainTypes)
         {

@@ -147,7 +147,7 @@ namespace Syrofen.Mapping.Application
     {
       get
       {
-        IProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+        IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
         if (project == null)
         {
           return null;
@@ -162,13 +162,13 @@ namespace Syrofen.Mapping.Application
     /// </summary>
     public void ApplyMultipleViewManagerScenarioToCurrentViewOnly(bool applyToCurrentViewOnly)
     {
-      ((IDomainProject)((IProjectApplicationModel)(DomainApplicationModel)).ProjectManager.CurrentProject).MultipleViewManager.ApplyScenarioToCurrentViewOnly = applyToCurrentViewOnly;
+      ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).MultipleViewManager.ApplyScenarioToCurrentViewOnly = applyToCurrentViewOnly;
       DomainApplicationModel.ScenarioEventChannel.NotifyMultipleViewOptionChanged(applyToCurrentViewOnly);
     }
 
     public void ApplyMultipleViewManagerSymbologyDefinitionToCurrentViewOnly(bool applyToCurrentViewOnly)
     {
-      IDomainProject project = ((IDomainProject)((IProjectApplicationModel)(DomainApplicationModel)).ProjectManager.CurrentProject);
+      IDomainProject project = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
       project.MultipleViewManager.ApplySymbologyDefinitionToCurrentViewOnly = applyToCurrentViewOnly;
       ((IMappingApplicationModel)DomainApplicationModel).SymbologyDefinitionEventChannel.NotifyMultipleViewModeChanged((IMappingProject)project, applyToCurrentViewOnly);
     }
@@ -182,7 +182,7 @@ namespace Syrofen.Mapping.Application
       get
       {
         if (m_viewAssociationsEditorModel == null)
-          m_viewAssociationsEditorModel = new ViewAssociationsTableEditorModel("ViewAssociationsTableEditorModel", null, ((IMappingApplicationModel)DomainApplicationModel).ViewAssociationsEventChannel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+          m_viewAssociationsEditorModel = new ViewAssociationsTableEditorModel("ViewAssociationsTableEditorModel", null, ((IMappingApplicationModel)DomainApplicationModel).ViewAssociationsEventChannel, DomainApplicationModel.ProjectManager);
 
         return m_viewAssociationsEditorModel;
       }
@@ -214,7 +214,7 @@ namespace Syrofen.Mapping.Application
       {
         if (m_viewAssociationsControlller == null)
         {
-          m_viewAssociationsControlller = new ViewAssociationsController(((IProjectApplicationModel)DomainApplicationModel).ProjectManager, 
+          m_viewAssociationsControlller = new ViewAssociationsController(DomainApplicationModel.ProjectManager, 
                                                                          DomainApplicationModel.ScenarioEventChannel, 
                                                                          ((IMappingApplicationModel)DomainApplicationModel).SymbologyDefinitionEventChannel, 
                                                                          FeatureManager, this);

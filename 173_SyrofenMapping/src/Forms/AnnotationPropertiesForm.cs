@@ -72,9 +72,9 @@ namespace Syrofen.Mapping.Forms
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
-			((ListViewControl)listViewControlAnnotations).ListViewModel = this.ElementSymbologyAnnotationDefinitionEditorModel.ListViewEditorModel;
+			listViewControlAnnotations.ListViewModel = this.ElementSymbologyAnnotationDefinitionEditorModel.ListViewEditorModel;
 
-			annotationPropertiesUserControl.SetListViewEditorModel((ElementSymbologyAnnotationDefinitionListViewEditorModel)((ListViewControl)listViewControlAnnotations).ListViewModel);
+			annotationPropertiesUserControl.SetListViewEditorModel((ElementSymbologyAnnotationDefinitionListViewEditorModel)listViewControlAnnotations.ListViewModel);
 			annotationPropertiesUserControl.LoadUserControl(AnnotationPropertiesFormModel.AnnotationPropertiesUserControlModel);
 
 			InitializeHelpEx(buttonHelp, AnnotationPropertiesFormModel.HelpId);
@@ -264,14 +264,14 @@ namespace Syrofen.Mapping.Forms
 
 			this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
 
-			((ListViewControl)listViewControlAnnotations).ListView.MouseUp += new MouseEventHandler(this.listViewControlAnnotations_MouseUp);
-			((ListViewControl)listViewControlAnnotations).PositionChanged += new PositionChangeHandler(this.listViewControlAnnotations_PositionChanged);
+			listViewControlAnnotations.ListView.MouseUp += new MouseEventHandler(this.listViewControlAnnotations_MouseUp);
+			listViewControlAnnotations.PositionChanged += new PositionChangeHandler(this.listViewControlAnnotations_PositionChanged);
 
 			// Every subscription here has a matching removal in DisposeEvents. Keep the two lists
 			// in step.
 			ElementSymbologyAnnotationDefinitionEditorModel.PositionChanged += new PositionChangeHandler(this.ElementSymbologyAnnotationDefinitionEditorModel_PositionChanged);
 
-			((ListViewControl)listViewControlAnnotations).ListView.AfterLabelEdit += new LabelEditEventHandler(this.ListView_AfterLabelEdit);
+			listViewControlAnnotations.ListView.AfterLabelEdit += new LabelEditEventHandler(this.ListView_AfterLabelEdit);
 			ElementSymbologyAnnotationDefinitionEditorModel.FormatChanged += new FormatChangeHandler(this.ElementSymbologyAnnotationDefinitionEditorModel_FormatChanged);
 			ElementSymbologyAnnotationDefinitionEditorModel.ItemsChanged += new ItemsChangedEventHandler(ElementSymbologyAnnotationDefinitionEditorModel_ItemsChanged);
 		}
@@ -322,12 +322,12 @@ namespace Syrofen.Mapping.Forms
 
 			this.toolBar1.ButtonClick -= new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
 
-			((ListViewControl)listViewControlAnnotations).ListView.MouseUp -= new MouseEventHandler(this.listViewControlAnnotations_MouseUp);
-			((ListViewControl)listViewControlAnnotations).PositionChanged -= new PositionChangeHandler(this.listViewControlAnnotations_PositionChanged);
+			listViewControlAnnotations.ListView.MouseUp -= new MouseEventHandler(this.listViewControlAnnotations_MouseUp);
+			listViewControlAnnotations.PositionChanged -= new PositionChangeHandler(this.listViewControlAnnotations_PositionChanged);
 
 			ElementSymbologyAnnotationDefinitionEditorModel.PositionChanged -= new PositionChangeHandler(this.ElementSymbologyAnnotationDefinitionEditorModel_PositionChanged);
 
-			((ListViewControl)listViewControlAnnotations).ListView.AfterLabelEdit -= new LabelEditEventHandler(this.ListView_AfterLabelEdit);
+			listViewControlAnnotations.ListView.AfterLabelEdit -= new LabelEditEventHandler(this.ListView_AfterLabelEdit);
 			ElementSymbologyAnnotationDefinitionEditorModel.FormatChanged -= new FormatChangeHandler(this.ElementSymbologyAnnotationDefinitionEditorModel_FormatChanged);
 			ElementSymbologyAnnotationDefinitionEditorModel.ItemsChanged -= new ItemsChangedEventHandler(ElementSymbologyAnnotationDefinitionEditorModel_ItemsChanged);
 		}
@@ -505,7 +505,7 @@ namespace Syrofen.Mapping.Forms
 
 		private void DeleteCurrentAnnotationDefinition()
 		{
-			if (((ListViewControl)listViewControlAnnotations).ListView.SelectedIndices.Count > 0)
+			if (listViewControlAnnotations.ListView.SelectedIndices.Count > 0)
 			{
 				// In test runs the confirmation prompt is skipped and the delete always proceeds.
 				if (!TestUnitPermission.IsTestUnitRunning())
@@ -521,13 +521,13 @@ namespace Syrofen.Mapping.Forms
 
 				// The id of the deleted definition is dropped from the pending maps.
 				int nElementId = ElementSymbologyAnnotationDefinitionEditorModel.ElementId;
-				((ElementSymbologyAnnotationDefinitionListViewEditorModel)(((ListViewControl)listViewControlAnnotations).ListViewModel)).RemoveElement();
+				((ElementSymbologyAnnotationDefinitionListViewEditorModel)listViewControlAnnotations.ListViewModel).RemoveElement();
 				m_AddedAnnotations.Remove(nElementId);
 				m_UnappliedAnnotations.Remove(nElementId);
 				RefreshBoundControls(this, new EventArgs());
 				// Raised by hand so the editor model, the Apply button and the user control follow
 				// the new selection after the removal.
-				listViewControlAnnotations_PositionChanged(this, new PositionEventArgs(((ListViewControl)this.listViewControlAnnotations).ListViewModel.Position));
+				listViewControlAnnotations_PositionChanged(this, new PositionEventArgs(this.listViewControlAnnotations.ListViewModel.Position));
 			}
 		}
 
@@ -605,12 +605,12 @@ namespace Syrofen.Mapping.Forms
 				new System.EventHandler (this.HandleClickMenuDelete));
 			aMenu.MenuItems.Add(TextManager.Current["hmf.menu.AnnotationPropertiesFormListViewControlAnnotationsMouseUpRename"],
 				new System.EventHandler (this.HandleClickMenuRename));
-			((ListViewControl)listViewControlAnnotations).ListView.ContextMenu = aMenu;
+			listViewControlAnnotations.ListView.ContextMenu = aMenu;
 		}
 
 		private void HandleClickMenuRename(object sender, EventArgs e)
 		{
-			((ListViewControl)listViewControlAnnotations).RenameFocusedItem();
+			listViewControlAnnotations.RenameFocusedItem();
 		}
 
 		private void HandleClickMenuDelete(object sender, EventArgs e)
@@ -710,12 +710,12 @@ namespace Syrofen.Mapping.Forms
 				{
 					// The new element's id is recorded both as added, so it goes through
 					// AddAnnotation on apply, and as unapplied, so OK picks it up.
-					int nIndex = ((ElementSymbologyAnnotationDefinitionListViewEditorModel)(((ListViewControl)listViewControlAnnotations).ListViewModel)).AddElement(m_ParentNodeModel);					
+					int nIndex = ((ElementSymbologyAnnotationDefinitionListViewEditorModel)listViewControlAnnotations.ListViewModel).AddElement(m_ParentNodeModel);					
 					
-					((ListViewControl)listViewControlAnnotations).Invalidate();
-					annotationPropertiesUserControl.UpdateFieldName(((ListViewControl)listViewControlAnnotations).ListViewModel);
+					listViewControlAnnotations.Invalidate();
+					annotationPropertiesUserControl.UpdateFieldName(listViewControlAnnotations.ListViewModel);
 
-					((ListViewControl)listViewControlAnnotations).RefreshListView(((ListViewControl)listViewControlAnnotations).ListViewModel.Position, 0);
+					listViewControlAnnotations.RefreshListView(listViewControlAnnotations.ListViewModel.Position, 0);
 					// Keyed by element id, so re-adding the same id overwrites the entry and never
 					// duplicates it.
 					int nElementId = ElementSymbologyAnnotationDefinitionEditorModel.ElementIdAt(nIndex);
@@ -726,7 +726,7 @@ namespace Syrofen.Mapping.Forms
 				}
 				case "Rename":
 				{
-					((ListViewControl)listViewControlAnnotations).RenameFocusedItem();
+					listViewControlAnnotations.RenameFocusedItem();
 					break;
 				}
 				case "Delete":
@@ -744,7 +744,7 @@ namespace Syrofen.Mapping.Forms
 		private void listViewControlAnnotations_PositionChanged(object aobject, PositionEventArgs apea)
 		{
 			ElementSymbologyAnnotationDefinitionEditorModel annotationEditorModel = ElementSymbologyAnnotationDefinitionEditorModel;
-			int nPosition = ((ElementSymbologyAnnotationDefinitionListViewEditorModel)(((ListViewControl)listViewControlAnnotations).ListViewModel)).GetRealPosition();
+			int nPosition = ((ElementSymbologyAnnotationDefinitionListViewEditorModel)listViewControlAnnotations.ListViewModel).GetRealPosition();
 			// Clamp the list position into the editor model's range: when the list reports a
 			// position at or past Count (for example 3 with only 3 definitions, right after a
 			// delete), step back to 2. With an empty model this stops at -1.
@@ -755,7 +755,7 @@ namespace Syrofen.Mapping.Forms
 
 			// An empty list disables Apply and the property controls, since there is no current
 			// definition to edit.
-			bool boolValidAnnotations = ((ListViewControl)listViewControlAnnotations).ListViewModel.Count > 0;
+			bool boolValidAnnotations = listViewControlAnnotations.ListViewModel.Count > 0;
 			this.buttonApply.Enabled = boolValidAnnotations;
 			annotationPropertiesUserControl.EnableUserControlItems(boolValidAnnotations);
 			UpdateCheckBoxes();
@@ -770,7 +770,7 @@ namespace Syrofen.Mapping.Forms
 		private void ListView_AfterLabelEdit(object sender, LabelEditEventArgs e)
 		{
 			ElementSymbologyAnnotationDefinitionEditorModel annotationEditorModel = ElementSymbologyAnnotationDefinitionEditorModel;
-			ElementSymbologyAnnotationDefinitionListViewEditorModel editorModel = (ElementSymbologyAnnotationDefinitionListViewEditorModel)((ListViewControl)listViewControlAnnotations).ListViewModel;
+			ElementSymbologyAnnotationDefinitionListViewEditorModel editorModel = (ElementSymbologyAnnotationDefinitionListViewEditorModel)listViewControlAnnotations.ListViewModel;
 			((IBindingFieldDefinition)annotationEditorModel.FieldDefinitionNamed("Label")).Value = ((IBindingFieldDefinition)editorModel.FieldDefinitionNamed("Label")).Value;
 		}
 
@@ -789,7 +789,7 @@ namespace Syrofen.Mapping.Forms
 
 		private void annotationPropertiesUserControl_UserInterfaceUpdated(object sender, EventArgs e)
 		{
-			((ListViewControl)listViewControlAnnotations).RefreshListView(((ListViewControl)listViewControlAnnotations).ListViewModel.Position, 0);
+			listViewControlAnnotations.RefreshListView(listViewControlAnnotations.ListViewModel.Position, 0);
 			this.RefreshBoundControls(this, EventArgs.Empty);
 		}
 

@@ -351,7 +351,7 @@ namespace Syrofen.Mapping.Forms
         {
             // Validate returns null when the parameters are valid; any other value is a message
             // shown to the user while the form stays open.
-            string strError = ((ElementEditorModelBase)this.QueryParametersFormModel.QueryParametersPropertyGridEditorModel).Validate();
+            string strError = this.QueryParametersFormModel.QueryParametersPropertyGridEditorModel.Validate();
 
             if (strError == null)
             {

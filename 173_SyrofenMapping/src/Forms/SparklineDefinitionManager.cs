@@ -56,7 +56,7 @@ namespace Syrofen.Mapping.Forms
         {
             IElementListManagerElement newElement = ElementAt(position);
             int newID = newElement.ID + 1;
-            ((IEditLabeled)newElement).Label = "MinMax";
+            newElement.Label = "MinMax";
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Syrofen.Mapping.Forms
         /// Class constructor.
         /// </summary>
         public SymbologyDefinitionsForm(SymbologyDefinitionsFormModel formModel)
-            : base((SyrofenFormModel)formModel)
+            : base(formModel)
         {
             InitializeComponent();
 
@@ -50,7 +50,7 @@ namespace Syrofen.Mapping.Forms
             // that makes the first list element the active definition.
             m_originalActiveSymbologyDefinitionId = formModel.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID;
 
-            ((SyrofenContainerControlModel)formModel).LicensedFeatureSet.FeatureTrackingMark(
+            formModel.LicensedFeatureSet.FeatureTrackingMark(
                 Framework.Application.FeatureTrackingGUIDs.SymbDef);
         }
 

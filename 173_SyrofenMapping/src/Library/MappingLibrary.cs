@@ -31,7 +31,7 @@ namespace Syrofen.Mapping.Library
 				DomainProjectBase domainProject = ( DomainProjectBase ) domainApplicationModel.ProjectManager.CurrentProject;
 				// A plain set keeps its element IDs as a field value keyed by the selection set
 				// ID.
-				IField field = ( ( IModelingElementManager )domainProject.SelectionSetManager ).ModelingElementField( "SelectionSetElementIDs" );
+				IField field = domainProject.SelectionSetManager.ModelingElementField( "SelectionSetElementIDs" );
 				hmIDCollection = ( HmIDCollection ) field.GetValue( selectionSetId );
 			}
 			return hmIDCollection;

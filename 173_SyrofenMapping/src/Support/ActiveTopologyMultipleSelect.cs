@@ -687,7 +687,7 @@ namespace Syrofen.Mapping.Support
 				IHmIDToObjectDictionary linkStartNodeIDs = (IHmIDToObjectDictionary)descriptor.GetValues("HMITopologyStartNodeID");
 				IHmIDToObjectDictionary linkStopNodeIDs = (IHmIDToObjectDictionary)descriptor.GetValues("HMITopologyStopNodeID");
 				descriptor.Close();
-				((IDisposable)descriptor).Dispose();
+				descriptor.Dispose();
 
 				// Goes through the linkStartNodeIDs.
 				IHmIDToObjectDictionaryEnumerator linkStartNodeIDsEnumerator = linkStartNodeIDs.GetEnumerator();

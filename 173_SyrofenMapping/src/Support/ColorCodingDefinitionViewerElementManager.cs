@@ -134,7 +134,7 @@ namespace Syrofen.Mapping.Support
 
                 // The four column definitions all use no unit and no choice validation. The last
                 // argument of each is that column's default value.
-                m_fields.Add(new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Color", typeof(DrawingColor), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ColorLabel", string.Empty, string.Empty, new DrawingColor((byte)0, (byte)0, (byte)255, (byte)0)), this, "Color"));
+                m_fields.Add(new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Color", typeof(DrawingColor), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ColorLabel", string.Empty, string.Empty, new DrawingColor(0, 0, 255, 0)), this, "Color"));
                 m_fields.Add(new ObjectListAttributeModel(new DisconnectedAttributeDefinition("InRangeOperator", typeof(string), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "InRangeOperatorLabel", string.Empty, string.Empty, ">="), this, "InRangeOperator"));
                 m_fields.Add(new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Value", typeof(string), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ValueLabel", string.Empty, string.Empty, string.Empty), this, "Value"));
                 m_fields.Add(new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Multiplier", typeof(double), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "MultiplierLabel", string.Empty, string.Empty, 0.0), this, "Multiplier"));

@@ -33,7 +33,7 @@ namespace Syrofen.Mapping.Support
 
         public override object GetValue(int position)
         {
-            return ((IEditLabeled)this.Manager.ElementAt(position)).Label;
+            return this.Manager.ElementAt(position).Label;
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Syrofen.Mapping.Support
         /// </summary>
         public override void SetValue(int position, object value)
         {
-            ((IEditLabeled)this.Manager.ElementAt(position)).Label = value.ToString();
+            this.Manager.ElementAt(position).Label = value.ToString();
         }
 
         public override object DefaultValue

@@ -544,7 +544,7 @@ namespace Syrofen.Mapping.Support
       {
         this.ColorRangeManager.Delete(i);
       }
-      double interval = (this.Maximum - this.Minimum)/((double) this.DefaultColors.Length);
+      double interval = (this.Maximum - this.Minimum)/this.DefaultColors.Length;
       for (int i = 0; i < this.DefaultColors.Length; i++)
       {
         ColorRangeManager.Add();
@@ -629,8 +629,8 @@ namespace Syrofen.Mapping.Support
       xmlStream.WriteAttribute("IndexColor", m_indexColor);
 			xmlStream.WriteAttribute( "Visible", m_visible );
 			xmlStream.WriteAttribute( "ColorType", (int) m_colorType );
-			xmlStream.WriteAttribute( "ContourID", (int) m_contourId );
-			xmlStream.WriteAttribute( "TinID", (int) m_tinId );
+			xmlStream.WriteAttribute( "ContourID", m_contourId );
+			xmlStream.WriteAttribute( "TinID", m_tinId );
 			xmlStream.WriteAttribute( "SmoothContours", m_smoothContours);
       xmlStream.WriteAttribute( "LineWeight", m_lineWeight );
       xmlStream.WriteAttribute( "LabelHeightMultiplier", m_labelHeightMultiplier );

@@ -94,7 +94,7 @@ namespace Syrofen.Mapping.Support
                 {
                     // The lookup is by element type id and the entry's field name. A null result
                     // means that field was not changed for this element type.
-                    IUpdatedFieldInformation updatedFieldInfo = schemaUpdateResults.GetUpdatedDomainFieldInformation(((IElementType)domainElementTypes[j]).Id, contourDefinition.FieldName);
+                    IUpdatedFieldInformation updatedFieldInfo = schemaUpdateResults.GetUpdatedDomainFieldInformation(domainElementTypes[j].Id, contourDefinition.FieldName);
 
                     if (updatedFieldInfo != null)
                     {
@@ -162,7 +162,7 @@ namespace Syrofen.Mapping.Support
             IStorageXmlWriteStream stream = (IStorageXmlWriteStream)astream;
             System.Collections.IList list = Elements();
 
-            ((IStorageWriteStream)stream).WriteAttribute("Count", Count);
+            stream.WriteAttribute("Count", Count);
 
             for (int i = 0; i < Count; i++)
             {

@@ -27,7 +27,7 @@ namespace Syrofen.Mapping.Support
         {
             // The key pairs the current project with the field name, so same-named columns in
             // different projects get separate renderers.
-            GenericPair<IProject, string> item = new GenericPair<IProject, string>(flexTableFormModel.CurrentProject, ((INamable)columnDef.FieldDefinition).Name);
+            GenericPair<IProject, string> item = new GenericPair<IProject, string>(flexTableFormModel.CurrentProject, columnDef.FieldDefinition.Name);
 
             ISparklineRenderer existingRenderer;
             // The renderer is created and stored only on first request; later calls return the

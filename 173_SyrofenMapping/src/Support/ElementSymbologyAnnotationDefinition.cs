@@ -45,7 +45,7 @@ namespace Syrofen.Mapping.Support
 
             IDomainElementManager domainElementManager = project.DomainDataSet.DomainElementManager(ElementTypeID);
 
-            FieldCollection fieldCollection = ((IListManager)domainElementManager).SupportedFields();
+            FieldCollection fieldCollection = domainElementManager.SupportedFields();
             // Result fields are included so the label can be found for annotations that show a
             // result field. If nothing matches, the raw field name is printed.
             fieldCollection.AddRange(domainElementManager.SupportedResultFields());
@@ -154,7 +154,7 @@ namespace Syrofen.Mapping.Support
         {
             IDomainElementManager domainElementManager = project.DomainDataSet.DomainElementManager(ElementTypeID);
 
-            FieldCollection fields = ((IListManager)domainElementManager).SupportedFields();
+            FieldCollection fields = domainElementManager.SupportedFields();
             FieldCollection resultFields = domainElementManager.SupportedResultFields();
 
             // For free-form annotations every embedded field is checked. One field that the

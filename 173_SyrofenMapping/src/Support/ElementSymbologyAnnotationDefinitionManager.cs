@@ -137,7 +137,7 @@ namespace Syrofen.Mapping.Support
 			{
 				IDomainField field = ( IDomainField )FieldAt( fieldProperty, manager );
 
-				if( ( field != null ) && ( ( IField )field ).FieldDataType == FieldDataType.Real )
+				if( ( field != null ) && field.FieldDataType == FieldDataType.Real )
 				{
 					try
 					{
@@ -329,7 +329,7 @@ namespace Syrofen.Mapping.Support
 
 		public void RefreshAnnotation( IDomainProject project, ElementSymbologyAnnotationDefinition annotationDefinition, IFeatureAnnotationManager featureManager, IDomainElementManager manager )
 		{
-			RefreshAnnotation( project, annotationDefinition, featureManager, manager, (HmIDCollection)null );
+			RefreshAnnotation( project, annotationDefinition, featureManager, manager, null );
 		}
 
 		public void RefreshAnnotation( IDomainProject project, ElementSymbologyAnnotationDefinition annotationDefinition, IFeatureAnnotationManager featureManager, IDomainElementManager manager, HmIDCollection allElementIds )
@@ -355,7 +355,7 @@ namespace Syrofen.Mapping.Support
 		#region Overridden Methods
 		protected override void InitializeNewElement( int position )
 		{
-			IElementListManagerElement element = (IElementListManagerElement)ElementAt( position );
+			IElementListManagerElement element = ElementAt( position );
 			int ID = element.ID + 1;
 
 			FieldCollection supportedFields = SupportedFields();

@@ -320,7 +320,7 @@ namespace Syrofen.Mapping.Support {
                         var newElement = ElementAt(position);
                         // The default label numbers definitions from 1, so ID 0 is labelled 1.
                         int count = newElement.ID + 1;
-                        ((IEditLabeled)newElement).Label = TextManager.Current["hms.ElementSymbologyColorCodingDefinitionManagerItitializeNewElementLabelColorCodingDefinitionElementID", count.ToString(CultureInfo.InvariantCulture)];
+                        newElement.Label = TextManager.Current["hms.ElementSymbologyColorCodingDefinitionManagerItitializeNewElementLabelColorCodingDefinitionElementID", count.ToString(CultureInfo.InvariantCulture)];
                   }
 
 

@@ -245,7 +245,7 @@ public class ElementSymbologyCopyPasteManager : ElementSymbologyInsertManager
            m_pastingSelectionSets = ReadSelectionSets(readStream);
            // The paste goes under the owning parent of the chosen node, not always under the node
            // itself.
-           newParent = (ElementSymbologyTreeNodeModel)UserControlModel.GetOwningParentNode(newParent);
+           newParent = UserControlModel.GetOwningParentNode(newParent);
 
            // aggregate all our "children" elements up into a list.
            List<ElementSymbologyChild> childrenToInsert = new List<ElementSymbologyChild>(annotationMan.Count + colorCodingMan.Count + groupMan.Count);

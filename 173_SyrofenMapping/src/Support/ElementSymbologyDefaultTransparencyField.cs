@@ -65,7 +65,7 @@ namespace Syrofen.Mapping.Support
 			ElementSymbologyPolygonElementType element =
 				(ElementSymbologyPolygonElementType)Manager.ElementAt(position);
 
-			double transparency = 1.0 - (((int)element.DefaultColor.A)/255.0);
+			double transparency = 1.0 - (element.DefaultColor.A/255.0);
 
             // A colour changed elsewhere moves the alpha more than 0.05 away from the cache, and
             // then the derived value wins.

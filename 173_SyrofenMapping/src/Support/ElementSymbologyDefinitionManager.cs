@@ -99,12 +99,12 @@ namespace Syrofen.Mapping.Support
 
         override protected void InitializeNewElement(int position)
         {
-            IElementListManagerElement selctionSet = (IElementListManagerElement)ElementAt(position);
+            IElementListManagerElement selctionSet = ElementAt(position);
 
             // The label number is one more than the ID, so ID 0 gives 1; invariant culture keeps
             // the digits locale-independent.
             int id = selctionSet.ID + 1;
-            ((IEditLabeled)selctionSet).Label = TextManager.Current["hms.ElementSymbologyDefinitionManagerInitializeNewElementLabelDefinitionElementID", id.ToString(CultureInfo.InvariantCulture)];
+            selctionSet.Label = TextManager.Current["hms.ElementSymbologyDefinitionManagerInitializeNewElementLabelDefinitionElementID", id.ToString(CultureInfo.InvariantCulture)];
         }
 
         override protected IElementListManagerElement NewElement()

@@ -66,7 +66,7 @@ namespace Syrofen.Mapping.Support
         protected override void InitializeNewElement(int position)
         {
             IElementListManagerElement el = ElementAt(position);
-            ((IEditLabeled)el).Label = TextManager.Current["elementSymbologyThemeGroup"];
+            el.Label = TextManager.Current["elementSymbologyThemeGroup"];
         }
 
         protected override IElementListManagerElement NewElement()

@@ -337,7 +337,7 @@ namespace Syrofen.Mapping.Support
 			definition = (ElementSymbologyColorCodingDefinition)Manager.ElementAt(position);
 			// The alpha byte only holds 256 steps, so the transparency rebuilt from it is inexact.
 			// Example: 0.25 is stored as alpha 191, and that reads back as 1 - 191/255 ≈ 0.251.
-			double transparency = 1.0 - ((double)definition.AboveRangeColor.Alpha / 255.0);
+			double transparency = 1.0 - (definition.AboveRangeColor.Alpha / 255.0);
 			// If the cache is within 0.05 of the transparency taken from the alpha, the cached
 			// value is returned so the user sees the exact number they entered. A larger gap means
 			// the alpha was changed some other way, so the value taken from the alpha wins.

@@ -551,7 +551,7 @@ namespace Syrofen.Mapping.Support
         //-----------------------------------------------------------------------------------------
         private Dictionary<int, string> GetSelectionSetIDsToLabels()
         {
-            ISelectionSetManager selectionSetManager = ((IDomainProject)MappingProject).DomainDataSet.SelectionSetManager;
+            ISelectionSetManager selectionSetManager = MappingProject.DomainDataSet.SelectionSetManager;
 
             Dictionary<int, string> dictionary = new Dictionary<int, string>( selectionSetManager.Count );
             

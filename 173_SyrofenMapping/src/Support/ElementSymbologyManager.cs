@@ -156,7 +156,7 @@ namespace Syrofen.Mapping.Support
 		public virtual int AddElement(int aelementTypeID, bool aparentActive, string defaultLabel)
 		{
 			int position = AddElement(aelementTypeID, aparentActive);
-			((IEditLabeled)ElementAt(position)).Label = defaultLabel;
+			ElementAt(position).Label = defaultLabel;
 			return position;
 		}
 

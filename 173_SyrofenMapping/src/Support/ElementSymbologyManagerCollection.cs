@@ -213,7 +213,7 @@ namespace Syrofen.Mapping.Support
             {
                 // This assumes the project is an IMappingProject and always uses its active
                 // definition, not a definition passed in.
-                featureAnnotationManager.ShowAnnotation((IDomainProject)project, ((IMappingProject)project).ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID, (int)enumerator.Key, elementTypeId, (bool)enumerator.Value);
+                featureAnnotationManager.ShowAnnotation(project, ((IMappingProject)project).ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID, (int)enumerator.Key, elementTypeId, (bool)enumerator.Value);
             }
         }
 
@@ -230,7 +230,7 @@ namespace Syrofen.Mapping.Support
                 ElementSymbologyAnnotationDefinition def = (ElementSymbologyAnnotationDefinition)annotations[i];
                 if (def.ElementTypeID == elementTypeId && !def.Visible)
                 {
-                    featureAnnotationManager.ShowAnnotation((IDomainProject)project, ((IMappingProject)project).ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID, def.AnnotationID, elementTypeId, false);
+                    featureAnnotationManager.ShowAnnotation(project, ((IMappingProject)project).ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID, def.AnnotationID, elementTypeId, false);
                 }
             }
         }
@@ -325,7 +325,7 @@ namespace Syrofen.Mapping.Support
                         afeaturemanager.GetScenarioSymbologyDefinitionPairsInUse(((IMappingProject)e.Project), out scenarioSymbologyPairs);
                         for (int i = 0; i < scenarioSymbologyPairs.Length; i++)
                         {
-                            ElementSymbologyColorCodingDefinitionManager.RefreshColorCoding(e.Project, e.ElementTypeID, e.ElementIds, (IFeatureManager)(IFeatureAnnotationManager)afeaturemanager, manager, GetDefaultColor(e.ElementTypeID, scenarioSymbologyPairs[i].Second), scenarioSymbologyPairs[i].First, scenarioSymbologyPairs[i].Second);
+                            ElementSymbologyColorCodingDefinitionManager.RefreshColorCoding(e.Project, e.ElementTypeID, e.ElementIds, (IFeatureAnnotationManager)afeaturemanager, manager, GetDefaultColor(e.ElementTypeID, scenarioSymbologyPairs[i].Second), scenarioSymbologyPairs[i].First, scenarioSymbologyPairs[i].Second);
                         }
                     }
                     break;

@@ -86,14 +86,14 @@ namespace Syrofen.Mapping.Support
 		#region Public Overrides
 		public override object GetValue(Int32 position)
 		{
-			return ((IEditLabeled)Manager.ElementAt(position)).Label;
+			return Manager.ElementAt(position).Label;
 		}
 		/// <summary>
 		/// Stores value.ToString(), so a null value throws rather than clearing the label.
 		/// </summary>
 		public override void SetValue(Int32 position, object value)
 		{
-			((IEditLabeled)Manager.ElementAt(position)).Label = value.ToString();
+			Manager.ElementAt(position).Label = value.ToString();
 		}
 		public override object DefaultValue
 		{

@@ -60,7 +60,7 @@ namespace Syrofen.Mapping.Support
                 }
             }
             
-            int elementCount = ((IStorageReadStream)xmlReadStream).ReadIntAttribute("CountOfNodeElementTypes");
+            int elementCount = xmlReadStream.ReadIntAttribute("CountOfNodeElementTypes");
 
             for (int i = 0; i < elementCount; i++)
             {
@@ -81,7 +81,7 @@ namespace Syrofen.Mapping.Support
 
             xmlWriteStream.WriteStartElement("ElementSymbologyNodeElementTypeManager");
 
-            ((IStorageWriteStream)xmlWriteStream).WriteAttribute("CountOfNodeElementTypes", Count);
+            xmlWriteStream.WriteAttribute("CountOfNodeElementTypes", Count);
 
             foreach (IElementListManagerElement element in Elements())
             {

@@ -63,7 +63,7 @@ namespace Syrofen.Mapping.Support
             // This name is specific to polygons and must match the one Write uses. A count of zero
             // leaves the list empty. A throw keeps the entries added so far, and the last of them
             // is unread.
-            int elementCount = ((IStorageReadStream)xmlReadStream).ReadIntAttribute("CountOfElementSymbologyPolygonElementTypes");
+            int elementCount = xmlReadStream.ReadIntAttribute("CountOfElementSymbologyPolygonElementTypes");
 
             for (int i = 0; i < elementCount; i++)
             {
@@ -84,7 +84,7 @@ namespace Syrofen.Mapping.Support
 
             xmlWriteStream.WriteStartElement("ElementSymbologyPolygonElementTypeManager");
 
-            ((IStorageWriteStream)xmlWriteStream).WriteAttribute("CountOfElementSymbologyPolygonElementTypes", Count);
+            xmlWriteStream.WriteAttribute("CountOfElementSymbologyPolygonElementTypes", Count);
 
             foreach (IElementListManagerElement element in Elements())
             {

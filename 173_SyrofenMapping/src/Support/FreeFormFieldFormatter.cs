@@ -39,7 +39,7 @@ public class FreeFormFieldFormatter : IFieldFormatter
         m_AnnotationDefinition = annotationDefinition;
         m_freeFormTemplateText = annotationDefinition.FreeFormText;
         m_fieldMap = new FieldLookupMap(manager);
-        m_domainDataSet = ((IModelingElementManager)manager).DomainDataSet;
+        m_domainDataSet = manager.DomainDataSet;
 
         Initialize();
     }
@@ -218,7 +218,7 @@ public class FreeFormFieldFormatter : IFieldFormatter
             Syrofen.Support.Support.IField field = m_FieldsUsedInTemplate[i];
             // Sub-fields use the annotation prefix and suffix. A null field here would return a
             // nested free-form formatter.
-            m_subFieldFormatters[i] = FieldFormatter.New(field, m_ValuesForFields.ValuesForField(field.Name), m_NumericPresentationManager, m_AnnotationDefinition, (IDomainElementManager)null);
+            m_subFieldFormatters[i] = FieldFormatter.New(field, m_ValuesForFields.ValuesForField(field.Name), m_NumericPresentationManager, m_AnnotationDefinition, null);
         }
     }
 

@@ -156,7 +156,7 @@ namespace Syrofen.Mapping.Support
          // Id 0, or an id that no longer exists, is shown as "<unknown>" instead of throwing.
          if (id == 0 || !Project.DomainDataSet.ScenarioManager.Exists(id)) return "<unknown>";
 
-         return ((Project.DomainDataSet.ScenarioManager.Element(id) as IEditLabeled).Label);
+         return (Project.DomainDataSet.ScenarioManager.Element(id).Label);
       }
 
       public void ResetInputAndOutputFields()

@@ -456,7 +456,7 @@ namespace Syrofen.Mapping.Support
         private IField GetFieldForElementType(int elementTypeId, IResultTimeVariantField field, IDomainDataSet domainDataSet)
         {
             // The same result field instance serves every element type.
-            return (IField) field;
+            return field;
         }
 
         /// <summary>

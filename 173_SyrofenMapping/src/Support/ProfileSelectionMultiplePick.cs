@@ -1078,7 +1078,7 @@ namespace Syrofen.Mapping.Support
 			DomainElementTypeCollection topologyElementTypes = DomainDataSet.DomainDataSetType().DomainElementTypes(false);
 			foreach(IDomainElementType aelementtype in topologyElementTypes)
 			{
-				HmIDCollection elementids = ((IModelingElementManager)DomainDataSet.DomainElementManager(aelementtype.Id)).ElementIDs();
+				HmIDCollection elementids = DomainDataSet.DomainElementManager(aelementtype.Id).ElementIDs();
 				// Every element of this type id is treated as an inactive node, without checking
 				// the active field.
 				if(aelementtype.Id == 70)

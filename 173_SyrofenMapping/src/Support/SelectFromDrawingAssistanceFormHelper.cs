@@ -37,7 +37,7 @@ namespace Syrofen.Mapping.Support
         /// <param name="featureManager"></param>
         public void ShowForm(ISinglePick singlePick, IFeatureManager featureManager)
         {
-            ShowFormWithFind(singlePick, featureManager, null as int[]);  
+            ShowFormWithFind(singlePick, featureManager, null);  
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Syrofen.Mapping.Support
                 form.UseFind(new HmIDCollection(validTypeIds));
 
 
-            ((Control)form).Show();
+            form.Show();
         }
 
         /// <summary>

@@ -175,13 +175,13 @@ namespace Syrofen.Mapping.Support
         // AfterSelectionValueSet is still raised.
         if ((EditorModel != null) && (DisconnectedEditorModel == null))
         {
-          IElementEditorModel editmodel = (IElementEditorModel)EditorModel;
+          IElementEditorModel editmodel = EditorModel;
           IDomainFieldDefinition setField = (IDomainFieldDefinition)(editmodel.FieldDefinitionNamed(FieldName));
           // The value is written through the domain field keyed by the owning element id, not by a
           // row position.
           setField.SetValue(m_elementid , SelectedElementId);
-          ((IEditableObject)EditorModel).EndEdit();
-          ((IEditableObject)EditorModel).BeginEdit();
+          EditorModel.EndEdit();
+          EditorModel.BeginEdit();
         }
         else if ((EditorModel == null) && (DisconnectedEditorModel != null))
         {
@@ -190,8 +190,8 @@ namespace Syrofen.Mapping.Support
           // The disconnected model is written at its current Position, so the row shown in that
           // model receives the picked id.
           setField.SetValueAt(DisconnectedEditorModel.Position, SelectedElementId);
-          ((IEditableObject)DisconnectedEditorModel).EndEdit();
-          ((IEditableObject)DisconnectedEditorModel).BeginEdit();
+          DisconnectedEditorModel.EndEdit();
+          DisconnectedEditorModel.BeginEdit();
         }
         // Raised after the field write and the EndEdit/BeginEdit pair, so listeners see the
         // committed value and a model already reopened for editing.

@@ -30,7 +30,7 @@ namespace Syrofen.Mapping.Support
 
         //gets an element based on location and saves offsetX and offsetY that's used to compute current position on an element plus offsets
         public SelectionSinglePickWithOffset(IDomainDataSet adomainDataSet, IDomainElementEditorModel aeditorModel, string afieldName, string aoffsetXFieldName, string aoffsetYFieldName, bool computeOffsetOnElement, params int[] avalidTypeIds)
-            : this(adomainDataSet, (IElementEditorModel) aeditorModel, afieldName, aoffsetXFieldName, aoffsetYFieldName, aeditorModel.ElementId, computeOffsetOnElement, avalidTypeIds)
+            : this(adomainDataSet, aeditorModel, afieldName, aoffsetXFieldName, aoffsetYFieldName, aeditorModel.ElementId, computeOffsetOnElement, avalidTypeIds)
         {
         }
 
@@ -40,7 +40,7 @@ namespace Syrofen.Mapping.Support
         }
 
         public SelectionSinglePickWithOffset(IDomainDataSet adomainDataSet, IElementEditorModel aeditorModel, string afieldName, string aoffsetXFieldName, string aoffsetYFieldName, int elementId, bool computeOffsetOnElement, GenericGetOneObjectWithOneParameterEventHandler<int, bool> elementValidationCallback, params int[] avalidTypeIds)
-            : this(adomainDataSet, aeditorModel, afieldName, aoffsetXFieldName, aoffsetYFieldName, (SetOffsetDelegate)null, elementId, computeOffsetOnElement, elementValidationCallback, avalidTypeIds)
+            : this(adomainDataSet, aeditorModel, afieldName, aoffsetXFieldName, aoffsetYFieldName, null, elementId, computeOffsetOnElement, elementValidationCallback, avalidTypeIds)
         {
         }
 
@@ -48,7 +48,7 @@ namespace Syrofen.Mapping.Support
         //gets an element based on location and calls back delegate function on SetOffsetDelegate to save back the new offset
         public SelectionSinglePickWithOffset(IDomainDataSet adomainDataSet, IDomainElementEditorModel aeditorModel, string afieldName, 
                                              SetOffsetDelegate setOffsetDelegateCallback, bool computeOffsetOnElement, params int[] avalidTypeIds)
-            : this(adomainDataSet, (IElementEditorModel) aeditorModel, afieldName, null, null, setOffsetDelegateCallback, aeditorModel.ElementId, computeOffsetOnElement, null, avalidTypeIds)
+            : this(adomainDataSet, aeditorModel, afieldName, null, null, setOffsetDelegateCallback, aeditorModel.ElementId, computeOffsetOnElement, null, avalidTypeIds)
         {
         }
        
@@ -124,7 +124,7 @@ namespace Syrofen.Mapping.Support
                     }
                     // EndEdit commits the written values and BeginEdit reopens editing so later
                     // changes continue in a fresh edit.
-                    IEditableObject editableObj = (IEditableObject)EditorModel;
+                    IEditableObject editableObj = EditorModel;
                     editableObj.EndEdit();
                     editableObj.BeginEdit();
                 }
@@ -139,7 +139,7 @@ namespace Syrofen.Mapping.Support
                         ((IPositioningFieldDefinition)DisconnectedEditorModel.FieldDefinitionNamed(OffsetXFieldName)).SetValueAt(DisconnectedEditorModel.Position, offsetX);
                         ((IPositioningFieldDefinition)DisconnectedEditorModel.FieldDefinitionNamed(OffsetYFieldName)).SetValueAt(DisconnectedEditorModel.Position, offsetY);
                     }
-                    IEditableObject editableObj = (IEditableObject)DisconnectedEditorModel;
+                    IEditableObject editableObj = DisconnectedEditorModel;
                     editableObj.EndEdit();
                     editableObj.BeginEdit();
                 }

@@ -136,7 +136,7 @@ namespace Syrofen.Mapping.Support
 
             // Cancelling turns the sparkline off unless the dialog was opened only to reset the
             // range. In that case the settings already in place are kept.
-            if (FormLibrary.ShowDialog((Form)sparklineForm, applicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
+            if (FormLibrary.ShowDialog(sparklineForm, applicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
             {
                 sparklineSettings.isEnabled = true;
                 sparklineSettings.MinValue = sparklineForm.SparklineMinValue;
@@ -429,13 +429,13 @@ namespace Syrofen.Mapping.Support
                     graphicDrawLines(graphics, sparklinePen, coordinatePoints);
                     if (ifSparklineValueOverflow)
                     {
-                        sparklinePen.Color = Color.FromArgb((int)maxColor.Alpha, (int)maxColor.Red, (int)maxColor.Green, (int)maxColor.Blue);
+                        sparklinePen.Color = Color.FromArgb(maxColor.Alpha, maxColor.Red, maxColor.Green, maxColor.Blue);
                         DrawSparklineTopClipped(graphics, bounds, sparklinePen, xValues,
                             yValues, maxLocalInputData, minLocalInputData, maxYCoordinateValue);
                     }
                     if (ifSparklineValueUnderflow)
                     {
-                        sparklinePen.Color = Color.FromArgb((int)minColor.Alpha, (int)minColor.Red, (int)minColor.Green, (int)minColor.Blue);
+                        sparklinePen.Color = Color.FromArgb(minColor.Alpha, minColor.Red, minColor.Green, minColor.Blue);
                         DrawSparklineBottomClipped(graphics, bounds, sparklinePen, xValues,
                             yValues, maxLocalInputData, minLocalInputData, minYCoordinateValue);
                     }
@@ -463,10 +463,10 @@ namespace Syrofen.Mapping.Support
                 coordinatePoints = getStraightLineCoordinates(bounds, 1, 2, 0);
 
             if (ifSparklineValueOverflow)
-                sparklinePen.Color = Color.FromArgb((int)maxColor.Alpha, (int)maxColor.Red, (int)maxColor.Green, (int)maxColor.Blue);
+                sparklinePen.Color = Color.FromArgb(maxColor.Alpha, maxColor.Red, maxColor.Green, maxColor.Blue);
             // When both flags are set, the min color is the one used, because it is applied last.
             if (ifSparklineValueUnderflow)
-                sparklinePen.Color = Color.FromArgb((int)minColor.Alpha, (int)minColor.Red, (int)minColor.Green, (int)minColor.Blue);
+                sparklinePen.Color = Color.FromArgb(minColor.Alpha, minColor.Red, minColor.Green, minColor.Blue);
             graphicDrawLines(graphics, sparklinePen, coordinatePoints);
             return coordinatePoints;
 

@@ -635,7 +635,7 @@ namespace Syrofen.Mapping.Support {
         private IWorkspaceTooltipsManager ActiveTooltipsProjectWorkspaceManager() {
             // This casts through the application model and current project; it throws if either is
             // not of the expected type or no project is open.
-            return ((IMappingProject)((IProjectApplicationModel)m_domainApplicationModel).ProjectManager.CurrentProject).TooltipsProjectWorkspaceManager;
+            return ((IMappingProject)m_domainApplicationModel.ProjectManager.CurrentProject).TooltipsProjectWorkspaceManager;
         }
 
         /// <summary>

@@ -490,7 +490,7 @@ namespace Syrofen.Mapping.Support
 				{
 					if (elementIds == null || elementIds.Count == 0)
 					{
-						elementIds = ((IModelingElementManager)manager).ElementIDs();
+						elementIds = manager.ElementIDs();
 					}
 					object defaultValue = fieldType.DefaultValue();
 					for (int j = 0; j < elementIds.Count; j++)

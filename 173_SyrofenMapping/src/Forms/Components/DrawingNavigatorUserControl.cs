@@ -501,7 +501,7 @@ namespace Syrofen.Mapping.Forms.Components
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                 // Selects every id currently in the grid model. Unchecking clears the selection by
                 // passing an empty collection.
-                DrawingNavigatorUserControlModel.SelectElementsInDrawing(((DrawingNavigatorTableEditorModel)CollectionTableEditorModel as DrawingNavigatorTableEditorModel).HmIDCollection);
+                DrawingNavigatorUserControlModel.SelectElementsInDrawing(((DrawingNavigatorTableEditorModel)CollectionTableEditorModel).HmIDCollection);
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
             else
@@ -519,7 +519,7 @@ namespace Syrofen.Mapping.Forms.Components
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                 // Same pattern as selection: the checked state draws the grid ids, and unchecking
                 // passes an empty collection.
-                DrawingNavigatorUserControlModel.UpdateAfterDrawElementsInDrawing(((DrawingNavigatorTableEditorModel)CollectionTableEditorModel as DrawingNavigatorTableEditorModel).HmIDCollection);
+                DrawingNavigatorUserControlModel.UpdateAfterDrawElementsInDrawing(((DrawingNavigatorTableEditorModel)CollectionTableEditorModel).HmIDCollection);
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
             else
@@ -753,7 +753,7 @@ namespace Syrofen.Mapping.Forms.Components
                     case QueryNodeType.DomainQuery:
                     case QueryNodeType.PreDefined:
                         {
-                            TaggedMenuItem menuItem = new TaggedMenuItem(((IEditLabeled)queryElement).Label, HandleMenuItemExecuteQuery_Click);
+                            TaggedMenuItem menuItem = new TaggedMenuItem(queryElement.Label, HandleMenuItemExecuteQuery_Click);
                             menuItem.Tag = queryElement;
                             if (subMenu != null)
                             {
@@ -767,7 +767,7 @@ namespace Syrofen.Mapping.Forms.Components
                         break;
                     case QueryNodeType.Folder:
                         {
-                            MenuItem folderSubMenu = new MenuItem(((IEditLabeled)queryElement).Label);
+                            MenuItem folderSubMenu = new MenuItem(queryElement.Label);
                             AppendAvailableQueryMenuItems(contextMenu, folderSubMenu, queryElementManager, queryElement.Id);
                             // Empty folders are left out, so only folders that hold a runnable
                             // query appear.
@@ -920,7 +920,7 @@ namespace Syrofen.Mapping.Forms.Components
         {
             get
             {
-                return ((DrawingNavigatorTableEditorModel)CollectionTableEditorModel as DrawingNavigatorTableEditorModel).ElementId;
+                return ((DrawingNavigatorTableEditorModel)CollectionTableEditorModel).ElementId;
             }
         }
 

@@ -26,7 +26,7 @@ namespace Syrofen.Mapping.Forms.Components
             {
                 // The row to edit comes from the editor model's Position, not from FocusedItem, so
                 // the model's current position must index a live row in ListView.Items.
-                ListView.Items[((IEditorModel)ListViewModel).Position].BeginEdit();
+                ListView.Items[ListViewModel.Position].BeginEdit();
             }
         }
 

@@ -1570,7 +1570,7 @@ namespace Syrofen.Mapping.Forms.Components
             selectedNode.Type != (int)ElementSymbologyTreeNodeType.PolygonElementType &&
             selectedNode.Type != (int)ElementSymbologyTreeNodeType.Group)
          {
-            selectedNode = (ElementSymbologyTreeNodeModel)selectedNode.Parent;
+            selectedNode = selectedNode.Parent;
          }
 
          if (selectedNode != null)

@@ -348,7 +348,7 @@ namespace Syrofen.Mapping.Forms.Components
 			if( Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog( editorForm, 
 				  SelectionSetUserControlModel.OwnerWindow, true ) == DialogResult.OK )
 			{
-				Framework.Adapting.IBindingFieldDefinition ifld = (Framework.Adapting.IBindingFieldDefinition)
+				Framework.Adapting.IBindingFieldDefinition ifld =
 					( SelectionSetListViewModel.FieldDefinitionNamed("SelectionSetElementIDs")  );
 
 				Syrofen.Support.Support.HmIDCollection elements = querySet.Execute( 
@@ -480,7 +480,7 @@ namespace Syrofen.Mapping.Forms.Components
 				if(Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog(editorForm,
 					SelectionSetUserControlModel.OwnerWindow, true) == DialogResult.OK)
 				{
-					Syrofen.Framework.Adapting.IBindingFieldDefinition ifld = (Framework.Adapting.IBindingFieldDefinition)
+					Syrofen.Framework.Adapting.IBindingFieldDefinition ifld =
 						(SelectionSetListViewModel.FieldDefinitionNamed("SelectionSetElementIDs"));
 
 					Syrofen.Support.Support.HmIDCollection elements = querySet.Execute(
@@ -721,7 +721,7 @@ namespace Syrofen.Mapping.Forms.Components
 			SelectionSetListViewModel.AddNew();
 			SelectionSetListViewModel.MakeDirty();						// To refresh tree.
 
-			Framework.Adapting.IBindingFieldDefinition ifld = (Framework.Adapting.IBindingFieldDefinition)
+			Framework.Adapting.IBindingFieldDefinition ifld =
 				(SelectionSetListViewModel.FieldDefinitionNamed("SelectionSetElementIDs"));
 
 			// The collection is pre-sized to the number of selected elements, since exactly one id
@@ -767,7 +767,7 @@ namespace Syrofen.Mapping.Forms.Components
 			{
 				// Get the new selection set.
 
-				Framework.Adapting.IBindingFieldDefinition ifld = (Framework.Adapting.IBindingFieldDefinition)
+				Framework.Adapting.IBindingFieldDefinition ifld =
 					(SelectionSetListViewModel.FieldDefinitionNamed("SelectionSetElementIDs"));
 
 				Syrofen.Mapping.Adapting.SelectionSetElementCollectionEditorModel selectedElements = 
