@@ -418,7 +418,7 @@ namespace Syrofen.Maps.BingMaps
 
         private static int ConvertRange(double originalStart, double originalEnd, int newStart, int newEnd, double value)
         {
-            double scale = ((double)(newEnd - newStart)) / ((double)(originalEnd - originalStart));
+            double scale = (newEnd - newStart) / ((double)(originalEnd - originalStart));
             return (int)(newStart + ((value - originalStart) * scale));
         }
 
