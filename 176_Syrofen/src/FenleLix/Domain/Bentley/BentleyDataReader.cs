@@ -111,7 +111,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
         {
             // get the collectionlistmanager for the collection field data
             Syrofen.Domain.ICollectionFieldListManager collection = (Syrofen.Domain.ICollectionFieldListManager)valueGetter(def);
-            int rowCount = ((Syrofen.Support.Support.IListManager)collection).Count;
+            int rowCount = collection.Count;
 
             // this just dynamically creates the valueGetter func for each row...
             Func<int, Func<FieldDefinition, object>> collectedValueGetter = index =>
@@ -133,7 +133,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
 
         private object ReadCollectionValue(Syrofen.Domain.ICollectionFieldListManager collection, int index, FieldDefinition def)
         {
-            var domainField = (Syrofen.Support.Support.IField)collection.Field(def.Label);
+            var domainField = collection.Field(def.Label);
             // The working unit is set on the field before reading, so values come back in that
             // unit; U_None leaves the field's unit unchanged.
             if (def.WorkingUnit != Syrofen.Support.Units.UnitConversionManager.UnitIndex.None)

@@ -222,7 +222,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
             foreach (FieldDefinitionManager row in defManagers)
             {
                 // Add a row in the target collection... store its index
-                int targetIndex = ((Syrofen.Support.Support.IListManager)targetCollection).Add();
+                int targetIndex = targetCollection.Add();
 
                 foreach (FieldDefinition collectionFieldDef in row)
                 {
@@ -266,7 +266,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
 
         private object GetCollectionRowValue(Syrofen.Domain.ICollectionFieldListManager collection, int index, FieldDefinition def)
         {
-            var domainField = (Syrofen.Support.Support.IField)collection.Field(def.Label);
+            var domainField = collection.Field(def.Label);
 
             if (def.WorkingUnit != Syrofen.Support.Units.UnitConversionManager.UnitIndex.None)
             {

@@ -192,12 +192,12 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
             Syrofen.Support.Support.IField cvField = subareaListManager.Field("SubareaCollection_RunoffCoefficient");
 
-            int rows = ((IListManager)subareaListManager).Count;
+            int rows = subareaListManager.Count;
             double cvDotAreaSum = 0;
             for (int row = 0; row < rows; row++)
             {
                 double cv = (double)cvField.GetValue(row);
-                double area = (double)((Syrofen.Support.Support.IField)percentArea).GetValue(row) * totalCatchmentArea;
+                double area = (double)percentArea.GetValue(row) * totalCatchmentArea;
 
                 cvDotAreaSum += cv * area;
             }
@@ -222,12 +222,12 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
             Syrofen.Support.Support.IField cvField = subareaListManager.Field("SubareaCollection_RunoffCoefficient");
 
-            int rows = ((IListManager)subareaListManager).Count;
+            int rows = subareaListManager.Count;
             double cvDotAreaSum = 0;
             for (int row = 0; row < rows; row++)
             {
                 double cv = (double)cvField.GetValue(row);
-                double area = (double)((Syrofen.Support.Support.IField)percentArea).GetValue(row);
+                double area = (double)percentArea.GetValue(row);
 
                 cvDotAreaSum += cv * area;
             }

@@ -122,7 +122,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
         {
             if (unit == default(Syrofen.Support.Units.UnitConversionManager.UnitIndex))
             {
-                SetValue(fieldName, altType, (object)value);
+                SetValue(fieldName, altType, value);
             }
             else
             {

@@ -193,7 +193,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
             // The filter value is in years, so the field has to be compared in years.
             field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add((IField)field, ComparisonOperator.EqualTo, returnPeriodYears);
+            filter.Add(field, ComparisonOperator.EqualTo, returnPeriodYears);
             HmIDCollection matchingRows = ((ISelectableManager)rowCollection).SelectElementIDs(new SortContextCollection(), filter) as HmIDCollection;
             if(matchingRows.Count > 0)
             {

@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export.SWS
 			_CurrentPipe.SetValue(FenleLixPipeFieldType.UpstreamInvertLevel, upstreamInvert);
 			_CurrentPipe.SetValue(FenleLixPipeFieldType.DownstreamInvertLevel, downstreamInvert);
 			// Barrel count is stored in the section type field as a double.
-			_CurrentPipe.SetValue(FenleLixPipeFieldType.SectionType, (double)barrelCount);
+			_CurrentPipe.SetValue(FenleLixPipeFieldType.SectionType, barrelCount);
 		}
 
 		protected override void SetUpstreamNodeData(FenleLixNode node)
