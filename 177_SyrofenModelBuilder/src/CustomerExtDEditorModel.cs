@@ -16,7 +16,7 @@ namespace Syrofen.ModelBuilder
         CustomerExtDElementManager m_manager;
 
         public CustomerExtDEditorModel(IElementListManager listManager, string name, IDomainApplicationModel domainApplicationModel)
-            : base((IListManager)listManager, name, domainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager)
+            : base(listManager, name, domainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager)
         {
 
             m_domainApplicationModel = domainApplicationModel;

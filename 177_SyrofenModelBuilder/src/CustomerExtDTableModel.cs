@@ -32,7 +32,7 @@ namespace Syrofen.ModelBuilder
         /// </summary>
         public virtual string GetRowLabelAt( int aindex )
         {
-            return ( (IEditLabeled)m_manager.ElementAt( aindex ) ).Label;
+            return m_manager.ElementAt( aindex ).Label;
         }
 
         public IList ColumnDefinitions

@@ -358,7 +358,7 @@ namespace Syrofen.ModelBuilder
             using (RangeTree2D tree = new RangeTree2D())
             {
 
-                IHmIDToObjectDictionaryEnumerator existingLinesEnumerator = (IHmIDToObjectDictionaryEnumerator)this.existingIDToGeometryMap.GetEnumerator();
+                IHmIDToObjectDictionaryEnumerator existingLinesEnumerator = this.existingIDToGeometryMap.GetEnumerator();
                 while (existingLinesEnumerator.MoveNext())
                 {
                     tree.AddPoint((GeometryPoint)existingLinesEnumerator.Value, existingLinesEnumerator.Int32Key);
@@ -366,7 +366,7 @@ namespace Syrofen.ModelBuilder
 
                 using (ClosestPoint2DToPointSearcher searcher = new ClosestPoint2DToPointSearcher())
                 {
-                    existingLinesEnumerator = (IHmIDToObjectDictionaryEnumerator)this.unmatchedIDToGeometryMap.GetEnumerator();
+                    existingLinesEnumerator = this.unmatchedIDToGeometryMap.GetEnumerator();
                     IHmIDToObjectDictionary unmatchedPoints = DictionaryLibrary.NewHmIDToObjectDictionary(this.unmatchedIDToGeometryMap.Count);
 
                     while (existingLinesEnumerator.MoveNext())
@@ -514,7 +514,7 @@ namespace Syrofen.ModelBuilder
             using (RangeTree2D tree = new RangeTree2D())
             {
 
-                IHmIDToObjectDictionaryEnumerator existingLinesEnumerator = (IHmIDToObjectDictionaryEnumerator)this.existingIDToGeometryMap.GetEnumerator();
+                IHmIDToObjectDictionaryEnumerator existingLinesEnumerator = this.existingIDToGeometryMap.GetEnumerator();
                 while (existingLinesEnumerator.MoveNext())
                 {
                     tree.AddPolyline((GeometryPoint[])existingLinesEnumerator.Value, existingLinesEnumerator.Int32Key);
@@ -524,7 +524,7 @@ namespace Syrofen.ModelBuilder
                 {
                     IHmIDToObjectDictionary closeLines = DictionaryLibrary.NewHmIDToObjectDictionary(this.unmatchedIDToGeometryMap.Count);
                     IHmIDToObjectDictionary unmatchedLines = DictionaryLibrary.NewHmIDToObjectDictionary(this.unmatchedIDToGeometryMap.Count);
-                    existingLinesEnumerator = (IHmIDToObjectDictionaryEnumerator)this.unmatchedIDToGeometryMap.GetEnumerator();
+                    existingLinesEnumerator = this.unmatchedIDToGeometryMap.GetEnumerator();
 
                     while (existingLinesEnumerator.MoveNext())
                     {
@@ -550,7 +550,7 @@ namespace Syrofen.ModelBuilder
                         }
                     }
 
-                    existingLinesEnumerator = (IHmIDToObjectDictionaryEnumerator)closeLines.GetEnumerator();
+                    existingLinesEnumerator = closeLines.GetEnumerator();
                     while (existingLinesEnumerator.MoveNext())
                     {
                         GeometryPoint[] unmatchedGeometry = (GeometryPoint[])this.unmatchedIDToGeometryMap[existingLinesEnumerator.Int32Key];
@@ -627,7 +627,7 @@ namespace Syrofen.ModelBuilder
                 Dictionary<string, int> xKeys =
                     new Dictionary<string, int>(this.existingIDToGeometryMap.Count);
 
-                IHmIDToObjectDictionaryEnumerator enumerator = (IHmIDToObjectDictionaryEnumerator)this.existingIDToGeometryMap.GetEnumerator();
+                IHmIDToObjectDictionaryEnumerator enumerator = this.existingIDToGeometryMap.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     List<Byte> coordinates = this.geometryToBytes(enumerator);
@@ -648,7 +648,7 @@ namespace Syrofen.ModelBuilder
                 //now compare values in unmatched geometry to 
                 //see if there is a matching geometry already in the existing list
                 IHmIDToObjectDictionary remainingGeometry = DictionaryLibrary.NewHmIDToObjectDictionary(this.unmatchedIDToGeometryMap.Count);
-                enumerator = (IHmIDToObjectDictionaryEnumerator)this.unmatchedIDToGeometryMap.GetEnumerator();
+                enumerator = this.unmatchedIDToGeometryMap.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     List<Byte> xList = this.geometryToBytes(enumerator);

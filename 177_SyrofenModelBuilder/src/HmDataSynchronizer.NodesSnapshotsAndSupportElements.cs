@@ -63,8 +63,8 @@ namespace Syrofen.ModelBuilder
         private void CreateSelectionSetBasic(string alabel, HmIDCollection ids)
         {
             int index = DataSet.SelectionSetManager.Add();
-            ISelectionSet branch = (ISelectionSet)((IModelingElementManager)DataSet.SelectionSetManager).Element(index);
-            ((IEditLabeled)branch).Label = alabel;
+            ISelectionSet branch = (ISelectionSet)DataSet.SelectionSetManager.Element(index);
+            branch.Label = alabel;
             IEditField selectionSetField = (IEditField)branch.SelectionSetField("SelectionSetElementIDs");
             selectionSetField.SetValue(index, ids);
         }
@@ -79,12 +79,12 @@ namespace Syrofen.ModelBuilder
             StatusManager.ProgressIndicator.BeginTask(1);
             if (ExternalDatabaseLink.ShouldCreateSelectionSetWithAdded && this.DomainElementsAdded.Count > 0)
             {
-                this.CreateSelectionSetBasic(TextManager.Current["MBAddedElementsSelectionSetLabel", DateTime.Now.ToString((IFormatProvider)CultureInfo.CurrentCulture)], this.DomainElementsAdded);
+                this.CreateSelectionSetBasic(TextManager.Current["MBAddedElementsSelectionSetLabel", DateTime.Now.ToString(CultureInfo.CurrentCulture)], this.DomainElementsAdded);
                 this.StatusManagerToLogTo.IncrementStatistics(TextManager.Current["MBStatisticMessageSelectionSetAdded"]);
             }
             if (ExternalDatabaseLink.ShouldCreateSelectionSetWithModified && this.DomainElementsModified.Count > 0)
             {
-                this.CreateSelectionSetBasic(TextManager.Current["MBModifiedElementsSelectionSetLabel", DateTime.Now.ToString((IFormatProvider)CultureInfo.CurrentCulture)], this.DomainElementsModified);
+                this.CreateSelectionSetBasic(TextManager.Current["MBModifiedElementsSelectionSetLabel", DateTime.Now.ToString(CultureInfo.CurrentCulture)], this.DomainElementsModified);
                 this.StatusManagerToLogTo.IncrementStatistics(TextManager.Current["MBStatisticMessageSelectionSetModified"]);
             }
             StatusManager.ProgressIndicator.IncrementStep();
@@ -125,7 +125,7 @@ namespace Syrofen.ModelBuilder
                     // handleUnprocessedElements comes from the previous table. After a table that
                     // did not fully process its element type, the next read does not reset
                     // unprocessed tracking, so the IDs from earlier tables carry over.
-                    if (ReadSourceDataAndGeometry<GeometryPointDictionary>(tableLink, out pointMap, handleUnprocessedElements, (ReadGeometryData<GeometryPointDictionary>)((link, db) => this.GetNodeGeometryMap(link, db))))
+                    if (ReadSourceDataAndGeometry<GeometryPointDictionary>(tableLink, out pointMap, handleUnprocessedElements, ((link, db) => this.GetNodeGeometryMap(link, db))))
                     {
                         m_nodeGeoMap = pointMap;
                         IExternalDatabaseType externalDatabaseType = ExternalDatabaseLink.ExternalDatabaseType;
@@ -1059,7 +1059,7 @@ namespace Syrofen.ModelBuilder
         private ISupportElement GetSupportElement(int elementType, string alabel)
         {
             ISupportElementManager supportManager = DataSet.SupportElementManager(elementType);
-            IField labelField = ((IModelingElementManager)supportManager).ModelingElementField("Label");
+            IField labelField = supportManager.ModelingElementField("Label");
             IHmIDToObjectDictionary values = (IHmIDToObjectDictionary)labelField.GetValues();
 
             IHmIDToObjectDictionaryEnumerator enumerator = values.GetEnumerator();

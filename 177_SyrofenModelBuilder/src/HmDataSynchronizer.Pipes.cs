@@ -518,7 +518,7 @@ namespace Syrofen.ModelBuilder
 						{
 							int elementTypeID = (int)atablelink.DomainElementTypeID;
 							ModelingElementCollection allelementsinmodel =
-								((IModelingElementManager)DataSet.DomainElementManager(elementTypeID)).Elements();
+								DataSet.DomainElementManager(elementTypeID).Elements();
 							IGeometryPolylineField geofield = GetCachedGeometryPipeField(elementTypeID);
 
 							if (shouldSortPipesByDistance)

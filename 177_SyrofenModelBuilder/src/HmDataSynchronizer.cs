@@ -472,13 +472,13 @@ protected virtual PipeTopologyStatusType GetPipeTopology(GeometryPolylineDiction
 		ret = PipeTopologyStatusType.True;
 		if (shouldDeleteStartNode)
 		{
-			AddStatusResult(SyncResult.SyncCreateDefaultStartNode, atablelink, apipe.Id, SyncElementOperation.SyncOperationNone, ((IEditLabeled)apipe).Label, astartlabel);
+			AddStatusResult(SyncResult.SyncCreateDefaultStartNode, atablelink, apipe.Id, SyncElementOperation.SyncOperationNone, apipe.Label, astartlabel);
 			ret = PipeTopologyStatusType.Created;
 		}
 
 		if (shouldDeleteStopNode)
 		{
-			AddStatusResult(SyncResult.SyncCreateDefaultStopNode, atablelink, apipe.Id, SyncElementOperation.SyncOperationNone, ((IEditLabeled)apipe).Label, astoplabel);
+			AddStatusResult(SyncResult.SyncCreateDefaultStopNode, atablelink, apipe.Id, SyncElementOperation.SyncOperationNone, apipe.Label, astoplabel);
 			ret = PipeTopologyStatusType.Created;
 		}
 
@@ -642,7 +642,7 @@ protected virtual void CreateNodeOfDefaultTypeAtPoint(IModelBuilderCoordinates p
 	// unique one. The caller's nodeLabel is left unchanged.
 	if (gisIDInternalKey)
 	{
-		((IEditLabeled)element).Label = NextUniqueNodeLabel(nodeElementManager.DomainElementType().Id);
+		element.Label = NextUniqueNodeLabel(nodeElementManager.DomainElementType().Id);
 	}
 
 	nodeId = element.Id;
@@ -660,7 +660,7 @@ protected virtual void CreateNodeOfDefaultTypeAtPoint(IModelBuilderCoordinates p
 
     IGeometryPointField geomfield = (IGeometryPointField)nodeElementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
-    ((IUnitizedField)geomfield).WorkingUnitIndex = HmUnitConversionLibrary.Current.UnitIndexFor(ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
+    geomfield.WorkingUnitIndex = HmUnitConversionLibrary.Current.UnitIndexFor(ExternalDatabaseLink.SpatialOptions.CoordinateUnit);
 
     geomfield.SetPoint(element.Id, point.ToPoint2D());
 

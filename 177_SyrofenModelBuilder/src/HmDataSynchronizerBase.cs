@@ -503,7 +503,7 @@ namespace Syrofen.ModelBuilder
       DomainElementShapeType elementShapeType = DataSet.DomainElementManager(atablelink.ElementType).DomainElementType().DomainElementShapeType();
       IDomainElementManager domainElementManager = DataSet.DomainElementManager(atablelink.ElementType);
       int activeScenarioId = DataSet.ScenarioManager.ActiveScenarioID;
-      IScenario activeScenario = (IScenario)((IModelingElementManager)DataSet.ScenarioManager).Element(activeScenarioId);
+      IScenario activeScenario = (IScenario)DataSet.ScenarioManager.Element(activeScenarioId);
       // The table's CollectionFieldProperties must be DomainElementFieldNameProperties, otherwise
       // this cast throws.
       int alternativeTypeId = DataSet.AlternativeManager(((DomainElementFieldNameProperties)atablelink.ElementTypeDefinition.CollectionFieldProperties).AlternativeTypeName).AlternativeType().Id;

@@ -152,7 +152,7 @@ namespace Syrofen.ModelBuilder
             this.ElementTypeDefinition.CollectionField = atablelink.ElementTypeDefinition.CollectionField;
             if (atablelink.ElementTypeDefinition.CollectionFieldProperties != null)
             {
-                this.ElementTypeDefinition.CollectionFieldProperties = (FieldNameProperties)atablelink.ElementTypeDefinition.CollectionFieldProperties.Clone();
+                this.ElementTypeDefinition.CollectionFieldProperties = atablelink.ElementTypeDefinition.CollectionFieldProperties.Clone();
             }
 
             // Each field is copied only if it is a placeholder or exists in this link's own

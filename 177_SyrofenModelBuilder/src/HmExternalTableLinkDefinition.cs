@@ -167,7 +167,7 @@ namespace Syrofen.ModelBuilder
 				// The setter also rebuilds the name properties from the new field. Assigning
 				// CollectionFieldProperties afterwards can leave the two out of step.
 				m_CollectionFieldNameProperties = HmModelBuilderDomainLibrary.NewFieldPropertiesObject(
-					(IField)value, null);
+					value, null);
 			}
 		}
 

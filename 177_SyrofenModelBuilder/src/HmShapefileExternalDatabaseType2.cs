@@ -339,15 +339,15 @@ namespace Syrofen.ModelBuilder
         return;
       }
 
-      string filename = ((DBFExternalDataSource)dataSource).FileName;
+      string filename = dataSource.FileName;
       // The original geometry is captured before the reader is closed, since unchanged rows are
       // written back from it.
       IDictionary originalGeometry = (dataSource.ShapeType == ShapeType.PointZ || dataSource.ShapeType == ShapeType.PolylineZ)
-          ? ((ShapefileDataSourceReader)dataSource).Get3DGeometryMap(tableLink.KeyField)
-          : ((ShapefileDataSourceReader)dataSource).GetGeometryMap(tableLink.KeyField);
+          ? dataSource.Get3DGeometryMap(tableLink.KeyField)
+          : dataSource.GetGeometryMap(tableLink.KeyField);
 
       // We can't write to the DBF file with the reader still open...
-      ((DBFExternalDataSource)dataSource).Close();
+      dataSource.Close();
 
       ShapefileDataSourceWriter writer = new ShapefileDataSourceWriter();
       try
@@ -377,7 +377,7 @@ namespace Syrofen.ModelBuilder
         // The reader is reopened on every path, including failures, so the layer stays usable
         // afterwards.
         writer.Close();
-        ((ShapefileDataSourceReader)dataSource).OpenDataFile(filename);
+        dataSource.OpenDataFile(filename);
       }
     }
 

@@ -258,7 +258,7 @@ namespace Syrofen.ModelBuilder
             int externalDBidx = -1;
             if (CurrentConnectionLink != null)
             {
-                IExternalDatabaseLink newLink = HmExternalDBConnectionManager.CloneOf(m_IProject.DomainDataSet, LocalUserSettingsDirectory, ((IProject)m_IProject).FullPath, CurrentConnectionLink, m_ArcGisHelper, SnapshotDiffPreviewOptions);
+                IExternalDatabaseLink newLink = HmExternalDBConnectionManager.CloneOf(m_IProject.DomainDataSet, LocalUserSettingsDirectory, m_IProject.FullPath, CurrentConnectionLink, m_ArcGisHelper, SnapshotDiffPreviewOptions);
 
                 newLink.Label = HmElementManagerLibrary.GetNextUniqueLabel(newLink.Label, ExternalDBConnectionManager.Connections);
 
@@ -298,7 +298,7 @@ namespace Syrofen.ModelBuilder
                 {
                     string fname = openFileData.FileProxy.LocalFileName;
                     ExternalDatabaseStorageManager storageManager = new ExternalDatabaseStorageManager(new ExternalDatabaseStorageFile("ProjectSettings", fname));
-                    HmExternalDBConnectionManager connectionManager = new HmExternalDBConnectionManager(Project.DomainDataSet, LocalUserSettingsDirectory, ((IProject)Project).FullPath, IsStandAloneClient, ArcGISHelper, SnapshotDiffPreviewOptions);
+                    HmExternalDBConnectionManager connectionManager = new HmExternalDBConnectionManager(Project.DomainDataSet, LocalUserSettingsDirectory, Project.FullPath, IsStandAloneClient, ArcGISHelper, SnapshotDiffPreviewOptions);
                     storageManager.Register(connectionManager);
                     // Any failure while reading, including a file with no connections
                     // (Connections[0] then throws), ends in the catch below. The user sees a
@@ -309,7 +309,7 @@ namespace Syrofen.ModelBuilder
                     // open project's file. AddNewConnection then makes the label unique if another
                     // connection already has that name.
                     newLink.Label = openFileData.FileProxy.FilenameWithoutExtension;
-                    newLink.GEMSDatabaseFilename = ((IProject)Project).FullPath;
+                    newLink.GEMSDatabaseFilename = Project.FullPath;
                     AddNewConnection(newLink);
                     return true;
                 }
@@ -441,11 +441,11 @@ namespace Syrofen.ModelBuilder
             HmExternalDBConnectionManager exdbmanager;
             if (m_CustomConnectionFilename == null)
             {
-                exdbmanager = HmExternalDBConnectionManager.OpenFromFile(m_IProject.DomainDataSet, LocalUserSettingsDirectory, ((IProject)m_IProject).FullPath, m_IsStandaloneClient, m_ArcGisHelper, SnapshotDiffPreviewOptions);
+                exdbmanager = HmExternalDBConnectionManager.OpenFromFile(m_IProject.DomainDataSet, LocalUserSettingsDirectory, m_IProject.FullPath, m_IsStandaloneClient, m_ArcGisHelper, SnapshotDiffPreviewOptions);
             }
             else
             {
-                exdbmanager = HmExternalDBConnectionManager.OpenFromFile(m_IProject.DomainDataSet, LocalUserSettingsDirectory, ((IProject)m_IProject).FullPath, m_IsStandaloneClient, m_ArcGisHelper, m_CustomConnectionFilename, SnapshotDiffPreviewOptions);
+                exdbmanager = HmExternalDBConnectionManager.OpenFromFile(m_IProject.DomainDataSet, LocalUserSettingsDirectory, m_IProject.FullPath, m_IsStandaloneClient, m_ArcGisHelper, m_CustomConnectionFilename, SnapshotDiffPreviewOptions);
             }
             return exdbmanager;
         }
@@ -701,7 +701,7 @@ namespace Syrofen.ModelBuilder
         /// </summary>
         private void LoadAssemblies()
         {
-            IApplicationModel projectApplicationModel = (IApplicationModel)((IProject)Project).ProjectManager.ApplicationModel;
+            IApplicationModel projectApplicationModel = Project.ProjectManager.ApplicationModel;
             RealDWGLibrary.InitializeRealDWGDllDirectory(
                 projectApplicationModel.Description.LicensePlatformType == LicensingFacade.LicensePlatformType.Standalone,
                 projectApplicationModel.Description.PlatformVersion);

@@ -39,7 +39,7 @@ namespace Syrofen.ModelBuilder
     /// <param name="anpm"></param>
     /// <param name="snapShotDiffFilterOptions"></param>
     public SnapshotDiffPreviewDataTableModel(IDataTableManager amanager, IDomainProject project, NumericPresentationManager anpm, SnapshotDiffFilterOptionsElement snapShotDiffFilterOptions)
-      : base("SnapshotDiffPreviewDataTableModel", (IDisconnectedElementManager)amanager, anpm)
+      : base("SnapshotDiffPreviewDataTableModel", amanager, anpm)
     {
       Project = project;
       SnapshotDiffFilterOptions = snapShotDiffFilterOptions;

@@ -68,7 +68,7 @@ namespace Syrofen.ModelBuilder
         // SnapshotDataTableMap.
         if (dataTableDiff != null)
         {
-          ((IDisconnectedElementManager)SnapshotDiffPreviewManager).Add(new object[] { dataTableDiff, element });
+          SnapshotDiffPreviewManager.Add(new object[] { dataTableDiff, element });
           // The map takes the element the manager just added, not the element passed in. A second
           // diff table with the same name makes Dictionary.Add throw.
           SnapshotDataTableMap.Add(dataTableDiff.TableName, (SnapshotDiffPreviewElement)SnapshotDiffPreviewManager.Elements()[SnapshotDiffPreviewManager.Count - 1]);

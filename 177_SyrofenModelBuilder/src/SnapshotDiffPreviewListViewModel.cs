@@ -165,7 +165,7 @@ namespace Syrofen.ModelBuilder
     /// </summary>
     protected override void InitializeFieldDefinitions()
     {
-      IField nameField = ((IListManager)ElementManager).SupportedFields()[(int)SnapshotDiffPreviewTableFields.TableName];
+      IField nameField = ElementManager.SupportedFields()[(int)SnapshotDiffPreviewTableFields.TableName];
       FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, nameField, nameField.Name));
       ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
     }

@@ -113,7 +113,7 @@ namespace Syrofen.ModelBuilder.Domain
 		/// </summary>
 		public static ArrayList GetValidEndpointNodeTypes(IDomainDataSet dataSet)
 		{
-			ArrayList validEndNodeTypes = GetElementTypesForShapeType((DomainElementShapeType)0, dataSet);
+			ArrayList validEndNodeTypes = GetElementTypesForShapeType(0, dataSet);
 			validEndNodeTypes.AddRange(GetElementTypesForShapeType((DomainElementShapeType)3, dataSet));
 			validEndNodeTypes.AddRange(GetElementTypesForShapeType((DomainElementShapeType)4, dataSet));
 
@@ -285,7 +285,7 @@ namespace Syrofen.ModelBuilder.Domain
 			int domainType)
 		{
 			DomainElementShapeType shapeType = GetShapeType(dataSet, domainType);
-			return shapeType == (DomainElementShapeType)0 ||
+			return shapeType == 0 ||
 				shapeType == (DomainElementShapeType)3 ||
 				shapeType == (DomainElementShapeType)4;
 		}

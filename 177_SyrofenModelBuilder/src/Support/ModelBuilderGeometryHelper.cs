@@ -39,7 +39,7 @@ namespace Syrofen.ModelBuilder.Support
     {
       // Support is decided once, by checking whether the type returned by AlternativeType(1) has a
       // HMIRealGeometry field.
-      _SupportsRealGeometry = ((IModelingElementType)_DataSet.DomainDataSetType().AlternativeType(1)).FieldTypeExists("HMIRealGeometry");
+      _SupportsRealGeometry = _DataSet.DomainDataSetType().AlternativeType(1).FieldTypeExists("HMIRealGeometry");
     }
     #endregion
 
@@ -198,10 +198,10 @@ namespace Syrofen.ModelBuilder.Support
       {
         realGeometryField = (IEditField)_DataSet.FieldManager.DomainElementField("HMIRealGeometry",
           1, elementType);
-        RealGeometryFieldMap.Add((int)elementType, realGeometryField);
+        RealGeometryFieldMap.Add(elementType, realGeometryField);
       }
       else
-        realGeometryField = RealGeometryFieldMap[(int)elementType];
+        realGeometryField = RealGeometryFieldMap[elementType];
       return realGeometryField;
     }
 
