@@ -579,7 +579,7 @@ namespace Syrofen.ModelBuilder.Forms {
             HmSerializingMemento memento = null;
 
             if (!isNew) {
-                var duplicateLink = HmExternalDBConnectionManager.CloneOf(((IDomainProject)m_projectmgr.CurrentProject).DomainDataSet, this.ModelBuilderFormModel.LocalUserSettingsDirectory, ((IProject)m_projectmgr.CurrentProject).FullPath, aexdblink, m_ArcGisHelper, this.ModelBuilderFormModel.SnapshotDiffPreviewOptions);
+                var duplicateLink = HmExternalDBConnectionManager.CloneOf(((IDomainProject)m_projectmgr.CurrentProject).DomainDataSet, this.ModelBuilderFormModel.LocalUserSettingsDirectory, m_projectmgr.CurrentProject.FullPath, aexdblink, m_ArcGisHelper, this.ModelBuilderFormModel.SnapshotDiffPreviewOptions);
                 memento = new HmSerializingMemento(duplicateLink);
             }
 
@@ -671,7 +671,7 @@ namespace Syrofen.ModelBuilder.Forms {
             // Dispose the database type after closing the wizard to release access to
             // the database file.
             try {
-                ((IDisposable)aexdblink.ExternalDatabaseType).Dispose();
+                aexdblink.ExternalDatabaseType.Dispose();
             }
             catch (Exception exp) {
                 TraceLibrary.WriteLine(HmTraceLevel.Release,typeof(DataExchangeForm), "EditLink",exp);

@@ -537,7 +537,7 @@ namespace Syrofen.ModelBuilder.Forms
 		private void DuplicateTableLink()
 		{
 			Cursor.Current = Cursors.WaitCursor;
-			IExternalTableLink newExternalTableLink = (((ICloneable)ExternalTableLink).Clone() as IExternalTableLink);
+			IExternalTableLink newExternalTableLink = (ExternalTableLink.Clone() as IExternalTableLink);
 			// The clone goes directly after its source so list positions stay aligned with the
 			// list view. The clone then becomes the selection.
 			ExternalTableLinks.Insert(ExternalTableLinks.IndexOf(ExternalTableLink) + 1, newExternalTableLink);

@@ -244,7 +244,7 @@ namespace Syrofen.ModelBuilder.Forms
       // "not found".
       int iret = -1;
 
-      if ((object)aunit != null)
+      if (aunit != null)
       {
         int uindex = 0;
         foreach (HmArrayListRow arow in aitems)
@@ -444,7 +444,7 @@ namespace Syrofen.ModelBuilder.Forms
         // are matched by reference to Unit.Meters, so only that exact instance survives.
         for (int r = LengthUnit.Count - 1; r >= 0; r--)
         {
-          if (((HmArrayListRow)LengthUnit[r]).Value != (object)Unit.Meters)
+          if (((HmArrayListRow)LengthUnit[r]).Value != Unit.Meters)
             LengthUnit.RemoveAt(r);
         }
       }
@@ -455,7 +455,7 @@ namespace Syrofen.ModelBuilder.Forms
 
       // With no unit chosen yet, the default is the project's display unit for coordinates. That
       // unit is then stored at once, so the option is never left null after this call.
-      if ((object)m_externalDatabaseLink.SpatialOptions.CoordinateUnit == null)
+      if (m_externalDatabaseLink.SpatialOptions.CoordinateUnit == null)
       {
         m_comboBoxCoordinateUnit.SelectedIndex = GetIndexOfUnit(GetDisplayUnit(geometryField.Name), m_comboBoxCoordinateUnit.Items);
         if (m_comboBoxCoordinateUnit.SelectedIndex >= 0)

@@ -474,8 +474,8 @@ namespace Syrofen.ModelBuilder.Forms
 
 					if ( tableTypeRecord.TableDataType == TableDataType.CollectionField )
 					{
-						CollectionTableTypeRecord tableTypeCollectionRecord = (CollectionTableTypeRecord) ( (HmArrayListRow) typeArrayListRow ).Value;
-						if ( string.Compare( tableLink.ElementTypeDefinition.CollectionFieldname, ( (IField) tableTypeCollectionRecord.CollectionField ).Name, false, CultureInfo.InvariantCulture ) != 0 )
+						CollectionTableTypeRecord tableTypeCollectionRecord = (CollectionTableTypeRecord) typeArrayListRow.Value;
+						if ( string.Compare( tableLink.ElementTypeDefinition.CollectionFieldname, tableTypeCollectionRecord.CollectionField.Name, false, CultureInfo.InvariantCulture ) != 0 )
 						{
 							index++;
 							continue;
@@ -1272,7 +1272,7 @@ namespace Syrofen.ModelBuilder.Forms
 
 				if( r.TableTypeValue.TableDataType == TableDataType.CollectionField )
 				{
-					ExternalTableLink.ElementTypeDefinition.CollectionField = ((CollectionTableTypeRecord)((HmArrayListRow)r).Value).CollectionField;
+					ExternalTableLink.ElementTypeDefinition.CollectionField = ((CollectionTableTypeRecord)r.Value).CollectionField;
 				}
 			}
 
@@ -2094,7 +2094,7 @@ namespace Syrofen.ModelBuilder.Forms
 		private void CopyTableLinkToClipboard( IExternalTableLink atablelink )
 		{
             //This could be placed in the table link object but it is only needed here...:
-			m_temporaryObject = ( ( ICloneable ) ExternalTableLink ).Clone();
+			m_temporaryObject = ExternalTableLink.Clone();
 		}
 
 		private IExternalTableLink GetTableLinkFromClipboard()
