@@ -110,7 +110,7 @@ namespace Syrofen.MX.Importers
                 int lid = (int)network.LateralLinks[i];
                 if (lid >= 0)
                 {
-                    MXNetworkLateralPipe lateral = (MXNetworkLateralPipe)ProjectData.LateralPipe(lid);
+                    MXNetworkLateralPipe lateral = ProjectData.LateralPipe(lid);
                     if (lateral != null && lateral.HMId >= 0)
                     {
                         if (lateral.HasTapNodeConnection)

@@ -395,7 +395,7 @@ namespace Syrofen.MX.Importers
       {
         String NodeLabel = String.Empty; //used for description
         String TargetNodeLabel = String.Empty; //used for description
-        Int32 GutterIndex = ((IListManager)this.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager)).Add();
+        Int32 GutterIndex = this.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).Add();
         // The flag is set once the gutter element exists, so SetCatchBasinData will not build a
         // second gutter for this node.
         node.GutterHasBeenCreated = true;

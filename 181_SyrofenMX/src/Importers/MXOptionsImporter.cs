@@ -35,7 +35,7 @@ namespace Syrofen.MX.Importers
       // Calculation options belong to the active scenario. Every value below is written to that
       // scenario's options record.
       Int32 alternativeId = this.ProjectData.DomainDataSet.ScenarioManager.ActiveScenarioID;
-      IScenario activeScenario = ((IModelingElementManager)this.ProjectData.DomainDataSet.ScenarioManager).Element(alternativeId) as IScenario;
+      IScenario activeScenario = this.ProjectData.DomainDataSet.ScenarioManager.Element(alternativeId) as IScenario;
 
       Int32 CalcOptId = activeScenario.CalculationOptionsID("IxsalioProductEngine");
 
@@ -65,12 +65,12 @@ namespace Syrofen.MX.Importers
       // engine, and only that path gets the carrier-pipe and partial-flow settings.
       if (ProjectData.SchemeParameter.FlowMethod == 1)
       {
-        SetValue(ActiveSolverField, CalcOptId, ((IElementType)stormEngine).Id);
+        SetValue(ActiveSolverField, CalcOptId, stormEngine.Id);
         SetValue(TimeAnalysisTypeField, CalcOptId, TimeAreaMethodEnum.HEC);
       }
       else
       {
-        SetValue(ActiveSolverField, CalcOptId, ((IElementType)gvfEngine).Id);
+        SetValue(ActiveSolverField, CalcOptId, gvfEngine.Id);
 
         // Only a CarrierPipes value of 1 turns on travel-time caching. Any other value turns it
         // off.

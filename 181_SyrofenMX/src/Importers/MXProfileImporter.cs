@@ -19,7 +19,7 @@ namespace Syrofen.MX.Importers
 	{
 		//Constructors
 		//-------------------------------------
-		public MXProfileImporter( MXProjectImporter proj ):base((MXProjectBase)proj)
+		public MXProfileImporter( MXProjectImporter proj ):base(proj)
 		{
 		}
 
