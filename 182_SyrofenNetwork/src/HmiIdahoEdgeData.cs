@@ -36,7 +36,7 @@ namespace Syrofen.Network
 			}
 			catch
 			{
-				delete((void *)memory);
+				delete(memory);
 				throw;
 			}
 		}
@@ -52,7 +52,7 @@ namespace Syrofen.Network
 			}
 			set
 			{
-				CIdahoEdgeData_SetCheckValve((CIdahoEdgeData *) this.data, value);
+				CIdahoEdgeData_SetCheckValve(this.data, value);
 			}
 		}
 	
@@ -68,7 +68,7 @@ namespace Syrofen.Network
 			}
 			set
 			{
-				CIdahoEdgeData_SetWeight((CIdahoEdgeData *)this.data, value);
+				CIdahoEdgeData_SetWeight(this.data, value);
 			}
 		}
 			
@@ -84,7 +84,7 @@ namespace Syrofen.Network
 			}
 			set
 			{
-				CIdahoEdgeData_SetClosable((CIdahoEdgeData *) this.data, value);
+				CIdahoEdgeData_SetClosable(this.data, value);
 			}
 		}
 			
@@ -100,7 +100,7 @@ namespace Syrofen.Network
 			}
 			set
 			{
-				CIdahoEdgeData_SetDivisible((CIdahoEdgeData *) this.data, value);
+				CIdahoEdgeData_SetDivisible(this.data, value);
 			}
 		}
 			
@@ -116,7 +116,7 @@ namespace Syrofen.Network
 			}
 			set
 			{
-				CIdahoEdgeData_SetInitialOpenStatus((CIdahoEdgeData *) this.data, value);
+				CIdahoEdgeData_SetInitialOpenStatus(this.data, value);
 			}
 		}
 			

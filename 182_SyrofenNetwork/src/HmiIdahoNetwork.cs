@@ -59,7 +59,7 @@ namespace Syrofen.Network
 		{
 			// The cast throws InvalidCastException for any IPressureEdgeData that is not an
 			// HmiIdahoEdgeData, and a null edgeData fails when GetDataObject is called.
-			CHmiUnmanagedNetwork.SetEdgeData(network, edgeid, (void *) ((HmiIdahoEdgeData) edgeData).GetDataObject() );
+			CHmiUnmanagedNetwork.SetEdgeData(network, edgeid, ((HmiIdahoEdgeData) edgeData).GetDataObject() );
 		}
 
 		/// <summary>

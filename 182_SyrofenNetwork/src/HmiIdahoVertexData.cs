@@ -32,7 +32,7 @@ namespace Syrofen.Network
 			{
 				// If construction throws, the raw block is freed and the exception rethrown, so a
 				// failed build does not leak memory.
-				delete((void *)memory);
+				delete(memory);
 				throw;
 			}
 		}

@@ -31,7 +31,7 @@ namespace Syrofen.Network
 			}
 			catch
 			{
-				delete((void *)memory);
+				delete(memory);
 				throw;
 			}
 		}
@@ -48,7 +48,7 @@ namespace Syrofen.Network
 			if (temp != null)
 			{
 				CHmiUnmanagedNetwork_Destruct(temp);
-				delete((void *)temp);
+				delete(temp);
 				// Clearing the pointer makes a second call a no-op instead of a double free.
 				this.network = null;
 			}	
@@ -363,7 +363,7 @@ namespace Syrofen.Network
 		///
 		public virtual unsafe void SetVertexData(int vertexId, IDirectedVertexData vertexData)
 		{
-			CHmiUnmanagedNetwork_SetVertexData(this.network, vertexId, (void *)((HmiVertexData)vertexData).GetDataObject());
+			CHmiUnmanagedNetwork_SetVertexData(this.network, vertexId, ((HmiVertexData)vertexData).GetDataObject());
 		}
 			
 		///
@@ -385,7 +385,7 @@ namespace Syrofen.Network
 				// The list is emptied before deletion, which runs its cleanup before the memory
 				// goes.
 				CIdList_ResetList(ids);
-				delete((void *)ids);
+				delete(ids);
 			}
 			return collection;
 		}

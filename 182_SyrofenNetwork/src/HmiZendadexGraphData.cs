@@ -87,9 +87,9 @@ namespace Syrofen.Network
 			m_subNetworkType = HmiZendadexSubNetworkTypes.PressureSubNetwork;
 
 			// Flow totals.
-			m_dryWeatherFlow = (double)(0);
-			m_wetWeatherFlow = (double)(0);
-			m_knownFlow = (double)(0);
+			m_dryWeatherFlow = 0;
+			m_wetWeatherFlow = 0;
+			m_knownFlow = 0;
              
 			// Unit Base Flows and Counts.
 			m_systemUnitBaseFlows = null;
@@ -98,8 +98,8 @@ namespace Syrofen.Network
 			m_systemUnitCounts = null;
 			
 			// Modeled Inflow.
-			m_systemInfiltration = (double)(0);
-			m_systemAdditionalInfiltration = (double)(0);
+			m_systemInfiltration = 0;
+			m_systemAdditionalInfiltration = 0;
 		}
 		
 		public HmIDCollection ConnectedGravityNodes 

@@ -25,7 +25,7 @@ namespace Syrofen.Network.Algorithm
 			}
 			catch
 			{
-				delete((void *)memory);
+				delete(memory);
 				throw;
 			}
 			// Registers the object with the base class as a CDijkstraSearch, so the base Run and
