@@ -72,7 +72,7 @@ namespace Syrofen.NetworkBuilder
                         continue;
                     default:
                         HmiIdahoVertexData data = new HmiIdahoVertexData();
-                        ((HmiNetwork)(this.network)).SetVertexData(elemtId, data);
+                        this.network.SetVertexData(elemtId, data);
                         continue;
                 }
             }
@@ -111,8 +111,8 @@ namespace Syrofen.NetworkBuilder
             IAlternativeRecordDataReader reader = alternativeRecord.GetDataReader(new string[] {
                         "HMITopologyStartNodeID",
                         "HMITopologyStopNodeID"});
-            IDictionary startIdDic = ((IFieldCollectionDataReader)(reader)).GetValues("HMITopologyStartNodeID");
-            IDictionary stopIdDic = ((IFieldCollectionDataReader)(reader)).GetValues("HMITopologyStopNodeID");
+            IDictionary startIdDic = reader.GetValues("HMITopologyStartNodeID");
+            IDictionary stopIdDic = reader.GetValues("HMITopologyStopNodeID");
             // Pipe activity comes from the active topology field, so every pipe is enumerated,
             // active or not, and its state is passed to the edge.
             IField pipeActiveField = this.PipeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");

@@ -80,8 +80,8 @@ namespace Syrofen.NetworkBuilder
                 // Collects links starting at this headwall; the headwall counts as a link start if
                 // any of them is active.
                 using (IHmIDDelayedCollection startTopologyLinks = GetElementIDsForFieldValue(startNodeField, elementID, topologyManager)) {
-                    int[] startTopologys = new int[((ICollection)(startTopologyLinks)).Count];
-                    ((ICollection)(startTopologyLinks)).CopyTo(startTopologys, 0);
+                    int[] startTopologys = new int[startTopologyLinks.Count];
+                    startTopologyLinks.CopyTo(startTopologys, 0);
                     foreach (int topologyId in startTopologys) {
                         if (((bool)(startIsActiveField.GetValue(topologyId)))) {
                             isStartTopolocyActive = true;
@@ -92,8 +92,8 @@ namespace Syrofen.NetworkBuilder
                 
                 bool isStopTopolocyActive = false;
                 using (IHmIDDelayedCollection stopTopologyLinks = GetElementIDsForFieldValue(stopNodeField, elementID, topologyManager)) {
-                    int[] stopTopologys = new int[((ICollection)(stopTopologyLinks)).Count];
-                    ((ICollection)(stopTopologyLinks)).CopyTo(stopTopologys, 0);
+                    int[] stopTopologys = new int[stopTopologyLinks.Count];
+                    stopTopologyLinks.CopyTo(stopTopologys, 0);
                     foreach (int topologyId in stopTopologys) {
                         // Both loops read the same active topology field on conveyance links.
                         if (((bool)(startIsActiveField.GetValue(topologyId)))) {

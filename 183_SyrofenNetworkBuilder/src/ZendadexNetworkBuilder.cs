@@ -80,8 +80,8 @@ namespace Syrofen.NetworkBuilder
             IAlternativeRecordDataReader reader = alternativeRecord.GetDataReader(new string[] {
                         "HMITopologyStartNodeID",
                         "HMITopologyStopNodeID"});
-            IDictionary startIdDic = ((IFieldCollectionDataReader)(reader)).GetValues("HMITopologyStartNodeID");
-            IDictionary stopIdDic = ((IFieldCollectionDataReader)(reader)).GetValues("HMITopologyStopNodeID");
+            IDictionary startIdDic = reader.GetValues("HMITopologyStartNodeID");
+            IDictionary stopIdDic = reader.GetValues("HMITopologyStopNodeID");
             IDictionaryEnumerator IdIsActiveEnumerator = LinkIdIsActiveDic.GetEnumerator();
             while (IdIsActiveEnumerator.MoveNext())
             {
@@ -240,7 +240,7 @@ namespace Syrofen.NetworkBuilder
                     
                     if ((isPondOutletStructure || (elementType == ((int)(DomainElementType.PondOutletStructureElementManager))))) {
                         DomainReferenceField pondField = new DomainReferenceField(this.DomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", ((int)(AlternativeType.PhysicalAlternative)), elementType) as IEditField);
-                        int pondId = ((int)(((ReferenceField)(pondField)).GetValue(elementId)));
+                        int pondId = ((int)pondField.GetValue(elementId));
                         this.pondOutletStructureToPondIdDic.Add(elementId, pondId);
                         continue;
                     }
