@@ -53,7 +53,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Adapting
         protected override void InitializeFieldDefinitions()
         {
             FieldCollection fields = 
-                ((IListManager)ElementManager).SupportedFields();
+                ElementManager.SupportedFields();
 
             for (int i = 0; i < fields.Count; i++)
             {

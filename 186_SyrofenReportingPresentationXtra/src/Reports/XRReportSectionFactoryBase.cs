@@ -223,7 +223,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
 
       private Framework.Manager.NumericPresentationManager GetNumericPresentationManager()
       {
-         return ((IProject)GetDomainProject()).NumericPresentationManager;
+         return GetDomainProject().NumericPresentationManager;
       }
 
       private IModelingElementManager GetDomainElementManager(int elementTypeID)
