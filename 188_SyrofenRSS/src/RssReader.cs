@@ -152,11 +152,11 @@ namespace Syrofen.RSS
             Image grayFilterImage = BentleyRSSResourceManager.GetIconBitmapByName("StatusInactive_Subicon", new Size(16, 16));
             m_activeFilterImg = DrawOverlayImage(greenFilterImage, filterImage);
             m_inactiveFilterImg = DrawOverlayImage(grayFilterImage, filterImage);
-            m_downImage = (Image)BentleyRSSResourceManager.GetIconBitmapByName("DownItem", new Size(16, 16)); ;
-            m_upImage = (Image)BentleyRSSResourceManager.GetIconBitmapByName("UpItem", new Size(16, 16)); ;
+            m_downImage = BentleyRSSResourceManager.GetIconBitmapByName("DownItem", new Size(16, 16)); ;
+            m_upImage = BentleyRSSResourceManager.GetIconBitmapByName("UpItem", new Size(16, 16)); ;
 
-            this.settingsBtn.Image = (Image)BentleyRSSResourceManager.GetIconBitmapByName("RssSettings", new Size(16, 16)); ;
-            this.searchBtn.Image = (Image)BentleyRSSResourceManager.GetIconBitmapByName("RssSearch", new Size(16, 16)); ;
+            this.settingsBtn.Image = BentleyRSSResourceManager.GetIconBitmapByName("RssSettings", new Size(16, 16)); ;
+            this.searchBtn.Image = BentleyRSSResourceManager.GetIconBitmapByName("RssSearch", new Size(16, 16)); ;
             SetFilterButtonImage(m_isFilterActive);
 
             // check network status
