@@ -23,7 +23,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 		override public string TargetElementLabel
 		{
 			// The label shown is the calibration snapshot's, not the linked model element's.
-			get { return ((IModelingElementManager)DomainDataSet.SupportElementManager( "CalibrationProjectSnapshot" )).Element( TargetCalibrationProjectSnapshotID ).Label; }
+			get { return DomainDataSet.SupportElementManager( "CalibrationProjectSnapshot" ).Element( TargetCalibrationProjectSnapshotID ).Label; }
 		}
 
 		/// <summary>

@@ -97,7 +97,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             foreach (OverridesImportActionBase importAction in importActions)
             {
                 var historicalOverrideElementInfo = importAction.TargetElementInfo as HistoricalOverrideElementInfo;
-                SetProgressAndDescription(Convert.ToInt32(((float)actionCounter / (float)totalActions) * 100), TextManager.Current["SCADAImporter_ProcessingSCADAElements", importAction.ScadaElementLabel]);
+                SetProgressAndDescription(Convert.ToInt32((actionCounter / (float)totalActions) * 100), TextManager.Current["SCADAImporter_ProcessingSCADAElements", importAction.ScadaElementLabel]);
 
                 // The cancel check comes after the progress update, so the element reported as
                 // being processed is the first one skipped.
@@ -175,7 +175,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 
             foreach (ImportActionBase importAction in importActions)
             {
-                SetProgressAndDescription(Convert.ToInt32(((float)actionCounter / (float)totalActions) * 100), TextManager.Current["SCADAImporter_ProcessingSCADAElements", importAction.ScadaElementLabel]);
+                SetProgressAndDescription(Convert.ToInt32((actionCounter / (float)totalActions) * 100), TextManager.Current["SCADAImporter_ProcessingSCADAElements", importAction.ScadaElementLabel]);
 
                 if (ShouldCancel)
                 {

@@ -96,7 +96,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
                 {
                 // Progress is reported before the cancel check, so the last value shown may belong
                 // to an action that was skipped.
-                SetProgressAndDescription(System.Convert.ToInt32((float)processedCount / (float)totalToProcess * 100.0f),
+                SetProgressAndDescription(System.Convert.ToInt32(processedCount / (float)totalToProcess * 100.0f),
                     TextManager.Current["SCADAImporter_ProcessingSCADAElements", importAction.ScadaElementLabel]);
 
                 if (ShouldCancel)
@@ -211,7 +211,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             int selectionSetID = DomainDataSet.SelectionSetManager.Add();
 
             IModelingElement selectionSet = DomainDataSet.SelectionSetManager.Element(selectionSetID);
-            (selectionSet as IEditLabeled).Label = selectionSetLabel;
+            selectionSet.Label = selectionSetLabel;
             ISelectionSet mwSelectionSet = selectionSet as ISelectionSet;
             (mwSelectionSet.SelectionSetField("SelectionSetElementIDs") as IEditField).SetValue(selectionSetID, importStatistics.GetImportedTargetElementIDs());
 
