@@ -17,7 +17,7 @@ namespace Syrofen.SCADA.Forms.Application
             {
                 // The cast throws unless the application model is a project model; null when no
                 // domain project is open.
-                return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+                return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
             }
         }
     }

@@ -65,7 +65,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
             ISupportElementManager tableResultsManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             // Passes delegates rather than values, so the table reads the current data source id
             // and source each time it needs them.
-            return new DatasourceHistoricalTimeValuesTableModel((ElementIdDelegate) (GetDatasourceID), new ScadaSourceDelegate(GetScadaSource), tableResultsManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
+            return new DatasourceHistoricalTimeValuesTableModel(GetDatasourceID, new ScadaSourceDelegate(GetScadaSource), tableResultsManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }
         #endregion protected methods
     }

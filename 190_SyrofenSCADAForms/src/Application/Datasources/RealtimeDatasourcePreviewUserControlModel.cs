@@ -74,7 +74,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         {
             ISupportElementManager tableResultsManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             // Delegates let the table follow changes to the selected data source.
-            return new DatasourceRealTimeValuesTableModel((ElementIdDelegate)(GetDatasourceID), new ScadaSourceDelegate(GetScadaSource), tableResultsManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
+            return new DatasourceRealTimeValuesTableModel(GetDatasourceID, new ScadaSourceDelegate(GetScadaSource), tableResultsManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }
         #endregion protected methods
     }

@@ -49,14 +49,14 @@ namespace Syrofen.SCADA.Forms.Application.Import
 			// empty collection.
 			while (enumerator.MoveNext())
 			{
-				DomainApplicationModel.DomainElementEventChannel.NotifyElementsModified(enumerator.Current.Key, enumerator.Current.Value, new HmIDCollection(), ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+				DomainApplicationModel.DomainElementEventChannel.NotifyElementsModified(enumerator.Current.Key, enumerator.Current.Value, new HmIDCollection(), DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 			}
 
 			// The new selection set goes out on the modeling channel, and only when the import
 			// created one.
 			if (importStatistics.SelectionSetCreated)
 			{
-				((DomainElementEventChannel)DomainApplicationModel.ModelingElementEventChannel).NotifyElementsAdded((int)ModelingElementType.SelectionSet, new HmIDCollection(new int[] {importStatistics.SelectionSetId}), ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+				DomainApplicationModel.ModelingElementEventChannel.NotifyElementsAdded((int)ModelingElementType.SelectionSet, new HmIDCollection(new int[] {importStatistics.SelectionSetId}), DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 			}
 		}
 

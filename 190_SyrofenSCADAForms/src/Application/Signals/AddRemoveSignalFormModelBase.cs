@@ -228,7 +228,7 @@ namespace Syrofen.SCADA.Forms.Application.Signals
 
       protected IDomainProject CurrentProject
       {
-         get { return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject; }
+         get { return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject; }
       }
 
       /// <summary>

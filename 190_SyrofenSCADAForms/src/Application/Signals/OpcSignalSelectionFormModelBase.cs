@@ -157,7 +157,7 @@ namespace Syrofen.SCADA.Forms.Application.Signals
 
       protected Framework.Application.IDomainProject CurrentProject
       {
-         get { return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject; }
+         get { return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject; }
       }
 
       private System.Collections.Generic.ICollection<SCADA.Domain.ScadaSignal> Signals { get; set; }

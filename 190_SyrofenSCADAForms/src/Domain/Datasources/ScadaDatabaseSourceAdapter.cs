@@ -65,11 +65,11 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             {
                 // The cast throws InvalidCastException if the database source is not a
                 // DataSourceBase.
-                return ((DataSourceBase)this.DatabaseSource).TableName;
+                return this.DatabaseSource.TableName;
             }
             set
             {
-                ((DataSourceBase)this.DatabaseSource).TableName = value;
+                this.DatabaseSource.TableName = value;
             }
         }
 

@@ -246,7 +246,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Connections
 				// a stale reference is not kept.
 				if(fileProxy is Syrofen.ProjectWiseFacade.ProjectWiseFileProxy)
 				{
-					string serializedProxyString = ((IDocumentSpecification)fileProxy).Serialize();
+					string serializedProxyString = fileProxy.Serialize();
 					pwPersistenceSerializeString.SetValue(ElementId, serializedProxyString);
 					fileProxy.EnsureFileIsUpToDate(); 
 				}

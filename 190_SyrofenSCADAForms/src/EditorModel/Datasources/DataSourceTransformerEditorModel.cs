@@ -50,7 +50,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			// GetTransformType, and PickOnly keeps the user to those entries.
 			iad = new DisconnectedAttributeDefinition("PipeTransformType", typeof(int), string.Empty, Unit.None, 
 				ChoiceValidaterFactory.Current.None(), "PipeTransformTypeLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "PipeTransformType");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -72,7 +72,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			// operator runs the handler that keeps only one pipe status on the default operator.
 			iad = new DisconnectedAttributeDefinition("PipeOpenOperator", typeof(int), string.Empty, Unit.None,
 				ChoiceValidaterFactory.Current.None(), "PipeOpenOperatorLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "PipeOpenOperator");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -114,7 +114,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
 			iad = new DisconnectedAttributeDefinition("PipeClosedOperator", typeof(int), string.Empty, Unit.None,
 				ChoiceValidaterFactory.Current.None(), "PipeClosedOperatorLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "PipeClosedOperator");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -148,7 +148,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			// wired to its own handler and each value field to its own read-only delegate.
 			iad = new DisconnectedAttributeDefinition("PumpTransformType", typeof(int), string.Empty, Unit.None, 
 				ChoiceValidaterFactory.Current.None(), "PumpTransformTypeLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "PumpTransformType");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -166,7 +166,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
 			iad = new DisconnectedAttributeDefinition("PumpStatusOnOperator", typeof(int), string.Empty, Unit.None,
 				ChoiceValidaterFactory.Current.None(), "PumpStatusOnOperatorLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "PumpStatusOnOperator");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -202,7 +202,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
 			iad = new DisconnectedAttributeDefinition("PumpStatusOffOperator", typeof(int), string.Empty, Unit.None,
 				ChoiceValidaterFactory.Current.None(), "PumpStatusOffOperatorLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "PumpStatusOffOperator");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -238,7 +238,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			// default from the other two.
 			iad = new DisconnectedAttributeDefinition("ValveTransformType", typeof(int), string.Empty, Unit.None, 
 				ChoiceValidaterFactory.Current.None(), "ValveTransformTypeLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "ValveTransformType");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -256,7 +256,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
 			iad = new DisconnectedAttributeDefinition("ValveStatusActiveOperator", typeof(int), string.Empty, Unit.None,
 				ChoiceValidaterFactory.Current.None(), "ValveStatusActiveOperatorLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "ValveStatusActiveOperator");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -293,7 +293,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
 			iad = new DisconnectedAttributeDefinition("ValveStatusClosedOperator", typeof(int), string.Empty, Unit.None,
 				ChoiceValidaterFactory.Current.None(), "ValveStatusClosedOperatorLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "ValveStatusClosedOperator");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -330,7 +330,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
 			iad = new DisconnectedAttributeDefinition("ValveStatusInactiveOperator", typeof(int), string.Empty, Unit.None,
 				ChoiceValidaterFactory.Current.None(), "ValveStatusInactiveOperatorLabel",
-				string.Empty, string.Empty, (int)0);
+				string.Empty, string.Empty, 0);
 			oaa = new ObjectAttributeModel(iad, Element, "ValveStatusInactiveOperator");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, oaa, oaa.Name));
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";

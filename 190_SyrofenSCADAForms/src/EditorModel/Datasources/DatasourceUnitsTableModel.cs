@@ -98,11 +98,11 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         {
             // Field order is fixed by the manager: index 0 is taken as the label field and index 1
             // as the unit field.
-            IField ifield = ((IListManager)(ElementManager)).SupportedFields()[0];
+            IField ifield = ElementManager.SupportedFields()[0];
             FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, ifield));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-            ifield = ((IListManager)(ElementManager)).SupportedFields()[1];
+            ifield = ElementManager.SupportedFields()[1];
             // Choices bind "Key" as the displayed text and "Value" as the stored value, so the
             // unit cell saves an integer unit index.
             FieldDefinitions.Add(new ChoiceFieldDefinition(this, ifield, ifield.Name));

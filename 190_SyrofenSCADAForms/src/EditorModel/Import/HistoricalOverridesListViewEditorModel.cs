@@ -263,7 +263,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
       {
          // The parameter already has this type, so the as-cast only passes the value through; the
          // null check guards against a null manager.
-         IDisconnectedElementManager listManager = amanager as IDisconnectedElementManager;
+         IDisconnectedElementManager listManager = amanager;
 
          if (listManager == null)
             return -1;

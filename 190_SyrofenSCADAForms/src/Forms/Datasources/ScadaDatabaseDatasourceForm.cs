@@ -55,7 +55,7 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
     protected override void InitializeText()
     {
       base.InitializeText();
-      tabPageDatasource.Text                      = TextManager.Current[(string)"TabPageDatabaseSource"];
+      tabPageDatasource.Text                      = TextManager.Current["TabPageDatabaseSource"];
       groupHeaderFields.GroupLabel                = TextManager.Current[groupHeaderFields.Name];
       groupHeaderUserControlOptions.GroupLabel    = TextManager.Current[groupHeaderUserControlOptions.Name];
       radioButtonRealtime.Text                    = TextManager.Current[radioButtonRealtime.Name];
@@ -76,7 +76,7 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
       // asked about.
       fieldDefinitionControlDatasource.ReadOnlyDelegate = new ReadOnlyDelegate((aoFieldDefinition, anId) => false);
       fieldDefinitionControlDatasource.ExtraEditButton.AutoSize = true;
-      fieldDefinitionControlDatasource.ExtraEditButton.Text     = TextManager.Current[(string)"extraEditbutton_Edit"];
+      fieldDefinitionControlDatasource.ExtraEditButton.Text     = TextManager.Current["extraEditbutton_Edit"];
       fieldDefinitionControlDatasource.FieldDefinition          = BindingFieldDefinitionNamed("DatabaseType_Datasource");
     
       IBindingFieldDefinition oConnStringDefinition             = BindingFieldDefinitionNamed("DatabaseType_ConnectionString");

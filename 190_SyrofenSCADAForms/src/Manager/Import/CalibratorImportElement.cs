@@ -61,7 +61,7 @@ namespace Syrofen.SCADA.Forms.Manager.Import
 			// StudyId must already be set.
 			int representativeScenarioId = GetRepresentativeScenarioId();
 
-			ISupportElementManager fileSnapshotManager = (ISupportElementManager)DomainDataSet.SupportElementManager("CalibrationProjectSnapshot");
+			ISupportElementManager fileSnapshotManager = DomainDataSet.SupportElementManager("CalibrationProjectSnapshot");
 			int snapshotId = fileSnapshotManager.Add();
 
 			IEditField snapshotOwnerId = fileSnapshotManager.SupportElementField("CalibrationProjectSnapshot_SnapshotOwnerID") as IEditField;
