@@ -107,7 +107,7 @@ namespace Syrofen.ScenarioComparison.Application
 
         private IDomainDataSet DomainDataSet
         {
-            get { return ((IDomainProject)Project).DomainDataSet; }
+            get { return Project.DomainDataSet; }
         }
 
     }

@@ -244,7 +244,7 @@ namespace Syrofen.ScenarioComparison.Components
 				// that label is empty.
 				if (page.Text == "")
 				{
-					page.Text = ((ILabeled)TableEditorModels[tabIndex]).Label;
+					page.Text = TableEditorModels[tabIndex].Label;
 				}
 			}
 

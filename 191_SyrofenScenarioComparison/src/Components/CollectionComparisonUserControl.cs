@@ -84,7 +84,7 @@ namespace Syrofen.ScenarioComparison.Components
 				DrawingColor color = ((CollectionComparisonUserControlModel)UserControlModel).DifferenceColor;
 				// The model colour carries its channels separately; the alpha channel is passed
 				// through, so a low alpha gives a faint tint.
-				e.CellStyle.BackColor = Color.FromArgb((int) color.Alpha, (int) color.Red, (int) color.Green, (int) color.Blue);
+				e.CellStyle.BackColor = Color.FromArgb(color.Alpha, color.Red, color.Green, color.Blue);
 			}
 		}
 

@@ -213,7 +213,7 @@ namespace Syrofen.ScenarioComparison.Components
 			// index check that would otherwise skip that cell.
 			if (e.RowIndex == 0 && e.ColumnIndex == 0)
 			{
-				alternativesGrid.SetTopLeftHeaderValue((object)TextManager.Current["hsc.info.AlternativesRootLabel", new string[0]], DataGridViewContentAlignment.MiddleCenter);
+				alternativesGrid.SetTopLeftHeaderValue(TextManager.Current["hsc.info.AlternativesRootLabel", new string[0]], DataGridViewContentAlignment.MiddleCenter);
 			}
 
 			// Negative indices belong to the grid's own header cells, which are not tinted.
@@ -237,7 +237,7 @@ namespace Syrofen.ScenarioComparison.Components
 			if (localmodelUserControl.IsAlternativeTypeDifferent(e.RowIndex))
 			{
 				DrawingColor color = localmodelUserControl.DifferenceColor;
-				e.CellStyle.BackColor = Color.FromArgb((int) color.Alpha, (int) color.Red, (int) color.Green, (int) color.Blue);
+				e.CellStyle.BackColor = Color.FromArgb(color.Alpha, color.Red, color.Green, color.Blue);
 			}
 		}
 
@@ -246,7 +246,7 @@ namespace Syrofen.ScenarioComparison.Components
 		{
 			if (e.RowIndex == 0 && e.ColumnIndex == 0)
 			{
-				calculationOptionsGrid.SetTopLeftHeaderValue((object)TextManager.Current["hsc.info.CalculationOptionsRootLabel", new string[0]], DataGridViewContentAlignment.MiddleCenter);
+				calculationOptionsGrid.SetTopLeftHeaderValue(TextManager.Current["hsc.info.CalculationOptionsRootLabel", new string[0]], DataGridViewContentAlignment.MiddleCenter);
 			}
 
 			if (e.RowIndex < 0 || e.ColumnIndex < 0)
@@ -261,7 +261,7 @@ namespace Syrofen.ScenarioComparison.Components
 			if (localmodelUserControl.IsCalculationOptionsDifferent(e.RowIndex))
 			{
 				DrawingColor color = localmodelUserControl.DifferenceColor;
-				e.CellStyle.BackColor = Color.FromArgb((int) color.Alpha, (int) color.Red, (int) color.Green, (int) color.Blue);
+				e.CellStyle.BackColor = Color.FromArgb(color.Alpha, color.Red, color.Green, color.Blue);
 			}
 		}
 

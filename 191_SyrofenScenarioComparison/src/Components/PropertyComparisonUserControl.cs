@@ -102,7 +102,7 @@ namespace Syrofen.ScenarioComparison.Components
 			// The colour is read on every formatting call, so a change to the model's colour shows
 			// on the next repaint.
 			DrawingColor color = ((PropertyComparisonUserControlModelBase)UserControlModel).DifferenceColor;
-			e.CellStyle.BackColor = Color.FromArgb((int) color.Alpha, (int) color.Red, (int) color.Green, (int) color.Blue);
+			e.CellStyle.BackColor = Color.FromArgb(color.Alpha, color.Red, color.Green, color.Blue);
 		}
 		#endregion Events
 

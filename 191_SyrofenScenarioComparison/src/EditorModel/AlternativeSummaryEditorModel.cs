@@ -29,13 +29,13 @@ namespace Syrofen.ScenarioComparison.EditorModel
             // Each field is a disconnected attribute read by name from the summary element, so the
             // attribute name passed here must match a property on the summary.
             IAttributeDefinition attribute = new DisconnectedAttributeDefinition("CurrentAlternative1", typeof(string), null, Unit.None, null, string.Empty, null, null, string.Empty);
-            ((IEditLabeled)attribute).Label = Summary.Scenario1;
+            attribute.Label = Summary.Scenario1;
             IField field = new ObjectAttributeModel(attribute, Element, "CurrentAlternative1");
             FieldDefinition fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             attribute = new DisconnectedAttributeDefinition("CurrentAlternative2", typeof(string), null, Unit.None, null, string.Empty, null, null, string.Empty);
-            ((IEditLabeled)attribute).Label = Summary.Scenario2;
+            attribute.Label = Summary.Scenario2;
             field = new ObjectAttributeModel(attribute, Element, "CurrentAlternative2");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
@@ -43,31 +43,31 @@ namespace Syrofen.ScenarioComparison.EditorModel
             // The result rows reuse the scenario labels, so current and result rows for the same
             // scenario share a label.
             attribute = new DisconnectedAttributeDefinition("ResultAlternative1", typeof(string), null, Unit.None, null, string.Empty, null, null, string.Empty);
-            ((IEditLabeled)attribute).Label = Summary.Scenario1;
+            attribute.Label = Summary.Scenario1;
             field = new ObjectAttributeModel(attribute, Element, "ResultAlternative1");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             attribute = new DisconnectedAttributeDefinition("ResultAlternative2", typeof(string), null, Unit.None, null, string.Empty, null, null, string.Empty);
-            ((IEditLabeled)attribute).Label = Summary.Scenario2;
+            attribute.Label = Summary.Scenario2;
             field = new ObjectAttributeModel(attribute, Element, "ResultAlternative2");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             attribute = new DisconnectedAttributeDefinition("ResultFieldCount", typeof(int), null, Unit.None, null, string.Empty, null, null, 0);
-            ((IEditLabeled)attribute).Label = TextManager.Current["hsc.info.ResultFieldCountLabel"];
+            attribute.Label = TextManager.Current["hsc.info.ResultFieldCountLabel"];
             field = new ObjectAttributeModel(attribute, Element, "ResultFieldCount");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             attribute = new DisconnectedAttributeDefinition("ResultDomainElementCount", typeof(int), null, Unit.None, null, string.Empty, null, null, 0);
-            ((IEditLabeled)attribute).Label = TextManager.Current["hsc.info.ResultDomainElementCountLabel"];
+            attribute.Label = TextManager.Current["hsc.info.ResultDomainElementCountLabel"];
             field = new ObjectAttributeModel(attribute, Element, "ResultDomainElementCount");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             attribute = new DisconnectedAttributeDefinition("ResultComparisonTimeInSeconds", typeof(double), null, Unit.Seconds, null, string.Empty, null, null, 0);
-            ((IEditLabeled)attribute).Label = TextManager.Current["hsc.info.ResultComparisonTimeInSecondsLabel"];
+            attribute.Label = TextManager.Current["hsc.info.ResultComparisonTimeInSecondsLabel"];
             field = new ObjectAttributeModel(attribute, Element, "ResultComparisonTimeInSeconds");
             // Elapsed time uses the unitized definition with the standard time formatter so it is
             // shown in seconds like other time values.
@@ -77,7 +77,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
             // The default here is the integer 0 although the type is string.
             attribute = new DisconnectedAttributeDefinition("TimeStamp", typeof(string), null, Unit.None, null, string.Empty, null, null, 0);
-            ((IEditLabeled)attribute).Label = TextManager.Current["hsc.info.TimeStampLabel"];
+            attribute.Label = TextManager.Current["hsc.info.TimeStampLabel"];
             field = new ObjectAttributeModel(attribute, Element, "TimeStamp");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);

@@ -29,39 +29,39 @@ namespace Syrofen.ScenarioComparison.EditorModel
             // Each attribute name must match a property on the summary element, since the field
             // reads its value by that name.
             IAttributeDefinition attribute = new DisconnectedAttributeDefinition("CurrentCalculationOptions1", typeof(string), null, Unit.None, null, string.Empty, null, null, string.Empty);
-            ((IEditLabeled)attribute).Label = Summary.Scenario1;
+            attribute.Label = Summary.Scenario1;
             IField field = new ObjectAttributeModel(attribute, Element, "CurrentCalculationOptions1");
             FieldDefinition fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             attribute = new DisconnectedAttributeDefinition("CurrentCalculationOptions2", typeof(string), null, Unit.None, null, string.Empty, null, null, string.Empty);
-            ((IEditLabeled)attribute).Label = Summary.Scenario2;
+            attribute.Label = Summary.Scenario2;
             field = new ObjectAttributeModel(attribute, Element, "CurrentCalculationOptions2");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             // Result rows reuse the scenario labels, pairing them with the current rows above.
             attribute = new DisconnectedAttributeDefinition("ResultCalculationOptions1", typeof(string), null, Unit.None, null, string.Empty, null, null, string.Empty);
-            ((IEditLabeled)attribute).Label = Summary.Scenario1;
+            attribute.Label = Summary.Scenario1;
             field = new ObjectAttributeModel(attribute, Element, "ResultCalculationOptions1");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             attribute = new DisconnectedAttributeDefinition("ResultCalculationOptions2", typeof(string), null, Unit.None, null, string.Empty, null, null, string.Empty);
-            ((IEditLabeled)attribute).Label = Summary.Scenario2;
+            attribute.Label = Summary.Scenario2;
             field = new ObjectAttributeModel(attribute, Element, "ResultCalculationOptions2");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             attribute = new DisconnectedAttributeDefinition("ResultFieldCount", typeof(int), null, Unit.None, null, string.Empty, null, null, 0);
-            ((IEditLabeled)attribute).Label = TextManager.Current["hsc.info.ResultFieldCountLabel"];
+            attribute.Label = TextManager.Current["hsc.info.ResultFieldCountLabel"];
             field = new ObjectAttributeModel(attribute, Element, "ResultFieldCount");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);
 
             // The default here is the integer 0 although the type is string.
             attribute = new DisconnectedAttributeDefinition("TimeStamp", typeof(string), null, Unit.None, null, string.Empty, null, null, 0);
-            ((IEditLabeled)attribute).Label = TextManager.Current["hsc.info.TimeStampLabel"];
+            attribute.Label = TextManager.Current["hsc.info.TimeStampLabel"];
             field = new ObjectAttributeModel(attribute, Element, "TimeStamp");
             fieldDefinition = FieldDefinition.NewFieldDefinition(this, field);
             FieldDefinitions.Add(fieldDefinition);

@@ -37,7 +37,7 @@ namespace Syrofen.ScenarioComparison.EditorModel {
 		}
 
 		public ScenarioComparisonCollectionDomainFieldDefinition(IElementEditorModel editorModel, IField collectionField, IField countField, NumericPresentationManager npm)
-			: base(collectionField.Name + (collectionField is Syrofen.Domain.IAlternativeField ? ((Syrofen.Domain.IAlternativeField)collectionField).ActiveAlternativeID.ToString() : string.Empty), (System.Type)null, editorModel, npm, collectionField) {
+			: base(collectionField.Name + (collectionField is Syrofen.Domain.IAlternativeField ? ((Syrofen.Domain.IAlternativeField)collectionField).ActiveAlternativeID.ToString() : string.Empty), null, editorModel, npm, collectionField) {
 			this.countField = countField;
 		}
 

@@ -684,8 +684,8 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
                 // Both scenarios must still exist here; the default label is built from their
                 // labels, for example "Base" and "Retrofit", through the text resource.
-                string scenario1Label = ((IEditLabeled)DomainDataSet.ScenarioManager.Element(m_scenarioID1)).Label;
-                string scenario2Label = ((IEditLabeled)DomainDataSet.ScenarioManager.Element(m_scenarioID2)).Label;
+                string scenario1Label = DomainDataSet.ScenarioManager.Element(m_scenarioID1).Label;
+                string scenario2Label = DomainDataSet.ScenarioManager.Element(m_scenarioID2).Label;
 
                 comparison.Label = TextManager.Current["hsc.info.DefaultComparisonLabel", new string[] { scenario1Label, scenario2Label }];
                 element.Label = comparison.Label;
