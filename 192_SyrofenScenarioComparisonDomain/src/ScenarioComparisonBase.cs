@@ -381,7 +381,7 @@ namespace Syrofen.ScenarioComparison.Domain
 
 			progress.IncrementStep();
 
-			WriteAlternativeTypeResultsBasic(elementIdentifierCollection, fieldType.AlternativeType.Id, (IFieldType)fieldType, progress);
+			WriteAlternativeTypeResultsBasic(elementIdentifierCollection, fieldType.AlternativeType.Id, fieldType, progress);
 
 			progress.EndTask();
 		}

@@ -2181,7 +2181,7 @@ namespace Syrofen.ScenarioComparison.Domain.DataObjects
 
                   IFieldType parentCollectionType = fieldDiff.FieldType.ParentCollectionFieldType;
 
-                  InsertCalculationOptionsFieldCommand.Parameters["@ParentCollectionFieldDbId"].Value = parentCollectionFieldDbId == 0 ? DBNull.Value : (object) parentCollectionFieldDbId;
+                  InsertCalculationOptionsFieldCommand.Parameters["@ParentCollectionFieldDbId"].Value = parentCollectionFieldDbId == 0 ? DBNull.Value : parentCollectionFieldDbId;
                   InsertCalculationOptionsFieldCommand.Parameters["@FieldName"].Value = fieldDiff.FieldType.Name;
                   InsertCalculationOptionsFieldCommand.Parameters["@FieldDescriptor"].Value = collectionFieldDescriptor;
 
@@ -2195,7 +2195,7 @@ namespace Syrofen.ScenarioComparison.Domain.DataObjects
                }
 
                //insert collection field diff
-               InsertCalculationOptionsCollectionFieldCommand.Parameters["@ParentCollectionFieldIndex"].Value = fieldDiff.IndexAtParentField.HasValue ? (object) fieldDiff.IndexAtParentField.Value : DBNull.Value;
+               InsertCalculationOptionsCollectionFieldCommand.Parameters["@ParentCollectionFieldIndex"].Value = fieldDiff.IndexAtParentField.HasValue ? fieldDiff.IndexAtParentField.Value : DBNull.Value;
                InsertCalculationOptionsCollectionFieldCommand.Parameters["@IndicesDifferent"].Value = FieldTypeDescriptorLibrary.SerializeCollectionIndices(fieldDiff.IndicesDifferent);
 
                InsertCalculationOptionsCollectionFieldCommand.ExecuteNonQuery();
@@ -2241,7 +2241,7 @@ namespace Syrofen.ScenarioComparison.Domain.DataObjects
                }
 
                //insert collection field diff
-               InsertSystemRecordCollectionFieldCommand.Parameters["@ParentCollectionFieldIndex"].Value = fieldDiff.IndexAtParentField.HasValue ? (object)fieldDiff.IndexAtParentField.Value : DBNull.Value;
+               InsertSystemRecordCollectionFieldCommand.Parameters["@ParentCollectionFieldIndex"].Value = fieldDiff.IndexAtParentField.HasValue ? fieldDiff.IndexAtParentField.Value : DBNull.Value;
                InsertSystemRecordCollectionFieldCommand.Parameters["@IndicesDifferent"].Value = FieldTypeDescriptorLibrary.SerializeCollectionIndices(fieldDiff.IndicesDifferent);
 
                InsertSystemRecordCollectionFieldCommand.ExecuteNonQuery();
@@ -2277,7 +2277,7 @@ namespace Syrofen.ScenarioComparison.Domain.DataObjects
          int ownParentDbId = AddCalculationOptionsParentCollectionField(recordID, parentCollectionType, parentCollectionNameToDbIdMap);
          InsertCalculationOptionsFieldCommand.Parameters["@FieldName"].Value = parentCollectionType.Name;
          // A 0 from the recursion means this parent is itself top-level, stored as NULL.
-         InsertCalculationOptionsFieldCommand.Parameters["@ParentCollectionFieldDbId"].Value = ownParentDbId == 0 ? DBNull.Value : (object) ownParentDbId;
+         InsertCalculationOptionsFieldCommand.Parameters["@ParentCollectionFieldDbId"].Value = ownParentDbId == 0 ? DBNull.Value : ownParentDbId;
 
          byte[] parentCollectionDescriptor = FieldTypeDescriptorLibrary.Serialize(FieldTypeDescriptorLibrary.GetFieldTypeDescriptor(parentCollectionType));
          InsertCalculationOptionsFieldCommand.Parameters["@FieldDescriptor"].Value = parentCollectionDescriptor;
