@@ -91,7 +91,7 @@ namespace Syrofen.SQLiteConverter.Core
                 // so parameter index N always belongs to source field N.
                 using (SQLiteCommand insCmd = new SQLiteCommand(GetInsertSQLFromRecordset(jetRs,toTableName),toConn))
                 {
-                    ((DbCommand)insCmd).Parameters.AddRange(CreateParametersFromInsertRecordset(jetRs, valueConverterFactory, out valueConverters));
+                    insCmd.Parameters.AddRange(CreateParametersFromInsertRecordset(jetRs, valueConverterFactory, out valueConverters));
                     CopyDataToNewRows(jetRs, insCmd,toTableName,valueConverters,userNotificationMgr);
                     // Converters are disposed only on success; if the copy throws, the disposable
                     // converters are left undisposed.
@@ -195,7 +195,7 @@ namespace Syrofen.SQLiteConverter.Core
                                     {
                                         SQLiteParameter foreignKeyParm = new SQLiteParameter("@foreignKeyValue", parm.DbType);
                                         foreignKeyParm.Value = parm.Value;
-                                        ((DbCommand)cmd).Parameters.Add(foreignKeyParm);
+                                        cmd.Parameters.Add(foreignKeyParm);
 
                                         int? result = null;
                                         if (!cmd.ExecuteInt32(ref result))
@@ -274,7 +274,7 @@ namespace Syrofen.SQLiteConverter.Core
 
                 using (SQLiteCommand updCmd = new SQLiteCommand(GetUpdateSQLFromRecordset(jetRs, toTableName, keyColumnCount), toConn))
                 {
-                    ((DbCommand)updCmd).Parameters.AddRange(CreateParametersFromUpdateRecordset(jetRs, keyColumnCount, out valueConverters));
+                    updCmd.Parameters.AddRange(CreateParametersFromUpdateRecordset(jetRs, keyColumnCount, out valueConverters));
                     UpdateDataToRows(jetRs, updCmd, toTableName, keyColumnCount, valueConverters, userNotificationMgr);
                     DisposeIfNeeded(valueConverters);
                 }
