@@ -291,7 +291,7 @@ namespace Syrofen.Melrevik.Exporter.FenleLix
 					else
 					{
 						int typeID = m_exporter.DomainDataSet.DomainElementTypeID( outFlowRefID ) ;
-						string label = (string)((IModelingElementManager)m_exporter.DomainDataSet.DomainElementManager( typeID )).ModelingElementField( "Label" ).GetValue( outFlowRefID ) ;
+						string label = (string)m_exporter.DomainDataSet.DomainElementManager( typeID ).ModelingElementField( "Label" ).GetValue( outFlowRefID ) ;
 						string[] strings = { label };
 						m_exporter.AddWarningUserNotification( catchment.HmiID, 
 							MessageKeys.STMUKMultipleCatchmentsCantNotExport.ToString(),
