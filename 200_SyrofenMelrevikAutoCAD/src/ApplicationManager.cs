@@ -169,7 +169,7 @@ namespace Syrofen.Melrevik.AutoCAD
             retval.OverwritePrompt = true;
             retval.ShowHelp = false;
             retval.Title = GetText("SaveAs");
-            retval.FileName = ((ILabeled)aiproject).Label;
+            retval.FileName = aiproject.Label;
             retval.InitialDirectory = aiproject.FullPath;
             return retval;
         }
@@ -377,13 +377,13 @@ namespace Syrofen.Melrevik.AutoCAD
 
                     // The "as" cast gives null when the entry is missing or of another type, and
                     // null is passed on.
-                    selectionSetInteraction.AddToDomainSelectionSet(hash[DomainElementType.DomainObjects] as HmIDCollection, (IDomainProject)ProductParentFormModel.LayoutController.DomainManager.CurrentProject);
+                    selectionSetInteraction.AddToDomainSelectionSet(hash[DomainElementType.DomainObjects] as HmIDCollection, ProductParentFormModel.LayoutController.DomainManager.CurrentProject);
 
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.SelectionDeselect:
                     ISelectionSetInteraction selectionSetInteraction1 = (ISelectionSetInteraction)ProductParentFormModel.LayoutController.DomainManager;
 
-                    selectionSetInteraction1.RemoveFromDomainSelectionSet(hash[DomainElementType.DomainObjects] as HmIDCollection, (IDomainProject)ProductParentFormModel.LayoutController.DomainManager.CurrentProject);
+                    selectionSetInteraction1.RemoveFromDomainSelectionSet(hash[DomainElementType.DomainObjects] as HmIDCollection, ProductParentFormModel.LayoutController.DomainManager.CurrentProject);
 
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.MoveContentToBack:
