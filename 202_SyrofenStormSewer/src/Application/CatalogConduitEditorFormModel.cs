@@ -104,7 +104,7 @@ namespace Syrofen.StormSewer.Application
       {
         // Reads the default from the CrossSectionType field of the catalog conduit support
         // element. The cast assumes that default holds a CrossSectionTypeEnum.
-        IEditField crossSectionField = (IEditField)((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager).SupportElementField("CrossSectionType");
+        IEditField crossSectionField = (IEditField)((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager).SupportElementField("CrossSectionType");
         return (CrossSectionTypeEnum)crossSectionField.DefaultValue;
       }
     }

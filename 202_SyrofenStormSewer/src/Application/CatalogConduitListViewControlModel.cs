@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.Application
     {
       get
       {
-        return ((ISynchronizableEditorModel)SynchronizableElementEditorModel).IsSupportElementConnected(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
+        return SynchronizableElementEditorModel.IsSupportElementConnected(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
       }
     }
 
@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.Application
     public override void SynchronizeFromLibrary()
     {
       SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
-      ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+      ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
     }
 
     public override void SynchronizeToLibrary()
@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.Application
       ReportGeneratorCollection sectionCollection = new ReportGeneratorCollection();
       sectionCollection.Add(CatalogConduitElementEditorModel.NewReportGenerator((CatalogConduitElementEditorModel.ElementIdAt(aintPosition))));
 
-      genericReportModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject,
+      genericReportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject,
         sectionCollection);
       genericReportModel.MeasureStringDelegate = MeasureStringDelegate;
       // The report model is disposed whether or not the report ran.

@@ -293,7 +293,7 @@ namespace Syrofen.StormSewer.Application
             // Report type 104 identifies the detailed flow-headloss curve report for the factory.
             IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(104,
                                                                                                                FlowHeadlossCurveListViewEditorModel.ElementId,
-                                                                                                               (IReportEditorModelEx)FlowHeadlossCurveListViewEditorModel,
+                                                                                                               FlowHeadlossCurveListViewEditorModel,
                                                                                                                true,
                                                                                                                MeasureStringDelegate,
                                                                                                                graph);

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Application
         /// </summary>
         public override void Ok()
         {
-            ((ICommitModel)ElementEditorModel).Commit();
+            ElementEditorModel.Commit();
             base.Ok();
 
 
@@ -68,7 +68,7 @@ namespace Syrofen.StormSewer.Application
         {
             // The cast uses "as", so a current project that is not an IDomainProject gives null
             // and the next statement throws.
-            IDomainProject domainProject = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+            IDomainProject domainProject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 
             SanitaryLoadsControlCenterReportEditorModel lcbreporteditormodel =
                 new SanitaryLoadsControlCenterReportEditorModel(
@@ -138,8 +138,8 @@ namespace Syrofen.StormSewer.Application
         /// </summary>
         public SanitaryLoadsCollectionGraphModel NewGraphModel(int elementID, ISanitaryLoadsCollectionField sanitaryLoadsCollectionField, ICollectionFieldListManager acollectionFieldManager)
         {
-            IDomainProject currentProject = (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
-            IScenario scenario = (IScenario)((IModelingElementManager)(currentProject.ScenarioManager)).Element(currentProject.ScenarioManager.ActiveScenarioID);
+            IDomainProject currentProject = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
+            IScenario scenario = (IScenario)currentProject.ScenarioManager.Element(currentProject.ScenarioManager.ActiveScenarioID);
 
             // Both the options ID and the options manager are keyed by the same engine type name,
             // so they refer to the same engine.
@@ -187,8 +187,8 @@ namespace Syrofen.StormSewer.Application
         /// </summary>
         public SanitaryLoadsCollectionDataTableEditorModel NewSanitaryLoadsDataTable(SanitaryLoadsCollectionTableEditorModel atablemodel, string label)
         {
-            IDomainProject currentProject = (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
-            IScenario scenario = (IScenario)((IModelingElementManager)(currentProject.ScenarioManager)).Element(currentProject.ScenarioManager.ActiveScenarioID);
+            IDomainProject currentProject = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
+            IScenario scenario = (IScenario)currentProject.ScenarioManager.Element(currentProject.ScenarioManager.ActiveScenarioID);
 
             ICalculationOptionsManager calcOptionsManager = currentProject.ScenarioManager.CalculationOptionsManager(NumericalEngineTypeName(scenario));
 
@@ -209,7 +209,7 @@ namespace Syrofen.StormSewer.Application
                 WdmrctManager, intCalcOptions, 
                 label, @"SanitaryLoadsCollectionDataTable", 
                 atablemodel.DomainElementID(), 
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+                DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
         }
 
         public SyrofenFormModel NewGenericTableEditorFormModel(ITableEditorModel tableModel, string title, MeasureStringDelegate measureStringDelegate)

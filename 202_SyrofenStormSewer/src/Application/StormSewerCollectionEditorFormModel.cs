@@ -61,7 +61,7 @@ namespace Syrofen.StormSewer.Application
             ReportGeneratorCollection reportGenerators = new ReportGeneratorCollection();
             reportGenerators.Add(report);
 
-            using (XtraGenericReportModel editormodel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGenerators))
+            using (XtraGenericReportModel editormodel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators))
             {
                 // Created before the try, so a failure building the progress form skips the
                 // CloseAll in finally.

@@ -244,7 +244,7 @@ namespace Syrofen.StormSewer.Application
             attributeIdMap.Add(userDefinedBendAngleField.Id, dependentAttributeIdsForBendAngles);
 
             // Now handle the Storm Sewer Design.
-            if (project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProduct.Hammer)
+            if (project.ProjectManager.ApplicationModel.Description.HmiProduct != HmiProduct.Hammer)
             {
                 // The design fields are looked up and mapped only when the product is not Hammer.
                 // Otherwise a conduit only reports invert and bend angle dependents.

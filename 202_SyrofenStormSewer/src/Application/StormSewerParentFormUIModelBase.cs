@@ -931,8 +931,8 @@ namespace Syrofen.StormSewer.Application
 		{
 			if (!isStormCADProductOrSolver.HasValue)
 			{
-				bool stormCADProductOrSolver = product == (int) HmiProduct.StormCAD ||
-				                               product == (int) HmiProduct.StormCADV8i;
+				bool stormCADProductOrSolver = product == HmiProduct.StormCAD ||
+				                               product == HmiProduct.StormCADV8i;
 				if (!stormCADProductOrSolver)
 				{
 					stormCADProductOrSolver =
@@ -1050,7 +1050,7 @@ namespace Syrofen.StormSewer.Application
 			ProfilesProxy.DoLazyInitialization();
 			// setting the first ID for this user control
 			((ProfileManagerListViewControl) ProfilesProxy.WrappedControl).LoadUserControl(
-				(SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Profiles));
+				NewDockingUserControlModel(DockingManagerType.Profiles));
 			ProfilesProxy.PostInitialization();
 
 			InitializeHelpEx(ProfilesProxy.WrappedControl, ((int)HelpFileContext.ProfilesWindow).ToString());
@@ -1135,7 +1135,7 @@ namespace Syrofen.StormSewer.Application
 						{
 							elementTypeId = (int) data;
 						}
-						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPondMakerAction(elementTypeId, GetPondMakerFactory(), this).Execute();
+						return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPondMakerAction(elementTypeId, GetPondMakerFactory(), this).Execute();
 					case CommandType.LoadControlCenter:
 						OpenSanitaryLoadsControlCenter(data);
 						break;
@@ -1144,11 +1144,11 @@ namespace Syrofen.StormSewer.Application
 						break;
 					case CommandType.TRex:
 					case CommandType.OpenTRex:
-						return ((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenTRexAction(data as TR.Support.ITRexSpatialClient).Execute();
+						return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenTRexAction(data as TR.Support.ITRexSpatialClient).Execute();
 					case CommandType.DesignStandards:
 					case CommandType.OpenDesignStandards:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ComponentsDesignStandards);
-						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenDesignStandardDefinitionsAction().Execute();
+						return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenDesignStandardDefinitionsAction().Execute();
 					case CommandType.InterpolationTool:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsElementPropertyInferencing);
 						OpenInterpolationTool();
@@ -1162,7 +1162,7 @@ namespace Syrofen.StormSewer.Application
 						ExportLandXmlData();
 						break;
 					case CommandType.ScenarioCreator:
-						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenScenarioCreatorAction((bool)data).Execute();
+						return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenScenarioCreatorAction((bool)data).Execute();
 					case CommandType.ScenarioComparison:
 						System.Collections.Specialized.StringCollection comparisonEngineTypes = new System.Collections.Specialized.StringCollection();
 						foreach (INumericalEngineType comparisonEngineType in CurrentGraphicalProject.DomainDataSet.DomainDataSetType().NumericalEngineTypes())
@@ -1230,11 +1230,11 @@ namespace Syrofen.StormSewer.Application
 						}
 						return true;
 					case CommandType.LIDControls:
-						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenLIDControlsEditorAction().Execute();
+						return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenLIDControlsEditorAction().Execute();
 					case CommandType.Pollutants:
-						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPollutantEditorAction().Execute();
+						return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPollutantEditorAction().Execute();
 					case CommandType.Pollutograph:
-						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPollutographEditorAction().Execute();
+						return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPollutographEditorAction().Execute();
 					case CommandType.PumpCurves:
 						return ApplicationModel.GetActionFactory<WaterActionFactory>().GetOpenPumpDefinitionEditorAction(-1).Execute();
 					case CommandType.LogicalControls:
@@ -1244,7 +1244,7 @@ namespace Syrofen.StormSewer.Application
 					case CommandType.AssignTapsToLinksTool:
 						return ApplicationModel.GetActionFactory<WaterActionFactory>().GetAssignTapsToLinksAction().Execute();
 					case CommandType.MenuAnalyzeCrossSections:
-						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetCrossSectionAction((int)data, this).Execute();
+						return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetCrossSectionAction((int)data, this).Execute();
 					default:
 						return base.ExecuteCommand(type, data);
 				}
@@ -1310,37 +1310,37 @@ namespace Syrofen.StormSewer.Application
 			switch (supportElementType)
 			{
 				case SupportElementType.CatalogConduitElementManager:
-					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenCatalogConduitClassEditor(elementId).Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenCatalogConduitClassEditor(elementId).Execute();
 					break;
 				case SupportElementType.ExtremeFlowFactorElementManager:
-					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).OpenExtremeFlowFactorEditor(elementId).Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().OpenExtremeFlowFactorEditor(elementId).Execute();
 					break;
 				case SupportElementType.ExtremeFlowSetupElementManager:
-					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).OpenExtremeFlowFactorSetupEditor(elementId).Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().OpenExtremeFlowFactorSetupEditor(elementId).Execute();
 					break;
 				case SupportElementType.InletElementManager:
-					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenInletsEditorAction(true).Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenInletsEditorAction(true).Execute();
 					break;
 				case SupportElementType.PatternSetupElementManager:
-					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPatternSetupEditorAction(elementId).Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPatternSetupEditorAction(elementId).Execute();
 					break;
 				case SupportElementType.PollutantElementManager:
-					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPollutantEditorAction().Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPollutantEditorAction().Execute();
 					break;
 				case SupportElementType.PollutographElementManager:
-					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPollutographEditorAction().Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPollutographEditorAction().Execute();
 					break;
 				case SupportElementType.UnitSanitaryLoadElementManager:
-					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenUnitSanitaryLoadEditorAction().Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenUnitSanitaryLoadEditorAction().Execute();
 					break;
 				case SupportElementType.VortexValve:
-					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenVortexEditorAction().Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenVortexEditorAction().Execute();
 					break;
 				case SupportElementType.WeirDepthCoefficientManager:
-					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenWeirDepthCoefficientEditorAction().Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenWeirDepthCoefficientEditorAction().Execute();
 					break;
 				case SupportElementType.WeirSubmergenceManager:
-					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenWeirSubmergenceEditorAction().Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenWeirSubmergenceEditorAction().Execute();
 					break;
 				default:
 					// other types handled by base class
@@ -1390,7 +1390,7 @@ namespace Syrofen.StormSewer.Application
 			int calculationOptionsID = currentScenario.CalculationOptionsID(engineTypeName);
 			ICalculationOptionsManager manager = CurrentGraphicalProject.DomainDataSet.ScenarioManager.CalculationOptionsManager(engineTypeName);
 
-			if (ApplicationModel.Description.HmiProduct != (int)HmiProduct.StormCAD)
+			if (ApplicationModel.Description.HmiProduct != HmiProduct.StormCAD)
 			{
 				IField timeAnalysisTypeField = manager.CalculationOptionsField("TimeAnalysisType");
 				if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(calculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
@@ -1420,7 +1420,7 @@ namespace Syrofen.StormSewer.Application
 			int calculationOptionsID = currentScenario.CalculationOptionsID(engineTypeName);
 			ICalculationOptionsManager manager = CurrentGraphicalProject.DomainDataSet.ScenarioManager.CalculationOptionsManager(engineTypeName);
 
-			if (ApplicationModel.Description.HmiProduct != (int)HmiProduct.StormCAD)
+			if (ApplicationModel.Description.HmiProduct != HmiProduct.StormCAD)
 			{
 				IField timeAnalysisTypeField = manager.CalculationOptionsField("TimeAnalysisType");
 				if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(calculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
@@ -1502,17 +1502,17 @@ namespace Syrofen.StormSewer.Application
 
 		protected bool OpenSanitaryLoadsControlCenter(object info)
 		{
-			return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenSanitaryLoadsControlCenterAction().Execute();
+			return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenSanitaryLoadsControlCenterAction().Execute();
 		}
 
 		protected bool OpenInflowControlCenter(object info)
 		{
-			return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenInflowControlCenterAction().Execute();
+			return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenInflowControlCenterAction().Execute();
 		}
 
 		protected bool OpenSanitaryInflowControlCenter(object data)
 		{
-			return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenSanitaryInflowControlCenterAction().Execute();
+			return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenSanitaryInflowControlCenterAction().Execute();
 		}
 
 		protected override SyrofenDockingUserControlModel NewDockingUserControlModel(DockingManagerType atypeDockingManager)
@@ -2164,52 +2164,52 @@ namespace Syrofen.StormSewer.Application
 
 		protected void LaunchInletEditorForm(bool supportsDesign)
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenInletsEditorAction(supportsDesign).Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenInletsEditorAction(supportsDesign).Execute();
 		}
 
 		protected virtual void LaunchIDFStormEvents()
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenStormDataAction().Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenStormDataAction().Execute();
 		}
 
 		private void LaunchCatalogConduit()
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenCatalogConduitEditor(-2).Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenCatalogConduitEditor(-2).Execute();
 		}
 
 		private void LaunchCatalogGutter()
 		{
-			((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenCatalogGutterEditor().Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenCatalogGutterEditor().Execute();
 		}
 
 		private void LaunchPipeInventory()
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPipeInventory().Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPipeInventory().Execute();
 		}
 
 		private void LaunchFlowHeadlossCurves(int id)
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).OpenFlowHeadlossCurveEditor(id).Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().OpenFlowHeadlossCurveEditor(id).Execute();
 		}
 
 		private int OpenUnitSanitaryLoadEditor()
 		{
-			return ((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenUnitSanitaryLoadEditorAction().Execute();
+			return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenUnitSanitaryLoadEditorAction().Execute();
 		}
 
 		private int OpenPatternSetupEditor(int id)
 		{
-			return ((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPatternSetupEditorAction(id).Execute();
+			return ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPatternSetupEditorAction(id).Execute();
 		}
 
 		private int OpenExtremeFlowFactorEditor(int id)
 		{
-			return ((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).OpenExtremeFlowFactorEditor(id).Execute();
+			return ApplicationModel.GetActionFactory<StormSewerActionFactory>().OpenExtremeFlowFactorEditor(id).Execute();
 		}
 
 		private int OpenExtremeFlowSetupEditor(int id)
 		{
-			return ((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).OpenExtremeFlowFactorSetupEditor(id).Execute();
+			return ApplicationModel.GetActionFactory<StormSewerActionFactory>().OpenExtremeFlowFactorSetupEditor(id).Execute();
 		}
 
 		private void OpenInterpolationTool()
@@ -2252,22 +2252,22 @@ namespace Syrofen.StormSewer.Application
 
 		private void OpenWeirDepthCoefficient()
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenWeirDepthCoefficientEditorAction().Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenWeirDepthCoefficientEditorAction().Execute();
 		}
 
 		private void OpenWeirSubmergence()
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenWeirSubmergenceEditorAction().Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenWeirSubmergenceEditorAction().Execute();
 		}
 
 		private void OpenVortexValves()
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenVortexEditorAction().Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenVortexEditorAction().Execute();
 		}
 
 		private void OpenDimensionlessUnitHydrograph()
 		{
-			((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenDimensionlessUnitHydrographAction().Execute();
+			ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenDimensionlessUnitHydrographAction().Execute();
 		}
 
 		private object OpenCompositeOutletStructure(object data)
@@ -2547,7 +2547,7 @@ namespace Syrofen.StormSewer.Application
 
 			for (int i = aAllUpstreamNodes.Count - 1; i >= 0; i--)
 			{
-				int element = (int)aAllUpstreamNodes[i];
+				int element = aAllUpstreamNodes[i];
 				if (invertSortingTable.Contains(element))
 				{
 					IList pipesFromCurrentNode = (IList)invertSortingTable[element];
@@ -2589,10 +2589,10 @@ namespace Syrofen.StormSewer.Application
 			switch (e.AlternativeType)
 			{
 				case AlternativeType.RainfallIntensityAlternatives:
-					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenHydrologyAlternativeAction(e).Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenHydrologyAlternativeAction(e).Execute();
 					break;
 				case AlternativeType.DesignAlternative:
-					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenDesignConstraintsAlternativeAction(e.AlternativeId).Execute();
+					ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenDesignConstraintsAlternativeAction(e.AlternativeId).Execute();
 					break;
 				default:
 					base.AlternativeTreeViewControl_AlternativeEdited(e);

@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.Application
       sectionCollection.Add(reportGenerator);
 
       // The report is bound to the current project, so a project must be open when this is called.
-      IReportModel reportModel = new Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, sectionCollection);
+      IReportModel reportModel = new Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, sectionCollection);
       ((ReportModelBase)reportModel).MeasureStringDelegate = measureStringDelegate;
       return reportModel;
     }

@@ -41,8 +41,8 @@ namespace Syrofen.StormSewer.Application
       // A new table model is built on each call over the current project's data set and numeric
       // presentation settings.
       StormSewerPipeInventoryTableEditorModel tableModel =
-        new StormSewerPipeInventoryTableEditorModel(((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet,
-                                                    ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, 
+        new StormSewerPipeInventoryTableEditorModel(((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet,
+                                                    DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
                                                     (int)args[0]);
       // Uses the same "more than one row" test as HasData. Null is returned when there is nothing
       // to report, and callers must allow for that.

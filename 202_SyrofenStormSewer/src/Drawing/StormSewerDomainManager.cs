@@ -371,7 +371,7 @@ namespace Syrofen.StormSewer.Drawing
 
 		protected override void UpdateProfileStationData(IDomainDataSet domainDataSet,int id)
 		{
-			((IApplicationModel)base.ApplicationModel).GetActionFactory<StormSewerActionFactory>().GetUpdateProfileStationDataAction(id).Execute();
+			base.ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetUpdateProfileStationDataAction(id).Execute();
 		}
 
 		protected override void AssignProfileWaypoints(IDomainProject project, int profileElementId, 

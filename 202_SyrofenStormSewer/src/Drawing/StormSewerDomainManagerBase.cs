@@ -42,8 +42,8 @@ namespace Syrofen.StormSewer.Drawing
 			// Zero means no pond, so only the plain node creation is recorded.
 			if (pondElementId != 0)
 			{
-				IDomainProject domainProject = (IDomainProject)project;
-				IField pondFiled = (IField)domainProject.DomainDataSet.DomainElementManager(elementTypeID).DomainElementField(DomainFieldNames.PhysicalModuleFields.PHYSICAL_UPSTREAM_POND_ID, "Physical");
+				IDomainProject domainProject = project;
+				IField pondFiled = domainProject.DomainDataSet.DomainElementManager(elementTypeID).DomainElementField(DomainFieldNames.PhysicalModuleFields.PHYSICAL_UPSTREAM_POND_ID, "Physical");
 
 				IDomainApplicationModel applicationModel = (IDomainApplicationModel)domainProject.ProjectManager.ApplicationModel;
 				UndoableDomainFieldModifiedAction fieldModifyUndoAction = new UndoableDomainFieldModifiedAction(elementTypeID, ret, (IEditField)pondFiled, pondElementId, applicationModel.DomainElementEventChannel, domainProject);

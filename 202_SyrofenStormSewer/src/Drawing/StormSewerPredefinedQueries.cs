@@ -52,7 +52,7 @@ namespace Syrofen.StormSewer.Drawing
                     // The connection check uses a platform-specific data set, chosen by whether
                     // the license platform type is ArcGIS (what the data set and query take); both the data set and the query are
                     // disposed after the run.
-                    bool isConnect = ((IProject)project).ProjectManager.ApplicationModel.Description.LicensePlatformType ==
+                    bool isConnect = project.ProjectManager.ApplicationModel.Description.LicensePlatformType ==
                                 Syrofen.LicensingFacade.LicensePlatformType.ArcGIS;
                     using (IDataSet d = Syrofen.LoadBuilder.Library.PlatformSupportLibrary.NewDataSet(isConnect))
                     {

@@ -65,7 +65,7 @@ namespace Syrofen.StormSewer.Drawing
 				SelectFromDrawingAssistanceForm.UseFind(ValidElementTypeIDs);
 			}
 
-			Syrofen.Framework.Windows.Forms.Library.FormLibrary.Show((System.Windows.Forms.Form)SelectFromDrawingAssistanceForm, OwnerWindow);
+			Syrofen.Framework.Windows.Forms.Library.FormLibrary.Show(SelectFromDrawingAssistanceForm, OwnerWindow);
 			// Listeners are told a modal selection has begun. SinglePick_SelectionEnded sends the
 			// matching completed notice.
 			ApplicationEventChannel.NotifyApplicationChanged(this, 

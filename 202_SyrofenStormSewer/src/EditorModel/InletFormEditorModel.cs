@@ -288,7 +288,7 @@ namespace Syrofen.StormSewer.EditorModel
 			Framework.Support.IReportSection librarySection = new Framework.Windows.Forms.XtraReports.Support.XtraReportCollectionSection("LibraryStatusSection",
 																												  TextManager.Current["LibraryStatusSection"], 
 																												  reportGenerator,
-																												  (ITableEditorModel)SynchronizationDetails);
+																												  SynchronizationDetails);
 			((ITableReportSection)librarySection).DisplayGroupHeader = true;
 			((ITableReportSection)librarySection).UseColumnWidthInCharacters = true;
 			reportGenerator.ReportSections.Add(librarySection);

@@ -113,7 +113,7 @@ namespace Syrofen.StormSewer.Library
                         {
                             string referencedElementType = dictionary["ReferencedElementType"];
 
-                            IDomainProject domainProject = (((IProjectApplicationModel)(applicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject) as IDomainProject;
+                            IDomainProject domainProject = ((applicationModel as IDomainApplicationModel).ProjectManager.CurrentProject) as IDomainProject;
                             IDomainDataSet domainDataSet = (domainProject).DomainDataSet;
 
                             if (domainDataSet.DomainDataSetType().SupportElementTypeExists(referencedElementType))
@@ -164,7 +164,7 @@ namespace Syrofen.StormSewer.Library
                 case FieldDataType.SupportReference:
                     // Reference fields get no extra commands here, while real fields at the next
                     // case get an empty collection.
-                    return NewDomainFieldDefinition(editorModel, npm, project, field as IDomainField, (CommandItemCollection)null); 
+                    return NewDomainFieldDefinition(editorModel, npm, project, field as IDomainField, null); 
                 case FieldDataType.DateTime:
                     return new DomainDateTimeFieldDefinition(editorModel, field, field.Name, DateTime.Now);
                 case FieldDataType.Enumerated:
@@ -200,10 +200,10 @@ namespace Syrofen.StormSewer.Library
         {
             IFieldDefinition rResult = null;
 
-            switch (((IField)field).FieldDataType)
+            switch (field.FieldDataType)
             {
                 case FieldDataType.Boolean:
-                    return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
+                    return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, field.Name, ((IEditField)field).DefaultValue));
                 case FieldDataType.Text:
                 case FieldDataType.LongText:
                     // A plug-in action may supply a custom definition. It takes precedence, and a
@@ -211,20 +211,20 @@ namespace Syrofen.StormSewer.Library
                     IDomainFieldDefinition domainFieldDefinition = NewDomainFieldDefinition(editorModel, project, field);
                     if (domainFieldDefinition == null)
                     {
-                        domainFieldDefinition = new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue);
+                        domainFieldDefinition = new DomainFieldDefinition(editorModel, field, field.Name, ((IEditField)field).DefaultValue);
                     }
                     return ApplySUDAState(field, domainFieldDefinition);
                 case FieldDataType.Integer:
-                    return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
+                    return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, field.Name, ((IEditField)field).DefaultValue));
                 case FieldDataType.DateTime:
-                    return ApplySUDAState(field, new DomainDateTimeFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
+                    return ApplySUDAState(field, new DomainDateTimeFieldDefinition(editorModel, field, field.Name, ((IEditField)field).DefaultValue));
                 case FieldDataType.Enumerated:
                     bool isStandard = false;
                     if (field != null)
                     {
                         isStandard = field.FieldType.IsStandardType;
                     }
-                    IFieldDefinition fieldDefinition = ChoiceFieldDefinitionFactory.New(((IField)field).Name, editorModel, (IEnumeratedField)field, isStandard, activeSolver);
+                    IFieldDefinition fieldDefinition = ChoiceFieldDefinitionFactory.New(field.Name, editorModel, (IEnumeratedField)field, isStandard, activeSolver);
 
                     // Caller commands are appended in their given order after any commands the
                     // choice factory added.
@@ -244,7 +244,7 @@ namespace Syrofen.StormSewer.Library
                     if ((tempDefinition is CollectionDomainFieldDefinition) && (tempDefinition.ExtraEditCommands.Count > 0))
                     {
                         UnitizedDomainFieldDefinition tempResult =
-                            new UnitizedDomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue,
+                            new UnitizedDomainFieldDefinition(editorModel, field, field.Name, ((IEditField)field).DefaultValue,
                                                               npm[field.FieldType.NumericFormatterName]);
                         for (int i = 0; i < tempDefinition.ExtraEditCommands.Count; i++)
                         {
@@ -258,14 +258,14 @@ namespace Syrofen.StormSewer.Library
                         if (field is IEditField)
                         {
                             tempDefinition =
-                                new UnitizedDomainFieldDefinition(editorModel, field, ((IField)field).Name,
+                                new UnitizedDomainFieldDefinition(editorModel, field, field.Name,
                                                                   ((IEditField) field).DefaultValue,
                                                                   npm[field.FieldType.NumericFormatterName]);
                         }
                         else
                         {
                             tempDefinition =
-                                new UnitizedDomainFieldDefinition(editorModel, field, ((IField)field).Name, 0.0,
+                                new UnitizedDomainFieldDefinition(editorModel, field, field.Name, 0.0,
                                                                   npm[field.FieldType.NumericFormatterName]);
                         }
                     }
@@ -294,7 +294,7 @@ namespace Syrofen.StormSewer.Library
                         // of that type, headed by a none entry with id 0.
                         if (referencedElementType is ISupportElementType)
                         {
-                            var choiceFieldDefinition = (ChoiceDomainFieldDefinition)ChoiceFieldDefinitionFactory.New(((IField)field).Name, editorModel, (IField)field, referenceField.ReferencedElementManager, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key), project.Options.ElementIdentifierFormat);
+                            var choiceFieldDefinition = (ChoiceDomainFieldDefinition)ChoiceFieldDefinitionFactory.New(field.Name, editorModel, field, referenceField.ReferencedElementManager, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key), project.Options.ElementIdentifierFormat);
                             // When requested, choices are rebuilt on each query so newly created
                             // support elements appear.
                             if (showNoneChoice)
@@ -314,7 +314,7 @@ namespace Syrofen.StormSewer.Library
                                     choiceFieldDefinition.ExtraEditCommands.Add(commands[i]);
                                 }
                             }
-                            return (ChoiceDomainFieldDefinition)choiceFieldDefinition;
+                            return choiceFieldDefinition;
                         }
 
                         // References to domain elements can only be picked, not typed. Each query
@@ -322,11 +322,11 @@ namespace Syrofen.StormSewer.Library
                         ChoiceDomainFieldDefinition domRefFieldDef = null;
                         if (field is IEditField)
                         {
-                            domRefFieldDef = new ChoiceDomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue);
+                            domRefFieldDef = new ChoiceDomainFieldDefinition(editorModel, field, field.Name, ((IEditField)field).DefaultValue);
                         }
                         else
                         {
-                            domRefFieldDef = new ChoiceDomainFieldDefinition(editorModel, field, ((IField)field).Name, 0);
+                            domRefFieldDef = new ChoiceDomainFieldDefinition(editorModel, field, field.Name, 0);
                         }
                         domRefFieldDef.ChoiceDisplayMember = "Key";
                         domRefFieldDef.ChoiceValueMember = "Value";
@@ -395,7 +395,7 @@ namespace Syrofen.StormSewer.Library
 
                         return domRefFieldDef;
                     }
-                    return new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue);
+                    return new DomainFieldDefinition(editorModel, field, field.Name, ((IEditField)field).DefaultValue);
                 case FieldDataType.SupportReference:
                     rResult = NewDomainFieldDefinition(editorModel, project, field);
                     // Result fields get no fallback editor and may return null. Other support
@@ -403,10 +403,10 @@ namespace Syrofen.StormSewer.Library
                     // definition is available, and the fallback is reported on the console.
                     if ((rResult == null) && !(field is IResultField))
                     {
-                        Console.WriteLine(((IField) field).Name +
+                        Console.WriteLine(field.Name +
                                           " could not be automatically created based on schema settings.  Parameters may be missing.");
 
-                        rResult = new CollectionDomainFieldDefinition(((IField) field).Name, typeof (GenericCollectionTableEditorModel), editorModel, npm, field, new CollectionEventArgs(project.ProjectManager.ApplicationModel));
+                        rResult = new CollectionDomainFieldDefinition(field.Name, typeof (GenericCollectionTableEditorModel), editorModel, npm, field, new CollectionEventArgs(project.ProjectManager.ApplicationModel));
                     }
                     return rResult;
                 default:
@@ -494,7 +494,7 @@ namespace Syrofen.StormSewer.Library
                     // Non-reference fields name both the target type and the field that holds the
                     // reference id in their action settings.
                     string referencedElementType = lastDictionary["ReferencedElementType"];
-                    elementType = (((IProjectApplicationModel)(applicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject).DomainDataSet.DomainDataSetType().SupportElementType(referencedElementType);
+                    elementType = ((applicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet.DomainDataSetType().SupportElementType(referencedElementType);
 
                     string associatedFieldName = lastDictionary["AssociatedFieldName"];
                     IDomainFieldDefinition refFieldDef = (IDomainFieldDefinition)editorModel.FieldDefinitionNamed(associatedFieldName);
@@ -517,7 +517,7 @@ namespace Syrofen.StormSewer.Library
             }
             Type actionType = null;
 
-            IDomainProject project = ((IProjectApplicationModel)(IDomainApplicationModel)applicationModel).ProjectManager.CurrentProject as IDomainProject;
+            IDomainProject project = ((IDomainApplicationModel)applicationModel).ProjectManager.CurrentProject as IDomainProject;
 
             IDataSourceConnection dataSource = project.DomainDataSet.DomainDataSetManager.DataSource as IDataSourceConnection;
 
@@ -588,7 +588,7 @@ namespace Syrofen.StormSewer.Library
                                 {
                                     if (field is IReferenceField)
                                     {
-                                        IDomainFieldDefinition fieldDef = (IDomainFieldDefinition)editorModel.FieldDefinitionNamed(((IField)field).Name);
+                                        IDomainFieldDefinition fieldDef = (IDomainFieldDefinition)editorModel.FieldDefinitionNamed(field.Name);
                                         if (fieldDef != null)
                                         {
                                             fieldDef.SetValue(elementID, newId);

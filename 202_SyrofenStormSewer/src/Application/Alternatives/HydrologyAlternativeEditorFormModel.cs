@@ -56,7 +56,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
 		{
 			try
 			{
-                ( ( IApplicationModel )DomainApplicationModel ).ApplicationEventChannel.NotifyApplicationChanged( this, ApplicationChangeType.ReportRunning );
+                DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( this, ApplicationChangeType.ReportRunning );
 
 				// Hard casts: ShowReport only accepts the hydrology record table model, and
 				// anything else throws before any report is built.
@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
 
                 // The report model is disposed on leaving this block, including when RunReport
                 // throws.
-                using ( var repSetModel = new XtraGenericReportModel( ( ( IProjectApplicationModel )DomainApplicationModel ).ProjectManager.CurrentProject, repGenColl ) )
+                using ( var repSetModel = new XtraGenericReportModel( DomainApplicationModel.ProjectManager.CurrentProject, repGenColl ) )
 				{
 					// Page breaks are turned off, so all records run together in one continuous
 					// report.
@@ -96,7 +96,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
 				// listeners never stay in the running state. This also closes every form
 				// FormManager tracks, not just this one's progress form.
 				FormManager.Current.CloseAll();
-                ( ( IApplicationModel )DomainApplicationModel ).ApplicationEventChannel.NotifyApplicationChanged( this, ApplicationChangeType.ReportCompleted );
+                DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( this, ApplicationChangeType.ReportCompleted );
 			}
 
 		}
@@ -197,7 +197,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
                     // it. Touching this property also builds the hydrology table model if it does
                     // not exist yet.
                     m_contextMenuSelectionSet.SelectionSetInteraction = SelectionSetInteraction;
-					m_contextMenuSelectionSet.LoadContextMenu( ( IDomainProject )( ( IProjectApplicationModel )DomainApplicationModel ).ProjectManager.CurrentProject, HydrologyAlternativeTableModel, SelectionSetInteraction );
+					m_contextMenuSelectionSet.LoadContextMenu( ( IDomainProject )DomainApplicationModel.ProjectManager.CurrentProject, HydrologyAlternativeTableModel, SelectionSetInteraction );
 				}
 				return m_contextMenuSelectionSet;
 			}
@@ -224,7 +224,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
 					return new HydrologyAlternativeRecordTableEditorModel(
 						( ( DomainApplicationModel )DomainApplicationModel ).EditorModelFactory.GetAlternativeTableEditorModel( domainElementType.Id ),
 						alternative, domainElementType, stormManager, CurrentNumericPresentationManager, 
-						( ( IProjectApplicationModel )DomainApplicationModel ).ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.DomainElementEventChannel, ( ( IProjectApplicationModel )DomainApplicationModel ).ProjectManager.CurrentProject as IDomainProject);
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.DomainElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 				default:
 					// Every other element type falls back to the base table model, which is why
 					// HydrologyAlternativeTableModel asks only for the hydrology record type.

@@ -92,7 +92,7 @@ namespace Syrofen.StormSewer.Application.ConduitDescription
             int iConduitShapeID = GetConduitShapeIndextoGemID(aiIndex);
 
             IField theConduitShapeField = adomainElementManager.DomainElementField("ConduitShape", "Physical");
-            IDictionary theValues = (IDictionary)theConduitShapeField.GetValues();
+            IDictionary theValues = theConduitShapeField.GetValues();
           
             
             IDictionaryEnumerator it = theValues.GetEnumerator();

@@ -32,7 +32,7 @@ namespace Syrofen.StormSewer.Application.Editors
         protected IDomainDataSet DomainDataSet
         {
             // Read from the current project on each access, not cached.
-            get { return ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet; }
+            get { return ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet; }
         }
 
 

@@ -14,7 +14,7 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
     public class StormSewerEngineeringLibraryEditorFormModel : EngineeringLibraryEditorFormModel
     {
         public StormSewerEngineeringLibraryEditorFormModel(IApplicationModel aapplicationmodel, bool supportsBatchLibraryImport)
-            : this(aapplicationmodel, false, (string)null, supportsBatchLibraryImport)
+            : this(aapplicationmodel, false, null, supportsBatchLibraryImport)
         {
         }
 

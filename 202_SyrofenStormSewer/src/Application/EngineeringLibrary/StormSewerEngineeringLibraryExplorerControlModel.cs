@@ -42,7 +42,7 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
 					// project model, and a null CurrentProject fails here before any editor is
 					// built.
 					editorModelRet = new InletEngineeringPropertyGridEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+						(IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 				case "VortexValveLibrary":
 					// This editor and the others built with a name and number as their first
@@ -50,75 +50,75 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
 					// receive the flag unchanged. Keep each call's negation as it is when moving
 					// or copying a case, or the entry opens with the opposite read-only state.
 					editorModelRet = new VortexValveEngineeringLibraryEditorModel("VortexValveLibrary", 0, aReference.EngineeringLibrary, CurrentNumericPresentationManager,
-						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
+						EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
 					break;
 				case "CatalogConduitLibrary":
-					editorModelRet = new CatalogConduitEngineeringPropertyGridEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+					editorModelRet = new CatalogConduitEngineeringPropertyGridEditorModel(aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
+						(IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 				
 				case "StormEventGroupLibrary":
-					editorModelRet = new StormEventGroupLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
+					editorModelRet = new StormEventGroupLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
+						(IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
 					break;
 				case "StormEventLibrary":
 				// Both the library type name and the element type name open the same editor.
 				// Removing either label sends those entries to the base editor instead.
 				case "StormEvent":
 					editorModelRet = new StormEventEngineeringLibraryElementEditorModel("StormEventEngineeringLibraryElementEditorModel", 10, aReference.EngineeringLibrary, CurrentNumericPresentationManager,
-						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
+						EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
 					break;
 				case "DimensionlessRainfallCurve":
 				// The curve and its dictionary share one editor, so a reference typed either way
 				// opens the same view.
 				case "DimensionlessRainfallCurveDictionary":
 					editorModelRet = new RainfallDictionaryEngineeringLibraryElementEditorModel("DimensionlessRainfallCurve", 0,
-						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
+						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
 						DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
 					break;
 				
 				case "FlowHeadlossCurveLibrary":
-					editorModelRet = new FlowHeadlossLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager,
-						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, (IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
+					editorModelRet = new FlowHeadlossLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager,
+						EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, (IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
 					break;
 				
 				case "LiquidLibrary":
-					editorModelRet = new LiquidReferencePropertyEditorModel(aReference.Id, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager,
-						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, (IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
+					editorModelRet = new LiquidReferencePropertyEditorModel(aReference.Id, aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager,
+						EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, (IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
 					break;
 
 				case "MinorLossDictionary":
 					// The event channel is cast to DomainElementEventChannel for this editor only.
 					// The cast throws InvalidCastException if the channel passed to the
 					// constructor is not of that type.
-					editorModelRet = new MinorLossReferencePropertyEditorModel("MinorLossReferencePropertyEditorModel", 101, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager,
-						(DomainElementEventChannel)EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, (IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, aReference.Id, isPropertiesReadOnly);
+					editorModelRet = new MinorLossReferencePropertyEditorModel("MinorLossReferencePropertyEditorModel", 101, aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager,
+						EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, (IDomainProject)AppModel.ProjectManager.CurrentProject, aReference.Id, isPropertiesReadOnly);
 					break;
 				
 				case "ExtremeFlowFactorLibrary":
-					editorModelRet = new ExtremeFlowFactorEngineeringPropertyGridEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+					editorModelRet = new ExtremeFlowFactorEngineeringPropertyGridEditorModel(aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
+						(IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 		
 				case "UnitSanitaryLoadLibrary":
-					editorModelRet = new UnitSanitaryLoadLibraryPropertyGridEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+					editorModelRet = new UnitSanitaryLoadLibraryPropertyGridEditorModel(aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
+						(IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 
 				case "WeirDepthCoefficientLibrary":
 					editorModelRet = new WeirDepthCoefficientEngineeringLibraryEditorModel("WeirDepthCoefficientLibrary", 0,
-						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
+						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
 						DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
 					break;
 
 				case "WeirSubmergenceLibrary":
 					editorModelRet = new WeirSubmergenceEngineeringLibraryEditorModel("WeirSubmergenceLibrary", 0, aReference.EngineeringLibrary, CurrentNumericPresentationManager,
-						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
+						EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
 					break;
 
 				case "DimensionlessUnitHydrographLibrary":
 					editorModelRet = new DimensionlessUnitHydrographLibraryEditorModel("DimensionlessUnitHydrographLibrary", 0,
-						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
+						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
 						DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
 					break;
 
@@ -128,29 +128,29 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
 					// hydrograph and storage chamber editors. Keep this order when copying a call
 					// between cases.
 					editorModelRet = new CulvertCoefficientEngineeringLibraryEditorModel("CulvertCoefficientEngineeringLibraryEditorModel", 0,
-						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
+						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
 						aReference.Id, DomainApplicationModel, !isPropertiesReadOnly);
 					break;
 
 				case "CulvertInletCoefficients":
 					editorModelRet = new CulvertInletCoefficientEngineeringLibraryEditorModel("CulvertInletCoefficientEngineeringLibraryEditorModel", 0,
-						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
+						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
 						aReference.Id, DomainApplicationModel, !isPropertiesReadOnly);
 					break;
 				
 				case "CatalogGutterLibrary":
-					editorModelRet = new CatalogGutterLibraryEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+					editorModelRet = new CatalogGutterLibraryEditorModel(aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
+						(IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 				
 				case "LIDControlsLibrary":
-					editorModelRet = new LIDControlsLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
+					editorModelRet = new LIDControlsLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, AppModel.ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager,
+						(IDomainProject)AppModel.ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
 					break;
 				
 				case "StorageChamberLibrary":
 					editorModelRet = new StorageChamberEngineeringLibraryEditorModel("StorageChamberLibrary", 0, 
-						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, 
+						aReference.EngineeringLibrary, CurrentNumericPresentationManager, EngineeringLibrariesEventChannel, AppModel.ProjectManager.CurrentProject.UndoManager, 
 						DomainApplicationModel, aReference.Id, !isPropertiesReadOnly);
 					break;
 				

@@ -31,11 +31,11 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 
             // Ids come from the table model so the report covers the rows it holds, deduplicated
             // by GetUniqueIds.
-            InflowControlCenterReportEditorModel reportEditorModel = new InflowControlCenterReportEditorModel(ids, elementTypeID, DomainDataSet.DomainElementManager(elementTypeID), CurrentNumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).UndoManager, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+            InflowControlCenterReportEditorModel reportEditorModel = new InflowControlCenterReportEditorModel(ids, elementTypeID, DomainDataSet.DomainElementManager(elementTypeID), CurrentNumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 
             ReportGeneratorCollection reportGeneratorCollection = reportEditorModel.NewReport();
 
-            using (XtraGenericReportModel reportModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGeneratorCollection))
+            using (XtraGenericReportModel reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGeneratorCollection))
             {
                 reportModel.MeasureStringDelegate = measureStringDelegate;
 
@@ -220,9 +220,9 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
         protected virtual InflowElementEditorModelBase NewInflowElementEditorModel()
         {
             return new InflowElementEditorModel(DomainApplicationModel,
-                ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet,
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat,
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+                ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet,
+                DomainApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat,
+                DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                 this.SupportsPatternLoad);
         }
 
@@ -250,11 +250,11 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
         {
             HmIDCollection ids = tableModel.GetUniqueIds();
 
-            SanitaryInflowControlCenterReportEditorModel reportEditorModel = new SanitaryInflowControlCenterReportEditorModel(ids, elementTypeID, DomainDataSet.DomainElementManager(elementTypeID), CurrentNumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).UndoManager, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+            SanitaryInflowControlCenterReportEditorModel reportEditorModel = new SanitaryInflowControlCenterReportEditorModel(ids, elementTypeID, DomainDataSet.DomainElementManager(elementTypeID), CurrentNumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 
             ReportGeneratorCollection reportGeneratorCollection = reportEditorModel.NewReport();
 
-            using (XtraGenericReportModel reportModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGeneratorCollection))
+            using (XtraGenericReportModel reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGeneratorCollection))
             {
                 reportModel.MeasureStringDelegate = measureStringDelegate;
 
@@ -397,9 +397,9 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
         protected override InflowElementEditorModelBase NewInflowElementEditorModel()
         {
             return new SanitaryInflowElementEditorModel(DomainApplicationModel,
-                ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet,
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat,
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+                ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet,
+                DomainApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat,
+                DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                 this.SupportsPatternLoad);
         }
     }

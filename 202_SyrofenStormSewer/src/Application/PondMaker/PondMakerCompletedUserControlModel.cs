@@ -69,7 +69,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
 
                 // The progress form is tied to the report model, which must implement
                 // IProcessInProgress; CloseAll in finally closes it.
-                EyeCandyProgressForm pcpf = new EyeCandyProgressForm((IProcessInProgress)reportModel, ownerWindow);
+                EyeCandyProgressForm pcpf = new EyeCandyProgressForm(reportModel, ownerWindow);
 
                 try
                 {

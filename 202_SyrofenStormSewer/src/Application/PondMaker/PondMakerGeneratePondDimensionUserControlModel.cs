@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
             // DomainUndoManager.
             return new PondMakerGeneratePondDimensionEditorModel(PondMakerID, EngineWrapperForPondMaker,
                 PondMakerFactory, DomainProject.DomainDataSet.SupportElementManager(121), 
-                ((IProject)DomainProject).NumericPresentationManager,
+                DomainProject.NumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel, UndoManager, DomainProject, ApplicationModel);
            
             

@@ -773,7 +773,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
             {
                 if (m_CompositeOutletStructureUserControlModel == null)
                 {
-                    m_CompositeOutletStructureUserControlModel = (CompositeOutletStructureUserControlModelBase)PondMakerFactory.NewCompositeOutletStructureUserControlModel(ApplicationModel.UserInterface.OwnerWindow, this);
+                    m_CompositeOutletStructureUserControlModel = PondMakerFactory.NewCompositeOutletStructureUserControlModel(ApplicationModel.UserInterface.OwnerWindow, this);
                 }
 
                 return m_CompositeOutletStructureUserControlModel;

@@ -181,7 +181,7 @@ namespace Syrofen.StormSewer.Application.SanitaryLoadsControlCenter
             // list manager.
             if (elementTypeID == 0)
             {
-                return new SanitaryLoadControlCenterTableEditorModel(new NullCrossElementFieldListManager(), string.Empty, DomainProject.NumericPresentationManager, 0, new CollectionEventArgs((IApplicationModel)DomainApplicationModel));
+                return new SanitaryLoadControlCenterTableEditorModel(new NullCrossElementFieldListManager(), string.Empty, DomainProject.NumericPresentationManager, 0, new CollectionEventArgs(DomainApplicationModel));
             }
 
             IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(elementTypeID);
@@ -195,7 +195,7 @@ namespace Syrofen.StormSewer.Application.SanitaryLoadsControlCenter
             // AlternativeTypeName below.
             ICrossElementFieldListManager elementFieldlist = domainElementManager.CrossElementFieldListManager("SanitaryLoads", "SanitaryLoading", alternativeId, new SortContextCollection(), new FilterContextCollection());
  
-            return new SanitaryLoadControlCenterTableEditorModel(elementFieldlist, StandardDomainElementTypeName.GetStandardDomainElementTypeName(elementTypeID), DomainProject.NumericPresentationManager, elementTypeID, new CollectionEventArgs((IApplicationModel)DomainApplicationModel));
+            return new SanitaryLoadControlCenterTableEditorModel(elementFieldlist, StandardDomainElementTypeName.GetStandardDomainElementTypeName(elementTypeID), DomainProject.NumericPresentationManager, elementTypeID, new CollectionEventArgs(DomainApplicationModel));
 			
 		}
 

@@ -25,7 +25,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         {
             // Needs a current project, since its numeric presentation and undo managers are passed
             // in.
-            AustralianIDFCollectionFieldListManager am = new AustralianIDFCollectionFieldListManager(IDFStormEventTreeNodeType.AustralianRainfall, "AustralianIDFCollectionFieldListManager", DomainDataSet, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, ActiveStormEventGroupID, MessageHandler, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);
+            AustralianIDFCollectionFieldListManager am = new AustralianIDFCollectionFieldListManager(IDFStormEventTreeNodeType.AustralianRainfall, "AustralianIDFCollectionFieldListManager", DomainDataSet, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ActiveStormEventGroupID, MessageHandler, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 
             // §§Hack - call load on columns because altered ActiveIDFCollection, generates dummy column in ElementEditorModel.
             ISupportElementManager supportElementManagerStormEvents = DomainDataSet.SupportElementManager(105);
@@ -53,19 +53,19 @@ namespace Syrofen.StormSewer.Application.StormEvents
         {
             // Each call builds and loads a fresh Australian manager, so the table always reflects
             // the group's stored data.
-            return new IDFTableEditorModel(NewIDFCollectionFieldListManager(), ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, true);
+            return new IDFTableEditorModel(NewIDFCollectionFieldListManager(), DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, true);
         }
 
         protected override IDFTableEditorModel NewNullIDFTableEditorModel()
         {
             // The empty-state table uses a plain IDFTable manager without loading it.
-            IDFCollectionFieldListManager clickm = new IDFCollectionFieldListManager(IDFStormEventTreeNodeType.IdfTable, "IDFTable", DomainDataSet, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, ActiveStormEventGroupID, MessageHandler, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);
+            IDFCollectionFieldListManager clickm = new IDFCollectionFieldListManager(IDFStormEventTreeNodeType.IdfTable, "IDFTable", DomainDataSet, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ActiveStormEventGroupID, MessageHandler, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 
             ISupportElementManager supportElementManagerStormEvents = DomainDataSet.SupportElementManager(105);
             IField supportElementFieldStormEvents = supportElementManagerStormEvents.SupportElementField("StormEventsCollection");
             ICollectionFieldListManager clickcm = (ICollectionFieldListManager)supportElementFieldStormEvents.GetValue(ActiveStormEventGroupID);
 
-            return new IDFTableEditorModel(clickm, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, true);
+            return new IDFTableEditorModel(clickm, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, true);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         /// </summary>
         public void MakeDirty()
         {
-            ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+            ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
         /// <summary>
@@ -91,8 +91,8 @@ namespace Syrofen.StormSewer.Application.StormEvents
             FEHEditorModel.Commit();
 
             IIDFCollectionFieldListManager clicm = new IDFCollectionFieldListManager(IDFStormEventTreeNodeType.FloodEstimationUK,
-                "IDFTableEquationResults", DomainDataSet, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, ActiveStormEventGroupID,
-                MessageHandler, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);            
+                "IDFTableEquationResults", DomainDataSet, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ActiveStormEventGroupID,
+                MessageHandler, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);            
             clicm.ComputeFloodEstimationHandbookUK(ActiveStormEventGroupID);
             clicm.Commit();
 
@@ -131,9 +131,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
                         (int)SupportElementType.StormEventGroup,
                         StormEventGroupManager,
                         DomainApplicationModel.SupportElementEventChannel,                        
-                        ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
-                        ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-                        (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject,
+                        DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+                        DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+                        (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject,
                         IDFTableReadOnlyUserControlModel.IDFTableEditorModel.ActiveIDFCollection, 
                         tables.Length > 0 ? tables[0] : null);
 
@@ -156,12 +156,12 @@ namespace Syrofen.StormSewer.Application.StormEvents
             graphSection.GraphWidth = 500;
             graphSection.GraphHeight = 375;
             graphSection.Scale = true;
-            reportGenerator.ReportSections.Add((IReportSection)graphSection);            
+            reportGenerator.ReportSections.Add(graphSection);            
             
             ReportGeneratorCollection reportGenerators = new ReportGeneratorCollection();
             reportGenerators.Add(reportGenerator);
 
-            return new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGenerators);
+            return new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
         }
 
         /// <summary>
@@ -175,9 +175,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 // another ID through UpdateElementID.
                 if (m_editorModelTableEquation == null)
                     m_editorModelTableEquation = new FloodEstimationHandbookUKEditorModel(ActiveStormEventGroupID,
-                        StormEventGroupManager, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, 
-                        DomainApplicationModel.SupportElementEventChannel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-                        (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+                        StormEventGroupManager, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
+                        DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+                        (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
 
                 return m_editorModelTableEquation;
             }

@@ -123,7 +123,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     // The copied collection holds a single row, so 0 is the only position to load.
                     cflm.Load(0);
 
-                    idfgm = new ChicagoIDFGraphModel(cflm, CurrentNumericPresentationManager, (UnitConversionManager.UnitIndex)195, (UnitConversionManager.UnitIndex)0); //only support IDFTime and IDFIntensity.
+                    idfgm = new ChicagoIDFGraphModel(cflm, CurrentNumericPresentationManager, (UnitConversionManager.UnitIndex)195, 0); //only support IDFTime and IDFIntensity.
 
                 } finally {
                     AnimationFormManager.Current.StopAnimation();
@@ -667,7 +667,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         /// <value>The project.</value>
         private IDomainProject Project {
             get {
-                IProjectApplicationModel pam = DomainApplicationModel as IProjectApplicationModel;
+                IProjectApplicationModel pam = DomainApplicationModel;
                 return pam.ProjectManager.CurrentProject as IDomainProject;
             }
         }

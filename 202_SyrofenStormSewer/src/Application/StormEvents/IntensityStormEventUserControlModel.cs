@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 		public void MakeDirty()
 		{
-			((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+			((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 		}
 
 		public override void ForceReload()
@@ -87,8 +87,8 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				StormEventGroupManager,
 				CurrentNumericPresentationManager, 
 				new SupportElementEventChannel(), 
-				((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager, 
-				((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject,
+				DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, 
+				DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject,
 				(CollectionElementTableEditorModelBase) tables[0],
 				(IGraphModel)graph,
 				"StormEventIntensities");
@@ -96,7 +96,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 			reportGenerators.Add(reportEditorModel.NewReportGenerator(this.ActiveStormEventGroupID));
 
-			IReportModel reportModel = new Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGenerators);
+			IReportModel reportModel = new Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
 
 			return reportModel;
 		}
@@ -114,8 +114,8 @@ namespace Syrofen.StormSewer.Application.StormEvents
 					StormEventElementType,
 					this.ActiveStormEventGroupID,
 					this.StormEventsCollectionField, StormEventsCollection,
-					(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
-				action2.DoAction(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);
+					(DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
+				action2.DoAction(DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 			}
 		}
 
@@ -130,8 +130,8 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				StormEventElementType,
 				this.ActiveStormEventGroupID,
 				this.StormEventsCollectionField, StormEventsCollection,
-				(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
-			action2.DoAction(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);
+				(DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet);
+			action2.DoAction(DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 		}
 
 		public override void Reset()
@@ -293,7 +293,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				if (m_editorModelIntensityStormEvents == null)
 				{
 
-					m_editorModelIntensityStormEvents = new IntensityStormEventsCollectionEditorModel(StormEventsCollection, StormEventsCollectionField.Name, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, StormEventsCollectionField, ActiveStormEventGroupID, ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet, new CollectionEventArgs(DomainApplicationModel));
+					m_editorModelIntensityStormEvents = new IntensityStormEventsCollectionEditorModel(StormEventsCollection, StormEventsCollectionField.Name, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, StormEventsCollectionField, ActiveStormEventGroupID, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet, new CollectionEventArgs(DomainApplicationModel));
 					// The collection is written back to the field only when resetting the storm
 					// event types changed something.
 					if (m_editorModelIntensityStormEvents.ResetStormEventTypes()) //This method returns a value indicating whether a change was made
@@ -433,7 +433,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 			if (notifications.Count > 0)
 			{
-				Syrofen.Framework.Manager.IUserNotificationManager userNotificationManager = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UserNotificationManager;
+				Syrofen.Framework.Manager.IUserNotificationManager userNotificationManager = DomainApplicationModel.ProjectManager.CurrentProject.UserNotificationManager;
 				for (int i = 0; i < notifications.Count; i++)
 				{
 					error += userNotificationManager.GetMessageFor(notifications[i]);
@@ -447,7 +447,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			if (!StringLibrary.IsWholeNumber(Increment.ToString(), System.Globalization.NumberFormatInfo.InvariantInfo))
 			{
 				//Increment must be specified as a whole number
-				Unit stormEventDurationDisplayUnit = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[StandardNumericFormatters.StormEventDuration.ToString().ToLowerInvariant()].DisplayUnit;
+				Unit stormEventDurationDisplayUnit = DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[StandardNumericFormatters.StormEventDuration.ToString().ToLowerInvariant()].DisplayUnit;
 				NumericFormatter stormEventDurationdisplayFormatter = new NumericFormatter((int)StandardNumericFormatters.StormEventDuration, StandardNumericFormatters.StormEventDuration.ToString().ToLowerInvariant(), stormEventDurationDisplayUnit, "G", DurationDigitsOfAccuracy);
 				NumericFormatter stormEventDurationFormatter = new NumericFormatter((int)StandardNumericFormatters.StormEventDurationSecondsWithZeros, StandardNumericFormatters.StormEventDurationSecondsWithZeros.ToString().ToLowerInvariant(), Unit.Seconds, "G", DurationDigitsOfAccuracy);
 				if (stormEventDurationDisplayUnit == Unit.Seconds)
@@ -480,7 +480,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 		protected virtual StormEventCurveTimeSettingsElementEditorModel NewTimeSettingsEditorModel()
 		{
-			return new StormEventCurveTimeSettingsElementEditorModel("TimeSettings", ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, Element, IsReadOnly);
+			return new StormEventCurveTimeSettingsElementEditorModel("TimeSettings", DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, Element, IsReadOnly);
 		}
 
 		protected virtual StormEventCurveTimeSettingsElement NewElement()
@@ -636,7 +636,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 		protected override StormEventCurveTimeSettingsElementEditorModel NewTimeSettingsEditorModel()
 		{
-			return new StormEventDepthCurveTimeSettingsElementEditorModel("TimeSettings", ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, Element, IsReadOnly);
+			return new StormEventDepthCurveTimeSettingsElementEditorModel("TimeSettings", DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, Element, IsReadOnly);
 		}
 
 		protected override StormEventCurveTimeSettingsElement NewElement()

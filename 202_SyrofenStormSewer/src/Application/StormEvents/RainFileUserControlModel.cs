@@ -39,7 +39,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				// reach it through UpdateElementID in FullRefresh, so it is not rebuilt.
 				if (m_editorModelRainFile == null) {
 					IDomainProject currentDomainProject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-					m_editorModelRainFile = new RainFileEditorModel(ActiveStormEventGroupID, "RainFile", (int)Syrofen.Domain.SupportElementType.StormEventGroup, currentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.StormEventGroup), CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)(currentDomainProject)).UndoManager, currentDomainProject);
+					m_editorModelRainFile = new RainFileEditorModel(ActiveStormEventGroupID, "RainFile", (int)Syrofen.Domain.SupportElementType.StormEventGroup, currentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.StormEventGroup), CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, currentDomainProject.UndoManager, currentDomainProject);
 				}
 				return m_editorModelRainFile;
 			}

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 		public void MakeDirty()
 		{
-			((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+			((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 		}
 
 		public override void Commit()
@@ -80,10 +80,10 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				IDFStormEventTreeNodeType.TableEquation,
 				"IDFTableEquationResults", 
 				DomainDataSet, 
-				((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, 
+				DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
 				ActiveStormEventGroupID,
 				MessageHandler,
-				((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager);
+				DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 			activeIDFCollection.ComputeTableEquation(ActiveStormEventGroupID);
 			activeIDFCollection.Commit();
 
@@ -119,9 +119,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
 				StormEventElementType,
 				StormEventGroupManager,
 				base.DomainApplicationModel.SupportElementEventChannel,
-				((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, 
-				((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject.UndoManager, 
-				(IDomainProject)  ((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject, 
+				DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
+				DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, 
+				(IDomainProject)  DomainApplicationModel.ProjectManager.CurrentProject, 
 				IDFTableReadOnlyUserControlModel.IDFTableEditorModel.ActiveIDFCollection,
 				tables.Length > 0 ? tables[0] : null
 				);
@@ -154,7 +154,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			ReportGeneratorCollection generators = new ReportGeneratorCollection();
 			generators.Add(generator);
 
-			IReportModel reportModel = new Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject, generators);
+			IReportModel reportModel = new Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, generators);
 
 			return reportModel;
 		}
@@ -172,10 +172,10 @@ namespace Syrofen.StormSewer.Application.StormEvents
 					m_editorModelTableEquation = new TableEquationEditorModel(
 						this.ActiveStormEventGroupID, 
 						this.StormEventGroupManager, 
-						((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, 
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
 						DomainApplicationModel.SupportElementEventChannel, 
-						((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-						(IDomainProject)  ((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject);
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+						(IDomainProject)  DomainApplicationModel.ProjectManager.CurrentProject);
 				}
 
 				return m_editorModelTableEquation;
@@ -207,7 +207,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		{
 			get
 			{
-				return UnitConversionManager.Current.UnitIndexFor(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDuration)].DisplayUnit);
+				return UnitConversionManager.Current.UnitIndexFor(DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDuration)].DisplayUnit);
 			}
 		}
 
@@ -215,7 +215,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		{
 			get
 			{
-				return UnitConversionManager.Current.UnitIndexFor(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventIntensity)].DisplayUnit);
+				return UnitConversionManager.Current.UnitIndexFor(DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventIntensity)].DisplayUnit);
 			}
 		}
 

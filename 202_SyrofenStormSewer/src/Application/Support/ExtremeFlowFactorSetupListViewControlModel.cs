@@ -60,7 +60,7 @@ namespace Syrofen.StormSewer.Application.Support
 			ReportGeneratorCollection rcCollection = new ReportGeneratorCollection();
 			rcCollection.Add(ExtremeFlowFactorSetupListViewEditorModel.NewReportGenerator(ExtremeFlowFactorSetupListViewEditorModel.ElementIdAt(aintPosition)));
 			XtraGenericReportModel reportModel =
-				new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject,
+				new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject,
 				rcCollection);
 			reportModel.MeasureStringDelegate = MeasureStringDelegate;
 			try
@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 		protected override IListViewEditorModel GetListViewEditorModel()
 		{
-			IDomainProject domainproject = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+			IDomainProject domainproject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 
 			// Support element manager 14 matches the number given to the detailed report below;
 			// keep the two the same.

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Application.Support
 			ReportGeneratorCollection reportGeneratorCollection = new ReportGeneratorCollection(1);
 			reportGeneratorCollection.Add(reportGenerator);
 			using (XtraGenericReportModel graphicalReportEditorModel = new XtraGenericReportModel(
-					 ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGeneratorCollection))
+					 DomainApplicationModel.ProjectManager.CurrentProject, reportGeneratorCollection))
 			{
 				graphicalReportEditorModel.MeasureStringDelegate = MeasureStringDelegate;
 				try
@@ -119,7 +119,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 		protected override IListViewEditorModel GetListViewEditorModel()
 		{
-			IDomainProject domainproject = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+			IDomainProject domainproject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 
 			// The selected id and manager 15 go to the editor model; 15 is also the report number
 			// used below and must stay the same as it.

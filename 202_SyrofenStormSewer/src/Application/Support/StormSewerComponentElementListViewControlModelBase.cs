@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 				// The graph is appended after the generator's existing sections, so it prints
 				// last.
-				reportgenerator.ReportSections.Add((IReportSection)graphreportsection);
+				reportgenerator.ReportSections.Add(graphreportsection);
 			}
 
 			ReportGeneratorCollection reportgeneratorcollection = new ReportGeneratorCollection();
@@ -148,7 +148,7 @@ namespace Syrofen.StormSewer.Application.Support
 			get
 			{
 				// The connection state is always for the current element, not for any given row.
-				return ((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
+				return this.SynchronizableElementEditorModel.IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
 			}
 		}
 
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 		public override void SynchronizeFromLibrary()
 		{
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
+			this.SynchronizableElementEditorModel.SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
 		}
 
 		public override void SynchronizeToLibrary()
@@ -287,12 +287,12 @@ namespace Syrofen.StormSewer.Application.Support
 			// Pending row edits are committed first, so that the library receives the edited
 			// values and not the last committed ones.
 			this.ListViewEditorModel.Commit();
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
+			this.SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
 		}
 
 		public override void ImportFromLibrary(Syrofen.Domain.IEngineeringReference alibraryreference)
 		{
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).ImportFromLibrary(alibraryreference);
+			this.SynchronizableElementEditorModel.ImportFromLibrary(alibraryreference);
 		}
 
 		public override void ExportToLibrary(
@@ -302,13 +302,13 @@ namespace Syrofen.StormSewer.Application.Support
 		{
 			// The commit comes first so the exported element carries the current edits.
 			this.ListViewEditorModel.Commit();
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId,
+			this.SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId,
 				aengineeringlibrary, folder, astringEngineeringReferenceName);
 		}
 
 		public override void ConnectToLibrary(Syrofen.Domain.IEngineeringReference alibraryreference)
 		{
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).ConnectToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId, alibraryreference);
+			this.SynchronizableElementEditorModel.ConnectToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId, alibraryreference);
 		}
 
 		public override Syrofen.Domain.IEngineeringReference SelectEngineeringReferenceFromCurrentAsTemplate()

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.Application.Support
             ReportGeneratorCollection reportgenerators = new ReportGeneratorCollection();
             reportgenerators.Add(UnitSanitaryLoadElementEditorModel.NewReportGenerator(UnitSanitaryLoadElementEditorModel.ElementIdAt(aintPosition)));
 
-            using (XtraGenericReportModel reportmodel = new XtraGenericReportModel(((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject, reportgenerators))
+            using (XtraGenericReportModel reportmodel = new XtraGenericReportModel(base.DomainApplicationModel.ProjectManager.CurrentProject, reportgenerators))
             {
                 reportmodel.MeasureStringDelegate = base.MeasureStringDelegate;
                 try
@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.Application.Support
         public override IEngineeringReference SelectEngineeringReference()
         {
             StormSewerEngineeringLibrariesForm engineeringlibrariesform = new StormSewerEngineeringLibrariesForm(
-                (IApplicationModel)DomainApplicationModel, true, "UnitSanitaryLoadLibrary", new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.XmlElement }, SupportsBatchLibraryImport);
+                DomainApplicationModel, true, "UnitSanitaryLoadLibrary", new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.XmlElement }, SupportsBatchLibraryImport);
 
             // Centred on the owner window because it is shown modally over it.
             engineeringlibrariesform.StartPosition = FormStartPosition.CenterParent;
@@ -184,7 +184,7 @@ namespace Syrofen.StormSewer.Application.Support
         {
             get
             {
-                return ((ISynchronizableEditorModel)SynchronizableElementEditorModel).
+                return SynchronizableElementEditorModel.
                     IsSupportElementConnected(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
             }
         }
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewer.Application.Support
         /// </summary>
         public override void SynchronizeFromLibrary()
         {
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
+            SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
             ((ProjectBase)(object)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
@@ -235,8 +235,8 @@ namespace Syrofen.StormSewer.Application.Support
         /// </summary>
         public override void SynchronizeToLibrary()
         {
-            ((ICommitModel)ListViewEditorModel).Commit();
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).SynchronizeToLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
+            ListViewEditorModel.Commit();
+            SynchronizableElementEditorModel.SynchronizeToLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
         /// <summary>
@@ -244,7 +244,7 @@ namespace Syrofen.StormSewer.Application.Support
         /// </summary>
         public override void ImportFromLibrary(IEngineeringReference alibraryreference)
         {
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).ImportFromLibrary(alibraryreference);
+            SynchronizableElementEditorModel.ImportFromLibrary(alibraryreference);
         }
 
         /// <summary>
@@ -254,8 +254,8 @@ namespace Syrofen.StormSewer.Application.Support
         /// <param name="folder"></param>
         public override void ExportToLibrary(IEngineeringLibrary aengineeringlibrary, ITreeElement folder, string astringEngineeringReferenceName)
         {
-            ((ICommitModel)ListViewEditorModel).Commit();
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).ExportToLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
+            ListViewEditorModel.Commit();
+            SynchronizableElementEditorModel.ExportToLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
         }
 
         /// <summary>

@@ -103,7 +103,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 		public override void SynchronizeToLibrary()
         {
-            ((ICommitModel)ListViewEditorModel).Commit();
+            ListViewEditorModel.Commit();
 
             SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
@@ -115,7 +115,7 @@ namespace Syrofen.StormSewer.Application.Support
 		
 		public override void ExportToLibrary(IEngineeringLibrary aengineeringlibrary, ITreeElement folder, string astringEngineeringReferenceName)
         {
-            ((ICommitModel)ListViewEditorModel).Commit();
+            ListViewEditorModel.Commit();
 
             SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder,
                                                              astringEngineeringReferenceName);

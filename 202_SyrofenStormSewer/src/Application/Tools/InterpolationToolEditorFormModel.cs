@@ -125,7 +125,7 @@ namespace Syrofen.StormSewer.Application.Tools
 		/// </summary>
 		public void StartSelection()
 		{
-			((IApplicationModel)this.DomainApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
+			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 		}
 
 
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.Application.Tools
 		/// </summary>
 		public void EndSelection()
 		{
-			((IApplicationModel)this.DomainApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
+			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
 		}
 
 
@@ -223,7 +223,7 @@ namespace Syrofen.StormSewer.Application.Tools
 		{
 			get
 			{
-				return ((IApplicationModel)DomainApplicationModel).UserInterface.OwnerWindow;
+				return DomainApplicationModel.UserInterface.OwnerWindow;
 			}
 		}
 

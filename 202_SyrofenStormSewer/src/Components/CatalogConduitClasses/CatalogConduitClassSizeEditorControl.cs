@@ -56,7 +56,7 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
                 propertyGridControl.ElementEditorModel.ItemsChanged -= ElementEditorModel_ItemsChanged;
             }
 
-            propertyGridControl.ElementEditorModel = (IElementEditorModel)propertyGridEditorModel;
+            propertyGridControl.ElementEditorModel = propertyGridEditorModel;
 
             if (propertyGridControl.ElementEditorModel != null)
             {

@@ -52,7 +52,7 @@ namespace Syrofen.StormSewer.Components.PondMaker
 
       // The message control is loaded with its own model, built on first use from the worksheet
       // model's application model.
-      m_TextBoxMessageUserControl.LoadUserControl((Syrofen.Framework.Application.SyrofenContainerControlModel)TextboxMessageUserControlModel);
+      m_TextBoxMessageUserControl.LoadUserControl(TextboxMessageUserControlModel);
     }
 
     public override void RefreshUserControl()

@@ -103,7 +103,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
 		public void ReLoadUserControl(SyrofenUserControlModel userControlModel)
 		{
-			base.LoadUserControl((SyrofenContainerControlModel)userControlModel);
+			base.LoadUserControl(userControlModel);
 		}
 
 		public void AddReturnPeriod()

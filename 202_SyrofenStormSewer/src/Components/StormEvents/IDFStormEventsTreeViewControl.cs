@@ -852,7 +852,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
                }
                else
                {
-                  Syrofen.Framework.Windows.Forms.Library.MessageBoxLibrary.ShowWarning(args.Message, ((Syrofen.Support.Support.ILabeled)UserControlModel.ApplicationDescription).Label);
+                  Syrofen.Framework.Windows.Forms.Library.MessageBoxLibrary.ShowWarning(args.Message, UserControlModel.ApplicationDescription.Label);
                }
             }
             SetupToolbar();
@@ -880,7 +880,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
          
          try
          {
-            IDFStormEventsTreeViewControlModel.ExportToLibrary( (Syrofen.Framework.Adapting.ISynchronizableTreeNodeModel)model, System.Windows.Forms.DialogResult.Yes );
+            IDFStormEventsTreeViewControlModel.ExportToLibrary( model, System.Windows.Forms.DialogResult.Yes );
          }
          finally
          {

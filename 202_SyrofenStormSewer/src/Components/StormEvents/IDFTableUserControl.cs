@@ -522,7 +522,7 @@ namespace Syrofen.StormSewer.Components.StormEvents {
                     // collection field list manager leaves the graph untouched, though the toolbar
                     // state above is still updated.
                     if (((Syrofen.Framework.Adapting.CollectionFieldListManagerEditorModelBase)this.flexGridControlIDFTable.TableModel).CollectionFieldListManager is Syrofen.StormSewer.Support.StormEvents.IDFCollectionFieldListManager) {
-                        this.OnGraphRefreshed(((Syrofen.StormSewer.Support.StormEvents.IIDFCollectionFieldListManager)(((Syrofen.StormSewer.Support.StormEvents.IDFCollectionFieldListManager)(((Syrofen.Framework.Adapting.CollectionFieldListManagerEditorModelBase)this.flexGridControlIDFTable.TableModel).CollectionFieldListManager)))), Syrofen.Support.Units.UnitConversionManager.UnitIndex.None, Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
+                        this.OnGraphRefreshed(((Syrofen.StormSewer.Support.StormEvents.IDFCollectionFieldListManager)(((Syrofen.Framework.Adapting.CollectionFieldListManagerEditorModelBase)this.flexGridControlIDFTable.TableModel).CollectionFieldListManager)), Syrofen.Support.Units.UnitConversionManager.UnitIndex.None, Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
                     }
                 }
                 finally {

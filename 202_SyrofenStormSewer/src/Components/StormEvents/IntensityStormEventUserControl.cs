@@ -140,7 +140,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
         public void ReLoadUserControl(SyrofenUserControlModel userControlModel)
         {
-            LoadUserControl((SyrofenContainerControlModel)userControlModel);
+            LoadUserControl(userControlModel);
         }
 
         public void AddReturnPeriod()

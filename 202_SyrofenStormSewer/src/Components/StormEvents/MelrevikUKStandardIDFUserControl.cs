@@ -247,7 +247,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
       // back.
       MelrevikUKStandardIDFUserControlModel.FullRefresh(StormEventGroupID, false);
       idfTableUserControlIDFCurveResults
-        .LoadUserControl((SyrofenContainerControlModel)MelrevikUKStandardIDFUserControlModel.IDFTableReadOnlyUserControlModel);
+        .LoadUserControl(MelrevikUKStandardIDFUserControlModel.IDFTableReadOnlyUserControlModel);
 
       fieldDefinitionControlLocation.FieldDefinition = 
         MelrevikUKStandardIDFUserControlModel.MelrevikUKStandardIDFEditorModel
@@ -402,7 +402,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
       {
         MessageBoxLibrary.ShowWarning(
           TextManager.Current["InvalidReturnEvent"],
-          ((ILabeled)UserControlModel.ApplicationDescription).Label);
+          UserControlModel.ApplicationDescription.Label);
 
         throw new ApplicationException();
       }

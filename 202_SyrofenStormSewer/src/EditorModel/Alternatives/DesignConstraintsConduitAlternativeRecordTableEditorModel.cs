@@ -30,7 +30,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
             // This must run in the constructor. The base constructor may call
             // InitializeFieldDefinitionsImpl, which reads SupportsTractiveStress; before this line
             // runs, that property still has its default of true.
-            this.InitializeSupportsTractiveStress(((IProject)project).ProjectManager.ApplicationModel);
+            this.InitializeSupportsTractiveStress(project.ProjectManager.ApplicationModel);
 
         }
 

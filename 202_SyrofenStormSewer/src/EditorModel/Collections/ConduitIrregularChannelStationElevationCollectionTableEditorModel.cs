@@ -127,7 +127,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                 // array passed to the form requests.
                 IEngineeringReference er = (IEngineeringReference)libForm.SelectedEngineeringElement;
                 IBindingFieldDefinition ifdef = BindingFieldDefinitionNamed("IrregularChannelCollection_ManningsN");
-                IField field = (IField)er.EngineeringReferenceField("MaterialLibraryManningsCoefficient");
+                IField field = er.EngineeringReferenceField("MaterialLibraryManningsCoefficient");
                 ifdef.Value = field.GetValue(er.Id);
                 // Only the current row is reported as changed, so the list is sized for a single
                 // index.
@@ -162,7 +162,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             {
                 IEngineeringReference er = (IEngineeringReference)libForm.SelectedEngineeringElement;
                 IBindingFieldDefinition ifdef = BindingFieldDefinitionNamed("IrregularChannelCollection_DarcyWeisbachE");
-                IField field = (IField)er.EngineeringReferenceField("MaterialLibraryRoughnessHeight");
+                IField field = er.EngineeringReferenceField("MaterialLibraryRoughnessHeight");
                 ifdef.Value = field.GetValue(er.Id);
                 IList changedCollectionIndexes = new ArrayList(1); // for efficiency
                 changedCollectionIndexes.Add(Position);
@@ -190,7 +190,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             {
                 IEngineeringReference er = (IEngineeringReference)libForm.SelectedEngineeringElement;
                 IBindingFieldDefinition ifdef = BindingFieldDefinitionNamed("IrregularChannelCollection_HazenWilliamsC");
-                IField field = (IField)er.EngineeringReferenceField("MaterialLibraryHazenWilliamsCCoefficient");
+                IField field = er.EngineeringReferenceField("MaterialLibraryHazenWilliamsCCoefficient");
                 ifdef.Value = field.GetValue(er.Id);
                 IList changedCollectionIndexes = new ArrayList(1); // for efficiency
                 changedCollectionIndexes.Add(Position);
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             {
                 IEngineeringReference er = (IEngineeringReference)libForm.SelectedEngineeringElement;
                 IBindingFieldDefinition ifdef = BindingFieldDefinitionNamed("IrregularChannelCollection_KuttersN");
-                IField field = (IField)er.EngineeringReferenceField("MaterialLibraryKuttersNCoefficient");
+                IField field = er.EngineeringReferenceField("MaterialLibraryKuttersNCoefficient");
                 ifdef.Value = field.GetValue(er.Id);
                 IList changedCollectionIndexes = new ArrayList(1); // for efficiency
                 changedCollectionIndexes.Add(Position);

@@ -133,7 +133,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                 // filter.
                 IEngineeringReference er = (IEngineeringReference)libForm.SelectedEngineeringElement;
                 IBindingFieldDefinition ifdef = BindingFieldDefinitionNamed("IrregularChannelCollection_ManningsN");
-                IField field = (IField)er.EngineeringReferenceField("MaterialLibraryManningsCoefficient");
+                IField field = er.EngineeringReferenceField("MaterialLibraryManningsCoefficient");
                 ifdef.Value = field.GetValue(er.Id);
                 // Only the current row is reported as changed, so the list holds a single index.
                 IList changedCollectionIndexes = new ArrayList(1); // for efficiency
@@ -165,7 +165,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             {
                 IEngineeringReference er = (IEngineeringReference)libForm.SelectedEngineeringElement;
                 IBindingFieldDefinition ifdef = BindingFieldDefinitionNamed("IrregularChannelCollection_DarcyWeisbachE");
-                IField field = (IField)er.EngineeringReferenceField("MaterialLibraryRoughnessHeight");
+                IField field = er.EngineeringReferenceField("MaterialLibraryRoughnessHeight");
                 ifdef.Value = field.GetValue(er.Id);
                 IList changedCollectionIndexes = new ArrayList(1); // for efficiency
                 changedCollectionIndexes.Add(Position);
@@ -193,7 +193,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             {
                 IEngineeringReference er = (IEngineeringReference)libForm.SelectedEngineeringElement;
                 IBindingFieldDefinition ifdef = BindingFieldDefinitionNamed("IrregularChannelCollection_HazenWilliamsC");
-                IField field = (IField)er.EngineeringReferenceField("MaterialLibraryHazenWilliamsCCoefficient");
+                IField field = er.EngineeringReferenceField("MaterialLibraryHazenWilliamsCCoefficient");
                 ifdef.Value = field.GetValue(er.Id);
                 IList changedCollectionIndexes = new ArrayList(1); // for efficiency
                 changedCollectionIndexes.Add(Position);
@@ -221,7 +221,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             {
                 IEngineeringReference er = (IEngineeringReference)libForm.SelectedEngineeringElement;
                 IBindingFieldDefinition ifdef = BindingFieldDefinitionNamed("IrregularChannelCollection_KuttersN");
-                IField field = (IField)er.EngineeringReferenceField("MaterialLibraryKuttersNCoefficient");
+                IField field = er.EngineeringReferenceField("MaterialLibraryKuttersNCoefficient");
                 ifdef.Value = field.GetValue(er.Id);
                 IList changedCollectionIndexes = new ArrayList(1); // for efficiency
                 changedCollectionIndexes.Add(Position);

@@ -51,7 +51,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
     /// </summary>
     protected override void InitializeFieldDefinitions()
     {
-      FieldCollection fields = ( (IListManager) CollectionFieldListManager ).SupportedFields();
+      FieldCollection fields = CollectionFieldListManager.SupportedFields();
       for ( int i = 0 ; i < fields.Count ; i++ )
       {
         IField field = fields[ i ];

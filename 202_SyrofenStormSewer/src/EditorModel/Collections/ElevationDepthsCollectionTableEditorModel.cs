@@ -19,7 +19,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
     protected override void InitializeFieldDefinitions()
     {
       // Needs at least one supported field; with none, indexing fields[0] throws.
-      FieldCollection fields = ( (IListManager) CollectionFieldListManager ).SupportedFields();
+      FieldCollection fields = CollectionFieldListManager.SupportedFields();
 
       IField field = fields[ 0 ];
       FieldDefinitions.Add( new FieldDefinition( this , field , field.Name ) );

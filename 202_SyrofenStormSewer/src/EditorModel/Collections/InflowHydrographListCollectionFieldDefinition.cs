@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
             IInflowHydrographListCollectionField inflowHydListCollField = InflowListCollectionField.GetHydrographFieldFor(nParentID, nInflowLoadingID);
 
-            ((IEditField)inflowHydListCollField).SetValue(nParentID, ((CollectionFieldListManagerEditorModelBase)((CollectionElementTableEditorModelBase)avalue)).CollectionFieldListManager);
+            inflowHydListCollField.SetValue(nParentID, ((CollectionElementTableEditorModelBase)avalue).CollectionFieldListManager);
         }
 
         protected override object GetAttributeValue(int aid)

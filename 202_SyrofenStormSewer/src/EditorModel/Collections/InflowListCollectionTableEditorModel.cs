@@ -270,7 +270,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
         private object NewFactoryChoiceListElement(object aoKey, object aoValue)
         {
-            return (object)(new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.DisplayString));
+            return (new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.DisplayString));
         }
 
         private void EditDryLoad()

@@ -90,10 +90,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 			// The X axis uses the Elevation formatter, even though the WeirX table field is set up
 			// with the ConduitLength formatter.
-			igfd = new UnitizedGraphFieldDefinition( AxisType.BottomAxis, (IGraphModel)NewGenericCollectionGraphModel(), CollectionFieldListManager.Field( "IrregularWeirList_WeirX" ) as IUnitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation )] );
+			igfd = new UnitizedGraphFieldDefinition( AxisType.BottomAxis, NewGenericCollectionGraphModel(), CollectionFieldListManager.Field( "IrregularWeirList_WeirX" ) as IUnitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation )] );
 			graphFieldDefinitions[0] = igfd;
 
-			igfd = new UnitizedGraphFieldDefinition( AxisType.LeftAxis, (IGraphModel)NewGenericCollectionGraphModel(), CollectionFieldListManager.Field( "IrregularWeirList_WeirY" ) as IUnitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation )] );
+			igfd = new UnitizedGraphFieldDefinition( AxisType.LeftAxis, NewGenericCollectionGraphModel(), CollectionFieldListManager.Field( "IrregularWeirList_WeirY" ) as IUnitizedField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation )] );
 			graphFieldDefinitions[1] = igfd;
 
 			return graphFieldDefinitions;

@@ -135,7 +135,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			this.FieldDefinitions.Add(new DomainFieldDefinition(this,
 				aIfield,
 				aIfield.Name,
-				(bool)false));
+				false));
 			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count-1]).ReadOnly = true;
 			((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count-1]).SetSupportsSetValues(false);
 

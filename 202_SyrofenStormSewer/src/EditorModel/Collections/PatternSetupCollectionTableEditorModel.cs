@@ -83,13 +83,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			// The unit load column is shown read-only and does not accept bulk set-values, because
 			// its value identifies the row.
 			IEditField workingField = (IEditField)CollectionFieldListManager.Field("PatternSetupCollection_SetupUnitLoad");
-			FieldDefinitions.Add(GenericFieldDefinitionFactory.NewDomainFieldDefinition(this, NumericPresentationManager, ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject, workingField as IDomainField, new CommandItemCollection()));
+			FieldDefinitions.Add(GenericFieldDefinitionFactory.NewDomainFieldDefinition(this, NumericPresentationManager, (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject, workingField as IDomainField, new CommandItemCollection()));
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 			((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
 
 			CollectionReferenceField workingCollectionReferenceField = new CollectionReferenceField(CollectionFieldListManager.Field("PatternSetupCollection_SetupPattern") as IEditField);
-			IReferenceField workingReferenceField = (IReferenceField)workingCollectionReferenceField;
+			IReferenceField workingReferenceField = workingCollectionReferenceField;
 			IElementType elementType = ((IDomainField)workingCollectionReferenceField).FieldType.GetReferenceElementType();
 			CommandItemCollection editCommands = GenericFieldDefinitionFactory.NewSupportElementReferenceCommands(workingCollectionReferenceField, CollectionArguments.ApplicationModel, delegate() { return ElementId; }, this);
 			IFieldDefinition fd = new ChoiceDomainFieldDefinition(this, workingCollectionReferenceField, workingCollectionReferenceField.Name, workingCollectionReferenceField.DefaultValue);
@@ -98,7 +98,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			((ChoiceDomainFieldDefinition)fd).PickOnly = true;
 			((ChoiceDomainFieldDefinition)fd).ChoicesDelegate = delegate(IFieldDefinition fieldDefinition, int id)
 			{
-				IDomainProject domainProject = ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject;
+				IDomainProject domainProject = (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
 				IDomainDataSet domainDataSet = domainProject.DomainDataSet;
 				ISupportElementManager sem = domainDataSet.SupportElementManager(50);
 				
@@ -107,10 +107,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 				// Only patterns whose PatternCategory equals 0 are offered.
 				FilterContext fc = new FilterContext(workingSupportField, ComparisonOperator.EqualTo, 0);
 				fcc.Add(fc);
-				HmIDCollection choiceids = (HmIDCollection)((ISelectableManager)sem).SelectElementIDs(new SortContextCollection(), fcc);
+				HmIDCollection choiceids = (HmIDCollection)sem.SelectElementIDs(new SortContextCollection(), fcc);
 				// The wrapper adds a leading "fixed" entry with value 0, so a row can hold no
 				// pattern at all.
-				ModelingElementManagerWrapper emm = new ModelingElementManagerWrapper(choiceids, (IModelingElementManager)sem, true, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.DisplayString), ((IProject)domainProject).Options.ElementIdentifierFormat);
+				ModelingElementManagerWrapper emm = new ModelingElementManagerWrapper(choiceids, sem, true, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.DisplayString), domainProject.Options.ElementIdentifierFormat);
 				// The ID collection is disposed right after the wrapper is built, so the wrapper
 				// must not depend on it later.
 				DisposeLibrary.SafeDispose<HmIDCollection>(ref choiceids);
@@ -126,8 +126,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		}
 		protected override void InitializeColumnDefinitions()
 		{
-			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("PatternSetupCollection_SetupUnitLoad") as IFieldDefinition, 25));
-			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("PatternSetupCollection_SetupPattern") as IFieldDefinition, 25));
+			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("PatternSetupCollection_SetupUnitLoad"), 25));
+			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("PatternSetupCollection_SetupPattern"), 25));
 		}
 		/// <summary>
 		/// Brings the rows in step with the defined unit loads. On an empty table or a new setup,
@@ -137,7 +137,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		private void PopulateImpl(bool isNew)
 		{
 			
-			HmIDCollection usetIdCollection = ((IModelingElementManager)UnitSanitaryLoadManager).ElementIDs();
+			HmIDCollection usetIdCollection = UnitSanitaryLoadManager.ElementIDs();
 
 			if (Count == 0 || isNew)
 			{

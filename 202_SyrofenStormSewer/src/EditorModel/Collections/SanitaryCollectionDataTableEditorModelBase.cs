@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			// The duration and time step are read from the active scenario, not from any fixed
 			// scenario.
-			IScenario scenario = ((IModelingElementManager) ((IModelingElementManager) m_CalculationOptionsManager).DomainDataSet.ScenarioManager).Element(((IModelingElementManager) m_CalculationOptionsManager).DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
+			IScenario scenario = m_CalculationOptionsManager.DomainDataSet.ScenarioManager.Element(m_CalculationOptionsManager.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
 			
 			IUnitizedField totalDurationField = (IUnitizedField)m_CalculationOptionsManager.CalculationOptionsField(TotalSimulationTimeFieldName(scenario));
 			IUnitizedField calculationTimeField = (IUnitizedField)m_CalculationOptionsManager.CalculationOptionsField(CalculationTimeStep(scenario));
@@ -216,7 +216,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			{
 				string neType = neTypeToUse;
 				int calculationOptionsId = scenario.CalculationOptionsID(neType);
-				ICalculationOptionsManager calculationOptionsManager = (ICalculationOptionsManager)((IScenarioManager)scenario.Manager).CalculationOptionsManager(neType);
+				ICalculationOptionsManager calculationOptionsManager = ((IScenarioManager)scenario.Manager).CalculationOptionsManager(neType);
 				IField subNeField = calculationOptionsManager.CalculationOptionsField("HmiActiveSubNumericalEngine");
 				object subNetTypeId = subNeField.GetValue(calculationOptionsId);
 

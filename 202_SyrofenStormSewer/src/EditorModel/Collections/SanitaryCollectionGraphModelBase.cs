@@ -85,7 +85,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		}
 		protected virtual double[] GetGraphTimes()
 		{
-			IScenario scenario = ((IModelingElementManager) ((IModelingElementManager) m_CalculationOptionsManager).DomainDataSet.ScenarioManager).Element(((IModelingElementManager) m_CalculationOptionsManager).DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
+			IScenario scenario = m_CalculationOptionsManager.DomainDataSet.ScenarioManager.Element(m_CalculationOptionsManager.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
 
             IUnitizedField totalDurationField = (IUnitizedField)m_CalculationOptionsManager.CalculationOptionsField(TotalSimulationTimeFieldName(scenario));
             IUnitizedField calculationTimeField = (IUnitizedField)m_CalculationOptionsManager.CalculationOptionsField(CalculationTimeStep(scenario));

@@ -49,7 +49,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             // looked up by element and load rather than by row.
             int loadID = ((IInflowListCollectionTableEditorModel)EditorModel).ItemIDAt(aid);
             ISanitaryHydrographCollectionField loadField = SanitaryLoadsCollectionField.GetHydrographFieldFor(parentID, loadID);
-            ((IEditField)loadField).SetValue(parentID, ((CollectionElementTableEditorModelBase)avalue).CollectionFieldListManager);
+            loadField.SetValue(parentID, ((CollectionElementTableEditorModelBase)avalue).CollectionFieldListManager);
         }
 
         protected override object GetAttributeValue(int aid)

@@ -157,7 +157,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                         int hours = startTimeDate.Hour;
                         int minutes = startTimeDate.Minute;
                         double minuteInHours = minutes / 60.0;
-                        double hoursDouble = (((double)startTimeDate.Hour) + minuteInHours);
+                        double hoursDouble = (startTimeDate.Hour + minuteInHours);
                         double hoursInSeconds = hoursDouble * 3600;
                         PatLoad.StartTime = hoursInSeconds;
 

@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                 days[x] = Unit.Seconds.ConvertFrom(times[x], Unit.Hours);
             }
 
-            IModelingElementManager patternSetupManager = (IModelingElementManager)m_PatternSetupElementManager;
+            IModelingElementManager patternSetupManager = m_PatternSetupElementManager;
 
             CalculatedSanitaryLoadsResult csr = new CalculatedSanitaryLoadsResult(patternSetupManager.DomainDataSet, (DomainElementType)patternSetupManager.DomainDataSet.DomainElementTypeID(m_intElementID));
 

@@ -342,7 +342,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             GenericFieldDefinitionFactory.NewDomainFieldDefinition(
             this,
             NumericPresentationManager,
-            ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject,
+            (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject,
             field as IDomainField,
          GenericFieldDefinitionFactory.NewSupportElementReferenceCommands(field,
                         CollectionArguments.ApplicationModel,
@@ -364,7 +364,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             GenericFieldDefinitionFactory.NewDomainFieldDefinition(
             this,
             NumericPresentationManager,
-            ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject,
+            (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject,
             field as IDomainField,
       GenericFieldDefinitionFactory.NewSupportElementReferenceCommands(field,
                      CollectionArguments.ApplicationModel,

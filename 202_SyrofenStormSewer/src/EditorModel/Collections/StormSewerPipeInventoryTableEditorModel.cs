@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             }
             
             using (HmIDCollection selectIds = (HmIDCollection)
-                ((ISelectableManager)DomainDataSet.DomainElementManager(3)).
+                DomainDataSet.DomainElementManager(3).
                 SelectElementIDs(new SortContextCollection(), filterContextCollection))
             {
                 IDictionary barrelCollectionAsDict = m_fieldTotalBarrelsField.GetValues(selectIds);

@@ -104,8 +104,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			{
 				// The values are cast straight to double, so a field holding any other type throws
 				// here.
-				adepths[i] = (double)((IField)adepth).GetValue(ahmidcollection[i]);						
-				aareas[i] = (double)((IField)aarea).GetValue(ahmidcollection[i]);
+				adepths[i] = (double)adepth.GetValue(ahmidcollection[i]);						
+				aareas[i] = (double)aarea.GetValue(ahmidcollection[i]);
 			}
 
 			// New rows are added one at a time and filled by position i, so they come out in the
@@ -113,7 +113,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			acollectionmanager.Clear();
 			for (int i = 0; i < ahmidcollection.Count; i++)
 			{
-				((IListManager)acollectionmanager).Add();
+				acollectionmanager.Add();
 				// This relies on the Add just above creating row i; a differently indexed row
 				// would put the values on the wrong row.
 				adepth.SetValue(i, adepths[i]);

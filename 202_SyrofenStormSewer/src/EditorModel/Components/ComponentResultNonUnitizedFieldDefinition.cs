@@ -35,7 +35,7 @@ namespace Syrofen.StormSewer.EditorModel.Components
 			{
 				iParentID = aid;
 			}
-			IResultDataConnection irdc = ((IModelingElementManager) ScenarioManager).DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection;
+			IResultDataConnection irdc = ScenarioManager.DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection;
 
 			// Closes the connection first, then opens it again, so results are read fresh on every
 			// call.

@@ -42,7 +42,7 @@ namespace Syrofen.StormSewer.EditorModel.Components
 				parentElementID = aid;
 			}
 			
-			IResultDataConnection dataConnection = ((IModelingElementManager)ScenarioManager).DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection;
+			IResultDataConnection dataConnection = ScenarioManager.DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection;
 			
 			// If there's already been an engine run and we forgot to close..
 			dataConnection.Close(parentElementID);

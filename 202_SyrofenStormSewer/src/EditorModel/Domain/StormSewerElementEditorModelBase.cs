@@ -206,7 +206,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                 ElementResultsCollectionField elementResultsCollectionField = new ElementResultsCollectionField();
                 IElementResultsCollectionFieldListManager elementResultsFieldList = (IElementResultsCollectionFieldListManager) elementResultsCollectionField.GetValue(0);
                 for (int i = 0; i < outfallFields.Count; i++)
-                    elementResultsFieldList.AddField((IField)outfallFields[i], columnWidths[i]);
+                    elementResultsFieldList.AddField(outfallFields[i], columnWidths[i]);
 
                 HmIDCollection idsInSection = (HmIDCollection)outfallIDMapEnumerator.Value;
                 for (int i = 0; i < idsInSection.Count; i++)
@@ -558,7 +558,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
             // The stand-alone platform routes the pick through its own feature manager; other
             // hosts use the generic DoSinglePick with a prompt.
-            if (((IFeaturesSupportedByPlatform)this.ParentFormUIModel.LayoutController.FeatureManager).PlatformType == PlatformType.StandAlone)
+            if (this.ParentFormUIModel.LayoutController.FeatureManager.PlatformType == PlatformType.StandAlone)
             {
                 ((StandAloneFeatureManagerBase)this.ParentFormUIModel.LayoutController.FeatureManager).DoSingleElementPick(singlePick);
             }
@@ -792,7 +792,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
             int scenarioId = Manager.DomainDataSet.ScenarioManager.ActiveScenarioID;
             IResultField pollutantField = (IResultField)((IDomainElementManager)Manager).ResultField("PollutantsCollectionCount", "WaterQualityResults");
             IResultTimeVariantField resultTimeVariantField = (IResultTimeVariantField)pollutantField;
-            IScenario scenario = (IScenario)((IModelingElementManager)Manager.DomainDataSet.ScenarioManager).Element(scenarioId);
+            IScenario scenario = (IScenario)Manager.DomainDataSet.ScenarioManager.Element(scenarioId);
             int activeTimeStepId = scenario.ActiveTimeStep;
             // The count is read for the current position at the active scenario's active time
             // step. A zero count shows the warning even when results exist.
@@ -1216,7 +1216,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
         protected override void InitializeFieldDefinitions()
         {
             int scenarioId = Manager.DomainDataSet.ScenarioManager.ActiveScenarioID;
-            IScenario scenario = (IScenario)((IModelingElementManager)Manager.DomainDataSet.ScenarioManager).Element(scenarioId);
+            IScenario scenario = (IScenario)Manager.DomainDataSet.ScenarioManager.Element(scenarioId);
             string productEngineCalcOptionsTypeName = scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord");
 
             base.InitializeFieldDefinitions();
@@ -1253,7 +1253,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                         ControlsCollectionField controlsFieldDefinition = new ControlsCollectionField(); 
                         CollectionDomainFieldDefinition controlsCollectionDefinition = new CollectionDomainFieldDefinition(controlsFieldDefinition.Name,
                                                                                                                            typeof(ControlsCollectionTableEditorModel),
-                                                                                                                           (IElementEditorModel)this, NumericPresentationManager,
+                                                                                                                           this, NumericPresentationManager,
                                                                                                                            controlsFieldDefinition, controlsFieldDefinition.Name,
                                                                                                                            new CollectionEventArgs(ApplicationModel));
                         controlsCollectionDefinition.ReadOnly = false;
@@ -1428,7 +1428,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
         protected override GenericCollectionEditorFormModel NewCollectionFormModelElementInfo(CollectionDomainFieldDefinition collectionfielddefinition, CollectionDomainFieldDefinition acfdReporting, string helpID, IElementEditorModel aeditormodel, IApplicationModel aapplicationmodel, int aintElementId, int aintElementTypeId)
         {
-            return new StormSewerCollectionEditorFormModel(((FieldDefinitionBase)collectionfielddefinition).Name, aeditormodel, collectionfielddefinition, helpID, aintElementId, aintElementTypeId, acfdReporting);
+            return new StormSewerCollectionEditorFormModel(collectionfielddefinition.Name, aeditormodel, collectionfielddefinition, helpID, aintElementId, aintElementTypeId, acfdReporting);
         }
 
         #endregion
@@ -1441,7 +1441,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
         protected int[] UniqueSubnetworkOutfallIDs(HmIDCollection ids)
         {
             IDomainField outfallIDField = (IDomainField)ResultField(SubnetworkOutfallIDName, SubnetworkOutfallIDRecordName);
-            IHmIDToObjectDictionary outfallIDs = (IHmIDToObjectDictionary)((IField)outfallIDField).GetValues(ids);
+            IHmIDToObjectDictionary outfallIDs = (IHmIDToObjectDictionary)outfallIDField.GetValues(ids);
 
             IList outfallIDList = new ArrayList(outfallIDs.Count);
             IHmIDToObjectDictionaryEnumerator enumerator = outfallIDs.GetEnumerator();
@@ -1547,7 +1547,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                     // The storm, sanitary and combined products return null without caching, so
                     // this switch runs again on every access. Only the Ixsalio product caches the
                     // field.
-                    switch ((Syrofen.Support.Support.HmiProductBeta)((IProject)Project).ProjectManager.ApplicationModel.Description.HmiProduct)
+                    switch ((Syrofen.Support.Support.HmiProductBeta)Project.ProjectManager.ApplicationModel.Description.HmiProduct)
                     {
                         case Syrofen.Support.Support.HmiProductBeta.Melrevik:
                         case Syrofen.Support.Support.HmiProductBeta.Sanitary:
@@ -1568,7 +1568,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
         protected int CalculationOptionsID()
         {
             // Insures we go to the right one.
-            IScenario scenario = ((IModelingElementManager)Manager.DomainDataSet.ScenarioManager).Element(Manager.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
+            IScenario scenario = Manager.DomainDataSet.ScenarioManager.Element(Manager.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
             return scenario.CalculationOptionsID("GVFPressureEngine");
         }
 
@@ -1655,7 +1655,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
                 IBindingFieldDefinition fieldDefinition = BindingFieldDefinitionNamed("Physical_CompositeMinorLoss");
                 IField engineeringReferenceField = engineeringReference.EngineeringReferenceField("HmiMinorLossCoefficient");
-                fieldDefinition.Value = engineeringReferenceField.GetValue(((IModelingElement)engineeringReference).Id);
+                fieldDefinition.Value = engineeringReferenceField.GetValue(engineeringReference.Id);
 
                 // The editor has to be refreshed manually.
                 ArrayList list = new ArrayList(1);
@@ -1882,12 +1882,12 @@ namespace Syrofen.StormSewer.EditorModel.Domain
             args[0] = "Headloss";
             args[1] = this;
             args[2] = "HeadlossFlowCurve";
-            ((SyrofenParentFormUIModelBase)(GraphicalParentFormUIModelBase)ParentFormUIModel).ExecuteCommand(CommandType.EditSupportElementCollection, args);
+            ((GraphicalParentFormUIModelBase)ParentFormUIModel).ExecuteCommand(CommandType.EditSupportElementCollection, args);
         }
 
         private void EditSWMMRTK()
         {
-            ((IParentFormUIModel)ParentFormUIModel).ExecuteCommand(CommandType.EditSWMMRTKUnitHydrographs);
+            ParentFormUIModel.ExecuteCommand(CommandType.EditSWMMRTKUnitHydrographs);
         }
 
         private IList HandleStormEventList(IFieldDefinition fd, int id)
@@ -1902,7 +1902,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
         private void HandleEditIDFStormEvents()
         {
-            ((IParentFormUIModel)ParentFormUIModel).ExecuteCommand(CommandType.EditStormEvents);
+            ParentFormUIModel.ExecuteCommand(CommandType.EditStormEvents);
         }
 
         private void EditControls()
@@ -1920,8 +1920,8 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
         private void InitializeSteadyStateResultMap()
         {
-            SteadyStateResultsMap.Add("SystemFlowResults_SystemAdditionalInfiltration", (IField)ResultField("SystemFlowResults_SystemAdditionalInfiltration", "SystemFlowResults"));
-            SteadyStateResultsMap.Add("SystemFlowResults_SystemAdjustedPopulation", (IField)ResultField("SystemFlowResults_SystemAdjustedPopulation", "SystemFlowResults"));
+            SteadyStateResultsMap.Add("SystemFlowResults_SystemAdditionalInfiltration", ResultField("SystemFlowResults_SystemAdditionalInfiltration", "SystemFlowResults"));
+            SteadyStateResultsMap.Add("SystemFlowResults_SystemAdjustedPopulation", ResultField("SystemFlowResults_SystemAdjustedPopulation", "SystemFlowResults"));
         }
 
         private IField LabelField
@@ -2059,7 +2059,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                                                            new CommandItem(TextManager.Current["EditInflow"], new SimpleCommand(EditSanitaryInflow))),
                     ElementTypeID, ElementId, Position, Manager };
 
-                bool accepted = (bool)((IParentFormUIModel)ParentFormUIModel).ExecuteCommand(CommandType.EditInflow, args);
+                bool accepted = (bool)ParentFormUIModel.ExecuteCommand(CommandType.EditInflow, args);
                 if (!accepted)
                 {
                     CancelEdit();
@@ -2085,7 +2085,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                                                            new CommandItem(TextManager.Current["EditInflow"], new SimpleCommand(EditSanitaryInflow))),
                     ElementTypeID, ElementId, Position, Manager };
 
-                bool accepted = (bool)((IParentFormUIModel)ParentFormUIModel).ExecuteCommand(CommandType.EditSanitaryInflow, args);
+                bool accepted = (bool)ParentFormUIModel.ExecuteCommand(CommandType.EditSanitaryInflow, args);
                 if (!accepted)
                 {
                     CancelEdit();
@@ -2109,7 +2109,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                 form.SelectedEngineeringElement != null)
             {
                 IEngineeringReference engineeringReference = (IEngineeringReference)form.SelectedEngineeringElement;
-                int referenceId = ((IModelingElement)engineeringReference).Id;
+                int referenceId = engineeringReference.Id;
 
                 IBindingFieldDefinition materialDefinition = BindingFieldDefinitionNamed("Physical_Material");
                 IField materialLabelField = engineeringReference.EngineeringReferenceField("Label");
@@ -2169,7 +2169,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                                                               new CommandItem(TextManager.Current["EditSanitaryLoads"], new SimpleCommand(EditSanitaryLoads))),
                     ElementTypeID, ElementId, Position, Manager, activeAlternativeId };
 
-                bool accepted = (bool)((IParentFormUIModel)ParentFormUIModel).ExecuteCommand(CommandType.EditSanitaryLoads, args);
+                bool accepted = (bool)ParentFormUIModel.ExecuteCommand(CommandType.EditSanitaryLoads, args);
                 if (!accepted)
                 {
                     CancelEdit();
@@ -2230,7 +2230,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
             {
                 int outfallId = 0;
 
-                object value = ((IField)hasRes).GetValue(id);
+                object value = hasRes.GetValue(id);
                 if (value is int)
                 {
                     outfallId = (int)value;
@@ -2243,7 +2243,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                     int typeId = Manager.DomainDataSet.DomainElementTypeID(outfallId);
                     IDomainElementManager outfallManager = Manager.DomainDataSet.DomainElementManager(typeId);
                     ModelingElementManagerWrapper modelingManager = new ModelingElementManagerWrapper(new HmIDCollection(new int[] { 
-                        (int) ((IField)hasRes).GetValue(id) }), outfallManager, true, null, Project.Options.ElementIdentifierFormat);
+                        (int) hasRes.GetValue(id) }), outfallManager, true, null, Project.Options.ElementIdentifierFormat);
                     list = modelingManager.AvailableChoices(fd, id);
                 }
                 if (list.Count == 0)

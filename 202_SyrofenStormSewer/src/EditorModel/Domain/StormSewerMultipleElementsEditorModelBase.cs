@@ -126,7 +126,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 			
 			if(ifield!=null)
 			{
-				switch(((INamable)ifield).Name)
+				switch(ifield.Name)
 				{
 					case "ConduitSpan":
 						((FieldDefinitionBase)ifield).ReadOnlyDelegate = new ReadOnlyDelegate(ConduitReadOnlyDelegate.IsConduitSpanRiseReadOnly);
@@ -176,7 +176,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 			if(obj==null)
 			{
 				IDomainElementManager	idem = DomainDataSet.DomainElementManager(iDomainElementTypeId);
-				iField = ((IModelingElementManager)idem).ModelingElementField("Label");
+				iField = idem.ModelingElementField("Label");
 				m_dictionaryDomainElementTypeToFieldCache.Add(iDomainElementTypeId, iField);
 				obj = iField;
 			}

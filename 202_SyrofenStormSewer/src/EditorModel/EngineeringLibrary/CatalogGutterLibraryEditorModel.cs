@@ -185,59 +185,59 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			// ElementID gets a default of 0 and is marked read-only through the definition just
 			// added, which is the last entry in the list.
 			editField = (IEditField)Manager.ModelingElementField("ElementID");
-			((IField)editField).Category = "GeneralCategory";
-			FieldDefinitions.Add(new DomainFieldDefinition(this, editField,((IField)editField).Name, 0));
+			editField.Category = "GeneralCategory";
+			FieldDefinitions.Add(new DomainFieldDefinition(this, editField,editField.Name, 0));
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 
 			editField = (IEditField)Manager.ModelingElementField("Label");
-			((IField)editField).Category = "GeneralCategory";
-			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue));
+			editField.Category = "GeneralCategory";
+			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
 
 
 			editField = (IEditField)Manager.ModelingElementField("Notes");
-			((IField)editField).Category = "GeneralCategory";
-			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue));
+			editField.Category = "GeneralCategory";
+			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
 
 			// GutterShape and the fields after it come from the engineering library rather than
 			// the modeling element manager. This cast relies on Manager also being an
 			// IEngineeringLibrary.
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("GutterShape");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(((IField)editField).Name, this, (IEnumeratedField)editField));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(editField.Name, this, (IEnumeratedField)editField));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("ConventionalGutterType_RoadCrossSlope");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SlopeAsPercent)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SlopeAsPercent)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("ConventionalGutterType_GutterCrossSlope");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SlopeAsPercent)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SlopeAsPercent)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("ConventionalGutterType_GutterDepression");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("ConventionalGutterType_GutterWidth");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("TrapezoidalGutterType_BottomWidth");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue,  NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue,  NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("GutterShapeType_RightSideSlope");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoadSlopeBase)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoadSlopeBase)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("GutterShapeType_LeftSideSlope");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoadSlopeBase)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoadSlopeBase)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("IrregularGutterCrossSection");
-			((IField)editField).Category = "CatalogGutterCategory";
+			editField.Category = "CatalogGutterCategory";
 			// The cross section is edited through a collection table editor. The extra command
 			// added next opens the full irregular-channel dialog.
-			FieldDefinitions.Add(new CollectionDomainFieldDefinition(((IField)editField).Name, typeof(IrregularGutterCollectionTableEditorModel), this, NumericPresentationManager,((IField)editField), ((IField)editField).Name ));
+			FieldDefinitions.Add(new CollectionDomainFieldDefinition(editField.Name, typeof(IrregularGutterCollectionTableEditorModel), this, NumericPresentationManager,editField, editField.Name ));
 
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIrregularGutterCrossSection", new string[0]], new SimpleCommand(new CommandDelegate(EditIrregularGutterCrossSection))));
 
@@ -247,39 +247,39 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("ParabolicGutterType_Height");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("ParabolicGutterType_Width");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthSmall)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("VShapedGutterType_CurbCrossSlope");
-			((IField)editField).Category = "CatalogGutterCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SlopeAsPercent)]));
+			editField.Category = "CatalogGutterCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SlopeAsPercent)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_Material");
-			((IField)editField).Category = "CatalogGutterRoughnessCategory";
-			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue));
+			editField.Category = "CatalogGutterRoughnessCategory";
+			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
 
 			// The command text is passed as a literal rather than through TextManager.
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add(new CommandItem("SelectRoughness", new SimpleCommand(new CommandDelegate(SelectLibraryRoughness))));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_ManningsN");
-			((IField)editField).Category = "CatalogGutterRoughnessCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Mannings )]));
+			editField.Category = "CatalogGutterRoughnessCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Mannings )]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_DarcyWeisbachE");
-			((IField)editField).Category = "CatalogGutterRoughnessCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthExtraSmall)]));
+			editField.Category = "CatalogGutterRoughnessCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultLengthExtraSmall)]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_HazenWilliamsC");
-			((IField)editField).Category = "CatalogGutterRoughnessCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_HazenWilliams )]));
+			editField.Category = "CatalogGutterRoughnessCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_HazenWilliams )]));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_KuttersN");
-			((IField)editField).Category = "CatalogGutterRoughnessCategory";
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue,  NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Kutters )]));
+			editField.Category = "CatalogGutterRoughnessCategory";
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue,  NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Roughness_Kutters )]));
 			}
 
 
@@ -313,7 +313,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			{
 			// Looks up the current element in the library by ElementId. This relies on the library
 			// also being an IModelingElementManager.
-			return (Syrofen.Domain.IEngineeringReference)((IModelingElementManager)EngineeringLibrary).Element(ElementId);
+			return (Syrofen.Domain.IEngineeringReference)EngineeringLibrary.Element(ElementId);
 			}
 
 		#endregion

@@ -354,7 +354,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
         {
             // Looks up this editor's element in the library by ElementId; the cast expects an
             // IEngineeringReference.
-            return (IEngineeringReference)((IModelingElementManager)EngineeringLibrary).Element(ElementId);
+            return (IEngineeringReference)EngineeringLibrary.Element(ElementId);
         }
 
         private void EditNotes()

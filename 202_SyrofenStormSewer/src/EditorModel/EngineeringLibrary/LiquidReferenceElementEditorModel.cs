@@ -147,13 +147,13 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
          lefEngineeringReferenceField = (IEditField)this.Manager.ModelingElementField("Label");
          lefEngineeringReferenceField.Category = "Liquidproperties";
          // Label is forced read-only here. Notes, below, is left editable.
-         this.FieldDefinitions.Add(new DomainFieldDefinition(this, lefEngineeringReferenceField, lefEngineeringReferenceField.Name, ((IEditField)lefEngineeringReferenceField).DefaultValue));
+         this.FieldDefinitions.Add(new DomainFieldDefinition(this, lefEngineeringReferenceField, lefEngineeringReferenceField.Name, lefEngineeringReferenceField.DefaultValue));
          ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;//Always ReadOnly
 
          //Notes
          lefEngineeringReferenceField = (IEditField)this.Manager.ModelingElementField("Notes");
          lefEngineeringReferenceField.Category = "Liquidproperties";
-         this.FieldDefinitions.Add(new DomainFieldDefinition(this, lefEngineeringReferenceField, lefEngineeringReferenceField.Name, ((IEditField)lefEngineeringReferenceField).DefaultValue));
+         this.FieldDefinitions.Add(new DomainFieldDefinition(this, lefEngineeringReferenceField, lefEngineeringReferenceField.Name, lefEngineeringReferenceField.DefaultValue));
          ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(EditNotes)));
 
 

@@ -109,10 +109,10 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
       /// </summary>
       protected void InitializePropertyGridEvents()
       {
-         ((DomainFieldDefinition)((DomainFieldDefinition)this.FieldDefinitionNamed("KinematicViscosity"))).ValueSet += HandleValueSet;
-         ((DomainFieldDefinition)((DomainFieldDefinition)this.FieldDefinitionNamed("SpecificGravity"))).ValueSet += HandleValueSet;
-         ((DomainFieldDefinition)((DomainFieldDefinition)this.FieldDefinitionNamed("Temperature"))).ValueSet += HandleValueSet;
-         ((DomainFieldDefinition)((DomainFieldDefinition)this.FieldDefinitionNamed("Notes"))).ValueSet += HandleValueSet;
+         ((DomainFieldDefinition)this.FieldDefinitionNamed("KinematicViscosity")).ValueSet += HandleValueSet;
+         ((DomainFieldDefinition)this.FieldDefinitionNamed("SpecificGravity")).ValueSet += HandleValueSet;
+         ((DomainFieldDefinition)this.FieldDefinitionNamed("Temperature")).ValueSet += HandleValueSet;
+         ((DomainFieldDefinition)this.FieldDefinitionNamed("Notes")).ValueSet += HandleValueSet;
       }
 
 

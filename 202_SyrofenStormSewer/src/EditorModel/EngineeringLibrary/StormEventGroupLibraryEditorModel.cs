@@ -251,7 +251,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFUserDefinedCollection"], new SimpleCommand(new CommandDelegate(EditIDFUserDefinedCollection))));
 
 			// RainFileStormEventsCollection
-			FieldDefinitions.Add(new CollectionDomainFieldDefinition("RainFileStormEventsCollection", typeof(RainFileStormEventsCollection), this, NumericPresentationManager, f, "RainFileStormEventsCollection", (CollectionEventArgs)null));
+			FieldDefinitions.Add(new CollectionDomainFieldDefinition("RainFileStormEventsCollection", typeof(RainFileStormEventsCollection), this, NumericPresentationManager, f, "RainFileStormEventsCollection", null));
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditRainFileStormEventsCollection"], new SimpleCommand(new CommandDelegate(EditRainFileStormEventsCollection))));
 
 			// StormEventsCollection.
@@ -347,7 +347,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		{
 			// The reference is looked up again on each call for the current ElementId, so the
 			// reference fields follow whichever element is being edited.
-			return (IEngineeringReference)((IModelingElementManager)EngineeringLibrary).Element(ElementId);
+			return (IEngineeringReference)EngineeringLibrary.Element(ElementId);
 		}
 
 

@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
         protected IFieldDefinition NewGuidFieldDefinition()
         {
             EngineeringReferenceGuidField guidField = new EngineeringReferenceGuidField(new EngineeringReferenceDelegate(GetEngineeringReference));
-            IFieldDefinition retVal = new DomainFieldDefinition(this, guidField, guidField.Name, (object)0);
+            IFieldDefinition retVal = new DomainFieldDefinition(this, guidField, guidField.Name, 0);
             ((FieldDefinitionBase)retVal).ReadOnly = true;
             return retVal;
         }
@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
         protected IFieldDefinition NewSourceFieldDefinition()
         {
             EngineeringLibrarySourceField sourceField = new EngineeringLibrarySourceField(new EngineeringReferenceDelegate(GetEngineeringReference));
-            IFieldDefinition retVal = new DomainFieldDefinition(this, sourceField, sourceField.Name, (object)string.Empty);
+            IFieldDefinition retVal = new DomainFieldDefinition(this, sourceField, sourceField.Name, string.Empty);
             ((FieldDefinitionBase)retVal).ReadOnly = true;
             return retVal;
         }

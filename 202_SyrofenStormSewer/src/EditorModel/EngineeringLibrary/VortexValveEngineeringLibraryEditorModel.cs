@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             retVal.Category = "GeneralCategory";
             FieldDefinitions.Add(
                 new DomainFieldDefinition(
-                    this, retVal, retVal.Name, (object)0));
+                    this, retVal, retVal.Name, 0));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             retVal = (IEditField)Manager.ModelingElementField("Label");
@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             retVal = EngineeringLibraryEditFieldNamed("HeadFlowCurveCount");
             FieldDefinitions.Add(
                 new DomainFieldDefinition(
-                    this, retVal, retVal.Name, (object)0));
+                    this, retVal, retVal.Name, 0));
         }
 
         private void EditNotes()

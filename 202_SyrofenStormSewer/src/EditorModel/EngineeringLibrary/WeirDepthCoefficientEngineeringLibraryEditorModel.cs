@@ -77,7 +77,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             retVal.Category = "GeneralCategory";
             FieldDefinitions.Add(
                 new DomainFieldDefinition(
-                    this, retVal, retVal.Name, (object)0));
+                    this, retVal, retVal.Name, 0));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // Label is shown but read-only, the same as in the vortex valve editor.
@@ -98,7 +98,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
             retVal = EngineeringLibraryEditFieldNamed("WeirDepthCoefficientTableCount");
             FieldDefinitions.Add(
                 new DomainFieldDefinition(
-                    this, retVal, retVal.Name, (object)0));
+                    this, retVal, retVal.Name, 0));
             // Rows are edited through WeirDepthCoefficientLibraryTableEditorModel, and the extra
             // edit command opens the dialog.
             retVal = EngineeringLibraryEditFieldNamed("WeirDepthCoefficientTable");

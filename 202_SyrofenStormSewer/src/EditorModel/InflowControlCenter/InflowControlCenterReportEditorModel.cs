@@ -63,8 +63,8 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 					TextManager.Current["ElementDetailsSection"], 
 					reportGenerator);
 
-				topElementDetailsSection.FieldDefinitions.Add((IFieldDefinition)FieldDefinitionNamed("ElementID"));
-				topElementDetailsSection.FieldDefinitions.Add((IFieldDefinition)FieldDefinitionNamed("Label"));
+				topElementDetailsSection.FieldDefinitions.Add(FieldDefinitionNamed("ElementID"));
+				topElementDetailsSection.FieldDefinitions.Add(FieldDefinitionNamed("Label"));
 				topElementDetailsSection.UsePosition = false;
 				topElementDetailsSection.SupportsRegeneration = true;
 				reportGenerator.ReportSections.Add(topElementDetailsSection);

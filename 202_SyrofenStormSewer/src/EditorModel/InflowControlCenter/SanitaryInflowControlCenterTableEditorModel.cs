@@ -96,7 +96,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
                 field = CrossElementFieldListManager.Field("InflowPatternType_InflowPattern");
                 // Wrapped as a collection reference so the pattern can be picked from a choice
                 // list.
-                field = new CollectionReferenceField((IField)field as IEditField);
+                field = new CollectionReferenceField(field as IEditField);
                 FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue));
                 ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
                 ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";

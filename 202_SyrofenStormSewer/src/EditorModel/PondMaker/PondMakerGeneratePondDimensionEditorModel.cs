@@ -162,8 +162,8 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                 IEditField pondElevationField = (IEditField)listManager.Field("ElevationAreaListItem_PondElevation");
                 IEditField pondAreaField = (IEditField)listManager.Field("ElevationAreaListItem_PondArea");
 
-                ((IUnitizedField)pondElevationField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet; 
-                ((IUnitizedField)pondAreaField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.SquareFeet; 
+                ((IUnitizedField)pondElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet; 
+                ((IUnitizedField)pondAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet; 
 
                 // Assumes the area array is at least as long as the elevation array. With no rows
                 // computed, an empty table is written.
@@ -270,14 +270,14 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
 
             // Feet are forced on both the source and target pipe fields so the values pass through
             // without unit conversion.
-            pipeDiameterField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet; 
-            pipeLengthField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet;
+            pipeDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet; 
+            pipeLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IEditField barrels = (IEditField)pondMakerManager.SupportElementField("PipeType_NumberOfBarrels");
             IEditField barrelLength = (IEditField)pondMakerManager.SupportElementField("PipeType_Length");
             IEditField pipeDiameter = (IEditField)pondMakerManager.SupportElementField("PipeType_PipeDiameter");
-            ((IUnitizedField)pipeDiameter).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet;
-            ((IUnitizedField)barrelLength).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)pipeDiameter).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)barrelLength).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             double computedPipeDiameter;
             double computedPipeLength;

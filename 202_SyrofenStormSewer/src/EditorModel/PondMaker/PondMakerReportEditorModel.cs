@@ -99,7 +99,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
             IField field = null;
 
             field = ModelingElementField("ElementID");
-            FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, (int)0));
+            FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 
             field = ModelingElementField("Label");
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue));
@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
             IDomainElementManager mgr = Manager.DomainDataSet.DomainElementManager(PondElementTypeId);
             // Pond choices come from the manager for element type 7 and show in the project's
             // element identifier format.
-            FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, (IModelingElementManager)mgr, Project.Options.ElementIdentifierFormat));
+            FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, mgr, Project.Options.ElementIdentifierFormat));
 
             // Each tolerance is a unitized field, shown with the numeric formatter named by the
             // field's own type.

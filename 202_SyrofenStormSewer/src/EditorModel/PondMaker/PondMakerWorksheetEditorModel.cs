@@ -135,7 +135,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
             if (pondId > 0)
             {
                 IDomainElementManager domainElementManager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
-                IField labelField = ((IModelingElementManager)domainElementManager).ModelingElementField("Label");
+                IField labelField = domainElementManager.ModelingElementField("Label");
                 return (string)labelField.GetValue(pondId);
             }
             return string.Empty;
@@ -451,12 +451,12 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
         private IList AvailableOutletStructures(int selectedOutletStructureId, IFieldDefinition fd, int id)
         {
             ISupportElementManager outletStructureManager = 
-                (ISupportElementManager)Project.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
-            HmIDCollection outletStructureIds = ((IModelingElementManager)outletStructureManager).ElementIDs();
+                Project.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
+            HmIDCollection outletStructureIds = outletStructureManager.ElementIDs();
 
             ModelingElementManagerWrapper outletStructureManagerWrapper = 
                 new ModelingElementManagerWrapper
-                    (outletStructureIds, (IModelingElementManager)outletStructureManager, true, null,
+                    (outletStructureIds, outletStructureManager, true, null,
                     Project.Options.ElementIdentifierFormat);
             IList outletStructureChoices = outletStructureManagerWrapper.AvailableChoices(fd, id);
             return outletStructureChoices;

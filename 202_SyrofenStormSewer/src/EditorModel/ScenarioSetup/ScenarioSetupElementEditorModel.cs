@@ -194,7 +194,7 @@ namespace Syrofen.StormSewer.EditorModel.ScenarioSetup
         /// </summary>
         protected override void InitializeFieldDefinitions()
         {
-            IField field = ((IListManager)ElementManager).SupportedFields()[0];
+            IField field = ElementManager.SupportedFields()[0];
 
             FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, field, field.Name));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).Label = TextManager.Current["ScenarioCreator_ReturnEventLabel"];

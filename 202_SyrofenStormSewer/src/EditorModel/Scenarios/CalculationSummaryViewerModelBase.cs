@@ -141,7 +141,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                     // The scenario is looked up once and cached. Later changes to the active
                     // scenario id are never seen, but the id is only set in the constructor.
                     m_scenarioActive = 
-                        (IScenario)((IModelingElementManager)ScenarioManager).Element(ActiveScenarioId); 
+                        (IScenario)ScenarioManager.Element(ActiveScenarioId); 
                 }               
                 return m_scenarioActive; 
             }

@@ -118,12 +118,12 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 // Label is a general modeling element field, so it comes through AttributeNamed
                 // rather than the gutter domain manager.
                 efdAttribute = AttributeNamed("Label");
-                FieldDefinitions.Add(new DomainFieldDefinition(this, (IField)efdAttribute, ((IField)efdAttribute).Name, efdAttribute.DefaultValue));
+                FieldDefinitions.Add(new DomainFieldDefinition(this, efdAttribute, efdAttribute.Name, efdAttribute.DefaultValue));
 
                 // GutterShape is a choice field, so stored integers show as their enumerated
                 // names.
                 efdAttribute = DomainAttributeNamed("GutterShape", "Physical");
-                FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(((IField)efdAttribute).Name,
+                FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(efdAttribute.Name,
                                                                         this,
                                                                         (IEnumeratedField)efdAttribute));
 

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
         /// </summary>
         protected override object GetFieldValue(int aid)
         {
-            if (((IResultField)this.ResultNonTimeVariantField).HasResults(ActiveScenarioId))
+            if (this.ResultNonTimeVariantField.HasResults(ActiveScenarioId))
             {
                 try
                 {

@@ -45,7 +45,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
         {
             // The element type is checked first, so elements of other types are not read. An
             // element whose scenario has no results shows the null text.
-            if (IsValidElementTypeId(aid) && ((IResultField)this.ResultNonTimeVariantField).HasResults(ActiveScenarioId))
+            if (IsValidElementTypeId(aid) && this.ResultNonTimeVariantField.HasResults(ActiveScenarioId))
             {
                 try
                 {

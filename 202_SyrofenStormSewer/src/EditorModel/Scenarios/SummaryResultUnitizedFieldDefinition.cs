@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
         {
             // Elements of other types, and scenarios without results, show the default null text
             // without reading a value.
-            if (IsValidElementTypeId(aid) && ((IResultField)this.ResultNonTimeVariantField).HasResults(ActiveScenarioId))
+            if (IsValidElementTypeId(aid) && this.ResultNonTimeVariantField.HasResults(ActiveScenarioId))
             {
                 try
                 {

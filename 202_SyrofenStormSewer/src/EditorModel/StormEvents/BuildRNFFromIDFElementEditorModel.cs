@@ -56,7 +56,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
       // The defaults are minimum Td 0 seconds, 240 steps and duration 24.0. Minimum Td and
       // duration are in seconds.
       ad = new DisconnectedAttributeDefinition("MinimumTd", typeof(double),
-        ((Syrofen.Framework.Support.StandardNumericFormatters)StandardNumericFormatters.SimpleSeconds).ToString().ToLowerInvariant(),
+        StandardNumericFormatters.SimpleSeconds.ToString().ToLowerInvariant(),
         Unit.Seconds, ChoiceValidaterFactory.Current.None(), "BuildRNF_MinimuTdLabel", string.Empty, string.Empty, 0.0d);
 
       field = new ObjectAttributeModel(ad, Element, "MinimumTd");
@@ -70,7 +70,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
       FieldDefinitions.Add(new FieldDefinition(this, field, field.Name));
 
       ad = new DisconnectedAttributeDefinition("Duration", typeof(double),
-        ((Syrofen.Framework.Support.StandardNumericFormatters)StandardNumericFormatters.SimpleSeconds).ToString().ToLowerInvariant(),
+        StandardNumericFormatters.SimpleSeconds.ToString().ToLowerInvariant(),
         Unit.Seconds, ChoiceValidaterFactory.Current.None(), "BuildRNF_DurationLabel", string.Empty, string.Empty, 24.0);
 
       field = new ObjectAttributeModel(ad, Element, "Duration");
@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
       if (((BuildRNFFromIDFElement)Element).Reference != null)
       {
         IEngineeringReference eng = ((BuildRNFFromIDFElement)Element).Reference;
-        choices.Add(new DictionaryEntryEx(((IEditLabeled)eng).Label, eng, DictionaryEntryExStringType.DisplayString));
+        choices.Add(new DictionaryEntryEx(eng.Label, eng, DictionaryEntryExStringType.DisplayString));
       }
 
       return choices;

@@ -58,7 +58,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 					// The series index follows the column index i, and the series is labelled with
 					// the column's field label rather than the shared axis label.
-					GraphSeriesModels.Add(new Syrofen.Framework.Adapting.GraphSeriesModel(i, ((Syrofen.Support.Support.IField)intensityField).Label, Syrofen.Framework.Adapting.ChartType.Line, new Syrofen.Framework.Adapting.IGraphFieldDefinition[] { timefd, id }));
+					GraphSeriesModels.Add(new Syrofen.Framework.Adapting.GraphSeriesModel(i, intensityField.Label, Syrofen.Framework.Adapting.ChartType.Line, new Syrofen.Framework.Adapting.IGraphFieldDefinition[] { timefd, id }));
 				}
 
 				SetFieldDefinitions((Syrofen.Framework.Adapting.IGraphFieldDefinition[])fieldDefinitions.ToArray(typeof(Syrofen.Framework.Adapting.IGraphFieldDefinition)));

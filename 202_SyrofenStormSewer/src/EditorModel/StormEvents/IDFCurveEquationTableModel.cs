@@ -162,7 +162,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			// The column order is fixed by the manager's supported fields. Index 0 is the return
 			// period and indexes 1 to 3 are the coefficients, so the manager must expose at least
 			// four fields.
-			FieldCollection fc = ((IListManager)ElementManager).SupportedFields();
+			FieldCollection fc = ElementManager.SupportedFields();
 			field = fc[0];
 			FieldDefinitions.Add(new ReturnPeriodFieldDefinition((IAttributeDefinition)field));
 

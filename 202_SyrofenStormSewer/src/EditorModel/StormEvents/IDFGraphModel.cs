@@ -26,12 +26,12 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
         {
             // A collection with no supported fields gives an empty graph instead of failing on the
             // missing time field.
-            if (((IListManager)IDFCollection).SupportedFields().Count > 0)
+            if (IDFCollection.SupportedFields().Count > 0)
             {
                 TraceLibrary.WriteLine(HmTraceLevel.Informational, this, "InitializeGraphModel");
 
                 FieldCollection columns = IDFCollection.Columns();
-                IField field = ((ICollectionFieldListManager)IDFCollection).Field("IDFCurve_IDFTime");
+                IField field = IDFCollection.Field("IDFCurve_IDFTime");
                 
                 ArrayList graphFieldDefinitions = new ArrayList(columns.Count + 1);
 
@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                     GraphSeriesModels.Add(
                         new GraphSeriesModel(
                             i,
-                            ((IField)column).Label,
+                            column.Label,
                             ChartType.Line,
                             new IGraphFieldDefinition[] { bottomDef, leftDef })
                     );

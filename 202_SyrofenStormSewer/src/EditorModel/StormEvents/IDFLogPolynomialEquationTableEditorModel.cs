@@ -146,7 +146,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
         protected override void InitializeFieldDefinitions()
         {
             IField fieldDefinition = null;
-            FieldCollection fields = ((IListManager)ElementManager).SupportedFields();
+            FieldCollection fields = ElementManager.SupportedFields();
 
             fieldDefinition = fields[(int)IDefLogPolynomialLinkDataKeys.ReturnEvent];
             FieldDefinitions.Add(new ReturnPeriodFieldDefinition((IAttributeDefinition)fieldDefinition));

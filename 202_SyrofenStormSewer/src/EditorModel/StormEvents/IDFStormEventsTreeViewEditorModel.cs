@@ -155,9 +155,9 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
         public ITreeNodeModel GetRootTreeNodeModel(int type)
         {
             ITreeNodeModel[] rootNodes = GetRootTreeNodeModels();
-            for (int i = 0; i < (int)rootNodes.Length; i++)
+            for (int i = 0; i < rootNodes.Length; i++)
             {
-                if ((int)rootNodes[i].Type == type)
+                if (rootNodes[i].Type == type)
                 {
                     return (rootNodes[i]);
                 }
@@ -612,9 +612,9 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                     
                     MessageBoxLibrary.ShowWarning
                     ( 
-                     ((IApplicationModel)m_domainApplicationModel).UserInterface.OwnerWindow as IWin32Window ,
+                     m_domainApplicationModel.UserInterface.OwnerWindow as IWin32Window ,
                     TextManager.Current["sourceNotAvailable", idfTableLibrary.Source],
-                    ((IApplicationModel)m_domainApplicationModel).Description.Label
+                    m_domainApplicationModel.Description.Label
                     );
                     return;
                 }
@@ -789,7 +789,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             		if (idfStormEventTreeNodeModel.Parent == null)
             		{
                 		ITreeNodeModel[] children =
-                    		GetChildTreeNodeModels((IDFStormEventTreeNodeModelBase)idfStormEventTreeNodeModel);
+                    		GetChildTreeNodeModels(idfStormEventTreeNodeModel);
 
 
                 		if (children != null && children.Length > 0)

@@ -152,7 +152,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
           // Each row's cell holds a nested list manager. Its first supported field is taken as the
           // data column, and its storage unit is used to read the values.
           ICollectionFieldListManager listManager = (ICollectionFieldListManager)table.GetValue(i);
-          IField tableField = ((IListManager)listManager).SupportedFields()[0];
+          IField tableField = listManager.SupportedFields()[0];
           // Start, increment and end are read in minutes because of the working unit set above.
           stormEventFieldListManager.Load(
             listManager,
@@ -252,10 +252,10 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
       FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 
       field = Manager.ModelingElementField("Label");
-      FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field as IEditField).DefaultValue));
+      FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue));
 
       field = Manager.ModelingElementField("Notes");
-      FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field as IEditField).DefaultValue));
+      FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue));
     }
     #endregion Methods
 

@@ -50,7 +50,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          if (Reference != null)
          {
             IField timeDataTypeField = Reference.EngineeringReferenceField("TimeDataType");
-            curveType = (DimensionlessRainfallCurveType)timeDataTypeField.GetValue(((IModelingElement)Reference).Id);
+            curveType = (DimensionlessRainfallCurveType)timeDataTypeField.GetValue(Reference.Id);
          }
          else if (!Double.IsNaN(((StormEventDictionaryImportSettingsElement)Element).Duration))
          {

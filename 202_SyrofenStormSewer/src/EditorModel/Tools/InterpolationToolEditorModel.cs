@@ -701,7 +701,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
                 {
                     IDomainElementManager ndeMgr = Project.DomainDataSet.DomainElementManager(Project.DomainDataSet.DomainElementTypeID(downStreamPipeID));
                     // The wrapper is built over a collection holding only the current ID.
-                    ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(new HmIDCollection(new int[1] { downStreamPipeID }), (IModelingElementManager)ndeMgr, true, null, Project.Options.ElementIdentifierFormat);
+                    ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(new HmIDCollection(new int[1] { downStreamPipeID }), ndeMgr, true, null, Project.Options.ElementIdentifierFormat);
                     return emw.AvailableChoices(fd, id);
                 }
                 else
@@ -729,7 +729,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
         private IList GetScenarios(IFieldDefinition fd, int id)
         {
             // add the "current" option.
-            ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper((IModelingElementManager)Project.DomainDataSet.ScenarioManager,
+            ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(Project.DomainDataSet.ScenarioManager,
 															true,
 															new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Key),
                                                             Project.Options.ElementIdentifierFormat);
@@ -768,7 +768,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
 					// Pipe choices are resolved through the pipe element manager.
 					IDomainElementManager nodeMgrDownstream = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
-                    ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(downStreamPipeCol, (IModelingElementManager)nodeMgrDownstream, true,
+                    ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(downStreamPipeCol, nodeMgrDownstream, true,
                                                                                          null, Project.Options.ElementIdentifierFormat);
 					
 					// If the stored pipe is not among the candidates, the first candidate is

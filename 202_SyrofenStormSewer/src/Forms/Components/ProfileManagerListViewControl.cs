@@ -790,7 +790,7 @@ namespace Syrofen.StormSewer.Forms.Components
                     }
                 }
 
-                ProfileElementEditorModel profileElementEditorModel = (ProfileElementEditorModel) ((SyrofenDockingUserControlModel) ProfileUserControlModel).GetActiveSelectionEditorModel();
+                ProfileElementEditorModel profileElementEditorModel = (ProfileElementEditorModel) ProfileUserControlModel.GetActiveSelectionEditorModel();
                 ProfileElementEditorFormModel profileElementEditorFormModel = profileElementEditorModel.FormModel;
                 profileElementEditorFormModel.ProfileElementEditorModel = profileElementEditorModel;
 
@@ -818,7 +818,7 @@ namespace Syrofen.StormSewer.Forms.Components
 
         private void HandleEditNewProfileEditor_Closed( object sender, EventArgs e )
         {
-            ProfileElementEditorModel profileElementEditorModel = (ProfileElementEditorModel) ((SyrofenDockingUserControlModel) ProfileUserControlModel).GetActiveSelectionEditorModel();
+            ProfileElementEditorModel profileElementEditorModel = (ProfileElementEditorModel) ProfileUserControlModel.GetActiveSelectionEditorModel();
             FormLibrary.EnableOwnerWindow( profileElementEditorModel.FormModel.OwnerWindow );
 
             // The dialog result selects the follow-up: Cancel discards the new row, OK opens the
@@ -848,7 +848,7 @@ namespace Syrofen.StormSewer.Forms.Components
             // The element id is read before anything else runs, because reopening a view can
             // change the active selection that ElementId reports.
             int elementId = ProfileUserControlModel.ProfileElementListViewEditorModel.ElementId;
-            ProfileElementEditorModel profileElementEditorModel = ( ProfileElementEditorModel )( ( SyrofenDockingUserControlModel ) ProfileUserControlModel ).GetActiveSelectionEditorModel();
+            ProfileElementEditorModel profileElementEditorModel = ( ProfileElementEditorModel )ProfileUserControlModel.GetActiveSelectionEditorModel();
             FormLibrary.EnableOwnerWindow( profileElementEditorModel.FormModel.OwnerWindow );
 
             if ( ( ( Form ) sender ).DialogResult == DialogResult.OK )

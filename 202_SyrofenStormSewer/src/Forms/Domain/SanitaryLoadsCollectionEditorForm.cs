@@ -285,7 +285,7 @@ namespace Syrofen.StormSewer.Forms.Domain
       // and Math.Round(300 * 1.2) = 360 px.
       double zoom = this.AutoScaleBaseSize.Width / 5d;
 
-      collectionFieldDefinitionControlSanitaryLoads.CollectionDomainFieldDefinition = (CollectionDomainFieldDefinition) ((SanitaryLoadsCollectionEditorFormModel) FormModel).CollectionFieldDefinition;
+      collectionFieldDefinitionControlSanitaryLoads.CollectionDomainFieldDefinition = ((SanitaryLoadsCollectionEditorFormModel) FormModel).CollectionFieldDefinition;
       listViewControlSanitaryLoads.ListViewModel = collectionFieldDefinitionControlSanitaryLoads.FlexGridControl.TableModel as SanitaryLoadsCollectionTableEditorModel;
       listViewControlSanitaryLoads.BindToListViewModel();
 

@@ -1385,7 +1385,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			// MenuItems[1] is the Filter entry of the options menu. Its caption marks whether any
 			// column, selection or query filter is active.
 			bool filterActive = ((filterContexts != null && filterContexts.Length > 0) || TableModel.FilteredOnSelection || TableModel.FilteredOnQuery);
-			((MenuItem)contextMenuOptions.MenuItems[1]).Text = TextManager.Current["filterMenuItemCaption",
+			contextMenuOptions.MenuItems[1].Text = TextManager.Current["filterMenuItemCaption",
 																					(filterActive ? TextManager.Current["filterActiveCaption"] : string.Empty)];
 		}
 
@@ -1449,7 +1449,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			// This is the same menu caption update as in ResetFilter, so that the Filter entry
 			// stays in step with the status bar.
 			bool filterActive2 = ((filterContexts != null && filterContexts.Length > 0) || TableModel.FilteredOnSelection || TableModel.FilteredOnQuery);
-			((MenuItem)contextMenuOptions.MenuItems[1]).Text = TextManager.Current["filterMenuItemCaption", (filterActive2 ? TextManager.Current["filterActiveCaption"] : string.Empty)];
+			contextMenuOptions.MenuItems[1].Text = TextManager.Current["filterMenuItemCaption", (filterActive2 ? TextManager.Current["filterActiveCaption"] : string.Empty)];
 
 			UpdateToolbarState();
 		}
@@ -1558,7 +1558,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			// logic so that the toolbar and the hydrograph panel follow the newly added row.
 			TableModel.Position = TableModel.Position;
 			CurrentFlexGridControl.Select();
-			((Control)CurrentFlexGridControl).Focus();
+			CurrentFlexGridControl.Focus();
 		}
 
 		private void menuItemAddHydrographLoad_Click(object sender, System.EventArgs e)
@@ -1568,7 +1568,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			CurrentFlexGridControl.FullRefresh();
 			TableModel.Position = TableModel.Position;
 			CurrentFlexGridControl.Select();
-			((Control)CurrentFlexGridControl).Focus();
+			CurrentFlexGridControl.Focus();
 		}
 
 		private void menuItemAddPatternLoads_Click(object sender, System.EventArgs e)
@@ -1578,7 +1578,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			CurrentFlexGridControl.FullRefresh();
 			TableModel.Position = TableModel.Position;
 			CurrentFlexGridControl.Select();
-			((Control)CurrentFlexGridControl).Focus();
+			CurrentFlexGridControl.Focus();
 		}
 	
 		private void menuItemItemHydrograph_Click(object sender, System.EventArgs e)

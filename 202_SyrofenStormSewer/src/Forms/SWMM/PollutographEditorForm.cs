@@ -260,7 +260,7 @@ namespace Syrofen.StormSewer.Forms.SWMM
 
 			//Add elementManagerLisControl
 			pollutographElementManagerListViewControl.
-				LoadUserControl((SyrofenContainerControlModel)PollutographEditorFormModel.PollutographListViewControlModel, NewInsertMenu()); 
+				LoadUserControl(PollutographEditorFormModel.PollutographListViewControlModel, NewInsertMenu()); 
 
 			collectionEditorToolbarMassRate.
 				LoadToolbar(this.collectionFieldDefinitionControlTimeMassRate.CollectionTableModel);

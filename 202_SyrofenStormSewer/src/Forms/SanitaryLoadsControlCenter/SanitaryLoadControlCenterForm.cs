@@ -1640,7 +1640,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
                     {
                 		MessageBoxLibrary.ShowInfo(this, TextManager.Current["ICC_FindElementNotFound", 
                 		                            TableModel.GetDisplayLabel(foundElementId)], 
-                		                           ((SyrofenContainerControlModel)FormModel).ApplicationDescription.Label);
+                		                           FormModel.ApplicationDescription.Label);
                     }
                     if (CurrentFlexGridControl != null)
                     {
@@ -1718,7 +1718,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
         {
             // The InflowType column is blocked from global edit. For any edit, the position is
             // moved to -1 so no single row stays current during the bulk change.
-            if (((INamable)e.ColumnDefinition.FieldDefinition).Name == "InflowType")
+            if (e.ColumnDefinition.FieldDefinition.Name == "InflowType")
             {
                 e.Continue = false;
             }

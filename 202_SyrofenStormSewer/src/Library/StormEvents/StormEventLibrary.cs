@@ -953,7 +953,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             if ( idField.GetValue( 0 ) != DBNull.Value )
             {
                 int id = (int)idField.GetValue( 0 );
-                ICollectionFieldListManager dataRecord = (ICollectionFieldListManager) (((IField)collectionField).GetValue( id ));
+                ICollectionFieldListManager dataRecord = (ICollectionFieldListManager) collectionField.GetValue( id );
                 IField guid = dataRecord.Field( "StormEventsCollection_StormIdentifier" );
                 IField depthType = crossElementFieldListManager.Field( "StormEventDepthType" );
                 IField dataType = crossElementFieldListManager.Field( "StormEventType" );

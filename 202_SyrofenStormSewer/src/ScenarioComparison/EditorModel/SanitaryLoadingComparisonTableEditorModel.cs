@@ -59,7 +59,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.EditorModel
                 else
                 {
                     ISanitaryHydrographCollectionField sanHydCollectionField = ((ISanitaryLoadsCollectionField) sanLoadCollectionField1).GetHydrographFieldFor(ParentElementID, sanHydrographIndex);
-                    sanHydrographColl1 = (ICollectionFieldListManager)((IField)sanHydCollectionField).GetValue(ParentElementID);
+                    sanHydrographColl1 = (ICollectionFieldListManager)sanHydCollectionField.GetValue(ParentElementID);
                 }
             }
             else
@@ -81,7 +81,7 @@ namespace Syrofen.StormSewer.ScenarioComparison.EditorModel
                 else
                 {
                     ISanitaryHydrographCollectionField hydCollectionField = ((ISanitaryLoadsCollectionField) sanLoadCollectionField1).GetHydrographFieldFor(ParentElementID, sanHydrographIndex);
-                    sanHydrographColl2 = (ICollectionFieldListManager)((IField)hydCollectionField).GetValue(ParentElementID);
+                    sanHydrographColl2 = (ICollectionFieldListManager)hydCollectionField.GetValue(ParentElementID);
                 }
             }
             else

@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.Support.Contours
 		{
 			// Names are compared exactly, so a renamed result field falls through to the base
 			// call.
-			if(((IField)domainField).Name == "GVFOutfallResults_Depth")
+			if(domainField.Name == "GVFOutfallResults_Depth")
 			{
 				IDomainField inField = (IDomainField)DomainDataSet.FieldManager.ResultField("GVFGravityNodeResults_DepthIn",
 																																GetActiveNumericalEngineTypeName(scenarioId),
@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.Support.Contours
 				GetTinPoints(inField, outField, scenarioId, selectionSetElementIds, ref tinPoints);
 
 			}
-			else if(((IField)domainField).Name == "GVFOutfallResults_Flow")
+			else if(domainField.Name == "GVFOutfallResults_Flow")
 			{
 				IDomainField inField = (IDomainField)DomainDataSet.FieldManager.ResultField("GVFGravityNodeResults_TotalFlowIn",
 																																GetActiveNumericalEngineTypeName(scenarioId),
@@ -128,7 +128,7 @@ namespace Syrofen.StormSewer.Support.Contours
 																																"GVFGravityNodeResults");
 				GetTinPoints(inField, outField, scenarioId, selectionSetElementIds, ref tinPoints);
 			}
-			else if(((IField)domainField).Name == "BasicEnergyGradeLineResults_EnergyGradeLine")
+			else if(domainField.Name == "BasicEnergyGradeLineResults_EnergyGradeLine")
 			{
 				IDomainField inField = (IDomainField)DomainDataSet.FieldManager.ResultField("BoundingEnergyGradeLineResults_EnergyGradeLineIn",
 																																GetActiveNumericalEngineTypeName(scenarioId),
@@ -138,7 +138,7 @@ namespace Syrofen.StormSewer.Support.Contours
 																																"BoundingEnergyGradeLineResults");
 				GetTinPoints(inField, outField, scenarioId, selectionSetElementIds, ref tinPoints);
 			}
-			else if(((IField)domainField).Name == "BasicHydraulicGradeResults_HydraulicGrade")
+			else if(domainField.Name == "BasicHydraulicGradeResults_HydraulicGrade")
 			{
 				IDomainField inField = (IDomainField)DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn",
 																																GetActiveNumericalEngineTypeName(scenarioId),
@@ -160,7 +160,7 @@ namespace Syrofen.StormSewer.Support.Contours
 		/// </summary>
 		public override bool GetMinAndMax(IDomainField domainField, out double min, out double max, bool estimate)
 		{
-			if((((IField)domainField).Name == "GVFOutfallResults_Depth"))
+			if((domainField.Name == "GVFOutfallResults_Depth"))
 			{
 				IDomainField inField = (IDomainField)DomainDataSet.FieldManager.ResultField("GVFGravityNodeResults_DepthIn",
 																																GetActiveNumericalEngineTypeName(DomainDataSet.ScenarioManager.ActiveScenarioID),
@@ -170,7 +170,7 @@ namespace Syrofen.StormSewer.Support.Contours
 																																"GVFGravityNodeResults");
 				return GetMinAndMax(inField, outField, out min, out max, estimate);
 			}
-			else if((((IField)domainField).Name == "GVFOutfallResults_Flow"))
+			else if((domainField.Name == "GVFOutfallResults_Flow"))
 			{
 				IDomainField inField = (IDomainField)DomainDataSet.FieldManager.ResultField("GVFGravityNodeResults_TotalFlowIn",
 																																GetActiveNumericalEngineTypeName(DomainDataSet.ScenarioManager.ActiveScenarioID),
@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.Support.Contours
 																																"GVFGravityNodeResults");
 				return GetMinAndMax(inField, outField, out min, out max, estimate);
 			}
-			else if((((IField)domainField).Name == "BasicEnergyGradeLineResults_EnergyGradeLine"))
+			else if((domainField.Name == "BasicEnergyGradeLineResults_EnergyGradeLine"))
 			{
 				IDomainField inField = (IDomainField)DomainDataSet.FieldManager.ResultField("BoundingEnergyGradeLineResults_EnergyGradeLineIn",
 																																GetActiveNumericalEngineTypeName(DomainDataSet.ScenarioManager.ActiveScenarioID),
@@ -190,7 +190,7 @@ namespace Syrofen.StormSewer.Support.Contours
 																																"BoundingEnergyGradeLineResults");
 				return GetMinAndMax(inField, outField, out min, out max, estimate);
 			}
-			else if((((IField)domainField).Name == "BasicHydraulicGradeResults_HydraulicGrade"))
+			else if((domainField.Name == "BasicHydraulicGradeResults_HydraulicGrade"))
 			{
 				IDomainField inField = (IDomainField)DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn",
 																																GetActiveNumericalEngineTypeName(DomainDataSet.ScenarioManager.ActiveScenarioID),

@@ -29,7 +29,7 @@ namespace Syrofen.StormSewer.Support.Contours
 													  IHmIDToObjectDictionary selectionSetElementIds,
 													  ref IList tinPoints)
 		{
-			if(((IField)domainField).Name == "GVFOutfallResults_HydraulicGradeLine")
+			if(domainField.Name == "GVFOutfallResults_HydraulicGradeLine")
 			{
 				IDomainField pressureSystemNodeResultDomainField = (IDomainField)DomainDataSet.FieldManager.ResultField("PressureSystemNodeResults_CalculatedHydraulicGrade",
 																																GetActiveNumericalEngineTypeName(scenarioId),
@@ -47,7 +47,7 @@ namespace Syrofen.StormSewer.Support.Contours
 
 		public override bool GetMinAndMax(IDomainField domainField, out double min, out double max, bool estimate)
 		{
-			if(((IField)domainField).Name == "GVFOutfallResults_HydraulicGradeLine")
+			if(domainField.Name == "GVFOutfallResults_HydraulicGradeLine")
 			{
 				IDomainField pressureSystemNodeResultDomainField = (IDomainField)DomainDataSet.FieldManager.ResultField("PressureSystemNodeResults_CalculatedHydraulicGrade",
 																																GetActiveNumericalEngineTypeName(DomainDataSet.ScenarioManager.ActiveScenarioID),

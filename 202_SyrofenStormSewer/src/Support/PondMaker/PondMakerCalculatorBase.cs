@@ -262,7 +262,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField estimatedStorageField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedStorage" );
          // The working unit is set before reading so that stored values come back in the same unit
          // as the volumes passed to the interpolation.
-         estimatedStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         estimatedStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
          int[] designScenarioIndexes = new int[worksheetCollection.Count];
          double[] initialStorage = new double[worksheetCollection.Count];
@@ -313,10 +313,10 @@ namespace Syrofen.StormSewer.Support.PondMaker
          ValidatePondElevationVolumeResults( pondElevations, pondVolumes );
 
          IUnitizedField maxWaterElevationField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedMaxWaterSurfaceElevation" );
-         maxWaterElevationField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
+         maxWaterElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
          IUnitizedField freeboardField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedFreeboardDepth" );
-         freeboardField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
+         freeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
          double initialPondVolume = GetInitialPondVolume( pondElevations, pondVolumes );
 
@@ -382,10 +382,10 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField peakOutflowField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedPeakOutflow" );
          IUnitizedField peakOutflowTargetDiffField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedPeakOutflowVsTarget" );
 
-         maxWSEfield.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
-         peakTargetOutflowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         peakOutflowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         peakOutflowTargetDiffField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         maxWSEfield.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+         peakTargetOutflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         peakOutflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         peakOutflowTargetDiffField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
          double[] elevations;
          double[] flows;
@@ -459,19 +459,19 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField freeboardField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_ComputedFreeboard" );
          IUnitizedField computedMaxStorageField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_ComputedMaxStorage" );
 
-         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         peakTargetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         targetVolumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
-         peakComputedField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         peakComputedMinusTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         peakComputedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         peakComputedMinusTargetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
-         targetVolumeComputedField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
-         targetVolumeComputedMinusTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         targetVolumeComputedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
+         targetVolumeComputedMinusTargetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
-         maxWaterElevationField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
-         freeboardField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.Feet;
+         maxWaterElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+         freeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
-         computedMaxStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         computedMaxStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
 
          IField designPondIdField = seManager.SupportElementField( "PondMaker_PondID" );
@@ -593,7 +593,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
          EngineWrapper.GetEstimatedPondVolume( PondMakerID, estimatedStorageMethod, out estimatedVolumeResults );
 
          IUnitizedField estimatedStorageField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_EstimatedStorage" );
-         estimatedStorageField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         estimatedStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
          for( int index = 0; index < estimatedVolumeResults.Length; index++ )
          {
@@ -995,8 +995,8 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField designPeakFlowField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_PeakPondInflow" );
          IUnitizedField designVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TotalInflowVolume" );
 
-         designPeakFlowField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         designVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         designPeakFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         designVolumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
          for( int index = 0; index < worksheetCollection.Count; index++ )
          {
@@ -1080,8 +1080,8 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField peakTargetField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetPeakOutflow" );
          IUnitizedField targetVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetOutflowVolume" );
 
-         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         peakTargetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         targetVolumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
          for( int index = 0; index < targetScenarios.Length; index++ )
          {
@@ -1133,8 +1133,8 @@ namespace Syrofen.StormSewer.Support.PondMaker
          IUnitizedField peakTargetField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetPeakOutflow" );
          IUnitizedField targetVolumeField = ( IUnitizedField )worksheetCollection.Field( "PondMakerWorksheetCollection_TargetOutflowVolume" );
 
-         peakTargetField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeetPerSecond;
-         targetVolumeField.WorkingUnitIndex = ( UnitConversionManager.UnitIndex )UnitConversionManager.UnitIndex.CubicFeet;
+         peakTargetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+         targetVolumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
          for( int index = 0; index < targetHydrographIndexes.Count; index++ )
          {

@@ -427,7 +427,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     case AnnotationTableFieldType.ResultElementField:
                         // Descriptor1 is the result record type. Descriptor2 is passed as the
                         // second argument of ResultField.
-                        int resultFieldId = ((IElementType)DomainDataSet.DomainDataSetType().ResultRecordType(descriptor.Descriptor1).FieldType(descriptor.FieldName)).Id;
+                        int resultFieldId = DomainDataSet.DomainDataSetType().ResultRecordType(descriptor.Descriptor1).FieldType(descriptor.FieldName).Id;
                         if (!DomainDataSet.DomainDataSetType().DomainElementType(elementTypeId).SupportsResultFieldType(resultFieldId, true))
                         {
                             FieldDescriptorToFieldMap[descriptor][elementTypeId] = null;
@@ -459,7 +459,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         private bool IsFieldTypeExistsInDomainElementType(IDomainElementType domainElementType, IAlternativeType alternativeType, string fieldName)
         {
             // Only the first field type with a matching name is checked.
-            FieldTypeCollection fieldTypes = ((IModelingElementType)alternativeType).FieldTypes();
+            FieldTypeCollection fieldTypes = alternativeType.FieldTypes();
             foreach (IFieldType fieldType in fieldTypes)
             {
                 if (fieldType.Name == fieldName)

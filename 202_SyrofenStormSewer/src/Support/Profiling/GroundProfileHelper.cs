@@ -219,7 +219,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         public object Clone()
         {
             GroundProfileHelper profileHelper =
-                new GroundProfileHelper((IGroundProfileOptions)((ICloneable)m_groundProfileOptions).Clone());
+                new GroundProfileHelper((IGroundProfileOptions)m_groundProfileOptions.Clone());
 
             return profileHelper;
         }

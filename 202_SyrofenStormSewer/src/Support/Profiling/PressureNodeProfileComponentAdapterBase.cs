@@ -34,7 +34,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// </summary>
 		public override void ApplyEglPointsAtTime(int atime, bool adaptersAreLeftToRight, ref GeometryPointCollection pointCollection)
 		{
-			if (base.IsActive(((IModelingElement)base.DomainElement).Id))
+			if (base.IsActive(base.DomainElement.Id))
 			{
 				string numericalEngineName = NumericalEngineName;
 				if (numericalEngineName == "GVFEngine" || numericalEngineName == "GVFPressureEngine" || numericalEngineName == "CivilStormDynamicEngine" || numericalEngineName == "SwmmEngine")
@@ -98,7 +98,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				{
 					this.m_GroundElevationField = (IUnitizedField)base.DomainElementManager.DomainElementField("Physical_GroundElevation", "Physical");
 				}
-				return base.GetUnitizedFieldValue(this.m_GroundElevationField, ((IModelingElement)base.DomainElement).Id, ProfileUnitType.Elevation);
+				return base.GetUnitizedFieldValue(this.m_GroundElevationField, base.DomainElement.Id, ProfileUnitType.Elevation);
 			}
 		}
 

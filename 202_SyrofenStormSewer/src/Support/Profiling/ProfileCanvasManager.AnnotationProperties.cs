@@ -155,7 +155,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 					{
 						for (int i = 0; i < _textCanvasObject.Length; i++)
 						{
-							ITextCanvasObject textCanvasObject = (ITextCanvasObject)_textCanvasObject[i];
+							ITextCanvasObject textCanvasObject = _textCanvasObject[i];
 							// Labels are handled a whole group at a time. Any group member already
 							// handled through an earlier member is skipped, which prevents the
 							// same group from being added to the composite twice.
@@ -280,7 +280,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 						for (int i = 0; i < _textCanvasObject.Length; i++)
 						{
-							ITextCanvasObject textCanvasObject = (ITextCanvasObject)_textCanvasObject[i];
+							ITextCanvasObject textCanvasObject = _textCanvasObject[i];
 							if (!(dictionary.ContainsKey(textCanvasObject)))
 							{
 								ITextCanvasObject[] allNodeTextCanvasObject = Canvas.CanvasObjectGroupManager.GetAllObjectsInGroupOfType<ITextCanvasObject>(textCanvasObject);

@@ -50,7 +50,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				if ( this.ProfileBuilder.IsLinkType( elementID ) )
 				{
 					CanvasLinkAnnotationPropertiesElement canvasLinkAnnotationPropertiesElement = this.CreateAnnotationPropertiesElementForLink( textCanvasObject );
-					CanvasLinkAnnotationPropertiesElementEditorFormModel formModel = new CanvasLinkAnnotationPropertiesElementEditorFormModel( ( ( IProject ) this.DomainProject ).ProjectManager.ApplicationModel, canvasLinkAnnotationPropertiesElement );
+					CanvasLinkAnnotationPropertiesElementEditorFormModel formModel = new CanvasLinkAnnotationPropertiesElementEditorFormModel( this.DomainProject.ProjectManager.ApplicationModel, canvasLinkAnnotationPropertiesElement );
 					// While the dialog is open, this handler only records the request. The
 					// defaults are applied to all existing annotation only if the dialog then
 					// closes with OK. Cancelling discards the request even if it was raised.
@@ -74,7 +74,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				else //it's a node
 				{
 					CanvasAnnotationPropertiesElement canvasAnnotationPropertiesElement = this.CreateAnnotationPropertiesElementForNode( textCanvasObject );
-					CanvasAnnotationPropertiesElementEditorFormModel formModel = new CanvasAnnotationPropertiesElementEditorFormModel( ( ( IProject ) this.DomainProject ).ProjectManager.ApplicationModel, canvasAnnotationPropertiesElement );
+					CanvasAnnotationPropertiesElementEditorFormModel formModel = new CanvasAnnotationPropertiesElementEditorFormModel( this.DomainProject.ProjectManager.ApplicationModel, canvasAnnotationPropertiesElement );
 					formModel.ApplyDefaultsToAllExistingAnnotation += delegate( CanvasAnnotationPropertiesElement propertiesElement ) { applyDefaultsToAll = true; };
 					CanvasAnnotationPropertiesElementEditorForm form = new CanvasAnnotationPropertiesElementEditorForm( formModel );
 
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 
 				CanvasTextPrimitivePropertiesElement canvasTextPrimitivePropertiesElement = this.CreateTextPrimitivePropertiesElement( textCanvasObject );
-				CanvasTextPrimitivePropertiesElementEditorFormModel formModel = new CanvasTextPrimitivePropertiesElementEditorFormModel( ( ( IProject ) this.DomainProject ).ProjectManager.ApplicationModel, canvasTextPrimitivePropertiesElement, showProjectDirectionType );
+				CanvasTextPrimitivePropertiesElementEditorFormModel formModel = new CanvasTextPrimitivePropertiesElementEditorFormModel( this.DomainProject.ProjectManager.ApplicationModel, canvasTextPrimitivePropertiesElement, showProjectDirectionType );
 				CanvasTextPrimitivePropertiesElementEditorForm form = new CanvasTextPrimitivePropertiesElementEditorForm( formModel );
 
 				// Text objects are changed only when the dialog closes with OK.

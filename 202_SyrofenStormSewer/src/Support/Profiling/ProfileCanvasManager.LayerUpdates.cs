@@ -195,7 +195,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                                 // Each element ID keeps one polyline. A polyline is created only
                                 // on the first draw and is reused after that through the ID map
                                 // held by the container.
-                                int nextId = ((IIDManager)resultLinesLayer).GetNextAvailableID();
+                                int nextId = resultLinesLayer.GetNextAvailableID();
                                 resultLineObject = resultLinesLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                                 ProfileCanvasContainer.UpdateRENDATIAObject(currentId, resultLineObject);
@@ -255,7 +255,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                                 if (resultLineObject == null)
                                 {
-                                    int nextId = ((IIDManager)resultLinesLayer).GetNextAvailableID();
+                                    int nextId = resultLinesLayer.GetNextAvailableID();
                                     resultLineObject = resultLinesLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                                     ProfileCanvasContainer.UpdateRENDATIAObject(currentId, resultLineObject);
@@ -277,7 +277,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                             if (resultLineObject == null)
                             {
-                                int nextId = ((IIDManager)egLayer).GetNextAvailableID();
+                                int nextId = egLayer.GetNextAvailableID();
                                 resultLineObject = egLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                                 ProfileCanvasContainer.UpdateEGLObject(currentId, resultLineObject);
@@ -331,7 +331,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                                 if (resultLineObject == null)
                                 {
-                                    int nextId = ((IIDManager)egLayer).GetNextAvailableID();
+                                    int nextId = egLayer.GetNextAvailableID();
                                     resultLineObject = egLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                                     ProfileCanvasContainer.UpdateEGLObject(currentId, resultLineObject);
@@ -386,7 +386,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 {
                     GeometryPoint[] pipe = pts[i];
 
-                    int nextId = ((IIDManager)groundElevationLayer).GetNextAvailableID();
+                    int nextId = groundElevationLayer.GetNextAvailableID();
                     IPolylineCanvasObject result = groundElevationLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                     ProfileCanvasContainer.UpdateGroundElevationObject(nextId, result);

@@ -351,7 +351,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       UpdateAnnotationTableLayer(CanvasOptions);
       // A clone is stored so later edits to the live manager cannot alter the recorded state.
       LastAnnotationTableFieldElementManagerUpdateOn = (ICanvasAnnotationTableFieldElementManager)
-                                                       ((ICloneable) data.NewObject).Clone();
+                                                       data.NewObject.Clone();
     }
 
     private void UpdateOnAnnotationTableOptions_UndoActionHandler(
@@ -363,7 +363,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       settingsManager.CanvasAnnotationTableFieldElementManager = data.OldObject;
       UpdateAnnotationTableLayer(CanvasOptions);
       LastAnnotationTableFieldElementManagerUpdateOn = 
-        (ICanvasAnnotationTableFieldElementManager) ((ICloneable) data.OldObject).Clone();
+        (ICanvasAnnotationTableFieldElementManager) data.OldObject.Clone();
     }
 
     private void UpdateOnAnnotationTableOptions_RedoActionHandler(
@@ -373,7 +373,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       settingsManager.CanvasAnnotationTableFieldElementManager = data.NewObject;
       UpdateAnnotationTableLayer(CanvasOptions);
       LastAnnotationTableFieldElementManagerUpdateOn = 
-        (ICanvasAnnotationTableFieldElementManager) ((ICloneable) data.NewObject).Clone();
+        (ICanvasAnnotationTableFieldElementManager) data.NewObject.Clone();
     }
     #endregion
 

@@ -237,23 +237,23 @@ namespace Syrofen.StormSewer.Support.Profiling
 			// These snapshots are the "old" side of the next undoable update. They are clones, so
 			// editing the live options afterwards does not change them. They must be taken after
 			// the canvas is fully built.
-			LastCanvasOptionsUpdatedOn = (ICanvasOptions)((ICloneable)m_canvasOptions).Clone();
+			LastCanvasOptionsUpdatedOn = (ICanvasOptions)m_canvasOptions.Clone();
 			LastGroundProfileHelperUpdatedOn = (GroundProfileHelper)m_groundProfileHelper.Clone();
 			LastAnnotationTableToggleUpdateOn = this.CanvasOptions.AnnotationTableOptions.IsAnnotationTableVisible;
-			LastAnnotationTableFieldElementManagerUpdateOn = (ICanvasAnnotationTableFieldElementManager)((ICloneable)this.CanvasAnnotationTableFieldElementManager).Clone();
+			LastAnnotationTableFieldElementManagerUpdateOn = (ICanvasAnnotationTableFieldElementManager)this.CanvasAnnotationTableFieldElementManager.Clone();
 			OnCanvasUpdated();
 
 			// The canvas is still built and stored when no element is valid. The user is only told
 			// about it, with no owner window.
 			if (ProfileBuilder.ValidElementIDs.Count == 0)
-				MessageBoxLibrary.ShowInfo((IWin32Window)null, TextManager.Current["NoActiveElementsInProfile"], domainApplicationModel.Description.Label);
+				MessageBoxLibrary.ShowInfo(null, TextManager.Current["NoActiveElementsInProfile"], domainApplicationModel.Description.Label);
 		}
 
 		public void UpdateOnCanvasOptions()
 		{
 			// The current options are cloned, so a later undo can restore this exact state even if
 			// the live options change again.
-			OldAndNewPair<ICanvasOptions> oldAndNewPair = new OldAndNewPair<ICanvasOptions>(LastCanvasOptionsUpdatedOn, (ICanvasOptions)((ICloneable)this.CanvasOptions).Clone());
+			OldAndNewPair<ICanvasOptions> oldAndNewPair = new OldAndNewPair<ICanvasOptions>(LastCanvasOptionsUpdatedOn, (ICanvasOptions)this.CanvasOptions.Clone());
 
 			// After do, undo and redo, the shared callback raises CanvasUpdated, so listeners
 			// redraw in every direction.
@@ -302,7 +302,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 		public void UpdateOnAnnotationTableOptions()
 		{
-			OldAndNewPair<ICanvasAnnotationTableFieldElementManager> oldAndNewPair = new OldAndNewPair<ICanvasAnnotationTableFieldElementManager>(LastAnnotationTableFieldElementManagerUpdateOn, (ICanvasAnnotationTableFieldElementManager)((ICloneable)this.CanvasAnnotationTableFieldElementManager).Clone());
+			OldAndNewPair<ICanvasAnnotationTableFieldElementManager> oldAndNewPair = new OldAndNewPair<ICanvasAnnotationTableFieldElementManager>(LastAnnotationTableFieldElementManagerUpdateOn, (ICanvasAnnotationTableFieldElementManager)this.CanvasAnnotationTableFieldElementManager.Clone());
 
 			GenericCallbackBasedUndoableAction<OldAndNewPair<ICanvasAnnotationTableFieldElementManager>> updateAnnotationTableOptionsUndoableAction = new GenericCallbackBasedUndoableAction<OldAndNewPair<ICanvasAnnotationTableFieldElementManager>>(UpdateOnAnnotationTableOptions_DoActionHandler,
 				UpdateOnAnnotationTableOptions_UndoActionHandler, UpdateOnAnnotationTableOptions_RedoActionHandler, delegate

@@ -50,7 +50,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         public ProfileElementEditorModel(string name, int elementTypeID, IModelingElementManager manager, NumericPresentationManager npm,
             SupportElementEventChannel channel, UndoManager undomanager, IDomainApplicationModel applicationModel, IDomainProject domainProject,
             ProfileElementEditorFormModel formModel)
-            : base(name, elementTypeID, manager, npm, (DomainElementEventChannel)channel, undomanager, domainProject)
+            : base(name, elementTypeID, manager, npm, channel, undomanager, domainProject)
         {
             m_FormModel = formModel;
             m_applicationModel = applicationModel;

@@ -31,7 +31,7 @@ namespace Syrofen.StormSewer.Support.Results
 			IFilterContext filterContext = new FilterContext(field, ComparisonOperator.EqualTo,
 				id);
 			filters.Add(filterContext);
-			((ISelectableManager)UserNotificationManager).SelectElementIDs((SortContextCollection)null, (FilterContextCollection)null);
+			((ISelectableManager)UserNotificationManager).SelectElementIDs(null, null);
 			HmIDCollection col = (HmIDCollection)((ISelectableManager)UserNotificationManager).SelectElementIDs(new SortContextCollection(), filters);
 			// Only the count matters; zero matching notifications gives false.
 			return col.Count > 0;

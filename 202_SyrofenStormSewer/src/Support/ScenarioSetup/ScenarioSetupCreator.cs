@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.Support.ScenarioSetup
 			progressIndicator.BeginTask(alternativeTypes.Count - nonCherryPick.Count);
 			for (int i=0;i<alternativeTypes.Count;i++)
 			{
-				IAlternativeManager alternativeManager = (IAlternativeManager)DomainDataSet.AlternativeManager(alternativeTypes[i].Id);
+				IAlternativeManager alternativeManager = DomainDataSet.AlternativeManager(alternativeTypes[i].Id);
 		
 
 				if (!nonCherryPick.Contains(alternativeTypes[i].Name))
@@ -215,7 +215,7 @@ namespace Syrofen.StormSewer.Support.ScenarioSetup
 			for (int i=0;i<alternativeTypes.Count;i++)
 			{
 				IAlternativeType alternativeType = alternativeTypes[i];
-				IAlternativeManager alternativeManager = (IAlternativeManager)DomainDataSet.AlternativeManager(alternativeType.Id);
+				IAlternativeManager alternativeManager = DomainDataSet.AlternativeManager(alternativeType.Id);
                
 				if (!nonCherryPick.Contains(alternativeType.Name))
 				{

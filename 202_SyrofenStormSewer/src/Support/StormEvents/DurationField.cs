@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             IDictionary dict = new Hashtable(1);
             // The single value is keyed by the fixed Id, not by the requested ids, so the result
             // always has one entry.
-            dict.Add(Id, (double)m_doubleDurationHours);
+            dict.Add(Id, m_doubleDurationHours);
             return dict;
         }
         ///<summary>
@@ -66,7 +66,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             // Same single entry as the overload above.
             IDictionary dict = new Hashtable(1);
-            dict.Add(Id, (double)m_doubleDurationHours);
+            dict.Add(Id, m_doubleDurationHours);
             return dict;
         }
         ///<summary>

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             // Values are not cached; each read and write goes straight to the wrapped field for
             // the stored group id, and the cast needs the field to hold a boxed double.
-            get { return (double)((IField)m_field2Yr).GetValue(StormEventGroupID); }
+            get { return (double)m_field2Yr.GetValue(StormEventGroupID); }
             set { m_field2Yr.SetValue(StormEventGroupID, value); }
         }
 
@@ -37,7 +37,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         /// </summary>
         public double HundredYrVolume
         {
-            get { return (double)((IField)m_field100Yr).GetValue(StormEventGroupID); }
+            get { return (double)m_field100Yr.GetValue(StormEventGroupID); }
             set { m_field100Yr.SetValue(StormEventGroupID, value); }
         }
 

@@ -236,7 +236,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     
                     IIDFCollectionField newReturnEventField = AddReturnEvent(col1, guid) as IIDFCollectionField;
 
-                    for(int row = 0; row < ((IListManager)IDFCollection).Count; row++)
+                    for(int row = 0; row < IDFCollection.Count; row++)
                     {
                         int durationIndex = row;
                         // Duration rows are created only while filling the first column. Later

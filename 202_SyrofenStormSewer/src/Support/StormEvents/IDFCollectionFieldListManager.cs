@@ -351,7 +351,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             IIDFUnitizedCollectionField columnToDelete = (IIDFUnitizedCollectionField)columns[index];
             // The column name is built with the invariant culture, so the name matches regardless
             // of the user's decimal separator.
-            string fieldName = "ReturnEvent" + ((IIDFCollectionField)columnToDelete).ReturnEvent.ToString(CultureInfo.InvariantCulture);
+            string fieldName = "ReturnEvent" + columnToDelete.ReturnEvent.ToString(CultureInfo.InvariantCulture);
             MainDataView.Table.Columns.Remove (fieldName);
             FieldMap.Remove(fieldName);
             ISupportElementManager eventSE = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
@@ -444,13 +444,13 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 }
 
                 stormEventTypeField.SetValue(recordIndex, (int)IDFStormEventTreeNodeType.IdfTable);
-                idfReturnEventField.SetValue(recordIndex, ((IIDFCollectionField)(IIDFUnitizedCollectionField)dataFields[i]).ReturnEvent);
+                idfReturnEventField.SetValue(recordIndex, ((IIDFUnitizedCollectionField)dataFields[i]).ReturnEvent);
                 SetCurveLabel(labelField, dimensionlessCurveField, labelDictionary, dataFields, i, recordIndex);
 
                 IIDFUnitizedCollectionField idfField = (IIDFUnitizedCollectionField)dataFields[i];
                 // The column's Guid is stored as the storm identifier, which ties the stored
                 // record back to its column on reload.
-                stormIdentifierField.SetValue(recordIndex ,((IIDFCollectionField)idfField).Guid.ToString());
+                stormIdentifierField.SetValue(recordIndex ,idfField.Guid.ToString());
 
                 IEditField idfCurveField = (IEditField)idfCollectionFieldList.Field("IDFCurve");
 
@@ -900,7 +900,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             double value = (double)idfIntensityField.GetValue(intensityIndex);
             if (idfReturnEventField != null)
             {
-                ((IEditField)idfReturnEventField).SetValue(fieldIndex, value);
+                idfReturnEventField.SetValue(fieldIndex, value);
             }
         }
         #endregion

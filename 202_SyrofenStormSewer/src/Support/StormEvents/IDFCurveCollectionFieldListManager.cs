@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
             // The storm events collection is fetched after the fields are set up and before Load,
             // which reads every row from it; a null collection here would fail in Load.
-            m_cflmStormEvents = (ICollectionFieldListManager)((IField)StormEventsCollectionField).GetValue(StormEventGroupID);
+            m_cflmStormEvents = (ICollectionFieldListManager)StormEventsCollectionField.GetValue(StormEventGroupID);
 
             // Load clears the list first, so building it again from the stored storm events never
             // duplicates rows.
@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     Results.SavingResults = false;
                 }
 
-                m_cflmStormEvents = (ICollectionFieldListManager)((IField)StormEventsCollectionField).GetValue(StormEventGroupID);
+                m_cflmStormEvents = (ICollectionFieldListManager)StormEventsCollectionField.GetValue(StormEventGroupID);
                 
                 IEditField fieldReturnPeriodLabel = (IEditField)StormEventsCollection.Field("StormEventsCollection_Label");
                 IEditField fieldReturnEvents = (IEditField)StormEventsCollection.Field("StormEventsCollection_ReturnEvent");
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 // calls see the stored copy.
                 StormEventsCollectionField.SetValue(StormEventGroupID, StormEventsCollection);
                 
-                m_cflmStormEvents = (ICollectionFieldListManager)((IField)StormEventsCollectionField).GetValue(StormEventGroupID);
+                m_cflmStormEvents = (ICollectionFieldListManager)StormEventsCollectionField.GetValue(StormEventGroupID);
             }
 
             return 0;
@@ -557,7 +557,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             m_fieldMapIdentifier = new Hashtable(fields.Count);
             for (int i = 0; i < fields.Count; i++)
             {
-                m_fieldMapIdentifier[((IIDFCollectionField)(IIDFUnitizedCollectionField)fields[i]).Guid] = fields[i];
+                m_fieldMapIdentifier[((IIDFUnitizedCollectionField)fields[i]).Guid] = fields[i];
             }
         }
 

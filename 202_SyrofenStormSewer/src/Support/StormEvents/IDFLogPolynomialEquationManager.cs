@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 						StormEventGroupID, 
 						fieldLabel, 
 						(IUnitizedField)fieldReturnEvents, 
-						(NumericFormatter)NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.AlternativeTime)], 
+						NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.AlternativeTime)], 
 						index,
 						false,
 						null));

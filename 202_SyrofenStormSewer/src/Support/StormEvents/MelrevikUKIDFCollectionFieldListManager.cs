@@ -89,7 +89,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 					7200d, 8640.0d, 10080.0d
 				};
                 IEditField stormEventGroups = stormEventGroupManager.SupportElementField("StormEventsCollection") as IEditField;
-                ICollectionFieldListManager storm = ((IField)stormEventGroups).GetValue(stormEventGroupID) as ICollectionFieldListManager;
+                ICollectionFieldListManager storm = stormEventGroups.GetValue(stormEventGroupID) as ICollectionFieldListManager;
 
                 // Manage storm events
 
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     arrayReturnEvents = new double[storm.Count];
                     for (int rp = 0; rp < storm.Count; rp++)
                     {
-                        double stormEventReturnPeriod = (double)((IField)returnEvents).GetValue(rp);
+                        double stormEventReturnPeriod = (double)returnEvents.GetValue(rp);
                         arrayReturnEvents[rp] = stormEventReturnPeriod;
                     }
                 }

@@ -47,7 +47,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
                 // The single column is unitless, uses the Length numeric formatter name
                 // lower-cased, and defaults to 0.0.
-                definition = new DisconnectedAttributeDefinition("ReturnPeriod", typeof(double), StandardNumericFormatters.Length.ToString().ToLowerInvariant(), Unit.UnitlessUnit, ChoiceValidaterFactory.Current.None(), "ReturnPeriodLabel", string.Empty, string.Empty, (double)0.0);
+                definition = new DisconnectedAttributeDefinition("ReturnPeriod", typeof(double), StandardNumericFormatters.Length.ToString().ToLowerInvariant(), Unit.UnitlessUnit, ChoiceValidaterFactory.Current.None(), "ReturnPeriodLabel", string.Empty, string.Empty, 0.0);
                 modelField = new ObjectListAttributeModel(definition, this, "ReturnPeriod");
                 m_fields.Add(modelField);
 

@@ -219,9 +219,9 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                                                                         UnitConversionManager.UnitIndex.Seconds,
                                                                                         NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSeconds), this);
 
-            Fields.Add((IField)field);
+            Fields.Add(field);
             FieldMap["RainfallCurveTime"] = field;
-            ((IField)field).Label = TextManager.Current["rainfallcurvetime"];
+            field.Label = TextManager.Current["rainfallcurvetime"];
 
             // These names must match the lookups through Field(name); all five depth columns share
             // one label.
@@ -239,9 +239,9 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                                                                         MainDataView,
                                                                                         storageUnitIndex, formatterName, this);
 
-            Fields.Add((IField)field);
+            Fields.Add(field);
             FieldMap[fieldName] = field;
-            ((IField)field).Label = TextManager.Current["StormEventDepths_StormEventDepth"];
+            field.Label = TextManager.Current["StormEventDepths_StormEventDepth"];
         }
 
         IDomainDataSet DomainDataSet

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		}
 		public virtual double GetDoubleValue(int id)
 		{
-			return Step * (double)id + Start;
+			return Step * id + Start;
 		}
 		public override void SetValue(int elementID, object value)
 		{

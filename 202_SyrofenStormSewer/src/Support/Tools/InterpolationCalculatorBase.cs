@@ -278,7 +278,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				AttributeFields.RemoveAt(FieldsToRemove[i]);
 			}
 
-			IScenario Scenario = (IScenario)(DomainDataSet.ScenarioManager).Element( DomainDataSet.ScenarioManager.ActiveScenarioID ) as IScenario;
+			IScenario Scenario = (IScenario)(DomainDataSet.ScenarioManager).Element( DomainDataSet.ScenarioManager.ActiveScenarioID );
 
 			FieldCollection RetOrderedAttributeFields = new FieldCollection(AttributeFields.Count);
 
@@ -342,7 +342,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			else
 			{
 				IGeometryPolylineField LinkGeometryField	= DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, ElementTypeID, IDataSetGeometryID) as IGeometryPolylineField;
-				((IUnitizedField)LinkGeometryField).WorkingUnitIndex	= UnitConversionManager.UnitIndex.Feet;
+				LinkGeometryField.WorkingUnitIndex	= UnitConversionManager.UnitIndex.Feet;
 
 				GeometryPoint[] LinkGeometries = LinkGeometryField.GetPoints(linkID);
 
@@ -357,7 +357,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				else
 				{
 					IGeometryPointField NodeGeometryField	= DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)StormSewerElementType.Node, IDataSetGeometryID) as IGeometryPointField;
-					((IUnitizedField)NodeGeometryField).WorkingUnitIndex	= UnitConversionManager.UnitIndex.Feet;
+					NodeGeometryField.WorkingUnitIndex	= UnitConversionManager.UnitIndex.Feet;
 
 					GeometryPoint UpstreamNodeGeometry	= NodeGeometryField.GetPoint(Element.UpstreamNodeID);
 					GeometryPoint DownstreamNodeGeometry	= NodeGeometryField.GetPoint(Element.DownstreamNodeID);
@@ -410,7 +410,7 @@ namespace Syrofen.StormSewer.Support.Tools
 	
 		protected FieldCollection CreateNodeFieldList(int upstreamNodeType)
 		{
-			return(FieldCollection)DomainDataSet.FieldManager.AlternativeFields((int)AlternativeType.PhysicalAlternative, upstreamNodeType, AlternativeID);
+			return DomainDataSet.FieldManager.AlternativeFields((int)AlternativeType.PhysicalAlternative, upstreamNodeType, AlternativeID);
 		}
 
 		protected GeometryPoint ComputePtGivenDelta(int i, GeometryPoint[] refPolyline, double deltaLength, out GeometryPoint[] polylineBeforeSplit, out GeometryPoint[] polylineAfterSplit)
@@ -551,7 +551,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
 			IGeometryPointField NodeField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, ElementTypeID, geometryAlternativeID) as IGeometryPointField;
-			((IUnitizedField)NodeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			NodeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			GeometryPoint RetPoint = NodeField.GetPoint( nodeID );
 

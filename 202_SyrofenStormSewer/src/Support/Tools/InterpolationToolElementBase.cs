@@ -617,7 +617,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 			// A ParentID of 0 marks a root scenario, which copies the base scenario's alternatives
 			// and options. A child scenario inherits them from its parent.
-			AssignAlternativesCalcOptionsEngines(activeScenario, ((ITreeElement)activeScenario).ParentID == 0, progressIndicator);
+			AssignAlternativesCalcOptionsEngines(activeScenario, activeScenario.ParentID == 0, progressIndicator);
 
 			//If we have an empty AlternativeLabel and we are not overriding the label, it sets up the DEFAULT one for you.
 			//Reset to match the scenario it is in, and count the number of alternatives in the set Physical.
@@ -663,7 +663,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				
 				if (!isBaseScenario)
 					{
-					parentScenario = this.DomainProject.ScenarioManager.Element(((ITreeElement)activeScenario).ParentID) as IScenario;
+					parentScenario = this.DomainProject.ScenarioManager.Element(activeScenario.ParentID) as IScenario;
 					}
 
 				for (int i = 0; i < alternativeTypes.Count; i++)

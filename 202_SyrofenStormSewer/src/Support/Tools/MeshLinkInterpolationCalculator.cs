@@ -199,7 +199,7 @@ namespace Syrofen.StormSewer.Support.Tools {
 
             #region Status Manager
 
-            StatusManager meshStatusManager = (StatusManager)statusManager;
+            StatusManager meshStatusManager = statusManager;
             StatisticsSection meshStatisticsSection = meshStatusManager.StatisticsManager.GetSection(TextManager.Current["InterpolationTool_NewLayoutStatistics"]);
             meshStatisticsSection.SetItemCount(TextManager.Current["InterpolationTool_NodesCreated"], allNodeIDs.Count);
             meshStatisticsSection.SetItemCount(TextManager.Current["InterpolationTool_PipesCreated"], allPipeIDs.Count);

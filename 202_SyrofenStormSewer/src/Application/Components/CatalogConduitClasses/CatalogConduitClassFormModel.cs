@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
         }
 
         private IDomainProject DomainProject {
-            get { return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject; }
+            get { return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject; }
         }
     }
 }

@@ -136,7 +136,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
                     // The selected element may be a library rather than a folder; the "as" cast
                     // then gives a null folder.
                     ITreeElement folder =
-                        (ITreeElement)(form.SelectedEngineeringElement as ITreeElement);
+                        (form.SelectedEngineeringElement as ITreeElement);
 
                     // Result order is library, folder, then the label of the current row; callers
                     // read it by position.
@@ -157,7 +157,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
 
         public override void SynchronizeFromLibrary() {
             SynchronizableElementEditorModel.SynchronizeFromLibrary( ((IDomainElementEditorModel)ListViewEditorModel).ElementId );
-            ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+            ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
         public override void SynchronizeToLibrary() {
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
             ReportGeneratorCollection reportGeneratorCollection = new ReportGeneratorCollection();
             reportGeneratorCollection.Add( CatalogConduitClassEditorModel.NewReportGenerator( CatalogConduitClassEditorModel.ElementIdAt( aintPosition ) ) );
 
-            using (XtraGenericReportModel xtraReportModel = new XtraGenericReportModel( ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGeneratorCollection )) {
+            using (XtraGenericReportModel xtraReportModel = new XtraGenericReportModel( DomainApplicationModel.ProjectManager.CurrentProject, reportGeneratorCollection )) {
                 EyeCandyProgressForm eyeCandyProgressForm = new EyeCandyProgressForm(xtraReportModel, ApplicationModel.UserInterface.OwnerWindow);
                 try {
                     xtraReportModel.MeasureStringDelegate = MeasureStringDelegate;
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
                 return;
 
             GenericProcessInProgress importProgress = new GenericProcessInProgress("BatchImport", "Importing...", false);
-            EyeCandyProgressForm eyeCandyProgressForm = new EyeCandyProgressForm((IProcessInProgress)importProgress, ApplicationModel.UserInterface.OwnerWindow);
+            EyeCandyProgressForm eyeCandyProgressForm = new EyeCandyProgressForm(importProgress, ApplicationModel.UserInterface.OwnerWindow);
             // Turning off DoEvents keeps the UI from processing other input while references are
             // imported in this loop.
             eyeCandyProgressForm.UseDoEvents = false;
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
         /// <returns></returns>
         protected override SyrofenFormModel NewReportFormModel(int position) {
             // The label field definition is read but not used later in this method.
-            IPositioningFieldDefinition l_labelFieldDefinition = (IPositioningFieldDefinition)((IElementEditorModel)(IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
+            IPositioningFieldDefinition l_labelFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
 
             IReportModel catalogConduitClassReportFormModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(106, ((IDomainElementEditorModel)ListViewEditorModel).ElementIdAt(position), (IReportEditorModelEx)ListViewEditorModel, true, MeasureStringDelegate, null);
 
@@ -306,7 +306,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
         #endregion
 
         private IDomainProject DomainProject {
-            get { return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject; }
+            get { return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject; }
         }
 
     }

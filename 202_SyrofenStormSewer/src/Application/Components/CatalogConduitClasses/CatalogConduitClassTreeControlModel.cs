@@ -155,12 +155,12 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
             // The false flag and the single root node type make this a browse-only dialog. Nothing
             // is read back from the form after it closes.
             var model = new StormSewerEngineeringLibraryEditorFormModel(
-                ( IApplicationModel )DomainApplicationModel,
+                DomainApplicationModel,
                 false,
                 StandardEngineeringLibraryTypes, new[] { Press.Root }, false );
 
             var form = new StormSewerEngineeringLibrariesForm( model );
-            FormLibrary.ShowDialog( form, ( ( IApplicationModel )DomainApplicationModel ).UserInterface.OwnerWindow, true );
+            FormLibrary.ShowDialog( form, DomainApplicationModel.UserInterface.OwnerWindow, true );
 
         }
 
@@ -220,7 +220,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
             // Only root and folder nodes are allowed as choices, because the result names an
             // export target, not a reference.
             var model = new StormSewerEngineeringLibraryEditorFormModel(
-                ( IApplicationModel )DomainApplicationModel,
+                DomainApplicationModel,
                 true,
                 StandardEngineeringLibraryTypes, new[] { Press.Root, Press.Folder }, false );
 
@@ -257,7 +257,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
             // The final true argument turns on the check boxes whose state is read back into
             // CheckedEngineeringLibraryItems below.
             var model = new StormSewerEngineeringLibraryEditorFormModel(
-                ( IApplicationModel )DomainApplicationModel,
+                DomainApplicationModel,
                 true,
                 astringEngineeringLibraryTypes,
                 new[] { Press.EngineeringReference }, true );
@@ -309,7 +309,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
             var template = TreeEditorModel.GetLabel( TreeEditorModel.SelectedNodeModel );
 
             var form = new EngineeringLibrariesForm(
-                ( IApplicationModel )DomainApplicationModel,
+                DomainApplicationModel,
                 true, StandardEngineeringLibraryTypes,
                 new[] { Press.EngineeringReference }, template );
             form.StartPosition = FormStartPosition.CenterParent;
@@ -442,7 +442,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
             get
             {
                 // Null when there is no current project or it is not an IDomainProject.
-                return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+                return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
             }
         }
 

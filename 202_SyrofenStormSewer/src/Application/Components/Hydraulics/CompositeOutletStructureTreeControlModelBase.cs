@@ -86,7 +86,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
             IStructureTreeNodeModel root = structureNode;
             if ((structureNode != null) && structureNode.Parent != null)
             {
-                root = structureNode.Parent as IStructureTreeNodeModel;
+                root = structureNode.Parent;
             }
             return root;
         }

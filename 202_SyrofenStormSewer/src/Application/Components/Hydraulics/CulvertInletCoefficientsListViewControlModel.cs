@@ -182,7 +182,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
 
             IDomainProject domainProject = this.DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 
-            ISupportElementManager supportElementManager = domainProject.DomainDataSet.SupportElementManager((int)StormSewerSupportElementTypeEnum.CulvertInletCoefficients);
+            ISupportElementManager supportElementManager = domainProject.DomainDataSet.SupportElementManager(StormSewerSupportElementTypeEnum.CulvertInletCoefficients);
             return new CulvertInletCoefficientsListViewEditorModel(supportElementManager,
                 this.CurrentNumericPresentationManager,
                 this.DomainApplicationModel.SupportElementEventChannel,

@@ -60,8 +60,8 @@ namespace Syrofen.StormSewer.Application.Components.Hydrology
 
             return new DimensionlessUnitHydrographListViewEditorModel(SelectedElementId,
                 StandardSupportElementTypeName.GetStandardSupportElementTypeName(StormSewerSupportElementTypeEnum.DimensionlessUnitHydrograph),
-                (int)StormSewerSupportElementTypeEnum.DimensionlessUnitHydrograph,
-                domainProject.DomainDataSet.SupportElementManager((int)StormSewerSupportElementTypeEnum.DimensionlessUnitHydrograph),
+                StormSewerSupportElementTypeEnum.DimensionlessUnitHydrograph,
+                domainProject.DomainDataSet.SupportElementManager(StormSewerSupportElementTypeEnum.DimensionlessUnitHydrograph),
                 domainProject.NumericPresentationManager,
                 this.DomainApplicationModel.SupportElementEventChannel,
                 domainProject.UndoManager,

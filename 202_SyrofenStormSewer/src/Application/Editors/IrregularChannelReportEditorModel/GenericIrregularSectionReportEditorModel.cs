@@ -72,8 +72,8 @@ namespace Syrofen.StormSewer.Application.Editors.IrregularChannelReportEditorMod
 
             IReportSection sectionIrregularSectionCollection =
                 new XtraReportCollectionSection(
-                    ((INamable)collectionFieldDefinition).Name,
-                    ((ILabeled)collectionFieldDefinition).Label,
+                    collectionFieldDefinition.Name,
+                    collectionFieldDefinition.Label,
                     reportGenerator,
                     collectionFieldDefinition);
 

@@ -94,8 +94,8 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
 
         public override void SynchronizeFromLibrary()
         {
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
-            ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+            SynchronizableElementEditorModel.SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
+            ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
         public override void SynchronizeToLibrary()
         {
             ListViewEditorModel.Commit();
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
+            SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
         public override void ShowGraph(int aintPosition, object[] aobjectData)
@@ -143,7 +143,7 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
 
         public override void ImportFromLibrary(IEngineeringReference alibraryreference)
         {
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).ImportFromLibrary(alibraryreference);
+            SynchronizableElementEditorModel.ImportFromLibrary(alibraryreference);
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
                                              string astringEngineeringReferenceName)
         {
             ListViewEditorModel.Commit();
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
+            SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
         }
 
         /// <summary>

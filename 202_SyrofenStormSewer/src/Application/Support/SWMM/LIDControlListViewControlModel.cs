@@ -132,8 +132,8 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
 
       #endregion
       GenericProcessInProgress progress = new GenericProcessInProgress("BatchImport", "Importing...", false);
-      EyeCandyProgressForm statusForm = new EyeCandyProgressForm((IProcessInProgress)progress, (object)this.ApplicationModel.UserInterface.OwnerWindow);
-      FormLibrary.Show(statusForm, (object)this.ApplicationModel.UserInterface.OwnerWindow);
+      EyeCandyProgressForm statusForm = new EyeCandyProgressForm(progress, this.ApplicationModel.UserInterface.OwnerWindow);
+      FormLibrary.Show(statusForm, this.ApplicationModel.UserInterface.OwnerWindow);
 
       try
       {
@@ -144,11 +144,11 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
           // Every entry counts toward progress, skipped ones included. The third of 12 entries
           // shows "3 of 12".
           progress.ProgressValue = MathLibrary.ComputePercentage(i, checkedEngineeringReferenceItems.Count);
-          progress.ProgressDescription = i.ToString((IFormatProvider)CultureInfo.InvariantCulture) + " of " + checkedEngineeringReferenceItems.Count.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+          progress.ProgressDescription = i.ToString(CultureInfo.InvariantCulture) + " of " + checkedEngineeringReferenceItems.Count.ToString(CultureInfo.InvariantCulture);
           ICheckedEngineeringLibraryItem libraryItem = item.Value;
           if (libraryItem.Checked && libraryItem.NodeType == EngineeringLibraryExplorerTreeNodeType.EngineeringLibraryModule)
           {
-            IEngineeringLibrary libraryObject1 = (IEngineeringLibrary)EngineeringLibraryService.EngineeringLibrary(libraryItem.LibraryGuid, (HmiProductBeta)this.ApplicationModel.Description.HmiProduct);
+            IEngineeringLibrary libraryObject1 = EngineeringLibraryService.EngineeringLibrary(libraryItem.LibraryGuid, (HmiProductBeta)this.ApplicationModel.Description.HmiProduct);
             IEngineeringReference libraryObject2 = libraryObject1.GetEngineeringObject(libraryItem.ReferenceGuid);
             ImportFromLibrary(libraryObject2);
           }
@@ -191,7 +191,7 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
       // These casts require the application model to be a GraphicalApplicationModel whose factory
       // is a StormSewerEditorModelFactory. Otherwise an InvalidCastException is thrown.
       LIDControlElementListViewEditorModel listViewEditorModel = ((StormSewerEditorModelFactory)((GraphicalApplicationModel)base.DomainApplicationModel).EditorModelFactory).NewLIDControlElementListViewEditorModel(SelectedElementId);
-      return (IListViewEditorModel)listViewEditorModel;
+      return listViewEditorModel;
     } // GetListViewEditorModel()
 
     #endregion Protected Methods 

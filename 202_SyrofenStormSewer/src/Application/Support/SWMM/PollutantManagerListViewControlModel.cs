@@ -193,8 +193,8 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
     /// </summary>
     private IReportEditorModel NewPollutantElementReportEditorModel(int aintId)
     {
-      ((Syrofen.Framework.Adapting.ICommitModel)base.ListViewEditorModel).Commit();
-      return (IReportEditorModel)new PollutantElementReportEditorModel("PollutantElementListViewEditorModel", 4, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(4), DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, aintId, DomainApplicationModel);
+      base.ListViewEditorModel.Commit();
+      return new PollutantElementReportEditorModel("PollutantElementListViewEditorModel", 4, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(4), DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, aintId, DomainApplicationModel);
     }
 
   }

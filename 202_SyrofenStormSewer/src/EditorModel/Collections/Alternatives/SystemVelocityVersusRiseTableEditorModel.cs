@@ -43,9 +43,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Alternatives
                 // for its numeric formatter name, so each named field must implement both.
                 this.FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, istructfield, istructfield.Name, ((Syrofen.Support.Support.IEditField)(istructfield as Syrofen.Support.Support.IEditField)).DefaultValue, this.NumericPresentationManager[((Syrofen.Domain.IDomainField)(istructfield as Syrofen.Domain.IDomainField)).FieldType.NumericFormatterName]));
                 istructfield = this.CollectionFieldListManager.Field("SystemVelocityVersusRiseTable_MinimumVelocity");
-                this.FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, istructfield, istructfield.Name, ((Syrofen.Support.Support.IEditField)(istructfield as Syrofen.Support.Support.IEditField)).DefaultValue, this.NumericPresentationManager[((Syrofen.Domain.IDomainField)(istructfield as Syrofen.Domain.IDomainField)).FieldType.NumericFormatterName]));
+                this.FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, istructfield, istructfield.Name, (istructfield as Syrofen.Support.Support.IEditField).DefaultValue, this.NumericPresentationManager[(istructfield as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
                 istructfield = this.CollectionFieldListManager.Field("SystemVelocityVersusRiseTable_MaximumVelocity");
-                this.FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, istructfield, istructfield.Name, ((Syrofen.Support.Support.IEditField)(istructfield as Syrofen.Support.Support.IEditField)).DefaultValue, this.NumericPresentationManager[((Syrofen.Domain.IDomainField)(istructfield as Syrofen.Domain.IDomainField)).FieldType.NumericFormatterName]));
+                this.FieldDefinitions.Add(new Syrofen.Framework.Adapting.UnitizedDomainFieldDefinition(this, istructfield, istructfield.Name, (istructfield as Syrofen.Support.Support.IEditField).DefaultValue, this.NumericPresentationManager[(istructfield as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]));
             }
         }
         protected override void InitializeColumnDefinitions()

@@ -136,7 +136,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
       // Every supported field is added by its data type. TcMethodType is skipped in the Enumerated
       // case because it was already added above as the custom choice field. Types other than
       // boolean, unitized and enumerated get no definition.
-      FieldCollection fc = ((IListManager)CollectionFieldListManager).SupportedFields();
+      FieldCollection fc = CollectionFieldListManager.SupportedFields();
       for (int i = 0; i < fc.Count; i++)
       {
         ifield = fc[i];

@@ -220,7 +220,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.ExtremeFlowFactors
       FieldDefinitions.Add(GenericFieldDefinitionFactory.NewDomainFieldDefinition(
         this,
         NumericPresentationManager,
-        ((IDomainApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject,
+        (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject,
         efBaseLoadEditField as IDomainField));
       ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = HandleAlwaysReadOnly;
 
@@ -230,7 +230,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.ExtremeFlowFactors
       FieldDefinitions.Add(GenericFieldDefinitionFactory.NewDomainFieldDefinition(
         this,
         NumericPresentationManager,
-        ((IDomainApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject,
+        (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject,
         efBaseLoadEditField as IDomainField,
         GenericFieldDefinitionFactory.NewSupportElementReferenceCommands(
         efBaseLoadEditField,

@@ -93,7 +93,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         public int GetSelectedDesignScenarioId()
         {
             // Design scenario ID
-            IField designScenarioIdAttribute = (IField)CollectionFieldListManager.Field("PondMakerWorksheetCollection_DesignScenarioID");
+            IField designScenarioIdAttribute = CollectionFieldListManager.Field("PondMakerWorksheetCollection_DesignScenarioID");
             object designScenarioFieldObj = designScenarioIdAttribute.GetValue(Position);
             // A row with no design scenario reads as 0.
             int designScenarioId = designScenarioFieldObj == null ? 0 : (int)designScenarioFieldObj;

@@ -32,7 +32,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
             FieldDefinitions.Add(
                  GenericFieldDefinitionFactory.NewDomainFieldDefinition(this,
                      NumericPresentationManager,
-                     ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject,
+                     (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject,
                     fieldPollutantId as IDomainField,
                     GenericFieldDefinitionFactory.NewSupportElementReferenceCommands(fieldPollutantId, CollectionArguments.ApplicationModel, delegate { return ElementId; }, this)
                     )

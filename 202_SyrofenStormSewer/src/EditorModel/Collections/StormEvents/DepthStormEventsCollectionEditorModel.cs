@@ -346,10 +346,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 ((IUnitizedField)endTimeDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 labelDef.SetValue(position, (string)label.GetValue(reference.Id));
-                returnEventDef.SetValue(position, (double)returnEvent.GetDoubleValue(reference.Id));
-                startTimeDef.SetValue(position, (double)timeDataSeriesStartTime.GetDoubleValue(reference.Id));
-                incrementDef.SetValue(position, (double)timeDataSeriesIncrement.GetDoubleValue(reference.Id));
-                endTimeDef.SetValue(position, (double)timeDataSeriesEndTime.GetDoubleValue(reference.Id));
+                returnEventDef.SetValue(position, returnEvent.GetDoubleValue(reference.Id));
+                startTimeDef.SetValue(position, timeDataSeriesStartTime.GetDoubleValue(reference.Id));
+                incrementDef.SetValue(position, timeDataSeriesIncrement.GetDoubleValue(reference.Id));
+                endTimeDef.SetValue(position, timeDataSeriesEndTime.GetDoubleValue(reference.Id));
 
                 double start = Math.Round( (double)timeDataSeriesStartTime.GetDoubleValue(reference.Id), 0);
                 double increment = Math.Round( (double)timeDataSeriesIncrement.GetDoubleValue(reference.Id), 0);
@@ -451,7 +451,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 stormEventType.SetValue(this.Position, 1);
 
                 IEditField stormEventDepthTypeField = CollectionFieldListManager.Field("StormEventDepthType") as IEditField;
-                stormEventDepthTypeField.SetValue(this.Position, (int)stormEventDepthType);
+                stormEventDepthTypeField.SetValue(this.Position, stormEventDepthType);
 
                 IEditField stormEventCollectionsLabel = CollectionFieldListManager.Field("StormEventsCollection_Label") as IEditField;
                 IEditField stormEventWasConstructed = CollectionFieldListManager.Field("StormEvent_WasConstructed") as IEditField;
@@ -565,7 +565,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 stormEventType.SetValue(position, 1);
 
                 IEditField stormEventDepthTypeField = CollectionFieldListManager.Field("StormEventDepthType") as IEditField;
-                stormEventDepthTypeField.SetValue(position, (int)stormEventDepthType);
+                stormEventDepthTypeField.SetValue(position, stormEventDepthType);
 
                 IEditField stormEventCollectionsLabel = CollectionFieldListManager.Field("StormEventsCollection_Label") as IEditField;
                 IEditField stormEventsStartTime = CollectionFieldListManager.Field("StormEvent_StartTime") as IEditField;
@@ -665,7 +665,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                                 stormEventsEndTime.SetValue(position, ((dimensionlessDimensionlessTimeField.GetDoubleValue(reference.Id) * newDuration) + startTime));
                                 // The duration field is set to the end time just written. With a
                                 // non-zero start it therefore includes that offset.
-                                stormEvent_StormEventDuration.SetValue(position, ((IField)stormEventsEndTime).GetValue(position));
+                                stormEvent_StormEventDuration.SetValue(position, stormEventsEndTime.GetValue(position));
                                 // Scaled times are seldom whole seconds, so this curve keeps 4
                                 // decimals. The Original case keeps 0, which rounds the start and
                                 // step to whole seconds.
@@ -679,18 +679,18 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         dimensionlessDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 
                         IEditField timeAndDepths = CollectionFieldListManager.Field("StormEventDepths") as IEditField;
-                        ICollectionFieldListManager timeAndDepthsColl = (ICollectionFieldListManager)((IField)timeAndDepths).GetValue(position);
+                        ICollectionFieldListManager timeAndDepthsColl = (ICollectionFieldListManager)timeAndDepths.GetValue(position);
                         IEditField depthField = timeAndDepthsColl.Field("StormEventDepths_StormEventDepth") as IEditField;
                         ((IUnitizedField)depthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
-                        double end = (double)((IField)stormEventsEndTime).GetValue(position);
+                        double end = (double)stormEventsEndTime.GetValue(position);
                         stormEventsD.TimeField.Clear();
 
                         // Setup batch editting
                         stormEventsD.TimeField.Start = Math.Round(startTime, decimalPlaces);
-                        stormEventsD.TimeField.Step = Math.Round((double)((IField)stormEventsIncrement).GetValue(position), decimalPlaces);
+                        stormEventsD.TimeField.Step = Math.Round((double)stormEventsIncrement.GetValue(position), decimalPlaces);
 
-                        IDictionary dimensionlessValuesDictionary = ((IField)dimensionlessDepthField).GetValues();
+                        IDictionary dimensionlessValuesDictionary = dimensionlessDepthField.GetValues();
 
                         int numberOfSteps = dimensionlessValuesDictionary.Count;
                         stormEventsD.TimeField.SetValues(SetValuesOperation.ArrayLength, numberOfSteps);
@@ -746,7 +746,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     }
                     else
                     {
-                        ICollectionFieldListManager depthCollection = ((CollectionFieldListManagerEditorModelBase)stormEventsD).CollectionFieldListManager;
+                        ICollectionFieldListManager depthCollection = stormEventsD.CollectionFieldListManager;
 
                         IEditField depthDef = depthCollection.Field("StormEventDepths_StormEventDepth") as IEditField;
                         ((IUnitizedField)depthDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
@@ -838,7 +838,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         ((IEditField)StormEventsCollectionField).SetValue(StormEventGroupID, CollectionFieldListManager);
                     }
                     this.Position = position;
-                    ((ListManagerEditorModelBase)this).Commit();
+                    this.Commit();
                 }
             }
             else if (aSelectedIDs.Count > 1)
@@ -904,7 +904,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 document.Count != MathLibrary.GetRowCount(element.StartTime, element.Increment, element.EndTime, 0))
             {
                 IEditField stormEventDepths = CollectionFieldListManager.Field("StormEventDepths") as IEditField;
-                ICollectionFieldListManager ColStormEventDepths = (ICollectionFieldListManager)((IField)stormEventDepths).GetValue(position);
+                ICollectionFieldListManager ColStormEventDepths = (ICollectionFieldListManager)stormEventDepths.GetValue(position);
                 IField stormEventDepth = ColStormEventDepths.Field("StormEventDepths_StormEventDepth");
 
                 // temp storage...
@@ -1057,7 +1057,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
         public bool SetRowLabelAt(int aposition, string alabel)
         {
             IPositioningFieldDefinition stormEventLabels = FieldDefinitionNamed("StormEventsCollection_Label") as IPositioningFieldDefinition;
-            stormEventLabels.SetValueAt(aposition, (string)alabel);
+            stormEventLabels.SetValueAt(aposition, alabel);
 
             // Renaming a row label commits straight away.
             base.Commit();
@@ -1072,7 +1072,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
             for (int i = 0; i < CollectionFieldListManager.Count; i++)
             {
-                int stormEventType = (int)((IField)stormEventTypeFieldDef).GetValue(i);
+                int stormEventType = (int)stormEventTypeFieldDef.GetValue(i);
 
                 // Every row is forced to the Depth type. The method returns true if any row
                 // changed.
@@ -1414,7 +1414,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                             IEngineeringReference er = tempEngLibrary.GetEngineeringObject(idGuid);
 
                             // The curve's label is shown.
-                            return ((IEditLabeled)er).Label;
+                            return er.Label;
                         }
                     }
                 }

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                             this,
                             fieldUnitized,
                             fieldUnitized.Name,
-                            ((IEditField)fieldUnitized).DefaultValue,
+                            fieldUnitized.DefaultValue,
                             NumericPresentationManager[fieldUnitized.NumericFormatterName] ) );
                 }
                 else if ( supportedFields[i] is ObjectAttributeModelBase )

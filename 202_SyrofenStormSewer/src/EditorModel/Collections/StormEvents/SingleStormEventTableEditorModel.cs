@@ -49,7 +49,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 			// Every supported field is shown, in the order the list manager returns them; each
 			// must implement IStormEventCollectionField, IField and IEditField, or the casts
 			// throw.
-			FieldCollection supportedFields = ((IListManager)CollectionFieldListManager).SupportedFields();
+			FieldCollection supportedFields = CollectionFieldListManager.SupportedFields();
 
 			for (int i = 0; i < supportedFields.Count; i++)
 			{
@@ -57,8 +57,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 				// Each field supplies its own numeric formatter name, so every value is shown in
 				// its own units.
 				FieldDefinitions.Add( new UnitizedDomainFieldDefinition(
-											this, (IField)collectionField, ((IField)collectionField).Name,
-											((IEditField)collectionField).DefaultValue,
+											this, collectionField, collectionField.Name,
+											collectionField.DefaultValue,
 											NumericPresentationManager[ collectionField.NumericFormatterName ] ) );
 			}			
 		}

@@ -157,7 +157,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     TimeField.Step                  = 0;
                 }
 
-                this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, (IField)TimeField, ((FieldBase)TimeField).Name, TimeField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.RainfallTableTimeFormatter )] ) );
+                this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, TimeField, TimeField.Name, TimeField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.RainfallTableTimeFormatter )] ) );
                 ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
             }
         }

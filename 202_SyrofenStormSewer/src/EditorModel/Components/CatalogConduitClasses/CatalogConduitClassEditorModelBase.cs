@@ -401,11 +401,11 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
 
                 fieldLocal = AttributeNamed("RoughnessDepthCurve");
                 FieldDefinitions.Add(new CollectionDomainFieldDefinition(fieldLocal.Name, typeof(RoughnessDepthCurveTableEditorModel), this, this.NumericPresentationManager,
-                    fieldLocal, fieldLocal.Name, ((IEditField)(fieldLocal as IEditField)).DefaultValue));
+                    fieldLocal, fieldLocal.Name, (fieldLocal as IEditField).DefaultValue));
 
                 fieldLocal = AttributeNamed("RoughnessFlowCurve");
                 FieldDefinitions.Add(new CollectionDomainFieldDefinition(fieldLocal.Name, typeof(RoughnessFlowCurveTableEditorModel), this, this.NumericPresentationManager,
-                    fieldLocal, fieldLocal.Name, ((IEditField)(fieldLocal as IEditField)).DefaultValue));
+                    fieldLocal, fieldLocal.Name, (fieldLocal as IEditField).DefaultValue));
 
                 //for runtime data access
                 if (Syrofen.Support.Support.TestUnitPermission.IsTestUnitRunning())
@@ -480,7 +480,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
 			// Irregular
 			fieldLocal = AttributeNamed( "ElevationWidthCurve" );
 			FieldDefinitions.Add( new CollectionDomainFieldDefinition( fieldLocal.Name, typeof( IrregularClosedSectionTableEditorModel ), this, 
-				this.NumericPresentationManager, fieldLocal, fieldLocal.Name, ((IEditField)(fieldLocal as IEditField)).DefaultValue ) );
+				this.NumericPresentationManager, fieldLocal, fieldLocal.Name, (fieldLocal as IEditField).DefaultValue ) );
 			
 			#region Irregular Channel
 
@@ -540,7 +540,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
 			// The element-id delegate is read each time it is called, so the class-size editor
 			// always works against the current row, not the row current at setup.
 			FieldDefinitions.Add( new CollectionDomainFieldDefinition( fieldLocal.Name, typeof( ClassSizeCollectionEditorModel ), this,
-				this.NumericPresentationManager, fieldLocal, new ClassSizeCollectionArguments( Project.ProjectManager.ApplicationModel, new ElementIdDelegate( () => ElementId ) ) as CollectionEventArgs ) );	
+				this.NumericPresentationManager, fieldLocal, new ClassSizeCollectionArguments( Project.ProjectManager.ApplicationModel, new ElementIdDelegate( () => ElementId ) ) ) );	
 			#endregion
 		}
 		#endregion

@@ -42,7 +42,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
         {
             // The whole size collection is recorded as one undoable support field change on
             // element type 106, so committing several size edits undoes as a single step.
-            UndoableSupportFieldModifiedAction undoAction = new UndoableSupportFieldModifiedAction(106, ElementID, ClassSizeCollectionField as IEditField, (object)ClassSizeCollection, (Project.ProjectManager.ApplicationModel as IDomainApplicationModel).SupportElementEventChannel, Project);
+            UndoableSupportFieldModifiedAction undoAction = new UndoableSupportFieldModifiedAction(106, ElementID, ClassSizeCollectionField as IEditField, ClassSizeCollection, (Project.ProjectManager.ApplicationModel as IDomainApplicationModel).SupportElementEventChannel, Project);
             undoAction.DoAction(Project.UndoManager);
         }
 

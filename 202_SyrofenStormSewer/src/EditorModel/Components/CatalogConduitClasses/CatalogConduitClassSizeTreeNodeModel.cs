@@ -48,7 +48,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
         
         private StormSewerApplicationModel StormSewerApplicationModel
         {
-            get { return ((IProject) Project).ProjectManager.ApplicationModel as StormSewerApplicationModel; }
+            get { return Project.ProjectManager.ApplicationModel as StormSewerApplicationModel; }
         }
 
         /// <summary>
@@ -95,9 +95,9 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
         {
             return new
                 ClassSizeCollectionEditorModel(ClassSizeCollection, GetElementIndex(), "ClassSizeCollection",
-                                               ((IProject) Project).NumericPresentationManager,
+                                               Project.NumericPresentationManager,
                                                new ClassSizeCollectionArguments(
-                                                   ((IProject) Project).ProjectManager.ApplicationModel,
+                                                   Project.ProjectManager.ApplicationModel,
                                                    new ElementIdDelegate(GetElementID)));
         }
         

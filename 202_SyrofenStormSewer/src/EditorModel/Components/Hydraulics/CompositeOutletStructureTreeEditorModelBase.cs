@@ -658,7 +658,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
         {
 
-            get { return ((IProject)Project).IsDirty; }
+            get { return Project.IsDirty; }
 
         }
 

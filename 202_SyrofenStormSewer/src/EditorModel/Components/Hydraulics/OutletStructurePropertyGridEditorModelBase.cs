@@ -459,7 +459,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 				|| !this.DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection.HasResults(id))
 			{
 				lstGraphTypes.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["hfm.None"],
-					(int)-1, DictionaryEntryExStringType.Key));
+					-1, DictionaryEntryExStringType.Key));
 			}
 			else
 			{
@@ -686,7 +686,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			// added" through FieldDefinitions[Count - 1], so each such tweak must stay directly
 			// after its Add.
 			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-				(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+				this, field as IEnumeratedField));
 			
 			field = CollectionFieldListManager.Field("OutletStructureList_OutletID");			
 			this.FieldDefinitions.Add(new DomainFieldDefinition(this, field,
@@ -694,7 +694,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			
 			field = CollectionFieldListManager.Field("LandaVioion");						
 			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-				(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+				this, field as IEnumeratedField));
 			
 			field = CollectionFieldListManager.Field("OutletStructureList_DownstreamOutletID");			
 			this.FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, field,
@@ -730,7 +730,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			//Orifice_Type
 				field = CollectionFieldListManager.Field("OrificeType");
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-					(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+					this, field as IEnumeratedField));
 			
 				field = CollectionFieldListManager.Field("OrificeType_OrificeCoefficient");					
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field,
@@ -753,7 +753,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			
 				field = CollectionFieldListManager.Field("OrificeOrientation");					
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-					(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+					this, field as IEnumeratedField));
 			
 				field = CollectionFieldListManager.Field("PerpendicularOrificeType_TopElevation");					
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field,
@@ -767,7 +767,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
     
 				field = CollectionFieldListManager.Field("RiserType");					
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-					(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+					this, field as IEnumeratedField));
 
 				field = CollectionFieldListManager.Field("RiserType_OrificeCoefficient");					
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field,
@@ -851,7 +851,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
                     
 				field = CollectionFieldListManager.Field("WeirType");					
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-					(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+					this, field as IEnumeratedField));
 			//Weir Type
 				
 				field = CollectionFieldListManager.Field("WeirType_WeirCoefficient");					
@@ -873,7 +873,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 				// manager, labelled with the project's identifier format. An Edit command is
 				// attached to open the editor.
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(
-					field.Name, (Syrofen.Framework.Adapting.IDomainElementEditorModel)this,
+					field.Name, this,
 					field, this.DomainDataSet.SupportElementManager(
 					111), Project.Options.ElementIdentifierFormat));
 				((IFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
@@ -886,7 +886,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 				
 				field = CollectionFieldListManager.Field("WeirType_WeirSubmergenceTable");
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(
-					field.Name, (Syrofen.Framework.Adapting.IDomainElementEditorModel)this,
+					field.Name, this,
 					field, this.DomainDataSet.SupportElementManager(
 					112), Project.Options.ElementIdentifierFormat));
 				((IFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
@@ -916,7 +916,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			
 				field = CollectionFieldListManager.Field("RectangularWeirType");					
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-					(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+					this, field as IEnumeratedField));
 			
 				field = CollectionFieldListManager.Field("RectangularWeirType_WeirLength");			
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field,
@@ -1079,11 +1079,11 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 				
 				field = CollectionFieldListManager.Field("EquationForm");					
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-					(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+					this, field as IEnumeratedField));
 				
 				field = CollectionFieldListManager.Field("CulvertType");					
 				this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-					(Syrofen.Framework.Adapting.IDomainElementEditorModel)this, field as IEnumeratedField));
+					this, field as IEnumeratedField));
 
 				field = CollectionFieldListManager.Field("CulvertType_SlopeCorrectionFactor");					
 				this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field,

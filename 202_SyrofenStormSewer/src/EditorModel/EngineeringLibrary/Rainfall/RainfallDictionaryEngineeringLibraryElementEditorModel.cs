@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
         {
             get
             {
-                IField labelField = ((IModelingElementManager)EngineeringLibrary).ModelingElementField("Label");
+                IField labelField = EngineeringLibrary.ModelingElementField("Label");
                 return (string)labelField.GetValue(this.ElementId);
             }
         }
@@ -157,31 +157,31 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
             FieldDefinitions.Add(NewSourceFieldDefinition());
 
             attribute = EngineeringLibraryEditFieldNamed("TimeDataType");
-            FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(((IField)attribute).Name, this, ((IEnumeratedField)attribute)));
+            FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(attribute.Name, this, ((IEnumeratedField)attribute)));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += TimeType_ValueSet;
 
             attribute = EngineeringLibraryEditFieldNamed("StartTime");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, ((IField)attribute).Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime)]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
             attribute = EngineeringLibraryEditFieldNamed("IncrementTime");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, ((IField)attribute).Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime)]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
             attribute = EngineeringLibraryEditFieldNamed("StopTime");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, ((IField)attribute).Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime)]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
             attribute = EngineeringLibraryEditFieldNamed("StartDimTime");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, ((IField)attribute).Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Unitless)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Unitless)]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             attribute = EngineeringLibraryEditFieldNamed("DimIncrement");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, ((IField)attribute).Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Unitless)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Unitless)]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
             attribute = EngineeringLibraryEditFieldNamed("StopDimTime");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, ((IField)attribute).Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Unitless)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Unitless)]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             attribute = EngineeringLibraryEditFieldNamed("DimensionlessDepthsList");
@@ -189,16 +189,16 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
 
             attribute = EngineeringLibraryEditFieldNamed("DimensionlessDepthsListCount");
             // The count field starts at zero.
-            FieldDefinitions.Add(new DomainFieldDefinition(this, attribute, ((IField)attribute).Name, 0));
+            FieldDefinitions.Add(new DomainFieldDefinition(this, attribute, attribute.Name, 0));
         }
 
         private CollectionDomainFieldDefinition NewDimensionlessDepthCollection(IEditField attribute)
         {
-            CollectionDomainFieldDefinition definition = new RainfallDictionaryLibraryCollectionFieldDefinition(((IField)attribute).Name,
+            CollectionDomainFieldDefinition definition = new RainfallDictionaryLibraryCollectionFieldDefinition(attribute.Name,
                                                                                                     typeof(DimensionlessRainfallDictionaryCollectionTableEditorModel),
                                                                                                     this,
                                                                                                     NumericPresentationManager,
-                                                                                                    attribute, ((IField)attribute).Name,
+                                                                                                    attribute, attribute.Name,
                                                                                                     GetFields());
 
             // Adds an Edit command to the depths table that opens the curve editor dialog.
@@ -251,14 +251,14 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
                 // GetRowCount may round, so the product of count and increment is compared with
                 // the end time; if it falls short one more row is allowed, if it overshoots one
                 // row is dropped and bolAdd remembers that so the trim below keeps that row back.
-                if ((((double)totalRows) * adoubleIncrement) != adoubleEndTime)
+                if ((totalRows * adoubleIncrement) != adoubleEndTime)
                 {
-                    if ((((double)totalRows) * adoubleIncrement) < adoubleEndTime)
+                    if ((totalRows * adoubleIncrement) < adoubleEndTime)
                     {
                         totalRows++;
                         bolAdd = false;
                     }
-                    else if ((((double)totalRows) * adoubleIncrement) > adoubleEndTime)
+                    else if ((totalRows * adoubleIncrement) > adoubleEndTime)
                     {
                         totalRows--;
                         bolAdd = true;

@@ -132,7 +132,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
 		{
 			get
 			{
-				IField labelField = ((IModelingElementManager)EngineeringLibrary).ModelingElementField("Label");
+				IField labelField = EngineeringLibrary.ModelingElementField("Label");
 				return (string)labelField.GetValue(base.ElementId); 
 			}
 		}

@@ -368,7 +368,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 					break;
 			}
 
-			XtraReportCollectionSection librarySection = new XtraReportCollectionSection("LibraryStatusSection", TextManager.Current["LibraryStatusSection"], generator, (ITableEditorModel)SynchronizationDetails);
+			XtraReportCollectionSection librarySection = new XtraReportCollectionSection("LibraryStatusSection", TextManager.Current["LibraryStatusSection"], generator, SynchronizationDetails);
 			((ITableReportSection)librarySection).DisplayGroupHeader = true;
 			((ITableReportSection)librarySection).UseColumnWidthInCharacters = true;
 			generator.ReportSections.Add(librarySection);

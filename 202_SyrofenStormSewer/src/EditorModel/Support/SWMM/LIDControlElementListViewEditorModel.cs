@@ -177,7 +177,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
 				"LibraryStatusSection",
 				TextManager.Current["LibraryStatusSection"],
 				pReportGenerator,
-				(ITableEditorModel)SynchronizationDetails);
+				SynchronizationDetails);
 
 			((ITableReportSection)pSynchronizationDetailsReportSection).DisplayGroupHeader = true;
 			((ITableReportSection)pSynchronizationDetailsReportSection).UseColumnWidthInCharacters = true;

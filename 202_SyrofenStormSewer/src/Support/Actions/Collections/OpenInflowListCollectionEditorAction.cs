@@ -52,7 +52,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                 cfd.EditorModel.Position = position;
                 IField stormField = DomainField;
                 // Snapshot of the edited field's collection, restored on cancel.
-                ICollectionFieldListManager stormCoding = (ICollectionFieldListManager)stormField.GetValue((int)alternativeID);
+                ICollectionFieldListManager stormCoding = (ICollectionFieldListManager)stormField.GetValue(alternativeID);
 
                 IField inflowField = null;
                 // Regular and prototype elements keep the inflow list under different managers; if
@@ -68,7 +68,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
 
                 // Snapshot of the inflow hydrograph list, also restored on cancel, since the
                 // editor can change both collections.
-                ICollectionFieldListManager inflowCoding = (ICollectionFieldListManager)inflowField.GetValue((int)alternativeID);
+                ICollectionFieldListManager inflowCoding = (ICollectionFieldListManager)inflowField.GetValue(alternativeID);
 
                 StormSewerCollectionEditorFormModel editorModelForm = new InflowCollectionEditorFormModel("InflowList",
                     editorModel, cfd, string.Empty, alternativeID, elementTypeID, cfdOriginal);
@@ -84,8 +84,8 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                     }
                     else
                     {
-                        ((IEditField)inflowField).SetValue((int)alternativeID, (object)inflowCoding);
-                        ((IEditField)stormField).SetValue((int)alternativeID, (object)stormCoding);
+                        ((IEditField)inflowField).SetValue(alternativeID, inflowCoding);
+                        ((IEditField)stormField).SetValue(alternativeID, stormCoding);
                     }
                 }
                 finally

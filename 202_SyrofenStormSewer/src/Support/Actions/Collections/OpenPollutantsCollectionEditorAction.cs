@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
             CommandItem viewResults = new CommandItem(TextManager.Current["ViewWaterQualityResults"], new SimpleCommand(() =>
             {
                 IResultTimeVariantField timeVariantResultField = (IResultTimeVariantField)countField;
-                IScenario scenario = (IScenario)((IModelingElementManager)domainDataSet.ScenarioManager).Element(scenarioId);
+                IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element(scenarioId);
                 int activeTimeStep = scenario.ActiveTimeStep;
                 // The count at the active time step tells whether this element has any pollutant
                 // results; the element is taken at the editor's current position.

@@ -47,7 +47,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                 cfd.EditorModel.Position = position;
                 IField stormField = base.DomainField;
                 // Snapshot of the edited field's collection, restored on cancel.
-                ICollectionFieldListManager stormCoding = (ICollectionFieldListManager) stormField.GetValue((int) alternativeID);
+                ICollectionFieldListManager stormCoding = (ICollectionFieldListManager) stormField.GetValue(alternativeID);
 
                 IField loadsField = null;
                 // Regular and prototype elements keep the loads curve under different managers; if
@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
 
                 // Snapshot of the sanitary inflow curve, also restored on cancel, since the editor
                 // can change both collections.
-                ICollectionFieldListManager loadsCoding = (ICollectionFieldListManager) loadsField.GetValue((int) alternativeID);
+                ICollectionFieldListManager loadsCoding = (ICollectionFieldListManager) loadsField.GetValue(alternativeID);
                 
                 SanitaryLoadsCollectionEditorFormModel editorModelForm = new SanitaryLoadsCollectionEditorFormModel(editorModel, cfd, 
                     StandardHelpIDs.SanitaryLoads, alternativeID, elementTypeID, cfdOriginal, editorModel is IAlternativeTableEditorModel, activeAlternativeID);            
@@ -80,8 +80,8 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                     }
                     else
                     {
-                        ((IEditField) loadsField).SetValue((int) alternativeID, (object) loadsCoding);
-                        ((IEditField) stormField).SetValue((int) alternativeID, (object) stormCoding);
+                        ((IEditField) loadsField).SetValue(alternativeID, loadsCoding);
+                        ((IEditField) stormField).SetValue(alternativeID, stormCoding);
                     }
                 }
                 finally

@@ -120,7 +120,7 @@ namespace Syrofen.StormSewer.Support.Actions.Components
                 // and leave no intensity.
                 if (!string.IsNullOrEmpty(systemStormEventID) && stormData.ContainsKey(systemStormEventID))
                 {
-                    StormEventData storeventdata = (StormEventData)stormData[systemStormEventID];
+                    StormEventData storeventdata = stormData[systemStormEventID];
                     storeventdata.Source = (string)ArgsStormEventSourceField.GetValue(runoffIDs[i]);
                     StormEventGroupTypeEnum stormEventGroupType = (StormEventGroupTypeEnum)stormGroup.GetValue(storeventdata.StormEventID);
 

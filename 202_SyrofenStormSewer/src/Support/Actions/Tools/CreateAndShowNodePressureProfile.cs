@@ -147,7 +147,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
          IDomainElementManager component = project.DomainDataSet.DomainElementManager((int)DomainElementType.Component);
 
          // Get the ids and labels of the outfalls for the 'choice' form
-         IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)component).ModelingElementField("Label").GetValues();
+         IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)component.ModelingElementField("Label").GetValues();
          ArrayList possibleOutfalls = new ArrayList(outfallsInTrace.Count);
 
          for (int x = 0; x < outfallsInTrace.Count; x++)

@@ -40,7 +40,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
 
             // Get all the selected elements.
             ElementIdentifier[] selectedElementIdentifiers;
-            ((ISelectedElementsProvider)layoutController.FeatureManager).GetSelectedElementIdentifiers(project, out selectedElementIdentifiers);
+            layoutController.FeatureManager.GetSelectedElementIdentifiers(project, out selectedElementIdentifiers);
 
             // This may be null when nothing is selected; the form models receive that null as is.
             SelectionSetItemCollection selectedElements = GetSelectedElements(selectedElementIdentifiers);

@@ -40,7 +40,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
             PromptKey promptKey = PromptKey.RelaunchSanitaryInflowControlCenter;
 
             ElementIdentifier[] elementIdentifiers;
-            ((ISelectedElementsProvider)layoutController.FeatureManager).GetSelectedElementIdentifiers(project, out elementIdentifiers);
+            layoutController.FeatureManager.GetSelectedElementIdentifiers(project, out elementIdentifiers);
             // Null when nothing is selected; the form model then receives null rather than an
             // empty collection.
             SelectionSetItemCollection items = GetSelectedElements(elementIdentifiers);

@@ -41,7 +41,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
             PromptKey promptKey = PromptKey.RelaunchSanitaryLoadsControlCenter;
 
             ElementIdentifier[] elementIdentifiers;
-            ((ISelectedElementsProvider)layoutController.FeatureManager).GetSelectedElementIdentifiers(project, out elementIdentifiers);
+            layoutController.FeatureManager.GetSelectedElementIdentifiers(project, out elementIdentifiers);
             SelectionSetItemCollection items = GetSelectedElements(elementIdentifiers);
             // The model is built before the prompt because the prompt and caption texts both use
             // its Label.

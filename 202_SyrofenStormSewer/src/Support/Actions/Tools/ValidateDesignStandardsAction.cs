@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                 // We could just display messages if (IElementManager<IMessage>)messageManager).Elements().Count > 0 but we
                 // don't have severity levels with messages so we can't decide how to present it until we pull the message
                 // text. Maybe text like "One of your design standard definitions was violated" would be a better approach.
-                if (((ObjectListManagerBase)messageManager).Elements().Count > 0)
+                if (messageManager.Elements().Count > 0)
                 {
                     DialogResult result = MessageBox.Show(
                         TextManager.Current["DefinitionsViolatedReferToValidationMessages"],

@@ -95,7 +95,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
         if (m_dfdDesignInlet == null)
         {
           // Cached on first lookup, like the conduit handler's fields.
-          m_dfdDesignInlet = (IDomainFieldDefinition)FieldDefinitionNamed("Design_DesignInletDesign");
+          m_dfdDesignInlet = FieldDefinitionNamed("Design_DesignInletDesign");
         }
 
         return m_dfdDesignInlet;
@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
       {
         if (m_dfdSpecifyLocalDesignConstraints == null)
         {
-          m_dfdSpecifyLocalDesignConstraints = (IDomainFieldDefinition)FieldDefinitionNamed("Design_SpecifyLocalInletConstraints");
+          m_dfdSpecifyLocalDesignConstraints = FieldDefinitionNamed("Design_SpecifyLocalInletConstraints");
         }
 
         return m_dfdSpecifyLocalDesignConstraints;

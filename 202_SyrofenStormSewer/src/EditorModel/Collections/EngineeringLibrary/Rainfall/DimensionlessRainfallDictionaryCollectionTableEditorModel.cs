@@ -214,7 +214,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
             //That are created to use.
             if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.Time)
             {
-                FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, (IField)TimeField, TimeField.Name, TimeField.DefaultValue,
+                FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, TimeField, TimeField.Name, TimeField.DefaultValue,
                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallDuration)]));
                 ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
             }

@@ -131,10 +131,10 @@ namespace Syrofen.StormSewer.EditorModel.Components.EngineeringLibraries.Hydraul
 
 			// Level, width table
 			directField = EngineeringLibraryEditFieldNamed("LevelWidthCurve");
-			((IField)directField).Category = "StorageChamberVolumeCategory";
+			directField.Category = "StorageChamberVolumeCategory";
 			// The table is edited through a separate dialog, so an extra "edit" command is
 			// attached to the definition that was just added at the end of the list.
-			FieldDefinitions.Add(new CollectionDomainFieldDefinition(((IField)directField).Name, typeof(DepthWidthLibraryTableEditorModel), this, NumericPresentationManager, directField, directField.Name, null));
+			FieldDefinitions.Add(new CollectionDomainFieldDefinition(directField.Name, typeof(DepthWidthLibraryTableEditorModel), this, NumericPresentationManager, directField, directField.Name, null));
 			((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add(new CommandItem(
 					TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(EditLevelWidthCurve))
 					));
@@ -147,8 +147,8 @@ namespace Syrofen.StormSewer.EditorModel.Components.EngineeringLibraries.Hydraul
 			
 			// Volume per length curve
 			directField = EngineeringLibraryEditFieldNamed("DepthVolumePerLengthCurve");
-			((IField)directField).Category = "StorageChamberVolumeCategory";
-			FieldDefinitions.Add(new CollectionDomainFieldDefinition(((IField)directField).Name, typeof(DepthVolumePerLengthTableEditorModel), this, NumericPresentationManager, directField, directField.Name, null));
+			directField.Category = "StorageChamberVolumeCategory";
+			FieldDefinitions.Add(new CollectionDomainFieldDefinition(directField.Name, typeof(DepthVolumePerLengthTableEditorModel), this, NumericPresentationManager, directField, directField.Name, null));
 			((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(
 				TextManager.Current["edit"], new SimpleCommand(new CommandDelegate(EditDepthVolumePerLengthCurve))
 				));
@@ -220,7 +220,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.EngineeringLibraries.Hydraul
             filteredFieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_Manufacturer"));
             filteredFieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_Website"));
 
-			IBindingFieldDefinition structureTypeField = (IBindingFieldDefinition)BindingFieldDefinitionNamed("StorageChamberType");
+			IBindingFieldDefinition structureTypeField = BindingFieldDefinitionNamed("StorageChamberType");
 			
 			filteredFieldDefinitions.Add(structureTypeField);
 
@@ -278,7 +278,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.EngineeringLibraries.Hydraul
 			
 			filteredFieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_EffectiveLength"));
 
-			IBindingFieldDefinition sectionLengthVaries = (IBindingFieldDefinition) BindingFieldDefinitionNamed("StorageChamber_SectionLengthVaries");
+			IBindingFieldDefinition sectionLengthVaries = BindingFieldDefinitionNamed("StorageChamber_SectionLengthVaries");
 			filteredFieldDefinitions.Add(sectionLengthVaries);
 
 				
