@@ -77,9 +77,9 @@ namespace Syrofen.StormSewer.SQLiteConverter
             for (int i = 0; i < this.ConversionUserNotifications.Count; i++)
             {
                 UserNotificationBase item = (UserNotificationBase)this.ConversionUserNotifications[i];
-                if (item.MessageKey == "hsc_warning_SubSchemaNotConverted" && ((object[])item.Parameters).Length > 0)
+                if (item.MessageKey == "hsc_warning_SubSchemaNotConverted" && item.Parameters.Length > 0)
                 {
-                    if (((object[])item.Parameters)[0].ToString() == "UKStormCAD")
+                    if (item.Parameters[0].ToString() == "UKStormCAD")
                     {
                         this.ConversionUserNotifications.RemoveAt(i);
                         return true;
