@@ -442,7 +442,7 @@ namespace Syrofen.StormSewerProduct.Application
 
 		protected override DefaultLicensedFeatureModel NewLicensedFeatureModel(bool shouldCheckForLicense)
 		{
-			ActiveLicenseFeatureModel licenseModel = new ActiveLicenseFeatureModel(WindowOwner, EmptyProject, shouldCheckForLicense, (int)((IApplicationDescription)Description).ProductId, ((IApplicationDescription)Description).DisplayVersion, this);
+			ActiveLicenseFeatureModel licenseModel = new ActiveLicenseFeatureModel(WindowOwner, EmptyProject, shouldCheckForLicense, (int)Description.ProductId, Description.DisplayVersion, this);
 			// The resource key used for the message shown when the model goes over the licensed
 			// limit.
 			licenseModel.ExceedLicenseKey = "hfa.regExceededNumberOfInletsWithParams";

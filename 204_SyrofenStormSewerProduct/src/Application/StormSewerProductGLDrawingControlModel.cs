@@ -19,7 +19,7 @@ namespace Syrofen.StormSewerProduct.Application
 		{
 			// Both casts throw InvalidCastException unless the application model is an
 			// IProjectApplicationModel and the product is an HmiProductBeta.
-			return new StormSewerAvailableScenarioCollection(((IProjectApplicationModel)DomainApplicationModel).ProjectManager, DomainApplicationModel.ScenarioEventChannel, (HmiProductBeta)ApplicationDescription.HmiProduct);
+			return new StormSewerAvailableScenarioCollection(DomainApplicationModel.ProjectManager, DomainApplicationModel.ScenarioEventChannel, (HmiProductBeta)ApplicationDescription.HmiProduct);
 		}
 	}
 

@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.Application
 			reportGeneratorCollection.Add(reportGenerator);
 
 			// The report model is disposed only after the finally block has closed the forms.
-			using (var reportModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject,
+			using (var reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject,
 				reportGeneratorCollection))
 			{
 				reportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;

@@ -346,7 +346,7 @@ namespace Syrofen.StormSewerProduct.Application
             StormSewerProductUserAndDesignStandardNotificationUserControl control =
                 (StormSewerProductUserAndDesignStandardNotificationUserControl)UserNotificationProxy.WrappedControl;
             control.LoadUserControl(
-                (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.UserNotifications));
+                NewDockingUserControlModel(DockingManagerType.UserNotifications));
             control.UserNotificationDoubleClicked += new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked);
             control.SetZoomToElementHandler(new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked));
             UserNotificationProxy.PostInitialization();

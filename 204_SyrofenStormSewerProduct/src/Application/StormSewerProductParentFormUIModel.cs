@@ -86,7 +86,7 @@ namespace Syrofen.StormSewerProduct.Application
 				// prevent the SWMM5 UI from being fully fleshed out.
 	    
 				// Specify FlexTable Properties
-				PlatformType platform = ((IFeaturesSupportedByPlatform)LayoutController.FeatureManager).PlatformType;
+				PlatformType platform = LayoutController.FeatureManager.PlatformType;
 			   
 				((FlexTableManagerUserControl)FlexTableProxy.WrappedControl).PipeNodeTableEditorFormType = GetStandAloneFlexTableType();
 			}
@@ -183,12 +183,12 @@ namespace Syrofen.StormSewerProduct.Application
             // Factories and the application model are wired before base.InitializeOnStartUp, so
             // editors created during base startup can reach this UI model and the form models.
             StormSewerProductEditorModelFactory editorModelFactory =
-                (StormSewerProductEditorModelFactory)((DomainApplicationModel)StormSewerProductApplicationModel).EditorModelFactory;
+                (StormSewerProductEditorModelFactory)StormSewerProductApplicationModel.EditorModelFactory;
 
             editorModelFactory.ParentFormUIModel = this;
 
             StormSewerProductEditorFormModelFactory editorFormModelFactory =
-                (StormSewerProductEditorFormModelFactory)((GraphicalApplicationModel)StormSewerProductApplicationModel).EditorFormModelFactory;
+                (StormSewerProductEditorFormModelFactory)StormSewerProductApplicationModel.EditorFormModelFactory;
 
             editorFormModelFactory.GraphicalParentFormModel = this.GraphicalParentFormModel;
             

@@ -525,9 +525,9 @@ namespace Syrofen.StormSewerProduct.Application
                 {
                     double[] timeStepsSec = stEngine.ResultDataConnection.TimeStepsInSeconds(scenarioID);
 
-                    HmIDCollection manholeIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager)).ElementIDs();
-                    HmIDCollection catchBasinIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).ElementIDs();
-                    HmIDCollection wetWellIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager)).ElementIDs();
+                    HmIDCollection manholeIDs = DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs();
+                    HmIDCollection catchBasinIDs = DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).ElementIDs();
+                    HmIDCollection wetWellIDs = DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).ElementIDs();
                     
                     // ids is the very collection returned for manholes, and the AddRange calls
                     // below append catch basins and wet wells to it. A node that appears in more
@@ -536,7 +536,7 @@ namespace Syrofen.StormSewerProduct.Application
                     ids.AddRange(catchBasinIDs);
                     ids.AddRange(wetWellIDs);
 
-                    IScenario scenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(scenarioID);
+                    IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
                     int hydraulicAlternativeID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
                     int arrangementAlternativeID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
                     IField fieldInvertAdjustedAlternative = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseNodeElementManager, hydraulicAlternativeID);
@@ -634,7 +634,7 @@ namespace Syrofen.StormSewerProduct.Application
             if (schemaUpdateResults != null && schemaUpdateResults.HasFieldChanges)
             {
                 ISelectionSetManager profileManager = DomainDataSet.ProfileManager;
-                HmIDCollection profilesIDs = ((IModelingElementManager)profileManager).ElementIDs();
+                HmIDCollection profilesIDs = profileManager.ElementIDs();
 
                 for (int p = 0; p < profilesIDs.Count; p++)
                 {
@@ -732,7 +732,7 @@ namespace Syrofen.StormSewerProduct.Application
                 {
                     // Test whether we have any calculation options that are the micro urban solver engine and switch them.
                     ICalculationOptionsManager com = DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
-                    HmIDCollection calcOptionsIDs = ((IModelingElementManager)com).ElementIDs();
+                    HmIDCollection calcOptionsIDs = com.ElementIDs();
 
                     IEditField activeSubEngineField =  com.CalculationOptionsField("HmiActiveSubNumericalEngine") as IEditField;
                     bool switchedSubEngine = false;

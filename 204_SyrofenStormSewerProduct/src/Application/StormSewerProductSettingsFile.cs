@@ -283,7 +283,7 @@ namespace Syrofen.StormSewerProduct.Application
 				{
 					// Built lazily because it needs MappingProject to be an IDomainProject with a
 					// DomainDataSet. The cast throws if it is not.
-					m_conduitDescriptionOptionsShapeGridManager = new StormSewer.Manager.ConduitDescription.ConduitDescriptionOptionsShapeGridManager(((Framework.Application.IDomainProject)MappingProject).DomainDataSet);
+					m_conduitDescriptionOptionsShapeGridManager = new StormSewer.Manager.ConduitDescription.ConduitDescriptionOptionsShapeGridManager(MappingProject.DomainDataSet);
 				}
 				return m_conduitDescriptionOptionsShapeGridManager;
 			}

@@ -116,7 +116,7 @@ namespace Syrofen.StormSewerProduct.Application
         {
             // The domain application model must also implement IProjectApplicationModel. Otherwise
             // this cast throws InvalidCastException on the first read of the property.
-            return new DesignStandardMessagesUserControlModel((IProjectApplicationModel)base.DomainApplicationModel);
+            return new DesignStandardMessagesUserControlModel(base.DomainApplicationModel);
         }
 
         #endregion

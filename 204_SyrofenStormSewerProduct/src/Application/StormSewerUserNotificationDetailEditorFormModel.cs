@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.Application
 		{
 			// The detail manager is tied to the current project, so notifications come from that
 			// project's results.
-			return new StormSewerDetailUserNotificationManager(((Framework.Application.IProjectApplicationModel)DomainApplicationModel).ProjectManager, ((Framework.Application.IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+			return new StormSewerDetailUserNotificationManager(DomainApplicationModel.ProjectManager, DomainApplicationModel.ProjectManager.CurrentProject);
 		}
 
 		#endregion

@@ -113,13 +113,13 @@ namespace Syrofen.StormSewerProduct.Drawing
         protected override void PostProcessCommonLinkFieldDescriptors(FieldDescriptor[] commonFieldDescriptors, IDomainElementManager previousLinkManager, IDomainElementManager newLinkManager, int previousID, int newLinkID)
         {
             base.PostProcessCommonLinkFieldDescriptors(commonFieldDescriptors, previousLinkManager, newLinkManager, previousID, newLinkID);
-            PostMorphLinkAction morphLinkAction = ((IApplicationModel)ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetPostMorphLinkAction(commonFieldDescriptors, previousLinkManager, newLinkManager, previousID, newLinkID);
+            PostMorphLinkAction morphLinkAction = ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetPostMorphLinkAction(commonFieldDescriptors, previousLinkManager, newLinkManager, previousID, newLinkID);
             morphLinkAction.Execute();
         }
 
         protected override UndoableDomainElementAddNodeAction GetUndoableDomainElementAddNodeAction(int elementTypeID, IDomainElementManager amanager, DomainElementEventChannel domainElementEventChannel, ILabeledElementDomainProject project, string label, GeometryPoint point)
         {
-            return new StormSewerUndoableDomainElementAddNodeAction(elementTypeID, amanager, domainElementEventChannel, (IDomainProject)project, label, point);
+            return new StormSewerUndoableDomainElementAddNodeAction(elementTypeID, amanager, domainElementEventChannel, project, label, point);
         }
 
         protected override UndoableDomainElementMoveNodeAction GetUndoableDomainElementMoveNodeAction(int elementTypeID, HmIDCollection elementIds, IDomainElementManager manager, DomainElementEventChannel channel, IDomainProject project, GeometryPoint offset)

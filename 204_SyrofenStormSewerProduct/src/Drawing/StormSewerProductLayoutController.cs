@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             // The action gets a Modified event built from elementIds with an empty attribute list.
             // The returned ids, not elementIds, drive the symbology refresh below.
-            HmIDCollection invalidElementIds = ((IApplicationModel)CurrentProject.ProjectManager.ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(
+            HmIDCollection invalidElementIds = CurrentProject.ProjectManager.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(
                 new DomainElementsChangedEventArgs((int)DomainElementType.ConduitElementManager, ElementChangeType.ElementsModified, elementIds, new HmIDCollection(), CurrentProject), showProgress, OverrideFilter, refresh).Execute();
 
             if (invalidElementIds != null)
@@ -200,8 +200,8 @@ namespace Syrofen.StormSewerProduct.Drawing
                     // Only the order differs between products. The first entry is presumably the
                     // preferred end node for a lateral, so these products list property
                     // connections before catch basins.
-                    if(((IApplicationModel)DomainApplicationModel).Description.ProductId == ProductId.StormCADJunctionCenter ||
-                        ((IApplicationModel)DomainApplicationModel).Description.ProductId == ProductId.StormCADSubscription)
+                    if(DomainApplicationModel.Description.ProductId == ProductId.StormCADJunctionCenter ||
+                        DomainApplicationModel.Description.ProductId == ProductId.StormCADSubscription)
                     {
                         dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.PropertyConnectionElementManager]);
                         dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
@@ -266,7 +266,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         protected override IList ManagersToSynchronize(IGraphicalProject aproject)
         {
-            IDomainDataSet ds = ((IDomainProject)aproject).DomainDataSet;
+            IDomainDataSet ds = aproject.DomainDataSet;
             IList dataSets = new ArrayList(15);
 
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.BmpCatchment));
@@ -1599,7 +1599,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         private void AddPolygonsFeatureFor2DResults(int scenarioId)
         {
-            IField XYfield = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", StandardDomainElementTypeName.Manhole);
+            IField XYfield = this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", StandardDomainElementTypeName.Manhole);
             ((IUnitizedField)XYfield).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
             IDictionary allXYValues = XYfield.GetValues();
             double width = 10;
@@ -1607,8 +1607,8 @@ namespace Syrofen.StormSewerProduct.Drawing
             bool widthChanged = false, heightChanged = false;
 
 
-            IField startNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
-            IField stopNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
+            IField startNodeField = this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
+            IField stopNodeField = this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
             HmIDCollection allConduitIds = this.CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 
             for (int i = allConduitIds.Count / 3; i < allConduitIds.Count; i++)
@@ -1792,7 +1792,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                     StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                     IEditField activeFeatureEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry,
                                     StandardDomainRecordName.GeometryHasActive);
-                                    ((IUnitizedField)elementXYs).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+                                    elementXYs.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
                                     startNodeField = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyStartNodeID, StandardDomainRecordName.GeometryTopology);
                                     stopNodeField = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyStopNodeID, StandardDomainRecordName.GeometryTopology);
                                     if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager || e.ElementTypeID == (int)DomainElementType.ChannelElementManager)
@@ -1960,7 +1960,7 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                                     IEditField activeFeatureEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry,
                                         StandardDomainRecordName.GeometryHasActive);
-                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+                                    elementPolys.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
                                     for (int i = 0; i < e.ElementIds.Count; i++)
                                     {
@@ -1991,7 +1991,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                         StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                     IAlternativeField activeEditField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                             StandardFieldName.GeometryHasActiveGeometry, (int)AlternativeType.HMIActiveTopologyAlternative, e.ElementTypeID, alternativeID);
-                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+                                    elementPolys.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
                                     for (int i = 0; i < e.ElementIds.Count; i++)
                                     {
                                         int id = e.ElementIds[i];
@@ -2006,7 +2006,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                             default:
                                 elementXY = (IGeometryPointField)domainElementManager.DomainElementField(StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                 IEditField activeEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry, StandardDomainRecordName.GeometryHasActive);
-                                ((IUnitizedField)elementXY).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+                                elementXY.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
                                 for (int i = 0; i < e.ElementIds.Count; i++)
                                 {
                                     int id = e.ElementIds[i];
@@ -2039,26 +2039,26 @@ namespace Syrofen.StormSewerProduct.Drawing
                         // The order of the graphical actions matters only for their side effects.
                         // Only an active-state change sets doneConductor, which is passed on to
                         // the product feature manager's notification.
-                        IsActiveChangedAction isActiveChangedAction = ((IApplicationModel)e.Project.ProjectManager.ApplicationModel).GetActionFactory<GraphicalActionFactory>().GetIsActiveChangedAction(e);
+                        IsActiveChangedAction isActiveChangedAction = e.Project.ProjectManager.ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetIsActiveChangedAction(e);
                         if (isActiveChangedAction.Execute())
                         {
                             doneSomething = true;
                             doneConductor = true;
                         }
                     
-                        StartNodeChangedAction startNodeChangedAction = ((IApplicationModel)e.Project.ProjectManager.ApplicationModel).GetActionFactory<GraphicalActionFactory>().GetStartNodeChangedAction(e);
+                        StartNodeChangedAction startNodeChangedAction = e.Project.ProjectManager.ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetStartNodeChangedAction(e);
                         if (startNodeChangedAction.Execute())
                         {
                             doneSomething = true;
                         }
                     
-                        StopNodeChangedAction stopNodeChangedAction = ((IApplicationModel)e.Project.ProjectManager.ApplicationModel).GetActionFactory<GraphicalActionFactory>().GetStopNodeChangedAction(e);
+                        StopNodeChangedAction stopNodeChangedAction = e.Project.ProjectManager.ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetStopNodeChangedAction(e);
                         if (stopNodeChangedAction.Execute())
                         {
                             doneSomething = true;
                         }
 
-                        GeometryChangedAction geometryChangedAction = ((IApplicationModel)e.Project.ProjectManager.ApplicationModel).GetActionFactory<GraphicalActionFactory>().GetGeometryChangedAction(e);
+                        GeometryChangedAction geometryChangedAction = e.Project.ProjectManager.ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetGeometryChangedAction(e);
                         if (geometryChangedAction.Execute())
                         {
                             doneSomething = true;

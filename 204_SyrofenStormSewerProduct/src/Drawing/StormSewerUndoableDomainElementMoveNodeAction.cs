@@ -199,7 +199,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         {
                             // A new composite action is created on each do or redo, replacing the
                             // reference held for undo.
-                            compositeCatchmentUpdateAction = (CompositeUndoableAction)Project.UndoManager.NewCompositeUndoableAction("Update catchments for moving a inlet");
+                            compositeCatchmentUpdateAction = Project.UndoManager.NewCompositeUndoableAction("Update catchments for moving a inlet");
                             UpdateCatchbasinCatchmentBoundary(elementID, nodePoint, dtm);
                         }
                     }
@@ -216,7 +216,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             // Run catchment delineation for original outflow inlet of this catchbasin, and the new one
             FilterContextCollection catchbasinFilterContexts = new FilterContextCollection();
             catchbasinFilterContexts.Add(upstreamInletArrayField, ComparisonOperator.EqualTo, catchbasinId);
-            HmIDCollection upstreamInletId = (HmIDCollection)((ISelectableManager)catchbasinManager).SelectElementIDs(new SortContextCollection(), catchbasinFilterContexts);
+            HmIDCollection upstreamInletId = (HmIDCollection)catchbasinManager.SelectElementIDs(new SortContextCollection(), catchbasinFilterContexts);
 
             // Skips the update unless exactly one catchment has this inlet as its outflow node.
             if (upstreamInletId.Count != 1)

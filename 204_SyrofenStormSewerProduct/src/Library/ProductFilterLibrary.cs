@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.Library
 		public static string GetValidProductFilter(HmiProductBeta product, ProductFilterFormat productFilterFormat,
 			IDomainDataSet domainDataSet, int scenarioID)
 		{
-			IScenario scenario = (domainDataSet.ScenarioManager as IModelingElementManager).Element(scenarioID) as IScenario;
+			IScenario scenario = domainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
 			int customNumericalEngineCalcAlternativeId = scenario.CalculationOptionsID("IxsalioProductEngine");
 			ICalculationOptionsManager calculationOptionManager = domainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
 			IField customEngineField = calculationOptionManager.CalculationOptionsField("HmiActiveSubNumericalEngine");

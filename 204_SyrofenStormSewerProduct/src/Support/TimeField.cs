@@ -189,18 +189,18 @@ namespace Syrofen.StormSewerProduct.Support
 		{
 			// Example: with Start 5 and Step 10, element 3 gives 35; nothing is stored or looked
 			// up.
-			return Step * (double)elementID + Start;
+			return Step * elementID + Start;
 		}
 
 		public double GetDoubleValue(int id)
 		{
-			return Step * (double)id + Start;
+			return Step * id + Start;
 		}
 
 		public override void SetValue(int elementID, object value)
 		{
 			// The value passed in is ignored and the computed time is stored instead.
-			Values[elementID] = Step * (double)elementID + Start;
+			Values[elementID] = Step * elementID + Start;
 		}
 
 		public override IDictionary GetValues()

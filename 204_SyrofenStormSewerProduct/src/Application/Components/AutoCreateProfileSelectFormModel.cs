@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Application.Components
             IQueryParameter ifieldnetworkToProfileParameter = new Syrofen.Framework.Support.QueryParameter("networkToProfileParameter", "networkToProfileParameter", typeof(int), Syrofen.Support.Units.Unit.None, string.Empty, "networkToProfile", -1);   
             m_fields.Add(Syrofen.Framework.Support.QueryParameterFieldFactory.Current.NewQueryParameterField(ifieldnetworkToProfileParameter));  
 
-            IQueryParameter ifieldprofileDirectionParameter = new Syrofen.Framework.Support.QueryParameter("profileDirectionParameter", "profileDirectionParameter", typeof(int), Syrofen.Support.Units.Unit.None, string.Empty, "profileDirection", (int)0);
+            IQueryParameter ifieldprofileDirectionParameter = new Syrofen.Framework.Support.QueryParameter("profileDirectionParameter", "profileDirectionParameter", typeof(int), Syrofen.Support.Units.Unit.None, string.Empty, "profileDirection", 0);
             m_fields.Add(Syrofen.Framework.Support.QueryParameterFieldFactory.Current.NewQueryParameterField(ifieldprofileDirectionParameter));  
         }
 

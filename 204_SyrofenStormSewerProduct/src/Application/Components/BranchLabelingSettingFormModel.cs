@@ -46,7 +46,7 @@ namespace Syrofen.StormSewerProduct.Application.Components
                 // project must be open on first access.
                 if (m_editorModelBranchLabelingSetting == null)
                 {
-                    m_editorModelBranchLabelingSetting = new BranchLabelingSettingEditorModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, CurrentElement);
+                    m_editorModelBranchLabelingSetting = new BranchLabelingSettingEditorModel(DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, CurrentElement);
                 }
                 return m_editorModelBranchLabelingSetting;
             }

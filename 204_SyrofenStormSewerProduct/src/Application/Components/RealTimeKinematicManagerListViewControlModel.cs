@@ -97,11 +97,11 @@ namespace Syrofen.StormSewerProduct.Application.Components
 
             return new RealTimeKinematicElementReportEditorModel("RealTimeKinematicElementListViewEditorModel",
                 (int)SupportElementType.RTKSetElementManager,
-                ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.
+                ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.
                 SupportElementManager((int)SupportElementType.RTKSetElementManager),
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+                DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel,
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
+                DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
                 aintId, DomainApplicationModel);
         }
 

@@ -84,7 +84,7 @@ namespace Syrofen.StormSewerProduct.Application.Components {
       public override bool HasResults(int position, params object[] args) {
          // Requires the current project to be an IDomainProject. Otherwise the "as" cast gives
          // null and DomainDataSet throws.
-         IDomainDataSet domainDataSet = (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
+         IDomainDataSet domainDataSet = (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
          INumericalEngine numericalEngine = domainDataSet.NumericalEngine("PondPackNumericalEngine");
          return numericalEngine.ResultDataConnection.HasResults(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementIdAt(position));
       }

@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 
 					xtraReportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
 					xtraReportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
-					processInProgressForm = new EyeCandyProgressForm((IProcessInProgress) xtraReportModel, 
+					processInProgressForm = new EyeCandyProgressForm(xtraReportModel, 
 						ApplicationModel.UserInterface.OwnerWindow);
 					// Page breaks are turned off so each report runs on as one continuous
 					// document.
@@ -124,13 +124,13 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 
 					// Remove the group header if there isn't a group.
 					((ITableReportSection) reportGenerator.ReportSections[0]).DisplayGroupHeader = false;
-					((IReportSection) ((ITableReportSection) reportGenerator.ReportSections[0])).UseGroupHeader = false;
+					((ITableReportSection) reportGenerator.ReportSections[0]).UseGroupHeader = false;
 
 					ReportGeneratorCollection reportGenerators = new ReportGeneratorCollection();
 					reportGenerators.Add(reportGenerator);
 					xtraReportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
 					xtraReportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
-					processInProgressForm = new EyeCandyProgressForm((IProcessInProgress) xtraReportModel, 
+					processInProgressForm = new EyeCandyProgressForm(xtraReportModel, 
 						ApplicationModel.UserInterface.OwnerWindow);
 					xtraReportModel.UsePageBreak = false;
 
@@ -188,15 +188,15 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 				case (int)AlternativeType.RainfallRunoffAlternative:
 					return new RainfallSystemAlternativeEditorModel(ParentFormUIModel,
 						aalternative.Manager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 						DomainApplicationModel.ModelingElementEventChannel,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
 						aalternative, DomainApplicationModel, GetPosition(aalternative));
 				case (int)AlternativeType.OperationalAlternative:
 					return new OperationalSystemAlternativeEditorModel(aalternative.Manager, 
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
-						(DomainElementEventChannel)DomainApplicationModel.ModelingElementEventChannel,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+						DomainApplicationModel.ModelingElementEventChannel,
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
 						aalternative, DomainApplicationModel, GetPosition(aalternative));
 				default:
 					return base.NewSystemRecordEditorModel(aalternative); 
@@ -223,10 +223,10 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 		private ITableEditorModel NewAlternativeTableEditorModelBasic(IDomainElementManager domainElementManager, IAlternative alternative, IDomainElementType domainElementType)
 		{
 			return new StormSewerAlternativeRecordTableEditorModel(((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).EditorModelFactory.GetAlternativeTableEditorModel(domainElementType.Id),
-				alternative, domainElementType, domainElementManager, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
-				((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
+				alternative, domainElementType, domainElementManager, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+				DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
 				DomainApplicationModel.DomainElementEventChannel,
-				(IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+				(IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
 		}
 		#endregion
 	}

@@ -93,12 +93,12 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 		/// <summary>Returns a value indicating whether the specified project is the one being used by this form model.</summary>
 		/// <param name="project">The project to check.</param>
 		public bool IsProjectActive(IProject project) {
-			return ((object)CurrentProject == project);
+			return (CurrentProject == project);
 		}
 
 		/// <summary>Returns a value indicating whether or not this instance's project is active.</summary>
 		public bool IsProjectActive() {
-			return (object)DomainApplicationModel.ProjectManager.CurrentProject == CurrentProject;
+			return DomainApplicationModel.ProjectManager.CurrentProject == CurrentProject;
 		}
 
 		/// <summary>Releases all resources used by this object.</summary>
@@ -129,7 +129,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 		/// <summary>Gets the label of the specified gutter.</summary>
 		/// <param name="gutterID">ID of the gutter.</param>
 		public string GetGutterLabel(int gutterID) {
-			return ((Syrofen.Support.Support.IEditLabeled)DomainDataSet.DomainElementManager(DomainDataSet.DomainElementTypeID(gutterID)).Element(gutterID)).Label;
+			return DomainDataSet.DomainElementManager(DomainDataSet.DomainElementTypeID(gutterID)).Element(gutterID).Label;
 		}
 
 		/// <summary>Returns the collection field definition of the irregular section data.</summary>

@@ -26,14 +26,14 @@ namespace Syrofen.StormSewerProduct.Application.Graphing
 		{
 			// Assumes the application model is a project application model with an open domain
 			// project; a cast failure throws here.
-			IProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+			IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
 			IDomainProject domainProject = (IDomainProject)project;
 			return new HydrographGraphModel(DomainApplicationModel, domainProject.DomainDataSet, element, project.NumericPresentationManager);
 		}
 
 		public override GraphTableEditorModelBase NewGraphTableEditorModel(IGraphModel graphModel)
 		{
-			IProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+			IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
 			IDomainProject domainProject = (IDomainProject)project;
 			// The table editor gets an empty name and shares the project's numeric presentation
 			// manager with the graph model.

@@ -102,7 +102,7 @@ namespace Syrofen.StormSewerProduct.Application.Reports
 				coll.Add(reportGenerator);				
 
 				using (XtraGenericReportModel _reportModel = new XtraGenericReportModel(
-					((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, coll))
+					DomainApplicationModel.ProjectManager.CurrentProject, coll))
 				{
 					try
 					{

@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Application.ScenarioComparison
     {
       return new StormSewerAlternativeRecordUserControlModel("GarvivikAlternativeRecordUserControlModel",
                                                              ApplicationModel, scenarioComparison,
-                                                             alternativeType, (IDomainProject)Project,
+                                                             alternativeType, Project,
                                                              ZoomToElementHandler, SelectionInteraction,
                                                              SelectionSetInteraction);
     }

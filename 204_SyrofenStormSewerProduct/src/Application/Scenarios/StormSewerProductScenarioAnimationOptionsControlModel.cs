@@ -25,8 +25,8 @@ namespace Syrofen.StormSewerProduct.Application.Scenarios
         // Adding one entry gives the editor a record to work on.
         lobjectsManager.Add();
         // With no open project, the numeric presentation manager is passed as null.
-        NumericPresentationManager lnumericPresentationManager = ((AppModel as IProjectApplicationModel).ProjectManager.CurrentProject == null) ?
-          null : (AppModel as IProjectApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager;
+        NumericPresentationManager lnumericPresentationManager = (AppModel.ProjectManager.CurrentProject == null) ?
+          null : AppModel.ProjectManager.CurrentProject.NumericPresentationManager;
         EditorModel = new StormSewerProductScenarioAnimationOptionsEditorModel(AppModel, "ScenarioAnimationOptionsEditorModel", lobjectsManager, lnumericPresentationManager, ProjectEventChannel, ((IDomainApplicationModel)ApplicationModel).ScenarioEventChannel);
       }
       return EditorModel;
@@ -58,26 +58,26 @@ namespace Syrofen.StormSewerProduct.Application.Scenarios
     {
       get
       {
-        if ((AppModel as IProjectApplicationModel).ProjectManager.CurrentProject == null)
+        if (AppModel.ProjectManager.CurrentProject == null)
         {
           return 1;
         }
         else
         {
-          int id = ((IDomainProject)(AppModel as IProjectApplicationModel).ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID;
-          IScenario scenario = (IScenario)((IModelingElementManager)((IDomainProject)(AppModel as IProjectApplicationModel).ProjectManager.CurrentProject).DomainDataSet.
+          int id = ((IDomainProject)AppModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID;
+          IScenario scenario = (IScenario)(((IDomainProject)AppModel.ProjectManager.CurrentProject).DomainDataSet.
             ScenarioManager).Element(id);
           string Unused = "IxsalioProductEngine";
           // The calculation options id for the active scenario is looked up under the engine type
           // name given here.
           int calcOptionId = scenario.CalculationOptionsID(Unused);
-          ICalculationOptionsManager manager = ((IDomainProject)(AppModel as IProjectApplicationModel).ProjectManager.CurrentProject).DomainDataSet.
+          ICalculationOptionsManager manager = ((IDomainProject)AppModel.ProjectManager.CurrentProject).DomainDataSet.
             ScenarioManager.CalculationOptionsManager(Unused);
           Syrofen.Support.Support.IField @field = manager.CalculationOptionsField("HmiActiveSubNumericalEngine");
           // The field value is cast directly to int, so the option must hold a boxed int or this
           // throws.
           int activeNumericalEngineID = (int)@field.GetValue(calcOptionId);
-          int gvfEngineID = ((IDomainProject)(AppModel as IProjectApplicationModel).ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType().
+          int gvfEngineID = ((IDomainProject)AppModel.ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType().
             NumericalEngineType("GVFPressureEngine").Id;
           if (activeNumericalEngineID == gvfEngineID)
           {

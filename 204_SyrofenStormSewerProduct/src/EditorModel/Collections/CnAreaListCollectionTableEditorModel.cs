@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
         /// </summary>
         void SelectSoilCn()
         {
-            IEngineeringReference reference = (IEngineeringReference)CollectionArguments.ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetSelectEngineeringReferenceAction(new[] { "CnLibrary" }).Execute();
+            IEngineeringReference reference = CollectionArguments.ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetSelectEngineeringReferenceAction(new[] { "CnLibrary" }).Execute();
             // If the picker is cancelled it returns null, and in that case nothing changes.
             if (reference != null)
             {
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 IPositioningFieldDefinition fieldDef = (IPositioningFieldDefinition)BindingFieldDefinitionNamed("CnAreaList_CN");
                 IPositioningFieldDefinition fieldDef2 = (IPositioningFieldDefinition)BindingFieldDefinitionNamed("CnAreaList_CnDescription");
 
-                fieldDef.SetValueAt(index, cnField.GetValue(((IModelingElement)reference).Id));
+                fieldDef.SetValueAt(index, cnField.GetValue(reference.Id));
                 string description = GetDescription(reference);
                 fieldDef2.SetValueAt(index, description);
 

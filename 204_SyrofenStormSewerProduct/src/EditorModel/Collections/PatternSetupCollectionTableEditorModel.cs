@@ -113,7 +113,7 @@ using Syrofen.Domain.ModelingObjects;
             editField.Name,
             this,
             editField,
-            UnitSanitaryLoadManager as IModelingElementManager,
+            UnitSanitaryLoadManager,
             ElementIdentifierFormat.LabelOnly));
 
          ((ChoiceDomainFieldDefinition)FieldDefinitions[(FieldDefinitions.Count - 1)]).ReadOnly = true;
@@ -123,7 +123,7 @@ using Syrofen.Domain.ModelingObjects;
          editField = new Syrofen.Domain.ModelingObjects.ReferenceField(fieldPatternList);
          // The pattern choices begin with a "fixed" entry whose value is 0, placed ahead of the
          // patterns named by the manager.
-         var modelingManagerWrapper = new ModelingElementManagerWrapper(PatternManager as IModelingElementManager, false, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Key), ElementIdentifierFormat.LabelOnly);
+         var modelingManagerWrapper = new ModelingElementManagerWrapper(PatternManager, false, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Key), ElementIdentifierFormat.LabelOnly);
          // Choices are key/value pairs: Key is what is shown and Value is what is stored.
          // DBNull.Value is passed as the empty value.
          this.FieldDefinitions.Add(
@@ -149,7 +149,7 @@ using Syrofen.Domain.ModelingObjects;
       {
          // The element IDs from the unit-load manager form the master list that the rows must
          // match.
-         HmIDCollection l_usl = ((IModelingElementManager) UnitSanitaryLoadManager).ElementIDs();
+         HmIDCollection l_usl = UnitSanitaryLoadManager.ElementIDs();
 
          // On an empty table, one row is added per unit load with the pattern left null.
          if (Count == 0)

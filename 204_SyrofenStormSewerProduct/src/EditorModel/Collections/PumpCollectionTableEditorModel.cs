@@ -142,7 +142,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             // If the application model is not an IDomainApplicationModel, the "as" yields null and
             // the following member access throws. A model that is not an IProjectApplicationModel
             // causes the cast to throw.
-            get { return ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject; }
+            get { return (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject; }
         }
 
         private string PumpElementLabel

@@ -197,10 +197,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 case FieldDefinitionType.ChoiceDomainFieldDefinition:
                     ChoiceDomainFieldDefinition choicedomainfielddefinition = new ChoiceDomainFieldDefinition(
                         this, ifield, ifield.Name, ((IEditField)ifield).DefaultValue);
-                    ((ChoiceDomainFieldDefinition)choicedomainfielddefinition).ChoiceDisplayMember = "Key";
-                    ((ChoiceDomainFieldDefinition)choicedomainfielddefinition).ChoiceValueMember = "Value";
-                    ((ChoiceDomainFieldDefinition)choicedomainfielddefinition).Choices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(acollectionEditorType);
-                    ((ChoiceDomainFieldDefinition)choicedomainfielddefinition).PickOnly = true;
+                    choicedomainfielddefinition.ChoiceDisplayMember = "Key";
+                    choicedomainfielddefinition.ChoiceValueMember = "Value";
+                    choicedomainfielddefinition.Choices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(acollectionEditorType);
+                    choicedomainfielddefinition.PickOnly = true;
                     // The command is attached only for choice definitions; other kinds ignore
                     // commanditem.
                     if (commanditem != null)

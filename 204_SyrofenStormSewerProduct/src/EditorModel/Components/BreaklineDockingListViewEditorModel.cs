@@ -253,7 +253,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
             {
                 // Only the first supported field of the manager is used, and it is named after
                 // that field; the label column below expects it to be "Label".
-                IField l_iField = ((IListManager)ElementManager).SupportedFields()[0];
+                IField l_iField = ElementManager.SupportedFields()[0];
                 FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, l_iField, l_iField.Name));
                 return;
             }

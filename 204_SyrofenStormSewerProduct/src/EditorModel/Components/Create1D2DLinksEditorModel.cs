@@ -213,7 +213,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 					IDomainElementManager dem = CurrentProject.DomainDataSet.DomainElementManager(CurrentProject.DomainDataSet.DomainElementTypeID(selectedNodeIndex));
 					// The wrapper is seeded with only the current node id, and the choice list
 					// comes from the manager of that node's own element type.
-					ModelingElementManagerWrapper mews = new ModelingElementManagerWrapper(new HmIDCollection(new int[] { selectedNodeIndex }), (IModelingElementManager)dem, true, null, CurrentProject.Options.ElementIdentifierFormat);
+					ModelingElementManagerWrapper mews = new ModelingElementManagerWrapper(new HmIDCollection(new int[] { selectedNodeIndex }), dem, true, null, CurrentProject.Options.ElementIdentifierFormat);
 					return mews.AvailableChoices(fd, id);
 				}
 				else {

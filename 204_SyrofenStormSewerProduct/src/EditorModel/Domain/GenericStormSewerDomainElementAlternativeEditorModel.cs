@@ -40,7 +40,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     Syrofen.Support.Support.IField field = ((Syrofen.Framework.Adapting.DomainFieldDefinition)fieldDefinition).GetAttribute();
                     if (field is IAlternativeField)
                     {
-                        ((IAlternativeField)field).ActiveAlternativeID = this.GetActiveAlternativeID(((IDomainElementField)(field as IAlternativeField)).AlternativeType.Name);
+                        ((IAlternativeField)field).ActiveAlternativeID = this.GetActiveAlternativeID((field as IAlternativeField).AlternativeType.Name);
                     }
                 }
             }
@@ -83,7 +83,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         {
                             // The key pairs the field name with its alternative type name, because
                             // two alternative types can hold fields with the same name.
-                            KeyValuePair<string, string> key = new KeyValuePair<string, string>(m_fields[i].Name, ((IDomainElementField)(IAlternativeField)m_fields[i]).AlternativeType.Name);
+                            KeyValuePair<string, string> key = new KeyValuePair<string, string>(m_fields[i].Name, ((IAlternativeField)m_fields[i]).AlternativeType.Name);
                             // A duplicate key keeps the field already in the map, so Add never
                             // throws here.
                             if (!AlternativeFieldMap.ContainsKey(key))  //The map may already hold entries from an earlier edit of the same alternative type in a different element.

@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // data set is skipped too, so the element keeps its current dimensions.
             if (ID > 0 && Project.DomainDataSet.Exists(ID))
             {
-                IField Type = (IField)Project.DomainDataSet.FieldManager.SupportElementField("InletType", "Inlet");
+                IField Type = Project.DomainDataSet.FieldManager.SupportElementField("InletType", "Inlet");
                 IUnitizedField DefaultCurbLength = Project.DomainDataSet.FieldManager.SupportElementField("InletType_DefaultCurbOpeningLength", "Inlet") as IUnitizedField;
                 IUnitizedField CurbLength = DomainElementField("Physical_CurbOpeningLength", "Physical") as IUnitizedField;
                 IUnitizedField DefaultGrateLength = Project.DomainDataSet.FieldManager.SupportElementField("InletType_DefaultGrateLength", "Inlet") as IUnitizedField;
@@ -344,7 +344,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The element type decides which topology fields appear: links get a reverse
                 // command plus start and stop nodes, nodes a downstream link, reference nodes a
                 // reference link.
-                IDomainElementType elementType = ((IDomainDataSet)Manager.DomainDataSet).DomainDataSetType().DomainElementType(ElementTypeID);
+                IDomainElementType elementType = Manager.DomainDataSet.DomainDataSetType().DomainElementType(ElementTypeID);
 
                 if (elementType.DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
@@ -380,7 +380,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // its downstream link is the link it starts.
                     if (ElementTypeID == (int)DomainElementType.PumpElementManager)
                         (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).GetValueDelegate = (fd, id) =>
-                            { HmIDCollection links = ((IDomainDataSetSearch)Project.DomainDataSet).GetOutcomingLinkIDsFromNode(id); return links.Count > 0 ? (object)links[0] : System.DBNull.Value; };
+                            { HmIDCollection links = ((IDomainDataSetSearch)Project.DomainDataSet).GetOutcomingLinkIDsFromNode(id); return links.Count > 0 ? links[0] : System.DBNull.Value; };
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = GetPipeElement;

@@ -290,8 +290,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 					(fd as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
 					(fd as ChoiceDomainFieldDefinition).PickOnly = true;
 					(fd as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(HandleSizes);
-					((FieldDefinitionBase)(fd as ChoiceDomainFieldDefinition)).ValueSet += new EventHandler(SectionSizes_ValueSet);
-					((FieldDefinitionBase)(fd as ChoiceDomainFieldDefinition)).ReadOnlyDelegate = HandleSectionSizeReadOnly;
+					(fd as ChoiceDomainFieldDefinition).ValueSet += new EventHandler(SectionSizes_ValueSet);
+					(fd as ChoiceDomainFieldDefinition).ReadOnlyDelegate = HandleSectionSizeReadOnly;
 
 					(fd as DomainFieldDefinition).OrderIndex = (field as IDomainField).FieldType.OrderIndex;
 					break;

@@ -498,7 +498,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                             // Supported fields are taken after GetValidProductFilter runs, so the
                             // list reflects the filter that call settled on.
-                            m_fields = ((IListManager)this.Manager).SupportedFields();
+                            m_fields = this.Manager.SupportedFields();
 
                             // If the native stormsewer filter is active, filter these fields to what RENDATIA supports.
                             if (validFilter != ((HmiProductBeta)ApplicationModel.Description.HmiProduct).ToString())
@@ -512,7 +512,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             // for some reason we need a valid product filter here. 
                             ProductFilterLibrary.ApplyProductFilter((HmiProductBeta)ApplicationModel.Description.HmiProduct,
                                 this.Manager.DomainDataSet);
-                            m_fields = ((IListManager)this.Manager).SupportedFields();
+                            m_fields = this.Manager.SupportedFields();
                         }
                     }
                     finally // restore the filter in case the above code affected it

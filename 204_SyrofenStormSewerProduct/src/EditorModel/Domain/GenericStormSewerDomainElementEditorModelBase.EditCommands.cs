@@ -491,18 +491,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             allpipes.AddRange(outpipes);
             // Choices are drawn from all incoming and outgoing links of the node together, in that
             // order.
-            ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(allpipes, (IModelingElementManager)Project.DomainDataSet.DomainElementManager(69), true, null, Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(allpipes, Project.DomainDataSet.DomainElementManager(69), true, null, Project.Options.ElementIdentifierFormat);
             IFieldDefinition dgfd = FieldDefinitionNamed("HMITopologyDownstreamLinkID");
             // With more than two connected links the node needs a downstream choice, so the
             // command is labelled for selection. With two or fewer it is labelled as a plain
             // reversal.
             if (allpipes.Count > 2)
             {
-                ((IEditLabeled)dgfd.ExtraEditCommands[0]).Label = TextManager.Current["IdahoDirectedNode_SelectDownstreamLink"];
+                dgfd.ExtraEditCommands[0].Label = TextManager.Current["IdahoDirectedNode_SelectDownstreamLink"];
             }
             else
             {
-                ((IEditLabeled)dgfd.ExtraEditCommands[0]).Label = TextManager.Current["IdahoDirectedNode_Reverse"];
+                dgfd.ExtraEditCommands[0].Label = TextManager.Current["IdahoDirectedNode_Reverse"];
             }
             return mgr.AvailableChoices(afd, id);
         }
@@ -518,7 +518,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 IField lfd = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Pipe, 3);
 
-                ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper((IModelingElementManager)Manager.DomainDataSet.DomainElementManager(3), true, null, Project.Options.ElementIdentifierFormat);
+                ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(Manager.DomainDataSet.DomainElementManager(3), true, null, Project.Options.ElementIdentifierFormat);
                 arl.Add(new DictionaryEntryEx(mgr.DisplayLabel((int)pfd.GetValue(id), (string)lfd.GetValue((int)pfd.GetValue(id))), (int)pfd.GetValue(id)));
             }
             return arl;
@@ -572,7 +572,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             }
 
 
-            ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(allpipes, (IModelingElementManager)Project.DomainDataSet.DomainElementManager(3)
+            ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(allpipes, Project.DomainDataSet.DomainElementManager(3)
 , true, null, Project.Options.ElementIdentifierFormat);
             return mgr.AvailableChoices(afd, id);
         }

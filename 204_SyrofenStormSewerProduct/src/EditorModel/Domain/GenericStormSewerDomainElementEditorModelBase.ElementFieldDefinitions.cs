@@ -286,7 +286,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     {
                         // The value is unboxed to an int before the enum cast, so it must be a
                         // boxed Int32 or the cast throws.
-                        int runoffMethodType = (int)(System.Int32)(System.Object)base.BindingFieldDefinitionNamed("RunoffMethodType").Value;
+                        int runoffMethodType = (int)(System.Int32)base.BindingFieldDefinitionNamed("RunoffMethodType").Value;
                         if ((Syrofen.Domain.StormSewer.RunoffMethodTypeEnum)runoffMethodType == Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.UserDefined)
                         {
                             fd = NewFieldDefinition(EditableDomainElementField(field.Name, ((IDomainElementField)field).AlternativeType.Name) as IDomainField, ActiveSolver);
@@ -481,7 +481,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 manager,
                                 true,
                                 new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Key),
-                                ((IProject)base.Project).Options.ElementIdentifierFormat);
+                                base.Project.Options.ElementIdentifierFormat);
 
                         return wrapper.AvailableChoices(fd, id);
                     };
@@ -535,7 +535,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 manager,
                                 true,
                                 new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Key),
-                                ((IProject)base.Project).Options.ElementIdentifierFormat);
+                                base.Project.Options.ElementIdentifierFormat);
 
                         return wrapper.AvailableChoices(fd, id);
                     };

@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Fields listed in ExcludedFields start out hidden. The enumerated branch still
                 // passes that state into FilterEnumeratedField instead of skipping it.
-                bool visible = !owner.ExcludedFields.ContainsKey(((INamable)fd).Name);
+                bool visible = !owner.ExcludedFields.ContainsKey(fd.Name);
                 IDomainField domainField = attribute as IDomainField;
                 if (domainField != null)
                 {
@@ -51,7 +51,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     if (domainField.FieldType.IsEnumeratedMemberField || domainField.FieldType.IsSharedEnumeratedMemberField)
                     {
                         visible = owner.FilterEnumeratedField(visible, domainField, id, false, new Dictionary<string, bool>(), -1)
-                            && owner.ApplyCustomFilter((IField)domainField, id, false, new Dictionary<string, bool>());
+                            && owner.ApplyCustomFilter(domainField, id, false, new Dictionary<string, bool>());
                     }
                     else if (visible)
                     {
@@ -78,10 +78,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool IsHiddenUnlessDitch(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     // The existence check guards the support-element lookup against catalog IDs
                     // that no longer exist.
@@ -98,10 +98,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessDitchSecondary(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -115,10 +115,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessGrateLike(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -134,10 +134,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessGrateLikeSecondary(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -152,10 +152,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessCurbLike(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -172,10 +172,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessCurbLikeSecondary(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -190,10 +190,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessGrateOrSlot(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -210,10 +210,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessGrateOrSlotSecondary(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -228,10 +228,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessGeneric(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -247,10 +247,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessGenericSecondary(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -265,10 +265,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessGenericRating(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -283,10 +283,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsHiddenUnlessGenericRatingSecondary(IFieldDefinition fd, int id)
             {
-                IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
+                IDomainFieldDefinition inletTypeField = owner.FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
                 if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
-                    IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
+                    IDomainFieldDefinition catalogField = owner.FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
                     if (catalogInletID > 0 && owner.Project.DomainDataSet.Exists(catalogInletID))
                     {
@@ -340,7 +340,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if (!(attribute is IEditField))
                     return true;
 
-                bool visible = !owner.ExcludedFields.ContainsKey(((INamable)fd).Name);
+                bool visible = !owner.ExcludedFields.ContainsKey(fd.Name);
                 IDomainField domainField = attribute as IDomainField;
                 if (domainField != null)
                 {
@@ -349,7 +349,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // The active-solver check runs last, so it is consulted only when both
                         // filters pass.
                         visible = owner.FilterEnumeratedField(visible, domainField, id, false, new Dictionary<string, bool>(), -1)
-                            && owner.ApplyCustomFilter((IField)domainField, id, false, new Dictionary<string, bool>())
+                            && owner.ApplyCustomFilter(domainField, id, false, new Dictionary<string, bool>())
                             && owner.ApplyActiveSolver(domainField);
                     }
                     else if (visible)
@@ -367,7 +367,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // For GutterShape on element type 10, this extra step runs after the general
                 // filters and can only turn visibility off, never on. It hides the field when the
                 // active scenario's numerical engine is named "GVFPressureEngine".
-                if (((INamable)fd).Name == "GutterShape" && owner.ElementTypeID == 10)
+                if (fd.Name == "GutterShape" && owner.ElementTypeID == 10)
                 {
                     if (visible && ActiveEngineLibrary.GetActiveNumericalEngineName(owner.Manager.DomainDataSet, owner.Manager.DomainDataSet.ScenarioManager.ActiveScenarioID) == "GVFPressureEngine")
                         visible = false;
@@ -389,14 +389,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if (!(attribute is IEditField))
                     return true;
 
-                bool visible = !owner.ExcludedFields.ContainsKey(((INamable)fd).Name);
+                bool visible = !owner.ExcludedFields.ContainsKey(fd.Name);
                 IDomainField domainField = attribute as IDomainField;
                 if (domainField != null)
                 {
                     if (domainField.FieldType.IsEnumeratedMemberField || domainField.FieldType.IsSharedEnumeratedMemberField)
                     {
                         visible = owner.FilterEnumeratedField(visible, domainField, id, false, new Dictionary<string, bool>(), -1)
-                            && owner.ApplyCustomFilter((IField)domainField, id, false, new Dictionary<string, bool>())
+                            && owner.ApplyCustomFilter(domainField, id, false, new Dictionary<string, bool>())
                             && owner.ApplyActiveSolver(domainField);
                     }
                     else if (visible)
@@ -413,7 +413,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // This is the same GutterShape rule as in IsSolverFieldHidden. It can only hide,
                 // and only when the earlier filters left the field visible.
-                if (((INamable)fd).Name == "GutterShape" && owner.ElementTypeID == 10)
+                if (fd.Name == "GutterShape" && owner.ElementTypeID == 10)
                 {
                     if (visible && ActiveEngineLibrary.GetActiveNumericalEngineName(owner.Manager.DomainDataSet, owner.Manager.DomainDataSet.ScenarioManager.ActiveScenarioID) == "GVFPressureEngine")
                         visible = false;
@@ -428,7 +428,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if (owner is IAlternativeTableEditorModel)
                     return false;
 
-                IDomainFieldDefinition boundaryTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("BoundaryConditionType") as IDomainFieldDefinition;
+                IDomainFieldDefinition boundaryTypeField = owner.FieldDefinitionNamed("BoundaryConditionType") as IDomainFieldDefinition;
                 // Editors without a BoundaryConditionType field treat the field as editable.
                 if (boundaryTypeField == null)
                     return false;
@@ -472,7 +472,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             internal bool IsPondConnectionReadOnly(IFieldDefinition fieldDef, int id)
             {
-                IDomainFieldDefinition boundaryTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("BoundaryConditionType") as IDomainFieldDefinition;
+                IDomainFieldDefinition boundaryTypeField = owner.FieldDefinitionNamed("BoundaryConditionType") as IDomainFieldDefinition;
                 // Without a BoundaryConditionType field the connection stays editable, even in
                 // alternative table editors.
                 if (boundaryTypeField == null)
@@ -484,7 +484,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if (owner is IAlternativeTableEditorModel)
                     return (BoundaryConditionTypeEnum)boundaryTypeField.GetValue(id) != BoundaryConditionTypeEnum.BoundaryElementType;
 
-                IDomainFieldDefinition pondField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("Physical_UpstreamPondID") as IDomainFieldDefinition;
+                IDomainFieldDefinition pondField = owner.FieldDefinitionNamed("Physical_UpstreamPondID") as IDomainFieldDefinition;
                 // Editors without Physical_UpstreamPondID leave the connection editable.
                 if (pondField == null)
                     return false;

@@ -234,7 +234,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 				return;
 			}
 
-			IProject project = (IProject)base.Project;
+			IProject project = base.Project;
 			ElementMessagesCollectionField elementMessagesField = new ElementMessagesCollectionField(project.UserNotificationManager, project.ProjectManager, project);
 			ElementMessagesCollectionCountField elementMessagesCountField = new ElementMessagesCollectionCountField(project.UserNotificationManager);
 			CollectionDomainFieldDefinition fieldDefinition = new CollectionDomainFieldDefinition(elementMessagesField.Name, typeof(ElementMessagesTableEditorModel), this, this.NumericPresentationManager, elementMessagesField, elementMessagesField.Name);

@@ -272,7 +272,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // Only shapes used by at least one catalog entry become choices. If the
                         // catalog is empty, the list holds only None.
                         int[] arrAvailShapeFld = (int[])catConduitShapeFld.GetUniqueValues();
-                        IList retList2 = new System.Collections.ArrayList((int)retList.Count);
+                        IList retList2 = new System.Collections.ArrayList(retList.Count);
                         if (arrAvailShapeFld.Length == 0)
                         {
                             woCustList = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)DomainElementField("ConduitShape", "Physical"), true);
@@ -725,7 +725,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             FilterContextCollection catCondFilter = new FilterContextCollection();
             ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager(180);
             HmIDCollection  condIDs = (HmIDCollection )mm.SelectElementIDs(new SortContextCollection(), catCondFilter);
-            m_listConduitCulvertInletCoeffElements = new ArrayList((int)condIDs.Count);
+            m_listConduitCulvertInletCoeffElements = new ArrayList(condIDs.Count);
 
             IField materialFld = mm.ModelingElementField("Label");
             IHmIDToObjectDictionary materialObjs = (IHmIDToObjectDictionary)materialFld.GetValues(condIDs);

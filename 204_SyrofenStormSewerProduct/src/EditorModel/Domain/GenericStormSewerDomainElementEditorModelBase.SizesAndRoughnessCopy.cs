@@ -591,7 +591,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             IEditField destRolField = EditableDomainElementField("RoughnessFlowCurve",
                                                                     "Physical");
             ICollectionFieldListManager destROLManager = 
-                (ICollectionFieldListManager) ((IField)destRolField).GetValue(elementId);
+                (ICollectionFieldListManager) destRolField.GetValue(elementId);
             IUnitizedField flowField = rolManager.Field("RoughnessFlowCurve_Flow") as IUnitizedField;
             IUnitizedField nField = rolManager.Field("RoughnessFlowCurve_ManningsN") as IUnitizedField;
 
@@ -634,7 +634,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             IEditField destRolField = EditableDomainElementField("RoughnessDepthCurve",
                                                                     "Physical");
             ICollectionFieldListManager destROLManager =
-                (ICollectionFieldListManager)((IField)destRolField).GetValue(elementId);
+                (ICollectionFieldListManager)destRolField.GetValue(elementId);
             IUnitizedField depthField = rolManager.Field("RoughnessDepthCurve_Depth") as IUnitizedField;
             IUnitizedField nField = rolManager.Field("RoughnessDepthCurve_ManningsN") as IUnitizedField;
 

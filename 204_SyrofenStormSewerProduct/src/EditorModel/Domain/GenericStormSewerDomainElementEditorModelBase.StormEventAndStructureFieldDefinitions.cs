@@ -144,7 +144,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // The conduit ID is a reference to a catalogue support element, so its choices
                     // come from the support element manager and use the project's identifier
                     // format; the default list is then replaced by a filtered one.
-                    fd = ChoiceFieldDefinitionFactory.New(domField.Name, this, domField, Project.DomainDataSet.SupportElementManager(106), ((IProject)Project).Options.ElementIdentifierFormat);
+                    fd = ChoiceFieldDefinitionFactory.New(domField.Name, this, domField, Project.DomainDataSet.SupportElementManager(106), Project.Options.ElementIdentifierFormat);
                     ((ChoiceDomainFieldDefinition)fd).ChoicesDelegate = HandleFilteredCrossSectionConduitCatalogList;
                     break;
                 case HydraulicStructureElementField.EditingCxType_CatalogCx_HydraulicStructureModeling.CatalogCrossSectionType_CatalogConduitSIze:
@@ -355,7 +355,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                         
                                     }
 
-                                    HmIDCollection availableIds = ((ISelectableManager)manager).SelectElementIDs(new SortContextCollection(), fcc) as HmIDCollection;
+                                    HmIDCollection availableIds = manager.SelectElementIDs(new SortContextCollection(), fcc) as HmIDCollection;
 
 
                                     // With no matching catalogue entries, or a gutter type other
@@ -370,7 +370,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                             availableIds, manager, true,
                                             new DictionaryEntryEx(
                                                 TextManager.Current["noneWithBrackets"], 0,
-                                                DictionaryEntryExStringType.Key), ((IProject)Project).Options.ElementIdentifierFormat);
+                                                DictionaryEntryExStringType.Key), Project.Options.ElementIdentifierFormat);
                                         // Keeps the catalogue entries in the order the select
                                         // returned them.
                                         wrapper.PreserveOrder = true;

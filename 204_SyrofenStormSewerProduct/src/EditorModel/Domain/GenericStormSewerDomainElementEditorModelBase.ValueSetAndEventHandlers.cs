@@ -726,7 +726,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
         private void FindHistoricalSignal()
         {
-            int signalId = ((ActionBase<int, IQueryApplicationState>)ApplicationModel.GetActionFactory<WaterActionFactory>().GetSCADASignalSearchAction(
+            int signalId = (ApplicationModel.GetActionFactory<WaterActionFactory>().GetSCADASignalSearchAction(
                 "ScadaDataSource_SupportsHistoricalData")).Execute();
             // A search returns an id of 0 or less when no signal is picked, and the field is then
             // left unchanged.
@@ -739,7 +739,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
         private void FindRealtimeSignal()
         {
-            int signalId = ((ActionBase<int, IQueryApplicationState>)ApplicationModel.GetActionFactory<WaterActionFactory>().GetSCADASignalSearchAction(
+            int signalId = (ApplicationModel.GetActionFactory<WaterActionFactory>().GetSCADASignalSearchAction(
                 "ScadaDataSource_SupportsRealtimeData")).Execute();
             if (signalId > 0)
             {

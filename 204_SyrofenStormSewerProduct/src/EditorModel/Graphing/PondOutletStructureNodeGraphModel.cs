@@ -30,7 +30,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
         private const ModelingElementType CulvertElementType = (ModelingElementType)3;
         private const ModelingElementType CompositeOutletElementType = (ModelingElementType)4;
         private const StandardNumericFormatters TailwaterElevationFormatter = (StandardNumericFormatters)14;
-        private const ChartType SeriesChartType = (ChartType)0;
+        private const ChartType SeriesChartType = 0;
 
         public PondOutletStructureNodeGraphModel(NumericPresentationManager anpm)
             : base(anpm)
@@ -120,7 +120,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
                         EqtwCurveCollectionTableEditorModel structureModel = 
                             new EqtwCurveCollectionTableEditorModel(collectionField, 
                             "EqtwCurveCollectionTableEditorModel" + i.ToString(CultureInfo.InvariantCulture), NumericPresentationManager,
-                            new CollectionEventArgs((IApplicationModel) null));
+                            new CollectionEventArgs(null));
 
                         IGraphFieldDefinition[] defs = structureModel.GetEqtCurveGraphFieldDefinitions(this);
 

@@ -477,7 +477,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 								// Reference comparison: a SCADA element is scattered only when its
 								// formatter is the very same instance as that of the first checked
 								// SCADA element. This keeps every SCADA series on one unit scale.
-								if ((object)nf1 == (object)nf2)
+								if (nf1 == nf2)
 								{
 									PopulateScatterSeriesFields(scenario, type, (IDomainElement)me,
 																 activeEngineForScenario, fields, timeField);
@@ -707,12 +707,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
                         // Converts only when the display unit and the stored unit share a
                         // dimension. Otherwise the raw stored value is plotted unchanged, so it is
                         // never converted across dimensions.
-                        if ((object)unit.Dimension == (object)storageunit.Dimension)
+                        if (unit.Dimension == storageunit.Dimension)
                             y = unit.ConvertFrom(y, storageunit);
-                        yValues.Add((double)y);
+                        yValues.Add(y);
                     }
                     else
-                        yValues.Add((double)sv.Value);
+                        yValues.Add(sv.Value);
                 }
                 else
                     yValues.Add(double.NaN);
@@ -851,7 +851,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
             if (field is IAlternativeField)
             {
                 IScenario scenario = DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
-                int tempscenarioID = scenario.AlternativeID(((IElementType)((IDomainElementField)(field as IAlternativeField)).AlternativeType).Name);
+                int tempscenarioID = scenario.AlternativeID((field as IAlternativeField).AlternativeType.Name);
                 ((IAlternativeField)field).ActiveAlternativeID = tempscenarioID;
             }
         }

@@ -326,7 +326,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios
 					IField fieldLabelElement = manager.ModelingElementField("Label");
 					list.Insert(0, this.NewFactoryChoiceListElement(
 						TextManager.Current["InheritedAlternative", key.ToString(CultureInfo.InvariantCulture), (string)fieldLabelElement.GetValue(parentAlternativeKey)],
-						(int)0));
+						0));
 				}
 				// Later calls for this alternative type return this same list without reading the
 				// scenario again.
@@ -388,7 +388,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios
 					// id and the parent's options label.
 					list.Insert(0, NewFactoryChoiceListElement(
 						TextManager.Current["InheritedAlternative", key.ToString(CultureInfo.InvariantCulture), (string)fieldLabel.GetValue(parentCalculationOptionsKey)],
-						(int)0));
+						0));
 				}
 			}
 			else
@@ -421,7 +421,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios
 		/// <returns>new element</returns>
 		private object NewFactoryChoiceListElement(object aoKey, object aoValue)
 		{
-			return (object)new DictionaryEntry( aoKey, aoValue );
+			return new DictionaryEntry( aoKey, aoValue );
 		}
 		#endregion Protected Methods
 

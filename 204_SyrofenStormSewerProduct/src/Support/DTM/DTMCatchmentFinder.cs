@@ -1656,7 +1656,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
         {
             m_step = cds.SearchStep;
             m_angleStep = cds.AngleStep;
-            m_smallDistance = (Double)cds.DistanceBetween2PointsToStopSearch;
+            m_smallDistance = cds.DistanceBetween2PointsToStopSearch;
             m_minimumDepth = cds.MinimumLowPointDepthForDownstreamTrace;
 
             // For CAD-based terrain, the minimum depth is scaled into drawing units. This scaling
@@ -1664,7 +1664,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             if (!TestUnitPermission.IsTestUnitRunning() && originalDtm != null)
             {
                 TRexCoreClient tRexClient = new Syrofen.TerrainExtractor.Support.TRexCoreClient();
-                tRexClient.ApplicationModel = originalDtm.ApplicationModel as IApplicationModel;
+                tRexClient.ApplicationModel = originalDtm.ApplicationModel;
                 if (!TestUnitPermission.IsTestUnitRunning() && tRexClient.IsAtLeastMicrostationSS3
                     && originalDtm.DTMType == (int)Syrofen.TerrainExtractor.Data.Store.DemTypes.BentleyDGN)
                 {

@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 
         IDictionary<int, IList<double>> dgElsForInlets;
         IDictionary<int, GeometryPoint> centerPointsIDic = selectedCatchmentDelineation.GetCatchbasinCenterMap(dtmSetting);
-        HmIDCollection inleltIDs = ((IModelingElementManager)m_domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).ElementIDs();
+        HmIDCollection inleltIDs = m_domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).ElementIDs();
         IDictionary<int, IList<GeometryPoint>> inletPointsMap = selectedCatchmentDelineation.GetCatchbasinInletLocationsInTerrainModel(inleltIDs,
             dtmSetting, centerPointsIDic, out dgElsForInlets);
 
@@ -136,7 +136,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
     /// </summary>
     public void OnSelectionEnded()
     {
-      ((IApplicationModel)((IProject)m_domainProject).ProjectManager.ApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InteractiveModeEnded);
+      m_domainProject.ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InteractiveModeEnded);
       if (SelectionEnded != null)
       {
         SelectionEnded(this, EventArgs.Empty);
@@ -181,7 +181,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 
       IList<GeometryPoint> inletP = AddInletSizeToList(startPhysicalPoint.X, startPhysicalPoint.Y);
       TRexCoreClient trexClient = new TRexCoreClient();
-      trexClient.ApplicationModel = (IApplicationModel)((IProject)m_domainProject).ProjectManager.ApplicationModel;
+      trexClient.ApplicationModel = m_domainProject.ProjectManager.ApplicationModel;
 
       // InletList and InletElevationList are static and only appended to here, so each call copies
       // the terrain with every inlet from earlier picks as well.

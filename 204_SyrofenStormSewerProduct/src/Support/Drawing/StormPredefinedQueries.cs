@@ -287,7 +287,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     private HmIDCollection FindTapsWithoutReferenceLink(IDomainDataSet domainDataSet)
     {
       HmIDCollection resultsList = new HmIDCollection();
-      HmIDCollection tapIdList = ((IModelingElementManager)domainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager)).ElementIDs();
+      HmIDCollection tapIdList = domainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).ElementIDs();
       IField topologyField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
       // The values are read once into a dictionary, so the loop does no per-tap field reads.
       IDictionary topologyDictionary = topologyField.GetValues();
@@ -327,8 +327,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       // Select all active sags with inlets
       FilterContextCollection fcc1 = new FilterContextCollection();
-      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (object)(int)InletLocation.InSag);
-      fcc1.Add(activeTopologyField, ComparisonOperator.EqualTo, (object)true);
+      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (int)InletLocation.InSag);
+      fcc1.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
 
       IField referenceNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
       IDictionary referenceNodeValues = referenceNodeField.GetValues();
@@ -336,7 +336,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
       DomainReferenceField stopNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
       DomainReferenceField attachedToReferenceLinkField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
 
-      using (IHmIDDelayedCollection sagIdList = ((ISelectableManager)domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).SelectElementIDs(new SortContextCollection(), fcc1))
+      using (IHmIDDelayedCollection sagIdList = domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).SelectElementIDs(new SortContextCollection(), fcc1))
       {
         HmIDCollection idList = (HmIDCollection)sagIdList;
 
@@ -359,11 +359,11 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
           {
             if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
             {
-              bool isAttached = (bool)((ReferenceField)attachedToReferenceLinkField).GetValue(linkId);
+              bool isAttached = (bool)attachedToReferenceLinkField.GetValue(linkId);
 
               if (isAttached)
               {
-                int referenceNode = (int)((ReferenceField)startNodeField).GetValue(linkId);
+                int referenceNode = (int)startNodeField.GetValue(linkId);
 
                 if (referenceNode == sagId && !resultsList.Contains(referenceNode))
                 {
@@ -391,8 +391,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       // Select all active onGrade nodes with inlets
       FilterContextCollection fcc1 = new FilterContextCollection();
-      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (object)(int)InletLocation.OnGrade);
-      fcc1.Add(activeTopologyField, ComparisonOperator.EqualTo, (object)true);
+      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (int)InletLocation.OnGrade);
+      fcc1.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
 
       IField referenceNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
       IDictionary referenceNodeValues = referenceNodeField.GetValues();
@@ -400,7 +400,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
       DomainReferenceField stopNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
       DomainReferenceField attachedToReferenceLinkField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
 
-      using (IHmIDDelayedCollection onGradeIdList = ((ISelectableManager)domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).SelectElementIDs(new SortContextCollection(), fcc1))
+      using (IHmIDDelayedCollection onGradeIdList = domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).SelectElementIDs(new SortContextCollection(), fcc1))
       {
         HmIDCollection idList = (HmIDCollection)onGradeIdList;
 
@@ -421,11 +421,11 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             // Check each active conduit for whether it starts at the node
             if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
             {
-              bool isAttached = (bool)((ReferenceField)attachedToReferenceLinkField).GetValue(linkId);
+              bool isAttached = (bool)attachedToReferenceLinkField.GetValue(linkId);
 
               if (isAttached)
               {
-                int referenceNode = (int)((ReferenceField)startNodeField).GetValue(linkId);
+                int referenceNode = (int)startNodeField.GetValue(linkId);
 
                 if (referenceNode == onGradeId)
                 {
@@ -459,9 +459,9 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       // Step 1: Select all active inlet nodes
       FilterContextCollection fcc1 = new FilterContextCollection();
-      fcc1.Add(nodeActiveField, ComparisonOperator.EqualTo, (object)true);
+      fcc1.Add(nodeActiveField, ComparisonOperator.EqualTo, true);
 
-      using (IHmIDDelayedCollection idList = ((ISelectableManager)domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).SelectElementIDs(new SortContextCollection(), fcc1))
+      using (IHmIDDelayedCollection idList = domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).SelectElementIDs(new SortContextCollection(), fcc1))
       {
         HmIDCollection nodeIdList = (HmIDCollection)idList;
 
@@ -473,10 +473,10 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
           bool addResult = false;
 
           FilterContextCollection fcc2 = new FilterContextCollection();
-          fcc2.Add(catchmentActiveField, ComparisonOperator.EqualTo, (object)true);
-          fcc2.Add(catchmentReferenceNodeField, ComparisonOperator.EqualTo, (object)nodeId);
+          fcc2.Add(catchmentActiveField, ComparisonOperator.EqualTo, true);
+          fcc2.Add(catchmentReferenceNodeField, ComparisonOperator.EqualTo, nodeId);
 
-          HmIDCollection catchmentIdList = (HmIDCollection)((ISelectableManager)domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager)).SelectElementIDs(new SortContextCollection(), fcc2);
+          HmIDCollection catchmentIdList = (HmIDCollection)domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).SelectElementIDs(new SortContextCollection(), fcc2);
           if (catchmentIdList.Count > 0)
           {
             addResult = true;
@@ -502,7 +502,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     {
       
       StormNetworkBuilder gravityBuilder = new StormNetworkBuilder(project.DomainDataSet);
-      Syrofen.Network.HmiNetwork network = ((NetworkBuilderBase)gravityBuilder).CreateNetwork();
+      Syrofen.Network.HmiNetwork network = gravityBuilder.CreateNetwork();
 
       HmiZendadexSubNetworks subNetworks = new HmiZendadexSubNetworks(network);
       subNetworks.CreateGravitySubNetworksAndFindGravityLoops();
@@ -529,7 +529,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       // Check taps for loop
       IDomainElementManager tapElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
-      HmIDCollection tapIds = ((IModelingElementManager)tapElementManager).ElementIDs();
+      HmIDCollection tapIds = tapElementManager.ElementIDs();
       IField topologyActiveField = tapElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       for (int i = 0; i < tapIds.Count; ++i)
       {

@@ -22,12 +22,12 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     {
       if (Product == HmiProductBeta.StormCAD)
       {
-        return new StormCADAvailableScenario(scenario, ((IProject)DomainProject).NumericPresentationManager,
+        return new StormCADAvailableScenario(scenario, DomainProject.NumericPresentationManager,
                                              new IsProjectOpenDelegate(IsProjectOpened));
       }
       else
       {
-        return new StormSewerAvailableScenario(scenario, ((IProject)DomainProject).NumericPresentationManager,
+        return new StormSewerAvailableScenario(scenario, DomainProject.NumericPresentationManager,
                                                new IsProjectOpenDelegate(IsProjectOpened));
       }
     }

@@ -97,7 +97,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 // The application model is assumed to implement IMappingApplicationModel; the cast
                 // throws otherwise.
                 bool supportsEPS = ((IMappingApplicationModel)
-                    ((IParentFormUIModel)ParentFormUIModel).ApplicationModel).SupportsEPS;
+                    ParentFormUIModel.ApplicationModel).SupportsEPS;
 
                 IList selectedElements = drawingControl.DrawingObjectSelection.GetProperDomainSelection();
 
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     bool currentMenuAdded = false;
                     // Merge nodes and morph link are exclusive; a node that qualifies for merging
                     // is never also offered a morph.
-                    if (ShouldAddMergeNodesMenuitem((IDomainProject)DomainManager.CurrentProject, drawingObject))
+                    if (ShouldAddMergeNodesMenuitem(DomainManager.CurrentProject, drawingObject))
                     {
                         contextMenu.MenuItems.Add(NewMenuItem_MergeNodesInCloseProximity(drawingControl, drawingObject));
                         contextMenu.MenuItems.Add("-"); 
@@ -198,15 +198,12 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     }
 
                     // pond maker
-                    if ((int) drawingObject.ElementTypeID == (int)DomainElementType.Watershed)
+                    if (drawingObject.ElementTypeID == (int)DomainElementType.Watershed)
                     {
                         if (
-                            ((IApplicationModel)
-                             ((IParentFormUIModel) ParentFormUIModel).ApplicationModel).Description.HmiProduct == 2 ||
-                            ((IApplicationModel)
-                             ((IParentFormUIModel) ParentFormUIModel).ApplicationModel).Description.HmiProduct == 4 ||
-                            ((IApplicationModel)
-                             ((IParentFormUIModel) ParentFormUIModel).ApplicationModel).Description.HmiProduct == 12)
+                             ParentFormUIModel.ApplicationModel.Description.HmiProduct == 2 ||
+                             ParentFormUIModel.ApplicationModel.Description.HmiProduct == 4 ||
+                             ParentFormUIModel.ApplicationModel.Description.HmiProduct == 12)
                         {
                             contextMenu.MenuItems.Add(NewMenuItem_PondMaker(drawingControl, drawingObject));
                             contextMenu.MenuItems.Add("-");
@@ -325,9 +322,9 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 {
                     contextMenu.MenuItems.Add(NewMenuItem_Report(drawingControl));
                     // The element results report is added only for the listed HmiProduct values.
-                    if (((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).Description.HmiProduct == 11
-                        || ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).Description.HmiProduct == 9
-                        || ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).Description.HmiProduct == 15)
+                    if (ParentFormUIModel.ApplicationModel.Description.HmiProduct == 11
+                        || ParentFormUIModel.ApplicationModel.Description.HmiProduct == 9
+                        || ParentFormUIModel.ApplicationModel.Description.HmiProduct == 15)
                     {
                         contextMenu.MenuItems.Add(NewMenuItem_ReportElementResults(drawingControl));
                     }
@@ -422,8 +419,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         item.Text = TextManager.Current["mldEPSTableMenuItem"];
                         item.Tag = drawingObject;
                         item.Click += HandleMenuItemEPSTable_Click;
-                        int newAlternativeID = ((IDomainProject) DomainManager.CurrentProject).ScenarioManager.ActiveScenarioID;
-                        IScenario scenario = ((IScenario)((IDomainProject)DomainManager.CurrentProject).ScenarioManager.Element(newAlternativeID));
+                        int newAlternativeID = DomainManager.CurrentProject.ScenarioManager.ActiveScenarioID;
+                        IScenario scenario = ((IScenario)DomainManager.CurrentProject.ScenarioManager.Element(newAlternativeID));
                         bool hasStormEngineResult = scenario.ResultManager("GVFPressureEngine").HasResults; 
                         item.Enabled = hasStormEngineResult;
                         
@@ -748,9 +745,9 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         {
             // Only pressure pipes and conduits can be morphed; the type is read from the data set,
             // not the drawing object.
-            if ((int)currentProject.DomainDataSet.DomainElementTypeID(domainElementSelection.ElementID)
+            if (currentProject.DomainDataSet.DomainElementTypeID(domainElementSelection.ElementID)
                 == (int)DomainElementType.PressurePipeElementManager ||
-                (int)currentProject.DomainDataSet.DomainElementTypeID(domainElementSelection.ElementID)
+                currentProject.DomainDataSet.DomainElementTypeID(domainElementSelection.ElementID)
                 == (int)DomainElementType.ConduitElementManager)
             {
                 return true;
@@ -803,7 +800,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         /// <returns>True if the update catchments menu item should be shown.</returns>
         private bool ShouldShowUpdateCatchmentMenuitem(IList domainSelection)
         {
-            StormSewerProductApplicationModel applicationModel = (StormSewerProductApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel;
+            StormSewerProductApplicationModel applicationModel = (StormSewerProductApplicationModel)ParentFormUIModel.ApplicationModel;
             DTMSettingElement activeTerrainModel = applicationModel.GetActiveTerrainModel();
 
 
@@ -867,21 +864,21 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         private void HandleCulvertEQT_Click(object sender, EventArgs e)
         {
             TaggedMenuItem item = (TaggedMenuItem)sender;
-            OpenEQTGraphAction action = ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetOpenEQTGraphAction("CulvertEQT", (int)item.Tag);
+            OpenEQTGraphAction action = ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenEQTGraphAction("CulvertEQT", (int)item.Tag);
             action.Execute();
         }
 
         private void HandleOvertoppingWeirEQT_Click(object sender, EventArgs e)
         {
             TaggedMenuItem item = (TaggedMenuItem)sender;
-            OpenEQTGraphAction action = ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetOpenEQTGraphAction("OvertoppingWeirEQT", (int)item.Tag);
+            OpenEQTGraphAction action = ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenEQTGraphAction("OvertoppingWeirEQT", (int)item.Tag);
             action.Execute();
         }
 
         private void HandleOutletStructureEQT_Click(object sender, EventArgs e)
         {
             TaggedMenuItem item = (TaggedMenuItem)sender;
-            OpenEQTGraphAction action = ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetOpenEQTGraphAction("OutletStructureEQT", (int)item.Tag);
+            OpenEQTGraphAction action = ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenEQTGraphAction("OutletStructureEQT", (int)item.Tag);
             action.Execute();
         }
 
@@ -890,7 +887,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             TaggedMenuItem item = (TaggedMenuItem)sender;
 
             int drawingObjectId = (int)item.Tag;
-            SelectElementsUpstreamFromNodeAction selectUpStreamAction = ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetUpstreamFromNodeAction(drawingObjectId);
+            SelectElementsUpstreamFromNodeAction selectUpStreamAction = ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpstreamFromNodeAction(drawingObjectId);
             selectUpStreamAction.Execute();
         }
 
@@ -899,7 +896,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             TaggedMenuItem item = (TaggedMenuItem)sender;
 
             int drawingObjectId = (int)item.Tag;
-            SelectElementsDownstreamFromNodeAction selectDownStreamAction = ((IApplicationModel)((IParentFormUIModel) ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetDownstreamFromNodeAction(drawingObjectId);
+            SelectElementsDownstreamFromNodeAction selectDownStreamAction = ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetDownstreamFromNodeAction(drawingObjectId);
 
             selectDownStreamAction.Execute();
         }
@@ -941,7 +938,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             TaggedMenuItem item = (TaggedMenuItem)sender;
             IDrawingObject drawingObject = (IDrawingObject)item.Tag;
 
-            MorphLinkAction morphLink = ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>()
+            MorphLinkAction morphLink = ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>()
                 .GetMorphLinkAction((int)
                 DomainElementType.PressurePipeElementManager,
                 new ElementIdentifier(drawingObject.ElementTypeID,
@@ -955,7 +952,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             TaggedMenuItem item = (TaggedMenuItem)sender;
             IDrawingObject drawingObject = (IDrawingObject)item.Tag;
 
-            MorphLinkAction morphLink = ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>()
+            MorphLinkAction morphLink = ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>()
                 .GetMorphLinkAction((int)
                 DomainElementType.ConduitElementManager,
                 new ElementIdentifier(drawingObject.ElementTypeID,

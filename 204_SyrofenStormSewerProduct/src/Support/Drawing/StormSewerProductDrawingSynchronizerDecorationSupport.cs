@@ -42,9 +42,9 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             int domainElementTypeId = amanager.DomainElementType().Id;
             if (domainElementTypeId == 14)
             {
-                IScenario scenario = (IScenario)((IModelingElementManager)amanager).DomainDataSet.ScenarioManager.Element(scenarioId);
+                IScenario scenario = (IScenario)amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
                 int pIDScen = scenario.AlternativeID(PhysicalAlternativeTypeId);
-                IAlternativeField aIsFlapGateField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Physical_HasCheckValve", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                IAlternativeField aIsFlapGateField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Physical_HasCheckValve", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
                 idToObjectDictionary = (IHmIDToObjectDictionary) aIsFlapGateField.GetValues();
             }
 
@@ -71,14 +71,14 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     {
                         // Every element starts as false, so the map holds a definite flag for each
                         // element even when the query fails or returns nothing.
-                        HmIDCollection ids = ((IModelingElementManager)amanager).ElementIDs();
+                        HmIDCollection ids = amanager.ElementIDs();
                         idToObjectDictionary = new HmIDToObjectHashtable(ids.Count);
                         for (int i = 0; i < ids.Count; i++)
                         {
                             idToObjectDictionary[ids[i]] = false;
                         }
 
-                        StormSewerPredefinedQueries predefinedQueries = (StormSewerPredefinedQueries)((IMappingApplicationModel)((IProject)project).ProjectManager.ApplicationModel).FactoryModel.PredefinedQueryWrapper;
+                        StormSewerPredefinedQueries predefinedQueries = (StormSewerPredefinedQueries)((IMappingApplicationModel)project.ProjectManager.ApplicationModel).FactoryModel.PredefinedQueryWrapper;
                         HmIDCollection types = new HmIDCollection(1);
                         types.Add(domainElementTypeId);
                         string err = null;
@@ -124,24 +124,24 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             int domainElementTypeId = amanager.DomainElementType().Id;
             if (domainElementTypeId == 3)
             {
-                IScenario scenario = (IScenario)((IModelingElementManager)amanager).DomainDataSet.ScenarioManager.Element(scenarioId);
+                IScenario scenario = (IScenario)amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
                 int engineOptionsId = scenario.CalculationOptionsID("IxsalioProductEngine");
-                ICalculationOptionsManager engineOptionsManager = ((IModelingElementManager)amanager).DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
-                ICalculationOptions ac = (ICalculationOptions)((IModelingElementManager)engineOptionsManager).Element(engineOptionsId);
+                ICalculationOptionsManager engineOptionsManager = amanager.DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
+                ICalculationOptions ac = (ICalculationOptions)engineOptionsManager.Element(engineOptionsId);
                 IField engineTypeField = engineOptionsManager.CalculationOptionsField("EngineType");
                 CivilStormDynamicEngine_EngineTypeEnum engineType = (CivilStormDynamicEngine_EngineTypeEnum)engineTypeField.GetValue(engineOptionsId);                
                 // The stored diversion flag is used only when the active numerical engine is not
                 // the dynamic engine. Under the dynamic engine, every conduit is reported as not
                 // diverted.
-                if(ActiveEngineLibrary.GetActiveNumericalEngineName(((IModelingElementManager)amanager).DomainDataSet, scenarioId) != "CivilStormDynamicEngine")
+                if(ActiveEngineLibrary.GetActiveNumericalEngineName(amanager.DomainDataSet, scenarioId) != "CivilStormDynamicEngine")
                 {
                     int pIDScen = scenario.AlternativeID(PhysicalAlternativeTypeId);
-                    IAlternativeField aIsDivertedLinkField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Physical_IsDivertedLink", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                    IAlternativeField aIsDivertedLinkField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Physical_IsDivertedLink", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
                     idToObjectDictionary = (IHmIDToObjectDictionary) aIsDivertedLinkField.GetValues();
                 }
                 else
                 {
-                    HmIDCollection conduitIDs = ((IModelingElementManager)amanager).ElementIDs();
+                    HmIDCollection conduitIDs = amanager.ElementIDs();
                     // A null id collection leaves the map null, so the method returns null.
                     if (conduitIDs != null)
                     {
@@ -170,15 +170,15 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             IHmIDToObjectDictionary linkConnectionDecorationIds = new HmIDToObjectHashtable();
 
             int domainElementTypeId = amanager.DomainElementType().Id;
-            IHmIDToObjectDictionary elemIdsAndTypeIdsMap = ((IModelingElementManager)amanager).DomainDataSet.DomainElementTypeIDs();
-            IScenario scenario = (IScenario)((IModelingElementManager)amanager).DomainDataSet.ScenarioManager.Element(scenarioId);
+            IHmIDToObjectDictionary elemIdsAndTypeIdsMap = amanager.DomainDataSet.DomainElementTypeIDs();
+            IScenario scenario = (IScenario)amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
             int pIDScen = scenario.AlternativeID(PhysicalAlternativeTypeId);
 
             if (domainElementTypeId == 68)
             {
-                IAlternativeField isVariableSpeedPumpField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Physical_IsVariableSpeedPump", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
-                IAlternativeField pumpTypeField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("VSPType", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
-                IAlternativeField vSPControlNodeIdField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("FixedHeadType_ControlNode", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                IAlternativeField isVariableSpeedPumpField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Physical_IsVariableSpeedPump", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                IAlternativeField pumpTypeField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("VSPType", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                IAlternativeField vSPControlNodeIdField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("FixedHeadType_ControlNode", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
                 IHmIDToObjectDictionary isVSPIdsMap = (IHmIDToObjectDictionary)isVariableSpeedPumpField.GetValues();
                 IHmIDToObjectDictionary pumpTypeIdsMap = (IHmIDToObjectDictionary)pumpTypeField.GetValues();
                 IHmIDToObjectDictionary vSPControlNodeIdMap = (IHmIDToObjectDictionary)vSPControlNodeIdField.GetValues();
@@ -197,14 +197,14 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         linkConnectionDecorationIds[isVariableSpeedPumpEnum.Int32Key] = new ElementIdentifier(refNodeTypeId, refNodeKey);
                     }
                 }
-                IField stationPumpNodeKeyField = ((IModelingElementManager)amanager).DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", PhysicalAlternativeTypeId, domainElementTypeId);
+                IField stationPumpNodeKeyField = amanager.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", PhysicalAlternativeTypeId, domainElementTypeId);
                 // The pump station reference is applied after the control node and assigns through
                 // the indexer. A pump that has both therefore ends up connected to its station.
                 GetReferenceNodeConnectionDecorationIds(ref linkConnectionDecorationIds, amanager, stationPumpNodeKeyField);
             }
             else if (domainElementTypeId == 72)
             {
-                IAlternativeField vspbControlNodeIdField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Physical_VspbControlNode", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                IAlternativeField vspbControlNodeIdField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Physical_VspbControlNode", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
                 IHmIDToObjectDictionary vspbControlNodeIdsMap = (IHmIDToObjectDictionary)vspbControlNodeIdField.GetValues();
 
                 IHmIDToObjectDictionaryEnumerator vspbControlNodeEnum = vspbControlNodeIdsMap.GetEnumerator();
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         linkConnectionDecorationIds[vspbControlNodeEnum.Int32Key] = new ElementIdentifier(nodeTypeID, nodeKey);
                     }
                 }
-                IField stationPumpNodeKeyField = ((IModelingElementManager)amanager).DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", PhysicalAlternativeTypeId, domainElementTypeId);
+                IField stationPumpNodeKeyField = amanager.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", PhysicalAlternativeTypeId, domainElementTypeId);
                 // The station link overwrites the control node link for the same key, as for type
                 // 68.
                 GetReferenceNodeConnectionDecorationIds(ref linkConnectionDecorationIds, amanager, stationPumpNodeKeyField);
@@ -234,7 +234,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             {
                 // The reference for type 26 comes from the topology field, keyed by the topology
                 // alternative type.
-                IField hMIDataSetLinkField = ((IModelingElementManager)amanager).DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", TopologyAlternativeTypeId, domainElementTypeId);
+                IField hMIDataSetLinkField = amanager.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", TopologyAlternativeTypeId, domainElementTypeId);
                 GetReferenceNodeConnectionDecorationIds(ref linkConnectionDecorationIds, amanager, hMIDataSetLinkField);
             }
             else
@@ -247,14 +247,14 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     // The outflow node of type 6 comes from the hydrologic alternative, not the
                     // physical one.
                     int hydrologicAltId = scenario.AlternativeID(HydrologicAlternativeTypeId);
-                    IAlternativeField outflowNodeIdField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", HydrologicAlternativeTypeId, domainElementTypeId, hydrologicAltId);
+                    IAlternativeField outflowNodeIdField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", HydrologicAlternativeTypeId, domainElementTypeId, hydrologicAltId);
                     referenceNodeIds = (IHmIDToObjectDictionary)outflowNodeIdField.GetValues();
 
                 }
                 else if (domainElementTypeId == 8)
                 {
                     pIDScen = scenario.AlternativeID(PhysicalAlternativeTypeId);
-                    IAlternativeField stormwaterPondIdField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                    IAlternativeField stormwaterPondIdField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamPondID", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
                     referenceNodeIds = (IHmIDToObjectDictionary)stormwaterPondIdField.GetValues();
                 }
                 else if (domainElementTypeId == 800)
@@ -262,11 +262,11 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     // Boundary data comes from the persistent alternative. The boundary condition
                     // type is kept in linkTypeIds so that the loop below can filter on it.
                     int persistentAltId = scenario.AlternativeID(PersistentAlternativeTypeId);
-                    IAlternativeField boundaryElementIDField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
-                    IAlternativeField boundaryElementTypeField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
+                    IAlternativeField boundaryElementIDField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
+                    IAlternativeField boundaryElementTypeField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
                     referenceNodeIds = (IHmIDToObjectDictionary)boundaryElementIDField.GetValues();
                     linkTypeIds = (IHmIDToObjectDictionary)boundaryElementTypeField.GetValues();
-                    IAlternativeField catchmentElementIDField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("BoundaryCondition_RouteToCatchmentID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
+                    IAlternativeField catchmentElementIDField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("BoundaryCondition_RouteToCatchmentID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
 
                     IHmIDToObjectDictionary regElemIdsMap = (IHmIDToObjectDictionary)catchmentElementIDField.GetValues();
                     IHmIDToObjectDictionaryEnumerator regElemEnum = regElemIdsMap.GetEnumerator();
@@ -284,7 +284,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         }
                     }
 
-                    IField stormwaterPondIdField1 = ((IModelingElementManager)amanager).DomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", PhysicalAlternativeTypeId, domainElementTypeId);
+                    IField stormwaterPondIdField1 = amanager.DomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", PhysicalAlternativeTypeId, domainElementTypeId);
                     // The pond references are written into the output before the shared loop runs.
                     // That loop only adds keys not yet present, so for the same key the pond
                     // connection takes precedence over the boundary element.
@@ -295,11 +295,11 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
                     // Same boundary handling as type 800, but without pond references.
                     int persistentAltId = scenario.AlternativeID(PersistentAlternativeTypeId);
-                    IAlternativeField boundaryElementIDField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
-                    IAlternativeField boundaryElementTypeField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
+                    IAlternativeField boundaryElementIDField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
+                    IAlternativeField boundaryElementTypeField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
                     referenceNodeIds = (IHmIDToObjectDictionary)boundaryElementIDField.GetValues();
                     linkTypeIds = (IHmIDToObjectDictionary)boundaryElementTypeField.GetValues();
-                    IAlternativeField catchmentElementIDField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("BoundaryCondition_RouteToCatchmentID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
+                    IAlternativeField catchmentElementIDField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("BoundaryCondition_RouteToCatchmentID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
 
                     IHmIDToObjectDictionary regElemIdsMap = (IHmIDToObjectDictionary)catchmentElementIDField.GetValues();
                     IHmIDToObjectDictionaryEnumerator regElemEnum = regElemIdsMap.GetEnumerator();
@@ -320,11 +320,11 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 {
                     // LID elements connect first to their parent catchment. The underdrain outflow
                     // element is added only for ids that have no parent catchment entry.
-                    IField stormwaterPondIdField1 = ((IModelingElementManager)amanager).DomainDataSet.FieldManager.ModelingElementField("LID_ParentCatchment", ModelingElementType.DomainElement, domainElementTypeId);
+                    IField stormwaterPondIdField1 = amanager.DomainDataSet.FieldManager.ModelingElementField("LID_ParentCatchment", ModelingElementType.DomainElement, domainElementTypeId);
                     referenceNodeIds = (IHmIDToObjectDictionary)stormwaterPondIdField1.GetValues();
 
                     int hydrologicAltId = scenario.AlternativeID(HydrologicAlternativeTypeId);
-                    IAlternativeField aLIDUnderdrainOutflowField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Hydrologic_LIDUnderdrainOutflowElementID",
+                    IAlternativeField aLIDUnderdrainOutflowField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Hydrologic_LIDUnderdrainOutflowElementID",
                         HydrologicAlternativeTypeId, domainElementTypeId, hydrologicAltId);
                     IHmIDToObjectDictionary idsToOutflowNodeIds = (IHmIDToObjectDictionary) aLIDUnderdrainOutflowField.GetValues();
                     IHmIDToObjectDictionaryEnumerator idsToOutflowNodeIdsEnum = idsToOutflowNodeIds.GetEnumerator();
@@ -362,7 +362,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                             // An element that references itself gets no connection line.
                             if (nodeKey != elementId)
                             {
-                                int elementTypeId = ((IModelingElementManager)amanager).DomainDataSet.DomainElementTypeID(elementId);
+                                int elementTypeId = amanager.DomainDataSet.DomainElementTypeID(elementId);
                                 ElementIdentifier connectedNodeId = new ElementIdentifier(elementTypeId, elementId);
                                 // The first connection stored for a key is kept, so earlier
                                 // entries such as pond links are not overwritten.
@@ -392,11 +392,11 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             int domainElementTypeId = amanager.DomainElementType().Id;
             if (domainElementTypeId == 3 || domainElementTypeId == 4)
             {
-                IScenario scenario = (IScenario)((IModelingElementManager)amanager).DomainDataSet.ScenarioManager.Element(scenarioId);
+                IScenario scenario = (IScenario)amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
                 int pIDScen = scenario.AlternativeID(PhysicalAlternativeTypeId);
-                IAlternativeField startControlStructureField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Physical_HasStartControlStructure", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
-                IAlternativeField stopControlStructureField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("Physical_HasStopControlStructure", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
-                IAlternativeField linkShapeField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("ConduitShape", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                IAlternativeField startControlStructureField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Physical_HasStartControlStructure", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                IAlternativeField stopControlStructureField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("Physical_HasStopControlStructure", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
+                IAlternativeField linkShapeField = (IAlternativeField)amanager.DomainDataSet.FieldManager.AlternativeField("ConduitShape", PhysicalAlternativeTypeId, domainElementTypeId, pIDScen);
                 controlStructureLinkElementIds = (IHmIDToObjectDictionary)startControlStructureField.GetValues();
                 controlStructureLinkTypes = (IHmIDToObjectDictionary)stopControlStructureField.GetValues();
                 // Shapes are read only for type 3. Type 4 always takes the separate start and stop
@@ -485,7 +485,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         private void GetReferenceNodeConnectionDecorationIds(ref IHmIDToObjectDictionary idToConnectedElementIdentifierMap, IDomainElementManager amanager, IField field)
         {
             IHmIDToObjectDictionary referenceNodeIdMap = (IHmIDToObjectDictionary)field.GetValues();
-            IDomainDataSet modelieObjectDataSet = ((IModelingElementManager)amanager).DomainDataSet;
+            IDomainDataSet modelieObjectDataSet = amanager.DomainDataSet;
             IHmIDToObjectDictionaryEnumerator stationPumpNodeEnum = referenceNodeIdMap.GetEnumerator();
             while (stationPumpNodeEnum.MoveNext())
             {

@@ -174,12 +174,12 @@ namespace Syrofen.StormSewerProduct.Support.Network
             IField field = manager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
             FilterContextCollection filter = new FilterContextCollection();
             filter.Add(field, ComparisonOperator.EqualTo, (int)Syrofen.StormSewer.BoundaryConditionType.BoundaryNormal);
-            outfallIDs = (HmIDCollection)((ISelectableManager)manager).SelectElementIDs(new SortContextCollection(), filter);
+            outfallIDs = (HmIDCollection)manager.SelectElementIDs(new SortContextCollection(), filter);
 
             IField outletField = pondOutletMGR.DomainElementField("BoundaryConditionType", "BoundaryCondition");
             FilterContextCollection filterFmOutlets = new FilterContextCollection();
             filterFmOutlets.Add(outletField, ComparisonOperator.EqualTo, (int)Syrofen.StormSewer.BoundaryConditionType.BoundaryNormal);
-            outletIDs = (HmIDCollection)((ISelectableManager)pondOutletMGR).SelectElementIDs(new SortContextCollection(), filterFmOutlets);
+            outletIDs = (HmIDCollection)pondOutletMGR.SelectElementIDs(new SortContextCollection(), filterFmOutlets);
             // Copies the outfall ids before the finally block disposes the two source collections.
             HmIDCollection outfallAndOutletIds = new HmIDCollection(outfallIDs);
             if (outletIDs.Count > 0)
@@ -340,8 +340,8 @@ namespace Syrofen.StormSewerProduct.Support.Network
          filter2.AdditionalFilterSQL = outletIDField2.Name + " = " + downstreamPondID.ToString();
          filter2.AdditionalFilterStringToFieldsMap[outletIDField2.Name] = outletIDField2;
             
-         HmIDCollection pipeInletIDs = (HmIDCollection)((ISelectableManager)pipeManager).SelectElementIDs(new SortContextCollection(), filter);
-         HmIDCollection outletInletIDs = (HmIDCollection)((ISelectableManager)outletManager).SelectElementIDs(new SortContextCollection(), filter2);
+         HmIDCollection pipeInletIDs = (HmIDCollection)pipeManager.SelectElementIDs(new SortContextCollection(), filter);
+         HmIDCollection outletInletIDs = (HmIDCollection)outletManager.SelectElementIDs(new SortContextCollection(), filter2);
          HmIDCollection pondInletIDs = new HmIDCollection();
 
          pondInletIDs.AddRange(pipeInletIDs);

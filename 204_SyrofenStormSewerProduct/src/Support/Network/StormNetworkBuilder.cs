@@ -348,7 +348,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
         GarvivikVertexTypes GetVertexType(int id)
         {
 
-            DomainElementType elementType = (DomainElementType)ElementIdElementTypeDic[(int)id];
+            DomainElementType elementType = (DomainElementType)ElementIdElementTypeDic[id];
             switch (elementType)
             {
                 case DomainElementType.HmHydraulicNode:

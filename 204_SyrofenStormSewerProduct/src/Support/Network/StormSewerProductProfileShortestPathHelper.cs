@@ -125,7 +125,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 			DomainElementTypeCollection elementTypes = domainDataSet.DomainDataSetType().DomainElementTypes(false);
 			for( int i = 0; i < elementTypes.Count; i++ )
 			{
-				int typeId = ((IElementType)elementTypes[i]).Id;
+				int typeId = elementTypes[i].Id;
 				DomainElementShapeType typeShape = domainDataSet.DomainDataSetType().DomainElementType(typeId).DomainElementShapeType();
 				if( typeShape == DomainElementShapeType.Polyline && typeId != (int)ModelingElementType.Pump )
 				{

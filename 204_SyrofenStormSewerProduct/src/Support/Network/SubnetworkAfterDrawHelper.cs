@@ -27,8 +27,8 @@ namespace Syrofen.StormSewerProduct.Support.Network
 		/// Full opacity; the shared palette color has its Alpha changed before each use, so the
 		/// value given here is what gets drawn.
 		/// </summary>
-		private const byte DEFAULT_AFTER_DRAW_POINT_ALPHA = (byte)255;
-		private const byte DEFAULT_AFTER_DRAW_POLYLINE_ALPHA = (byte)255;
+		private const byte DEFAULT_AFTER_DRAW_POINT_ALPHA = 255;
+		private const byte DEFAULT_AFTER_DRAW_POLYLINE_ALPHA = 255;
 
 		#endregion //constants
 
@@ -216,7 +216,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 			IGeometryPolygonField geometryField = (IGeometryPolygonField)m_dataSet.FieldManager.DomainElementField(
 				"HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, 
 				(int)DomainElementType.PondElementManager);
-			((IUnitizedField)geometryField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+			geometryField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 
 			for(int i=0; i<pondIds.Count; i++)
 			{

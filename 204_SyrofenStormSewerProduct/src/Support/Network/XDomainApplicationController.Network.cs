@@ -451,7 +451,7 @@ namespace Syrofen.StormSewerProduct.Support.Network {
                 if (xs.Name == "TwoDDepthColorCodingSetting") {
                     // The count has no default here, so a depth element without ColorMappingCount
                     // relies on the stream's own handling of a missing attribute.
-                    int colorCount = (xs as Syrofen.Support.Storage.IStorageReadStream).ReadIntAttribute("ColorMappingCount");
+                    int colorCount = xs.ReadIntAttribute("ColorMappingCount");
 
                     // NaN and -1 act as markers for "attribute not stored", so the fallback below
                     // can rebuild the range from the mapping entries.
@@ -465,9 +465,9 @@ namespace Syrofen.StormSewerProduct.Support.Network {
                     m_DepthColorIDs = new int[colorCount];
                     for (int i = 0; i < colorCount; i++) {
                         xs.NextContentNode();
-                        m_DepthColorIDs[i] = (xs as Syrofen.Support.Storage.IStorageReadStream).ReadIntAttribute("Color");
+                        m_DepthColorIDs[i] = xs.ReadIntAttribute("Color");
                         m_DepthCompareValues[i] =
-                            (xs as Syrofen.Support.Storage.IStorageReadStream).ReadDoubleAttribute("CompareValue");
+                            xs.ReadDoubleAttribute("CompareValue");
                     }
                     // Fallback for files without range attributes: the first and last compare
                     // values become the bounds and the entry count becomes the step. For entries
@@ -492,7 +492,7 @@ namespace Syrofen.StormSewerProduct.Support.Network {
                 // matches the order Write uses, and swapping either side breaks loading.
                 xs.NextContentNode();
                 if (xs.Name == "TwoDVelocityColorCodingSetting") {
-                    int iLenVelocity = (xs as Syrofen.Support.Storage.IStorageReadStream).ReadIntAttribute("ColorMappingCount");
+                    int iLenVelocity = xs.ReadIntAttribute("ColorMappingCount");
                     MinVelocity = xs.ReadDoubleAttribute("MinVelocity", double.NaN);
                     MaxVelocity = xs.ReadDoubleAttribute("MaxVelocity", double.NaN);
                     StepVelocity = xs.ReadIntAttribute("StepVelocity", -1);
@@ -503,9 +503,9 @@ namespace Syrofen.StormSewerProduct.Support.Network {
                     m_VelocityColorIDs = new int[iLenVelocity];
                     for (int i = 0; i < iLenVelocity; i++) {
                         xs.NextContentNode();
-                        m_VelocityColorIDs[i] = (xs as Syrofen.Support.Storage.IStorageReadStream).ReadIntAttribute("Color");
+                        m_VelocityColorIDs[i] = xs.ReadIntAttribute("Color");
                         m_VelocityCompareValues[i] =
-                            (xs as Syrofen.Support.Storage.IStorageReadStream).ReadDoubleAttribute("CompareValue");
+                            xs.ReadDoubleAttribute("CompareValue");
                     }
                     // Same fallback as for depth, and it also throws when the stored count is
                     // zero.

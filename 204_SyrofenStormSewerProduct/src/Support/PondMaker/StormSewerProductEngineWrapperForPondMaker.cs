@@ -159,7 +159,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             ComputeEstimatedVolumeAndPondDimensions(pondMakerId);
 
             //porting pondmakerengine's GetDimensions()
-            ISupportElementManager pondMakerManager = (ISupportElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            ISupportElementManager pondMakerManager = DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             estimatedLengthOrDiamterFeet = (double)GetPipeDimensionResults(pondMakerId, pondMakerManager);
 
             CloseResults(pondMakerId);
@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             // instead of reading old ones.
             CloseResults(pondMakerId);
 
-            ISupportElementManager pondMakerManager = (ISupportElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            ISupportElementManager pondMakerManager = DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             IField labelField = pondMakerManager.ModelingElementField("Label");
             // The element carries the pond id and not the pond maker id. Results are therefore
             // stored and read under pondId, while the label still comes from the pond maker
@@ -264,7 +264,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         {
             volumesCubicFeet = new double[] { };
 
-            ISupportElementManager pondMakerManager = (ISupportElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            ISupportElementManager pondMakerManager = DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
 
             IEditField pondMakerRoutingMethodField =
                 pondMakerManager.SupportElementField("PondMaker_PondDimension") as IEditField;
@@ -409,7 +409,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 
             GetPeakOutflowFlowAndVolumeResultFromElement(scenarioId, pondId, out peakFlowCFS, out peakVolumeCubicFeet);
 
-            IDomainElementManager pondManager = (IDomainElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
+            IDomainElementManager pondManager = DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 
             double topOfPond = CalculateTopOfPond(pondMakerId, pondId, scenarioId);
             maxWaterElevationFeet = GetMaxWaterSurfaceElevation(pondId, scenarioId, pondManager);
@@ -481,7 +481,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             {
 
                 DomainElementType elementType = (DomainElementType)DomainDataSet.DomainElementTypeID(elementId);
-                IDomainElementManager elementManager = (IDomainElementManager)DomainDataSet.DomainElementManager((int)elementType);
+                IDomainElementManager elementManager = DomainDataSet.DomainElementManager((int)elementType);
 
                 switch (elementType)
                 {
@@ -688,7 +688,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         {
             CloseResults(pondMakerId);
 
-            ISupportElementManager pondMakerManager = (ISupportElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            ISupportElementManager pondMakerManager = DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             IField labelField = pondMakerManager.ModelingElementField("Label");
             // Unlike the curve run, this element uses the pond maker id itself, so its results are
             // read back under pondMakerId. Its kind is the pond auto-size worksheet, which the H&H loader factory (087) gives
@@ -866,7 +866,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         /// </summary>
         private void CloseResults(int pondMakerID)
         {
-            ISupportElementManager pondMakerManager = (ISupportElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            ISupportElementManager pondMakerManager = DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             IField pondIDField = pondMakerManager.SupportElementField("PondMaker_PondID");
             int pondID = (int)pondIDField.GetValue(pondMakerID);
 

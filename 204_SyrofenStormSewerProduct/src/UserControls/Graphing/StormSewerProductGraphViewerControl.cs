@@ -18,7 +18,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Graphing
         protected override IResultManager GetResultManager(int scenarioID)
         {
             string subEngineName = GetActiveNumericalEngineName(scenarioID);
-            IScenario currentScenario = (IScenario)((IModelingElementManager)Project.DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario currentScenario = (IScenario)Project.DomainDataSet.ScenarioManager.Element(scenarioID);
             return currentScenario.ResultManager(subEngineName);
         }
 
@@ -30,7 +30,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Graphing
         {
             string subEngineName = GetActiveNumericalEngineName(scenarioID);
 
-            IScenario currentScenario = (IScenario)((IModelingElementManager)Project.DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario currentScenario = (IScenario)Project.DomainDataSet.ScenarioManager.Element(scenarioID);
             INumericalEngine stormCalculationEngine = Project.DomainDataSet.NumericalEngine(subEngineName);
             return stormCalculationEngine.ResultDataConnection;
         }
@@ -42,7 +42,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Graphing
         /// </summary>
         private string GetActiveNumericalEngineName( int scenarioID )
         {
-            IScenario currentScenario = (IScenario)((IModelingElementManager)Project.DomainDataSet.ScenarioManager).Element( scenarioID );
+            IScenario currentScenario = (IScenario)Project.DomainDataSet.ScenarioManager.Element( scenarioID );
 
             //Get option field 
             string engineName = "IxsalioProductEngine";

@@ -18,10 +18,10 @@ namespace Syrofen.StormSewerProduct.Application.Components.Curves
             {
                 // Each cast throws InvalidCastException when the application model, current
                 // project or named engine is not of the expected type.
-                ICompositeNumericalEngine compositeNumericalEngine = (ICompositeNumericalEngine)((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.NumericalEngine(NumericalEngineTypeName);
+                ICompositeNumericalEngine compositeNumericalEngine = (ICompositeNumericalEngine)((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.NumericalEngine(NumericalEngineTypeName);
                 // Resolved on every read from the active scenario ID, so switching scenarios
                 // changes which engine is returned.
-                return compositeNumericalEngine.GetActiveNumericalEngine(((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID);
+                return compositeNumericalEngine.GetActiveNumericalEngine(((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
         }
     }

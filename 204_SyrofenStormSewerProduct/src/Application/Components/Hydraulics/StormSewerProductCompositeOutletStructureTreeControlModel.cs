@@ -164,7 +164,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
         IHHModelingElement modelingElement = NewModelingElement(
                               cosId,
                               2,
-                              ((IStructureTreeNodeModel)((ICompositeOutletStructureTreeNodeModel)treeNodeModel)).Label,
+                              ((ICompositeOutletStructureTreeNodeModel)treeNodeModel).Label,
                               string.Empty,
                               ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(2),
                               DataType.FRMOUTLETS);

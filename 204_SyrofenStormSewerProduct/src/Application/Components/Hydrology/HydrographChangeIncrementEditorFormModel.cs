@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             if ( notification.Count > 0 )
             {
                 //Get the string from the notification
-                IUserNotificationManager manager = (ProjectApplicationModel.ProjectManager.CurrentProject as IProject).UserNotificationManager;
+                IUserNotificationManager manager = ProjectApplicationModel.ProjectManager.CurrentProject.UserNotificationManager;
                 string sError = String.Empty;
                 for ( int i = 0; i < notification.Count; i++ )
                 {
@@ -223,7 +223,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             {
                 if ( m_editorModel == null )
                 {
-                    IModelingElementManager manager = ((IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
+                    IModelingElementManager manager = ((IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
                     m_editorModel = new HydrographChangeIncrementEditorModel(ID, manager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel,
                                                                             ProjectApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel);
                 }

@@ -81,7 +81,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
                             (int)DomainElementType.Weir
                         };
 
-            return new SelectionSinglePick(((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet, CreateLinksEditorModel, fieldName, 
+            return new SelectionSinglePick(((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet, CreateLinksEditorModel, fieldName, 
                                            0, filterElementTypes);
         }
 
@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
             {
                 if (m_create1D2DLinksEditorModel == null)
                 {
-                   m_create1D2DLinksEditorModel  = new Create1D2DLinksEditorModel(DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, CurrentElement, ParentFormUIModel);
+                   m_create1D2DLinksEditorModel  = new Create1D2DLinksEditorModel(DomainApplicationModel, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, CurrentElement, ParentFormUIModel);
 
                 }
                 return m_create1D2DLinksEditorModel;
@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
                                                        InterpolateTool, 
                                                        featureManager,
                                                        domainManager, 
-                                                       ((StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false));
+                                                       ((StormSewerProductProject)DomainApplicationModel.ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false));
         }
 
         private MeshLinkInterpolationToolElement m_InterpolateTool;
@@ -237,10 +237,10 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         {
             // Requires LayoutController to be a LayoutControllerBase and CurrentElement to
             // implement IMeshLinkGenerationOptions, or the casts throw.
-            m_InterpolateTool = new MeshLinkInterpolationToolElement((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, 
+            m_InterpolateTool = new MeshLinkInterpolationToolElement((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, 
                                                                      ((LayoutControllerBase)LayoutController).DomainManager , 
                                                                     (IMeshLinkGenerationOptions)CurrentElement);
-            m_InterpolateTool.BreakLinePoints = ((StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false);
+            m_InterpolateTool.BreakLinePoints = ((StormSewerProductProject)DomainApplicationModel.ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false);
             m_InterpolateTool.UpstreamNodeID = CurrentElement.UpstreamNodeID;
             m_InterpolateTool.DownstreamNodeID = CurrentElement.DownstreamNodeID;
             // The tool is set to work on the 1D layout (the existing path between the two nodes).

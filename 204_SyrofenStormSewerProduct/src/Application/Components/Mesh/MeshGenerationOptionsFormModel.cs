@@ -104,7 +104,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
             {
                 if (m_meshGenerationOptionsEditorModel == null)
                 {
-                    m_meshGenerationOptionsEditorModel = new MeshGenerationOptionsEditorModel(DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, CurrentElement);
+                    m_meshGenerationOptionsEditorModel = new MeshGenerationOptionsEditorModel(DomainApplicationModel, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, CurrentElement);
                 }
                 return m_meshGenerationOptionsEditorModel;
             }

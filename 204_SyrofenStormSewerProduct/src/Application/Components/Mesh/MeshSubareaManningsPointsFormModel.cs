@@ -81,7 +81,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
             {
                 if (m_TableModel == null)
                 {
-                    m_TableModel = new MeshSubareasManningsPointsTableModel(SubAreaParentElement.PointsManager, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager);
+                    m_TableModel = new MeshSubareasManningsPointsTableModel(SubAreaParentElement.PointsManager, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
                 }
                 return m_TableModel;
             }

@@ -326,7 +326,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         {
             get
             {
-                return ((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager;
+                return base.DomainApplicationModel.ProjectManager;
             }
         }
 
@@ -334,7 +334,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         {
             get
             {
-                return (IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject;
+                return (IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject;
             }
         }
 

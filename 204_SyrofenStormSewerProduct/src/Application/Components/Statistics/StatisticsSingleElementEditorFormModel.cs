@@ -75,10 +75,10 @@ namespace Syrofen.StormSewerProduct.Application.Components.Statistics
                         // Built once on first access from the project current at that time; if the
                         // current project changes later, this instance is not rebuilt.
                         m_editorModelSingleStatistics = new StatisticsSingleElementEditorModel(
-                            ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+                            DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                             CurrentElement,
-                            ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet,
-                            ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject,
+                            ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet,
+                            DomainApplicationModel.ProjectManager.CurrentProject,
                             FeatureManager,
                             ApplicationModel);
                     }
@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Statistics
             {
                 // Unlike the cached editor model, this is read again on each access, so it follows
                 // the project current at the time of the call.
-                get { return ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet; }
+                get { return ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet; }
             }
 
             public object OwnerWindow

@@ -76,7 +76,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
         // so a later change of active scenario is not picked up.
         if (m_intCalculationOptionsID == 0)
         {
-          IScenario scenario = (IScenario)((IModelingElementManager)((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager).Element(((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.
+          IScenario scenario = (IScenario)((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.Element(((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.
             ScenarioManager.ActiveScenarioID);
           string Unused = "IxsalioProductEngine";
           m_intCalculationOptionsID = scenario.CalculationOptionsID(Unused);

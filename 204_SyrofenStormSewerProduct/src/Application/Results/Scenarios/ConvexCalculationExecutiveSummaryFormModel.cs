@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
         {
             // Reads the current project on every access, so the data set follows whichever project
             // is current at the time of the call.
-            get { return ((IDomainProject)(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject)).DomainDataSet; }
+            get { return ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet; }
         }
 
         private int ActiveScenarioID
@@ -51,7 +51,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
             // first built.
             get
             {
-                IScenario activeScenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(ActiveScenarioID);
+                IScenario activeScenario = (IScenario)DomainDataSet.ScenarioManager.Element(ActiveScenarioID);
                 return activeScenario.AlternativeID("RainfallRunoff");
             }
         }
@@ -139,7 +139,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
             reportGenerator.Label = TextManager.Current[this.Name];
             // The report model is disposed when this block ends, whether the run succeeds, returns
             // false or throws.
-            using (XtraGenericReportModel report = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, list))
+            using (XtraGenericReportModel report = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, list))
             {
                 report.UsePageBreak = false;
                 list.Label = TextManager.Current["ContinuitySummaryViewerForm"];
@@ -172,7 +172,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
         public UserNotificationDetailEditorFormModel NewUserNotificationDetailEditorFormModel()
         {
             IUserNotificationManager unMgr =
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UserNotificationManager;
+                DomainApplicationModel.ProjectManager.CurrentProject.UserNotificationManager;
             
             StandardUserNotificationUserControlModel userNotificationUCModel =
                 new StandardUserNotificationUserControlModel(DomainApplicationModel, unMgr, null);
@@ -198,10 +198,10 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
                 {
                     m_editorModelExecutiveSummary = new ConvexCalculationExecutiveSummaryEditorModel(
                         ActiveScenarioID, DomainDataSet.ScenarioManager,
-                        ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+                        DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                         DomainApplicationModel.ModelingElementEventChannel,
-                        ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-                        (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+                        DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+                        (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
                 }
 
                 return m_editorModelExecutiveSummary;
@@ -218,10 +218,10 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
                 {
                     m_editorModelGlobalStormEvents = new ConvexGlobalStormEventsCalcExecSummaryEditorModel(
                         ActiveRainfallRunoffAlternativeID, DomainDataSet.AlternativeManager("RainfallRunoff"),
-                        ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+                        DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                         DomainApplicationModel.ModelingElementEventChannel, 
-                        ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-                        (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+                        DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+                        (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
                 }
 
                 return m_editorModelGlobalStormEvents;

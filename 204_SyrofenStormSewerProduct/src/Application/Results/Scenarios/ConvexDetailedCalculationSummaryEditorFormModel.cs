@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 		    m_intScenarioId = scenarioId;
             // Captured at construction. Afterwards it is replaced only by the project open, change
             // and closing handlers.
-            m_project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+            m_project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 		    m_featureTransactionManager = featureTransactionManager;
 		}
 
@@ -495,7 +495,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 		{
 			get
 			{
-				return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager;
+				return DomainApplicationModel.ProjectManager;
 			}
 		}
 		public ScenarioEventChannel ScenarioEventChannel

@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
                     AssignedProject.NumericPresentationManager, 
                     DomainDataSet, 
 					new UserNotificationManager(
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager,
+						DomainApplicationModel.ProjectManager,
 						AssignedProject),
 					PressureSubnetworkID,
 					new ZoomToElementHandler(HandleZoomToElement));				
@@ -81,7 +81,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
                     AssignedProject.NumericPresentationManager, 
                     DomainDataSet, 
 					new UserNotificationManager(
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager,
+						DomainApplicationModel.ProjectManager,
 						AssignedProject),
 					PressureSubnetworkID,
 					new ZoomToElementHandler(HandleZoomToElement));				

@@ -105,7 +105,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 		{
 			// Pollutant index i is the position used later by the quality editor model, so entries
 			// must be added in collection order with no gaps.
-			ModelingElementCollection pollutantCollections = ((IModelingElementManager)DomainDataSet.SupportElementManager(4)).Elements();
+			ModelingElementCollection pollutantCollections = DomainDataSet.SupportElementManager(4).Elements();
 			for (int i = 0; i < pollutantCollections.Count; i++)
 			{
 				IModelingElement pollutantModelingElement = pollutantCollections[i];
@@ -160,8 +160,8 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 					_SwmmExecSummaryEditorModel = new SwmmExecutiveSummaryPropertyGridEditorModel(
 						ActiveScenarioID, 
 						DomainDataSet.ScenarioManager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel,
-						(IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel,
+						(IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
 				}
 				return _SwmmExecSummaryEditorModel;
 			}
@@ -177,7 +177,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 					// Takes the quality results collection for the active scenario at first
 					// access; later scenario changes are not picked up.
 					_SwmmWQEditorModel = new SwmmQualityCollectionEditorModel(GetWaterQualityResultsCollectionData(),
-						"WaterQuality", ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, new CollectionEventArgs(DomainApplicationModel));
+						"WaterQuality", DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, new CollectionEventArgs(DomainApplicationModel));
 				}
 				return _SwmmWQEditorModel;
 			}
@@ -193,10 +193,10 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 					IModelingElementManager manager = DomainDataSet.DomainElementManager(100);
 					_NodeSummaryTableEditorModel = new SwmmNodeSummaryTableEditorModel(
 						manager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 						DomainApplicationModel.DomainElementEventChannel,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+						DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 				}
 				return _NodeSummaryTableEditorModel;
 			}
@@ -213,10 +213,10 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 					IModelingElementManager manager = DomainDataSet.DomainElementManager(21);
 					_LinkSummaryTableEditorModel = new SwmmLinkSummaryTableEditorModel(
 						manager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 						DomainApplicationModel.DomainElementEventChannel,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+						DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 				}
 				return _LinkSummaryTableEditorModel;
 			}
@@ -232,10 +232,10 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 					IModelingElementManager manager = DomainDataSet.DomainElementManager(6);
 					_CatchmentSummaryTableEditorModel = new SwmmCatchmentSummaryTableEditorModel(
 						manager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 						DomainApplicationModel.DomainElementEventChannel,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+						DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 				}
 				return _CatchmentSummaryTableEditorModel;
 			}
@@ -252,10 +252,10 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 					IModelingElementManager manager = DomainDataSet.DomainElementManager(59);
 					_PumpSummaryTableEditorModel = new SwmmPumpSummaryTableEditorModel(
 						manager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 						DomainApplicationModel.DomainElementEventChannel,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+						DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 				}
 				return _PumpSummaryTableEditorModel;
 			}
@@ -271,10 +271,10 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 					IModelingElementManager manager = DomainDataSet.DomainElementManager(12);
 					_StorageSummaryTableEditorModel = new SwmmStorageNodeSummaryTableEditorModel(
 						manager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 						DomainApplicationModel.DomainElementEventChannel,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+						DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject);
 				}
 				return _StorageSummaryTableEditorModel;
 			}
@@ -284,7 +284,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 		private IDomainDataSet DomainDataSet
 		{
 			get
-			{ return ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet; }
+			{ return ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet; }
 		}
 
 		//**************************************************************

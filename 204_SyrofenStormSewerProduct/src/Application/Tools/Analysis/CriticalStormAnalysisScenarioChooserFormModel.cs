@@ -141,7 +141,7 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis
 					// The tree is built from the current project at first access. It requires the
 					// application model to be an IProjectApplicationModel whose current project is
 					// an IDomainProject.
-					m_treeModel = new Framework.EditorModel.ScenarioChooserTreeEditorModel(((Framework.Application.IDomainProject)((Framework.Application.IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet, CheckScenarioState, TreeExpandedStateManager, TreeCheckStateManager);
+					m_treeModel = new Framework.EditorModel.ScenarioChooserTreeEditorModel(((Framework.Application.IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet, CheckScenarioState, TreeExpandedStateManager, TreeCheckStateManager);
 				}
 
 				return m_treeModel;

@@ -37,18 +37,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 
             ifield = (IEditField)CollectionFieldListManager.Field("BuildupTimeSeries_BuildUpMassPerAreaPerTime");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
-                this, (IField)ifield, ((IField)ifield).Name, ifield.DefaultValue,
+                this, ifield, ifield.Name, ifield.DefaultValue,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.MassPerArea)]));
 
             ifield = (IEditField)CollectionFieldListManager.Field("BuildupTimeSeries_BuildUpMassPerLengthPerTime");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
-                this, (IField)ifield, ((IField)ifield).Name, ifield.DefaultValue,
+                this, ifield, ifield.Name, ifield.DefaultValue,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.MassPerLength)]));
 
             ifield = (IEditField)CollectionFieldListManager.Field("BuildupTimeSeries_Time");
             // Time uses the pipe-time formatter, so its displayed units follow that setting.
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
-                this, (IField)ifield, ((IField)ifield).Name, ifield.DefaultValue,
+                this, ifield, ifield.Name, ifield.DefaultValue,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Short)]));
         }
 

@@ -155,12 +155,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
         void HandleEdit(string label, string dateFieldLabel, string timeFieldLabel)
         {
             // Throws if the current value is null or not a DateTime.
-            DateTime originalDateTime = (DateTime)((BindingFieldDefinitionBase)DomainFieldDefinitionNamed(dateFieldLabel)).Value;
+            DateTime originalDateTime = (DateTime)DomainFieldDefinitionNamed(dateFieldLabel).Value;
             DateTimePickinForm form = new DateTimePickinForm(label, originalDateTime);
             if (form.ShowDialog() == System.Windows.Forms.DialogResult.OK) 
             {
-                ((BindingFieldDefinitionBase)(DomainFieldDefinition)this.FieldDefinitionNamed(dateFieldLabel)).Value = form.DateSelected;  
-                ((BindingFieldDefinitionBase)(DomainFieldDefinition)this.FieldDefinitionNamed(timeFieldLabel)).Value = form.DateSelected;
+                ((DomainFieldDefinition)this.FieldDefinitionNamed(dateFieldLabel)).Value = form.DateSelected;  
+                ((DomainFieldDefinition)this.FieldDefinitionNamed(timeFieldLabel)).Value = form.DateSelected;
             }
         }
 

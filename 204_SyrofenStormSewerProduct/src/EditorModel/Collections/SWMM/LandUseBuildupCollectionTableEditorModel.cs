@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 
 			// Maximum build-up stays editable for all four function types. The rate constant below
 			// is locked for time-series rows.
-			ApplyUnitizedFieldDefinition("BuildupCollection_MaximumBuildup", BuildupFunctEnum.ExponentialBuildupFunctType, BuildupFunctEnum.SaturationBuildupFunctType, BuildupFunctEnum.PowerBuildupFunctType, (BuildupFunctEnum)Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
+			ApplyUnitizedFieldDefinition("BuildupCollection_MaximumBuildup", BuildupFunctEnum.ExponentialBuildupFunctType, BuildupFunctEnum.SaturationBuildupFunctType, BuildupFunctEnum.PowerBuildupFunctType, Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
 			ApplyUnitizedFieldDefinition("BuildupCollection_BuildupRateConst", BuildupFunctEnum.ExponentialBuildupFunctType, BuildupFunctEnum.SaturationBuildupFunctType, BuildupFunctEnum.PowerBuildupFunctType);
 			// Editing the function type commits straight away through ValueSet. The other fields
 			// then re-evaluate their read-only state against the new type stored for that row.
@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			// Each of these constants is editable only under the one function type it belongs to.
 			ApplyUnitizedFieldDefinition("PowerBuildupFunctType_PowerConst", BuildupFunctEnum.PowerBuildupFunctType);
 			ApplyUnitizedFieldDefinition("SaturationBuildupFunctType_HalfSaturationConst", BuildupFunctEnum.SaturationBuildupFunctType);
-			ApplyUnitizedFieldDefinition("TimeSeriesBuildupType_BuildUpScalingFactor", (BuildupFunctEnum)Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
+			ApplyUnitizedFieldDefinition("TimeSeriesBuildupType_BuildUpScalingFactor", Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
 
 			// This column definition always uses BuildupTimeSeriesTableEditorModel. The dialog
 			// opened from its extra command builds its own definition, and that one depends on the
@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 					ifield.Name,
 					new CollectionEventArgs(ApplicationModel)));
 			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditBuildupTimeSeriesCollection"], new SimpleCommand(EditBuildupTimeSeriesCollection)));
-			((FieldDefinitionBase)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnlyDelagateFromSupportedTypes((BuildupFunctEnum)Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
+			((FieldDefinitionBase)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnlyDelagateFromSupportedTypes(Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
 
 			// This is a plain count field with 0 passed to the definition. It is not added to the
 			// grid columns.
@@ -105,7 +105,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ifield.Name,
 					this,
 					(IEnumeratedField)ifield));
-			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnlyDelagateFromSupportedTypes(BuildupFunctEnum.ExponentialBuildupFunctType, BuildupFunctEnum.PowerBuildupFunctType, BuildupFunctEnum.SaturationBuildupFunctType, (BuildupFunctEnum)Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnlyDelagateFromSupportedTypes(BuildupFunctEnum.ExponentialBuildupFunctType, BuildupFunctEnum.PowerBuildupFunctType, BuildupFunctEnum.SaturationBuildupFunctType, Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
 		}
 
 		/// <summary>
@@ -247,7 +247,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 				IFieldDefinition afielddefinition,
 				int aintId)
 		{
-			ModelingElementManagerBase pollutantManager = (ModelingElementManagerBase)((DynamicDomainDataSet)DomainDataSet).PollutantElementManager;
+			ModelingElementManagerBase pollutantManager = ((DynamicDomainDataSet)DomainDataSet).PollutantElementManager;
 			IList alistChoices = new ArrayList(pollutantManager.Count);
 
 			IField ifieldName = pollutantManager.ModelingElementField( "Label" );

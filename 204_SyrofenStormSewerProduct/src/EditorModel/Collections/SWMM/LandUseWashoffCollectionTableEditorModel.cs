@@ -136,7 +136,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 				IFieldDefinition afielddefinition,
 				int aintId)
 		{
-			ModelingElementManagerBase pollutantManager = (ModelingElementManagerBase)((DynamicDomainDataSet)DomainDataSet).PollutantElementManager;
+			ModelingElementManagerBase pollutantManager = ((DynamicDomainDataSet)DomainDataSet).PollutantElementManager;
 			IList alistChoices = new ArrayList(pollutantManager.Count);
 
 			IField ifieldName = pollutantManager.ModelingElementField( "Label" );

@@ -69,7 +69,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			IEditField ieditfield = (IEditField)this.CollectionFieldListManager.Field( "LandUsesCollection_CatchmentLandUse" );
 			// Identifiers here always show both name and ID, whatever the project option is. The
 			// ChoicesDelegate set next replaces the list the factory would otherwise supply.
-			this.FieldDefinitions.Add( ChoiceFieldDefinitionFactory.New( ieditfield.Name, this, (IField)ieditfield, ((DynamicDomainDataSet)this.DomainDataSet).LandUseElementManager, ElementIdentifierFormat.IdLabel ) );
+			this.FieldDefinitions.Add( ChoiceFieldDefinitionFactory.New( ieditfield.Name, this, ieditfield, ((DynamicDomainDataSet)this.DomainDataSet).LandUseElementManager, ElementIdentifierFormat.IdLabel ) );
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = HandleLandUseList;
 			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditLandUses"], new SimpleCommand(EditLandUses)));
 
@@ -103,7 +103,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 		/// </summary>
 		private IList HandleLandUseList(IFieldDefinition afielddefinition, int aintPosition)
 		{
-			ModelingElementManagerBase landUseManager = (ModelingElementManagerBase)((DynamicDomainDataSet)this.DomainDataSet).LandUseElementManager;
+			ModelingElementManagerBase landUseManager = ((DynamicDomainDataSet)this.DomainDataSet).LandUseElementManager;
 			ArrayList choices = new ArrayList(landUseManager.Count);
 
 			// Get Name attribute for each element

@@ -46,7 +46,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
         protected override void InitializeFieldDefinitions()
         {
             IDomainApplicationModel dam = CollectionArguments.ApplicationModel as IDomainApplicationModel;
-            IDomainProject project = ((IProjectApplicationModel)dam).ProjectManager.CurrentProject as IDomainProject;
+            IDomainProject project = dam.ProjectManager.CurrentProject as IDomainProject;
             // The pollutant list comes from the current project; with no domain project open,
             // project is null and this line throws.
             IModelingElementManager ids = project.DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);

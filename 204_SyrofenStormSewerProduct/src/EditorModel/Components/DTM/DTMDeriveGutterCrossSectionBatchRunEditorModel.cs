@@ -213,7 +213,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             IHmIDToObjectDictionaryEnumerator dictionaryEnumerator = labels.GetEnumerator();
 
             //fill list
-            IList list = new ArrayList(((ICollection)labels).Count);
+            IList list = new ArrayList(labels.Count);
             while (dictionaryEnumerator.MoveNext())
             {
                 // Value and Key are swapped on purpose: the dictionary maps id to label, and each

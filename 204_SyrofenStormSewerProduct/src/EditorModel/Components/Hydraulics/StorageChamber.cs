@@ -364,7 +364,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             IReportSection synchronized = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportCollectionSection(
                 "LibraryStatusSection", TextManager.Current["LibraryStatusSection"],
-                report, (ITableEditorModel)SynchronizationDetails);
+                report, SynchronizationDetails);
             ((ITableReportSection)synchronized).DisplayGroupHeader = true;
             ((ITableReportSection)synchronized).UseColumnWidthInCharacters = true;
             report.ReportSections.Add(synchronized);

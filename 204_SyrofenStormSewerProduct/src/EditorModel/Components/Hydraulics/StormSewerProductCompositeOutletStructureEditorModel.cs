@@ -733,7 +733,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
          if ( ( StructureTopology != null ) && StructureTopology.HasTopology )
          {
-            retVal = ( StructureTopology as ICloneable ).Clone() as IOutletStructureTopologyData;
+            retVal = ( StructureTopology ).Clone() as IOutletStructureTopologyData;
 
             retVal.StopNodeID = downstreamElementID;
 
@@ -764,7 +764,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          {
             IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( (int)DomainElementType.PondElementManager );
 
-            ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), (IModelingElementManager)pondManager, true,
+            ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), pondManager, true,
                new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ),
                Project.Options.ElementIdentifierFormat );
 
@@ -788,7 +788,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             // link may be a pond, junction, inlet or outlet and not only a pond.
             IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( Manager.DomainDataSet.DomainElementTypeID( downstreamElementID ) );
 
-            ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), (IModelingElementManager)pondManager, true,
+            ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), pondManager, true,
                new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ),
                Project.Options.ElementIdentifierFormat );
 

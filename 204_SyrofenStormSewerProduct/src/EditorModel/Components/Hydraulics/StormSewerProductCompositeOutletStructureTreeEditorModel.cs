@@ -110,7 +110,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             // The element add and its default label are grouped into one composite action so a
             // single undo removes both.
             CompositeUndoableAction action =
-               ((IProject)Project).UndoManager.NewCompositeUndoableAction(TextManager.Current["OS_Add"]);
+               Project.UndoManager.NewCompositeUndoableAction(TextManager.Current["OS_Add"]);
 
             UndoableDomainElementAddAction domainAction = new UndoableDomainElementAddAction(2,
                this.CompositeOutletStructureManager,
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             fieldAction.DoAction(action);
 
-            ((IProject)Project).UndoManager.AddAction(action);
+            Project.UndoManager.AddAction(action);
 
            StormSewerProductCompositeStructureRootNodeModel newOutletStructure = new StormSewerProductCompositeStructureRootNodeModel(0, domainAction.ElementId,
               null,

@@ -51,7 +51,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             // its row by that GUID.
             newChildNode.Label = label;
 
-            return (ITreeNodeModel)newChildNode;
+            return newChildNode;
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             return new StormSewerProductCompositeOutletStructureEditorModel((int)id, CompositeOutletStructureManager,
                                                                             NumericPresentationManager,
                                                                             ApplicationModel.SupportElementEventChannel,
-                                                                            ((IProject)Project).UndoManager,
+                                                                            Project.UndoManager,
                                                                             ApplicationModel, Project,
                                                                             IsPondMaker,
                                                                             PondMakerHandler,
@@ -111,7 +111,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
         {
             UndoableDomainElementCopyAction copyAction = new UndoableDomainElementCopyAction((int)SupportElementType.CompositeOutletStructureElementManager, CompositeOutletStructureManager, DomainApplicationModel.SupportElementEventChannel, Project, NewOutletStructureLabelDelegate, (int)Identifier);
 
-            copyAction.DoAction(((IProject)Project).UndoManager);
+            copyAction.DoAction(Project.UndoManager);
 
             int newElementId = copyAction.ElementId;
 

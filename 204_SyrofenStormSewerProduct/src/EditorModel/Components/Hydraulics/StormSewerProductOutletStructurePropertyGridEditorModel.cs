@@ -253,9 +253,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             if (!double.IsNaN(maxCapacity))
             {
                 //The id always stored the correct id.
-                string structureTitle = ((object)id_OutStructure.GetValue(this.ParentId, this.ParentId, (int)outletType)).ToString();
-                string upStreamNodeTitle = ((object)id_Upstream.GetValue(this.ParentId, this.ParentId, (int)outletType)).ToString();
-                string downStreamNodeTitle = ((object)id_Downstream.GetValue(this.ParentId, this.ParentId, (int)outletType)).ToString();
+                string structureTitle = id_OutStructure.GetValue(this.ParentId, this.ParentId, (int)outletType).ToString();
+                string upStreamNodeTitle = id_Upstream.GetValue(this.ParentId, this.ParentId, (int)outletType).ToString();
+                string downStreamNodeTitle = id_Downstream.GetValue(this.ParentId, this.ParentId, (int)outletType).ToString();
 
                 return TextManager.Current["StructureRatingTableHeader",
                                             structureTitle,
@@ -266,9 +266,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             else
             {
                 //The id always stored the correct id.
-                string structureTitle = ((object)id_OutStructure.GetValue(this.ParentId, this.ParentId, (int)outletType)).ToString();
-                string upStreamNodeTitle = ((object)id_Upstream.GetValue(this.ParentId, this.ParentId, (int)outletType)).ToString();
-                string downStreamNodeTitle = ((object)id_Downstream.GetValue(this.ParentId, this.ParentId, (int)outletType)).ToString();
+                string structureTitle = id_OutStructure.GetValue(this.ParentId, this.ParentId, (int)outletType).ToString();
+                string upStreamNodeTitle = id_Upstream.GetValue(this.ParentId, this.ParentId, (int)outletType).ToString();
+                string downStreamNodeTitle = id_Downstream.GetValue(this.ParentId, this.ParentId, (int)outletType).ToString();
 
                 return TextManager.Current["StructureRatingTableHeaderNoCapacity",
                                             structureTitle,

@@ -37,7 +37,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             // The parent composite node supplies the composite ID, used as parentId, and the
             // shared presentation and application models. The index of the GUID in the outlet
             // structure collection becomes this model's row.
-            return new StormSewerProductOutletStructurePropertyGridEditorModel((int)((ITreeNodeModel)((ICompositeOutletStructureTreeNodeModel)Parent)).Identifier,
+            return new StormSewerProductOutletStructurePropertyGridEditorModel((int)((ICompositeOutletStructureTreeNodeModel)Parent).Identifier,
                 index,
                 OutletStructureCollection,
                 "OutletStructureList",

@@ -185,9 +185,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 				// Field 0 and field 1 of the manager's supported fields are taken by position. The
 				// column setup later looks them up as "Label" and "NumOfLinks", so the manager
 				// must list them first, in that order.
-				IField f = (IField) (ElementManager.SupportedFields())[0];
+				IField f = ElementManager.SupportedFields()[0];
 				this.FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, f, f.Name));
-				f = (IField) (ElementManager.SupportedFields())[1];
+				f = ElementManager.SupportedFields()[1];
 				this.FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, f, f.Name));
 			}
 		}

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 			CoPollutantField cpf = new CoPollutantField(ief);
 			// The ChoicesDelegate assignment that follows depends on this field being the last one
 			// added and being a ChoiceDomainFieldDefinition.
-			FieldDefinitions.Add( ChoiceFieldDefinitionFactory.New( cpf.Name, this, (IField)cpf, Manager, ((IProject)Project).Options.ElementIdentifierFormat));
+			FieldDefinitions.Add( ChoiceFieldDefinitionFactory.New( cpf.Name, this, cpf, Manager, Project.Options.ElementIdentifierFormat));
 			((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandleCoPollutantChoices);
 
 			// Co-pollutant fraction
@@ -100,7 +100,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 		private IList HandleCoPollutantChoices(IFieldDefinition aifd, int aintIdOrPosition)
 		{
 			ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(Manager, true,
-				new DictionaryEntryEx(TextManager.Current["noneselected"], 0, DictionaryEntryExStringType.Key), ((IProject)Project).Options.ElementIdentifierFormat);
+				new DictionaryEntryEx(TextManager.Current["noneselected"], 0, DictionaryEntryExStringType.Key), Project.Options.ElementIdentifierFormat);
 			return mmw.AvailableChoices(aifd, aintIdOrPosition);
 		}
 	}

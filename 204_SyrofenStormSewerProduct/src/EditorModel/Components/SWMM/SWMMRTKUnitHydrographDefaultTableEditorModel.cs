@@ -122,8 +122,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 		protected override void InitializeFieldDefinitions()     
 		{
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this,
-				((IListManager)ElementManager).SupportedFields()[0],
-				((IListManager)ElementManager).SupportedFields()[0].Name,
+				ElementManager.SupportedFields()[0],
+				ElementManager.SupportedFields()[0].Name,
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]));
 
 			((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetReadOnly);
@@ -132,40 +132,40 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 
 
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this,
-				((IListManager)ElementManager).SupportedFields()[1],
-				((IListManager)ElementManager).SupportedFields()[1].Name,
+				ElementManager.SupportedFields()[1],
+				ElementManager.SupportedFields()[1].Name,
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtraExtendedDecimal)]));
 
 			((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetReadOnly);
 
 
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, 
-				((IListManager)ElementManager).SupportedFields()[2], 
-				((IListManager)ElementManager).SupportedFields()[2].Name, 
+				ElementManager.SupportedFields()[2], 
+				ElementManager.SupportedFields()[2].Name, 
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]));
 			
 			((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetReadOnly);
 
 
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this,
-				((IListManager)ElementManager).SupportedFields()[3],
-				((IListManager)ElementManager).SupportedFields()[3].Name, 
+				ElementManager.SupportedFields()[3],
+				ElementManager.SupportedFields()[3].Name, 
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedDecimal)]));
 
 			((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetReadOnly);
 
 
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this,
-				((IListManager)ElementManager).SupportedFields()[4],
-				((IListManager)ElementManager).SupportedFields()[4].Name, 
+				ElementManager.SupportedFields()[4],
+				ElementManager.SupportedFields()[4].Name, 
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Mass)]));
 
 			((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetReadOnly);
 
 
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this,
-				((IListManager)ElementManager).SupportedFields()[5],
-				((IListManager)ElementManager).SupportedFields()[5].Name, 
+				ElementManager.SupportedFields()[5],
+				ElementManager.SupportedFields()[5].Name, 
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedDecimal)]));
 			
 			((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetReadOnly);

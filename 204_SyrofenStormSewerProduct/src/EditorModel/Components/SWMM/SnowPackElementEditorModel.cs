@@ -205,7 +205,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
                     {
                         // Wraps the referenced element in its own type's manager so the available
                         // choices come from that manager and use the project's identifier format.
-                        ModelingElementManagerWrapper mew = new ModelingElementManagerWrapper(new HmIDCollection(id), (IModelingElementManager)this.Manager.DomainDataSet.DomainElementManager(Manager.DomainDataSet.DomainElementTypeID(id)), true, null, ((IProject)Project).Options.ElementIdentifierFormat);
+                        ModelingElementManagerWrapper mew = new ModelingElementManagerWrapper(new HmIDCollection(id), this.Manager.DomainDataSet.DomainElementManager(Manager.DomainDataSet.DomainElementTypeID(id)), true, null, Project.Options.ElementIdentifierFormat);
                         return mew.AvailableChoices(afd, index);
                     }
                 }

@@ -113,10 +113,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
             FieldDefinitions.Add(new SnowPackLabelFieldDefinition(this, new List<string>(SnowPackLabels).ToArray()));
             // Supported fields 0, 1 and 2 map to the Plowable, Impervious and Pervious columns in
             // that order. InitialCollumnDefinitions looks them up by these names.
-            FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, ((IListManager)ElementManager).SupportedFields()[0], "Plowable"));
+            FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, ElementManager.SupportedFields()[0], "Plowable"));
             ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetPlowableReadOnly);
-            FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, ((IListManager)ElementManager).SupportedFields()[1], "Impervious"));
-            FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, ((IListManager)ElementManager).SupportedFields()[2], "Pervious"));
+            FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, ElementManager.SupportedFields()[1], "Impervious"));
+            FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, ElementManager.SupportedFields()[2], "Pervious"));
         }
         #endregion
 

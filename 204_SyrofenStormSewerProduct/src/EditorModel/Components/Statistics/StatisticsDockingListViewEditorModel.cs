@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
                 
                 // Only the first supported field is wrapped; the label column later looks it up as
                 // "Label".
-                field = ((IListManager)ElementManager).SupportedFields()[0];
+                field = ElementManager.SupportedFields()[0];
                 FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(
                     this, field, field.Name));
             }
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             // Returns NO_POSITION for an empty manager and -1 when there is no manager at all.
             if (null != amanager)
             {
-                if (((IListManager)amanager).Count != 0)
+                if (amanager.Count != 0)
                 {
                     return 0;
                 }

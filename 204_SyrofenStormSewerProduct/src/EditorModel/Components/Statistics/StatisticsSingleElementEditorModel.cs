@@ -621,7 +621,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
                         new ModelingElementManagerWrapper(mgr, true, null, Project.Options.ElementIdentifierFormat);
                                                                                 
                     IModelingElement mElement = mgr.Element(element.ID);
-                    string labelWithoutPrefix = ((IEditLabeled)mElement).Label;
+                    string labelWithoutPrefix = mElement.Label;
 
                     typeList.Add(new DictionaryEntryEx(mgrWrapper.DisplayLabel(
                             element.ID, labelWithoutPrefix), element.ID));

@@ -189,8 +189,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
       // The ReadOnly line after this Add relies on this definition being the last one in the list.
       // Keep it directly after the Add.
       this.FieldDefinitions.Add(Syrofen.Framework.Adapting.ChoiceFieldDefinitionFactory.New("GVFHec22PipeResults_DownstreamStructure",
-        (Syrofen.Framework.Adapting.IDomainElementEditorModel) this, et,
-        (Syrofen.Domain.IModelingElementManager) Manager.DomainDataSet.DomainElementManager(100),
+        this, et,
+        Manager.DomainDataSet.DomainElementManager(100),
         0, Project.Options.ElementIdentifierFormat));
 
       (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as Syrofen.Framework.Adapting.FieldDefinitionBase).ReadOnly = true;
@@ -223,8 +223,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
       // The downstream conduit is a choice over elements of manager 3 and is made read-only right
       // after.
       this.FieldDefinitions.Add(Syrofen.Framework.Adapting.ChoiceFieldDefinitionFactory.New(
-        "GVFHec22PipeResults_DownstreamConduit", (Syrofen.Framework.Adapting.IDomainElementEditorModel) this, et,
-        (Syrofen.Domain.IModelingElementManager) Manager.DomainDataSet.DomainElementManager(3), 0,
+        "GVFHec22PipeResults_DownstreamConduit", this, et,
+        Manager.DomainDataSet.DomainElementManager(3), 0,
         Project.Options.ElementIdentifierFormat));
  
       (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as Syrofen.Framework.Adapting.FieldDefinitionBase).ReadOnly = true;
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
 
       // Label comes from the modeling element itself, not from the results. It is read-only, and
       // its name must match the "Label" lookup in the short column set.
-      et = ((Syrofen.Domain.IModelingElementManager) DomainElementManager).ModelingElementField("Label");
+      et = DomainElementManager.ModelingElementField("Label");
       this.FieldDefinitions.Add(new Syrofen.Framework.Adapting.DomainFieldDefinition(
         this, et, et.Name, string.Empty));
       (FieldDefinitions[FieldDefinitions.Count - 1] as Syrofen.Framework.Adapting.FieldDefinitionBase).ReadOnly = true;

@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
       if (this.FilterContext == null) this.FilterContext = new TableEditorFilterContext[] { };
 
       IField structureNodeIDField =
-         (IField) this.DomainElementManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+         this.DomainElementManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 
       // GetUniqueValues gives each stop node once even when several pipes share it, so the lists
       // built below hold no duplicates.
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
                                               ComparisonOperator.EqualTo,
                                               this.HeadlossType);
         HmIDCollection inletStructureIDsWithSelectedHeadloss =
-           (HmIDCollection) ((ISelectableManager) inletStructureElements).SelectElementIDs(
+           (HmIDCollection) inletStructureElements.SelectElementIDs(
               this.NewSortContextCollection(
                  endStructureManholesFilterContext.UseSmartLabels),
               endStructureManholesFilterContext);
@@ -223,7 +223,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
             "GVFHec22PipeResults_DownstreamStructure",
             this,
             field,
-            (IModelingElementManager)this.Manager.DomainDataSet.DomainElementManager(100),
+            this.Manager.DomainDataSet.DomainElementManager(100),
             0,
             Project.Options.ElementIdentifierFormat));
       ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
@@ -285,7 +285,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
             "GVFHec22PipeResults_DownstreamConduit",
             this,
             field,
-            (IModelingElementManager)this.Manager.DomainDataSet.DomainElementManager(3),
+            this.Manager.DomainDataSet.DomainElementManager(3),
             0,
             Project.Options.ElementIdentifierFormat));
       ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;

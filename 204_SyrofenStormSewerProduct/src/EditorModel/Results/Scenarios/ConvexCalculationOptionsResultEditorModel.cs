@@ -469,7 +469,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(tempResultField.Name,
                                                                                   this,
                                                                                   tempResultField,
-                                                                                  (IModelingElementManager)supportManager,
+                                                                                  supportManager,
                                                                                   null,
                                                                                   Project.Options.ElementIdentifierFormat));
                             break;

@@ -454,11 +454,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         Int32 value = ids[i];
                         if (value == -1)
                         {
-                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], (object)value, DictionaryEntryExStringType.Key));
+                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.Key));
                         }
                         else
                         {
-                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], (object)value, DictionaryEntryExStringType.Key));
+                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.Key));
                         }
                     }
                 }

@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
         // The label comes from the active rainfall runoff alternative itself, not from the storm
         // system element this model is keyed on.
-        field = ((IModelingElement)RainfallRunoffActiveAlternative).Manager.ModelingElementField("Label");
+        field = RainfallRunoffActiveAlternative.Manager.ModelingElementField("Label");
         FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, string.Empty));
         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).Label = TextManager.Current["RainfallAlternativeLabel"];
 

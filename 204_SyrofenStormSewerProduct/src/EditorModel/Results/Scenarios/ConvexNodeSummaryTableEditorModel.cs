@@ -45,7 +45,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     {
       // Row label is the element id in invariant culture, so it never picks up locale digit
       // grouping.
-      return ElementIdAt((int)aindex).ToString(CultureInfo.InvariantCulture);
+      return ElementIdAt(aindex).ToString(CultureInfo.InvariantCulture);
     }
 
     #endregion
@@ -263,7 +263,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       // Add filter by subnetwork id.
       object fieldValue = FilterID;
       // Rows are limited to results whose subnetwork id equals FilterID.
-      IFilterContext subnetworkFilter = new FilterContext((IField)ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"), ComparisonOperator.EqualTo, fieldValue);
+      IFilterContext subnetworkFilter = new FilterContext(ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"), ComparisonOperator.EqualTo, fieldValue);
       filters.Add(subnetworkFilter);
 
       // Add an added safety of only visible elements.
@@ -308,27 +308,27 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
           }
 
           resultField = this.ResultField("StandardStatistics_TimeToMaximumRENDATIA", "StandardStatistics", "GVFPressureEngine");
-          if (!m_fieldMap.Contains(((IField)resultField).Name))
+          if (!m_fieldMap.Contains(resultField.Name))
           {
-            m_fieldMap.Add(((IField)resultField).Name, resultField);
+            m_fieldMap.Add(resultField.Name, resultField);
           }
 
           resultField = this.ResultField("StandardStatistics_MaximumRENDATIA", "StandardStatistics", "GVFPressureEngine");
-          if (!m_fieldMap.Contains(((IField)resultField).Name))
+          if (!m_fieldMap.Contains(resultField.Name))
           {
-            m_fieldMap.Add(((IField)resultField).Name, resultField);
+            m_fieldMap.Add(resultField.Name, resultField);
           }
 
           resultField = this.ResultField("GravityNodeStatisticResults_MaximumDepthOut", "GravityNodeStatisticResults", "GVFPressureEngine");
-          if (!m_fieldMap.Contains(((IField)resultField).Name))
+          if (!m_fieldMap.Contains(resultField.Name))
           {
-            m_fieldMap.Add(((IField)resultField).Name, resultField);
+            m_fieldMap.Add(resultField.Name, resultField);
           }
 
           resultField = this.ResultField("PressureNodeStatisticResults_MaximumPressure", "PressureNodeStatisticResults", "GVFPressureEngine");
-          if (!m_fieldMap.Contains(((IField)resultField).Name))
+          if (!m_fieldMap.Contains(resultField.Name))
           {
-            m_fieldMap.Add(((IField)resultField).Name, resultField);
+            m_fieldMap.Add(resultField.Name, resultField);
           }
         }
 

@@ -25,9 +25,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         protected override PressureCalculationResultsSummaryGraphModel NewPressureCalculationResultsSummaryGraphModel()
             {
             return new ConvexPressureCalculationResultsSummaryGraphModel(DomainApplicationModel, 
-                ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet, 
+                ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet, 
                 GraphElement, 
-                ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, 
+                DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
                 GetAvailableFields(), 
                 SubnetworkID);
             }

@@ -241,7 +241,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       ModelingElementManagerWrapper choicesManager = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager(103),
         true,
         new DictionaryEntryEx(TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Key),
-        ((IProject) Project).Options.ElementIdentifierFormat);
+        Project.Options.ElementIdentifierFormat);
 
       return choicesManager.AvailableChoices(fd, id);
     }
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
           em,
           true,
           null,
-          ((IProject)Project).Options.ElementIdentifierFormat);
+          Project.Options.ElementIdentifierFormat);
 
         return choicesManager.AvailableChoices( fd, id );
       }

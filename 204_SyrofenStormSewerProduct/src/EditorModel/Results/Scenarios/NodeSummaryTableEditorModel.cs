@@ -267,7 +267,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
           HmIDCollection ids = new HmIDCollection(new int[] { outfallId });
           IModelingElementManager em = Manager.DomainDataSet.DomainElementManager(Manager.DomainDataSet.DomainElementTypeID(outfallId));
           ModelingElementManagerWrapper choicesManager =
-            new ModelingElementManagerWrapper(ids, em, true, null, ((IProject)Project).Options.ElementIdentifierFormat);
+            new ModelingElementManagerWrapper(ids, em, true, null, Project.Options.ElementIdentifierFormat);
 
           return choicesManager.AvailableChoices(fd, id);
         }

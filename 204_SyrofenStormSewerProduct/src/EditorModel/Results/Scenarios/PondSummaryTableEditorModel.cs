@@ -210,7 +210,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			// HandleSubNetworkID; the "Key" and "Value" members pick those two parts of each
 			// entry.
 			this.FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, resultField,
-				((IField)(resultField)).Name, 0));
+				resultField.Name, 0));
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).PickOnly = true;

@@ -82,7 +82,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             IField activeTopologyIsActiveField = elementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filters = new FilterContextCollection();
             filters.Add(activeTopologyIsActiveField, ComparisonOperator.EqualTo, true);
-            return (HmIDCollection)((ISelectableManager)elementManager).SelectElementIDs(new SortContextCollection(), filters);
+            return (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), filters);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             field = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 20);
             _LabelFieldDefinition = new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue);
             FieldDefinitions.Add(_LabelFieldDefinition);
-            ((FieldDefinitionBase)_LabelFieldDefinition).ReadOnly = true;
+            _LabelFieldDefinition.ReadOnly = true;
             _LabelFieldDefinition.SetSupportsSetValues(false);
 
             // Manually add in the 'SummaryElementType' field (which is calculated from 'DomElemType', but is represented as an enum type);

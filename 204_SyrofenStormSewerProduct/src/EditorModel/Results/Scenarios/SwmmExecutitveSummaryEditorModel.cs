@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			CollectionDomainFieldDefinition definition = new CollectionDomainFieldDefinition(localField.Name, acollectEditorModelType,
 				this, NumericPresentationManager, 
 				localField, localField.Name, ((ICollectionField)localField).GetEmptyCollectionFieldListManager(),
-				new CollectionEventArgs((IApplicationModel)null));
+				new CollectionEventArgs(null));
 			FieldDefinitions.Add(definition);
 		}
 

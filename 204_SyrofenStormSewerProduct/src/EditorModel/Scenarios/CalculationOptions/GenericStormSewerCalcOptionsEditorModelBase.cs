@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 		/// Editing follows the project's edit permission. New and remove are never allowed, because
 		/// calculation options elements are not created or deleted from this editor.
 		/// </summary>
-		public override bool AllowEdit { get { return ((Syrofen.Framework.Application.IProject)base.Project).AllowEdit; } }
+		public override bool AllowEdit { get { return base.Project.AllowEdit; } }
 
 		public override bool AllowRemove { get { return false; } }
 

@@ -98,7 +98,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
 				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimal), Unit.Feet,
 				ChoiceValidaterFactory.Current.None(), "CriticalSummary_CriticalStormConduitFreeboard",
 				string.Empty, string.Empty, 0.492126);
-			IField freeboardField = new UnitizedObjectAttributeModel(freeboardDefinition, Element, ((INamable)freeboardDefinition).Name);
+			IField freeboardField = new UnitizedObjectAttributeModel(freeboardDefinition, Element, freeboardDefinition.Name);
 			FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, freeboardField));
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleFreebaordReadOnly);
 		}
@@ -112,7 +112,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
 			IAttributeDefinition definition = new DisconnectedAttributeDefinition(fieldName, typeof(DrawingColor),
 				string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), labelKey,
 				string.Empty, string.Empty, default(DrawingColor));
-			IField field = new ObjectAttributeModel(definition, Element, ((INamable)definition).Name);
+			IField field = new ObjectAttributeModel(definition, Element, definition.Name);
 			FieldDefinitions.Add(new ColorFieldDefinition(default(ColorDisplayFormat), this, field, field.Name));
 		}
 

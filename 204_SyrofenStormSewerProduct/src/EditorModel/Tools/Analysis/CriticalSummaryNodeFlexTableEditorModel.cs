@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
         /// delete.
         /// </summary>
         public override void RemoveIndices(IList aindices) {
-            ((IEditorModel)TableEditorModel).RemoveIndices(aindices);
+            TableEditorModel.RemoveIndices(aindices);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
 
         public override bool AllowRemove {
             get {
-                return ((IEditorModel)TableEditorModel).AllowRemove;          
+                return TableEditorModel.AllowRemove;          
             }
         }
 

@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
             fieldDefinitionControlRunSimplifyBoundary.FieldDefinition = CatchmentDelineationSettingEditorFormModel.CatchmentDelineationSettingEditorModel.BindingFieldDefinitionNamed("RunBoundarySimplify");
             // The boolean field renders as a checkbox. The cast throws if the field definition
             // ever yields another input control.
-            CheckBox tempControl = (CheckBox)(Control)fieldDefinitionControlRunSimplifyBoundary.ActiveInputControl;
+            CheckBox tempControl = (CheckBox)fieldDefinitionControlRunSimplifyBoundary.ActiveInputControl;
             // With the label at 0 percent, the checkbox's own text is the caption. AutoSize lets
             // it grow to fit that text.
             tempControl.AutoSize = true;
@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
             // The checkbox sizing is reapplied after its refresh so the host width keeps following
             // the checkbox.
             fieldDefinitionControlRunSimplifyBoundary.RefreshControls();
-            CheckBox tempControl = (CheckBox)(Control)fieldDefinitionControlRunSimplifyBoundary.ActiveInputControl;
+            CheckBox tempControl = (CheckBox)fieldDefinitionControlRunSimplifyBoundary.ActiveInputControl;
             tempControl.AutoSize = true;
             fieldDefinitionControlRunSimplifyBoundary.Width = fieldDefinitionControlRunSimplifyBoundary.ActiveInputControl.Width;
 

@@ -198,12 +198,12 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
     {
       // The owner window is enabled so the drawing can take clicks while this dialog is hidden.
       // SinglePick_SelectionEnded disables it again.
-      FormLibrary.EnableOwnerWindow(((SyrofenForm)CreateLinksFormModel.ParentFormUIModel).OwnerWindow);         
+      FormLibrary.EnableOwnerWindow(CreateLinksFormModel.ParentFormUIModel.OwnerWindow);         
 
       // A new pick is made for each selection, so each pick is tied to the field named here.
       m_singlePick = CreateLinksFormModel.NewSinglePick(fieldName);
 
-      FormLibrary.EnableOwnerWindow(((SyrofenForm)CreateLinksFormModel.ParentFormUIModel).OwnerWindow);
+      FormLibrary.EnableOwnerWindow(CreateLinksFormModel.ParentFormUIModel.OwnerWindow);
 
       // The prompt text keys are built from the field name, for example
       // "InterpolationTool_SelectUpstreamNodeID".
@@ -211,7 +211,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
 
 
       selectForm.UseFind(new HmIDCollection(new int[] { 1, 9 }));
-      FormLibrary.Show(selectForm, ((SyrofenForm)CreateLinksFormModel.ParentFormUIModel).OwnerWindow);
+      FormLibrary.Show(selectForm, CreateLinksFormModel.ParentFormUIModel.OwnerWindow);
 
       // Attach the handler before the pick starts so its end is never missed. The handler detaches
       // itself so repeated picks do not stack handlers.
@@ -231,7 +231,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
       CreateLinksFormModel.SelectionEnded();
       // This restores the disabled owner state that a modal dialog needs before the dialog
       // reappears.
-      FormLibrary.DisableOwnerWindow(((SyrofenForm)CreateLinksFormModel.ParentFormUIModel).OwnerWindow);
+      FormLibrary.DisableOwnerWindow(CreateLinksFormModel.ParentFormUIModel.OwnerWindow);
       Form form = FindForm();
       form.Show();
     }

@@ -272,7 +272,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
             {
                 // Each check overwrites ErrorTxt, so when several checks fail only the last
                 // message (Manning's n, then bounds, then resolution) is shown.
-                MessageBoxLibrary.ShowWarning(this, ErrorTxt, ((ILabeled)MeshGenerationOptionsFormModel.ApplicationDescription).Label);
+                MessageBoxLibrary.ShowWarning(this, ErrorTxt, MeshGenerationOptionsFormModel.ApplicationDescription.Label);
 
                 // Abort User from closing form.
                 DialogResult = DialogResult.None;

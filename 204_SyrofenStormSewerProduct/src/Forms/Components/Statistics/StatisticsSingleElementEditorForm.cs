@@ -272,7 +272,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Statistics
             // engine stops here with a warning and no result form is built.
             if (!activeNumericalEngineName.Equals("SwmmEngine"))
             {
-                MessageBoxLibrary.ShowWarning(ParentForm, TextManager.Current["StatisticsOnlySupportsSWMMEngine"], ((ILabeled)((SyrofenContainerControlModel)FormModel).ApplicationDescription).Label);
+                MessageBoxLibrary.ShowWarning(ParentForm, TextManager.Current["StatisticsOnlySupportsSWMMEngine"], FormModel.ApplicationDescription.Label);
                 return;
             }
 
@@ -280,7 +280,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Statistics
             // the engine warning rather than missing results.
             if (!results.HasResults(scenarioID))
             {
-                MessageBoxLibrary.ShowWarning(ParentForm, TextManager.Current["NoSimulationResultsToRunStatistics"], ((ILabeled)((SyrofenContainerControlModel)FormModel).ApplicationDescription).Label);
+                MessageBoxLibrary.ShowWarning(ParentForm, TextManager.Current["NoSimulationResultsToRunStatistics"], FormModel.ApplicationDescription.Label);
                 return;
             }
             StatsSelection statsSelection = new StatsSelection();
@@ -292,7 +292,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Statistics
             {
                 if (!StatisticsSingleElementEditorFormModel.DomainDataSet.Exists(statsSelection.ID))
                 {
-                    MessageBoxLibrary.ShowInfo(ParentForm, TextManager.Current["StatisticsElementNoSelected"], ((ILabeled)((SyrofenContainerControlModel)FormModel).ApplicationDescription).Label);
+                    MessageBoxLibrary.ShowInfo(ParentForm, TextManager.Current["StatisticsElementNoSelected"], FormModel.ApplicationDescription.Label);
                     return;
                 }
             }
@@ -325,9 +325,9 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Statistics
             }
             statsSelection.TimePeriod = (EventTimePeriodEnum)fieldDefinitionControlEventTimePeriod.FieldDefinition.Value;
             //validate user input for separation time
-            if (((int)statsSelection.TimePeriod == 0) && (statsSelection.MinEventDelta < 0.0))
+            if ((statsSelection.TimePeriod == 0) && (statsSelection.MinEventDelta < 0.0))
             {
-                MessageBoxLibrary.ShowInfo(ParentForm, TextManager.Current["StatisticsSeparationTimeNegative"], ((ILabeled)((SyrofenContainerControlModel)FormModel).ApplicationDescription).Label);
+                MessageBoxLibrary.ShowInfo(ParentForm, TextManager.Current["StatisticsSeparationTimeNegative"], FormModel.ApplicationDescription.Label);
                 return;
             }
 

@@ -563,7 +563,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
 		{
 			IDomainDataSet domainDataSet = MelrevikCalculationDetailedSummaryFormModel.DomainDataSet;
 			HmIDCollection elementsInUpstreamToDownstreamOrder = StormSewerParentFormUIModelBase.Current.GetElementsInUpstreamToDownstreamOrder(domainDataSet,
-			  ((IDomainElementEditorModel)((ToolStripMenuItem)sender).Tag).ElementTypeID, ((SyrofenContainerControlModel)FormModel).ApplicationDescription.HmiProduct);
+			  ((IDomainElementEditorModel)((ToolStripMenuItem)sender).Tag).ElementTypeID, FormModel.ApplicationDescription.HmiProduct);
 			ISelectableDomainTableEditorModel selectableTableEditorModel = (ISelectableDomainTableEditorModel)((ToolStripMenuItem)sender).Tag;
 			// A null selection means the table shows every element, so the full network ordering
 			// is used unfiltered.
@@ -630,7 +630,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
 		{
 			IDomainDataSet domainDataSet = MelrevikCalculationDetailedSummaryFormModel.DomainDataSet;
 			HmIDCollection elementsInDownstreamToUpstreamOrder = StormSewerParentFormUIModelBase.Current.GetElementsInDownstreamToUpstreamOrder(domainDataSet,
-			  ((IDomainElementEditorModel)((ToolStripMenuItem)sender).Tag).ElementTypeID, ((SyrofenContainerControlModel)FormModel).ApplicationDescription.HmiProduct);
+			  ((IDomainElementEditorModel)((ToolStripMenuItem)sender).Tag).ElementTypeID, FormModel.ApplicationDescription.HmiProduct);
 			ISelectableDomainTableEditorModel selectableTableEditorModel = (ISelectableDomainTableEditorModel)((ToolStripMenuItem)sender).Tag;
 			if (selectableTableEditorModel.SelectedIds != null)
 			{

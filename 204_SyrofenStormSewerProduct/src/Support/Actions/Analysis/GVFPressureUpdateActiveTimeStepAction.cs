@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis
         {
             DomainProjectBase project = queryApplicationState.QueryCurrentProject<DomainProjectBase>();
             ScenarioAnimationSettingsElement animationSettings = project.GetScenarioAnimationSettings(this.ActiveScenarioID);
-            IScenario activeScenario = (IScenario)((IModelingElementManager)project.ScenarioManager).Element(this.ActiveScenarioID);
+            IScenario activeScenario = (IScenario)project.ScenarioManager.Element(this.ActiveScenarioID);
             // A negative increment index is passed to the scenario unchanged. Otherwise the
             // scenario gets the negated custom-increment count and both time steps go back to
             // zero. For example, 4 custom increments gives an ActiveTimeIncrement of -4.

@@ -73,7 +73,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             return new CollectionDomainFieldDefinition(
                 domainField.Name,
                 collectionTableType,
-                (IElementEditorModel)DomainEditorModel,
+                DomainEditorModel,
                 npm,
                 domainField,
                 domainField.Name,

@@ -110,7 +110,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                                     // existing field is left uncommitted here.
                                     if (isAddingFieldToEditorModel)
                                     {
-                                        ((ICommitModel)collectionFieldDefinition.EditorModel).Commit();
+                                        collectionFieldDefinition.EditorModel.Commit();
                                     }
 
                                     ExecuteCommand(queryApplicationState);

@@ -171,7 +171,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
         {
             IDomainField domainField = DomainField;
             IDomainProject domainProject = (applicationModel as
-                IDomainApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+                IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
             IDomainDataSet dataSet = domainProject.DomainDataSet;
             // For non-string fields, the field is replaced by the SubareaCollection field of the
             // Hydrologic/Catchment pair. Alternative fields keep the active alternative of the
@@ -185,7 +185,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                                                                         ToString(),
                                                                     "Hydrologic",
                                                                     "Catchment",
-                                                                    (int)((IAlternativeField)DomainField).ActiveAlternativeID) as
+                                                                    ((IAlternativeField)DomainField).ActiveAlternativeID) as
                             IDomainField;
                 }
                 else
@@ -214,18 +214,18 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                         CollectionFieldDefinitionEnum.RunoffMethodType.ToString(),
                         "Hydrologic",
                         "Catchment",
-                        (int)((IAlternativeField)domainField).ActiveAlternativeID);
+                        ((IAlternativeField)domainField).ActiveAlternativeID);
                 field2 =
                     dataSet.FieldManager.AlternativeField(
                         CollectionFieldDefinitionEnum.LossMethodType.ToString(),
                         "Hydrologic",
                         "Catchment",
-                        (int)((IAlternativeField)domainField).ActiveAlternativeID);
+                        ((IAlternativeField)domainField).ActiveAlternativeID);
                 timeAreaMethodField = dataSet.FieldManager.AlternativeField(
                     CollectionFieldDefinitionEnum.TimeAreaMethodType.ToString(),
                     "Hydrologic",
                     "Catchment",
-                    (int)((IAlternativeField)domainField).ActiveAlternativeID);
+                    ((IAlternativeField)domainField).ActiveAlternativeID);
             }
             else
             {
@@ -416,7 +416,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
         /// </summary>
         private double ComputeCompositeCv()
         {
-            var subareaCollection = (ICollectionFieldListManager)((IField)DomainField).GetValue(DomainEditorModel.ElementId);
+            var subareaCollection = (ICollectionFieldListManager)DomainField.GetValue(DomainEditorModel.ElementId);
 
             int numSubareas = subareaCollection.Count;
             var f = subareaCollection.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;

@@ -81,7 +81,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                                                                         // every read, so a switch of alternative is picked
                                                                         // up.
                                                                         int alternativeId = ((IAlternativeTableEditorModel)DomainEditorModel).GetActiveAlternativeID("Hydrologic");
-                                                                        ((IAlternativeField)lossMethodField).ActiveAlternativeID = (int)alternativeId;
+                                                                        ((IAlternativeField)lossMethodField).ActiveAlternativeID = alternativeId;
                                                                     }
 
                                                                     return

@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 			}
 			else
 			{
-				((ISelectedElementsProvider)layoutController.FeatureManager).GetSelectedElementIdentifiers(domainProject, out elementIds);
+				layoutController.FeatureManager.GetSelectedElementIdentifiers(domainProject, out elementIds);
 			}
 
 			// Only the first element is shown. An empty array or an empty selection returns false.

@@ -21,13 +21,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Graphing
         }   
 		protected override bool ExecuteImpl(IQueryApplicationState queryApplicationState)
         {
-            IDomainProject project = (IDomainProject)queryApplicationState.QueryCurrentProject<IDomainProject>();
-            IApplicationModel application   = (IApplicationModel)queryApplicationState.QueryApplicationModel<IApplicationModel>();
+            IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
+            IApplicationModel application   = queryApplicationState.QueryApplicationModel<IApplicationModel>();
             // Records the usage mark from the action name; the switch below records the same mark
             // a second time through the project's application model.
             application.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingMark);
-            object ownerWindow = ((IApplicationModel)queryApplicationState.QueryApplicationModel<IApplicationModel>()).UserInterface.OwnerWindow;
-            string title = ((IApplicationModel)queryApplicationState.QueryApplicationModel<IApplicationModel>()).Description.Label;
+            object ownerWindow = queryApplicationState.QueryApplicationModel<IApplicationModel>().UserInterface.OwnerWindow;
+            string title = queryApplicationState.QueryApplicationModel<IApplicationModel>().Description.Label;
 
             switch (base.Name)
             {

@@ -37,7 +37,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 				//make sure something is selected:
 				IFeatureManager featureManager = queryApplicationState.QueryFeatureManager<IFeatureManager>();
 				ElementIdentifier[] selectedElementIdList=null;
-				((ISelectedElementsProvider)featureManager).GetSelectedElementIdentifiers(domainProject,out selectedElementIdList);
+				featureManager.GetSelectedElementIdentifiers(domainProject,out selectedElementIdList);
 				if (selectedElementIdList.Length==0)
 				{
 					//nothing is selected, so show message and return:

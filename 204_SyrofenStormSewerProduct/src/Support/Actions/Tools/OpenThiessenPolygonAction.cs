@@ -47,7 +47,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
             // on the next line stays as it was on the first run.
             if (DataTools == null)
             {
-                LoadBuilderLibrary.SetDisplayLengthUnit((LengthUnit)currentLengthUnit);
+                LoadBuilderLibrary.SetDisplayLengthUnit(currentLengthUnit);
                 DataTools = new StandardDataTools();
             }
 

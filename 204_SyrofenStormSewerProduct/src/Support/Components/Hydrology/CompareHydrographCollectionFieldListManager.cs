@@ -180,8 +180,8 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                     // Flow column index; the flow column always follows its time column.
                     int fieldCompareIndex = index + 1;
 
-                    IField mctTimeField = Field("Time_" + id.ToString()) as IField;
-                    IField mctFlowField = Field("HydrographCollection_Flow_" + id.ToString()) as IField;
+                    IField mctTimeField = Field("Time_" + id.ToString());
+                    IField mctFlowField = Field("HydrographCollection_Flow_" + id.ToString());
 
                     // we have a field and hence have a datatable and field manager
                     if (mctFlowField != null && mctTimeField != null)

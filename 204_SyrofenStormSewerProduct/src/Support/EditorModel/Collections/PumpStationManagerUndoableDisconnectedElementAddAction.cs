@@ -39,12 +39,12 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Collections
 			}
 			// If the position is past the end, nothing is removed and the saved element is left as
 			// it was.
-			if (((IListManager) this.DisconnectedElementManager).Count > this.ElementPosition)
+			if (this.DisconnectedElementManager.Count > this.ElementPosition)
 			{
 				// The removed entry is kept so a later redo can restore its pump, definition,
 				// status and on/off elevations.
 				m_old = (PumpStationElement) ((IObjectListManager) this.DisconnectedElementManager).Elements()[this.ElementPosition];
-				((IListManager) this.DisconnectedElementManager).Delete(this.ElementPosition);
+				this.DisconnectedElementManager.Delete(this.ElementPosition);
 				((PumpStationElementManager) this.DisconnectedElementManager).Commit();
 			}
 		}
@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Collections
 			}
 			// Redo adds a fresh element from the original arguments; without a prior undo it keeps
 			// whatever defaults the add gives it.
-			PumpStationElement pumpStation = (PumpStationElement) this.DisconnectedElementManager.Add((object[]) this.Arguments);
+			PumpStationElement pumpStation = (PumpStationElement) this.DisconnectedElementManager.Add(this.Arguments);
 			if (this.OldElement != null)
 			{
 				pumpStation.PumpID = this.OldElement.PumpID;

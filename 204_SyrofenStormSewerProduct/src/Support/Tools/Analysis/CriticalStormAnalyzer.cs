@@ -1356,7 +1356,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				seriesLabel = String.Format("{4}: {2} {3}\n{0} {1}\n\n", temporalConversionHandler.ViewStringFromStorageDouble(duration), durationFormat.DisplayUnit.Label, conversionHandler.ViewStringFromStorageDouble(maxRENDATIAInValue), numericFormatter.DisplayUnit.Label, TextManager.Current["CSA_BarChartMax"]);
 			}
 
-			IGraphFieldDefinition maxRENDATIAInGraphFieldDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graphModel, (IUnitizedField)maxRENDATIAIn, numericFormatter);
+			IGraphFieldDefinition maxRENDATIAInGraphFieldDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graphModel, maxRENDATIAIn, numericFormatter);
 
 			//Get columnar graph field
 			var graphModelSeries = new CriticalStormGraphSeriesModel(maxRENDATIAIn.Id, seriesLabel, 
@@ -1378,8 +1378,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				maxRENDATIATrendLine.SetValue(scenarioCount, medianRENDATIAIn);
 			}
 
-			IGraphFieldDefinition maxRENDATIAInAvegageGraphFieldDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graphModel, (IUnitizedField)maxRENDATIAInAvegage, numericFormatter);
-			IGraphFieldDefinition maxRENDATIATrendLineGraphFieldDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graphModel, (IUnitizedField)maxRENDATIATrendLine, numericFormatter);
+			IGraphFieldDefinition maxRENDATIAInAvegageGraphFieldDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graphModel, maxRENDATIAInAvegage, numericFormatter);
+			IGraphFieldDefinition maxRENDATIATrendLineGraphFieldDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graphModel, maxRENDATIATrendLine, numericFormatter);
 
 			var graphModelSeries2 = new CriticalStormGraphSeriesModel(id, maxRENDATIAInAvegage.Label,
 																   ChartType.Line, new IGraphFieldDefinition[] { maxRENDATIAInAvegageGraphFieldDef });

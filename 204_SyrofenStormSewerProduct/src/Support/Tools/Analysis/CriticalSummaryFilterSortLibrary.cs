@@ -181,7 +181,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 		private string EnumDataColumnExpression(IEnumSortContext context)
 		{
 			StringBuilder valueExpression = new StringBuilder();
-			string fieldName = ((ISortContext)context).Field.Name;
+			string fieldName = context.Field.Name;
 			int count = context.EnumMapping.Count;
 			IDictionaryEnumerator dictEnumer = context.EnumMapping.GetEnumerator();
 			int insertPosition = 0;

@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Statistics
         /// </summary>
         public void LoadUserControl(SyrofenDockingUserControlModel dockingControlModel)
         {
-            ((StatisticsDockingUserControl)WrappedControl).LoadUserControl((SyrofenContainerControlModel)dockingControlModel);
+            ((StatisticsDockingUserControl)WrappedControl).LoadUserControl(dockingControlModel);
         }
 
         #region Inherited Class

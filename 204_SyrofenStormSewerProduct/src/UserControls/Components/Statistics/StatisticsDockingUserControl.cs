@@ -136,7 +136,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Statistics
         //List View Selection Edit
         private void listViewControlStatistics_SelectionEdited(object aobject, SelectionEditedEventArgs e)
         {
-            this.EditStatistics(aobject, (EventArgs)e);
+            this.EditStatistics(aobject, e);
         }
 
         private void listViewControlStatistics_MenuRequested(object aobject, ListViewControlMenuEventArgs e)

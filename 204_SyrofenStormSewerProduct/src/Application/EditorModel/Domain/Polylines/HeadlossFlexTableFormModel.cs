@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Domain.Polylines
         public FlexTableManagerElement NewFlexTableManagerElement()
         {
 
-            var project = (StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+            var project = (StormSewerProductProject)DomainApplicationModel.ProjectManager.CurrentProject;
             return (FlexTableManagerElement)project.DOTFlexTableManager.ElementAt(0);
         }
     }

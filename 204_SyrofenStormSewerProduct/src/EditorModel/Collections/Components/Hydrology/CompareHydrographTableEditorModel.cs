@@ -58,7 +58,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
 
       public void AddHydrograph(int id)
       {
-         ((ICompareHydrographCollectionFieldListManager)(ICollectionFieldListManager)CollectionFieldListManager).AddHydrograph(id);
+         ((ICompareHydrographCollectionFieldListManager)CollectionFieldListManager).AddHydrograph(id);
          // The field list changes when a hydrograph is added or removed, so the editor model is
          // rebuilt to pick up the new columns.
          ResetEditorModel(CollectionFieldListManager);
@@ -67,7 +67,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
 
       public void RemoveHydrograph(int id)
       {
-         ((ICompareHydrographCollectionFieldListManager)(ICollectionFieldListManager)CollectionFieldListManager).RemoveHydrograph(id);
+         ((ICompareHydrographCollectionFieldListManager)CollectionFieldListManager).RemoveHydrograph(id);
          ResetEditorModel(CollectionFieldListManager);
       }
 

@@ -94,8 +94,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
             (startField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Milliseconds;
             IField incrementField = ParentEditorModel.TimeFieldNamed("Hydrographs_Increment");
             (incrementField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Milliseconds;
-            TimeField.Start = (double)(object)startField.GetValue(ParentEditorModel.ElementId);
-            TimeField.Step  = (double)(object)incrementField.GetValue(ParentEditorModel.ElementId);
+            TimeField.Start = (double)startField.GetValue(ParentEditorModel.ElementId);
+            TimeField.Step  = (double)incrementField.GetValue(ParentEditorModel.ElementId);
          }
          else
          {

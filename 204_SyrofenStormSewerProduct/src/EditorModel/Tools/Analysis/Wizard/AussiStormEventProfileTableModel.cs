@@ -203,14 +203,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
     /// </summary>
     private string GetLabel(ITreeElement node)
     {
-      string label = (node as IEditLabeled).Label;
+      string label = node.Label;
 
       int parentID = node.ParentID;
 
       while (parentID > 0)
       {
         ITreeElement parent = (node.Manager as ITreeElementManager).Element(parentID) as ITreeElement;
-        label = (parent as IEditLabeled).Label + System.IO.Path.DirectorySeparatorChar + label;
+        label = parent.Label + System.IO.Path.DirectorySeparatorChar + label;
         parentID = parent.ParentID;
       }
 

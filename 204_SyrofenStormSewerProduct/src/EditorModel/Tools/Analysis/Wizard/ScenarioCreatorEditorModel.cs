@@ -364,7 +364,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
               if (addToList)
               {
-                ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)(IEngineeringReference)references[indexReference]).Label, ((IEngineeringReference)(IEngineeringReference)references[indexReference]).Guid.ToString(), DictionaryEntryExStringType.Key));
+                ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEngineeringReference)references[indexReference]).Label, ((IEngineeringReference)references[indexReference]).Guid.ToString(), DictionaryEntryExStringType.Key));
               }
             }
           }

@@ -76,9 +76,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             filterContexts.Add(typeField, ComparisonOperator.EqualTo, 7);
             // The id collection is disposed when the choices have been built, so the wrapper is
             // used only inside this block.
-            using (IHmIDDelayedCollection indices = ((ISelectableManager)supportElementManager).SelectElementIDs(new SortContextCollection(), filterContexts))
+            using (IHmIDDelayedCollection indices = supportElementManager.SelectElementIDs(new SortContextCollection(), filterContexts))
             {
-                ModelingElementManagerWrapper modelingElementManagerWrapper = new ModelingElementManagerWrapper((HmIDCollection)indices, supportElementManager as IModelingElementManager, true, null, ElementIdentifierFormat.LabelOnly);
+                ModelingElementManagerWrapper modelingElementManagerWrapper = new ModelingElementManagerWrapper((HmIDCollection)indices, supportElementManager, true, null, ElementIdentifierFormat.LabelOnly);
                 return modelingElementManagerWrapper.AvailableChoices(aifd, aintIdOrPosition);
             }
         }

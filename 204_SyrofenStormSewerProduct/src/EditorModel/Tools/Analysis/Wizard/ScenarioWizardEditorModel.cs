@@ -154,19 +154,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 			af = new ObjectAttributeModel(ad, Element, "RoutingTimeStep");
 			FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, af, af.Name));
 
-			ad = new DisconnectedAttributeDefinition("CalculationTimeStep", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DurationFull), Unit.Minutes, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_CalculationTimeStep", string.Empty, string.Empty, (double)1.5);
+			ad = new DisconnectedAttributeDefinition("CalculationTimeStep", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DurationFull), Unit.Minutes, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_CalculationTimeStep", string.Empty, string.Empty, 1.5);
 			af = new UnitizedObjectAttributeModel(ad, Element, "CalculationTimeStep");
 			FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, af, af.Name));
 
-            ad = new DisconnectedAttributeDefinition("OutputIncrement", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DurationFull), Unit.Minutes, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_OutputIncrement", string.Empty, string.Empty, (double)3.0);
+            ad = new DisconnectedAttributeDefinition("OutputIncrement", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DurationFull), Unit.Minutes, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_OutputIncrement", string.Empty, string.Empty, 3.0);
 			af = new UnitizedObjectAttributeModel(ad, Element, "OutputIncrement");
 			FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, af, af.Name));
 
-			ad = new DisconnectedAttributeDefinition("SimulationDurationMultiplier", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalDynamicPrecision1thousends), Unit.UnitlessUnit, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_SimulationDurationMultiplier", string.Empty, string.Empty, (double)2.0);
+			ad = new DisconnectedAttributeDefinition("SimulationDurationMultiplier", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalDynamicPrecision1thousends), Unit.UnitlessUnit, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_SimulationDurationMultiplier", string.Empty, string.Empty, 2.0);
 			af = new UnitizedObjectAttributeModel(ad, Element, "SimulationDurationMultiplier");
 			FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, af, af.Name));
 
-			ad = new DisconnectedAttributeDefinition("StormEventGroupID", typeof(Int32), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_StormEventGroupID", string.Empty, string.Empty, (int)0);
+			ad = new DisconnectedAttributeDefinition("StormEventGroupID", typeof(Int32), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_StormEventGroupID", string.Empty, string.Empty, 0);
 			af = new ObjectAttributeModel(ad, Element, "StormEventGroupID");
 			// Choices come from HandleStormEventGroupList, which lists groups by label.
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, af, af.Name));
@@ -263,7 +263,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             }
 
             // The storm event group type is read from the project's support elements by group id.
-            IDomainDataSet ds = (DomainProject as Syrofen.Framework.Application.IDomainProject).DomainDataSet;
+            IDomainDataSet ds = DomainProject.DomainDataSet;
             ISupportElementManager sem = ds.SupportElementManager((int)SupportElementType.StormEventGroup);
             IField stormEventGroupType = sem.SupportElementField("StormEventGroupType");
             StormEventGroupTypeEnum set = (StormEventGroupTypeEnum)stormEventGroupType.GetValue(stormEventGroupID);
@@ -453,7 +453,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             // inside this block.
             using (IHmIDDelayedCollection hmidc = sem.SelectElementIDs(new SortContextCollection(), fcc))
             {
-                ModelingElementManagerWrapper memw = new ModelingElementManagerWrapper((HmIDCollection)hmidc, sem as IModelingElementManager, true, null, ElementIdentifierFormat.LabelOnly);
+                ModelingElementManagerWrapper memw = new ModelingElementManagerWrapper((HmIDCollection)hmidc, sem, true, null, ElementIdentifierFormat.LabelOnly);
                 return memw.AvailableChoices(aifd, aintIdOrPosition);
             }
         }

@@ -137,7 +137,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
     protected override void InitializeFieldDefinitions()
     {
       IField onePositionField = this.StormEventProfileManager.Field("Profile");
-      ScenarioCreatorChoiceFieldDefinition oneRPChoiceFieldDefinition = new ScenarioCreatorChoiceFieldDefinition(this, onePositionField as IField, onePositionField.Name);
+      ScenarioCreatorChoiceFieldDefinition oneRPChoiceFieldDefinition = new ScenarioCreatorChoiceFieldDefinition(this, onePositionField, onePositionField.Name);
       oneRPChoiceFieldDefinition.ChoiceDisplayMember = "Key";
       oneRPChoiceFieldDefinition.ChoiceValueMember = "Value";
       oneRPChoiceFieldDefinition.PickOnly = true;
@@ -151,7 +151,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
       // ProfileLibrary is defined so GetProfiles can read each row's library, but it gets no
       // column in InitializeColumnDefinitions.
       onePositionField = this.StormEventProfileManager.Field("ProfileLibrary");
-      oneRPChoiceFieldDefinition = new ScenarioCreatorChoiceFieldDefinition(this, onePositionField as IField, onePositionField.Name);
+      oneRPChoiceFieldDefinition = new ScenarioCreatorChoiceFieldDefinition(this, onePositionField, onePositionField.Name);
       oneRPChoiceFieldDefinition.ChoiceDisplayMember = "Key";
       oneRPChoiceFieldDefinition.ChoiceValueMember = "Value";
       oneRPChoiceFieldDefinition.PickOnly = true;
@@ -252,7 +252,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             }
             if (profileApplicabilityPass == true)
             {
-              ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)reference).Label, reference.Guid.ToString()));
+              ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(reference.Label, reference.Guid.ToString()));
             }
           }
         }

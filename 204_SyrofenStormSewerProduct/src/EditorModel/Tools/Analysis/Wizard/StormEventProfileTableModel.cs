@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
         public Syrofen.Framework.Adapting.GlobalEditEditorModel NewGlobalEditEditorModel(IFieldDefinition fieldDefinition)
         {
-            return new Syrofen.Framework.Adapting.GlobalEditEditorModel(this.NumericPresentationManager, (IDomainFieldDefinition)fieldDefinition, this, this.UndoManager, ((IDomainApplicationModel)this.ApplicationModel).DomainElementEventChannel, ((IDomainProject)((IProjectApplicationModel)(IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject));
+            return new Syrofen.Framework.Adapting.GlobalEditEditorModel(this.NumericPresentationManager, (IDomainFieldDefinition)fieldDefinition, this, this.UndoManager, ((IDomainApplicationModel)this.ApplicationModel).DomainElementEventChannel, ((IDomainProject)((IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject));
         }
 
         #region IFlexGridTableEditorModel Members
@@ -99,16 +99,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         public virtual bool IsValid(int stormEventGroupID, out bool isMixed)
         {
             isMixed = false;
-            var project = ((IDomainProject)((IProjectApplicationModel)(IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject);
+            var project = ((IDomainProject)((IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject);
             var domainDataSet = project.DomainDataSet;
             var dataSet = domainDataSet.SupportElementManager(105);
             var goupTypeSup = dataSet.SupportElementField("StormEventGroupType");
             var eventGroupType = (StormEventGroupTypeEnum)goupTypeSup.GetValue(stormEventGroupID);
             int minutesCount = 0;
             int otherCount = 0;
-            for (int i = 0; i < ((ObjectListManagerBase)StormEventProfileElementManager).Count; i++)
+            for (int i = 0; i < StormEventProfileElementManager.Count; i++)
             {
-                StormEventProfileElement element = ((ObjectListManagerBase)StormEventProfileElementManager).Elements()[i] as StormEventProfileElement;
+                StormEventProfileElement element = StormEventProfileElementManager.Elements()[i] as StormEventProfileElement;
                 Guid libraryRef = Guid.Empty;
                 Guid profileRef = Guid.Empty;
                 // The library must be non-empty. The curve must be too, except for AEP groups,
@@ -359,7 +359,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
         protected virtual void InitializeColumnDefinitions(int stormEventGroupID)
         {
-            var project = ((IDomainProject)((IProjectApplicationModel)(IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject);
+            var project = ((IDomainProject)((IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject);
             var domainDataSet = project.DomainDataSet;
             var dataSet = domainDataSet.SupportElementManager(105);
             var goupTypeSup = dataSet.SupportElementField("StormEventGroupType");
@@ -389,7 +389,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 ReferenceMap = DictionaryLibrary.NewDictionary<string, IList>(0);
                 return;
             }
-            var dataSet = ((IDomainProject)((IProjectApplicationModel)(IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
+            var dataSet = ((IDomainProject)((IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
 
             var domainDataSet = dataSet;
             var supportManager = domainDataSet.SupportElementManager(105);
@@ -480,7 +480,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                         
                         if (shouldAdd)
                         {
-                            ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)((IEngineeringReference)references[j])).Label, ((IEngineeringReference)references[j]).Guid.ToString(), DictionaryEntryExStringType.Key));
+                            ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEngineeringReference)references[j]).Label, ((IEngineeringReference)references[j]).Guid.ToString(), DictionaryEntryExStringType.Key));
                         }
 
                     }

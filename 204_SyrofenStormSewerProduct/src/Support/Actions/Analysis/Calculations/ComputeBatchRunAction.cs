@@ -215,8 +215,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 				// the computed scenarios.
 				if (aboolIsDesignScenario)
 				{
-					IDomainElementManager domainElementManager = (((domainApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet as IDomainDataSet).DomainElementManager((int)DomainElementType.ConduitElementManager);
-					domainApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs((int)DomainElementType.ConduitElementManager, ElementChangeType.ElementsModified, domainElementManager.ElementIDs(), new HmIDCollection(), (domainApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
+					IDomainElementManager domainElementManager = ((domainApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+					domainApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs((int)DomainElementType.ConduitElementManager, ElementChangeType.ElementsModified, domainElementManager.ElementIDs(), new HmIDCollection(), domainApplicationModel.ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
 				}
 			}
 			// Reached only when no run returned early.

@@ -221,7 +221,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 // true) and the output manager is shown. When compute is refused with no
                 // notifications, the result is (true, true): a silent cancel that counts as
                 // completed.
-                if (((IProjectApplicationModel)domainApplicationModel).ProjectManager.CurrentProject.UserNotificationManager.Count > 0)
+                if (domainApplicationModel.ProjectManager.CurrentProject.UserNotificationManager.Count > 0)
                 {
                     Completed = false;
                     Cancelled = true;

@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             StormSewerProductApplicationModel stormApplicationModel = queryApplicationState.QueryApplicationModel<StormSewerProductApplicationModel>();
             IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
 
-            ((ICollectionFieldListManager)project.UserNotificationManager).Clear();
+            project.UserNotificationManager.Clear();
 
             ModelingElementCollection scenarios = new ModelingElementCollection();
             scenarios.Add(project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID));

@@ -333,7 +333,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 DialogResult result = MessageBoxLibrary.ShowQuestionWithCancel((System.Windows.Forms.IWin32Window)currentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, TextManager.Current["DesignQuestion", physicalAlternativeName], TextManager.Current["DesignCaption", scenario.Label]);
                 IAlternativeManager altMan = currentProject.DomainDataSet.AlternativeManager("Physical");
 
-                string defaultPrefix = TextManager.Current[(((IElementType)altMan.AlternativeType()).Name + "Alternative").ToLowerInvariant()];
+                string defaultPrefix = TextManager.Current[(altMan.AlternativeType().Name + "Alternative").ToLowerInvariant()];
                 string defaultName = UntitledNameLibrary.NewElementLabel(defaultPrefix, altMan);
                 switch (result)
                 {
@@ -353,7 +353,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                                     IEditField nameField = (IEditField)altMan.ModelingElementField("Label");
                                     nameField.SetValue(newAlternativeID, alternativeBox.InputText);
                                     // send events:
-                                    ((DomainApplicationModel)currentProject.ProjectManager.ApplicationModel).ScenarioEventChannel.NotifyAlternativeAdded(this, scenario.Id, newAlternativeID, ((IElementType)altMan.AlternativeType()).Id);
+                                    ((DomainApplicationModel)currentProject.ProjectManager.ApplicationModel).ScenarioEventChannel.NotifyAlternativeAdded(this, scenario.Id, newAlternativeID, altMan.AlternativeType().Id);
                                     ((IStormSewerProject)currentProject).MakeDirty();
                                     return DialogResult.Yes;
                                 }

@@ -174,7 +174,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations {
     private void NumericalEngine_CalculationStepProgress(object sender, CalculationStepProgressEventArgs e) {
       // The bar is set before the cancel check, so a cancelled step still updates the progress
       // value.
-      ProgressValue = GetProgressValueFromSimulationValue((int)e.Progress);
+      ProgressValue = GetProgressValueFromSimulationValue(e.Progress);
 
 
       // Cancellation is cooperative: CancelProcess only sets a flag, and the engine is told to

@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 
             var gutterFactory = new GutterEngineDataFactory(cp.DomainDataSet, ActiveScenarioID);
-            var gutterIDs = ((IModelingElementManager) cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager)).ElementIDs();
+            var gutterIDs = cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).ElementIDs();
 
             var sectionGutterIDs = new System.Collections.Generic.Dictionary<int, GutterData>(gutterIDs.Count);
             foreach (var gutterID in gutterIDs)
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             FilterContextCollection costFilters = new FilterContextCollection(1);
             // Selects gutters in the active scenario's geometry alternative whose section count is
             // greater than zero.
-            FilterContext context = new FilterContext(countField, ComparisonOperator.GreaterThan, (object)0, dataset);
+            FilterContext context = new FilterContext(countField, ComparisonOperator.GreaterThan, 0, dataset);
             costFilters.Add(context);
 
             // True when at least one gutter matches the filter, meaning at least one gutter has
@@ -175,7 +175,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
                     // Within this edition, only the license whose product ID equals SudaProductId
                     // is blocked; any other active license is allowed through.
-                    if ((int)flowMasterReviewerLicense.Product.ID == SudaProductId)
+                    if (flowMasterReviewerLicense.Product.ID == SudaProductId)
                     {
                         queryConsistencyFailNotification = new CalculationUserNotification(2, NotificationLevel.FatalError,
                         "SUDANumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, string.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID);

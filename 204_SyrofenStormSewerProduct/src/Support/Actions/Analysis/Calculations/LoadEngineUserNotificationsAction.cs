@@ -48,8 +48,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 			// against the project's current count.
 			LoadEngineSpecificUserNotifications(queryApplicationState);
 
-            IDomainProject project = (IDomainProject)queryApplicationState.QueryCurrentProject<IDomainProject>();
-			NumericFormatter formatter = (NumericFormatter)((IProject)project).NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)];
+            IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
+			NumericFormatter formatter = project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)];
 
 			ICompositeNumericalEngine compositeEngine = (ICompositeNumericalEngine)project.DomainDataSet.NumericalEngine("IxsalioProductEngine");
 			INumericalEngine engine = compositeEngine.GetActiveNumericalEngine(this.ActiveScenarioID);

@@ -317,7 +317,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             }
 
 		    DesignStandardQueryBasedMessagesManager unsatisfiedDSMsgFileLinkController = 
-			    (DesignStandardQueryBasedMessagesManager)((StormSewerSettingsFile)((DomainProjectBase)((IProjectApplicationModel)applicationModel).ProjectManager.CurrentProject).LeadProjectFile).DesignStandardMessagesManager;
+			    (DesignStandardQueryBasedMessagesManager)((StormSewerSettingsFile)((DomainProjectBase)applicationModel.ProjectManager.CurrentProject).LeadProjectFile).DesignStandardMessagesManager;
 		    //don't need to run validate DS it must be clear the messages.
 		    unsatisfiedDSMsgFileLinkController.Clear();
 		    return true;

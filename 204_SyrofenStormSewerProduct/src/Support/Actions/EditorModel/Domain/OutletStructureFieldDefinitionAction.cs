@@ -117,7 +117,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
          }
        }
 
-      IDomainDataSet theDataSet = (((IProjectApplicationModel)(applicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
+      IDomainDataSet theDataSet = ((applicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
       ISupportElementType oSupportElementType = (ISupportElementType)field.FieldType.GetReferenceElementType();
       string assemblyName;
       string methodName;
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
       int oSupportElementID = (int)referenceField.GetValue(elementID);
 
       Type actionType = null;
-      IDomainProject currentProject = ((IProjectApplicationModel)(IDomainApplicationModel)applicationModel).ProjectManager.CurrentProject as IDomainProject;
+      IDomainProject currentProject = ((IDomainApplicationModel)applicationModel).ProjectManager.CurrentProject as IDomainProject;
       IDataSourceConnection conn = currentProject.DomainDataSet.DomainDataSetManager.DataSource as IDataSourceConnection;
       // An "ActionAssemblyName" parameter names a DLL to load from the preferred path. Otherwise
       // the type is resolved by name, falling back to the product assembly on disk.
@@ -186,7 +186,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
           if (factory != null)
            {
 
-            IOutletStructureTopologyData topData = new OutletStructureTopologyData(true, false, elementID, (int)((IField)field).GetValue(elementID));
+            IOutletStructureTopologyData topData = new OutletStructureTopologyData(true, false, elementID, (int)field.GetValue(elementID));
             topData.PondId = pondID;
 
             IDomainDataSetSearch searcher = (IDomainDataSetSearch)theDataSet;
@@ -210,7 +210,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                 if (newValue > -2 && field is IEditField && editorModel != null)
                  {
 
-                  IDomainFieldDefinition fd = (IDomainFieldDefinition)editorModel.FieldDefinitionNamed(((IField)field).Name);
+                  IDomainFieldDefinition fd = (IDomainFieldDefinition)editorModel.FieldDefinitionNamed(field.Name);
                   if (fd != null)
                    {
                     fd.SetValue(elementID, newValue);

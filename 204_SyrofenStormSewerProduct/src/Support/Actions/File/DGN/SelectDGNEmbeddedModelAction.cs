@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.DGN
 					{
 						// The form model holds the selection, so it is read after the dialog
 						// closes with OK.
-						return formModel.SelectedModel as DGNEmbeddedModelElement;
+						return formModel.SelectedModel;
 					}
 				}
 			}

@@ -312,7 +312,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Export
                     throw new IOException(TextManager.Current["InRoadsDrainage_FileLocked",fileName]);
                 }
 
-                IDomainDataSet dataSet = ((IDomainProject)(IStormSewerProject)Project).DomainDataSet;
+                IDomainDataSet dataSet = ((IStormSewerProject)Project).DomainDataSet;
                 writingSucceeded = exporter.Export(fileName);
 
                 if (writingSucceeded)
@@ -323,19 +323,19 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Export
                   // on success and on failure.
                   if (notifications.Count > 0)
                   {
-                     MessageBoxLibrary.ShowInfo(ApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["InRoadsExportWithWarnings"], ((ILabeled)ApplicationModel.Description).Label);
+                     MessageBoxLibrary.ShowInfo(ApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["InRoadsExportWithWarnings"], ApplicationModel.Description.Label);
                      Project.UserNotificationManager.AddRange(notifications);
                      Project.UserNotificationManager.Refresh();
                      this.DisplayUserNotifications();
                   }
                   else
                   {
-                     MessageBoxLibrary.ShowInfo(this.ApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["InRoadsCompletedSuccessfully"], ((ILabeled)ApplicationModel.Description).Label);
+                     MessageBoxLibrary.ShowInfo(this.ApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["InRoadsCompletedSuccessfully"], ApplicationModel.Description.Label);
                   }
                 }
                 else
                 {
-                  MessageBoxLibrary.ShowInfo(ApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["InRoadsExportFailed"], ((ILabeled)ApplicationModel.Description).Label);
+                  MessageBoxLibrary.ShowInfo(ApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["InRoadsExportFailed"], ApplicationModel.Description.Label);
 
                   ArrayList notifications = exporter.ProjectData.Notifications;
                   if (notifications.Count > 0)

@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                 }
                 else if (IsProjectNonEmpty(DomainProject))
                 {
-                    SyrofenParentFormModel parentFormModel = ((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<SyrofenParentFormUIModelBase>().SyrofenParentFormModel;
+                    SyrofenParentFormModel parentFormModel = queryApplicationState.QueryUIAdapter<SyrofenParentFormUIModelBase>().SyrofenParentFormModel;
                     if (CheckCreateNewProjectIfNonEmpty(parentFormModel) ||
                         CheckExceededMaxOpenProjects(DomainProject, parentFormModel))
                     {

@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
             IUserNotification[] notes = ValidateSmalltalkImport(outFileStrings);
             if (notes.Length != 0)
             {
-               MessageBoxLibrary.ShowInfo(applicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["ImportUserNotificationsPresent"], ((ILabeled)applicationModel.Description).Label);
+               MessageBoxLibrary.ShowInfo(applicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["ImportUserNotificationsPresent"], applicationModel.Description.Label);
             }
             currentProject.UserNotificationManager.AddRange(new ArrayList(notes));
             currentProject.UserNotificationManager.Refresh();

@@ -168,7 +168,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                if (showMessageBox)
                {
                   graphicalProject.UserNotificationManager.PostMessages();
-                  ((IDomainApplicationModel)((IQueryApplicationState)queryApplicationState).
+                  (queryApplicationState.
                      QueryApplicationModel<IDomainApplicationModel>()).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.PresentationChange);
                }
 
@@ -191,7 +191,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                // On failure the warning is shown only if the importer reported messages, so a
                // cancel or an exceeded project limit stays silent here.
                if (showMessageBox == true)
-                  MessageBoxLibrary.ShowWarning(applicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["ImportSwmm5FailedMessage"], ((ILabeled)applicationModel.Description).Label);
+                  MessageBoxLibrary.ShowWarning(applicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["ImportSwmm5FailedMessage"], applicationModel.Description.Label);
             }
          }
          applicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingMark);
@@ -275,7 +275,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                   }
 
                   MessageBox.Show(TextManager.Current["IncorrectFileTypeChosenFromProjectwise",
-                     allowedExtensions], ((ILabeled)parentFormModel.ApplicationDescription).Label,
+                     allowedExtensions], parentFormModel.ApplicationDescription.Label,
                                          MessageBoxButtons.OK,
                                          MessageBoxIcon.Exclamation);
                }
@@ -341,7 +341,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                 ((StormSewerProductProject)parentFormModel.CurrentProject).
                 NetworkInput(), SwmmCompatibilityEnum.CurrentSwmmVersion);
 
-            returnValue = importer.Import(filename, ((IApplicationModel)applicationModel).UserInterface.OwnerWindow,
+            returnValue = importer.Import(filename, applicationModel.UserInterface.OwnerWindow,
                                           parentFormModel.CurrentProject.UserNotificationManager);
             // Set only when the importer ran; it stays unchanged if the project limit refuses the
             // import or an exception is thrown.
@@ -362,7 +362,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
          // refuses.
          if (applicationModel.ProjectManager.Count + 1 > maxProject)
          {
-            MessageBoxLibrary.ShowWarning((IWin32Window)((IApplicationModel)applicationModel).UserInterface.OwnerWindow, TextManager.Current["frameworkCannotOpenMoreProjects", maxProject.ToString()], ((ILabeled)(parentFormModel.ApplicationDescription)).Label);
+            MessageBoxLibrary.ShowWarning((IWin32Window)applicationModel.UserInterface.OwnerWindow, TextManager.Current["frameworkCannotOpenMoreProjects", maxProject.ToString()], parentFormModel.ApplicationDescription.Label);
             return false;
          }
 

@@ -506,7 +506,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 
 			// Skewness calc. ------
 			double skewCoef = 0;
-			double rn = (double)n;
+			double rn = n;
 			// Third central moment from raw sums; skew is that over n times variance to the power
 			// 1.5, and stays 0 when the variance is 0.
 			double dnum = s[3] - 3.0 * s[1] * s[2] / rn + 2.0 / rn / rn * Math.Pow(s[1], 3);

@@ -116,7 +116,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 				// Water quality path: the pollutant collection is read per element, then one
 				// pollutant's concentration curve is copied point by point.
 				ICollectionFieldListManager resultTimeConncCurveCollection =
-								(ICollectionFieldListManager)((IField)resultField).GetValue(statsSelect.ID);
+								(ICollectionFieldListManager)resultField.GetValue(statsSelect.ID);
 
 				IField resultTimeConcentrationCurveField =
 								resultTimeConncCurveCollection.Field("ResultTimeConcentrationCurve");
@@ -607,7 +607,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 			for (int i = 0; i < systemResultFields.Count; i++)
 			{
 				IResultField resultField = (IResultField)systemResultFields[i];
-				if (((IField)resultField).Name.Equals(fieldName))
+				if (resultField.Name.Equals(fieldName))
 				{
 					return resultField;
 				}

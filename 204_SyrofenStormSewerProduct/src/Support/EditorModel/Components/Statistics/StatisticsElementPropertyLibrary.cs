@@ -1050,7 +1050,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 			statsSelect.IsQualParam = false;
 			statsSelect.IsRainParam = false;
 
-			statsSelect.VarIndex = (int)statsSelect.VariableType;
+			statsSelect.VarIndex = statsSelect.VariableType;
 			statsSelect.FlowVaribleIndex = -1;
 
 			switch (statsSelect.ObjectType)

@@ -23,11 +23,11 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 			{
 				// For x = 37, y = 3.7, so the result is 4 × 10 = 40. For x = 100, y = 1, so the
 				// result is 2 × 100 = 200.
-				if (y < values[k]) return ((double)values[k]) * m;
+				if (y < values[k]) return values[k] * m;
 			}
 			// Reached only when y is at least 10 because of floating-point rounding in the log,
 			// so the first step of the next decade is the result.
-			return ((double)values[0]) * m * 10.0;
+			return values[0] * m * 10.0;
 		}
 	}
 }

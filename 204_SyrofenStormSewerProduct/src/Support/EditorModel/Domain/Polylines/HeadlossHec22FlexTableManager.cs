@@ -222,7 +222,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
             }
             else
             {
-                ((IEditLabeled)element).Label =
+                element.Label =
                     CalcNextUntitledName( TextManager.Current["hfm.FlexTableManagerNexUntitledFolderName"] );
             }
         }

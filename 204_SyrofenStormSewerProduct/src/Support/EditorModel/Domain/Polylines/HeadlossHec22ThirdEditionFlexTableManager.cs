@@ -322,7 +322,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
             else
             {
                 IEditLabeled editLabeled;
-                editLabeled = (IEditLabeled)element;
+                editLabeled = element;
                 // Folder entries only receive an untitled name built from the folder text key.
                 // They carry no columns.
                 editLabeled.Label = CalcNextUntitledName(

@@ -298,7 +298,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
 
 			foreach( int currentConduitID  in c )
 			{
-				FenleLixConduit conduit = ((ElementDataLoaderBase<FenleLixConduit>) _Factory.ConduitDataLoader).GetElement( currentConduitID );
+				FenleLixConduit conduit = _Factory.ConduitDataLoader.GetElement( currentConduitID );
 				m_dwNetworkParser.AddEdge( conduit.ID, conduit.StartNode.ID, conduit.GetUpstreamInvert(), conduit.StopNode.ID , conduit.GetDownstreamInvert(), 1.00, 0 );
 			}
 		}

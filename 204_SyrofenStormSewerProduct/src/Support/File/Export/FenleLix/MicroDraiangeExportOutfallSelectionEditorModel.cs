@@ -185,7 +185,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
                 // element identifier format to that one label.
                 ModelingElementManagerWrapper oOutfallManager = new ModelingElementManagerWrapper(
                                                                 new HmIDCollection(new int[] { iOutfallID }),
-                                                                 (IModelingElementManager)this.DomainDataSet.DomainElementManager(iOutfallElementType), 
+                                                                 this.DomainDataSet.DomainElementManager(iOutfallElementType), 
                                                                  true, 
                                                                  null,
                                                                  (ApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat);

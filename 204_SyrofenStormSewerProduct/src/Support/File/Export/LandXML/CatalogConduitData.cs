@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             IField fld = dataSet.FieldManager.SupportElementField(ModelingFieldNames.CatalogConduit.ClassSizeCollection, (int)SupportElementType.CatalogConduitElementManager);
             _ClassesCollection = ((ICollectionFieldListManager)(fld.GetValue(_CatalogConduitID)));
-            _ClassesCount = ((IListManager)_ClassesCollection).Count;
+            _ClassesCount = _ClassesCollection.Count;
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                         {
                             IUnitizedField fld = (IUnitizedField)DomainDataSet.FieldManager.ResultField(ModelingFieldNames.CatchBasin.GVFBypassedFlowResults_BypassedTotalFlow, CalcEngine, ModelingEntityNames.CatchBasin.GVFBypassedFlowResults);
                             fld.WorkingUnitIndex = this.Units.FlowUnit;
-                            AddDictionary(ModelingFieldNames.CatchBasin.GVFBypassedFlowResults_BypassedTotalFlow, ((IField)fld).GetValues());
+                            AddDictionary(ModelingFieldNames.CatchBasin.GVFBypassedFlowResults_BypassedTotalFlow, fld.GetValues());
                             break;
                         }
                 }

@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             IUnitizedField fld = (IUnitizedField)DomainDataSet.FieldManager.ResultField(ModelingFieldNames.Catchment.StandardCatchmentResults_CompositeTc, "IxsalioProductEngine", "StandardCatchmentResults");
             fld.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
-            return ((IField)fld).GetValues();
+            return fld.GetValues();
         }
 
         public UnitConversionManager.UnitIndex AreadUnit

@@ -69,9 +69,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     fldRENDATIAIn.WorkingUnitIndex = this.Units.ElevationUnit;
                     fldRENDATIAOut.WorkingUnitIndex = this.Units.ElevationUnit;
 
-                    AddDictionary(ModelingFieldNames.Conduit.GVFConduitResults_Flow, ((IField)fldFlow).GetValues());
-                    AddDictionary(ModelingFieldNames.Conduit.GVFCombinedResults_HydraulicGradeLineIn, ((IField)fldRENDATIAIn).GetValues());
-                    AddDictionary(ModelingFieldNames.Conduit.GVFCombinedResults_HydraulicGradeLineOut, ((IField)fldRENDATIAOut).GetValues());
+                    AddDictionary(ModelingFieldNames.Conduit.GVFConduitResults_Flow, fldFlow.GetValues());
+                    AddDictionary(ModelingFieldNames.Conduit.GVFCombinedResults_HydraulicGradeLineIn, fldRENDATIAIn.GetValues());
+                    AddDictionary(ModelingFieldNames.Conduit.GVFCombinedResults_HydraulicGradeLineOut, fldRENDATIAOut.GetValues());
                 }
             }
 
@@ -92,13 +92,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             IField fldTrapezoidalLeftSideSlope = DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.TrapezoidalChannelType_LeftSideSlope, (int)SupportElementType.CatalogConduitElementManager);
            
            
-            AddDictionary(ModelingFieldNames.Conduit.CatalogConduitRise, ((IField)fldCatRise).GetValues());
-            AddDictionary(ModelingFieldNames.Conduit.CatalogConduitSpan, ((IField)fldCatSpan).GetValues());
-            AddDictionary(ModelingFieldNames.Conduit.CatalogConduitDiameter, ((IField)fldCatDiamater).GetValues());
+            AddDictionary(ModelingFieldNames.Conduit.CatalogConduitRise, fldCatRise.GetValues());
+            AddDictionary(ModelingFieldNames.Conduit.CatalogConduitSpan, fldCatSpan.GetValues());
+            AddDictionary(ModelingFieldNames.Conduit.CatalogConduitDiameter, fldCatDiamater.GetValues());
             AddDictionary(ModelingFieldNames.Conduit.CatalogConduitShape, fldCatShape.GetValues());
             // The catalog trapezoidal values are stored under separate "Cat" keys so they do not
             // overwrite the conduit's own trapezoidal values added above.
-            AddDictionary(ModelingFieldNames.Conduit.TrapezoidalChannelType_BottomWidthCat, ((IField)fldTrapezoidalBottomWidth).GetValues());
+            AddDictionary(ModelingFieldNames.Conduit.TrapezoidalChannelType_BottomWidthCat, fldTrapezoidalBottomWidth.GetValues());
             AddDictionary(ModelingFieldNames.Conduit.TrapezoidalChannelType_RightSideSlopeCat, fldTrapezoidalRightSideSlope.GetValues());
             AddDictionary(ModelingFieldNames.Conduit.TrapezoidalChannelType_LeftSideSlopeCat, fldTrapezoidalLeftSideSlope.GetValues());
         }

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			base.LoadData();
 
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.Connection );
+			LandXmlDomElement.SetValue( "StructType", StructLandXmlElement.StructType.Connection );
 
 			SetPropertyConnectionData();
 			}
@@ -39,10 +39,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		private void SetPropertyConnectionData()
 			{
 			double rimElevation = ( double ) PropertyConnectionData.GetValue( "Physical_GroundElevation", CurrentID );
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevRim", rimElevation );
+			LandXmlDomElement.SetValue( "elevRim", rimElevation );
 
 			double invertElevation = ( double ) PropertyConnectionData.GetValue( "Physical_InvertElevation", CurrentID );
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevSump", invertElevation );
+			LandXmlDomElement.SetValue( "elevSump", invertElevation );
 			}
 
 		public override void Export()

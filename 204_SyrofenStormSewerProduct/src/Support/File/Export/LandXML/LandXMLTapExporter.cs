@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			base.LoadData();
 
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.Connection );
+			LandXmlDomElement.SetValue( "StructType", StructLandXmlElement.StructType.Connection );
 
 			SetTapData();
 			}
@@ -38,15 +38,15 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		private void SetTapData()
 			{
 			double tapElevation = TapNodeData.GetTapElevation( CurrentID );
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevSump", tapElevation );
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevRim", tapElevation );
+			LandXmlDomElement.SetValue( "elevSump", tapElevation );
+			LandXmlDomElement.SetValue( "elevRim", tapElevation );
 
 			// The reference link is optional. When it is missing, a warning is raised instead of
 			// writing an empty reference.
 			int? linkID = ( int? ) NodeDataLoader.GetValue( "HMITopologyReferenceNodeLinkID", CurrentID );
 			if ( linkID != null )
 				{
-				((LandXmlDataElement)LandXmlDomElement).SetValue( "tapreferencelink", GetLinkLabel( ( int ) linkID ) );
+				LandXmlDomElement.SetValue( "tapreferencelink", GetLinkLabel( ( int ) linkID ) );
 				}
 			else
 				{

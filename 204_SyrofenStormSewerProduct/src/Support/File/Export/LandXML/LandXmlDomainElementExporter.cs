@@ -82,7 +82,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
     {
       // The per-element steps run in a fixed order: network lookup, element selection, creation,
       // then data, because LoadData writes into the element that CreateElement added.
-      HmIDCollection ElementsIds = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)DomainElementType)).ElementIDs();
+      HmIDCollection ElementsIds = DomainDataSet.DomainElementManager((int)DomainElementType).ElementIDs();
 
       int intCount = ElementsIds.Count;
       for (int i = 0; i < intCount; i++)
@@ -279,13 +279,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
       // Add throws on a duplicate key, so each element ID must be created only once per exporter.
       _IdToLabelMap.Add(CurrentID, newLabel);
 
-      ((LandXmlDataElement)LandXmlDomElement).SetValue("oID", CurrentID);
+      LandXmlDomElement.SetValue("oID", CurrentID);
 
       string strNotes = (string)m_Notes.GetValue(CurrentID);
       // Notes are compared against an empty string only; a null value is still passed to SetValue.
       if (strNotes != string.Empty)
       {
-        ((LandXmlDataElement)LandXmlDomElement).SetValue("desc", strNotes);
+        LandXmlDomElement.SetValue("desc", strNotes);
       }
     }
 

@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
     {
         base.LoadData();
 
-        ((LandXmlDataElement)LandXmlDomElement).SetValue("treatlinkaslateral", true);
+        LandXmlDomElement.SetValue("treatlinkaslateral", true);
 
         // The inverts and length are gathered first because the slope is computed from them.
         double startInvert = SetStartInvert();
@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         // depending on the flag.
         double startInvert = GetLinkInvert("Physical_SetInvertToUpstream", "HMITopologyStartNodeID", "Physical_UpstreamInvert");
 
-        ((LandXmlDataElement)LandXmlDomElement).SetValue("startInvert", startInvert);
+        LandXmlDomElement.SetValue("startInvert", startInvert);
 
         return startInvert;
     }
@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
     {      
         double stopInvert = GetLinkInvert("Physical_SetInvertToDownstream", "HMITopologyStopNodeID", "Physical_DownstreamInvert");
 
-        ((LandXmlDataElement)LandXmlDomElement).SetValue("stopInvert", stopInvert);
+        LandXmlDomElement.SetValue("stopInvert", stopInvert);
 
         return stopInvert;
     }

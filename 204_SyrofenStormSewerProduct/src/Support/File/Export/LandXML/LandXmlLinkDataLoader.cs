@@ -52,9 +52,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			// in the export's linear unit.
 			lengthField.WorkingUnitIndex = Units.LinearUnit;
 			userDefinedLength.WorkingUnitIndex = Units.LinearUnit;
-			IDictionary lengthValues = ( (IField) lengthField ).GetValues();
+			IDictionary lengthValues = lengthField.GetValues();
 			IDictionary isUserDefinedLengthValues = isUserDefinedLength.GetValues();
-			IDictionary userDefinedLengthValues = ( (IField) userDefinedLength ).GetValues();
+			IDictionary userDefinedLengthValues = userDefinedLength.GetValues();
 
 			AddDictionary( "HMIGeometryScaledLength", lengthValues );
 			AddDictionary( "Physical_IsUserDefinedLength", isUserDefinedLengthValues );
@@ -99,7 +99,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			IAlternativeRecordDataReader roughnessReader;
 			if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) DomainElementType.ConduitElementManager ) )
 				{
-				roughnessReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, ( DomainElementType ) DomainElementType.ConduitElementManager, roughnessFields, physicalAlternativeId );
+				roughnessReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, roughnessFields, physicalAlternativeId );
 				}
 			else if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) DomainElementType.DomainProject ) )
 				{

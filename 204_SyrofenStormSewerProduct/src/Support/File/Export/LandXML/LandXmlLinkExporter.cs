@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			// centre; for example, 5 points give index 2 and 4 points give index 2.
 			if ( geometryPointCount > 2 )
 				{
-				((LandXmlDataElement)LandXmlDomElement).SetValue( "hasCenter", true);
+				LandXmlDomElement.SetValue( "hasCenter", true);
 				int centerPtIndex;
 				if ( geometryPointCount % 2 == 0 )
 					{
@@ -86,8 +86,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     centerPtIndex = ( geometryPointCount - 1 ) / 2;
 					}
 				GeometryPoint centerPt = geometryPoints[centerPtIndex];
-				((LandXmlDataElement)LandXmlDomElement).SetValue( "X", m_NodeLoader.ConvertPointValToWorkingUnit( centerPt.X ) );
-				((LandXmlDataElement)LandXmlDomElement).SetValue("Y", m_NodeLoader.ConvertPointValToWorkingUnit( centerPt.Y ) );
+				LandXmlDomElement.SetValue( "X", m_NodeLoader.ConvertPointValToWorkingUnit( centerPt.X ) );
+				LandXmlDomElement.SetValue("Y", m_NodeLoader.ConvertPointValToWorkingUnit( centerPt.Y ) );
 
                 // At three points the centre alone holds the shape. From four points on, the full
                 // vertex list is also written and the user is warned that the pipe may not be
@@ -114,7 +114,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 							}
 						geomPts += pt;
 						}
-					((LandXmlDataElement)LandXmlDomElement).SetValue("pntlist2d", geomPts);
+					LandXmlDomElement.SetValue("pntlist2d", geomPts);
 					}
 				}
 
@@ -128,8 +128,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			string outNode = ( string ) m_NodeLabelField.GetValue( stopNode );
 			m_StructElement.AddPipe( label, outNode, "in" );
 			// Set the link's inNode() and outNode()
-			((LandXmlDataElement)LandXmlDomElement).SetValue("refStart", inNode);
-			((LandXmlDataElement)LandXmlDomElement).SetValue("refEnd", outNode);
+			LandXmlDomElement.SetValue("refStart", inNode);
+			LandXmlDomElement.SetValue("refEnd", outNode);
 
 			DomainElementType startNodeDomElType = (DomainElementType)DomainDataSet.DomainElementTypeID( startNode );
 			DomainElementType stopNodeDomElType = (DomainElementType)DomainDataSet.DomainElementTypeID( stopNode );
@@ -161,9 +161,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 			// Internal Link Parameters
 			string material = (string) m_LinkDataLoader.GetValue( "Physical_Material", CurrentID );
-			((LandXmlDataElement)LandXmlDomElement).SetValue("material", material);
+			LandXmlDomElement.SetValue("material", material);
 			double mannings = (double) m_LinkDataLoader.GetValue( "Physical_ManningsN", CurrentID );
-            ((LandXmlDataElement)LandXmlDomElement).SetValue("mannings", mannings);
+            LandXmlDomElement.SetValue("mannings", mannings);
 			// A user-defined length takes precedence over the scaled geometric length.
 			double length = 0.0;
 			bool isUserDefinedLength = (bool) m_LinkDataLoader.GetValue( "Physical_IsUserDefinedLength", CurrentID );
@@ -175,7 +175,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 				{
 				length = (double) m_LinkDataLoader.GetValue( "HMIGeometryScaledLength", CurrentID );
 				}
-            ((LandXmlDataElement)LandXmlDomElement).SetValue("length", length );
+            LandXmlDomElement.SetValue("length", length );
 
 			bool useUpstreamInv = ( bool ) m_LinkDataLoader.GetValue( "Physical_SetInvertToUpstream", CurrentID );
 			bool useDownstreamInv = ( bool ) m_LinkDataLoader.GetValue( "Physical_SetInvertToDownstream", CurrentID );
@@ -185,17 +185,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			// structure type that has an invert. Otherwise the pipe's own stored invert is kept.
 			if ( useUpstreamInv && IsValidBoundingNode( startNode ) )
 				upstreamInv = ( double ) m_NodeLoader.GetValue( "Physical_InvertElevation", startNode );
-			((LandXmlDataElement)LandXmlDomElement).SetValue("startInvert", upstreamInv);
+			LandXmlDomElement.SetValue("startInvert", upstreamInv);
 			if ( useDownstreamInv && IsValidBoundingNode( stopNode ) )
 				downstreamInv = ( double ) m_NodeLoader.GetValue( "Physical_InvertElevation", stopNode );
-			((LandXmlDataElement)LandXmlDomElement).SetValue("stopInvert", downstreamInv);
+			LandXmlDomElement.SetValue("stopInvert", downstreamInv);
 
 			// No slope in our DB, derived it.
 			double slope = ( upstreamInv - downstreamInv ) / length;
-			((LandXmlDataElement)LandXmlDomElement).SetValue("slope", slope);
+			LandXmlDomElement.SetValue("slope", slope);
 			//add mx data
-			((LandXmlDataElement)LandXmlDomElement).SetValue("mxlibraryitem", m_LinkDataLoader.GetValue("LibraryItem", CurrentID));
-			((LandXmlDataElement)LandXmlDomElement).SetValue("mxlibraryitemtype", m_LinkDataLoader.GetValue("LibraryItemDescription", CurrentID));
+			LandXmlDomElement.SetValue("mxlibraryitem", m_LinkDataLoader.GetValue("LibraryItem", CurrentID));
+			LandXmlDomElement.SetValue("mxlibraryitemtype", m_LinkDataLoader.GetValue("LibraryItemDescription", CurrentID));
 			}
 
 		/// <summary>

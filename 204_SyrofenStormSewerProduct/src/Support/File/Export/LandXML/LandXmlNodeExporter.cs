@@ -40,10 +40,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			// Node coordinates are held in feet and converted to the export linear unit.
 			GeometryPoint geomPt = GetGeometryPointForNode();
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "X", NodeDataLoader.ConvertPointValToWorkingUnit( geomPt.X ));
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "Y", NodeDataLoader.ConvertPointValToWorkingUnit( geomPt.Y ) );
-			((LandXmlDataElement)LandXmlDomElement).SetValue("mxlibraryitem", NodeDataLoader.GetValue("LibraryItem", CurrentID));
-			((LandXmlDataElement)LandXmlDomElement).SetValue("mxlibraryitemtype", NodeDataLoader.GetValue("LibraryItemDescription", CurrentID));
+			LandXmlDomElement.SetValue( "X", NodeDataLoader.ConvertPointValToWorkingUnit( geomPt.X ));
+			LandXmlDomElement.SetValue( "Y", NodeDataLoader.ConvertPointValToWorkingUnit( geomPt.Y ) );
+			LandXmlDomElement.SetValue("mxlibraryitem", NodeDataLoader.GetValue("LibraryItem", CurrentID));
+			LandXmlDomElement.SetValue("mxlibraryitemtype", NodeDataLoader.GetValue("LibraryItemDescription", CurrentID));
 			}
 
 		/// <summary>

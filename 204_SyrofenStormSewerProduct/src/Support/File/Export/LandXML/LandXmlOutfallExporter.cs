@@ -44,15 +44,15 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			base.LoadData();
 
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.Outlet );
+			LandXmlDomElement.SetValue( "StructType", StructLandXmlElement.StructType.Outlet );
 
 			double invertElevation = ( double ) NodeDataLoader.GetValue( "Physical_InvertElevation", CurrentID );
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevSump", invertElevation );
+			LandXmlDomElement.SetValue( "elevSump", invertElevation );
 
 			// The rim is the ground elevation when the flag is set, or else the stored rim
 			// elevation.
 			IField setToGround = DomainDataSet.FieldManager.DomainElementField( "Physical_SetRimToGroundElevation", (int) AlternativeType.PhysicalAlternative, (int) DomainElementType.OutfallElementManager );
-			bool rimSetToGround = ( bool ) ((IField) setToGround).GetValue( CurrentID );
+			bool rimSetToGround = ( bool ) setToGround.GetValue( CurrentID );
 			double rimElevation = 0.0;
 			if ( rimSetToGround )
 				{
@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 				{
 				rimElevation = ( double ) m_OutfallDataLoader.GetValue( "Physical_RimElevation", CurrentID );
 				}
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevRim", rimElevation );
+			LandXmlDomElement.SetValue( "elevRim", rimElevation );
 			}
 
 		#endregion

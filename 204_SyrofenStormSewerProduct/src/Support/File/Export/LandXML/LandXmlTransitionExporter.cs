@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) DomainElementType.Transition ) )
 				{
 				double invertElevation = ( double ) NodeDataLoader.GetValue( "Physical_InvertElevation", CurrentID );
-				((LandXmlDataElement)LandXmlDomElement).SetValue( "elevSump", invertElevation );
+				LandXmlDomElement.SetValue( "elevSump", invertElevation );
 			}
 
 			double rimElevation = 0.0;
@@ -67,8 +67,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			else
 				rimElevation = topElevation;
 
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevRim", rimElevation );
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.Connection );
+			LandXmlDomElement.SetValue( "elevRim", rimElevation );
+			LandXmlDomElement.SetValue( "StructType", StructLandXmlElement.StructType.Connection );
 			}
 
 		#endregion

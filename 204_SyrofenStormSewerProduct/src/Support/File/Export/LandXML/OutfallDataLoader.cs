@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             // The dictionary keys must match the field labels, because readers look values up by
             // these names.
-            AddDictionary("Physical_RimElevation", ((IField)outfallRimElev).GetValues());
+            AddDictionary("Physical_RimElevation", outfallRimElev.GetValues());
             AddDictionary("Physical_SetRimToGroundElevation", outfallRimGround.GetValues());
         }
     }

@@ -247,7 +247,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private Boolean NetworkFieldExists(String fieldLabel)
         {
-            return ((IModelingElementType)_dataSet.DomainDataSetType().AlternativeType((Int32)AlternativeType.HMIUserDefinedExtensionsAlternative)).FieldTypeExists(fieldLabel);
+            return _dataSet.DomainDataSetType().AlternativeType((Int32)AlternativeType.HMIUserDefinedExtensionsAlternative).FieldTypeExists(fieldLabel);
         }
 
         private void InitializeNetworks()

@@ -183,8 +183,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             ProjectLandXmlElement _project = (ProjectLandXmlElement)m_LandXmlDataSet.GetElement("Project");
             _project.AddElement();
 
-            _project.SetValue(LandXmlStrings.ATT_NAME, ((IProject)proj).Options.Title);
-            _project.SetValue(LandXmlStrings.ATT_DESC, ((IProject)proj).Options.Notes);
+            _project.SetValue(LandXmlStrings.ATT_NAME, proj.Options.Title);
+            _project.SetValue(LandXmlStrings.ATT_DESC, proj.Options.Notes);
             
         }
 

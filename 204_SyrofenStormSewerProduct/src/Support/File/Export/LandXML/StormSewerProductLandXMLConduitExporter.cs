@@ -47,22 +47,22 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 DomainElementType startNodeType = (DomainElementType)base.DomainDataSet.DomainElementTypeID(startNodeId);
                 invert = (double)base.NodeLoaders.GetInvert(startNodeType, startNodeId);
             }
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("startInvert", invert);
+            base.LandXmlDomElement.SetValue("startInvert", invert);
             if (autoFillDownstream && this.IsValidBoundingNode(stopNodeId))
             {
                 DomainElementType stopNodeType = (DomainElementType)base.DomainDataSet.DomainElementTypeID(stopNodeId);
                 upInvert = (double)base.NodeLoaders.GetInvert(stopNodeType, stopNodeId);
             }
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("stopInvert", upInvert);
+            base.LandXmlDomElement.SetValue("stopInvert", upInvert);
             string material = (string)this.ConduitLoader.GetValue("Physical_Material", base.CurrentID);
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("material", material);
+            base.LandXmlDomElement.SetValue("material", material);
             double roughness = (double)this.ConduitLoader.GetValue("Physical_ManningsN", base.CurrentID);
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("mannings", roughness);
+            base.LandXmlDomElement.SetValue("mannings", roughness);
             // Slope is rise over run, positive when the pipe falls downstream. For example,
             // inverts 100.0 and 99.0 over a length of 50 give 0.02. A zero length gives an
             // infinite or NaN slope, because double division does not throw.
             double slope = (invert - upInvert)/base.GetCurrentLength();
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("slope", slope);
+            base.LandXmlDomElement.SetValue("slope", slope);
             // Shape data also decides whether later shape reads come from the catalog or from the
             // conduit itself.
             this.LoadConduitShapeData();
@@ -160,7 +160,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         private void LoadConduitCirularData(string DiameterKeyFieldName)
         {
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("pipeShape", 0);
+            base.LandXmlDomElement.SetValue("pipeShape", 0);
             this.MapAttribute(DiameterKeyFieldName, "diameter");
         }
 
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         private void LoadEggPipeBoxData(string RiseKeyFieldName)
         {
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("pipeShape", 3);
+            base.LandXmlDomElement.SetValue("pipeShape", 3);
             this.MapAttribute(RiseKeyFieldName, "height");
         }
 
@@ -264,18 +264,18 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 double number = (double)this.ConduitLoader.GetValue("BasicFlowResults_Flow", base.CurrentID);
                 double upRENDATIA = (double)this.ConduitLoader.GetValue("BoundingHydraulicGradeResults_HydraulicGradeLineIn", base.CurrentID);
                 double dnRENDATIA = (double)this.ConduitLoader.GetValue("BoundingHydraulicGradeResults_HydraulicGradeLineOut", base.CurrentID);
-                ((LandXmlDataElement)base.LandXmlDomElement).SetValue("hasResults", true);
+                base.LandXmlDomElement.SetValue("hasResults", true);
                 if (!double.IsNaN(upRENDATIA))
                 {
-                    ((LandXmlDataElement)base.LandXmlDomElement).SetValue("rendatiaUp", upRENDATIA);
+                    base.LandXmlDomElement.SetValue("rendatiaUp", upRENDATIA);
                 }
                 if (!double.IsNaN(dnRENDATIA))
                 {
-                    ((LandXmlDataElement)base.LandXmlDomElement).SetValue("rendatiaDown", dnRENDATIA);
+                    base.LandXmlDomElement.SetValue("rendatiaDown", dnRENDATIA);
                 }
                 if (!double.IsNaN(number))
                 {
-                    ((LandXmlDataElement)base.LandXmlDomElement).SetValue("flowIn", number);
+                    base.LandXmlDomElement.SetValue("flowIn", number);
                 }
             }
         }
@@ -285,9 +285,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // The barrel count and culvert flag are written for every conduit, whether or not
             // results exist.
             int barrels = (int)this.ConduitLoader.GetValue("Physical_NumberOfBarrels", base.CurrentID);
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("numberofbarrels", barrels);
+            base.LandXmlDomElement.SetValue("numberofbarrels", barrels);
             bool isCulvert = (bool)this.ConduitLoader.GetValue("isCulvert", base.CurrentID);
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("isculvert", isCulvert);
+            base.LandXmlDomElement.SetValue("isculvert", isCulvert);
         }
 
         /// <summary>
@@ -307,15 +307,15 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 double inletTime = (double)this.ConduitLoader.GetValue("RatConduitResults_InletTime", base.CurrentID);
                 if (!double.IsNaN(drainageArea))
                 {
-                    ((LandXmlDataElement)base.LandXmlDomElement).SetValue("areaCatchment", drainageArea);
+                    base.LandXmlDomElement.SetValue("areaCatchment", drainageArea);
                 }
                 if (!double.IsNaN(runoffC))
                 {
-                    ((LandXmlDataElement)base.LandXmlDomElement).SetValue("runoffCoeff", runoffC);
+                    base.LandXmlDomElement.SetValue("runoffCoeff", runoffC);
                 }
                 if (!double.IsNaN(inletTime))
                 {
-                    ((LandXmlDataElement)base.LandXmlDomElement).SetValue("timeInlet", inletTime);
+                    base.LandXmlDomElement.SetValue("timeInlet", inletTime);
                 }
             }
         }
@@ -326,15 +326,15 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private void LoadRectangularData(string riseFieldName, string spanFieldName)
         {
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("pipeShape", 2);
+            base.LandXmlDomElement.SetValue("pipeShape", 2);
             double span = (double)this.MapAttribute(spanFieldName, "widthBottom");
             this.MapAttribute(riseFieldName, "height");
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("widthTop", span);
+            base.LandXmlDomElement.SetValue("widthTop", span);
         }
 
         private void LoadRiseSpanData(string RiseKeyFieldName, string SpanKeyFieldName)
         {
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("pipeShape", 1);
+            base.LandXmlDomElement.SetValue("pipeShape", 1);
             this.MapAttribute(RiseKeyFieldName, "height");
             this.MapAttribute(SpanKeyFieldName, "width");
         }
@@ -346,13 +346,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private void LoadTrapezoidalData(string RiseKeyFieldName, string TrapezoidalBaseWithKeyFieldName, string TrapezoidalRightSlopeWithKeyFieldName, string TrapezoidalLeftSlopeWithKeyFieldName)
         {
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("pipeShape", 2);
+            base.LandXmlDomElement.SetValue("pipeShape", 2);
             double baseWith = (double)this.MapAttribute(TrapezoidalBaseWithKeyFieldName, "widthBottom");
             double height = (double)this.MapAttribute(RiseKeyFieldName, "height");
             double leftSlope = this.GetShapeParameter(TrapezoidalLeftSlopeWithKeyFieldName);
             double rightSlope = this.GetShapeParameter(TrapezoidalRightSlopeWithKeyFieldName);
             double span = baseWith + ((rightSlope + leftSlope) * height);
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("widthTop", span);
+            base.LandXmlDomElement.SetValue("widthTop", span);
         }
 
         /// <summary>
@@ -361,8 +361,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private void LoadTriangularData(string riseFieldName, string spanFieldName)
         {
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("pipeShape", 2);
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("widthBottom", 0.0);
+            base.LandXmlDomElement.SetValue("pipeShape", 2);
+            base.LandXmlDomElement.SetValue("widthBottom", 0.0);
             this.MapAttribute(riseFieldName, "height");
             this.MapAttribute(spanFieldName, "widthTop");
         }
@@ -374,7 +374,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         private object MapAttribute(string bentleyField, string landXmlField)
         {
             double value = this.GetShapeParameter(bentleyField);
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue(landXmlField, value);
+            base.LandXmlDomElement.SetValue(landXmlField, value);
             return value;
         }
     }

@@ -25,9 +25,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void LoadData()
         {
             base.LoadData();
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("StructType", StructLandXmlElement.StructType.Inlet);
+            base.LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Inlet);
             double rimElevation = (double)base.NodeDataLoader.GetValue("Physical_GroundElevation", base.CurrentID);
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("elevRim", rimElevation);
+            base.LandXmlDomElement.SetValue("elevRim", rimElevation);
             int dataType = (int)this.CrossSectionDataLoader.GetValue("CxDataType", base.CurrentID);
             // Only data type 0 carries a real invert. Any other type uses the rim as the sump,
             // which gives zero depth.
@@ -44,11 +44,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 {
                     invertValue = (double)this.CrossSectionDataLoader.GetValue("Physical_InvertElevation", base.CurrentID);
                 }
-                ((LandXmlDataElement)base.LandXmlDomElement).SetValue("elevSump", invertValue);
+                base.LandXmlDomElement.SetValue("elevSump", invertValue);
             }
             else
             {
-                ((LandXmlDataElement)base.LandXmlDomElement).SetValue("elevSump", rimElevation);
+                base.LandXmlDomElement.SetValue("elevSump", rimElevation);
             }
         }
 

@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             int numOfIDs = ids.Count;
 
-            for (int itemIndex = 0; itemIndex < (int)numOfIDs; itemIndex++)
+            for (int itemIndex = 0; itemIndex < numOfIDs; itemIndex++)
             {
                 StandardUserNotification NotImportedNotification = new StandardUserNotification(
                     (int)DomainElementType,

@@ -61,7 +61,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 				Fields.Add(newField);
 				FieldMap.Add(newField.Name, newField);
 
-				newAD = new DisconnectedAttributeDefinition("CreateHierarchy", typeof(Boolean), string.Empty, UnitsSupport.Unit.None, ChoiceValidaterFactory.Current.None(), "AlternativeType_CreateHierarchy", string.Empty, string.Empty, (object)false);
+				newAD = new DisconnectedAttributeDefinition("CreateHierarchy", typeof(Boolean), string.Empty, UnitsSupport.Unit.None, ChoiceValidaterFactory.Current.None(), "AlternativeType_CreateHierarchy", string.Empty, string.Empty, false);
 				newField = new ObjectListAttributeModel(newAD, this, "CreateHierarchy");
 				Fields.Add(newField);
 				FieldMap.Add(newField.Name, newField);

@@ -98,7 +98,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                 Fields.Add(newField);
                 FieldMap.Add(newField.Name, newField);
 
-                newAD = new DisconnectedAttributeDefinition("Use", typeof(bool), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ScenarioCreator_Use", string.Empty, string.Empty, (object)false);
+                newAD = new DisconnectedAttributeDefinition("Use", typeof(bool), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ScenarioCreator_Use", string.Empty, string.Empty, false);
                 newField = new ObjectListAttributeModel(newAD, this, "Use");
                 Fields.Add(newField);
                 FieldMap.Add(newField.Name, newField);

@@ -822,7 +822,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
       /// </summary>
       private ModelingElementCollection GetReferences(IEngineeringLibrary library, int profileID)
       {
-         ModelingElementCollection children = ((ITreeElementManager)library).ChildrenOfElement(profileID);
+         ModelingElementCollection children = library.ChildrenOfElement(profileID);
 
          ModelingElementCollection references = new ModelingElementCollection();
          foreach (IModelingElement elementAsIModelingElement in children)
@@ -1200,47 +1200,47 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          {
             if (!((IAlternativeTypeUI)alternativeTypes[alternativeTypeIndex]).GetHideInUI())
             {
-               if (((IElementType)alternativeTypes[alternativeTypeIndex]).Id == RainfallRunoffAlternativeTypeID)
+               if (alternativeTypes[alternativeTypeIndex].Id == RainfallRunoffAlternativeTypeID)
                {
                   // The rainfall runoff alternative is always local. It comes from the flat list
                   // without climate change, or from the base element's per-factor list with it.
                   if (!element.AddClimateChange)
                   {
-                     item.AlternativeID(((IElementType)alternativeTypes[alternativeTypeIndex]).Id, rainfallRunoffAlternaiveIDs[stormEventIndex]);
+                     item.AlternativeID(alternativeTypes[alternativeTypeIndex].Id, rainfallRunoffAlternaiveIDs[stormEventIndex]);
                   }
                   else
                   {
-                     item.AlternativeID(((IElementType)alternativeTypes[alternativeTypeIndex]).Id, baseElement.ClimateChangeAlternativeIDs[stormEventIndex]);
+                     item.AlternativeID(alternativeTypes[alternativeTypeIndex].Id, baseElement.ClimateChangeAlternativeIDs[stormEventIndex]);
                   }
-                  item.MakeAlternativeLocal(((IElementType)alternativeTypes[alternativeTypeIndex]).Id);
+                  item.MakeAlternativeLocal(alternativeTypes[alternativeTypeIndex].Id);
                }
-               else if (nonRainfallRunoffAlternativeIDs[((IElementType)alternativeTypes[alternativeTypeIndex]).Id].ContainsKey(profileGUID))
+               else if (nonRainfallRunoffAlternativeIDs[alternativeTypes[alternativeTypeIndex].Id].ContainsKey(profileGUID))
                {
-                  item.AlternativeID(((IElementType)alternativeTypes[alternativeTypeIndex]).Id, nonRainfallRunoffAlternativeIDs[((IElementType)alternativeTypes[alternativeTypeIndex]).Id][profileGUID]);
+                  item.AlternativeID(alternativeTypes[alternativeTypeIndex].Id, nonRainfallRunoffAlternativeIDs[alternativeTypes[alternativeTypeIndex].Id][profileGUID]);
 
                   // A root scenario keeps the alternative local. A child inherits it when the
                   // parent already holds the same alternative, and otherwise keeps it local.
-                  if (((ITreeElement)item).ParentID == 0)
-                     item.MakeAlternativeLocal(((IElementType)alternativeTypes[alternativeTypeIndex]).Id);
+                  if (item.ParentID == 0)
+                     item.MakeAlternativeLocal(alternativeTypes[alternativeTypeIndex].Id);
                   else
                   {
-                     IScenario parentScenario = DomainDataSet.ScenarioManager.Element(((ITreeElement)item).ParentID) as IScenario;
-                     if (item.AlternativeID(((IElementType)alternativeTypes[alternativeTypeIndex]).Id) == parentScenario.AlternativeID(((IElementType)alternativeTypes[alternativeTypeIndex]).Id))
-                        item.MakeAlternativeInherited(((IElementType)alternativeTypes[alternativeTypeIndex]).Id);
+                     IScenario parentScenario = DomainDataSet.ScenarioManager.Element(item.ParentID) as IScenario;
+                     if (item.AlternativeID(alternativeTypes[alternativeTypeIndex].Id) == parentScenario.AlternativeID(alternativeTypes[alternativeTypeIndex].Id))
+                        item.MakeAlternativeInherited(alternativeTypes[alternativeTypeIndex].Id);
                      else
-                        item.MakeAlternativeLocal(((IElementType)alternativeTypes[alternativeTypeIndex]).Id);
+                        item.MakeAlternativeLocal(alternativeTypes[alternativeTypeIndex].Id);
                   }
                }
                else
                {
-                  item.MakeAlternativeLocal(((IElementType)alternativeTypes[alternativeTypeIndex]).Id);
+                  item.MakeAlternativeLocal(alternativeTypes[alternativeTypeIndex].Id);
                }
             }
             else
             {
                // Alternative types hidden in the UI get their first alternative, or a new one when
                // none exists, and are set local.
-               IAlternativeManager alternativeManager = DomainDataSet.AlternativeManager(((IElementType)alternativeTypes[alternativeTypeIndex]).Id);
+               IAlternativeManager alternativeManager = DomainDataSet.AlternativeManager(alternativeTypes[alternativeTypeIndex].Id);
                int alternativeID = 0;
 
                if (alternativeManager.Count == 0)
@@ -1248,8 +1248,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                else
                   alternativeID = alternativeManager.ElementIDs()[0];
 
-               item.AlternativeID(((IElementType)alternativeTypes[alternativeTypeIndex]).Id, alternativeID);
-               item.MakeAlternativeLocal(((IElementType)alternativeTypes[alternativeTypeIndex]).Id);
+               item.AlternativeID(alternativeTypes[alternativeTypeIndex].Id, alternativeID);
+               item.MakeAlternativeLocal(alternativeTypes[alternativeTypeIndex].Id);
             }
          }
 

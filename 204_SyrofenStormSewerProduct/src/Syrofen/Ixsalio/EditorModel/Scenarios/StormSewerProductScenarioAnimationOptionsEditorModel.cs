@@ -51,7 +51,7 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
             }
 
             Int32 scenarioID = ((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID;
-            IScenario scenario = (Syrofen.Domain.IScenario)(object)((IModelingElementManager)((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (Syrofen.Domain.IScenario)(object)(((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager).Element(scenarioID);
             // The sub-engine choice is stored in the calculation options of this product engine,
             // so its options ID for the active scenario must be looked up first.
             string productEngineName = "IxsalioProductEngine";
@@ -64,7 +64,7 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
                 "HmiActiveSubNumericalEngine");
             Int32 activeNumericalEngineID = (int)ixsalioNumericalEngineField.GetValue(calcOptionsID);
 
-            Int32 gvfPressureEngineID = ((Syrofen.Domain.IElementType)((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType().NumericalEngineType(
+            Int32 gvfPressureEngineID = (((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType().NumericalEngineType(
                 "GVFPressureEngine")).Id;
 
             // Only the gravity-pressure engine gets the three special increment choices; any other
@@ -98,7 +98,7 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
         {
             String activeNumericalEngineName = this.GetActiveNumericalEngineName(scenarioID);
 
-            IScenario scenario = (Syrofen.Domain.IScenario)(object)((IModelingElementManager)((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (Syrofen.Domain.IScenario)(object)(((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager).Element(scenarioID);
 
             return scenario.ResultManager(activeNumericalEngineName);
         }
@@ -116,7 +116,7 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
         {
             String activeNumericalEngineName = this.GetActiveNumericalEngineName(scenarioID);
 
-            IScenario scenario = (Syrofen.Domain.IScenario)(object)((IModelingElementManager)((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (Syrofen.Domain.IScenario)(object)(((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager).Element(scenarioID);
 
             INumericalEngine engine = ((Syrofen.Framework.Application.IDomainProject)(object)this.ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.NumericalEngine(activeNumericalEngineName);
 
@@ -145,7 +145,7 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
             }
 
             Int32 scenarioID = ((IDomainProject)apea.Project).DomainDataSet.ScenarioManager.ActiveScenarioID;
-            IScenario scenario = (IScenario)((IModelingElementManager)((IDomainProject)apea.Project).DomainDataSet.ScenarioManager).Element(scenarioID);
+            IScenario scenario = (IScenario)((IDomainProject)apea.Project).DomainDataSet.ScenarioManager.Element(scenarioID);
             string productEngineName = "IxsalioProductEngine";
 
             Int32 calcOptionsID = scenario.CalculationOptionsID(productEngineName);
@@ -156,7 +156,7 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
                 "HmiActiveSubNumericalEngine");
             Int32 activeNumericalEngineID = (int)ixsalioNumericalEngineField.GetValue(calcOptionsID);
 
-            Int32 gvfPressureEngineID = ((Syrofen.Domain.IElementType)((Syrofen.Framework.Application.IDomainProject)(object)apea.Project).DomainDataSet.DomainDataSetType().NumericalEngineType(
+            Int32 gvfPressureEngineID = (((Syrofen.Framework.Application.IDomainProject)(object)apea.Project).DomainDataSet.DomainDataSetType().NumericalEngineType(
                 "GVFPressureEngine")).Id;
 
             // This must run before the base handler, which may read results through this

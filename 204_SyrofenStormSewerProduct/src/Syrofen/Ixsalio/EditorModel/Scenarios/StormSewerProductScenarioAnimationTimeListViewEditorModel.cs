@@ -21,7 +21,7 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
 			string activeNumericalEngineName = GetActiveNumericalEngineName( scenarioID );
 
 			IScenario scenario = (IScenario)Project.DomainDataSet.ScenarioManager.Element( scenarioID );
-			return (IResultManager)scenario.ResultManager(activeNumericalEngineName);
+			return scenario.ResultManager(activeNumericalEngineName);
 		}
 
 		private string GetActiveNumericalEngineName( int scenarioID )

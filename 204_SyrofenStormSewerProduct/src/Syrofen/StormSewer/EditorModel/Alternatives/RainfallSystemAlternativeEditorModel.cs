@@ -88,7 +88,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
         // Depth, duration and maximum intensity fields are added only for products other than
         // StormCAD and SewerGEMS. This must match the product check in CreateControlDefinitions,
         // which lays out those fields only for the same products.
-        if (((IProject)Project).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.StormCAD && ((IProject)Project).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.SewerGEMS)
+        if (Project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.StormCAD && Project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.SewerGEMS)
         {
           // Add Depth field
           field = new StormEventDepthField(Manager.DomainDataSet, new ComputeStormEventDepthDelegate(ComputeStormEventDepth));
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 
         field = ((IAlternativeManager)Manager).SystemRecordField("ClimateAdjustmentType");
         FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
-          ((IDomainElementEditorModel)this),
+          this,
           field as IEnumeratedField));
 
         field = ((IAlternativeManager)Manager).SystemRecordField("ConstantClimateType_ClimateAdjustment");

@@ -75,8 +75,8 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             // duration field stays null.
             IAlternativeType type = Manager.DomainDataSet.DomainDataSetType( ).AlternativeType( "RainfallRunoff" );
             // use below condition to hide IDF duration column for the Hydraflow Hydrographs and StormCAD web products
-            if ( ( ( IProject )this.Project ).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.HydraflowHydrographs &&
-                ( ( IProject )this.Project ).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.StormCADWeb &&
+            if ( this.Project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.HydraflowHydrographs &&
+                this.Project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.StormCADWeb &&
                 type.SystemRecordFieldTypeExists( StormEventsFieldName.SystemIDFDuration.ToString( ) ) )
             {
                 // Duration (computed for each Storm Event)
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
                 // The storage manager is fetched by the fixed id 105, and the same id is used in
                 // ComputeStormEventDepth.
-                ISupportElementManager storageMgr = ( ISupportElementManager )Manager.DomainDataSet.SupportElementManager( 105 );
+                ISupportElementManager storageMgr = Manager.DomainDataSet.SupportElementManager( 105 );
 
                 if ( storageMgr.Exists( id ) )
                 {
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 // Unlike the duration path, this has no id < 1 check and relies on Exists to
                 // reject unknown ids.
                 int id = StormEventLibrary.GetStormEventIdForGuid( Manager.DomainDataSet, stormEventGuid.ToString() );
-                ISupportElementManager storageMgr = ( ISupportElementManager )Manager.DomainDataSet.SupportElementManager( 105 );
+                ISupportElementManager storageMgr = Manager.DomainDataSet.SupportElementManager( 105 );
 
                 if ( storageMgr.Exists( id ) )
                 {

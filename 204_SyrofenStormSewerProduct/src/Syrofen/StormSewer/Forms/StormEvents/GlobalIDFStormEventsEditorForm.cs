@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
 			this.buttonClose.Select();
 
 			// Commit any pending fields
-			ICommitModel fg = (ICommitModel)this.flexGridControlGlobalStormEvents.TableModel;
+			ICommitModel fg = this.flexGridControlGlobalStormEvents.TableModel;
 
 			fg.Commit();
 

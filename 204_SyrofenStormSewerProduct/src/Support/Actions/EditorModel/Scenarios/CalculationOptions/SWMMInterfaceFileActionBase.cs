@@ -35,7 +35,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Scenarios.Calcul
     protected override IFieldDefinition ExecuteImpl(IQueryApplicationState queryApplicationState)
      {
       this._ApplicationModel = queryApplicationState.QueryApplicationModel<IApplicationModel>();
-      IFieldDefinition fieldDefinition = new DomainFieldDefinition(DomainEditorModel, (IField)DomainField, DomainField.Name, ((IEditField)DomainField).DefaultValue);
+      IFieldDefinition fieldDefinition = new DomainFieldDefinition(DomainEditorModel, DomainField, DomainField.Name, ((IEditField)DomainField).DefaultValue);
 
 
       // The extension parameters must be read before the Edit command is built, because the open

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         /// </summary>
         protected override void SetShapeData()
         {
-            PipeLandXmlElement.PipeShape pipeShape = (PipeLandXmlElement.PipeShape)((LandXmlDataElement)LandXmlElement).GetValue("pipeShape");
+            PipeLandXmlElement.PipeShape pipeShape = (PipeLandXmlElement.PipeShape)LandXmlElement.GetValue("pipeShape");
             double height = 0;
             Unit heightUnit = Unit.Feet;
 
@@ -107,9 +107,9 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         /// </summary>
         private double CalcTrapezoidDataReturningHeight()
         {
-            double height = (double)((LandXmlDataElement)LandXmlElement).GetValue("height");
-            double widthTop = (double)((LandXmlDataElement)LandXmlElement).GetValue("widthTop");
-            double widthBottom = (double)((LandXmlDataElement)LandXmlElement).GetValue("widthBottom");
+            double height = (double)LandXmlElement.GetValue("height");
+            double widthTop = (double)LandXmlElement.GetValue("widthTop");
+            double widthBottom = (double)LandXmlElement.GetValue("widthBottom");
 
             double ySlope = 0d;
             double xSlope = 0;
@@ -172,9 +172,9 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             base.SetMXData();
             // The casts assume these attributes are always present; a missing value makes them
             // throw.
-            int barrels = (int)((LandXmlDataElement)LandXmlElement).GetValue("numberofbarrels");
+            int barrels = (int)LandXmlElement.GetValue("numberofbarrels");
             AlternativeFields["Physical_NumberOfBarrels"].SetValue(CurrentID, barrels);
-            AlternativeFields["isCulvert"].SetValue(CurrentID, (bool)((LandXmlDataElement)LandXmlElement).GetValue("isculvert"));
+            AlternativeFields["isCulvert"].SetValue(CurrentID, (bool)LandXmlElement.GetValue("isculvert"));
         }
         #endregion
     }

@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         {
             CalculationUserNotification note = new CalculationUserNotification(eleType, level, messageKey, "LandXmlExportInfo");
             note.ExcludeFromDuplicateProcessing = true;
-            NotificationList.Add((IUserNotification)note);
+            NotificationList.Add(note);
         }
 
         public void CreateUserNotification(int elType, NotificationLevel level, int elementId, string messageKey, string helpId, params object[] valueObjs)
@@ -176,7 +176,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             // The element is added before its label is recorded, so the map always holds the ID of
             // a created element.
             m_intCurrentID = m_DomainDataSet.DomainElementManager((int)domtype).Add();
-            m_CurrentLabel = CheckLabel((string)((LandXmlDataElement)m_el).GetValue("name"));
+            m_CurrentLabel = CheckLabel((string)m_el.GetValue("name"));
             SetLabel();
             AddNetworkElementID(networkName, name, m_intCurrentID);
             SetIsActive();

@@ -242,14 +242,14 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             // A missing one makes the cast or ToString throw.
             ProjectLandXmlElement projXml = (ProjectLandXmlElement)_landXmlDataSet.GetElement("Project");
 
-            string TitleVal = ((object)projXml.GetValue("name")).ToString();
+            string TitleVal = projXml.GetValue("name").ToString();
             // An empty name or description leaves the existing project title or notes unchanged,
             // rather than clearing it.
             if (TitleVal != string.Empty)
             {
                 proj.Options.Title = TitleVal; 
             }
-            string NotesVal = ((object)projXml.GetValue("desc")).ToString();
+            string NotesVal = projXml.GetValue("desc").ToString();
             if (NotesVal != string.Empty)
             {
                 proj.Options.Notes = NotesVal; 

@@ -405,7 +405,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 					//only add an element to the collection if the collection is editable
 					if (matLibrary.IsEditable)
 					{
-						int id = ((IListManager)matLibrary).Add();
+						int id = matLibrary.Add();
 						labelField.SetValue(id, label);
 						manningsField.SetValue(id, mannings);
 						//commit the changes

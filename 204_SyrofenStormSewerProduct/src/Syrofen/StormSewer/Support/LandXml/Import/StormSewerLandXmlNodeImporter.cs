@@ -126,8 +126,8 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         private void SetGeometryData()
         {
-            double x = (double) ((LandXmlDataElement) LandXmlElement).GetValue("X");
-            double y = (double) ((LandXmlDataElement) LandXmlElement).GetValue("Y");
+            double x = (double) LandXmlElement.GetValue("X");
+            double y = (double) LandXmlElement.GetValue("Y");
 
             Unit unit = UnitConversionManager.Current.UnitAt(Units.LinearUnit);
 
@@ -158,10 +158,10 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             }
 
             StructLandXmlElement.StructType structType =
-                (StructLandXmlElement.StructType) ((LandXmlDataElement) LandXmlElement).GetValue("StructType");
+                (StructLandXmlElement.StructType) LandXmlElement.GetValue("StructType");
 
             // The inlet flag overrides whatever StructType says.
-            if ((bool) ((LandXmlDataElement) LandXmlElement).GetValue("isInlet"))
+            if ((bool) LandXmlElement.GetValue("isInlet"))
             {
                 structType = StructLandXmlElement.StructType.Inlet;
             }
@@ -210,7 +210,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
          
         private bool IsTapNode()
         {
-            string referenceLinkLabel = ((LandXmlDataElement) LandXmlElement).GetValue("tapreferencelink") as string;
+            string referenceLinkLabel = LandXmlElement.GetValue("tapreferencelink") as string;
             return !String.IsNullOrEmpty(referenceLinkLabel);
         }
 
@@ -220,9 +220,9 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         /// </summary>
         protected bool CheckForCatchBasinOverride()
         {
-            if (((LandXmlDataElement) LandXmlElement).GetValue("catchbasin") != null)
+            if (LandXmlElement.GetValue("catchbasin") != null)
             {
-                bool isCatchBasin = (bool) ((LandXmlDataElement) LandXmlElement).GetValue("catchbasin");
+                bool isCatchBasin = (bool) LandXmlElement.GetValue("catchbasin");
                 if (isCatchBasin)
                 {
                     return CreateDomainElement(DomainElementType.CatchBasinElementManager);
@@ -230,7 +230,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             }
 
             // The cast assumes "isInlet" is always present in the element's data.
-            if ((bool) ((LandXmlDataElement) LandXmlElement).GetValue("isInlet"))
+            if ((bool) LandXmlElement.GetValue("isInlet"))
             {
                 return CreateDomainElement(DomainElementType.CatchBasinElementManager);
             }
@@ -240,8 +240,8 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         private void SetTapData()
         {
-            string referenceLinkLabel =  ((LandXmlDataElement)LandXmlElement).GetValue("tapreferencelink") as string;
-            double elevation = (double) ((LandXmlDataElement) LandXmlElement).GetValue("elevRim");
+            string referenceLinkLabel =  LandXmlElement.GetValue("tapreferencelink") as string;
+            double elevation = (double) LandXmlElement.GetValue("elevRim");
 
             Unit unit = UnitConversionManager.Current.UnitAt(Units.ElevationUnit);
             // The elevation is held, converted to feet, until link data is available to work out
@@ -251,9 +251,9 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         protected bool CheckIfBeAHeadwall()
         {
-            if (((LandXmlDataElement)LandXmlElement).GetValue("headwalldescription") != null)
+            if (LandXmlElement.GetValue("headwalldescription") != null)
             {
-                string headwallDescription = (string)((LandXmlDataElement)LandXmlElement).GetValue("headwalldescription");
+                string headwallDescription = (string)LandXmlElement.GetValue("headwalldescription");
                 // A description made only of whitespace does not count as a headwall.
                 if (!string.IsNullOrEmpty(headwallDescription.Trim()))
                 {
@@ -416,7 +416,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         private void SetHeadwallMxData()
         {
-            string headwallDescription = (string)((LandXmlDataElement)LandXmlElement).GetValue("headwalldescription");
+            string headwallDescription = (string)LandXmlElement.GetValue("headwalldescription");
             // The "(UNDEFINED)" placeholder leaves the description unset. The comparison is exact
             // and untrimmed, so "(undefined)" or a version with spaces is still imported as a
             // label.
@@ -464,7 +464,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         private void InitializeCulvertCoefficientMap()
         {
             _CulvertInletCoefficientLabelToIdMap = new Dictionary<string, int>();
-            var field = (IField) (DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement,
+            var field = (DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement,
                                                 (int) SupportElementType.CulvertInletCoefficients));
 
             var idValueDictionary = field.GetValues();
@@ -478,11 +478,11 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         private void SetCatchBasinMxData()
         {
-            double blockage = (double)((LandXmlDataElement)LandXmlElement).GetValue("inletcapacity");
+            double blockage = (double)LandXmlElement.GetValue("inletcapacity");
             // Zero or negative capacity leaves the inlet type and maximum inflow unchanged.
             if (blockage > 0.0)
             {
-                double multiplier = (double)((LandXmlDataElement)LandXmlElement).GetValue("blockagefactor");
+                double multiplier = (double)LandXmlElement.GetValue("blockagefactor");
                 if (multiplier > 0)
                 {
                     // Blockage reduces the capacity, for example 10 with a factor of 0.25 gives 10
@@ -493,7 +493,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                 AlternativeFields["MaximumCapacityType_MaximumInflow"].SetValue(CurrentID, blockage);
             }
 
-            double additionalflowFactor = (double)((LandXmlDataElement)LandXmlElement).GetValue("additionalflow");
+            double additionalflowFactor = (double)LandXmlElement.GetValue("additionalflow");
             // NaN marks a value missing from the file; each field below is written only when a
             // value was supplied.
             if (!double.IsNaN(additionalflowFactor))
@@ -503,30 +503,30 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                 AlternativeFields["MaximumCapacityType_MaximumInflow"].SetValue(CurrentID, additionalflowFactor);
             }
 
-            double externalcarea = (double)((LandXmlDataElement)LandXmlElement).GetValue("externalcarea");
+            double externalcarea = (double)LandXmlElement.GetValue("externalcarea");
             if (!double.IsNaN(externalcarea))
             {
                 AlternativeFields["SystemFlows_ExternalCArea"].SetValue(CurrentID, externalcarea);
             }
-            double externaltc = (double)((LandXmlDataElement)LandXmlElement).GetValue("externaltc");
+            double externaltc = (double)LandXmlElement.GetValue("externaltc");
             if (!double.IsNaN(externaltc))
             {
                 AlternativeFields["SystemFlows_ExternalTc"].SetValue(CurrentID, externaltc);
             }
 
-            double surfaceSlope = (double)((LandXmlDataElement)LandXmlElement).GetValue("slopesurf");
+            double surfaceSlope = (double)LandXmlElement.GetValue("slopesurf");
             if (!double.IsNaN(surfaceSlope))
             {
                 AlternativeFields["OnGradeType_LongitudinalSlope"].SetValue(CurrentID, surfaceSlope);
             }
 
-            double gutterslope = (double)((LandXmlDataElement)LandXmlElement).GetValue("gutterslope");
+            double gutterslope = (double)LandXmlElement.GetValue("gutterslope");
             if (!double.IsNaN(gutterslope))
             {
                 AlternativeFields["Physical_GutterCrossSlope"].SetValue(CurrentID, gutterslope);
             }
 
-            double gutterwidth = (double)((LandXmlDataElement)LandXmlElement).GetValue("gutterwidth");
+            double gutterwidth = (double)LandXmlElement.GetValue("gutterwidth");
             if (!double.IsNaN(gutterwidth))
             {
                 AlternativeFields["Physical_GutterWidth"].SetValue(CurrentID, gutterwidth);
@@ -536,7 +536,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         private void SetStructureSpecificData()
         {
             StructLandXmlElement.StructType structType =
-               (StructLandXmlElement.StructType)((LandXmlDataElement)LandXmlElement).GetValue("StructType");
+               (StructLandXmlElement.StructType)LandXmlElement.GetValue("StructType");
 
             // Other structure types get no shape or size; the headloss method and coefficient are
             // still set for them.

@@ -38,7 +38,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             _DataSet = dataSet;
             _ConnectionOffsetField = (IEditField)dataSet.FieldManager.DomainElementField("TapElevationOffset", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.TapNodeElementManager);
             _ConnectionTypeField = (IEditField)dataSet.FieldManager.DomainElementField("TapConnectsAt", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.TapNodeElementManager);
-            _LengthFromStartNodeField = (IField)dataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.TapNodeElementManager);
+            _LengthFromStartNodeField = dataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.TapNodeElementManager);
             _ReferenceLinkField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
         }
 

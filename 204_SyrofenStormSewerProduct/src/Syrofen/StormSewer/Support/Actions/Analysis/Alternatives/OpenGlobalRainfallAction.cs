@@ -20,8 +20,8 @@ namespace Syrofen.StormSewer.Support.Actions.Analysis.Alternatives
 
         protected override bool ExecuteImpl(IQueryGraphicalApplicationState queryApplicationState)
         {
-            IApplicationModel applicationModel = ((IQueryApplicationState)queryApplicationState).QueryApplicationModel<IApplicationModel>();
-            SyrofenParentFormUIModelBase syrofenParent = ((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<SyrofenParentFormUIModelBase>();
+            IApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IApplicationModel>();
+            SyrofenParentFormUIModelBase syrofenParent = queryApplicationState.QueryUIAdapter<SyrofenParentFormUIModelBase>();
             bool retVal;
 
             // The feature use is recorded before the editor opens, whatever the dialog result.
