@@ -135,7 +135,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Controls
         private void buttonFileImportSubmodels_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             RibbonServices.IsBackstageOpen = false;
-            ((GraphicalDrawingParentForm)this.StormSewerWPFRibbonParentForm).ImportSubmodels();
+            this.StormSewerWPFRibbonParentForm.ImportSubmodels();
         }
 
         private void buttonFileImportBentleyWasteWater_Click(object sender, System.Windows.RoutedEventArgs e)

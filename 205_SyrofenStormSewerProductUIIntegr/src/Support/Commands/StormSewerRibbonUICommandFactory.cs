@@ -582,7 +582,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonActionCommand<bool>(ParentFormUIModel,
                                                                      "AnalysisEnergyCosts",
-                                                                     ((WaterActionFactory)ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>()).GetOpenScenarioEnergyCostAction()),
+                                                                     ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenScenarioEnergyCostAction()),
                                       "AnalysisEnergyCosts",
                                       "AnalysisEnergyCosts",
                                       "AnalysisEnergyCosts",
@@ -733,7 +733,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonActionCommand<bool>(ParentFormUIModel,
                                                                       "ToolsSanitaryLoadControlCenter",
-                                                                     ((StormSewerActionFactory)ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>()).GetOpenSanitaryLoadsControlCenterAction()),
+                                                                     ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenSanitaryLoadsControlCenterAction()),
                                                                      "ToolsSanitaryLoadControlCenter",
                                                                      "ToolsSanitaryLoadControlCenter",
                                                                      "ToolsSanitaryLoadControlCenter",
@@ -938,7 +938,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonActionCommand<int>(ParentFormUIModel,
                                                                     "Catalog_CulvertCatalog",
-                                                                     ((StormSewerActionFactory)ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>()).GetOpenCulvertInletCoefficientEditor()),
+                                                                     ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenCulvertInletCoefficientEditor()),
                                                                      "Catalog_CulvertCatalog",
                                                                      "Catalog_CulvertCatalog",
                                                                      "Catalog_CulvertCatalog",
@@ -1387,7 +1387,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                new RibbonActionCommand<bool>(
                   this.ParentFormUIModel,
                   "ComponentsLibraryUpdater",
-                  ((StormSewerActionFactory)this
+                  (this
                      .ParentFormUIModel
                      .ApplicationModel
                      .GetActionFactory<StormSewerProductActionFactory>())
@@ -1434,7 +1434,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonActionCommand<bool>(ParentFormUIModel,
                                                                       "ToolsSanitaryInflowControlCenter",
-                                                                     ((StormSewerActionFactory)ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>()).GetOpenSanitaryInflowControlCenterAction()),
+                                                                     ParentFormUIModel.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenSanitaryInflowControlCenterAction()),
                                                                      "ToolsSanitaryInflowControlCenter",
                                                                      "ToolsSanitaryInflowControlCenter",
                                                                      "ToolsSanitaryInflowControlCenter",
