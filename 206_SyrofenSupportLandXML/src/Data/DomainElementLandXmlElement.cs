@@ -133,7 +133,7 @@ namespace Syrofen.Support.LandXML.Data
         public void SetCurrentRow(string elementLabel)
         {
             elementLabel = this.InputLabel(elementLabel);
-            int rowIndex = (int)m_ElementMap[elementLabel];
+            int rowIndex = m_ElementMap[elementLabel];
             this.SetCurrentRow(rowIndex);
         }
 
