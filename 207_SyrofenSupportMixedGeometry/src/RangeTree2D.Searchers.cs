@@ -382,7 +382,7 @@ namespace Syrofen.Support.Mixed.Geometry
 				t2 = t;
 				CPolylineRangeTreePolygonContainsPointSearcher_Class.Dctor( t2 );
 				// Runs the destructor first, then frees the block that was allocated in Searcher.
-				Module1.delete( ( void* )t2 );
+				Module1.delete( t2 );
 				m_pSearcher = null;
 			}
 		}
@@ -395,7 +395,7 @@ namespace Syrofen.Support.Mixed.Geometry
 				CPolylineRangeTreePolygonContainsPointSearcher* t2;
 				t2 = t;
 				CPolylineRangeTreePolygonContainsPointSearcher_Class.Dctor( t2 );
-				Module1.delete( ( void* )t2 );
+				Module1.delete( t2 );
 				m_pSearcher = null;
 			}
 		}
@@ -435,7 +435,7 @@ namespace Syrofen.Support.Mixed.Geometry
 					{
 						if( !t2 )
 						{
-							Module1.delete( ( void* )t );
+							Module1.delete( t );
 						}
 					}
 					m_pSearcher = ptr2;
@@ -462,7 +462,7 @@ namespace Syrofen.Support.Mixed.Geometry
 					CPolylineRangeTreePolygonContainsPointSearcher* t3;
 					t3 = t2;
 					CPolylineRangeTreePolygonContainsPointSearcher_Class.Dctor( t3 );
-					Module1.delete( ( void* )t3 );
+					Module1.delete( t3 );
 					m_pSearcher = null;
 				}
 			}
