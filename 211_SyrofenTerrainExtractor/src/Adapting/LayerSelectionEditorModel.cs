@@ -310,7 +310,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			//
 
 			fd = new DisconnectedAttributeDefinition("Filename", typeof(string), null,
-				Syrofen.Support.Units.Unit.None, (IChoiceValidater)null, "ht.ElevationFilename", null, null, "");
+				Syrofen.Support.Units.Unit.None, null, "ht.ElevationFilename", null, null, "");
 			FitField = new ObjectAttributeModel(fd, this.Element, "ElevationFilename");
 			FieldDefinition fd1 = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, FitField);
 			this.FieldDefinitions.Add(fd1);
@@ -320,7 +320,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			// ElevationProjectWise
 			//
 			fd = new DisconnectedAttributeDefinition("FilenameProjectWise", typeof(string), null,
-				Syrofen.Support.Units.Unit.None, (IChoiceValidater)null, "ht.ElevationFilenameProjectWise", null, null, "");
+				Syrofen.Support.Units.Unit.None, null, "ht.ElevationFilenameProjectWise", null, null, "");
 			FitField = new ObjectAttributeModel(fd, this.Element, "ElevationFilenameProjectWise");
 			fd1 = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, FitField);
 			// The browse command is attached to this field and not to the plain filename field,
@@ -334,7 +334,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			// Spatial Reference
 			//
 			fd = new DisconnectedAttributeDefinition("SpatialReference", typeof(string), null,
-				Syrofen.Support.Units.Unit.None, (IChoiceValidater)null, "ht.SpatialReference", null, null, "");
+				Syrofen.Support.Units.Unit.None, null, "ht.SpatialReference", null, null, "");
 			FitField = new ObjectAttributeModel(fd, this.Element, "SpatialReference");
 			fd1 = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, FitField);
 			fd1.ExtraEditCommands.Add(new CommandItem("SelectSpatialReference",
@@ -345,7 +345,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			// Model Spatial Reference
 			//
 			fd = new DisconnectedAttributeDefinition("ModelSpatialReference", typeof(string), null,
-				Syrofen.Support.Units.Unit.None, (IChoiceValidater)null, "ht.ModelSpatialReference", null, null, "");
+				Syrofen.Support.Units.Unit.None, null, "ht.ModelSpatialReference", null, null, "");
 			FitField = new ObjectAttributeModel(fd, this.Element, "ModelSpatialReference");
 			fd1 = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, FitField);
 			fd1.ExtraEditCommands.Add(new CommandItem("ModelSelectSpatialReference",
@@ -357,7 +357,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			// Add Process Inactive Elements
 			//
 			fd = new DisconnectedAttributeDefinition("ProcessInactiveElements", typeof(bool), null,
-				Syrofen.Support.Units.Unit.None, (IChoiceValidater)null, "ht.ProcessInactiveElements", null, null, false);
+				Syrofen.Support.Units.Unit.None, null, "ht.ProcessInactiveElements", null, null, false);
 			FitField = new ObjectAttributeModel(fd, this.Element, "ProcessInactiveElements");
 			fd1 = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, FitField);
 			this.FieldDefinitions.Add(fd1);
@@ -367,7 +367,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			// ElevationField
 			//
 			fd = new DisconnectedAttributeDefinition("ElevationFieldName", typeof(string), null,
-				Syrofen.Support.Units.Unit.None, (IChoiceValidater)null, "ht.ElevationFieldName", null, null, "");
+				Syrofen.Support.Units.Unit.None, null, "ht.ElevationFieldName", null, null, "");
 			FitField = new ObjectAttributeModel(fd, this.Element, "ElevationFieldName");
 			fitTypeListFieldDefinition = new ChoiceFieldDefinition(this, FitField, FitField.Name);
 			((ChoiceFieldDefinition)fitTypeListFieldDefinition).ChoicesDelegate = new Syrofen.Framework.Adapting.ChoicesDelegate(this.HandleElevationList);
@@ -405,7 +405,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			// Add ClipDataBasedOnModel
 			//
 			fd = new DisconnectedAttributeDefinition("ClipDataBasedOnModel", typeof(bool), null,
-				Syrofen.Support.Units.Unit.None, (IChoiceValidater)null, "ht.ClipDataBasedOnModel", null, null, false);
+				Syrofen.Support.Units.Unit.None, null, "ht.ClipDataBasedOnModel", null, null, false);
 			FitField = new ObjectAttributeModel(fd, this.Element, "ClipDataBasedOnModel");
 			fd1 = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, FitField);
 			// Subscribing here is what lets the view enable or disable the buffer field when
@@ -416,7 +416,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			// Add Clip Boundary Buffer
 			//
 			fd = new DisconnectedAttributeDefinition("BufferPercent", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent),
-				Unit.PercentPercent, (IChoiceValidater)null, "ht.BufferPercent", null, null, 50.0);
+				Unit.PercentPercent, null, "ht.BufferPercent", null, null, 50.0);
 			FitField = new ObjectAttributeModel(fd, this.Element, "BufferPercent");
 			fd1 = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, FitField);
 			this.FieldDefinitions.Add(fd1);
@@ -426,7 +426,7 @@ namespace Syrofen.TerrainExtractor.Adapting
 			// Stores the integer id of a selection set, and 0 is the default. The choices come
 			// from HandleSelectionSetList.
 			fd = new DisconnectedAttributeDefinition("SelectionSet", typeof(int), null,
-				Syrofen.Support.Units.Unit.None, (IChoiceValidater)null, "ht.SelectionSet", null, null, 0);
+				Syrofen.Support.Units.Unit.None, null, "ht.SelectionSet", null, null, 0);
 			FitField = new ObjectAttributeModel(fd, this.Element, "SelectionSet");
 			fitTypeListFieldDefinition = new ChoiceFieldDefinition(this, FitField, FitField.Name);
 			((ChoiceFieldDefinition)fitTypeListFieldDefinition).ChoicesDelegate = new Syrofen.Framework.Adapting.ChoicesDelegate(this.HandleSelectionSetList);

@@ -55,13 +55,13 @@ namespace Syrofen.TerrainExtractor.Adapting
 			IField field = null;
 			// This relies on the manager listing the label field first and the elevation field
 			// second. The columns below look them up by the names "Label" and "Elevation".
-			field = ((IListManager)ElementManager).SupportedFields()[0];
+			field = ElementManager.SupportedFields()[0];
 			FieldDefinition fd = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field); 
 		
 			fd.ReadOnly = true;
 			FieldDefinitions.Add(fd);
 
-			field = ((IListManager)ElementManager).SupportedFields()[1];
+			field = ElementManager.SupportedFields()[1];
 			fd = Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field);
 			FieldDefinitions.Add(fd);
 

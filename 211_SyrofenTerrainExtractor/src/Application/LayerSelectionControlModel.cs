@@ -154,7 +154,7 @@ namespace Syrofen.TerrainExtractor.Application
 			// This returns true on the first selected element whose shape type counts as a node.
 			// An empty selection returns false.
 			ElementIdentifier[] selectedElementIdentifiers;
-			((ISelectedElementsProvider)m_FeatureManager).GetSelectedElementIdentifiers(LayerSelectionEditorModel.Project, out selectedElementIdentifiers);
+			m_FeatureManager.GetSelectedElementIdentifiers(LayerSelectionEditorModel.Project, out selectedElementIdentifiers);
 
 			IDomainDataSet domainDataSet = LayerSelectionEditorModel.Project.DomainDataSet;
 			for (int i = 0; i < selectedElementIdentifiers.Length; i++)
