@@ -110,7 +110,7 @@ internal static class CUDXExtenderApi
     {
       IAlternativeType userDefinedExtensionsTable = CUDXExtenderPriv.CurrentDataSetType.AlternativeType("HMIUserDefinedExtensions");
       userDefinedField = userDefinedExtensionsTable.FieldType(fieldTypeId);
-      userDefinedField.DefaultValue( ((object)((defaultValue == 1 ? true : false))));
+      userDefinedField.DefaultValue(defaultValue == 1 ? true : false);
       return 0;
     }
     catch( Exception lastException)
@@ -127,7 +127,7 @@ internal static class CUDXExtenderApi
     {
       IAlternativeType userDefinedExtensionsTable = CUDXExtenderPriv.CurrentDataSetType.AlternativeType("HMIUserDefinedExtensions");
       userDefinedField = userDefinedExtensionsTable.FieldType(fieldTypeId);
-      userDefinedField.DefaultValue((object)defaultValue);
+      userDefinedField.DefaultValue(defaultValue);
       return 0;
     }
     catch( Exception lastException)
@@ -144,7 +144,7 @@ internal static class CUDXExtenderApi
     {
       IAlternativeType userDefinedExtensionsTable = CUDXExtenderPriv.CurrentDataSetType.AlternativeType("HMIUserDefinedExtensions");
       userDefinedField = userDefinedExtensionsTable.FieldType(fieldTypeId);
-      userDefinedField.DefaultValue((object)defaultValue);
+      userDefinedField.DefaultValue(defaultValue);
       return 0;
     }
     catch( Exception lastException)
@@ -161,7 +161,7 @@ internal static class CUDXExtenderApi
     {
       IAlternativeType userDefinedExtensionsTable = CUDXExtenderPriv.CurrentDataSetType.AlternativeType("HMIUserDefinedExtensions");
       userDefinedField = userDefinedExtensionsTable.FieldType(fieldTypeId);
-      userDefinedField.DefaultValue((object)new string( defaultValue));
+      userDefinedField.DefaultValue(new string( defaultValue));
       return 0;
     }
     catch( Exception lastException)
