@@ -152,7 +152,7 @@ namespace Syrofen.UserDataExtensions.Application
 
             // go validate the formula
             validatedExpression = ECEObjectsLibrary.ValidateExpression(fieldInEditing, expression,
-               (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet,
+               (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet,
                UDXElement.ElementTypeId, fieldsToValidate, out validateStatus);
          }
 
@@ -320,7 +320,7 @@ namespace Syrofen.UserDataExtensions.Application
       private UDXFieldListViewEditorModel NewFieldListViewEditorModel()
       {
          //Collect the supported fields and results and add it to the list.
-         IDomainDataSet dataSet = (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
+         IDomainDataSet dataSet = (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
          // Fields listed are those of the element type the UDX manager extends, including result
          // fields.
          IDomainElementManager elementManager = dataSet.DomainElementManager(UDXElementManager.ElementTypeId);

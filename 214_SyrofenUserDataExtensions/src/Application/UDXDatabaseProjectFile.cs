@@ -152,7 +152,7 @@ namespace Syrofen.UserDataExtensions.Application
             {
                 if (m_dataSet != null)
                 {
-                    ((IDisposable)m_dataSet).Dispose();
+                    m_dataSet.Dispose();
                 }
                 m_dataSet = null;
 

@@ -188,10 +188,10 @@ namespace Syrofen.UserDataExtensions.Application
 				{
 					for (int i = 0; i < UDXElementManagers.Length; i++)
 					{
-						UDXElementManager manager = (UDXElementManager)UDXElementManagers[i];
+						UDXElementManager manager = UDXElementManagers[i];
 						for (int j = 0; j < manager.Count; j++)
 						{
-							UDXElement element = (UDXElement)manager.ElementAt(j);
+							UDXElement element = manager.ElementAt(j);
 							if (element.IsImported == true)
 							{
 								// The index passed is the element's position within its own
@@ -202,7 +202,7 @@ namespace Syrofen.UserDataExtensions.Application
 					}
 					for (int k = 0; k < SharedUDXManager.Count; k++)
 					{
-						UDXElement element = (UDXElement)SharedUDXManager.ElementAt(k);
+						UDXElement element = SharedUDXManager.ElementAt(k);
 						if (element.IsImported == true)
 						{
 							UDXImportManager.Add(element, k);
@@ -356,7 +356,7 @@ namespace Syrofen.UserDataExtensions.Application
 			IDictionaryEnumerator enu = dictManagers.GetEnumerator();
 
 			int i2 = 0;
-			while (enu.MoveNext() == (bool)true)
+			while (enu.MoveNext() == true)
 			{
 				UDXElementManagers[i2++] = (UDXElementManager)enu.Value;
 			}
@@ -560,7 +560,7 @@ namespace Syrofen.UserDataExtensions.Application
 				IDomainElementType det = DomainDataSet.DomainDataSetType().DomainElementType(DomainElementTypeIds[i]);
 				// The categories of result record field types are gathered along with the
 				// element's own field types.
-				ProcessFieldTypes(dictionaryCategories, ((IModelingElementType)det).FieldTypes());
+				ProcessFieldTypes(dictionaryCategories, det.FieldTypes());
 
 				StringCollection supportedResultRecordTypes = det.SupportedResultRecordTypeNames();
 				for (int j = 0; j < supportedResultRecordTypes.Count; j++)
@@ -1040,7 +1040,7 @@ namespace Syrofen.UserDataExtensions.Application
 						nodemodel.Expanded = true;
 						// Existing field types are loaded so user fields can be edited next to
 						// them.
-						nodemodel.UDXElementManager.Load(((IModelingElementType)domainelementtypes[i]).FieldTypes());
+						nodemodel.UDXElementManager.Load(domainelementtypes[i].FieldTypes());
 
 						StringCollection resultrecordtypenames = domainelementtypes[i].SupportedResultRecordTypeNames();
 						for (int j = 0; j < resultrecordtypenames.Count; j++)
@@ -1054,7 +1054,7 @@ namespace Syrofen.UserDataExtensions.Application
 								domainelementtypes[i].Id);
 						}
 
-						SharedUDXManager.LoadSharedFields(((IModelingElementType)domainelementtypes[i]).FieldTypes(),
+						SharedUDXManager.LoadSharedFields(domainelementtypes[i].FieldTypes(),
 							domainelementtypes[i].Id);
 
 						nodemodels.Add(nodemodel);
@@ -1073,7 +1073,7 @@ namespace Syrofen.UserDataExtensions.Application
 						GetImageIndex(DomainElementTypeIds[i]));
 
 					// Get all the field types of the selected pipe element types.
-					nodemodel.UDXElementManager.Load(((IModelingElementType)DomainDataSet.DomainDataSetType().DomainElementType(DomainElementTypeIds[i])).FieldTypes());
+					nodemodel.UDXElementManager.Load(DomainDataSet.DomainDataSetType().DomainElementType(DomainElementTypeIds[i]).FieldTypes());
 
 					//include any current result types
 
@@ -1089,7 +1089,7 @@ namespace Syrofen.UserDataExtensions.Application
 							det.Id);
 					}
 
-					SharedUDXManager.LoadSharedFields(((IModelingElementType)DomainDataSet.DomainDataSetType().DomainElementType(DomainElementTypeIds[i])).FieldTypes(),
+					SharedUDXManager.LoadSharedFields(DomainDataSet.DomainDataSetType().DomainElementType(DomainElementTypeIds[i]).FieldTypes(),
 						DomainElementTypeIds[i]);
 					nodemodels.Add(nodemodel);
 				}

@@ -523,12 +523,12 @@ namespace Syrofen.UserDataExtensions.Domain
 					// With no dimension, a storage unit of -1 or 0, and a formatter set, the unit
 					// is forced to 0 and the unit checks are skipped, so this case passes. Without
 					// a formatter the checks run and report errors.
-					if (StorageUnitIndex==((UnitConversionManager.UnitIndex)(-1)) || StorageUnitIndex == ((UnitConversionManager.UnitIndex)(0)))
+					if (StorageUnitIndex==((UnitConversionManager.UnitIndex)(-1)) || StorageUnitIndex == 0)
 					{
 						//force the client's hand. They shouldn't have a fromatter if there is no dimension.
 						if (Formatter != string.Empty && Formatter!=null)
 						{
-							StorageUnitIndex =(UnitConversionManager.UnitIndex)(0);
+							StorageUnitIndex =0;
 							checkUnits = false;
 						}
 					}
@@ -725,7 +725,7 @@ namespace Syrofen.UserDataExtensions.Domain
 			{
 				if (DomainDataSet.DomainDataSetType().DomainElementTypeExists(domainElementTypeId))
 				{
-					IDomainElementType eMan = this.DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeId) as IDomainElementType;
+					IDomainElementType eMan = this.DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeId);
 					if(ctr < SharedDomainElementTypeIds.Count)
 					{
 						elementReferences = elementReferences + eMan.Label + ", " ;
@@ -744,7 +744,7 @@ namespace Syrofen.UserDataExtensions.Domain
 
 			if ( ind == -1 && DomainDataSet.DomainDataSetType().DomainElementTypeExists(ElementTypeId))
 			{
-				IDomainElementType eMan = this.DomainDataSet.DomainDataSetType().DomainElementType(ElementTypeId) as IDomainElementType;
+				IDomainElementType eMan = this.DomainDataSet.DomainDataSetType().DomainElementType(ElementTypeId);
 				elementReferences = elementReferences + ", " + eMan.Label;
 			}
 			// Trimming and removing one trailing comma drops the separator left after the last

@@ -526,12 +526,12 @@ namespace Syrofen.UserDataExtensions.Domain
             if (fieldType is IResultFieldType)
             {
                 bool isStandardType = ((IResultFieldType)fieldType).ExpressionType == ExpressionType.None;
-                bool isMsxType = ((IElementType)fieldType).Name.Contains("_MSX_");
+                bool isMsxType = fieldType.Name.Contains("_MSX_");
 
                 return isStandardType | isMsxType;
             }
             else
-                return ((IElementType)fieldType).IsStandardType;
+                return fieldType.IsStandardType;
         }
 
         /// <summary>
@@ -967,7 +967,7 @@ namespace Syrofen.UserDataExtensions.Domain
                         IDomainElementType te = DomainDataSet.DomainDataSetType().DomainElementType(element.ElementTypeId);
                         IAlternativeType ate = DomainDataSet.DomainDataSetType().AlternativeType(element.Alternative);
 
-                        thisClassDuplicateFieldNameResult = ((IModelingElementType)ate).FieldTypeExists(element.Name);
+                        thisClassDuplicateFieldNameResult = ate.FieldTypeExists(element.Name);
                         // A name on an alternative counts only if some result record type also has
                         // it.
                         thisClassDuplicateFieldNameResult = thisClassDuplicateFieldNameResult && CheckResultRecordTypesFor(element.Name);
@@ -1028,7 +1028,7 @@ namespace Syrofen.UserDataExtensions.Domain
             for (int i = 0; i < alternativesCollection.Count; i++)
             {
                 IAlternativeType rr = alternativesCollection[i];
-                thisClassDuplicateFieldNameResult = ((IModelingElementType)rr).FieldTypeExists(fieldName);
+                thisClassDuplicateFieldNameResult = rr.FieldTypeExists(fieldName);
                 if (thisClassDuplicateFieldNameResult)
                     break;
             }

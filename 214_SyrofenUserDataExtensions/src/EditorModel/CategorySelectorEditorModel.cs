@@ -63,12 +63,12 @@ namespace Syrofen.UserDataExtensions.EditorModel
             // category field
             IAttributeDefinition ad = new DisconnectedAttributeDefinition(FieldNames.CategoryFieldName,
               typeof(string),
-              (string)null,
+              null,
               Unit.None,
-              (IChoiceValidater)null,
+              null,
               FieldNames.CategoryFieldName,
-              (string)null,
-              (string)null, string.Empty);
+              null,
+              null, string.Empty);
             IField categoryField = new CategorySelectorAttributeModel(ad, (UDXElement)Element, typeof(UDXElement),
                 FieldNames.Category);
             // PickOnly false lets the user type a category that is not in the delegate's list.

@@ -95,7 +95,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
                     filteredFields.Add(defaultValueElement);
                     if (dataTypeChanged && AssociatedElement.IsNew && !AssociatedElement.IsImported)
                     {
-                        defaultValueElement.SetValueAt(Position, (int)0);
+                        defaultValueElement.SetValueAt(Position, 0);
                     }
                     break;
 

@@ -372,7 +372,7 @@ namespace Syrofen.UserDataExtensions.Forms
             if (e.Cancel)
             {
                 MessageBox.Show(this, Syrofen.Support.Support.TextManager.Current["EnumerationValidationFailed"],
-                    ((ILabeled)FormModel.ApplicationDescription).Label);
+                    FormModel.ApplicationDescription.Label);
             }
 
             base.SyrofenForm_Closing(sender, e);

@@ -363,7 +363,7 @@ namespace Syrofen.UserDataExtensions.Forms
             IPositioningFieldDefinition paramCountFieldDefinition   = (IPositioningFieldDefinition)FormulaFieldEditorFormModel.MathFunctionListViewEditorModel.FieldDefinitionNamed( Syrofen.UserDataExtensions.Domain.FieldNames.MathFunctionParameterCountFieldName );
             // The count is read at the list model's Position, the same row the function name came
             // from. Both values must refer to the same selected item.
-            iParamCount                                             = (int)paramCountFieldDefinition.GetValueAt( ((Framework.Windows.Forms.Components.ListViewControl)listViewControlFunctions).ListViewModel.Position );
+            iParamCount                                             = (int)paramCountFieldDefinition.GetValueAt( listViewControlFunctions.ListViewModel.Position );
 
             int iMoveBy = 0;
             // The caret step-back grows with the parameter count. It is one more when AddString

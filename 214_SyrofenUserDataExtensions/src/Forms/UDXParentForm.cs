@@ -1631,7 +1631,7 @@ namespace Syrofen.UserDataExtensions.Forms
 				AnimationFormManager.Current.StopAnimation();
 				this.DialogResult = DialogResult.OK;
 
-				( ( UDXParentFormModel )this.UDXParentFormModel ).CloseUDX( 0 );
+				this.UDXParentFormModel.CloseUDX( 0 );
 				this.Close();
 			}
 		}
@@ -1648,7 +1648,7 @@ namespace Syrofen.UserDataExtensions.Forms
 			this.DialogResult = DialogResult.Cancel;
 			( ( UDXTreeEditorModel )this.UDXParentFormModel.UDXTreeEditorModel ).SetIsDirty( false );
 			CloseCurrentFile();
-			( ( UDXParentFormModel )this.UDXParentFormModel ).CloseUDX( 1 );
+			this.UDXParentFormModel.CloseUDX( 1 );
 			this.Close();
 		}
 		#endregion

@@ -49,13 +49,13 @@ namespace Syrofen.UserDataExtensions.Support
                     if (!(val is int))
                     {
                         // Enumerated defaults are stored as int, the same as Integer.
-                        val = (int)0;
+                        val = 0;
                     }
                     break;
                 case UDXFieldDataType.Integer:
                     if (!(val is int))
                     {
-                        val = (int)0;
+                        val = 0;
                     }
                     break;
                 case UDXFieldDataType.LongText:
@@ -67,7 +67,7 @@ namespace Syrofen.UserDataExtensions.Support
                 case UDXFieldDataType.Real:
                     if (!(val is double))
                     {
-                        val = (double)0.0;
+                        val = 0.0;
                     }
                     break;
                 case UDXFieldDataType.Text:
