@@ -271,7 +271,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			using (IHmIDDelayedCollection ids = m_domainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager)
 				.SelectElementIDs(new SortContextCollection(), filters))
 			{
-				return ids.Count > 0 ? (int)ids[0] : 0;
+				return ids.Count > 0 ? ids[0] : 0;
 			}
 		}
 
@@ -312,7 +312,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			// Adds a junction with no source element (-1) and writes its label and elevation, then
 			// a coordinate row under the same label and its coordinates; the label must be written
 			// before the coordinates so the new row has its ID.
-			int virtualStartNodeElementID = m_dataTarget.Add((IDictionary)null, 
+			int virtualStartNodeElementID = m_dataTarget.Add(null, 
 				m_junctionFieldAttributes, -1);
 			//we could save the state the target had before this rather drastic change
 			//to the target, but don't.

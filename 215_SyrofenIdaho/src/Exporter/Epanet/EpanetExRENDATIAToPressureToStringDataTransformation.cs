@@ -44,7 +44,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 
             // Specific gravity is read without units so it stays a plain ratio.
             liquidSpecificGravityFld.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
-            IScenario activeScenario = (IScenario)(m_importer.DomainDataSet.ScenarioManager as IModelingElementManager).Element(m_importer.DomainDataSet.ScenarioManager.ActiveScenarioID);
+            IScenario activeScenario = (IScenario)m_importer.DomainDataSet.ScenarioManager.Element(m_importer.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
             // The value comes from the active scenario's EPANET calculation options, so it is
             // fixed when the transformation is built.

@@ -204,7 +204,7 @@ namespace Syrofen.Idaho.Importer.Epanet {
 
 		public EpanetReservoirPatternDataTransformation(IField field, IDictionary fieldAttributes,
 			DataExchangeBase importer) : base(field, fieldAttributes, importer) {
-			m_patternCategoryFld = (IEditField) m_importer.DomainDataSet.FieldManager.SupportElementField("PatternCategory", (int) 50);
+			m_patternCategoryFld = (IEditField) m_importer.DomainDataSet.FieldManager.SupportElementField("PatternCategory", 50);
 		}
 	}
 
@@ -248,7 +248,7 @@ namespace Syrofen.Idaho.Importer.Epanet {
 			// from the first calculation options element only, once, when the object is
 			// constructed.
 			m_liquidSpecificGravityInKg_m3 =
-				((IUnitizedField) liquidField).GetDoubleValue(((IModelingElementManager) calcOptionsMgr).ElementIDs ()[0]) * 1000;
+				((IUnitizedField) liquidField).GetDoubleValue(calcOptionsMgr.ElementIDs ()[0]) * 1000;
 		}
 
 		protected override object TransformValueImpl (DataTransformationContext context, object sourceValue) {
@@ -549,31 +549,31 @@ namespace Syrofen.Idaho.Importer.Epanet {
 
 			EpanetImporterDataSource datasource = (EpanetImporterDataSource) m_importer.ImporterDataSource;
 
-			m_pumpDefMgr = (IModelingElementManager) m_domainDataSet.SupportElementManager (51);
+			m_pumpDefMgr = m_domainDataSet.SupportElementManager (51);
 			m_pumpDefIDField = (IEditField) m_domainDataSet.FieldManager.DomainElementField ("Physical_PumpDefinitionID", 4, 68);
 			m_pumpIsVSPField = (IEditField) m_domainDataSet.FieldManager.DomainElementField ("Physical_IsVariableSpeedPump", 4, 68);
 			m_pumpVSPTypeField = (IEditField) m_domainDataSet.FieldManager.DomainElementField ("VSPType", 4, 68);
 			m_pumpPatternIDField =  (IEditField) m_domainDataSet.FieldManager.DomainElementField ("PatternBasedType_Pattern", 4, 68);
 			m_pumpDefLabel = (IEditField) m_domainDataSet.FieldManager.ModelingElementField ("Label", ModelingElementType.SupportElement, 51);
-			m_pumpDefTypeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("PumpDefinitionType", (int)51);
-			m_pumpDefPowerField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("ConstantPowerType_PumpPower", (int)51);
+			m_pumpDefTypeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("PumpDefinitionType", 51);
+			m_pumpDefPowerField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("ConstantPowerType_PumpPower", 51);
 			((IUnitizedField) m_pumpDefPowerField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor (datasource.GetStorageUnit(Dimension.Power));
-			m_pumpDefCurveField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("PumpCurve", (int) 51);
-			m_pumpDefDesignDischargeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("DesignDischarge", (int) 51);
+			m_pumpDefCurveField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("PumpCurve", 51);
+			m_pumpDefDesignDischargeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("DesignDischarge", 51);
 			((IUnitizedField) m_pumpDefDesignDischargeField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor (datasource.GetStorageUnit(Dimension.Flow));
-			m_pumpDefDesignHeadField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("DesignHead", (int) 51);
+			m_pumpDefDesignHeadField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("DesignHead", 51);
 			((IUnitizedField) m_pumpDefDesignHeadField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor (datasource.GetStorageUnit(Dimension.Length));
-			m_pumpDefShutOffHeadField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("ShutoffHead", (int) 51);
+			m_pumpDefShutOffHeadField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("ShutoffHead", 51);
 			((IUnitizedField) m_pumpDefShutOffHeadField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor (datasource.GetStorageUnit(Dimension.Length));
-			m_pumpDefMaxHeadField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("MaxOperatingHead", (int) 51);
+			m_pumpDefMaxHeadField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("MaxOperatingHead", 51);
 			((IUnitizedField) m_pumpDefMaxHeadField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor (datasource.GetStorageUnit(Dimension.Length));
-			m_pumpDefMaxDischargeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("MaxOperatingDischarge", (int) 51);
+			m_pumpDefMaxDischargeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("MaxOperatingDischarge", 51);
 			((IUnitizedField) m_pumpDefMaxDischargeField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor (datasource.GetStorageUnit(Dimension.Flow));
-			m_pumpDefMaxExtendedDischargeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("CustomExtendedType_MaxExtendedDischarge", (int) 51);
+			m_pumpDefMaxExtendedDischargeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("CustomExtendedType_MaxExtendedDischarge", 51);
 			((IUnitizedField) m_pumpDefMaxExtendedDischargeField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor (datasource.GetStorageUnit(Dimension.Flow));
-			m_pumpDefEfficTypeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("PumpEfficiencyType", (int) 51);
-			m_pumpDefEfficCurveField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("DischargeEfficiencyCurve", (int) 51);
-			m_patternCategoryField = (IEditField) m_domainDataSet.FieldManager.SupportElementField("PatternCategory", (int) 50);
+			m_pumpDefEfficTypeField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("PumpEfficiencyType", 51);
+			m_pumpDefEfficCurveField = (IEditField) m_domainDataSet.FieldManager.SupportElementField ("DischargeEfficiencyCurve", 51);
+			m_patternCategoryField = (IEditField) m_domainDataSet.FieldManager.SupportElementField("PatternCategory", 50);
 		}
 	}
 }

@@ -193,7 +193,7 @@ public class EpanetDemandsDataTransformation : CrossElementCollectionDataTransfo
 		{
 			// Rows without a pattern take the default pattern, or null when there is none; named
 			// patterns are mapped to their IDs.
-			ValueType defaultPatternID = m_defaultSourcePatternID != 0 ? (ValueType) m_defaultSourcePatternID : null;
+			ValueType defaultPatternID = m_defaultSourcePatternID != 0 ? m_defaultSourcePatternID : null;
 			for( int i = 0; i < valuesToAssign.Count; i++ )
 			{
 				// Each row is changed in place, so the list passed in is modified.
@@ -499,7 +499,7 @@ public class EpanetGPVHeadlossCurveDataTransformation : DataTransformationBase
 				"hwde.info.SourceKey" );
 		else if( headlossCurve.Count > 0 )
 		{
-			ISupportElementManager gpvHeadlossCurveManager = (ISupportElementManager)
+			ISupportElementManager gpvHeadlossCurveManager =
 				m_importer.DomainDataSet.SupportElementManager( (int) SupportElementType.GpvHeadlossCurveElementManager );
 			IEditField gpvHeadlossFlowCurve = (IEditField) gpvHeadlossCurveManager.SupportElementField( "GpvHeadlossFlowCurve" );
 			IEditField label = (IEditField) gpvHeadlossCurveManager.ModelingElementField( "Label" );

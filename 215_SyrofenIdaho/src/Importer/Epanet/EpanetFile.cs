@@ -129,7 +129,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 				}
 			}
 			object[] a = new object[] { };
-			object newInst = (object)cons.Invoke(a);
+			object newInst = cons.Invoke(a);
 			lst.Add(newInst);
 			return newInst;
 		}

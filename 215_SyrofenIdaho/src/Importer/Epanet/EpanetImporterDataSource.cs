@@ -266,7 +266,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 					// The first public field of the item type is taken as the key column. Items
 					// with the same key are grouped into one list, keyed by GetID on that field's
 					// name plus the key value.
-					FieldInfo fi = (FieldInfo)values[0].GetType().GetFields()[0];
+					FieldInfo fi = values[0].GetType().GetFields()[0];
 					string fieldName = fi.Name;
 
 					for(int index = 0; index < values.Count; index++)
@@ -869,7 +869,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 				
 				for(int index = 0; index < fields.Length; index++)
 				{
-					FieldInfo fi = (FieldInfo)fields[index];
+					FieldInfo fi = fields[index];
 					ht[fi.Name] = fi;
 				}
 			}

@@ -219,7 +219,7 @@ public sealed class EpanetLibrary
 		}
 
 		// "1:30:36" gives 1 + 30/60 + 36/3600 = 1.51 hours.
-		return (double) second / 60.0 + baseTime + (double) checkTime / 60.0 / 60.0;
+		return second / 60.0 + baseTime + checkTime / 60.0 / 60.0;
 	}
 }
 

@@ -164,7 +164,7 @@ public class EpanetLinkToDirectedNodeTrigger : OnAddTriggerBase
 
 	private int AddPipe( string label, int startNodeID, int stopNodeID, ArrayList points, double diameterInInches )
 	{
-		int pipeID = ((IListManager) m_pipeMgr).Add();
+		int pipeID = m_pipeMgr.Add();
 		m_labelField.SetValue( pipeID, label );
 		m_inpConversionField.SetValue( pipeID, true );
 		OnTargetAlternative( m_isActiveField ).SetValue( pipeID, true );
