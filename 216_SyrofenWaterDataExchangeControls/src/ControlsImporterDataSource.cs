@@ -258,7 +258,7 @@ namespace Syrofen.Water.DataExchange.Controls
         {
             string sourceType = (string)managerAttributes["sourcetype"];
             string type = (string)managerAttributes["type"];
-            string sectionName = ControlsLibrary.GetSectionNameForSupportElementType((SupportElementType)((IElementType)m_importer.DomainDataSet.DomainDataSetType().SupportElementType(type)).Id, sourceType);
+            string sectionName = ControlsLibrary.GetSectionNameForSupportElementType((SupportElementType)m_importer.DomainDataSet.DomainDataSetType().SupportElementType(type).Id, sourceType);
 
             // A null source type uses the generic generator, and otherwise the generator is
             // specific to the element type. Whether the result is cached depends on the
@@ -528,7 +528,7 @@ namespace Syrofen.Water.DataExchange.Controls
             IDictionary<string, HmIDCollection> existingControlSetDic = DictionaryLibrary.NewDictionary<string, HmIDCollection>(values.Count);
             foreach (int id in controlSetManager.ElementIDs())
             {
-                string label = ((IEditLabeled)controlSetManager.Element(id)).Label;
+                string label = controlSetManager.Element(id).Label;
                 HmIDCollection modelingElementIDs;
 
                 if (existingControlSetDic.TryGetValue(label, out modelingElementIDs) == false)
@@ -573,7 +573,7 @@ namespace Syrofen.Water.DataExchange.Controls
                 if (id == 0)
                 {
                     id = controlSetManager.Add();
-                    ((IEditLabeled)controlSetManager.Element(id)).Label = label;
+                    controlSetManager.Element(id).Label = label;
                     controlSetCollectionFieldListManager = ((ICollectionField)identifierCollectionField).GetEmptyCollectionFieldListManager();
                 }
 
@@ -724,7 +724,7 @@ namespace Syrofen.Water.DataExchange.Controls
                         continue;
                     case ControlPart.THEN:
                         LogicalcontrolsItem[] actions1 = GetLinesForAction(ruleLines, i);
-                        actionID = LoadRuleActions((LogicalcontrolsItem[])actions1);
+                        actionID = LoadRuleActions(actions1);
                         i += actions1.Length - 1;
                         continue;
                     case ControlPart.ELSE:
@@ -1095,7 +1095,7 @@ namespace Syrofen.Water.DataExchange.Controls
         {
             // Composite entries are looked up with the Composite flag and stand-alone conditions
             // with Simple. GetAssignedIDForSourceID checks these flags against the stored type.
-            ReferenceType type = (ReferenceType)(isForComposite ? ReferenceType.Composite : ReferenceType.Simple);
+            ReferenceType type = (isForComposite ? ReferenceType.Composite : ReferenceType.Simple);
             int referencedConditionID = GetAssignedIDForSourceID(referenceLabel, type, lineNumber);
             if (referencedConditionID == 0)
                 throw new ControlsDataExchangeException(string.Format(SyrofenStrings.ResolvingConditionReferenceError, lineNumber, referenceLabel));
@@ -2635,7 +2635,7 @@ namespace Syrofen.Water.DataExchange.Controls
         private int NewLabledListItem(ISupportElementManager supportElementManager, string labelPrefix)
         {
             int retval = supportElementManager.Add();
-            ((IEditLabeled)supportElementManager.Element(retval)).Label = labelPrefix + retval.ToString(CultureInfo.InvariantCulture);
+            supportElementManager.Element(retval).Label = labelPrefix + retval.ToString(CultureInfo.InvariantCulture);
             return retval;
         }
 
