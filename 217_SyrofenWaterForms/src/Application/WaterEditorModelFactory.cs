@@ -51,8 +51,8 @@ namespace Syrofen.Water.Forms.Application
         public PatternEditorModel NewPatternEditorModel()
         {
             return new PatternEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(50),
-                ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel,
-                ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject);
+                CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel,
+                CurrentDomainProject.UndoManager, CurrentDomainProject);
         }
 		/// <summary>
 		/// Manager 51 is shared with the report model below. The project is read through the
@@ -61,11 +61,11 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public PumpDefinitionListViewEditorModel NewPumpDefinitionListViewEditorModel(ITransientPumpDefinitionData iTransientPumpDefinitionData)
 		{
-			return new PumpDefinitionListViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(51), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject), DomainApplicationModel, iTransientPumpDefinitionData);
+			return new PumpDefinitionListViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(51), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject), DomainApplicationModel, iTransientPumpDefinitionData);
 		}
 		public PumpDefinitionReportEditorModel NewPumpDefinitionReportEditorModel(int aintPosition, ITransientPumpDefinitionData iTransientPumpDefinitionData)
 		{
-			return new PumpDefinitionReportEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(51), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, DomainApplicationModel, aintPosition, iTransientPumpDefinitionData);
+			return new PumpDefinitionReportEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(51), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, DomainApplicationModel, aintPosition, iTransientPumpDefinitionData);
 		}
 		/// <summary>
 		/// Declared to return the base EnergyPricingEditorModel but always hands back the list-view
@@ -73,7 +73,7 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public EnergyPricingEditorModel NewEnergyPricingEditorModel()
 		{
-			return new EnergyPricingListViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(61), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject);
+			return new EnergyPricingListViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(61), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject);
 		}
 		/// <summary>
 		/// Only the IxtavanPumpStation element type gets a table editor model here; every other
@@ -90,7 +90,7 @@ namespace Syrofen.Water.Forms.Application
                     result = NewIxtavanPumpStationTableEditorModel();
 				break;
 			default:
-				result = (ITableEditorModel)null;
+				result = null;
 				break;
 			}
 			return result;
@@ -101,11 +101,11 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public ITableEditorModel NewCustomerDemandTableEditorModel()
 		{
-			return new DemandNodeCustomerDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			return new DemandNodeCustomerDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
 		}
 		public ITableEditorModel NewCustomerUnitDemandTableEditorModel()
 		{
-			return new DemandNodeCustomerUnitDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			return new DemandNodeCustomerUnitDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
 		}
 		/// <summary>
 		/// Dispatches on the raw integer type id; 700 is the only id answered and maps to the
@@ -127,11 +127,11 @@ namespace Syrofen.Water.Forms.Application
 		}
 		public IAlternativeTableEditorModel NewCustomerDemandAlternativeTableEditorModel()
 		{
-			return new DemandNodeCustomerDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			return new DemandNodeCustomerDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
 		}
 		public IAlternativeTableEditorModel NewCustomerUnitDemandAlternativeTableEditorModel()
 		{
-			return new DemandNodeCustomerUnitDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			return new DemandNodeCustomerUnitDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
 		}
 		/// <summary>
 		/// Only IxtavanPumpStation yields a property grid model; the id and project arguments are
@@ -156,7 +156,7 @@ namespace Syrofen.Water.Forms.Application
 			DomainElementType type = (DomainElementType)domainElementTypeId;
             if (type == DomainElementType.IdahoPumpStation)
             {
-                return new IxtavanPumpStationPrototypePropertyGridEditorModel(prototypeElementId, prototypeElementManager, ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
+                return new IxtavanPumpStationPrototypePropertyGridEditorModel(prototypeElementId, prototypeElementManager, CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
             }
 			return null;
 		}
@@ -185,15 +185,15 @@ namespace Syrofen.Water.Forms.Application
 			// ParentFormUIModel is cast with "as", so if it is not an IGraphicalParentFormUIModel
 			// the LayoutController access throws a NullReferenceException rather than an
 			// InvalidCastException.
-			return new ControlListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(54), ((IProject)domainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, ((IProject)domainProject).UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+			return new ControlListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(54), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		public IListViewEditorModel NewControlActionListViewEditorModel(string name, IDomainProject domainProject)
 		{
-			return new ControlActionListViewEditorModel(name, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), ((IProject)domainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, ((IProject)domainProject).UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+			return new ControlActionListViewEditorModel(name, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		public IListViewEditorModel NewFindControlActionListViewEditorModel(string name, IDomainProject domainProject)
 		{
-			return new FindControlActionListViewEditorModel(name, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), ((IProject)domainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, ((IProject)domainProject).UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+			return new FindControlActionListViewEditorModel(name, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		/// <summary>
 		/// The -1 passed before the manager stands for an action with no existing element id, so
@@ -201,22 +201,22 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public IControlEditor NewControlActionEditorModel(string name, IDomainProject domainProject)
 		{
-			return new LogicalControlActionEditorModel(name, -1, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), ((IProject)domainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, ((IProject)domainProject).UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+			return new LogicalControlActionEditorModel(name, -1, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		/// <summary>
 		/// Same -1 convention as the action editor, here for a new condition on manager 56.
 		/// </summary>
 		public IControlEditor NewControlConditionEditorModel(IDomainProject domainProject)
 		{
-			return new LogicalControlConditionEditorModel(-1, (IControlManager)domainProject.DomainDataSet.SupportElementManager(56), ((IProject)domainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, ((IProject)domainProject).UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+			return new LogicalControlConditionEditorModel(-1, (IControlManager)domainProject.DomainDataSet.SupportElementManager(56), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		public IListViewEditorModel NewControlConditionListViewEditorModel(IDomainProject domainProject)
 		{
-			return new ControlConditionListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(56), ((IProject)domainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, ((IProject)domainProject).UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+			return new ControlConditionListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(56), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		public IListViewEditorModel NewFindControlConditionListViewEditorModel(IDomainProject domainProject)
 		{
-			return new FindControlConditionListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(56), ((IProject)domainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, ((IProject)domainProject).UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager);
+			return new FindControlConditionListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(56), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		/// <summary>
 		/// The three logical-control reports share one shape: a single XtraReports section whose
@@ -226,8 +226,8 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public IReportModel NewControlActionReportModel(IReportEditorModel aeditorModel, IDomainProject domainProject)
 		{
-			IReportGenerator generator = new XtraReportGenerator(((INamable)aeditorModel).Name, TextManager.Current["LogicalActionsSummary", new string[0]], 0, ((IDomainElementEditorModel)aeditorModel).ElementId);
-			IReportSection item = new XtraReportSection(((INamable)aeditorModel).Name, aeditorModel.ElementLabel, generator);
+			IReportGenerator generator = new XtraReportGenerator(aeditorModel.Name, TextManager.Current["LogicalActionsSummary", new string[0]], 0, ((IDomainElementEditorModel)aeditorModel).ElementId);
+			IReportSection item = new XtraReportSection(aeditorModel.Name, aeditorModel.ElementLabel, generator);
 			DomainElementEditorModelBase base2 = (DomainElementEditorModelBase)aeditorModel;
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("ControlActionType"));
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("Label"));
@@ -239,8 +239,8 @@ namespace Syrofen.Water.Forms.Application
 		}
 		public IReportModel NewControlConditionReportModel(IReportEditorModel aeditorModel, IDomainProject domainProject)
 		{
-			IReportGenerator generator = new XtraReportGenerator(((INamable)aeditorModel).Name, TextManager.Current["LogicalConditionsSummary", new string[0]], 0, ((IDomainElementEditorModel)aeditorModel).ElementId);
-			IReportSection item = new XtraReportSection(((INamable)aeditorModel).Name, aeditorModel.ElementLabel, generator);
+			IReportGenerator generator = new XtraReportGenerator(aeditorModel.Name, TextManager.Current["LogicalConditionsSummary", new string[0]], 0, ((IDomainElementEditorModel)aeditorModel).ElementId);
+			IReportSection item = new XtraReportSection(aeditorModel.Name, aeditorModel.ElementLabel, generator);
 			DomainElementEditorModelBase base2 = (DomainElementEditorModelBase)aeditorModel;
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("ConditionType"));
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("Label"));
@@ -250,8 +250,8 @@ namespace Syrofen.Water.Forms.Application
 		}
 		public IReportModel NewLogicalControlReportModel(IReportEditorModel aeditorModel, IDomainProject domainProject)
 		{
-			IReportGenerator generator = new XtraReportGenerator(((INamable)aeditorModel).Name, TextManager.Current["LogicalControlsSummary", new string[0]], 0, ((IDomainElementEditorModel)aeditorModel).ElementId);
-			IReportSection item = new XtraReportSection(((INamable)aeditorModel).Name, aeditorModel.ElementLabel, generator);
+			IReportGenerator generator = new XtraReportGenerator(aeditorModel.Name, TextManager.Current["LogicalControlsSummary", new string[0]], 0, ((IDomainElementEditorModel)aeditorModel).ElementId);
+			IReportSection item = new XtraReportSection(aeditorModel.Name, aeditorModel.ElementLabel, generator);
 			DomainElementEditorModelBase base2 = (DomainElementEditorModelBase)aeditorModel;
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("ControlType"));
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("Label"));
@@ -260,17 +260,17 @@ namespace Syrofen.Water.Forms.Application
 			// Unlike the action and condition reports, this one takes its project from the project
 			// manager, not from the domainProject argument, and passes the prefixes in
 			// logical-then-simple order.
-			return new LogicalControlXtraReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, generator, base2.Count, "LogicalControlReportPrefix", "SimpleControlReportPrefix", ((IEditorModel)aeditorModel).Position);
+			return new LogicalControlXtraReportModel(DomainApplicationModel.ProjectManager.CurrentProject, generator, base2.Count, "LogicalControlReportPrefix", "SimpleControlReportPrefix", ((IEditorModel)aeditorModel).Position);
 		}
 		public LogicalControlSetListViewEditorModel NewLogicalControlSetListViewEditorModel(IDomainProject domainProject)
 		{
 			// The support event channel is cast to the concrete DomainElementEventChannel type,
 			// which throws if the application model supplies a different channel implementation.
-			return new LogicalControlSetListViewEditorModel((IModelingElementManager)domainProject.DomainDataSet.SupportElementManager(59), ((IProject)domainProject).NumericPresentationManager, (DomainElementEventChannel)DomainApplicationModel.SupportElementEventChannel, ((IProject)domainProject).UndoManager, domainProject);
+			return new LogicalControlSetListViewEditorModel(domainProject.DomainDataSet.SupportElementManager(59), domainProject.NumericPresentationManager, (DomainElementEventChannel)DomainApplicationModel.SupportElementEventChannel, domainProject.UndoManager, domainProject);
 		}
 		public LogicalControlSetElementListViewEditorModel NewLogicalControlSetElementListViewEditorModel(IObjectListManager amanager, IDomainProject domainProject)
 		{
-			return new LogicalControlSetElementListViewEditorModel(amanager, ((IProject)domainProject).NumericPresentationManager);
+			return new LogicalControlSetElementListViewEditorModel(amanager, domainProject.NumericPresentationManager);
 		}
 		/// <summary>
 		/// The summary title is filled in with the editor model's element label, and the report
@@ -278,8 +278,8 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public IReportModel NewLogicalControlSetReportModel(IReportEditorModel aeditorModel, IDomainProject domainProject)
 		{
-			IReportGenerator generator = new XtraReportGenerator(((INamable)aeditorModel).Name, TextManager.Current["LogicalControlSetSummary", aeditorModel.ElementLabel], 0, ((IDomainElementEditorModel)aeditorModel).ElementId);
-			IReportSection item = new XtraReportSection(((INamable)aeditorModel).Name, aeditorModel.ElementLabel, generator);
+			IReportGenerator generator = new XtraReportGenerator(aeditorModel.Name, TextManager.Current["LogicalControlSetSummary", aeditorModel.ElementLabel], 0, ((IDomainElementEditorModel)aeditorModel).ElementId);
+			IReportSection item = new XtraReportSection(aeditorModel.Name, aeditorModel.ElementLabel, generator);
 			DomainElementEditorModelBase base2 = (DomainElementEditorModelBase)aeditorModel;
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("LogicalControlCollection"));
 			generator.ReportSections.Add(item);
@@ -290,8 +290,8 @@ namespace Syrofen.Water.Forms.Application
 			// The current project is read once into a local, yet the constructor call fetches
 			// CurrentProject again for its fifth argument; both reads must return the same
 			// project.
-			IDomainProject currentProject = (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
-			return new ZoneListViewEditorModel(currentProject.DomainDataSet.SupportElementManager(53), ((IProject)currentProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)currentProject).UndoManager, (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, DomainApplicationModel);
+			IDomainProject currentProject = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
+			return new ZoneListViewEditorModel(currentProject.DomainDataSet.SupportElementManager(53), currentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, currentProject.UndoManager, (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, DomainApplicationModel);
 		}
 		/// <summary>
 		/// UnitDemand models go through the DomainProject property, which uses "as" and yields null
@@ -300,11 +300,11 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public UnitDemandElementListViewEditorModel NewUnitDemandElementListViewEditorModel()
 		{
-			return new UnitDemandElementListViewEditorModel(DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager), ((IProject)DomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)DomainProject).UndoManager, DomainApplicationModel);
+			return new UnitDemandElementListViewEditorModel(DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager), DomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainProject.UndoManager, DomainApplicationModel);
 		}
 		public IReportEditorModelEx NewUnitDemandElementReportEditorModel(int id)
 		{
-			return new UnitDemandElementReportEditorModel(DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager), ((IProject)DomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)DomainProject).UndoManager, DomainApplicationModel, id);
+			return new UnitDemandElementReportEditorModel(DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager), DomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainProject.UndoManager, DomainApplicationModel, id);
 		}
         /// <summary>
         /// The three IxtavanPumpStation models all sit on that type's domain element manager and
@@ -316,24 +316,24 @@ namespace Syrofen.Water.Forms.Application
             return new IxtavanPumpStationPropertyGridEditorModel(id,
                                                      CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.
                                                                                                                   IdahoPumpStation),
-                                                     ((IProject)CurrentDomainProject).NumericPresentationManager,
+                                                     CurrentDomainProject.NumericPresentationManager,
                                                      DomainApplicationModel.DomainElementEventChannel,
-                                                     ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
+                                                     CurrentDomainProject.UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
         }
         public ITableEditorModel NewIxtavanPumpStationTableEditorModel()
         {
             return new IdahoPumpStationTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation),
-                                                         ((IProject)CurrentDomainProject).NumericPresentationManager,
+                                                         CurrentDomainProject.NumericPresentationManager,
                                                          DomainApplicationModel.DomainElementEventChannel,
-                                                         ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
+                                                         CurrentDomainProject.UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
         }
 
         public IAlternativeTableEditorModel NewIxtavanPumpStationAlternativeTableEditorModel()
         {
             return new IdahoPumpStationAlternativeEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation),
-                                                         ((IProject)CurrentDomainProject).NumericPresentationManager,
+                                                         CurrentDomainProject.NumericPresentationManager,
                                                          DomainApplicationModel.DomainElementEventChannel,
-                                                         ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
+                                                         CurrentDomainProject.UndoManager, CurrentDomainProject, (IGraphicalParentFormUIModel)ParentFormUIModel);
         }
 
 		/// <summary>
@@ -356,7 +356,7 @@ namespace Syrofen.Water.Forms.Application
 		{
 			get
 			{
-				return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+				return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 			}
 		}
 		public EnergyCostsTreeEditorModel NewEnergyCostsTreeEditorModel(EnergyCostFormMetaData metaData)
@@ -368,7 +368,7 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public EnergyCostsFormEditorModel NewEnergyCostsFormEditorModel(int currentScenarioId)
 		{
-			return new EnergyCostsFormEditorModel(this.CurrentDomainProject.ScenarioManager, ((IProject)CurrentDomainProject).NumericPresentationManager, currentScenarioId, this.DomainApplicationModel.DomainElementEventChannel, ((IProject)this.CurrentDomainProject).UndoManager, this.CurrentDomainProject);
+			return new EnergyCostsFormEditorModel(this.CurrentDomainProject.ScenarioManager, CurrentDomainProject.NumericPresentationManager, currentScenarioId, this.DomainApplicationModel.DomainElementEventChannel, this.CurrentDomainProject.UndoManager, this.CurrentDomainProject);
 		}
 		/// <summary>
 		/// Pump, variable speed booster and turbine tables share one model class; the leading
@@ -378,12 +378,12 @@ namespace Syrofen.Water.Forms.Application
 		public virtual EnergyCostsScenarioElementTableEditorModel NewEnergyCostsScenarioPumpTableEditorModel(int currentScenarioId)
 		{
             return new EnergyCostsScenarioElementTableEditorModel("PumpScenarioElementEditorModel", DomainElementType.PumpElementManager, DomainElementManagerForType(DomainElementType.PumpElementManager),
-				((IProject)CurrentDomainProject).NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
+				CurrentDomainProject.NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		public virtual EnergyCostsScenarioElementTableEditorModel NewEnergyCostsScenarioVspbTableEditorModel(int currentScenarioId)
 		{
 			return new EnergyCostsScenarioElementTableEditorModel("VSBPScenarioElementEditorModel", DomainElementType.VariableSpeedPumpBatteryElementManager, DomainElementManagerForType(DomainElementType.VariableSpeedPumpBatteryElementManager),
-				((IProject)CurrentDomainProject).NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
+				CurrentDomainProject.NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		/// <summary>
 		/// The tank table takes no scenario id and passes the type as an integer, unlike the
@@ -392,12 +392,12 @@ namespace Syrofen.Water.Forms.Application
 		public virtual EnergyCostsScenarioTankTableEditorModel NewEnergyCostsScenarioTankTableEditorModel()
 		{
 			return new EnergyCostsScenarioTankTableEditorModel((int)DomainElementType.IdahoTankElementManager, DomainElementManagerForType(DomainElementType.IdahoTankElementManager),
-				((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
+				CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		public virtual EnergyCostsScenarioElementTableEditorModel NewEnergyCostsScenarioTurbineTableEditorModel(int currentScenarioId)
 		{
 			return new EnergyCostsScenarioElementTableEditorModel("TurbieScenarioElementEditorModel", DomainElementType.TurbineElementManager, DomainElementManagerForType(DomainElementType.TurbineElementManager),
-				((IProject)CurrentDomainProject).NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject, DomainApplicationModel);
+				CurrentDomainProject.NumericPresentationManager, currentScenarioId, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel);
 		}
 		/// <summary>
 		/// The summary reads the calculation options stored under the "EpaNetEngine" key for the
@@ -405,12 +405,12 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public EnergyCostsScenarioSummaryEditorModel NewEnergyCostsScenarioSummaryEditorModel(int currentScenarioId)
 		{
-			return new EnergyCostsScenarioSummaryEditorModel(((IProject)CurrentDomainProject).NumericPresentationManager, CurrentDomainProject.ScenarioManager.CalculationOptionsManager("EpaNetEngine"), currentScenarioId, DomainApplicationModel.DomainElementEventChannel,
-				((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject);
+			return new EnergyCostsScenarioSummaryEditorModel(CurrentDomainProject.NumericPresentationManager, CurrentDomainProject.ScenarioManager.CalculationOptionsManager("EpaNetEngine"), currentScenarioId, DomainApplicationModel.DomainElementEventChannel,
+				CurrentDomainProject.UndoManager, CurrentDomainProject);
 		}
 		public IListViewEditorModel NewUnitCarbonEmissionsListViewEditorModel()
 		{
-			return new UnitCarbonEmissionsEditorModel(SupportElementManagerForType(SupportElementType.UnitCarbonEmissions), ((IProject)CurrentDomainProject).NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, ((IProject)CurrentDomainProject).UndoManager, CurrentDomainProject);
+			return new UnitCarbonEmissionsEditorModel(SupportElementManagerForType(SupportElementType.UnitCarbonEmissions), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject);
 		}
 	}
 }

@@ -527,7 +527,7 @@ namespace Syrofen.Water.Forms.Drawing
 			if (inClauses == null)
 				return result;
 
-			ISelectableManager manager = (ISelectableManager) GetManager((int) HydraulicDomainElementType.Customer, project);
+			ISelectableManager manager = GetManager((int) HydraulicDomainElementType.Customer, project);
 			IField field = project.DomainDataSet.FieldManager.DomainElementField("Demand_AssociatedElement", "Demand", "CustomerNode");
 		
 			IDictionary additionalFilterStringToFieldsMap = new Hashtable();
@@ -641,7 +641,7 @@ namespace Syrofen.Water.Forms.Drawing
 			string nodeFieldName = (isStartNode)? "HMITopologyStopNodeID" : "HMITopologyStartNodeID";
 			IField field = lateralMgr.DomainElementField(nodeFieldName, "HMIDataSetTopology");
 			int oppositeNodeId = (int) field.GetValue(lateralId);
-			int oppositeNodeType = ((IModelingElementManager) lateralMgr).DomainDataSet.DomainElementTypeID(oppositeNodeId);
+			int oppositeNodeType = lateralMgr.DomainDataSet.DomainElementTypeID(oppositeNodeId);
 			// The first switch inspects the fixed end and the second inspects the new end. When
 			// both resolve the same output, the new end's value wins.
 			switch (oppositeNodeType)
@@ -709,12 +709,12 @@ namespace Syrofen.Water.Forms.Drawing
 			didAttach = false;
 			//Get link label.
 			IDomainElementManager manager = GetManager(linkIdentifier.ElementTypeID, project);
-			string label = ((IEditLabeled) manager.Element(linkIdentifier.ID)).Label;
+			string label = manager.Element(linkIdentifier.ID).Label;
 
 			//If we have no elementId, we should ask if we want to create a node here. This will also supply a node if possibly needed.
 			if (nodeIdentifier.ID == 0 && messageHandler != null)
 			{
-				string message = TextManager.Current["promptAttachLink", ((IElementType) manager.DomainElementType()).Label, linkIdentifier.ID.ToString(CultureInfo.InvariantCulture), label];
+				string message = TextManager.Current["promptAttachLink", manager.DomainElementType().Label, linkIdentifier.ID.ToString(CultureInfo.InvariantCulture), label];
 				string messageBoxTitle = TextManager.Current["attachLink"];
 				
 				// For laterals, the user can only decline or get a standalone node. Attaching to a
@@ -747,7 +747,7 @@ namespace Syrofen.Water.Forms.Drawing
 			}
 			didAttach = true;
 			IDomainElementManager nodeManager = GetManager(nodeIdentifier.ElementTypeID, project);
-			string labelM = TextManager.Current["actionAttachLink", ((IElementType) manager.DomainElementType()).Label,
+			string labelM = TextManager.Current["actionAttachLink", manager.DomainElementType().Label,
 				linkIdentifier.ID.ToString(CultureInfo.InvariantCulture), label];
 			CompositeUndoableAction cmpAction = project.UndoManager.NewCompositeUndoableAction(labelM);
 

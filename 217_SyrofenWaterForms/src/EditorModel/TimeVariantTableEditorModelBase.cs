@@ -93,7 +93,7 @@ namespace Syrofen.Water.Forms.EditorModel
                     // Position reports the active scenario's index in the scenario manager's
                     // element list, not a row index; with no scenario manager it is always 0.
                     // IndexOf gives -1 if the scenario is not in that list.
-                    return ((IModelingElementManager)m_ScenarioManager).Elements().IndexOf(Scenario);
+                    return m_ScenarioManager.Elements().IndexOf(Scenario);
                 }
             }
             set
@@ -128,7 +128,7 @@ namespace Syrofen.Water.Forms.EditorModel
 
             // Assumes the list manager's first supported field is the time step and is unitized;
             // the cast throws if it is not.
-            timeStepField = (IUnitizedField)((IListManager)ElementManager).SupportedFields()[0];
+            timeStepField = (IUnitizedField)ElementManager.SupportedFields()[0];
 
             UnitizedFieldDefinition timestepFieldDefinition =
                new UnitizedFieldDefinition(this, timeStepField);
@@ -161,7 +161,7 @@ namespace Syrofen.Water.Forms.EditorModel
             {
                 // Resolves the active scenario on each read, so changing ScenarioId changes which
                 // scenario this returns.
-                return (IScenario)((IModelingElementManager)m_ScenarioManager).Element(ScenarioId);
+                return (IScenario)m_ScenarioManager.Element(ScenarioId);
             }
         }
 

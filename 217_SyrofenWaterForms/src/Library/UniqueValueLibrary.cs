@@ -202,7 +202,7 @@ namespace Syrofen.Water.Forms.Library
 				FilterContextCollection filterContext = new FilterContextCollection();
 				// ConditionType 0 selects simple conditions. Compound ones are reached later
 				// through ConditionsWithElement.
-				filterContext.Add(isCompoundField, ComparisonOperator.EqualTo, (int)0);
+				filterContext.Add(isCompoundField, ComparisonOperator.EqualTo, 0);
 
 				HmIDCollection idsInRules = new HmIDCollection();
 				using (IHmIDDelayedCollection conditionIDs = conditionElementManager.SelectElementIDs(
@@ -279,7 +279,7 @@ namespace Syrofen.Water.Forms.Library
 					// Each referenced element is expanded into every simple and compound condition
 					// that uses it. The same condition can appear more than once when it refers to
 					// several elements.
-					retval.AddRange(ConditionsWithElement((int)idsInRules[i], conditionElementManager));
+					retval.AddRange(ConditionsWithElement(idsInRules[i], conditionElementManager));
 				}
 			}
 			return retval;
@@ -363,7 +363,7 @@ namespace Syrofen.Water.Forms.Library
 			HmIDCollection retval = new HmIDCollection(ids.Count);
 			for (int i = 0; i < ids.Count; i++)
 			{
-				retval.AddRange(ConditionsWithElement((int)ids[i], conditionElementManager));
+				retval.AddRange(ConditionsWithElement(ids[i], conditionElementManager));
 			}
 
 			return retval;
@@ -458,7 +458,7 @@ namespace Syrofen.Water.Forms.Library
 				// could have been created from the passed in ids
 				for (int i = 0; i < idsInRule.Count; i++)
 				{
-					retval.AddRange(ActionsWithElement((int)idsInRule[i], actionElementManager));
+					retval.AddRange(ActionsWithElement(idsInRule[i], actionElementManager));
 				}
 
 			}
@@ -539,7 +539,7 @@ namespace Syrofen.Water.Forms.Library
 			HmIDCollection retval = new HmIDCollection(ids.Count);
 			for (int i = 0; i < ids.Count; i++)
 			{
-				retval.AddRange(ActionsWithElement((int)ids[i], actionElementManager));
+				retval.AddRange(ActionsWithElement(ids[i], actionElementManager));
 			}
 
 			return retval;
@@ -602,7 +602,7 @@ namespace Syrofen.Water.Forms.Library
 			// Simple IDs come first, then compound IDs. seen drops any ID that is already present.
 			for (int i = 0; i < simpleIDs.Count; i++)
 			{
-				int currentID = (int)simpleIDs[i];
+				int currentID = simpleIDs[i];
 				if (!seen.Contains(currentID))
 				{
 					seen[currentID] = 0.0;
@@ -612,7 +612,7 @@ namespace Syrofen.Water.Forms.Library
 
 			for (int i = 0; i < compoundIDs.Count; i++)
 			{
-				int currentID = (int)compoundIDs[i];
+				int currentID = compoundIDs[i];
 				if (!seen.Contains(currentID))
 				{
 					seen[currentID] = 0.0;
@@ -682,7 +682,7 @@ namespace Syrofen.Water.Forms.Library
 			IHmIDToDoubleDictionary seen = new HmIDToDoubleHashtable(compoundIDs.Count + simpleIDs.Count);
 			for (int i = 0; i < simpleIDs.Count; i++)
 			{
-				int currentID = (int)simpleIDs[i];
+				int currentID = simpleIDs[i];
 				if (!seen.Contains(currentID))
 				{
 					seen[currentID] = 0.0;
@@ -692,7 +692,7 @@ namespace Syrofen.Water.Forms.Library
 
 			for (int i = 0; i < compoundIDs.Count; i++)
 			{
-				int currentID = (int)compoundIDs[i];
+				int currentID = compoundIDs[i];
 				if (!seen.Contains(currentID))
 				{
 					seen[currentID] = 0.0;

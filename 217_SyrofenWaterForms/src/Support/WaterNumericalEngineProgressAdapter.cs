@@ -106,15 +106,15 @@ namespace Syrofen.Water.Forms.Support
             // counted as curve time steps.
             if (IsCurveCalculation)
             {
-                return Convert.ToInt32((((float)simulationValue / (float)NumberOfCurveTimeSteps) * 100.0f));
+                return Convert.ToInt32(((simulationValue / (float)NumberOfCurveTimeSteps) * 100.0f));
             }
             
             switch (CalculationType)
             {
                 case CalculationType.FireFlow:
-                    return Convert.ToInt32((((float)simulationValue / (float)NumberOfFireFlowNodes) * 100.0f));
+                    return Convert.ToInt32(((simulationValue / (float)NumberOfFireFlowNodes) * 100.0f));
                 case CalculationType.Flushing:
-                    return Convert.ToInt32((((float)simulationValue / (float)NumberOfFlushingEvents) * 100.0f));
+                    return Convert.ToInt32(((simulationValue / (float)NumberOfFlushingEvents) * 100.0f));
                 default:
                     // A zero length simulation would otherwise divide by zero. It reports complete
                     // instead.
@@ -125,7 +125,7 @@ namespace Syrofen.Water.Forms.Support
                         
                     // For time based runs the progress value is elapsed simulation seconds. For
                     // example, 3600 of a 86400 second duration gives 4.
-                    return Convert.ToInt32((((float)simulationValue / (float)SimulationDuration) * 100.0f));
+                    return Convert.ToInt32(((simulationValue / (float)SimulationDuration) * 100.0f));
             }
         }
 

@@ -42,7 +42,7 @@ namespace Syrofen.Water.Forms.Adapting.SCADA
 
         public override object GetValue(int id)
         {
-            var startTimeValue = ((IField)StartTimeField).GetValue(id);
+            var startTimeValue = StartTimeField.GetValue(id);
             //determine the seconds between now and the desired startTimeValue.
             var durationInSeconds = DelayToStartTimeConverter.GetDelayInSeconds((DateTime)startTimeValue);
 

@@ -255,7 +255,7 @@ namespace Syrofen.Water.Forms.Adapting.Scenarios
                 if (useStandardNames)
                 {
                     var labelBuf = new System.Text.StringBuilder();
-                    labelBuf.Append(((IField)aief).Name);
+                    labelBuf.Append(aief.Name);
                     labelBuf.Append("_");
                     labelBuf.Append(member.Name);
                     label = TextManager.Current[labelBuf.ToString().ToLower(System.Globalization.CultureInfo.InvariantCulture)];

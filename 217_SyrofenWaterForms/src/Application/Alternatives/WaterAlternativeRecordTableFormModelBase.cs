@@ -207,7 +207,7 @@ namespace Syrofen.Water.Forms.Application.Alternatives
             // The manager and event channel are cast to their concrete types; passing other
             // implementations fails at runtime.
             return new GenericAlternativeRecordTableEditorModel(tableModel, alternative, domainElementType,
-                (IModelingElementManager)domainElementManager, currentProject.NumericPresentationManager, currentProject.UndoManager, (Syrofen.Framework.Support.DomainElementEventChannel)DomainElementEventChannel, currentProject);
+                domainElementManager, currentProject.NumericPresentationManager, currentProject.UndoManager, (Syrofen.Framework.Support.DomainElementEventChannel)DomainElementEventChannel, currentProject);
         }
 
         #region Properties

@@ -85,7 +85,7 @@ namespace Syrofen.Water.Forms.Application.Components
             ReportGeneratorCollection reportGenerators = new ReportGeneratorCollection();
             reportGenerators.Add(reportGenerator);
 
-            return new Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGenerators);
+            return new Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
         }
 
         #endregion
@@ -121,14 +121,14 @@ namespace Syrofen.Water.Forms.Application.Components
             double[] timeSteps = scenario.ResultManager(EPSCalculationEngine).TimeSteps(TimeUnit.Hours);
             TimeStepElementListManager elementListManager = new EPSResultsTimeStepElementListManager(timeSteps, scenarioId, DomainDataSet.ScenarioManager, epsResultFields);
 
-            return new EPSResultsTableEditorModel(ElementId, GetElementLabel(ElementId, ElementTypeId), elementListManager, "EPSResultsTable", ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, DomainDataSet.ScenarioManager);
+            return new EPSResultsTableEditorModel(ElementId, GetElementLabel(ElementId, ElementTypeId), elementListManager, "EPSResultsTable", DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, DomainDataSet.ScenarioManager);
         }
 
         private string GetElementLabel(int elementId, int elementTypeId)
         {
             // Reads the element's label through the type's "Label" field; the cast assumes the
             // value is a string.
-            IField fieldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)elementTypeId);
+            IField fieldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, elementTypeId);
             return (string)fieldLabel.GetValue(elementId);
         }
         /// <summary>
@@ -373,7 +373,7 @@ namespace Syrofen.Water.Forms.Application.Components
 		/// so a non-domain project gives a null reference here.
 		/// </summary>
 		protected IDomainDataSet DomainDataSet
-		{ get { return ((((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject) as IDomainProject).DomainDataSet; } }
+		{ get { return ((DomainApplicationModel.ProjectManager.CurrentProject) as IDomainProject).DomainDataSet; } }
 
     }
 }

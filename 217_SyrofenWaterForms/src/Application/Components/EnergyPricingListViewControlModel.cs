@@ -58,8 +58,8 @@ namespace Syrofen.Water.Forms.Application.Components
 		/// </summary>
 		public IGraphModel NewEnergyPricingGraphModel(int position, int scenarioId)
 		{
-			return new	EnergyPricingGraphModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
-				((WaterProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).EnergyPricingElementManager, EnergyPricingListViewEditorModel.ElementId, GetLargestTimeStep(scenarioId));
+			return new	EnergyPricingGraphModel(DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+				((WaterProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).EnergyPricingElementManager, EnergyPricingListViewEditorModel.ElementId, GetLargestTimeStep(scenarioId));
 		}
 
 		public Syrofen.Water.Forms.EditorModel.Components.EnergyPricingListViewEditorModel EnergyPricingListViewEditorModel
@@ -168,7 +168,7 @@ namespace Syrofen.Water.Forms.Application.Components
 		/// </summary>
 		public double GetLargestTimeStep(int scenarioId)
 		{
-			IDomainDataSet domainDataSet = ((IDomainProject)((IProjectApplicationModel)(IDomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
+			IDomainDataSet domainDataSet = ((IDomainProject)((IDomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
 			return _CalculateSimulationDurationForScenario(domainDataSet, scenarioId);
 		}
 
@@ -205,11 +205,11 @@ namespace Syrofen.Water.Forms.Application.Components
         protected override IListViewEditorModel GetListViewEditorModel()
 		{
 			return new Syrofen.Water.Forms.EditorModel.Components.EnergyPricingListViewEditorModel(
-				((WaterProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).EnergyPricingElementManager,
-				((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
+				((WaterProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).EnergyPricingElementManager,
+				DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 				DomainApplicationModel.SupportElementEventChannel,
-				((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
-				(IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject
+				DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+				(IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject
 				);
 		}
     }

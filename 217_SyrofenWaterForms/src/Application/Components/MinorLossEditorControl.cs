@@ -105,7 +105,7 @@ namespace Syrofen.Water.Forms.Application.Components
         {
             ReportGeneratorCollection coll = new ReportGeneratorCollection();
             coll.Add(MinorLossCoefficientListViewEditorModel.NewReportGenerator(MinorLossCoefficientListViewEditorModel.ElementIdAt(aintPosition)));
-            XtraGenericReportModel reportModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, coll);
+            XtraGenericReportModel reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, coll);
             // Copies the list's text measuring, so the report measures strings the same way the
             // list does.
             reportModel.MeasureStringDelegate = this.MeasureStringDelegate;
@@ -152,7 +152,7 @@ namespace Syrofen.Water.Forms.Application.Components
 			{
 				// Asks the synchronizable editor model whether the current element is linked to a
 				// library entry.
-				return ((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).IsSupportElementConnected(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
+				return this.SynchronizableElementEditorModel.IsSupportElementConnected(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
 			}
 		}
 
@@ -207,7 +207,7 @@ namespace Syrofen.Water.Forms.Application.Components
             {
                 // The "as" cast yields null instead of throwing when the current project is not an
                 // IDomainProject.
-                return ((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject as
+                return this.DomainApplicationModel.ProjectManager.CurrentProject as
                                           IDomainProject;
             }
         }

@@ -64,7 +64,7 @@ namespace Syrofen.Water.Forms.Application.Components
 		/// </summary>
 		public PipeInventoryTableEditorModel NewPipeInventoryTableEditorModel()
 		{
-			IDomainDataSet domainDataSet = (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
+			IDomainDataSet domainDataSet = (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
 			PipeInventoryCalculator pipeCalculator = NewPipeInventoryCalculator(domainDataSet);
 			pipeCalculator.CalculatePipeInventory();
 			return NewPipeInventoryTableEditorModelCore(pipeCalculator, domainDataSet);
@@ -72,7 +72,7 @@ namespace Syrofen.Water.Forms.Application.Components
 
 		protected virtual PipeInventoryTableEditorModel NewPipeInventoryTableEditorModelCore(PipeInventoryCalculator pipeCalculator, IDomainDataSet domainDataSet)
 		{
-			return new PipeInventoryTableEditorModel(pipeCalculator, domainDataSet, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager);
+			return new PipeInventoryTableEditorModel(pipeCalculator, domainDataSet, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
 		}
 
 		/// <summary>
@@ -110,7 +110,7 @@ namespace Syrofen.Water.Forms.Application.Components
 			reportGenerators.Add(reportGenerator);
 
 
-			return new Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGenerators);
+			return new Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
 		}
 
 		#endregion

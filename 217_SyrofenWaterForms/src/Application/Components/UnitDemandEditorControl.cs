@@ -102,7 +102,7 @@ namespace Syrofen.Water.Forms.Application.Components
 			IReportEditorModelEx reporteditormodel = ((GraphicalApplicationModel)DomainApplicationModel).EditorModelFactory.GetSupportReportEditorModelFor((int)(SupportElementType.UnitDemandLoadElementManager), UnitDemandElementListViewEditorModel.ElementIdAt(aintPosition));
 			ReportGeneratorCollection coll = new ReportGeneratorCollection();
 			coll.Add(reporteditormodel.NewReportGenerator(UnitDemandElementListViewEditorModel.ElementIdAt(aintPosition)));
-			using (XtraGenericReportModel reportModel = new XtraGenericReportModel(((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject, coll))
+			using (XtraGenericReportModel reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, coll))
 			{
 				try
 				{
@@ -189,7 +189,7 @@ namespace Syrofen.Water.Forms.Application.Components
 			get
 			{
 				// Only unit demand load libraries are offered for selection and synchronization.
-				return (string[])(new string[] { "UnitDemandLoadLibrary", });
+				return (new string[] { "UnitDemandLoadLibrary", });
 			}
 		}
 

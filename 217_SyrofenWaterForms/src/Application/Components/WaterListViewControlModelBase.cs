@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.Application.Components
             // Editable view of element nodes without batch mode, opened modally.
             WaterEngineeringLibraryEditorFormModel waterEngineeringLibraryEditorFormModel = NewWaterEngineeringLibraryEditorFormModel(StandardEngineeringLibraryTypes, false, new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Element }, false);
             EngineeringLibrariesForm engineeringLibrariesForm = new EngineeringLibrariesForm(waterEngineeringLibraryEditorFormModel);
-            FormLibrary.ShowDialog(engineeringLibrariesForm, ((IApplicationModel)DomainApplicationModel).UserInterface.OwnerWindow, true);
+            FormLibrary.ShowDialog(engineeringLibrariesForm, DomainApplicationModel.UserInterface.OwnerWindow, true);
         }
 
         public override bool IsSupportElementConnected
@@ -163,7 +163,7 @@ namespace Syrofen.Water.Forms.Application.Components
         /// </summary>
         public override void SynchronizeToLibrary()
         {
-            ((ICommitModel)this.ListViewEditorModel).Commit();
+            this.ListViewEditorModel.Commit();
             this.SynchronizableElementEditorModel.SynchronizeToLibrary(((IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
         }
 
@@ -177,7 +177,7 @@ namespace Syrofen.Water.Forms.Application.Components
         /// </summary>
         public override void ExportToLibrary(IEngineeringLibrary aengineeringlibrary, ITreeElement folder, string astringEngineeringReferenceName)
         {
-            ((ICommitModel)this.ListViewEditorModel).Commit();
+            this.ListViewEditorModel.Commit();
             this.SynchronizableElementEditorModel.ExportToLibrary(((IDomainElementEditorModel)this.ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
         }
 

@@ -191,7 +191,7 @@ namespace Syrofen.Water.Forms.Application.Components
         {
             // Both casts assume a graphical application model with the water editor model factory;
             // any other type throws InvalidCastException.
-            return (IListViewEditorModel)((WaterEditorModelFactory)((GraphicalApplicationModel)ApplicationModel).EditorModelFactory).NewZoneListViewEditorModel();
+            return ((WaterEditorModelFactory)((GraphicalApplicationModel)ApplicationModel).EditorModelFactory).NewZoneListViewEditorModel();
         }
 
         protected override SyrofenFormModel NewGenericGraphViewerFormModel(string astringLabel, IDomainElementEditorModel aeditormodelDomain)

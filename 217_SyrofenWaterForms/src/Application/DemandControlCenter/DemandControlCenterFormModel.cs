@@ -55,15 +55,15 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
             // element or pattern managers.
             if (domainElementTypeId > 0)
             {
-                IDomainProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+                IDomainProject project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
                 return new DemandControlCenterTableEditorModel(NewCrossElementDemandsManager(domainElementTypeId), "demandControlCenter", project.NumericPresentationManager, project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager), project.DomainDataSet.DomainElementManager(domainElementTypeId), DomainApplicationModel, domainElementTypeId, ParentFormUIModel);
             }
-            return new DemandControlCenterTableEditorModel(new NullCrossElementFieldListManager(), "demandControlCenter", ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, null, null, DomainApplicationModel, 0, ParentFormUIModel);
+            return new DemandControlCenterTableEditorModel(new NullCrossElementFieldListManager(), "demandControlCenter", DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, null, null, DomainApplicationModel, 0, ParentFormUIModel);
         }
 
         protected override ICrossElementFieldListManager NewCrossElementDemandsManager(int domainElementTypeId)
         {
-            IDomainProject project = (IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+            IDomainProject project = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
             // The demand rows come from the active scenario's demand alternative, so a change of
             // scenario needs a new manager.
             IScenario activeScenario = (IScenario)project.ScenarioManager.Element(project.ScenarioManager.ActiveScenarioID);
@@ -73,7 +73,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
             IDomainElementManager domainElementManager = project.DomainDataSet.DomainElementManager(domainElementTypeId);
             // No sort is given and the filter collection is empty, so every element of the type is
             // listed.
-            ICrossElementFieldListManager crossElementDemandsManager = domainElementManager.CrossElementFieldListManager("DemandCollection", "Demand", activeDemandAltId, (SortContextCollection)null, new FilterContextCollection());
+            ICrossElementFieldListManager crossElementDemandsManager = domainElementManager.CrossElementFieldListManager("DemandCollection", "Demand", activeDemandAltId, null, new FilterContextCollection());
  
             return crossElementDemandsManager;
         }

@@ -352,7 +352,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 			query.SQLStatement = CollectionCountFieldName + " = 0";
 			string errormessage = null;
 			HmIDCollection ids = query.Execute(ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject,
-										((IProject)(ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject)).NumericPresentationManager, null, out errormessage);
+										(ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject).NumericPresentationManager, null, out errormessage);
 			progressIndicator.IncrementStep();
 			progressIndicator.EndTask();
 
@@ -384,10 +384,10 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 		public SelectionSetElementEditorModel NewSelectionSetElementEditorModel()
 		{
 			IDomainProject project = ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-			return new SelectionSetElementEditorModel(null, (IModelingElementManager)project.SelectionSetManager,
+			return new SelectionSetElementEditorModel(null, project.SelectionSetManager,
 				  project.NumericPresentationManager,
 				  this.DomainApplicationModel.ModelingElementEventChannel,
-				  project.UndoManager, (IProjectEventChannel)ProjectApplicationModel.ProjectManager, this.ApplicationModel);
+				  project.UndoManager, ProjectApplicationModel.ProjectManager, this.ApplicationModel);
 		}
 
 		public void CreateDomainSelectionSet(DemandControlCenterTableEditorModelBase tableModel)
@@ -469,7 +469,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 		public bool HasCurrentSelection()
 		{
 			ElementIdentifier[] ids;
-			bool retval = ((ISelectedElementsProvider)FeatureManager).GetSelectedElementIdentifiers(
+			bool retval = FeatureManager.GetSelectedElementIdentifiers(
 				ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject, out ids) > 0;
 			// The selection read here is cached so that FilterOnSelection works on this snapshot,
 			// even if the map selection changes while the dialog is open. The map is read directly
@@ -484,7 +484,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 			{
 				ElementIdentifier[] ids = m_originalSelection;
 				if (ids == null)
-					((ISelectedElementsProvider)FeatureManager).GetSelectedElementIdentifiers( 
+					FeatureManager.GetSelectedElementIdentifiers( 
 						ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject, out ids);
 				HmIDCollection filteredIds = new HmIDCollection(ids.Length);
 				for (int i = 0; i < ids.Length; i++)
@@ -550,7 +550,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 				}
 				else
 				{
-					IField field =(((IModelingElementManager)(ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject).
+					IField field =(((ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject).
 						SelectionSetManager)).ModelingElementField("SelectionSetElementIDs");
 					ids = (HmIDCollection)field.GetValue(id);
 				}
@@ -717,10 +717,10 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
                 IDomainDataSet dataSet = (ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
 
                 int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
-                IScenario activeScenario = (IScenario)((IModelingElementManager)dataSet.ScenarioManager).Element(scenarioID);
+                IScenario activeScenario = (IScenario)dataSet.ScenarioManager.Element(scenarioID);
                 int demandAltID = activeScenario.AlternativeID("Demand");
                 IAlternativeManager altMgr = dataSet.AlternativeManager("Demand");
-                IAlternative demandAlternative = (IAlternative)((IModelingElementManager)altMgr).Element(demandAltID);
+                IAlternative demandAlternative = (IAlternative)altMgr.Element(demandAltID);
                 // A ParentID greater than zero means the active demand alternative is derived from
                 // another alternative. A root alternative has no positive parent id.
                 return (demandAlternative.ParentID > 0);
@@ -1003,7 +1003,7 @@ namespace Syrofen.Water.Forms.Application.DemandControlCenter
 		{
 			get
 			{
-				return (IProjectApplicationModel)DomainApplicationModel;
+				return DomainApplicationModel;
 			}
 		}
 

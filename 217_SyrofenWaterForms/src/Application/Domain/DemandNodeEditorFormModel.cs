@@ -116,19 +116,19 @@ namespace Syrofen.Water.Forms.Application.Domain
       switch( (DomainElementType) elementTypeId )
       {
         case DomainElementType.IdahoJunctionElementManager:
-          tempField = ((ElementEditorModelBase)JunctionEditorModel).BindingFieldDefinitionNamed( "Label" );
+          tempField = JunctionEditorModel.BindingFieldDefinitionNamed( "Label" );
           break;
 
         case DomainElementType.IdahoTankElementManager:
-          tempField = ((ElementEditorModelBase)TankEditorModel).BindingFieldDefinitionNamed( "Label" );
+          tempField = TankEditorModel.BindingFieldDefinitionNamed( "Label" );
           break;
 
         case DomainElementType.IdahoHydrantElementManager:
-          tempField = ((ElementEditorModelBase)HydrantEditorModel).BindingFieldDefinitionNamed("Label");
+          tempField = HydrantEditorModel.BindingFieldDefinitionNamed("Label");
           break;
 
         case DomainElementType.SurgeTank:
-          tempField = ((ElementEditorModelBase)SurgeTankEditorModel).BindingFieldDefinitionNamed("Label");
+          tempField = SurgeTankEditorModel.BindingFieldDefinitionNamed("Label");
           break;
 
         // Customer meters and unknown types fall through to the "none / no selection" title

@@ -24,7 +24,7 @@ namespace Syrofen.Water.Forms.Application.EngineeringLibraries
 		/// array.
 		/// </summary>
 		public WaterEngineeringLibraryEditorFormModel(IApplicationModel aapplicationmodel, bool useBatchMode)
-			: this(aapplicationmodel, false, (string)null, useBatchMode)
+			: this(aapplicationmodel, false, null, useBatchMode)
 		{
 		}
 

@@ -34,7 +34,7 @@ namespace Syrofen.Water.Forms.Application.EngineeringLibraries
         {
             IElementEditorModel aplugin;
             // Every case uses the project manager's current project, so a project must be open.
-            IProjectManager projectManager = ((IProjectApplicationModel)AppModel).ProjectManager;
+            IProjectManager projectManager = AppModel.ProjectManager;
             switch (aReference.EngineeringLibrary.EngineeringLibraryTypeName)
             {
                 case "PatternLibrary":
@@ -61,7 +61,7 @@ namespace Syrofen.Water.Forms.Application.EngineeringLibraries
         /// </summary>
         protected virtual IElementEditorModel NewPumpDefinitionLibraryPropertyGridEditorModel(IEngineeringReference aReference, bool isPropertiesReadOnly, ITransientPumpDefinitionData itransientPumpDefinitionData)
         {
-            IProjectManager projectManager = ((IProjectApplicationModel)AppModel).ProjectManager;
+            IProjectManager projectManager = AppModel.ProjectManager;
             return new PumpDefinitionEngineeringLibraryPropertyGridEditorModel(aReference.EngineeringLibrary, projectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, projectManager.CurrentProject.UndoManager, (IDomainProject)projectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly, itransientPumpDefinitionData);
         }
 		#endregion

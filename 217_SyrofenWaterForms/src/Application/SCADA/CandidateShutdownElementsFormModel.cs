@@ -40,7 +40,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             // BrokenPipeID is read once here; later edits to the row's pipe reference are not
             // picked up by this model.
             this.GetPipeID();
-            ((NumericFormatterEventChannel)base.AssociatedProject.NumericPresentationManager).FormatChanged += ShutdownTableModel_FormatChanged;
+            base.AssociatedProject.NumericPresentationManager.FormatChanged += ShutdownTableModel_FormatChanged;
         }
 
         public event FormatChangeHandler FormatChanged;
@@ -142,7 +142,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         /// </summary>
         public override void Dispose()
         {
-            ((NumericFormatterEventChannel)base.AssociatedProject.NumericPresentationManager).FormatChanged -= ShutdownTableModel_FormatChanged;
+            base.AssociatedProject.NumericPresentationManager.FormatChanged -= ShutdownTableModel_FormatChanged;
 
             if (m_drawingNavigatorControlModel != null)
             {
@@ -242,7 +242,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 
                 string message;
                 IPredefinedQueries predefQueries = new Syrofen.Drawing.Domain.PredefinedQueries();
-                HmIDCollection pipes = predefQueries.ExecuteQuery((DrawingQueryType)364, project, prms.ToArray(), (IMessageHandler)null, (IProgressIndicator)null, out message);
+                HmIDCollection pipes = predefQueries.ExecuteQuery((DrawingQueryType)364, project, prms.ToArray(), null, null, out message);
                 returnVal = new HmIDCollection(pipes.Count);
                 for (int i = 0; i < pipes.Count; i++)
                 {

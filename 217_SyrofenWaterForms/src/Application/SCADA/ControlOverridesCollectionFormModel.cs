@@ -21,7 +21,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         {
             // After Ok, a sort change notification is suppressed while the collection definition
             // is dirty, and sent when it is not.
-            NotifyOnClose = !((CollectionDomainFieldDefinitionBase)this.CollectionFieldDefinition).Dirty;
+            NotifyOnClose = !this.CollectionFieldDefinition.Dirty;
             base.Ok();
         }
 

@@ -67,7 +67,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             if (initializeFromCalcOptions)
             {
                 // Get the calculation options start date/time
-                IDomainProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+                IDomainProject project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
                 // Casts with as and uses the result at once, so this needs a current project and
                 // an active scenario that is an IScenario.
                 IScenario scenario = project.DomainDataSet.ScenarioManager.Element(project.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;

@@ -30,7 +30,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             ParentFormUIModel = parentFormUIModel;
             // Assigns a static licensing context that every user of ScadaAdapter shares, so the
             // most recently built form model replaces it.
-            ScadaAdapter.SCADALicensingContext = new SCADALicensingContext("SCADASimulatorFormModel", applicationModel.Description.DisplayVersion, 0, applicationModel.LicensedFeatureSet, parentFormUIModel as IMessageHandler);
+            ScadaAdapter.SCADALicensingContext = new SCADALicensingContext("SCADASimulatorFormModel", applicationModel.Description.DisplayVersion, 0, applicationModel.LicensedFeatureSet, parentFormUIModel);
         }
 
         #endregion
@@ -112,7 +112,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         {
             // Same lookup as the Project property; it is null when the current project is not an
             // IDomainProject.
-            IDomainProject project = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+            IDomainProject project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
             DomainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(project, DockingManagerType.TimeStepResouslts, 0);
         }
 
@@ -156,7 +156,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         {
             // With no open project, Connect is hidden and neither the application model nor the
             // project is examined.
-            if (((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject == null)
+            if (DomainApplicationModel.ProjectManager.CurrentProject == null)
             {
                 return false;
             }
@@ -166,7 +166,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             bool showClassic = DomainApplicationModel is IWaterApplicationModel && ((IWaterApplicationModel) DomainApplicationModel).SupportsClassicSCADAConnect;
             if (showClassic)
             {
-                IScadaProject scadaProject = ((IProjectApplicationModel) DomainApplicationModel).ProjectManager.CurrentProject as IScadaProject;
+                IScadaProject scadaProject = DomainApplicationModel.ProjectManager.CurrentProject as IScadaProject;
                 // A project that is not an IScadaProject counts as having no classic data.
                 showClassic = scadaProject != null && scadaProject.HasClassicSCADAData;
             }
@@ -211,7 +211,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             get
             {
                 // Returns null when there is no current project or it is not an IDomainProject.
-                return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+                return DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 
             }
         }

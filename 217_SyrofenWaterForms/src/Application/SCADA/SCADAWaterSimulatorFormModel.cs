@@ -208,7 +208,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 				// Each scenario refers to a set of EpaNetEngine calculation options by ID. That ID
 				// is the element the property grid edits.
 				int calculationOptionID  = scenario.CalculationOptionsID("EpaNetEngine");
-				var epaNetEngineCalculationOptionsManager = Project.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine") as ICalculationOptionsManager;
+				var epaNetEngineCalculationOptionsManager = Project.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
 				IField calculationTypeField = epaNetEngineCalculationOptionsManager.CalculationOptionsField("TimeAnalysisType");
 				var calculationType = (EpaNetEngine_TimeAnalysisTypeEnum)calculationTypeField.GetValue(calculationOptionID);
 				if (calculationType != EpaNetEngine_TimeAnalysisTypeEnum.EpsType)

@@ -78,7 +78,7 @@ namespace Syrofen.Water.Forms.Application.Scenarios
         /// </summary>
         public void MakeDirty()
         {
-            ((ProjectBase)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+            ((ProjectBase)this.DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
         public PressureCalculationResultsSummaryGraphModel GraphModel
@@ -161,13 +161,13 @@ namespace Syrofen.Water.Forms.Application.Scenarios
                 // Throws InvalidCastException if the project manager's current project is not an
                 // IDomainProject. CurrentProject, ScenarioManager and every lazily built model
                 // depend on this cast.
-                return (IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject;
+                return (IDomainProject)this.DomainApplicationModel.ProjectManager.CurrentProject;
             }
         }
 
         public IProjectEventChannel ProjectEventChannel
         {
-            get { return ((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager; }
+            get { return this.DomainApplicationModel.ProjectManager; }
         }
 
         public IScenarioEventChannel ScenarioEventChannel
@@ -218,9 +218,9 @@ namespace Syrofen.Water.Forms.Application.Scenarios
 					// This model is passed as the IMessageHandler, so warnings raised by the
 					// picker are routed to ShowWarning.
 					m_GraphOptionsScenarioPickerTreeEditorModel = new GraphOptionsScenarioPickerTreeEditorModel(
-						CurrentProject.DomainDataSet.ScenarioManager as ITreeElementManager, 
-						this as IMessageHandler, 
-						(IScenarioEventChannel)this.DomainApplicationModel.ScenarioEventChannel, 
+						CurrentProject.DomainDataSet.ScenarioManager, 
+						this, 
+						this.DomainApplicationModel.ScenarioEventChannel, 
 						this.ProjectEventChannel, 
 						DomainApplicationModel.ModelingElementEventChannel, DomainApplicationModel, FeatureTransactionManager);
 				}
@@ -279,7 +279,7 @@ namespace Syrofen.Water.Forms.Application.Scenarios
                 if (null == m_CalculationSummaryGraphViewerOptionsFormModel)
                 {
                     m_CalculationSummaryGraphViewerOptionsFormModel =
-                        new CalculationSummaryGraphViewerOptionsFormModel((IApplicationModel)this.DomainApplicationModel);
+                        new CalculationSummaryGraphViewerOptionsFormModel(this.DomainApplicationModel);
                 }
 
                 return m_CalculationSummaryGraphViewerOptionsFormModel;

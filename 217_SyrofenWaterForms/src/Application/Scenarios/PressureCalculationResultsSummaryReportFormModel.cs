@@ -74,7 +74,7 @@ namespace Syrofen.Water.Forms.Application.Scenarios
 			{
 				Syrofen.Framework.Support.ReportGeneratorCollection reports = new Syrofen.Framework.Support.ReportGeneratorCollection();
 				reports.Add(reportGenerator);
-                using (Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel reportModel = new XtraGenericReportModel(((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject, reports))
+                using (Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel reportModel = new XtraGenericReportModel(this.DomainApplicationModel.ProjectManager.CurrentProject, reports))
 				{
                     //462155 -- Show the Graph Image in the Report.
                     reportModel.MeasureStringDelegate = this.MeasureStringDelegate;

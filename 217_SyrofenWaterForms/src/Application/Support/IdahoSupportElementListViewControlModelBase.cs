@@ -215,7 +215,7 @@ namespace Syrofen.Water.Forms.Application
       // the current project to be a ProjectBase reached through an IProjectApplicationModel;
       // otherwise the cast throws.
       SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
-      ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+      ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
       }
 
     /// <summary>

@@ -79,7 +79,7 @@ namespace Syrofen.Water.Forms.EditorModel.Alternatives
                 // Operational control set.
                 IEditField fieldIdahoControlSetId = null;
                 IEditField fieldIdahoControlSetIdRef = (IEditField)(Alternative.SystemRecordField("Operational_IdahoControlSetID"));
-                fieldIdahoControlSetId = new Syrofen.Domain.ModelingObjects.ReferenceField((IEditField)fieldIdahoControlSetIdRef);
+                fieldIdahoControlSetId = new Syrofen.Domain.ModelingObjects.ReferenceField(fieldIdahoControlSetIdRef);
                 // The choice list holds every control set plus an extra entry with value 0,
                 // labelled as all operational controls.
                 ModelingElementManagerWrapper emwIdahoControlSetIdRef = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager), true, new DictionaryEntryEx(TextManager.Current["AllOperationalControls"], 0), Project.Options.ElementIdentifierFormat);

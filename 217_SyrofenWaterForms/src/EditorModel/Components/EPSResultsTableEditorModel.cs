@@ -41,7 +41,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 			// FieldLabelToFieldMap stays null until then.
 			if (m_supportedGraphableFieldNames == null) 	// create only once
 			{
-				FieldCollection fieldCollection = ((IListManager)ElementManager).SupportedFields();
+				FieldCollection fieldCollection = ElementManager.SupportedFields();
 
 				m_supportedGraphableFieldNames = new ArrayList(fieldCollection.Count);
 				m_FieldLabelToFieldMap = new Hashtable(fieldCollection.Count);
@@ -66,7 +66,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 
 		public override IField FieldNamed(string afieldName)
 		{
-			FieldCollection fc = ((IListManager)ElementManager).SupportedFields();
+			FieldCollection fc = ElementManager.SupportedFields();
 			for (int i = 0; i < fc.Count; i++)
 			{
 				if (fc[i].Name == afieldName)
@@ -115,7 +115,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 				// base class.
 				base.InitializeFieldDefinitions();
 
-				FieldCollection fc = ((IListManager)ElementManager).SupportedFields();
+				FieldCollection fc = ElementManager.SupportedFields();
 				// Start at 1 because we already got the TimeField from the base.
 				for (int i = 1; i < fc.Count; i++)
 				{
@@ -167,7 +167,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 
 		private IList HandleResultsList( IFieldDefinition fd, int id)
 		{
-			FieldCollection fc = ((IListManager)ElementManager).SupportedFields();
+			FieldCollection fc = ElementManager.SupportedFields();
 			int fieldIndex = -1;
 			for ( int i = 0; i < fc.Count; i++)
 			{

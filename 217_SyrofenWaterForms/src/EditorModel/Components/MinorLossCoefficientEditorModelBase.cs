@@ -80,7 +80,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
                 new XtraReportCollectionSection("LibraryStatusSection",
                 TextManager.Current["LibraryStatusSection"],
                 generatorMain,
-                (ITableEditorModel)this.SynchronizationDetails);
+                this.SynchronizationDetails);
             ((ITableReportSection)sectionLibraryStatus).DisplayGroupHeader = true;
             ((ITableReportSection)sectionLibraryStatus).UseColumnWidthInCharacters = true;
             generatorMain.ReportSections.Add(sectionLibraryStatus);

@@ -778,11 +778,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components
                     {
                         // A negative diameter or length is skipped, so it adds nothing to the
                         // volume instead of making it negative.
-                        if ((double)m_diameters[i] < 0 || (double)m_totalLengths[i, j] < 0)
+                        if ((double)m_diameters[i] < 0 || m_totalLengths[i, j] < 0)
                         {
                             continue;
                         }
-                        volume += Math.PI * (Math.Pow(((double)m_diameters[i]) / 12.0, 2) / 4.0) * (double)m_totalLengths[i, j];
+                        volume += Math.PI * (Math.Pow(((double)m_diameters[i]) / 12.0, 2) / 4.0) * m_totalLengths[i, j];
                     }
                 }
             }
@@ -790,11 +790,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             {
                 for (int j = 0; j < m_materials.Count; j++)
                 {
-                    if ((double)m_diameters[aposition] < 0 || (double)m_totalLengths[aposition, j] < 0)
+                    if ((double)m_diameters[aposition] < 0 || m_totalLengths[aposition, j] < 0)
                     {
                         continue;
                     }
-                    volume += Math.PI * (Math.Pow(((double)m_diameters[aposition]) / 12.0, 2) / 4.0) * (double)m_totalLengths[aposition, j];
+                    volume += Math.PI * (Math.Pow(((double)m_diameters[aposition]) / 12.0, 2) / 4.0) * m_totalLengths[aposition, j];
                 }
             }
 

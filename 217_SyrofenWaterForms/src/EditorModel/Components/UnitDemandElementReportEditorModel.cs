@@ -100,7 +100,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 
             // The "UnitLoads" section takes its caption from the unit load field's category, and
             // its type-specific contents follow the same rules as ReportFieldDefinitions.
-            IBindingFieldDefinition bindingDef = BindingFieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_UnitDemandLoad_UnitLoad) as IBindingFieldDefinition;
+            IBindingFieldDefinition bindingDef = BindingFieldDefinitionNamed(StandardSupportElementFieldID.UnitDemandModeling_UnitDemandLoad_UnitLoad);
 
             IReportSection sectionDefaultAsset = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportSection("UnitLoads",
                                             bindingDef.Category, rReturn);

@@ -375,14 +375,14 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 				for (int j = 0; j < i; j++)
 				{
 					if (aindicesSorted[j] > aindicesSorted[i])
-						aindicesSorted[j] = (int)aindicesSorted[j] - 1;
+						aindicesSorted[j] = aindicesSorted[j] - 1;
 				}
 
 				//update indices in memory to reflect change in order of set left by removal of element.
 				for (int j = 0; j < ElementIndices.Count; j++)
 				{
-					if ((int)ElementIndices[j] > aid)
-						ElementIndices[j] = (int)ElementIndices[j] - 1;
+					if (ElementIndices[j] > aid)
+						ElementIndices[j] = ElementIndices[j] - 1;
 				}
 			}
 		}
@@ -661,8 +661,8 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 		/// </summary>
 		protected IList GetZoneList(IFieldDefinition fd, int id)
 		{
-			IModelingElementManager pressureZoneManager =  (IModelingElementManager)DemandNodeManager.DomainDataSet.SupportElementManager((int)SupportElementType.ZoneElementManager);
-			ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(pressureZoneManager, true, new DictionaryEntryEx( TextManager.Current[ "noneWithBrackets" ], -1 ), ((IProjectApplicationModel)(IDomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat );
+			IModelingElementManager pressureZoneManager =  DemandNodeManager.DomainDataSet.SupportElementManager((int)SupportElementType.ZoneElementManager);
+			ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(pressureZoneManager, true, new DictionaryEntryEx( TextManager.Current[ "noneWithBrackets" ], -1 ), ((IDomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat );
 			return wrapper.AvailableChoices(fd,id);
 		}
 		/// <summary>
@@ -676,7 +676,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 
 				if (key is int && (int)key>0)
 				{
-					IModelingElementManager pressureZoneManager =  (IModelingElementManager)DemandNodeManager.DomainDataSet.SupportElementManager((int)SupportElementType.ZoneElementManager);
+					IModelingElementManager pressureZoneManager =  DemandNodeManager.DomainDataSet.SupportElementManager((int)SupportElementType.ZoneElementManager);
 					if (pressureZoneManager.Exists((int)key))
 						return (int)key;
 				}
@@ -848,7 +848,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 		{
 			if (m_patterns == null) 
 			{
-				IDomainDataSet dataSet = (((IProjectApplicationModel)(ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
+				IDomainDataSet dataSet = ((ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
 
 				IField patternCategoryField = dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SupportElementField("PatternCategory");
 				IFilterContext patternFilterContext = new FilterContext(patternCategoryField,
@@ -857,8 +857,8 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 				HmIDCollection patternIds = (HmIDCollection)dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
 
 				IField labelField = dataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoPatternElementManager );
-				m_patterns = new ModelingElementManagerWrapper(patternIds, (IModelingElementManager)dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
-					true, new DictionaryEntryEx( TextManager.Current[ "FixedPattern" ], 0 ,DictionaryEntryExStringType.Key), ((IProjectApplicationModel)(ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject.Options.ElementIdentifierFormat ).AvailableChoices(afd, aintId);
+				m_patterns = new ModelingElementManagerWrapper(patternIds, dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
+					true, new DictionaryEntryEx( TextManager.Current[ "FixedPattern" ], 0 ,DictionaryEntryExStringType.Key), (ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat ).AvailableChoices(afd, aintId);
 			}
 
 			return m_patterns;

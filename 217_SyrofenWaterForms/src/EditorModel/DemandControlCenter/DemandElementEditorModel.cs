@@ -86,7 +86,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 				FilterContextCollection filterContextCollection = new FilterContextCollection(new IFilterContext[] {patternFilterContext});
 				HmIDCollection patternIds = (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
 				IField labelField = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoPatternElementManager );
-				m_patterns = new ModelingElementManagerWrapper(patternIds, (IModelingElementManager)DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
+				m_patterns = new ModelingElementManagerWrapper(patternIds, DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
 					true, new DictionaryEntryEx( TextManager.Current[ "FixedPattern" ], 0 ,DictionaryEntryExStringType.Key), IdentifierFormat ).AvailableChoices(afd, aintId);
 			}
 

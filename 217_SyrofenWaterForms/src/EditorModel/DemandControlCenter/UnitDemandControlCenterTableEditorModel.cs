@@ -112,7 +112,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
             FieldDefinitions.Add(new DomainFieldDefinition(this, f, f.Name, string.Empty));
 
 			// Demand Load - demand
-			f = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("UnitDemandLoadCollection_NumberOfLoadingUnits");
+			f = CrossElementFieldListManager.Field("UnitDemandLoadCollection_NumberOfLoadingUnits");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, ((IEditField)f).DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Demand)]));
 			// Changing the count commits right away, so the read-only unit flow column shows the
 			// updated value.
@@ -133,7 +133,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			((IBindingFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(UnitDemandControlCenterTableEditorModel_ValueSet);
 
 			// Demand Load - unit demand (read only)
-			f = ((ICollectionFieldListManager)CrossElementFieldListManager).Field("UnitDemandLoadCollection_UnitDemandBaseFlow");
+			f = CrossElementFieldListManager.Field("UnitDemandLoadCollection_UnitDemandBaseFlow");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, ((IEditField)f).DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitDemand)]));
 			// The unit flow comes from the chosen load type, so it can be neither edited nor
 			// batch-set.
@@ -186,7 +186,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			{
 				// Built on first request and then cached; EditDemandLoads resets it, so edits to
 				// load types show up in the list.
-				UnitDemandWrapper = new ModelingElementManagerWrapper(UnitDemandLoadManager, true, ((IProjectApplicationModel)(ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject.Options.ElementIdentifierFormat);
+				UnitDemandWrapper = new ModelingElementManagerWrapper(UnitDemandLoadManager, true, (ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat);
 				UnitDemandWrapper.CacheList = true;
 			}
 

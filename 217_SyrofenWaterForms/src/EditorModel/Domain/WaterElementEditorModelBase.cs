@@ -317,7 +317,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
             IField patternCategoryField = domainDataSet.SupportElementManager(50).SupportElementField("PatternCategory");
             IFilterContext filterContext = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, (int)PatternFilter);
             FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { filterContext });
-            HmIDCollection ids = (HmIDCollection)((ISelectableManager)domainDataSet.SupportElementManager(50)).SelectElementIDs(new SortContextCollection(), fcc);
+            HmIDCollection ids = (HmIDCollection)domainDataSet.SupportElementManager(50).SelectElementIDs(new SortContextCollection(), fcc);
 
             IField labelField = domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, 50);
             ModelingElementManagerWrapper patterns = new ModelingElementManagerWrapper(ids, domainDataSet.SupportElementManager(50), 

@@ -60,7 +60,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
             filteredFieldDefinitions.Add(FieldDefinitionNamed("Notes"));
 
             // the pump power / definition types are dependent on this
-            IBindingFieldDefinition pumpDefinitionTypeDef = (IBindingFieldDefinition)BindingFieldDefinitionNamed("PumpDefinitionType");
+            IBindingFieldDefinition pumpDefinitionTypeDef = BindingFieldDefinitionNamed("PumpDefinitionType");
             filteredFieldDefinitions.Add(pumpDefinitionTypeDef);
 
             // A definition type not listed here adds no curve or power fields, only the shared
@@ -107,7 +107,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
             }
 
             // NOTE: the following fields are dependent upon other options.......
-            IBindingFieldDefinition pumpEfficiencyTypeDef = (IBindingFieldDefinition)BindingFieldDefinitionNamed("PumpEfficiencyType");
+            IBindingFieldDefinition pumpEfficiencyTypeDef = BindingFieldDefinitionNamed("PumpEfficiencyType");
 
             filteredFieldDefinitions.Add(pumpEfficiencyTypeDef);
             // An efficiency type not listed here shows the type selector with no dependent fields.
@@ -129,7 +129,7 @@ namespace Syrofen.Water.Forms.EditorModel.EngineeringLibraries
 
             filteredFieldDefinitions.Add(FieldDefinitionNamed("IdahoPumpDefinition_IsVariableSpeedDrive"));
 
-            IBindingFieldDefinition isVariableSpeedDriveDef = (IBindingFieldDefinition)BindingFieldDefinitionNamed("IdahoPumpDefinition_IsVariableSpeedDrive");
+            IBindingFieldDefinition isVariableSpeedDriveDef = BindingFieldDefinitionNamed("IdahoPumpDefinition_IsVariableSpeedDrive");
 
             // The speed efficiency curve appears only while the variable speed drive flag is true;
             // the flag field itself is always listed.

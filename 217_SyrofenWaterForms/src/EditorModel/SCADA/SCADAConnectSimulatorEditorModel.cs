@@ -77,7 +77,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = GetScenarios;
 
-            ((FieldDefinitionBase)(ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem("edit"
+            ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem("edit"
                 , new SimpleCommand(delegate() { return; })));
 
             ((CommandItem)((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands[0]).EnabledDelegate = delegate
@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
                 IScenario scenario = Manager.DomainDataSet.ScenarioManager.Element(baselineScenarioID) as IScenario;
                 int id = scenario.CalculationOptionsID("EpaNetEngine");
                 ICalculationOptionsManager manager = Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
-                IField field = (IField)manager.CalculationOptionsField("TimeAnalysisType");
+                IField field = manager.CalculationOptionsField("TimeAnalysisType");
 
                 // The command is enabled only while the chosen baseline still uses the extended
                 // period (EPS) time analysis. That type can change after the choice is
@@ -182,8 +182,8 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
 
             // Get all scenarios with EPANET engine and extended period option
             ICalculationOptionsManager manager = Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
-            IField field = (IField)manager.CalculationOptionsField("TimeAnalysisType");
-            HmIDCollection scenariosIDs = ((IModelingElementManager)manager).ElementIDs();
+            IField field = manager.CalculationOptionsField("TimeAnalysisType");
+            HmIDCollection scenariosIDs = manager.ElementIDs();
 
             // Keys are calculation options element IDs, not scenario IDs. The dictionary is used
             // only as a set for the ContainsKey lookup below, so the key and value are the same.
@@ -207,7 +207,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA
                 int eID = ((IScenario)scens[i]).CalculationOptionsID("EpaNetEngine");
                 if (dicExtendedPeriodScenarioIDs.ContainsKey(eID))
                 {
-                    scenarios.Add(new DictionaryEntryEx(((IEditLabeled)scens[i]).Label, scens[i].Id, DictionaryEntryExStringType.ReferenceItem));
+                    scenarios.Add(new DictionaryEntryEx(scens[i].Label, scens[i].Id, DictionaryEntryExStringType.ReferenceItem));
                 }
             }
 

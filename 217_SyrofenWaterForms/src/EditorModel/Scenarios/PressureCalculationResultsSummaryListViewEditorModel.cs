@@ -415,7 +415,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 			{
 				if (m_scenarioActive == null)
 				{
-					m_scenarioActive = (IScenario) ((IModelingElementManager) ((IModelingElementManager)ScenarioManager).DomainDataSet.ScenarioManager).Element(ActiveScenarioId);
+					m_scenarioActive = (IScenario) ScenarioManager.DomainDataSet.ScenarioManager.Element(ActiveScenarioId);
 				}
 				return m_scenarioActive;
 			}
@@ -472,7 +472,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 
 		public override string ElementLabel
 		{
-			get {return ((IEditLabeled)ActiveScenario).Label;}
+			get {return ActiveScenario.Label;}
 		}
 
 		public INumericalEngine NumericalEngine
@@ -550,7 +550,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 			{
 
 				IUnitizedField fieldTime;
-				fieldTime = (IUnitizedField)((IListManager)ElementManager).SupportedFields()[0];
+				fieldTime = (IUnitizedField)ElementManager.SupportedFields()[0];
 
 				UnitizedFieldDefinition fieldDef = new PressureCalcSummaryTimeStepFieldDefinition(this, fieldTime, this.TimeSteps.Length); 
 				fieldDef.ReadOnly = true;
@@ -574,25 +574,25 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 				timeVariantField = (IResultTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_RelativeFlowChange", NumericalEngineTypeName); 
 			
 				FieldDefinitions.Add(new AnalysisSummaryUnitizedResultTimeVariantFieldDefinition(
-						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[((IResultField)timeVariantField).ResultRecordType.FieldType(((IField)timeVariantField).Name).NumericFormatterName], summaryField));		
+						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[timeVariantField.ResultRecordType.FieldType(timeVariantField.Name).NumericFormatterName], summaryField));		
 
 				summaryField = (IResultNonTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_SummaryFlowSupplied", NumericalEngineTypeName);
 				timeVariantField = (IResultTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_FlowSupplied", NumericalEngineTypeName); 
 			
 				FieldDefinitions.Add(new AnalysisSummaryUnitizedResultTimeVariantFieldDefinition(
-						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[((IResultField)timeVariantField).ResultRecordType.FieldType(((IField)timeVariantField).Name).NumericFormatterName], summaryField));					
+						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[timeVariantField.ResultRecordType.FieldType(timeVariantField.Name).NumericFormatterName], summaryField));					
 
 				summaryField = (IResultNonTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_SummaryFlowDemanded", NumericalEngineTypeName);
 				timeVariantField = (IResultTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_FlowDemanded", NumericalEngineTypeName); 
 			
 				FieldDefinitions.Add(new AnalysisSummaryUnitizedResultTimeVariantFieldDefinition(
-						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[((IResultField)timeVariantField).ResultRecordType.FieldType(((IField)timeVariantField).Name).NumericFormatterName], summaryField));					
+						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[timeVariantField.ResultRecordType.FieldType(timeVariantField.Name).NumericFormatterName], summaryField));					
 
 				summaryField = (IResultNonTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_SummaryFlowStored", NumericalEngineTypeName);
 				timeVariantField = (IResultTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_FlowStored", NumericalEngineTypeName); 
 			
 				FieldDefinitions.Add(new AnalysisSummaryUnitizedResultTimeVariantFieldDefinition(
-						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[((IResultField)timeVariantField).ResultRecordType.FieldType(((IField)timeVariantField).Name).NumericFormatterName], summaryField));	
+						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[timeVariantField.ResultRecordType.FieldType(timeVariantField.Name).NumericFormatterName], summaryField));	
 
 				summaryField = (IResultNonTimeVariantField) this.ScenarioManager.ResultField("EpaSummaryStatus", NumericalEngineTypeName);
 				timeVariantField = (IResultTimeVariantField) this.ScenarioManager.ResultField("EpaTimeStepStatus", NumericalEngineTypeName); 

@@ -724,7 +724,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
          if (selectedIndinces[0] == 0)
          {
             #region collective
-            System.Array values = (System.Array)((Syrofen.Domain.IResultTimeVariantField)field).GetValuesOverTime(activeSubNetworkID, scenarioID);
+            System.Array values = ((Syrofen.Domain.IResultTimeVariantField)field).GetValuesOverTime(activeSubNetworkID, scenarioID);
             progressIndicator.BeginTask(doubleTimeSteps.Length);
             for (int timeStep = 0; timeStep < doubleTimeSteps.Length; timeStep++)
             {
@@ -737,7 +737,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                   ICollectionFieldListManager collection = (ICollectionFieldListManager)dictionary;
                   Syrofen.Domain.IUnitizedField relativeFlowChangeField = (Syrofen.Domain.IUnitizedField)collection.Field("TrialsCollection_TrialRelativeFlowChage");
 
-                  for (int trialIndex = 0; trialIndex < ((Syrofen.Support.Support.IListManager)collection).Count; trialIndex++)
+                  for (int trialIndex = 0; trialIndex < collection.Count; trialIndex++)
                   {
                      // Row layout is time step, 1-based trial number, relative flow change. This
                      // must match field order 0, 1 and 2 in InitializeFieldDefinitions. The first
@@ -779,7 +779,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                   ICollectionFieldListManager collection = (ICollectionFieldListManager)dictionary;
                   Syrofen.Domain.IUnitizedField relativeFlowChangeField = (Syrofen.Domain.IUnitizedField)collection.Field("TrialsCollection_TrialRelativeFlowChage");
                
-                  for (int trialIndex = 0; trialIndex < ((Syrofen.Support.Support.IListManager)collection).Count; trialIndex++)
+                  for (int trialIndex = 0; trialIndex < collection.Count; trialIndex++)
                   {
                      this.ElementManager.Add(new object[] { selectedIndinces[i] - 1, trialIndex + 1, relativeFlowChangeField.GetDoubleValue(trialIndex) });
                   }
@@ -888,7 +888,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
       /// </summary>
       public string GetRowLabelAt(int aindex)
       {
-         Syrofen.Support.Support.IField field = ((Syrofen.Support.Support.IListManager)this.ElementManager).SupportedFields()[0];
+         Syrofen.Support.Support.IField field = this.ElementManager.SupportedFields()[0];
          string labelString = Syrofen.Support.Library.StringLibrary.ConvertSecondsToHourMinuteSecondString((int)this.TimeSteps[(int)field.GetValue(aindex)]);
          return labelString;
 
@@ -988,13 +988,13 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
       {
          Syrofen.Support.Support.IField field = null;
 
-         field = ((Syrofen.Support.Support.IListManager)this.ElementManager).SupportedFields()[0];
+         field = this.ElementManager.SupportedFields()[0];
          this.FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
 
-         field = ((Syrofen.Support.Support.IListManager)this.ElementManager).SupportedFields()[1];
+         field = this.ElementManager.SupportedFields()[1];
          this.FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
 
-         field = ((Syrofen.Support.Support.IListManager)this.ElementManager).SupportedFields()[2];
+         field = this.ElementManager.SupportedFields()[2];
          this.FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
       }
 

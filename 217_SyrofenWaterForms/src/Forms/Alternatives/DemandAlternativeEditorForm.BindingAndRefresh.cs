@@ -777,7 +777,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
         {
             // Moving focus to the next control first makes the focused grid cell leave edit mode
             // before the form closes.
-            SelectNextControl((Control)this, true, true, true, true);
+            SelectNextControl(this, true, true, true, true);
 
             Close();
         }

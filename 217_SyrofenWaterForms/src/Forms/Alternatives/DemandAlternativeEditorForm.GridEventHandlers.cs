@@ -132,8 +132,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             {
                 if (collectionFieldDefinitionControlJunctionDemands.CollectionDomainFieldDefinition != null)
                 {
-                    ((IEditableObject)collectionFieldDefinitionControlJunctionDemands.CollectionDomainFieldDefinition.EditorModel).CancelEdit();
-                    ((IEditableObject)collectionFieldDefinitionControlJunctionDemands.CollectionDomainFieldDefinition.EditorModel).BeginEdit();
+                    collectionFieldDefinitionControlJunctionDemands.CollectionDomainFieldDefinition.EditorModel.CancelEdit();
+                    collectionFieldDefinitionControlJunctionDemands.CollectionDomainFieldDefinition.EditorModel.BeginEdit();
 
                     // The controls are rebuilt first and the bindings forced afterwards, so the
                     // bindings attach to the rebuilt controls rather than to the ones that were
@@ -144,8 +144,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
                 if (collectionFieldDefinitionControlJunctionUnitDemands.CollectionDomainFieldDefinition != null)
                 {
-                    ((IEditableObject)collectionFieldDefinitionControlJunctionUnitDemands.CollectionDomainFieldDefinition.EditorModel).CancelEdit();
-                    ((IEditableObject)collectionFieldDefinitionControlJunctionUnitDemands.CollectionDomainFieldDefinition.EditorModel).BeginEdit();
+                    collectionFieldDefinitionControlJunctionUnitDemands.CollectionDomainFieldDefinition.EditorModel.CancelEdit();
+                    collectionFieldDefinitionControlJunctionUnitDemands.CollectionDomainFieldDefinition.EditorModel.BeginEdit();
 
                     collectionFieldDefinitionControlJunctionUnitDemands.RefeshControls();
                     collectionFieldDefinitionControlJunctionUnitDemands.ForceRefreshBindings();
@@ -168,8 +168,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             {
                 if (collectionFieldDefinitionControlHydrantDemands.CollectionDomainFieldDefinition != null)
                 {
-                    ((IEditableObject)collectionFieldDefinitionControlHydrantDemands.CollectionDomainFieldDefinition.EditorModel).CancelEdit();
-                    ((IEditableObject)collectionFieldDefinitionControlHydrantDemands.CollectionDomainFieldDefinition.EditorModel).BeginEdit();
+                    collectionFieldDefinitionControlHydrantDemands.CollectionDomainFieldDefinition.EditorModel.CancelEdit();
+                    collectionFieldDefinitionControlHydrantDemands.CollectionDomainFieldDefinition.EditorModel.BeginEdit();
 
                     collectionFieldDefinitionControlHydrantDemands.RefeshControls();
                     collectionFieldDefinitionControlHydrantDemands.ForceRefreshBindings();
@@ -177,8 +177,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
                 if (collectionFieldDefinitionControlHydrantUnitDemands.CollectionDomainFieldDefinition != null)
                 {
-                    ((IEditableObject)collectionFieldDefinitionControlHydrantUnitDemands.CollectionDomainFieldDefinition.EditorModel).CancelEdit();
-                    ((IEditableObject)collectionFieldDefinitionControlHydrantUnitDemands.CollectionDomainFieldDefinition.EditorModel).BeginEdit();
+                    collectionFieldDefinitionControlHydrantUnitDemands.CollectionDomainFieldDefinition.EditorModel.CancelEdit();
+                    collectionFieldDefinitionControlHydrantUnitDemands.CollectionDomainFieldDefinition.EditorModel.BeginEdit();
 
                     collectionFieldDefinitionControlHydrantUnitDemands.RefeshControls();
                     collectionFieldDefinitionControlHydrantUnitDemands.ForceRefreshBindings();
@@ -198,8 +198,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             {
                 if (collectionFieldDefinitionControlTankDemands.CollectionDomainFieldDefinition != null)
                 {
-                    ((IEditableObject)collectionFieldDefinitionControlTankDemands.CollectionDomainFieldDefinition.EditorModel).CancelEdit();
-                    ((IEditableObject)collectionFieldDefinitionControlTankDemands.CollectionDomainFieldDefinition.EditorModel).BeginEdit();
+                    collectionFieldDefinitionControlTankDemands.CollectionDomainFieldDefinition.EditorModel.CancelEdit();
+                    collectionFieldDefinitionControlTankDemands.CollectionDomainFieldDefinition.EditorModel.BeginEdit();
 
                     collectionFieldDefinitionControlTankDemands.RefeshControls();
                     collectionFieldDefinitionControlTankDemands.ForceRefreshBindings();
@@ -207,8 +207,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
                 if (collectionFieldDefinitionControlTankUnitDemands.CollectionDomainFieldDefinition != null)
                 {
-                    ((IEditableObject)collectionFieldDefinitionControlTankUnitDemands.CollectionDomainFieldDefinition.EditorModel).CancelEdit();
-                    ((IEditableObject)collectionFieldDefinitionControlTankUnitDemands.CollectionDomainFieldDefinition.EditorModel).BeginEdit();
+                    collectionFieldDefinitionControlTankUnitDemands.CollectionDomainFieldDefinition.EditorModel.CancelEdit();
+                    collectionFieldDefinitionControlTankUnitDemands.CollectionDomainFieldDefinition.EditorModel.BeginEdit();
 
                     collectionFieldDefinitionControlTankUnitDemands.RefeshControls();
                     collectionFieldDefinitionControlTankUnitDemands.ForceRefreshBindings();
@@ -227,8 +227,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             {
                 if (collectionFieldDefinitionControlSurgeTankDemands.CollectionDomainFieldDefinition != null)
                 {
-                    ((IEditableObject)collectionFieldDefinitionControlSurgeTankDemands.CollectionDomainFieldDefinition.EditorModel).CancelEdit();
-                    ((IEditableObject)collectionFieldDefinitionControlSurgeTankDemands.CollectionDomainFieldDefinition.EditorModel).BeginEdit();
+                    collectionFieldDefinitionControlSurgeTankDemands.CollectionDomainFieldDefinition.EditorModel.CancelEdit();
+                    collectionFieldDefinitionControlSurgeTankDemands.CollectionDomainFieldDefinition.EditorModel.BeginEdit();
 
                     collectionFieldDefinitionControlSurgeTankDemands.RefeshControls();
                     collectionFieldDefinitionControlSurgeTankDemands.ForceRefreshBindings();
@@ -236,8 +236,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
                 if (collectionFieldDefinitionControlSurgeTankUnitDemands.CollectionDomainFieldDefinition != null)
                 {
-                    ((IEditableObject)collectionFieldDefinitionControlSurgeTankUnitDemands.CollectionDomainFieldDefinition.EditorModel).CancelEdit();
-                    ((IEditableObject)collectionFieldDefinitionControlSurgeTankUnitDemands.CollectionDomainFieldDefinition.EditorModel).BeginEdit();
+                    collectionFieldDefinitionControlSurgeTankUnitDemands.CollectionDomainFieldDefinition.EditorModel.CancelEdit();
+                    collectionFieldDefinitionControlSurgeTankUnitDemands.CollectionDomainFieldDefinition.EditorModel.BeginEdit();
 
                     collectionFieldDefinitionControlSurgeTankUnitDemands.RefeshControls();
                     collectionFieldDefinitionControlSurgeTankUnitDemands.ForceRefreshBindings();

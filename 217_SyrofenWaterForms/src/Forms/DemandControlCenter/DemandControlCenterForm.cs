@@ -2257,7 +2257,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
                 // was right-clicked even if the grid's current cell moves before the item is
                 // clicked.
                 System.Windows.Forms.ToolStripMenuItem statMenuItem =
-                    new System.Windows.Forms.ToolStripMenuItem(Syrofen.Support.Support.TextManager.Current["statisticsMenuCaption"], null, (EventHandler)((object sender, EventArgs e2) => { this.HandleGetStatistics(sender, e2, e.Column); }));
+                    new System.Windows.Forms.ToolStripMenuItem(Syrofen.Support.Support.TextManager.Current["statisticsMenuCaption"], null, ((object sender, EventArgs e2) => { this.HandleGetStatistics(sender, e2, e.Column); }));
                 // Inserting at index 1 shifts every later item down by one. It is done after
                 // mainMenuIndex has been used, so the filter submenu lookup above sees the
                 // original positions.
@@ -2353,7 +2353,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
                 Framework.Windows.Forms.Support.AnimationFormManager.Current.StartAnimation(Syrofen.Support.Support.TextManager.Current["MultiPick_ExecutingQuery"], this);
                 try
                 {
-                    DemandControlCenterFormModel.ExecuteAndPublishQueryResults(TableModel, (Syrofen.Framework.Support.IQueryElement)customQueryElement, this, false);
+                    DemandControlCenterFormModel.ExecuteAndPublishQueryResults(TableModel, customQueryElement, this, false);
                 }
                 finally
                 {
@@ -2556,7 +2556,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
                 // The lambda captures e.Column so the statistics refer to the clicked column
                 // rather than whatever column is current later.
                 System.Windows.Forms.ToolStripMenuItem statMenuItem =
-                    new System.Windows.Forms.ToolStripMenuItem(Syrofen.Support.Support.TextManager.Current["statisticsMenuCaption"], null, (EventHandler)((object sender, EventArgs e2) => { this.HandleGetStatistics(sender, e2, e.Column); }));
+                    new System.Windows.Forms.ToolStripMenuItem(Syrofen.Support.Support.TextManager.Current["statisticsMenuCaption"], null, ((object sender, EventArgs e2) => { this.HandleGetStatistics(sender, e2, e.Column); }));
                 e.ContextMenuStrip.Items.Insert(1, statMenuItem);
             }
         }

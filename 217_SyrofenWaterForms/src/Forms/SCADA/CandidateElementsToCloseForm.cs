@@ -102,7 +102,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
     /// </summary>
     public HmIDCollection SelectedElementIds
     {
-      get { return ((flexGridControl.ListViewModel as IListViewEditorModel) as HmIDCollectionReadOnlyTableEditorModelBase).HmIDCollection; }
+      get { return ((flexGridControl.ListViewModel) as HmIDCollectionReadOnlyTableEditorModelBase).HmIDCollection; }
     }
 
     public DateTime SelectedStartDate

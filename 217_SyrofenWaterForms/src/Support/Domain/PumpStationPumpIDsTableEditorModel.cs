@@ -74,7 +74,7 @@ namespace Syrofen.Water.Forms.Support.Domain
                 {
                     // The choice list is built on every call from the current project, so it
                     // follows the project that is open when the list is asked for.
-                    IDomainProject dp = ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject;
+                    IDomainProject dp = (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
                     // Pump choices come from the domain element manager for the Pump element type,
                     // labelled with the project's element identifier format.
                     IDomainElementManager idem = dp.DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
@@ -99,7 +99,7 @@ namespace Syrofen.Water.Forms.Support.Domain
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count-1]).ChoicesDelegate = 
                 delegate(IFieldDefinition choiceIfd, int id)
                 {
-                    IDomainProject dp = ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject;
+                    IDomainProject dp = (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
                     // Pump definitions are support elements, so they come from the support element
                     // manager rather than the domain element manager.
                     ISupportElementManager idem = dp.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);

@@ -33,7 +33,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 				// Builds a label of the form "<type label> <station id>:<element label>" for the
 				// undo history text.
 				string typeId = Project.DomainDataSet.DomainDataSetType().DomainElementType(m_editormodel.ElementTypeID).Label + " ";
-				return Syrofen.Support.Support.TextManager.Current["editElement", typeId + m_elementid + ":" + ((Syrofen.Support.Support.IEditLabeled)Project.DomainDataSet.DomainElementManager(m_editormodel.ElementTypeID).Element(m_elementid)).Label];
+				return Syrofen.Support.Support.TextManager.Current["editElement", typeId + m_elementid + ":" + Project.DomainDataSet.DomainElementManager(m_editormodel.ElementTypeID).Element(m_elementid).Label];
 			}
 		}
 		#endregion

@@ -31,7 +31,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 			get
 			{
 				string typeId = Project.DomainDataSet.DomainDataSetType().DomainElementType(m_editormodel.ElementTypeID).Label + " ";
-				return Syrofen.Support.Support.TextManager.Current["editElement", typeId + m_elementid + ":" + ((Syrofen.Support.Support.IEditLabeled)Project.DomainDataSet.DomainElementManager(m_editormodel.ElementTypeID).Element(m_elementid)).Label];
+				return Syrofen.Support.Support.TextManager.Current["editElement", typeId + m_elementid + ":" + Project.DomainDataSet.DomainElementManager(m_editormodel.ElementTypeID).Element(m_elementid).Label];
 			}
 		}
 		#endregion

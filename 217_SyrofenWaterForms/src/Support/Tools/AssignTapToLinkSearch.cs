@@ -130,7 +130,7 @@ namespace Syrofen.Water.Forms.Support.Tools
                 topologyField = (IGeometryPolylineField)elementManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                 activeField = elementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
-                IHmIDToObjectDictionary geometries = (IHmIDToObjectDictionary)((IField)topologyField).GetValues();
+                IHmIDToObjectDictionary geometries = (IHmIDToObjectDictionary)topologyField.GetValues();
                 IHmIDToObjectDictionaryEnumerator enumerator = geometries.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
@@ -152,7 +152,7 @@ namespace Syrofen.Water.Forms.Support.Tools
 
             progress.AddTask(TextManager.Current["initializeAssignTapsToLinksTool"]);
             progress.IncrementTask();
-            progress.BeginTask(((ICollection)linkGeometries).Count);
+            progress.BeginTask(linkGeometries.Count);
             foreach (DictionaryEntry entry in linkGeometries)
             {
                 progress.IncrementStep();
@@ -181,7 +181,7 @@ namespace Syrofen.Water.Forms.Support.Tools
             //get the tap geometries
             IGeometryPointField tapGeometryField = (IGeometryPointField)tapManager.DomainElementField("HMIGeometry",
                 "HmiDataSetGeometry");
-            IHmIDToObjectDictionary tapGeometry = (IHmIDToObjectDictionary)((IField)tapGeometryField).GetValues();
+            IHmIDToObjectDictionary tapGeometry = (IHmIDToObjectDictionary)tapGeometryField.GetValues();
 
             //get all the tap's node links
             IHmIDToObjectDictionary tapNodeLinks = PreProcessTapInfo(tapManager, reassignTaps, ref tapsToProcess, progress);

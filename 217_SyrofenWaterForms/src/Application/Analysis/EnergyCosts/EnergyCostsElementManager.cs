@@ -109,7 +109,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
             m_SupportedFields = new FieldCollection();
 
             m_SupportedFields.Add(new ObjectAttributeModel(NewScenarioIdAttribute(), this, "ScenarioId"));
-            this.Fields["ScenarioId"] = (int)0;
+            this.Fields["ScenarioId"] = 0;
         }
 
         #endregion

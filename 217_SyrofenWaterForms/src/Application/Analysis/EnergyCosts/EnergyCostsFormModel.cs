@@ -85,7 +85,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
             //Utilize datamanager listmanager attributes
             IDomainElementManager listManager = CurrentProject.DomainDataSet.DomainElementManager(PumpDomainElementTypeId);
-            ISelectableManager selectableManager = (ISelectableManager)listManager;
+            ISelectableManager selectableManager = listManager;
 
             IField flag = listManager.DomainElementField("EnergyCost_InlcudeInEnergyCalculation", "EnergyCost");
             IField energyPricing = listManager.DomainElementField("EnergyCost_EnergyPricingID", "EnergyCost");
@@ -172,7 +172,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
         public void RefreshTreeWithSelectedScenario(int selectedScenarioId)
         {
             //Update the tree view for the engergy cost results
-            string selectedScenarioname = ((IEditLabeled)CurrentProject.ScenarioManager.Element(selectedScenarioId)).Label;
+            string selectedScenarioname = CurrentProject.ScenarioManager.Element(selectedScenarioId).Label;
             this.EnergyCostsTreeEditorModel.RefreshTreeWithSelectedScenario(selectedScenarioId, selectedScenarioname);
         }
 

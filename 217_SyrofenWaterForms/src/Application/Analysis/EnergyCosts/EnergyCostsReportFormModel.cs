@@ -35,7 +35,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 			// report's label, so it must implement both interfaces for these casts to succeed.
 			return ((DomainApplicationModel)DomainApplicationModel).ReportFormModelFactory.BasicTabularReportFor(
 				(ITableEditorModel)m_editorModelReport, 
-				((IReportEditorModel)m_editorModelReport).ElementLabel,
+				m_editorModelReport.ElementLabel,
 				MeasureStringDelegate);
 		}
 

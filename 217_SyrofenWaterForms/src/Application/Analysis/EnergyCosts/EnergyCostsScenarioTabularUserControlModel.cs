@@ -43,7 +43,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
         public EnergyCostsScenarioTabularUserControlModel(IApplicationModel amodel)
             : base("EnergyCostsScenarioTabularUserControlModel", amodel)
         {
-            IDomainProject project = (IDomainProject) ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject;
+            IDomainProject project = (IDomainProject) DomainApplicationModel.ProjectManager.CurrentProject;
             m_scenarioId = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
             // Passing 0 as the previous scenario tells the metadata there was no earlier scenario
             // to switch away from; the ScenarioId setter passes the real previous id instead.
@@ -405,7 +405,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
 
         private IProject CurrentProject
         {
-            get { return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject; }
+            get { return DomainApplicationModel.ProjectManager.CurrentProject; }
         }
 
         private IModelingElementManager StandardPumpElementManager

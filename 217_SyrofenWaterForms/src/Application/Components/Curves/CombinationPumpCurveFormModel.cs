@@ -126,7 +126,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 				// application is told and a generic warning is returned instead.
 				if (!computed && errorMessage == null)
 				{
-					((IApplicationModel) DomainApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.FeatureUsageNotAllowed);
+					DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.FeatureUsageNotAllowed);
 					errorMessage = TextManager.Current["warning.reviewusernotifications"];
 				}
 			}
@@ -211,7 +211,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		{
 			get
 			{
-				return (IDomainProject)((IProjectApplicationModel) base.DomainApplicationModel).ProjectManager.CurrentProject;
+				return (IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject;
 			}
 		}
 		private IDomainDataSet DomainDataSet

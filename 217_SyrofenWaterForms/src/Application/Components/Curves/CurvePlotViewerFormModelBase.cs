@@ -38,12 +38,12 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			base.DomainApplicationModel.ScenarioEventChannel.ScenarioChanged += new ScenarioManagerChangeHandler(this.ScenarioEventChannel_ScenarioChanged);
 			// The project is captured once, so later project switches make IsPumpCurveProject and
 			// CanGraph return false.
-			this.m_associatedProject = (IProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject;
+			this.m_associatedProject = base.DomainApplicationModel.ProjectManager.CurrentProject;
 			this.m_progressIndicator = aprogressIndicator;
 		}
 		public string FormatRelativeSpeedFactor(double relativeSpeedFactor)
 		{
-			NumericConversionHandler numericConversionHandler = new NumericConversionHandler(Unit.UnitlessUnit, ((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ProportionatedFoot)]);
+			NumericConversionHandler numericConversionHandler = new NumericConversionHandler(Unit.UnitlessUnit, base.DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ProportionatedFoot)]);
 			return numericConversionHandler.ViewStringFromStorageDouble(relativeSpeedFactor);
 		}
 		/// <summary>
@@ -52,7 +52,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		/// </summary>
 		public string GetCurrentScenarioTime()
 		{
-			IDomainProject domainProject = (IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject;
+			IDomainProject domainProject = (IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject;
 			int activeScenarioID = domainProject.ScenarioManager.ActiveScenarioID;
 			IScenario scenario = (IScenario) domainProject.ScenarioManager.Element(activeScenarioID);
 			string activeNumericalEngineTypeName = scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord");
@@ -109,33 +109,33 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			{
 				return false;
 			}
-			if (this.PumpCurveProject != ((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject)
+			if (this.PumpCurveProject != base.DomainApplicationModel.ProjectManager.CurrentProject)
 			{
 				return false;
 			}
-			IDomainElementManager domainElementManager = ((IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.DomainElementManager(68);
-			IDomainElementManager vspbElementManager = ((IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.DomainElementManager(72);
+			IDomainElementManager domainElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager(68);
+			IDomainElementManager vspbElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager(72);
 			if (!domainElementManager.Exists(this.ElementId) && !vspbElementManager.Exists(this.ElementId))
 			{
 				return false;
 			}
-			IScenario scenario = ((IModelingElementManager)(((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet.ScenarioManager).Element(scenarioId) as IScenario;
-			INumericalEngine numericalEngine = ((IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.NumericalEngine(scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord"));
+			IScenario scenario = (base.DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.ScenarioManager.Element(scenarioId) as IScenario;
+			INumericalEngine numericalEngine = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.NumericalEngine(scenario.GetActiveNumericalEngineTypeName("HmiScenarioResultRecord"));
 			if (!numericalEngine.ResultDataConnection.HasResults(scenarioId))
 			{
 				return false;
 			}
 			// The active flag is read from element type 59 whichever of the two managers holds the
 			// element.
-			IField isActiveField = ((IModelingElementManager)domainElementManager).DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, 59);
+			IField isActiveField = domainElementManager.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, 59);
 			object obj = null;
 			IField definitionField = domainElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical");
 			// The existence check above ensures one of these two branches runs.
-			if (((IModelingElementManager)domainElementManager).Exists(this.ElementId))
+			if (domainElementManager.Exists(this.ElementId))
 			{
 				obj = definitionField.GetValue(this.ElementId);
 			}
-			else if (((IModelingElementManager)vspbElementManager).Exists(this.ElementId))
+			else if (vspbElementManager.Exists(this.ElementId))
 			{
 				definitionField = vspbElementManager.DomainElementField("Physical_VspbDefinition", "Physical");
 				obj = definitionField.GetValue(this.ElementId);
@@ -146,7 +146,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			{
 				return false;
 			}
-			IModelingElementManager modelingElementManager = ((IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(51);
+			IModelingElementManager modelingElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(51);
 			if (!modelingElementManager.Exists((int)obj))
 			{
 				return false;
@@ -163,13 +163,13 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		}
 		public void ResetTimeStep()
 		{
-			IDomainProject domainProject = (IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject;
+			IDomainProject domainProject = (IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject;
 			IScenario scenario = (IScenario)domainProject.ScenarioManager.Element(domainProject.ScenarioManager.ActiveScenarioID);
 			scenario.ActiveTimeStep = 0;
 		}
 		public void StopAnimation()
 		{
-			((IApplicationModel)base.DomainApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectChanged);
+			base.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectChanged);
 		}
 		public IScenarioEventChannel ScenarioEventChannel
 		{
@@ -182,14 +182,14 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		{
 			get
 			{
-				return ((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager;
+				return base.DomainApplicationModel.ProjectManager;
 			}
 		}
 		public virtual IDomainProject CurrentProject
 		{
 			get
 			{
-				return (IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject;
+				return (IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject;
 			}
 		}
 		public ICurvePlotGraphModel CurvePlotGraphModel
@@ -222,14 +222,14 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		{
 			get
 			{
-				if (((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject != null && ((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject.IsOpen)
+				if (base.DomainApplicationModel.ProjectManager.CurrentProject != null && base.DomainApplicationModel.ProjectManager.CurrentProject.IsOpen)
 				{
-					int activeScenarioID = ((IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID;
-					if (!this.ProjectToScenarioLabelField.Contains(((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject))
+					int activeScenarioID = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager.ActiveScenarioID;
+					if (!this.ProjectToScenarioLabelField.Contains(base.DomainApplicationModel.ProjectManager.CurrentProject))
 					{
-						this.ProjectToScenarioLabelField.Add(((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject, ((IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario, 0));
+						this.ProjectToScenarioLabelField.Add(base.DomainApplicationModel.ProjectManager.CurrentProject, ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario, 0));
 					}
-					return (string)((IField)this.ProjectToScenarioLabelField[((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject]).GetValue(activeScenarioID);
+					return (string)((IField)this.ProjectToScenarioLabelField[base.DomainApplicationModel.ProjectManager.CurrentProject]).GetValue(activeScenarioID);
 				}
 				return string.Empty;
 			}

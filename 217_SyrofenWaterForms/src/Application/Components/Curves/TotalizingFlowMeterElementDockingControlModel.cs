@@ -46,7 +46,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves {
 			HmIDCollection nonSelectableElementTypeIDs = null;
 			// Which element types cannot be picked depends on the product; the list here must
 			// match the one in NewMultipleSelect.
-			switch ((HmiProductBeta)((IApplicationModel)DomainApplicationModel).Description.HmiProduct) {
+			switch ((HmiProductBeta)DomainApplicationModel.Description.HmiProduct) {
 				case HmiProductBeta.Hammer:
 				case HmiProductBeta.PICE:
 				case HmiProductBeta.V57Integration:
@@ -279,7 +279,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves {
 
 		private IMultipleSelectEx NewMultipleSelect() {
 			HmIDCollection nonSelectableElementTypeIDs = null;
-			switch ((HmiProductBeta)((IApplicationModel)DomainApplicationModel).Description.HmiProduct) {
+			switch ((HmiProductBeta)DomainApplicationModel.Description.HmiProduct) {
 				case HmiProductBeta.Hammer:
 				case HmiProductBeta.PICE:
 				case HmiProductBeta.V57Integration:

@@ -116,7 +116,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 
 			// The assistance form is shown before the drawing pick starts so the user can also
 			// find the element by list.
-			SelectFromDrawingForm = new SelectFromDrawingAssistanceForm((ISinglePick) SinglePick, FeatureManager );
+			SelectFromDrawingForm = new SelectFromDrawingAssistanceForm(SinglePick, FeatureManager );
 			SelectFromDrawingForm.UseFind( domainElementTypeID );
 			FormLibrary.Show(SelectFromDrawingForm,ApplicationModel.UserInterface.OwnerWindow);			
 			FormLibrary.BringToFrontAndFocus(SelectFromDrawingForm);
@@ -127,11 +127,11 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 				// With AutoCAD observing, the application is told it enters snap pick mode; the
 				// matching exit is sent in SinglePick_SelectionEnded.
 				DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnterSnapPick);
-				FeatureManager.DoSinglePick((ISinglePick) SinglePick, false, string.Empty);
+				FeatureManager.DoSinglePick(SinglePick, false, string.Empty);
 			}
 			else
 			{
-				((StandAloneFeatureManagerBase) FeatureManager ).DoSingleElementPick((ISinglePick) SinglePick);
+				((StandAloneFeatureManagerBase) FeatureManager ).DoSingleElementPick(SinglePick);
 			}
 		}
 
@@ -276,9 +276,9 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 			}
 
 			// Marks the project as changed so the new controls are saved.
-			if( ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject != null )
+			if( DomainApplicationModel.ProjectManager.CurrentProject != null )
 			{
-				((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject)
+				((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject)
 					.MakeDirty();
 			}
 
@@ -441,18 +441,18 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 
 			// Feature updates are batched during the notification and always ended, even if the
 			// notification throws.
-			mappingModel.FeatureManager.BeginUpdateFeatures( ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject );
+			mappingModel.FeatureManager.BeginUpdateFeatures( DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject );
 
 			try
 			{
 				DomainApplicationModel.SupportElementEventChannel.NotifyElementsModified(
 					StandardDomainSupportElementTypeID.Control, designStormIDs, 
 					idSet,
-					((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject );
+					DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject );
 			}
 			finally
 			{
-				mappingModel.FeatureManager.EndUpdateFeatures( ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject, true );
+				mappingModel.FeatureManager.EndUpdateFeatures( DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject, true );
 			}
 
 			progress.IncrementStep();

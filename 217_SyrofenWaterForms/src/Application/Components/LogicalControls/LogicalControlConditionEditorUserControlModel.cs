@@ -102,7 +102,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
 		{
 			get
 			{
-				return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject != null && ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.IsOpen;
+				return DomainApplicationModel.ProjectManager.CurrentProject != null && DomainApplicationModel.ProjectManager.CurrentProject.IsOpen;
 			}
 		}
 

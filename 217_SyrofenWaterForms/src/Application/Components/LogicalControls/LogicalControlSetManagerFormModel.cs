@@ -72,7 +72,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
         // Binds to ProjectManager.CurrentProject at first access; a later change of project does
         // not rebind it.
         if (m_controlModelLogicalControlSet == null)
-          m_controlModelLogicalControlSet = ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).NewLogicalControlSetListViewUserControlModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject);
+          m_controlModelLogicalControlSet = ((WaterEditorFormModelFactory)((GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory).NewLogicalControlSetListViewUserControlModel(DomainApplicationModel.ProjectManager.CurrentProject);
         return m_controlModelLogicalControlSet;
       }
     } //*************************************************************************

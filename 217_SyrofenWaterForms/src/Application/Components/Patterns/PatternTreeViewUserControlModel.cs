@@ -131,7 +131,7 @@ namespace Syrofen.Water.Forms.Application.Components.Patterns
             ReportGeneratorCollection reportGeneratorCollection = new ReportGeneratorCollection();
             reportGeneratorCollection.Add(reportGenerator);
 
-            XtraGenericReportModel xtraReportModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGeneratorCollection);
+            XtraGenericReportModel xtraReportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGeneratorCollection);
 
             try
             {

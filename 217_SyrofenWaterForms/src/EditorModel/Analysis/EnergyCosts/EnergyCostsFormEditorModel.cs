@@ -54,7 +54,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
             }
 
             // always insert active scenario's name (and matching index) at the beginning of the list
-            string sActiveScenarioLabel = scenarioManagerWrapper.DisplayLabel(ScenarioManager.ActiveScenarioID, ((IModelingElement) ScenarioManager.Element(ScenarioManager.ActiveScenarioID)).Label);
+            string sActiveScenarioLabel = scenarioManagerWrapper.DisplayLabel(ScenarioManager.ActiveScenarioID, ScenarioManager.Element(ScenarioManager.ActiveScenarioID).Label);
 
             // The active scenario is removed from its enumerated position and then inserted again
             // at index 0. Removing it first keeps it from appearing twice. ArrayList.Remove drops

@@ -56,23 +56,23 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 
                 // Every peak field is read from the "IdahoPeakEnergyCostResults" record of the
                 // energy cost engine through the element manager.
-                field = (IResultField)((IDomainElementManager)Manager).ResultField("IdahoPeakEnergyCostResults_PeakPower", enginename, "IdahoPeakEnergyCostResults");
-                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, (IDomainElementManager)Manager));
+                field = (IResultField)Manager.ResultField("IdahoPeakEnergyCostResults_PeakPower", enginename, "IdahoPeakEnergyCostResults");
+                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, Manager));
 
-                field = (IResultField)((IDomainElementManager)Manager).ResultField("IdahoPeakEnergyCostResults_TimeOfPeak", enginename, "IdahoPeakEnergyCostResults");
-                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, (IDomainElementManager)Manager));
+                field = (IResultField)Manager.ResultField("IdahoPeakEnergyCostResults_TimeOfPeak", enginename, "IdahoPeakEnergyCostResults");
+                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, Manager));
 
-                field = (IResultField)((IDomainElementManager)Manager).ResultField("IdahoPeakEnergyCostResults_DemandCharge", enginename, "IdahoPeakEnergyCostResults");
-                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, (IDomainElementManager)Manager));
+                field = (IResultField)Manager.ResultField("IdahoPeakEnergyCostResults_DemandCharge", enginename, "IdahoPeakEnergyCostResults");
+                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, Manager));
 
-                field = (IResultField)((IDomainElementManager)Manager).ResultField("IdahoPeakEnergyCostResults_DemandChargePeriod", enginename, "IdahoPeakEnergyCostResults");
-                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, (IDomainElementManager)Manager));
+                field = (IResultField)Manager.ResultField("IdahoPeakEnergyCostResults_DemandChargePeriod", enginename, "IdahoPeakEnergyCostResults");
+                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, Manager));
 
-                field = (IResultField)((IDomainElementManager)Manager).ResultField("IdahoPeakEnergyCostResults_PeakPowerCost", enginename, "IdahoPeakEnergyCostResults");
-                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, (IDomainElementManager)Manager));
+                field = (IResultField)Manager.ResultField("IdahoPeakEnergyCostResults_PeakPowerCost", enginename, "IdahoPeakEnergyCostResults");
+                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, Manager));
 
-                field = (IResultField)((IDomainElementManager)Manager).ResultField("IdahoPeakEnergyCostResults_DailyPeakPowerCost", enginename, "IdahoPeakEnergyCostResults");
-                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, (IDomainElementManager)Manager));
+                field = (IResultField)Manager.ResultField("IdahoPeakEnergyCostResults_DailyPeakPowerCost", enginename, "IdahoPeakEnergyCostResults");
+                FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(field, NumericPresentationManager[field.ResultRecordType.FieldType(field.Name).NumericFormatterName], this, Manager));
 
 			}
 		}

@@ -34,7 +34,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 			int domainElementID = m_domainElementID;
 			IResultDataConnection resultDataConnection = m_domainDataSet.NumericalEngine("EnergyCostEngine").ResultDataConnection;
 			IResultRecordDataBroker resultRecordDataBroker = resultDataConnection.ResultRecordDataBroker("IdahoPumpEnergyCostResults");
-			Array arr = (Array)resultRecordDataBroker.GetValuesOverTime(domainElementID, scenarioID, ((IField)UnitizedField).Name);
+			Array arr = resultRecordDataBroker.GetValuesOverTime(domainElementID, scenarioID, UnitizedField.Name);
 
 			// Convert the Units.
 			double[] aDblArr = (double[])arr;

@@ -62,7 +62,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
     {
       get
       {
-        return ((IEditLabeled)Scenario).Label + " - " + TextManager.Current["Storage"];
+        return Scenario.Label + " - " + TextManager.Current["Storage"];
       }
     }
 
@@ -98,42 +98,42 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
         // missing from that record would leave resultField null and the next line would throw.
         string resultStoreIdentifier = "EnergyCostEngine";
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_StartRendatia", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_StartRendatia", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[resultField.ResultRecordType.FieldType(resultField.Name).NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_EndRendatia", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_EndRendatia", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[resultField.ResultRecordType.FieldType(resultField.Name).NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_StartVolume", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_StartVolume", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[resultField.ResultRecordType.FieldType(resultField.Name).NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_EndVolume", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_EndVolume", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[resultField.ResultRecordType.FieldType(resultField.Name).NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_VolumeChange", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_VolumeChange", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[resultField.ResultRecordType.FieldType(resultField.Name).NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_CostPerUnitVolume", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_CostPerUnitVolume", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[resultField.ResultRecordType.FieldType(resultField.Name).NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_Cost", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_Cost", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[resultField.ResultRecordType.FieldType(resultField.Name).NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_DailyCost", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_DailyCost", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[resultField.ResultRecordType.FieldType(resultField.Name).NumericFormatterName]));
 
         // From here on the formatter name comes from the field's own type via IDomainField rather
         // than from the result record type; the cast assumes these fields implement IDomainField.
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_EnergyPerUnitVolume", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_EnergyPerUnitVolume", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_EnergyStored", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_EnergyStored", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_EnergyStoredDaily", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_EnergyStoredDaily", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName]));
 
-        resultField = (IResultNonTimeVariantField)((IDomainElementManager)Manager).ResultField("IdahoTankEnergyCostSummaryResults_CarbonEmission", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
+        resultField = (IResultNonTimeVariantField)Manager.ResultField("IdahoTankEnergyCostSummaryResults_CarbonEmission", resultStoreIdentifier, "IdahoTankEnergyCostSummaryResults");
         FieldDefinitions.Add(new EnergyCostUnitizedResultNonTimeVariantFieldDefinition(this, resultField, ScenarioManager, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName]));
         
       }

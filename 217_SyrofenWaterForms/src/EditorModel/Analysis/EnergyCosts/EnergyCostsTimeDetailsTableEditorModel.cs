@@ -43,7 +43,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
     {
       get
       {
-        return ((IEditLabeled)Scenario).Label + " - " + TextManager.Current["TimeDetails"];
+        return Scenario.Label + " - " + TextManager.Current["TimeDetails"];
       }
     }
 

@@ -46,7 +46,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
     {
       if (m_supportedGraphableFieldNames == null)
       {
-        var fields = ((IListManager)ElementManager).SupportedFields();
+        var fields = ElementManager.SupportedFields();
         m_supportedGraphableFieldNames = new ArrayList(fields.Count);
         m_FieldLabelToFieldMap = new Hashtable(fields.Count);
 
@@ -68,7 +68,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
     /// </summary>
     public override IField FieldNamed(string afieldName)
     {
-      var fields = ((IListManager)ElementManager).SupportedFields();
+      var fields = ElementManager.SupportedFields();
 
       for (int i = 0; i < fields.Count; i++)
       {

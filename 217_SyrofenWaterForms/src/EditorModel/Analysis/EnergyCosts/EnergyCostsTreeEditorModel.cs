@@ -470,7 +470,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 
         protected override ITreeNodeModel[] GetParentNodeModelPath(ITreeNodeModel anodeModel)
         {
-            return((ITreeNodeModel[]) GetNodeModelPath(anodeModel));
+            return GetNodeModelPath(anodeModel);
         }
 
         protected override bool RemoveElementBasic(ITreeNodeModel anodeModel)

@@ -56,7 +56,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 			{
 				// The title combines the scenario label with the localized "TurbineUsage" text, so
 				// the scenario must be labeled.
-				return ( ( IEditLabeled ) this.Scenario ).Label + " - " + TextManager.Current["TurbineUsage"];
+				return this.Scenario.Label + " - " + TextManager.Current["TurbineUsage"];
 			}
 		}
 

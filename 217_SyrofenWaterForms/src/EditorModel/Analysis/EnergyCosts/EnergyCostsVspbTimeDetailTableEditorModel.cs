@@ -40,7 +40,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 			{
 				// Uses the pump battery's own label, so the element with this id must exist in the
 				// manager and be labeled.
-				return ( ( IEditLabeled )this.m_vspbElementManager.Element( this.m_vspbElementId ) ).Label;
+				return this.m_vspbElementManager.Element( this.m_vspbElementId ).Label;
 			}
 		}
 

@@ -54,7 +54,7 @@ namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
 			get
 			{
 				// The title joins the scenario label with the localized "PumpUsage" text.
-				return ( ( IEditLabeled ) this.Scenario ).Label + " - " + TextManager.Current["PumpUsage"];
+				return this.Scenario.Label + " - " + TextManager.Current["PumpUsage"];
 			}
 		}
 

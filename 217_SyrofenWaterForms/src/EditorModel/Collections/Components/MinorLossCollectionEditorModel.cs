@@ -78,7 +78,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                 minorLossTotalCoefficientField, minorLossTotalCoefficientField.Name, 
                 0.0, NumericPresentationManager[StandardNumericFormatters.Dimensionless.ToString().ToLowerInvariant()]));
             // Minor Loss field
-            FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(cifm.Name, this, (IField)cifm, mcifm, ApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat));
+            FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(cifm.Name, this, cifm, mcifm, ApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat));
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
             // Minor Loss Coefficient command item
             ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditMinorLoss"], new SimpleCommand(EditMinorLossCoefficient)));

@@ -465,7 +465,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
          ids.Add((int)(fd as IDomainFieldDefinition).GetValue(id));
          if (ids[0] > 0)
          {
-            ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(ids, DomainDataSet.DomainElementManager(DomainDataSet.DomainElementTypeID(ids[0])),true,null,((IProject)CurrentProject).Options.ElementIdentifierFormat);                
+            ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(ids, DomainDataSet.DomainElementManager(DomainDataSet.DomainElementTypeID(ids[0])),true,null,CurrentProject.Options.ElementIdentifierFormat);                
             return mmw.AvailableChoices(fd, id);
 
          }
@@ -485,10 +485,10 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
 
       private IFeatureManager FeatureManager { get { return ControlOverridesCollectionArgs.FeatureManager; } }
 
-      private IDomainDataSet DomainDataSet{ get { return (((IProjectApplicationModel)((IDomainApplicationModel) CollectionArguments.ApplicationModel)).ProjectManager.CurrentProject as IDomainProject).DomainDataSet; }}
+      private IDomainDataSet DomainDataSet{ get { return (((IDomainApplicationModel) CollectionArguments.ApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet; }}
 
       private IApplicationModel ApplicationModel{ get { return CollectionArguments.ApplicationModel; }}
-      private IDomainProject CurrentProject { get { return ((IProjectApplicationModel)((IDomainApplicationModel)ApplicationModel)).ProjectManager.CurrentProject as IDomainProject; } }
+      private IDomainProject CurrentProject { get { return ((IDomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject as IDomainProject; } }
 
       private ControlOverridesSinglePickAssistor Assistor { get; set; }      
       private bool IsCommitting { get; set; }

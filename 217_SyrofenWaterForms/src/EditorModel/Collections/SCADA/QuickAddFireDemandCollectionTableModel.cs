@@ -55,7 +55,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
         {
             // Start time is edited together with start date through the date-time dialog, so its
             // column is kept out of selection.
-            if ((((INamable)fd).Name == "QuickAddFireDemandCollection_StartTime"))
+            if ((fd.Name == "QuickAddFireDemandCollection_StartTime"))
             {
                 return false;
             }

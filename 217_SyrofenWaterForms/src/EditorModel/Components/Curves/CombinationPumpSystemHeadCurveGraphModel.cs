@@ -71,8 +71,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			HeadFields = new GeneralCurveHeadUnitizedField[ timeSteps.Length ];
 			for ( int i = 0; i < timeSteps.Length; i++ )
 			{
-				double[] flowValues = ((IWaterCurveGenerator)SystemHeadCurveGenerator).GetXValuesForTime( timeSteps[ i ] );
-				double[] headValues = ((IWaterCurveGenerator)SystemHeadCurveGenerator).GetYValuesForTime( timeSteps[ i ] );
+				double[] flowValues = SystemHeadCurveGenerator.GetXValuesForTime( timeSteps[ i ] );
+				double[] headValues = SystemHeadCurveGenerator.GetYValuesForTime( timeSteps[ i ] );
 
 				FlowFields[i] = new GeneralCurveFlowUnitizedField(i.ToString());
 				FlowFields[i].SetValues(flowValues);

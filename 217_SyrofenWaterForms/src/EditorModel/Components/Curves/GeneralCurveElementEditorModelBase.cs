@@ -123,7 +123,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
          Syrofen.Domain.IModelingElementManager manager = domainProject.DomainDataSet.DomainElementManager(elementTypeId);
 
          // The wrapper formats the label with the project's element identifier format.
-         ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(manager, true, null, ((Syrofen.Framework.Application.IProject)domainProject).Options.ElementIdentifierFormat);
+         ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(manager, true, null, domainProject.Options.ElementIdentifierFormat);
          string label = (string)domainProject.DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.DomainElement, elementTypeId).GetValue(element.ElementId);
          list.Add(new DictionaryEntryEx(mmw.DisplayLabel(element.ElementId, label), element.ElementId, DictionaryEntryExStringType.StringValue));
             

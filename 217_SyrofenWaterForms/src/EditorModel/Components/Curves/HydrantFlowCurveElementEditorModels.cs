@@ -335,7 +335,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 		{
 			for (int elementEditorCounter = 0; elementEditorCounter < FieldDefinitions.Count; elementEditorCounter++)
 			{
-				((FieldDefinitionBase)(FieldDefinition)FieldDefinitions[elementEditorCounter]).ReadOnly = true;
+				((FieldDefinition)FieldDefinitions[elementEditorCounter]).ReadOnly = true;
 			}
 
 			return FieldDefinitions;

@@ -194,7 +194,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 
 			// The time range manager must implement IListManager, and its first supported field is
 			// taken as the time field.
-			field = ((IListManager) ElementManager).SupportedFields()[0]; //time
+			field = ElementManager.SupportedFields()[0]; //time
 			FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, field, field.Name));
 		}
 

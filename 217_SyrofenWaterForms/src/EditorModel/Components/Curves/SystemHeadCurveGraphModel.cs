@@ -280,7 +280,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 								int activeScenarioResultSetIndex = 0;
 								if (resultTimeStepMap.TryGetValue(TimeStepsInSeconds[i], out activeScenarioResultSetIndex))
 								{
-									relativeSpeed = (double)relativeSpeedRatioResultField.GetValue(id, ((IModelingElement)scenario).Id, activeScenarioResultSetIndex);
+									relativeSpeed = (double)relativeSpeedRatioResultField.GetValue(id, scenario.Id, activeScenarioResultSetIndex);
 								}
 
 								// If any time step runs at full speed, its affinity curve is the

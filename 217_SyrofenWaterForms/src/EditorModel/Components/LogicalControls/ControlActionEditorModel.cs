@@ -216,7 +216,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 
-            OnControlsFiltered(ControlToolbarType.Actions, this.Count, ((IListManager)Manager).Count, usefilter);
+            OnControlsFiltered(ControlToolbarType.Actions, this.Count, Manager.Count, usefilter);
             if (!usefilter)
             {
                return;
@@ -267,7 +267,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // IDs from the caller are removed last, after every filter, so a filter step cannot bring
          // them back. SelectedIds is then set to the same collection.
          RemoveFilteredIDs(ids);
-         OnControlsFiltered(ControlToolbarType.Actions, this.Count, ((IListManager)Manager).Count, usefilter);
+         OnControlsFiltered(ControlToolbarType.Actions, this.Count, Manager.Count, usefilter);
 
          // The sort is reapplied because reloading the list drops the previous sort order.
          if (SortContext != null && SortContext.Length != 0)
@@ -780,7 +780,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                ICollectionFieldListManager flm = (ICollectionFieldListManager)controlCollectionField.GetValue(controlSetID);
 
                IField controlIDField = flm.Field("LogicalControlCollection_IdahoLogicalControlID");
-               IHmIDToObjectDictionary ids = new HmIDToObjectHashtable(((IListManager)flm).Count);
+               IHmIDToObjectDictionary ids = new HmIDToObjectHashtable(flm.Count);
 
                ISupportElementManager smgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager);
                IField actionField = smgr.SupportElementField("IdahoControl_ControlAction");
@@ -788,7 +788,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                IField hasElseField = smgr.SupportElementField("LogicalType_HasElse");
                IField elseActionField = smgr.SupportElementField("LogicalType_ElseAction");
 
-               for (int i = 0; i < ((IListManager)flm).Count; i++)
+               for (int i = 0; i < flm.Count; i++)
                {
                   int controlID = 0;
                   object obj = controlIDField.GetValue(i);
@@ -874,7 +874,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             IChoiceFieldDefinition ifdChoices = (IChoiceFieldDefinition)this.FieldDefinitionNamed("ControlActionType");
             // The choices are copied so that inserting "All" does not change the list used by the
             // type field.
-            IList listChoicesClone = new ArrayList((ICollection)ifdChoices.GetChoicesAt(0));
+            IList listChoicesClone = new ArrayList(ifdChoices.GetChoicesAt(0));
             DictionaryEntryEx allEntry = new DictionaryEntryEx(TextManager.Current["AllFilter"], -1);
             ((ArrayList)listChoicesClone).Insert(0, allEntry);
             ActionTypeFilterChoices = listChoicesClone;
@@ -899,13 +899,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // built is cached and reused.
          if (this.IsPostCleanUp == false)
          {
-            m_listActionElementsList = UniqueValueLibrary.GetChoicesFor(isef, null, this.Manager, this.Project.Options.ElementIdentifierFormat, null, (Syrofen.Domain.SupportElementType)SupportElementType.IdahoControlActionElementManager);
+            m_listActionElementsList = UniqueValueLibrary.GetChoicesFor(isef, null, this.Manager, this.Project.Options.ElementIdentifierFormat, null, SupportElementType.IdahoControlActionElementManager);
          }
          else
          {
             if (m_listActionElements == null)
             {
-               m_listActionElements = UniqueValueLibrary.GetChoicesFor(isef, null, this.Manager, this.Project.Options.ElementIdentifierFormat, null, (Syrofen.Domain.SupportElementType)SupportElementType.IdahoControlActionElementManager);
+               m_listActionElements = UniqueValueLibrary.GetChoicesFor(isef, null, this.Manager, this.Project.Options.ElementIdentifierFormat, null, SupportElementType.IdahoControlActionElementManager);
             }
 
             m_listActionElementsList = m_listActionElements;
@@ -1174,7 +1174,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
       private IDomainElementEditorModel GetEditorModel()
       {
-         return (IDomainElementEditorModel)this;
+         return this;
       }
 
       private IField GetControlSummaryField(string astringName)
@@ -1226,7 +1226,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                ICrossElementFieldListManager flm = ((ISupportElementManager)Manager).CrossElementFieldListManager(
                   "ActionCollection", new SortContextCollection(), new FilterContextCollection());
 
-               IField f_IesaiID = ((ICollectionFieldListManager)flm).Field("ActionCollection_ControlAction");
+               IField f_IesaiID = flm.Field("ActionCollection_ControlAction");
                filterMap[f_IesaiID.Name] = f_IesaiID;
 
                filterSql = filterSql + f_IesaiID.Name + " IN (";
@@ -1242,11 +1242,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                context.AdditionalFilterStringToFieldsMap = filterMap;
                flm.Reload(new SortContextCollection(), context);
 
-               IField elementIDField = ((ICollectionFieldListManager)flm).Field("ElementID");
+               IField elementIDField = flm.Field("ElementID");
 
-               IHmIDToObjectDictionary idDict = DictionaryLibrary.NewHmIDToObjectDictionary(((IListManager)flm).Count);
-               HmIDCollection actionIDs = new HmIDCollection(((IListManager)flm).Count);
-               for (int i = 0; i < ((IListManager)flm).Count; i++)
+               IHmIDToObjectDictionary idDict = DictionaryLibrary.NewHmIDToObjectDictionary(flm.Count);
+               HmIDCollection actionIDs = new HmIDCollection(flm.Count);
+               for (int i = 0; i < flm.Count; i++)
                {
                   int actionID = (int)elementIDField.GetValue(i);
 
@@ -1285,10 +1285,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // Depth-first walk over action IDs, starting from the given IDs and moving through the
          // actions each one references in the cross-element list.
          Stack idStack = new Stack(ids);
-         HmIDCollection returnIDs = new HmIDCollection(((IListManager)Manager).Count);
+         HmIDCollection returnIDs = new HmIDCollection(Manager.Count);
          // Used as a set; the stored value 0 has no meaning. It keeps an action from being
          // returned twice when several composites reference it.
-         IHmIDToDoubleDictionary processedActionIDs = new HmIDToDoubleHashtable(((IListManager)Manager).Count);
+         IHmIDToDoubleDictionary processedActionIDs = new HmIDToDoubleHashtable(Manager.Count);
          while (idStack.Count > 1)
          {
             int parentActionID = (int)idStack.Pop();
@@ -1319,7 +1319,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
       private HmIDCollection GetReferencedActionIDs(int actionID, ICrossElementFieldListManager xflm)
       {
-         IField idField = ((ICollectionFieldListManager)xflm).Field("ActionCollection_ControlAction");
+         IField idField = xflm.Field("ActionCollection_ControlAction");
          FilterContextCollection context = new FilterContextCollection();
          // Only the ID is placed in the SQL, formatted with the invariant culture so the digits
          // contain no locale group separators.
@@ -1331,9 +1331,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          // this action's rows afterwards.
          xflm.Reload(new SortContextCollection(), context);
 
-         IField elementIDField = ((ICollectionFieldListManager)xflm).Field("ElementID");
-         HmIDCollection collectionOfReferencedActions = new HmIDCollection(((IListManager)xflm).Count);
-         for (int i = 0; i < ((IListManager)xflm).Count; i++)
+         IField elementIDField = xflm.Field("ElementID");
+         HmIDCollection collectionOfReferencedActions = new HmIDCollection(xflm.Count);
+         for (int i = 0; i < xflm.Count; i++)
          {
             collectionOfReferencedActions.Add((int)elementIDField.GetValue(i));
          }

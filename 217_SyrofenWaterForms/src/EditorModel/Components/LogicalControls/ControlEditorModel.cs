@@ -87,7 +87,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             if (!CurrentConditionMap.Contains(elementID) && !AdditionalConditionMap.Contains(elementID))
             {
                //Add the ID
-               ModelingElementManagerWrapper map = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), true, null, ((IProject)Project).Options.ElementIdentifierFormat);
+               ModelingElementManagerWrapper map = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), true, null, Project.Options.ElementIdentifierFormat);
 
                #region Add Map
 
@@ -123,7 +123,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             if (!CurrentActionMap.Contains(elementID) && !AdditionActionMap.Contains(elementID))
             {
                //Add the ID
-               ModelingElementManagerWrapper map = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager), true, null, ((IProject)Project).Options.ElementIdentifierFormat);
+               ModelingElementManagerWrapper map = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager), true, null, Project.Options.ElementIdentifierFormat);
 
                #region Add Map
 
@@ -765,7 +765,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          FieldDefinitions.Add(NewFieldDefinition(HmField));
 
          //Active/Inactive
-         IEditField active = new LogicalControlTypeField(HmField, ((IProject)Project).ProjectManager);
+         IEditField active = new LogicalControlTypeField(HmField, Project.ProjectManager);
          // This computed field exposes the active and evaluate-as-simple state that the read-only
          // delegates below look up by name.
          FieldDefinitions.Add(NewFieldDefinition(active));

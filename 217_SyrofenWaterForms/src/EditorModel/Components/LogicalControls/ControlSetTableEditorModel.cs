@@ -231,7 +231,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
         protected override void InitializeFieldDefinitions()
         {
-            FieldCollection fields = ((IListManager)ElementManager).SupportedFields();
+            FieldCollection fields = ElementManager.SupportedFields();
             for (int i = 0; i < fields.Count; i++)
             {
                 ControlSetFieldDefinition fieldDefinition = new ControlSetFieldDefinition(this, fields[i], fields[i].Name);

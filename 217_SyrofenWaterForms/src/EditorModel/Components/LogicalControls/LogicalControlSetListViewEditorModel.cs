@@ -232,7 +232,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 			base.ElementIds = new HmIDCollection(1);
 			base.Project = project;
 			this.m_manager = ((DomainProjectBase)project).GetSupportManager(this.ElementTypeID);
-			this.m_undomanager = ((IProject)project).UndoManager;
+			this.m_undomanager = project.UndoManager;
 			base.FieldDefinitions.Clear();
 			this.InitializeFieldDefinitions();
 			this.ColumnDefinitions.Clear();

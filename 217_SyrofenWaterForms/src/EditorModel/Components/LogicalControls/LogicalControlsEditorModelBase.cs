@@ -507,7 +507,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                     // Built once on first access and cached afterwards; later changes to
                     // CustomFields are not picked up. When names repeat, the later field
                     // overwrites the earlier one in the map.
-                    FieldCollection fieldCollection = ((IListManager)Manager).SupportedFields();
+                    FieldCollection fieldCollection = Manager.SupportedFields();
                     // The default CustomFields always holds two entries, even when both summaries
                     // are null.
                     if (CustomFields.Count > 0)
@@ -536,7 +536,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             int[] validConditionElementTypes = null;
             // AquaGEMS limits conditions to pumps, pressure pipes, wet wells and pressure
             // junctions; every other product gets the general water element set.
-            if ( ((IApplicationModel)Project.ProjectManager.ApplicationModel).Description.HmiProduct == (int)HmiProductBeta.AquaGEMS )
+            if ( Project.ProjectManager.ApplicationModel.Description.HmiProduct == (int)HmiProductBeta.AquaGEMS )
             {
                 validConditionElementTypes = new int[] { (int)HmiElementTypeBeta.Pump_PumpModel, (int)HmiElementTypeBeta.PressurePipe_PipeModel, (int)HmiElementTypeBeta.WetWell_WetWellModel, (int)HmiElementTypeBeta.PressureJunction_JunctionModel };
             }
@@ -556,7 +556,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
         {
             int[] intaValidActionTypes = null;
             // AquaGEMS limits actions to pumps and pressure pipes.
-            if ( ((IApplicationModel)Project.ProjectManager.ApplicationModel).Description.HmiProduct == (int)HmiProductBeta.AquaGEMS )
+            if ( Project.ProjectManager.ApplicationModel.Description.HmiProduct == (int)HmiProductBeta.AquaGEMS )
             {
                 intaValidActionTypes = new int[] { (int)HmiElementTypeBeta.Pump_PumpModel, (int)HmiElementTypeBeta.PressurePipe_PipeModel };
             }
@@ -656,7 +656,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             filterContexts.AdditionalFilterStringToFieldsMap = fieldMap;
 
             //// If we aren't given an explicit list to filter on, filter on all possible ids.
-            filterContexts.IdsToFilter = (ids != null) ? ids : (HmIDCollection)Manager.ElementIDs();
+            filterContexts.IdsToFilter = (ids != null) ? ids : Manager.ElementIDs();
 
             try
             {
@@ -685,7 +685,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 if (refresh)
                 {
                     SelectedIds = ElementIds;
-                    OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, (IList)new ArrayList() ) );
+                    OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList() ) );
                     InitializePosition();
                 }
             }
@@ -1026,7 +1026,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             m_listFilterActionElements.Insert(0, itemAll);
 
             DictionaryEntryEx item = null;
-            switch ((HmiProductBeta)((IApplicationModel)Project.ProjectManager.ApplicationModel).Description.HmiProduct)
+            switch ((HmiProductBeta)Project.ProjectManager.ApplicationModel.Description.HmiProduct)
             {
                 case HmiProductBeta.CybeEPS:
                 case HmiProductBeta.WaterCAD:
@@ -1117,7 +1117,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             m_listFilterConditionElements.Insert(0, itemAll);
 
             DictionaryEntryEx item = null;
-            switch ((HmiProductBeta)((IApplicationModel)Project.ProjectManager.ApplicationModel).Description.HmiProduct)
+            switch ((HmiProductBeta)Project.ProjectManager.ApplicationModel.Description.HmiProduct)
             {
                 case HmiProductBeta.CybeEPS:
                 case HmiProductBeta.WaterCAD:
@@ -1285,7 +1285,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                     }
                     else if (tableEditorSortContext.ColumnDefinition is FlexTableUIColumnDefinition)
                     {
-                        field = (tableEditorSortContext.ColumnDefinition as FlexTableUIColumnDefinition).FieldColumnDefinition.Field as IField;
+                        field = (tableEditorSortContext.ColumnDefinition as FlexTableUIColumnDefinition).FieldColumnDefinition.Field;
                     }
 
                     // Columns whose field cannot be resolved are skipped silently, so the result
@@ -1571,7 +1571,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                         // Only elements whose type derives from Pump contribute a station, and
                         // each station id is added once. Stations are appended to additionalIDs
                         // and never removed, so ids can remain from earlier calls.
-                        if (((ITreeElementType)Manager.DomainDataSet.DomainElementManager(elementTypeId).DomainElementType()).ParentID == (int)DomainElementType.BasePump)
+                        if (Manager.DomainDataSet.DomainElementManager(elementTypeId).DomainElementType().ParentID == (int)DomainElementType.BasePump)
                         {
                             object rawpumpStationId = pumpStationField.GetValue(elementId);
                             if (rawpumpStationId != null)
@@ -1786,7 +1786,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             ISupportElementManager controlSetManager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoLogicalControlSetElementManager);
             string allString = TextManager.Current["AllControlSets"];
             // -1 stands for the 'all' choice added to the control set list.
-            ModelingElementManagerWrapper controlSetsFilterManager = new ModelingElementManagerWrapper((IModelingElementManager)controlSetManager, true, new DictionaryEntryEx(allString, -1, DictionaryEntryExStringType.Key), Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper controlSetsFilterManager = new ModelingElementManagerWrapper(controlSetManager, true, new DictionaryEntryEx(allString, -1, DictionaryEntryExStringType.Key), Project.Options.ElementIdentifierFormat);
 
             return controlSetsFilterManager.AvailableChoices(fd, id);
         }

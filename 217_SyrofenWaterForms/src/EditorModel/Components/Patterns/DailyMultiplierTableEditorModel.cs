@@ -60,7 +60,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 
             // The multiplier column binds to the first field the element manager supports.
             FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this,
-                                                 ((IListManager)ElementManager).SupportedFields()[0],
+                                                 ElementManager.SupportedFields()[0],
                                                  "Multiplier"));
         }
 

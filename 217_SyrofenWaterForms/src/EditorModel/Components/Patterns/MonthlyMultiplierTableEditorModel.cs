@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             // Only the first field the element manager supports is shown, under the name
             // "Multiplier".
             FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(
-                this, ((IListManager)ElementManager).SupportedFields()[0], 
+                this, ElementManager.SupportedFields()[0], 
                 "Multiplier"));
         }
 

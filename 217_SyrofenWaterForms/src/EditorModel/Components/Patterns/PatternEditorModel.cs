@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 
             // Label and start time are read from the original before base.Copy, because the copy
             // is not a child element and does not inherit them through the data set.
-            IEditField fieldEdit = (IEditField)(EditableModelingElementFieldNamed("Label"));
+            IEditField fieldEdit = EditableModelingElementFieldNamed("Label");
             string strLabel = (string)fieldEdit.GetValue(aintOriginalId);
             IEditField fieldEditPatternStartTime = EditableSupportElementFieldNamed("IdahoPattern_PatternStartTime");
             DateTime datePatternStart = (DateTime)(fieldEditPatternStartTime.GetValue(aintOriginalId));
@@ -420,7 +420,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             fieldEdit = EditableModelingElementFieldNamed("Label");
             this.FieldDefinitions.Add(NewFieldDefinition(fieldEdit));
 
-            fieldEdit = (IEditField)EditableModelingElementFieldNamed("Notes");
+            fieldEdit = EditableModelingElementFieldNamed("Notes");
             FieldDefinitions.Add(NewFieldDefinition(fieldEdit));
 
             fieldEdit = EditableSupportElementFieldNamed("IdahoPattern_PatternStartTime");

@@ -228,7 +228,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 				Syrofen.Domain.LibraryObjects.PatternCategoryEnum thisCategory = (Syrofen.Domain.LibraryObjects.PatternCategoryEnum)categoryDict[patternIDs[i]];
 				if (thisCategory == acategory)
 				{
-					ITreeNodeModel node = NewChildPatternTreeNode( (int)patternIDs[i] );
+					ITreeNodeModel node = NewChildPatternTreeNode( patternIDs[i] );
 					childTreeNodeModels.Add(node);
 				}
 			}

@@ -436,7 +436,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 			IField patternCategoryField = aengineeringreference.EngineeringReferenceField("PatternCategory");
 			
 			PatternCategoryEnum patternCategory =
-				(PatternCategoryEnum)patternCategoryField.GetValue(((IModelingElement)aengineeringreference).Id);
+				(PatternCategoryEnum)patternCategoryField.GetValue(aengineeringreference.Id);
 
 			return this.SupportedPatternTypes.Contains(patternCategory);
 		}
@@ -466,7 +466,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 			{
 				IField patternCategoryField = aengineeringreference.EngineeringReferenceField("PatternCategory");
 				PatternCategoryEnum patternCategory =
-					(PatternCategoryEnum)patternCategoryField.GetValue(((IModelingElement)aengineeringreference).Id);
+					(PatternCategoryEnum)patternCategoryField.GetValue(aengineeringreference.Id);
 
 				this.AddPattern(patternCategory);
 				// AddPattern leaves the new pattern selected through AddElement, so the selection
@@ -475,7 +475,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                 
 				if (PatternManager.Exists(nodeModel.ElementID))
 				{
-					ISupportElement supportElement = (ISupportElement)((IModelingElement)this.PatternManager.Element(nodeModel.ElementID));
+					ISupportElement supportElement = (ISupportElement)this.PatternManager.Element(nodeModel.ElementID);
 					supportElement.SynchronizeFrom(aengineeringreference);
 				}
 			}
@@ -518,11 +518,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 						node.ElementID);
 
 					int position = aengineeringlibrary.Add();
-					IEngineeringReference reference = (IEngineeringReference)((IModelingElementManager)aengineeringlibrary).Element(position);
+					IEngineeringReference reference = (IEngineeringReference)aengineeringlibrary.Element(position);
 
 					if (folder != null)
 					{
-						((ITreeElement)reference).ParentID = ((IModelingElement)folder).Id;
+						reference.ParentID = folder.Id;
 					}
 
 					// The order is needed: the reference first takes the pattern's data, then the

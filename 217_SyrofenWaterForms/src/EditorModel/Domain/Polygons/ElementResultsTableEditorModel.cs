@@ -49,7 +49,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain.Polygons {
             FieldCollection suppFlds = CollectionFieldListManager.SupportedFields();
 
             for(int i = 0; i < suppFlds.Count; i++) {
-                IField fld = (IField)suppFlds[i];
+                IField fld = suppFlds[i];
                 IFieldDefinition fd = null;
 
                 // Each supported field is mapped to a definition by its data type, and an unknown

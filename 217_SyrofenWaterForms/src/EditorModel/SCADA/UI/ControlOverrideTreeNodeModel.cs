@@ -103,12 +103,12 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
 		protected override int EnabledImageIndex
 		{
-			get { return (int)SCADAConnectImageIndex.CONTROLOVERRIDE; }
+			get { return SCADAConnectImageIndex.CONTROLOVERRIDE; }
 		}
 
 		protected override int DisabledImageIndex
 		{
-			get { return (int)SCADAConnectImageIndex.CONTROLOVERRIDEDISABLED; }
+			get { return SCADAConnectImageIndex.CONTROLOVERRIDEDISABLED; }
 		}
 
 		/// <summary>

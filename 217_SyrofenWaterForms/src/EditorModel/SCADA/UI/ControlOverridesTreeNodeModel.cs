@@ -204,12 +204,12 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
 		protected override int EnabledImageIndex
 		{
-			get { return (int)SCADAConnectImageIndex.DAILYDEMANDADJUSTMENT; }
+			get { return SCADAConnectImageIndex.DAILYDEMANDADJUSTMENT; }
 		}
 
 		protected override int DisabledImageIndex
 		{
-			get { return (int)SCADAConnectImageIndex.DAILYDEMANDADJUSTMENTDISABLED; }
+			get { return SCADAConnectImageIndex.DAILYDEMANDADJUSTMENTDISABLED; }
 		}
 
 		private CollectionDomainFieldDefinition ControlOverridesFieldDefinition { get; set; }

@@ -226,12 +226,12 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
 		protected override int EnabledImageIndex
 		{
-			get { return (int)SCADAConnectImageIndex.DAILYDEMANDADJUSTMENT; }
+			get { return SCADAConnectImageIndex.DAILYDEMANDADJUSTMENT; }
 		}
 
 		protected override int DisabledImageIndex
 		{
-			get { return (int)SCADAConnectImageIndex.DAILYDEMANDADJUSTMENTDISABLED; }
+			get { return SCADAConnectImageIndex.DAILYDEMANDADJUSTMENTDISABLED; }
 		}
 
 		private CollectionDomainFieldDefinition DemandAdjustmentsCollectionFieldDefinition { get; set; }

@@ -19,7 +19,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
         {
             // The field definition is fetched once here; Reset then builds TableModel from it, so
             // TableModel is ready after construction.
-            this.PowerOutageCollectionFieldDefinition = ((ElementEditorModelBase) base.TreeModel.SCADAPropertyGridEditorModel).FieldDefinitionNamed("PowerOutageCollection") as CollectionDomainFieldDefinition;
+            this.PowerOutageCollectionFieldDefinition = base.TreeModel.SCADAPropertyGridEditorModel.FieldDefinitionNamed("PowerOutageCollection") as CollectionDomainFieldDefinition;
             this.Reset();
         }
 
@@ -122,7 +122,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
         public override void Reset()
         {
             this.PowerOutageCollectionFieldDefinition.DisposeInternalEditorModel();
-            this.TableModel = ((BindingFieldDefinitionBase) this.PowerOutageCollectionFieldDefinition).Value as PowerOutageCollectionTableModel;
+            this.TableModel = this.PowerOutageCollectionFieldDefinition.Value as PowerOutageCollectionTableModel;
         }
 
         /// <summary>

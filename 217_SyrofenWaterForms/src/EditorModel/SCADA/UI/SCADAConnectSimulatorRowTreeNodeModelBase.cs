@@ -76,7 +76,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
             try
             {
                 this.ParentNode.Reset();
-                ((CollectionElementTableEditorModelBase) this.ParentNode.TableModel).Position = base.CollectionRowID;
+                this.ParentNode.TableModel.Position = base.CollectionRowID;
                 // After this row is removed, later siblings keep their old indices until the tree
                 // is rebuilt or SetIndex is called.
                 this.ParentNode.TableModel.RemoveIndices(new int[] { base.CollectionRowID });

@@ -50,15 +50,15 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
             SelectFromDrawingAssistanceFormHelper = selectFromDrawingAssistanceFormHelper;
             // The application model comes from the project's manager, so the project passed in
             // must not be null here.
-            m_domainApplicationModel = ((IProject)Project).ProjectManager.ApplicationModel as IDomainApplicationModel;
+            m_domainApplicationModel = Project.ProjectManager.ApplicationModel as IDomainApplicationModel;
             m_ownerFormDelegate = ownerFormDelegate;
             SCADAConnectSimulatorFormModel = scadaConnectSimulatorFormModel;
             SCADAConnectSimulatorEditorModel = SCADAConnectSimulatorFormModel.SCADAConnectSimulatorEditorModel;
             SCADAPropertyGridEditorModel = SCADAConnectSimulatorFormModel.GetSCADAConnectSimulatorProperties(null, ownerFormDelegate) as SCADAConnectSimulatorOptionsPropertyGridEditorModel;
 
-            ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.ProjectOpened += new ProjectEventHandler(ProjectManager_ProjectOpened);
-            ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.ProjectChanged += new ProjectEventHandler(ProjectManager_ProjectChanged);
-            ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.ProjectClosed += new ProjectEventHandler(ProjectManager_ProjectClosed);
+            DomainApplicationModel.ProjectManager.ProjectOpened += new ProjectEventHandler(ProjectManager_ProjectOpened);
+            DomainApplicationModel.ProjectManager.ProjectChanged += new ProjectEventHandler(ProjectManager_ProjectChanged);
+            DomainApplicationModel.ProjectManager.ProjectClosed += new ProjectEventHandler(ProjectManager_ProjectClosed);
 
             // Element changes come in on three channels. Each handler checks whether the event
             // belongs to this tree and which root nodes it touches.
@@ -71,8 +71,8 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
             // A project or presentation manager can be absent at construction, so the format
             // subscription is conditional. The project handlers subscribe again when a project
             // appears.
-            if (Project != null && ((IProject)Project).NumericPresentationManager != null)
-                ((IProject)Project).NumericPresentationManager.FormatChanged += new FormatChangeHandler(NumericPresentationManager_FormatChanged);
+            if (Project != null && Project.NumericPresentationManager != null)
+                Project.NumericPresentationManager.FormatChanged += new FormatChangeHandler(NumericPresentationManager_FormatChanged);
         }
         #endregion
 
@@ -257,9 +257,9 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
         /// </summary>
         public override void Dispose()
         {
-            ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.ProjectOpened -= new ProjectEventHandler(ProjectManager_ProjectOpened);
-            ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.ProjectChanged -= new ProjectEventHandler(ProjectManager_ProjectChanged);
-            ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.ProjectClosed -= new ProjectEventHandler(ProjectManager_ProjectClosed);
+            DomainApplicationModel.ProjectManager.ProjectOpened -= new ProjectEventHandler(ProjectManager_ProjectOpened);
+            DomainApplicationModel.ProjectManager.ProjectChanged -= new ProjectEventHandler(ProjectManager_ProjectChanged);
+            DomainApplicationModel.ProjectManager.ProjectClosed -= new ProjectEventHandler(ProjectManager_ProjectClosed);
 
             DomainApplicationModel.DomainElementEventChannel.ElementsChanged -= new DomainElementsChangeHandler(DomainElementEventChannel_ElementsChanged);
             DomainApplicationModel.SupportElementEventChannel.ElementsChanged -= new DomainElementsChangeHandler(SupportElementEventChannel_ElementsChanged);
@@ -267,8 +267,8 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
 
             DomainApplicationModel.ScenarioEventChannel.AfterScenarioChanged -= new Syrofen.Framework.Support.AfterScenarioChangedEventHandler(ScenarioEventChannel_AfterScenarioChanged);
 
-            if (Project != null && ((IProject)Project).NumericPresentationManager != null)
-                ((IProject)Project).NumericPresentationManager.FormatChanged -= new FormatChangeHandler(NumericPresentationManager_FormatChanged);
+            if (Project != null && Project.NumericPresentationManager != null)
+                Project.NumericPresentationManager.FormatChanged -= new FormatChangeHandler(NumericPresentationManager_FormatChanged);
 
             base.Dispose();
         }

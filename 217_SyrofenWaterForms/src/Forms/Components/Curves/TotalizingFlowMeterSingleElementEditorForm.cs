@@ -598,11 +598,11 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 		private void StartTimeIndex_ValueSet(object sender, Framework.Adapting.ComboSelectionCommittedEventArgs e)
 		{
 			// Recomputes without showing a progress window.
-			FormModel.Compute(new Syrofen.Support.User.NullProgressIndicator() as Syrofen.Support.User.IProgressIndicator);
+			FormModel.Compute(new Syrofen.Support.User.NullProgressIndicator());
 		}
 		private void StopTimeIndex_ValueSet(object sender, Framework.Adapting.ComboSelectionCommittedEventArgs e)
 		{
-			FormModel.Compute(new Syrofen.Support.User.NullProgressIndicator() as Syrofen.Support.User.IProgressIndicator);
+			FormModel.Compute(new Syrofen.Support.User.NullProgressIndicator());
 		}
 		private void TotalizingFlowMeterEditorModel_FormatChanged(object aobject, FormatChangeEventArgs afea)
 		{

@@ -111,7 +111,7 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
             // The displayed count comes from the grid's current model, after filtering and
             // selection. The total comes from the unfiltered count. For example, 12 of 40 rules
             // visible gives the arguments "12" and "40".
-            int liCount = ((IEditorModel)flexGridControl.TableModel).Count;
+            int liCount = flexGridControl.TableModel.Count;
             int liOriginalCount = ControlSetFormModel.ControlSetTableModel.UnfilteredCount;
             statusBarPanelGeneral.Text = TextManager.Current["statusBarElementCount", liCount.ToString(), liOriginalCount.ToString()];
 

@@ -51,19 +51,19 @@ namespace Syrofen.Water.Forms.Forms.Components.LogicalControls
 		override protected void InitializeBindings()
 		{
 
-			((ElementEditorModelBase)this.ControlWizardFormModel.ControlWizardTableModel).FieldDefinitionNamed("PumpID").ExtraEditCommands.Clear();
-			((ElementEditorModelBase)this.ControlWizardFormModel.ControlWizardTableModel).FieldDefinitionNamed("PumpID").ExtraEditCommands.Add(new CommandItem(
+			this.ControlWizardFormModel.ControlWizardTableModel.FieldDefinitionNamed("PumpID").ExtraEditCommands.Clear();
+			this.ControlWizardFormModel.ControlWizardTableModel.FieldDefinitionNamed("PumpID").ExtraEditCommands.Add(new CommandItem(
 				TextManager.Current["select"],
 				new SimpleCommand(new CommandDelegate(HandleFindPumpElement))));
-			((ElementEditorModelBase)this.ControlWizardFormModel.ControlWizardTableModel).FieldDefinitionNamed("PumpID").ExtraEditCommands.Add(new CommandItem(
+			this.ControlWizardFormModel.ControlWizardTableModel.FieldDefinitionNamed("PumpID").ExtraEditCommands.Add(new CommandItem(
 				TextManager.Current["find"],
 				new SimpleCommand(new CommandDelegate(HandleSelectPump))));
 
-			((ElementEditorModelBase)this.ControlWizardFormModel.ControlWizardTableModel).FieldDefinitionNamed("StorageID").ExtraEditCommands.Clear();
-			((ElementEditorModelBase)this.ControlWizardFormModel.ControlWizardTableModel).FieldDefinitionNamed("StorageID").ExtraEditCommands.Add(new CommandItem(
+			this.ControlWizardFormModel.ControlWizardTableModel.FieldDefinitionNamed("StorageID").ExtraEditCommands.Clear();
+			this.ControlWizardFormModel.ControlWizardTableModel.FieldDefinitionNamed("StorageID").ExtraEditCommands.Add(new CommandItem(
 				TextManager.Current["select"],
 				new SimpleCommand(new CommandDelegate(HandleFindStorageElement))));
-			((ElementEditorModelBase)this.ControlWizardFormModel.ControlWizardTableModel).FieldDefinitionNamed("StorageID").ExtraEditCommands.Add(new CommandItem(
+			this.ControlWizardFormModel.ControlWizardTableModel.FieldDefinitionNamed("StorageID").ExtraEditCommands.Add(new CommandItem(
 				TextManager.Current["find"],
 				new SimpleCommand(new CommandDelegate(HandleSelectStorageElement))));
 

@@ -16,7 +16,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
 		{
 			base.InitializeBindings();
 			// Runs after the base bindings so the pattern editor model is already set up.
-			ElementEditorModelBase patternEditorModel = (ElementEditorModelBase)PatternEditorFormModel.PatternTreeViewUserControlModel.PatternEditorModel;
+			ElementEditorModelBase patternEditorModel = PatternEditorFormModel.PatternTreeViewUserControlModel.PatternEditorModel;
 			fieldDefinitionControlMinPressure.FieldDefinition = patternEditorModel.BindingFieldDefinitionNamed( "IdahoPattern_MinPressure" );
 			fieldDefinitionControlMaxPressure.FieldDefinition = patternEditorModel.BindingFieldDefinitionNamed( "IdahoPattern_MaxPressure" );
 		}

@@ -73,13 +73,13 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
                 //make sure pump has definition
                 if (pumpDefinitionID == null || pumpDefinitionID == DBNull.Value)
                 {
-                    string pumpLabel = ((IModelingElement)domainElementManager.Element(ElementID)).Label;
+                    string pumpLabel = domainElementManager.Element(ElementID).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["NoAssignedPumpDefinition", pumpLabel], applicationModel.Description.Label);
                     return false;
                 }
 
                 //make sure this pump def type is allowed
-                var pumpDefinitionElementManager = (ISupportElementManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
+                var pumpDefinitionElementManager = domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
                 IField pumpDefinitionTypeField = pumpDefinitionElementManager.SupportElementField("PumpDefinitionType");
                 // The definition ID is unboxed as int, so the field must store int values.
                 var value = (int)pumpDefinitionTypeField.GetValue((int)pumpDefinitionID);
@@ -88,7 +88,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
                 if (value > ((int)PumpDefinitionTypeEnum.PumpStation))
                 {
                     // type not supported
-                    string pumpLabel = ((IModelingElement)domainElementManager.Element(ElementID)).Label;
+                    string pumpLabel = domainElementManager.Element(ElementID).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["UnsupportedPumpType", pumpLabel], applicationModel.Description.Label);
                     return false;
                 }

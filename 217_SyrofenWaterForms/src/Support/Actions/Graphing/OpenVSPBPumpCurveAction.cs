@@ -79,7 +79,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing
                 //make sure pump has definition
                 if (pumpDefinitionID == null || pumpDefinitionID == DBNull.Value)
                 {
-                    string pumpLabel = ((IModelingElement)domainElementManager.Element(ElementID)).Label;
+                    string pumpLabel = domainElementManager.Element(ElementID).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["NoAssignedPumpDefinition", pumpLabel], applicationModel.Description.Label);
                     return false;
                 }

@@ -138,7 +138,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 		private IAttributeDefinition NewNominalHydrantFlowAttributeDefinition()
 		{
 			// The flow is shown in GPM with a default of 1000, matching SetDefaultValues.
-			return new DisconnectedAttributeDefinition("NominalHydrantFlow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal), Syrofen.Support.Units.Unit.GPM, ChoiceValidaterFactory.Current.None(), "HydrantFlowCurveNominalFlow", string.Empty, default(string), (object)1000.0);
+			return new DisconnectedAttributeDefinition("NominalHydrantFlow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal), Syrofen.Support.Units.Unit.GPM, ChoiceValidaterFactory.Current.None(), "HydrantFlowCurveNominalFlow", string.Empty, default(string), 1000.0);
 		}
 
 		protected override string LabelDefault

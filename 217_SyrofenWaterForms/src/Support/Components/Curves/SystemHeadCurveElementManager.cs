@@ -197,7 +197,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 		private IAttributeDefinition NewMaximumFlowAttributeDefinition()
 		{
 			// The field default shown here is 0.0, while SetDefaultValues gives a new curve 1000.
-			return new DisconnectedAttributeDefinition("MaximumFlow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal), Syrofen.Support.Units.Unit.GPM, ChoiceValidaterFactory.Current.None(), "SystemHeadCurveMaximumFlow", string.Empty, default(string), (object)0.0);
+			return new DisconnectedAttributeDefinition("MaximumFlow", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal), Syrofen.Support.Units.Unit.GPM, ChoiceValidaterFactory.Current.None(), "SystemHeadCurveMaximumFlow", string.Empty, default(string), 0.0);
 		}
 	}
 }

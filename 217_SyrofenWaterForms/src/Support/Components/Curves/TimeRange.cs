@@ -165,7 +165,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 			{
 				// Adds the single TimeInSeconds column only while m_fields is still null, so this
 				// runs on the first call only.
-				Fields.Add(new UnitizedObjectListAttributeModel(new DisconnectedAttributeDefinition("TimeInSeconds", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time), Syrofen.Support.Units.Unit.Seconds, ChoiceValidaterFactory.Current.None(), "TimeRangeTimeInSecondsLabel", "domainStandardFieldsCategory", default(string), (object)0.0), this, "TimeInSeconds"));
+				Fields.Add(new UnitizedObjectListAttributeModel(new DisconnectedAttributeDefinition("TimeInSeconds", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time), Syrofen.Support.Units.Unit.Seconds, ChoiceValidaterFactory.Current.None(), "TimeRangeTimeInSecondsLabel", "domainStandardFieldsCategory", default(string), 0.0), this, "TimeInSeconds"));
 			}
 
 			return Fields;

@@ -43,7 +43,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
             for (int i = 0; i < Count; i++)
             {
                 TotalizingFlowMeterElementDetails element = 
-                    (TotalizingFlowMeterElementDetails)Elements()[i] as TotalizingFlowMeterElementDetails;
+                    (TotalizingFlowMeterElementDetails)Elements()[i];
 
                 // Only the first element begins the task and none of them end it; it is ended once
                 // below. The three trailing values must stay in the order count, end, begin to

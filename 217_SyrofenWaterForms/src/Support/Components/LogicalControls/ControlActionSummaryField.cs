@@ -410,12 +410,12 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
       /// </summary>
       private IField GetDomainElementLabelField(int aintDomainElementType)
       {
-         if ((object)m_dictionaryLabelFields == null)
+         if (m_dictionaryLabelFields == null)
          {
             m_dictionaryLabelFields = new HmIDToObjectHashtable(DomainDataSet.DomainDataSetType().DomainElementTypes().Count);
          }
 
-         if ((object)LabelFields[aintDomainElementType] == null)
+         if (LabelFields[aintDomainElementType] == null)
          {
             LabelFields[aintDomainElementType] = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, aintDomainElementType);
          }
@@ -1169,7 +1169,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
       {
          get
          {
-            if ((object)m_fieldControlActionLabelField == null)
+            if (m_fieldControlActionLabelField == null)
             {
                m_fieldControlActionLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, 55);
             }
@@ -1186,7 +1186,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
       {
          get
          {
-            if ((object)m_dictionaryLabelFields == null)
+            if (m_dictionaryLabelFields == null)
             {
                m_dictionaryLabelFields = new HmIDToObjectHashtable(16);
             }
@@ -1199,7 +1199,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
       {
          get
          {
-            if ((object)m_fieldDescriptionField == null)
+            if (m_fieldDescriptionField == null)
             {
                m_fieldDescriptionField = DomainDataSet.FieldManager.SupportElementField("IdahoControlAction_Description",
                    55);
@@ -1213,7 +1213,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
       {
          get
          {
-            if ((object)m_fieldNotes == null)
+            if (m_fieldNotes == null)
             {
                m_fieldNotes = DomainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.SupportElement, 55);
             }
@@ -1226,7 +1226,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
       {
          get
          {
-            if ((object)m_fieldExpandedDescription == null)
+            if (m_fieldExpandedDescription == null)
             {
                m_fieldExpandedDescription = DomainDataSet.FieldManager.SupportElementField("IdahoControlAction_ExpandedDescription",
                    55);

@@ -38,7 +38,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 			int elementCount = manager.Count;
 			while (count < elementCount)
 			{
-                if (((IEditLabeled)manager.Element(elementids[count++])).Label == label)
+                if (manager.Element(elementids[count++]).Label == label)
 				{
 					retVal = true;
 				}

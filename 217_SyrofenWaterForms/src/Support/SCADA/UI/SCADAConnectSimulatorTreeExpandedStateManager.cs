@@ -92,7 +92,7 @@ namespace Syrofen.Water.Forms.Support.SCADA.UI
                     }
                     else // it's an int or a string
                     {
-                        object id = (object)stream.ReadStringAttribute("Identifier", String.Empty);
+                        object id = stream.ReadStringAttribute("Identifier", String.Empty);
                         bool isInt = stream.ReadBooleanAttribute("IsInt", true);
                         if (isInt)
                         {

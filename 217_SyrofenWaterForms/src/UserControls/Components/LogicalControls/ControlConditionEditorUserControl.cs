@@ -1852,7 +1852,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
                         // grid edit is closed and the parent model is committed, in that order, so
                         // the summary shown afterwards includes the new row.
                         case ItemChangeType.AddNew:
-                            ((ICommitModel)collectionFieldDefinitionControlComposite.CollectionTableModel).Commit();
+                            collectionFieldDefinitionControlComposite.CollectionTableModel.Commit();
                             collectionFieldDefinitionControlComposite.HandleLeave();
                             ControlConditionEditorUserControlModel.ControlConditionEditorModel.Commit();
                             OnSummaryRefreshed(true);

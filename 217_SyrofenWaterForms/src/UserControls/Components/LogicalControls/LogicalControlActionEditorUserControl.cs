@@ -37,9 +37,9 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
          {
             // Reload the element when the bound id differs from the loaded one, or when nothing is
             // selected (Position -1). This way the same id is loaded again after a deselect.
-            if ((((LogicalControlActionEditorUserControlModel.ControlActionEditorUserControlModel.ControlActionEditorModel) as DomainElementEditorModelBase).ElementId != (int)value) || (LogicalControlActionEditorUserControlModel.ControlActionEditorUserControlModel.ControlActionEditorModel.Position == -1))
+            if ((((LogicalControlActionEditorUserControlModel.ControlActionEditorUserControlModel.ControlActionEditorModel)).ElementId != (int)value) || (LogicalControlActionEditorUserControlModel.ControlActionEditorUserControlModel.ControlActionEditorModel.Position == -1))
             {
-               (LogicalControlActionEditorUserControlModel.ControlActionEditorUserControlModel.ControlActionEditorModel as DomainElementEditorModelBase).UpdateElementID((int)value);
+               LogicalControlActionEditorUserControlModel.ControlActionEditorUserControlModel.ControlActionEditorModel.UpdateElementID((int)value);
             }
          }
          else

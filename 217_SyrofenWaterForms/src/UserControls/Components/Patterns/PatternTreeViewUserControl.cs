@@ -599,7 +599,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns {
 							// The library object is disposed after every export attempt, so it
 							// must not be used once this block ends.
 							if( engineeringLibrary != null ) {
-								( ( IDisposable )engineeringLibrary ).Dispose();
+								engineeringLibrary.Dispose();
 							}
 						}
 					} catch( Syrofen.ProjectWiseFacade.ProjectWiseException projectWiseException ) {

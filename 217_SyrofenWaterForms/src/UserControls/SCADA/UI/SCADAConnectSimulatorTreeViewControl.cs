@@ -40,7 +40,7 @@ namespace Syrofen.Water.Forms.UserControls.SCADA.UI
             // model is skipped.
             if (treeViewControlSCADA.TreeModel != null)
             {
-                ((ICommitModel)treeViewControlSCADA.TreeModel).Commit();
+                treeViewControlSCADA.TreeModel.Commit();
             }
         }
 

@@ -224,7 +224,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 			HmIDCollection filteredResults = new HmIDCollection(results.Count);
 			SortContextCollection sortContext = new SortContextCollection();
 
-		    using (IHmIDDelayedCollection ids = ((ISelectableManager)scadaDataSourceManager).SelectElementIDs(sortContext, filterContext))
+		    using (IHmIDDelayedCollection ids = scadaDataSourceManager.SelectElementIDs(sortContext, filterContext))
 			foreach (int id in ids)
 			{
 				if (scadaToSignals.ContainsKey(id))

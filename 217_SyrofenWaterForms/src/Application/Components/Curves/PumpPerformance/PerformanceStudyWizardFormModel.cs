@@ -119,7 +119,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 					_performanceStudyEditorModel = new PumpPerformanceStudyEditorModel(
 						PerformanceStudy.ID, GetPerformanceStudyManager(), CurrentNumericPresentationManager,
 						(ApplicationModel as IDomainApplicationModel).SupportElementEventChannel,
-						((IProject)CurrentProject).UndoManager, ApplicationModel,
+						CurrentProject.UndoManager, ApplicationModel,
 						CurrentProject, PerformanceStudy);
 				}
 				return _performanceStudyEditorModel;

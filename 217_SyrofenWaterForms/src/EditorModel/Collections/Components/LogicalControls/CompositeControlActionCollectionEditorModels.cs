@@ -141,7 +141,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
             ControlActionSummaryField = controlActionSummaryField;
             ParentEditorModelDelegate = parentEditorModelDelegate;
             AssignedProject = assignedProject;
-            ((IEditorModel)ParentEditorModelDelegate()).PositionChanged += new PositionChangeHandler(CompositeControlActionTableEditorModel_PositionChanged);
+            ParentEditorModelDelegate().PositionChanged += new PositionChangeHandler(CompositeControlActionTableEditorModel_PositionChanged);
         }
 
         #endregion
@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
         /// </summary>
         public override void Dispose()
         {
-            ((IEditorModel)ParentEditorModelDelegate()).PositionChanged -= new PositionChangeHandler(CompositeControlActionTableEditorModel_PositionChanged);
+            ParentEditorModelDelegate().PositionChanged -= new PositionChangeHandler(CompositeControlActionTableEditorModel_PositionChanged);
             base.Dispose();
         }
 
@@ -220,7 +220,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
             // Wrapped as a reference field so the cell holds the id of a control action.
             IEditField field = null;
             field = new ReferenceField((IEditField)CollectionFieldListManager.Field("ActionCollection_ControlAction"));
-            FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, (IField)field, ((IField)field).Name, field.DefaultValue));
+            FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, field, field.Name, field.DefaultValue));
             ChoiceDomainFieldDefinition choiceFieldDefinition = (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1];
             // Choices are DictionaryEntryEx items: the text is shown and the action id is stored.
             choiceFieldDefinition.ChoiceDisplayMember = "Key";
@@ -273,7 +273,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
             IList choices = new ArrayList();
             // A positive id whose element is gone shows as none, but it keeps the stale id as its
             // value.
-            if (actionId == 0 || (actionId > 0 && !((IModelingElementManager)ControlActionManagerDelegate()).Exists(actionId)))
+            if (actionId == 0 || (actionId > 0 && !ControlActionManagerDelegate().Exists(actionId)))
             {
                 choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], actionId, DictionaryEntryExStringType.Key));
             }
@@ -362,7 +362,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
             }
             // A stale id that points to a removed action becomes -1, so the dialog starts with
             // nothing selected.
-            if (selectedActionId > 0 && !((IModelingElementManager)ControlActionManagerDelegate()).Exists(selectedActionId))
+            if (selectedActionId > 0 && !ControlActionManagerDelegate().Exists(selectedActionId))
             {
                 selectedActionId = -1;
             }
@@ -380,7 +380,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.LogicalControls
                 IWin32Window owner = ModelessFormRegistry.Current.GetForm(AssignedProject, typeof(LogicalControlsEditorForm));
                 if (owner == null)
                 {
-                    owner = ((IApplicationModel)AssignedProject.ProjectManager.ApplicationModel).UserInterface.OwnerWindow as IWin32Window;
+                    owner = AssignedProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow as IWin32Window;
                 }
                 if (FormLibrary.ShowDialog(form, owner, false) == DialogResult.OK)
                 {

@@ -191,7 +191,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
         {
             get
             {
-                return ((IProjectApplicationModel)(CollectionArguments.ApplicationModel as IDomainApplicationModel)).ProjectManager.CurrentProject as IDomainProject;
+                return (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
             }
         }
 

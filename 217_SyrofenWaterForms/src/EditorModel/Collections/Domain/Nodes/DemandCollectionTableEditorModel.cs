@@ -135,7 +135,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 
             // Base flow uses the generic unitized double formatter, not one chosen by the field
             // type.
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, iedf, iedf.Name, ((IEditField)iedf).DefaultValue, NumericPresentationManager[StandardNumericFormatters.UnitizedDouble.ToString().ToLowerInvariant()]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, iedf, iedf.Name, iedf.DefaultValue, NumericPresentationManager[StandardNumericFormatters.UnitizedDouble.ToString().ToLowerInvariant()]));
 
             IEditField ref1 = (IEditField)CollectionFieldListManager.Field("DemandCollection_DemandPattern");
             ifield = new ReferenceField(ref1);
@@ -201,7 +201,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 
                 FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { filter });
                 
-                HmIDCollection idPatterns = (HmIDCollection)((ISelectableManager)dds.SupportElementManager((int)SupportElementType.IdahoPatternElementManager)).SelectElementIDs(new SortContextCollection(),fcc);
+                HmIDCollection idPatterns = (HmIDCollection)dds.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(new SortContextCollection(),fcc);
 
                 IField labelField = dds.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.IdahoPatternElementManager);
 

@@ -51,7 +51,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 
 		public override bool IsSelectable(IFieldDefinition fd)
 		{
-			if (((INamable)fd).Name == "UnitDemandUnitField")
+			if (fd.Name == "UnitDemandUnitField")
 			{
 				return false;
 			}
@@ -170,12 +170,12 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 			}
 			IEditField ief = null;
 			ief = (IEditField)this.CollectionFieldListManager.Field("UnitDemandLoadCollection_NumberOfLoadingUnits");
-			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ((IField)ief).Name, 
+			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, 
 				ief.DefaultValue, this.NumericPresentationManager[StandardNumericFormatters.Count.ToString().ToLowerInvariant()]));
 
 			IEditField ifieldUnitDemandLoadID = (IEditField)this.CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandLoadID");
 			ief = new Syrofen.Domain.ModelingObjects.ReferenceField(ifieldUnitDemandLoadID);
-			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(((IField)ief).Name, this, ief, 
+			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ief.Name, this, ief, 
 				new ChoicesDelegate(HandleGetUnitLoadList), true, 0));
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -199,13 +199,13 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 			// The base flow is always computed by CalculateBaseDemand, so it is read only and does
 			// not accept set-values.
 			ief = (IEditField)this.CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandBaseFlow");
-			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ((IField)ief).Name, ief.DefaultValue, this.NumericPresentationManager[StandardNumericFormatters.Flow.ToString().ToLowerInvariant()]));
+			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, this.NumericPresentationManager[StandardNumericFormatters.Flow.ToString().ToLowerInvariant()]));
 			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 			((DomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
 			IEditField ifieldUnitDemandPatternID = (IEditField)this.CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandPatternID");
 			ief = new Syrofen.Domain.ModelingObjects.ReferenceField(ifieldUnitDemandPatternID);
-			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(((IField)ief).Name, this, ief, 
+			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ief.Name, this, ief, 
 				new ChoicesDelegate(HandleGetPatternList), true, 0));
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -389,10 +389,10 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 						Syrofen.Domain.ISupportElementManager idsem = ((Syrofen.Framework.Application.IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(62);
 						IUnitizedField iudUDLoad = (IUnitizedField)idsem.SupportElementField("UnitDemandLoad_UnitLoad");
 						iudUDLoad.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.Current.UnitIndexFor(Syrofen.Support.Units.Unit.CFS);
-						double dblUnitLoadInCFS = (double)((IField)iudUDLoad).GetValue(intUnitDemandLoadID);
+						double dblUnitLoadInCFS = (double)iudUDLoad.GetValue(intUnitDemandLoadID);
 
 						IUnitizedField iufDLNumberOfLoadingUnits = (IUnitizedField)this.CollectionFieldListManager.Field("UnitDemandLoadCollection_NumberOfLoadingUnits");
-						double numUnits = (double)((IField)iufDLNumberOfLoadingUnits).GetValue(this.ElementIdAt(currentPosition));
+						double numUnits = (double)iufDLNumberOfLoadingUnits.GetValue(this.ElementIdAt(currentPosition));
 
 						IUnitizedField iudfBaseDemand = (IUnitizedField)this.CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandBaseFlow");
 

@@ -104,7 +104,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			for (int i = 0; i < domainObjectTypes.Length; i++) 
 			{
 				HmIDCollection domainIDs =
-					((IModelingElementManager) DomainDataSet.DomainElementManager(domainObjectTypes[i])).ElementIDs();
+					DomainDataSet.DomainElementManager(domainObjectTypes[i]).ElementIDs();
 				IField currentDefinitionField = definitionIDFields[i];
 				foreach (int domainID in domainIDs)
 				{

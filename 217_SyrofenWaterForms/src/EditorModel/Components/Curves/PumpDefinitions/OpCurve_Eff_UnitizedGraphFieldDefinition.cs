@@ -60,11 +60,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 					break;
 				default :
 					Syrofen.Support.Support.IHmIDToDoubleDictionary valuesDict = (Syrofen.Support.Support.IHmIDToDoubleDictionary)Field.GetValues();
-					values = new double[((ICollection)valuesDict).Count];
+					values = new double[valuesDict.Count];
 					Syrofen.Support.Support.IHmIDToDoubleDictionaryEnumerator dictionaryEnumerator = valuesDict.GetEnumerator();
 					// Values land in dictionary enumeration order; the array is sized from Count,
 					// so each entry fills one slot.
-					for(int i=0; ((IEnumerator)dictionaryEnumerator).MoveNext(); i++)
+					for(int i=0; dictionaryEnumerator.MoveNext(); i++)
 						values[i] = dictionaryEnumerator.DoubleValue;
 					break;
 			}
@@ -95,7 +95,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
 				for(int j=0; j<rawValues.Length; j++)
 					values[i].Add(this.NumericFormatter.DoubleFromDoubleUnit(
-						rawValues[j], UnitConversionManager.Current.UnitAt(((Syrofen.Domain.IUnitizedField)this.GraphField).StorageUnitIndex)));
+						rawValues[j], UnitConversionManager.Current.UnitAt(this.GraphField.StorageUnitIndex)));
 			}
 
 			return values;

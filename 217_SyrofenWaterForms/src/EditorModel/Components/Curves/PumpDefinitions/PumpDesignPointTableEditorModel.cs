@@ -282,10 +282,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 
         private void InitializeRowLabels()
         {
-            RowLabels[0] = (string)TextManager.Current["ShutoffRowLabel"];
-            RowLabels[1] = (string)TextManager.Current["DesignRowLabel"];
-            RowLabels[2] = (string)TextManager.Current["MaxOperatingRowLabel"];
-            RowLabels[3] = (string)TextManager.Current["MaxExtendedRowLabel"];
+            RowLabels[0] = TextManager.Current["ShutoffRowLabel"];
+            RowLabels[1] = TextManager.Current["DesignRowLabel"];
+            RowLabels[2] = TextManager.Current["MaxOperatingRowLabel"];
+            RowLabels[3] = TextManager.Current["MaxExtendedRowLabel"];
         }
 
         private void InitializeColumnDefinitions()

@@ -202,30 +202,30 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
 		/// </summary>
 		private void InitializeColumnDefinitions()
         {
-			ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed("TimeStamp"), 22));
-            ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed("Flow"), 9));
+			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("TimeStamp"), 22));
+            ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Flow"), 9));
 
             // Only one suction column is shown, pressure or level, depending on how the study
             // records suction data. Discharge follows the same rule.
             if (PerformanceStudyDataTableManager.PerformanceStudy.SuctionDataType == SuctionDataTypeEnum.Pressure)
             {
-                ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed("SuctionPressure"), 15));
+                ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("SuctionPressure"), 15));
             }
             else
             {
-                ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed("SuctionLevel"), 15));
+                ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("SuctionLevel"), 15));
             }
 
             if (PerformanceStudyDataTableManager.PerformanceStudy.DischargeDataType == DischargeDataTypeEnum.Pressure)
             {
-                ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed("DischargePressure"), 15));
+                ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("DischargePressure"), 15));
             }
             else
             {
-                ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed("DischargeLevel"), 15));
+                ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("DischargeLevel"), 15));
             }
 
-            ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitionNamed("Head"), 9));
+            ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Head"), 9));
             
             // This check matches the one used when defining the fields. If the two conditions
             // diverge, the lookups below can return null.

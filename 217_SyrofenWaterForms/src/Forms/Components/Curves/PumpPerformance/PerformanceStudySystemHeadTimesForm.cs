@@ -74,9 +74,9 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
 		protected override void InitializeVisually()
 		{
 			ImageList toolStripImageList = new ImageList();
-			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Syrofen.Support.Support.GraphicResourceManager.Current["reset"]);
-			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Syrofen.Support.Support.GraphicResourceManager.Current["checkall"]);
-			toolStripImageList.Images.Add((System.Drawing.Icon)(object)Syrofen.Support.Support.GraphicResourceManager.Current["uncheckall"]);
+			toolStripImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["reset"]);
+			toolStripImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["checkall"]);
+			toolStripImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["uncheckall"]);
 			this.toolStripSystemHeadCurveTimes.ImageList = toolStripImageList;
 			this.toolStripButtonReset.ImageIndex = 0;
 			this.toolStripButtonSelectAll.ImageIndex = 1;

@@ -81,13 +81,13 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing.PumpPerformance
                 //make sure pump has definition
                 if (pumpDefinitionID == null || pumpDefinitionID == DBNull.Value)
                 {
-                    string pumpLabel = ((IModelingElement)domainElementManager.Element(PerformanceStudy.PumpID)).Label;
+                    string pumpLabel = domainElementManager.Element(PerformanceStudy.PumpID).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["NoAssignedPumpDefinition", pumpLabel], applicationModel.Description.Label);
                     return null;
                 }
 
                 //make sure this pump def type is allowed
-                var pumpDefinitionElementManager = (ISupportElementManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
+                var pumpDefinitionElementManager = domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
                 IField pumpDefinitionTypeField = pumpDefinitionElementManager.SupportElementField("PumpDefinitionType");
                 var value = (int)pumpDefinitionTypeField.GetValue((int)pumpDefinitionID);
                 // Same type limit as the pump curve action: anything above PumpStation is
@@ -95,7 +95,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Graphing.PumpPerformance
                 if (value > ((int)PumpDefinitionTypeEnum.PumpStation))
                 {
                     // type not supported
-                    string pumpLabel = ((IModelingElement)domainElementManager.Element(PerformanceStudy.PumpID)).Label;
+                    string pumpLabel = domainElementManager.Element(PerformanceStudy.PumpID).Label;
                     MessageBoxLibrary.ShowWarning(TextManager.Current["UnsupportedPumpType", pumpLabel], applicationModel.Description.Label);
                     return null;
                 }

@@ -270,7 +270,7 @@ namespace Syrofen.Water.Forms.Support.Collections.Domain.Nodes
             {
                 // The wrapped field is assumed to implement these interfaces. If it does not, the
                 // cast throws.
-                return ((IDataField)(IDomainElementField)Field).TableName;
+                return ((IDomainElementField)Field).TableName;
             }
         }
 

@@ -267,7 +267,7 @@ namespace Syrofen.Water.Forms.Support.Collections.Domain.Nodes
             get
             {
                 // The wrapped field must implement both interfaces, or this cast throws.
-                return ((IDataField)(IDomainElementField)Field).TableName;
+                return ((IDomainElementField)Field).TableName;
             }
         }
 

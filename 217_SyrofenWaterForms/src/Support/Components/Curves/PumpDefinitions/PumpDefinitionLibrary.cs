@@ -501,7 +501,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
             // Model is y = a0 - a1 * x^a2; the partial derivatives are 1, -x^a2 and -a1 * x^a2 *
             // ln x, with the last taken as 0 at x = 0 to avoid ln 0.
-            double doubleTwo = -Math.Pow(adoubleX, (double)argdoubleA[2]);
+            double doubleTwo = -Math.Pow(adoubleX, argdoubleA[2]);
             double doubleThree = argdoubleA[1] * doubleTwo;
 
             adoubleY = argdoubleA[0] + doubleThree;

@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
                 ScenarioID = DomainDataSet.ScenarioManager.ActiveScenarioID;
                 // Label is set after ScenarioID so the new element already has its pump and
                 // scenario when it is named.
-                Label = UntitledNameLibrary.NewElementLabel(TextManager.Current["PerformanceStudy"], (IModelingElementManager)PerformanceStudyManager);
+                Label = UntitledNameLibrary.NewElementLabel(TextManager.Current["PerformanceStudy"], PerformanceStudyManager);
                 
                 //Elevation defaults
                 SuctionGaugeElevation = GetPumpElevation(PumpID);
@@ -788,7 +788,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
         {
             var supportElementManager = DomainDataSet.SupportElementManager(PerformanceStudyClassTypeID);
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(supportElementManager.SupportElementField("PerformanceStudy_PumpID"), ComparisonOperator.EqualTo, (object)pumpID);
+            filter.Add(supportElementManager.SupportElementField("PerformanceStudy_PumpID"), ComparisonOperator.EqualTo, pumpID);
             using (IHmIDDelayedCollection ids = supportElementManager.SelectElementIDs(new SortContextCollection(), filter))
             {
                 // More than one study for the same pump is treated as no study.
@@ -805,7 +805,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
             //we want to disconnect that so that both may be updated independently
             if (name == "Label" && !FieldMap.ContainsKey(name))
             {
-                FieldMap.Add(name, ((IModelingElementManager)PerformanceStudyManager).ModelingElementField("Label") as IEditField);
+                FieldMap.Add(name, PerformanceStudyManager.ModelingElementField("Label") as IEditField);
             }else
             if( !FieldMap.ContainsKey(name))
                 FieldMap.Add(name, PerformanceStudyManager.SupportElementField(name) as IEditField);

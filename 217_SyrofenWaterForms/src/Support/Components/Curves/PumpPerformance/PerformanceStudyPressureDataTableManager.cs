@@ -67,7 +67,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
 
             // We'll create a set of currently logged in SCADA data sources. If a source is re-used, no need to log in again. 
             IDictionary<int, IScadaSourceAdapter> scadaDataSources = new Dictionary<int, IScadaSourceAdapter>(4);
-            IModelingElementManager scadaElementManager = (IModelingElementManager) DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ScadaDataSource);
+            IModelingElementManager scadaElementManager = DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ScadaDataSource);
             string result = null;
             // The checks are nested in this order: flow, then suction, then discharge, then power.
             // The first source that is missing or has an ID of zero or less sets the invalid

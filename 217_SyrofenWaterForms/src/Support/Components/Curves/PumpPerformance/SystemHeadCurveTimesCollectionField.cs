@@ -209,16 +209,16 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
         private object CloneOf(ICollectionFieldListManager value)
         {
             ICollectionFieldListManager clonedValue = GetEmptyCollectionFieldListManager();
-            FieldCollection supportedFields = ((IListManager)value).SupportedFields();
-            for (int i = 0; i < ((IListManager)value).Count; i++)
+            FieldCollection supportedFields = value.SupportedFields();
+            for (int i = 0; i < value.Count; i++)
             {
                 // Add() returns the index of the new row, which is the same as i because the copy
                 // starts empty.
-                int id = ((IListManager)clonedValue).Add();
+                int id = clonedValue.Add();
                 for (int j = 0; j < supportedFields.Count; j++)
                 {
                     IEditField editField = supportedFields[j] as IEditField;
-                    ((IEditField)clonedValue.Field(((IField)editField).Name)).SetValue(id, ((IField)editField).GetValue(i));
+                    ((IEditField)clonedValue.Field(editField.Name)).SetValue(id, editField.GetValue(i));
                 }
             }
             return clonedValue;

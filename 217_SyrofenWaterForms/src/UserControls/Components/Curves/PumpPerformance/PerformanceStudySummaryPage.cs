@@ -23,7 +23,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
             // Nothing to release when no control was created for this page.
             if (this.WizardPageControl != null)
             {
-                ((Component)(WizardPageControlBase)this.WizardPageControl).Dispose();
+                ((WizardPageControlBase)this.WizardPageControl).Dispose();
                 ((WizardPageControlBase)this.WizardPageControl).UnloadWizardPageControl();
             }
             // The base page is disposed only after its control has been released.

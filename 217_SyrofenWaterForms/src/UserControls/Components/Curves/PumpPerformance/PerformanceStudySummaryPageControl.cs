@@ -104,7 +104,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 		    // RecordMove changes trigger a refresh from either source.
 		    this.PerformanceStudySummaryPageControlModel.PerformanceStudyPressureTableModel.ItemsChanged += new ItemsChangedEventHandler(PerformanceStudyEditorModel_ItemsChanged);
 		    ResetPressureTableModel();
-		    this.flexGridControlSignalData.TableModel = (ITableEditorModel)PerformanceStudySummaryPageControlModel.PerformanceStudyPressureTableModel;
+		    this.flexGridControlSignalData.TableModel = PerformanceStudySummaryPageControlModel.PerformanceStudyPressureTableModel;
 
 		    IsInitialized = true;
 
@@ -123,7 +123,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
             ResetPressureTableModel();
 
             // The grid is rebound only after the reset, so it reads the rebuilt rows once.
-            this.flexGridControlSignalData.TableModel = (ITableEditorModel)PerformanceStudySummaryPageControlModel.PerformanceStudyPressureTableModel;
+            this.flexGridControlSignalData.TableModel = PerformanceStudySummaryPageControlModel.PerformanceStudyPressureTableModel;
 		    PerformanceStudySummaryPageControlModel.PerformanceStudyPressureTableModel.ItemsChanged += new ItemsChangedEventHandler(PerformanceStudyEditorModel_ItemsChanged);
 
 		    RefreshBoundControls();
@@ -426,7 +426,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance
 		  if (WizardPageControlModel != null && IsInitialized)
 		  {
 			DisposeEvents();
-			((IDisposable)WizardPageControlModel).Dispose();
+			WizardPageControlModel.Dispose();
 		  }
 		}
 		base.Dispose(disposing);
