@@ -135,7 +135,7 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 		protected void InitializeElementSymbologyDefinition(ElementSymbologyDefinition asymbologydef)
 		{
 			IGraphicalProject project = CurrentProject as IGraphicalProject;
-			IDomainDataSet ds = ((IDomainProject)project).DomainDataSet;
+			IDomainDataSet ds = project.DomainDataSet;
 			IDomainElementManager manager = ds.DomainElementManager(asymbologydef.ElementTypeID);
 
 			ElementSymbologyTreeNodeType parentElementType = ElementSymbologyTreeNodeType.NodeElementType;
@@ -150,7 +150,7 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 					// list. For example, list types 5, 9, 12 and type 9 give index 1. If the type
 					// is not in the list, the index equals the list length.
 					foreach (ElementSymbologyElementType elementTypeSymbology in
-						((IMappingProject)project).ElementSymbologyManagerCollection.ElementSymbologyNodeElementTypeManager.Elements())
+						project.ElementSymbologyManagerCollection.ElementSymbologyNodeElementTypeManager.Elements())
 					{
 						if (elementTypeSymbology.ElementTypeID == asymbologydef.ElementTypeID) { break; }
 						parentIndex++;
@@ -160,7 +160,7 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 				case DomainElementShapeType.Polyline:
 					parentElementType = ElementSymbologyTreeNodeType.LinkElementType;
 					foreach (ElementSymbologyElementType elementTypeSymbology in
-						((IMappingProject)project).ElementSymbologyManagerCollection.ElementSymbologyLinkElementTypeManager.Elements())
+						project.ElementSymbologyManagerCollection.ElementSymbologyLinkElementTypeManager.Elements())
 					{
 						if (elementTypeSymbology.ElementTypeID == asymbologydef.ElementTypeID) { break; }
 						parentIndex++;
@@ -170,7 +170,7 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 				case DomainElementShapeType.Polygon:
 					parentElementType = ElementSymbologyTreeNodeType.PolygonElementType;
 					foreach (ElementSymbologyElementType elementTypeSymbology in
-						((IMappingProject)project).ElementSymbologyManagerCollection.ElementSymbologyPolygonElementTypeManager.Elements())
+						project.ElementSymbologyManagerCollection.ElementSymbologyPolygonElementTypeManager.Elements())
 					{
 						if (elementTypeSymbology.ElementTypeID == asymbologydef.ElementTypeID) { break; }
 						parentIndex++;
