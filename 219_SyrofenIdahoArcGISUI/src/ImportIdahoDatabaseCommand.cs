@@ -93,7 +93,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 		/// </summary>
 		private string PromptForWaterGEMSImportFile()
 		{
-			WaterProductApplicationDescription applicationDescription = (WaterProductApplicationDescription) ((IApplicationModel)ApplicationManagerBase.GetInstance().ApplicationModel).Description;
+			WaterProductApplicationDescription applicationDescription = (WaterProductApplicationDescription) ApplicationManagerBase.GetInstance().ApplicationModel.Description;
 			string openDatabaseFilter = 
 				DomainApplicationModel.GetCurrentDatabaseFileExtension();
 

@@ -33,8 +33,8 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			// The cast fails if the action factory returned for WaterProductActionFactory is not a
 			// GraphicalActionFactory.
 			ApplicationManagerBase applicationManager = ApplicationManagerBase.GetInstance();
-			IApplicationModel appModel = (IApplicationModel)applicationManager.ApplicationModel;
-			GraphicalActionFactory actionFactory = (GraphicalActionFactory)appModel.GetActionFactory<WaterActionFactory>();
+			IApplicationModel appModel = applicationManager.ApplicationModel;
+			GraphicalActionFactory actionFactory = appModel.GetActionFactory<WaterActionFactory>();
 
 			// The action is created and executed right away.
 			actionFactory.GetImportPresentationSettingsAction(
