@@ -242,7 +242,7 @@ namespace Syrofen.Reporting
 			}
 			else
 			{
-				scenarioLabel = ((IEditLabeled)currentDataSet.ScenarioManager.Element(scenarioId)).Label;
+				scenarioLabel = currentDataSet.ScenarioManager.Element(scenarioId).Label;
 			}
 
 			// A value of 0 means no selection set is applied at scenario level.

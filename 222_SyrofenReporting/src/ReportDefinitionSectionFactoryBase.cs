@@ -104,7 +104,7 @@ namespace Syrofen.Reporting
                     sections.Add(NewTransientNetworkInventorySection(scenarioID));
                     break;
                 case ("waterqualitysummary"):
-                    string label = ((IModelingElementManager)DomainProject.DomainDataSet.ScenarioManager).
+                    string label = DomainProject.DomainDataSet.ScenarioManager.
                         Element(scenarioID).Label;
 
                     IReportDetailsSection wqSection = (NewWaterQualitySummarySection(scenarioID)
@@ -113,7 +113,7 @@ namespace Syrofen.Reporting
                     // section is logged and left out. NewWaterQualitySummarySection must return an
                     // IReportDetailsSection, or the Count access fails on null.
                     if (wqSection.SectionItems.Count > 0) {
-                        sections.Add(wqSection as IReportDefinitionSection);
+                        sections.Add(wqSection);
                     } else {
                         //The report is including a section that is not valid for the data that is already generated.
                         //Cannot produce a water quality summary section for a scenario that does not have water quality
@@ -128,7 +128,7 @@ namespace Syrofen.Reporting
                     sections.AddRange(NewElementDetailsSections(scenarioID));
                     break;
                 default:
-                    string label1 = ((IModelingElementManager)DomainProject.DomainDataSet.ScenarioManager).
+                    string label1 = DomainProject.DomainDataSet.ScenarioManager.
                         Element(scenarioID).Label;
                     LogError(TextManager.Current["hr_UnknownReportSectionForScenario", name, label1]);
                     break;
@@ -536,7 +536,7 @@ namespace Syrofen.Reporting
             DomainElementTypeCollection domainElementTypes = DomainProject.DomainDataSet.
                 DomainDataSetType().DomainElementTypes(false);
             for (int typeIndex = 0; typeIndex < domainElementTypes.Count; typeIndex++) {
-                HmIDCollection elementIDs = ((IModelingElementManager)DomainProject.DomainDataSet.
+                HmIDCollection elementIDs = (DomainProject.DomainDataSet.
                     DomainElementManager(domainElementTypes[typeIndex].Id)).ElementIDs();
                 for (int elementIndex = 0; elementIndex < elementIDs.Count; elementIndex++) {
                     sections.AddRange(NewElementDetailsSections(scenarioID, elementIDs[elementIndex]));
@@ -613,13 +613,13 @@ namespace Syrofen.Reporting
             if (timeStepIndex == TIMESTEP_NOT_FOUND)
             {
                 //Friendly warning
-                IModelingElement scenario = ((IModelingElementManager)DomainProject.DomainDataSet.ScenarioManager).Element(scenarioID);
+                IModelingElement scenario = DomainProject.DomainDataSet.ScenarioManager.Element(scenarioID);
                 LogError(TextManager.Current["hr_InvalidTimeStepForFlexTable", labelForValidation, scenario.Label, timeInSeconds.ToString()]);
             }
             else if (timeStepIndex == NO_RESULTS)
             {
                 //Friendly warning
-                IModelingElement scenario = ((IModelingElementManager)DomainProject.DomainDataSet.ScenarioManager).Element(scenarioID);
+                IModelingElement scenario = DomainProject.DomainDataSet.ScenarioManager.Element(scenarioID);
                 LogError(TextManager.Current["hr_NoResultsForScenario", scenario.Label]);
             }
             return timeStepIndex;
@@ -798,7 +798,7 @@ namespace Syrofen.Reporting
             // result.
             if (selectionSetID > 0 && domainDataSet.Exists(selectionSetID))
             {
-                HmIDCollection selectionSetIDs = (((IModelingElementManager)DomainProject.SelectionSetManager).
+                HmIDCollection selectionSetIDs = (DomainProject.SelectionSetManager.
                                         Element(selectionSetID) as ISelectionSet).
                                         SelectionSetField("SelectionSetElementIDs").
                                         GetValue(selectionSetID) as HmIDCollection;
@@ -812,7 +812,7 @@ namespace Syrofen.Reporting
                 if (domainElementTypeID > 0)
                 {
                     AddSubElementTypes(domainDataSet, validElementTypeIDs,
-                        ((ITreeElementType)domainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID)).SubElementTypes());
+                        domainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID).SubElementTypes());
                 }
 
                 // Elements deleted since the selection set was saved are dropped by the Exists
@@ -828,7 +828,7 @@ namespace Syrofen.Reporting
             }
             else
             {
-                elementIDs = ((IModelingElementManager)domainDataSet.DomainElementManager(domainElementTypeID)).ElementIDs();
+                elementIDs = domainDataSet.DomainElementManager(domainElementTypeID).ElementIDs();
             }
 
             // Sorting and filtering apply only when the table has a positive domain type.
@@ -872,7 +872,7 @@ namespace Syrofen.Reporting
                 validElementTypeIDs.Add(subElementTypeID, subElementTypeID);
                 AddSubElementTypes(domainDataSet, 
                     validElementTypeIDs, 
-                    ((ITreeElementType)domainDataSet.DomainDataSetType().DomainElementType(subElementTypeID)).SubElementTypes());
+                    domainDataSet.DomainDataSetType().DomainElementType(subElementTypeID).SubElementTypes());
             }
         }
 
@@ -979,7 +979,7 @@ namespace Syrofen.Reporting
             }
             else if(!isNodeConnectedPipeFlexTable)
             {
-                HmIDCollection childTypeIDs = ((ITreeElementType)DomainProject.DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID)).SubElementTypes();
+                HmIDCollection childTypeIDs = DomainProject.DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID).SubElementTypes();
                 if (childTypeIDs.Count > 0 && childTypeIDs.Contains(DomainProject.DomainDataSet.DomainElementTypeID(elementID)))
                 {
                     result = true;

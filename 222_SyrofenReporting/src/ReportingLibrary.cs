@@ -87,7 +87,7 @@ namespace Syrofen.Reporting
         {
             if (unitizedField is IDomainField)
             {
-                Support.Units.Unit displayUnit = ((IProject) domainProject).NumericPresentationManager[((IDomainField) unitizedField).FieldType.NumericFormatterName].DisplayUnit;
+                Support.Units.Unit displayUnit = domainProject.NumericPresentationManager[((IDomainField) unitizedField).FieldType.NumericFormatterName].DisplayUnit;
 
                 if (displayUnit.Label != string.Empty)
                     return label + System.Environment.NewLine + "(" + displayUnit.Label + ")";
@@ -105,11 +105,11 @@ namespace Syrofen.Reporting
         public static void GetUnitizedValues(IDomainProject domainProject, IUnitizedField unitizedField, int elementID,
                                              out double doubleValue, out string value, out string unitLabel)
         {
-            if ((((IField) unitizedField).FieldDataType == FieldDataType.Real) && (unitizedField is IDomainField))
+            if ((unitizedField.FieldDataType == FieldDataType.Real) && (unitizedField is IDomainField))
             {
                 double originalValue = unitizedField.GetDoubleValue(elementID);
                 Support.Units.Unit storageUnit = Support.Units.UnitConversionManager.Current.UnitAt(unitizedField.WorkingUnitIndex);
-                Support.Units.NumericFormatter formatter = ((IProject) domainProject).NumericPresentationManager[((IDomainField) unitizedField).FieldType.NumericFormatterName];
+                Support.Units.NumericFormatter formatter = domainProject.NumericPresentationManager[((IDomainField) unitizedField).FieldType.NumericFormatterName];
                 Support.Units.Unit displayUnit = formatter.DisplayUnit;
 
                 // The numeric value is converted independently of the formatted string, so it is
@@ -136,7 +136,7 @@ namespace Syrofen.Reporting
             if (unitizedField is IDomainField)
             {
                 Support.Units.Unit storageUnit = Support.Units.UnitConversionManager.Current.UnitAt(unitizedField.WorkingUnitIndex);
-                Support.Units.NumericFormatter formatter = ((IProject) domainProject).NumericPresentationManager[((IDomainField) unitizedField).FieldType.NumericFormatterName];
+                Support.Units.NumericFormatter formatter = domainProject.NumericPresentationManager[((IDomainField) unitizedField).FieldType.NumericFormatterName];
                 Support.Units.NumericConversionHandler conversionHandler = new Support.Units.NumericConversionHandler(storageUnit, formatter);
 
                 double originalValue = unitizedField.GetDoubleValue(id);
@@ -176,7 +176,7 @@ namespace Syrofen.Reporting
             if (unitizedField is IDomainField)
             {
                 Support.Units.Unit storageUnit = Support.Units.UnitConversionManager.Current.UnitAt(unitizedField.WorkingUnitIndex);
-                Support.Units.NumericFormatter formatter = ((IProject) domainProject).NumericPresentationManager[((IDomainField) unitizedField).FieldType.NumericFormatterName];
+                Support.Units.NumericFormatter formatter = domainProject.NumericPresentationManager[((IDomainField) unitizedField).FieldType.NumericFormatterName];
                 Support.Units.NumericConversionHandler conversionHandler = new Support.Units.NumericConversionHandler(storageUnit, formatter);
 
                 for (int i = 0; i < elementIDs.Count; i++)
@@ -355,7 +355,7 @@ namespace Syrofen.Reporting
                     result = naText;
                 }
             }
-            else if (((IField) referenceField).Name.Contains("Pattern"))
+            else if (referenceField.Name.Contains("Pattern"))
             {
                 result = TextManager.Current["hr_Fixed"];
             }
@@ -408,7 +408,7 @@ namespace Syrofen.Reporting
                         viewStrings[elementIDs[i]] = naText;
                     }
                 }
-                else if (((IField) referenceField).Name.Contains("Pattern"))
+                else if (referenceField.Name.Contains("Pattern"))
                 {
                     viewStrings[elementIDs[i]] = TextManager.Current["hr_Fixed"];
                 }

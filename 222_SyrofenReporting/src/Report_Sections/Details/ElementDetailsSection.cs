@@ -63,7 +63,7 @@ namespace Syrofen.Reporting.Report_Sections.Details {
                 else if( (FieldDefinitions[i] as ResultFieldDefinitionBase) != null) {
                     IResultField resultField = (FieldDefinitions[i] as ResultFieldDefinitionBase).GetResultField();
                     if ( resultField != null && resultField.HasResults( ScenarioID ) ) {
-                        AddSectionItem( (IField)resultField, ElementID );
+                        AddSectionItem( resultField, ElementID );
                     }
                 }
             }
