@@ -253,7 +253,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 
 		public ScenarioTreeViewUserControlModel NewScenarioTreeViewUserControlModel()
 		{
-			return new ScenarioTreeViewUserControlModel( (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject
+			return new ScenarioTreeViewUserControlModel( (DomainApplicationModel.ProjectManager.CurrentProject
 				as IDomainProject).DomainDataSet);
 		}
 
@@ -272,7 +272,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 			}
 			ReportTreeModel.Commit();
 			UndoManager.Reset();
-			((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
+			((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 			base.Ok();
 		}
 
@@ -327,7 +327,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 			// Standalone platforms use the standalone manager's own pick call. All other platforms
 			// go through the generic FeatureManager pick.
-			if(((IFeaturesSupportedByPlatform)mappingApplicationModel.FeatureManager).PlatformType != PlatformType.StandAlone)
+			if(mappingApplicationModel.FeatureManager.PlatformType != PlatformType.StandAlone)
 			{
 				mappingApplicationModel.FeatureManager.DoSinglePick(SinglePick, false, "Select Entity");
 			}

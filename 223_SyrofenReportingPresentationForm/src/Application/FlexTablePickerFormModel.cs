@@ -42,8 +42,8 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 				if(m_treeModel == null)
 				{
 					m_treeModel = new FlexTablePickerTreeEditorModel(DomainApplicationModel, 
-						DomainApplicationModel.ProjectManager, (FlexTableDefinitionEventChannel)null, 
-						(IMessageHandler)null, (object)null, 					
+						DomainApplicationModel.ProjectManager, null, 
+						null, null, 					
                         new DomainElementAvailabilityContext((IDomainProjectManager)DomainApplicationModel.ProjectManager));
 				}
 				return m_treeModel; 

@@ -111,7 +111,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 
             checkedFields1.Add(ElementTypeID, new FieldCollection());
 
-			IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(ElementTypeID) as IDomainElementManager;
+			IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(ElementTypeID);
 
 
 

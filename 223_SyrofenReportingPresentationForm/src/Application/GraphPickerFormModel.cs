@@ -38,7 +38,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 				if(m_treeModel == null)
 				{
 					m_treeModel = new CustomReportGraphTreeEditorModel(null,
-						this.GraphManager, ((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager);
+						this.GraphManager, this.DomainApplicationModel.ProjectManager);
 				}
 				return m_treeModel; 
 			}
@@ -55,7 +55,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 		{
 			get
 			{
-				return ((ProjectBase)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).GraphElementManager;
+				return ((ProjectBase)this.DomainApplicationModel.ProjectManager.CurrentProject).GraphElementManager;
 			}
 		}
 

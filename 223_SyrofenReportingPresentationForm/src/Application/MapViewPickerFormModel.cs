@@ -55,7 +55,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 		{
 			get
 			{
-				return ((DomainProjectBase)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).ProjectNamedViewManager;
+				return ((DomainProjectBase)this.DomainApplicationModel.ProjectManager.CurrentProject).ProjectNamedViewManager;
 			}
 		}
 		#endregion

@@ -39,7 +39,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
             for (int index = 0; index < scenarioCollection.Count; index++)
             {
-                scenarioList.Add(new DictionaryEntryEx(((IEditLabeled)scenarioCollection[index]).Label, scenarioCollection[index].Id));
+                scenarioList.Add(new DictionaryEntryEx(scenarioCollection[index].Label, scenarioCollection[index].Id));
             }
             scenarioList.Sort(new StringKeyDictionaryEntryExComparer());
 
@@ -61,7 +61,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
             for (int index = 0; index < scenarioCollection.Count; index++)
             {
-                selectionSetList.Add(new DictionaryEntryEx(((IEditLabeled)scenarioCollection[index]).Label, scenarioCollection[index].Id));
+                selectionSetList.Add(new DictionaryEntryEx(scenarioCollection[index].Label, scenarioCollection[index].Id));
             }
             selectionSetList.Sort(new StringKeyDictionaryEntryExComparer());
 

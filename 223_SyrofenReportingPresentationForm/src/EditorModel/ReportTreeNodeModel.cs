@@ -69,9 +69,9 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
     public override ITreeNodeModel Duplicate(SectionTreeNodeModel nodeToDuplicate)
     {
       // If the node is not in this list, IndexOf gives -1 and the copy is inserted at position 0.
-      int index = Report.Sections.IndexOf((nodeToDuplicate as TreeNodeModelBase).Identifier as IReportDefinitionSectionElement);
+      int index = Report.Sections.IndexOf(nodeToDuplicate.Identifier as IReportDefinitionSectionElement);
 
-      IReportDefinitionSectionElement newReportSection = (((nodeToDuplicate as TreeNodeModelBase).Identifier as IReportElement).Duplicate()) as IReportDefinitionSectionElement;
+      IReportDefinitionSectionElement newReportSection = ((nodeToDuplicate.Identifier as IReportElement).Duplicate()) as IReportDefinitionSectionElement;
 
       // The copy goes directly after the original, so a section at index 2 yields a copy at index
       // 3.

@@ -44,9 +44,9 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
     public override ITreeNodeModel Duplicate(SectionTreeNodeModel nodeToDuplicate)
     {
-      int index = ScenarioSectionElement.Sections.IndexOf((nodeToDuplicate as TreeNodeModelBase).Identifier as IReportDefinitionSectionElement);
+      int index = ScenarioSectionElement.Sections.IndexOf(nodeToDuplicate.Identifier as IReportDefinitionSectionElement);
 
-      IReportDefinitionSectionElement newReportSection = (((nodeToDuplicate as TreeNodeModelBase).Identifier as IReportElement).Duplicate()) as IReportDefinitionSectionElement;
+      IReportDefinitionSectionElement newReportSection = ((nodeToDuplicate.Identifier as IReportElement).Duplicate()) as IReportDefinitionSectionElement;
 
       // The copy lands directly after the original; an unknown node gives index -1 and the copy
       // goes to the front.

@@ -56,7 +56,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 		/// </summary>
 		public override bool AllowShiftUp()
 		{
-			IReportElement parentReportElement = ((ReportTreeNodeModelBase)Parent as ReportTreeNodeModelBase).Identifier as IReportElement;
+			IReportElement parentReportElement = ((ReportTreeNodeModelBase)Parent).Identifier as IReportElement;
 			return (parentReportElement.Sections.IndexOf(Identifier as IReportDefinitionSectionElement)) > 0;
 		}
 
@@ -76,7 +76,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 		/// </summary>
 		public override bool AllowShiftDown()
 		{
-			IReportElement parentReportElement = ((ReportTreeNodeModelBase)Parent as ReportTreeNodeModelBase).Identifier as IReportElement;
+			IReportElement parentReportElement = ((ReportTreeNodeModelBase)Parent).Identifier as IReportElement;
 			int sectionCount = parentReportElement.Sections.Count;
 			return (parentReportElement.Sections.IndexOf(Identifier as IReportDefinitionSectionElement)) < (sectionCount - 1);
 		}

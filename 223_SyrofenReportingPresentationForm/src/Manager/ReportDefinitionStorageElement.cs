@@ -110,7 +110,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                         }
                         if (sectionElement != null)
                         {
-                            ((IStorageAtom)sectionElement).Read(stream, aiVersion);
+                            sectionElement.Read(stream, aiVersion);
                             ReportDefinition.Sections.Add(sectionElement);
                         }
                     }
@@ -131,7 +131,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
             for (int i = 0; i < ReportDefinition.Sections.Count; i++)
             {
-                ((IStorageAtom)ReportDefinition.Sections[i]).Write(astream);                
+                ReportDefinition.Sections[i].Write(astream);                
             }
 
             stream.WriteEndElement();

@@ -57,7 +57,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             scenario.Attributes.Append(trvselectionsetid);
 
             for (int i = 0; i < Sections.Count; i++)
-                ((IWritableReportDefinitionSection)Sections[i]).Write(document, scenario);
+                Sections[i].Write(document, scenario);
 
             parent.AppendChild(scenario);
         }
@@ -183,7 +183,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                     }
                     if (readSection != null)
                     {
-                        ((IReadableReportDefinitionSection)readSection).Read(childElement);
+                        readSection.Read(childElement);
                         this.Sections.Add(readSection);
                     }
 
@@ -328,7 +328,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             FieldCollection arReturn = new FieldCollection();
             IAttributeDefinition adef = null;
 
-            arReturn.Add(NewField("ScenarioID", "ScenarioIDNotes", typeof(int), (int)0));
+            arReturn.Add(NewField("ScenarioID", "ScenarioIDNotes", typeof(int), 0));
 
             adef = new DisconnectedAttributeDefinition(
                  "SelectionSetID",
@@ -339,7 +339,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                  "DefaultSelectionSetIDLabel",
                  TextManager.Current["AttributeCategory"],
                  "DefaultSelectionSetIDNotes",
-                 (int)(0));
+                 0);
 
             // The "SelectionSetID" string names the property on this object that this field is
             // tied to. It must change whenever the property is renamed.

@@ -200,13 +200,13 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 	    private string GetTimeInDisplayFormat()
 	    {
 				// Converts the stored seconds into the project's chosen time display format.
-				NumericConversionHandler ch = new NumericConversionHandler(Unit.Seconds, ((Syrofen.Framework.Application.IProject)this.DomainProject).NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Time )]);
+				NumericConversionHandler ch = new NumericConversionHandler(Unit.Seconds, this.DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Time )]);
 				return ch.ViewStringFromStorageDouble(Times);
 		}
 
 	    private string GetDisplayUnitLabel()
 	    {
-		    return ((Syrofen.Framework.Application.IProject)this.DomainProject).NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)].DisplayUnit.Label;
+		    return this.DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)].DisplayUnit.Label;
 	    }
     }
 }

@@ -144,7 +144,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Support
                 //read the parameters into the new object.
                 if (sectionElement != null)
                 {
-                    ((IReadableReportDefinitionSection)sectionElement).Read(element);
+                    sectionElement.Read(element);
 
                     //now add it to the collection the return value.
                     report.Sections.Add(sectionElement);

@@ -40,7 +40,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Support
                 // read.
                 for (int i = 0; i < reportDefinition.Sections.Count; i++)
                 {
-                    ((IWritableReportDefinitionSection)reportDefinition.Sections[i]).Write(document, report);
+                    reportDefinition.Sections[i].Write(document, report);
                 }
 
                 // Save overwrites any existing file at this path.
