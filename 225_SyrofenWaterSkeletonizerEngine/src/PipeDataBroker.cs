@@ -270,7 +270,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 			}
 			else
 			{
-				return (string)"";
+				return "";
 			}
 		}
 	}

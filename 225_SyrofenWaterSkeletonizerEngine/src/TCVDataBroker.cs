@@ -21,7 +21,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 		/// </summary>
 		public bool ContainsTCV(int id)
 		{
-			return this.dataSet.DomainElementTypeID(id) == ((IElementType)(this.TCVManager.DomainElementType())).Id;
+			return this.dataSet.DomainElementTypeID(id) == this.TCVManager.DomainElementType().Id;
 		}
 
 		public void DeleteTCV(int id)

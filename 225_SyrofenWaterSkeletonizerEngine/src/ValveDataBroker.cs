@@ -34,7 +34,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
       /// </summary>
       public bool ContainsValve(int id)
       {
-         return this.dataSet.DomainElementTypeID(id) == ((IElementType)(this.ValveManager.DomainElementType())).Id;
+         return this.dataSet.DomainElementTypeID(id) == this.ValveManager.DomainElementType().Id;
       }
 
       public void DeleteValve(int id)
