@@ -120,9 +120,9 @@ namespace Bentley.EngineeringContent.Geometry
                 // The coordinates are copied into the existing point, so the point object handed
                 // out by the indexer stays the same one. The value must implement both coordinate
                 // interfaces or the cast throws.
-                this.m_startPoint.X = ((IOgc2DCoordinate)value).X;
-                this.m_startPoint.Y = ((IOgc2DCoordinate)value).Y;
-                this.m_startPoint.Z = ((IOgcCoordinate)value).Z;
+                this.m_startPoint.X = value.X;
+                this.m_startPoint.Y = value.Y;
+                this.m_startPoint.Z = value.Z;
             }
         }
 
@@ -138,9 +138,9 @@ namespace Bentley.EngineeringContent.Geometry
 
             set
             {
-                this.m_endPoint.X = ((IOgc2DCoordinate)value).X;
-                this.m_endPoint.Y = ((IOgc2DCoordinate)value).Y;
-                this.m_endPoint.Z = ((IOgcCoordinate)value).Z;
+                this.m_endPoint.X = value.X;
+                this.m_endPoint.Y = value.Y;
+                this.m_endPoint.Z = value.Z;
             }
         }
 

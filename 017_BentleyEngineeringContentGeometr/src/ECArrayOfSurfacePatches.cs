@@ -108,7 +108,7 @@ namespace Bentley.EngineeringContent.Geometry
 			{
 				// Unlike the getter, the setter does not grow the list, so an index at or past
 				// Count fails in the external list.
-				m_externalList[index] = ((ECSurfacePatchUnionValue)value).RealValue;
+				m_externalList[index] = value.RealValue;
 				return;
 			}
 		}
