@@ -112,7 +112,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         public IECDataRow CreateRow ()
         {
             // just pass the responsibility down to the constructor
-            return (new ECDataRow(this) as IECDataRow);
+            return (new ECDataRow(this));
         }
 
         #region ICloneable Members
@@ -138,7 +138,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 newRowDefinition.Columns.Add(colDefn.Clone());
             }
 
-            return (newRowDefinition as IECDataRowDefinition);
+            return newRowDefinition;
         }
 
         #endregion

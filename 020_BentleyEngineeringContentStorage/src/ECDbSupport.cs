@@ -134,7 +134,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         {
           // This is an And-criteria
           compound = new ECCompoundCriteria ( ECCombinationOperations.COMBO_And );
-          compound.CriteriaList.Add ( (IECCriteria)x );
+          compound.CriteriaList.Add ( x );
           dictionary.Add ( x, compound );
         }
         // The same criterion instance is added to every branch, not a copy.

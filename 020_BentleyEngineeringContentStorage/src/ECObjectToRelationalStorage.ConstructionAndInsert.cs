@@ -386,7 +386,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         /// Constructor.
         /// </summary>
         public ECObjectToRelationalStorage()
-            : this( (IECSchema)null, (IECRelationalStorageSession)null )
+            : this( (IECSchema)null, null )
         {
         }
 

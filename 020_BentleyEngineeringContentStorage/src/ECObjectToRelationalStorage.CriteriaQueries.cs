@@ -589,7 +589,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     {
                         IECQueryDefinition query  = CreateQueryForCompoundAndCriteria(null,
                             null,
-                            (IECCompoundCriteria) compoundCriteria,
+                            compoundCriteria,
                             schema,
                             mappedClasses,
                             relationalStorageSession,

@@ -1114,7 +1114,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 {
                     inst = conflict.ChangedBase;
                 }
-                dbMappedClass = (ECDbMappedClass)GetDbMappedClass(inst.ClassDefinition);
+                dbMappedClass = GetDbMappedClass(inst.ClassDefinition);
 
                 IDictionary<string, IDictionary> decomposedRowsDictionary = null;
                 dbMappedClass.DecomposeInstanceToRelationalRows(out decomposedRowsDictionary, inst);

@@ -319,7 +319,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         {
             if (this.GeneratingClass != null)
             {
-                this.GeneratingClass((IECSchemaStorage)this, args);
+                this.GeneratingClass(this, args);
             }
         }
 
@@ -327,7 +327,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         {
             if (this.GeneratedClass != null)
             {
-                this.GeneratedClass((IECSchemaStorage)this, args);
+                this.GeneratedClass(this, args);
             }
         }
 

@@ -315,7 +315,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage {
 		   }
 
 		   foreach(IECSpatialFilter filter in this.SpatialFilters) {
-			   ecpc1.SpatialFilters.Insert(ecpc1.SpatialFilters.Count,((ICloneable)filter).Clone());
+			   ecpc1.SpatialFilters.Insert(ecpc1.SpatialFilters.Count,filter.Clone());
 		   }
 
 		   if (this.m_variables != null) {

@@ -372,7 +372,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                                 {
                                 // Remember the dependent view target tables. We will determine whether or not we need to toggle dependency state
                                 // for the foreign key going from a view table to this target once we know what tables to include.
-                                string targetTableName = ((IECColumnDefinition) fKeyConstraintInfo.TargetColumnInfo).TableName;
+                                string targetTableName = fKeyConstraintInfo.TargetColumnInfo.TableName;
                                 if (!viewDependentTargets.ContainsKey(targetTableName))
                                     {
                                     viewDependentTargets.Add(targetTableName, true);
@@ -398,7 +398,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 string nonViewTargetTable = null;
                 foreach (IECForeignKeyInfo foreignKeyInfo in foreignKeyList)
                     {
-                    string foreignTargetTable = ((IECColumnDefinition)foreignKeyInfo.TargetColumnInfo).TableName;
+                    string foreignTargetTable = foreignKeyInfo.TargetColumnInfo.TableName;
                     // The first view constraint whose target has constraints of its own is kept
                     // dependent; every other constraint on that view becomes independent.
                     if (tablesWithPKConstraints.ContainsKey(foreignTargetTable))
@@ -418,7 +418,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                             foreignKeyInfo.IsDependent = false;
 
                             // Also mark the view target table as one that has PK constraints
-                            string foreignTargetTable = ((IECColumnDefinition)foreignKeyInfo.TargetColumnInfo).TableName;
+                            string foreignTargetTable = foreignKeyInfo.TargetColumnInfo.TableName;
                             if (!viewDependentTargets.ContainsKey(foreignTargetTable))
                                 {
                                 viewDependentTargets.Add(foreignTargetTable, true);
@@ -434,7 +434,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 {
                 foreach (IECForeignKeyInfo foreignKeyInfo in foreignKeyList)
                     {
-                    string foreignTargetTable = ((IECColumnDefinition)foreignKeyInfo.TargetColumnInfo).TableName;
+                    string foreignTargetTable = foreignKeyInfo.TargetColumnInfo.TableName;
                     if (viewDependentTargets.ContainsKey(foreignTargetTable))
                         {
                         foreignKeyInfo.IsDependent = false;
@@ -1163,9 +1163,9 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     double fkCascadeRank = 0;
                     //
                     // make sure we know the rank of the fk's target...
-                    if (m_rankings.ContainsKey (((IECColumnDefinition) fkTargetColumnInfo).TableName))
+                    if (m_rankings.ContainsKey (fkTargetColumnInfo.TableName))
                         {
-                        fkCascadeRank   = (double) m_rankings[((IECColumnDefinition) fkTargetColumnInfo).TableName];
+                        fkCascadeRank   = (double) m_rankings[fkTargetColumnInfo.TableName];
                         }
                     else
                         {
@@ -1179,7 +1179,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     // fix the attributes of both classes...
                     // the object name should be the table for the source
                     //
-                    string sourceObjName = ReplaceIllegalECObjectCharacters(((IECColumnDefinition) fkColumnInfo).TableName);
+                    string sourceObjName = ReplaceIllegalECObjectCharacters(fkColumnInfo.TableName);
                     IECClass sourceECClass    = Schema.GetClass (sourceObjName);
                     
                     if (null == sourceECClass)
@@ -1187,7 +1187,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                         throw new ArgumentException (sourceObjName, "sourceECClass");
                         }
 
-                    string targetObjName = ReplaceIllegalECObjectCharacters(((IECColumnDefinition) fkTargetColumnInfo).TableName);
+                    string targetObjName = ReplaceIllegalECObjectCharacters(fkTargetColumnInfo.TableName);
                     IECClass targetECClass    = Schema.GetClass (targetObjName);
                     
                     if (null == targetECClass)
@@ -1202,23 +1202,23 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     //
                     // this bit gets rid of an old entry (if it exists) and then adds the 
                     // new rank.
-                    if (m_rankings.ContainsKey (((IECColumnDefinition) fkColumnInfo).TableName))
+                    if (m_rankings.ContainsKey (fkColumnInfo.TableName))
                         {
-                        m_rankings.Remove (((IECColumnDefinition) fkColumnInfo).TableName);
+                        m_rankings.Remove (fkColumnInfo.TableName);
                         }
                     
-                    m_rankings.Add (((IECColumnDefinition) fkColumnInfo).TableName, newRank);
+                    m_rankings.Add (fkColumnInfo.TableName, newRank);
                     //
                     //********************************************************************************************
 
                     //
                     // we know that we have to override the key in this rare case...
-                    int targetPKPropertyOrder = GetPKPropertyOrder (fkColumnInfo, ((IECColumnDefinition) fkTargetColumnInfo).TableName);
+                    int targetPKPropertyOrder = GetPKPropertyOrder (fkColumnInfo, fkTargetColumnInfo.TableName);
                     // A zero order means the column has no foreign key to this target, so no key
                     // entry is recorded for it.
                     if (0 != targetPKPropertyOrder)
                         {
-                        string name = ReplaceIllegalECObjectCharacters(((IECColumnDefinition) fkColumnInfo).ColumnName);
+                        string name = ReplaceIllegalECObjectCharacters(fkColumnInfo.ColumnName);
 
                         if (null != sourceECClass.FindLocalProperty (name))
                             {
@@ -1589,7 +1589,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 fkInfo  = constraintInfo as IECForeignKeyInfo;
 
                 if (fkInfo != null &&
-                    ((IECColumnDefinition) fkInfo.TargetColumnInfo).TableName == targetTableName)
+                    fkInfo.TargetColumnInfo.TableName == targetTableName)
                     {
                     return fkInfo.ColumnOrder;
                     }
@@ -1812,7 +1812,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
             // skips repeats that come one after another; Remove on a missing key does nothing.
             foreach (IECColumnInfo key in ret.Keys)
                 {
-                string currentTableReferenced = ((IECColumnDefinition) key).TableName;
+                string currentTableReferenced = key.TableName;
                 if (lastTableReferenced != currentTableReferenced)
                     {
                     lastTableReferenced = currentTableReferenced;
@@ -1853,15 +1853,15 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         // builds a standard ECProperty for use in the Schemas.
         private ECProperty CreatePropertyForColumn (IECColumnInfo column)
             {
-            string name         = ReplaceIllegalECObjectCharacters(((IECColumnDefinition) column).ColumnName);
+            string name         = ReplaceIllegalECObjectCharacters(column.ColumnName);
             ECProperty property = new ECProperty (name, column.TypeForColumn);
-            property.DisplayLabel = ((IECColumnDefinition) column).ColumnName;
+            property.DisplayLabel = column.ColumnName;
 
             UpdatePropertyUsingColumn (property, column);
 
             IECInstance mappingInstance = m_relationalMappingClass.CreateInstance ();
 
-            SetPropertyValue (mappingInstance, COLUMN_NAME_PROP_NAME, ((IECColumnDefinition) column).ColumnName);
+            SetPropertyValue (mappingInstance, COLUMN_NAME_PROP_NAME, column.ColumnName);
 
             if (ECRelationalDataTypes.RELDATATYPE_Geometry == column.DataType ||
                 ECRelationalDataTypes.RELDATATYPE_Geography == column.DataType ||
@@ -1871,7 +1871,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
             SetPropertyValue (mappingInstance, IS_SPATIAL_PROP_NAME, "true");
             if (null != column.CoordinateReference)
                 {
-                SetPropertyValue (mappingInstance, SPATIAL_REFERENCE_ID_PROP_NAME, ((IOgcIdentifier) column.CoordinateReference).AuthorityCode );
+                SetPropertyValue (mappingInstance, SPATIAL_REFERENCE_ID_PROP_NAME, column.CoordinateReference.AuthorityCode );
                 }
             else if (0 < column.SRID )
                 {
@@ -1879,10 +1879,10 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 }
             }
 			//
-            string colType = ((IECColumnDefinition) column).ColumnType;
+            string colType = column.ColumnType;
             if (null != colType && 0 < colType.Length)
                 {
-                SetPropertyValue (mappingInstance, COLUMN_TYPE_PROP_NAME, ((IECColumnDefinition) column).ColumnType);
+                SetPropertyValue (mappingInstance, COLUMN_TYPE_PROP_NAME, column.ColumnType);
                 }
 
             if (column.IsHidden)
@@ -1932,7 +1932,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 ECStringValue domainName = domainReference[DOMAIN_NAME_PROP_NAME] as ECStringValue;
                 if (null != domainName)
                     {
-                    string fkName = ReplaceIllegalECObjectCharacters(((IECColumnDefinition) rInfo.TargetColumnInfo).TableName);
+                    string fkName = ReplaceIllegalECObjectCharacters(rInfo.TargetColumnInfo.TableName);
                     domainName.StringValue = fkName;
                     // However, this does because it'll be there no matter what for a backward compatibility question.
                     property.SetCustomAttribute (domainReference);
@@ -2529,7 +2529,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 {
                 foreach (IECColumnInfo column in tableInfo.Columns)
                     {
-                    columns.Add (((IECColumnDefinition) column).ColumnName.ToUpper (), column);
+                    columns.Add (column.ColumnName.ToUpper (), column);
                     }
                 }
 
