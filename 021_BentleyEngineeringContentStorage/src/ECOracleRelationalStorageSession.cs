@@ -872,10 +872,10 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
       }
       // The load window is grown by 0.01 on every side, so features that touch the extents
       // boundary are still loaded. For example, extents of 0..10 load the area -0.01..10.01.
-      double xMin = ((IOgc2DCoordinate)extents.LowerLeft).X - 0.01;
-      double yMin = ((IOgc2DCoordinate)extents.LowerLeft).Y - 0.01;
-      double xMax = ((IOgc2DCoordinate)extents.UpperRight).X + 0.01;
-      double yMax = ((IOgc2DCoordinate)extents.UpperRight).Y + 0.01;
+      double xMin = extents.LowerLeft.X - 0.01;
+      double yMin = extents.LowerLeft.Y - 0.01;
+      double xMax = extents.UpperRight.X + 0.01;
+      double yMax = extents.UpperRight.Y + 0.01;
       IOgcPoint lowerLeft  = new ECPointValue(xMin, yMin, 0.0);
       IOgcPoint upperRight = new ECPointValue(xMax, yMax, 0.0);
       LoadTopoMapAreaByPoints(topology, topoMapName, lowerLeft, upperRight, topoMapExists);
@@ -912,7 +912,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
     }
 
     private void RemoveTopoElementRelations(ECTopoElementRelationDeletePostingOperation instance) {
-      RemoveTopoElementRelations(((ECTopoPostingOperation)instance).TopologyName, instance.TopoElementId, instance.TopoElementType);
+      RemoveTopoElementRelations(instance.TopologyName, instance.TopoElementId, instance.TopoElementType);
     }
 
     private void AddTopoLinearGeometry(ECTopoLinearGeometryAddPostingOperation instance) {
@@ -924,7 +924,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
       if (0 == tableList.Count) {
         return(new IECTableInfo[0]);
       }
-      IDictionary tableNames = OrganizeTableNames((ICollection)tableList);
+      IDictionary tableNames = OrganizeTableNames(tableList);
       AddRelatedObjects(tableNames);
       AddWorkspaceManagedTables(tableNames);
       AccumulateTableInfo(tableInfoList, tableNames);
