@@ -65,7 +65,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 			// Every entry must implement IECTableInfo, or the cast in the foreach throws
 			// InvalidCastException.
 			foreach (IECTableInfo tableInfo in tableList)
-				Associate(tableInfo.TableName, (ICollection)tableInfo.Columns);
+				Associate(tableInfo.TableName, tableInfo.Columns);
 		}
 
 		/// <summary>
