@@ -4096,7 +4096,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
               }
             else
               {
-              result.Add ((IOgcSpatialReference)null);
+              result.Add (null);
               }
             }
           }
