@@ -84,7 +84,7 @@ public class ServiceNameConfigurationSet : ConfigurationSet
             // Refreshes the boxes from the set's current properties, so changes made to the set
             // since the editor was built show up.
             m_serviceNameConnectControl.Synchronize();
-            return ((IConfigurationSetUserControl) m_serviceNameConnectControl);
+            return m_serviceNameConnectControl;
         }
     }
 
