@@ -167,8 +167,8 @@ namespace Bentley.Geospatial.GeometryConvert
             // Rotation) with radius PrimaryAxisLength/2, so PrimaryAxisLength is treated as a
             // diameter. Together with the transformed start and end points it gives three target
             // points that fix a single circle.
-            midPointOriginal.X = ((IOgc2DCoordinate) ogcArc.Center).X + Math.Cos (midAngleWithRotation) * ((double) (ogcArc.PrimaryAxisLength * 0.5));
-            midPointOriginal.Y = ((IOgc2DCoordinate) ogcArc.Center).Y + Math.Sin (midAngleWithRotation) * ((double) (ogcArc.PrimaryAxisLength * 0.5));
+            midPointOriginal.X = ogcArc.Center.X + Math.Cos (midAngleWithRotation) * ((double) (ogcArc.PrimaryAxisLength * 0.5));
+            midPointOriginal.Y = ogcArc.Center.Y + Math.Sin (midAngleWithRotation) * ((double) (ogcArc.PrimaryAxisLength * 0.5));
             IOgcPoint midPoint = GetTransformedOgcPoint (midPointOriginal, transform, targetSpatialReference);
             IOgcPoint center = null;
             IOgcPoint middleStartToMiddleMiddle = new ECPointValue (null, null, -1);
@@ -226,12 +226,12 @@ namespace Bentley.Geospatial.GeometryConvert
             //setting angle
             bool isSweepPositive = (ogcArc.SweepAngle >= 0.0) ? true : false;
             bool isSweepEqualZero = (ogcArc.SweepAngle == 0.0) ? true : false;
-            double dY = ((IOgc2DCoordinate) ogc.StartPoint).Y - ((IOgc2DCoordinate) ogc.Center).Y;
-            double dX = ((IOgc2DCoordinate) ogc.StartPoint).X - ((IOgc2DCoordinate) ogc.Center).X;
+            double dY = ogc.StartPoint.Y - ogc.Center.Y;
+            double dX = ogc.StartPoint.X - ogc.Center.X;
             double value = Math.Atan2 (dY, dX);
             ogc.StartAngle = value - ogc.Rotation;
-            dY = ((IOgc2DCoordinate) ogc.EndPoint).Y - ((IOgc2DCoordinate) ogc.Center).Y;
-            dX = ((IOgc2DCoordinate) ogc.EndPoint).X - ((IOgc2DCoordinate) ogc.Center).X;
+            dY = ogc.EndPoint.Y - ogc.Center.Y;
+            dX = ogc.EndPoint.X - ogc.Center.X;
             double endAngle = Math.Atan2 (dY, dX) - ogc.Rotation;
             double newSweepAngle;
             // A zero sweep stays zero, instead of being turned into a full circle by the
@@ -384,7 +384,7 @@ namespace Bentley.Geospatial.GeometryConvert
                 // geometry untouched.
                 ECRotatedPointValue originalPoint = (ECRotatedPointValue) rotatedPoint.Clone ();
                 //transform point
-                transform.Convert ((IOgcCoordinate) originalPoint);
+                transform.Convert (originalPoint);
                 // transform orientation; transfrom the unit horizontal vector in the direction of rotation and then recalculate the resulting angle.
                 double distance = (double) (Math.Cos (rotatedPoint.Rotation)) * 0.001;
                 double distancey = (double) (Math.Sin (rotatedPoint.Rotation)) * 0.001;
@@ -393,13 +393,13 @@ namespace Bentley.Geospatial.GeometryConvert
                 IOgcPoint ogcRotationPoint = new ECPointValue (null, null, -1);
                 // The probe is offset from the untransformed rotatedPoint, not from originalPoint,
                 // because originalPoint has already been converted in place.
-                ogcRotationPoint.X = ((ECPointValue) rotatedPoint).X + (double) distance;
-                ogcRotationPoint.Y = ((ECPointValue) rotatedPoint).Y + (double) distancey;
-                transform.Convert ((IOgcCoordinate) ogcRotationPoint);
-                distance = ((IOgc2DCoordinate) ogcRotationPoint).X - ((ECPointValue) originalPoint).X;
-                distancey = ((IOgc2DCoordinate) ogcRotationPoint).Y - ((ECPointValue) originalPoint).Y;
+                ogcRotationPoint.X = rotatedPoint.X + (double) distance;
+                ogcRotationPoint.Y = rotatedPoint.Y + (double) distancey;
+                transform.Convert (ogcRotationPoint);
+                distance = ogcRotationPoint.X - originalPoint.X;
+                distancey = ogcRotationPoint.Y - originalPoint.Y;
                 originalPoint.Rotation = Math.Atan2 (distancey, distance);// new angle
-                ((ECGeometryValue) originalPoint).SpatialReference = targetSpatialReference;
+                originalPoint.SpatialReference = targetSpatialReference;
                 destination = (IOgcPoint) originalPoint;
                 }
             else
@@ -407,7 +407,7 @@ namespace Bentley.Geospatial.GeometryConvert
                 // This is cloned for the same reason. The cast gives null if the clone is not an
                 // IOgcPoint, and Convert would then fail.
                 IOgcPoint point = ((ICloneable) ogcPoint).Clone () as IOgcPoint;
-                transform.Convert ((IOgcCoordinate) point);
+                transform.Convert (point);
                 point.SpatialReference = targetSpatialReference;
                 destination = point;
                 }
