@@ -52,7 +52,7 @@ namespace Bentley.EC.SQLAdapter
             Dictionary<string, object> classSpecificationColumnValues = GetClassSpecificationColumnValues(polymorphicClassMap);
             // The row picks its concrete class map from its marker column values; m_classMap is
             // swapped for the base fill and must be put back before returning.
-            m_classMap = InstanceReclassifier.GetBestSuitableClassMap(m_sqlPersistenceProvider, polymorphicClassMap, classSpecificationColumnValues) as ECClassMap;
+            m_classMap = InstanceReclassifier.GetBestSuitableClassMap(m_sqlPersistenceProvider, polymorphicClassMap, classSpecificationColumnValues);
 
             //we should skip this class since original mapping is proper not to select this instance
             if (m_classMap == null)

@@ -290,7 +290,7 @@ namespace Bentley.EC.SQLAdapter
 
             foreach (ECPropertyMap p in classMap.PropertyMaps)
             {
-                MultiFieldMap mfm = (MultiFieldMap) p;
+                MultiFieldMap mfm = p;
                 mfm.TableColumnProcessor = UpperLayerPluginProcessorName;
 
                 if (m_afterSelectDelegates[classMap.ECClassName].ContainsKey(p.ECPropertyName))
@@ -401,7 +401,7 @@ namespace Bentley.EC.SQLAdapter
 
             foreach (ECPropertyMap p in classMap.PropertyMaps)
             {
-                MultiFieldMap mfm = (MultiFieldMap) p;
+                MultiFieldMap mfm = p;
                 mfm.TableColumnProcessor = UpperLayerPluginProcessorName;
   
                 if (m_beforeCommitDelegates[classMap.ECClassName].ContainsKey(p.ECPropertyName))
