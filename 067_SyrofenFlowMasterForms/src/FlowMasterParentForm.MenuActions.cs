@@ -485,7 +485,7 @@ namespace Syrofen.FlowMaster.Forms
 
 				FlowMasterElementEditorModel flowMasEditorModel = NewElementEditorModel(elementEditorModelType, elementManager, titleKey);
 
-				SupportElementFlexTableManager currentFlexTableManager = (SupportElementFlexTableManager)
+				SupportElementFlexTableManager currentFlexTableManager =
                     SharedFlexTableManager.SupportElementCurrentAttribute(FlowMasterParentFormModel.FlowMasterApplicationModel, 
 					FlowMasterParentFormModel.FlowMasterProject.DomainDataSet);
 				

@@ -295,7 +295,7 @@ namespace Syrofen.FlowMaster.Forms
             LoadLocation();
             // The help document is bound to the help file of the parent form model, read once at
             // construction.
-            m_HelpDocument = new HtmlHelp(((SyrofenContainerControlModel)ParentFormModel).HelpFile);
+            m_HelpDocument = new HtmlHelp(ParentFormModel.HelpFile);
 
             // Icon and title come from the resource and text managers so they follow the current
             // resource set rather than designer values.
@@ -427,7 +427,7 @@ namespace Syrofen.FlowMaster.Forms
             // The editor model returned here is not used further; only the opened worksheet and
             // its selection matter to this method.
             projectExplorerTreeControl.OpenWorksheet(newWorksheet, out flowMasterEditorModel);
-            ((TreeEditorModelBase)FlowMasterParentFormModel.ProjectExplorerTreeEditorModel).SelectedNodeModel = newWorksheet;
+            FlowMasterParentFormModel.ProjectExplorerTreeEditorModel.SelectedNodeModel = newWorksheet;
         }
 
         /// <summary>

@@ -1068,15 +1068,15 @@ namespace Syrofen.FlowMaster.Forms
 
 			// if the bound control cannot be edited they should not be able to use ContextMenu to edit
 
-			if(!(flexGridControlSectionDefinitions.TableModel as IEditorModel).AllowEdit)
+			if(!flexGridControlSectionDefinitions.TableModel.AllowEdit)
 			{
 				m_ContextMenu.MenuItems[0].Enabled=false;
 			}
-			if(!(flexGridControlSectionDefinitions.TableModel as IEditorModel).AllowEdit)
+			if(!flexGridControlSectionDefinitions.TableModel.AllowEdit)
 			{
 				m_ContextMenu.MenuItems[1].Enabled=false;
 			}
-			if(!(flexGridControlSectionDefinitions.TableModel as IEditorModel).AllowEdit)
+			if(!flexGridControlSectionDefinitions.TableModel.AllowEdit)
 			{
 				m_ContextMenu.MenuItems[2].Enabled=false;
 			}
@@ -1093,15 +1093,15 @@ namespace Syrofen.FlowMaster.Forms
 
 			// if the bound control cannot be edited they should not be able to use ContextMenu to edit
 
-			if(!(flexGridControlSegmentDefinitions.TableModel as IEditorModel).AllowEdit)
+			if(!flexGridControlSegmentDefinitions.TableModel.AllowEdit)
 			{
 				m_ContextMenu.MenuItems[0].Enabled=false;
 			}
-			if(!(flexGridControlSegmentDefinitions.TableModel as IEditorModel).AllowEdit)
+			if(!flexGridControlSegmentDefinitions.TableModel.AllowEdit)
 			{
 				m_ContextMenu.MenuItems[1].Enabled=false;
 			}
-			if(!(flexGridControlSegmentDefinitions.TableModel as IEditorModel).AllowEdit)
+			if(!flexGridControlSegmentDefinitions.TableModel.AllowEdit)
 			{
 				m_ContextMenu.MenuItems[2].Enabled=false;
 			}

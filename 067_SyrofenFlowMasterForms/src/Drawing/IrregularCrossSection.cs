@@ -56,7 +56,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
         private IrregularWorksheetElement IrregularWorksheetElement
         {
-            get { return (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement; }
+            get { return IrregularElementEditorModel.CurrentElement; }
         }
 
         #endregion
