@@ -84,7 +84,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
         {
             ECPropertyContext newPropertyContext = new ECPropertyContext (ContextName);
             if (ParentContext != null)
-                newPropertyContext.ParentContext = (IECPropertyContext) ParentContext.Clone();
+                newPropertyContext.ParentContext = ParentContext.Clone();
 
             return newPropertyContext;
         }

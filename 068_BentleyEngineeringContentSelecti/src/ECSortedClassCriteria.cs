@@ -87,7 +87,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
             {
                 // Each entry is cloned so sort settings can be changed on the copy alone; entries
                 // must implement ICloneable.
-                newCriteria.SortInfo.Insert (newCriteria.SortInfo.Count, ((ICloneable) sortInfo).Clone());
+                newCriteria.SortInfo.Insert (newCriteria.SortInfo.Count, sortInfo.Clone());
             }
 
             return newCriteria;
