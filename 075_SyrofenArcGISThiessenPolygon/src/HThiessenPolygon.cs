@@ -59,11 +59,11 @@ namespace Syrofen.ArcGIS.ThiessenPolygon
 			if (selection != null)
 			{
 				CreatePolygonLayer.Current.HmIDset = selection;
-				CreatePolygonLayer.Current.ConstrucFromSelect((Syrofen.Framework.Application.IDomainProject)ApplicationManagerBase.GetInstance().CurrentProject.Project);
+				CreatePolygonLayer.Current.ConstrucFromSelect(ApplicationManagerBase.GetInstance().CurrentProject.Project);
 			}
 			//***************************************************************************************************
 			IApplicationManager pAppManager = ApplicationManagerBase.GetInstance();
-			m_project = (Syrofen.Framework.Application.IDomainProject)pAppManager.CurrentProject.Project;
+			m_project = pAppManager.CurrentProject.Project;
 			IModelingElementManager elementManager = m_project.DomainDataSet.SelectionSetManager;
 			// Element list is filled even when a selection is given, so the builder always has it.
 			CreatePolygonLayer.Current.HmEnumElements = elementManager.Elements();

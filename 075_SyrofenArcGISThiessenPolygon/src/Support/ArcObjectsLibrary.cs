@@ -94,7 +94,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
 
 			for (int i = 0; i < SelectionSet.Count; i++)
 			{
-				m_layerNames.Add(((Syrofen.Support.Support.IEditLabeled)SelectionSet[i]).Label);
+				m_layerNames.Add(SelectionSet[i].Label);
 			}
 			m_layerNames.Sort();
 			return m_layerNames;

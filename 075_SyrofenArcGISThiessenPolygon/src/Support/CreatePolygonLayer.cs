@@ -915,7 +915,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
             // element is used.
             for(int i=0 ; i< m_EnumElements.Count;i++)
             {
-                if (((IEditLabeled)m_EnumElements[i]).Label.ToUpper ()== mSetLabel.ToUpper())
+                if (m_EnumElements[i].Label.ToUpper ()== mSetLabel.ToUpper())
                 {
                     index  = i;
                     break;
