@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.Pressure.Domain {
         /// elevation 100 and SG 1.0 give 50 × 0.43352750395833334 ≈ 21.68.
         /// </summary>
         private double ConvertRENDATIAToPressure(int elementID, double rendatia, double specificGravityValue) {
-            IModelingElementManager spotElementsMgr = (WaterDataConnection)
+            IModelingElementManager spotElementsMgr = WaterDataConnection
                 .DomainDataSet.DomainElementManager(70);
             double spotElev = (double)spotElementsMgr.ModelingElementField("IdahoSpotElevation_SpotElevation")
                 .GetValue(elementID);
