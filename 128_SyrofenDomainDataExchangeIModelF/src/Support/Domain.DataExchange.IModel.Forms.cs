@@ -286,7 +286,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 
         private IFeatureProperty NewFeatureProperty(IFeature feature, Syrofen.Support.Support.IField field)
         {
-            var property = feature.Properties.FirstOrDefault(p => (p).Name == field.Name);
+            var property = feature.Properties.FirstOrDefault(p => p.Name == field.Name);
 
             if (property == null)
                 property = new MapMobile.PublishAPI.FeatureProperty(field);
