@@ -151,7 +151,7 @@ namespace Syrofen.Domain.ModelingObjects
 				case "GISIDs":
                     return base.ModelingElementField(fieldName);
             }
-            if (((IModelingElementType)DomainElementType()).FieldTypeExists(fieldName))
+            if (DomainElementType().FieldTypeExists(fieldName))
             {
                 return base.ModelingElementField(fieldName);
             }
@@ -339,7 +339,7 @@ namespace Syrofen.Domain.ModelingObjects
 			// the same pass.
 			if ( dependentFields == 0 )
 			{
-				( ( IModelingElementManagerDataBroker )( DomainElementManagerDataBroker ) ).Validate( DomainDataSetID , dbFilterFields );
+				DomainElementManagerDataBroker.Validate( DomainDataSetID , dbFilterFields );
 			}
 
 			if ( resultFilterFields.Count > 0 )

@@ -192,7 +192,7 @@ namespace Syrofen.Domain.ModelingObjects
 
                         // work around for the fact that IAlternativeField.GetValue( elementID ) will always fail
                         //  for some scenarios
-                        IScenario scenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element( scenarioID );
+                        IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element( scenarioID );
                         // The alternative is switched to the one the requested scenario uses, so
                         // the value is not read from whatever alternative happens to be active.
                         alternativeField.ActiveAlternativeID = 

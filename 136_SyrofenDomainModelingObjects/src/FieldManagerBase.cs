@@ -733,7 +733,7 @@ namespace Syrofen.Domain.ModelingObjects
             IModelingElementFieldType fieldType;
             if (type == ModelingElementType.DomainElement)
             {
-                fieldType = (IModelingElementFieldType)((IModelingElementType)DomainDataSet.DomainDataSetType().DomainElementType(elementTypeID)).FieldType(name);
+                fieldType = (IModelingElementFieldType)DomainDataSet.DomainDataSetType().DomainElementType(elementTypeID).FieldType(name);
             }
             else if (type == ModelingElementType.CalculationOptions)
             {
@@ -1068,7 +1068,7 @@ namespace Syrofen.Domain.ModelingObjects
         public virtual FieldCollection SupportElementFields(int supportElementTypeID)
         {
             ISupportElementManagerDataBroker dataBroker = DataConnection.SupportElementManagerDataBroker(supportElementTypeID);
-            FieldTypeCollection fieldTypes = ((IModelingElementType)DomainDataSet.DomainDataSetType().SupportElementType(supportElementTypeID)).FieldTypes();
+            FieldTypeCollection fieldTypes = DomainDataSet.DomainDataSetType().SupportElementType(supportElementTypeID).FieldTypes();
 
             FieldCollection returnValue = new FieldCollection();
             
