@@ -885,7 +885,7 @@ namespace Syrofen.Drawing.Control.Application
         }
 
         //Add
-        int index = ((GraphListViewUserControl)m_graphListViewUserControlProxy.WrappedControl).AddGraph();
+        int index = m_graphListViewUserControlProxy.WrappedControl.AddGraph();
         // AddGraph returns the index of the new graph in the project's graph list, and that index
         // is used to look it up.
         GraphElement graphElement = (GraphElement)graphs.ElementAt(index);

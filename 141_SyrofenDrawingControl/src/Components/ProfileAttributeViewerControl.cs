@@ -97,7 +97,7 @@ namespace Syrofen.Drawing.Control.Components
 		protected override GraphOptionsFieldsPickerTreeEditorModel NewGraphOptionsFieldsPickerTreeEditorModel()
 		{
 			ProfileAttributeViewerControlModelBase model = this.GraphViewerControlModel as ProfileAttributeViewerControlModelBase;
-			NumericPresentationManager presentmanager = ((IProjectApplicationModel)model.AppModel).ProjectManager.CurrentProject.NumericPresentationManager;
+			NumericPresentationManager presentmanager = model.AppModel.ProjectManager.CurrentProject.NumericPresentationManager;
 			return new ProfileAttributeOptionsFieldsPickerTreeEditorModel(model,	presentmanager, model.DefaultNodeElementTypeId, ((DomainApplicationModel)model.AppModel).CommonGraphFieldsManager, ((DomainApplicationModel)model.AppModel).GraphDefaultsManager);
 		}
 

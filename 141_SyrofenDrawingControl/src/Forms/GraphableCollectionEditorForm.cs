@@ -193,7 +193,7 @@ namespace Syrofen.Drawing.Control.Forms
             ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
 
             CollectionElementTableEditorModelBase tableModel =
-                ( ( CollectionDomainFieldDefinitionBase ) GraphableCollectionEditorFormModel.CollectionDomainFieldDefinition )
+                ( GraphableCollectionEditorFormModel.CollectionDomainFieldDefinition )
                 .Value as CollectionElementTableEditorModelBase;
 
             // The Tag holds the importer stored when the menu was built. A false return leaves the
@@ -215,7 +215,7 @@ namespace Syrofen.Drawing.Control.Forms
 			ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
 
 			CollectionElementTableEditorModelBase tableModel =
-				( ( CollectionDomainFieldDefinitionBase ) GraphableCollectionEditorFormModel.CollectionDomainFieldDefinition )
+				( GraphableCollectionEditorFormModel.CollectionDomainFieldDefinition )
 				.Value as CollectionElementTableEditorModelBase;
 
 			( ( ICollectionExporter ) toolStripMenuItem.Tag ).Export( tableModel.CollectionFieldListManager );

@@ -444,7 +444,7 @@ namespace Syrofen.Drawing.Control.Forms
                     // follows the switch, so both have the same effect.
                     if (aaea.Data == null) return;
                     if (IsCurrentProjectOpen) 
-                        UpdateStatusBar(StatusbarUpdateType.ChangeTracking, ((DomainProjectBase)CurrentGraphicalProject).DomainDataSet.ChangeTrackingEnabled.ToString()); 
+                        UpdateStatusBar(StatusbarUpdateType.ChangeTracking, CurrentGraphicalProject.DomainDataSet.ChangeTrackingEnabled.ToString()); 
                     else
                         UpdateStatusBar(StatusbarUpdateType.ChangeTracking, "false");
                     break;

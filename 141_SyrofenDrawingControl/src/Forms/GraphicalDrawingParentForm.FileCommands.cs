@@ -362,7 +362,7 @@ namespace Syrofen.Drawing.Control.Forms
             // Hidden by default, and shown only when a licensed cloud project link exists.
             statusBarPanelProjectPortal.Visible = false; 
 
-            if(((SyrofenContainerControlModel)this.ParentFormModel).LicensedFeatureSet.IsBentleyCloudServicesAvailable())
+            if(this.ParentFormModel.LicensedFeatureSet.IsBentleyCloudServicesAvailable())
             {
                 IDomainProject4 domainProject = this.ParentFormModel.CurrentProject as IDomainProject4; 
                 if(domainProject != null)
@@ -408,7 +408,7 @@ namespace Syrofen.Drawing.Control.Forms
             {
                 if (ProjectWiseManager.ShouldShowProjectWisePrompt(false))
                 {
-                    projectWiseResult = ProjectWiseOpen(((SyrofenContainerControlModel)ParentFormModel).ApplicationDescription.MultiExtensionOpenFileFilter);
+                    projectWiseResult = ProjectWiseOpen(ParentFormModel.ApplicationDescription.MultiExtensionOpenFileFilter);
                 }
             }
 
@@ -622,7 +622,7 @@ namespace Syrofen.Drawing.Control.Forms
                                 {
                                     if (GraphicalParentFormUIModel.OpenFileStatusType == Syrofen.Drawing.Control.Application.OpenFileStatusType.UnsupportedExtension)
                                     {
-                                        this.ShowWarning(TextManager.Current["ProjectNotOpenedUnsupportedExtension", ((SyrofenContainerControlModel)FormModel).ApplicationDescription.LabelShort, Path.GetExtension(fileName)]);
+                                        this.ShowWarning(TextManager.Current["ProjectNotOpenedUnsupportedExtension", FormModel.ApplicationDescription.LabelShort, Path.GetExtension(fileName)]);
                                     }
 
                                 }
@@ -847,7 +847,7 @@ namespace Syrofen.Drawing.Control.Forms
         {
             return new WelcomeForm(
                 ParentFormModel.NewWelcomeFormModel(),
-                (IParentForm)this);
+                this);
         }
 
         #region Drawing Control Cache Methods

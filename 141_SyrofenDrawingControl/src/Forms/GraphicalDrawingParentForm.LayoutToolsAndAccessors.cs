@@ -730,7 +730,7 @@ namespace Syrofen.Drawing.Control.Forms
         {
             // The setter stores any value; the getter returns null when the stored project is not
             // a GraphicalDomainProjectBase.
-            set { base.ParentFormModel.CurrentProject = (IProject)value; }
+            set { base.ParentFormModel.CurrentProject = value; }
             get { return base.ParentFormModel.CurrentProject as GraphicalDomainProjectBase; }
         }
 

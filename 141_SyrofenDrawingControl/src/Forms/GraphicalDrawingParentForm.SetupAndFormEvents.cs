@@ -212,7 +212,7 @@ namespace Syrofen.Drawing.Control.Forms
 
 		protected virtual void UpdateTitle()
 		{
-			Text = ((ILabeled)this.ParentFormModel.ApplicationDescription).Label;
+			Text = this.ParentFormModel.ApplicationDescription.Label;
 
 			if (ActiveDocument != null)
 			{

@@ -233,7 +233,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
             if(ex.ErrorCode == REGDB_E_CLASSNOTREG)
             {
                MessageBoxLibrary.ShowWarning(
-                  TextManager.Current["missingExcel2007OrLater"], ((ILabeled)models[tables[0]].FormModel.CurrentProject).Label);
+                  TextManager.Current["missingExcel2007OrLater"], models[tables[0]].FormModel.CurrentProject.Label);
             }
          }
          finally

@@ -215,7 +215,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					{
 						excludedAxesLabels += (string)GraphModel.ExcludedAxes[axisIndex]+"\n";
 					}
-                    MessageBoxLibrary.ShowWarning(TextManager.Current["GraphTooLarge"], ((Syrofen.Support.Support.ILabeled)m_usercontrolmodel.AppModel.Description).Label);
+                    MessageBoxLibrary.ShowWarning(TextManager.Current["GraphTooLarge"], m_usercontrolmodel.AppModel.Description.Label);
 				}
 			}
 			
@@ -317,7 +317,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		public void OpenOptionsForm (){
 			IDomainApplicationModel appModel = m_usercontrolmodel.AppModel;
 
-			GraphOptionsScenarioPickerTreeEditorModel scenarioTreeModel = new GraphOptionsScenarioPickerTreeEditorModel ((ITreeElementManager) ((IDomainProject) appModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager, GraphViewerControlModel, (IScenarioEventChannel) appModel.ScenarioEventChannel, appModel.ProjectManager, appModel.ModelingElementEventChannel, appModel, ((IMappingApplicationModel)appModel).FeatureManager);
+			GraphOptionsScenarioPickerTreeEditorModel scenarioTreeModel = new GraphOptionsScenarioPickerTreeEditorModel (((IDomainProject) appModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager, GraphViewerControlModel, appModel.ScenarioEventChannel, appModel.ProjectManager, appModel.ModelingElementEventChannel, appModel, ((IMappingApplicationModel)appModel).FeatureManager);
 			scenarioTreeModel.InitializeSelectedScenarioIDs (GraphModel.ScenarioIDs);
 			scenarioTreeModel.InitializeGraphElement (GraphModel.GraphElement);
 			GraphOptionsTreeEditorModelBase elementTreeModel = NewGraphOptionsElementsPickerTreeEditorModel();
@@ -350,7 +350,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					for(int axisIndex = 0; axisIndex < GraphModel.ExcludedAxes.Count; axisIndex++){
 						excludedAxesLabels += (string)GraphModel.ExcludedAxes[axisIndex]+"\n";
 					}
-					MessageBoxLibrary.ShowWarning(TextManager.Current["GraphTooLarge"], ((Syrofen.Support.Support.ILabeled)m_usercontrolmodel.AppModel.Description).Label);
+					MessageBoxLibrary.ShowWarning(TextManager.Current["GraphTooLarge"], m_usercontrolmodel.AppModel.Description.Label);
 				}
 				// The progress line is moved to the active step, because the new scenarios or
 				// fields may change the time axis.
@@ -1469,7 +1469,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			try{
 				editorChart.ShowModal(this);
 			} catch(System.IO.IOException ioe){
-				MessageBoxLibrary.ShowWarning(ioe.Message, ((Syrofen.Support.Support.ILabeled)base.UserControlModel.ApplicationDescription).Label);
+				MessageBoxLibrary.ShowWarning(ioe.Message, base.UserControlModel.ApplicationDescription.Label);
 			}
 		}
 
@@ -1863,7 +1863,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						break;
 					case "AddToGraph":
 						if (IsProjectActive) OnAddToElementRequested(); else
-						MessageBoxLibrary.ShowInfo(this, TextManager.Current["hdca.CannotAddElementToGraphNotCurrentProject", new string[] {((Syrofen.Support.Support.ILabeled) Project).Label}], ((Syrofen.Support.Support.ILabeled) m_usercontrolmodel.ApplicationDescription).Label);
+						MessageBoxLibrary.ShowInfo(this, TextManager.Current["hdca.CannotAddElementToGraphNotCurrentProject", new string[] {Project.Label}], m_usercontrolmodel.ApplicationDescription.Label);
 						break;
 					case "SelectInDrawing":
 						GraphViewerControlModel.SelectInDrawing(GraphModel.GraphElement);
@@ -1921,7 +1921,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 									// as a warning.
 									throw new InvalidPrinterException(pd.PrinterSettings);
 								} catch (InvalidPrinterException ipex) {
-									MessageBoxLibrary.ShowWarning(ipex.Message, ((Syrofen.Support.Support.ILabeled)m_usercontrolmodel.ApplicationDescription).Label);
+									MessageBoxLibrary.ShowWarning(ipex.Message, m_usercontrolmodel.ApplicationDescription.Label);
 								}
 							}
 						}
@@ -1944,7 +1944,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 								try {
 									throw new InvalidPrinterException(pd.PrinterSettings);
 								} catch (InvalidPrinterException ipex) {
-									MessageBoxLibrary.ShowWarning(ipex.Message, ((Syrofen.Support.Support.ILabeled)m_usercontrolmodel.ApplicationDescription).Label);
+									MessageBoxLibrary.ShowWarning(ipex.Message, m_usercontrolmodel.ApplicationDescription.Label);
 								}
 							}
 						}
@@ -2007,7 +2007,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						}
 					}
 				} else {
-					MessageBoxLibrary.ShowWarning(TextManager.Current["hdwfc.GVC.NoGraphToPP"], ((Syrofen.Support.Support.ILabeled)GraphViewerControlModel.ApplicationDescription).Label);
+					MessageBoxLibrary.ShowWarning(TextManager.Current["hdwfc.GVC.NoGraphToPP"], GraphViewerControlModel.ApplicationDescription.Label);
 				}
 			}
 		}
@@ -2039,7 +2039,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						}
 					}
 				} else {
-					MessageBoxLibrary.ShowWarning(TextManager.Current["hdwfc.GVC.NoGraphToP"], ((Syrofen.Support.Support.ILabeled)GraphViewerControlModel.ApplicationDescription).Label);
+					MessageBoxLibrary.ShowWarning(TextManager.Current["hdwfc.GVC.NoGraphToP"], GraphViewerControlModel.ApplicationDescription.Label);
 				}
 			}
 		}
@@ -2485,7 +2485,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					try {
 						throw new InvalidPrinterException(pd.PrinterSettings);
 					} catch (InvalidPrinterException ipex) {
-						MessageBoxLibrary.ShowWarning(ipex.Message, ((Syrofen.Support.Support.ILabeled)m_usercontrolmodel.ApplicationDescription).Label);
+						MessageBoxLibrary.ShowWarning(ipex.Message, m_usercontrolmodel.ApplicationDescription.Label);
 					}
 				}
 			}
@@ -2504,7 +2504,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					try {
 						throw new InvalidPrinterException(pd.PrinterSettings);
 					} catch (InvalidPrinterException ipex) {
-						MessageBoxLibrary.ShowWarning(ipex.Message, ((Syrofen.Support.Support.ILabeled)m_usercontrolmodel.ApplicationDescription).Label);
+						MessageBoxLibrary.ShowWarning(ipex.Message, m_usercontrolmodel.ApplicationDescription.Label);
 					}
 				}
 			}

@@ -480,7 +480,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                ((ProjectBase)((IProjectApplicationModel)GraphViewerControlModel.AppModel).ProjectManager.CurrentProject).MakeDirty();
+                ((ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject).MakeDirty();
 
 
 
@@ -566,7 +566,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 
 
-            this.GraphModel = (DomainGraphModel) ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphModel( element );
+            this.GraphModel = (DomainGraphModel) GraphViewerControlModel.NewGraphModel( element );
 
 
 
@@ -586,7 +586,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             // The project is taken from the animation model's application; format changes in it
             // redraw the chart through the handler.
-            Project = (IDomainProject) ( (IProjectApplicationModel) scenarioAnimationOptionsControlModel.AppModel ).ProjectManager.CurrentProject;
+            Project = (IDomainProject) scenarioAnimationOptionsControlModel.AppModel.ProjectManager.CurrentProject;
 
             Project.NumericPresentationManager.FormatChanged += new FormatChangeHandler( NumericPresentationManager_FormatChanged );
 
@@ -618,7 +618,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
         {
 
-            GraphOptionsFieldsPickerTreeEditorModel FieldsEditorModel = ( (GraphViewerControlModelBase) m_usercontrolmodel ).NewGraphOptionsFieldsPickerTreeEditorModel( (IMessageHandler) this.m_usercontrolmodel );
+            GraphOptionsFieldsPickerTreeEditorModel FieldsEditorModel = m_usercontrolmodel.NewGraphOptionsFieldsPickerTreeEditorModel( this.m_usercontrolmodel );
 
             FieldCollection fieldCollection;
 
@@ -632,11 +632,11 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                 dummyElement.Label = "";
 
-                GraphModel = (DomainGraphModel) ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphModel( dummyElement );
+                GraphModel = (DomainGraphModel) GraphViewerControlModel.NewGraphModel( dummyElement );
 
             }
 
-            ( (GraphOptionsTreeEditorModelBase) FieldsEditorModel ).InitializeGraphElement( GraphModel.GraphElement );
+            FieldsEditorModel.InitializeGraphElement( GraphModel.GraphElement );
 
             if ( GraphModel.GraphElement.CheckedFields != null )
 
@@ -782,7 +782,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     {
 
-                        GraphModel = (DomainGraphModel) ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphModel( ge );
+                        GraphModel = (DomainGraphModel) GraphViewerControlModel.NewGraphModel( ge );
 
                         this.Update( m_SelectedElementIdsTypeIds, null, null, true );
 
@@ -823,7 +823,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                         GraphElement graphElement = ge;
 
-                        GraphModel = (DomainGraphModel) ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphModel( graphElement );
+                        GraphModel = (DomainGraphModel) GraphViewerControlModel.NewGraphModel( graphElement );
 
 
 
@@ -927,7 +927,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 
 
-            GraphModel = (DomainGraphModel) ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphModel( graphElement );
+            GraphModel = (DomainGraphModel) GraphViewerControlModel.NewGraphModel( graphElement );
 
         }
 
@@ -1072,7 +1072,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 
 
-            formmodel = ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphOptionsFormModel( GraphModel.GraphElement );
+            formmodel = GraphViewerControlModel.NewGraphOptionsFormModel( GraphModel.GraphElement );
 
             if ( GraphModel.GraphElement.ChartType == ChartType.Scatter )
 
@@ -1096,7 +1096,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                ( (ProjectBase)( (IProjectApplicationModel) ( (GraphViewerControlModelBase) GraphViewerControlModel ).AppModel ).ProjectManager.CurrentProject ).MakeDirty();
+                ( (ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject ).MakeDirty();
 
                 GraphModel.Update();
 
@@ -1665,7 +1665,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
         {
 
-            return new GraphOptionsElementsPickerTreeEditorModel( (IMessageHandler) this.GraphViewerControlModel, ( (DomainApplicationModel)GraphViewerControlModel.AppModel ).CommonGraphFieldsManager );
+            return new GraphOptionsElementsPickerTreeEditorModel( this.GraphViewerControlModel, ( (DomainApplicationModel)GraphViewerControlModel.AppModel ).CommonGraphFieldsManager );
 
         }
 
@@ -2723,7 +2723,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             dialog1.Dispose();
 
-            ( (ProjectBase)( (IProjectApplicationModel) GraphViewerControlModel.AppModel ).ProjectManager.CurrentProject ).MakeDirty();
+            ( (ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject ).MakeDirty();
 
         }
 
@@ -2793,7 +2793,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 
 
-						if ( ( (IProjectApplicationModel) ScenarioAnimationOptionsControlModel.AppModel ).ProjectManager.CurrentProject == Project &&
+						if ( ScenarioAnimationOptionsControlModel.AppModel.ProjectManager.CurrentProject == Project &&
 
 							ScenarioAnimationOptionsControlModel.HasTimeSteps( GraphModel.ScenarioIDs ) )
 
@@ -4684,7 +4684,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 
 
-                        GraphModel = (DomainGraphModel) ( (GraphViewerControlModelBase)GraphViewerControlModel ).NewGraphModel(graphElement);
+                        GraphModel = (DomainGraphModel) GraphViewerControlModel.NewGraphModel(graphElement);
 
 
 
@@ -4716,7 +4716,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                         chartControl.LoadTemplateFromFactorySettingsStream();
 
-                        GraphModel = (DomainGraphModel) ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphModel( graphElement );
+                        GraphModel = (DomainGraphModel) GraphViewerControlModel.NewGraphModel( graphElement );
 
                     }
 
@@ -6469,7 +6469,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     string numericFormatterName = ( (IDomainField) field ).FieldType.NumericFormatterName;
 
-                    NumericFormatter numericFormatter = ( (IProjectApplicationModel) GraphViewerControlModel.AppModel ).ProjectManager.CurrentProject.NumericPresentationManager[ numericFormatterName ];
+                    NumericFormatter numericFormatter = GraphViewerControlModel.AppModel.ProjectManager.CurrentProject.NumericPresentationManager[ numericFormatterName ];
 
                     Unit displayUnit = UnitConversionManager.Current.UnitAt( ( (IUnitizedField) field ).StorageUnitIndex );
 
@@ -6609,7 +6609,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     isUnitized = true;
 
-                    IProject project = ( (IProjectApplicationModel) GraphViewerControlModel.AppModel ).ProjectManager.CurrentProject;
+                    IProject project = GraphViewerControlModel.AppModel.ProjectManager.CurrentProject;
 
                     NumericFormatter numericFormatter = project.NumericPresentationManager[ ( (IDomainField) field ).FieldType.NumericFormatterName ];
 
