@@ -276,7 +276,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 			MDIDrawingFormModelBase mdiDrawingFormModel = GraphicalParentFormModel.
 															GraphicalEditorFormModelFactory.NewMDIDrawingFormModel() as MDIDrawingFormModelBase;
 			hydraulicModelControl.LoadUserControl(mdiDrawingFormModel.GLDrawingControlModel);
-			hydraulicModelControl.ActiveDrawingControl.GraphicalProject = (IGraphicalProject)CurrentGraphicalProject;
+			hydraulicModelControl.ActiveDrawingControl.GraphicalProject = CurrentGraphicalProject;
 			// The tool manager is shared with the layout controller, so tool changes in this
 			// control raise DrawingToolManager_ToolChanged on the form.
 			hydraulicModelControl.ActiveDrawingControl.DrawingToolManager = LayoutController.DrawingToolManager;
@@ -1078,7 +1078,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 		protected virtual TelerikWPFRibbonHost NewTelerikWPFRibbonHost() {
 			return new TelerikWPFRibbonHost(this,
-				((ILabeled)ParentFormModel.ApplicationDescription).Label, this, ApplicationUIContainer);
+				ParentFormModel.ApplicationDescription.Label, this, ApplicationUIContainer);
 		}
 
 
@@ -1956,7 +1956,7 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 
 				// The status text has the form "<type name>:  <label> (<id>)". For example,
 				// element id 42 labelled P-1 shows the localized type name, then ":  P-1 (42)".
-				string label = (string) ((IModelingElementManager)((DomainProjectBase)CurrentGraphicalProject).GetDomainManager(e.SelectionSetItems[0].ElementTypeId)).ModelingElementField("Label").GetValue(e.SelectionSetItems[0].Ids[0]);
+				string label = (string) CurrentGraphicalProject.GetDomainManager(e.SelectionSetItems[0].ElementTypeId).ModelingElementField("Label").GetValue(e.SelectionSetItems[0].Ids[0]);
 
 				statusBarPanelGeneralStatus.ToolTipText = "General Status"; 
 		
@@ -2094,8 +2094,8 @@ namespace Syrofen.Drawing.UI.Integration.Forms {
 						SetRefreshNeeded(true);
 						// This relies on an open document, because DrawingControl is used here
 						// without a null check.
-						DrawingControl.SelectElement(((DomainProjectBase)CurrentGraphicalProject).SelectedElementTypeId,
-							((DomainProjectBase)CurrentGraphicalProject).SelectedElementId, false);
+						DrawingControl.SelectElement(CurrentGraphicalProject.SelectedElementTypeId,
+							CurrentGraphicalProject.SelectedElementId, false);
 
 						this.UpdateStatusBar(StatusbarUpdateType.Scenario, "");
 						break;
