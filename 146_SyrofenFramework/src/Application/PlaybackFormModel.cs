@@ -76,8 +76,8 @@ namespace Syrofen.Framework.Application
             }
             
             Int32 activeScenarioID = domainProject.DomainDataSet.ScenarioManager.ActiveScenarioID;
-            Domain.IModelingElement modelingElement = ((Domain.IModelingElementManager)domainProject.DomainDataSet.ScenarioManager).Element(activeScenarioID);
-            String scenarioName = ((Syrofen.Support.Support.IEditLabeled)modelingElement).Label;
+            Domain.IModelingElement modelingElement = domainProject.DomainDataSet.ScenarioManager.Element(activeScenarioID);
+            String scenarioName = modelingElement.Label;
             
             StringBuilder builder = new StringBuilder();
             builder.Append(projectName);
