@@ -482,7 +482,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             for ( int i = 0; i < yAxisCount; i++ )
             {
                 // Relies on the vertical axis enum values being consecutive, starting at YAxis.
-                AxisType axisType = (AxisType)(AxisType.LeftAxis + i);
+                AxisType axisType = (AxisType.LeftAxis + i);
                 global::Steema.TeeChart.Axis axis = AxisFor(axisType);
 
 

@@ -1166,7 +1166,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
 	        for (int i = 0; i < j; i++)
 	        {
-	            wAxisType = (AxisType)(AxisType.LeftAxis + i);
+	            wAxisType = (AxisType.LeftAxis + i);
 
 	            wAxis = this.AxisFor(wAxisType);
 	            
@@ -1200,7 +1200,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	            }
 	            //hard wire based on unit dimension.
 	            bool isPercentageBasedResult = (numericFormatter.Dimension.Name == UnitConversionManager.Current.DimensionAt(UnitConversionManager.DimensionIndex.Percent).Name);
-	            if (((GraphFieldDefinitionBase) unitizedGraphFieldDefinition).AxisType == AxisType.BottomAxis)
+	            if (unitizedGraphFieldDefinition.AxisType == AxisType.BottomAxis)
 	            {
 	                this.InitializeBottomAxisInterval(minValue, unitizedGraphFieldDefinition);
 	            }
@@ -1208,11 +1208,11 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	            {
 	                if (!this.SpecifyYAxisLimits)
 	                {
-	                    this.InitializeVerticalAxisInterval(minValue, this.AxisFor(((GraphFieldDefinitionBase) unitizedGraphFieldDefinition).AxisType), maxDecimalDigits, isPercentageBasedResult);
+	                    this.InitializeVerticalAxisInterval(minValue, this.AxisFor(unitizedGraphFieldDefinition.AxisType), maxDecimalDigits, isPercentageBasedResult);
 	                }
 	                else
 	                {
-	                    Axis verticalAxis = this.AxisFor(((GraphFieldDefinitionBase)unitizedGraphFieldDefinition).AxisType);
+	                    Axis verticalAxis = this.AxisFor(unitizedGraphFieldDefinition.AxisType);
 	                    verticalAxis.Automatic = false;
 	                    verticalAxis.AutomaticMinimum = false;
 	                    verticalAxis.AutomaticMaximum = false;

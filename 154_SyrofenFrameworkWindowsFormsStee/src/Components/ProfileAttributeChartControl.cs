@@ -437,7 +437,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             IModelingElement element = profileAttributeElement.ProfileAttributeElementManager.GetDomainElement(domainElementId);
             if (element != null)
             {
-                return ((IEditLabeled)element).Label;
+                return element.Label;
             }
             return string.Empty;
         }

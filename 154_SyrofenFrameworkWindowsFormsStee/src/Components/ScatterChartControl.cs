@@ -350,8 +350,8 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             // The values come from the second field definition. The first field definition is not
             // used.
             IGraphFieldDefinition graphFieldDefinition = graphSeriesModel.FieldDefinitions[0];
-            IGraphFieldDefinition fieldDefinition = (IGraphFieldDefinition)graphSeriesModel.FieldDefinitions[1];
-            string fieldName = ((INamable)fieldDefinition).Name;
+            IGraphFieldDefinition fieldDefinition = graphSeriesModel.FieldDefinitions[1];
+            string fieldName = fieldDefinition.Name;
 
             // Only the first X field name and the first Y field name are kept. Later pairs are
             // assumed to plot the same fields.

@@ -71,7 +71,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                 for (int i = 0; i < graphSeriesModel.FieldDefinitions.Length; i++)
                 {
                     IGraphFieldDefinition graphFieldDefinition = graphSeriesModel.FieldDefinitions[i];
-                    if (((INamable)graphFieldDefinition).Name == fieldName)
+                    if (graphFieldDefinition.Name == fieldName)
                     {
                         IList values = graphFieldDefinition.GetValues(graphSeriesModel);
                         double[] valueToBeSetMinAndMax = CalculateMinMax(values);

@@ -168,7 +168,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
                                                                       Unit storageUnit)
         {
             // The export is metric unless the project's numeric presentation uses US units.
-            bool isMetric = !this.ProfileSettingsElement.IsUnitSystemUS(((IProject)DomainProject).NumericPresentationManager);
+            bool isMetric = !this.ProfileSettingsElement.IsUnitSystemUS(DomainProject.NumericPresentationManager);
             ScaledProfileDrawingData drawingData = new ScaledProfileDrawingData(isMetric);
 
             drawingData.StorageUnit = storageUnit;
@@ -235,7 +235,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 
         public ScaledProfileDrawingData BuildScaledAnnotationTableDrawingData(Unit storageUnit)
         {
-            bool isMetric = !this.ProfileSettingsElement.IsUnitSystemUS(((IProject)DomainProject).NumericPresentationManager);
+            bool isMetric = !this.ProfileSettingsElement.IsUnitSystemUS(DomainProject.NumericPresentationManager);
             ScaledProfileDrawingData drawingData = new ScaledProfileDrawingData(isMetric);
 
             drawingData.StorageUnit = storageUnit;

@@ -728,7 +728,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 			{
 				if (m_DomainElementManager == null)
 				{
-					m_DomainElementManager = (IDomainElementManager)Project.DomainDataSet.DomainElementManager(DomainElementTypeId);
+					m_DomainElementManager = Project.DomainDataSet.DomainElementManager(DomainElementTypeId);
 				}
 				return m_DomainElementManager;
 			}
