@@ -236,7 +236,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 				// subreport.
 				if (m_subreport == null)
 					m_subreport = new XtraReportSplitTableReport();
-				return (XtraReportSplitTableReport)m_subreport;
+				return m_subreport;
 				}
 			}
 
