@@ -26,10 +26,10 @@ namespace Syrofen.ModelBuilder
     private ISupportElement CreateSupportElement(string label, int elementType)
     {
       ISupportElementManager seManager = DataSet.SupportElementManager(elementType);
-      int seid = ((IListManager)seManager).Add();
-      ISupportElement se = (ISupportElement)((IModelingElementManager)seManager).Element(seid);
+      int seid = seManager.Add();
+      ISupportElement se = (ISupportElement)seManager.Element(seid);
       if (se != null)
-        ((IEditLabeled)se).Label = label;
+        se.Label = label;
       return se;
     }
 
@@ -221,9 +221,9 @@ namespace Syrofen.ModelBuilder
               collectionListManager.ActiveElementID = domainID;
               // Add returns the new row's index in the active element's list. That index is passed
               // as the record number for the field links.
-              int dummyRecordCount = ((IListManager)collectionListManager).Add();
+              int dummyRecordCount = collectionListManager.Add();
 
-              SyncFieldLinksIn(atablelink, dbrAccessor, dummyRecordCount, (ICollectionFieldListManager)collectionListManager, domainID);
+              SyncFieldLinksIn(atablelink, dbrAccessor, dummyRecordCount, collectionListManager, domainID);
             }
             else
             {
@@ -297,7 +297,7 @@ namespace Syrofen.ModelBuilder
     protected IDomainElement CreateLink(string label, int startid, int stopid, DomainElementType domainElementType)
     {
       IDomainElementManager elementManager = DataSet.DomainElementManager((int)domainElementType);
-      int elementID = ((IListManager)elementManager).Add();
+      int elementID = elementManager.Add();
       DomainElementsAdded.Add(elementID);
 
       // The active flag is set to true only when no external field maps it. Otherwise the mapped
@@ -309,7 +309,7 @@ namespace Syrofen.ModelBuilder
         SyncFieldInBasic(editField, elementID, true);
       }
 
-      IDomainElement element = (IDomainElement)((IModelingElementManager)elementManager).Element(elementID);
+      IDomainElement element = (IDomainElement)elementManager.Element(elementID);
       if (element != null)
       {
         IField keyField = GetInternalKeyField((int)domainElementType);
@@ -361,7 +361,7 @@ namespace Syrofen.ModelBuilder
     private IDomainElement CreatePolygon(string label, DomainElementType domainElementType)
     {
       IDomainElementManager elementManager = DataSet.DomainElementManager((int)domainElementType);
-      int elementID = ((IListManager)elementManager).Add();
+      int elementID = elementManager.Add();
       DomainElementsAdded.Add(elementID);
       IEditField editField = GetCachedIsActivePolygonField((int)domainElementType);
       bool isFieldMapped = GetIsActiveFieldMapped((int)domainElementType);
@@ -370,7 +370,7 @@ namespace Syrofen.ModelBuilder
         SyncFieldInBasic(editField, elementID, true);
       }
 
-      IDomainElement element = (IDomainElement)((IModelingElementManager)elementManager).Element(elementID);
+      IDomainElement element = (IDomainElement)elementManager.Element(elementID);
       if (element != null)
       {
         IField keyField = GetInternalKeyField((int)domainElementType);
@@ -794,7 +794,7 @@ namespace Syrofen.ModelBuilder
             if (failedSync || ((IExternalDatabaseType)databaseAccessor).SupportsImplicitPipeTopology)
             {
               if (failedSync) // delete the pipe...
-                ((IListManager)DataSet.DomainElementManager(element.DomainElementTypeID)).Delete(element.Id);
+                DataSet.DomainElementManager(element.DomainElementTypeID).Delete(element.Id);
 
               elementIDs.Clear();
               operation = SyncElementOperation.SyncOperationNone;
@@ -900,7 +900,7 @@ namespace Syrofen.ModelBuilder
             {
               // Nodes are matched by label rather than ID, so directed nodes with duplicate labels
               // can be accepted by mistake.
-              if (((IEditLabeled)((IModelingElementManager)DataSet.DomainElementManager(atablelink.ElementType)).Element(startID)).Label == domainElement.Label)
+              if (DataSet.DomainElementManager(atablelink.ElementType).Element(startID).Label == domainElement.Label)
               {
                 IEditField f = (IEditField)DataSet.DomainElementManager(domainElement.DomainElementTypeID).
                   DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
@@ -908,12 +908,12 @@ namespace Syrofen.ModelBuilder
               }
               else
               {
-                AddSimpleStatusResult(SyncResult.SyncUnableToCreateDownstreamLinkConnectionDueToWrongDirectedNode, domainElement.Id, domainElement.Label, ((IEditLabeled)linkElement).Label);
+                AddSimpleStatusResult(SyncResult.SyncUnableToCreateDownstreamLinkConnectionDueToWrongDirectedNode, domainElement.Id, domainElement.Label, linkElement.Label);
               }
             }
             else if (DataSet.DomainElementTypeID(stopID) == atablelink.ElementType)
             {
-              if (((IEditLabeled)((IModelingElementManager)DataSet.DomainElementManager(atablelink.ElementType)).Element(stopID)).Label == domainElement.Label)
+              if (DataSet.DomainElementManager(atablelink.ElementType).Element(stopID).Label == domainElement.Label)
               {
                 IEditField f = (IEditField)DataSet.DomainElementManager(domainElement.DomainElementTypeID).
                   DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
@@ -921,7 +921,7 @@ namespace Syrofen.ModelBuilder
               }
               else
               {
-                AddSimpleStatusResult(SyncResult.SyncUnableToCreateDownstreamLinkConnectionDueToWrongDirectedNode, domainElement.Id, domainElement.Label, ((IEditLabeled)linkElement).Label);
+                AddSimpleStatusResult(SyncResult.SyncUnableToCreateDownstreamLinkConnectionDueToWrongDirectedNode, domainElement.Id, domainElement.Label, linkElement.Label);
               }
             }
             else

@@ -70,7 +70,7 @@ namespace Syrofen.ModelBuilder
 			// The EID column is added by the database type's GetDataColumns, so every row read
 			// here is expected to carry an int EID.
 			int nodeEID = (int) databaseAccessor.GetFieldValue(HmExternalDatabaseLibrary.EIDField);
-			m_nodeeidmap[nodeEID] = ((IModelingElement)anode).Id;
+			m_nodeeidmap[nodeEID] = anode.Id;
 		}
 
         /// <summary>
