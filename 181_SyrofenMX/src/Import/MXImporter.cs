@@ -558,7 +558,7 @@ namespace Syrofen.MX.Import
 					{
 						// Created on first use from the project's data set. Unlike the SUE
 						// importer, it is not marked SUDA.
-						m_ProjectData = new MXProjectImporter(this.GraphicalDomainProject.DomainDataSet, (HmiProductBeta)((IApplicationModel)this.GraphicalDomainProject.ProjectManager.ApplicationModel).Description.HmiProduct);
+						m_ProjectData = new MXProjectImporter(this.GraphicalDomainProject.DomainDataSet, (HmiProductBeta)this.GraphicalDomainProject.ProjectManager.ApplicationModel.Description.HmiProduct);
 					}
 
 					return m_ProjectData;

@@ -79,7 +79,7 @@ namespace Syrofen.MX.Import
          // get a new junction id back. The tap node is only deleted.
          if( DomainDataSet.Exists( tapNodeDomainElementID ) )
          {
-            ( (IListManager)tapNodeManager ).Delete( tapNodeDomainElementID );
+            tapNodeManager.Delete( tapNodeDomainElementID );
          }
 
          // Create a new junction node.

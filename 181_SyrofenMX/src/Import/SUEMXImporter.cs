@@ -387,7 +387,7 @@ namespace Syrofen.MX.Import
 					{
 						// Created on first use from the project's data set. This needs the
 						// constructor's project to be a GraphicalDomainProjectBase.
-						m_ProjectData = new MXProjectImporter(this.GraphicalDomainProject.DomainDataSet, (HmiProductBeta)((IApplicationModel)this.GraphicalDomainProject.ProjectManager.ApplicationModel).Description.HmiProduct);
+						m_ProjectData = new MXProjectImporter(this.GraphicalDomainProject.DomainDataSet, (HmiProductBeta)this.GraphicalDomainProject.ProjectManager.ApplicationModel.Description.HmiProduct);
 						// Marks this project data as SUDA before any read uses it.
 						m_ProjectData.IsSUDA = true;
 					}
