@@ -80,7 +80,7 @@ namespace Syrofen.SCADA.Forms.Library
 
           IHmIDToObjectDictionaryEnumerator dictDataSourcesEnumerator = dictDataSources.GetEnumerator();
           ISupportElementManager scadaManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
-          HmIDCollection scadaIds = new HmIDCollection(((ICollection)dictDataSources).Count);
+          HmIDCollection scadaIds = new HmIDCollection(dictDataSources.Count);
           while (dictDataSourcesEnumerator.MoveNext())
           {
             int datasourceId = (int)dictDataSourcesEnumerator.Value;
@@ -760,7 +760,7 @@ namespace Syrofen.SCADA.Forms.Library
     /// </summary>
     private static int[] GetUniqueScadaDataSourceTypes(IHmIDToObjectDictionary scadaDataSourceTypes)
     {
-      HmIDCollection uniqueTypes = new HmIDCollection(((ICollection)scadaDataSourceTypes).Count);
+      HmIDCollection uniqueTypes = new HmIDCollection(scadaDataSourceTypes.Count);
       IHmIDToObjectDictionaryEnumerator enumerator = scadaDataSourceTypes.GetEnumerator();
       while (enumerator.MoveNext())
       {

@@ -103,7 +103,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
              // animation.
              if (!HostListInitialized)
              {
-               AnimationFormManager.Current.StartAnimation(TextManager.Current["RetrievingHosts"], (Project.ProjectManager.ApplicationModel as IApplicationModel).UserInterface.OwnerWindow);
+               AnimationFormManager.Current.StartAnimation(TextManager.Current["RetrievingHosts"], Project.ProjectManager.ApplicationModel.UserInterface.OwnerWindow);
 
                try
                {
