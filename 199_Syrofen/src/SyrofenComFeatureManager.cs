@@ -51,12 +51,12 @@ public partial class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     public virtual unsafe int CopyFeature(int elementID)
     {
         int m_elementID;
-        ApplicationManager tempAM = CSyrofenComComponentData.Value as ApplicationManager;
+        ApplicationManager tempAM = CSyrofenComComponentData.Value;
 
         try
         {
-            IDomainDataSet iDDSet = (((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).CurrentGraphicalProject as Syrofen.Framework.Application.IDomainProject).DomainDataSet;
-            IModelingElementManager domainManager = (IModelingElementManager)iDDSet.DomainElementManager(55);
+            IDomainDataSet iDDSet = ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).CurrentGraphicalProject.DomainDataSet;
+            IModelingElementManager domainManager = iDDSet.DomainElementManager(55);
 
             // On success this returns the new element's ID. Any failure shows a warning and
             // returns -1, so callers must check for -1 before using the result.
@@ -163,7 +163,7 @@ public partial class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     /// </summary>
     private unsafe void HandleSinglePick_SelectionEnded(object sender, SelectionEndedEventArgs e)
     {
-        ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).ApplicationEventChannel.NotifyApplicationChanged(
+        Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel.ApplicationEventChannel.NotifyApplicationChanged(
                 this, ApplicationChangeType.SelectionChanged);
 
         {
@@ -176,7 +176,7 @@ public partial class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     /// </summary>
     private unsafe void HandleMultiplePick_SelectionEnded(object sender, MultiPickSelectionEndedEventArgs e)
     {
-        ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).ApplicationEventChannel.NotifyApplicationChanged(
+        Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel.ApplicationEventChannel.NotifyApplicationChanged(
                 this, ApplicationChangeType.SelectionChanged);
 
         {
@@ -189,7 +189,7 @@ public partial class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     /// </summary>
     private unsafe void HandleMultipleSelect_SelectionEnded(object sender, MultiPickSelectionEndedEventArgs e)
     {
-        ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).ApplicationEventChannel.NotifyApplicationChanged(
+        Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel.ApplicationEventChannel.NotifyApplicationChanged(
                 this, ApplicationChangeType.SelectionChanged);
 
         {
@@ -202,7 +202,7 @@ public partial class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     /// </summary>
     private unsafe void HandleMultipleSelectEx_SelectionEnded(object sender, MultiSelectExSelectionEndedEventArgs e)
     {
-        ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).ApplicationEventChannel.NotifyApplicationChanged(
+        Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel.ApplicationEventChannel.NotifyApplicationChanged(
                 this, ApplicationChangeType.SelectionChanged);
 
         {
