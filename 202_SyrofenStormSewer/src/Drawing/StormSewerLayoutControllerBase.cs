@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.Drawing
             IField catalogPipeField = conduitElementManager.DomainElementField("CatalogPipeType_CatalogPipeID", "Physical");
             IField designTypeField = conduitElementManager.DomainElementField("ConduitType", "Physical");
 
-            ISupportElementManager pipeCatalogManager = ((IModelingElementManager)conduitElementManager).DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
+            ISupportElementManager pipeCatalogManager = conduitElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IEditField shapeLabelField = (IEditField)conduitElementManager.DomainElementField("Physical_ConduitShapeLabel", "Physical");
 
@@ -173,7 +173,7 @@ namespace Syrofen.StormSewer.Drawing
                 {
                     // Templates are stored once per data set, keyed by the data set id, not per
                     // conduit, so every conduit of a given shape gets the same template.
-                    formatString = (string)((IModelingElementManager)conduitElementManager).DomainDataSet.FieldManager.DomainDataSetField(formatStringId).GetValue(((IModelingElementManager)conduitElementManager).DomainDataSet.Id);
+                    formatString = (string)conduitElementManager.DomainDataSet.FieldManager.DomainDataSetField(formatStringId).GetValue(conduitElementManager.DomainDataSet.Id);
                     string labelValue = StormSewerPipeInventoryCalculator.FormatConduitShapeLabel(formatString, baseWidthField, catalogPipeField, pipeCatalogManager, diameterField, leftSideSlopeField, rightSideSlopeField, shapeField, spanField, diameterHeightField, null, null, null,
                                                                                                   diameterHeightUnit, spanUnit, trapezoidalChannelSlopeUnit, baseWidthUnit, diameterUnit, diameterHeightFootUnit, id, CurrentProject.NumericPresentationManager, designTypeField);
                     //evaluate the useLocalConduitShapeLabelField - if it evaluates to true then don't do anything...  we will not be updating the shape label field
@@ -245,7 +245,7 @@ namespace Syrofen.StormSewer.Drawing
               while (enumerator.MoveNext())
               {
                  IDomainElementManager elementManager = CurrentProject.DomainDataSet.DomainElementManager((int) ((DictionaryEntry) enumerator.Current).Key);
-                 HmIDCollection elementIDs = ((IModelingElementManager) elementManager).ElementIDs();
+                 HmIDCollection elementIDs = elementManager.ElementIDs();
                  HmIDCollection fieldIDs = (HmIDCollection) ((DictionaryEntry) enumerator.Current).Value;
 
                  UpdateSymbology(new DomainElementsChangedEventArgs((int) ((DictionaryEntry) enumerator.Current).Key, ElementChangeType.ElementsModified, elementIDs, fieldIDs, CurrentProject), elementManager);

@@ -239,18 +239,18 @@ namespace Syrofen.StormSewer.Forms
 			#endregion
 
 			#region Generic Panel
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("InletInflowCaptureCurve") as CollectionDomainFieldDefinition;
+			this.collectionFieldDefinitionControlGeneric.CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("InletInflowCaptureCurve") as CollectionDomainFieldDefinition;
 
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).ItemsChanged += new ItemsChangedEventHandler(collectionFieldDefinitionControlGeneric_ItemsChanged);
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.Enter += new EventHandler(this.FlexGridControl_Enter);
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlGeneric_PositionChanged);
+			this.collectionFieldDefinitionControlGeneric.ItemsChanged += new ItemsChangedEventHandler(collectionFieldDefinitionControlGeneric_ItemsChanged);
+			this.collectionFieldDefinitionControlGeneric.FlexGridControl.Enter += new EventHandler(this.FlexGridControl_Enter);
+			this.collectionFieldDefinitionControlGeneric.PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlGeneric_PositionChanged);
 
-			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).BeforeSortAndFilter += new EventHandler(InletEditorForm_BeforeSortAndFilter);
-			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).AfterSortAndFilter += new EventHandler(InletEditorForm_AfterSortAndFilter);
+			((SelectableCollectionElementTableEditorModelBase)this.collectionFieldDefinitionControlGeneric.CollectionTableModel).BeforeSortAndFilter += new EventHandler(InletEditorForm_BeforeSortAndFilter);
+			((SelectableCollectionElementTableEditorModelBase)this.collectionFieldDefinitionControlGeneric.CollectionTableModel).AfterSortAndFilter += new EventHandler(InletEditorForm_AfterSortAndFilter);
 
 			// Delete is only enabled when the curve grid has at least one row. The grid position
 			// handler keeps this up to date.
-			this.toolBarButtonDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).Count > 0;
+			this.toolBarButtonDelete.Enabled = this.collectionFieldDefinitionControlGeneric.Count > 0;
 			// Graphs are only drawn when the inlet list has entries. UpdateGraph returns early
 			// unless the current type is generic.
 			if (this.InletFormEditorModel.Count > 0)
@@ -260,16 +260,16 @@ namespace Syrofen.StormSewer.Forms
             #endregion
 
 			#region Depth Flow Panel
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DepthCapturedFlowCurve") as CollectionDomainFieldDefinition;
+			this.collectionFieldDefinitionControlDepthFlow.CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DepthCapturedFlowCurve") as CollectionDomainFieldDefinition;
 
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).ItemsChanged += new ItemsChangedEventHandler(collectionFieldDefinitionControlDepthFlow_ItemsChanged);
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.Enter += new EventHandler(this.DepthFlowFlexGridControl_Enter);
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(this.collectionFieldDefinitionControlDepthFlow_PositionChanged);
+			this.collectionFieldDefinitionControlDepthFlow.ItemsChanged += new ItemsChangedEventHandler(collectionFieldDefinitionControlDepthFlow_ItemsChanged);
+			this.collectionFieldDefinitionControlDepthFlow.FlexGridControl.Enter += new EventHandler(this.DepthFlowFlexGridControl_Enter);
+			this.collectionFieldDefinitionControlDepthFlow.PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(this.collectionFieldDefinitionControlDepthFlow_PositionChanged);
 
-            ((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).BeforeSortAndFilter += new EventHandler(DepthFlow_BeforeSortAndFilter);
-			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).AfterSortAndFilter += new EventHandler(DepthFlow_AfterSortAndFilter);
+            ((SelectableCollectionElementTableEditorModelBase)this.collectionFieldDefinitionControlDepthFlow.CollectionTableModel).BeforeSortAndFilter += new EventHandler(DepthFlow_BeforeSortAndFilter);
+			((SelectableCollectionElementTableEditorModelBase)this.collectionFieldDefinitionControlDepthFlow.CollectionTableModel).AfterSortAndFilter += new EventHandler(DepthFlow_AfterSortAndFilter);
 
-			this.toolBarButtonDepthFlowDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).Count > 0;
+			this.toolBarButtonDepthFlowDelete.Enabled = this.collectionFieldDefinitionControlDepthFlow.Count > 0;
 			if (this.InletFormEditorModel.Count > 0)
 			{
 				this.UpdateDepthFlowGraph();
@@ -277,17 +277,17 @@ namespace Syrofen.StormSewer.Forms
             #endregion
 
 			#region Design Panel
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DesignLengthCollection") as CollectionDomainFieldDefinition;
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlDesign_PositionChanged);
+			this.collectionFieldDefinitionControlDesign.CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DesignLengthCollection") as CollectionDomainFieldDefinition;
+			this.collectionFieldDefinitionControlDesign.PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlDesign_PositionChanged);
 
-            ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DesignGratingTypes") as CollectionDomainFieldDefinition;
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlDesignGratingTypes_PositionChanged);
+            this.collectionFieldDefinitionControlDesignGratingTypes.CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DesignGratingTypes") as CollectionDomainFieldDefinition;
+			this.collectionFieldDefinitionControlDesignGratingTypes.PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlDesignGratingTypes_PositionChanged);
 
 			// Design New and Delete need a selected inlet. Delete also needs a row in either
 			// design grid, since only one of the two is visible for a given type.
 			this.toolBarButtonDesignDelete.Enabled = (this.InletFormEditorModel.Position > -1) &&
-													 (((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).Count > 0 ||
-                                                     ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0);
+													 (this.collectionFieldDefinitionControlDesign.Count > 0 ||
+                                                     this.collectionFieldDefinitionControlDesignGratingTypes.Count > 0);
 			this.toolBarButtonDesignNew.Enabled = this.InletFormEditorModel.Position > -1;
 			#endregion
 
@@ -329,13 +329,13 @@ namespace Syrofen.StormSewer.Forms
 			((ComboBox)(this.fieldDefinitionControlInletType.ActiveInputControl)).SelectionChangeCommitted -= new EventHandler(InletType_SelectionChangeCommitted);
 			if (collectionFieldDefinitionControlGeneric != null)
 			{
-				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).ItemsChanged -= new ItemsChangedEventHandler(collectionFieldDefinitionControlGeneric_ItemsChanged);
-				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.Enter -= new EventHandler(this.FlexGridControl_Enter);
-				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).PositionChanged -= new Syrofen.Framework.Adapting.PositionChangeHandler(this.collectionFieldDefinitionControlGeneric_PositionChanged);
-				if (((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel != null)
+				this.collectionFieldDefinitionControlGeneric.ItemsChanged -= new ItemsChangedEventHandler(collectionFieldDefinitionControlGeneric_ItemsChanged);
+				this.collectionFieldDefinitionControlGeneric.FlexGridControl.Enter -= new EventHandler(this.FlexGridControl_Enter);
+				this.collectionFieldDefinitionControlGeneric.PositionChanged -= new Syrofen.Framework.Adapting.PositionChangeHandler(this.collectionFieldDefinitionControlGeneric_PositionChanged);
+				if (this.collectionFieldDefinitionControlGeneric.CollectionTableModel != null)
 				{
-					((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).BeforeSortAndFilter -= new EventHandler(InletEditorForm_BeforeSortAndFilter);
-					((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).AfterSortAndFilter -= new EventHandler(InletEditorForm_AfterSortAndFilter);
+					((SelectableCollectionElementTableEditorModelBase)this.collectionFieldDefinitionControlGeneric.CollectionTableModel).BeforeSortAndFilter -= new EventHandler(InletEditorForm_BeforeSortAndFilter);
+					((SelectableCollectionElementTableEditorModelBase)this.collectionFieldDefinitionControlGeneric.CollectionTableModel).AfterSortAndFilter -= new EventHandler(InletEditorForm_AfterSortAndFilter);
 				}
 			}
 
@@ -426,10 +426,10 @@ namespace Syrofen.StormSewer.Forms
 				this.fieldDefinitionControlStructureWidth.RefreshControls();
 				this.notesFieldDefinitionControlNotes.RefreshControls();
 
-				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).ForceRefreshBindings();
-                ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).ForceRefreshBindings();
-				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).ForceRefreshBindings();
-				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).ForceRefreshBindings();
+				this.collectionFieldDefinitionControlDesign.ForceRefreshBindings();
+                this.collectionFieldDefinitionControlDesignGratingTypes.ForceRefreshBindings();
+				this.collectionFieldDefinitionControlGeneric.ForceRefreshBindings();
+				this.collectionFieldDefinitionControlDepthFlow.ForceRefreshBindings();
 
 				if(this.panelCurb.Visible)
 				{
@@ -1402,7 +1402,7 @@ namespace Syrofen.StormSewer.Forms
                 // The graph is built from the grid's table model, so it reflects the rows as
                 // currently edited in the grid. It does not wait for the inlet list to be
                 // committed.
-                this.lineChartControlGeneric.GraphModel = ((InletInflowCaptureCurveTableEditorModel)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).GraphModel();
+                this.lineChartControlGeneric.GraphModel = ((InletInflowCaptureCurveTableEditorModel)this.collectionFieldDefinitionControlGeneric.CollectionTableModel).GraphModel();
 
 				((Control)this.lineChartControlGeneric).Refresh();
 				this.lineChartControlGeneric.Chart.BackColor = Color.White;
@@ -1440,7 +1440,7 @@ namespace Syrofen.StormSewer.Forms
 			{
 
 #region Depth Captured Flow Capture Graph
-                this.lineChartControlDepthFlow.GraphModel = ((DepthCapturedFlowCurveTableEditorModel)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).GraphModel();
+                this.lineChartControlDepthFlow.GraphModel = ((DepthCapturedFlowCurveTableEditorModel)this.collectionFieldDefinitionControlDepthFlow.CollectionTableModel).GraphModel();
 
 				((Control)this.lineChartControlDepthFlow).Refresh();
 				((Control)this.lineChartControlDepthFlow).BackColor = Color.White;
@@ -1473,7 +1473,7 @@ namespace Syrofen.StormSewer.Forms
 
 		private void collectionFieldDefinitionControlGeneric_PositionChanged(object aobject, PositionEventArgs apea)
 		{
-			this.toolBarButtonDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).Count > 0;
+			this.toolBarButtonDelete.Enabled = this.collectionFieldDefinitionControlGeneric.Count > 0;
 
             if (this.ShouldRefresh == false)
             {
@@ -1486,7 +1486,7 @@ namespace Syrofen.StormSewer.Forms
             if (this.AllowRefreshGraph == false && this.IsSorting == false)
 			{
 				this.AllowRefreshGraph = true;
-				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).HandleLeave();
+				this.collectionFieldDefinitionControlGeneric.HandleLeave();
 				this.UpdateGraph();
 				this.AllowRefreshGraph = false;
 			}
@@ -1507,9 +1507,9 @@ namespace Syrofen.StormSewer.Forms
 				return;
 			}
 
-            ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).HandleLeave();
+            this.collectionFieldDefinitionControlDesignGratingTypes.HandleLeave();
 
-            this.toolBarButtonDesignDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0;
+            this.toolBarButtonDesignDelete.Enabled = this.collectionFieldDefinitionControlDesignGratingTypes.Count > 0;
         }
 
         private void collectionFieldDefinitionControlDesign_PositionChanged(object aobject, PositionEventArgs apea)
@@ -1519,9 +1519,9 @@ namespace Syrofen.StormSewer.Forms
                 return;
             }
 
-            ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).HandleLeave();
+            this.collectionFieldDefinitionControlDesign.HandleLeave();
 
-			this.toolBarButtonDesignDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).Count > 0;
+			this.toolBarButtonDesignDelete.Enabled = this.collectionFieldDefinitionControlDesign.Count > 0;
         }
 
 		private void FlexGridControl_Enter(object sender, EventArgs e)
@@ -1552,14 +1552,14 @@ namespace Syrofen.StormSewer.Forms
 		{
 			this.AllowRefreshGraph = true;
 			this.IsSorting = true;
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).HandleLeave();
+			this.collectionFieldDefinitionControlGeneric.HandleLeave();
 			this.InletFormEditorModel.Commit();
 		}
 
 		private void InletEditorForm_AfterSortAndFilter(object sender, EventArgs e)
 		{
 			this.RefreshBoundControls(this, EventArgs.Empty);
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.FullRefresh();
+			this.collectionFieldDefinitionControlGeneric.FlexGridControl.FullRefresh();
 			this.AllowRefreshGraph = false;
 		}
 
@@ -1576,8 +1576,8 @@ namespace Syrofen.StormSewer.Forms
 			this.RefreshBoundControls(this, EventArgs.Empty);
 
 			this.toolBarButtonDesignDelete.Enabled = (this.InletFormEditorModel.Position > -1) &&
-													 (((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).Count > 0 ||
-													 ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0);
+													 (this.collectionFieldDefinitionControlDesign.Count > 0 ||
+													 this.collectionFieldDefinitionControlDesignGratingTypes.Count > 0);
 			this.toolBarButtonDesignNew.Enabled = this.InletFormEditorModel.Position > -1;
 
 			// Keeps the form model's selected id in step with the list, so reopening the form
@@ -1707,10 +1707,10 @@ namespace Syrofen.StormSewer.Forms
 			switch (e.Button.Tag.ToString())
 			{
 				case "New":
-					((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel.AddNew();
+					this.collectionFieldDefinitionControlGeneric.CollectionTableModel.AddNew();
 					break;
 				case "Delete":
-					((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.DeleteSelectedItems();
+					this.collectionFieldDefinitionControlGeneric.FlexGridControl.DeleteSelectedItems();
 					break;
 			}
 		}
@@ -1726,21 +1726,21 @@ namespace Syrofen.StormSewer.Forms
 				case "New":
 					if(this.GetCurrentInletType() == Hec22InletType.GratingUK)
 					{
-                        ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).CollectionTableModel.AddNew();
+                        this.collectionFieldDefinitionControlDesignGratingTypes.CollectionTableModel.AddNew();
 					}
 					else
 					{
-                        ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).CollectionTableModel.AddNew();
+                        this.collectionFieldDefinitionControlDesign.CollectionTableModel.AddNew();
 					}
 					break;
 				case "Delete":
 					if(this.GetCurrentInletType() == Hec22InletType.GratingUK)
 					{
-                        ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).FlexGridControl.DeleteSelectedItems();
+                        this.collectionFieldDefinitionControlDesignGratingTypes.FlexGridControl.DeleteSelectedItems();
 					}
 					else
 					{
-                        ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).FlexGridControl.DeleteSelectedItems();
+                        this.collectionFieldDefinitionControlDesign.FlexGridControl.DeleteSelectedItems();
 					}
 					break;
 			}
@@ -1792,7 +1792,7 @@ namespace Syrofen.StormSewer.Forms
 
 		private void collectionFieldDefinitionControlDepthFlow_PositionChanged(object aobject, PositionEventArgs apea)
 		{
-			this.toolBarButtonDepthFlowDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).Count > 0;
+			this.toolBarButtonDepthFlowDelete.Enabled = this.collectionFieldDefinitionControlDepthFlow.Count > 0;
 
             if (this.ShouldRefresh == false)
             {
@@ -1804,7 +1804,7 @@ namespace Syrofen.StormSewer.Forms
             if (this.AllowRefreshGraph == false && this.IsSorting == false)
 			{
 				this.AllowRefreshGraph = true;
-				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
+				this.collectionFieldDefinitionControlDepthFlow.HandleLeave();
 				this.UpdateDepthFlowGraph();
 				this.AllowRefreshGraph = false;
 			}
@@ -1826,14 +1826,14 @@ namespace Syrofen.StormSewer.Forms
 		{
 			this.AllowRefreshGraph = true;
 			this.IsSorting = true;
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
+			this.collectionFieldDefinitionControlDepthFlow.HandleLeave();
 			this.InletFormEditorModel.Commit();
 		}
 
 		private void DepthFlow_AfterSortAndFilter(object sender, EventArgs e)
 		{
 			this.RefreshBoundControls(this, EventArgs.Empty);
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.FullRefresh();
+			this.collectionFieldDefinitionControlDepthFlow.FlexGridControl.FullRefresh();
 			this.AllowRefreshGraph = false;
 		}
 
@@ -1849,7 +1849,7 @@ namespace Syrofen.StormSewer.Forms
 					break;
 
 				case "Delete":
-					((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.DeleteSelectedItems();
+					this.collectionFieldDefinitionControlDepthFlow.FlexGridControl.DeleteSelectedItems();
 					break;
 			}
 		}
@@ -1903,7 +1903,7 @@ namespace Syrofen.StormSewer.Forms
 			this.buttonClose.Select();
 
 			// Commit Inlet grid
-			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
+			this.collectionFieldDefinitionControlDepthFlow.HandleLeave();
 
 			this.RefreshBoundControls(this, EventArgs.Empty);
 		}

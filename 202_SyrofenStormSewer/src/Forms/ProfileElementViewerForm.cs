@@ -113,7 +113,7 @@ namespace Syrofen.StormSewer.Forms
                 m_IsAnimationAvailable = true;
             }
 			
-			m_scenarioManager = ((IDomainProject) ((IGraphicalProject) ((ProfileElementViewerFormModel) formmodel).ParentFormUIModel.ApplicationModel.ProjectManager.CurrentProject)).ScenarioManager;
+			m_scenarioManager = ((IGraphicalProject) ((ProfileElementViewerFormModel) formmodel).ParentFormUIModel.ApplicationModel.ProjectManager.CurrentProject).ScenarioManager;
             IsTempProfile = isTempProfile;            
             // The editor's current element id is captured now, so that closing can find the
             // temporary profile row later.
@@ -539,7 +539,7 @@ namespace Syrofen.StormSewer.Forms
 
         protected override void InitializeText()
         {
-            this.Text = TextManager.Current[this.Name] + " " + ((IModelingElementManager)ProfileManager).Element(ProfileFormModel.ProfileElementListViewEditorModel.ElementId).Label;
+            this.Text = TextManager.Current[this.Name] + " " + ProfileManager.Element(ProfileFormModel.ProfileElementListViewEditorModel.ElementId).Label;
             this.toolBarButtonZoom.ToolTipText = TextManager.Current["zoom"];
             this.toolBarButtonZoomExtents.ToolTipText = TextManager.Current["zoomextents"];
             this.toolBarButtonSettings.ToolTipText = TextManager.Current["tooltipChartSettings"];

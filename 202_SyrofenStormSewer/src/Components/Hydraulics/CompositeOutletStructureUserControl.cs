@@ -1020,7 +1020,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         propertyGridControl.ElementEditorModel.ItemsChanged -= new ItemsChangedEventHandler(ElementEditorModel_ItemsChanged);
       }
 
-      propertyGridControl.ElementEditorModel = (IElementEditorModel)editorModel;
+      propertyGridControl.ElementEditorModel = editorModel;
 
       if (propertyGridControl.ElementEditorModel != null)
       {

@@ -60,7 +60,7 @@ namespace Syrofen.StormSewer.Components.PondMaker
             // The after-draw hook is attached only once the base load has set the control model.
             // The shading reads series that depend on that model.
             this.IsLoaded = true;
-            ((ChartControl)this.graphUserControl.ChartControl).SetHandleChartAfterDraw(this.RefreshChartShadedArea);
+            this.graphUserControl.ChartControl.SetHandleChartAfterDraw(this.RefreshChartShadedArea);
         }
 
         public override void RefreshUserControl()
@@ -197,22 +197,22 @@ namespace Syrofen.StormSewer.Components.PondMaker
         /// </summary>
         private void RefreshChartShadedArea(Graphics3D g)
         {
-            ((ChartControl)this.graphUserControl.ChartControl).Chart.Chart.Tools.Clear();
+            this.graphUserControl.ChartControl.Chart.Chart.Tools.Clear();
 
             Series blueSeries = null;
             Series redSeries = null;
-            if (((ChartControl)this.graphUserControl.ChartControl).Chart.Series.Count == 0)
+            if (this.graphUserControl.ChartControl.Chart.Series.Count == 0)
             {
                 return;
             }
-            if (((ChartControl)this.graphUserControl.ChartControl).Chart.Series.Count == 2)
+            if (this.graphUserControl.ChartControl.Chart.Series.Count == 2)
             {
-                blueSeries = ((ChartControl)this.graphUserControl.ChartControl).Chart.Series[0];
-                redSeries = ((ChartControl)this.graphUserControl.ChartControl).Chart.Series[1];
+                blueSeries = this.graphUserControl.ChartControl.Chart.Series[0];
+                redSeries = this.graphUserControl.ChartControl.Chart.Series[1];
             }
             else
             {
-                redSeries = ((ChartControl)this.graphUserControl.ChartControl).Chart.Series[0];
+                redSeries = this.graphUserControl.ChartControl.Chart.Series[0];
             }
 
             var shadedAreaPoints = GetShadedAreaPoints(g, redSeries, blueSeries);

@@ -598,7 +598,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 					// Every material list element is reported as modified, with an empty second ID
 					// collection, whenever this alternative's elements change. This lets views
 					// that depend on the design limits refresh as well.
-					DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.Material, ((IModelingElementManager) Manager.DomainDataSet.DomainElementManager((int)DomainElementType.Material)).ElementIDs(), new HmIDCollection(), Project);
+					DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.Material, Manager.DomainDataSet.DomainElementManager((int)DomainElementType.Material).ElementIDs(), new HmIDCollection(), Project);
 				}
 				finally
 				{

@@ -427,7 +427,7 @@ namespace Syrofen.StormSewer.EditorModel.Support
             engReport.ReportSections.Add(reportSection2);
 
             //Last Import Details
-            IReportSection importReportSection = (IReportSection)new XtraReportCollectionSection("LibraryStatusSection", TextManager.Current["LibraryStatusSection"], engReport, (SynchronizationDetails));
+            IReportSection importReportSection = new XtraReportCollectionSection("LibraryStatusSection", TextManager.Current["LibraryStatusSection"], engReport, (SynchronizationDetails));
             ((ITableReportSection)importReportSection).DisplayGroupHeader = true;
             ((ITableReportSection)importReportSection).UseColumnWidthInCharacters = true;
             engReport.ReportSections.Add(importReportSection);

@@ -951,7 +951,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     break;
                 
                 case IDFStormEventTreeNodeType.IdfCurveEquation:
-                    this.ActiveEditorControl = (IDFStormEventUserControlBase)this.idfCurveEquationUserControl;
+                    this.ActiveEditorControl = this.idfCurveEquationUserControl;
                     if (!idfCurveEquationUserControl.IsLoaded)
                     {
                         this.ActiveEditorControl.Refresh((int)node.Identifier);
@@ -962,7 +962,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     break;
                 
                 case IDFStormEventTreeNodeType.IdfLogPolynomial:
-                    this.ActiveEditorControl = (IDFStormEventUserControlBase)this.idfLogPolynomialEquationUserControl1;
+                    this.ActiveEditorControl = this.idfLogPolynomialEquationUserControl1;
                     if (!idfLogPolynomialEquationUserControl1.IsLoaded)
                     {
                         this.ActiveEditorControl.Refresh((int)node.Identifier);
@@ -973,7 +973,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     break;
                 
                 case IDFStormEventTreeNodeType.IdfTable:
-                    this.ActiveEditorControl = (IDFStormEventUserControlBase)this.idfTableUserControl;
+                    this.ActiveEditorControl = this.idfTableUserControl;
                     if (!idfTableUserControl.IsLoaded)
                     {
                         this.ActiveEditorControl.Refresh((int)node.Identifier);
@@ -1578,7 +1578,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
             // is removed again if the user cancels or the import fails.
             if (node == null)
             {
-                this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.AddElement((ITreeNodeModel)null, (int)IDFStormEventTreeNodeType.IdfTable);
+                this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.AddElement(null, (int)IDFStormEventTreeNodeType.IdfTable);
                 node = this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.SelectedNodeModel;
                 // The args are rebuilt around the node that was just added, so RefreshUI loads the
                 // editor for it rather than for the old selection.
@@ -1587,7 +1587,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
             }
             else if (node != null && ((IDFStormEventTreeNodeModelBase)node).Parent == null)
             {
-                this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.AddElement((ITreeNodeModel)node, node.Type);
+                this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.AddElement(node, node.Type);
                 node = this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.SelectedNodeModel;
                 e = new TreeNodeSelectionChangedEventArgs(node, e.Selection);
                 removeNodeOnFailure = true;
@@ -1642,18 +1642,18 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                                 // import. A failed import into an existing node keeps that node.
                                 if (!(importSuccessful) & removeNodeOnFailure)
                                 {
-                                    this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.RemoveElement((ITreeNodeModel)node);
+                                    this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.RemoveElement(node);
                                 }
                             }
                             else if (removeNodeOnFailure)
                             {
-                                this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.RemoveElement((ITreeNodeModel)node);
+                                this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.RemoveElement(node);
                             }
                         }
                     }
                     else if (removeNodeOnFailure)
                     {
-                        this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.RemoveElement((ITreeNodeModel)node);
+                        this.IDFStormEventsEditorFormModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel.RemoveElement(node);
                     }
                 }
             }

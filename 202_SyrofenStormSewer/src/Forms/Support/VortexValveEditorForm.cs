@@ -262,7 +262,7 @@ namespace Syrofen.StormSewer.Forms.Support
             if (bEnable)
             {
                 this.toolStripButtonNew.Enabled = bEnable;
-                this.toolStripButtonDelete.Enabled = bEnable && ((IEditorModel)this.cfdcHeadFlow.CollectionTableModel).Count > 0;
+                this.toolStripButtonDelete.Enabled = bEnable && this.cfdcHeadFlow.CollectionTableModel.Count > 0;
             }
         }
 
@@ -272,7 +272,7 @@ namespace Syrofen.StormSewer.Forms.Support
         private void cfdcHeadFlow_PositionChanged(object aobject, PositionEventArgs apea)
         {
             this.toolStripButtonNew.Enabled = this.VortexValveEditorFormModel.VortexValveListViewControlModel.VortexValveListViewEditorModel.Position > -1;
-            this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && ((IEditorModel)this.cfdcHeadFlow.CollectionTableModel).Position > -1;
+            this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && this.cfdcHeadFlow.CollectionTableModel.Position > -1;
             RefreshGraph(this.cfdcHeadFlow.CollectionDomainFieldDefinition.EditorModel.Position);
         }
 
@@ -283,7 +283,7 @@ namespace Syrofen.StormSewer.Forms.Support
         private void cfdcHeadFlow_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
             this.toolStripButtonNew.Enabled = this.VortexValveEditorFormModel.VortexValveListViewControlModel.VortexValveListViewEditorModel.Position > -1;
-            this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && ((IEditorModel)this.cfdcHeadFlow.CollectionTableModel).Position > -1;
+            this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && this.cfdcHeadFlow.CollectionTableModel.Position > -1;
 
             Framework.Adapting.IGraphModel graphModel = null;
             if (this.cfdcHeadFlow.CollectionDomainFieldDefinition.EditorModel.Position > -1)
@@ -321,7 +321,7 @@ namespace Syrofen.StormSewer.Forms.Support
             if (e.ItemChangeType != ItemChangeType.ItemsModified)
             {
                 this.toolStripButtonNew.Enabled = this.VortexValveEditorFormModel.VortexValveListViewControlModel.VortexValveListViewEditorModel.Position > -1;
-                this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && ((IEditorModel)this.cfdcHeadFlow.CollectionTableModel).Position > -1;
+                this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && this.cfdcHeadFlow.CollectionTableModel.Position > -1;
                 this.RefreshBoundControls(this, System.EventArgs.Empty);
             }
         }
@@ -362,7 +362,7 @@ namespace Syrofen.StormSewer.Forms.Support
         private void supportElementListViewControlVortexValves_PositionChanged(object aobject, PositionEventArgs apea)
         {
             this.toolStripButtonNew.Enabled = this.VortexValveEditorFormModel.VortexValveListViewControlModel.VortexValveListViewEditorModel.Position > -1;
-            this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && ((IEditorModel)this.cfdcHeadFlow.CollectionTableModel).Position > -1;
+            this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && this.cfdcHeadFlow.CollectionTableModel.Position > -1;
             this.RefreshBoundControls(this, System.EventArgs.Empty);
             RefreshGraph(this.cfdcHeadFlow.CollectionDomainFieldDefinition.EditorModel.Position);
 

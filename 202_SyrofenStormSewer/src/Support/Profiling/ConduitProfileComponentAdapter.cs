@@ -158,7 +158,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     && this.hasControlStructure(this.StartNodeID))
                 {
                     IField partOfCompositeOutletStructureField =
-                        ((IModelingElementManager)this.DomainElementManager)
+                        this.DomainElementManager
                                 .DomainDataSet
                                 .DomainElementManager(PondCompositeOutletElementTypeId)
                                 .DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
@@ -167,14 +167,14 @@ namespace Syrofen.StormSewer.Support.Profiling
                     // from this conduit.
                     int compositeOutletStructureID = (int)partOfCompositeOutletStructureField.GetValue(this.StartNodeID);
 
-                    if (((IModelingElementManager)
-                        ((IModelingElementManager)this.DomainElementManager).DomainDataSet.
-                            SupportElementManager(ControlStructureElementTypeId))
+                    if (
+                        this.DomainElementManager.DomainDataSet.
+                            SupportElementManager(ControlStructureElementTypeId)
                                 .Exists(compositeOutletStructureID))
                     {
                         return OutletStructureLibrary
                             .GetControlStructureMinimumElevation(
-                                ((IModelingElementManager)this.DomainElementManager).DomainDataSet,
+                                this.DomainElementManager.DomainDataSet,
                                 compositeOutletStructureID);
                     }
                 }
@@ -197,21 +197,21 @@ namespace Syrofen.StormSewer.Support.Profiling
                     && this.hasControlStructure(this.StopNodeID))
                 {
                     IField partOfCompositeOutletStructureField =
-                        ((IModelingElementManager)this.DomainElementManager)
+                        this.DomainElementManager
                                 .DomainDataSet
                                 .DomainElementManager(PondCompositeOutletElementTypeId)
                                 .DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
 
                     int compositeOutletStructureID = (int)partOfCompositeOutletStructureField.GetValue(this.StopNodeID);
 
-                    if (((IModelingElementManager)
-                        ((IModelingElementManager)this.DomainElementManager).DomainDataSet.
-                            SupportElementManager(ControlStructureElementTypeId))
+                    if (
+                        this.DomainElementManager.DomainDataSet.
+                            SupportElementManager(ControlStructureElementTypeId)
                                 .Exists(compositeOutletStructureID))
                     {
                         return OutletStructureLibrary
                             .GetControlStructureMinimumElevation(
-                                ((IModelingElementManager)this.DomainElementManager).DomainDataSet,
+                                this.DomainElementManager.DomainDataSet,
                                 compositeOutletStructureID);
                     }
                 }
@@ -416,7 +416,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             // Results come from the engine registered under this name; the active connection is
             // chosen per scenario.
-            INumericalEngine ixsalio = ((IModelingElementManager)DomainElementManager).DomainDataSet.NumericalEngine("IxsalioProductEngine");
+            INumericalEngine ixsalio = DomainElementManager.DomainDataSet.NumericalEngine("IxsalioProductEngine");
             ICompositeResultDataConnection calculatedResults = (ICompositeResultDataConnection)ixsalio.ResultDataConnection;
             return calculatedResults.GetActiveResultDataConnection(scenarioID);
         }
@@ -430,7 +430,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             // Only conduit elements can be diversion links; other link types return false without
             // reading the field.
             if (ConduitSectionElementTypeId !=
-                ((IModelingElementManager)DomainElementManager).DomainDataSet.DomainElementTypeID(DomainElement.Id))
+                DomainElementManager.DomainDataSet.DomainElementTypeID(DomainElement.Id))
             {
                 return false;
             }
@@ -526,7 +526,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             // Non-conduit links are never virtual; a conduit counts only when its type is UserDefined
             // and its shape is Virtual.
             if (ConduitSectionElementTypeId !=
-                ((IModelingElementManager)DomainElementManager).DomainDataSet.DomainElementTypeID(DomainElement.Id))
+                DomainElementManager.DomainDataSet.DomainElementTypeID(DomainElement.Id))
             {
                 return false;
             }
@@ -553,7 +553,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         /// <returns>return ture is that element is a pond outlet structure, else false.</returns>
         private bool IsPondOutletStructureType(int elementId)
         {
-            return (((IModelingElementManager)DomainElementManager).DomainDataSet.DomainElementTypeID(elementId) == PondCompositeOutletElementTypeId);
+            return (DomainElementManager.DomainDataSet.DomainElementTypeID(elementId) == PondCompositeOutletElementTypeId);
         } /* judge if it is a pond outlet structure */
 
 
@@ -565,7 +565,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         private bool hasControlStructure(int elementId)
         {
 
-            IDomainElementManager compositOutletMgr = ((IModelingElementManager)DomainElementManager).DomainDataSet.DomainElementManager(PondCompositeOutletElementTypeId);            
+            IDomainElementManager compositOutletMgr = DomainElementManager.DomainDataSet.DomainElementManager(PondCompositeOutletElementTypeId);            
             IField outletStruDataTypeField = compositOutletMgr.DomainElementField("PondOutletDataType", "Physical");
             // True only when the pond outlet data type is the composite outlet type; the caller
             // relies on this before reading the composite outlet structure id.

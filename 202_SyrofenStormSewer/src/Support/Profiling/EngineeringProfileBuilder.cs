@@ -787,7 +787,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 					return elementId2StationDataMap;
 				}
 
-				IField field = ((IModelingElementManager)DomainProject.DomainDataSet.ProfileManager)
+				IField field = DomainProject.DomainDataSet.ProfileManager
 					.ModelingElementField("StationingData");
 
 				ICollectionFieldListManager cfListManager = (ICollectionFieldListManager)field.GetValue(ProfileID);
@@ -908,7 +908,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		{
 			get
 			{
-				return ((IProject)DomainProject).NumericPresentationManager;
+				return DomainProject.NumericPresentationManager;
 			}
 		}
 

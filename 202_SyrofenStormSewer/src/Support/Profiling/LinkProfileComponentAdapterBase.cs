@@ -1093,7 +1093,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             //Add the slope series.
             points[1] = new GeometryPoint(middleStation, 52.50);
             IUnitizedField slopeField = StandardFieldNameLibrary.GetSlopeField(DomainElement.DomainElementTypeID,
-                ((IModelingElementManager)DomainElementManager).DomainDataSet);
+                DomainElementManager.DomainDataSet);
             double slope = GetUnitizedFieldValue(slopeField, DomainElement.Id, ProfileUnitType.Slope);
             labels[1] = RoundValueToStringHandlingNan(slope, ProfileComponent.SlopeDecimalDigits);
 

@@ -602,7 +602,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       double centerStation = (ProfileComponent.LeftStation + ProfileComponent.RightStation) / 2;
 
       points[0] = new GeometryPoint(centerStation, 42.5);
-      labels[0] = DomainElement.Id + " \\ " + ((IEditLabeled)DomainElement).Label;
+      labels[0] = DomainElement.Id + " \\ " + DomainElement.Label;
 
       points[1] = new GeometryPoint(centerStation, 32.5);
       labels[1] = RoundValueToString(GroundElevation, ProfileComponent.ElevationDecimalDigits);

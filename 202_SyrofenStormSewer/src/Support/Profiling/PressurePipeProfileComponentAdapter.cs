@@ -42,9 +42,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// </summary>
 		public override void ApplyRendatiaPointsAtTime(int atime, GeometryPointCollection areaPointCollection, GeometryPointCollection linePointCollection)
 		{
-			if(base.IsActive(((IModelingElement)base.DomainElement).Id))
+			if(base.IsActive(base.DomainElement.Id))
 			{
-				IDomainDataSet domainDataSet = ((IModelingElementManager)base.DomainElementManager).DomainDataSet;
+				IDomainDataSet domainDataSet = base.DomainElementManager.DomainDataSet;
 				int stopNodeID;
 				
 				// The start node the engine stored for the conduit can differ from the modelled
@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				if (activeResultDataConnection is GravityResultDataConnectionBase)
 				{
 					GravityResultDataConnectionBase gravityResultDataConnectionBase = (GravityResultDataConnectionBase)(object)activeResultDataConnection;
-					stopNodeID = gravityResultDataConnectionBase.GetConduitEnginePersistedStartNodeId(((IModelingElement)base.DomainElement).Id, base.ActiveScenarioID);
+					stopNodeID = gravityResultDataConnectionBase.GetConduitEnginePersistedStartNodeId(base.DomainElement.Id, base.ActiveScenarioID);
 				}
 				else
 				{
@@ -67,8 +67,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 				{
 					return;
 				}
-				double upstreamValue = this.GetUnitizedFieldValue(upstreamField, ((IModelingElement)base.DomainElement).Id, ProfileUnitType.Elevation);
-				double downstreamValue = this.GetUnitizedFieldValue(downstreamField, ((IModelingElement)base.DomainElement).Id, ProfileUnitType.Elevation);
+				double upstreamValue = this.GetUnitizedFieldValue(upstreamField, base.DomainElement.Id, ProfileUnitType.Elevation);
+				double downstreamValue = this.GetUnitizedFieldValue(downstreamField, base.DomainElement.Id, ProfileUnitType.Elevation);
 				if (double.IsNaN(upstreamValue) || double.IsNaN(downstreamValue))
 				{
 					return;
@@ -261,7 +261,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		{
 			get
 			{
-				return base.GetUnitizedFieldValue((IUnitizedField)base.DomainElementManager.DomainElementField("Physical_PipeDiameter", "Physical"), ((IModelingElement)base.DomainElement).Id, ProfileUnitType.Elevation);
+				return base.GetUnitizedFieldValue((IUnitizedField)base.DomainElementManager.DomainElementField("Physical_PipeDiameter", "Physical"), base.DomainElement.Id, ProfileUnitType.Elevation);
 			}
 		}
 
@@ -278,13 +278,13 @@ namespace Syrofen.StormSewer.Support.Profiling
 				{
 					if(this.HasControlStructure(this.StartNodeID))
 					{
-						IField @field = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
+						IField @field = base.DomainElementManager.DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
 						int elementId = (int)@field.GetValue(this.StartNodeID);
 						// When the referenced structure does not exist, control falls through to
 						// the pipe invert.
-						if(((IModelingElementManager)((IModelingElementManager)base.DomainElementManager).DomainDataSet.SupportElementManager(2)).Exists(elementId))
+						if(base.DomainElementManager.DomainDataSet.SupportElementManager(2).Exists(elementId))
 						{
-							return OutletStructureLibrary.GetControlStructureMinimumElevation(((IModelingElementManager)base.DomainElementManager).DomainDataSet, elementId);
+							return OutletStructureLibrary.GetControlStructureMinimumElevation(base.DomainElementManager.DomainDataSet, elementId);
 						}
 					}
 					else
@@ -306,11 +306,11 @@ namespace Syrofen.StormSewer.Support.Profiling
 				{
 					if(this.HasControlStructure(this.StopNodeID))
 					{
-						IField @field = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
+						IField @field = base.DomainElementManager.DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
 						int elementId = (int)@field.GetValue(this.StopNodeID);
-						if(((IModelingElementManager)((IModelingElementManager)base.DomainElementManager).DomainDataSet.SupportElementManager(2)).Exists(elementId))
+						if(base.DomainElementManager.DomainDataSet.SupportElementManager(2).Exists(elementId))
 						{
-							return OutletStructureLibrary.GetControlStructureMinimumElevation(((IModelingElementManager)base.DomainElementManager).DomainDataSet, elementId);
+							return OutletStructureLibrary.GetControlStructureMinimumElevation(base.DomainElementManager.DomainDataSet, elementId);
 						}
 					}
 					else
@@ -324,11 +324,11 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 		private bool HasControlStructure(int elementId)
 		{
-			if(((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementTypeID(elementId) != 8)
+			if(base.DomainElementManager.DomainDataSet.DomainElementTypeID(elementId) != 8)
 			{
 				return false;
 			}
-			IDomainElementManager domainElementManager = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(8);
+			IDomainElementManager domainElementManager = base.DomainElementManager.DomainDataSet.DomainElementManager(8);
 			IField @field = domainElementManager.DomainElementField("PondOutletDataType", "Physical");
 			PondOutletDataTypeEnum pondOutletDataTypeEnum = (PondOutletDataTypeEnum)@field.GetValue(elementId);
 			return pondOutletDataTypeEnum == PondOutletDataTypeEnum.PondCompositeOutletType;
@@ -340,10 +340,10 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// </summary>
 		private int GetUpstreamPond(int elementId)
 		{
-			int elementTypeId = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementTypeID(elementId);
+			int elementTypeId = base.DomainElementManager.DomainDataSet.DomainElementTypeID(elementId);
 			if(elementTypeId == 800 || elementTypeId == 8)
 			{
-				IDomainElementManager domainElementManager = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(elementTypeId);
+				IDomainElementManager domainElementManager = base.DomainElementManager.DomainDataSet.DomainElementManager(elementTypeId);
 				IField @field = domainElementManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 				object value = @field.GetValue(elementId);
 				if(value != null && value is int)
@@ -361,7 +361,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		private double GetUpstreamPondInvertElevation(int pondId)
 		{
 			double minimumElevation;
-			IDomainElementManager domainElementManager = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(7);
+			IDomainElementManager domainElementManager = base.DomainElementManager.DomainDataSet.DomainElementManager(7);
 			IField @field = domainElementManager.DomainElementField("VolumeType", "Physical");
 			VolumeTypeEnum volumeTypeEnum = (VolumeTypeEnum)@field.GetValue(pondId);
 			if(volumeTypeEnum == VolumeTypeEnum.SurfaceArea)
@@ -529,16 +529,16 @@ namespace Syrofen.StormSewer.Support.Profiling
 			{
 				this.m_MaterialField = base.DomainElementManager.DomainElementField("Physical_Material", "Physical");
 			}
-			string material = (string)this.m_MaterialField.GetValue(((IModelingElement)base.DomainElement).Id);
+			string material = (string)this.m_MaterialField.GetValue(base.DomainElement.Id);
 			points[0] = new GeometryPoint(midStation, 72.5);
 			IUnitizedField unitizedField = (IUnitizedField)base.DomainElementManager.DomainElementField("Physical_PipeDiameter", "Physical");
-			double unitizedFieldValue = base.GetUnitizedFieldValue(unitizedField, ((IModelingElement)base.DomainElement).Id, ProfileUnitType.Elevation);
+			double unitizedFieldValue = base.GetUnitizedFieldValue(unitizedField, base.DomainElement.Id, ProfileUnitType.Elevation);
 			// The diameter is converted from the elevation unit to the rise unit before rounding.
 			unitizedFieldValue = base.ProfileComponent.RiseUnit.ConvertFrom(unitizedFieldValue, base.ProfileComponent.ElevationUnit);
 			labels[0] = base.RoundValueToString(unitizedFieldValue, base.ProfileComponent.RiseDecimalDigits) + " \\ " + material;
 			points[1] = new GeometryPoint(midStation, 62.5);
 			IUnitizedField flowField = ResultProfileAdapter.GetFlowField(base.DomainElementManager);
-			double unitizedFieldValue2 = base.GetUnitizedFieldValue(flowField, ((IModelingElement)base.DomainElement).Id, ProfileUnitType.Discharge);
+			double unitizedFieldValue2 = base.GetUnitizedFieldValue(flowField, base.DomainElement.Id, ProfileUnitType.Discharge);
 			// A NaN flow is formatted by the NaN-aware rounding helper.
 			labels[1] = base.RoundValueToStringHandlingNan(unitizedFieldValue2, base.ProfileComponent.DischargeDecimalDigits);
 		}

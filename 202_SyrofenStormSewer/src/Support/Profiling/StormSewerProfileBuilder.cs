@@ -60,7 +60,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				dp3Method.ResultDataConnection.Open(scenarioID);
 			}
 
-			return dp3Method.ResultDataConnection is IResultDataConnectionEX && ((IResultDataConnectionEX)dp3Method.ResultDataConnection).HasHydraulicResults(((IModelingElement)domainElement).Id, scenarioID);
+			return dp3Method.ResultDataConnection is IResultDataConnectionEX && ((IResultDataConnectionEX)dp3Method.ResultDataConnection).HasHydraulicResults(domainElement.Id, scenarioID);
 		}
 
 		protected INumericalEngine GetActiveNumericalEngine(int scenarioID)
@@ -81,37 +81,37 @@ namespace Syrofen.StormSewer.Support.Profiling
 			switch ((DomainElementType)adomainElement.DomainElementTypeID)
 			{
 				case DomainElementType.PressurePipeElementManager:
-					return new PressurePipeProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new PressurePipeProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.ManholeElementManager:
-					return new ManholeProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new ManholeProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.CrossSectionNodeElementManager:
-					return new CrossSectionProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new CrossSectionProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.Headwall:
-					return new HeadwallProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new HeadwallProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.OutfallElementManager:
-					return new OutfallProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new OutfallProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.CatchBasinElementManager:
-					return new CatchBasinProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new CatchBasinProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.JunctionChamberElementManager:
-					return new JunctionChamberProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new JunctionChamberProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.WetWellElementManager:
-					return new WetWellProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new WetWellProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				// Pump, VFD pump and pump station are all drawn by the same pump part.
 				case DomainElementType.PumpElementManager:
 				case DomainElementType.VFDPump:
-					return new PumpProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new PumpProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.PumpStationElementManager:
-					return new PumpProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new PumpProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.PressureJunctionElementManager:
-					return new PressureJunctionProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new PressureJunctionProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.AirValveElementManager:
-					return new AirValveProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new AirValveProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.PondOutletStructureElementManager:
-					return new PondOutletProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new PondOutletProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.PondElementManager:
-					return new PondProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new PondProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.ChannelElementManager:
-					return new ChannelProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
+					return new ChannelProfileComponentAdapter(ProfileSettingsElement, adomainElement.Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				default:
 					return null;
 			}
@@ -140,7 +140,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				// With 3 elements, indices 0 and 1 take the id at index + 1, and index 2 takes 0.
 				if (index <= DomainElements.Count - 2)
 				{
-					anextElementId = ((IModelingElement)(IDomainElement)DomainElements[index + 1]).Id;
+					anextElementId = ((IDomainElement)DomainElements[index + 1]).Id;
 				}
 				else
 				{
@@ -278,7 +278,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 							if (ade.DomainElementTypeID == (int)DomainElementType.NodeLink)
 							{
 								IField fromTopologyField1 = DomainDataSet.DomainElementManager((int)DomainElementType.NodeLink).DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
-								int fromID = (int)fromTopologyField1.GetValue(((IModelingElement)ade).Id);
+								int fromID = (int)fromTopologyField1.GetValue(ade.Id);
 
 								//if there is no fromID this is a dangling cross section. Remove it
 								if (fromID == 0)
@@ -291,7 +291,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 									bool fromFound = false;
 									foreach (IDomainElement ade2 in reverseAllDomainElements)
 									{
-										if (((IModelingElement)ade2).Id == fromID)
+										if (ade2.Id == fromID)
 										{
 											fromFound = true;
 											break;
@@ -354,7 +354,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				if (ade.DomainElementTypeID == (int)DomainElementType.NodeLink)
 				{
 					IField fromTopologyField1 = DomainDataSet.DomainElementManager((int)DomainElementType.NodeLink).DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
-					int fromID = (int)fromTopologyField1.GetValue(((IModelingElement)ade).Id);
+					int fromID = (int)fromTopologyField1.GetValue(ade.Id);
 
 					//if there is no fromID this is a dangling cross section. Remove it
 					if (fromID == 0)
@@ -367,7 +367,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 						bool fromFound = false;
 						foreach (IDomainElement ade2 in reverseAllDomainElements)
 						{
-							if (((IModelingElement)ade2).Id == fromID)
+							if (ade2.Id == fromID)
 							{
 								fromFound = true;
 								break;
@@ -400,7 +400,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		{
 			Syrofen.Support.Support.IField isActiveField = el.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
-			bool isActive = (bool)isActiveField.GetValue(((IModelingElement)el).Id);
+			bool isActive = (bool)isActiveField.GetValue(el.Id);
 
 			return isActive;
 		}
@@ -456,7 +456,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 		private IField GetResultField(string aname, string aresultRecordTypeName, IDomainElement domainElement)
 		{
-			return ((IDomainElementManager)((IModelingElement)domainElement).Manager).ResultField(aname, aresultRecordTypeName);
+			return ((IDomainElementManager)domainElement.Manager).ResultField(aname, aresultRecordTypeName);
 		}
 
 		#endregion Private Methods 

@@ -552,7 +552,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             Unit goalUnit = this.ProfileComponent.ElevationUnit;
             Unit storageUnit = UnitConversionManager.Current.UnitAt( hydraulicGradeField.StorageUnitIndex );
 
-            Array rendatiaValues = ( ( IResultTimeVariantField )hydraulicGradeField ).GetValuesOverTime( ( ( IModelingElement )this.DomainElement ).Id, scenarioID );
+            Array rendatiaValues = ( ( IResultTimeVariantField )hydraulicGradeField ).GetValuesOverTime( this.DomainElement.Id, scenarioID );
             double maxRENDATIA = BAD_VALUE;
             for ( int i = 0; i < rendatiaValues.Length; i++ )
             {
@@ -582,9 +582,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 
         protected IDomainElement GetElementFromId( int aid )
         {
-            int elementType = ( ( IModelingElement )this.DomainElement ).Manager.DomainDataSet.DomainElementTypeID( aid );
+            int elementType = this.DomainElement.Manager.DomainDataSet.DomainElementTypeID( aid );
 
-            IDomainElement le = ( IDomainElement )( ( IModelingElement )this.DomainElement ).Manager.DomainDataSet.DomainElementManager( elementType ).Element( aid );
+            IDomainElement le = ( IDomainElement )this.DomainElement.Manager.DomainDataSet.DomainElementManager( elementType ).Element( aid );
             return le;
         }
 
@@ -643,7 +643,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		// Round the values according to the displayed decimal digits, so that node/link elev-ranges are comparable
 		private double RoundValue( double val, string numericFormatterName )
 		{
-			IProject project = (IProject) this.Project;
+			IProject project = this.Project;
 			int displayedDecimalDigits = project.NumericPresentationManager[ numericFormatterName ].DecimalDigits;
 			double roundedVal = Math.Round( val, displayedDecimalDigits );
 			return roundedVal;
@@ -701,7 +701,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             get
             {
-                return ( ( IModelingElement )DomainElement ).Manager;
+                return DomainElement.Manager;
             }
         }
 

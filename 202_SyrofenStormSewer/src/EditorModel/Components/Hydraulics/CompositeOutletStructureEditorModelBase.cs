@@ -670,7 +670,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field as IEnumeratedField));
 
             field = this.SupportElementField("ChannelCatalogType_CatalogConduitID");
-            this.FieldDefinitions.Add(Syrofen.Framework.Adapting.ChoiceFieldDefinitionFactory.New(field.Name, this, field, (IModelingElementManager)this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager), this.Project.Options.ElementIdentifierFormat));
+            this.FieldDefinitions.Add(Syrofen.Framework.Adapting.ChoiceFieldDefinitionFactory.New(field.Name, this, field, this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager), this.Project.Options.ElementIdentifierFormat));
 			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditCatalogConduit)));
 
             field = this.SupportElementField("ChannelCatalogType_ChannelInvertElevation");
@@ -978,7 +978,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
                 IDomainElementManager pondManager = this.Manager.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.PondElementManager);
                 // The choice list holds just the selected pond, so the drop-down cannot switch to
                 // another pond; new ones come from drawing selection.
-                ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(new HmIDCollection(new int[]{pondId}),  (IModelingElementManager)pondManager, true, null, this.Project.Options.ElementIdentifierFormat);
+                ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(new HmIDCollection(new int[]{pondId}),  pondManager, true, null, this.Project.Options.ElementIdentifierFormat);
 
                 return wrapper.AvailableChoices(fd, id);
 			}
@@ -1008,7 +1008,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
                 // The manager is chosen from the element's own type, since the selection can be
                 // either a pond or an outfall.
                 IDomainElementManager startNodeManager = this.Manager.DomainDataSet.DomainElementManager(this.Manager.DomainDataSet.DomainElementTypeID(outletElId));
-                ModelingElementManagerWrapper startNodeWrapper = new ModelingElementManagerWrapper(new HmIDCollection(new int[]{outletElId}),  (IModelingElementManager)startNodeManager, true, null, this.Project.Options.ElementIdentifierFormat);
+                ModelingElementManagerWrapper startNodeWrapper = new ModelingElementManagerWrapper(new HmIDCollection(new int[]{outletElId}),  startNodeManager, true, null, this.Project.Options.ElementIdentifierFormat);
 
                 return startNodeWrapper.AvailableChoices(fd, id);
  			}
@@ -1041,7 +1041,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             ISupportElementManager sem = this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.EQTWTableElementManager);
             // The choices include a "new EQTW series" entry with value 0 ahead of the existing
             // series.
-            ModelingElementManagerWrapper newDefinition = new ModelingElementManagerWrapper((IModelingElementManager)sem, true, new DictionaryEntryEx(TextManager.Current["newEQTWSeries"], 0, DictionaryEntryExStringType.DisplayString), this.Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper newDefinition = new ModelingElementManagerWrapper(sem, true, new DictionaryEntryEx(TextManager.Current["newEQTWSeries"], 0, DictionaryEntryExStringType.DisplayString), this.Project.Options.ElementIdentifierFormat);
 
             return newDefinition.AvailableChoices(fd, id);
         }
