@@ -362,7 +362,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
 		{
 			// The pricing list computes durations with the storm sewer pricing action's rule, so
 			// its results stay consistent with that action.
-			return new EnergyPricingListViewControlModel((Syrofen.Framework.Application.IApplicationModel)this.DomainApplicationModel, (x, y) => StormSewerOpenEngineeringPricingAction.ComputeDuration(x, y));
+			return new EnergyPricingListViewControlModel(this.DomainApplicationModel, (x, y) => StormSewerOpenEngineeringPricingAction.ComputeDuration(x, y));
 		}
 
 		public override ProfileElementEditorFormModel NewProfileElementEditorFormModel()

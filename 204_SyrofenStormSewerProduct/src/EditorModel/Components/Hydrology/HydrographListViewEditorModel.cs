@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
             // The collection has to be loaded for elementId before the table editor model wraps
             // it. If it is not, the table shows no rows for this element.
             supportmanager.Load(elementId);
-            HydrographReportCollectionTableEditorModel tableEditorModel = new HydrographReportCollectionTableEditorModel(supportmanager, "HydrographCollection", NumericPresentationManager, new CollectionEventArgs(((Syrofen.Framework.Application.IProject)Project).ProjectManager.ApplicationModel));
+            HydrographReportCollectionTableEditorModel tableEditorModel = new HydrographReportCollectionTableEditorModel(supportmanager, "HydrographCollection", NumericPresentationManager, new CollectionEventArgs(Project.ProjectManager.ApplicationModel));
             // The table header takes three values: the time display unit, the element's increment
             // value and the flow display unit. For example, with an increment of 5 and units
             // labelled "min" and "cfs", the header text gets "min", "5" and "cfs".
@@ -143,7 +143,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
             // The collection definition gets its own CollectionEventArgs built from the project's
             // application model.
             FieldDefinitions.Add(new HydrographCollectionFieldDefinition(supportfield.Name, typeof(HydrographCollectionTableEditorModel), this, NumericPresentationManager, supportfield, supportfield.Name, (supportfield as IEditField).DefaultValue,
-                new CollectionEventArgs(((IProject)Project).ProjectManager.ApplicationModel)));
+                new CollectionEventArgs(Project.ProjectManager.ApplicationModel)));
 
             supportfield = SupportElementField("Hydrographs_Tag");
             FieldDefinitions.Add(new DomainFieldDefinition(this, supportfield, supportfield.Name, (supportfield as IEditField).DefaultValue));
@@ -170,7 +170,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
             IEditField sourceField = EditableSupportElementField("Hydrographs_SourceScenarioID");
             ReferenceField field = new ReferenceField(sourceField);
             FieldDefinitions.Add(new HydrographSourceScenarioLabelFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue,
-                Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario, 0), Manager.DomainDataSet.ScenarioManager, ((IProject)Project).Options.ElementIdentifierFormat));
+                Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario, 0), Manager.DomainDataSet.ScenarioManager, Project.Options.ElementIdentifierFormat));
             (FieldDefinitions[FieldDefinitions.Count - 1] as FieldDefinitionBase).ReadOnly = true;
 
         }

@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 															DomainElementType.GravityStructureElementManager, fieldNames, altID);
 			AddDictionary("Physical_RimElevation", reader,  Units.ElevationUnit);
 			// Read without a unit because it is a flag, not a measurement.
-			AddDictionary("Physical_SetRimToGroundElevation", (reader)
+			AddDictionary("Physical_SetRimToGroundElevation", reader
 															.GetValues("Physical_SetRimToGroundElevation"));
 
 
