@@ -500,7 +500,7 @@ namespace Syrofen.TerrainExtractor.Application
           GeometryPoint point;
           try
           {
-            point = (GeometryPoint)pointsField.GetPoint(nodeID);
+            point = pointsField.GetPoint(nodeID);
           }
           catch
           {
