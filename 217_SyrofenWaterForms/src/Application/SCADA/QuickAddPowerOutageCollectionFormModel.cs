@@ -92,7 +92,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
             // Reads the outage elements straight from the row's nested collection editor; the
             // casts assume that field type, and a null result throws below.
             var tableModel =
-                    (fieldDef)
+                    fieldDef
                             .Value as SelectMultipleElementsCollectionTableEditorModel;
 
             // Holds both pipe and pump ids despite its name; they are split by element type below.

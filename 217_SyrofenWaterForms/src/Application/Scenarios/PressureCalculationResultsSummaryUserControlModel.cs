@@ -313,7 +313,7 @@ namespace Syrofen.Water.Forms.Application.Scenarios
 			{
 				if (m_listViewFireFlow == null)
 				{
-					m_listViewFireFlow = new Syrofen.Water.Forms.EditorModel.Scenarios.FireFlowStatisticsListViewEditorModel(new FireFlowStatisticsElementManager(), AssignedProject.NumericPresentationManager, DomainDataSet, new UserNotificationManager(((IProjectApplicationModel)DomainApplicationModel).ProjectManager, AssignedProject), PressureSubnetworkID, new ZoomToElementHandler(HandleZoomToElement));
+					m_listViewFireFlow = new Syrofen.Water.Forms.EditorModel.Scenarios.FireFlowStatisticsListViewEditorModel(new FireFlowStatisticsElementManager(), AssignedProject.NumericPresentationManager, DomainDataSet, new UserNotificationManager(DomainApplicationModel.ProjectManager, AssignedProject), PressureSubnetworkID, new ZoomToElementHandler(HandleZoomToElement));
 				}
 
 				return m_listViewFireFlow;
@@ -361,7 +361,7 @@ namespace Syrofen.Water.Forms.Application.Scenarios
 
         public ActiveSelectionEventChannel ActiveSelectionEventChannel
         {
-            get { return ((IApplicationModel)DomainApplicationModel).ActiveSelectionEventChannel; }
+            get { return DomainApplicationModel.ActiveSelectionEventChannel; }
         }
 
         public ScenarioEventChannel ScenarioEventChannel
@@ -371,7 +371,7 @@ namespace Syrofen.Water.Forms.Application.Scenarios
 
         public IProjectEventChannel ProjectEventChannel
 		{
-            get { return ((IProjectApplicationModel) DomainApplicationModel).ProjectManager; }
+            get { return DomainApplicationModel.ProjectManager; }
 		}
 
         /// <summary>
@@ -428,12 +428,12 @@ namespace Syrofen.Water.Forms.Application.Scenarios
 
 		protected virtual Syrofen.Water.Forms.EditorModel.Scenarios.CalculationResultsInfoMessagesListViewEditorModel NewCalculationResultsInfoMessagesListViewEditorModel()
 		{
-			return new Syrofen.Water.Forms.EditorModel.Scenarios.CalculationResultsInfoMessagesListViewEditorModel(new CalculationResultsMessageElementManager(), AssignedProject.NumericPresentationManager, DomainDataSet, new UserNotificationManager(((IProjectApplicationModel)DomainApplicationModel).ProjectManager, AssignedProject), PressureSubnetworkID, new ZoomToElementHandler(HandleZoomToElement));
+			return new Syrofen.Water.Forms.EditorModel.Scenarios.CalculationResultsInfoMessagesListViewEditorModel(new CalculationResultsMessageElementManager(), AssignedProject.NumericPresentationManager, DomainDataSet, new UserNotificationManager(DomainApplicationModel.ProjectManager, AssignedProject), PressureSubnetworkID, new ZoomToElementHandler(HandleZoomToElement));
 		}
 
 		protected virtual Syrofen.Water.Forms.EditorModel.Scenarios.CalculationResultsStatusMessagesListViewEditorModel NewCalculationResultsStatusMessagesListViewEditorModel()
 		{
-			return new Syrofen.Water.Forms.EditorModel.Scenarios.CalculationResultsStatusMessagesListViewEditorModel(new CalculationResultsMessageElementManager(), AssignedProject.NumericPresentationManager, DomainDataSet, new UserNotificationManager(((IProjectApplicationModel)DomainApplicationModel).ProjectManager, AssignedProject), PressureSubnetworkID, new ZoomToElementHandler(HandleZoomToElement));
+			return new Syrofen.Water.Forms.EditorModel.Scenarios.CalculationResultsStatusMessagesListViewEditorModel(new CalculationResultsMessageElementManager(), AssignedProject.NumericPresentationManager, DomainDataSet, new UserNotificationManager(DomainApplicationModel.ProjectManager, AssignedProject), PressureSubnetworkID, new ZoomToElementHandler(HandleZoomToElement));
 		}
 
 		protected virtual Syrofen.Water.Forms.EditorModel.Scenarios.TrialsListViewEditorModel NewTrialsListViewEditorModel()
@@ -477,7 +477,7 @@ namespace Syrofen.Water.Forms.Application.Scenarios
         /// </summary>
         protected void HandleZoomToElement(int aintElementId)
         {
-            IDomainDataSet domainDataSet = ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
+            IDomainDataSet domainDataSet = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet;
             // An id that no longer exists gives a warning and no selection or map movement.
             if (domainDataSet.Exists(aintElementId) == false)
             {
@@ -492,8 +492,8 @@ namespace Syrofen.Water.Forms.Application.Scenarios
             IMappingApplicationModel mapModel = DomainApplicationModel as IMappingApplicationModel;
             // Selects the element, then centres on it at the present zoom so the view moves but
             // the scale does not change.
-            mapModel.FeatureManager.SelectElements(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject, selectionSetItems, true);
-            mapModel.FeatureManager.CenterOn(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject, domainTypeId, aintElementId, mapModel.FeatureManager.GetCurrentZoom());
+            mapModel.FeatureManager.SelectElements(DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject, selectionSetItems, true);
+            mapModel.FeatureManager.CenterOn(DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject, domainTypeId, aintElementId, mapModel.FeatureManager.GetCurrentZoom());
         }
 
 

@@ -368,7 +368,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
       {        
 			// When printing is not licensed, the feature set reports it through the message
 			// handler, and nothing is printed or previewed.
-			if (!this.FormModel.LicensedFeatureSet.IsPrintingEnabled((Syrofen.Support.User.IMessageHandler)(new Syrofen.Framework.Windows.Forms.Library.WinFormMessageHandler()))) {     
+			if (!this.FormModel.LicensedFeatureSet.IsPrintingEnabled(new Syrofen.Framework.Windows.Forms.Library.WinFormMessageHandler())) {     
 				return;				
 			}
 

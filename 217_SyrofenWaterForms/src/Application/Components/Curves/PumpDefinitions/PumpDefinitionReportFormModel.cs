@@ -85,7 +85,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions
          
          // The cast assumes the application model is a project application model; any other type
          // throws here before a report is built.
-         using (XtraGenericReportModel reportEditorModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, reportGeneratorList))
+         using (XtraGenericReportModel reportEditorModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGeneratorList))
          {
             try
             {

@@ -222,9 +222,9 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
                     {
                         // InsertNew needs a current row. An empty NPSH table has position -1, so
                         // it is set to 0 before inserting.
-                        if(((IEditorModel)collectionFieldDefinitionControlNPSH.CollectionTableModel).Position == -1)
+                        if(collectionFieldDefinitionControlNPSH.CollectionTableModel.Position == -1)
                         {
-                            ((IEditorModel)collectionFieldDefinitionControlNPSH.CollectionTableModel).Position = 0;
+                            collectionFieldDefinitionControlNPSH.CollectionTableModel.Position = 0;
                         }
                         ((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlNPSH.CollectionTableModel).InsertNew();
                         break;
