@@ -99,7 +99,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
                 appMgr.ParentFormSurrogate != null)
             {
                 appModel = appMgr.ApplicationModel;
-                IDomainProject dmProject = appMgr.CurrentProject.Project as IDomainProject;
+                IDomainProject dmProject = appMgr.CurrentProject.Project;
                 if (dmProject != null)
                     dmProjectData = dmProject.DomainDataSet;
                 uiModel = appMgr.ParentFormSurrogate.ParentFormUIModel

@@ -69,7 +69,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
     {
       // The hosted form comes from DockingWindowManager and is not created here. It is null if
       // that form is not a ModelingForm.
-      m_modelingForm = DockingWindowManager.GetInstance().ModelingForm as ModelingForm;
+      m_modelingForm = DockingWindowManager.GetInstance().ModelingForm;
     }
 
 		public void OnDestroy()

@@ -67,7 +67,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
     {
       // The hosted form comes from DockingWindowManager and is not created here. It is null if
       // that form is not a ProfilesForm.
-      m_profilesForm = DockingWindowManager.GetInstance().ProfilesForm as ProfilesForm;
+      m_profilesForm = DockingWindowManager.GetInstance().ProfilesForm;
     }
 
     public void OnDestroy()
