@@ -230,7 +230,7 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             Assert.True(previewPages > 0);
 
             // The rows of the last element's report, as the report's sections label them.
-            IReportGenerator generator = ((IReportEditorModelEx)((DomainApplicationModel)manager.ProductApplicationModel).EditorModelFactory.GetDomainReportEditorModelFor((int)picked[last], last)).NewReportGenerator(last);
+            IReportGenerator generator = manager.ProductApplicationModel.EditorModelFactory.GetDomainReportEditorModelFor((int)picked[last], last).NewReportGenerator(last);
             System.Collections.Generic.List<string> labels = new System.Collections.Generic.List<string>();
             foreach (IReportSection section in generator.ReportSections)
                 foreach (IFieldDefinition field in section.FieldDefinitions)
