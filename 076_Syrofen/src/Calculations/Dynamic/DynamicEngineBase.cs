@@ -964,7 +964,7 @@ namespace Syrofen.Calculations.Dynamic
         void ValidateOutfallsAsStartNodes(int scenarioId, IDomainDataSet domainDataSet, IList userNotificationList)
         {
             #region Get OutfallsStopNodes Binary
-            IDomainElementManager domainElementManager = domainDataSet.DomainElementManager(5);
+            IDomainElementManager domainElementManager = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 
             // get active toplogy
             IField notationField = domainElementManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
@@ -995,7 +995,7 @@ namespace Syrofen.Calculations.Dynamic
                     #endregion
 
                     #region Select Elements that have Outfall Stop Nodes
-                    IDomainElementManager dem = domainDataSet.DomainElementManager(21);
+                    IDomainElementManager dem = domainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
                     IField topActivity = dem.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                     // The filter is cleared and reused, so the active-topology condition has to be
                     // added again for the link manager.

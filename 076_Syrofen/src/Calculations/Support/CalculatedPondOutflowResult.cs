@@ -101,9 +101,9 @@ namespace Syrofen.Calculations.Support
 			m_Searcher = (IDomainDataSetSearch)dataSet;
 			// The element type IDs 8, 800 and 5 select the managers used in GetBoundingOutlets for
 			// pond outlet structures, headwalls and outfalls.
-			m_PondOutletStructureManager = dataSet.DomainElementManager(8);
-			m_HeadwallManager = dataSet.DomainElementManager(800);
-			m_OutfallManager = dataSet.DomainElementManager(5);
+			m_PondOutletStructureManager = dataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
+			m_HeadwallManager = dataSet.DomainElementManager((int)DomainElementType.Headwall);
+			m_OutfallManager = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 			// Only these link types are searched when looking for the connections of an outlet
 			// node.
 			m_DownstreamLinkTypes.Add(3);

@@ -1341,7 +1341,7 @@ namespace Syrofen.Garvivik.Validation
                 startNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
             else if ((int)inputData.GetDomainElementType(startId) == 800)
             {
-                if ((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(startId) == BoundaryConditionTypeEnum.FreeOutfallType)
+                if ((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(startId) == BoundaryConditionTypeEnum.FreeOutfallType)
                     startNodeInfoStr = TextManager.Current["OutfallBoundaryElement"];
                 else
                     startNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
@@ -1353,7 +1353,7 @@ namespace Syrofen.Garvivik.Validation
                 stopNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];
             else if ((int)inputData.GetDomainElementType(stopId) == 800)
             {
-                if ((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(stopId) == BoundaryConditionTypeEnum.FreeOutfallType)
+                if ((BoundaryConditionTypeEnum)networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(stopId) == BoundaryConditionTypeEnum.FreeOutfallType)
                     stopNodeInfoStr = TextManager.Current["OutfallBoundaryElement"];
                 else
                     stopNodeInfoStr = TextManager.Current["OutletStructureUpstreamPond"];

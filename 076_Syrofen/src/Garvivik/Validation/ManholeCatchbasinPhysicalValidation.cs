@@ -277,7 +277,7 @@ namespace Syrofen.Garvivik.Validation
     /// </summary>
     public static void ValidateAirValve(int scenarioId, IDomainDataSet dataSet, IList userNotificationList, bool inCalculation)
     {
-      int count = dataSet.DomainElementManager(301).Count;
+      int count = dataSet.DomainElementManager((int)DomainElementType.AirValveElementManager).Count;
       if ( count > 0 )
       {
         // The first argument is 301 here, where the other notes pass 0, matching the manager

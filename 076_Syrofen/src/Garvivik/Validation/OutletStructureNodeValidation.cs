@@ -63,7 +63,7 @@ namespace Syrofen.Garvivik.Validation
             // that case here.
             if (linkedId > 0)
             {
-                ISupportElementManager supportManager = ainput.DomainDataSet.SupportElementManager(2);
+                ISupportElementManager supportManager = ainput.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
                 IField countField = supportManager.SupportElementField("OutletStructureListCount");
                 IField labelField = supportManager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.CompositeOutletStructureElementManager);
 

@@ -602,7 +602,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		private void ValidateOutfallConnectedVirtualPipes()
 		{
 			// Checks the connected pipes of every element managed under type 5, active or not.
-			HmIDCollection coll = networkinput.DomainDataSet.DomainElementManager(5).ElementIDs();
+			HmIDCollection coll = networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).ElementIDs();
 			foreach(int id in coll)
 			{
 				OutfallValidation.ValidateOutfallConnectedPipes(
@@ -618,7 +618,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		private void ValidateRTKUnitHydrographInManholes()
 		{
 			// skip validation if No UH Set element at all.
-			if (NetworkInput.DomainDataSet.SupportElementManager(251).Count < 1)
+			if (NetworkInput.DomainDataSet.SupportElementManager((int)SupportElementType.SWMMRTKUnitHydrographSet).Count < 1)
 			{
 				return;
 			}

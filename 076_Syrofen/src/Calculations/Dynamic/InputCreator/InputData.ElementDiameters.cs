@@ -472,7 +472,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         int crossSectionConduitId = (int)crossSectionConduitIdAsObject;
                         if (NetworkInput.DomainDataSet.Exists(crossSectionConduitId))
                         {
-                            ISupportElementManager catalogConduitElementManager = NetworkInput.DomainDataSet.SupportElementManager(106);
+                            ISupportElementManager catalogConduitElementManager = NetworkInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
                             IField shapeField = catalogConduitElementManager.SupportElementField("CatalogConduitShape");
                             // Only Trapezoidal and IrregularChannel catalog shapes are handled.
                             // Every other catalog shape leaves the diameter at 0.

@@ -470,19 +470,19 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			{
 				if ((int)this.GetDomainElementType(startNodeId) == 800)
 				{
-					IField upstreamPondField = this.NetworkInput.DomainDataSet.DomainElementManager(800).DomainElementField("Physical_UpstreamPondID", "Physical");
+					IField upstreamPondField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_UpstreamPondID", "Physical");
 					object upstreamPondId = upstreamPondField.GetValue(startNodeId);
 					if (upstreamPondId != null && upstreamPondId is int && (int)upstreamPondId == nodeId)
 					{
 						result = true;
 						return result;
 					}
-					IField boundaryTypeField = this.NetworkInput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryConditionType", "BoundaryCondition");
+					IField boundaryTypeField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryConditionType", "BoundaryCondition");
 					// Boundary condition code 4 is the only case in which the boundary element ID
 					// is compared with the node.
 					if ((int)boundaryTypeField.GetValue(startNodeId) == 4)
 					{
-						IField boundaryElementField = this.NetworkInput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
+						IField boundaryElementField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 						object boundaryElementId = boundaryElementField.GetValue(startNodeId);
 						if (boundaryElementId != null && boundaryElementId is int && (int)boundaryElementId == nodeId)
 						{
@@ -499,17 +499,17 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 						// does not belong to the link.
 						throw new Exception("InputData::CheckIfNodeIsLinkStartNode() : node is not connected to the link");
 					}
-					IField upstreamPondField = this.NetworkInput.DomainDataSet.DomainElementManager(800).DomainElementField("Physical_UpstreamPondID", "Physical");
+					IField upstreamPondField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_UpstreamPondID", "Physical");
 					object upstreamPondId = upstreamPondField.GetValue(stopNodeId);
 					if (upstreamPondId != null && upstreamPondId is int && (int)upstreamPondId == nodeId)
 					{
 						result = false;
 						return result;
 					}
-					IField boundaryTypeField = this.NetworkInput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryConditionType", "BoundaryCondition");
+					IField boundaryTypeField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryConditionType", "BoundaryCondition");
 					if ((int)boundaryTypeField.GetValue(stopNodeId) == 4)
 					{
-						IField boundaryElementField = this.NetworkInput.DomainDataSet.DomainElementManager(800).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
+						IField boundaryElementField = this.NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
 						object boundaryElementId = boundaryElementField.GetValue(stopNodeId);
 						if (boundaryElementId != null && boundaryElementId is int && (int)boundaryElementId == nodeId)
 						{

@@ -474,7 +474,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             // 103 is used as the catalog inlet support element type. The catalog gutter lookup
             // below uses the named enum instead.
-            ISupportElementManager catalogInletElementManager = networkinput.DomainDataSet.SupportElementManager(103);
+            ISupportElementManager catalogInletElementManager = networkinput.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager);
 
 
             InletLocation inletLocation = (InletLocation)networkinput.DomainDataSet.CatchBasinElementManager.DomainElementField("InletLocation", StandardAlternativeName.Physical).GetValue(catchBasinID);
