@@ -208,7 +208,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 		/// </summary>
 		private string GetLocalStormFrequency(Guid localStormEventGuid)
 		{
-			ISupportElementManager supportElementManager = this.DomainDataSet.SupportElementManager(105);
+			ISupportElementManager supportElementManager = this.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			ICrossElementFieldListManager crossElementFieldListManager = supportElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 			IField field = crossElementFieldListManager.Field("StormEventsCollection_StormIdentifier");
 			FilterContextCollection fccStormIdentifier = new FilterContextCollection();
