@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 		{
             // Hydrographs are support elements of type 113; the same type is written into every
             // hydrograph data header built below, so the two must stay in step.
-            HydrographManager = DomainDataSet.SupportElementManager(113);
+            HydrographManager = DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
 		}
 
 		#endregion

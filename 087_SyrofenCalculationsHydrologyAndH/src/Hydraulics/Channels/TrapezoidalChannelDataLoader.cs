@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 		{
 			var d = base.GetFieldMapping(out elementTypeID, out baseActiveID, out activeID);
 
-			IDomainElementManager dem = DomainDataSet.DomainElementManager(3); //Conduit
+			IDomainElementManager dem = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager); //Conduit
 
 			if (IsCatalogConduit())
 			{

@@ -60,7 +60,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             return headers;
          }
 
-         IDomainElementManager manager = DomainDataSet.DomainElementManager(3);
+         IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
          //Must check ReachType first.  If Modified Puls, 
          //Modulus includes additional labeling requirements
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          ReachLink reachLink = 
             new ReachLink(OwnerID, ID);
 
-         IDomainElementManager manager = DomainDataSet.DomainElementManager(3);
+         IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
          // All four infiltration values are read whatever the method is; ValidateCriticalData
          // checks only the ones the chosen method uses.
@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
       private IDataHeader GetModifiedPulsHeader(bool validate)
       {
          //GetHeader not working due to multiple IDs for channel init
-         IDomainElementManager manager = DomainDataSet.DomainElementManager(3);
+         IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
 
          // The default channel is the conduit itself (type 3/3). A catalog pipe swaps in the
@@ -346,7 +346,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
       {
          IList<IDataHeader> headers = new List<IDataHeader>(2);
 
-         IDomainElementManager manager = DomainDataSet.DomainElementManager(3);
+         IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
          //Conduit.HMITopologyStartNode
          IField fieldStartNodeID =

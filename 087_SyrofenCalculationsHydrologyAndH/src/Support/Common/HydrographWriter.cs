@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 				hydrographID = this.AddHydrograph(fID, fTag, suffix);
 			}
 
-			Domain.ISupportElementManager hydrographManager = this.EngineInput.DomainDataSet.SupportElementManager(113);
+			Domain.ISupportElementManager hydrographManager = this.EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
 			hydrographManager.ModelingElementField("Label");
 			hydrographManager.SupportElementField("Hydrographs_Tag");
 
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 				return 0;
 			}
 
-			Domain.ISupportElementManager hydrographManager = this.EngineInput.DomainDataSet.SupportElementManager(113);
+			Domain.ISupportElementManager hydrographManager = this.EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
 			var labelField = hydrographManager.ModelingElementField("Label");
 			var tagField = hydrographManager.SupportElementField("Hydrographs_Tag");
 			var sourceScenarioField = hydrographManager.SupportElementField("Hydrographs_SourceScenarioID");
@@ -180,7 +180,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 				return 0;
 			}
 
-			Domain.ISupportElementManager hydrographManager = this.EngineInput.DomainDataSet.SupportElementManager(113);
+			Domain.ISupportElementManager hydrographManager = this.EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
 			var labelField = hydrographManager.ModelingElementField("Label") as IEditField;
 			var tagField = hydrographManager.SupportElementField("Hydrographs_Tag") as IEditField;
 			var sourceScenarioField = hydrographManager.SupportElementField("Hydrographs_SourceScenarioID") as IEditField;

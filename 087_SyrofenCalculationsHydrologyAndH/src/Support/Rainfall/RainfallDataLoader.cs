@@ -112,7 +112,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             }
 
             #region Storm Events
-            ISupportElementManager stormEventGroupManager = DomainDataSet.SupportElementManager(105);
+            ISupportElementManager stormEventGroupManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IField typeField = stormEventGroupManager.SupportElementField("StormEventGroupType");
 
             ICrossElementFieldListManager stormEventList
