@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 
             // This default is always overwritten by the support element lookup that follows.
             LIDControlType lidControlType = LIDControlType.InfiltrationTrench;
-            Syrofen.Support.Support.IField field = DomainDataSet.SupportElementManager(21).SupportElementField("LIDControlType");
+            Syrofen.Support.Support.IField field = DomainDataSet.SupportElementManager((int)SupportElementType.LIDControl).SupportElementField("LIDControlType");
             lidControlType = (LIDControlType)field.GetValue(lIDData.LIDControlID);
 
             // For biocells, porous pavement and rain barrels a width of exactly zero passes, and
