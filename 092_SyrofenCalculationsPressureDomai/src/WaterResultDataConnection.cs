@@ -1838,7 +1838,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         private IHmIDToDoubleDictionary GenerateSpotEnhancedElevationMap(int scenarioID, int timeStep)
         {
             // this is a "special" element type, it will generate the singleton domain element of this type.  we BETTER only have 1 tin.
-            IDomainElementManager spotElementManager = this.DomainDataSet.DomainElementManager(70);
+            IDomainElementManager spotElementManager = this.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoSpotElevationElementManager);
 
             IHmIDToDoubleDictionary elevations = null;
 

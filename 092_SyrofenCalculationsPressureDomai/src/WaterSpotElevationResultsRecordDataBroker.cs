@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.Pressure.Domain {
         /// </summary>
         private double ConvertRENDATIAToPressure(int elementID, double rendatia, double specificGravityValue) {
             IModelingElementManager spotElementsMgr = WaterDataConnection
-                .DomainDataSet.DomainElementManager(70);
+                .DomainDataSet.DomainElementManager((int)DomainElementType.IdahoSpotElevationElementManager);
             double spotElev = (double)spotElementsMgr.ModelingElementField("IdahoSpotElevation_SpotElevation")
                 .GetValue(elementID);
             double pressure = rendatia - spotElev;
