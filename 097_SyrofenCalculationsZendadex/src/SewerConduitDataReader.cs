@@ -925,7 +925,7 @@ namespace Syrofen.Calculations.Zendadex
                                             break;
                                     }
 
-                                    IField fieldUpstreamKeCoe = EngineInput.DomainDataSet.SupportElementManager(180)
+                                    IField fieldUpstreamKeCoe = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients)
                                         .SupportElementField("CulvertInletCoefficients_CulvertKe");
                                     // From catalog, Ke comes from the catalog entry of the
                                     // upstream headwall. A missing or non-integer reference is
@@ -1587,7 +1587,7 @@ namespace Syrofen.Calculations.Zendadex
         /// </summary>
         private bool CheckIfControlStructureIDExist(int controlStructureID)
         {
-            return ModelingElementManager.DomainDataSet.SupportElementManager(9).Exists(controlStructureID);
+            return ModelingElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager).Exists(controlStructureID);
         }
 
         /// <summary>
@@ -1616,7 +1616,7 @@ namespace Syrofen.Calculations.Zendadex
         /// </summary>
         private GVFControl BuildConduitControl(GVFConduit conduit, int controlID, bool isStartControl, bool isValidating)
         {
-            ISupportElementManager structureControlElementManager = ModelingElementManager.DomainDataSet.SupportElementManager(9);
+            ISupportElementManager structureControlElementManager = ModelingElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager);
 
             IField fieldControlStructure = structureControlElementManager.SupportElementField("CsControlStructure");
             CsControlStructureEnum controlStructure = (CsControlStructureEnum)fieldControlStructure.GetValue(controlID);
@@ -2307,7 +2307,7 @@ namespace Syrofen.Calculations.Zendadex
                     if (value != null && value is int)
                     {
                         int catalogConduitId = (int)value;
-                        ISupportElementManager supportElementManager = EngineInput.DomainDataSet.SupportElementManager(106);
+                        ISupportElementManager supportElementManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
                         IField fieldExcavationShape = supportElementManager.SupportElementField("CatalogConduitShape");
                         CatalogConduitShapeEnum excSha = (CatalogConduitShapeEnum)fieldExcavationShape.GetValue(catalogConduitId);
                         if (excSha == CatalogConduitShapeEnum.TriangularChannel ||

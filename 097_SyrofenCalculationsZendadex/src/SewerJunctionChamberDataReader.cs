@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.Zendadex
                     gvfSewerNodes.Add(gvfSewerNode);
                 }
 
-                IDomainElementManager catchmentStormAreaManager = ModelingElementManager.DomainDataSet.DomainElementManager(6);
+                IDomainElementManager catchmentStormAreaManager = ModelingElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
                 // Runoff is added only when the manager holds catchments and a hydrology runner
                 // exists. Otherwise the sewer nodes keep no runoff.
                 if(catchmentStormAreaManager.Count > 0 && ((SewerEngineDataLoader)EngineDataReader).HhRunner != null)
