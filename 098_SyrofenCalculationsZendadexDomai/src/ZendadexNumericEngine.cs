@@ -1700,7 +1700,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                    // elevation are skipped.
                    if (!stsElev.Equals(Double.NaN) && invert > stsElev)
                    {
-                      IDomainField invertElevation = (IDomainField)DomainDataSet.DomainElementManager(1).DomainElementField("Physical_InvertElevation", "Physical");
+                      IDomainField invertElevation = (IDomainField)DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("Physical_InvertElevation", "Physical");
                       IUserNotification userNotification = new CalculationUserNotification(
                           (int)DomainElementType.PondElementManager, NotificationLevel.Warning,
                           MessageKeys.PondOutletLinkRefersToBadInvertElevation.ToString(), "HydraulicsValidationSource", gvfNode.HmiID,
