@@ -458,7 +458,7 @@ namespace Syrofen.Calculations.Melrevik
                     case Design_GVFWarningTypes.GVFW_PCT_CAP_EXCEEDED:
                         // The value 95.0 is passed as the message's percent argument and formatted
                         // with the capture efficiency field's formatter from element manager 2.
-                        IDomainField pctCaptacityField = (IDomainField)EngineInput.DomainDataSet.DomainElementManager(2).DomainElementField("PercentCaptureType_PercentCaptureEfficiency", "Physical");
+                        IDomainField pctCaptacityField = (IDomainField)EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("PercentCaptureType_PercentCaptureEfficiency", "Physical");
                         userNotification = new CalculationUserNotification(0,
                             NotificationLevel.Warning,
                             validationMessageKey,

@@ -589,13 +589,13 @@ namespace Syrofen.Calculations.Melrevik
                     trapBottomWidth = 0;
 
                     //final inlet gutter
-                    inletGutterTypeField = EngineInput.DomainDataSet.DomainElementManager(2).DomainElementField("InletGutterType", "Physical");
+                    inletGutterTypeField = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("InletGutterType", "Physical");
                     inletGutterType = (int)inletGutterTypeField.GetValue(catchbasinId);
                     // Gutter type 1 takes the shape from catalog gutter geometry; any other value
                     // takes it from the alternative.
                     if (inletGutterType == 1) //from HMI geometry
                     {
-                        IField gutterIdField = EngineInput.DomainDataSet.DomainElementManager(2).DomainElementField("CatalogGutterType_CatalogGutterID", "Physical");
+                        IField gutterIdField = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("CatalogGutterType_CatalogGutterID", "Physical");
                         object gutterIdFieldValue = gutterIdField.GetValue(catchbasinId);
                         // A missing catalog gutter id returns from the whole method, leaving the
                         // gutter slopes unset.
@@ -604,7 +604,7 @@ namespace Syrofen.Calculations.Melrevik
                             return;
                         }
                         int gutterIdInt = (int)gutterIdField.GetValue(catchbasinId);
-                        ISupportElementManager gutterElementManager = EngineInput.DomainDataSet.SupportElementManager(20);
+                        ISupportElementManager gutterElementManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter);
                         IField gutterShapeField = gutterElementManager.SupportElementField("GutterShape");
                         GutterShapeTypeEnum gutterShape = (GutterShapeTypeEnum)gutterShapeField.GetValue(gutterIdInt);
 

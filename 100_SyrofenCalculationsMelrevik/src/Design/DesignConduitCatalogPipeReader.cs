@@ -313,7 +313,7 @@ namespace Syrofen.Calculations.Melrevik.Design
             {
                 if (m_catalogElementManager == null)
                 {
-                    m_catalogElementManager = EngineInput.DomainDataSet.SupportElementManager(106);
+                    m_catalogElementManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
                 }
                 return m_catalogElementManager;
             }
