@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.StormSewer
 
     public IList ReadFlowHeadlossCurve(int id, bool isValidating)
     {
-      ISupportElementManager supElemManager = EngineInput.DomainDataSet.SupportElementManager(104); // FLOW_HEADLOSS_CURVE
+      ISupportElementManager supElemManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.GenericHeadlossElementManager); // FLOW_HEADLOSS_CURVE
       IField flowHeadlossTable = supElemManager.SupportElementField("GenericFlowHeadlossCurve");
       ICollectionFieldListManager dynamicManager = (ICollectionFieldListManager)flowHeadlossTable.GetValue(id);
       IUnitizedField flowField = (IUnitizedField)dynamicManager.Field("GenericFlowHeadlossCurve_Flow");

@@ -259,10 +259,10 @@ namespace Syrofen.Calculations.StormSewer
     /// </summary>
     private bool IsValidLinkCount_ForHEC22MinorLossNode(int nodeID)
     {
-      IField domainElementField1 = this.EngineInput.DomainDataSet.DomainElementManager(21).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField domainElementField1 = this.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       FilterContextCollection filterContextCollection = new FilterContextCollection(1);
       filterContextCollection.Add(new FilterContext(domainElementField1, ComparisonOperator.EqualTo, true));
-      IField domainElementField2 = this.EngineInput.DomainDataSet.DomainElementManager(3).DomainElementField("Physical_IsDivertedLink", "Physical");
+      IField domainElementField2 = this.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("Physical_IsDivertedLink", "Physical");
       int num = 0;
       HmIDCollection linkIdsToNode = ((IDomainDataSetSearch) this.EngineInput.DomainDataSet).GetIncomingLinkIDsToNode(nodeID);
       foreach (int linkID in linkIdsToNode)

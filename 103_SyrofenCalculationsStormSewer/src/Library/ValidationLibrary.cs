@@ -192,7 +192,7 @@ namespace Syrofen.Calculations.StormSewer.Library
         {
             atLeastOneLinkIsLateral = false;
             int numOfActives = 0;
-            IField isActiveField = domainDataSet.DomainElementManager(21).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+            IField isActiveField = domainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.BaseLinkElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             foreach (int lateralLink in incomingLinkIDs)
             {
                 if ((bool)isActiveField.GetValue(lateralLink))

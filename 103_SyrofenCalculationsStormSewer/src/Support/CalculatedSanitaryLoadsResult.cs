@@ -205,7 +205,7 @@ namespace Syrofen.Calculations.StormSewer.Support
             // Otherwise every unit load is mapped to pattern 0, meaning a constant flow.
             if (patternSetupId > 0 && DomainDataSet.Exists(patternSetupId))
             {
-                ISupportElementManager patternSetupColl = DomainDataSet.SupportElementManager(15);
+                ISupportElementManager patternSetupColl = DomainDataSet.SupportElementManager((int)SupportElementType.PatternSetupElementManager);
                 IField patternSetupCollField = patternSetupColl.SupportElementField("PatternSetupCollection");
                 ICollectionFieldListManager patternSetupSubCollection = patternSetupCollField.GetValue(patternSetupId) as ICollectionFieldListManager;
                 ReferenceField unitLoadField = new ReferenceField(patternSetupSubCollection.Field("PatternSetupCollection_SetupUnitLoad") as IEditField);
@@ -221,7 +221,7 @@ namespace Syrofen.Calculations.StormSewer.Support
             }
             else
             {
-                ISupportElementManager sewerUnitLoadElementManager = DomainDataSet.SupportElementManager(13);
+                ISupportElementManager sewerUnitLoadElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
                 HmIDCollection unitLoadIDs = sewerUnitLoadElementManager.ElementIDs();
                 for (int i = 0; i < unitLoadIDs.Count; i++)
                 {

@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.StormSewer.Validation
                     return true;
                 // A headwall is accepted only when its derived boundary type is Outlet.
                 case 800:
-                     IField boundaryTypeField = m_dataSet.DomainElementManager(800).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+                     IField boundaryTypeField = m_dataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                      HeadwallNetworkConnectionType boundaryType = (HeadwallNetworkConnectionType)boundaryTypeField.GetValue(nodeId);
                      if (boundaryType == HeadwallNetworkConnectionType.Outlet)
                      {
