@@ -1065,9 +1065,9 @@ namespace Syrofen.Calculations.Support
 
     public virtual void UnloadControlCaches()
     {
-      ((IControlManager)m_dataSet.SupportElementManager(54)).ResetWorkingUnits();
-      ((IControlManager)m_dataSet.SupportElementManager(55)).ResetWorkingUnits();
-      ((IControlManager)m_dataSet.SupportElementManager(56)).ResetWorkingUnits();
+      ((IControlManager)m_dataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager)).ResetWorkingUnits();
+      ((IControlManager)m_dataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager)).ResetWorkingUnits();
+      ((IControlManager)m_dataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager)).ResetWorkingUnits();
     }
     #endregion
 
