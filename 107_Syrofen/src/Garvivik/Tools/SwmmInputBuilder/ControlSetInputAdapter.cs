@@ -136,7 +136,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             }
             else
             {
-                ISupportElementManager manager = DynamicDomainDataSet.SupportElementManager(54);
+                ISupportElementManager manager = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager);
                 return (manager.Count > 0);
             }
         }
