@@ -34,19 +34,19 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			_InletTypeField = (IAlternativeField)resultDataConnection.DomainDataSet.FieldManager.AlternativeField("InletType",
 				4, 2, 0);
 
-			_CatalogInletIDField= resultDataConnection.DomainDataSet.DomainElementManager(2).DomainElementField(
+			_CatalogInletIDField= resultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField(
 				"CatalogInletType_InletID", "Physical");
 
-			_CatalogInlet_TypeField = resultDataConnection.DomainDataSet.SupportElementManager(103).SupportElementField("InletType");
+			_CatalogInlet_TypeField = resultDataConnection.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager).SupportElementField("InletType");
 			_CatalogInlet_LocalDepressionHeightField =
-				(IUnitizedField)resultDataConnection.DomainDataSet.SupportElementManager(103)
+				(IUnitizedField)resultDataConnection.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager)
 					.SupportElementField("InletType_LocalDepression");
 			// Depression height and width are read in feet, which the depth and spread math below
 			// relies on.
 			_CatalogInlet_LocalDepressionHeightField.WorkingUnitIndex =
 				UnitConversionManager.UnitIndex.Feet;
 			_CatalogInlet_LocalDepressionWidthField =
-				(IUnitizedField)resultDataConnection.DomainDataSet.SupportElementManager(103).SupportElementField("InletType_DepressionWidth");
+				(IUnitizedField)resultDataConnection.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager).SupportElementField("InletType_DepressionWidth");
 			_CatalogInlet_LocalDepressionWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 		}

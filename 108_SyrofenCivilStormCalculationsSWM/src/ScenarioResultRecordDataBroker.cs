@@ -466,7 +466,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private string[] GetPollutantLabels()
         {
             ModelingElementCollection pollutants = (ResultDataConnection.DomainDataSet
-                .SupportElementManager(4)).Elements();
+                .SupportElementManager((int)SupportElementType.PollutantElementManager)).Elements();
             // Sized from the element count, so with no pollutants an empty array is returned.
             string[] labels = new string[pollutants.Count];
             for (int i = 0; i < labels.Length; i++)

@@ -428,7 +428,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         private bool IsStormEventIntensity(string stormEventGuid)
         {
-            ISupportElementManager supportManager = ResultDataConnection.DomainDataSet.SupportElementManager(105);
+            ISupportElementManager supportManager = ResultDataConnection.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             ICollectionField collectionField = (ICollectionField)supportManager.SupportElementField("StormEventsCollection");
             
             ICollectionFieldListManager accessManager = collectionField.GetEmptyCollectionFieldListManager();
