@@ -256,7 +256,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 
                 IAlternativeField tcInputType = alternativeManager.AlternativeField("TCInputType", 6, 0) as IAlternativeField;
                 
-                HmIDCollection catchmentIDs = domainDataSet.DomainElementManager(6).ElementIDs();
+                HmIDCollection catchmentIDs = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs();
 
                 for (int i = 0; i < catchmentAlternativeIDs.Count; i++)
                 {
@@ -358,7 +358,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void UpdateCatalogConduitEnumIDs()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            ISupportElementManager supportElementManager = domainDataSet.SupportElementManager(106);
+            ISupportElementManager supportElementManager = domainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             HmIDCollection catalogConduitIDs = supportElementManager.ElementIDs();
             IEditField catalogConduitShapeField = (IEditField)supportElementManager.SupportElementField("CatalogConduitShape");
@@ -392,7 +392,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void UpdateStormDataUnits()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            ISupportElementManager supportElementManager = domainDataSet.SupportElementManager(105);
+            ISupportElementManager supportElementManager = domainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             HmIDCollection stormEventElements = supportElementManager.ElementIDs();
             IEditField stormEventsCollectionField = (IEditField)supportElementManager.SupportElementField("StormEventsCollection");
 
@@ -438,14 +438,14 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
             m_tcSchemaUpdater = new PondAlternator(domainDataSet, 7, 7);
             m_tcSchemaUpdater.AddFieldMap(sourceFieldname, destinationFieldname);
-            HmIDCollection baseFlowElementIDs = domainDataSet.DomainElementManager(6).ElementIDs();
+            HmIDCollection baseFlowElementIDs = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs();
             m_tcSchemaUpdater.GetData(6, baseFlowElementIDs);
         }
 
         private void SetTcData()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            HmIDCollection baseFlowElementIDs = domainDataSet.DomainElementManager(6).ElementIDs();
+            HmIDCollection baseFlowElementIDs = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs();
             m_tcSchemaUpdater.SetData(baseFlowElementIDs, 6, baseFlowElementIDs);
         }
 
@@ -456,7 +456,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void UpdateRationalMethodTCInputState()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager(6);
+            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             FilterContextCollection compareContext = new FilterContextCollection();
             IField runoffMethod = catchmentManager.DomainElementField("RunoffMethodType", "Hydrologic");
             IAlternativeManager alternativeManager = domainDataSet.AlternativeManager(7);
@@ -484,7 +484,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void UpdateStormEventTypeEnumIDs()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            ISupportElementManager supportElementManager = domainDataSet.SupportElementManager(105);
+            ISupportElementManager supportElementManager = domainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             ICrossElementFieldListManager stormEventCollection = supportElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 
@@ -534,7 +534,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void CopyWeirCoefficientToDischargeCoefficient()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            ISupportElementManager compoundOutletStructureElementManager = domainDataSet.SupportElementManager(2);
+            ISupportElementManager compoundOutletStructureElementManager = domainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
 
             ICrossElementFieldListManager outletStructures = compoundOutletStructureElementManager.CrossElementFieldListManager("OutletStructureList", new SortContextCollection(), new FilterContextCollection());
             IField outletStructureTypeField = outletStructures.Field("OutletStructureType");
@@ -573,7 +573,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 
             IList<GenericUnitHydrographCurve> genericUnitHydrographCurves = new List<GenericUnitHydrographCurve>();
 
-            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager(6);
+            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IField runoffMethodI = catchmentManager.DomainElementField("RunoffMethodType", "Hydrologic");
             IField unitHydrographMethod = catchmentManager.DomainElementField("UnitHydrographMethodType", "Hydrologic");
             FilterContextCollection filterContexts = new FilterContextCollection();
@@ -627,7 +627,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void SaveGenericUnitHydrographs(int domainDataSetTypeID, IList<GenericUnitHydrographCurve> genericUnitHydrographs)
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSets(domainDataSetTypeID)[0];
-            ISupportElementManager elementManager = domainDataSet.SupportElementManager(126);
+            ISupportElementManager elementManager = domainDataSet.SupportElementManager((int)SupportElementType.GenericUnitHydrograph);
 
             IUnitizedField convolutionTimeStepField = elementManager.SupportElementField("GenericUnitHydrograph_ConvolutionTimeStep") as IUnitizedField;
             IField genericUnitHydrographCurveField = elementManager.SupportElementField("GenericUnitHydrographCurve");
@@ -673,7 +673,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void CopyPondDataToPondMaker()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager(121);
+            ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
 
             if (pondMakerManager.Count < 1)
             {
@@ -737,7 +737,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             int alternativeId = scenario.AlternativeID((int)alternativeType);
 
             FieldCollection alternativeFields = domainDataSet.FieldManager.AlternativeFields((int)alternativeType, 7, alternativeId);
-            ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager(121);
+            ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
 
             // A failure on one field is logged and the loop continues. A pond field with no
             // same-named pond maker field therefore does not stop the others from being copied.
@@ -817,7 +817,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void UpdateCnInputType()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            IDomainElementManager manager = domainDataSet.DomainElementManager(6);
+            IDomainElementManager manager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IField runoffMethod = manager.DomainElementField("RunoffMethodType", "Hydrologic");
             IField lossMethod = manager.DomainElementField("LossMethodType", "Hydrologic");
 
@@ -858,7 +858,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         private void UpdateTcInputType()
         {
             IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet(1);
-            IDomainElementManager manager = domainDataSet.DomainElementManager(6);
+            IDomainElementManager manager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IField runoffMethod = manager.DomainElementField("RunoffMethodType", "Hydrologic");
             IField unitHydrographMethod = manager.DomainElementField("UnitHydrographMethodType", "Hydrologic");
 

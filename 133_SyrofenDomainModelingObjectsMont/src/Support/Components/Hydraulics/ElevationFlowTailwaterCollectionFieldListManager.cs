@@ -188,7 +188,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
                 {
                     m_intEQTWID = eqtwID;
                 }
-                ISupportElementManager eqtwMgr = DomainDataSet.SupportElementManager(117);
+                ISupportElementManager eqtwMgr = DomainDataSet.SupportElementManager((int)SupportElementType.EQTWTableElementManager);
 
                 //Get the label:
                 IField labelField = eqtwMgr.ModelingElementField("Label");
@@ -551,7 +551,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
             FieldMap.Remove(colName);
 
             ISupportElementManager eqtwManager =
-                DomainDataSet.SupportElementManager(117);
+                DomainDataSet.SupportElementManager((int)SupportElementType.EQTWTableElementManager);
 
             IEditField eqtwField =
                 eqtwManager.SupportElementField("EQTWInputTable") as IEditField;
@@ -594,7 +594,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
             ((IUnitizedField)hwField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             ISupportElementManager eqtwManager =
-                DomainDataSet.SupportElementManager(117);
+                DomainDataSet.SupportElementManager((int)SupportElementType.EQTWTableElementManager);
 
             IEditField eqtwField =
                 eqtwManager.SupportElementField("EQTWInputTable") as IEditField;
