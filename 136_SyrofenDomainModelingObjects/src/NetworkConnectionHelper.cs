@@ -54,7 +54,7 @@ namespace Syrofen.Domain.ModelingObjects
                     // A headwall may link to another element that caps it, therefore we need to
                     // check if this begining hw node connects to a stop node. If this is the case then
                     // the hw tap node should tap the headwall node rather than the stop node.
-                    IField field = dataSet.DomainElementManager(800).ResultField("HeadwallBoundaryType","HeadwallNodeDerivedResults");
+                    IField field = dataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType","HeadwallNodeDerivedResults");
                     // The value is cast straight to int, so the result field must hold an integer
                     // for this node.
                     int boundaryType = (int)field.GetValue(correspondingHwNode);
