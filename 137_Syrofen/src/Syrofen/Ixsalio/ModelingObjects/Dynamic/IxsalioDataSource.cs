@@ -666,7 +666,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			m_altIDCatchmentSubareasMap = new Dictionary<int, IList<TcData>>();
 			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeName.Hydrologic);
 			// 6 is the element type ID passed for catchments here and in the other Tc helpers.
-			IDomainElementManager catchMgr = domainDataSet.DomainElementManager(6);
+			IDomainElementManager catchMgr = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
 
 			HmIDCollection altIDs = altManager.ElementIDs();
@@ -784,7 +784,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			bool boolSuccessfull = true;
 			m_altIDCatchmentTcDataListMap = new Dictionary<int, IList<TcData>>();
 			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeName.Hydrologic);
-			IDomainElementManager catchMgr = domainDataSet.DomainElementManager(6);
+			IDomainElementManager catchMgr = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
 
 			HmIDCollection altIDs = altManager.ElementIDs();
@@ -917,7 +917,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			
 			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeName.Hydrologic);
 			HmIDCollection altIDs = altManager.ElementIDs();
-			HmIDCollection catchIDs = domainDataSet.DomainElementManager(6).ElementIDs();
+			HmIDCollection catchIDs = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs();
 
 			try
 			{

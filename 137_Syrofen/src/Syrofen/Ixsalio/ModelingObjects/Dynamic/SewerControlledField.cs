@@ -52,7 +52,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
             {
                 // Type 13 is used only as an ISelectableManager to run the named query
                 // definitions; the cast throws if it does not implement that interface.
-                IDomainElementManager _manager = DomainDataSet.DomainElementManager(13);
+                IDomainElementManager _manager = DomainDataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager);
                 FieldTypeCollection fieldCol = new FieldTypeCollection();
                 fieldCol.Add(DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.DomainElement).ModelingElementFieldType("ElementID"));
                 int[] typeIDs = GetControlledElementTypeIDs();

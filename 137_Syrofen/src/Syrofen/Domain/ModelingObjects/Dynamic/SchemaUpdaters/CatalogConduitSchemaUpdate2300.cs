@@ -43,7 +43,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             DeleteSupportElementField(1, "CrossSectionType");
             // The type is looked up by its old id 1 and only then given the new id, so any lookup
             // by 1 after this point will not find it.
-            ISupportElementType catalogConduit = DataSetType.SupportElementType(1);
+            ISupportElementType catalogConduit = DataSetType.SupportElementType((int)SupportElementType.CatalogPipeElementManager);
             ((IElementTypeUpdatable)catalogConduit).SetName("CatalogConduit");
             ((IElementTypeUpdatable)catalogConduit).SetId(106);
         }

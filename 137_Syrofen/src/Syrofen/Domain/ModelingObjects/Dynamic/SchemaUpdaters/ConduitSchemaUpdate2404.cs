@@ -139,7 +139,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
         private void PurgeInvalidControlStructures(IDomainDataSet dataSet)
         {
             _ValidConduitControls = new Hashset();
-            ISupportElementManager supportElementManager = dataSet.SupportElementManager(9);
+            ISupportElementManager supportElementManager = dataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager);
             HmIDCollection ids = supportElementManager.ElementIDs();
             IField conduitControlStructureList = supportElementManager.SupportElementField("ConduitControlStructureList");
             foreach(int controlId in ids)

@@ -37,7 +37,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             _PumpDefMap.RunPreUpdate(dataSet);
             // The rename comes after the map's pre-update, so the map still sees the type under
             // its old id 7.
-            ISupportElementType pumpDefinition = DataSetType.SupportElementType(7);
+            ISupportElementType pumpDefinition = DataSetType.SupportElementType((int)SupportElementType.DefaultInletTypeFamily);
             ((IElementTypeUpdatable)pumpDefinition).SetName("IdahoPumpDefinition");
             ((IElementTypeUpdatable)pumpDefinition).SetId(51);
         }

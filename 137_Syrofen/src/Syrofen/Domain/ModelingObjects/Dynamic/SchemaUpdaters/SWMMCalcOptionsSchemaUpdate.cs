@@ -82,7 +82,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
         {
             // Only the first control set found is assigned, and it is applied to every calculation
             // options record. When there are no control sets, nothing is set.
-            var ctrlMgr = _DataSet.SupportElementManager(6) as IModelingElementManager;
+            var ctrlMgr = _DataSet.SupportElementManager((int)SupportElementType.ControlSetElementManager) as IModelingElementManager;
             var ctrlIDs = ctrlMgr.ElementIDs();
 
             if (ctrlIDs.Count > 0)

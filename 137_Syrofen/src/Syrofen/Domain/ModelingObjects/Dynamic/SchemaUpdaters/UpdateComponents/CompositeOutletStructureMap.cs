@@ -78,7 +78,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             // maps copied.
             base.SetData();
 
-            ISupportElementManager compositeStructureMgr = DataSet.SupportElementManager(2);
+            ISupportElementManager compositeStructureMgr = DataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
             HmIDCollection compositeStructElementIDs = compositeStructureMgr.ElementIDs();
             IEditField outfallBasePondIDFld = (IEditField)DataSet.FieldManager.SupportElementField(@"UsePondType_Pond", 2);
             IEditField pondOutfallIDFld = (IEditField)DataSet.FieldManager.SupportElementField(@"UsePondOutfallType_PondOutfallID", 2);

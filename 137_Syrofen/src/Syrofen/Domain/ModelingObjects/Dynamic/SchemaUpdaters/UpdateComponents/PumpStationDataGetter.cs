@@ -68,7 +68,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
             // Ground elevation is read only when the station element type supports this field;
             // otherwise GroundElevation stays at 0.
-            m_bIsGroundElevationSupported = (_DataSet.DomainElementManager(11)).DomainElementType().SupportsFieldType(_GroundElevationField.Id);
+            m_bIsGroundElevationSupported = (_DataSet.DomainElementManager((int)DomainElementType.PumpElementManager)).DomainElementType().SupportsFieldType(_GroundElevationField.Id);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         /// </summary>
         public List<PumpStationData> GetData()
         {
-            _PumpStationIDs = _DataSet.DomainElementManager(11).ElementIDs();
+            _PumpStationIDs = _DataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs();
             _PhysAlternativeIDs = _DataSet.AlternativeManager(4).ElementIDs();
             _ActiveTopologyAlternativeIDs = _DataSet.AlternativeManager(3).ElementIDs();
 
@@ -120,7 +120,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         /// </summary>
         private void FindBindingLinks(int pumpStationID)
         {
-            IDomainElementManager linkElementManager = _DataSet.DomainElementManager(21);
+            IDomainElementManager linkElementManager = _DataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
             
             HmIDCollection incomingLinks = ((IDomainDataSetSearch)_DataSet).GetOutcomingLinkIDsFromNode(pumpStationID);
             for (int i = 0; i < incomingLinks.Count; i++)

@@ -35,7 +35,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             // STORM EVENTS ------------------
             // initialize storm events
             InitializeSourceFields();
-            ISupportElementManager manager = dataSet.SupportElementManager(10);
+            ISupportElementManager manager = dataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
             
             // Label is added separately because it comes from the element manager, not from the
             // support element field lookup in InitializeSourceFields.
@@ -191,7 +191,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         {
             _DataSet = dataSet;
 
-            _stormGroupElementManager = _DataSet.SupportElementManager(105);
+            _stormGroupElementManager = _DataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IEditField stormCollectionField = (IEditField)_stormGroupElementManager.SupportElementField("StormEventsCollection");
             IEditField stormEventGroupTypeField = (IEditField)_stormGroupElementManager.SupportElementField("StormEventGroupType");
 

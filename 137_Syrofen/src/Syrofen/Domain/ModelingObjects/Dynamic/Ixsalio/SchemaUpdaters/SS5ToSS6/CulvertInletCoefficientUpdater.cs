@@ -24,7 +24,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SS5ToSS6
         /// </summary>
         public override void RunPostUpdate(IDomainDataSet dataSet)
         {
-            ISupportElementManager culvertInletCoefficientManager = dataSet.SupportElementManager(180);
+            ISupportElementManager culvertInletCoefficientManager = dataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients);
             // With no support elements of type 180, the code map and fields are never fetched.
             if (culvertInletCoefficientManager.Count > 0)
             {
