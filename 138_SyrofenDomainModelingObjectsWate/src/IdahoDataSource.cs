@@ -163,7 +163,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build <= 63)
       {
         IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
-        HmIDCollection list = domainDataSet.DomainElementManager(68).ElementIDs();
+        HmIDCollection list = domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager).ElementIDs();
 
         // Update the VariableSpeedPumpPowerFunctionCollection to be VariableSpeedPumpOperationCollection
         WaterAlternator alternator1 = new WaterAlternator(domainDataSet, 21, 21);
@@ -225,7 +225,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 151)
       {
         IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
-        HmIDCollection list = domainDataSet.DomainElementManager(52).ElementIDs();
+        HmIDCollection list = domainDataSet.DomainElementManager((int)DomainElementType.IdahoTankElementManager).ElementIDs();
 
         WaterAlternator alternator = new WaterAlternator(domainDataSet, 4, 4);
         alternator.AddFieldMap("Physical_TankBaseElevation", "Physical_TankBaseElevation");
@@ -281,7 +281,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
         if (domainDataSetType.SupportElementTypeExists(59))
         {
-          ISupportElementType logicalControlSupportElementType = domainDataSetType.SupportElementType(59);
+          ISupportElementType logicalControlSupportElementType = domainDataSetType.SupportElementType((int)SupportElementType.IdahoLogicalControlSetElementManager);
 
           if (logicalControlSupportElementType.FieldTypeExists("LogicalControlCollection"))
           {
@@ -321,7 +321,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 168)
       {
         IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
-        HmIDCollection list = domainDataSet.DomainElementManager(68).ElementIDs();
+        HmIDCollection list = domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager).ElementIDs();
 
         WaterAlternator alternator = new WaterAlternator(domainDataSet, 4, 4);
         alternator.AddFieldMap("FixedHeadType_MaximumRelativeSpeedFactor", "FixedHeadType_MaximumRelativeSpeedFactor");
@@ -383,7 +383,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build <= 63)
       {
         IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
-        HmIDCollection list = domainDataSet.DomainElementManager(68).ElementIDs();
+        HmIDCollection list = domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager).ElementIDs();
 
         for (int i = 0; i < operationList1.Count; i++)
         {
@@ -426,7 +426,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 151)
       {
         IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
-        HmIDCollection list = domainDataSet.DomainElementManager(52).ElementIDs();
+        HmIDCollection list = domainDataSet.DomainElementManager((int)DomainElementType.IdahoTankElementManager).ElementIDs();
 
         for (int i = 0; i < operationList2.Count; i++)
         {
@@ -502,8 +502,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
         IDomainDataSet dataSet = DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
 
-        UpdatePumpValveTypes(dataSet.DomainElementManager(68));
-        UpdatePumpValveTypes(dataSet.DomainElementManager(72));
+        UpdatePumpValveTypes(dataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager));
+        UpdatePumpValveTypes(dataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager));
       }
 
       SchemaVersion calibrateValveRefactor = new SchemaVersion(1, 0, 167, 2);
@@ -546,7 +546,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 168)
       {
         IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
-        HmIDCollection pumpIDs = domainDataSet.DomainElementManager(68).ElementIDs();
+        HmIDCollection pumpIDs = domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager).ElementIDs();
 
         for (int i = 0; i < operationList3.Count; i++)
         {
@@ -1470,7 +1470,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void Schema116Upgrade(IDomainDataSet dataSet)
     {
-      HmIDCollection elementIDs = dataSet.DomainElementManager(52).ElementIDs();
+      HmIDCollection elementIDs = dataSet.DomainElementManager((int)DomainElementType.IdahoTankElementManager).ElementIDs();
       HmIDCollection alternativeIDs = dataSet.AlternativeManager(4).ElementIDs();
 
       //get the sectionField of a tank

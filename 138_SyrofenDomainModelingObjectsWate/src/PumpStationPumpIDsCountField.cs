@@ -22,7 +22,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
         public override IDictionary GetValues()
         {
-            IDomainElementManager dem = DomainDataSet.DomainElementManager(700);
+            IDomainElementManager dem = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.IdahoPumpStation);
             using (HmIDCollection ids = dem.ElementIDs())
                 return GetValues(ids);
         }
