@@ -20,7 +20,7 @@ namespace Syrofen.Domain.StormSewer.Library
         public static double GetControlStructureMinimumElevation(IDomainDataSet domainDataSet, int outletStructureId)
         {
             double minElev = 0;
-            ISupportElementManager element = domainDataSet.SupportElementManager(2);
+            ISupportElementManager element = domainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
             if (!element.Exists(outletStructureId))
             {
                 return minElev;
