@@ -368,7 +368,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 			IField iefResultField = dem.ResultField(attributeFieldName, attributeResultRecord);
 			string newLabelBase = iefResultField.Label;
 
-			ISupportElementManager selementManager = Project.DomainDataSet.SupportElementManager(102);
+			ISupportElementManager selementManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager);
 			IField iefTS = m_manager.ModelingElementField("Label");
 			IDictionary dictionaryOfLabels = iefTS.GetValues();
 			string unqiueLabel;
