@@ -67,7 +67,7 @@ namespace Syrofen.Drawing.Domain
 				if (project.DomainDataSet.DomainElementTypeID(organizationId) == 14
 					|| project.DomainDataSet.DomainElementTypeID(organizationId) == 603)
 				{
-					IDomainElementManager feManager = project.DomainDataSet.DomainElementManager(21);
+					IDomainElementManager feManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
 					IField stopNodeIdField = feManager.DomainElementField(
 						"HMITopologyStopNodeID", "HMIDataSetTopology");
 					organizationId = (int)stopNodeIdField.GetValue(organizationId);
@@ -81,7 +81,7 @@ namespace Syrofen.Drawing.Domain
 			else if (project.DomainDataSet.DomainElementTypeID(organizationId) == (int)DomainElementType.ConduitElementManager
 				|| project.DomainDataSet.DomainElementTypeID(organizationId) == (int)DomainElementType.ChannelElementManager)
 			{
-				IDomainElementManager feManager = project.DomainDataSet.DomainElementManager(21);
+				IDomainElementManager feManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
 				IField stopNodeIdField = feManager.DomainElementField(
 					"HMITopologyStopNodeID", "HMIDataSetTopology");
 				organizationId = (int)stopNodeIdField.GetValue(organizationId);
@@ -449,7 +449,7 @@ namespace Syrofen.Drawing.Domain
 			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
 			// Ground elevations are read through element manager 204 using the conduit's start and
 			// stop node ids. Each node must therefore have a value in that manager's field.
-			IDomainElementManager dendManager = project.DomainDataSet.DomainElementManager(204);
+			IDomainElementManager dendManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.GravityNodeElementManager);
 			HmIDCollection ids = manager.ElementIDs();
 			IField designedField = manager.DomainElementField("Design_DesignConduit", "Design");
 			IField shapeField = manager.DomainElementField("ConduitShape", "Physical");
@@ -572,7 +572,7 @@ namespace Syrofen.Drawing.Domain
 		public HmIDCollection FindFloodedNodes( IDomainProject project )
 		{
 			HmIDCollection nodes = new HmIDCollection();
-			IDomainElementManager manager = project.DomainDataSet.DomainElementManager(100);
+			IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.GravitySurfaceStructureElementManager);
 			HmIDCollection ids = manager.ElementIDs();
 			IField rimField = manager.DomainElementField("Physical_RimElevation", "Physical");
 			IField groundField = manager.DomainElementField("Physical_GroundElevation", "Physical");

@@ -55,8 +55,8 @@ namespace Syrofen.Drawing.Domain
 		{
 			errorMessage = String.Empty;
 			HmIDCollection nonZeroInitialConcentracionNode = new HmIDCollection();
-			IDomainElementManager junctionElementManager = project.DomainDataSet.DomainElementManager(50);
-			IDomainElementManager reservoirElementManager = project.DomainDataSet.DomainElementManager(57);
+			IDomainElementManager junctionElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseIdahoNodeElementManager);
+			IDomainElementManager reservoirElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseDirectedNodeElementManager);
 			
 			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEqualTo, 0.0);
 			FilterContextCollection junctionFcc = new FilterContextCollection(new IFilterContext[] {junctionfc});
@@ -110,7 +110,7 @@ namespace Syrofen.Drawing.Domain
 				{
 					idahoControlSetId = DBNull.Value;
 				}
-				ISupportElementManager simpleControlActionsManager = project.DomainDataSet.SupportElementManager(55);
+				ISupportElementManager simpleControlActionsManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
 				IField controlActionTypeField = simpleControlActionsManager.SupportElementField("ControlActionType");
 				FilterContextCollection compositeControlActionsFilter = new FilterContextCollection();
 				compositeControlActionsFilter.Add(controlActionTypeField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.ControlActions.ControlType.SimpleControlAction);
@@ -186,7 +186,7 @@ namespace Syrofen.Drawing.Domain
 				{
 					idahoControlSetId = DBNull.Value;
 				}
-				ISupportElementManager controlsManager = project.DomainDataSet.SupportElementManager(56);
+				ISupportElementManager controlsManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
 				IField conditionTypeField = controlsManager.SupportElementField("ConditionType");
 				FilterContextCollection compositeControlsFilter = new FilterContextCollection();
 				compositeControlsFilter.Add(conditionTypeField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.Conditions.ConditionType.Composite);
@@ -241,7 +241,7 @@ namespace Syrofen.Drawing.Domain
 			// node.
 			if (ffSelSetID == null || ffSelSetID == DBNull.Value || ((ffSelSetID is Int32) && ((int)ffSelSetID) == 0))
 			{
-				IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager(53);
+				IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoFireFlowNodeManager);
 				ISelectableManager selectableJunctionManager = junctionManager;
 				FilterContext filterIsActiveNode = new FilterContext(junctionManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.EqualTo, true);
 				FilterContextCollection andActiveNodesFilter = new FilterContextCollection(new IFilterContext[] { filterIsActiveNode });
@@ -300,7 +300,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			errorMessage = String.Empty;
 			HmIDCollection constituentSourceNodeIds = new HmIDCollection();
-			IDomainElementManager junctionElementManager = project.DomainDataSet.DomainElementManager(50);
+			IDomainElementManager junctionElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseIdahoNodeElementManager);
 		
 			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_IsConstituentSource", "Constituent"), ComparisonOperator.EqualTo, true);
 			FilterContextCollection junctionFcc = new FilterContextCollection(new IFilterContext[] {junctionfc});
@@ -626,7 +626,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			errorMessage = string.Empty;
 			HmIDCollection elementIds = new HmIDCollection();
-			IDomainElementManager conduitElementManager = project.DomainDataSet.DomainElementManager(3);
+			IDomainElementManager conduitElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			
 			try
 			{
@@ -724,8 +724,8 @@ namespace Syrofen.Drawing.Domain
 		{
 			errorMessage = string.Empty;
 			HmIDCollection elementIds = new HmIDCollection();
-			IDomainElementManager conduitElementManager = project.DomainDataSet.DomainElementManager(3);
-			ISupportElementManager catalogConduitManager = project.DomainDataSet.SupportElementManager(106);
+			IDomainElementManager conduitElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+			ISupportElementManager catalogConduitManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 			
 			try
 			{

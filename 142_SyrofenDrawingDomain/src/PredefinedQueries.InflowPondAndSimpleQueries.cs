@@ -82,8 +82,8 @@ namespace Syrofen.Drawing.Domain
         {
             HmIDCollection nodeIDs = new HmIDCollection();
 
-            IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager( 20 );
-            IDomainElementManager cpnmanager = project.DomainDataSet.DomainElementManager( 57 );
+            IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
+            IDomainElementManager cpnmanager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseDirectedNodeElementManager);
 
             nodeIDs.AddRange(junctionManager.ElementIDs());
             nodeIDs.AddRange(cpnmanager.ElementIDs());
@@ -94,9 +94,9 @@ namespace Syrofen.Drawing.Domain
         {
             HmIDCollection nodeIDs = new HmIDCollection();
 
-            IDomainElementManager reservoirManager = project.DomainDataSet.DomainElementManager( 400 );
-            IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager( 57 );
-            IDomainElementManager tankManager = project.DomainDataSet.DomainElementManager( 301 );
+            IDomainElementManager reservoirManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.PressureSystemNode);
+            IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseDirectedNodeElementManager);
+            IDomainElementManager tankManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.AirValveElementManager);
 
             nodeIDs.AddRange(reservoirManager.ElementIDs());
             nodeIDs.AddRange(junctionManager.ElementIDs());
@@ -112,9 +112,9 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         public HmIDCollection GetAllNodesWithInflow(IDomainProject project)
 		{
-			IDomainElementManager catchmentManager = project.DomainDataSet.DomainElementManager( 1 );
-			IDomainElementManager catchmentConnectionPointManager = project.DomainDataSet.DomainElementManager( 13 );
-			IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager( 12 );
+			IDomainElementManager catchmentManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+			IDomainElementManager catchmentConnectionPointManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager);
+			IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager);
 		
 			IField catchmentInflowCountField
 				= catchmentManager.DomainElementField( "InflowListCount", "InfiltrationAndInflow");
@@ -194,9 +194,9 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         internal HmIDCollection GetAllNodesWithSanitaryLoads(IDomainProject project)
         {
-            IDomainElementManager catchmentManager = project.DomainDataSet.DomainElementManager(1);
-            IDomainElementManager catchmentConnectionPointManager = project.DomainDataSet.DomainElementManager(13);
-            IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager(12);
+            IDomainElementManager catchmentManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            IDomainElementManager catchmentConnectionPointManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager);
+            IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager);
 
             IField catchmentInflowCountField
                 = catchmentManager.DomainElementField("SanitaryLoadsCount", "SanitaryLoading");
@@ -416,7 +416,7 @@ namespace Syrofen.Drawing.Domain
 		/// </summary>
 		internal HmIDCollection GetPondOutletsWithoutControlStructure(IDomainProject project, out string errorMessage)
 		{
-			IDomainElementManager pondOutletManager = project.DomainDataSet.DomainElementManager(500);
+			IDomainElementManager pondOutletManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondRouteElementManager);
 			
 			IField outletTypeField = pondOutletManager.DomainElementField("PondOutletDataType", "Physical");
 			IField outletTypeCompositeIDField = pondOutletManager.DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
@@ -501,10 +501,10 @@ namespace Syrofen.Drawing.Domain
 		{
 			HmIDCollection returnColl = new HmIDCollection();
 
-			IDomainElementManager pondManger = project.DomainDataSet.DomainElementManager(7);
+			IDomainElementManager pondManger = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 			IField pondIDField = pondManger.DomainElementField( "StartingWSElevationType", "InitialCondition" );
 
-			IDomainElementManager pondOutletMnger = project.DomainDataSet.DomainElementManager(3);
+			IDomainElementManager pondOutletMnger = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			IField pondOutletIDField = pondOutletMnger.DomainElementField( "InitialCondition_BaseFlow", "InitialCondition" );
 
             errorMessage = string.Empty;
@@ -535,7 +535,7 @@ namespace Syrofen.Drawing.Domain
 		/// </summary>
 		internal HmIDCollection GetCatchmentsWithTcMethodInCollection(IDomainProject project, int tcMethodType, out string errorMessage)
 		{
-			IDomainElementManager catchmentManager = project.DomainDataSet.DomainElementManager( 6 );
+			IDomainElementManager catchmentManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
 			IField tcListField = catchmentManager.DomainElementField( "TcDataList", "Hydrologic" );
 
@@ -605,7 +605,7 @@ namespace Syrofen.Drawing.Domain
 			IUnitizedField flowDepthField = (IUnitizedField)calculationOptionsManager.CalculationOptionsField("CivilStormDynamicEngine_VirtualFlowDepth");
 			double retval = (Double)flowDepthField.GetValue(calcOptionsID);
 
-			IDomainElementManager pipeManager = project.DomainDataSet.DomainElementManager(3);
+			IDomainElementManager pipeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			HmIDCollection pipeIDs = new HmIDCollection();
 			IHmIDDelayedCollection elementIDs = null;
 		
@@ -651,7 +651,7 @@ namespace Syrofen.Drawing.Domain
 
 			try
 			{
-				ISupportElementManager timeSeriesManager = project.DomainDataSet.SupportElementManager( 102 );
+				ISupportElementManager timeSeriesManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager);
 
 				returnColl = new HmIDCollection(timeSeriesManager.Count);
 
@@ -707,7 +707,7 @@ namespace Syrofen.Drawing.Domain
 			HmIDCollection returnVal = new HmIDCollection();
 			try
 			{
-				IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager( 7 );
+				IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 				int scenarioId = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
 				IResultField timeField = (IResultField) pondManager.ResultField("LevelPoolRoutingResults_PeakInflowTime", "LevelPoolRoutingResults");
 				IResultField peakField = (IResultField) pondManager.ResultField("LevelPoolRoutingResults_PeakInflow", "LevelPoolRoutingResults");
@@ -758,7 +758,7 @@ namespace Syrofen.Drawing.Domain
 			HmIDCollection retVal = new HmIDCollection();
 			try
 			{
-				IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager(15);
+				IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.JunctionChamberElementManager);
 					
 				int scenarioId = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
 				IResultField timeField = (IResultField) junctionManager.ResultField( "HydrographResults_TimeToPeak", "HydrographResults");

@@ -506,9 +506,9 @@ namespace Syrofen.Drawing.Domain
             // Throws InvalidCastException if the value is anything other than a boolean.
             defaultValue = (bool)queryParameters[0].Value;
             HmIDCollection hmIDCollection = new HmIDCollection();
-            IDomainElementManager firstManager = project.DomainDataSet.DomainElementManager(20);
-            IDomainElementManager domainElementManager = project.DomainDataSet.DomainElementManager(57);
-            IDomainElementManager optionalManager = project.DomainDataSet.DomainElementManager(26);
+            IDomainElementManager firstManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
+            IDomainElementManager domainElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseDirectedNodeElementManager);
+            IDomainElementManager optionalManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
             // IDs are appended in manager order with no de-duplication.
             hmIDCollection.AddRange(firstManager.ElementIDs());
             hmIDCollection.AddRange(domainElementManager.ElementIDs());
