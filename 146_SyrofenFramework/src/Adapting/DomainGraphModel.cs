@@ -798,7 +798,7 @@ namespace Syrofen.Framework.Adapting
 					timeSeriesId = 0;
 				}
 
-				ISupportElementManager dataTimeSeriesManager = manager.DomainDataSet.SupportElementManager(102);
+				ISupportElementManager dataTimeSeriesManager = manager.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager);
 
 				if ((timeSeriesId > 0) && dataTimeSeriesManager.Exists(timeSeriesId))
 				{
@@ -925,7 +925,7 @@ namespace Syrofen.Framework.Adapting
 				(StandardNumericFormatters.Time_Extended)];
 
 			ISupportElementManager timeSeriesManager =
-				DomainDataSet.SupportElementManager( 102 );
+				DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager);
 
 			ICollectionField dataTimeSeriesField = ( ICollectionField )timeSeriesManager.SupportElementField( "DataTimeSeries" );
 			IField timeSeriesDomainElementIdField= timeSeriesManager.SupportElementField( "TimeSeries_DomainElementID" );
@@ -1285,7 +1285,7 @@ namespace Syrofen.Framework.Adapting
 				NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Time_Extended )];
 
 			ISupportElementManager timeSeriesManager =
-				DomainDataSet.SupportElementManager( 102 );
+				DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager);
 
 			ICollectionField dataTimeSeriesField = ( ICollectionField )timeSeriesManager.SupportElementField( "DataTimeSeries" );
 			IField timeSeriesDomainElementIdField= timeSeriesManager.SupportElementField( "TimeSeries_DomainElementID" );
@@ -1602,7 +1602,7 @@ namespace Syrofen.Framework.Adapting
 		private IField NewAssociatedAttributeGraphableField( IDomainDataSet dataSet, int timeSeriesId )
 		{
 			ISupportElementManager manager =
-				dataSet.SupportElementManager( 102 );
+				dataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager);
 
 			ICollectionField dataTimeSeries =  ( ICollectionField )manager.SupportElementField( "DataTimeSeries" );
 			ICollectionFieldListManager dataTimeSeriesManager = ( ICollectionFieldListManager )dataTimeSeries.GetValue( timeSeriesId );

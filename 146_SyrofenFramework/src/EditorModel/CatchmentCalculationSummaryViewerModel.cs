@@ -305,7 +305,7 @@ namespace Syrofen.Framework.EditorModel
 		public double GetDoubleValue(int id)
 		{
 			
-			IDomainElementManager manager = DomainDataSet.DomainElementManager(6);
+			IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField localRainfallField = manager.DomainElementField("RainfallRunoff_UseLocalRainfall", "RainfallRunoff");
 			bool blnUseLocalRainfall = (bool)localRainfallField.GetValue(id);
 			if (blnUseLocalRainfall)
@@ -372,7 +372,7 @@ namespace Syrofen.Framework.EditorModel
 			int intStormEventId = intGlobalStormEventField.GetValue(intAlternativeId) == null ? 0 : (int)intGlobalStormEventField.GetValue(intAlternativeId);
 			if (intStormEventId > 0)
 			{
-				ISupportElementManager manager = DomainDataSet.SupportElementManager(10);
+				ISupportElementManager manager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
 				if (manager.Exists(intStormEventId))
 				{
 					IField elementTypeField = manager.SupportElementField("StormEventDataType");
@@ -407,7 +407,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			if (aintStormEventId > 0)
 			{
-				ISupportElementManager manager = DomainDataSet.SupportElementManager(10);
+				ISupportElementManager manager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
 				if (manager.Exists(aintStormEventId))
 				{
 					IField elementTypeField = manager.SupportElementField("StormEventDataType");

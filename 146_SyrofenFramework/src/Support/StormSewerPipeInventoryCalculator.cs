@@ -253,7 +253,7 @@ namespace Syrofen.Framework.Support
 			double catalogIrregularClosedMaxWidth	= 0;
 			// The irregular section extents are first taken from the conduit's own curves. These
 			// values are used unless a single matching catalog class size replaces them below.
-			IDomainElementManager pem = conduitCatalogElementManager.DomainDataSet.DomainElementManager(3);
+			IDomainElementManager pem = conduitCatalogElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             ICollectionFieldListManager cflmIrregularChannelDynamic = (ICollectionFieldListManager)(pem.DomainElementField("IrregularChannelCollection", "Physical").GetValue(elementId));
 			IField irregularChannelElevationField = cflmIrregularChannelDynamic.Field("IrregularChannelCollection_Elevation");
 			IField irregularChannelWidthField     = cflmIrregularChannelDynamic.Field("IrregularChannelCollection_Station");
