@@ -68,7 +68,7 @@ namespace Zalveria.MicroStation.Telremex.Import
             Syrofen.Domain.ICollectionFieldListManager subLookupTable;
             Int32 stormIdfRow, subLookupTableRow;
             ValueType stormEventTreeNodeGuid = null;
-            Syrofen.Domain.ISupportElementManager pStormEventsManager = ProjectData.DomainDataSet.SupportElementManager(105);
+            Syrofen.Domain.ISupportElementManager pStormEventsManager = ProjectData.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             recordId = pStormEventsManager.Add();
 
             ((IEditField)pStormEventsManager.ModelingElementField("Label")).SetValue(recordId, new string(rainfallId));
@@ -156,7 +156,7 @@ namespace Zalveria.MicroStation.Telremex.Import
             Int32 stormIdfRow;
             ValueType stormEventTreeNodeGuid = null;
 
-            Syrofen.Domain.ISupportElementManager pStormEventsManager = ProjectData.DomainDataSet.SupportElementManager(105);
+            Syrofen.Domain.ISupportElementManager pStormEventsManager = ProjectData.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             recordId = pStormEventsManager.Add();
 
@@ -239,7 +239,7 @@ namespace Zalveria.MicroStation.Telremex.Import
             Syrofen.Domain.ICollectionFieldListManager subLookupTable;
             Int32 stormIdfRow;
             ValueType stormEventTreeNodeGuid = null;
-            Syrofen.Domain.ISupportElementManager pStormEventsManager = ProjectData.DomainDataSet.SupportElementManager(105);
+            Syrofen.Domain.ISupportElementManager pStormEventsManager = ProjectData.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             recordId = pStormEventsManager.Add();
 
@@ -318,7 +318,7 @@ namespace Zalveria.MicroStation.Telremex.Import
             Int32 stormIdfRow;
             ValueType stormEventTreeNodeGuid = null;
 
-            Syrofen.Domain.ISupportElementManager pStormEventsManager = ProjectData.DomainDataSet.SupportElementManager(105);
+            Syrofen.Domain.ISupportElementManager pStormEventsManager = ProjectData.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             recordId = pStormEventsManager.Add();
 
@@ -390,7 +390,7 @@ namespace Zalveria.MicroStation.Telremex.Import
         {
             Int32 pos;
 
-            Syrofen.Domain.ISupportElementManager pCatalogInletManager = ProjectData.DomainDataSet.SupportElementManager(103);
+            Syrofen.Domain.ISupportElementManager pCatalogInletManager = ProjectData.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager);
             pos = pCatalogInletManager.Add();
 
             ((IEditField)pCatalogInletManager.ModelingElementField("Label")).SetValue(pos, new string(inletId));
@@ -407,7 +407,7 @@ namespace Zalveria.MicroStation.Telremex.Import
         {
             Int32 nIndex;
 
-            Syrofen.Domain.ISupportElementManager pCatalogInletManager = ProjectData.DomainDataSet.SupportElementManager(103);
+            Syrofen.Domain.ISupportElementManager pCatalogInletManager = ProjectData.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager);
             nIndex = pCatalogInletManager.Add();
 
             ((IEditField)pCatalogInletManager.ModelingElementField("Label")).SetValue(nIndex, new string(inletId));
@@ -424,7 +424,7 @@ namespace Zalveria.MicroStation.Telremex.Import
         {
             Int32 nIndex;
 
-            Syrofen.Domain.ISupportElementManager pCatalogInletManager = ProjectData.DomainDataSet.SupportElementManager(103);
+            Syrofen.Domain.ISupportElementManager pCatalogInletManager = ProjectData.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager);
             nIndex = pCatalogInletManager.Add();
 
             ((IEditField)pCatalogInletManager.ModelingElementField("Label")).SetValue(nIndex, new string(inletId));

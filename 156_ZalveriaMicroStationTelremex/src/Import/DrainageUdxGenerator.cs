@@ -57,15 +57,15 @@ namespace Zalveria.MicroStation.Telremex.Import
 					}
 					if( udxField.ForNodes )
 					{
-						m_pImporterProject.DomainDataSet.DomainDataSetType().DomainElementType( 20 ).AddFieldType( udxField.Id );
+						m_pImporterProject.DomainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.BaseNodeElementManager).AddFieldType( udxField.Id );
 					}
 					if( udxField.ForLinks )
 					{
-						m_pImporterProject.DomainDataSet.DomainDataSetType().DomainElementType( 21 ).AddFieldType( udxField.Id );
+						m_pImporterProject.DomainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.BaseLinkElementManager).AddFieldType( udxField.Id );
 					}
 					if( udxField.ForAreas )
 					{
-						m_pImporterProject.DomainDataSet.DomainDataSetType().DomainElementType( 6 ).AddFieldType( udxField.Id );
+						m_pImporterProject.DomainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.CatchmentElementManager).AddFieldType( udxField.Id );
 					}
 				}
 			}
