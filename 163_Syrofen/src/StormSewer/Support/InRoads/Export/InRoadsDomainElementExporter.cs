@@ -840,7 +840,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
       string[] fieldNames = db.GetTableFieldNames(table);
 
       // Cache these, as we'll need these to check if we have an intermediate or exit headwall
-      m_headwallBoundaryTypeField = _projectData.DomainDataSet.DomainElementManager(800).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+      m_headwallBoundaryTypeField = _projectData.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 
       try
       {

@@ -344,7 +344,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Export
 
             // Unified rise lives on the derived-link results, read through the manager for element
             // type 240 rather than the conduit manager.
-            IDomainElementManager derivedLinkManager = ProjectData.DomainDataSet.DomainElementManager(240);
+            IDomainElementManager derivedLinkManager = ProjectData.DomainDataSet.DomainElementManager((int)DomainElementType.PhysicalLinkElementManager);
             SetResultFieldUnit("DepthOut", ProjectData.Units.LengthUnit);
 
             ResultsFields.Add("UnifiedRise", derivedLinkManager.ResultField("DerivedPhysicalLinkResults_UnifiedRise", "DerivedPhysicalLinkResults"));
