@@ -156,10 +156,10 @@ namespace Syrofen.LoadBuilder.Adapting
       // Patterns are taken from support element type 11 when the dataset type has it, and from
       // type 50 otherwise.
       if (Context.ActiveDomainDataSet.DomainDataSetType().SupportElementTypeExists( 11 )) {
-        sem = Context.ActiveDomainDataSet.SupportElementManager( 11 );
+        sem = Context.ActiveDomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
       }
       else {
-        sem = Context.ActiveDomainDataSet.SupportElementManager( 50 );
+        sem = Context.ActiveDomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
       }
       // The pattern list gets an extra "Fixed Pattern" entry with value 0, shown by its label.
       ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper( sem, true,

@@ -22,7 +22,7 @@ namespace Syrofen.LoadBuilder.Library
         public static void SetCustomerMetersValidation(CustomerMeterNearestLinkEngine retVal, IDomainDataSet domainDataSet, 
             bool ProcessUnassignedCustomerOnly, CustomerNearestPipe customerNearestPipe)
         {
-            IDomainElementManager customerMeterDEM = domainDataSet.DomainElementManager(73);
+            IDomainElementManager customerMeterDEM = domainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager);
             IField associatedElementField = customerMeterDEM.DomainElementField("Demand_AssociatedElement", "Demand");
             IField customerMetersIsActiveField = customerMeterDEM.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             // The field maps are read once here and captured by the delegate, so later model edits
@@ -30,7 +30,7 @@ namespace Syrofen.LoadBuilder.Library
             IDictionary customerMetersIsActiveMap = customerMetersIsActiveField.GetValues();
             IDictionary associatedElementMap = associatedElementField.GetValues();
             
-            IDomainElementManager lateralDEM = domainDataSet.DomainElementManager(24);            
+            IDomainElementManager lateralDEM = domainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager);            
             IField startNodeIDField = lateralDEM.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
             IField stopNodeIDField = lateralDEM.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
             
@@ -52,7 +52,7 @@ namespace Syrofen.LoadBuilder.Library
                 validNodeIDs[(int)endLateralMapEnumerator.Value] = (int)endLateralMapEnumerator.Key;        
             }
 
-            IDomainElementManager TapDEM = domainDataSet.DomainElementManager(26);
+            IDomainElementManager TapDEM = domainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
             IField tapReferenceLinkField = TapDEM.DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
             IDictionary tapAssociatedElementMap = tapReferenceLinkField.GetValues();
 
@@ -144,7 +144,7 @@ namespace Syrofen.LoadBuilder.Library
         /// </summary>
         public static void SetLinkLayerValidation(CustomerMeterNearestLinkEngine retVal, IDomainDataSet domainDataSet, HmIDCollection validNodeElementTypeIDs)
         {
-            IDomainElementManager pipeDEM = domainDataSet.DomainElementManager(69);
+            IDomainElementManager pipeDEM = domainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager);
 
             IField pipeIsActiveField = pipeDEM.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField startNodeIdField = pipeDEM.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
