@@ -36,7 +36,7 @@ namespace Syrofen.LoadBuilder.Sewer.Support
 		{
 			sw.WriteLine( "[Variable Increment Patterns]" );
 
-			ISupportElementManager sem = DomainDataSet.SupportElementManager( 50 );
+			ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 
 			HmIDCollection idColl = sem.ElementIDs();
 
@@ -74,7 +74,7 @@ namespace Syrofen.LoadBuilder.Sewer.Support
 			sw.WriteLine( "[Sanitary Pattern Loads]" );
 
 
-			ISupportElementManager sem = DomainDataSet.SupportElementManager( 50 );
+			ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 
 			IField iFieldLabel = sem.ModelingElementField( "Label" );
 

@@ -168,8 +168,8 @@ namespace Syrofen.LoadBuilder.StormSewer.Drawing
         /// </summary>
         private IDictionary<int, int> CreatePropertyConnectionToAssociatedLinkMap(IDomainDataSet domainDataSet)
         {
-            IDomainElementManager managerDomainElementNode = domainDataSet.DomainElementManager(810);
-            IDomainElementManager managerDomainElementPipe = domainDataSet.DomainElementManager(24);
+            IDomainElementManager managerDomainElementNode = domainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
+            IDomainElementManager managerDomainElementPipe = domainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager);
             // Capacity is the larger of the pipe and property connection counts, so neither map
             // below needs to grow.
             int initialCapacity = Math.Max(managerDomainElementPipe.Count, managerDomainElementNode.Count);
@@ -188,7 +188,7 @@ namespace Syrofen.LoadBuilder.StormSewer.Drawing
             var pcIdSet = new HashSet<int>(managerDomainElementNode.ElementIDs().ToArray());
 
             // Get the reference node link for the Start fields.
-            IDomainElementManager managerRefDomainElement = domainDataSet.DomainElementManager(26);
+            IDomainElementManager managerRefDomainElement = domainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
             IField fieldRefReferenceNodeID = managerRefDomainElement.DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
 
             // Get the reference node to link dictionary
