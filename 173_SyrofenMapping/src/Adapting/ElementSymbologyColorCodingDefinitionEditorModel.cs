@@ -997,10 +997,10 @@ namespace Syrofen.Mapping.Adapting
             {
                 FieldCollection fields = new FieldCollection();
 
-                IField fieldDepth = CurrentProject.DomainDataSet.DomainElementManager(9).ResultField(
+                IField fieldDepth = CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager).ResultField(
                     "BasicDepthResults_Depth", "BasicDepthResults");
                 fieldDepth.Label = "Depth";
-                IField fieldVelocity = CurrentProject.DomainDataSet.DomainElementManager(9).ResultField(
+                IField fieldVelocity = CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager).ResultField(
                     "BasicVelocityResults_Velocity", "BasicVelocityResults");
                 fields.Add(fieldDepth);
                 fields.Add(fieldVelocity);

@@ -87,7 +87,7 @@ namespace Syrofen.Mapping.Support
 
             // Offsets are formatted with the unit and formatter of a geometry field on element
             // type 21, so they display in that field's units.
-            IDomainElementManager manager = project.DomainDataSet.DomainElementManager(21);
+            IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
             IDomainField domainField = (IDomainField)manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
             NumericFormatter numericFormatter = project.NumericPresentationManager[domainField.FieldType.NumericFormatterName];
 

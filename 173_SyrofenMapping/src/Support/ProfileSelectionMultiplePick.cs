@@ -441,7 +441,7 @@ namespace Syrofen.Mapping.Support
 				// Only type id 3 has the diverted-link flag. Every other link type counts as not
 				// diverted.
 				if(GetDomainElementTypeId(adomainElementId) == 3) {
-					IField fld = DomainDataSet.DomainElementManager(3).DomainElementField("Physical_IsDivertedLink", "Physical");
+					IField fld = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("Physical_IsDivertedLink", "Physical");
 					bool blndivertedlink=((bool)fld.GetValue(adomainElementId));
 					return blndivertedlink;
 				} else

@@ -139,7 +139,7 @@ namespace Syrofen.Mapping.Support
       {
          // Element type 3 is used as the pipe manager, and its unified length result supplies the
          // weights.
-         IDomainElementManager pipeManager = m_domaindataset.DomainElementManager(3);
+         IDomainElementManager pipeManager = m_domaindataset.DomainElementManager((int)DomainElementType.ConduitElementManager);
          IField pipeLengths = pipeManager.ResultField(@"DerivedLinkResults_UnifiedLength", "DerivedLinkResults");
          return pipeLengths.GetValues();
       }
