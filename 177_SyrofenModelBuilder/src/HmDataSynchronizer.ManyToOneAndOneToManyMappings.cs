@@ -92,8 +92,8 @@ namespace Syrofen.ModelBuilder
                 try
                 {
                     // Updating geometry endpoints for case when there is no start/stop defined in the tale
-                    object startNodeId = DataSet.DomainElementManager(21).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology").GetValue(aelement.Id);
-                    object stopNodeId = DataSet.DomainElementManager(21).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(aelement.Id);
+                    object startNodeId = DataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology").GetValue(aelement.Id);
+                    object stopNodeId = DataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(aelement.Id);
 
                     // A missing or null node ID makes the cast throw; the catch then keeps the
                     // proximity geometry with its source end points.
