@@ -242,7 +242,7 @@ namespace Syrofen.ModelBuilder.Forms
         {
             IField none = new HmNoneField();
             IDomainElementManager dem =
-                m_iproject.DomainDataSet.DomainElementManager(73);
+                m_iproject.DomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager);
             ExternalFieldLink = (HmExternalFieldLink)ExternalFieldLinks[e.Index];
             // CurrentValue is the state before the click, so Unchecked here means the field is
             // being made visible and Checked means it is being hidden.
