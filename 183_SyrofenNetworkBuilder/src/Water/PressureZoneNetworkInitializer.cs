@@ -420,7 +420,7 @@ namespace Syrofen.NetworkBuilder.Water
 			get 
 			{
         if (m_pressureZoneStudyGroupMan == null)
-					m_pressureZoneStudyGroupMan = m_dataSet.SupportElementManager(200);
+					m_pressureZoneStudyGroupMan = m_dataSet.SupportElementManager((int)SupportElementType.PressureZoneStudyGroupElementManager);
         return m_pressureZoneStudyGroupMan;
 			}
 		}

@@ -245,7 +245,7 @@ namespace Syrofen.NetworkBuilder.Water
       get
       {
         if(m_criticalityStudyGroupMan == null)
-          m_criticalityStudyGroupMan = m_dataSet.SupportElementManager(64);
+          m_criticalityStudyGroupMan = m_dataSet.SupportElementManager((int)SupportElementType.CriticalityStudyGroupElementManager);
         return m_criticalityStudyGroupMan;
       }
     }
@@ -254,7 +254,7 @@ namespace Syrofen.NetworkBuilder.Water
 			get 
 			{
         if (m_criticalityStudyMan == null)
-					m_criticalityStudyMan = m_dataSet.SupportElementManager(65);
+					m_criticalityStudyMan = m_dataSet.SupportElementManager((int)SupportElementType.CriticalityStudyElementManager);
         return m_criticalityStudyMan;
 			}
 		}

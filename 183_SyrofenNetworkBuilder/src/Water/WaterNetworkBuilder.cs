@@ -183,7 +183,7 @@ namespace Syrofen.NetworkBuilder.Water
                 {
                     // This manager is looked up by numeric type id instead of by name. The id
                     // matches one of the pump types listed in IsPumpType.
-                    m_pumpBatteryMan = m_dataSet.DomainElementManager(72);
+                    m_pumpBatteryMan = m_dataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager);
                 }
                 return m_pumpBatteryMan;
             }
@@ -195,7 +195,7 @@ namespace Syrofen.NetworkBuilder.Water
             {
                 if (m_surgeTankMan == null)
                 {
-                    m_surgeTankMan = m_dataSet.DomainElementManager(308);
+                    m_surgeTankMan = m_dataSet.DomainElementManager((int)DomainElementType.SurgeTank);
                 }
                 return m_surgeTankMan;
             }
@@ -207,7 +207,7 @@ namespace Syrofen.NetworkBuilder.Water
             {
                 if (m_periodicHeadFlowMan == null)
                 {
-                    m_periodicHeadFlowMan = m_dataSet.DomainElementManager(321);
+                    m_periodicHeadFlowMan = m_dataSet.DomainElementManager((int)DomainElementType.PeriodicHeadFlow);
                 }
                 return m_periodicHeadFlowMan;
             }
