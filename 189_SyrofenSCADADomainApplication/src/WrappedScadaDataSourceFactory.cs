@@ -26,7 +26,7 @@ namespace Syrofen.SCADA.Domain.Application
         return null;
       }
 
-      ISupportElementManager scadaEM = domainDataSet.SupportElementManager(256);
+      ISupportElementManager scadaEM = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField ScadaDatasourceTypeField = scadaEM.SupportElementField("ScadaDatasourceType");
       string sLabel = (string)scadaEM.ModelingElementField("Label").GetValue(dataSourceId);
@@ -80,7 +80,7 @@ namespace Syrofen.SCADA.Domain.Application
         return;
       }
 
-      ISupportElementManager scadaEM = domainDataSet.SupportElementManager(256);
+      ISupportElementManager scadaEM = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
 
       IField ScadaDatasourceTypeField = scadaEM.SupportElementField("ScadaDatasourceType");
@@ -149,7 +149,7 @@ namespace Syrofen.SCADA.Domain.Application
 
       double samplePeriodInSeconds = 60;
 
-      ISupportElementManager scadaEM = domainDataSet.SupportElementManager(256);
+      ISupportElementManager scadaEM = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField isRemoteField = scadaEM.SupportElementField("CitectType_IsRemoteServer");
       IField citectServerField = scadaEM.SupportElementField("CitectType_IsRemoteServer_ServerName");
@@ -197,7 +197,7 @@ namespace Syrofen.SCADA.Domain.Application
     /// </summary>
     private static IWrappedDataSource NewDatabaseDatasource(IDomainDataSet domainDataSet, int dataSourceId, string dataSourceLabel)
     {
-      ISupportElementManager scadaEM = domainDataSet.SupportElementManager(256);
+      ISupportElementManager scadaEM = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
       IField dataSourceTypeField = scadaEM.SupportElementField("DatabaseDatasourceType");
       IField sourceFormatField = scadaEM.SupportElementField("SourceFormat");
       IField dataSourcePathField = scadaEM.SupportElementField("DatabaseType_DatasourcePath");
@@ -281,7 +281,7 @@ namespace Syrofen.SCADA.Domain.Application
     /// </summary>
     private static IWrappedDataSource NewHistoricalScadaDatasource(IDomainDataSet domainDataSet, int dataSourceId, IDataSource dataSource)
     {
-      ISupportElementManager scadaEM = domainDataSet.SupportElementManager(256);
+      ISupportElementManager scadaEM = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
       IField startDateField = scadaEM.SupportElementField("ScadaDataSource_HistoricalStartDate");
       IField endDateField = scadaEM.SupportElementField("ScadaDataSource_HistoricalEndDate");
       IField startTimeField = scadaEM.SupportElementField("ScadaDataSource_HistoricalStartTime");
@@ -304,7 +304,7 @@ namespace Syrofen.SCADA.Domain.Application
     /// </summary>
     private static IWrappedDataSource NewHOPCDatasource(IDomainDataSet domainDataSet, int dataSourceId)
     {
-      ISupportElementManager scadaEM = domainDataSet.SupportElementManager(256);
+      ISupportElementManager scadaEM = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
       IField useLocalMachineField = scadaEM.SupportElementField("UseLocalMachine");
       IField computerNameField = scadaEM.SupportElementField("OPCDatasource_ComputerName");
       IField serverField = scadaEM.SupportElementField("OPCDatasource_Server");
@@ -332,7 +332,7 @@ namespace Syrofen.SCADA.Domain.Application
     /// </summary>
     private static IWrappedDataSource NewOPCDatasource(IDomainDataSet domainDataSet, int dataSourceId)
     {
-      ISupportElementManager scadaEM = domainDataSet.SupportElementManager(256);
+      ISupportElementManager scadaEM = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
       IField useLocalMachineField = scadaEM.SupportElementField("UseLocalMachine");
       IField computerNameField = scadaEM.SupportElementField("OPCDatasource_ComputerName");
       IField serverField = scadaEM.SupportElementField("OPCDatasource_Server");
@@ -360,7 +360,7 @@ namespace Syrofen.SCADA.Domain.Application
     /// </summary>
     private static void LoadDatabaseDatasource(IDomainDataSet domainDataSet, int dataSourceId, IWrappedDataSource dataSource)
     {
-      ISupportElementManager scadaEM = domainDataSet.SupportElementManager(256);
+      ISupportElementManager scadaEM = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField connectionStringField = scadaEM.SupportElementField("DatabaseType_ConnectionString");
       IField dateTimeSqlPrefixField = scadaEM.SupportElementField("DatabaseType_DateTimeSQLPrefix");
