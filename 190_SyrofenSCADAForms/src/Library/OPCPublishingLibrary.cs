@@ -56,7 +56,7 @@ namespace Syrofen.SCADA.Forms.Library
 
       public static int GetCurrentSCADAConnectSimulatorID(IDomainDataSet domainDataSet)
       {
-         ISupportElementManager sourceManager = domainDataSet.SupportElementManager(261);
+         ISupportElementManager sourceManager = domainDataSet.SupportElementManager((int)SupportElementType.SCADAConnectSimulator);
 
          // Creates and labels a simulator record when none exists, so callers always get a valid
          // ID; reading host or server can therefore add an element.

@@ -256,7 +256,7 @@ namespace Syrofen.SCADA.Forms.Application.OPCPublishing
 
         private OPCPublishingResultEditorModel NewOPCPublishingResultEditorModel()
         {                  
-            ISupportElementManager manager = CurrentProject.DomainDataSet.SupportElementManager(262);
+            ISupportElementManager manager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.OPCPublishingResult);
             return new OPCPublishingResultEditorModel(manager, CurrentNumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject, OPCPublishingLibrary.GetCurrentSCADAConnectSimulatorID(CurrentProject.DomainDataSet));
         }

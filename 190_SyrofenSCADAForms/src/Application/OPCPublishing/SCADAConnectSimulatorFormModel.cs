@@ -124,7 +124,7 @@ namespace Syrofen.SCADA.Forms.Application.OPCPublishing
 
         private SCADAConnectSimulatorEditorModel NewOPCDataSourceEditorModel(object ownerWindow)
         {
-            ISupportElementManager manager = CurrentProject.DomainDataSet.SupportElementManager(261);
+            ISupportElementManager manager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.SCADAConnectSimulator);
             int id = OPCPublishingLibrary.GetCurrentSCADAConnectSimulatorID(CurrentProject.DomainDataSet);
             return new SCADAConnectSimulatorEditorModel(id, manager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject, ownerWindow);
         }

@@ -116,7 +116,7 @@ namespace Syrofen.SCADA.Forms.Application.Signals
                Destination.RemoveRange(missingSignals.ToArray());
 
                ISupportElementManager badSignalSupportManager =
-                  CurrentProject.DomainDataSet.SupportElementManager(257);
+                  CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 
                UndoableDomainElementRemoveAction remSignalsAction = new UndoableDomainElementRemoveAction(257,
                                                                                                           badSignalSupportManager, DomainApplicationModel.SupportElementEventChannel,

@@ -62,7 +62,7 @@ namespace Syrofen.SCADA.Forms.Application.Signals
 
       private SignalRealTimeValueEditorModel NewSignalRealTimeValueEditorModel()
       {
-         ISupportElementManager supportManager = CurrentProject.DomainDataSet.SupportElementManager(257);
+         ISupportElementManager supportManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
          return new SignalRealTimeValueEditorModel(GetDatasourceID,
              GetScadaSource, supportManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
       }
