@@ -56,7 +56,7 @@ public partial class SyrofenComFeatureManager : AutoCADFeatureManagerBase
         try
         {
             IDomainDataSet iDDSet = ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).CurrentGraphicalProject.DomainDataSet;
-            IModelingElementManager domainManager = iDDSet.DomainElementManager(55);
+            IModelingElementManager domainManager = iDDSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
 
             // On success this returns the new element's ID. Any failure shows a warning and
             // returns -1, so callers must check for -1 before using the result.
