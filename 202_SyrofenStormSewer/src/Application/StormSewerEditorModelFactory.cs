@@ -95,7 +95,7 @@ namespace Syrofen.StormSewer.Application
             // number must not be changed alone, since the list and its data source must refer to
             // the same element type.
             return new InletListViewEditorModel(selectedInletId,
-                                                                   GraphicalProject.DomainDataSet.SupportElementManager(103),
+                                                                   GraphicalProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.InletElementManager),
                                                                    GraphicalProject.NumericPresentationManager,
                                                                    DomainApplicationModel.SupportElementEventChannel,
                                                                    GraphicalProject.UndoManager,
@@ -109,7 +109,7 @@ namespace Syrofen.StormSewer.Application
             // without the others makes the catalog conduit editors disagree.
             return new CatalogConduitElementEditorModel("CatalogConduit",
                                        106,
-                                       CurrentDomainProject.DomainDataSet.SupportElementManager(106),
+                                       CurrentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.CatalogConduitElementManager),
                                        DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                        DomainApplicationModel.SupportElementEventChannel,
                                        DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
@@ -120,7 +120,7 @@ namespace Syrofen.StormSewer.Application
         {
             return new CatalogConduitTableEditorModel("CatalogConduit",
                                        106,
-                                       CurrentDomainProject.DomainDataSet.SupportElementManager(106),
+                                       CurrentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.CatalogConduitElementManager),
                                        DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                        DomainApplicationModel.SupportElementEventChannel,
                                        DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
@@ -131,7 +131,7 @@ namespace Syrofen.StormSewer.Application
         {
             return new CatalogConduitPropertyEditorModel("CatalogConduit",
                                                          106,
-                                                        CurrentDomainProject.DomainDataSet.SupportElementManager(106),
+                                                        CurrentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.CatalogConduitElementManager),
                                                         id,
                                                         DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                         DomainApplicationModel.SupportElementEventChannel,
@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.Application
             return new CatalogConduitElementListViewEditorModel(selectedCatalogConduitId, 
                                                            "CatalogConduitElementListViewEditorModel",
                                                            106,
-                                                          CurrentDomainProject.DomainDataSet.SupportElementManager(106),
+                                                          CurrentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.CatalogConduitElementManager),
                                                           DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                           DomainApplicationModel.SupportElementEventChannel,
                                                           DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
@@ -166,7 +166,7 @@ namespace Syrofen.StormSewer.Application
                 id,
                 "CatalogGutterElementListViewEditorModel",
                 20,
-                CurrentDomainProject.DomainDataSet.SupportElementManager(20),
+                CurrentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.CatalogGutter),
                 DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel,
                 DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
@@ -189,7 +189,7 @@ namespace Syrofen.StormSewer.Application
             // Curves come from support element manager 104; selectedCurveId is passed through
             // unchanged.
             return new FlowHeadlossCurveListViewEditorModel(selectedCurveId,
-                                                           GraphicalProject.DomainDataSet.SupportElementManager(104),
+                                                           GraphicalProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.GenericHeadlossElementManager),
                                                                    GraphicalProject.NumericPresentationManager,
                                                                    DomainApplicationModel.SupportElementEventChannel,
                                                                    GraphicalProject.UndoManager,
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewer.Application
             return new PollutantElementListViewEditorModel(id,
                                                            "PollutantElementListViewEditorModel",
                                                            4,
-                                                          GraphicalProject.DomainDataSet.SupportElementManager(4),
+                                                          GraphicalProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PollutantElementManager),
                                                           GraphicalProject.NumericPresentationManager,
                                                           DomainApplicationModel.SupportElementEventChannel,
                                                           GraphicalProject.UndoManager,
@@ -229,7 +229,7 @@ namespace Syrofen.StormSewer.Application
         {
             return new PollutantElementReportEditorModel("PollutantElementReportEditorModel",
                                                          4,
-                                                         GraphicalProject.DomainDataSet.SupportElementManager(4),
+                                                         GraphicalProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PollutantElementManager),
                                                          GraphicalProject.NumericPresentationManager,
                                                          DomainApplicationModel.SupportElementEventChannel,
                                                          GraphicalProject.UndoManager,
@@ -242,7 +242,7 @@ namespace Syrofen.StormSewer.Application
             // The list view and the report model both read support element manager 19; keep them
             // the same.
             return new PollutographListViewEditorModel(elementID,
-                                                       GraphicalProject.DomainDataSet.SupportElementManager(19),
+                                                       GraphicalProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PollutographElementManager),
                                                        GraphicalProject.NumericPresentationManager,
                                                        DomainApplicationModel.SupportElementEventChannel,
                                                        GraphicalProject.UndoManager,
@@ -251,7 +251,7 @@ namespace Syrofen.StormSewer.Application
 
         public PollutographReportEditorModel NewPollutographReportEditorModel(int aintId, ICommandItem acommandItem)
         {
-            return new PollutographReportEditorModel(GraphicalProject.DomainDataSet.SupportElementManager(19),
+            return new PollutographReportEditorModel(GraphicalProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PollutographElementManager),
                                                      GraphicalProject.NumericPresentationManager,
                                                      DomainApplicationModel.SupportElementEventChannel,
                                                      GraphicalProject.UndoManager,
@@ -267,7 +267,7 @@ namespace Syrofen.StormSewer.Application
                                                                         id,
                                                                         "LIDControlElementListViewEditorModel",
                                                                         21,
-                                                                        CurrentDomainProject.DomainDataSet.SupportElementManager(21),
+                                                                        CurrentDomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.LIDControl),
                                                                         DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                                         DomainApplicationModel.SupportElementEventChannel,
                                                                         DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,

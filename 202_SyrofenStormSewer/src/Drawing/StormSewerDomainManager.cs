@@ -214,7 +214,7 @@ namespace Syrofen.StormSewer.Drawing
 															   "Physical");
 			IField hasStopCS = linkmanager.DomainElementField("Physical_HasStopControlStructure", 
 															   "Physical");
-			ISupportElementManager csSupportManager = CurrentProject.DomainDataSet.SupportElementManager(9);
+			ISupportElementManager csSupportManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager);
 			// A value of -1 marks "no structure", and the checks below require an ID greater than
 			// 0.
 			int lstartCSID = ((bool)hasStartCS.GetValue(oldLinkID))?(int)startCSIDField.GetValue(oldLinkID):-1;

@@ -70,8 +70,8 @@ namespace Syrofen.StormSewer.Drawing
         /// </summary>
         protected HmIDCollection GetPumpsOfType(IDomainProject project, PumpDefinitionTypeEnum pumpDefinitionType)
         {
-            IDomainElementManager sm = project.DomainDataSet.DomainElementManager(68);
-            ISupportElementManager pm = project.DomainDataSet.SupportElementManager(51);
+            IDomainElementManager sm = project.DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
+            ISupportElementManager pm = project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
 
             IField f1 = sm.DomainElementField("Physical_PumpDefinitionID", "Physical");
             IField f2 = pm.SupportElementField("PumpDefinitionType");

@@ -29,7 +29,7 @@ namespace Syrofen.StormSewer.Library
 		public static IList BuildHydrographSupportElementChoiceList(IDomainProject project)
 		{
 			// Create PairListCollection for DataTable RowSource.
-			ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager(113);
+			ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
 
 			HmIDCollection idCollection = supportElementManager.ElementIDs();
 

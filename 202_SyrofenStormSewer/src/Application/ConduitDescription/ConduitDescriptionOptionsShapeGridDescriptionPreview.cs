@@ -205,7 +205,7 @@ namespace Syrofen.StormSewer.Application.ConduitDescription
             IField theBottomRadius = theDomainElementManager.DomainElementField("RectRoundChannelType_RectBottomRadius", "Physical");
             IField theT_EllField = theDomainElementManager.DomainElementField("RectTriangleChannelType_RectTriangleTriangleHeight", "Physical");
             IField theExponentField = theDomainElementManager.DomainElementField("PowerChannelType_PowerExponenet", "Physical");
-            ISupportElementManager theCatalogMgr = theDomainElementManager.DomainDataSet.SupportElementManager(106);
+            ISupportElementManager theCatalogMgr = theDomainElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
             IEditField theConduitShapeLabelField = (IEditField)theDomainElementManager.DomainElementField("Physical_ConduitShapeLabel", "Physical");
             IField theConduitShapeLabelUseElementField = theDomainElementManager.DomainElementField("Physical_UseLocalConduitShapeLabel", "Physical");
 

@@ -58,7 +58,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
 		    IDomainDataSet dataSet = (AppModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
             // 121 is the support element type id that this page and the other pond pages use to
             // reach the pond records.
-            ISupportElementManager pondMakerManager = dataSet.SupportElementManager(121);
+            ISupportElementManager pondMakerManager = dataSet.SupportElementManager((int)SupportElementType.PondMaker);
             PondMakerReportEditorModel pondMakerReportEditorModel = new PondMakerReportEditorModel(pondMakerId, PondMakerFactory, pondMakerManager, base.CurrentNumericPresentationManager, base.DomainApplicationModel, outletStructureSeriesData, outletDesignData);
 
             // The report model is disposed when the using block ends, after the report has opened
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
 				{
 					// Built once, using the same 121 manager and undo manager as the other pond
 					// pages.
-					m_PondMakerCompletedEditorModel = new PondMakerCompletedEditorModel(PondMakerFactory, PondMakerId, DomainProject.DomainDataSet.SupportElementManager(121), DomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, PondMakerUndoManager, DomainProject, ApplicationModel);
+					m_PondMakerCompletedEditorModel = new PondMakerCompletedEditorModel(PondMakerFactory, PondMakerId, DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker), DomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, PondMakerUndoManager, DomainProject, ApplicationModel);
 				}
 
 				return m_PondMakerCompletedEditorModel;

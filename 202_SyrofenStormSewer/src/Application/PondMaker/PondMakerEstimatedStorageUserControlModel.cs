@@ -51,7 +51,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
 				{
                     // Uses the same 121 support element manager and undo manager as the other pond
                     // pages, so undo covers them all.
-                    m_PondMakerEstimatedStorageEditorModel = new PondMakerEstimatedStorageEditorModel(m_PondMakerFactory, PondMakerId, DomainProject.DomainDataSet.SupportElementManager(121), DomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, PondMakerUndoManager, DomainProject, ApplicationModel);
+                    m_PondMakerEstimatedStorageEditorModel = new PondMakerEstimatedStorageEditorModel(m_PondMakerFactory, PondMakerId, DomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PondMaker), DomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, PondMakerUndoManager, DomainProject, ApplicationModel);
 				}
 
 				return m_PondMakerEstimatedStorageEditorModel;

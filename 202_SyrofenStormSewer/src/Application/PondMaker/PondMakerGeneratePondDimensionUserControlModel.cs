@@ -62,7 +62,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
             // The editor model records into this screen's local UndoManager, not into
             // DomainUndoManager.
             return new PondMakerGeneratePondDimensionEditorModel(PondMakerID, EngineWrapperForPondMaker,
-                PondMakerFactory, DomainProject.DomainDataSet.SupportElementManager(121), 
+                PondMakerFactory, DomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PondMaker), 
                 DomainProject.NumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel, UndoManager, DomainProject, ApplicationModel);
            

@@ -62,7 +62,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
             // A negative element id means no pond maker record yet, so the answer is 0.
             if (PondMakerPondDimensionsEditorModel.ElementId >= 0)
             {
-                ISupportElementManager supportElementManager = DomainProject.DomainDataSet.SupportElementManager(121);
+                ISupportElementManager supportElementManager = DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
                 IField field = supportElementManager.SupportElementField("PondMaker_PondID");
 
                 // Reads the pond id stored on the pond maker record.

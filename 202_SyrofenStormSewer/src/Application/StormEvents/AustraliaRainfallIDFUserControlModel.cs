@@ -28,7 +28,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             AustralianIDFCollectionFieldListManager am = new AustralianIDFCollectionFieldListManager(IDFStormEventTreeNodeType.AustralianRainfall, "AustralianIDFCollectionFieldListManager", DomainDataSet, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ActiveStormEventGroupID, MessageHandler, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 
             // §§Hack - call load on columns because altered ActiveIDFCollection, generates dummy column in ElementEditorModel.
-            ISupportElementManager supportElementManagerStormEvents = DomainDataSet.SupportElementManager(105);
+            ISupportElementManager supportElementManagerStormEvents = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IField supportElementFieldStormEvents = supportElementManagerStormEvents.SupportElementField("StormEventsCollection");
             // The collection stored for the group is kept before Load runs, so it can be put back
             // afterwards.
@@ -61,7 +61,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             // The empty-state table uses a plain IDFTable manager without loading it.
             IDFCollectionFieldListManager clickm = new IDFCollectionFieldListManager(IDFStormEventTreeNodeType.IdfTable, "IDFTable", DomainDataSet, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ActiveStormEventGroupID, MessageHandler, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
 
-            ISupportElementManager supportElementManagerStormEvents = DomainDataSet.SupportElementManager(105);
+            ISupportElementManager supportElementManagerStormEvents = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IField supportElementFieldStormEvents = supportElementManagerStormEvents.SupportElementField("StormEventsCollection");
             ICollectionFieldListManager clickcm = (ICollectionFieldListManager)supportElementFieldStormEvents.GetValue(ActiveStormEventGroupID);
 

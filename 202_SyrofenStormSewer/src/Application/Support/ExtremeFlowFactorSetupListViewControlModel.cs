@@ -112,7 +112,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 			// Support element manager 14 matches the number given to the detailed report below;
 			// keep the two the same.
-			return new ExtremeFlowFactorSetupListViewEditorModel(domainproject.DomainDataSet.SupportElementManager(14), domainproject.NumericPresentationManager,
+			return new ExtremeFlowFactorSetupListViewEditorModel(domainproject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ExtremeFlowSetupElementManager), domainproject.NumericPresentationManager,
 				DomainApplicationModel.SupportElementEventChannel, domainproject.UndoManager, DomainApplicationModel, ParentFormUIModel);
 		}
 

@@ -123,7 +123,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 			// The selected id and manager 15 go to the editor model; 15 is also the report number
 			// used below and must stay the same as it.
-			return new PatternSetupListViewEditorModel(SelectedElementId, domainproject.DomainDataSet.SupportElementManager(15),
+			return new PatternSetupListViewEditorModel(SelectedElementId, domainproject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PatternSetupElementManager),
                 domainproject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, domainproject.UndoManager, DomainApplicationModel, ParentFormUIModel);
 		}
 

@@ -243,7 +243,7 @@ namespace Syrofen.StormSewer.Application.Support
 			IDomainProject domainproject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 			// The manager number selects which support element kind this list edits; it must match
 			// the kind that the editor model expects.
-			ISupportElementManager supportelementmanager = domainproject.DomainDataSet.SupportElementManager(112);
+			ISupportElementManager supportelementmanager = domainproject.DomainDataSet.SupportElementManager((int)SupportElementType.WeirSubmergenceManager);
 
 			return new WeirSubmergenceListViewEditorModel(SelectedElementId, supportelementmanager, domainproject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel,
                                                           domainproject.UndoManager, DomainApplicationModel, domainproject);

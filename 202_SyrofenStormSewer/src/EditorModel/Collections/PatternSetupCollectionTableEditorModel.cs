@@ -100,7 +100,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			{
 				IDomainProject domainProject = (CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
 				IDomainDataSet domainDataSet = domainProject.DomainDataSet;
-				ISupportElementManager sem = domainDataSet.SupportElementManager(50);
+				ISupportElementManager sem = domainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 				
 				IField workingSupportField = sem.SupportElementField("PatternCategory");
 				FilterContextCollection fcc = new FilterContextCollection();

@@ -146,7 +146,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             {
                 // The pattern manager is fetched from the data set on every access, not cached.
                 // The description column and the pattern choice list both read from it.
-                return DomainDataSet.SupportElementManager(50);
+                return DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
             }
         }
         #endregion

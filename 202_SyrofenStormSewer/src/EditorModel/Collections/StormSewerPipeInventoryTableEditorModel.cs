@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             }
             
             using (HmIDCollection selectIds = (HmIDCollection)
-                DomainDataSet.DomainElementManager(3).
+                DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).
                 SelectElementIDs(new SortContextCollection(), filterContextCollection))
             {
                 IDictionary barrelCollectionAsDict = m_fieldTotalBarrelsField.GetValues(selectIds);
@@ -297,7 +297,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             IUnitizedField unitizedField = StandardFieldNameLibrary.GetUnifiedLengthField(
                 3, m_domainDataSet); 
 
-            IField shapeLabelField = DomainDataSet.DomainElementManager(3).
+            IField shapeLabelField = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).
                 DomainElementField("Physical_ConduitShapeLabel", "Physical");
 
             NumericFormatter labelFormatter =

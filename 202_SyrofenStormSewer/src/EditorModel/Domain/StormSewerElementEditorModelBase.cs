@@ -1342,7 +1342,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
             // Add
             IField fieldHeadlossFlowCurveType_GenericHeadlossElementID = EditableDomainElementField("HeadlossFlowCurveType_GenericHeadlossElementID", "Headloss");
             FieldDefinitionBase distribFieldHeadlossFlowCurveType_GenericHeadlossElementID = (FieldDefinitionBase)ChoiceFieldDefinitionFactory.New(fieldHeadlossFlowCurveType_GenericHeadlossElementID.Name,this,fieldHeadlossFlowCurveType_GenericHeadlossElementID, 
-                                                                                                                               Project.DomainDataSet.SupportElementManager(104),Project.Options.ElementIdentifierFormat);
+                                                                                                                               Project.DomainDataSet.SupportElementManager((int)SupportElementType.GenericHeadlossElementManager),Project.Options.ElementIdentifierFormat);
             distribFieldHeadlossFlowCurveType_GenericHeadlossElementID.ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectInlet"], new SimpleCommand(SelectFlowHeadlossCurve)));
             FieldDefinitions.Add(distribFieldHeadlossFlowCurveType_GenericHeadlossElementID);
         }
@@ -1356,7 +1356,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                                                            ((IEditField)elementField).DefaultValue));
 
             elementField = DomainElementField("InfiltrationAndInflow_SWMMRTKUnitHydrographSetID", "InfiltrationAndInflow");
-            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(251);
+            ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.SWMMRTKUnitHydrographSet);
 
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(elementField.Name,this,elementField
                                                     ,manager,Project.Options.ElementIdentifierFormat));
@@ -1806,12 +1806,12 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
         private ISupportElementManager GetPollutantManager()
         {
-            return Manager.DomainDataSet.SupportElementManager(4);
+            return Manager.DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
         }
 
         private ISupportElementManager GetPollutographManager()
         {
-            return Manager.DomainDataSet.SupportElementManager(19);
+            return Manager.DomainDataSet.SupportElementManager((int)SupportElementType.PollutographElementManager);
         }
 
         #endregion

@@ -142,7 +142,7 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
         public void AssignGeneratedPondDimensionsToPondMaker()
         {
             IDomainDataSet dataSet = Project.DomainDataSet;
-            ISupportElementManager pondMakerManager = dataSet.SupportElementManager(121);
+            ISupportElementManager pondMakerManager = dataSet.SupportElementManager((int)SupportElementType.PondMaker);
             IEditField pondVolumeTypeField = (IEditField) pondMakerManager.SupportElementField("VolumeType");
             PondMakerPondDimensionType pondDimensionType = GetPondDimensionType(); 
 

@@ -220,10 +220,10 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             FilterContextCollection filters = new FilterContextCollection();
             filters.Add(field, ComparisonOperator.NotEqualTo, (int)PatternCategoryEnum.UnitLoad);
 
-            HmIDCollection ids = (HmIDCollection)DomainDataSet.SupportElementManager(50).SelectElementIDs(
+            HmIDCollection ids = (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(
                            new SortContextCollection(), filters);
 
-            ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(ids, DomainDataSet.SupportElementManager(50),
+            ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(ids, DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
                     true, new DictionaryEntryEx(TextManager.Current["FixedLoadPattern"], 0), ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat);
             IList lstChoices = manager.AvailableChoices(fd, id);
             return lstChoices;
@@ -236,7 +236,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
         {
             IList lstChoices;
 
-            ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(((IDomainProject)((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(13), true,
+            ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(((IDomainProject)((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager), true,
                 null, IdentifierFormat);
             lstChoices = manager.GetChoices(fd, id, null);
             return lstChoices;

@@ -117,7 +117,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
 
 		public double GetDoubleValue(int id)
 		{
-			IDomainElementManager emanager = DomainDataSet.DomainElementManager(6);
+			IDomainElementManager emanager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField useLocalRainfallField = emanager.DomainElementField("RainfallRunoff_UseLocalRainfall", "RainfallRunoff");
 
 			// The cast assumes the flag is stored as a bool for every id; a null or non-bool value

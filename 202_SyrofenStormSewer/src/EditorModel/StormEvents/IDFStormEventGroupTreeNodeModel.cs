@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
             // 105 is the support-element type id for storm event groups, used by every manager and
             // undo action in this class.
-            ISupportElementManager seManager = DomainDataSet.SupportElementManager(105);
+            ISupportElementManager seManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             IEditField nodePolyArrayField = (IEditField)seManager.SupportElementField("StormEventGroupType");
 
@@ -188,7 +188,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
         public override void PostSynchronization(int id)
         {
 
-            ISupportElementManager manager = DomainDataSet.SupportElementManager(105);
+            ISupportElementManager manager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             IField seCollection = manager.SupportElementField("StormEventsCollection");
             ICollectionFieldListManager collection = (ICollectionFieldListManager)seCollection.GetValue(id);

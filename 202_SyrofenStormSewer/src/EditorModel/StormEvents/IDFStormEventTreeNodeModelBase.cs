@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 		{
 			// Support element type 105 is the storm event group manager; GetChildTreeNodeModels
 			// reads the same type directly.
-			get { return DomainDataSet.SupportElementManager( 105 ); } 
+			get { return DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup); } 
 		}
 
 		public abstract void PostSynchronization(int id);
@@ -193,7 +193,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 		{
 			// Every group is scanned and filtered by type, so the cost grows with the total number
 			// of groups, not just the matching ones.
-			ISupportElementManager groupManager = DomainDataSet.SupportElementManager( 105 );
+			ISupportElementManager groupManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			IEditField typeField = (IEditField) groupManager.SupportElementField( "StormEventGroupType" );
 			HmIDCollection ids = groupManager.ElementIDs( ); 
 

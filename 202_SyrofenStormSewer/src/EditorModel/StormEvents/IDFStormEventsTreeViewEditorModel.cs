@@ -685,7 +685,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
                 // The same manager as StormEventGroupManager. Events are rows of the group's
                 // StormEventsCollection field.
-                ISupportElementManager ekTypeManager = this.DomainDataSet.SupportElementManager(105);
+                ISupportElementManager ekTypeManager = this.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
                 IEditField collectionField = ekTypeManager.SupportElementField("StormEventsCollection") as IEditField;
 
@@ -934,7 +934,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             IDFStormEventTreeNodeType nodeType = (IDFStormEventTreeNodeType)atype;
 
             ISupportElementManager ekTypeManager =
-                DomainDataSet.SupportElementManager(105);
+                DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             IEditField elementType = (IEditField)ekTypeManager.SupportElementField("StormEventGroupType");
 
@@ -1154,7 +1154,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
         private ISupportElementManager StormEventGroupManager
         {
-            get { return DomainDataSet.SupportElementManager(105); }
+            get { return DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup); }
         }
 
         private Syrofen.Support.User.IMessageHandler MessageHandler

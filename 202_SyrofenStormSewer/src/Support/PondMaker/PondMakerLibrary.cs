@@ -26,7 +26,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
                 return 0;
             }
             // ok, there is a pond try to see if there are worksheets 
-            ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager(121);
+            ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             IField pondIdField = pondMakerManager.SupportElementField("PondMaker_PondID");
             HmIDCollection allPondMakerSupportElementIDs = pondMakerManager.ElementIDs();
             HmIDCollection worksheetsForPond = new HmIDCollection();
@@ -66,8 +66,8 @@ namespace Syrofen.StormSewer.Support.PondMaker
         /// </summary>
         public static string NewPondMakerWorksheetLabel(IDomainDataSet domainDataSet, int designPondId)
         {
-            ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager(121);
-            IDomainElementManager pondManager = domainDataSet.DomainElementManager(7);
+            ISupportElementManager pondMakerManager = domainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            IDomainElementManager pondManager = domainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
             IField labelField = pondManager.ModelingElementField("Label");
             string pondLabel = (string)labelField.GetValue(designPondId);
             return UntitledNameLibrary.NewElementLabel(TextManager.Current["NewPondMakerElement", pondLabel], pondMakerManager);

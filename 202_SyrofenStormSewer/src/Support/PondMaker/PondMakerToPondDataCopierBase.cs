@@ -135,7 +135,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
         private void CopyAlternativeFields(int alternativeType, int alternativeId)
         {
             FieldCollection pondMakerFields = GetFieldsForAlternative(alternativeType, alternativeId);
-            ISupportElementManager pondMakerManager = DomainDataSet.SupportElementManager(121);
+            ISupportElementManager pondMakerManager = DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             FieldCollection allPondFields = pondMakerManager.SupportedFields();
             // Adding a duplicate field name here throws an exception.
             IDictionary<string, IField> allPondFieldsDictionary = new Dictionary<string, IField>(allPondFields.Count);

@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             {
                 // The boundary type is a derived result, read from the results of domain element
                 // manager 800, not from the physical input.
-                IField ifield = this.DomainElementManager.DomainDataSet.DomainElementManager(800).ResultField(
+                IField ifield = this.DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField(
                     "HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                 HeadwallNetworkBoundaryType type =
                     (HeadwallNetworkBoundaryType)ifield.GetValue(this.DomainElement.Id);
@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         /// </summary>
         private BoundaryConditionTypeEnum GetBoundaryConditionType()
         {
-            IDomainElementManager domainElementManager = this.DomainElementManager.DomainDataSet.DomainElementManager(800);
+            IDomainElementManager domainElementManager = this.DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
             IField ifieldBoundaryConditionType = domainElementManager.DomainElementField(
                 "BoundaryConditionType", "BoundaryCondition");
             BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)ifieldBoundaryConditionType.GetValue(this.DomainElement.Id);
@@ -163,7 +163,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         /// </summary>
         private double GetHeadwallAsCrossSectionNodeMaxDepth(UnitConversionManager.UnitIndex elevationUnitIndex)
         {
-            IDomainElementManager physicalDomainElementManager = this.DomainElementManager.DomainDataSet.DomainElementManager(800);
+            IDomainElementManager physicalDomainElementManager = this.DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
             IField ifieldCxDataType = physicalDomainElementManager.DomainElementField(
                 "CxDataType", "Physical");
             CxDataTypeEnum cxDataType = (CxDataTypeEnum)ifieldCxDataType.GetValue(this.DomainElement.Id);
@@ -175,7 +175,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             bool isStandardCx = (int)ifieldCx.GetValue(this.DomainElement.Id) == 0;
 
             bool isValidCatalogCrossSection = false;
-            ISupportElementManager catalogDomainElementManager = this.DomainElementManager.DomainDataSet.SupportElementManager(106);
+            ISupportElementManager catalogDomainElementManager = this.DomainElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             // Save/Cache some data we will use below
             int catalogConduitID = 0;

@@ -46,7 +46,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 {StorageChamberTypeEnum.VolumePerLengthStorageType , (int) StorageChamberElementCategoryIds.VolumePerLengthStorageType }
             };
 
-            ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager(124);
+            ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.StorageChamber);
 
             IField storageChamberTypeField = supportElementManager.SupportElementField("StorageChamberType");
 
@@ -241,7 +241,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             double maxWidth = 0.0;
 
-            ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager(124);
+            ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.StorageChamber);
 
             IField levelWidthCurveField = supportElementManager.SupportElementField("LevelWidthCurve");
 
@@ -345,7 +345,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             }
             else if (type == ( int ) StorageChamberElementCategoryIds.LevelWidthStorageType)
             {
-                ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager( 124 );
+                ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.StorageChamber);
 
                 IField levelWidthCurveField = supportElementManager.SupportElementField("LevelWidthCurve");
 
@@ -384,7 +384,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             }
             else if ( type == (int)StorageChamberElementCategoryIds.VolumePerLengthStorageType)
             {
-                ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager(124);
+                ISupportElementManager supportElementManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.StorageChamber);
 
                 IField depthVolumePerLengthCurveField = supportElementManager.SupportElementField("DepthVolumePerLengthCurve");
 

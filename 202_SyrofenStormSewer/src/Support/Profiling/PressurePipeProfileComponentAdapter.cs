@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				// by whether the stored start node is type 7.
 				if(domainDataSet.DomainElementTypeID(base.PreviousElementID) == 800)
 				{
-					IField @field = domainDataSet.DomainElementManager(800).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+					IField @field = domainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					int boundaryType = (int)@field.GetValue(base.PreviousElementID);
 					if(boundaryType == 2)
 					{
@@ -278,11 +278,11 @@ namespace Syrofen.StormSewer.Support.Profiling
 				{
 					if(this.HasControlStructure(this.StartNodeID))
 					{
-						IField @field = base.DomainElementManager.DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
+						IField @field = base.DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
 						int elementId = (int)@field.GetValue(this.StartNodeID);
 						// When the referenced structure does not exist, control falls through to
 						// the pipe invert.
-						if(base.DomainElementManager.DomainDataSet.SupportElementManager(2).Exists(elementId))
+						if(base.DomainElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager).Exists(elementId))
 						{
 							return OutletStructureLibrary.GetControlStructureMinimumElevation(base.DomainElementManager.DomainDataSet, elementId);
 						}
@@ -306,9 +306,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 				{
 					if(this.HasControlStructure(this.StopNodeID))
 					{
-						IField @field = base.DomainElementManager.DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
+						IField @field = base.DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
 						int elementId = (int)@field.GetValue(this.StopNodeID);
-						if(base.DomainElementManager.DomainDataSet.SupportElementManager(2).Exists(elementId))
+						if(base.DomainElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager).Exists(elementId))
 						{
 							return OutletStructureLibrary.GetControlStructureMinimumElevation(base.DomainElementManager.DomainDataSet, elementId);
 						}
@@ -328,7 +328,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			{
 				return false;
 			}
-			IDomainElementManager domainElementManager = base.DomainElementManager.DomainDataSet.DomainElementManager(8);
+			IDomainElementManager domainElementManager = base.DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
 			IField @field = domainElementManager.DomainElementField("PondOutletDataType", "Physical");
 			PondOutletDataTypeEnum pondOutletDataTypeEnum = (PondOutletDataTypeEnum)@field.GetValue(elementId);
 			return pondOutletDataTypeEnum == PondOutletDataTypeEnum.PondCompositeOutletType;
@@ -361,7 +361,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		private double GetUpstreamPondInvertElevation(int pondId)
 		{
 			double minimumElevation;
-			IDomainElementManager domainElementManager = base.DomainElementManager.DomainDataSet.DomainElementManager(7);
+			IDomainElementManager domainElementManager = base.DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 			IField @field = domainElementManager.DomainElementField("VolumeType", "Physical");
 			VolumeTypeEnum volumeTypeEnum = (VolumeTypeEnum)@field.GetValue(pondId);
 			if(volumeTypeEnum == VolumeTypeEnum.SurfaceArea)

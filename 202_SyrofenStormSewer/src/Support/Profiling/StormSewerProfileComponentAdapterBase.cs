@@ -419,7 +419,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     {
                         // Support element type 106 holds the catalog pipes that catalogPipeId
                         // refers to; the catalog shape and size fields are read from it.
-                        ISupportElementManager sem = dem.DomainDataSet.SupportElementManager( 106 );
+                        ISupportElementManager sem = dem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
                         CatalogConduitShapeEnum catCondShape = ( CatalogConduitShapeEnum )sem.SupportElementField( "CatalogConduitShape" ).GetValue( catalogPipeId );
                         IField classSizeCollectionField = sem.SupportElementField( "ClassSizeCollection" );
                         ICollectionFieldListManager classSizeFLM = ( ICollectionFieldListManager )classSizeCollectionField.GetValue( catalogPipeId );

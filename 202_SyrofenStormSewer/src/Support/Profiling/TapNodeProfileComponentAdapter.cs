@@ -150,7 +150,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     return double.NaN;
                 }
 
-                IDomainElementManager domainElementManager = Project.DomainDataSet.DomainElementManager(21);
+                IDomainElementManager domainElementManager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
 
                 IUnitizedField diameterField = (IUnitizedField)domainElementManager.ResultField(
                     "DerivedLinkResults_UnifiedLength",
@@ -275,7 +275,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             get
             {
 
-              IDomainElementManager domainElementManager = Project.DomainDataSet.DomainElementManager(26);
+              IDomainElementManager domainElementManager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
 
                 IUnitizedField reverseInvertField = (IUnitizedField)domainElementManager.ResultField(
                     "TapNodeDerivedResults_ConnectionElevation",
@@ -476,7 +476,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         /// <returns></returns>
         private static double GetTop(int tapId, int lateralId, IDomainProject project)
         {
-            IDomainElementManager domainElementManager = project.DomainDataSet.DomainElementManager(26);
+            IDomainElementManager domainElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
 
             IField reverseInvertField = domainElementManager.ResultField(
                 "TapNodeDerivedResults_ConnectionElevation", 

@@ -176,7 +176,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             
                 // The storm event group record is fetched through support element manager 105's
                 // "StormEventsCollection" field by group ID.
-                ISupportElementManager sem = DomainDataSet.SupportElementManager(105);
+                ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
                 IField field = sem.SupportElementField("StormEventsCollection");
                 ICollectionFieldListManager group = (ICollectionFieldListManager)field.GetValue(stormEventGroupID);
 

@@ -104,7 +104,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                     StormEventGroupID = stormEventGroupID;
 
                 ISupportElementManager stormEventGroupManager =
-                    DomainDataSet.SupportElementManager(105);
+                    DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
                 IField stormEventsCollectionField = stormEventGroupManager.SupportElementField(
                     "StormEventsCollection");

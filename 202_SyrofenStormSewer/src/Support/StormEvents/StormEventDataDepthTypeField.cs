@@ -104,7 +104,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         void Initialize()
         {
             // 105 must match the support element type checked in GetStormType.
-            ISupportElementManager manager = DomainDataSet.SupportElementManager(105);
+            ISupportElementManager manager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             m_fieldStormEventDataType = manager.SupportElementField("StormEventDataType");
             m_fieldStormEventDepthType = manager.SupportElementField("StormEventDepthType");
 

@@ -113,7 +113,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         void InitializeManagerAndFields()
         {
             // Type 105 and alternative 10 must match the checks in GetStormEventDepth.
-            ISupportElementManager manager = DomainDataSet.SupportElementManager(105);
+            ISupportElementManager manager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             m_fieldStormEventType = manager.SupportElementField("StormEventGroupType");
             IAlternativeManager alternativeManager = DomainDataSet.AlternativeManager(10);
             m_fieldStormEventId = alternativeManager.SystemRecordField("SystemStormEventID");

@@ -282,7 +282,7 @@ namespace Syrofen.StormSewer.Support.Tools {
         /// links can attach to.
         /// </summary>
         protected int[] GetMeshNodeIDs() {
-            IDomainElementManager elementManager = DomainDataSet.DomainElementManager(1);
+            IDomainElementManager elementManager = DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
             IField field = elementManager.ModelingElementField("Notes");
             FilterContext filter = new FilterContext(field, ComparisonOperator.Contains, "2D");
             FilterContextCollection filterContextCollection = new FilterContextCollection(1);
@@ -309,7 +309,7 @@ namespace Syrofen.StormSewer.Support.Tools {
             HmIDCollection meshLinkIds = new HmIDCollection();
 
             FieldCollection fieldCollection = CreateLinkFieldList(4);
-            IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(4);
+            IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager);
             int numberOfConduitsBeforeAdd = domainElementManager.Count;
 
             IScenario scenario = DomainDataSet.ScenarioManager.Element(ScenarioID) as IScenario;
@@ -690,7 +690,7 @@ namespace Syrofen.StormSewer.Support.Tools {
             string newLinkLabel = "L-" + originalNodeLabel + "-" + linkNumber.ToString();
             LabelField.SetValue(newLinkID, newLinkLabel);
 
-            IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(3);
+            IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
             IScenario scenario = DomainDataSet.ScenarioManager.Element(ScenarioID) as IScenario;
             int physicalAltID = scenario.AlternativeID("Physical");
@@ -767,7 +767,7 @@ namespace Syrofen.StormSewer.Support.Tools {
         /// invert, and the top sits 30 ft above it.
         /// </summary>
         protected int CreateWeirControl(double meshNodeInvertFt, string meskLinkLabel) {
-            ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager(9);
+            ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager);
             int newAddedWeirControlID = supportElementManager.Add();
 
             IEditField editField;
@@ -798,7 +798,7 @@ namespace Syrofen.StormSewer.Support.Tools {
         /// Adds an orifice labelled "O-" plus the link label. Its height is set to 30.
         /// </summary>
         protected int CreateOrificeControl(double meshNodeInvertFt, string meskLinkLabel) {
-            ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager(9);
+            ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager);
             int newAddedOrificeControlID = supportElementManager.Add();
 
             IEditField editField;

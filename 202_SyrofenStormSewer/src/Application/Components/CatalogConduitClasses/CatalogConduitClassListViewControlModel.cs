@@ -290,7 +290,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
         protected override IListViewEditorModel GetListViewEditorModel() {
             // Element type 106 must match the type passed to the editor model below and the one
             // used for reports.
-            ISupportElementManager m_manager = DomainProject.DomainDataSet.SupportElementManager( 106 );
+            ISupportElementManager m_manager = DomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             return new CatalogConduitClassListViewEditorModel(
                 SelectedElementId,

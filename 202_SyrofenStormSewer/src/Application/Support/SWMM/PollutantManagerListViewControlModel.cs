@@ -194,7 +194,7 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
     private IReportEditorModel NewPollutantElementReportEditorModel(int aintId)
     {
       base.ListViewEditorModel.Commit();
-      return new PollutantElementReportEditorModel("PollutantElementListViewEditorModel", 4, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(4), DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, aintId, DomainApplicationModel);
+      return new PollutantElementReportEditorModel("PollutantElementListViewEditorModel", 4, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager), DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, aintId, DomainApplicationModel);
     }
 
   }

@@ -91,7 +91,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
             // The label field is looked up once and cached. Dispose clears the cache.
             if (null == m_fieldLabel)
             {
-                m_fieldLabel = DomainDataSet.SupportElementManager(4).ModelingElementField("Label");
+                m_fieldLabel = DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager).ModelingElementField("Label");
             }
            
             // The row value is the pollutant id. That id, not the row index, selects the label.
@@ -194,7 +194,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
             {
                 FieldDefinitions.Clear();
                 IField field = null;
-                ISupportElementManager staSEMgr = DomainDataSet.SupportElementManager(4);
+                ISupportElementManager staSEMgr = DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
                 field = CollectionFieldListManager.Field("PollutantsCollection_PollutantID");
                 // CurrentProject has to be non-null here, because its options are read.
                 FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, staSEMgr,CurrentProject.Options.ElementIdentifierFormat));

@@ -247,7 +247,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
         {
             get
             {
-                return Project.DomainDataSet.SupportElementManager(106);
+                return Project.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
             }
         }
 

@@ -128,7 +128,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
             // POLLUTOGRAPH_POLLUTANT_ID
             objectField = AttributeNamed("Pollutograph_PollutantID");
             // Pollutant choices are drawn from support element manager 4 of the domain data set.
-            ISupportElementManager supportElementManager = Manager.DomainDataSet.SupportElementManager(4);
+            ISupportElementManager supportElementManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(objectField.Name, this, objectField, supportElementManager, 
                 Project.Options.ElementIdentifierFormat));
             // m_commandItem is only assigned outside this method, so during constructor

@@ -43,7 +43,7 @@ namespace Syrofen.StormSewer.Support.Actions.Components
          // description refresh. Only Yes returns a selection.
          if (r == DialogResult.OK || r == DialogResult.Yes)
          {
-            IDomainElementManager cblManager = project.DomainDataSet.DomainElementManager(3);
+            IDomainElementManager cblManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             // This runs only after the dialog has closed, so the refresh sees every catalog edit
             // made in it.
             storm.GetActionFactory<StormSewerActionFactory>().GetUpdateConduitDescriptionsAction(true, false, false, true).Execute();

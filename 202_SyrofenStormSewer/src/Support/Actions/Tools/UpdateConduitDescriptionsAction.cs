@@ -45,7 +45,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
 				IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
 				// Passes the same fixed element type for every call; all of its element IDs are
 				// sent to the update.
-				IDomainElementManager elements = project.DomainDataSet.DomainElementManager(3);
+				IDomainElementManager elements = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
 				StormSewerLayoutControllerBase controller = queryApplicationState.QueryLayoutController<StormSewerLayoutControllerBase>();
 				bool previousOverrideFilter = controller.OverrideFilter;
