@@ -600,8 +600,8 @@ namespace Syrofen.StormSewerProduct.Application
         /// </summary>
         protected override FieldCollection GetFieldsAvailbleForContouring()
         {
-            IDomainElementManager deManagerJunction = CurrentGraphicalProject.DomainDataSet.DomainElementManager(5);
-            IDomainElementManager deManageInlet = CurrentGraphicalProject.DomainDataSet.DomainElementManager(13);
+            IDomainElementManager deManagerJunction = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
+            IDomainElementManager deManageInlet = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager);
             FieldCollection fields = new FieldCollection();
             // Ground elevation is looked up through the data set's field manager rather than
             // through an element manager.
@@ -616,7 +616,7 @@ namespace Syrofen.StormSewerProduct.Application
             fields.Add(deManagerJunction.ResultField("BasicEnergyGradeLineResults_EnergyGradeLine", "IxsalioProductEngine", "BasicEnergyGradeLineResults"));
             fields.Add(deManageInlet.ResultField("PressureJunctionResults_Pressure", "PressureJunctionResults"));
             fields.Add(deManageInlet.ResultField("PressureNodeStatisticResults_MaximumPressure", "PressureNodeStatisticResults"));
-            IDomainElementManager deManagerConduit = CurrentGraphicalProject.DomainDataSet.DomainElementManager(1);
+            IDomainElementManager deManagerConduit = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
             fields.Add(deManagerConduit.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn", "BoundingHydraulicGradeResults"));
             fields.Add(deManagerConduit.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "BoundingHydraulicGradeResults"));
             return fields;

@@ -340,7 +340,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 			DTMListViewModel.RefreshImageIcons();
 
 			//Notify the followed code
-			HmIDCollection elementIds = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager(3).ElementIDs();
+			HmIDCollection elementIds = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 			// All elements of domain element type 3 are reported modified, with no deletions, so
 			// anything that depends on the active terrain recomputes.
 			DomainApplicationModel.DomainElementEventChannel.NotifyElementsModified(3,elementIds, new HmIDCollection(), (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
@@ -362,7 +362,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 			DTMListViewModel.RefreshImageIcons();
 
 			//Notify the followed code
-			HmIDCollection elementIds = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager(3).ElementIDs();
+			HmIDCollection elementIds = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 			DomainApplicationModel.DomainElementEventChannel.NotifyElementsModified(3,elementIds, new HmIDCollection(), (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
 		}
 

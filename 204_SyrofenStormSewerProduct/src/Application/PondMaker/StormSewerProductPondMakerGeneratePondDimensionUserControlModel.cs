@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.Application.PondMaker
 			// Builds the product editor model, taking its elements from support element manager
 			// 121 and using the control's own undo manager.
 			return new StormSewerProductPondMakerGeneratePondDimensionEditorModel(PondMakerID, EngineWrapperForPondMaker, PondMakerFactory,
-				DomainProject.DomainDataSet.SupportElementManager(121),
+				DomainProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.PondMaker),
 				DomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, DomainProject,
 				ApplicationModel);
 		}

@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             // Pump definition
             iFieldEdit = (IEditField)CollectionFieldListManager.Field("PumpCollection_PumpDefinition");
             // Supplies the support elements offered as choices for the pump definition.
-            ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager(51);
+            ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
             // The choice list shows elements using the project's identifier format, and it adds an
             // extra command for editing pump definitions.
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(iFieldEdit.Name, this, iFieldEdit, supportElementManager, CurrentProject.Options.ElementIdentifierFormat));

@@ -92,7 +92,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 							// entry.
 							if ((GutterLinkGutterType)typeField.GetValue(id) == GutterLinkGutterType.CatalogGutter)
 							{
-								ISupportElementManager sem = Manager.DomainDataSet.SupportElementManager(20);
+								ISupportElementManager sem = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter);
 								IField catalogShapeField = sem.SupportElementField("GutterShape");
 								FilterContextCollection gutterFilters = new FilterContextCollection();
 
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 						inField.Name,
 						this,
 						inField,
-						Project.DomainDataSet.SupportElementManager(106),
+						Project.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager),
 						Project.Options.ElementIdentifierFormat
 						);
 
@@ -318,7 +318,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 						{
 							// Only patterns whose PatternCategory is 0 are offered here. The
 							// "fixed" entry with value 0 is added as a choice.
-							ISupportElementManager tcurMgr = Manager.DomainDataSet.SupportElementManager(50);
+							ISupportElementManager tcurMgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 							IField availablePatternTypeField = tcurMgr.SupportElementField("PatternCategory");
 							FilterContextCollection filters = new FilterContextCollection();
 							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.EqualTo, 0);
@@ -416,7 +416,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 					(fd as ChoiceDomainFieldDefinition).ChoicesDelegate =
 						delegate( IFieldDefinition fieldDefinition, int id )
 						{
-							ISupportElementManager tcurMgr = Manager.DomainDataSet.SupportElementManager(50);
+							ISupportElementManager tcurMgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 							IField availablePatternTypeField = tcurMgr.SupportElementField("PatternCategory");
 							FilterContextCollection filters = new FilterContextCollection();
 							// The pump pattern list uses PatternCategory 3, which differs from the

@@ -491,7 +491,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             allpipes.AddRange(outpipes);
             // Choices are drawn from all incoming and outgoing links of the node together, in that
             // order.
-            ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(allpipes, Project.DomainDataSet.DomainElementManager(69), true, null, Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(allpipes, Project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager), true, null, Project.Options.ElementIdentifierFormat);
             IFieldDefinition dgfd = FieldDefinitionNamed("HMITopologyDownstreamLinkID");
             // With more than two connected links the node needs a downstream choice, so the
             // command is labelled for selection. With two or fewer it is labelled as a plain
@@ -518,7 +518,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 IField lfd = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Pipe, 3);
 
-                ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(Manager.DomainDataSet.DomainElementManager(3), true, null, Project.Options.ElementIdentifierFormat);
+                ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(Manager.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager), true, null, Project.Options.ElementIdentifierFormat);
                 arl.Add(new DictionaryEntryEx(mgr.DisplayLabel((int)pfd.GetValue(id), (string)lfd.GetValue((int)pfd.GetValue(id))), (int)pfd.GetValue(id)));
             }
             return arl;
@@ -572,7 +572,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             }
 
 
-            ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(allpipes, Project.DomainDataSet.DomainElementManager(3)
+            ModelingElementManagerWrapper mgr = new ModelingElementManagerWrapper(allpipes, Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager)
 , true, null, Project.Options.ElementIdentifierFormat);
             return mgr.AvailableChoices(afd, id);
         }

@@ -128,7 +128,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     else
                     {
                         //Set the shape to match the catalog gutter.
-                        IField catGutFld = Project.DomainDataSet.SupportElementManager(20).SupportElementField("GutterShape");
+                        IField catGutFld = Project.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter).SupportElementField("GutterShape");
                         // The shape is copied from the catalog gutter, so the element's shape
                         // matches the catalog entry's shape.
                         shapeFieldDef.SetValue(ElementId, catGutFld.GetValue(iCatGutID));  
@@ -172,7 +172,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     else
                     {
                         //Set the shape to match the catalog gutter.
-                        IField catGutFld = Project.DomainDataSet.SupportElementManager(20).SupportElementField("GutterShape");
+                        IField catGutFld = Project.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter).SupportElementField("GutterShape");
                         shapeFieldDef.SetValue(ElementId, catGutFld.GetValue(iCatGutID));  
                     }
                 }
@@ -263,10 +263,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
 
                         IList woCustList = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(
-                            (IEnumeratedField)Manager.DomainDataSet.SupportElementManager(106)
+                            (IEnumeratedField)Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager)
                             .SupportElementField("CatalogConduitShape"));
 
-                        IDomainField catConduitShapeFld = (IDomainField)Manager.DomainDataSet.SupportElementManager(106)
+                        IDomainField catConduitShapeFld = (IDomainField)Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager)
                             .SupportElementField("CatalogConduitShape");
 
                         // Only shapes used by at least one catalog entry become choices. If the
@@ -448,7 +448,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.CatalogGutter)
             {
-                ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager(20);
+                ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter);
                 IField catGutMatFld = mm.SupportElementField("CatalogGutter_Material");
 
                 // The list holds at most two entries: the None entry, plus the material of the
@@ -630,7 +630,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 //Get the ids of the catalog entries with the matching shape:
                 FilterContextCollection catCondFilter = new FilterContextCollection();
-                ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager(106);
+                ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
                 IField catCondShpFld = mm.SupportElementField("CatalogConduitShape");
                 // With -1 no filter is added, so every catalog conduit is selected. Materials from
                 // all shapes then appear in the list.
@@ -723,7 +723,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // The filter collection is empty, so every element from this support manager is
             // selected.
             FilterContextCollection catCondFilter = new FilterContextCollection();
-            ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager(180);
+            ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients);
             HmIDCollection  condIDs = (HmIDCollection )mm.SelectElementIDs(new SortContextCollection(), catCondFilter);
             m_listConduitCulvertInletCoeffElements = new ArrayList(condIDs.Count);
 

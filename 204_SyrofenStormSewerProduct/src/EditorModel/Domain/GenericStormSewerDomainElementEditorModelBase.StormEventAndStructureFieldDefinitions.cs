@@ -79,7 +79,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // support element that owns that storm in the storm event collection, and opens
                 // the storm data action on it.
                 string stormEventId = (string) field.GetValue(ElementId);
-                ISupportElementManager stormEventManager = Manager.DomainDataSet.SupportElementManager(105);
+                ISupportElementManager stormEventManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
                 ICollectionField stormEventCollectionField = stormEventManager.SupportElementField(Syrofen.StormSewer.Support.StormEvents.PropertyName.StormEventsCollection) as ICollectionField;
                 // When the support element manager has no storm event collection field, the
                 // command does nothing.
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // The conduit ID is a reference to a catalogue support element, so its choices
                     // come from the support element manager and use the project's identifier
                     // format; the default list is then replaced by a filtered one.
-                    fd = ChoiceFieldDefinitionFactory.New(domField.Name, this, domField, Project.DomainDataSet.SupportElementManager(106), Project.Options.ElementIdentifierFormat);
+                    fd = ChoiceFieldDefinitionFactory.New(domField.Name, this, domField, Project.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager), Project.Options.ElementIdentifierFormat);
                     ((ChoiceDomainFieldDefinition)fd).ChoicesDelegate = HandleFilteredCrossSectionConduitCatalogList;
                     break;
                 case HydraulicStructureElementField.EditingCxType_CatalogCx_HydraulicStructureModeling.CatalogCrossSectionType_CatalogConduitSIze:
@@ -286,7 +286,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 if (((InletGutterTypeEnum)type.GetValue(id)) == InletGutterTypeEnum.CatalogGutter)
                                 {
                                     ISupportElementManager manager =
-                                        Manager.DomainDataSet.SupportElementManager(20);
+                                        Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter);
                             
                                     IField shapeTypeField = manager.SupportElementField("GutterShape");
 

@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			out int[] sortedCatchbasinIds, out int downstreamInletId, out IDictionary catchbasinLocationDic)
 		{
             // Get all the storm junctions.
-            IDomainElementManager junctionManager = dataSet.DomainElementManager(2);
+            IDomainElementManager junctionManager = dataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
 
             // Get ground elevation field.
             IField jgroundElevField = junctionManager.DomainElementField("Physical_GroundElevation", "Physical");
@@ -150,7 +150,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             HmIDCollection inletIdCollection = new HmIDCollection();
 
             // Get all the storm junctions.
-            IDomainElementManager junctionManager = dataSet.DomainElementManager(2);
+            IDomainElementManager junctionManager = dataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
 
             // Get ground elevation field.
             IField jgroundElevField = junctionManager.DomainElementField("Physical_GroundElevation", "Physical");
@@ -297,7 +297,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			// A catchment is used only when exactly one drains to this inlet; otherwise the id is
 			// 0 and null is returned.
 			catchmentId = GetCatchmentForInlet(domainDataSet, catchbasinId, out catchmentCount);
-			IDomainElementManager manager = domainDataSet.DomainElementManager(6);
+			IDomainElementManager manager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			if (catchmentId == 0)
 			{
 				return null;
@@ -319,7 +319,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 		/// <returns>The intId of the Catchment</returns>
 		public int GetCatchmentForInlet(IDomainDataSet domainDataSet, int catchbasinId, out int catchmentCount)
 		{
-			IDomainElementManager manager = domainDataSet.DomainElementManager(6);
+			IDomainElementManager manager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField primaryField = manager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
 			FilterContextCollection contexts = new FilterContextCollection();
@@ -345,7 +345,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 		/// <param name="geometryPoints">The GeometryPoint[][] array of the catchment boundary.</param>
 		public void SetCatchmentBoundary(IDomainDataSet domainDataSet, int catchmentId, GeometryPoint[][] geometryPoints)
 		{
-			IDomainElementManager manager = domainDataSet.DomainElementManager(6);
+			IDomainElementManager manager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IGeometryPolygonField field = (IGeometryPolygonField)manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
             // The unit must be set before SetRings so the points are read as meters.
@@ -428,7 +428,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			double minimumLowPointDepth, double onPolylineTolerance, out IList<GeometryPoint> returnPath)
 		{
             // Get all the storm junctions.
-            IDomainElementManager junctionManager = dataSet.DomainElementManager(2);
+            IDomainElementManager junctionManager = dataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
 
             // Get ground elevation field.
             IField jgroundElevField = junctionManager.DomainElementField("Physical_GroundElevation", "Physical");

@@ -65,7 +65,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 				return;
 			}
 
-			IDomainElementManager dem = m_domainDataSet.DomainElementManager(6);
+			IDomainElementManager dem = m_domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
 			string label = NextCatchmentLabel();
 
@@ -217,7 +217,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 		{
 			IDictionary<int, GeometryPoint> returnDic = new Dictionary<int, GeometryPoint>();
 
-			IDomainElementManager dem = m_domainDataSet.DomainElementManager(2);
+			IDomainElementManager dem = m_domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
 
 			IField topoField = dem.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 			IField xField = dem.DomainElementField("HMIGeometryXCoordinate", "HmiDataSetGeometry");

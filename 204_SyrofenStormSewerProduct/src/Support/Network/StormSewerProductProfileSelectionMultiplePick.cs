@@ -1238,7 +1238,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 				{
 					// The manager is fetched lazily and cached. Type ids 8, 5 and 68 match those
 					// used in the type tests above.
-					m_PondOutletStructureElementManager = (PondOutletStructureElementManager) DomainDataSet.DomainElementManager(8);
+					m_PondOutletStructureElementManager = (PondOutletStructureElementManager) DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
 				}
 				return m_PondOutletStructureElementManager;
 			}
@@ -1250,7 +1250,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 			{
 				if (m_OutfallElementManager == null)
 				{
-					m_OutfallElementManager = (OutfallElementManager) DomainDataSet.DomainElementManager(5);
+					m_OutfallElementManager = (OutfallElementManager) DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 				}
 				return m_OutfallElementManager;
 			}
@@ -1262,7 +1262,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 			{
 				if (m_StandardPumpElementManager == null)
 				{
-					m_StandardPumpElementManager = (StandardPumpElementManager) DomainDataSet.DomainElementManager(68);
+					m_StandardPumpElementManager = (StandardPumpElementManager) DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
 				}
 				return m_StandardPumpElementManager;
 			}

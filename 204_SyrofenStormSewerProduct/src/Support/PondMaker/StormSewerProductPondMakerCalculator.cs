@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             initialConditionAltId = 0;
             activeTopologyAltId = 0;
 
-            ISupportElementManager pondMakerElementsManager = DomainDataSet.SupportElementManager(121);
+            ISupportElementManager pondMakerElementsManager = DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             ICollectionField worksheetCollectionField = (ICollectionField)pondMakerElementsManager.SupportElementField("PondMakerWorksheetCollection");
             ICollectionFieldListManager worksheetCollectionManager = (ICollectionFieldListManager)worksheetCollectionField.GetValue(PondMakerID);
             if (worksheetCollectionManager.Count > 0)
@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         /// </summary>
         protected override double GetInitialPondVolume(double[] elevationsFeet, double[] volumesCubicFeet)
         {
-            ISupportElementManager pondMakerElementsManager = DomainDataSet.SupportElementManager(121);
+            ISupportElementManager pondMakerElementsManager = DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             IField startingPondWaterElevationsTypeField = pondMakerElementsManager.SupportElementField("StartingWSType");
             StartingWSTypeEnum startingWaterElevationsType = (StartingWSTypeEnum)startingPondWaterElevationsTypeField.GetValue(PondMakerID);
 

@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
       }
       supportComponentTopologies.Add(th);
 
-      ISupportElementManager manager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(2);
+      ISupportElementManager manager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
       string label = (string)manager.ModelingElementField("Label").GetValue(outletStructureId);
       IHHModelingElement modelingElement = NewModelingElement(outletStructureId, 2, label, string.Empty, manager, DataType.FRMOUTLETS);
       HydrologyHydraulicsRunner calculatorRunner =
@@ -166,7 +166,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
                               2,
                               ((ICompositeOutletStructureTreeNodeModel)treeNodeModel).Label,
                               string.Empty,
-                              ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(2),
+                              ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager),
                               DataType.FRMOUTLETS);
 
         IOutletStructureTopologyData th = null;
@@ -255,7 +255,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
                             2,
                             label,
                             string.Empty,
-                            ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(2),
+                            ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager),
                             DataType.FRMOUTLETS);
       ModelingElementCollection modelingElementCollection = new ModelingElementCollection();
       modelingElementCollection.Add(modelingElement);
@@ -312,7 +312,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
     protected override CompositeOutletStructureTreeEditorModelBase NewCompositeOutletStructureTreeModel()
     {
       IDomainProject project = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
-      ISupportElementManager manager = project.DomainDataSet.SupportElementManager(2);
+      ISupportElementManager manager = project.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
 
       return new StormSewerProductCompositeOutletStructureTreeEditorModel(this,
                 DomainApplicationModel,
@@ -352,7 +352,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
 
         IDomainProject project = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
         ICompositeNumericalEngine compositeEngine = project.DomainDataSet.NumericalEngine("IxsalioProductEngine") as ICompositeNumericalEngine;
-        ISupportElementManager manager = project.DomainDataSet.SupportElementManager(121);
+        ISupportElementManager manager = project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
         
         IField collectionField = manager.SupportElementField("PondMakerWorksheetCollection");
         ICollectionFieldListManager cfManager = (ICollectionFieldListManager)collectionField.GetValue(currentPondMakerId);

@@ -46,7 +46,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
         {
             // The current project must be an IDomainProject; otherwise the cast yields null and
             // this line throws.
-            ISupportElementManager supportElementManager = (base.DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager(113);
+            ISupportElementManager supportElementManager = (base.DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
             return new Syrofen.StormSewerProduct.EditorModel.Components.Hydrology.HydrographListViewEditorModel(supportElementManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel);
         }
     }

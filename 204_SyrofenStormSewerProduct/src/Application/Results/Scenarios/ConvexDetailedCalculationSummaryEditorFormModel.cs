@@ -609,7 +609,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 		private ConvexNodeSummaryTableEditorModel NewNodeReportTableModel()
 		{
 			return new ConvexNodeSummaryTableEditorModel(
-				Project.DomainDataSet.DomainElementManager(20), 
+				Project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager), 
 				Project.NumericPresentationManager, 
 				DomainApplicationModel.DomainElementEventChannel, 
 				Project);
@@ -618,7 +618,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 		private ConvexPondSummaryTableEditorModel NewPondReportTableModel()
 		{
 			return new ConvexPondSummaryTableEditorModel(
-				Project.DomainDataSet.DomainElementManager(7), 
+				Project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager), 
 				Project.NumericPresentationManager, 
 				DomainApplicationModel.DomainElementEventChannel, 
 				Project);
@@ -627,7 +627,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 		private ConvexPipeSummaryTableEditorModel NewPipeReportTableModel()
 		{
 			return new ConvexPipeSummaryTableEditorModel(
-				Project.DomainDataSet.DomainElementManager(21), 
+				Project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager), 
 				Project.NumericPresentationManager, 
 				DomainApplicationModel.DomainElementEventChannel, 
 				Project);

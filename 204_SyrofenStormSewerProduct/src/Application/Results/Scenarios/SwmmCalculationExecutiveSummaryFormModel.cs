@@ -105,7 +105,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 		{
 			// Pollutant index i is the position used later by the quality editor model, so entries
 			// must be added in collection order with no gaps.
-			ModelingElementCollection pollutantCollections = DomainDataSet.SupportElementManager(4).Elements();
+			ModelingElementCollection pollutantCollections = DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager).Elements();
 			for (int i = 0; i < pollutantCollections.Count; i++)
 			{
 				IModelingElement pollutantModelingElement = pollutantCollections[i];
@@ -190,7 +190,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 			{
 				if (_NodeSummaryTableEditorModel == null)
 				{
-					IModelingElementManager manager = DomainDataSet.DomainElementManager(100);
+					IModelingElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.GravitySurfaceStructureElementManager);
 					_NodeSummaryTableEditorModel = new SwmmNodeSummaryTableEditorModel(
 						manager,
 						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -210,7 +210,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 			{
 				if (_LinkSummaryTableEditorModel == null)
 				{
-					IModelingElementManager manager = DomainDataSet.DomainElementManager(21);
+					IModelingElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
 					_LinkSummaryTableEditorModel = new SwmmLinkSummaryTableEditorModel(
 						manager,
 						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -229,7 +229,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 			{
 				if (_CatchmentSummaryTableEditorModel == null)
 				{
-					IModelingElementManager manager = DomainDataSet.DomainElementManager(6);
+					IModelingElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 					_CatchmentSummaryTableEditorModel = new SwmmCatchmentSummaryTableEditorModel(
 						manager,
 						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -249,7 +249,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 			{
 				if (_PumpSummaryTableEditorModel == null)
 				{
-					IModelingElementManager manager = DomainDataSet.DomainElementManager(59);
+					IModelingElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.BasePump);
 					_PumpSummaryTableEditorModel = new SwmmPumpSummaryTableEditorModel(
 						manager,
 						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 			{
 				if (_StorageSummaryTableEditorModel == null)
 				{
-					IModelingElementManager manager = DomainDataSet.DomainElementManager(12);
+					IModelingElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager);
 					_StorageSummaryTableEditorModel = new SwmmStorageNodeSummaryTableEditorModel(
 						manager,
 						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,

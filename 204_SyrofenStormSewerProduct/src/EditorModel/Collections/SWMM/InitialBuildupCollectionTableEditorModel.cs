@@ -38,7 +38,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
       IDomainApplicationModel modelinglibrary = CollectionArguments.ApplicationModel as IDomainApplicationModel;
       IDomainProject project = modelinglibrary.ProjectManager.CurrentProject as IDomainProject;
       // Pollutant choices come from the support element manager with key 4.
-      ISupportElementManager pollutanttags = project.DomainDataSet.SupportElementManager(4);
+      ISupportElementManager pollutanttags = project.DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
       editfield = (IEditField)CollectionFieldListManager.Field("InitialBuildupCollection_PollutantID");
       // The element identifier format is read from the current project's options when the choice
       // field is built.

@@ -719,7 +719,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
 
             if ((int)engineType == 1)
             {
-                ISupportElementManager transElemManager = DomainDataSet.SupportElementManager(4);
+                ISupportElementManager transElemManager = DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
 
                 if (transElemManager.Count > 0)
                 {

@@ -37,7 +37,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
             IField field = null;
             // Conduit manager used by the controlling-pipe and downstream-conduit fields, so they
             // show conduit identifiers in the project's identifier format instead of raw IDs.
-            IModelingElementManager conduitManager = Manager.DomainDataSet.DomainElementManager(3);
+            IModelingElementManager conduitManager = Manager.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
             // Label is a sewer node modeling field rather than an engine result, so it stays
             // available when no results have been computed.

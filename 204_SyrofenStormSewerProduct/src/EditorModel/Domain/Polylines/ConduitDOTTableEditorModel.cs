@@ -346,7 +346,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			//done so the scenario manager is updated.
 			attribute = EditableDomainElementField("CatalogPipeType_CatalogPipeID", "Physical");
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(attribute.Name, this, attribute,
-								Project.DomainDataSet.SupportElementManager(106),
+								Project.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager),
 				Project.Options.ElementIdentifierFormat));
 			(FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(HandleSectionSizes);
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;  //requested by users for this control to be readonly
@@ -569,7 +569,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 		protected IList HandleSectionSizes(IFieldDefinition fd, int id)
 		{
-			ISupportElementManager mngr = Manager.DomainDataSet.SupportElementManager(106);
+			ISupportElementManager mngr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 			IField catalogConduitShape = mngr.SupportElementField("CatalogConduitShape");
 			IField catalogConduitMaterial = mngr.SupportElementField("CatalogConduit_Material");
 

@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         //Perform the end node filtering in code figuring out
         // which conduits ID's are head loss method aggregate pipe.
         Syrofen.Domain.IDomainElementManager hgm =
-          Manager.DomainDataSet.DomainElementManager(100);
+          Manager.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.GravitySurfaceStructureElementManager);
         // This field is compared with HeadlossType below, so only records using this table's
         // headloss method pass.
         Syrofen.Support.Support.IField milm = hgm.DomainElementField("HeadlossMethod", "Headloss");
@@ -190,7 +190,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
       // Keep it directly after the Add.
       this.FieldDefinitions.Add(Syrofen.Framework.Adapting.ChoiceFieldDefinitionFactory.New("GVFHec22PipeResults_DownstreamStructure",
         this, et,
-        Manager.DomainDataSet.DomainElementManager(100),
+        Manager.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.GravitySurfaceStructureElementManager),
         0, Project.Options.ElementIdentifierFormat));
 
       (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as Syrofen.Framework.Adapting.FieldDefinitionBase).ReadOnly = true;
@@ -224,7 +224,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
       // after.
       this.FieldDefinitions.Add(Syrofen.Framework.Adapting.ChoiceFieldDefinitionFactory.New(
         "GVFHec22PipeResults_DownstreamConduit", this, et,
-        Manager.DomainDataSet.DomainElementManager(3), 0,
+        Manager.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.ConduitElementManager), 0,
         Project.Options.ElementIdentifierFormat));
  
       (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as Syrofen.Framework.Adapting.FieldDefinitionBase).ReadOnly = true;

@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
       if (uniqueEndNodeIDsForThisModel.Count > 0)
       {
         IDomainElementManager inletStructureElements =
-           this.Manager.DomainDataSet.DomainElementManager(100);
+           this.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.GravitySurfaceStructureElementManager);
         IField structInletHeadlossField =
            inletStructureElements.DomainElementField("HeadlossMethod", "Headloss");
         FilterContextCollection endStructureManholesFilterContext =
@@ -223,7 +223,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
             "GVFHec22PipeResults_DownstreamStructure",
             this,
             field,
-            this.Manager.DomainDataSet.DomainElementManager(100),
+            this.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.GravitySurfaceStructureElementManager),
             0,
             Project.Options.ElementIdentifierFormat));
       ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
@@ -285,7 +285,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
             "GVFHec22PipeResults_DownstreamConduit",
             this,
             field,
-            this.Manager.DomainDataSet.DomainElementManager(3),
+            this.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager),
             0,
             Project.Options.ElementIdentifierFormat));
       ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;

@@ -452,11 +452,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             ISupportElementManager supportManager = null;
                             if (tempResultField.Name == "GVFPressureEngine_ExtremeFlowSetupID")
                             {
-                                supportManager = Manager.DomainDataSet.SupportElementManager(14);
+                                supportManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowSetupElementManager);
                             }
                             else if (tempResultField.Name == "GVFPressureEngine_PatternSetupID")
                             {
-                                supportManager = Manager.DomainDataSet.SupportElementManager(15);
+                                supportManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.PatternSetupElementManager);
                             }
                             // An ID field that matches neither setup name has no support manager
                             // to draw choices from, so no definition is added for it and the loop

@@ -421,7 +421,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     {
       Project = project as IDomainProject;
       // Element manager type 20 matches the type given to the base constructor.
-      m_manager = (project as IDomainProject).DomainDataSet.DomainElementManager(20);
+      m_manager = (project as IDomainProject).DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
       m_fieldMap = null;
       ResetFieldMap();
       m_undomanager = project.UndoManager;

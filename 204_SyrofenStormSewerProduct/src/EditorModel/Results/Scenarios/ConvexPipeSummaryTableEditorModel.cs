@@ -447,7 +447,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             {
             Project = project as IDomainProject;
             // Element manager type 3 is the one this table uses for its rows.
-            m_manager = (project as IDomainProject).DomainDataSet.DomainElementManager(3);
+            m_manager = (project as IDomainProject).DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             m_undomanager = project.UndoManager;
 
             SetNumericPresentationManager(project.NumericPresentationManager);

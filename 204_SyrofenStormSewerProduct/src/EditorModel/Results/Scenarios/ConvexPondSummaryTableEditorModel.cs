@@ -422,7 +422,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             {
             Project = project as IDomainProject;
             // Element manager type 7 is the one this table uses for its rows.
-            m_manager = (project as IDomainProject).DomainDataSet.DomainElementManager(7);
+            m_manager = (project as IDomainProject).DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
             m_fieldMap = null;
             ResetFieldMap();
             m_undomanager = project.UndoManager;

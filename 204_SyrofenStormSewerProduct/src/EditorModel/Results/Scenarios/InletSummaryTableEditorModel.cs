@@ -238,7 +238,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     {
       // Offers the elements from support element manager 103. The wrapper also takes a "not
       // applicable" entry with value 0, so an ID of 0 still shows a label.
-      ModelingElementManagerWrapper choicesManager = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager(103),
+      ModelingElementManagerWrapper choicesManager = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.InletElementManager),
         true,
         new DictionaryEntryEx(TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Key),
         Project.Options.ElementIdentifierFormat);

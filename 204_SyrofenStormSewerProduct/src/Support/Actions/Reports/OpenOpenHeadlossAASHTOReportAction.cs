@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
 
             LayoutControllerBase layoutController = queryApplicationState.QueryLayoutController<LayoutControllerBase>();
 
-            IDomainElementManager headLossManager = project.DomainDataSet.DomainElementManager(203);
+            IDomainElementManager headLossManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.GravityStructureElementManager);
 
             AASTHOHeadlossReportTableEditorModel  editor = new AASTHOHeadlossReportTableEditorModel(HeadlossType, 
                                                                                                     203,

@@ -57,10 +57,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
                 // Load builder needs at least one element of these four domain types; if all four
                 // are empty, only a warning is shown, and the method still returns true.
-                if (domainDataSet.DomainElementManager(1).Count == 0 &&
-                    domainDataSet.DomainElementManager(12).Count == 0 &&
-                    domainDataSet.DomainElementManager(13).Count == 0 &&
-                    domainDataSet.DomainElementManager(810).Count == 0)
+                if (domainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Count == 0 &&
+                    domainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).Count == 0 &&
+                    domainDataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager).Count == 0 &&
+                    domainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager).Count == 0)
                 {
                     MessageBoxLibrary.ShowWarning(applicationModel.UserInterface.OwnerWindow, 
                         TextManager.Current["zendadex.info.NoManhoesWetWellsOrJunctionsInModel"],

@@ -56,11 +56,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
             // The domain element managers are passed in the order given here, 13, 12, 2, 1 and 9.
             InputContext input = new InputContext(((IWin32Window)applicationModel.UserInterface.OwnerWindow).Handle,
-            DataTools, new IDomainElementManager[] { project.DomainDataSet.DomainElementManager(13),
-                         project.DomainDataSet.DomainElementManager(12),
-                         project.DomainDataSet.DomainElementManager(2),
-                         project.DomainDataSet.DomainElementManager(1),
-                         project.DomainDataSet.DomainElementManager(9)}, selectedElements, currentLengthUnit);
+            DataTools, new IDomainElementManager[] { project.DomainDataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager),
+                         project.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager),
+                         project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager),
+                         project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager),
+                         project.DomainDataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager)}, selectedElements, currentLengthUnit);
             // Returns true only when the wizard ends with OK.
             return ThiessenPolygonWizard.Show(input, applicationModel) == DialogResult.OK;
         }

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 		private void LoadScenarios(IDomainDataSet domainDataSet, int[] scenarioIDs)
 		{
-			ISupportElementManager supportElementManager = domainDataSet.SupportElementManager(105);
+			ISupportElementManager supportElementManager = domainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			ICrossElementFieldListManager xcflm = supportElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 			// This manager is not used in the loop below; it is obtained once before the loop
 			// starts.

@@ -1638,7 +1638,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			IField stormEventIdField = this.DomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", "RainfallRunoff");
 
-			ISupportElementManager stormEventSet = this.DomainDataSet.SupportElementManager(105);
+			ISupportElementManager stormEventSet = this.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			IField stormEventsGroupTypeField = stormEventSet.SupportElementField("StormEventGroupType");
 			ICollectionField stormEventsCollectionParentField = (ICollectionField)stormEventSet.SupportElementField("StormEventsCollection");
 			ICollectionFieldListManager stormEventsCollectionParentFieldLisManager = stormEventsCollectionParentField.GetEmptyCollectionFieldListManager();

@@ -85,7 +85,7 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 			//The storm event group may have been removed; reset the id if it no longer exists.
 			if (ScenarioWizardEditorModel.ScenarioWizard.StormEventGroupID > 0)
 			{
-				ISupportElementManager stormEventGroupManager = CurrentProject.DomainDataSet.SupportElementManager(105);
+				ISupportElementManager stormEventGroupManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 				if (!stormEventGroupManager.Exists(ScenarioWizardEditorModel.ScenarioWizard.StormEventGroupID))
 				{
 					ScenarioWizardEditorModel.ScenarioWizard.StormEventGroupID = 0;

@@ -61,7 +61,7 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 		{
 			IDomainProject currentProject = (ApplicationModel as IDomainApplicationModel)
 				.ProjectManager.CurrentProject as IDomainProject;
-			ISupportElementManager stormEventGroupManager = currentProject.DomainDataSet.SupportElementManager(105);
+			ISupportElementManager stormEventGroupManager = currentProject.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			Syrofen.Support.Support.IField typeField = stormEventGroupManager.SupportElementField("StormEventGroupType");
 			return (StormEventGroupTypeEnum)typeField.GetValue(
 				ScenarioWizardEditorModel.ScenarioWizard.StormEventGroupID);

@@ -61,7 +61,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
 				field.Name,
 				this,
 				field,
-				Project.DomainDataSet.SupportElementManager(113),
+				Project.DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager),
 				Project.Options.ElementIdentifierFormat));
 			
 			(FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).SupportsNoPositionChoicesDelegate = true;
@@ -126,7 +126,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
 		private IList GetHydrographList(IFieldDefinition fd, int id)
 		{
 			EstimatedStorageModelingElementManagerWrapper emaeb
-				= new EstimatedStorageModelingElementManagerWrapper(Project.DomainDataSet.SupportElementManager(113), true, Project.Options.ElementIdentifierFormat);
+				= new EstimatedStorageModelingElementManagerWrapper(Project.DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager), true, Project.Options.ElementIdentifierFormat);
 			return emaeb.AvailableChoices(fd, id);
 		}
 

@@ -305,7 +305,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
     {
       IDomainDataSet model = ((IDomainProject)((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject)
         .DomainDataSet;
-      ISupportElementManager sem = model.SupportElementManager(105);
+      ISupportElementManager sem = model.SupportElementManager((int)SupportElementType.StormEventGroup);
       IField fieldStorageEventGroupType = sem.SupportElementField("StormEventGroupType");
       StormEventGroupTypeEnum sevEventGroupType = (StormEventGroupTypeEnum)(fieldStorageEventGroupType.GetValue(stormEventGroupID));
 

@@ -67,7 +67,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
         private IList HandleStormEventGroupList(IFieldDefinition aifd, int aintIdOrPosition)
         {
-            ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager(105);
+            ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IField typeField = supportElementManager.SupportElementField("StormEventGroupType");
             FilterContextCollection filterContexts = new FilterContextCollection();
             // Only groups whose StormEventGroupType is 5, 6 or 7 are offered as choices.

@@ -172,7 +172,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         return;
       }
       IDomainDataSet dataSet = ((this.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
-      ISupportElementManager stormEventGroupManager = dataSet.SupportElementManager(105);
+      ISupportElementManager stormEventGroupManager = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
       IField stormEventGrpType = stormEventGroupManager.SupportElementField("StormEventGroupType");
       StormEventGroupTypeEnum stormEventGroupType = (StormEventGroupTypeEnum)stormEventGrpType.GetValue(stormEventGroupID);
       EngineeringLibraryCollection engineeringLibraries = Syrofen.Domain.LibraryObjects.EngineeringLibraryService.EngineeringLibraries("DimensionlessRainfallCurve", (HmiProductBeta)ApplicationModel.Description.HmiProduct);

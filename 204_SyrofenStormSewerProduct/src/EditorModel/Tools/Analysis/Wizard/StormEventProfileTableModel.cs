@@ -101,7 +101,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             isMixed = false;
             var project = ((IDomainProject)((IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject);
             var domainDataSet = project.DomainDataSet;
-            var dataSet = domainDataSet.SupportElementManager(105);
+            var dataSet = domainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             var goupTypeSup = dataSet.SupportElementField("StormEventGroupType");
             var eventGroupType = (StormEventGroupTypeEnum)goupTypeSup.GetValue(stormEventGroupID);
             int minutesCount = 0;
@@ -361,7 +361,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         {
             var project = ((IDomainProject)((IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject);
             var domainDataSet = project.DomainDataSet;
-            var dataSet = domainDataSet.SupportElementManager(105);
+            var dataSet = domainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             var goupTypeSup = dataSet.SupportElementField("StormEventGroupType");
             var eventGroupType = (StormEventGroupTypeEnum)goupTypeSup.GetValue(stormEventGroupID);
             if(eventGroupType != StormEventGroupTypeEnum.AEP)
@@ -392,7 +392,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             var dataSet = ((IDomainProject)((IDomainApplicationModel)this.ApplicationModel).ProjectManager.CurrentProject).DomainDataSet;
 
             var domainDataSet = dataSet;
-            var supportManager = domainDataSet.SupportElementManager(105);
+            var supportManager = domainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             var goupTypeSup = supportManager.SupportElementField("StormEventGroupType");
             var eventGroupType = (StormEventGroupTypeEnum)goupTypeSup.GetValue(stormEventGroupID);
 

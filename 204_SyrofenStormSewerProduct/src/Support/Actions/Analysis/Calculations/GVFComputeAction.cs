@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         /// </summary>
         protected override bool AllowCompute(IDomainProject project)
         {
-            IDomainElementManager elemMgr = project.DomainDataSet.DomainElementManager(2);
+            IDomainElementManager elemMgr = project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
             int networkNodeCount = elemMgr.Count;
             IScenario scenario = project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID) as IScenario;
             IDomainApplicationModel applicationModel = (IDomainApplicationModel)project.ProjectManager.ApplicationModel;
@@ -256,7 +256,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     // Conduit descriptions are regenerated for every conduit (element type 3)
                     // because a design run may change sizes; batch runs skip this user interface
                     // refresh.
-                    IDomainElementManager mgr = (appModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.DomainElementManager(3);
+                    IDomainElementManager mgr = (appModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                     appModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(3, ElementChangeType.ElementsUpdated, mgr.ElementIDs(), new HmIDCollection(), appModel.ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
                 }
             }
@@ -383,7 +383,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         /// </summary>
         void FeatureTrackRunoffMethods(IDomainProject project)
         {
-            IDomainElementManager catchmentManager = project.DomainDataSet.DomainElementManager(6);
+            IDomainElementManager catchmentManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             if (catchmentManager.Count > 0)
             {
                 IField field = project.DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", "Hydrologic", "Catchment", 0);

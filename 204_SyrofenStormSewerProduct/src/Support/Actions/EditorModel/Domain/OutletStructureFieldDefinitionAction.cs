@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
       IApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IApplicationModel>();
       // This manager is captured by the choices delegate and by the edit command caption, so both
       // refer to the same support element type.
-      ISupportElementManager cosManager = project.DomainDataSet.SupportElementManager(2);
+      ISupportElementManager cosManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
       retVal = new ChoiceDomainFieldDefinition(DomainEditorModel, DomainField, DomainField.Name, ((IEditField)DomainField).DefaultValue);
 
       ((ChoiceDomainFieldDefinition)retVal).ChoiceDisplayMember = "Key";

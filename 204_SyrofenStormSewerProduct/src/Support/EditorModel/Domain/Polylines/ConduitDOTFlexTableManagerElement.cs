@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 		{
 			FieldCollection fieldCollection = new FieldCollection();
 			FlexTableColumnDefinitionCollection flexColumnDefinitionCollection = new FlexTableColumnDefinitionCollection(100);
-			IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(3);
+			IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			IField fieldToAdd = null;
 			// These two names are the engine and result set that the combined Depth, EGL and RENDATIA
 			// columns read from.

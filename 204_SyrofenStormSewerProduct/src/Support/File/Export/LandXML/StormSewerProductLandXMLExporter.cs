@@ -146,7 +146,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             // LID elements are not exported; their presence only adds an information notice. Type
             // ID 701 is used as it stands.
-            if (this.m_domainDataSet.DomainElementManager(701).Count > 0)
+            if (this.m_domainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager).Count > 0)
             {
                 IUserNotification notification = new CalculationUserNotification(-1, NotificationLevel.Information, "LandXMLLIDNotSupported", "LandXmlExportInfo");
                 this.Notifications.Add(notification);

@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
                 // The storage manager is fetched by the fixed id 105, and the same id is used in
                 // ComputeStormEventDepth.
-                ISupportElementManager storageMgr = Manager.DomainDataSet.SupportElementManager( 105 );
+                ISupportElementManager storageMgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
                 if ( storageMgr.Exists( id ) )
                 {
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 // Unlike the duration path, this has no id < 1 check and relies on Exists to
                 // reject unknown ids.
                 int id = StormEventLibrary.GetStormEventIdForGuid( Manager.DomainDataSet, stormEventGuid.ToString() );
-                ISupportElementManager storageMgr = Manager.DomainDataSet.SupportElementManager( 105 );
+                ISupportElementManager storageMgr = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
                 if ( storageMgr.Exists( id ) )
                 {
