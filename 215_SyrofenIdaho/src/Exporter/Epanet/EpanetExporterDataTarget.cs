@@ -97,9 +97,9 @@ namespace Syrofen.Idaho.Exporter.Epanet
             // the values already converted for export are not affected by the reset.
             m_epanetFile.Write(m_fileName);
 
-            IControlManager cmf = base.Exporter.DomainDataSet.SupportElementManager(55) as IControlManager;
-            IControlManager ct = base.Exporter.DomainDataSet.SupportElementManager(56) as IControlManager;
-            IControlManager ctd = base.Exporter.DomainDataSet.SupportElementManager(54) as IControlManager;
+            IControlManager cmf = base.Exporter.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager) as IControlManager;
+            IControlManager ct = base.Exporter.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager) as IControlManager;
+            IControlManager ctd = base.Exporter.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager) as IControlManager;
 
             // The reset happens only when all three managers are found; if any is missing, none of
             // them is reset.

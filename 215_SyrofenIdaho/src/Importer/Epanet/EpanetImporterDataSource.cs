@@ -30,9 +30,9 @@ namespace Syrofen.Idaho.Importer.Epanet
 
 		public sealed override void Close()
 		{
-			IControlManager cpm = m_importer.DomainDataSet.SupportElementManager(55) as IControlManager;
-			IControlManager crm = m_importer.DomainDataSet.SupportElementManager(56) as IControlManager;
-			IControlManager cvm = m_importer.DomainDataSet.SupportElementManager(54) as IControlManager;
+			IControlManager cpm = m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager) as IControlManager;
+			IControlManager crm = m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager) as IControlManager;
+			IControlManager cvm = m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager) as IControlManager;
 			
 			if(cpm != null && crm != null && cvm != null)
 			{
