@@ -50,9 +50,9 @@ namespace Syrofen.Water.DataExchange.Controls
             Exporter exporter = (Exporter)objExporter;
             this.m_dataSource = ((ControlsExporterDataSource)(exporter.ImporterDataSource));
             IDomainDataSet domainDataSet = exporter.DomainDataSet;
-            this.m_controlManager = ((IControlManager)(domainDataSet.SupportElementManager(54)));
-            this.m_conditionManager = domainDataSet.SupportElementManager(56);
-            this.m_actionManager = domainDataSet.SupportElementManager(55);
+            this.m_controlManager = ((IControlManager)(domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager)));
+            this.m_conditionManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
+            this.m_actionManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
             // The label resolver works on the same data set, so label uniqueness checks cover
             // every element in the model.
             this.m_labelHelper = new ElementLabelResolver(domainDataSet);
