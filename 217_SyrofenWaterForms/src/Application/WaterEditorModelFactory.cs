@@ -46,11 +46,11 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public PatternTreeViewEditorModel NewPatternTreeViewEditorModel(PatternEditorModel aeditorModel, IDictionary supportedPatternTypes)
 		{
-			return new PatternTreeViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(50), aeditorModel, this, DomainApplicationModel, supportedPatternTypes);
+			return new PatternTreeViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager), aeditorModel, this, DomainApplicationModel, supportedPatternTypes);
 		}
         public PatternEditorModel NewPatternEditorModel()
         {
-            return new PatternEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(50),
+            return new PatternEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
                 CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel,
                 CurrentDomainProject.UndoManager, CurrentDomainProject);
         }
@@ -61,11 +61,11 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public PumpDefinitionListViewEditorModel NewPumpDefinitionListViewEditorModel(ITransientPumpDefinitionData iTransientPumpDefinitionData)
 		{
-			return new PumpDefinitionListViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(51), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject), DomainApplicationModel, iTransientPumpDefinitionData);
+			return new PumpDefinitionListViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject), DomainApplicationModel, iTransientPumpDefinitionData);
 		}
 		public PumpDefinitionReportEditorModel NewPumpDefinitionReportEditorModel(int aintPosition, ITransientPumpDefinitionData iTransientPumpDefinitionData)
 		{
-			return new PumpDefinitionReportEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(51), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, DomainApplicationModel, aintPosition, iTransientPumpDefinitionData);
+			return new PumpDefinitionReportEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, DomainApplicationModel, aintPosition, iTransientPumpDefinitionData);
 		}
 		/// <summary>
 		/// Declared to return the base EnergyPricingEditorModel but always hands back the list-view
@@ -73,7 +73,7 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public EnergyPricingEditorModel NewEnergyPricingEditorModel()
 		{
-			return new EnergyPricingListViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager(61), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject);
+			return new EnergyPricingListViewEditorModel(CurrentDomainProject.DomainDataSet.SupportElementManager((int)SupportElementType.EnergyPricingElementManager), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject);
 		}
 		/// <summary>
 		/// Only the IxtavanPumpStation element type gets a table editor model here; every other
@@ -101,11 +101,11 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public ITableEditorModel NewCustomerDemandTableEditorModel()
 		{
-			return new DemandNodeCustomerDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			return new DemandNodeCustomerDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
 		}
 		public ITableEditorModel NewCustomerUnitDemandTableEditorModel()
 		{
-			return new DemandNodeCustomerUnitDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			return new DemandNodeCustomerUnitDemandTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
 		}
 		/// <summary>
 		/// Dispatches on the raw integer type id; 700 is the only id answered and maps to the
@@ -127,11 +127,11 @@ namespace Syrofen.Water.Forms.Application
 		}
 		public IAlternativeTableEditorModel NewCustomerDemandAlternativeTableEditorModel()
 		{
-			return new DemandNodeCustomerDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			return new DemandNodeCustomerDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
 		}
 		public IAlternativeTableEditorModel NewCustomerUnitDemandAlternativeTableEditorModel()
 		{
-			return new DemandNodeCustomerUnitDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager(73), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
+			return new DemandNodeCustomerUnitDemandAlternativeTableEditorModel(CurrentDomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager), CurrentDomainProject.NumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, CurrentDomainProject.UndoManager, CurrentDomainProject, DomainApplicationModel, (IGraphicalParentFormUIModel)ParentFormUIModel);
 		}
 		/// <summary>
 		/// Only IxtavanPumpStation yields a property grid model; the id and project arguments are
@@ -185,15 +185,15 @@ namespace Syrofen.Water.Forms.Application
 			// ParentFormUIModel is cast with "as", so if it is not an IGraphicalParentFormUIModel
 			// the LayoutController access throws a NullReferenceException rather than an
 			// InvalidCastException.
-			return new ControlListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(54), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
+			return new ControlListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		public IListViewEditorModel NewControlActionListViewEditorModel(string name, IDomainProject domainProject)
 		{
-			return new ControlActionListViewEditorModel(name, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
+			return new ControlActionListViewEditorModel(name, (IControlManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		public IListViewEditorModel NewFindControlActionListViewEditorModel(string name, IDomainProject domainProject)
 		{
-			return new FindControlActionListViewEditorModel(name, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
+			return new FindControlActionListViewEditorModel(name, (IControlManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		/// <summary>
 		/// The -1 passed before the manager stands for an action with no existing element id, so
@@ -201,22 +201,22 @@ namespace Syrofen.Water.Forms.Application
 		/// </summary>
 		public IControlEditor NewControlActionEditorModel(string name, IDomainProject domainProject)
 		{
-			return new LogicalControlActionEditorModel(name, -1, (IControlManager)domainProject.DomainDataSet.SupportElementManager(55), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
+			return new LogicalControlActionEditorModel(name, -1, (IControlManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		/// <summary>
 		/// Same -1 convention as the action editor, here for a new condition on manager 56.
 		/// </summary>
 		public IControlEditor NewControlConditionEditorModel(IDomainProject domainProject)
 		{
-			return new LogicalControlConditionEditorModel(-1, (IControlManager)domainProject.DomainDataSet.SupportElementManager(56), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
+			return new LogicalControlConditionEditorModel(-1, (IControlManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		public IListViewEditorModel NewControlConditionListViewEditorModel(IDomainProject domainProject)
 		{
-			return new ControlConditionListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(56), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
+			return new ControlConditionListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		public IListViewEditorModel NewFindControlConditionListViewEditorModel(IDomainProject domainProject)
 		{
-			return new FindControlConditionListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager(56), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
+			return new FindControlConditionListViewEditorModel((IControlManager)domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager), domainProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.DomainElementEventChannel, domainProject.UndoManager, domainProject, (ParentFormUIModel as IGraphicalParentFormUIModel).LayoutController.FeatureManager, DomainApplicationModel, DomainApplicationModel.ProjectManager);
 		}
 		/// <summary>
 		/// The three logical-control reports share one shape: a single XtraReports section whose
@@ -266,7 +266,7 @@ namespace Syrofen.Water.Forms.Application
 		{
 			// The support event channel is cast to the concrete DomainElementEventChannel type,
 			// which throws if the application model supplies a different channel implementation.
-			return new LogicalControlSetListViewEditorModel(domainProject.DomainDataSet.SupportElementManager(59), domainProject.NumericPresentationManager, (DomainElementEventChannel)DomainApplicationModel.SupportElementEventChannel, domainProject.UndoManager, domainProject);
+			return new LogicalControlSetListViewEditorModel(domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager), domainProject.NumericPresentationManager, (DomainElementEventChannel)DomainApplicationModel.SupportElementEventChannel, domainProject.UndoManager, domainProject);
 		}
 		public LogicalControlSetElementListViewEditorModel NewLogicalControlSetElementListViewEditorModel(IObjectListManager amanager, IDomainProject domainProject)
 		{
@@ -291,7 +291,7 @@ namespace Syrofen.Water.Forms.Application
 			// CurrentProject again for its fifth argument; both reads must return the same
 			// project.
 			IDomainProject currentProject = (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject;
-			return new ZoneListViewEditorModel(currentProject.DomainDataSet.SupportElementManager(53), currentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, currentProject.UndoManager, (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, DomainApplicationModel);
+			return new ZoneListViewEditorModel(currentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ZoneElementManager), currentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, currentProject.UndoManager, (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, DomainApplicationModel);
 		}
 		/// <summary>
 		/// UnitDemand models go through the DomainProject property, which uses "as" and yields null

@@ -128,7 +128,7 @@ namespace Syrofen.Water.Forms.Application
                 // rest of the project's life.
                 if (null == m_EnergyPricingManager)
                 {
-                    m_EnergyPricingManager = DomainDataSet.SupportElementManager(61);
+                    m_EnergyPricingManager = DomainDataSet.SupportElementManager((int)SupportElementType.EnergyPricingElementManager);
                 }
                 return m_EnergyPricingManager;
             }

@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Drawing.SCADA
       /// </summary>
       private void SetOffsetDistanceFromStartNode(int selectedElementId, double offsetX, double offsetY)
       {
-         IDomainElementManager pipeManager = DomainDataSet.DomainElementManager(69);
+         IDomainElementManager pipeManager = DomainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager);
          IField hmiDataSetGeometry = pipeManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
          IField startNodeField = pipeManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
          IField stopNodeField = pipeManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");

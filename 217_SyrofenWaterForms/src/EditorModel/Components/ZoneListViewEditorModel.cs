@@ -126,7 +126,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 
         private HmIDCollection FilterCustomersByZone(int elementID)
         {
-            IDomainElementManager manager = Manager.DomainDataSet.DomainElementManager(73);
+            IDomainElementManager manager = Manager.DomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager);
             // Customers are matched on a result field, so their zone comes from the customer data
             // rather than a physical property.
             IField field = manager.ResultField("IdahoCustomerNodeData_Zone", "IdahoCustomerNodeData");

@@ -209,7 +209,7 @@ using Syrofen.Water.Forms.Support.Actions;
 					Signal2.Name,
 					this,
 					Signal2,
-					Manager.DomainDataSet.SupportElementManager(257),
+					Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal),
 					Project.Options.ElementIdentifierFormat			
 				)
 			);
@@ -234,7 +234,7 @@ using Syrofen.Water.Forms.Support.Actions;
 					Signal2.Name,
 					this,
 					Signal2,
-					Manager.DomainDataSet.SupportElementManager(257),
+					Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal),
 					Project.Options.ElementIdentifierFormat		
 				)
 			);

@@ -314,13 +314,13 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
             ActivePatternRelatedFieldDefinition = afd;
             
             IDomainDataSet domainDataSet = Project.DomainDataSet;
-            IField patternCategoryField = domainDataSet.SupportElementManager(50).SupportElementField("PatternCategory");
+            IField patternCategoryField = domainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SupportElementField("PatternCategory");
             IFilterContext filterContext = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, (int)PatternFilter);
             FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { filterContext });
-            HmIDCollection ids = (HmIDCollection)domainDataSet.SupportElementManager(50).SelectElementIDs(new SortContextCollection(), fcc);
+            HmIDCollection ids = (HmIDCollection)domainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(new SortContextCollection(), fcc);
 
             IField labelField = domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, 50);
-            ModelingElementManagerWrapper patterns = new ModelingElementManagerWrapper(ids, domainDataSet.SupportElementManager(50), 
+            ModelingElementManagerWrapper patterns = new ModelingElementManagerWrapper(ids, domainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager), 
                 true, new DictionaryEntryEx(TextManager.Current["FixedPattern"], 0),
                 Project.Options.ElementIdentifierFormat);
         #endregion
@@ -347,7 +347,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
         }
         #endregion
         protected IList GetZoneList(IFieldDefinition fd, int id) {
-            IModelingElementManager collectionelementmanager = Manager.DomainDataSet.SupportElementManager(53);
+            IModelingElementManager collectionelementmanager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ZoneElementManager);
 
             // The list of zones, support elements of type 53, starts with a "none" entry whose id
             // is 0.
@@ -387,7 +387,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
 
             IDomainDataSet domainDataSet = Project.DomainDataSet;
             IField labelField = domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, 68);
-            ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(domainDataSet.SupportElementManager(68), true, Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(domainDataSet.SupportElementManager((int)SupportElementType.AirFlowCurveManager), true, Project.Options.ElementIdentifierFormat);
 
             return emw.AvailableChoices(afd, aintId);
         }

@@ -924,7 +924,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
             }
             else
             {
-                fireFlowIds = DomainDataSet.DomainElementManager(53).ElementIDs();
+                fireFlowIds = DomainDataSet.DomainElementManager((int)DomainElementType.IdahoFireFlowNodeManager).ElementIDs();
             }
 
             return fireFlowIds;

@@ -27,9 +27,9 @@ namespace Syrofen.Water.Forms.Library.SCADA
                 return -1;
 
             // All three fields come from manager 69 and are read by the broken pipe's ID.
-            IField geomField = domainDataSet.DomainElementManager(69).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
-            IField startNodeField = domainDataSet.DomainElementManager(69).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
-            IField endNodeField = domainDataSet.DomainElementManager(69).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+            IField geomField = domainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
+            IField startNodeField = domainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
+            IField endNodeField = domainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
             IField brokenPipeIdField = new ReferenceField(cflm.Field("PipeBreakCollection_BrokenPipeID") as IEditField);
             IField distanceField = cflm.Field("PipeBreakCollection_OffsetDistanceFromStartNode");
 
@@ -155,7 +155,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
         /// Physical_IsOperable equal to true.
         /// </summary>
         private static HmIDCollection GetISOValveIDs(IDomainDataSet domainDataSet, int brokenPipeId) {
-            IDomainElementManager dem = domainDataSet.DomainElementManager(71);
+            IDomainElementManager dem = domainDataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager);
 
             IField referenceValve = dem.DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
             IField operableState = dem.DomainElementField("Physical_IsOperable", "Physical");

@@ -26,7 +26,7 @@ namespace Syrofen.Water.Forms.Support.Components
 		{
 			// Element type 24 is used for laterals here, and the same id is used for the length
 			// field and the alternative record.
-			return DomainDataSet.DomainElementManager(24);
+			return DomainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager);
 		}
 
 		protected override IField GetUnifiedLengthField(IDomainElementManager pipeManager)

@@ -615,7 +615,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
         {
             get
             {
-                return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager(700);
+                return ((IDomainProject)CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.IdahoPumpStation);
             }
         }
 

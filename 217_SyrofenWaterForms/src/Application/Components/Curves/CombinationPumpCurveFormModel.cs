@@ -204,7 +204,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		{
 			get
 			{
-				return DomainDataSet.SupportElementManager(51);
+				return DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
 			}
 		}
 		private IDomainProject DomainProject
@@ -267,7 +267,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 		private List<int> PumpStationPumpIds()
 		{
 			List<int> list = new List<int>();
-			IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(59);
+			IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager((int)DomainElementType.BasePump);
 			HmIDCollection hmIDCollection = domainElementManager.ElementIDs();
 			IField pumpStationField = domainElementManager.DomainElementField("Physical_PumpStation", "Physical");
 			IField isActiveField = domainElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");

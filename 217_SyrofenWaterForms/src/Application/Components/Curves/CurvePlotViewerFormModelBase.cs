@@ -113,8 +113,8 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			{
 				return false;
 			}
-			IDomainElementManager domainElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager(68);
-			IDomainElementManager vspbElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager(72);
+			IDomainElementManager domainElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
+			IDomainElementManager vspbElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager);
 			if (!domainElementManager.Exists(this.ElementId) && !vspbElementManager.Exists(this.ElementId))
 			{
 				return false;
@@ -146,7 +146,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			{
 				return false;
 			}
-			IModelingElementManager modelingElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(51);
+			IModelingElementManager modelingElementManager = ((IDomainProject)base.DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
 			if (!modelingElementManager.Exists((int)obj))
 			{
 				return false;

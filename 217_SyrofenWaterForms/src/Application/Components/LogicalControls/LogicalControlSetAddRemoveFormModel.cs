@@ -184,7 +184,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
                 if (m_managerLogicalControlSet == null)
                 {
                     m_managerLogicalControlSet = new LogicalControlSetElementManager(
-                                                    ((IDomainProject)AssignedProject).DomainDataSet.SupportElementManager(54));
+                                                    ((IDomainProject)AssignedProject).DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlElementManager));
                     m_managerLogicalControlSet.Load();
                 }
                 return m_managerLogicalControlSet;

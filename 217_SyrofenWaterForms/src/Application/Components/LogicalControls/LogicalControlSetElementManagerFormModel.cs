@@ -219,7 +219,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
                 if (m_managerLogicalControlSet == null)
                 {
                     m_managerLogicalControlSet = new LogicalControlSetElementManager(
-                        AssignedProject.DomainDataSet.SupportElementManager(54));
+                        AssignedProject.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlElementManager));
                     m_managerLogicalControlSet.Load();
                 }
                 return m_managerLogicalControlSet;

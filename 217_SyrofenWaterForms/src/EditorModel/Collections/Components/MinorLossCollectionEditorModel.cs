@@ -60,7 +60,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
             IEditField cifm = (IEditField)CollectionFieldListManager.Field("MinorLossCoefficientCollection_MinorLossCoefficientID");
             // Support element manager 101 supplies the coefficient choices and the coefficient
             // values shown in the table.
-            ISupportElementManager mcifm = ((IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager( 101 );
+            ISupportElementManager mcifm = ((IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.MinorLossCoefficientElementManager);
             
             // Hidden Minor Loss Coefficient field
 

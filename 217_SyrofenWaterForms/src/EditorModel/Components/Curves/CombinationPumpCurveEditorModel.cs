@@ -186,7 +186,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
             //
             // Get Pumps
             //
-            IDomainElementManager edm = DomainDataSet.DomainElementManager(59);
+            IDomainElementManager edm = DomainDataSet.DomainElementManager((int)DomainElementType.BasePump);
             ModelingElementManagerWrapper ewr = new ModelingElementManagerWrapper( edm, true, Project.Options.ElementIdentifierFormat );
 
             IList retList = new ArrayList( 1 );

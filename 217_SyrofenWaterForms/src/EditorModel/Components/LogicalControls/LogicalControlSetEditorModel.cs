@@ -66,7 +66,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 			IEditField editField3 = (IEditField)((ISupportElementManager)base.Manager).SupportElementField("LogicalControlCollection");
 			// The collection field starts from an empty list manager and edits rules held by
 			// support element manager 54.
-			this.FieldDefinitions.Add(new LogicalControlSetCollectionFieldDefinition(editField3.Name, typeof(LogicalControlCollectionListViewEditorModel), this, base.NumericPresentationManager, editField3, editField3.Name, ((ICollectionField)editField3).GetEmptyCollectionFieldListManager(), base.Manager.DomainDataSet.SupportElementManager(54)));
+			this.FieldDefinitions.Add(new LogicalControlSetCollectionFieldDefinition(editField3.Name, typeof(LogicalControlCollectionListViewEditorModel), this, base.NumericPresentationManager, editField3, editField3.Name, ((ICollectionField)editField3).GetEmptyCollectionFieldListManager(), base.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager)));
 		}
 		private IField GetLogicalControlSetCollection(string name)
 		{

@@ -32,7 +32,7 @@ namespace Syrofen.Water.Forms.Support.Actions.Tools {
 			applicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingMark);
 
 			IDomainProject domainProject = queryApplicationState.QueryCurrentProject<IDomainProject>();
-			IDomainElementManager tapsManagerTest = domainProject.DomainDataSet.DomainElementManager(26);
+			IDomainElementManager tapsManagerTest = domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
             
             IFeatureManager featureManager = queryApplicationState.QueryFeatureManager<IFeatureManager>();
 

@@ -122,7 +122,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             {
                 // Ids must exist in support element manager 56; ids that are set but missing show
                 // as "none" rather than causing a lookup.
-                if (DomainDataSet.SupportElementManager(56).Exists((int)valueIfConditionId))
+                if (DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager).Exists((int)valueIfConditionId))
                 {
 
                     // Prefixed mode takes the condition's prefixed summary field; otherwise its
@@ -155,7 +155,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             {
                 // Then-actions are checked against support element manager 55, the same manager
                 // used for else-actions below.
-                if (DomainDataSet.SupportElementManager(55).Exists((int)valueThenActionId))
+                if (DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager).Exists((int)valueThenActionId))
                 {
                     if (IsPrefixed)
                     {
@@ -186,7 +186,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                 if (valueElseActionId != null
                     && valueElseActionId != DBNull.Value)
                 {
-                    if (DomainDataSet.SupportElementManager(55).Exists((int)valueElseActionId))
+                    if (DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager).Exists((int)valueElseActionId))
                     {
 
                         if (IsPrefixed)

@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpDefinitions {
         public ISupportElementManager PumpCurveManager {
             get {
                 return ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).
-                    DomainDataSet.SupportElementManager( 51 );
+                    DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
             }
         }
 

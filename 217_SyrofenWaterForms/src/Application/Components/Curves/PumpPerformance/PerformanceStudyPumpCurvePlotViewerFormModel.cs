@@ -427,7 +427,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 
         private ISupportElementManager GetPerformanceStudyManager()
         {
-            return CurrentProject.DomainDataSet.SupportElementManager(263);
+            return CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.PerformanceStudy);
         }
 
         private void OnRefreshBoundControls()
@@ -490,12 +490,12 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
 
         private IDomainElementManager PumpElementManager
         {
-            get { return DomainDataSet.DomainElementManager(68); }
+            get { return DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager); }
         }
 
         private IDomainElementManager VSPBElementManager
         {
-            get { return DomainDataSet.DomainElementManager(72); }
+            get { return DomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager); }
         }
 
         private bool IgnorePerformanceStudyInEventChannelHandler { get; set; }

@@ -182,7 +182,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
 			((IFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditUnitDemandLoad"], new SimpleCommand(new CommandDelegate(EditUnitDemandLoad))));
 
-			Syrofen.Domain.ISupportElementManager idsem = ((Syrofen.Framework.Application.IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(62);
+			Syrofen.Domain.ISupportElementManager idsem = ((Syrofen.Framework.Application.IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager);
 			IField ifieldUnitDemandLoadType = idsem.SupportElementField("UnitDemandLoadType");
 			IField icfUnitDemandUnitLoadType = idsem.SupportElementField("AreaBasedType_AreaUnit");
 			IField icfUnitDemandPopulationLoadType = idsem.SupportElementField("PopulationBasedType_PopulationUnit");
@@ -243,7 +243,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 				return al;
 			}
 
-			Syrofen.Domain.ISupportElementManager idsem = ((Syrofen.Framework.Application.IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(62);
+			Syrofen.Domain.ISupportElementManager idsem = ((Syrofen.Framework.Application.IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager);
 			IField ifieldUnitDemandLoadType = idsem.SupportElementField("UnitDemandLoadType");
 			IField ifieldUnitDemandLoadID = (IEditField)this.CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandLoadID");
 			object oidUnitDemandLoadID = ifieldUnitDemandLoadID.GetValue(id);
@@ -303,7 +303,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 			{
 					Syrofen.Domain.IDomainDataSet dds = (this.ApplicationModel.ProjectManager.CurrentProject as Syrofen.Framework.Application.IDomainProject).DomainDataSet;
 
-					Syrofen.Domain.ISupportElementManager sem = dds.SupportElementManager(50);
+					Syrofen.Domain.ISupportElementManager sem = dds.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 					IField ifEntryType = sem.SupportElementField("PatternCategory");
 
 					//Create filters
@@ -350,7 +350,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 			if (this.ApplicationModel.ProjectManager.CurrentProject != null && this.ApplicationModel.ProjectManager.CurrentProject.IsOpen)
 			{
 				IDomainProject idp = (IDomainProject)this.ApplicationModel.ProjectManager.CurrentProject;
-				Syrofen.Domain.ISupportElementManager sem = idp.DomainDataSet.SupportElementManager(62);
+				Syrofen.Domain.ISupportElementManager sem = idp.DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager);
 				Syrofen.Framework.Adapting.ModelingElementManagerWrapper mfmw = new Syrofen.Framework.Adapting.ModelingElementManagerWrapper(sem, true, this.ApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat);
 				return mfmw.AvailableChoices(afd, aintId);
 			}
@@ -386,7 +386,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
 					// as it is.
 					if (intUnitDemandLoadID > 0)
 					{
-						Syrofen.Domain.ISupportElementManager idsem = ((Syrofen.Framework.Application.IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(62);
+						Syrofen.Domain.ISupportElementManager idsem = ((Syrofen.Framework.Application.IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.UnitDemandLoadElementManager);
 						IUnitizedField iudUDLoad = (IUnitizedField)idsem.SupportElementField("UnitDemandLoad_UnitLoad");
 						iudUDLoad.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.Current.UnitIndexFor(Syrofen.Support.Units.Unit.CFS);
 						double dblUnitLoadInCFS = (double)iudUDLoad.GetValue(intUnitDemandLoadID);

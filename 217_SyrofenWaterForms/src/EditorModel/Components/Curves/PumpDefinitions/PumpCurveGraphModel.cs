@@ -384,7 +384,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
             }
             int elementId = (int)idField.GetValue(DomainElementID);
             IPumpDefinitionCalculator pumpDefinitionCalculator = NewPumpDefinitionCalculator(elementId);
-            ISupportElementManager pumpDefinitionManager = PumpElementManager.DomainDataSet.SupportElementManager(51);
+            ISupportElementManager pumpDefinitionManager = PumpElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
 
             IField pumpTypeField = pumpDefinitionManager.SupportElementField("PumpEfficiencyType");
             IEfficiencyCurveCalculator efficiencyCalculator = 
@@ -462,11 +462,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
         /// </summary>
         protected IDomainElementManager PumpElementManager
         {
-            get { return Project.DomainDataSet.DomainElementManager(68); }
+            get { return Project.DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager); }
         }
         protected IDomainElementManager VSPBElementManager
         {
-            get { return Project.DomainDataSet.DomainElementManager(72); }
+            get { return Project.DomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager); }
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
         /// </summary>
         protected ISupportElementManager PumpDefinitionElementManager
         {
-            get { return Project.DomainDataSet.SupportElementManager(51); }
+            get { return Project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager); }
         }
 
         protected IScenarioManager ScenarioManager

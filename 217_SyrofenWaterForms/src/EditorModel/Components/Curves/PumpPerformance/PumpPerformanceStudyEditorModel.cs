@@ -337,7 +337,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
     private IList GetPumps(IFieldDefinition aifd, int aintIdOrPosition)
     {
       // The pump list starts with a "none" entry whose value is 0, so the field can hold no pump.
-      IDomainElementManager pumpMgr = Project.DomainDataSet.DomainElementManager(68);
+      IDomainElementManager pumpMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
       ModelingElementManagerWrapper pumps = new ModelingElementManagerWrapper(pumpMgr, true,
         new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key),
         Project.Options.ElementIdentifierFormat);
