@@ -27,7 +27,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
       private void InitializeFields()
       {
          pumpManager = dataSet.DomainElementManager("StandardPump");
-		   pumpBatteryManager = dataSet.DomainElementManager(72);
+		   pumpBatteryManager = dataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager);
          this.pumpDownstreamLinkField = pumpManager.DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
          this.pumpBatteryDownstreamLinkField = pumpBatteryManager.DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
       }
