@@ -191,7 +191,7 @@ namespace Syrofen.Garvivik.Validation
 
             // The Simple data type is read only for type 8 elements. Any other type, such as
             // headwalls, is never treated as simple.
-            if (networkinput.DomainDataSet.DomainElementTypeID(id) == 8)
+            if (networkinput.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.PondOutletStructureElementManager)
                 if (networkinput.PondOutletStructureElementInput().PondOutletDataType(id) == PondOutletDataTypeEnum.Simple)
                     simple = true;
 

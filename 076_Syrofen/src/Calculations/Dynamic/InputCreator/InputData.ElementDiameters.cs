@@ -335,12 +335,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             bool startIsHeadWall = false, stopIsHeadWall = false,
                 any1Included = true, bOverrode = false;
 
-            bool bStartElementHasCrossSection = (startDomainElementTypeId == 9 || startDomainElementTypeId == 800);
-            bool bStopElementHasCrossSection = (stopDomainElementTypeId == 9 || stopDomainElementTypeId == 800);
+            bool bStartElementHasCrossSection = (startDomainElementTypeId == (int)DomainElementType.CrossSectionNodeElementManager || startDomainElementTypeId == (int)DomainElementType.Headwall);
+            bool bStopElementHasCrossSection = (stopDomainElementTypeId == (int)DomainElementType.CrossSectionNodeElementManager || stopDomainElementTypeId == (int)DomainElementType.Headwall);
 
             if (bStartElementHasCrossSection)
             {
-                if (startDomainElementTypeId == 9)
+                if (startDomainElementTypeId == (int)DomainElementType.CrossSectionNodeElementManager)
                     startIsHeadWall = true;
                 else
                     startIsHeadWall = (bool)(NetworkInput.DomainDataSet.DomainElementManager(startDomainElementTypeId).DomainElementField("Physical_HeadwallHasCrossSection", "Physical").GetValue(startnodeId));
@@ -348,7 +348,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             if (bStopElementHasCrossSection)
             {
-                if (stopDomainElementTypeId == 9)
+                if (stopDomainElementTypeId == (int)DomainElementType.CrossSectionNodeElementManager)
                     stopIsHeadWall = true;
                 else
                     stopIsHeadWall = (bool)(NetworkInput.DomainDataSet.DomainElementManager(stopDomainElementTypeId).DomainElementField("Physical_HeadwallHasCrossSection", "Physical").GetValue(stopnodeId));
