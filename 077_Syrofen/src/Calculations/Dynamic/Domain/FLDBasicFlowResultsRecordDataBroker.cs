@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             // Elements whose domain element type ID is 10 are read from the gutter results. Weir
             // flow is never added to them.
-            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == 10)
+            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
             {
                 return reader.LinkResults.GetDoubleGutterResult(timeStep, elementID, gutterField);
             }
@@ -128,7 +128,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private Double[] GetLinkResultsOverTime(DWOutputReader reader, Int32 elementID, Int32 scenarioID, GutterResultFields gutterField, SectionResultFields sectionField)
         {
-            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == 10)
+            if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
             {
                 return reader.LinkResults.GetDoubleGutterResultOverTime(elementID, gutterField);
             }
@@ -164,7 +164,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             // The first ID decides whether the whole collection is read as gutters or as sections,
             // so the IDs must all share one domain element type; an empty collection fails on this
             // index.
-            if (dataSet.DomainElementTypeID(ids[0]) == 10)
+            if (dataSet.DomainElementTypeID(ids[0]) == (int)DomainElementType.GutterLinkElementManager)
             {
                 minMaxValues = reader.LinkResults.GetMinMaxGutterValues(ids, gutterField);
             }
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             Int32 scenarioID, Int32 timeStep, GutterResultFields gutterField, SectionResultFields sectionField)
         {
             IDomainDataSet dataSet = FLDResultDataConnection.DomainDataSet;
-            if (dataSet.DomainElementTypeID(ids[0]) == 10)
+            if (dataSet.DomainElementTypeID(ids[0]) == (int)DomainElementType.GutterLinkElementManager)
             {
                 IHmIDToDoubleDictionary gutterResults = reader.LinkResults.GetDoubleGutterResults(timeStep, ids, gutterField);
                 return gutterResults;
