@@ -355,7 +355,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 		{
 			// For an element of domain type 6 that is not rational, a local storm event overrides
 			// the given storm frequency.
-			if (printHeader.ID > 0 && (this.DomainDataSet.ModelingElementType(printHeader.ID) == ModelingElementType.DomainElement && this.DomainDataSet.DomainElementTypeID(printHeader.ID) == 6 && !this.IsRationalMethod(printHeader.ID)))
+			if (printHeader.ID > 0 && (this.DomainDataSet.ModelingElementType(printHeader.ID) == ModelingElementType.DomainElement && this.DomainDataSet.DomainElementTypeID(printHeader.ID) == (int)DomainElementType.CatchmentElementManager && !this.IsRationalMethod(printHeader.ID)))
 			{
 				printHeader.StormEventGuid = this.LocalStormEventGuid(printHeader.ID);
 				if (printHeader.StormEventGuid != Guid.Empty)

@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 			{
                 if (!this.Header.FormType.ToString().ToUpperInvariant().StartsWith("FRMVOL"))
 				{
-					if (this.Header.FormType == DataType.FRMNODEPONDADD || this.DomainDataSet.DomainElementTypeID(this.Header.ID) == 7)
+					if (this.Header.FormType == DataType.FRMNODEPONDADD || this.DomainDataSet.DomainElementTypeID(this.Header.ID) == (int)DomainElementType.PondElementManager)
 					{
 						if (this.Header.Suffix == SuffixType.IN)
 							this.NodeDirection = NodeDirection.IN;
