@@ -124,9 +124,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 
 			// The result field depends on the element type: outfalls use outfall flow, ponds use
 			// total outflow, and every other type uses total inflow.
-			if (DomainDataSet.DomainElementTypeID(this.ID) == 5) //Outfall
+			if (DomainDataSet.DomainElementTypeID(this.ID) == (int)DomainElementType.OutfallElementManager) //Outfall
 				flows = (double[])outfallFlowResultField.GetValuesOverTime(this.ID, this.OwnerID);
-			else if (DomainDataSet.DomainElementTypeID(this.ID) == 6) //Pond
+			else if (DomainDataSet.DomainElementTypeID(this.ID) == (int)DomainElementType.CatchmentElementManager) //Pond
 				flows = (double[])outFlowResultField.GetValuesOverTime(this.ID, this.OwnerID);
 			else
 				flows = (double[])inFlowResultField.GetValuesOverTime(this.ID, this.OwnerID);
