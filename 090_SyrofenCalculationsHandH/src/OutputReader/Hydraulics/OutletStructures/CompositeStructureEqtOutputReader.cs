@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures
 		public override void Close(int scenarioID)
 		{
 			int iD = scenarioID;
-			if (iD > 0 && this.DomainDataSet.ModelingElementType(iD) == ModelingElementType.DomainElement && this.DomainDataSet.DomainElementTypeID(iD) == 8)
+			if (iD > 0 && this.DomainDataSet.ModelingElementType(iD) == ModelingElementType.DomainElement && this.DomainDataSet.DomainElementTypeID(iD) == (int)DomainElementType.PondOutletStructureElementManager)
 			{
 				ReferenceField referenceField = new ReferenceField(this.DomainDataSet.FieldManager.DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical", "PondOutletStructure") as IEditField);
 				iD = (int)referenceField.GetValue(scenarioID);

@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures
 			{
 				throw new InvalidOperationException("The wrong Id was provided.  Please pass in the conduit id.");
 			}
-			if (this.DomainDataSet.DomainElementTypeID(Math.Abs(aintId)) != 3)
+			if (this.DomainDataSet.DomainElementTypeID(Math.Abs(aintId)) != (int)DomainElementType.ConduitElementManager)
 			{
 				throw new InvalidOperationException("The wrong id was provided.  Please pass in the conduit id.");
 			}
