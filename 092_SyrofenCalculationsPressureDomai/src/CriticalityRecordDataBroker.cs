@@ -585,7 +585,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             continue;
           }
           if (((CriticalityResultDataConnection)ResultDataConnection).DomainDataSet.
-                    DomainElementTypeID(ID) == 71)
+                    DomainElementTypeID(ID) == (int)DomainElementType.PressureIsolationValveElementManager)
           {
             isolatingValvesIDs.Add(outageElemIDEnum.Current);
           }
@@ -602,7 +602,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         {
           // Segment element IDs are passed to DomainElementTypeID without the ID bound check.
           if (((CriticalityResultDataConnection)ResultDataConnection).DomainDataSet.
-                      DomainElementTypeID(elemIDEnum.Current) == 71)
+                      DomainElementTypeID(elemIDEnum.Current) == (int)DomainElementType.PressureIsolationValveElementManager)
           {
             isolatingValvesIDs.Add(elemIDEnum.Current);
           }
@@ -698,7 +698,7 @@ namespace Syrofen.Calculations.Pressure.Domain
             continue;
           }
           if (((CriticalityResultDataConnection)ResultDataConnection).DomainDataSet.
-                    DomainElementTypeID(ID) == 69)
+                    DomainElementTypeID(ID) == (int)DomainElementType.IdahoPipeElementManager)
           {
             isolatingValvesIDs.Add(outageElemIDEnum.Current);
           }
@@ -715,7 +715,7 @@ namespace Syrofen.Calculations.Pressure.Domain
         do
         {
           if (((CriticalityResultDataConnection)ResultDataConnection).DomainDataSet.
-                      DomainElementTypeID(elemIDEnum.Current) == 69)
+                      DomainElementTypeID(elemIDEnum.Current) == (int)DomainElementType.IdahoPipeElementManager)
           {
             isolatingValvesIDs.Add(elemIDEnum.Current);
           }
