@@ -268,7 +268,7 @@ namespace Syrofen.Calculations.StormSewer
       foreach (int linkID in linkIdsToNode)
       {
         bool flag = false;
-        if (this.EngineInput.DomainDataSet.DomainElementTypeID(linkID) == 3)
+        if (this.EngineInput.DomainDataSet.DomainElementTypeID(linkID) == (int)DomainElementType.ConduitElementManager)
           flag = (bool) domainElementField2.GetValue(linkID);
         if (!flag && (bool) domainElementField1.GetValue(linkID))
           ++num;

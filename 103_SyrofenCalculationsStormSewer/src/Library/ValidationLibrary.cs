@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.StormSewer.Library
                 if ((bool)isActiveField.GetValue(lateralLink))
                 {
                     ++numOfActives;
-                    if( !atLeastOneLinkIsLateral && domainDataSet.DomainElementTypeID(lateralLink)==24)
+                    if( !atLeastOneLinkIsLateral && domainDataSet.DomainElementTypeID(lateralLink)==(int)Syrofen.Domain.DomainElementType.LateralLinkElementManager)
                     {
                         atLeastOneLinkIsLateral=true;
                     }
@@ -210,7 +210,7 @@ namespace Syrofen.Calculations.StormSewer.Library
                 if ((bool)isActiveField.GetValue(lateralLink))
                 {
                     ++numOfActives;
-                    if (!atLeastOneLinkIsLateral && domainDataSet.DomainElementTypeID(lateralLink) == 24)
+                    if (!atLeastOneLinkIsLateral && domainDataSet.DomainElementTypeID(lateralLink) == (int)Syrofen.Domain.DomainElementType.LateralLinkElementManager)
                     {
                         atLeastOneLinkIsLateral = true;
                     }

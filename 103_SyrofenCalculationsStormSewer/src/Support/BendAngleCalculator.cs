@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.StormSewer.Support
                for (int i = 0; i < linkIds.Count; ++i)
                {
                     int linkId = linkIds[i];
-                    if (m_domainDataSet.DomainElementTypeID(linkId) != 3)
+                    if (m_domainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.ConduitElementManager)
                          continue;
                     if (linkId == upstreamLinkId)
                          continue;
@@ -186,7 +186,7 @@ namespace Syrofen.Calculations.StormSewer.Support
                for (int i = 0; i < linkIds.Count; ++i)
                {
                     int linkId = linkIds[i];
-                    if (m_domainDataSet.DomainElementTypeID(linkId) != 3)
+                    if (m_domainDataSet.DomainElementTypeID(linkId) != (int)DomainElementType.ConduitElementManager)
                          continue;
                     if (linkId == upstreamLinkId)
                          continue;

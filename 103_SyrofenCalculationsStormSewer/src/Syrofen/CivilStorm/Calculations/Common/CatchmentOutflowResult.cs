@@ -82,7 +82,7 @@ namespace Syrofen.CivilStorm.Calculations.Common
                 7,
                 6, scenario.AlternativeID(7));
 
-            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == 6)
+            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)Syrofen.Domain.DomainElementType.CatchmentElementManager)
             {
                 object value = field.GetValue(elementID);
 
