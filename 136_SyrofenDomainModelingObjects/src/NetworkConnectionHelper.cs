@@ -41,15 +41,15 @@ namespace Syrofen.Domain.ModelingObjects
 
                 // If the start node is a junction or outfall, the link's stop node is used.
                 if (
-                    (correpondingHwNodeDomainElementTypeId == 8) || // Junction
-                    (correpondingHwNodeDomainElementTypeId == 5))   //Outfall
+                    (correpondingHwNodeDomainElementTypeId == (int)DomainElementType.PondOutletStructureElementManager) || // Junction
+                    (correpondingHwNodeDomainElementTypeId == (int)DomainElementType.OutfallElementManager))   //Outfall
                 {
                     object stopId = stopIdDic[tapNodeReferencedId];
                     if ( stopId == null )
                         return 0;
                     return (int)stopId;
                 }
-                else if ( correpondingHwNodeDomainElementTypeId == 800 )  //Headwalls
+                else if ( correpondingHwNodeDomainElementTypeId == (int)DomainElementType.Headwall )  //Headwalls
                 {
                     // A headwall may link to another element that caps it, therefore we need to
                     // check if this begining hw node connects to a stop node. If this is the case then
