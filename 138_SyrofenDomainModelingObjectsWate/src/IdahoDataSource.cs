@@ -1118,7 +1118,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
           // Element types 54 and 55 are forced to Fixed. Any other element that is marked Fixed
           // goes back to Unknown.
-          if (domainDataSet.DomainElementTypeID(id) == 55 || domainDataSet.DomainElementTypeID(id) == 54)
+          if (domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.IdahoJunctionElementManager || domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.IdahoHydrantElementManager)
           {
             flushStatus.SetValue(elmtx, (int)DbCalculateStatusEnum.Fixed);
           }
