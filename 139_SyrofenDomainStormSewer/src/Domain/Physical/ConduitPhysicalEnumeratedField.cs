@@ -48,7 +48,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
         /// </summary>
         public override object GetValue(int elementID)
         {
-            if (DomainDataSet.DomainElementTypeID(elementID) == 3) 
+            if (DomainDataSet.DomainElementTypeID(elementID) == (int)Syrofen.Domain.DomainElementType.ConduitElementManager) 
             {
                 return base.GetValue(elementID);
             }
