@@ -64,8 +64,8 @@ namespace Syrofen.Drawing.Domain
 			{
 				// Types 14 and 603 are links, so the trace starts from their stop node. The
 				// topology field is read through element manager 21.
-				if (project.DomainDataSet.DomainElementTypeID(organizationId) == 14
-					|| project.DomainDataSet.DomainElementTypeID(organizationId) == 603)
+				if (project.DomainDataSet.DomainElementTypeID(organizationId) == (int)DomainElementType.PressurePipeElementManager
+					|| project.DomainDataSet.DomainElementTypeID(organizationId) == (int)DomainElementType.GasPipe)
 				{
 					IDomainElementManager feManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
 					IField stopNodeIdField = feManager.DomainElementField(

@@ -784,7 +784,7 @@ namespace Syrofen.Drawing.Domain
                     // type 15 ids are kept.
                     foreach(int id in junctionIds)
                     {
-                        if (project.DomainDataSet.DomainElementTypeID(id) == 15)
+                        if (project.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.JunctionChamberElementManager)
                         {
                             retVal.Add(id);
                         }
