@@ -77,7 +77,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				bool flag = false;
 				// Type 800 with boundary type 2, or type 8, as the previous node decides the order
 				// by whether the stored start node is type 7.
-				if(domainDataSet.DomainElementTypeID(base.PreviousElementID) == 800)
+				if(domainDataSet.DomainElementTypeID(base.PreviousElementID) == (int)DomainElementType.Headwall)
 				{
 					IField @field = domainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					int boundaryType = (int)@field.GetValue(base.PreviousElementID);
@@ -86,9 +86,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 						flag = true;
 					}
 				}
-				if(flag || domainDataSet.DomainElementTypeID(base.PreviousElementID) == 8)
+				if(flag || domainDataSet.DomainElementTypeID(base.PreviousElementID) == (int)DomainElementType.PondOutletStructureElementManager)
 				{
-					if(domainDataSet.DomainElementTypeID(stopNodeID) == 7)
+					if(domainDataSet.DomainElementTypeID(stopNodeID) == (int)DomainElementType.PondElementManager)
 					{
 						isCorrectOrderValue = true;
 					}
@@ -324,7 +324,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 		private bool HasControlStructure(int elementId)
 		{
-			if(base.DomainElementManager.DomainDataSet.DomainElementTypeID(elementId) != 8)
+			if(base.DomainElementManager.DomainDataSet.DomainElementTypeID(elementId) != (int)DomainElementType.PondOutletStructureElementManager)
 			{
 				return false;
 			}

@@ -84,7 +84,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                 // Elements of type 26 are dropped from the builder's list before station data is
                 // built, so they never get stationing rows.
-                if (Manager.DomainDataSet.DomainElementTypeID(elementID) == 26)
+                if (Manager.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.TapNodeElementManager)
                 {
                     profilebuilder.ValidElementIDs.RemoveAt(i);
                 }

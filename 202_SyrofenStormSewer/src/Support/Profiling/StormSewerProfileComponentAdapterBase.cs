@@ -213,7 +213,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			{
 				// When the previous element is a pond, a section start node of type ID 7 also
 				// counts as matching the result storage order.
-				if ( this.DomainElementManager.DomainDataSet.DomainElementTypeID( sectionStartNodeIDFromResultFile ) == 7 )
+				if ( this.DomainElementManager.DomainDataSet.DomainElementTypeID( sectionStartNodeIDFromResultFile ) == (int)DomainElementType.PondElementManager )
 				{
 					isMatchingResultStorage = true;
 				}
