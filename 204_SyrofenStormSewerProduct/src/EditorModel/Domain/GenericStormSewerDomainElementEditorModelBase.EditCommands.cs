@@ -557,7 +557,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 // Only connected links of element type 3 are kept, so other link types never
                 // appear as choices.
-                if (Project.DomainDataSet.DomainElementTypeID(inPipes[i]) == 3)
+                if (Project.DomainDataSet.DomainElementTypeID(inPipes[i]) == (int)DomainElementType.ConduitElementManager)
                 {
                     allpipes.Add(inPipes[i]);
                 }
@@ -565,7 +565,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             for (int i = 0; i < outpipes.Count; i++)
             {
-                if (Project.DomainDataSet.DomainElementTypeID(outpipes[i]) == 3)
+                if (Project.DomainDataSet.DomainElementTypeID(outpipes[i]) == (int)DomainElementType.ConduitElementManager)
                 {
                     allpipes.Add(outpipes[i]);
                 }

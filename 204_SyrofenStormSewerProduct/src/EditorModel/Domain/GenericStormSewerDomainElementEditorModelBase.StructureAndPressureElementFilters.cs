@@ -146,7 +146,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 					{
 						outcomingLinkID = outcomingLinkIDs[i];
 						// Link IDs of zero or less are skipped before their type is looked up.
-						if (outcomingLinkID > 0 && Manager.DomainDataSet.DomainElementTypeID(outcomingLinkID) == 3)
+						if (outcomingLinkID > 0 && Manager.DomainDataSet.DomainElementTypeID(outcomingLinkID) == (int)DomainElementType.ConduitElementManager)
 						{
 							headwallIsInletLink = true;
 						}

@@ -498,7 +498,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 			}
 
 			// Links of element type 10 are never selectable.
-			if(DomainDataSet.DomainElementTypeID(alinkId) == 10)
+			if(DomainDataSet.DomainElementTypeID(alinkId) == (int)DomainElementType.GutterLinkElementManager)
 			{
 				return false;
 			}

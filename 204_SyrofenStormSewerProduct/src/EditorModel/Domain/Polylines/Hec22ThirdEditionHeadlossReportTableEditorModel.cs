@@ -78,8 +78,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         {
           // Only nodes whose element type ID is 1 or 2 are kept; stop nodes of any other type
           // never yield rows.
-          if (this.Manager.DomainDataSet.DomainElementTypeID(nodeIds[ nodeIndex ]) == 2 ||
-              this.Manager.DomainDataSet.DomainElementTypeID(nodeIds[ nodeIndex ]) == 1)
+          if (this.Manager.DomainDataSet.DomainElementTypeID(nodeIds[ nodeIndex ]) == (int)DomainElementType.CatchBasinElementManager ||
+              this.Manager.DomainDataSet.DomainElementTypeID(nodeIds[ nodeIndex ]) == (int)DomainElementType.ManholeElementManager)
           {
             uniqueEndNodeIDsForThisModel.Add(nodeIds[ nodeIndex ]);
           }
