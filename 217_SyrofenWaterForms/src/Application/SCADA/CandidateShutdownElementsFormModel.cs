@@ -199,7 +199,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
         public bool IsPipe(int id)
         {
             IDomainDataSet dataSet = (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
-            return dataSet.DomainElementTypeID(id) == 69;
+            return dataSet.DomainElementTypeID(id) == (int)DomainElementType.IdahoPipeElementManager;
         }
 
         public void ZoomToBrokenPipe(string zoom)

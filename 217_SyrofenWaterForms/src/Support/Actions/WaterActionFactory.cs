@@ -157,12 +157,12 @@ namespace Syrofen.Water.Forms.Support.Actions {
 			// Only the two element type ids 68 and 72 have a curve action. Each records its own
 			// feature tracking mark before the action is returned. Any other type returns null
 			// with nothing tracked, so callers must check the result for null.
-			if (currentProject.DomainDataSet.DomainElementTypeID(elementID) == 68)
+			if (currentProject.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.StandardPumpElementManager)
 			{
 				applicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.PumpCurve);
 				return new OpenPumpCurveAction(GetQueryApplicationState<IQueryApplicationState>(), elementID);
 			}
-			else if (currentProject.DomainDataSet.DomainElementTypeID(elementID) == 72)
+			else if (currentProject.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.VariableSpeedPumpBatteryElementManager)
 			{
 				applicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.VSPBPumpCurve);
 				return new OpenVSPBPumpCurveAction(GetQueryApplicationState<IQueryApplicationState>(), elementID);

@@ -400,7 +400,7 @@ namespace Syrofen.Water.Forms.Application.Components.Curves.PumpPerformance
                 if (_pumpDefinitionLabel == null)
                 {
                     IField pdSource = null;
-                    if( PumpElementManager.DomainDataSet.DomainElementTypeID(this.ElementId) == 68)
+                    if( PumpElementManager.DomainDataSet.DomainElementTypeID(this.ElementId) == (int)DomainElementType.StandardPumpElementManager)
                     {
                         pdSource = PumpElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical");
                     }

@@ -112,7 +112,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                 "HmiScenarioResultRecord");
 
             //determine if this is a battery or not
-            if (PumpElementManager.DomainDataSet.DomainElementTypeID(DomainElementID) == 72)
+            if (PumpElementManager.DomainDataSet.DomainElementTypeID(DomainElementID) == (int)DomainElementType.VariableSpeedPumpBatteryElementManager)
             {
                 IResultTimeVariantField batteryField = (IResultTimeVariantField)PumpElementManager.ResultField(
                     "IdahoBatteryResults_NumberOfRunningLagPumps",
@@ -372,7 +372,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
             IField idField = null;
             // Type 68 elements read the pump definition ID; all others read the definition from
             // the VSPB manager.
-            if (PumpElementManager.DomainDataSet.DomainElementTypeID(DomainElementID) == 68)
+            if (PumpElementManager.DomainDataSet.DomainElementTypeID(DomainElementID) == (int)DomainElementType.StandardPumpElementManager)
             {
                 idField = PumpElementManager.DomainElementField("Physical_PumpDefinitionID",
                     "Physical");
