@@ -1526,7 +1526,7 @@ namespace Syrofen.Drawing.Domain
 
       // Each invert field is returned only when its field type exists and the link type supports
       // it; otherwise it is null.
-      if (linkElementManager.DomainDataSet.DomainDataSetType().AlternativeType(4).FieldTypeExists("Physical_UpstreamInvert"))
+      if (linkElementManager.DomainDataSet.DomainDataSetType().AlternativeType((int)AlternativeType.PhysicalAlternative).FieldTypeExists("Physical_UpstreamInvert"))
       {
         Syrofen.Support.Support.IField upstreamInvertField = linkElementManager.DomainElementField("Physical_UpstreamInvert", "Physical");
         if (linkElementManager.DomainElementType().SupportsFieldType(upstreamInvertField.Id, true))
@@ -1535,7 +1535,7 @@ namespace Syrofen.Drawing.Domain
         }
       }
 
-      if (linkElementManager.DomainDataSet.DomainDataSetType().AlternativeType(4).FieldTypeExists("Physical_DownstreamInvert"))
+      if (linkElementManager.DomainDataSet.DomainDataSetType().AlternativeType((int)AlternativeType.PhysicalAlternative).FieldTypeExists("Physical_DownstreamInvert"))
       {
         Syrofen.Support.Support.IField downstreamInvertField = linkElementManager.DomainElementField("Physical_DownstreamInvert", "Physical");
         if (linkElementManager.DomainElementType().SupportsFieldType(downstreamInvertField.Id, true))
