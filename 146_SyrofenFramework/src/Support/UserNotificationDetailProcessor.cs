@@ -119,7 +119,7 @@ namespace Syrofen.Framework.Support
 			ProgressValue = 0;
 			ProgressDescription = TextManager.Current["unpRetrievingElementIds"];
 
-			HmIDCollection collectionAllUserNotificationSupportingElementId = adataset.DomainDataSetType().AlternativeType(3).SupportedDomainElementTypeIDs();
+			HmIDCollection collectionAllUserNotificationSupportingElementId = adataset.DomainDataSetType().AlternativeType((int)AlternativeType.HMIActiveTopologyAlternative).SupportedDomainElementTypeIDs();
 			int size = collectionAllUserNotificationSupportingElementId.Count;
 			int counter = 0;
 
