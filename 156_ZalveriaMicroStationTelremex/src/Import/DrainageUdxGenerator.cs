@@ -33,7 +33,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 
 			// Alternative type 100 holds all imported fields; its Id is stored so later writes can
 			// find them.
-			pAlt = m_pImporterProject.DomainDataSet.DomainDataSetType().AlternativeType( 100 );
+			pAlt = m_pImporterProject.DomainDataSet.DomainDataSetType().AlternativeType( (int)AlternativeType.HMIUserDefinedExtensionsAlternative );
 
 
       m_pImporterProject.TelremexAlternativeTypeId = pAlt.Id;
