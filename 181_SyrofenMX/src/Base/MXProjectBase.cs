@@ -584,7 +584,7 @@ namespace Syrofen.MX.Base
                 // alternative type 100 and cached. Setting a positive value bypasses that lookup.
                 if (m_MXAlternativeId <= 0)
                 {
-                    IAlternativeType type = DomainDataSet.DomainDataSetType().AlternativeType(100);
+                    IAlternativeType type = DomainDataSet.DomainDataSetType().AlternativeType((int)AlternativeType.HMIUserDefinedExtensionsAlternative);
 
                     m_MXAlternativeId = type.Id;
                 }
