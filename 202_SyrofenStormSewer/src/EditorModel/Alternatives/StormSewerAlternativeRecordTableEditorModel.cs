@@ -70,7 +70,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 			// Columns are grouped by their field type's OrderIndex and the groups are sorted by
 			// it; within a group the fields keep their original order. With indexes 5,2,5 the
 			// result is the index-2 field, then both index-5 fields.
-			if (AlternativeTypeId == 4 && DomainElementType.Id == 3)
+			if (AlternativeTypeId == (int)AlternativeType.PhysicalAlternative && DomainElementType.Id == (int)Syrofen.Domain.DomainElementType.ConduitElementManager)
 			{
 				this.InitializeStandardAlternativeFieldDefinitions();
 
@@ -123,7 +123,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 				#endregion
 				return;
 			}
-			if (AlternativeTypeId == 4 && DomainElementType.Id == 2)
+			if (AlternativeTypeId == (int)AlternativeType.PhysicalAlternative && DomainElementType.Id == (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager)
 			{
 				this.InitializeStandardAlternativeFieldDefinitions();
 				#region special columns
