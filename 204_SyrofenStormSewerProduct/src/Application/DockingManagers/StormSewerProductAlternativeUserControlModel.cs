@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 
    // Type ID 7 gets the hydrology editor with a fixed "Hydrologic" caption; every other type falls
    // through to the record table form, captioned with its alternative type name.
-   if (alternative.AlternativeTypeID == 7)
+   if (alternative.AlternativeTypeID == (int)AlternativeType.HydrologicAlternative)
     return new StormSewer.Application.Alternatives.HydrologyAlternativeEditorFormModel(ParentFormUIModel, treeEditorModel, treeNodeModel, "Hydrologic", ApplicationModel, FeatureManager, ZoomToElementHandler, SelectionInteraction, SelectionSetInteraction);
  
    else
