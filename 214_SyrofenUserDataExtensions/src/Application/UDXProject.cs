@@ -671,7 +671,7 @@ namespace Syrofen.UserDataExtensions.Application
 
 					if (containsAll == false)
 					{
-						IAlternativeType simpleAlternativeType = DomainDataSet.DomainDataSetType().AlternativeType(100);
+						IAlternativeType simpleAlternativeType = DomainDataSet.DomainDataSetType().AlternativeType((int)AlternativeType.HMIUserDefinedExtensionsAlternative);
 
 						// The appended entry uses the translated Name, whereas listed types use
 						// their Label.
