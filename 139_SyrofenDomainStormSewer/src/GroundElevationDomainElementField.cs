@@ -46,7 +46,7 @@ namespace Syrofen.Domain.StormSewer
 		{
 			// For element type 9 only the ground values change. Otherwise the rim is also written,
 			// for rows whose follow-ground flag equals true.
-			if ( DomainElementType.Id != 9 )
+			if ( DomainElementType.Id != (int)Syrofen.Domain.DomainElementType.CrossSectionNodeElementManager )
 			{
                 FilterContextCollection filterContextCollection = new FilterContextCollection();
                 filterContextCollection.Add(SetRimToGroundElevationField, ComparisonOperator.EqualTo, true );
