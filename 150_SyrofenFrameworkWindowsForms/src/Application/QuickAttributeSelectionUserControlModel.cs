@@ -340,7 +340,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
                     DomainElementTypeCollection domainElementTypeCollection = this.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
                     foreach (IDomainElementType elementType in domainElementTypeCollection)
                     {
-                        if (elementType.Id != 10 && elementType.Id != 6)
+                        if (elementType.Id != (int)Syrofen.Domain.DomainElementType.GutterLinkElementManager && elementType.Id != (int)Syrofen.Domain.DomainElementType.CatchmentElementManager)
                         {
                             BuildDomainElementFiledCollection(elementType.Id, dictionaryAddedFields);
                         }

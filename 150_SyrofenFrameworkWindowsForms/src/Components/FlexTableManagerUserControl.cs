@@ -1081,7 +1081,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
                 foreach ( IDomainElementType domainElementType in domainElementTypeCollection )
                 {
-                    if ( ( domainElementType.Id != 10 ) && ( domainElementType.Id != 6 ) )
+                    if ( ( domainElementType.Id != (int)DomainElementType.GutterLinkElementManager ) && ( domainElementType.Id != (int)DomainElementType.CatchmentElementManager ) )
                     {
                         GetApplicableDomainElementTypeIDs( domainElementType.Id, domainProject, ref elementTypeIDs );
                     }
