@@ -756,9 +756,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 // The stored value is unboxed as an int before it is cast to the enum, so the
                 // field must hold an int.
-                return (GrateFlowOption)(int)(
+                return (GrateFlowOption)(int)
                                         ((GrateInletOnGradeWorksheetElementManager)this.Manager).
-                                        GrateFlowOptionField).GetValue(this.Id);
+                                        GrateFlowOptionField.GetValue(this.Id);
             }
         }
 
