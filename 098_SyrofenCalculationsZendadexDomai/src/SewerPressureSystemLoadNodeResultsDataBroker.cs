@@ -133,8 +133,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                                 String fieldTypeName)
         {
             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               (
-                                (ZendadexResultDataConnection)ResultDataConnection)
+                               ((ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 
             GravityOutputReaderBase sewerGravityOutputReader =

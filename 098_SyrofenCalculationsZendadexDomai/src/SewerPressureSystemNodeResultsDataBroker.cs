@@ -130,8 +130,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                                 Int32 scenarioID, String fieldTypeName)
         {
             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               (
-                                (ZendadexResultDataConnection)ResultDataConnection)
+                               ((ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 
             GravityOutputReaderBase sewerGravityOutputReader =

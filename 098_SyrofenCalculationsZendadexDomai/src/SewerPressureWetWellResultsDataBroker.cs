@@ -152,8 +152,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // Total outflow is read from the gravity-side link results, not from
                             // the pressure file.
                             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               (
-                                (ZendadexResultDataConnection)ResultDataConnection)
+                               ((ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 
                             GravityOutputReaderBase sewerGravityOutputReader =
@@ -299,8 +298,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public override Array GetValuesOverTime(Int32 elementID, Int32 scenarioID, String fieldTypeName)
         {
             IGravityOutputReaderWrapper iGravityOutputReader = (IGravityOutputReaderWrapper)
-                               (
-                                (ZendadexResultDataConnection)ResultDataConnection)
+                               ((ZendadexResultDataConnection)ResultDataConnection)
                                 .GetOutputReaderFor(scenarioID);
 
             GravityOutputReaderBase sewerGravityOutputReader =
@@ -447,8 +445,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 ((ZendadexResultDataConnection)ResultDataConnection).UseHydrologicTimeSteps = true;
                 ((ZendadexResultDataConnection)ResultDataConnection).UseReportingHydraulicTimeSteps = false;
 
-                Int32 numHTS = (
-                                (ZendadexResultDataConnection)ResultDataConnection).
+                Int32 numHTS = ((ZendadexResultDataConnection)ResultDataConnection).
                                 TimeStepsInSeconds(scenarioID).Length;
 
                 Double[] hydrologicTimeStepFlows = new Double[numHTS];
