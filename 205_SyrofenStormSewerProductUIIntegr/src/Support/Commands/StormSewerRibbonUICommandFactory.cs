@@ -1387,10 +1387,10 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                new RibbonActionCommand<bool>(
                   this.ParentFormUIModel,
                   "ComponentsLibraryUpdater",
-                  (this
+                  this
                      .ParentFormUIModel
                      .ApplicationModel
-                     .GetActionFactory<StormSewerProductActionFactory>())
+                     .GetActionFactory<StormSewerProductActionFactory>()
                   .GetUpdateConduitDescriptionsAction(showProgress,
                      showResults,
                      overrideFilter,
