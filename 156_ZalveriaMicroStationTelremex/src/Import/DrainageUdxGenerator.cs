@@ -44,7 +44,7 @@ namespace Zalveria.MicroStation.Telremex.Import
 				// Those entries keep whatever Id they had and are not reattached to element types.
 				if( !pAlt.FieldTypeExists( udxField.Name ) )
 				{
-					udxField.Id = ( pAlt.AddFieldType( udxField.Name, udxField.FieldType ) ).Id;
+					udxField.Id = pAlt.AddFieldType( udxField.Name, udxField.FieldType ).Id;
 					pField = ( pAlt.FieldType( udxField.Id ) );
           pField.Category = udxField.Category;
           pField.Label = udxField.DisplayName;
