@@ -283,7 +283,7 @@ namespace Syrofen.StormSewer.EditorModel
 
 			// Product 12 gets none of the constant or bank-channel roughness fields; the per-bank
 			// material commands exist only when these fields do.
-			if ( ( this.Project.ProjectManager.ApplicationModel ).Description.HmiProduct != 12 )
+			if ( this.Project.ProjectManager.ApplicationModel.Description.HmiProduct != 12 )
 			{
 				field = AttributeNamed( "ConstantRoughnessType_ManningsN" );
 				FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue, NumericPresentationManager[ ( field as IDomainField ).FieldType.NumericFormatterName ] ) );
@@ -335,7 +335,7 @@ namespace Syrofen.StormSewer.EditorModel
 
 				// Products 9 and 15 also drop the depth and flow roughness curves. This matches
 				// the restricted list in AvailableRoughenssType.
-				if ( ( this.Project.ProjectManager.ApplicationModel ).Description.HmiProduct != 9 && ( this.Project.ProjectManager.ApplicationModel ).Description.HmiProduct != 15 )
+				if ( this.Project.ProjectManager.ApplicationModel.Description.HmiProduct != 9 && this.Project.ProjectManager.ApplicationModel.Description.HmiProduct != 15 )
 				{
 					field = AttributeNamed( "RoughnessDepthCurve" );
 					FieldDefinitions.Add( new CollectionDomainFieldDefinition( field.Name, typeof( RoughnessDepthCurveTableEditorModel ), this, NumericPresentationManager, field, field.Name, ( field as IEditField ).DefaultValue ) );
@@ -409,7 +409,7 @@ namespace Syrofen.StormSewer.EditorModel
 
 			
 			// Pipe-arch and box dimensions are also left out for product 12.
-			if ( ( this.Project.ProjectManager.ApplicationModel ).Description.HmiProduct != 12 )
+			if ( this.Project.ProjectManager.ApplicationModel.Description.HmiProduct != 12 )
 			{
 				fieldShape = AttributeNamed( "PipeArchType_FullArea" );
 				FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, fieldShape, fieldShape.Name, ( fieldShape as IEditField ).DefaultValue, NumericPresentationManager[ ( fieldShape as IDomainField ).FieldType.NumericFormatterName ] ) );
@@ -931,8 +931,8 @@ namespace Syrofen.StormSewer.EditorModel
 				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.ConstantRoughness ], ( int ) CatalogConduit_ConduitRoughnessType.ConstantRoughness ) );
 				roughnessList.Add( new DictionaryEntryEx( RoughnessTypeToLabelMap[ CatalogConduit_ConduitRoughnessType.HorizontalSegment ], ( int ) CatalogConduit_ConduitRoughnessType.HorizontalSegment ) );
 			
-				if ( ( this.Project.ProjectManager.ApplicationModel ).Description.HmiProduct != 9 &&
-					( this.Project.ProjectManager.ApplicationModel ).Description.HmiProduct != 15 )
+				if ( this.Project.ProjectManager.ApplicationModel.Description.HmiProduct != 9 &&
+					this.Project.ProjectManager.ApplicationModel.Description.HmiProduct != 15 )
 				{
 					roughnessList.Add(new DictionaryEntryEx(RoughnessTypeToLabelMap[CatalogConduit_ConduitRoughnessType.RoughnessDepth], ( int ) CatalogConduit_ConduitRoughnessType.RoughnessDepth));
 					roughnessList.Add(new DictionaryEntryEx(RoughnessTypeToLabelMap[CatalogConduit_ConduitRoughnessType.RoughnessFlow], ( int ) CatalogConduit_ConduitRoughnessType.RoughnessFlow));

@@ -122,11 +122,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections
       IEditField ief = null;
 
       ief = CollectionFieldListManager.Field( "DiversionRatingCurve_SystemFlow" ) as IEditField;
-      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this , ief , ( ief ).Name , ief.DefaultValue ,
+      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this , ief , ief.Name , ief.DefaultValue ,
                           NumericPresentationManager[ ( ief as IDomainField ).FieldType.NumericFormatterName ] ) );
 
       ief = CollectionFieldListManager.Field( "DiversionRatingCurve_DivertedFlow" ) as IEditField;
-      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this , ief , ( ief ).Name , ief.DefaultValue ,
+      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this , ief , ief.Name , ief.DefaultValue ,
                           NumericPresentationManager[ ( ief as IDomainField ).FieldType.NumericFormatterName ] ) );
     }
 

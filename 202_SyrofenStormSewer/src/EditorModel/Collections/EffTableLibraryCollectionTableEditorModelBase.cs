@@ -62,7 +62,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
       // The factor uses three fixed digits with trailing zeros dropped.
       ief = CollectionFieldListManager.Field( "EffTableCurve_ExtremeFlowFactor" ) as IEditField;
-      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this , ief , ( ief ).Name , ief.DefaultValue ,
+      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this , ief , ief.Name , ief.DefaultValue ,
                                                               NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.FixedThreeDigitsZeroOff ) ] ) );
     }
 

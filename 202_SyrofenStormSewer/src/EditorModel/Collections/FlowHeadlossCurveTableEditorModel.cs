@@ -143,11 +143,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections
       IEditField ief = null;
 
       ief = CollectionFieldListManager.Field( "GenericFlowHeadlossCurve_Flow" ) as IEditField;
-      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ( ief ).Name, ief.DefaultValue,
+      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue,
                               NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.VolumeUnit) ] ) );
 
       ief = CollectionFieldListManager.Field( "GenericFlowHeadlossCurve_Headloss" ) as IEditField;
-      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ( ief ).Name, ief.DefaultValue,
+      FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue,
                               NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.StageAndElevation ) ] ) );
     }
 
