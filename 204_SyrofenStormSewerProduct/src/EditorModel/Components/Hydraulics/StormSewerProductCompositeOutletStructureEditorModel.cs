@@ -733,7 +733,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
          if ( ( StructureTopology != null ) && StructureTopology.HasTopology )
          {
-            retVal = ( StructureTopology ).Clone() as IOutletStructureTopologyData;
+            retVal = StructureTopology.Clone() as IOutletStructureTopologyData;
 
             retVal.StopNodeID = downstreamElementID;
 
