@@ -87,7 +87,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		/// </summary>
 		public IAlternativeRecord AlternativeRecord()
 		{
-			return ( AlternativeBaseElevationField ).AlternativeRecord();
+			return AlternativeBaseElevationField.AlternativeRecord();
 		}
 
 		public void SetValues( SetValuesOperation operation, object value, FilterContextCollection filterContextCollection )
