@@ -122,5 +122,23 @@ namespace Bentley.Collaboration.Core.Tests
             }
             Assert.Contains("execute Send () in WhiteboardProvider", recorder.All);
         }
+
+        [Fact]
+        public void IceCandidateSendsTheAddressAndPortSetOnIt()
+        {
+            var item = new Bentley.Collaboration.Core.Models.JingleModels.CandidateIceUdpItem();
+            item.IPAddress = System.Net.IPAddress.Parse("192.168.1.20");
+            item.Port = 5000;
+            item.Component = 1;
+
+            var sent = (Matrix.Xmpp.Jingle.Candidates.CandidateIceUdp)item.GetType()
+                .GetMethod("ToMatrix", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(item, null);
+
+            Assert.Equal("192.168.1.20", sent.IPAddress.ToString());
+            Assert.Equal(5000, sent.Port);
+            Assert.Equal(1, sent.Component);
+            Assert.Equal(item.Id, sent.Id);
+        }
     }
 }

@@ -99,12 +99,11 @@ namespace Bentley.Collaboration.Core.Models.JingleModels {
         /// <summary>
         /// Wraps the given candidate without generating an id.
         /// </summary>
-        internal CandidateIceUdpItem(CandidateIceUdp candidateIceUdp) {
+        internal CandidateIceUdpItem(CandidateIceUdp candidateIceUdp) : base(candidateIceUdp) {
             m_candidateIceUdp = candidateIceUdp;
         }
 
-        public CandidateIceUdpItem() {
-            m_candidateIceUdp = new CandidateIceUdp();
+        public CandidateIceUdpItem() : this(new CandidateIceUdp()) {
             // Generates an id on the ICE candidate held by this class.
             m_candidateIceUdp.GenerateId();
         }
