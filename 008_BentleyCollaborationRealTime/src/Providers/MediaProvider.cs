@@ -202,7 +202,7 @@ namespace Bentley.Collaboration.RealTime.Providers
                     // the media twice.
                     if (c.State == ConnectionState.Closing || c.State == ConnectionState.Failing)
                     {
-                        var peerInfo = m_remoteMediasAndConnetions.Where(item => item.Key.RemoteUserId == remoteMedia.Id && item.Key.MediaType == MediaType.Audio).FirstOrDefault().Key;
+                        var peerInfo = m_remoteMediasAndConnetions.Where(item => item.Key.RemoteUserId == remoteUserId && item.Key.MediaType == MediaType.Audio).FirstOrDefault().Key;
                         if (peerInfo != null)
                         {
                             m_remoteMediasAndConnetions.Remove(peerInfo);
@@ -271,7 +271,7 @@ namespace Bentley.Collaboration.RealTime.Providers
                         }
                         if (c.State == ConnectionState.Closing || c.State == ConnectionState.Failing)
                         {
-                            var peerInfo = m_remoteMediasAndConnetions.Where(item => item.Key.RemoteUserId == remoteMedia.Id && item.Key.MediaType == MediaType.Screen).FirstOrDefault().Key;
+                            var peerInfo = m_remoteMediasAndConnetions.Where(item => item.Key.RemoteUserId == remoteUserId && item.Key.MediaType == MediaType.Screen).FirstOrDefault().Key;
                             if (peerInfo != null)
                             {
                                 if (m_layoutManager != null)
