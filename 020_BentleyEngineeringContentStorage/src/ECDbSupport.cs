@@ -687,10 +687,10 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         {
           foreach (IECPropertyValue value in criteria.ValueList)
           {
-            // The index is incremented before use, so names start one past the existing count.
-            // With 2 entries already present, three values are named b3, b4 and b5.
-            ndx++;
+            // The index is incremented after use, so names start at the existing count.
+            // With 2 entries already present, three values are named b2, b3 and b4.
             string bindVariableName = bindVariablePrefix+ndx;
+            ndx++;
             sw.Write ( seperator + bindVariableName );
             // Null values are bound as DBNull so the provider receives a database null.
             if ( value.IsNull)

@@ -764,6 +764,11 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 
             bool           useBindVars           = (null != relationalStorageSession);
 
+            if (null == query.RowSelectionData)
+            {
+                query.RowSelectionData = new ECRowSelectionData();
+            }
+
             string         bindPrefix            = null;
             IList          whereClauseBindValues = null;
             string         whereBindNamePrefix   = null;
@@ -772,11 +777,6 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 bindPrefix            = relationalStorageSession.SQLBindVariablePrefix;
                 whereClauseBindValues = query.RowSelectionData.WhereClauseBindValues;
                 whereBindNamePrefix   = bindPrefix + WHERE_CLAUSE_BIND_NAME_PREFIX;
-            }
-
-            if (null == query.RowSelectionData)
-            {
-                query.RowSelectionData = new ECRowSelectionData();
             }
 
             string     lengthSignature = string.Empty;

@@ -484,8 +484,8 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 aa(this, eventArgs);
                 thereAreCancellers = eventArgs.Cancel;
             }
-            // When the update is cancelled, the updated event is still raised. When the update
-            // succeeds, no updated event is raised from this method.
+            // When the update is cancelled, no updated event is raised. When the update
+            // succeeds, the updated event is raised from this method.
             if (!thereAreCancellers)
             {
                 ApplyTemporalControl(topoInstance);
@@ -529,9 +529,6 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     throw new Exception(String.Empty, ex);
                 }
                 EndLogicalGroup();
-            }
-            else
-            {
                 if (null != ab)
                 {
                     ECUpdatedObjectEventArgs eventArgs = new ECUpdatedObjectEventArgs(topoInstance);

@@ -742,8 +742,6 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     bool hasJoins = dbClass.Joins != null && 0 < dbClass.Joins.Count;
                     foreach (IECPropertySortInfo propSortInfo in sortedClassCriteria.SortInfo)
                     {
-                        if (needsComma)
-                            orderByClauseBuilder.Append(", ");
                         ECDbPrimitivePropertyWithInstructions primitiveProperty = null;
                         // With joins present, a sort property is looked up in every mapped table
                         // in dictionary order, and the first table that maps the name wins.
@@ -766,6 +764,8 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                         // written, so a skipped entry does not leave a stray comma.
                         if (null != primitiveProperty)
                         {
+                            if (needsComma)
+                                orderByClauseBuilder.Append(", ");
                             orderByClauseSegment = primitiveProperty.TableName + "." + primitiveProperty.ColumnName;
                             // Length and area pseudo-properties have no real column of their own.
                             // On spatial sessions the ORDER BY uses the session's length or area
