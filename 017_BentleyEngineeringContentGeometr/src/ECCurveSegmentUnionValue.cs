@@ -288,9 +288,10 @@ namespace Bentley.EngineeringContent.Geometry
         /// </summary>
         public virtual object Clone()
         {
-            // The existing RealValue object is passed in, not a copy, so the clone takes that
-            // segment over and re-parents it to its own arm.
-            ECCurveSegmentUnionValue clone = new ECCurveSegmentUnionValue ( this.Property, this.Container, this.ArrayIndex, this.RealValue );
+            // A copy of the segment is passed in, and the container is set only after construction,
+            // so the Add does not write the clone back over this value in the owning array.
+            ECCurveSegmentUnionValue clone = new ECCurveSegmentUnionValue ( this.Property, null, this.ArrayIndex, (null == this.RealValue) ? null : (ECCurveSegmentValue)this.RealValue.Clone() );
+            clone.m_container = this.Container;
             return clone;
         }
 

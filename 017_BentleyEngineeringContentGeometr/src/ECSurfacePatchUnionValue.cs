@@ -293,9 +293,11 @@ namespace Bentley.EngineeringContent.Geometry
         /// <returns></returns>
         public virtual object Clone ()
             {
-            // The copy keeps the same property, container and index, and receives the polygon
-            // object through the constructor, which re-parents that polygon into the copy's array.
-            ECSurfacePatchUnionValue copy = new ECSurfacePatchUnionValue (Property, Container, ArrayIndex, this.RealValue);
+            // The copy keeps the same property, container and index, and receives a copy of the
+            // polygon; the container is set after construction so the Add does not write the copy
+            // back over this value in the owning array.
+            ECSurfacePatchUnionValue copy = new ECSurfacePatchUnionValue (Property, null, ArrayIndex, (null == this.RealValue) ? null : (ECSurfacePatchValue)this.RealValue.Clone ());
+            copy.m_container = Container;
             return copy;
             }
 

@@ -75,6 +75,29 @@ namespace Bentley.EngineeringContent.Geometry.Tests
 		}
 
 		/// <summary>
+		/// A union value read from its owner's array clones into its own segment or polygon: the
+		/// original keeps its object, which stays in the owner's array.
+		/// </summary>
+		[Fact]
+		public void ClonesUnionValueWithoutTakingItsGeometry()
+		{
+			ECCurveValue curve = MakeCurve(1, 2, 5, 2);
+			ECCurveSegmentUnionValue segment = (ECCurveSegmentUnionValue)((IECArrayValue)curve["Segments"])[0];
+			ECCurveSegmentUnionValue segmentClone = (ECCurveSegmentUnionValue)segment.Clone();
+			Assert.NotSame(segment.RealValue, segmentClone.RealValue);
+			Assert.Same(segment["LineString"], segment.RealValue.Container);
+			Assert.Same(segment.RealValue, curve.Segments[0]);
+
+			ECSurfaceValue surface = new ECSurfaceValue();
+			surface.Patches.Add(new ECPolygonValue());
+			ECSurfacePatchUnionValue patch = (ECSurfacePatchUnionValue)((IECArrayValue)surface["Patches"])[0];
+			ECSurfacePatchUnionValue patchClone = (ECSurfacePatchUnionValue)patch.Clone();
+			Assert.NotSame(patch.RealValue, patchClone.RealValue);
+			Assert.Same(patch["Polygon"], patch.RealValue.Container);
+			Assert.Same(patch.RealValue, surface.Patches[0]);
+		}
+
+		/// <summary>
 		/// The geometry schema knows its geometry types: a class with a point property and a
 		/// multipolygon property has both as geometry, told apart by kind.
 		/// </summary>
