@@ -118,7 +118,13 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
                     }
                     else
                     {
-                        m_keyValues.Add(nameAttrib.InnerText, valueAttrib.InnerText);
+                        // A string key is stored as a quoted literal ('value'); the value itself is kept.
+                        string value = valueAttrib.InnerText;
+                        if (value.Length > 1 && value[0] == '\'' && value[value.Length - 1] == '\'')
+                        {
+                            value = value.Substring(1, value.Length - 2);
+                        }
+                        m_keyValues.Add(nameAttrib.InnerText, value);
                     }
                 }
             }
@@ -261,6 +267,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 
         /// <summary>
         /// Produces a SQL SELECT string which can be used to extract the thematic value.
+        /// The key values are parameters :1, :2, ... taken in the order of KeyValues.
         /// </summary>
         /// <returns>The select statement to extract the thematic value.</returns>
         public string GetSelectStatement()
@@ -283,6 +290,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
             StringBuilder builder)
         {
             bool first = false;
+            int position = 0;
 
             foreach (KeyValuePair<string, string> pair in KeyValues)
             {
@@ -296,8 +304,8 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
                 }
 
                 builder.Append(pair.Key);
-                builder.Append(" = ");
-                builder.Append(pair.Value);
+                builder.Append(" = :");
+                builder.Append(++position);
             }
         }
 
@@ -306,6 +314,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
         /// For binary based thematic values, this returns a match text suitable for executing an Oracle
         /// specific System.Data.IDbCommand.ExecuteNonQuery() statement. The user retrieves the thematic
         /// value by passing the record value to the output parameter.
+        /// The key values are parameters :1, :2, ... taken in the order of KeyValues.
         /// </summary>
         /// <returns>
         /// The update statement to insert the thematic value.

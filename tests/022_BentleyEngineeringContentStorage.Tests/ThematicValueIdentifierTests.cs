@@ -14,9 +14,21 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support.Tests
             ThematicValueIdentifier identifier = new ThematicValueIdentifier(
                 "<V T=\"PARCEL_STYLE\" C=\"TEXTURE\"><K N=\"PARCEL_ID\" V=\"42\" /><K N=\"ZONE\" V=\"'R1'\" /></V>");
 
-            Assert.Equal("select TEXTURE from PARCEL_STYLE where PARCEL_ID = 42 and ZONE = 'R1'", identifier.GetSelectStatement());
-            Assert.Equal("update PARCEL_STYLE set TEXTURE = EMPTY_BLOB() where PARCEL_ID = 42 and ZONE = 'R1' returning TEXTURE into :0",
+            Assert.Equal("select TEXTURE from PARCEL_STYLE where PARCEL_ID = :1 and ZONE = :2", identifier.GetSelectStatement());
+            Assert.Equal("update PARCEL_STYLE set TEXTURE = EMPTY_BLOB() where PARCEL_ID = :1 and ZONE = :2 returning TEXTURE into :0",
                 identifier.GetUpdateStatement(false));
+        }
+
+        // A key value with a quote, such as an owner named O'Brien, is passed as a parameter and
+        // not written into the statement.
+        [Fact]
+        public void KeyValueWithQuoteIsAParameter()
+        {
+            ThematicValueIdentifier identifier = new ThematicValueIdentifier(
+                "<V T=\"PARCEL_STYLE\" C=\"TEXTURE\"><K N=\"OWNER\" V=\"'O'Brien'\" /></V>");
+
+            Assert.Equal("select TEXTURE from PARCEL_STYLE where OWNER = :1", identifier.GetSelectStatement());
+            Assert.Equal("O'Brien", identifier.KeyValues["OWNER"]);
         }
 
         // An identifier with other attributes than the table and the column is refused.
