@@ -79,7 +79,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 
 			// The field is set directly rather than through FieldAccess, so the text boxes keep
 			// the writable state the designer gave them. No configuration set is bound here, and
-			// Synchronize, Connect and the text handlers all need one. m_preferredSize stays
+			// Synchronize and Connect need one. m_preferredSize stays
 			// empty.
 			m_fieldAccess = EditControlFieldAccessEnum.AllUpdateable;
 			ConnectButtonMode = ConnectButtonModeEnum.Test;
@@ -785,6 +785,9 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 		/// </summary>
 		private void ConfigSet_TextChanged(object sender, EventArgs e)
 		{
+			// With no set bound (parameterless constructor) there is nothing to update.
+			if (m_configSet == null && sender != PasswordTextBox)
+				return;
 			if (sender == ConfigSetNameTextBox)
 			{
 				m_configSet.Name = ConfigSetNameTextBox.Text;

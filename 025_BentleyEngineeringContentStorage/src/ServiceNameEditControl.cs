@@ -626,7 +626,10 @@ public class ServiceNameEditControl :
         {
             // All five boxes share this handler, so it dispatches on sender. Each keystroke
             // updates the set immediately, without validation. The password is never copied; it
-            // only raises PasswordChanged.
+            // only raises PasswordChanged. With no set bound (parameterless constructor) there is
+            // nothing to update.
+            if (m_configSet == null && sender != PasswordTextBox)
+                return;
             if (sender == ConfigSetNameTextBox)
             {
                 m_configSet.Name = ConfigSetNameTextBox.Text;

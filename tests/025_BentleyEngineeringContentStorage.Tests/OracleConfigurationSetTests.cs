@@ -56,6 +56,18 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle.Tests
             }
         }
 
+        // The editors, made without a set as the designer makes them, take what the user types.
+        [Fact]
+        public void EditorsWithoutASetTakeTyping()
+        {
+            ServiceNameEditControl editor = new ServiceNameEditControl();
+            editor.UserName = "SCOTT";
+            Assert.Equal("SCOTT", editor.UserName);
+            RawConnectEditControl rawEditor = new RawConnectEditControl();
+            rawEditor.UserName = "SCOTT";
+            Assert.Equal("SCOTT", rawEditor.UserName);
+        }
+
         // Testing a set named by a TNS service: the throwaway logon is refused the same way.
         [Fact]
         public void ServiceNameTestConnectRefusedWithoutAServer()
