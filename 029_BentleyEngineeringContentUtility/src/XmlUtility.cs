@@ -312,7 +312,8 @@ namespace Bentley.EngineeringContent.Utility
             }
 
             // If the path selects an attribute or text node, the cast throws InvalidCastException.
-            XmlElement node = (XmlElement)m_Doc.DocumentElement.SelectSingleNode(elementXPath);
+            m_Nav.MoveToRoot();
+            XmlElement node = (XmlElement)((XmlDocument)m_Nav.UnderlyingObject).DocumentElement.SelectSingleNode(elementXPath);
             if (node == null)
             {
                 return string.Empty;
