@@ -1811,13 +1811,13 @@ internal partial class Module1
 					{
 						// If the larger reallocation runs out of memory, retry with room for only
 						// a few more entries (the current bytes plus 8) and raise the capacity by
-						// 4.
+						// 2.
 						IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)begin), new IntPtr((int)(*__pexit_list_size * 4 + 8)));
 						// The end pointer is rebased by its old offset from begin, because the
 						// reallocation may have moved the block.
 						end = (delegate*<void>*)((nint)grown.ToPointer() - (nint)begin + (nint)end);
 						begin = (delegate*<void>*)grown.ToPointer();
-						*__pexit_list_size += 4;
+						*__pexit_list_size += 2;
 					}
 				}
 				*end = func;
