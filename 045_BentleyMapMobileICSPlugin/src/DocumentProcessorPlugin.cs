@@ -145,9 +145,11 @@ namespace Bentley.Map.Mobile.ICS.Plugin
         {
             PluginDialog dialog = new PluginDialog(pluginConfig);
 
-            // The dialog result is not checked; its serialized state is returned even if the user
-            // cancels.
-            dialog.ShowDialog(owner);
+            // A cancelled dialog gives back the settings it was given.
+            if (dialog.ShowDialog(owner) != DialogResult.OK)
+            {
+                return pluginConfig;
+            }
 
             // serialize the output from the UI to an XMLElement for the plugin configuration
             return dialog.ToXmlElement();

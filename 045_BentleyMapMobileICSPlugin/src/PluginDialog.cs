@@ -155,6 +155,7 @@ namespace Bentley.Map.Mobile.ICS.Plugin
       else
       {
         m_bmmpPluginData.ConfigFile = this.ConfigFile_TextBox.Text;
+        this.DialogResult = DialogResult.OK;
         Close();
       }
     }

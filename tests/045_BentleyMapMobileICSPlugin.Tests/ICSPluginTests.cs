@@ -115,5 +115,30 @@ namespace Bentley.Map.Mobile.ICS.Plugin.Tests
                 Assert.True(saved.Debug);
             }
         }
+
+        [Fact]
+        public void CancelledSettingsDialogGivesBackTheSettingsItWasGiven()
+        {
+            XmlElement ShowAndPress(XmlElement config, string typed, string button)
+            {
+                EventHandler press = null;
+                press = (s, e) =>
+                {
+                    PluginDialog open = Application.OpenForms.OfType<PluginDialog>().FirstOrDefault();
+                    if (open == null || !open.Visible)
+                        return;
+                    Application.Idle -= press;
+                    open.Controls.OfType<TextBox>().Single().Text = typed;
+                    open.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
+                };
+                Application.Idle += press;
+                return LoadPlugin().OnSetProperties(IModelJob(), config, null);
+            }
+
+            XmlElement old = new BmmpPluginData("old.xml", false).ToXmlElement();
+            Assert.Equal("old.xml", new BmmpPluginData(ShowAndPress(old, "typed.xml", "Cancel")).ConfigFile);
+            Assert.Null(ShowAndPress(null, "typed.xml", "Cancel"));
+            Assert.Equal("new.xml", new BmmpPluginData(ShowAndPress(old, "new.xml", "OK")).ConfigFile);
+        }
     }
 }
