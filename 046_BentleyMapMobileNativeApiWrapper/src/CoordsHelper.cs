@@ -21,12 +21,9 @@ namespace Bentley.Map.Mobile.NativeApiWrapper
                 return null;
             }
             var namePtr = Module1.GCS_getName((Bentley.GeoCoordinates.BaseGCS*)cs);
-            // Copies the name into a managed string before the native buffer is freed below, so
-            // the returned value stays valid.
+            // The model, its coordinate system and the name belong to the host, so none is freed
+            // here; the name is copied into a managed string.
             var gcsName = new string(namePtr);
-            Module1.dlmSystem_mdlFree(namePtr);
-            Module1.dlmSystem_mdlFree(cs);
-            Module1.dlmSystem_mdlFree(modelRef);
             return gcsName;
         }
     }
