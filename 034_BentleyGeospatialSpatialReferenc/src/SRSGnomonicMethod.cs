@@ -8,7 +8,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 {
     /// <summary>
     /// Cartographic projection method for gnomonic. Its parameter types are origin latitude, origin
-    /// longitude, easting at origin and northing at origin.
+    /// longitude, false easting and false northing.
     /// </summary>
     public class SRSGnomonicMethod : SRSCartographicProjectionMethod
     {
@@ -184,8 +184,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
             IOgcCartographicProjectionParameterType     paramTypeOrigin_Lat = null;
             IOgcCartographicProjectionParameterType     paramTypeOrigin_Long = null;
-            // The offsets use Easting_At_Origin and Northing_At_Origin rather than False_Easting
-            // and False_Northing. Defaults are therefore attached to these type IDs.
+            // The offsets are False_easting and False_northing; the defaults are attached to these
+            // type IDs.
             IOgcCartographicProjectionParameterType     paramTypeEasting_At_Origin = null;
             IOgcCartographicProjectionParameterType     paramTypeNorthing_At_Origin = null;
             // The types are kept in locals so each default below is built from the same object

@@ -4,7 +4,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 {
 
 /// <summary>
-/// Projection method for EPSG_9832. It registers origin latitude and longitude, false easting and
+/// Projection method for Homolsine. It registers origin latitude and longitude, false easting and
 /// scale factor at natural origin.
 /// </summary>
 public class SRSHomolsineMethod : SRSCartographicProjectionMethod

@@ -4,8 +4,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 {
 
 /// <summary>
-/// Projection method for EPSG_9801. It registers three parameter types: latitude and longitude of
-/// natural origin, and false easting.
+/// Projection method for Van der Grinten. It registers three parameter types: latitude and
+/// longitude of natural origin, and false easting.
 /// </summary>
 public class SRSVanDerGrintenMethod : SRSCartographicProjectionMethod
     {
