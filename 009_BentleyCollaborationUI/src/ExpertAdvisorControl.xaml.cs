@@ -1058,12 +1058,13 @@ namespace Bentley.Collaboration.UI
                     return;
 
                 Logging.Info("File request received.");
-                // Screenshots are recognised only by the file name prefix. Each kind needs its own
-                // permission, and a refused request is denied without showing anything.
+                // Screenshots are recognised only by the file name prefix, which the sender picks, so
+                // every file needs the file sharing permission and a screenshot also needs its own.
+                // A refused request is denied without showing anything.
                 bool isScreenshot = e.FileName.StartsWith(Constants.ScreenshotFileNameAppend);
-                //Deny file if the file is a screenshot but we don't have permission to share screenshots
-                //or if the file isn't a screenshot but we don't have permission to share files
-                if ((!isScreenshot && !PermissionManager.CheckFileSharingPermission(e.Jid)) || 
+                //Deny file if we don't have permission to share files
+                //or if the file is a screenshot but we don't have permission to share screenshots
+                if (!PermissionManager.CheckFileSharingPermission(e.Jid) || 
                     (isScreenshot && !PermissionManager.CheckScreenshotSharingPermission(e.Jid)))
                 {
                     ExpertAdvisorInformation.CurrentFileProvider.DenyFile(e); return;

@@ -300,15 +300,12 @@ namespace Bentley.Collaboration.UI.Controls
                         if (curr != null)
                             curr.Status = FileUITransferStatus.Canceled;
 
-                        // As sender, a Cancel message is sent to the peer first, then the file at
-                        // Directory/FileName is deleted if it exists. As receiver, the file share
-                        // session is terminated instead.
+                        // As sender, a Cancel message is sent to the peer; the file at
+                        // Directory/FileName is the user's own and is kept. As receiver, the file
+                        // share session is terminated instead.
                         if (fileItem.FileTransferArguments.Direction == FileTransferDirection.Sending)
                         {
                             IceLinkFileManager.Send(fileItem.FileTransferArguments.Sid, fileItem.Sender.Jid, IceLinkFileItemType.Cancel);
-                            string filePath = Path.Combine(fileItem.FileTransferArguments.Directory, fileItem.FileTransferArguments.FileName);
-                            if (File.Exists(filePath))
-                                File.Delete(filePath);
                         }
                         else
                             await TerminateFileShare(fileItem.FileTransferArguments.Sid);
