@@ -24,10 +24,13 @@ namespace Bentley.Connect.Advisor.FeatureTracking
             {
                 // The first access creates the form and shows it. This also creates the window
                 // handle that BeginInvoke in ShowXML needs.
-                if (instance == null)
+                lock (padlock)
                 {
-                    instance = new FTConsoleWindow();
-                    instance.Show();
+                    if (instance == null)
+                    {
+                        instance = new FTConsoleWindow();
+                        instance.Show();
+                    }
                 }
                 return instance;
             }

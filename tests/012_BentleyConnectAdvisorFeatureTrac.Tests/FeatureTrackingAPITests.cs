@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Bentley.Connect.Advisor.Entity;
 using Xunit;
@@ -27,6 +29,32 @@ namespace Bentley.Connect.Advisor.FeatureTracking.Tests
             Assert.DoesNotContain(lines, l => l.Contains("Mark Feature") || l.Contains("Start Feature :"));
             Assert.Contains(lines, l => l.Contains("End Feature: Profile"));
             FTConsoleWindow.Instance.Close();
+        }
+
+        [Fact]
+        public void ThreadsAskingForTheConsoleWindowAtOnceMakeOnlyOneWindow()
+        {
+            FieldInfo field = typeof(FTConsoleWindow).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+            object saved = field.GetValue(null);
+            field.SetValue(null, null);
+            try
+            {
+                int before = Application.OpenForms.OfType<FTConsoleWindow>().Count();
+                var barrier = new Barrier(2);
+                Thread[] threads = Enumerable.Range(0, 2).Select(_ => new Thread(() =>
+                {
+                    barrier.SignalAndWait();
+                    GC.KeepAlive(FTConsoleWindow.Instance);
+                })).ToArray();
+                foreach (Thread thread in threads) thread.Start();
+                foreach (Thread thread in threads) thread.Join();
+
+                Assert.Equal(before + 1, Application.OpenForms.OfType<FTConsoleWindow>().Count());
+            }
+            finally
+            {
+                field.SetValue(null, saved);
+            }
         }
     }
 }
