@@ -315,6 +315,66 @@ namespace Syrofen.CivilStorm.Calculations.Tests
         }
 
         /// <summary>
+        /// The solver's result file of the made model, written in the layout that 076's reader reads (version 106:
+        /// one branch of five sections, MH-1 at the first, MH-2 at the third, O-1 at the last; the two manholes'
+        /// node results; two time steps; a section's flow is 100 * step + 10 + section) with the element maps the
+        /// engine appends after a run, opened through the storm engine's result connection.
+        /// </summary>
+        private static IResultDataConnection OpenResults(DynamicDomainDataSet dataSet, int scenarioID, int j1, int j2, int o1, int co1, int co2)
+        {
+            string resultFileName = FLDResultDataConnection.ResultFileName(dataSet, scenarioID);
+            using (BinaryWriter w = new BinaryWriter(File.Create(resultFileName)))
+            {
+                // Header: magic number, version, branches, sections, nodes, gutters, pumps; the branch's section
+                // count, positions and bottom elevations.
+                w.Write(4321); w.Write(106); w.Write(1); w.Write(5); w.Write(2); w.Write(0); w.Write(0);
+                w.Write(5);
+                for (int section = 0; section < 5; section++) w.Write(50f * section);
+                for (int section = 0; section < 5; section++) w.Write(110f - section);
+                long dynamicOffset = w.BaseStream.Position;
+                for (int step = 0; step < 2; step++)
+                {
+                    // The sections' seven fields (elevation, flow, velocity, status, ...) field by field, then
+                    // the nodes' five; the statuses and the time in seconds.
+                    for (int field = 0; field < 7; field++)
+                        for (int section = 0; section < 5; section++)
+                            w.Write(100f * step + 10f * field + section);
+                    for (int field = 0; field < 5; field++)
+                        for (int node = 0; node < 2; node++)
+                            w.Write(1000f + 100f * step + 10f * field + node);
+                    w.Write(0); w.Write(0); w.Write(60 * step);
+                }
+                // Footer: time steps, the dynamic, statistics and summary offsets (8 bytes from version 105),
+                // the error code and the magic number.
+                w.Write(2); w.Write(dynamicOffset); w.Write(0L); w.Write(0L); w.Write(0); w.Write(4321);
+            }
+            ElementIDIndexMap map = new ElementIDIndexMap();
+            int[] nodes = { j1, j2, o1 };
+            for (int i = 0; i < nodes.Length; i++)
+            {
+                map.NodeIdSectionIndexMap.Add(nodes[i], 2 * i);
+                map.NodeIdBranchNumberMap.Add(nodes[i], 1);
+            }
+            map.NodeIdNodeIndexMap.Add(j1, 0);
+            map.NodeIdNodeIndexMap.Add(j2, 1);
+            int[] links = { co1, co2 };
+            for (int i = 0; i < links.Length; i++)
+            {
+                map.LinkIdFirstSectionIndexMap.Add(links[i], 2 * i);
+                map.LinkIdLastSectionIndexMap.Add(links[i], 2 * i + 2);
+                map.LinkIdBranchNumberMap.Add(links[i], 1);
+                map.LinkIdSameDirectionAsUIMap.Add(links[i], true);
+            }
+            // Appended as the engine appends them to a valid result (no catch basin inlet results here).
+            map.AppendMapsToOutputFile(resultFileName, new Syrofen.Calculations.Dynamic.DWExtendedStateNetworkParser());
+
+            CSDNumericalEngine engine = (CSDNumericalEngine)dataSet.NumericalEngine("CivilStormDynamicEngine");
+            IResultDataConnection connection = ((CSDResultDataConnection)engine.ResultDataConnection).ActiveResultDataConnection(scenarioID);
+            connection.Open(scenarioID);
+            return connection;
+        }
+
+        /// <summary>
         /// The ids under which the storm engine's result files are looked for and closed (a project's save and close
         /// close them through these): the scenarios and the conduits flagged as culverts, not the other conduits; the
         /// kinds the storm data set lacks (flood plains, network volumes, piping systems) give none.
@@ -353,11 +413,8 @@ namespace Syrofen.CivilStorm.Calculations.Tests
         }
 
         /// <summary>
-        /// The solver's result file of the made model, written in the layout that 076's reader reads (version 106:
-        /// one branch of five sections, MH-1 at the first, MH-2 at the third, O-1 at the last; the two manholes'
-        /// node results; two time steps) with the element maps the engine appends after a run, and read back through
-        /// the storm engine's result connection: a conduit's flow as the basic flow results give it (the flow at its
-        /// downstream end).
+        /// The solver's result file of the made model (OpenResults) read back through the storm engine's result
+        /// connection: a conduit's flow as the basic flow results give it (the flow at its downstream end).
         /// </summary>
         [Fact]
         public void TheBasicFlowResultsReadAConduitsFlowFromTheSolversResultFile()
@@ -369,59 +426,39 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             {
                 DynamicDomainDataSet dataSet = MakeModel(source, folder, out int j1, out int j2, out int o1, out int co1, out int co2);
                 int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
-                string resultFileName = FLDResultDataConnection.ResultFileName(dataSet, scenarioID);
-                using (BinaryWriter w = new BinaryWriter(File.Create(resultFileName)))
-                {
-                    // Header: magic number, version, branches, sections, nodes, gutters, pumps; the branch's section
-                    // count, positions and bottom elevations.
-                    w.Write(4321); w.Write(106); w.Write(1); w.Write(5); w.Write(2); w.Write(0); w.Write(0);
-                    w.Write(5);
-                    for (int section = 0; section < 5; section++) w.Write(50f * section);
-                    for (int section = 0; section < 5; section++) w.Write(110f - section);
-                    long dynamicOffset = w.BaseStream.Position;
-                    for (int step = 0; step < 2; step++)
-                    {
-                        // The sections' seven fields (elevation, flow, velocity, status, ...) field by field, then
-                        // the nodes' five; the statuses and the time in seconds.
-                        for (int field = 0; field < 7; field++)
-                            for (int section = 0; section < 5; section++)
-                                w.Write(100f * step + 10f * field + section);
-                        for (int field = 0; field < 5; field++)
-                            for (int node = 0; node < 2; node++)
-                                w.Write(1000f + 100f * step + 10f * field + node);
-                        w.Write(0); w.Write(0); w.Write(60 * step);
-                    }
-                    // Footer: time steps, the dynamic, statistics and summary offsets (8 bytes from version 105),
-                    // the error code and the magic number.
-                    w.Write(2); w.Write(dynamicOffset); w.Write(0L); w.Write(0L); w.Write(0); w.Write(4321);
-                }
-                ElementIDIndexMap map = new ElementIDIndexMap();
-                int[] nodes = { j1, j2, o1 };
-                for (int i = 0; i < nodes.Length; i++)
-                {
-                    map.NodeIdSectionIndexMap.Add(nodes[i], 2 * i);
-                    map.NodeIdBranchNumberMap.Add(nodes[i], 1);
-                }
-                map.NodeIdNodeIndexMap.Add(j1, 0);
-                map.NodeIdNodeIndexMap.Add(j2, 1);
-                int[] links = { co1, co2 };
-                for (int i = 0; i < links.Length; i++)
-                {
-                    map.LinkIdFirstSectionIndexMap.Add(links[i], 2 * i);
-                    map.LinkIdLastSectionIndexMap.Add(links[i], 2 * i + 2);
-                    map.LinkIdBranchNumberMap.Add(links[i], 1);
-                    map.LinkIdSameDirectionAsUIMap.Add(links[i], true);
-                }
-                // Appended as the engine appends them to a valid result (no catch basin inlet results here).
-                map.AppendMapsToOutputFile(resultFileName, new Syrofen.Calculations.Dynamic.DWExtendedStateNetworkParser());
-
-                CSDNumericalEngine engine = (CSDNumericalEngine)dataSet.NumericalEngine("CivilStormDynamicEngine");
-                IResultDataConnection connection = ((CSDResultDataConnection)engine.ResultDataConnection).ActiveResultDataConnection(scenarioID);
-                connection.Open(scenarioID);
+                IResultDataConnection connection = OpenResults(dataSet, scenarioID, j1, j2, o1, co1, co2);
                 IResultRecordDataBroker basicFlow = connection.ResultRecordDataBroker("BasicFlowResults");
                 // CO-1 ends at the third section, CO-2 at the fifth: their flows at the second time step.
                 Assert.Equal(112.0, (double)basicFlow.GetValue(co1, scenarioID, "BasicFlowResults_Flow", 1));
                 Assert.Equal(new[] { 14.0, 114.0 }, (double[])basicFlow.GetValuesOverTime(co2, scenarioID, "BasicFlowResults_Flow"));
+                connection.Close(scenarioID);
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The locally injected flow of a node from the same result file: each link is read at the end that touches
+        /// the node (MH-1's outgoing CO-1 at its first section, MH-2's incoming CO-1 and outgoing CO-2 at the third).
+        /// </summary>
+        [Fact]
+        public void TheLocallyInjectedFlowReadsEachLinkAtTheNode()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "077-csdinjected-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeModel(source, folder, out int j1, out int j2, out int o1, out int co1, out int co2);
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                IResultDataConnection connection = OpenResults(dataSet, scenarioID, j1, j2, o1, co1, co2);
+                IResultRecordDataBroker inflow = connection.ResultRecordDataBroker("NodeInflowResults");
+                Assert.Equal(110.0, (double)inflow.GetValue(j1, scenarioID, "NodeInflowResults_LocallyInjectedFlow", 1));
+                Assert.Equal(0.0, (double)inflow.GetValue(j2, scenarioID, "NodeInflowResults_LocallyInjectedFlow", 1));
                 connection.Close(scenarioID);
             }
             finally

@@ -228,7 +228,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         }
 
         /// <summary>
-        /// Builds a new dictionary of downstream flow for each ID, adding the downstream-end weir
+        /// Builds a new dictionary of downstream flow for each ID, adding the upstream-end weir
         /// flow where the map flags a weir. The numElementsWithWeir and scenarioID arguments are
         /// not read here.
         /// </summary>
@@ -251,7 +251,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     flow += reader.LinkResults.GetDoubleLinkResult(timeStep, id,
                                                                    SectionResultFields.OvertoppingWeirFlow,
-                                                                   SectionPositions.EndSection);
+                                                                   SectionPositions.StartSection);
                 }
                 flowPlusWeirResults[id] = flow;
             }

@@ -89,7 +89,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
     }
 
     /// <summary>
-    /// Incoming links are read at their upstream end and outgoing links at their downstream end.
+    /// Incoming links are read at their downstream end and outgoing links at their upstream end.
     /// Positive flow on an incoming link counts as inflow and negative flow as outflow; outgoing
     /// links count the other way round.
     /// </summary>
@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         if ( domainType == ExcludedLinkElementTypeID )
           continue;
 
-        double flow = reader.LinkResults.GetDoubleLinkResult( timeStep ,id ,SectionResultFields.Flow ,SectionPositions.StartSection );
+        double flow = reader.LinkResults.GetDoubleLinkResult( timeStep ,id ,SectionResultFields.Flow ,SectionPositions.EndSection );
         if ( flow > 0 )
         {
           inflow += flow;
@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         if ( domainType == ExcludedLinkElementTypeID )
           continue;
 
-        double flow = reader.LinkResults.GetDoubleLinkResult( timeStep ,id ,SectionResultFields.Flow ,SectionPositions.EndSection );
+        double flow = reader.LinkResults.GetDoubleLinkResult( timeStep ,id ,SectionResultFields.Flow ,SectionPositions.StartSection );
         if ( flow > 0 )
         {
           outflow += flow;
