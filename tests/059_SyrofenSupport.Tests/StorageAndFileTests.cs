@@ -1,5 +1,9 @@
 using System;
+using System.Data;
 using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
@@ -164,6 +168,40 @@ namespace Syrofen.Support.Tests
             FileLibrary.CreateBackupFile(path, false);
             Assert.Equal("newer", File.ReadAllText(path + ".bak"));
             Assert.False(File.Exists(path));
+        }
+
+        [Fact]
+        public void BulkDataFileEndsEachRowWithItsLastValue()
+        {
+            DataTable table = new DataTable("Pipe");
+            table.Columns.Add("ID", typeof(int));
+            table.Columns.Add("Label", typeof(string));
+            table.Columns.Add("Diameter", typeof(int));
+            table.Rows.Add(7, "P-1", 300);
+
+            MethodInfo write = typeof(SqlClientLibrary).GetMethod("WriteBulkDataFile", BindingFlags.NonPublic | BindingFlags.Static);
+            string path = (string)write.Invoke(null, new object[] { table });
+            string text = File.ReadAllText(path);
+            File.Delete(path);
+
+            Assert.Equal("0\tP-1\t300" + Environment.NewLine, text);
+        }
+
+        [Fact]
+        public void XmlSettingsSecondBeginEditKeepsTheOpenEdit()
+        {
+            string xsd = "<xs:schema id='Settings' xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='Settings'><xs:complexType>"
+                + "<xs:sequence><xs:element name='Option' minOccurs='0' maxOccurs='unbounded'><xs:complexType><xs:attribute name='Name' type='xs:string'/>"
+                + "</xs:complexType></xs:element></xs:sequence></xs:complexType></xs:element></xs:schema>";
+            string path = Path.Combine(m_directory, "options.xml");
+            XmlApplicationSettings settings = new XmlApplicationSettings(new MemoryStream(Encoding.UTF8.GetBytes(xsd)), path);
+
+            settings.BeginEdit();
+            settings.DataSet.Tables["Option"].Rows.Add("first");
+            Assert.True(Task.Run(() => settings.BeginEdit()).Wait(10000));
+            settings.EndEdit();
+
+            Assert.Contains("first", File.ReadAllText(path));
         }
     }
 }

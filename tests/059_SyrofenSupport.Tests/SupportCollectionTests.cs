@@ -24,5 +24,16 @@ namespace Syrofen.Support.Tests
             Assert.Equal(3, dictionary.Count);
             Assert.Equal("first", dictionary[1]);
         }
+
+        [Fact]
+        public void HmIDCollectionSynchronizedWrapperSortsAndCopiesTheWrappedList()
+        {
+            HmIDCollection list = new HmIDCollection(new[] { 3, 1, 2 });
+            HmIDCollection wrapper = HmIDCollection.Synchronized(list);
+
+            wrapper.Sort();
+
+            Assert.Equal(new[] { 1, 2, 3 }, new HmIDCollection(wrapper).ToArray());
+        }
     }
 }

@@ -354,15 +354,14 @@ namespace Syrofen.Support.Library
 				if( datarow.RowState == DataRowState.Added )
 				{
 					streamwriter.Write( index );
-					streamwriter.Write( '\t' );
 
 					// Skip the first column, since its the identifier.
 					for( int j = 1 ; j < adatatable.Columns.Count ; ++j )
 					{
-						streamwriter.Write( datarow[ j ] );
-						// Every value is followed by a tab, the last one included; nulls are
-						// written as empty text.
+						// Every value is preceded by a tab, the field terminator BULK INSERT reads,
+						// so none follows the last one; nulls are written as empty text.
 						streamwriter.Write( '\t' );
+						streamwriter.Write( datarow[ j ] );
 					}
 
 					streamwriter.WriteLine();

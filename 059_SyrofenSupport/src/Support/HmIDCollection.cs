@@ -648,6 +648,16 @@ namespace Syrofen.Support.Support
             {
                 lock ( m_root ) { return m_collection.AddRange( x ); }
             }
+
+            public override void Sort()
+            {
+                lock ( m_root ) { m_collection.Sort(); }
+            }
+
+            public override void ReverseInPlace()
+            {
+                lock ( m_root ) { m_collection.ReverseInPlace(); }
+            }
         }
         #endregion
 
@@ -758,6 +768,16 @@ namespace Syrofen.Support.Support
             }
 
             public override int AddRange( int[] x )
+            {
+                throw new NotSupportedException( TextManager.Current[ "supportExceptionReadOnlyCollection_CanNotBeModified" ] );
+            }
+
+            public override void Sort()
+            {
+                throw new NotSupportedException( TextManager.Current[ "supportExceptionReadOnlyCollection_CanNotBeModified" ] );
+            }
+
+            public override void ReverseInPlace()
             {
                 throw new NotSupportedException( TextManager.Current[ "supportExceptionReadOnlyCollection_CanNotBeModified" ] );
             }

@@ -90,6 +90,12 @@ namespace Syrofen.Support.Support
     /// </summary>
     public void BeginEdit()
     {
+      // A second call before EndEdit or CancelEdit keeps the open edit: its file is in the backup.
+      if (IsEditing == true)
+      {
+        return;
+      }
+
       // Copy keeps the schema and Clear drops the rows, so the file is loaded into an empty copy.
       DataSet copy = DataSet.Copy();
 

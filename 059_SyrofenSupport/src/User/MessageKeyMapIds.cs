@@ -450,7 +450,8 @@ namespace Syrofen.Support.User
 		// Catch-all StormCAD warnings (do not use for new code).
 		public const int CSDPondOutletStructureNotSameManner = 36217;
 		/// <summary>
-		/// The catalogue inlet, gutter and ditch checks run from 36219 up to 36250.
+		/// The catalogue inlet, gutter and ditch checks run from 36219 up to 36250, but for the
+		/// structure width check at 36301.
 		/// </summary>
 		public const int CSDPondBottomVolumeTooSmall = 36218;
 
@@ -458,10 +459,9 @@ namespace Syrofen.Support.User
 		public const int CSDNoCatalogInletReference = 36220;
 		public const int CSDCatalogInletStructureLengthInvalid = 36221;
 		/// <summary>
-		/// This constant carries the same number as the one declared above it, so a caller that
-		/// switches on the value cannot tell the two apart.
+		/// The numbers up to 36300 are all taken, so this check has the first free one after them.
 		/// </summary>
-		public const int CSDCatalogInletStructureWidthInvalid = 36221;
+		public const int CSDCatalogInletStructureWidthInvalid = 36301;
 		public const int CSDOnGradeLongitudinalSlopeInvalid = 36222;
 		public const int CSDOnGradeManningsNInvalid = 36223;
 		public const int CSDRoadCrossSlopeInvalid = 36224;
