@@ -574,14 +574,14 @@ namespace Bentley.EC.SQLAdapter
                 throw new SQLPersistenceProviderException(LocalizedStrings.CannotCheckExistenceOfNonSQLInstanceWithoutAnyIIsntanceConverterProvided);
             // Foreign-key relationships live as columns on the endpoint rows, not as rows of their
             // own, so they are reported as not existing rather than counted.
-            SQLInstance instance = _instanceConverter.ToSQLInstance(ecInstance);
+            SQLInstance instance = _instanceConverter != null ? _instanceConverter.ToSQLInstance(ecInstance) : (SQLInstance)ecInstance;
             ECClassMap classMap = GetClassMap(instance.FullName);
             ECRelationshipMap relClassMap = classMap as ECRelationshipMap;
             if (relClassMap != null && relClassMap.IsFKRelationship) return false;
 
             // Existence means a count above zero for the one instance ID, after converting it back
-            // through the converter.
-            return (InstancesCount(BuildInstanceIdWhereClause(classMap, new string[] { _instanceConverter.FromSQLInstanceID(instance.ID) }), instance.FullName) > 0);
+            // through the converter when there is one.
+            return (InstancesCount(BuildInstanceIdWhereClause(classMap, new string[] { _instanceConverter != null ? _instanceConverter.FromSQLInstanceID(instance.ID) : instance.ID.ToString() }), instance.FullName) > 0);
         }
 
         /// <summary>

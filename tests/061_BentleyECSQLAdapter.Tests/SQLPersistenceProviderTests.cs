@@ -29,6 +29,7 @@ namespace Bentley.EC.SQLAdapter.Tests
 
         private readonly string m_path = Path.Combine(Path.GetTempPath(), "ecsql_" + Path.GetRandomFileName() + ".db");
         private readonly SQLPersistenceProvider m_provider;
+        private readonly SQLPersistenceProvider m_withoutConverter;
 
         public SQLPersistenceProviderTests()
         {
@@ -63,11 +64,13 @@ namespace Bentley.EC.SQLAdapter.Tests
             schemaMap.ClassMaps.Add(link);
 
             m_provider = new SQLPersistenceProvider(schemaMap, new PassThroughConverter(), databases, new[] { connectionString });
+            m_withoutConverter = new SQLPersistenceProvider(schemaMap, null, databases, new[] { connectionString });
         }
 
         public void Dispose()
         {
             m_provider.Dispose();
+            m_withoutConverter.Dispose();
             File.Delete(m_path);
         }
 
@@ -125,6 +128,15 @@ namespace Bentley.EC.SQLAdapter.Tests
             Assert.Equal(1, m_provider.InstancesCount(null, "Net:Pipe"));
             Assert.True(m_provider.InstanceExists(Pipe(2, null, 0)));
             Assert.False(m_provider.InstanceExists(Pipe(1, null, 0)));
+        }
+
+        /// <summary>Without a converter, the existence of SQL instances is still checked.</summary>
+        [Fact]
+        public void InstanceExistsWithoutAConverter()
+        {
+            m_provider.InsertInstance(Pipe(3, "P-3", 0.2));
+            Assert.True(m_withoutConverter.InstanceExists(Pipe(3, null, 0)));
+            Assert.False(m_withoutConverter.InstanceExists(Pipe(4, null, 0)));
         }
 
         /// <summary>A relationship written with its endpoints' keys is read back from the source's side.</summary>
