@@ -141,11 +141,10 @@ namespace Syrofen.FlowMaster.Forms
 
                                 AnimationFormManager.Current.StopAnimation();
 
-                                // The completion message is in the finally block, so it also
-                                // appears when compaction failed.
-                                MessageBoxLibrary.ShowInfo(this, TextManager.Current["CompactingDatabaseComplete"], ParentFormModel.Label);
                                 Cursor.Current = Cursors.Default;
                             }
+
+                            MessageBoxLibrary.ShowInfo(this, TextManager.Current["CompactingDatabaseComplete"], ParentFormModel.Label);
                         }
                     }
                     else if (strFileName != null && strFileName != "" && !IsGenericDomainDataSource(strFileName))
