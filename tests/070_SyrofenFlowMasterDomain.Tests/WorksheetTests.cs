@@ -136,6 +136,31 @@ namespace Syrofen.FlowMaster.Domain.Tests
         }
 
         [Fact]
+        public void DitchInletOnGradeSolvedWithItsSideSlopesHorizontalPerVertical()
+        {
+            DitchInletOnGradeWorksheetElementManager manager = NewProject().DitchInletOnGradeWorksheetElementManager;
+            DitchInletOnGradeWorksheetElement inlet = (DitchInletOnGradeWorksheetElement)manager.Element(manager.Add());
+            inlet.WorksheetSolveFor = WorksheetSolveFor.Efficiency;
+            inlet.GrateType = Syrofen.Hydraulics.InletElements.GrateType.P50_MM;
+            inlet.RoughnessCoefficient = 0.03;
+            inlet.Slope = 0.01;
+            inlet.LeftSideSlope = 3.0;
+            inlet.RightSideSlope = 3.0;
+            inlet.BottomWidth = 2.0;
+            inlet.GrateWidth = 2.0;
+            inlet.GrateLength = 2.0;
+            inlet.Discharge = 4.2141;
+
+            ((DitchInletOnGradeWorksheetElement)manager.Element(inlet.Id)).Solve();
+
+            // Sides of 3 H : 1 V, b = 2 ft, at y = 0.5 ft: A = 2 * 0.5 + 3 * 0.5^2 = 1.75 ft^2,
+            // P = 2 + 2 * 0.5 * sqrt(10) = 5.1623 ft, V = 1.485919 / 0.03 * 0.3390^(2/3) * 0.1
+            // = 2.4081 ft/s, Q = 4.2141 ft^3/s; the top width is 2 + 2 * 3 * 0.5 = 5 ft.
+            Assert.Equal(0.500, (double)manager.DepthField.GetValue(inlet.Id), 3);
+            Assert.Equal(5.000, (double)manager.TopWidthField.GetValue(inlet.Id), 3);
+        }
+
+        [Fact]
         public void RatingTableOverARangeOfDepths()
         {
             CircularWorksheetElementManager manager = NewProject().CircularWorksheetElementManager;

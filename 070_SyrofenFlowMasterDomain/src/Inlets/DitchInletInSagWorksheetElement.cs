@@ -130,12 +130,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
         //LeftSideSlope
         public double LeftSideSlope
         {
-            // The getter returns the reciprocal of the stored value: a stored 4 reads back as
-            // 0.25, and a stored 0 reads back as infinity. The setter stores its argument
-            // unchanged, so a read after a write returns the reciprocal of what was written.
             get
             {
-                return 1 / (double)((DitchInletInSagWorksheetElementManager)Manager).LeftSideSlopeField.GetValue(Id);
+                return (double)((DitchInletInSagWorksheetElementManager)Manager).LeftSideSlopeField.GetValue(Id);
             }
             set
             {
@@ -148,7 +145,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
         {
             get
             {
-                return 1 / (double)((DitchInletInSagWorksheetElementManager)Manager).RightSideSlopeField.GetValue(Id);
+                return (double)((DitchInletInSagWorksheetElementManager)Manager).RightSideSlopeField.GetValue(Id);
             }
             set
             {
@@ -358,7 +355,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (Double.IsNaN(m_WettedPerimeter))
                 {
-                    // Uses the same reciprocal side slopes that the spread calculation receives,
+                    // Uses the same side slopes that the spread calculation receives,
                     // so all section geometry is computed from consistent slopes.
                     WettedPerimeter = m_TrapezoidalSectionCalculator.CalculateWettedPerimeter(Depth,
                                                                                 BottomWidth,

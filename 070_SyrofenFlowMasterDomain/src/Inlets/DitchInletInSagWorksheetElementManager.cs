@@ -104,8 +104,6 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_leftsideslope == null)
                 {
-                    // Holds the raw stored slope. The element's LeftSideSlope property returns its
-                    // reciprocal.
                     m_leftsideslope = (IEditField)SupportElementField("LeftSideSlope");
                 }
                 return m_leftsideslope;
@@ -119,8 +117,6 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_rightsideslope == null)
                 {
-                    // Holds the raw stored slope. The element's RightSideSlope property returns
-                    // its reciprocal.
                     m_rightsideslope = (IEditField)SupportElementField("RightSideSlope");
                 }
                 return m_rightsideslope;
@@ -299,10 +295,6 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             return SpreadField.GetValues();
         }
 
-        /// <summary>
-        /// These are raw stored values, not the reciprocals that the element's slope properties
-        /// return.
-        /// </summary>
         public IDictionary LeftSideSlope()
         {
             return LeftSideSlopeField.GetValues();

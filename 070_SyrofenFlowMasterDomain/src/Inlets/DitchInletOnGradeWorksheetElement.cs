@@ -104,9 +104,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 			{
 				if ( Double.IsNaN( m_LeftSideSlope ) ) 
 				{
-					// The getter returns the reciprocal of the stored value. A stored 3 gives 1/3
-					// ≈ 0.333, and a stored 0 gives positive infinity rather than throwing.
-					m_LeftSideSlope = 1.0 / (double)( ( DitchInletOnGradeWorksheetElementManager ) Manager ).LeftSideSlopeField.GetValue( Id );
+					m_LeftSideSlope = (double)( ( DitchInletOnGradeWorksheetElementManager ) Manager ).LeftSideSlopeField.GetValue( Id );
 				}
 				return m_LeftSideSlope;
 			}
@@ -124,9 +122,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 			{
 				if ( Double.IsNaN( m_RightSideSlope ) ) 
 				{
-					// Same reciprocal rule as the left side: the getter returns 1 divided by the
-					// stored value.
-					m_RightSideSlope = 1.0 / (double)( ( DitchInletOnGradeWorksheetElementManager ) Manager ).RightSideSlopeField.GetValue( Id );
+					m_RightSideSlope = (double)( ( DitchInletOnGradeWorksheetElementManager ) Manager ).RightSideSlopeField.GetValue( Id );
 				}
 				return m_RightSideSlope;
 			}
