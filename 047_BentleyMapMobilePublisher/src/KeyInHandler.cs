@@ -269,9 +269,10 @@ namespace Bentley.Map.Mobile.Publisher
             s_log.Debug("KeyInHandler.Publish(jobInfo) begin");
 
             PublishingInfo publishingInfo = jobInfo.PublishingInfo;
-            // The input is always the open project, whatever the settings or the source key-in
-            // supplied.
-            publishingInfo.InputFile = MdlHelper.GetProjectFileName();
+            // The open project is the input only when neither the settings nor the source key-in
+            // supplied one.
+            if (string.IsNullOrEmpty(publishingInfo.InputFile))
+                publishingInfo.InputFile = MdlHelper.GetProjectFileName();
             if (!HasWriteAccess(Path.GetDirectoryName(publishingInfo.InputFile)))
                 {
                 string errorMessage = string.Format(Res.Error_Cannot_create_directory_no_permissions, Path.GetDirectoryName(publishingInfo.InputFile));

@@ -148,6 +148,29 @@ namespace Bentley.Map.Mobile.Publisher.Tests
         }
 
         [Fact]
+        public void PublishingPackagesTheSourceTheJobNamesRatherThanTheOpenDesign()
+        {
+            string source = Path.Combine(m_directory, "source.dgn");
+            File.WriteAllText(source, "design");
+            PublishingInfo job = MakeJob(Path.Combine(m_directory, "source.7.i.dgn"));
+            job.InputFile = source;
+            // In iCS mode the launcher waits for the console, which then leaves the package in place.
+            KeyIn("PUBLISHER SET MODE ICS");
+            try
+            {
+                // Past the key-in's licence check, as after a licensed PUBLISHER PUBLISH.
+                typeof(KeyInHandler).GetMethod("Publish", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(JobInfo) }, null)
+                    .Invoke(null, new object[] { new JobInfo(job, new GeospatialSchema()) });
+            }
+            finally
+            {
+                Bentley.Map.Mobile.Publisher.Util.ConfigVar.SetConfigVar("MAPMOBILEPUBLISHER_MODE", null);
+            }
+
+            Assert.Equal("design", File.ReadAllText(job.IntermediateFile));
+        }
+
+        [Fact]
         public void PublishKeyInIsRefusedWithoutALicence()
         {
             string settings = Path.Combine(m_directory, "settings.xml");

@@ -102,6 +102,11 @@ namespace Bentley.Map.Mobile.Publisher.UI
 
                 FeatureValidator validator = new FeatureValidator(WizardData.SelectedFeatures);
                 ValidationResults result = validator.ValidateFeatures();
+                if (!result.Valid)
+                    {
+                    MessageBox.Show(result.Error.Message, result.Error.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                    }
                 // A warning lets the user choose to continue; Yes leaves the page, No stays.
                 if (result.Warning != null)
                     return MessageBox.Show(result.Warning.Message, result.Warning.Title, MessageBoxButtons.YesNo,
