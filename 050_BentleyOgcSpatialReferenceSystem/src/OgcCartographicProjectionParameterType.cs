@@ -83,11 +83,13 @@ namespace Bentley.Ogc.SpatialReferenceSystems
           {
               return IOgcUnit.OgcUnitType.Linear;
           }
-      // Zone numbers, plane codes, the A, B and MSTRO coefficient IDs, and the Apply_offset,
-      // Rectify and Option flags are all reported as Integer. Any value with a fractional part
-      // does not fit this type.
+      // Zone numbers, plane codes and the Apply_offset, Rectify and Option flags are reported as
+      // Integer. The A, B and MSTRO coefficients are real numbers and are reported as Scalar.
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ZoneNumber:
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.StatePlaneCode_SPCS:
+          {
+              return IOgcUnit.OgcUnitType.Integer;
+          }
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.A0:
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.A1:
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.A2:
@@ -119,6 +121,9 @@ namespace Bentley.Ogc.SpatialReferenceSystems
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.MSTRO22:
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.MSTRO23:
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.MSTRO24:
+          {
+              return IOgcUnit.OgcUnitType.Scalar;
+          }
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Apply_offset:
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Rectify:
       case IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Option:

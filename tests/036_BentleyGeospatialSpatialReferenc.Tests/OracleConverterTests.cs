@@ -64,6 +64,16 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Oracle10.Tests
 		}
 
 		[Fact]
+		public void AffineAndModifiedStereographicCoefficientsAreRealNumbers()
+		{
+			SRSOracleDisconnectedDictionary dictionary = new SRSOracleDisconnectedDictionary();
+
+			Assert.Equal(IOgcUnit.OgcUnitType.Scalar, dictionary.GetProjectionParameterTypeByAuthorityIndependentID(ParamTypeID.A1).GetUnitType());
+			Assert.Equal(IOgcUnit.OgcUnitType.Scalar, dictionary.GetProjectionParameterTypeByAuthorityIndependentID(ParamTypeID.MSTRO1).GetUnitType());
+			Assert.Equal(IOgcUnit.OgcUnitType.Integer, dictionary.GetProjectionParameterTypeByAuthorityIndependentID(ParamTypeID.ZoneNumber).GetUnitType());
+		}
+
+		[Fact]
 		public void TheDisconnectedDictionaryLoadsOracleUnitsAndMethodsOnDemand()
 		{
 			SRSOracleDisconnectedDictionary dictionary = new SRSOracleDisconnectedDictionary();
