@@ -2,11 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using Syrofen.Calculations.Dynamic.GVFDesign;
 using Syrofen.Calculations.Dynamic.InputCreator;
+using Syrofen.Calculations.GVFSolver;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.DWNetworkParserBuilder;
+using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Support.Support;
+using Syrofen.Support.Units;
 using Xunit;
 
 namespace Syrofen.Calculations.Dynamic.Tests
@@ -15,7 +19,8 @@ namespace Syrofen.Calculations.Dynamic.Tests
     /// The solver input's first step on a small dynamic storm model (two manholes, a conduit, and a
     /// conduit on to an outfall, made through 137's data source as the program makes a model): the
     /// file creator checks the model and builds the network that the input file's sections are
-    /// written from.
+    /// written from. Also what made models give the gradually varied flow loader and a control
+    /// structure's function data.
     /// </summary>
     public class ModelInputFileTests
     {
@@ -71,6 +76,86 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 }
                 Assert.Equal(new[] { up, down, outfall }, nodes.ToArray());
                 Assert.Equal(new[] { conduit, outlet }, links.ToArray());
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The gradually varied flow loader gives each active conduit of the model its size.
+        /// </summary>
+        [Fact]
+        public void TheGvfLoaderSizesEachConduit()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-gvf-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            GarvivikDataSource source = new GarvivikDataSource();
+            try
+            {
+                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
+                source.Create();
+                source.Open();
+                source.BeginSchemaEdit();
+                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+                source.EndSchemaEdit();
+                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
+                int up = AddNode(dataSet, DomainElementType.ManholeElementManager, 0, 101.0);
+                int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, 100, 100.0);
+                AddConduit(dataSet, up, outfall, 0, 100, 101.0, 100.0);
+
+                GVFNetwork network = new GVFNetwork();
+                network.CalcOption = new GVFCalOptions();
+                network.IsSewerCAD = true;
+                new GVFLoader(new DomainNetworkElementInput(dataSet), new SupportElementElementInput(dataSet), null, network);
+                Assert.Equal(1.5, ((GVFConduit)network.PipeList[0]).ConduitSection.Rise);
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// A conduit control function given in US units (one cfs per foot of depth) reaches the
+        /// solver in cubic metres per second per metre, converted from its US flow unit.
+        /// </summary>
+        [Fact]
+        public void AUsControlFunctionIsConvertedFromItsUsFlowUnit()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-control-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            try
+            {
+                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
+                source.Create();
+                source.Open();
+                source.BeginSchemaEdit();
+                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+                source.EndSchemaEdit();
+                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
+                ISupportElementManager structures = dataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager);
+                int id = structures.Add();
+                ((IEditField)structures.SupportElementField("CsConduitControlFunctionType_CsConduitControlCoefficient")).SetValue(id, 1.0);
+                ((IEditField)structures.SupportElementField("CsConduitControlFunctionType_CsConduitControlExponent")).SetValue(id, 1.0);
+                ((IEditField)structures.SupportElementField("ControlFunctionUSFlowUnit")).SetValue(id, (int)UnitConversionManager.UnitIndex.CFS);
+                ((IEditField)structures.SupportElementField("ControlFunctionSIFlowUnit")).SetValue(id, (int)UnitConversionManager.UnitIndex.CubicMetersPerSecond);
+
+                InputData inputData = new InputData(dataSet.ScenarioManager.ActiveScenarioID, new DomainNetworkElementInput(dataSet),
+                    new SupportElementElementInput(dataSet), new ArrayList(), null);
+                double coefficient, exponent, crest;
+                bool flapGate;
+                inputData.LinkControlStructureData.GetConduitControlFunctionData(id, out coefficient, out exponent, out crest, out flapGate,
+                    UnitConversionManager.UnitSystemIndex.UsCustomary);
+                Assert.Equal(0.3048 * 0.3048, coefficient, 6);
             }
             finally
             {

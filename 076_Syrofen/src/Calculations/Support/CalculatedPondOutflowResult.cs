@@ -157,15 +157,15 @@ namespace Syrofen.Calculations.Support
 			for (int i = 0; i < incomingLinks.Count; i++)
 			{
 				int id = incomingLinks[i];
-                // Gutters are skipped here, whereas SolveForFlows reads them through the gutter
-                // result set. With gutters, the per-step sum can therefore differ from the
-                // matching element of the over-time array.
-                if (m_domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.GutterLinkElementManager)
-                    continue;
+                // Gutters are read through the gutter result set, as SolveForFlows reads them.
                 // A negative flow at the end section of a link entering the outlet node means the
                 // water runs back, away from the pond side, so it is counted as outflow with its
                 // sign flipped. For example, -2.5 adds 2.5.
-                double dFlow = m_outReader.LinkResults.GetDoubleLinkResult(timeIndex, id, SectionResultFields.Flow, SectionPositions.EndSection);
+                double dFlow;
+                if (m_domainDataSet.DomainElementTypeID(id) != (int)DomainElementType.GutterLinkElementManager)
+                    dFlow = m_outReader.LinkResults.GetDoubleLinkResult(timeIndex, id, SectionResultFields.Flow, SectionPositions.EndSection);
+                else
+                    dFlow = m_outReader.LinkResults.GetDoubleGutterResult(timeIndex, id, GutterResultFields.Flow);
 				if (dFlow < 0)
 				{
 					oflow += -dFlow;
@@ -176,11 +176,13 @@ namespace Syrofen.Calculations.Support
 			for (int i = 0; i < outgoingLinks.Count; i++)
 			{
 				int id = outgoingLinks[i];
-                if (m_domainDataSet.DomainElementTypeID(id) == (int)DomainElementType.GutterLinkElementManager)
-                    continue;
                 // On an outgoing link only positive flow at the start section leaves the pond.
                 // Negative flow there is backflow and is ignored.
-                double dFlow = m_outReader.LinkResults.GetDoubleLinkResult(timeIndex, id, SectionResultFields.Flow, SectionPositions.StartSection);
+                double dFlow;
+                if (m_domainDataSet.DomainElementTypeID(id) != (int)DomainElementType.GutterLinkElementManager)
+                    dFlow = m_outReader.LinkResults.GetDoubleLinkResult(timeIndex, id, SectionResultFields.Flow, SectionPositions.StartSection);
+                else
+                    dFlow = m_outReader.LinkResults.GetDoubleGutterResult(timeIndex, id, GutterResultFields.Flow);
 				if (dFlow > 0)
 					oflow += dFlow;
 			}
@@ -198,7 +200,7 @@ namespace Syrofen.Calculations.Support
 
 		/// <summary>
 		/// Same rule as SolveForFlow, applied over every time step at once. Gutter links are read
-		/// from gutter results instead of being skipped.
+		/// from gutter results, as there.
 		/// </summary>
 		private double[] SolveForFlows(int pondID, HmIDCollection incomingLinks, HmIDCollection outgoingLinks, HmIDCollection virtualLinkConnectedPumps, DWOutputReader outputReader)
 		{

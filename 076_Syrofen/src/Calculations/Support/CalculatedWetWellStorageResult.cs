@@ -56,11 +56,11 @@ namespace Syrofen.Calculations.Support
 					Count = 0;
 					break;
 				case TankSectionType.DepthAreaTankSectionType:
-					// Table has no branch and so keeps whatever Count was last set;
-					// IsDirectlySolvable also routes it to the table path.
 					Count = m_DepthAreaCurve.Count;
 					break;
 				case TankSectionType.VariableAreaTankSectionType:
+					// IsDirectlySolvable also routes it to the table path, over the same curve.
+					Count = m_DepthAreaCurve.Count;
 					break;
 				default:
 					Count = 0;

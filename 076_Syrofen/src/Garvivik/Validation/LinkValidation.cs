@@ -525,10 +525,10 @@ namespace Syrofen.Garvivik.Validation
             IList userNotificationList, int scenarioId, bool inCalculation)
         {
             // The outfall test applies only when both ends are plain nodes. It is an error only
-            // when neither end has a free boundary condition.
+            // when both ends have a free boundary condition, that is, both are outfalls.
             if (networkInput.DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.BaseNodeElementManager && networkInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.BaseNodeElementManager)
             {
-                if ((networkInput.OutfallElementInput().BoundaryConditionType(startNodeId) != BoundaryConditionTypeEnum.FreeOutfallType) && (networkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) != BoundaryConditionTypeEnum.FreeOutfallType))
+                if ((networkInput.OutfallElementInput().BoundaryConditionType(startNodeId) == BoundaryConditionTypeEnum.FreeOutfallType) && (networkInput.OutfallElementInput().BoundaryConditionType(stopNodeId) == BoundaryConditionTypeEnum.FreeOutfallType))
                     HydraulicValidationBase.CreateUserNotification(scenarioId, linkId, Support.User.NotificationLevel.Error, MessageKeys.LinkSameUpAndDownstreamOutfall, userNotificationList, inCalculation);
             }
         }

@@ -468,7 +468,7 @@ namespace Syrofen.Garvivik.Validation
             {
                 case ConduitShapeEnum.CircularConduitType:
                 case ConduitShapeEnum.Filled:
-
+                    return true;
                 case ConduitShapeEnum.BoxConduitType:
                 case ConduitShapeEnum.CHAN_45:
                 case ConduitShapeEnum.CHAN_90:

@@ -3,6 +3,7 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Calculations.Dynamic.InputCreator;
+using Syrofen.Hydraulics.UniformFlowSections;
 
 namespace Syrofen.Calculations.Dynamic.GVFDesign
 {
@@ -88,6 +89,7 @@ namespace Syrofen.Calculations.Dynamic.GVFDesign
                 pipe.StopInvertElevation = stopInvert;
                 pipe.StartInvertElevation = startInvert;
                 pipe.Length = length;
+                pipe.ConduitSection = new CircularSection(diameter);
                 pipeList.Add(pipe);
             }
             return pipeList;

@@ -516,10 +516,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             if (sectionNum == 1)
             {
                 krch1 = 0;
-                // In a middle single-row loop section, KRCH stays 0. The link's KRCH is taken only
-                // at the loop's first node.
-                if (j == 0) //first node in the current branch
-                    GetConduitChannelKRCH(linkId, ref krch1);
+                GetConduitChannelKRCH(linkId, ref krch1);
             }
             else
             {

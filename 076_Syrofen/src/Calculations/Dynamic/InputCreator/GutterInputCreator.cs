@@ -257,8 +257,6 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			else if (gutterLinkGutterType == GutterLinkGutterType.InletSection
 					|| gutterLinkGutterType == GutterLinkGutterType.NodePoint)
 			{
-				isEmbedded = true;
-
 				// An inlet-section gutter takes its catch basin from the start node, a node-point
 				// gutter from the stop node.
 				int CBId = gutterLinkGutterType == GutterLinkGutterType.InletSection ? 
@@ -268,6 +266,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// Only a CB has Embedded, Catalog.. all the other has EmbeddedGutterType == Specified always.
 				if (NetworkInput.DomainDataSet.DomainElementTypeID(CBId) == (int)DomainElementType.CatchBasinElementManager)
 				{
+					isEmbedded = true;
 					catchBasinElement = (CatchBasinElement)NetworkInput.DomainDataSet.CatchBasinElementManager.Element(CBId);
 					InletGutterTypeEnum inletGutterType = catchBasinElement.InletGutterType;
 

@@ -93,10 +93,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			coefficient = GetFieldValue<double>( controlStructID, "CsConduitControlFunctionType_CsConduitControlCoefficient" );
 			exponent = GetFieldValue<double>( controlStructID, "CsConduitControlFunctionType_CsConduitControlExponent" );
 
-			// The unit field's name is chosen by the opposite unit system: a US function system
-			// reads the SI flow unit field, and any other reads the US one.
+			// The unit field's name is chosen by the function's own unit system: an SI function
+			// system reads the SI flow unit field, and any other reads the US one.
 			UnitConversionManager.UnitIndex unitIndex = GetFieldValue<UnitConversionManager.UnitIndex>( controlStructID,
-				( functionUnitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary ) ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit" );
+				( functionUnitSystem == UnitConversionManager.UnitSystemIndex.Si ) ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit" );
 
 			// Only the coefficient is converted to metric in place. The exponent is passed in
 			// unchanged.

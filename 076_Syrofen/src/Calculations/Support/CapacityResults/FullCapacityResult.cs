@@ -180,9 +180,10 @@ namespace Syrofen.Calculations.Support.CapacityResults
 		/// </summary>
 		protected virtual void InitializeFields()
         {
-			// All field reads after this point use the physical alternative of the current
-			// scenario.
+			// All field reads after this point use the physical and design alternatives of the
+			// current scenario.
 			FieldCache.SetCurrentAlternativeID(AlternativeType.PhysicalAlternative, m_intPhysAltID);
+			FieldCache.SetCurrentAlternativeID(AlternativeType.DesignAlternative, m_Scenario.AlternativeID((int) AlternativeType.DesignAlternative));
         }
 
         /// <summary>
@@ -765,8 +766,8 @@ namespace Syrofen.Calculations.Support.CapacityResults
 		{
 			//get the actual depth we want to use.
 			double depth = (m_height * designCapacity) / 100;
-			// Area of a triangle whose top width at this depth is taken as the full span.
-			return 0.5 * m_width * depth;
+			// The span is the top width at full depth; at a lower depth it narrows in proportion.
+			return 0.5 * (m_width * designCapacity / 100) * depth;
 		}
 
 		/// <summary>
@@ -779,7 +780,9 @@ namespace Syrofen.Calculations.Support.CapacityResults
 			//get the actual depth we want to use.
 			double depth = (m_height * designCapacity) / 100;
 			
-			double w = (depth * depth) + (m_width * m_width);
+			// Each side runs from the bottom to one end of the top width at this depth.
+			double halfTopWidth = (m_width * designCapacity) / 200;
+			double w = (depth * depth) + (halfTopWidth * halfTopWidth);
 			return 2 * Math.Sqrt(w);
 		}
 
