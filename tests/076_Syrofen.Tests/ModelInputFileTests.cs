@@ -27,20 +27,8 @@ namespace Syrofen.Calculations.Dynamic.Tests
         [Fact]
         public void NetworkOfAModelHoldsItsNodesAndConduits()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "076-input-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            GarvivikDataSource source = new GarvivikDataSource();
-            try
+            WithModel(new GarvivikDataSource(), "076-input", (folder, dataSet) =>
             {
-                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
-                source.Create();
-                source.Open();
-                source.BeginSchemaEdit();
-                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
-                source.EndSchemaEdit();
-                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
-
                 int up = AddNode(dataSet, DomainElementType.ManholeElementManager, 0, 101.0);
                 int down = AddNode(dataSet, DomainElementType.ManholeElementManager, 100, 100.0);
                 int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, 200, 99.0);
@@ -76,13 +64,7 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 }
                 Assert.Equal(new[] { up, down, outfall }, nodes.ToArray());
                 Assert.Equal(new[] { conduit, outlet }, links.ToArray());
-            }
-            finally
-            {
-                if (source.IsOpen())
-                    source.Close();
-                Directory.Delete(folder, true);
-            }
+            });
         }
 
         /// <summary>
@@ -91,19 +73,8 @@ namespace Syrofen.Calculations.Dynamic.Tests
         [Fact]
         public void TheGvfLoaderSizesEachConduit()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "076-gvf-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            GarvivikDataSource source = new GarvivikDataSource();
-            try
+            WithModel(new GarvivikDataSource(), "076-gvf", (folder, dataSet) =>
             {
-                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
-                source.Create();
-                source.Open();
-                source.BeginSchemaEdit();
-                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
-                source.EndSchemaEdit();
-                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
                 int up = AddNode(dataSet, DomainElementType.ManholeElementManager, 0, 101.0);
                 int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, 100, 100.0);
                 AddConduit(dataSet, up, outfall, 0, 100, 101.0, 100.0);
@@ -113,13 +84,7 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 network.IsSewerCAD = true;
                 new GVFLoader(new DomainNetworkElementInput(dataSet), new SupportElementElementInput(dataSet), null, network);
                 Assert.Equal(1.5, ((GVFConduit)network.PipeList[0]).ConduitSection.Rise);
-            }
-            finally
-            {
-                if (source.IsOpen())
-                    source.Close();
-                Directory.Delete(folder, true);
-            }
+            });
         }
 
         /// <summary>
@@ -129,19 +94,8 @@ namespace Syrofen.Calculations.Dynamic.Tests
         [Fact]
         public void AUsControlFunctionIsConvertedFromItsUsFlowUnit()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "076-control-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            IxsalioDataSource source = new IxsalioDataSource();
-            try
+            WithModel(new IxsalioDataSource(), "076-control", (folder, dataSet) =>
             {
-                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
-                source.Create();
-                source.Open();
-                source.BeginSchemaEdit();
-                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
-                source.EndSchemaEdit();
-                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
                 ISupportElementManager structures = dataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager);
                 int id = structures.Add();
                 ((IEditField)structures.SupportElementField("CsConduitControlFunctionType_CsConduitControlCoefficient")).SetValue(id, 1.0);
@@ -156,6 +110,24 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 inputData.LinkControlStructureData.GetConduitControlFunctionData(id, out coefficient, out exponent, out crest, out flapGate,
                     UnitConversionManager.UnitSystemIndex.UsCustomary);
                 Assert.Equal(0.3048 * 0.3048, coefficient, 6);
+            });
+        }
+
+        // A model made through the given data source, as the program makes one, in a folder of its own.
+        private static void WithModel(DynamicDataSource source, string name, Action<string, DynamicDomainDataSet> test)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
+                source.Create();
+                source.Open();
+                source.BeginSchemaEdit();
+                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+                source.EndSchemaEdit();
+                test(folder, source.DynamicDomainDataSet);
             }
             finally
             {
