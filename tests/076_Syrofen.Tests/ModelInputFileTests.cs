@@ -113,8 +113,10 @@ namespace Syrofen.Calculations.Dynamic.Tests
             });
         }
 
-        // A model made through the given data source, as the program makes one, in a folder of its own.
-        private static void WithModel(DynamicDataSource source, string name, Action<string, DynamicDomainDataSet> test)
+        // A model made through the given data source, as the program makes one, in a folder of its own;
+        // editSchema, where given, adds to the schema before it is closed.
+        internal static void WithModel(DynamicDataSource source, string name, Action<string, DynamicDomainDataSet> test,
+            Action<DynamicDataSource> editSchema = null)
         {
             string folder = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -126,6 +128,7 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 source.Open();
                 source.BeginSchemaEdit();
                 source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+                editSchema?.Invoke(source);
                 source.EndSchemaEdit();
                 test(folder, source.DynamicDomainDataSet);
             }

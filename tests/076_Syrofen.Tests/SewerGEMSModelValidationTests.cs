@@ -133,29 +133,12 @@ namespace Syrofen.Calculations.Dynamic.Tests
         // given their downstream link as 145's sewer model gives it.
         private static void WithModel(Action<DynamicDomainDataSet> test)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "076-swg-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            IxsalioDataSource source = new IxsalioDataSource();
-            try
+            ModelInputFileTests.WithModel(new IxsalioDataSource(), "076-swg", (folder, dataSet) => test(dataSet), source =>
             {
-                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
-                source.Create();
-                source.Open();
-                source.BeginSchemaEdit();
-                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
                 IDomainDataSetType type = source.DomainDataSetType(source.ActiveDataSetTypeID);
                 type.DomainElementType((int)DomainElementType.BaseDirectedNodeElementManager).AddFieldType(
                     type.AlternativeType("HMIDataSetTopology").FieldType("HMITopologyDownstreamLinkID").Id);
-                source.EndSchemaEdit();
-                test(source.DynamicDomainDataSet);
-            }
-            finally
-            {
-                if (source.IsOpen())
-                    source.Close();
-                Directory.Delete(folder, true);
-            }
+            });
         }
 
         private static int AddConduit(IDomainDataSet dataSet, int start, int stop, double x1, double x2)
