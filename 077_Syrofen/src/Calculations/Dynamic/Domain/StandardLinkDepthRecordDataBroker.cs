@@ -539,8 +539,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
     {
       m_DomainElementType = FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-      if (m_DomainElementType == (int) DomainElementType.ChannelElementManager ||
-          m_DomainElementType == (int) DomainElementType.SMM3_Xsection)
+      if (m_DomainElementType == (int) DomainElementType.ConduitElementManager ||
+          m_DomainElementType == (int) DomainElementType.PressurePipeElementManager)
       {
         m_IsClosedLink = true;
       }
