@@ -24,9 +24,10 @@ namespace Syrofen.Calculations.EnergyCost
 
         public double EnergyPriceAtTime(double atime)
         {
-            // Throws NullReferenceException if InitializeTimesToPricesMap has not run, and also if
-            // atime is not one of the curve times, because a missing Hashtable key unboxes null.
+            // Runs InitializeTimesToPricesMap on first use. Throws NullReferenceException if atime
+            // is not one of the curve times, because a missing Hashtable key unboxes null.
             // The lookup is an exact double match, so a time that differs by rounding also misses.
+            if (m_timesToPricesMap == null) InitializeTimesToPricesMap();
             return (double)m_timesToPricesMap[atime];
         }
 
@@ -87,7 +88,7 @@ namespace Syrofen.Calculations.EnergyCost
             }
         }
         /// <summary>
-        /// Derived classes must call this once their curve properties are readable. The times and
+        /// EnergyPriceAtTime calls this once the curve properties are readable. The times and
         /// prices arrays are paired by index, so prices must be at least as long as times. A
         /// repeated time makes Hashtable.Add throw ArgumentException.
         /// </summary>

@@ -98,8 +98,14 @@ namespace Syrofen.Calculations.EnergyCost
 
        public double EnergyPriceAtTime(double atime)
        {
-           // Throws if atime is not an exact key of the map, because unboxing a null from the
-           // Hashtable to double fails.
+           // The map is filled from the price pattern on first use. Throws if atime is not an
+           // exact key of the map, because unboxing a null from the Hashtable to double fails.
+           if (m_timesToPricesMap == null)
+           {
+               m_timesToPricesMap = new Hashtable(EnergyPricePatternCurveTimes.Length);
+               for (int k = 0; k < EnergyPricePatternCurveTimes.Length; k++)
+                   m_timesToPricesMap.Add(EnergyPricePatternCurveTimes[k], EnergyPricePatternCurvePrices[k]);
+           }
            return (double) m_timesToPricesMap[atime];     
        }
 

@@ -114,6 +114,19 @@ namespace Syrofen.Calculations.EnergyCost.Tests
             }
         }
 
+        [Fact]
+        public void PumpAndTurbineAdaptersGiveTheTariffPriceAtItsTime()
+        {
+            IDomainElementManager pumps = m_dataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
+            IDomainElementManager turbines = m_dataSet.DomainElementManager((int)DomainElementType.TurbineElementManager);
+            int turbine = turbines.Add();
+            ((IEditField)turbines.DomainElementField("EnergyCost_EnergyPricingID", "EnergyCost")).SetValue(turbine, pumps.DomainElementField("EnergyCost_EnergyPricingID", "EnergyCost").GetValue(m_pump));
+            int scenario = m_dataSet.ScenarioManager.ActiveScenarioID;
+            // The constant tariff is one price from time 0.
+            Assert.Equal(0.25, new EnergyCostPumpElementAdapter(pumps, m_pump, scenario).EnergyPriceAtTime(0), 6);
+            Assert.Equal(0.25, new EnergyCostTurbineElementAdapter(turbines, turbine, scenario).EnergyPriceAtTime(0), 6);
+        }
+
         private static void Set(ISupportElementManager manager, string field, object value, int id)
         {
             ((IEditField)manager.SupportElementField(field)).SetValue(id, value);
