@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Syrofen.Calculations.GravityDerived;
+using Syrofen.Calculations.GravityDerived.Support.TapNodes;
 using Syrofen.Calculations.GravityDerived.Support.TerrainModel;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -109,6 +110,27 @@ namespace Syrofen.Calculations.GravityDerived.Tests
             ConduitCoverResultFileReader covers = engine.GravityDerivedResultDataConnection.ConduitCoverResultReader(scenario);
             Assert.Equal(1.8, covers.GetResult(conduit, CoverResultTypeEnum.MinimumCover), 6);
             Assert.Equal(2.05, covers.GetResult(conduit, CoverResultTypeEnum.AverageCover), 6);
+        }
+
+        /// <summary>
+        /// A tap elevation updated before Open is kept when the scenario's tap file is already on
+        /// disk; the file's other taps are read beside it.
+        /// </summary>
+        [Fact]
+        public void TapElevationUpdatedBeforeOpenIsKeptOverTheScenarioFile()
+        {
+            IDomainDataSet dataSet = NewModel();
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            TapNodeElevationKeeperTracker earlier = new TapNodeElevationKeeperTracker();
+            earlier.UpdateElevation(scenario, 1, 101.5);
+            earlier.Close(scenario, dataSet);
+
+            TapNodeElevationKeeperTracker tracker = new TapNodeElevationKeeperTracker();
+            tracker.UpdateElevation(scenario, 2, 99.25);
+            tracker.Open(scenario, dataSet);
+
+            Assert.Equal(99.25, tracker.GetTapElevation(scenario, 2));
+            Assert.Equal(101.5, tracker.GetTapElevation(scenario, 1));
         }
 
         private static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)

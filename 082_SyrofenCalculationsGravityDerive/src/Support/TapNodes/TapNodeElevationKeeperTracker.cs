@@ -45,7 +45,10 @@ namespace Syrofen.Calculations.GravityDerived.Support.TapNodes
 			}
 			else
 			{
+				List<KeyValuePair<int, double>> updated = _ScenarioFileMap[scenarioID].TapElementManager.ToList();
 				_ScenarioFileMap[scenarioID].Open(dataSet);
+				foreach (KeyValuePair<int, double> tap in updated)
+					_ScenarioFileMap[scenarioID].TapElementManager.UpdateElevation(tap.Key, tap.Value);
 			}
 		}
 
