@@ -179,6 +179,7 @@ namespace Syrofen.Calculations.StormSewer.OutputReader.Tests
                 long statistics = w.BaseStream.Position;
                 Block(w, 4, -1, 0f);       // node statistics
                 Block(w, 4, 2, 6.5f);      // conduit statistics: maximum flow
+                w.Write(0.75f);            // conduit statistics past the plain four: maximum depth rise ratio
                 Footer(w, dynamic, statistics);
             });
 
@@ -194,6 +195,7 @@ namespace Syrofen.Calculations.StormSewer.OutputReader.Tests
             Assert.Equal(104.5, reader.GetDoubleResult(0, ElementResultType.GravityNode, 21, "GVFGravityNodeResults_HydraulicGradeLineIn"));
             Assert.True(double.IsNaN(reader.GetDoubleResult(0, ElementResultType.Conduit, 99, "GVFConduitResults_Flow")));
             Assert.Equal(6.5, ((GVFStatisticsReader)reader.Statistics).GetConduitMaxFlow(0));
+            Assert.Equal(0.75, ((GVFStatisticsReader)reader.Statistics).GetMaximumConduitDepthRiseRatio(0));
             wrapper.Close();
         }
 

@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.GVFResultsReader
         public double GetMaximumNodeElevation(int nodeIndex)
         {
             // Statistic slot 0 of this node's record holds the maximum elevation. The slot numbers
-            // 0 to 7 used in this class choose the column inside the element's stats record.
+            // 0 to 8 used in this class choose the column inside the element's stats record.
             long statsOffset = GetStatsSectionOffset(nodeIndex, 0);
             // The value is stored as a 4-byte single and widened to double, so it keeps only
             // single precision.
@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.GVFResultsReader
         /// <returns>max depth rise ratio</returns>
         public double GetMaximumConduitDepthRiseRatio(int conduitIndex)
         {
-            long statsOffset = GetStatsSectionOffset(conduitIndex, 4);
+            long statsOffset = GetStatsSectionOffset(conduitIndex, 8);
             return ReadSingle(statsOffset);
         }
         /// <summary>
