@@ -1197,9 +1197,9 @@ namespace Syrofen.Calculations.GVFSolver
                     riseInPipe = ((PipeArchSection)myPipeDsND.ConduitSection).RiseInInches / 12.0;
                 }
 
-                if (myOutfall.aBoundaryType == BoundaryConditionTypeEnum.BoundaryNormalType)
+                if (myOutfall.aBoundaryType == BoundaryConditionTypeEnum.Crown)
                 {
-                    // A normal-depth outfall controls the branch at the crown of the last pipe's
+                    // A crown outfall controls the branch at the crown of the last pipe's
                     // stop end: stop invert plus rise.
                     DSHGLevation = myPipeDsND.StopInvertElevation + riseInPipe;
                 }

@@ -204,5 +204,33 @@ namespace Syrofen.Calculations.GVFSolver.Tests
                 File.Delete(resultFile);
             }
         }
+
+        /// <summary>
+        /// A normal-depth outfall does not hold P-3 full at its crown; a crown outfall starts P-3's
+        /// profile at the crown.
+        /// </summary>
+        [Fact]
+        public void NormalDepthOutfallIsNotHeldAtTheOutletPipesCrown()
+        {
+            string resultFile = Path.GetTempFileName();
+            try
+            {
+                GVFBoundary outfall = Outfall(BoundaryConditionTypeEnum.BoundaryNormalType);
+                GVFNetwork network = StormNetwork(RunMode.Analysis, 2.0, outfall, resultFile);
+                network.StormRun();
+
+                GVFConduit p3 = (GVFConduit)network.PipeList[2];
+                Assert.True(p3.StopInvertElevation + p3.DepthOut < 97.6 + 2.0);
+
+                network = StormNetwork(RunMode.Analysis, 2.0, Outfall(BoundaryConditionTypeEnum.Crown), resultFile);
+                network.StormRun();
+                p3 = (GVFConduit)network.PipeList[2];
+                Assert.Equal(97.6 + 2.0, p3.StopInvertElevation + p3.DepthOut, 3);
+            }
+            finally
+            {
+                File.Delete(resultFile);
+            }
+        }
     }
 }
