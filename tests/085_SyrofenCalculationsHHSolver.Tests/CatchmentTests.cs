@@ -5,6 +5,7 @@ using Syrofen.Calculations.HHSolver.Domain.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.SCS;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.TimeArea;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Calculations.HHSolver.Domain.Network.Nodes;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall;
@@ -133,6 +134,46 @@ namespace Syrofen.Calculations.HHSolver.Tests
 
                 Assert.InRange(unitPeak / (484 * (100.0 / 640) / (step / 2 + 0.6 * 0.5)), 0.98, 1.02);
                 Assert.InRange(peak, 15.0, 25.0);
+            }
+        }
+
+        /// <summary>
+        /// A 10 acre time-area catchment (linear curve, C 1, Tc 0.5 h) in maximum-flow mode with
+        /// neither a pervious nor an impervious subarea, under the 4 inch storm: its whole area
+        /// runs off as one area, so the outfall's peak is C i A at the storm's peak intensity.
+        /// </summary>
+        [Fact]
+        public void TimeAreaCatchmentInMaximumFlowModeWithoutSubareas()
+        {
+            using (var domain = new DomainModel())
+            {
+                var model = new SolverModel(domain);
+                PondRoutingTests.AddNetwork(model, Storm(domain, 4.0));
+                int id = domain.NewElement();
+                var catchment = new TimeAreaCatchment(id)
+                {
+                    Label = "Catchment", TcInputType = TCInputTypeEnum.UserDefined, TimeAreaMethod = TimeAreaMethodEnum.Linear,
+                    TimeMode = TimeModeType.MaximumFlow, RunoffCoefficient = 1.0, PerviousArea = 10.0,
+                    InfiltrationMethod = new RunoffCoefficientInfiltrationMethod { RunoffCoefficient = 1.0 },
+                };
+                var tc = new TimeOfConcentrationCollection();
+                ((UserDefinedTcMethod)tc.AddTcMethod(TcMethodTypeEnum.UserDefined)).Tc = 0.5;
+                catchment.TimeOfConcentration = tc;
+                model.Add(new DataHeader(DataType.FRMHYDTIMEAREA, id, id, "Catchment", string.Empty), catchment, CalculationType.Hydrograph);
+                IDataHeader node = model.Add(new DataHeader(DataType.FRMNODEHYD, id, id, "Catchment", string.Empty), new HydrographNode(id), CalculationType.Unassigned);
+                int outfallID = domain.NewElement();
+                IDataHeader outfall = PondRoutingTests.Node(model, n => new OutfallNode(n, n, NodeType.JCT), DataType.FRMNODEOUT, "Outfall", outfallID);
+                PondRoutingTests.Link(model, n => new AddLink(n, n), DataType.FRMLINKCOMBINE, "To outfall", node, outfall);
+
+                model.Run(true, 1);
+
+                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
+                Assert.True(reader.Open());
+                var inflows = ((INodesFileSectionReader)reader.GetSectionOfType(OutputSectionType.Nodes)).ReadNodeFlowSummary(outfallID);
+                reader.Close();
+
+                // The storm's peak intensity is 1/3 in/h (at 12 h), over 10 acres about 3.4 cfs.
+                Assert.InRange(inflows[0].PeakFlow, 3.0, 3.4);
             }
         }
 

@@ -600,6 +600,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
             {
                 HYGmax_interval_new = Unit.Hours.ConvertFrom(Engine.Current.ppk.HYGprintIncr, Unit.Seconds);
             }
+            else
+            {
+                HYGmax_interval_new = Unit.Hours.ConvertFrom(RatDat.tHYGstep, Unit.Seconds);
+            }
 
             InterpHyd(HYGmax_new_pts, tolHydrographFlow,
                       n_HYGpts, n_Base_Ord,

@@ -397,10 +397,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 				hydComputer.Hydrographs.Add(this.CreateSubareaHydrograph(intensityCurve, this.TimeAreaCatchment.ImperviousSubarea, timeStepInHours));
 			}
 
-			// Returns null when neither subarea exists; callers then get no series.
+			// When neither subarea exists the whole area runs off as a single area.
 			if (hydComputer.Hydrographs.Count <= 0)
 			{
-				return null;
+				return CalculateSingleArea(intensityCurve, timeStepInHours);
 			}
 
 			return hydComputer.ComputeInflowHydrograph();

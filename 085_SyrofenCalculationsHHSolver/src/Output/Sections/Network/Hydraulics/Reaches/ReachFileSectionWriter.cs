@@ -134,7 +134,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network.Hydraulics.Reach
 
     /// <summary>
     /// Writes Muskingum reach routing records as fixed fields with no nested tables. The section
-    /// type passed to the base is ModifiedPulsMethod, the same as the Modified Puls writer.
+    /// type passed to the base is Reaches, the same as the Modified Puls writer.
     /// </summary>
     public class MuskingumReachFileSectionWriter : FileSectionWriterBase
     {
