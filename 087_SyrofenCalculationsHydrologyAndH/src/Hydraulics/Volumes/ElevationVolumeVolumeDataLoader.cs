@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             }
 
             // Working units are set before the loop, so every value read comes back in feet and
-            // acre-feet.
+            // cubic feet.
             elevationItemElev.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             elevationItemVolume.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             }
 
             // The smallest volume, from any row, must be zero to six decimal places; for example,
-            // 0.0000004 acre-feet passes but 0.001 does not.
+            // 0.0000004 cubic feet passes but 0.001 does not.
             if (!MathLibrary.EqualsWithinPrecision(minVolume, 0, 6))
             {
                 AddUserNotification(ElementType.Pond,
