@@ -13,6 +13,7 @@ namespace Syrofen.Calculations.HandH.Tests
 {
     // The storm-sewer enumeration (139), not 137's root-namespace copy of the same name.
     using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
 
     /// <summary>
     /// A storm-sewer catchment as the H&amp;H network's subarea node (090's subarea node loader): the
@@ -27,10 +28,11 @@ namespace Syrofen.Calculations.HandH.Tests
             m_model.Dispose();
         }
 
-        private SubareaNode ReadNode(RunoffMethodTypeEnum runoffMethod)
+        private SubareaNode ReadNode(RunoffMethodTypeEnum runoffMethod, UnitHydrographMethodTypeEnum unitHydrographMethod = UnitHydrographMethodTypeEnum.Scs)
         {
             int catchment = m_model.AddElement(DomainElementType.CatchmentElementManager, "CM-1");
             m_model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "RunoffMethodType", catchment, (int)runoffMethod);
+            m_model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "UnitHydrographMethodType", catchment, (int)unitHydrographMethod);
             INumericalEngineInput input = new GenericNumericalEngineInput(m_model.DataSet, false);
             input.SetActiveScenario(m_model.ScenarioID, null);
             // The node's own data names no other loader, so it is read without the loader factory.
@@ -47,6 +49,15 @@ namespace Syrofen.Calculations.HandH.Tests
             Assert.Equal(DataType.FRMHYDILSAX, node.Subarea.FormType);
             Assert.Equal(ElementCategory.Node, node.Subarea.ModelingElementType);
             Assert.Equal(NodeDataCategory.Hydrology, node.Subarea.ElementTypeID);
+        }
+
+        /// <summary>An RTK unit hydrograph catchment's node reads the RTK catchment form, the one its headers are read for.</summary>
+        [Fact]
+        public void AnRtkUnitHydrographCatchmentsNodeReadsTheRtkCatchmentForm()
+        {
+            SubareaNode node = ReadNode(RunoffMethodTypeEnum.Unit_Hydrograph, UnitHydrographMethodTypeEnum.RTK);
+
+            Assert.Equal(DataType.FRMHYDRTK, node.Subarea.FormType);
         }
 
         /// <summary>A catchment whose runoff is a user-defined hydrograph has no subarea to compute.</summary>

@@ -129,12 +129,9 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                             // The GVF Culvert Calculator needs to skip warnings.
                             try
                             {
-                                // The assignment that follows overrides the engine's return value,
-                                // so the curve is always read after a run that does not throw. A
-                                // false return therefore never reaches the notification branch
-                                // below.
+                                // A false return reaches the notification branch below and
+                                // caches no curve.
                                 calculationDone = culvertEngine.CulvertCalculator.Calculate(null, null, new object[] { elem, elem.HMITopologyStartNodeID, elem.HMITopologyStopNodeID });
-                                calculationDone = true;
                             }
                             catch (EngineWarningsException)
                             {

@@ -341,9 +341,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
                 FilterContextCollection filterContextColl = new FilterContextCollection();
                 filterContextColl.Add(guidField, ComparisonOperator.EqualTo, catalopPipeSizeClassGuid);
                 HmIDCollection IDColl = (HmIDCollection)((ISelectableManager)varSet).SelectElementIDs(new SortContextCollection(), filterContextColl);
-                // All five values are read with the Foot unit index, including the full area, even
-                // though its name says square feet.
-                fullArea_SqFt = GetFieldValue(varSet, "ClassSizeCollection_FullArea", IDColl[0], UnitConversionManager.UnitIndex.Feet);
+                // The full area is read in square feet and the four lengths in feet.
+                fullArea_SqFt = GetFieldValue(varSet, "ClassSizeCollection_FullArea", IDColl[0], UnitConversionManager.UnitIndex.SquareFeet);
                 bottomDistance_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomDistance", IDColl[0], UnitConversionManager.UnitIndex.Feet);
                 bottomRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_BottomRadius", IDColl[0], UnitConversionManager.UnitIndex.Feet);
                 cornerRadius_Ft = GetFieldValue(varSet, "ClassSizeCollection_CornerRadius", IDColl[0], UnitConversionManager.UnitIndex.Feet);

@@ -93,6 +93,9 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
             {
                 case RunoffMethodTypeEnum.Unit_Hydrograph:
                     readType = DataType.FRMHYDSCS0;
+                    // RTK reads the RTK catchment form, as ReadHeaders does.
+                    if ((UnitHydrographMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "UnitHydrographMethodType", OwnerID) == UnitHydrographMethodTypeEnum.RTK)
+                        readType = DataType.FRMHYDRTK;
                     break;
                 case RunoffMethodTypeEnum.SWMM_EPA:
                     readType = DataType.FRMHYDEPA;
