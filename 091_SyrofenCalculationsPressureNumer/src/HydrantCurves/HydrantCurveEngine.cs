@@ -58,11 +58,11 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.HydrantCurves
 			// it, the loop also stops when the pressure drop between points falls to 0.1 or less.
 			while(pressure>=0.0 && PDDCounter < maxPDDIterations && (pressureSquareRootTest > squareRootTest || !m_isUsingPdd)){
 				tStep=0;
-				i=0;
 				PDDCounter ++;
 				// The base simulation runs only on the first pass; later passes restore the saved
 				// state instead.
 				if(PDDCounter==1){
+					i=0;
 					m_pressureEngineHydraulics.InitializeHydraulicEngine(false);
 
 					do 
