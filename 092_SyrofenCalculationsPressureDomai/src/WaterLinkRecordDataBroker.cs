@@ -76,11 +76,11 @@ namespace Syrofen.Calculations.Pressure.Domain
                 Syrofen.Domain.StatisticType statType = statTypes[i];
                 if (statType == Syrofen.Domain.StatisticType.Minimum)
                 {
-                    values[i] = max;
+                    values[i] = min;
                 }
                 else if (statType == Syrofen.Domain.StatisticType.Maximum)
                 {
-                    values[i] = min;
+                    values[i] = max;
                 }
             }
             return values;
@@ -102,11 +102,11 @@ namespace Syrofen.Calculations.Pressure.Domain
                 Syrofen.Domain.StatisticType statType = statTypes[i];
                 if (statType == Syrofen.Domain.StatisticType.Minimum)
                 {
-                    values[i] = max;
+                    values[i] = min;
                 }
                 else if (statType == Syrofen.Domain.StatisticType.Maximum)
                 {
-                    values[i] = min;
+                    values[i] = max;
                 }
             }
             return values;

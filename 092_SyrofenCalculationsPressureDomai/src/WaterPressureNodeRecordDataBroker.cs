@@ -152,11 +152,11 @@ namespace Syrofen.Calculations.Pressure.Domain
                 StatisticType statType = statTypes[i];
                 if (statType == StatisticType.Minimum)
                 {
-                    values[i] = max;
+                    values[i] = min;
                 }
                 else if (statType == StatisticType.Maximum)
                 {
-                    values[i] = min;
+                    values[i] = max;
                 }
             }
             return values;
