@@ -160,12 +160,10 @@ namespace Syrofen.Calculations.StormSewer
         case HeadlossMethodType.Manhole_HEC22:
         case HeadlossMethodType.Manhole_HEC22Energy:
           headlossNode.HeadLossType = (int) headlossMethodType;
-          // The benching value is indexed and cast before the Contains check below, so a missing
-          // entry is not caught by that check.
-          int num = (int) Hec22BenchingMethodMap[id];
+          // A manhole with no benching entry falls back to a flat floor.
           if (Hec22BenchingMethodMap.Contains(id))
           {
-            switch (num)
+            switch ((int) Hec22BenchingMethodMap[id])
             {
               // These returns leave the method early; nothing follows the switch, so the effect
               // matches a break. An unknown code leaves the benching type unchanged.

@@ -44,19 +44,13 @@ namespace Syrofen.Calculations.StormSewer.Validation
                         {
                                 CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectToPressurePipe.ToString(), isValidating );
                         }
-                        else if( upTypeID == (int) DomainElementType.Headwall )
+                        else if( upTypeID == (int) DomainElementType.Headwall && IsHeadwallEndNodeLikeAnOutfall( startId ) )
                         {
-                                if( IsHeadwallEndNodeLikeAnOutfall( startId ) )
-                                {
-                                        CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectOutfall.ToString(), isValidating );
-                                }
+                                CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectOutfall.ToString(), isValidating );
                         }
-                        else if( downTypeID == (int) DomainElementType.Headwall )
+                        else if( downTypeID == (int) DomainElementType.Headwall && IsHeadwallEndNodeLikeAnOutfall( stopId ) )
                         {
-                                if( IsHeadwallEndNodeLikeAnOutfall( stopId ) )
-                                {
-                                        CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectOutfall.ToString(), isValidating );
-                                }
+                                CreateUserNotification( NotificationLevel.Error, lateralId, MessageKeys.SupplyBranchCannotConnectOutfall.ToString(), isValidating );
                         }
                         else if( upTypeID == (int)DomainElementType.OutfallElementManager || downTypeID == (int)DomainElementType.OutfallElementManager )
                         {
