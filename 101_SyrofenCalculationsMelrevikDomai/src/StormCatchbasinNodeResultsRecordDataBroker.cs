@@ -42,9 +42,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                         double additionalInflowCapturedFlow = outputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "GVFInterceptedFlowResults_InterceptedAdditionalFlow");
                         return rationalCapturedFlow + additionalInflowCapturedFlow;
                     case "CatchbasinNodeResults_GutterSpread":
-                        // Spread is read straight from the node result here, without the
-                        // ditch-inlet check that GetGutterSpread applies.
-                        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "CatchBasinGutterResults_Spread");
+                        return GetGutterSpread(outputReader, elementID, scenarioID, timeStep);
                     case "CatchbasinNodeResults_CaptureEfficiency":
                         return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_CaptureEfficiency");
                     case "CatchbasinNodeResults_DitchDepth":

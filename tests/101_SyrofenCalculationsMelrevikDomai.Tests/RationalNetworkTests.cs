@@ -182,6 +182,35 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
         }
 
         /// <summary>
+        /// CB-1, computed with its gutter spread, then made a catalog inlet whose catalog entry is a ditch inlet:
+        /// the catch basin node broker gives no spread for it (NaN), as a ditch has no gutter spread.
+        /// </summary>
+        [Fact]
+        public void ACatalogDitchInletGivesNoGutterSpread()
+        {
+            using (StormSewerModel model = new StormSewerModel())
+            {
+                Network(model);
+                int cb1 = model.DataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).ElementIDs()[0];
+                IResultDataConnection results = Compute(model).ResultDataConnection;
+                ISupportElementManager inlets = model.DataSet.SupportElementManager((int)SupportElementType.InletElementManager);
+                int ditch = inlets.Add();
+                ((IEditField)inlets.SupportElementField("InletType")).SetValue(ditch, (int)Syrofen.Domain.LibraryObjects.InletType.Ditch);
+                model.Set(DomainElementType.CatchBasinElementManager, "Physical", "InletType", cb1, (int)InletTypeEnum.HEC22CatalogInletType);
+                model.Set(DomainElementType.CatchBasinElementManager, "Physical", "CatalogInletType_InletID", cb1, ditch);
+                results.Open(model.ScenarioID);
+                try
+                {
+                    Assert.True(double.IsNaN((double)results.ResultRecordDataBroker("CatchbasinNodeResults").GetValue(cb1, model.ScenarioID, "CatchbasinNodeResults_GutterSpread", 0)));
+                }
+                finally
+                {
+                    results.Close(model.ScenarioID);
+                }
+            }
+        }
+
+        /// <summary>
         /// The second job: the same network under the design calculation type, its last conduit a 12 in catalog
         /// pipe (too small for 6 cfs at 1%: 3.6 cfs full) marked for design, the catalog's circular class offering
         /// 12, 15, 18 and 24 in. The engine writes the size it chose into the model: the conduit stays a catalog
