@@ -67,12 +67,10 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
           long currentOffset = FooterOffset + 2 * EIGHTBYTES;
           for (int i = 0; i < NumberOfCalculationTimeSteps; i++)
           {
-            // The offset is advanced before the seek, so the first entry is read four bytes past
-            // the table start.
-            currentOffset += FOURBYTES;
             FileStream.Seek(currentOffset, SeekOrigin.Begin);
             // Each entry is stored as a 32-bit integer and widened to long.
             m_DynamicOffsetsForEachHydraulicTimeStep[i] = BinaryReader.ReadInt32();
+            currentOffset += FOURBYTES;
           }
         }
 

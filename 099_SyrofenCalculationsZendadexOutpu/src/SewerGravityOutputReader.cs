@@ -142,12 +142,10 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 					       		? 24
 					       		: 21;
 				case "SystemFlowResults_SystemInflow":
-					// Here the link, node and fallback positions (34, 36, 10) are the same as for
-					// FlowSummaryResults_TotalWetWeatherFlow below.
-					if (elementResultType == ElementResultType.Conduit) return 34;
+					if (elementResultType == ElementResultType.Conduit) return 27;
 					return elementResultType == ElementResultType.GravityNode
-					       		? 36
-					       		: 10;
+					       		? 25
+					       		: 22;
 				case "SystemFlowResults_SystemKnownFlow":
 					if (elementResultType == ElementResultType.Conduit) return 28;
 					return elementResultType == ElementResultType.GravityNode

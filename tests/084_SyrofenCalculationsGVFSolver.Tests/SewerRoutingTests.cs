@@ -77,8 +77,10 @@ namespace Syrofen.Calculations.GVFSolver.Tests
                         GVFConduit pipe = (GVFConduit)network.PipeList[i];
                         Assert.Equal(expected[i], pipe.Discharge, 6);
                         Assert.Equal(expected[i], reader.GetDoubleResult(0, ElementResultType.Conduit, pipe.HmiID, "FlowOutResults_TotalFlowOut"), 5);
+                        Assert.Equal(expected[i], reader.GetDoubleResult(0, ElementResultType.Conduit, pipe.HmiID, "SystemFlowResults_SystemInflow"), 5);
                     }
                     Assert.Equal(0.65, reader.GetDoubleResult(0, ElementResultType.Boundary, outfall.HmiID, "FlowOutResults_TotalFlowOut"), 5);
+                    Assert.Equal(0.65, reader.GetDoubleResult(0, ElementResultType.Boundary, outfall.HmiID, "SystemFlowResults_SystemInflow"), 5);
                 }
                 finally
                 {

@@ -235,6 +235,28 @@ namespace Syrofen.Calculations.StormSewer.OutputReader.Tests
         }
 
         [Fact]
+        public void TheSewerFooterReadsTheHydraulicStepOffsetsFromTheTableStart()
+        {
+            // Version 1016, no elements, two steps; the footer holds the step count, an eight-byte
+            // field and the table of 32-bit step offsets after its first two eight-byte fields.
+            string path = WriteFile("footer.out", w =>
+            {
+                foreach (int value in new[] { Magic, 1016, 0, 0, 0, 0, 0, 0, 0, 0, 2, 2 })
+                    w.Write(value);
+                long footer = w.BaseStream.Position;
+                foreach (int value in new[] { 2, 0, 0, 0, 300, 400 })
+                    w.Write(value);
+                w.Write(footer);
+                w.Write(Magic);
+            });
+
+            SewerGravityOutputReader reader = new SewerGravityOutputReader();
+            reader.Open(path);
+            Assert.Equal(new long[] { 300, 400 }, new SewerGravityOutputFooterReader(reader.FileStream, reader).DynamicOffsetsForEachHydraulicTimeStep);
+            reader.Close();
+        }
+
+        [Fact]
         public void ASewerPressureNodeIsReadBeforeTheDiversionAndLateralBlocks()
         {
             // Version 1015, steady state: pressure node 61 and lateral link 71; 4 pressure node
