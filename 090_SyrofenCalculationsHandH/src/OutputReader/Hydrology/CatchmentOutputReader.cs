@@ -278,11 +278,18 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                         {
                             double[] sumTimes;
                             double[] sumFlows;
-                            // The sum is seeded with the first catchment's trapezoidal hydrograph.
-                            // The loop below therefore starts at index 1.
+                            // The sum is seeded with the first catchment's trapezoidal hydrograph, or
+                            // with its own stored flow series if it has local inflow. The loop below
+                            // therefore starts at index 1.
                             ITimeSeries flowResults = modRational.GetTrapezoidalHydrograph(catchmentIDs[0]);
 
                             flowResults.ToArray(out sumTimes, out sumFlows);
+
+                            if (HasLocalInflow(catchmentIDs[0]))
+                            {
+                                sumTimes = timesInHours;
+                                sumFlows = GetFlowsFor(catchmentIDs[0], scenarioId);
+                            }
 
                             for (int i = 1; i < catchmentIDs.Count; i++)
                             {
@@ -300,10 +307,10 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                                 }
                                 else
                                 {
-                                    // For a catchment with local inflow, the element's full stored
-                                    // flow series is added instead of that catchment's trapezoidal
-                                    // hydrograph.
-                                    double[] flowsOverTime = GetFlowsFor(elementId, scenarioId);
+                                    // For a catchment with local inflow, that catchment's own stored
+                                    // flow series, which includes the inflow, is added instead of its
+                                    // trapezoidal hydrograph.
+                                    double[] flowsOverTime = GetFlowsFor(catchmentIDs[i], scenarioId);
 
                                     HydrographAdditionLibrary.AddTwoHydrographs(sumTimes, sumFlows, timesInHours, flowsOverTime, out sumTimes, out sumFlows);
                                 }
