@@ -854,7 +854,8 @@ namespace Syrofen.Calculations.Melrevik
 					break;
 				}
 				case CatalogConduitRoughnessTypeEnum.BankChannel:
-					roughnessArray					= new double[]{leftBankManningsNField.GetDoubleValue(catalogConduitId), 
+					if (roughnessArray == null)
+						roughnessArray				= new double[]{leftBankManningsNField.GetDoubleValue(catalogConduitId), 
 																   channelManningsNField.GetDoubleValue(catalogConduitId), 
 																   rightBankManningsNField.GetDoubleValue(catalogConduitId)};
 					IUnitizedField leftBankStationField	= (IUnitizedField)CatalogConduitManager.SupportElementField("IrregularChannelType_LeftBankStation");

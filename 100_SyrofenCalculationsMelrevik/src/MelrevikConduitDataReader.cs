@@ -1113,7 +1113,7 @@ namespace Syrofen.Calculations.Melrevik
 
 				//user notification for stop node no assigned
 				int stopId = (int)stopNodeIdMap[pipeId];
-				int stopNodeId = GetRealNodeId(stopId, true, isValidating, startNodeIdMap, stopNodeIdMap, null, null);
+				int stopNodeId = GetRealNodeId(stopId, false, isValidating, startNodeIdMap, stopNodeIdMap, null, null);
 
 				if ((BaseNodeIsActiveMap.Contains(stopId)
 					&& !((bool)BaseNodeIsActiveMap[stopId]))
