@@ -357,8 +357,8 @@ namespace Syrofen.Calculations.Zendadex
 
 				ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
 				HmIDCollection _unitLoadIDs = _unitLoadManager.ElementIDs();
-				// With no unit loads or no setup selected, every unit load falls back to the
-				// expression method; a setup id that is set but does not exist also raises a
+				// With no unit loads or no setup selected, every unit load falls back to no
+				// extreme flow factor; a setup id that is set but does not exist also raises a
 				// warning.
 				if ((_unitLoadIDs.Count == 0) || (_extremeFlowSetupID == null) || (_extremeFlowSetupID == 0))
 				{
@@ -423,7 +423,7 @@ namespace Syrofen.Calculations.Zendadex
 					}
 					else
 					{
-						_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseExpression;
+						_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.None;
 					}
 					options.UnitLoad.Add(_effSetting);
 				}
@@ -453,7 +453,7 @@ namespace Syrofen.Calculations.Zendadex
 				{
 					options.UnitLoad = new ArrayList();
 					// A setup id of 0 or null both mean no setup, and every used unit load then
-					// gets the default expression method.
+					// gets no extreme flow factor.
 					if ((_extremeFlowSetupID == 0) || (_extremeFlowSetupID == null))
 					{
 						LoadDefaultEff(options, _unitLoadIDs, _unitLoadManager);
@@ -526,7 +526,7 @@ namespace Syrofen.Calculations.Zendadex
 							}
 							else
 							{
-								_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseExpression;
+								_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.None;
 							}
 							options.UnitLoad.Add(_effSetting);
 						}
@@ -558,7 +558,7 @@ namespace Syrofen.Calculations.Zendadex
 		}
 
 		/// <summary>
-		/// Adds one expression-method setting per unit load id given; it appends to
+		/// Adds one setting with no extreme flow factor per unit load id given; it appends to
 		/// options.UnitLoad, so the caller must create that list first.
 		/// </summary>
 		private void LoadDefaultEff(GVFCalOptions options, HmIDCollection uniqueUnitLoadIDs, ISupportElementManager unitLoadManager)
@@ -569,7 +569,7 @@ namespace Syrofen.Calculations.Zendadex
 				GVFExtremFlowSetting _effSetting = new GVFExtremFlowSetting();
 				_effSetting.UnitLoadID = id;
 				LoadUnitLoadData(_effSetting, unitLoadManager, id);
-				_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseExpression;
+				_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.None;
 				options.UnitLoad.Add(_effSetting);
 			}
 		}
@@ -661,7 +661,7 @@ namespace Syrofen.Calculations.Zendadex
 								// which stops the same pattern being added to options.Pattern
 								// twice.
 								LoadedPatterns[_consolidatedPattern.HmiID] = _consolidatedPattern;
-								_patternSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseExpression;
+								_patternSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.None;
 								options.UnitLoad.Add(_patternSetting);
 								if (_consolidatedPattern != null)
 								{
@@ -1266,8 +1266,8 @@ namespace Syrofen.Calculations.Zendadex
 					effSetting.ReportAdjustedPopulation = (bool)_flowBasedTypeReportAsPopEquiv.GetValue(id);
 					effSetting.PopulationEquivalent = (_flowBasedTypePopEquiv as IUnitizedField).GetDoubleValue(id);
 					break;
-				case 3: // User Defined
-					effSetting.SewerUniteLoadType = SewerUniteLoadType.UserDefined;
+				case 3: // Population Based
+					effSetting.SewerUniteLoadType = SewerUniteLoadType.PopulationBased;
 					break;
 			}
 			effSetting.Label = (string)_unitLoadLabelField.GetValue(id);
@@ -1289,16 +1289,17 @@ namespace Syrofen.Calculations.Zendadex
 				case 0: // table curve
 					if (_sourceType == 0) // flow based
 					{
-						effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseExpressionAndTableCurve;
+						effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.TableBaseloadFactor;
 					}
 					else // population based
 					{
-						if (effSetting.SewerUniteLoadType == SewerUniteLoadType.UserDefined)
+						if (effSetting.SewerUniteLoadType == SewerUniteLoadType.PopulationBased)
 						{
-							effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseTableCurve;
+							effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.TablePopulationFactor;
 						}
 						else
 						{
+							effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.TablePopulationFactor;
 							GVFExtremFlowSetting _tempUnitLoadEffSettings = new GVFExtremFlowSetting();
 							LoadUnitLoadData(_tempUnitLoadEffSettings, EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager), effSetting.UnitLoadID);
 							// A population-based factor needs a positive population equivalent on
@@ -1356,7 +1357,7 @@ namespace Syrofen.Calculations.Zendadex
 					}
 					else // population based
 					{
-						if (effSetting.SewerUniteLoadType == SewerUniteLoadType.UserDefined)
+						if (effSetting.SewerUniteLoadType == SewerUniteLoadType.PopulationBased)
 						{
 							effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.EquationPopulationFactor;
 						}

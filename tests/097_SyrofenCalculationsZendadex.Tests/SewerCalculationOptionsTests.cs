@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.Support;
@@ -97,6 +99,97 @@ namespace Syrofen.Calculations.Zendadex.Tests
             Assert.Equal(MessageKeys.FieldValueNegative.ToString(), notification.MessageKey);
             Assert.Equal(-0.5, options.MinimumHeadLoss, 9);
             Assert.Equal(CalculationType.BackwaterAnalysis, options.CalculatonType);
+        }
+
+        private object Call(string method, params object[] arguments)
+        {
+            return typeof(SewerCalculationOptionsDataReader).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_reader, arguments);
+        }
+
+        private ISupportElementManager Manager(SupportElementType type)
+        {
+            return m_dataSet.SupportElementManager((int)type);
+        }
+
+        /// <summary>
+        /// A unit load of the stored type (0 area, 3 population based) with an extreme flow factor
+        /// whose table curve (source 0 by base load, 1 by population) maps 100 to 4 and 1000 to 3,
+        /// read for the unit load as the setup reader reads it, then peaked by the GVF solver at
+        /// 550 (population or base load).
+        /// </summary>
+        private double TableCurvePeakingFactor(int unitLoadType, int sourceType)
+        {
+            ISupportElementManager loads = Manager(SupportElementType.UnitSanitaryLoadElementManager);
+            int load = loads.Add();
+            ((IEditField)loads.SupportElementField("UnitSanitaryLoadType")).SetValue(load, unitLoadType);
+            ISupportElementManager factors = Manager(SupportElementType.ExtremeFlowFactorElementManager);
+            int factor = factors.Add();
+            ((IEditField)factors.SupportElementField("EffDataType")).SetValue(factor, 0);
+            ((IEditField)factors.SupportElementField("SourceDataType")).SetValue(factor, sourceType);
+            IEditField curveField = (IEditField)factors.SupportElementField("EffTableCurve");
+            ICollectionFieldListManager curve = (ICollectionFieldListManager)curveField.GetValue(factor);
+            string x = sourceType == 0 ? "EffTableCurve_BaseLoad" : "EffTableCurve_ContributingPopulation";
+            for (int i = 0; i < 2; i++)
+            {
+                int row = curve.Add();
+                ((IEditField)curve.Field(x)).SetValue(row, i == 0 ? 100.0 : 1000.0);
+                ((IEditField)curve.Field("EffTableCurve_ExtremeFlowFactor")).SetValue(row, i == 0 ? 4.0 : 3.0);
+            }
+            curveField.SetValue(factor, curve);
+
+            GVFExtremFlowSetting setting = new GVFExtremFlowSetting();
+            setting.UnitLoadID = load;
+            setting.AdjustmentMultiplier = 1.0;
+            Call("LoadUnitLoadData", setting, loads, load);
+            Call("LoadExtremeFlowFactor", setting, factors, factor, true);
+            GVFSewerNode node = new GVFSewerNode();
+            node.SystemPopulation = 550.0;
+            node.SystemTotalUnitFlowBase = 550.0;
+            return Routing(setting).getPeakingFactor(node, 0);
+        }
+
+        private static GVFFlowRouting Routing(GVFExtremFlowSetting setting)
+        {
+            GVFCalOptions options = new GVFCalOptions(1);
+            options.NumUnitLoad = 1;
+            options.UnitLoad = new ArrayList { setting };
+            GVFNetwork network = new GVFNetwork();
+            network.IsSewerCAD = true;
+            network.SetNetwork(new ArrayList(), new ArrayList(), null, null, new ArrayList(), new ArrayList(), new ArrayList(), null, options, "");
+            return new GVFFlowRouting(network);
+        }
+
+        [Fact]
+        public void ABaseLoadTableCurveFactorPeaksFromItsCurve()
+        {
+            Assert.Equal(3.5, TableCurvePeakingFactor(0, 0), 6);
+        }
+
+        [Fact]
+        public void APopulationBasedUnitLoadTakesItsPopulationTableCurveFactorWithoutAPopulationEquivalent()
+        {
+            Assert.Equal(3.5, TableCurvePeakingFactor(3, 1), 6);
+            Assert.Empty(m_loader.ValidationUserNotifications);
+        }
+
+        /// <summary>
+        /// With no extreme flow setup a used unit load is not peaked: its base flow is carried as
+        /// it is.
+        /// </summary>
+        [Fact]
+        public void WithoutASetupAUnitLoadIsNotPeaked()
+        {
+            ISupportElementManager loads = Manager(SupportElementType.UnitSanitaryLoadElementManager);
+            HmIDCollection ids = new HmIDCollection();
+            ids.Add(loads.Add());
+            GVFCalOptions options = new GVFCalOptions(1);
+            options.UnitLoad = new ArrayList();
+
+            Call("LoadDefaultEff", options, ids, loads);
+
+            GVFSewerNode node = new GVFSewerNode();
+            node.SystemPopulation = 550.0;
+            Assert.Equal(1.0, Routing((GVFExtremFlowSetting)options.UnitLoad[0]).getPeakingFactor(node, 0), 6);
         }
 
         /// <summary>
