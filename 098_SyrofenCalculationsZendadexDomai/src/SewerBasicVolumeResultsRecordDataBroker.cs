@@ -135,7 +135,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
               if(hydrologicTimeStep < 0)
                 return double.NaN;
               else
-                return ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).DynamicHydrologic.BoundaryNodeDoubleResultAt(hydrologicTimeStep, index, ogr.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName), false);
+                return ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).DynamicHydrologic.BoundaryNodeDoubleResultAt(hydrologicTimeStep, index, ogr.CalculateResultFieldIndex(ElementResultType.Boundary, fieldTypeName), false);
             }
             else
               return double.NaN;
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           if(hydrologicTimeStep < 0)
             return double.NaN;
           else
-            return ogr.GetDoubleResult(hydrologicTimeStep, ElementResultType.Conduit, elementID, fieldTypeName);
+            return ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).DynamicHydrologic.ConduitDoubleResultAt(hydrologicTimeStep, (int)ogr.Header.ConduitIdToIndexMap[elementID], ogr.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName), false);
         }
         else
           return double.NaN;
@@ -210,7 +210,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
               int numberOfHydrologicTimeSteps = ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputHeaderReader)ogr.Header).NumberOfHydrologicTimeSteps;
               double[] volumes = null;
               if(ogr.IsBoundaryValid(elementID))
-                volumes = ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).GetDoublesOverTime(ElementResultType.Boundary, elementID, fieldTypeName);
+                volumes = ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).GetHydrologicDoublesOverTime(ElementResultType.Boundary, elementID, fieldTypeName);
               // No stored series for this element gives an all-NaN array sized to the scenario's
               // time axis, not an empty array.
               if(volumes == null)

@@ -311,7 +311,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             
                             // EGL out always takes this branch when not abridged. Only
                             // non-abridged EGL in goes through the headloss logic.
-                            if (useAbridgedEGL)
+                            if (useAbridgedEGL || fieldTypeName == BoundingEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLineOut)
                             {
                                 energyGradeLines[uberTimeStepIndex] = hgLines[uberTimeStepIndex] + velocities[uberTimeStepIndex] * velocities[uberTimeStepIndex] / (2 * GRAVITY_ACCELERATION_US);
                             }

@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             int nodeIndex = (int)outputReader.Header.GravityNodeIdToIndexMap[elementID];
                             outFlow = ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.GravityNodeDoubleResults(nodeIndex, outputReader.CalculateResultFieldIndex(ElementResultType.GravityNode, fieldTypeName), false);
                         }
-                        else if (outputReader.IsBoundaryValid(elementID))
+                        else if (outputReader.IsBoundaryValid(elementID) && !IsBoundaryElementOutfall(elementID).HasValue)
                         {
                             int boundaryIndex = (int)outputReader.Header.BoundaryNodeIdToIndexMap[elementID];
                             outFlow = ((SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.BoundaryNodeDoubleResults(boundaryIndex, outputReader.CalculateResultFieldIndex(ElementResultType.Boundary, fieldTypeName), false);

@@ -16,8 +16,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
     { }
 
     /// <summary>
-    /// Returns NaN for a closed reader, an element that is not a gravity node, an unmapped time
-    /// step or an unknown field; flags come back as bool and the control type as int.
+    /// Returns NaN for a closed reader, an element that is neither a gravity node nor a conduit,
+    /// an unmapped time step or an unknown field; flags come back as bool and the control type as
+    /// int.
     /// </summary>
     public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
     {
@@ -25,9 +26,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
       GravityOutputReaderBase outputReader = staticGravityOutputReaderWrapper.GetOutputReaderFor(scenarioID);
 
-      // Only gravity nodes pass this guard, so the conduit branches below are never reached from
-      // this method.
-      if (outputReader.IsOpen() && outputReader.IsGravityNodeValid(elementID))
+      if (outputReader.IsOpen() && (outputReader.IsGravityNodeValid(elementID) || outputReader.IsConduitValid(elementID)))
       {
         // The caller's time step is translated into the hydraulic step index; -1 means the
         // hydraulic run has no step matching it.
@@ -97,9 +96,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
               int downstreamStructureID = elementID;
               IResultRecordDataBroker hec22PipeResultRecordDataBroker = ResultDataConnection.ResultRecordDataBroker("GVFHec22PipeResults");
               int downstreamGravityNodeID = (int)hec22PipeResultRecordDataBroker.GetValue(downstreamStructureID, scenarioID, "GVFHec22PipeResults_DownstreamStructure", timeStep);
-              // This reads with elementID rather than downstreamGravityNodeID, so the downstream
-              // lookup above does not affect the value returned.
-              return outputReader.GetInt32Result(translatedTimeStepIndex, ElementResultType.GravityNode, elementID, fieldTypeName);
+              return outputReader.GetInt32Result(translatedTimeStepIndex, ElementResultType.GravityNode, downstreamGravityNodeID, fieldTypeName);
             }
           }
             break;

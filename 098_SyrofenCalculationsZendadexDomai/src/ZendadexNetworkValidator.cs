@@ -111,9 +111,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             for (var ii = 0; ii < conduitIds.Count; ii++)
             {
                 var pipeId = conduitIds[ii];
-                // A notification is added only for ids whose element type is not ConduitType; ids
-                // that are ConduitType are passed over.
-                if (m_domainDataSet.DomainElementTypeID(pipeId) != (int) DomainElementType.ConduitElementManager)
+                if (m_domainDataSet.DomainElementTypeID(pipeId) != (int) DomainElementType.PressurePipeElementManager)
                 {
                     var userNotification =
                         new CalculationUserNotification(0,

@@ -221,6 +221,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             return m_airValveList.Contains(elementID);
 
           case DomainElementType.ManholeElementManager:
+          case DomainElementType.PropertyConnectionElementManager:
             return m_manholeList.Contains(elementID);
 
           case DomainElementType.CatchBasinElementManager:

@@ -1311,9 +1311,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          int hydraulicTimeStepIndex, int numOfHydraulicSteps, IDictionary nodeIds,
          GravityOutputReaderBase outputReader, int scenarioId, System.Collections.IList userNotificationList, IDictionary nodeIdIsFloodedEverMap)
       {
-         // Enumerating an IDictionary yields DictionaryEntry values, so this cast relies on the
-         // map's enumerator returning keys.
-         foreach (int nodeId in nodeIds)
+         foreach (int nodeId in nodeIds.Keys)
          {
             if (DomainDataSet.DomainElementTypeID(nodeId) != (int)DomainElementType.ManholeElementManager)
             {
@@ -1380,7 +1378,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                int isSubmerged =
                   outputReader.GetInt32Result(hydraulicTimeStepIndex,
-                  ElementResultType.GravityNode, conduitID,
+                  ElementResultType.Conduit, conduitID,
                   "ControlStructureResults_IsControlSubmerged");
 
                // add control submerged notification messages

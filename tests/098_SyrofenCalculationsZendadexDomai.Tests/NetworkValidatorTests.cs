@@ -50,6 +50,23 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         }
 
         [Fact]
+        public void AConduitDrainingIntoAPressureJunctionIsNamed()
+        {
+            using (SewerModel model = new SewerModel())
+            {
+                int manhole = model.AddNode(DomainElementType.ManholeElementManager);
+                int junction = model.AddNode(DomainElementType.PressureJunctionElementManager);
+                int conduit = model.AddLink(DomainElementType.ConduitElementManager, manhole, junction);
+                ZendadexNetworkValidator validator = new ZendadexNetworkValidator(model.DataSet);
+
+                Assert.False(Validate(model, validator));
+                IUserNotification error = Assert.IsAssignableFrom<IUserNotification>(Assert.Single(validator.UserNotificationList));
+                Assert.Equal(MessageKeys.Calculation_ZendadexConduitIsConnectedToPressureJunction.ToString(), error.MessageKey);
+                Assert.Equal(conduit, error.ElementId);
+            }
+        }
+
+        [Fact]
         public void ASewerWhosePressureMainEndsAtAPressureJunctionHasNoOutfall()
         {
             using (SewerModel model = new SewerModel())
